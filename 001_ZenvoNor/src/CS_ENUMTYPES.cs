@@ -1,0 +1,117 @@
+namespace ZenvoNor
+{
+    [System.Runtime.Serialization.DataContractAttribute(Name = "TeamingType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.FlagsAttribute()]
+    public enum TeamingType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Aft = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Alb = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Rlb = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Sft = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Slb = 16,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Sla = 32,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Dla = 64,
+    }
+
+    [System.Runtime.Serialization.DataContractAttribute(Name = "ThresholdType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum ThresholdType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LowerWarning = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LowerError = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UpperWarning = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UpperError = 3,
+    }
+
+    [System.Runtime.Serialization.DataContractAttribute(Name = "TrafficHandlingType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum TrafficHandlingType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Accept = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Drop = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Reject = 3,
+    }
+
+    [System.Runtime.Serialization.DataContractAttribute(Name = "UserAccountType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum UserAccountType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Administrators = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operators = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Users = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserSetting = 4,
+    }
+
+    [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum UserDisabledType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserSetting = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Lockout = 2,
+    }
+
+    [System.Runtime.Serialization.DataContractAttribute(Name = "VlanType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum VlanType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Port = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MacAddress = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Protocol = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IpSubnet = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Vlan = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Trunk = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Private = 8,
+    }
+
+    [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum VmsLicenseMode
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SocketOrOS = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OSOnly = 1,
+    }
+}

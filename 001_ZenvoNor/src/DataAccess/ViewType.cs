@@ -1,0 +1,24 @@
+namespace ZenvoNor.DataAccess
+{
+#pragma warning disable 1591
+
+    [System.Runtime.Serialization.DataContractAttribute(Name = "ViewType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.DataAccess")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum ViewType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MonitoringView = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceView = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GroupView = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualView = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ControlView = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PortalView = 5,
+    }
+
+#pragma warning restore 1591
+}

@@ -1,0 +1,27 @@
+namespace ZenvoNor;
+
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using System.Xml.Serialization;
+
+
+[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+[System.CodeDom.Compiler.GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+public enum HostnameType
+{
+
+    [EnumMember()]
+    Unknown,
+
+    [EnumMember()]
+    IPv4,
+
+    [EnumMember()]
+    IPv6,
+
+    [EnumMember()]
+    FQDN,
+
+    [EnumMember()]
+    HostName
+}

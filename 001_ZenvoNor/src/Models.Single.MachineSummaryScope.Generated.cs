@@ -1,0 +1,41 @@
+namespace ZenvoNor;
+
+using System;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using System.Xml.Serialization;
+
+
+[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+[System.Flags()]
+[System.CodeDom.Compiler.GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+public enum MachineSummaryScope
+{
+
+    [EnumMember()]
+    None = 0,
+
+    [EnumMember()]
+    MachineBasic = 1,
+
+    [EnumMember()]
+    MachineResource = 2,
+
+    [EnumMember()]
+    Storage = 4,
+
+    [EnumMember()]
+    IPAddress = 8,
+
+    [EnumMember()]
+    QuickStatsStandard = 16,
+
+    [EnumMember()]
+    QuickStatsAdvanced = 32,
+
+    [EnumMember()]
+    Standard = 19,
+
+    [EnumMember()]
+    All = 63
+}

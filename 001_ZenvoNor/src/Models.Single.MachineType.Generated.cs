@@ -1,0 +1,116 @@
+namespace ZenvoNor;
+
+using System;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using System.Xml.Serialization;
+
+
+[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+[System.Flags()]
+[System.CodeDom.Compiler.GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+public enum MachineType
+{
+
+    [EnumMember()]
+    None = 0,
+
+    [EnumMember()]
+    Unknown = 0,
+
+    [EnumMember()]
+    Unitary = 1,
+
+    [EnumMember()]
+    Blade = 2,
+
+    [EnumMember()]
+    Partition = 4,
+
+    [EnumMember()]
+    RackMount = 8,
+
+    [EnumMember()]
+    Reserved4 = 16,
+
+    [EnumMember()]
+    Reserved5 = 32,
+
+    [EnumMember()]
+    Reserved6 = 64,
+
+    [EnumMember()]
+    Reserved7 = 128,
+
+    [EnumMember()]
+    SigmaBlade = 256,
+
+    [EnumMember()]
+    UCS = 512,
+
+    [EnumMember()]
+    Reserved10 = 1024,
+
+    [EnumMember()]
+    Reserved11 = 2048,
+
+    [EnumMember()]
+    Reserved12 = 4096,
+
+    [EnumMember()]
+    Reserved13 = 8192,
+
+    [EnumMember()]
+    Reserved14 = 16384,
+
+    [EnumMember()]
+    Reserved15 = 32768,
+
+    [EnumMember()]
+    VirtualMachine = 65536,
+
+    [EnumMember()]
+    LostVirtualMachine = 131072,
+
+    [EnumMember()]
+    VMServer = 262144,
+
+    [EnumMember()]
+    Reserved19 = 524288,
+
+    [EnumMember()]
+    VMware = 1048576,
+
+    [EnumMember()]
+    Xen = 2097152,
+
+    [EnumMember()]
+    HyperV = 4194304,
+
+    [EnumMember()]
+    Kvm = 8388608,
+
+    [EnumMember()]
+    Reserved24 = 16777216,
+
+    [EnumMember()]
+    Reserved25 = 33554432,
+
+    [EnumMember()]
+    Reserved26 = 67108864,
+
+    [EnumMember()]
+    Reserved27 = 134217728,
+
+    [EnumMember()]
+    Reserved28 = 268435456,
+
+    [EnumMember()]
+    Reserved29 = 536870912,
+
+    [EnumMember()]
+    Reserved30 = 1073741824,
+
+    [EnumMember()]
+    Reserved31 = -2147483648
+}

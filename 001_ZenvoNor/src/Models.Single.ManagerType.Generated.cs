@@ -1,0 +1,102 @@
+namespace ZenvoNor;
+
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using System.Xml.Serialization;
+
+
+[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+[System.CodeDom.Compiler.GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+public enum ManagerType
+{
+
+    [EnumMember()]
+    Unknown,
+
+    [EnumMember()]
+    DpmWinLinux,
+
+    [EnumMember()]
+    DpmHpux,
+
+    [EnumMember()]
+    VirtualCenter,
+
+    [EnumMember()]
+    Esx,
+
+    [EnumMember()]
+    Gsx,
+
+    [EnumMember()]
+    GlobalMaster,
+
+    [EnumMember()]
+    SigmaBladeController,
+
+    [EnumMember()]
+    DpmWebServer,
+
+    [EnumMember()]
+    NetvisorPro,
+
+    [EnumMember()]
+    XenManager,
+
+    [EnumMember()]
+    XenHost,
+
+    [EnumMember()]
+    SwitchBlade,
+
+    [EnumMember()]
+    SeldaTor,
+
+    [EnumMember()]
+    Symmetrix,
+
+    [EnumMember()]
+    Clarix,
+
+    [EnumMember()]
+    StandaloneEsxManager,
+
+    [EnumMember()]
+    HyperVManager,
+
+    [EnumMember()]
+    HyperVHost,
+
+    [EnumMember()]
+    Pim,
+
+    [EnumMember()]
+    HyperVCluster,
+
+    [EnumMember()]
+    PowerControl,
+
+    [EnumMember()]
+    KvmManager,
+
+    [EnumMember()]
+    KvmHost,
+
+    [EnumMember()]
+    SoftwareLoadBalancer,
+
+    [EnumMember()]
+    NetAppStorage,
+
+    [EnumMember()]
+    SmisService,
+
+    [EnumMember()]
+    FirewallManager,
+
+    [EnumMember()]
+    ProgrammableFlowController,
+
+    [EnumMember()]
+    VCloudNetworkAndSecurity
+}

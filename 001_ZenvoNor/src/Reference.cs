@@ -1,0 +1,1432 @@
+namespace ZenvoNor
+{
+    /// <summary>
+    /// ManufacturerIdの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "ManufacturerId", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum ManufacturerId
+    {
+        /// <summary>
+        /// "不明"を示す定数
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+
+        /// <summary>
+        /// "IBM"を示す定数
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IBM = 2,
+
+        /// <summary>
+        /// "HP"を示す定数
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HP = 11,
+
+        /// <summary>
+        /// "CALTETIX"を示す定数
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CALTETIX = 119,
+
+        /// <summary>
+        /// "DELL"を示す定数
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DELL = 674,
+
+        /// <summary>
+        /// "Cisco"を示す定数
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Cisco = 5771,
+
+        /// <summary>
+        /// "EMC"を示す定数
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EMC = 1139,
+
+        /// <summary>
+        /// "NetApp"を示す定数
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetApp = 789,
+    }
+
+    /// <summary>
+    /// ModifyMachineTypeの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "ModifyMachineType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.FlagsAttribute()]
+    public enum ModifyMachineType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Storage = 1,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 2,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Software = 4,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LoadBalancer = 8,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Shutdown = 16,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualNetwork = 32,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicalMachine = 64,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineServer = 128,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualTenantNetwork = 256,
+    }
+
+    /// <summary>
+    /// NameServerTypeの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "NameServerType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum NameServerType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Dns = 1,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Wins = 2,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IpAddress = 3,
+    }
+
+    /// <summary>
+    /// NetworkDeviceTypeの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "NetworkDeviceType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum NetworkDeviceType
+    {
+        /// <summary>
+        /// 不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+
+        /// <summary>
+        /// Switch Blade
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SwitchBlade = 1,
+
+        /// <summary>
+        /// 汎用Switch
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GeneralSwitch = 2,
+
+        /// <summary>
+        /// Load Balancer
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LoadBalancer = 3,
+
+        /// <summary>
+        /// Virtual Switch
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualSwitch = 4,
+
+        /// <summary>
+        /// Distributed Virtual Switch
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DistributedVirtualSwitch = 5,
+
+        /// <summary>
+        /// Firewall
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Firewall = 6,
+
+        /// <summary>
+        /// Router
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Router = 7,
+    }
+
+    /// <summary>
+    /// NetworkNodeTypeの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "NetworkNodeType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum NetworkNodeType
+    {
+        /// <summary>
+        /// 不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+
+        /// <summary>
+        /// 拠点ネットワーク
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TenantNetwork = 1,
+
+        /// <summary>
+        /// Switch
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Switch = 2,
+
+        /// <summary>
+        /// Router
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Router = 3,
+
+        /// <summary>
+        /// Interface
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Interface = 4,
+    }
+
+    /// <summary>
+    /// NetworkResourceMappingTypeの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "NetworkResourceMappingType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum NetworkResourceMappingType
+    {
+        /// <summary>
+        /// 不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+
+        /// <summary>
+        /// VLAN
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Vlan = 1,
+
+        /// <summary>
+        /// OFS
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ofs = 2,
+    }
+
+    /// <summary>
+    /// NetworkTypeの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "NetworkType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.FlagsAttribute()]
+    public enum NetworkType
+    {
+        /// <summary>
+        /// NONE
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+
+        /// <summary>
+        /// 不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+
+        /// <summary>
+        /// Network Adapter
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkAdapter = 1,
+
+        /// <summary>
+        /// Virtual Port Group
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualPortGroup = 2,
+
+        /// <summary>
+        /// Virtual Switch
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualSwitch = 4,
+
+        /// <summary>
+        /// Distributed Virtual Switch
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DistributedVirtualSwitch = 8,
+
+        /// <summary>
+        /// VLAN
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Vlan = 16,
+
+        /// <summary>
+        /// 論理NIC
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Logical = 32,
+
+        /// <summary>
+        /// 物理NIC
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalNic = 256,
+
+        /// <summary>
+        /// 仮想NIC
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualNic = 512,
+
+        /// <summary>
+        /// 古い仮想NIC
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualLegacyNic = 1024,
+
+        /// <summary>
+        /// 仮想マシン
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachine = 65536,
+
+        /// <summary>
+        /// VMKernel
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMKernel = 131072,
+
+        /// <summary>
+        /// Service Console
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServiceConsole = 262144,
+
+        /// <summary>
+        /// Uplink
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Uplink = 524288,
+    }
+
+    /// <summary>
+    /// NetworkVirtualizationTypeの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "NetworkVirtualizationType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum NetworkVirtualizationType
+    {
+        /// <summary>
+        /// NONE
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+
+        /// <summary>
+        /// Programmable Flow
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProgrammableFlow = 1,
+    }
+
+    /// <summary>
+    /// NodeCapabilityの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "NodeCapability", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.FlagsAttribute()]
+    public enum NodeCapability
+    {
+        /// <summary>
+        /// 不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+
+        /// <summary>
+        /// モデルの情報が変更可能
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ModifySupported = 1,
+    }
+
+    /// <summary>
+    /// NodeStatusの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "NodeStatus", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.FlagsAttribute()]
+    public enum NodeStatus
+    {
+        /// <summary>
+        /// なし
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+
+        /// <summary>
+        /// 不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+
+        /// <summary>
+        /// 正常
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Normal = 1,
+
+        /// <summary>
+        /// エラー
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Error = 2,
+
+        /// <summary>
+        /// 警告
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Warning = 4,
+
+        /// <summary>
+        /// メンテナンス
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Maintenance = 8,
+
+        /// <summary>
+        /// 実行
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Execute = 16,
+
+        /// <summary>
+        /// プール
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Pool = 32,
+
+        /// <summary>
+        /// 検出済
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Discovered = 64,
+
+        /// <summary>
+        /// 消失
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Lost = 128,
+
+        /// <summary>
+        /// 削除中
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeletePending = 256,
+
+        /// <summary>
+        /// 稼動
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerOn = 512,
+
+        /// <summary>
+        /// 停止
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerOff = 1024,
+
+        /// <summary>
+        /// 中断
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerSuspend = 2048,
+
+        /// <summary>
+        /// 管理下
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Managed = 4096,
+
+        /// <summary>
+        /// パーツの状態を反映
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PartsStatusNotified = 8192,
+
+        /// <summary>
+        /// 接続:不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionUnknown = 65536,
+
+        /// <summary>
+        /// 接続:Connected
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionConnected = 131072,
+
+        /// <summary>
+        /// 接続:Disconnected
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionDisconnected = 262144,
+
+        /// <summary>
+        /// 接続:Not Responding
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionNotResponding = 524288,
+
+        /// <summary>
+        /// 接続:Maintenance Mode
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionMaintenanceMode = 1048576,
+
+        /// <summary>
+        /// 接続:認証失敗
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionNotAuthenticate = 2097152,
+
+        /// <summary>
+        /// 接続:不正
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionInvalid = 4194304,
+    }
+
+    /// <summary>
+    /// NodeTypeの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "NodeType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum NodeType
+    {
+        /// <summary>
+        /// 不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+
+        /// <summary>
+        /// カテゴリグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CategoryGroup = 1,
+
+        /// <summary>
+        /// 運用グループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationGroup = 2,
+
+        /// <summary>
+        /// VMモデルグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMModelGroup = 3,
+
+        /// <summary>
+        /// VM-Sモデルグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMSModelGroup = 4,
+
+        /// <summary>
+        /// 物理モデルグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalModelGroup = 5,
+
+        /// <summary>
+        /// サーバグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MachineGroupTop = 6,
+
+        /// <summary>
+        /// ネットワークグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkGroupTop = 7,
+
+        /// <summary>
+        /// ストレージグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageGroupTop = 8,
+
+        /// <summary>
+        /// ソフトウェアグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareGroupTop = 9,
+
+        /// <summary>
+        /// ユーザーグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserGroup = 10,
+
+        /// <summary>
+        /// ラックグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RackGroup = 11,
+
+        /// <summary>
+        /// シャシグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ChassisGroup = 12,
+
+        /// <summary>
+        /// デバイスグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeviceGroup = 13,
+
+        /// <summary>
+        /// 拠点グループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DataCenter = 14,
+
+        /// <summary>
+        /// スマートグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SmartGroup = 15,
+
+        /// <summary>
+        /// サーバ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Host = 16,
+
+        /// <summary>
+        /// OSイメージグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OSImageGroup = 17,
+
+        /// <summary>
+        /// テンプレートグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TemplateGroup = 18,
+
+        /// <summary>
+        /// バクグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupTaskGroup = 19,
+
+        /// <summary>
+        /// アプリグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AppAndUpdateGroup = 20,
+
+        /// <summary>
+        /// スクリプトグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ScriptGroup = 21,
+
+        /// <summary>
+        /// その他ソフトグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OtherSoftwareGroup = 22,
+
+        /// <summary>
+        /// OSイメージ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OSImageScenario = 23,
+
+        /// <summary>
+        /// バクタスク
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupTaskScenario = 24,
+
+        /// <summary>
+        /// アプリ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AppAndUpdateScenario = 25,
+
+        /// <summary>
+        /// スクリプト
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Script = 26,
+        /// <summary>
+        /// ローカルスクリプト
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LocalScript = 27,
+
+        /// <summary>
+        /// FullCloneテンプレート
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FullCloneTemplate = 28,
+
+        /// <summary>
+        /// HWプロファイルクローンテンプレート
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HWProfileCloneTemplate = 29,
+
+        /// <summary>
+        /// 差分クローンテンプレート
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DifferentialCloneTemplate = 30,
+
+        /// <summary>
+        /// ディスククローンテンプレート
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DiskCloneTemplate = 31,
+
+        /// <summary>
+        /// その他ソフト
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OtherSoftware = 32,
+
+        /// <summary>
+        /// バックアップイメージ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ScenarioImage = 33,
+
+        /// <summary>
+        /// スナップショット
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Snapshot = 34,
+
+        /// <summary>
+        /// スイッチグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SwitchGroup = 35,
+
+        /// <summary>
+        /// ロードバランサグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LBGroup = 36,
+
+        /// <summary>
+        /// ファイアウォールグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FirewallGroup = 37,
+
+        /// <summary>
+        /// Switch Blade
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SwitchBlade = 38,
+
+        /// <summary>
+        /// 汎用スイッチ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GeneralSwitch = 39,
+
+        /// <summary>
+        /// ロードバランサ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LoadBalancer = 40,
+
+        /// <summary>
+        /// 仮想スイッチ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualSwitch = 41,
+
+        /// <summary>
+        /// VLAN
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Vlan = 42,
+
+        /// <summary>
+        /// VLANグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VlanGroup = 43,
+
+        /// <summary>
+        /// DISKアレイ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DiskArray = 44,
+
+        /// <summary>
+        /// ディスクボリューム
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DiskVolume = 45,
+
+        /// <summary>
+        /// ユニタリー
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unitary = 46,
+
+        /// <summary>
+        /// ブレード
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Blade = 47,
+
+        /// <summary>
+        /// パーティション
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Partition = 48,
+
+        /// <summary>
+        /// SigmaBlade
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SigmaBlade = 49,
+
+        /// <summary>
+        /// ASAMG
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AsAmA = 50,
+
+        /// <summary>
+        /// VMwareVM 
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMwareVM = 51,
+
+        /// <summary>
+        /// VMwareVMS
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMwareVMS = 52,
+
+        /// <summary>
+        /// VMwareマスタVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMwareMasterVM = 53,
+
+        /// <summary>
+        /// VMwareマスタレプリカVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMwareMasterReplicaVM = 54,
+
+        /// <summary>
+        /// VMwareEdgeCacheレプリカVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMwareEdgeCacheReplicaVM = 55,
+
+        /// <summary>
+        /// VMwareDifferentialクローンVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMwareDifferentialCloneVM = 56,
+
+        /// <summary>
+        /// XenVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        XenVM = 57,
+
+        /// <summary>
+        /// XenVMS
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        XenVMS = 58,
+
+        /// <summary>
+        /// Xenマスタ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        XenMasterVM = 59,
+
+        /// <summary>
+        /// Xenマスタレプリカ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        XenMasterReplicaVM = 60,
+
+        /// <summary>
+        /// XenEdgeCacheレプリカVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        XenEdgeCacheReplicaVM = 61,
+
+        /// <summary>
+        /// XenDifferentialクローンVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        XenDifferentialCloneVM = 62,
+
+        /// <summary>
+        /// HyperVVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperVVM = 63,
+
+        /// <summary>
+        /// HyperVVMS
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperVVMS = 64,
+
+        /// <summary>
+        /// HyperVマスタ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperVMasterVM = 65,
+
+        /// <summary>
+        /// HyperVマスタレプリカ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperVMasterReplicaVM = 66,
+
+        /// <summary>
+        /// HyperVEdgeCacheレプリカVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperVEdgeCacheReplicaVM = 67,
+
+        /// <summary>
+        /// HyperVDifferentialクローンVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperVDifferentialCloneVM = 68,
+
+        /// <summary>
+        /// LostVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LostVM = 69,
+
+        /// <summary>
+        /// VirtualCenter
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualCenter = 70,
+
+        /// <summary>
+        /// XenPoolマスター
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        XenPoolMaster = 71,
+
+        /// <summary>
+        /// Hyper-Vマネージャ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperVManager = 72,
+
+        /// <summary>
+        /// HyperVクラスタ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperVCluster = 73,
+
+        /// <summary>
+        /// スタンドアロンESXiマネージャ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StandaloneEsxManager = 74,
+
+        /// <summary>
+        /// デプロイ対象 Win/Lin
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DpmWinLinux = 75,
+
+        /// <summary>
+        /// デプロイ対象 HP-UX
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DpmHpux = 76,
+
+        /// <summary>
+        /// デプロイ対象 DPM WebServer
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DpmWebServer = 77,
+
+        /// <summary>
+        /// Netvisor Pro
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetvisorPro = 78,
+
+        /// <summary>
+        /// CALTETIX Storage
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SeldaTor = 79,
+
+        /// <summary>
+        /// Symmetrix
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Symmetrix = 80,
+
+        /// <summary>
+        /// Clarix
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Clarix = 81,
+
+        /// <summary>
+        /// Global Master
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GlobalMaster = 82,
+
+        /// <summary>
+        /// PIM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Pim = 83,
+
+        /// <summary>
+        /// Power Control
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerControl = 84,
+
+        /// <summary>
+        /// 運用トップ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationTop = 85,
+
+        /// <summary>
+        /// リソーストップ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceTop = 86,
+
+        /// <summary>
+        /// 仮想化トップ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualTop = 87,
+
+        /// <summary>
+        /// 監視設定トップ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MonitoringTop = 88,
+
+        /// <summary>
+        /// システム設定トップ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ControlTop = 89,
+
+        /// <summary>
+        /// KvmVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KvmVM = 90,
+
+        /// <summary>
+        /// KvmVMS
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KvmVMS = 91,
+
+        /// <summary>
+        /// Kvmマスタ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KvmMasterVM = 92,
+
+        /// <summary>
+        /// Kvmマスタレプリカ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KvmMasterReplicaVM = 93,
+
+        /// <summary>
+        /// KvmEdgeCacheレプリカVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KvmEdgeCacheReplicaVM = 94,
+
+        /// <summary>
+        /// KvmDifferentialクローンVM
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KvmDifferentialCloneVM = 95,
+
+        /// <summary>
+        /// Kvmマネージャ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KvmManager = 96,
+
+        /// <summary>
+        /// Distributed Virtual Switch
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DistributedVirtualSwitch = 97,
+
+        /// <summary>
+        /// 組織グループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OrganizationGroup = 98,
+
+        /// <summary>
+        /// 部署グループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DepartmentGroup = 99,
+
+        /// <summary>
+        /// セクションGroup
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SectionGroup = 100,
+
+        /// <summary>
+        /// コンテナーグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ContainerGroup = 101,
+
+        /// <summary>
+        /// 伝送グループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployFileGroup = 102,
+
+        /// <summary>
+        /// 伝送ファイル
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployFile = 103,
+
+        /// <summary>
+        /// バックアップイメージグループ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupImageGroup = 104,
+
+        /// <summary>
+        /// バックアップイメージ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupImageScenario = 105,
+
+        /// <summary>
+        /// カスタムオブジェクトグループトップ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CustomObjectGroupTop = 106,
+
+        /// <summary>
+        /// カスタムオブジェクト
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CustomObject = 107,
+
+        /// <summary>
+        /// ストレージプール
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StoragePool = 108,
+
+        /// <summary>
+        /// カスタム物理スイッチ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CustomPhysicalSwitch = 109,
+
+        /// <summary>
+        /// カスタムディスクアレイ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CustomDiskArray = 110,
+
+        /// <summary>
+        /// FCスイッチ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FCSwitch = 111,
+
+        /// <summary>
+        /// UPS
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UPS = 112,
+
+        /// <summary>
+        /// EMCard
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EMCard = 113,
+    }
+
+    /// <summary>
+    /// ObjectDirectionの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "ObjectDirection", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum ObjectDirection
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        non = 0,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        forward = 1,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        backward = 2,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        both = 3,
+    }
+
+    /// <summary>
+    /// OperatingSystemStatusの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "OperatingSystemStatus", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum OperatingSystemStatus
+    {
+        /// <summary>
+        /// 不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+
+        /// <summary>
+        /// 未起動
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Off = 1,
+
+        /// <summary>
+        /// 起動中
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        On = 2,
+    }
+
+    /// <summary>
+    /// OperatingSystemTypeの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "OperatingSystemType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.FlagsAttribute()]
+    public enum OperatingSystemType
+    {
+        /// <summary>
+        /// None
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+
+        /// <summary>
+        /// Windows
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsServer = 1,
+
+        /// <summary>
+        /// Linux
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Linux = 2,
+
+        /// <summary>
+        /// HP-UX
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hpux = 4,
+
+        /// <summary>
+        /// Windows
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsClient = 8,
+
+        /// <summary>
+        /// WindowsIpf
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsIpf = 16,
+
+        /// <summary>
+        /// LinuxIpf
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LinuxIpf = 32,
+    }
+
+    /// <summary>
+    /// OptimizedPlacementFlagの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "OptimizedPlacementFlag", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.FlagsAttribute()]
+    public enum OptimizedPlacementFlag
+    {
+        /// <summary>
+        /// 空き領域あり
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+
+        /// <summary>
+        /// 空き領域なし
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Reserved = 1,
+
+        /// <summary>
+        /// オープン
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Opened = 2,
+
+        /// <summary>
+        /// キープ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KeepReserved = 4,
+
+        /// <summary>
+        /// 自動起動
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AutoStartup = 65536,
+    }
+
+    /// <summary>
+    /// OptionLicensesの列挙型
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "OptionLicenses", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.FlagsAttribute()]
+    public enum OptionLicenses
+    {
+        /// <summary>
+        /// 情報取得できず
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+
+        /// <summary>
+        /// 不明
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+
+        /// <summary>
+        /// ベース
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Base = 1,
+
+        /// <summary>
+        /// Virtual Machine
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachine = 2,
+
+        /// <summary>
+        /// Itanium
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ipf = 4,
+
+        /// <summary>
+        /// Network
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 8,
+
+        /// <summary>
+        /// Storage
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Storage = 16,
+
+        /// <summary>
+        /// Performance Monitor
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PerformanceMonitor = 32,
+
+        /// <summary>
+        /// Oracle Protect
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Oracle = 64,
+
+        /// <summary>
+        /// SBシリーズ
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Sbc = 128,
+
+        /// <summary>
+        /// UCS
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ucs = 256,
+
+        /// <summary>
+        /// Not Core
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NotCore = 32768,
+    }
+}

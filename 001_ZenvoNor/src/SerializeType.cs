@@ -1,0 +1,970 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Runtime.Serialization;
+namespace ZenvoNor {
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="RoleType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum RoleType {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        ForAll = 1,
+        
+        [EnumMemberAttribute()]
+        ForSystem = 2,
+        
+        [EnumMemberAttribute()]
+        ForResource = 4,
+        
+        [EnumMemberAttribute()]
+        Administrator = 8,
+        
+        [EnumMemberAttribute()]
+        Operator = 16,
+        
+        [EnumMemberAttribute()]
+        Observer = 32,
+        
+        [EnumMemberAttribute()]
+        NoAuthority = 64,
+        
+        [EnumMemberAttribute()]
+        UserSetting = 128,
+        
+        [EnumMemberAttribute()]
+        Particular = 256,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="ServerGroupType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum ServerGroupType {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        Category = 1,
+        
+        [EnumMemberAttribute()]
+        General = 2,
+        
+        [EnumMemberAttribute()]
+        Physical = 3,
+        
+        [EnumMemberAttribute()]
+        VM = 4,
+        
+        [EnumMemberAttribute()]
+        VMServer = 5,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="ServerGroupSubType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum ServerGroupSubType {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        Organization = 1,
+        
+        [EnumMemberAttribute()]
+        Department = 2,
+        
+        [EnumMemberAttribute()]
+        Section = 3,
+        
+        [EnumMemberAttribute()]
+        Container = 4,
+        
+        [EnumMemberAttribute()]
+        DefaultModel = 4,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="ResourceType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum ResourceType {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        Other = 1,
+        
+        [EnumMemberAttribute()]
+        ComputerSystem = 2,
+        
+        [EnumMemberAttribute()]
+        Processor = 3,
+        
+        [EnumMemberAttribute()]
+        Memory = 4,
+        
+        [EnumMemberAttribute()]
+        IdeController = 5,
+        
+        [EnumMemberAttribute()]
+        ParallelScsiHba = 6,
+        
+        [EnumMemberAttribute()]
+        FcHba = 7,
+        
+        [EnumMemberAttribute()]
+        iScsiHba = 8,
+        
+        [EnumMemberAttribute()]
+        IbHca = 9,
+        
+        [EnumMemberAttribute()]
+        EthernetAdapter = 10,
+        
+        [EnumMemberAttribute()]
+        OtherNetworkAdapter = 11,
+        
+        [EnumMemberAttribute()]
+        IoSlot = 12,
+        
+        [EnumMemberAttribute()]
+        IoDevice = 13,
+        
+        [EnumMemberAttribute()]
+        FloppyDrive = 14,
+        
+        [EnumMemberAttribute()]
+        CdDrive = 15,
+        
+        [EnumMemberAttribute()]
+        DvdDrive = 16,
+        
+        [EnumMemberAttribute()]
+        DiskDrive = 17,
+        
+        [EnumMemberAttribute()]
+        TapeDrive = 18,
+        
+        [EnumMemberAttribute()]
+        StorageExtent = 19,
+        
+        [EnumMemberAttribute()]
+        Otherstoragedevice = 20,
+        
+        [EnumMemberAttribute()]
+        SerialPort = 21,
+        
+        [EnumMemberAttribute()]
+        ParallelPort = 22,
+        
+        [EnumMemberAttribute()]
+        UsbController = 23,
+        
+        [EnumMemberAttribute()]
+        GraphicsController = 24,
+        
+        [EnumMemberAttribute()]
+        Ieee1394Controller = 25,
+        
+        [EnumMemberAttribute()]
+        PartitionableUnit = 26,
+        
+        [EnumMemberAttribute()]
+        BasePartitionableUnit = 27,
+        
+        [EnumMemberAttribute()]
+        Power = 28,
+        
+        [EnumMemberAttribute()]
+        CoolingCapacity = 29,
+        
+        [EnumMemberAttribute()]
+        EthernetSwitchPort = 30,
+        
+        [EnumMemberAttribute()]
+        LogicalDisk = 31,
+        
+        [EnumMemberAttribute()]
+        StorageVolume = 32,
+        
+        [EnumMemberAttribute()]
+        EthernetConnection = 33,
+        
+        [EnumMemberAttribute()]
+        DmtfReserved = 34,
+        
+        [EnumMemberAttribute()]
+        VendorReserved = 35,
+        
+        [EnumMemberAttribute()]
+        Capacity = 36,
+        
+        [EnumMemberAttribute()]
+        Vcpu = 37,
+        
+        [EnumMemberAttribute()]
+        CustomSetting = 38,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="TargetScope", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum TargetScope {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        Universally = 1,
+        
+        [EnumMemberAttribute()]
+        Any = 2,
+        
+        [EnumMemberAttribute()]
+        Manager = 3,
+        
+        [EnumMemberAttribute()]
+        DataCenter = 4,
+        
+        [EnumMemberAttribute()]
+        SharedStorage = 5,
+        
+        [EnumMemberAttribute()]
+        Host = 6,
+        
+        [EnumMemberAttribute()]
+        LocalStorage = 7,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="ScaleInMode", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum ScaleInMode {
+        
+        [EnumMemberAttribute()]
+        Force = 0,
+        
+        [EnumMemberAttribute()]
+        Weak = 1,
+        
+        [EnumMemberAttribute()]
+        Normal = 2,
+    }
+
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="ScenarioType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum ScenarioType {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        DeploymentManager = 1,
+        
+        [EnumMemberAttribute()]
+        Template = 2,
+        
+        [EnumMemberAttribute()]
+        Script = 4,
+        
+        [EnumMemberAttribute()]
+        LocalScript = 8,
+        
+        [EnumMemberAttribute()]
+        DeployFile = 16,
+        
+        [EnumMemberAttribute()]
+        BackupImage = 32,
+        
+        [EnumMemberAttribute()]
+        IncludeOSImage = 128,
+        
+        [EnumMemberAttribute()]
+        HW = 256,
+        
+        [EnumMemberAttribute()]
+        Install = 512,
+        
+        [EnumMemberAttribute()]
+        Update = 1024,
+        
+        [EnumMemberAttribute()]
+        Application = 2048,
+        
+        [EnumMemberAttribute()]
+        Backup = 4096,
+        
+        [EnumMemberAttribute()]
+        Restore = 8192,
+        
+        [EnumMemberAttribute()]
+        Analyze = 16384,
+        
+        [EnumMemberAttribute()]
+        VMScenario = 65536,
+
+        [EnumMemberAttribute()]
+        HardwareProfileClone = 262144,
+            
+        [EnumMemberAttribute()]
+        LinkedClone = 524288,
+            
+        [EnumMemberAttribute()]
+        FullClone = 1048576,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="ScenarioRelationType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum ScenarioRelationType {
+        
+        [EnumMemberAttribute()]
+        ScenarioToTarget = 0,
+        
+        [EnumMemberAttribute()]
+        ImageToTarget = 1,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="ServiceStartupType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum ServiceStartupType {
+        
+        [EnumMemberAttribute()]
+        Disabled = 0,
+        
+        [EnumMemberAttribute()]
+        Manual = 1,
+        
+        [EnumMemberAttribute()]
+        Auto = 2,
+        
+        [EnumMemberAttribute()]
+        DelayedAuto = 3,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="SessionType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum SessionType {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        NoSetting = 1,
+        
+        [EnumMemberAttribute()]
+        Cookie = 2,
+        
+        [EnumMemberAttribute()]
+        Ssl = 3,
+        
+        [EnumMemberAttribute()]
+        Sticky = 4,
+        
+        [EnumMemberAttribute()]
+        SingleIp = 5,
+        
+        [EnumMemberAttribute()]
+        RangeIp = 6,
+        
+        [EnumMemberAttribute()]
+        Url = 7,
+        
+        [EnumMemberAttribute()]
+        ClientType = 8,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="SoftwareType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum SoftwareType {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        OperatingSystem = 1,
+        
+        [EnumMemberAttribute()]
+        Application = 2,
+        
+        [EnumMemberAttribute()]
+        Patch = 3,
+        
+        [EnumMemberAttribute()]
+        Bios = 4,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="SnapshotType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum SnapshotType {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        Snapshot = 2,
+        
+        [EnumMemberAttribute()]
+        VMware = 1048576,
+        
+        [EnumMemberAttribute()]
+        Xen = 2097152,
+        
+        [EnumMemberAttribute()]
+        HyperV = 4194304,
+        
+        [EnumMemberAttribute()]
+        Kvm = 8388608,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="TargetNodeType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum TargetNodeType {
+        
+        [EnumMemberAttribute()]
+        Machine = 0,
+        
+        [EnumMemberAttribute()]
+        Group = 1,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="TargetRange", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum TargetRange {
+        
+        [EnumMemberAttribute()]
+        DefaultRange = 0,
+        
+        [EnumMemberAttribute()]
+        All = 1,
+        
+        [EnumMemberAttribute()]
+        Recognized = 2,
+        
+        [EnumMemberAttribute()]
+        Instracted = 3,
+        
+        [EnumMemberAttribute()]
+        None = 4,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="SummaryStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum SummaryStatus {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        Normal = 1,
+        
+        [EnumMemberAttribute()]
+        Error = 2,
+        
+        [EnumMemberAttribute()]
+        Warning = 4,
+        
+        [EnumMemberAttribute()]
+        Maintenance = 8,
+        
+        [EnumMemberAttribute()]
+        Execute = 16,
+        
+        [EnumMemberAttribute()]
+        Pool = 32,
+        
+        [EnumMemberAttribute()]
+        Discovered = 64,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="StorageCapabilityType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum StorageCapabilityType {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        Rdm = 2,
+        
+        [EnumMemberAttribute()]
+        VmPlacement = 4,
+        
+        [EnumMemberAttribute()]
+        IsoImagePlacement = 8,
+    }
+
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="StorageType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum StorageType {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        SystemDisk = 1,
+        
+        [EnumMemberAttribute()]
+        ExtendedDisk = 2,
+        
+        [EnumMemberAttribute()]
+        Datastore = 3,
+        
+        [EnumMemberAttribute()]
+        Ld = 4,
+        
+        [EnumMemberAttribute()]
+        OpticalDrive = 5,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="StorageTopologyNodeType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum StorageTopologyNodeType {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        DiskArray = 1,
+        
+        [EnumMemberAttribute()]
+        StoragePool = 2,
+        
+        [EnumMemberAttribute()]
+        DiskVolume = 3,
+        
+        [EnumMemberAttribute()]
+        PhysicalMachine = 4,
+        
+        [EnumMemberAttribute()]
+        VirtualMachine = 5,
+        
+        [EnumMemberAttribute()]
+        VirtualMachineServer = 6,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="StorageCapability", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum StorageCapability {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        IOPS = 1,
+        
+        [EnumMemberAttribute()]
+        Replication = 2,
+        
+        [EnumMemberAttribute()]
+        ThinProvisioning = 4,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="StoragePoolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum StoragePoolType {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        Basic = 1,
+        
+        [EnumMemberAttribute()]
+        Dynamic = 2,
+        
+        [EnumMemberAttribute()]
+        Thin = 3,
+        
+        [EnumMemberAttribute()]
+        Hybrid = 4,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="StatisticalMethod", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum StatisticalMethod {
+        
+        [EnumMemberAttribute()]
+        Maximum = 0,
+        
+        [EnumMemberAttribute()]
+        Average = 2,
+        
+        [EnumMemberAttribute()]
+        Minimum = 4,
+        
+        [EnumMemberAttribute()]
+        Summation = 6,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="StatusType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum StatusType {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        PowerStatus = 1,
+        
+        [EnumMemberAttribute()]
+        RunningStatus = 2,
+        
+        [EnumMemberAttribute()]
+        OperatingSystemStatus = 4,
+        
+        [EnumMemberAttribute()]
+        HardwareStatus = 8,
+        
+        [EnumMemberAttribute()]
+        ExecuteStatus = 16,
+        
+        [EnumMemberAttribute()]
+        MaintenanceStatus = 32,
+        
+        [EnumMemberAttribute()]
+        ManagedStatus = 64,
+        
+        [EnumMemberAttribute()]
+        DedicatedStatus = 128,
+        
+        [EnumMemberAttribute()]
+        EventPolicyStatus = 256,
+        
+        [EnumMemberAttribute()]
+        PreviousPoolStatus = 512,
+        
+        [EnumMemberAttribute()]
+        SummaryStatus = 1024,
+        
+        [EnumMemberAttribute()]
+        Reserved11 = 2048,
+        
+        [EnumMemberAttribute()]
+        Reserved12 = 4096,
+        
+        [EnumMemberAttribute()]
+        Reserved13 = 8192,
+        
+        [EnumMemberAttribute()]
+        Reserved14 = 16384,
+        
+        [EnumMemberAttribute()]
+        Reserved15 = 32768,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="SensorStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum SensorStatus {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        Normal = 1,
+        
+        [EnumMemberAttribute()]
+        Warning = 2,
+        
+        [EnumMemberAttribute()]
+        Critical = 3,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="SelState", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum SelState {
+
+        [EnumMemberAttribute()]
+        NORMAL = 0,
+
+        [EnumMemberAttribute()]
+        WARNING = 1,
+
+        [EnumMemberAttribute()]
+        CRITICAL = 2,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="ScenarioPolicy", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum ScenarioPolicy {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        UseBelongingDataStore = 1,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="ScenarioPoint", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum ScenarioPoint {
+        
+        [EnumMemberAttribute()]
+        PreOnlineMachine = 0,
+        
+        [EnumMemberAttribute()]
+        PreOnlineServerDef = 1,
+        
+        [EnumMemberAttribute()]
+        OnlineGroup = 2,
+        
+        [EnumMemberAttribute()]
+        DefaultOnlineServerDef = 3,
+        
+        [EnumMemberAttribute()]
+        PostOnlineServerDef = 4,
+        
+        [EnumMemberAttribute()]
+        PostOnlineMachine = 5,
+        
+        [EnumMemberAttribute()]
+        PreOfflineMachine = 6,
+        
+        [EnumMemberAttribute()]
+        PreOfflineServerDef = 7,
+        
+        [EnumMemberAttribute()]
+        OfflineGroup = 8,
+        
+        [EnumMemberAttribute()]
+        DefaultOfflineServerDef = 9,
+        
+        [EnumMemberAttribute()]
+        PostOfflineServerDef = 10,
+        
+        [EnumMemberAttribute()]
+        PostOfflineMachine = 11,
+        
+        [EnumMemberAttribute()]
+        AfterShutdown = 12,
+        
+        [EnumMemberAttribute()]
+        OnCreateReplicaVM = 13,
+        
+        [EnumMemberAttribute()]
+        OnBackupImage = 14,
+        
+        [EnumMemberAttribute()]
+        OnRestoreImage = 15,
+        
+        [EnumMemberAttribute()]
+        OnApplyConfiguration = 16,
+        
+        [EnumMemberAttribute()]
+        OnReleaseConfiguration = 17,
+        
+        [EnumMemberAttribute()]
+        OnlineAtReplace = 18,
+        
+        [EnumMemberAttribute()]
+        OnlineAtAssign = 19,
+        
+        [EnumMemberAttribute()]
+        AfterDiskRecognized = 20,
+        
+        [EnumMemberAttribute()]
+        Startup = 21,
+    }
+
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="TALTANORSupportFeatures", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum TALTANORSupportFeatures {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        PowerOn = 1,
+        
+        [EnumMemberAttribute()]
+        PowerOff = 2,
+        
+        [EnumMemberAttribute()]
+        Reset = 4,
+        
+        [EnumMemberAttribute()]
+        PowerCycle = 8,
+        
+        [EnumMemberAttribute()]
+        Startup = 16,
+        
+        [EnumMemberAttribute()]
+        Shutdown = 32,
+        
+        [EnumMemberAttribute()]
+        Reboot = 64,
+        
+        [EnumMemberAttribute()]
+        Suspend = 128,
+        
+        [EnumMemberAttribute()]
+        AcpiShutdown = 256,
+        
+        [EnumMemberAttribute()]
+        LED = 512,
+        
+        [EnumMemberAttribute()]
+        Dump = 1024,
+        
+        [EnumMemberAttribute()]
+        InvestigateMachine = 2048,
+        
+        [EnumMemberAttribute()]
+        RefreshMachine = 4096,
+        
+        [EnumMemberAttribute()]
+        SensorConstruct = 8192,
+        
+        [EnumMemberAttribute()]
+        Reserved14 = 16384,
+        
+        [EnumMemberAttribute()]
+        Reserved15 = 32768,
+        
+        [EnumMemberAttribute()]
+        Reserved16 = 65536,
+        
+        [EnumMemberAttribute()]
+        Reserved17 = 131072,
+        
+        [EnumMemberAttribute()]
+        Reserved18 = 262144,
+        
+        [EnumMemberAttribute()]
+        Reserved19 = 524288,
+        
+        [EnumMemberAttribute()]
+        Reserved20 = 1048576,
+        
+        [EnumMemberAttribute()]
+        FunctionMask = 2097151,
+        
+        [EnumMemberAttribute()]
+        ESMPRO = 2097152,
+        
+        [EnumMemberAttribute()]
+        OOBManagement = 4194304,
+        
+        [EnumMemberAttribute()]
+        DPM = 8388608,
+        
+        [EnumMemberAttribute()]
+        VM = 16777216,
+        
+        [EnumMemberAttribute()]
+        Reserved25 = 33554432,
+        
+        [EnumMemberAttribute()]
+        Reserved26 = 67108864,
+        
+        [EnumMemberAttribute()]
+        Reserved27 = 134217728,
+        
+        [EnumMemberAttribute()]
+        ComponentMask = 266338304,
+        
+        [EnumMemberAttribute()]
+        PhysicalMachine = 268435456,
+        
+        [EnumMemberAttribute()]
+        LogicalMachine = 536870912,
+        
+        [EnumMemberAttribute()]
+        VirtualMachine = 1073741824,
+        
+        [EnumMemberAttribute()]
+        Reserved31 = -2147483648,
+        
+        [EnumMemberAttribute()]
+        MachineTypeMask = -268435456,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="RunningStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum RunningStatus {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        Off = 1,
+        
+        [EnumMemberAttribute()]
+        On = 2,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="RestrictionType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum RestrictionType {
+        
+        [EnumMemberAttribute()]
+        Unknown = 0,
+        
+        [EnumMemberAttribute()]
+        Pinned = 1,
+        
+        [EnumMemberAttribute()]
+        Refused = 2,
+        
+        [EnumMemberAttribute()]
+        Equal = 3,
+        
+        [EnumMemberAttribute()]
+        NotEqual = 4,
+        
+        [EnumMemberAttribute()]
+        Hold = 5,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="RestrictionGroupType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    public enum RestrictionGroupType {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        VM = 1,
+        
+        [EnumMemberAttribute()]
+        VMS = 2,
+    }
+    
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContractAttribute(Name="RestrictionFlag", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
+    [FlagsAttribute()]
+    public enum RestrictionFlag {
+        
+        [EnumMemberAttribute()]
+        None = 0,
+        
+        [EnumMemberAttribute()]
+        Force = 1,
+        
+        [EnumMemberAttribute()]
+        Weak = 2,
+        
+        [EnumMemberAttribute()]
+        Ignore = 4,
+        
+        [EnumMemberAttribute()]
+        TargetIsGroup = 16777216,
+        
+        [EnumMemberAttribute()]
+        SourceIsGroup = 33554432,
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using ZenvoNor.ConfigurationManagement.Condition.Core;
+using ZenvoNor.ConfigurationManagement.Condition.Attributies;
+using ZenvoNor.Common.ConfigurationManagement;
+
+namespace ZenvoNor.ConfigurationManagement.Condition
+{
+    /// <summary>
+    /// Condition on managed status; Managed and UnManaged each expand into two terms.
+    /// </summary>
+    [ConditionAttribute(TargetType = ConditionTargetType.Machine_ManagedStatus_L1, ValueType = typeof(ZenvoNor.ManagedStatus))]
+	public class ManagedStatus : Machine
+	{
+		/// <summary>
+		/// コンストラクタ
+		/// </summary>
+		/// <param name="elementType">パラメータ条件要素タイプ</param>
+		/// <param name="formula">比較演算子</param>
+		/// <param name="value">パラメータ値</param>
+		/// <param name="conditionPattern">ConditionUtility.ConditionPattern</param>
+		[SupportComparisonValidiate]
+		[ConditionInitializer]
+		public ManagedStatus(ElementType elementType,
+			ConditionFormulaType formula, ZenvoNor.ManagedStatus value, ConditionUtility.ConditionPattern conditionPattern)
+			: base(elementType)
+		{
+			// For Managed or UnManaged, one term is written for each of the two states.
+			if (value == ZenvoNor.ManagedStatus.Managed || value == ZenvoNor.ManagedStatus.UnManaged)
+			{
+				// OR is the default join and covers Isnull and every operator not listed below.
+				ConditionJoinType join = ConditionJoinType.OR;
+				switch (formula)
+				{
+					case ConditionFormulaType.Like:
+					case ConditionFormulaType.Nlike:
+					case ConditionFormulaType.Eq:
+					case ConditionFormulaType.Isnotnull:
+						// For these operators the two terms must both hold, so they are joined
+						// with AND.
+						join = ConditionJoinType.AND;
+						break;
+
+					case ConditionFormulaType.Isnull:
+						break;
+
+				}
+				//AND以外は論理和にする
+				SetParam(formula, (int)ZenvoNor.ManagedStatus.Managed, null);
+				// The second term carries the join; the first has none because it starts this
+				// condition.
+				SetParam(formula, (int)ZenvoNor.ManagedStatus.UnManaged, join);
+			}
+			else
+			{
+				// Any other value gives a single term, compared as an int.
+				SetParam(formula, (int)value, null);
+			}
+		}
+
+		/// <summary>
+		/// 条件句に値を設定する。
+		/// </summary>
+		internal override void SetParam(ConditionFormulaType formula
+			, object value, ConditionJoinType? join)
+		{
+			//WhereParamsはnewしたときに初期化されないため、ここで初期化を行う。
+			if (WhereParams == null)
+			{
+				// Created on first use so both expanded terms land in the same list.
+				WhereParams = new List<DataFilters>();
+			}
+
+			// Both terms target mac.ManagedStatus, in the order they were added.
+			WhereParams.Add(new DataFilters()
+			{
+				Target = new WhereTargetData()
+				{
+					TargetField = new TargetColumn("mac.ManagedStatus", ParamValueType, BitComparison, InitialValue),
+					Formula = formula,
+					ParamValue = value,
+				},
+				Join = join,
+			});
+		}
+	}
+
+}

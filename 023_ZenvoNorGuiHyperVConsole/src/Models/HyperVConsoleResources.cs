@@ -1,0 +1,17 @@
+using ZenvoNor.Gui.HyperVConsole.Properties;
+
+namespace ZenvoNor.Gui.HyperVConsole.Models
+{
+    /// <summary>
+    /// Wraps the generated resources in an instance property.
+    /// </summary>
+    public class HyperVConsoleResources
+    {
+        public Resources Resources
+        {
+            get { return resources; }
+        }
+
+        Resources resources = new Resources();
+    }
+}

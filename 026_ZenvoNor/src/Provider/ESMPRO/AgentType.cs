@@ -1,0 +1,22 @@
+namespace ZenvoNor.Provider.ESMPRO
+{
+    /// <summary>
+    /// ESMPROエージェント種別列挙型
+    /// 通常使用する「スタンダード」と「他社」「未取得」で定義
+    /// </summary>
+    public enum AgentType
+    {
+        /// <summary>
+        /// 種別不明：未取得時
+        /// </summary>
+        Unknown,
+        /// <summary>
+        /// スタンダード：ESMPRO/AutomaticRunningController標準Agent
+        /// </summary>
+        Standard,
+        /// <summary>
+        /// Agents that are neither Standard nor still Unknown.
+        /// </summary>
+        Other
+    }
+}

@@ -1,0 +1,12 @@
+using ZenvoNor.Model;
+using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
+
+namespace ZenvoNor.OptimalPlacement
+{
+	/// <summary>カスタマイズを行うエンジンのインターフェイス</summary>
+	public interface IEngine_CustomizeVM : IEngine_Reconfigure
+	{
+		/// <summary>対象となる仮想サーバが所属するグループ</summary>
+		ServerGroup VMModelGroup {get; set;}
+	}
+}

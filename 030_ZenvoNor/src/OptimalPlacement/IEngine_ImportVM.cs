@@ -1,0 +1,12 @@
+using ZenvoNor.Model;
+using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
+
+namespace ZenvoNor.OptimalPlacement
+{
+	/// <summary>仮想サーバインポートを行うエンジンのインターフェイス</summary>
+	public interface IEngine_ImportVM : IEngine_CreateMachine
+	{
+		/// <summary>インポート対象ファイル情報</summary>
+		DirectoryContents ImportFile { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using ZenvoNor.Model;
+using ZenvoNor.Model.Interface;
+
+namespace ZenvoNor.Provider
+{
+    /// <summary>
+    /// Reverts a virtual machine to the given snapshot.
+    /// </summary>
+    public interface IRevertVM : IOperation
+    {
+        Machine VM { get; }
+        Snapshot Snapshot { get; }
+    }
+}

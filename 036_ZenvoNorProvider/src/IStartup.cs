@@ -1,0 +1,19 @@
+using ZenvoNor.Model.Interface;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider
+{
+    /// <summary>
+    /// スタートアップを管理するためのインターフェイスを表します。
+    /// </summary>
+    public interface IStartup : IOperation
+    {
+        /// <summary>
+        /// The machine being started.
+        /// </summary>
+        Machine Machine
+        {
+            get;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using ZenvoNor.Model.Interface;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider
+{
+    /// <summary>
+    /// サスペンドを管理するためのインターフェイスを表します。
+    /// </summary>
+    public interface ISuspend : IOperation
+    {
+        /// <summary>
+        /// The machine being suspended.
+        /// </summary>
+        Machine Machine
+        {
+            get;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using ZenvoNor.Model;
+using ZenvoNor.Model.Interface;
+
+namespace ZenvoNor.Provider
+{
+    /// <summary>
+    /// Runs sysprep on a VM using the given custom and machine profiles.
+    /// </summary>
+    public interface ISysprepVM : IOperation
+    {
+        Machine VM
+        {
+            get;
+        }
+        CustomProfile CustomProfile
+        {
+            get;
+        }
+        MachineProfile MachineProfile
+        {
+            get;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace ZenvoNor
+{
+    using System;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A type of traffic shaping.
+    /// </summary>
+    [DataContract]
+    [Flags]
+    public enum TrafficShapingType {
+
+        /// <summary>
+        /// No control.
+        /// </summary>
+        [EnumMember]
+        None = 0,
+
+        /// <summary>
+        /// Control on arriving traffic.
+        /// </summary>
+        [EnumMember]
+        In = 1,
+
+        /// <summary>
+        /// Control on outgoing traffic.
+        /// </summary>
+        [EnumMember]
+        Out = 2
+    }
+}

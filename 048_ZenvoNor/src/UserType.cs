@@ -1,0 +1,23 @@
+namespace ZenvoNor
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A type to identify the group that the username belongs to.
+    /// </summary>
+    [DataContract]
+    public enum UserType {
+
+        /// <summary>
+        /// User.
+        /// </summary>
+        [EnumMember]
+        User = 0,
+
+        /// <summary>
+        /// Group.
+        /// </summary>
+        [EnumMember]
+        Group = 1
+    }
+}

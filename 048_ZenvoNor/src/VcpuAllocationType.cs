@@ -1,0 +1,23 @@
+namespace ZenvoNor
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A type of vCPU pool automatically generating policy.
+    /// </summary>
+    [DataContract]
+    public enum VcpuAllocationType {
+
+        /// <summary>
+        /// Allocate VCPUs according to VCPU speed.
+        /// </summary>
+        [EnumMember]
+        VcpuSpeed = 0,
+
+        /// <summary>
+        /// Allocate VCPUs according to the number of VCPUs(sockets).
+        /// </summary>
+        [EnumMember]
+        VcpusPerCore = 1,
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+
+namespace ZenvoNor
+{
+    /// <summary>
+    /// パワーステータスPETのベンダー識別
+    /// </summary>
+    [Flags]
+    public enum PowerStatePetOfVendor
+    {
+        /// <summary>
+        /// One bit per vendor, so several can be combined, e.g. 0x01|0x04 = 0x05.
+        /// </summary>
+        Unknown = 0x00,
+        CALTETIX = 0x01,
+        IBM = 0x02,
+        HP = 0x04,
+        DELL = 0x08,
+        UNISYS = 0x10
+    }
+
+    /// <summary>
+    /// Values are sparse and not in declaration order, so match by value, never by position.
+    /// </summary>
+    public enum ManufacturerId
+    {
+        Unknown = 0,
+        IBM = 2,
+        HP = 11,
+        CALTETIX = 119,
+        DELL = 674,
+        Cisco = 5771,
+        EMC = 1139,
+        NetApp = 789
+    }
+
+    /// <summary>
+    /// No 0x01 bit is defined; the lowest level is Monitor = 0x02.
+    /// </summary>
+    [Flags]
+    public enum PETAlertLevel
+    {
+        Unknown = 0x00,
+        Monitor = 0x02,
+        Information = 0x04,
+        OK = 0x08,
+        Warning = 0x10,
+        Error = 0x20,
+        NonRecoverable = 0x40
+    }
+
+    [Flags]
+    public enum ProtocolStatus
+    {
+        None = 0x0,
+        IsDefault = 0x1,
+    }
+}

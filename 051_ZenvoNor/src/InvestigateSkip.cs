@@ -1,0 +1,12 @@
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Carries no state or members.
+    /// </summary>
+    public class InvestigateSkip
+    {
+        public InvestigateSkip()
+        {
+        }
+    }
+}

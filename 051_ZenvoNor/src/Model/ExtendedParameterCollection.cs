@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.Model {
+	/// <summary>
+	/// 拡張パラメータのコレクション
+	/// </summary>
+	[CollectionDataContract]
+	public class ExtendedParameterCollection : ModelCollection<ExtendedParameter> {
+	}
+}

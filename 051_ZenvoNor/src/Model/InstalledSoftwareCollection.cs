@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.Model {
+	/// <summary>
+	/// インストールソフトウェアのコレクション
+	/// </summary>
+	[CollectionDataContract]
+	public class InstalledSoftwareCollection : ModelCollection<InstalledSoftware> { }
+}

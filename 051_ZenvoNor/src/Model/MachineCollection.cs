@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+using ZenvoNor.Model;
+using Caltetix.Cloudy.ObjectPersistence;
+
+
+namespace ZenvoNor.Model
+{
+  /// <summary>
+  /// Serializable list of Machine records, written as a collection rather than an object.
+  /// </summary>
+  [CollectionDataContract]
+  public class MachineCollection : ModelCollection<Machine>
+    {
+
+    } // End of class MachineCollection
+} // End of namespace ZenvoNor.Model

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+using ZenvoNor.Model;
+using Caltetix.Cloudy.ObjectPersistence;
+
+
+namespace ZenvoNor.Model
+{
+  /// <summary>
+  /// Serializable list of Manager records, written as a collection rather than an object.
+  /// </summary>
+  [CollectionDataContract]
+  public class ManagerCollection : ModelCollection<Manager>
+  {
+
+  } // End of class ManagerCollection
+} // End of namespace ZenvoNor.Model

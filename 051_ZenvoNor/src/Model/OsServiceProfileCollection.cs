@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.Model
+{
+	/// <summary>サービスプロファイルリスト操作</summary>
+	[CollectionDataContract]
+	public class OsServiceProfileCollection : ModelCollection<OsServiceProfile>
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.Model
+{
+	/// <summary>VlanSettingリスト操作</summary>
+	[CollectionDataContract]
+	public class OverlayVlanSettingCollection: ModelCollection<OverlayVlanSetting>
+	{
+	}
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+using ZenvoNor.Model;
+using Caltetix.Cloudy.ObjectPersistence;
+
+
+namespace ZenvoNor.Model
+{
+  /// <summary>
+  /// Serializable list of PhysicalGroup records, written as a collection rather than an object.
+  /// </summary>
+  [CollectionDataContract]
+  public class PhysicalGroupCollection : ModelCollection<PhysicalGroup>
+    {
+
+    } // End of class PhysicalGroupCollection
+} // End of namespace ZenvoNor.Model

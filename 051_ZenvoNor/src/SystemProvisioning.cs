@@ -1,0 +1,4001 @@
+using System;
+using System.Linq;
+using ZenvoNor;
+using System.Diagnostics.CodeAnalysis;
+
+
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  Authentication Protocol Type
+    /// </summary>
+
+    public enum AccountProtocolType : int
+    {
+        /// <summary>
+        ///  Unknown
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        ///  Ipmi
+        /// </summary>
+
+        IPMI = 1,
+
+        /// <summary>
+        ///  WSMan
+        /// </summary>
+
+        WSMan = 2,
+
+        /// <summary>
+        ///  Http
+        /// </summary>
+
+        HTTP = 3,
+
+        /// <summary>
+        ///  Https
+        /// </summary>
+
+        HTTPS = 4,
+
+        /// <summary>
+        ///  Ssh
+        /// </summary>
+
+        SSH = 5,
+
+        /// <summary>
+        ///  Telnet
+        /// </summary>
+
+        telnet = 6,
+
+        /// <summary>
+        ///  Slp
+        /// </summary>
+
+        SLP = 7,
+
+        /// <summary>
+        ///  Snmp
+        /// </summary>
+
+        SNMP = 8,
+
+        /// <summary>
+        ///  Ftp
+        /// </summary>
+
+        FTP = 9,
+
+        /// <summary>
+        ///  Secure Ftp
+        /// </summary>
+
+        SFTP = 10,
+
+        /// <summary>
+        ///  Trivial Ftp
+        /// </summary>
+
+        TFTP = 11,
+
+        /// <summary>
+        ///  Snmp Trap
+        /// </summary>
+
+        SNMPTrap = 12,
+
+        /// <summary>
+        ///  WebAPI
+        /// </summary>
+
+        ESMORG = 13,
+
+        /// <summary>
+        ///  DPMORG
+        /// </summary>
+
+        DPMORG = 14,
+
+        /// <summary>
+        ///  VO-Trap
+        /// </summary>
+
+        VOEP = 15,
+
+        /// <summary>
+        ///  OsAuth
+        /// </summary>
+
+        OsAuth = 16,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  Account Role Type
+    /// </summary>
+    [Flags]
+    public enum AccountRoleType : int
+    {
+        /// <summary>
+        /// Zero in a [Flags] enum means no bits are set. HasFlag(Operator) is therefore true for
+        /// every value, and Operator cannot be tested as a bit.
+        /// </summary>
+        Operator = 0,
+
+        /// <summary>
+        /// Administrator is bit 0. The roles below use separate high bits, so roles can be
+        /// combined, for example Administrator | WSMan = 2049.
+        /// </summary>
+        Administrator = 1,
+
+        /// <summary>
+        /// Bits 1 to 9 are unused here. A new role needs its own power of two so it does not
+        /// overlap an existing one.
+        /// </summary>
+        Controller = 1024,
+
+        WSMan = 2048,
+
+        SysmonPerf = 4096,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  ACL Type
+    /// </summary>
+
+    public enum AclType : int
+    {
+        /// <summary>
+        ///  Unknown
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        ///  Ip Address
+        /// </summary>
+
+        IpAddress = 1,
+
+        /// <summary>
+        ///  Mac Address
+        /// </summary>
+
+        MacAddress = 2,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  直前の更新を要因となった事象
+    /// </summary>
+    public enum AliveMonitoringCause : int
+    {
+
+        /// <summary>
+        ///  Unknown
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        ///  Ping[PingState]
+        /// </summary>
+
+        PingState = 1,
+
+        /// <summary>
+        ///  Port[PortConnectivity]
+        /// </summary>
+
+        PortConnectivity = 2,
+
+        /// <summary>
+        ///  Power[PowerState]
+        /// </summary>
+
+        PowerState = 3,
+
+        /// <summary>
+        ///  OS[OperationgSystemState]
+        /// </summary>
+
+        OperatingSystemState = 4,
+
+        /// <summary>
+        ///  service[ServiceState]
+        /// </summary>
+
+        ServiceState = 5,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  最後の監視結果
+    /// </summary>
+    public enum AliveMonitoringStatus : int
+    {
+
+        /// <summary>
+        ///  Unknown
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        ///  Dead
+        /// </summary>
+
+        Dead = 1,
+
+        /// <summary>
+        ///  Alive
+        /// </summary>
+
+        Alive = 2,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  Alive監視対象の種別を表します。
+    /// </summary>
+    [Flags]
+    public enum AliveMonitoringTargetType : int
+    {
+
+        /// <summary>
+        ///  リソースが存在しない場合や、認識できない場合の戻り値です。
+        /// </summary>
+
+        None = 0,
+
+        /// <summary>
+        ///  不明
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        ///  Ping監視
+        /// </summary>
+
+        Ping = 0x0001,
+
+        /// <summary>
+        ///  Port死活監視
+        /// </summary>
+
+        PortConnect = 0x0002,
+
+        /// <summary>
+        ///  OS死活監視
+        /// </summary>
+
+        OSState = 0x0004,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  Assert State Type
+    /// </summary>
+
+    public enum AssertStateType : int
+    {
+
+        /// <summary>
+        ///  Assert
+        /// </summary>
+
+        Assert = 0,
+
+        /// <summary>
+        ///  Deassert
+        /// </summary>
+
+        Deassert = 0x80,
+
+        /// <summary>
+        ///  Unknown
+        /// </summary>
+
+        Unknown = 0x81,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  Authentication Type
+    /// </summary>
+
+    public enum AuthType : int
+    {
+        /// <summary>
+        ///  Unknown
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        ///  None
+        /// </summary>
+
+        None = 1,
+
+        /// <summary>
+        ///  Basic auth.
+        /// </summary>
+
+        Basic = 2,
+
+        /// <summary>
+        ///  Digest auth.
+        /// </summary>
+
+        Digest = 3,
+
+        /// <summary>
+        ///  Negotiate auth.
+        /// </summary>
+
+        Negotiate = 4,
+
+        /// <summary>
+        ///  Kerberos auth.
+        /// </summary>
+
+        Kerberos = 5,
+
+        /// <summary>
+        ///  WsmanCertificate
+        /// </summary>
+
+        Certificate = 6,
+
+        /// <summary>
+        ///  RAKP-HMAC-SHA1
+        /// </summary>
+
+        RAKPHMAKSHA1 = 7,
+
+        /// <summary>
+        ///  RAKP-NONE
+        /// </summary>
+
+        RAKPNONE = 8,
+
+        /// <summary>
+        ///  RAKP-HMAC-MD5
+        /// </summary>
+
+        RAKPHMACMD5 = 9,
+
+        /// <summary>
+        ///  Client-Cert
+        /// </summary>
+
+        ClientCert = 10,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  バックアップ・イメージの種別
+    /// </summary>
+
+    [Flags]
+    public enum BackupImageType : int
+    {
+        /// <summary>
+        ///  不明
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// 他インスタンス用リソース
+        /// </summary>
+
+        DiskCopyOSInstall = 1,
+
+        /// <summary>
+        /// 同一インスタンス用リソース
+        /// </summary>
+
+        Restore = 2,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  帯域制御方法
+    /// </summary>
+
+    public enum BandControlType : int
+    {
+
+        /// <summary>
+        /// 帯域制御を行わない
+        /// </summary>
+
+        None = 0,
+
+        /// <summary>
+        /// 帯域制御を強制的に無効化する
+        /// </summary>
+
+        Disable = 1,
+
+        /// <summary>
+        /// 帯域制御を強制的に有効化する
+        /// </summary>
+
+        Enable = 2
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  Bind Status
+    /// </summary>
+
+    public enum BindStatus : int
+    {
+
+        /// <summary>
+        ///  未バインド
+        /// </summary>
+
+        UnBinding = 0,
+
+        /// <summary>
+        ///  Unknown
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        ///  バインド中
+        /// </summary>
+
+        Binding = 1,
+
+        /// <summary>
+        ///  未バインド処理中
+        /// </summary>
+
+        BindingProcess = 2,
+
+        /// <summary>
+        ///  バインドキャンセル中
+        /// </summary>
+
+        CancelingProcess = 3,
+
+        /// <summary>
+        ///  バインドに失敗した
+        /// </summary>
+
+        Error = 4
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 認証方法
+    /// </summary>
+
+    public enum CertificationType : int
+    {
+
+        /// <summary>
+        /// ローカルユーザで認証
+        /// </summary>
+
+        LocalUser = 0,
+
+        /// <summary>
+        /// システムＬＤＡＰで認証
+        /// </summary>
+
+        SystemLDAP = 1,
+
+        /// <summary>
+        ///LDAPディレクトリで認証
+        /// </summary>
+
+        UserLDAP = 2,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Specifies client contents type.
+    /// </summary>
+
+    public enum ClientContentType : int
+    {
+
+        /// <summary>
+        /// None.
+        /// </summary>
+
+        None = 0,
+
+        /// <summary>
+        /// VPCC Client
+        /// </summary>
+
+        PC = 1,
+
+        /// <summary>
+        /// VPCC Mobile Client
+        /// </summary>
+
+        IMode = 2
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 資源情報取得の優先度
+    /// </summary>
+
+    public enum CollectPriority : int
+    {
+        /// <summary>
+        /// 通常
+        /// </summary>
+
+        Default,
+
+        /// <summary>
+        /// 高い
+        /// </summary>
+
+        High,
+
+        /// <summary>
+        /// 中程度
+        /// </summary>
+
+        Middle,
+
+        /// <summary>
+        /// 低い
+        /// </summary>
+
+        Low
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 取得対象
+    /// </summary>
+
+    [Flags]
+    public enum CollectTargetMap : int
+    {
+        /// <summary>
+        /// 資源情報取得しない
+        /// </summary>
+
+        None = 0x00,
+
+        /// <summary>
+        /// Baseboard及びSystem情報(Primary Bit)
+        /// </summary>
+
+        MachineStaticBasic = 0x01,
+
+        /// <summary>
+        /// リソース情報(Secondary Bit)
+        /// </summary>
+
+        MachineDynamicBasic = 0x02,
+
+        /// <summary>
+        /// SDR(Secondary Bit)
+        /// </summary>
+
+        Sdr = 0x04,
+
+        /// <summary>
+        /// Current値(Secondary Bit)
+        /// </summary>
+
+        CurrentSensor = 0x08,
+
+        /// <summary>
+        /// インストール・ソフトウェア
+        /// </summary>
+
+        Software = 0x10,
+
+        /// <summary>
+        /// ストレージ
+        /// </summary>
+
+        Storage = 0x20,
+
+        /// <summary>
+        /// ネットワーク
+        /// </summary>
+
+        Network = 0x40,
+
+        /// <summary>
+        /// 基本情報、ストレージ及びネットワークを取得
+        /// </summary>
+
+        MachineBasicSets = MachineStaticBasic | MachineDynamicBasic | Storage | Network,
+
+        /// <summary>
+        /// すべて取得
+        /// </summary>
+
+        MachineAllSets = MachineBasicSets | Sdr | CurrentSensor | Software,
+
+        /// <summary>
+        /// 挿抜情報を含むすべての情報を取得
+        /// </summary>
+
+        AllSets = MachineAllSets,
+
+
+        /// <summary>
+        /// All is a single separate bit (0x10000), not the union of the bits above. AllSets and
+        /// MachineAllSets both equal 0x7F. Testing for All does not imply any other collection bit.
+        /// </summary>
+        All = 0x10000
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Conditional Expression Type
+    /// </summary>
+
+    public enum ConditionFormulaType : int
+    {
+
+        /// <summary>
+        /// Specifies no setting.
+        /// </summary>
+
+        None = 0,
+
+        /// <summary>
+        /// Item value(start with) criteria.    [StartsWith]
+        /// </summary>
+
+        BeginWith = 1,
+
+        /// <summary>
+        /// Item value(end with) criteria.      [EndsWith]
+        /// </summary>
+
+        EndsWith = 2,
+
+        /// <summary>
+        /// Item value(equals) criteria.        [Equals]
+        /// </summary>
+
+        Equal = 3,
+
+        /// <summary>
+        /// Item value(non equals) criteria.    [Not_equals]
+        /// </summary>
+
+        NotEqual = 4,
+
+        /// <summary>
+        /// Item value(non matched with regular expression pattern) criteria.    [Not_like]
+        /// </summary>
+
+        NotMatch = 5,
+
+        /// <summary>
+        /// Item value(matched with regular expression pattern) criteria.        [Like]
+        /// </summary>
+
+        Match = 6,
+
+	    /// <summary>
+        /// Item value(Below or Equal) criteria.                                 [less_than_or_equal]
+        /// </summary>
+
+        LessEqual = 7,
+
+        /// <summary>
+        /// Item value(Above or Equal) criteria.                                 [Greater_than_or_equal]
+        /// </summary>
+
+        GreaterEqual = 8,
+
+        /// <summary>
+        /// Item value(Any) criteria.                                            [Any]
+        /// </summary>
+
+        Any = 9,
+
+        /// <summary>
+        /// Item value(Not Any) criteria.                                        [Not_any]
+        /// </summary>
+
+        NotAny = 10,
+
+        /// <summary>
+        /// Item value(empty) criteria.
+        /// </summary>
+
+        Empty = 11,
+
+        /// <summary>
+        /// Item value(not empty) criteria.
+        /// </summary>
+
+        NotEmpty = 12,
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Conditional Term Join Type
+    /// </summary>
+
+    public enum ConditionJoinType : int
+    {
+
+        /// <summary>
+        /// Specifies no setting.                               [-----]
+        /// </summary>
+
+        None = 0,
+
+        /// <summary>
+        /// Except Condition Term that execute conjunction.     [And]
+        /// </summary>
+
+        And = 1,
+
+        /// <summary>
+        /// Except Condition Term that execute Disjunction.     [Or]
+        /// </summary>
+
+        Or = 2
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Conditional Target Type
+    /// </summary>
+
+    public enum ConditionTargetType : int
+    {
+
+        /// <summary>
+        /// Specifies no setting.
+        /// </summary>
+
+        None = 0,
+
+        /// <summary>
+        /// Machine Name
+        /// </summary>
+
+        MachineName = 1,
+
+        /// <summary>
+        /// Model Number
+        /// </summary>
+
+        ModelName = 2,
+
+        /// <summary>
+        /// Machine Tag
+        /// </summary>
+
+        MachineTag = 3,
+
+        /// <summary>
+        /// Location
+        /// </summary>
+
+        Location = 4,
+
+        /// <summary>
+        /// Asset No
+        /// </summary>
+
+        AssetNo = 5,
+
+        /// <summary>
+        /// Department
+        /// </summary>
+
+        Department = 6,
+
+        /// <summary>
+        /// Administrator
+        /// </summary>
+
+        Administrator = 7,
+
+        /// <summary>
+        ///  物理サーバの種別を返却します。
+        ///         物理サーバとしての情報が登録されていない場合は
+        ///         <see cref="ZenvoNor.MachineType"/>.<see cref="MachineType.Virtual"/>が設定されます。
+        /// </summary>
+
+        MachineType = 8,
+
+        /// <summary>
+        ///  物理サーバの機器報と詳細説明．
+        /// </summary>
+
+        MachineDescription = 11,
+
+        /// <summary>
+        /// Codes are grouped by hundreds: machine 1–12, CPU and memory 101–106, status 201–208, OOB
+        /// 301–306, logical server 402–426, OS 501–511, event 601–606, groups 701–806, service
+        /// period 901–908 and manager items 10001 and up. A new code should go in its group's range
+        /// and reuse no existing number.
+        /// </summary>
+        MachineUuid = 12,
+
+        /// <summary>
+        /// CPU名
+        /// </summary>
+
+        CpuName = 101,
+
+        /// <summary>
+        /// CPUクロック[MHz]
+        /// </summary>
+
+        CpuClock = 103,
+
+        /// <summary>
+        /// メモリー容量[GB]
+        /// </summary>
+
+        MemorySize = 104,
+
+        /// <summary>
+        /// Part of the CPU group, next to CpuName and CpuClock.
+        /// </summary>
+        CpuThread = 105,
+
+        /// <summary>
+        /// Part of the CPU group, next to CpuThread.
+        /// </summary>
+        CpuSocket = 106,
+
+        /// <summary>
+        /// 電源状態
+        /// </summary>
+
+        PowerStatus = 201,
+
+        /// <summary>
+        /// 稼働状態
+        /// </summary>
+
+        RunningStatus = 202,
+
+        /// <summary>
+        /// OS状態
+        /// </summary>
+
+        OperatingSystemStatus = 203,
+
+        /// <summary>
+        /// 機器状態
+        /// </summary>
+
+        HardwareStatus = 204,
+
+        /// <summary>
+        /// 実行状態
+        /// </summary>
+
+        ExecuteStatus = 205,
+
+        /// <summary>
+        /// ポリシー状態
+        /// </summary>
+
+        PolicyStatus = 206,
+
+        /// <summary>
+        /// 障害／保守
+        /// </summary>
+
+        MaintenanceStatus = 207,
+
+        /// <summary>
+        /// 温度センサー状態
+        /// </summary>
+
+        SensorCurrentStatus = 208,
+
+        /// <summary>
+        /// インタフェースアドレス
+        /// </summary>
+
+        OobAddress = 301,
+
+        /// <summary>
+        /// Part of the 300-series OOB group, next to OobAddress.
+        /// </summary>
+        OobUser = 302,
+
+        /// <summary>
+        /// IPMI OS Monitor
+        /// </summary>
+
+        IpmiStatus = 303,
+
+        /// <summary>
+        /// The 300 series continues up to 306. Any new OOB code should start at 307.
+        /// </summary>
+        NetworkName = 304,
+
+        /// <summary>
+        /// Part of the 300-series OOB group.
+        /// </summary>
+        Vendor = 305,
+
+        /// <summary>
+        /// Last code currently used in the 300-series OOB group.
+        /// </summary>
+        VendorId = 306,
+
+
+        //==========================================
+
+        /// <summary>
+        /// 論理サーバ：データセンター名称
+        /// </summary>
+
+        DataCenterName = 402,
+
+        /// <summary>
+        /// 論理サーバ：データストアの空き容量状態
+        /// </summary>
+
+        VmDataStoreUsed = 423,
+
+        /// <summary>
+        /// 論理サーバ：システムディスクの空き容量状態
+        /// </summary>
+
+        VmSystemDiskUsed = 424,
+
+        /// <summary>
+        /// 論理サーバ：エクステンドディスクの空き容量状態
+        /// </summary>
+
+        VmExtendedDiskUsed = 425,
+
+        /// <summary>
+        /// 論理サーバ：ディスクの空き容量状態
+        /// </summary>
+
+        VmDifferencingDiskUsed = 426,
+
+        /// <summary>
+        /// 物理サーバ：ディスク作成方式
+        /// </summary>
+
+        VmCreatingMethod = 420,
+
+        /// <summary>
+        /// 物理サーバ：ディスク容量
+        /// </summary>
+
+        VmDiskUsage = 421,
+
+        /// <summary>
+        /// 物理サーバ：ディスク種別
+        /// </summary>
+
+        VmDiskType = 422,
+
+
+        //==========================================
+
+        /// <summary>
+        ///  OS:ホスト名
+        /// </summary>
+
+        HostName = 501,
+
+        /// <summary>
+        /// OS:ホスト名タグ
+        /// </summary>
+
+        HostTag = 502,
+
+        /// <summary>
+        ///  OS:OS名
+        /// </summary>
+
+        OsName = 503,
+
+        /// <summary>
+        ///  OS:定義IPアドレス
+        /// </summary>
+
+        DefinedIpAddress = 506,
+
+        /// <summary>
+        ///  OS:サインオン業務名
+        /// </summary>
+
+        RelatedOperationGroupName = 510,
+
+        /// <summary>
+        /// OS:アドレスプール設定
+        /// </summary>
+
+        GroupPoolSetting = 511,
+
+
+        //==========================================
+
+        /// <summary>
+        /// イベント情報：伝達方式
+        /// </summary>
+
+        ProviderType = 603,
+
+        /// <summary>
+        /// イベント情報：ステータス
+        /// </summary>
+
+        JobStatus = 602,
+
+        /// <summary>
+        /// イベント情報：イベント種別
+        /// </summary>
+
+        EventType = 601,
+
+        /// <summary>
+        /// イベント情報：確認状態
+        /// </summary>
+
+        Confirmed = 604,
+
+        /// <summary>
+        /// イベント情報：受信時刻
+        /// </summary>
+
+        AcceptDate = 605,
+
+        /// <summary>
+        /// イベント情報：イベント番号
+        /// </summary>
+
+        JobNumber = 606,
+
+
+        //==========================================
+
+        PhysicalGroupId = 701,
+
+        /// <summary>
+        /// The 700 series holds group identifiers and types of the item itself.
+        /// </summary>
+        PhysicalGroupType = 702,
+
+        /// <summary>
+        /// Part of the 700-series group identifiers.
+        /// </summary>
+        ServerGroupId = 703,
+
+        /// <summary>
+        /// The 800 series refers to parent groups, unlike the 700 series, which refers to the
+        /// item's own group.
+        /// </summary>
+        ParentPhysicalGroupId = 801,
+        /// <summary>
+        /// Server-group counterpart of ParentPhysicalGroupId.
+        /// </summary>
+        ParentServerGroupId = 802,
+
+        /// <summary>
+        /// Part of the 800-series parent codes.
+        /// </summary>
+        ParentManagerIdGetVmsId = 803,
+        /// <summary>
+        /// Part of the 800-series parent codes.
+        /// </summary>
+        ParentDataCenterIdGetVmsId = 804,
+        /// <summary>
+        /// Part of the 800-series parent codes.
+        /// </summary>
+        FixedParentPhysicalGroupId = 805,
+        /// <summary>
+        /// Part of the 800-series parent codes.
+        /// </summary>
+        FixedParentServerGroupId = 806,
+
+        /// <summary>
+        /// The 900 series holds service-period conditions, both day counts and dates.
+        /// </summary>
+        DaysToServiceStart = 901,
+        /// <summary>
+        /// Part of the 900-series service-period conditions.
+        /// </summary>
+        DaysFromServiceEnd = 902,
+
+        /// <summary>
+        /// Part of the 900-series service-period conditions.
+        /// </summary>
+        ServiceStartDate = 903,
+        /// <summary>
+        /// Part of the 900-series service-period conditions.
+        /// </summary>
+        ServiceEndDate = 904,
+
+        /// <summary>
+        /// Part of the 900-series service-period conditions.
+        /// </summary>
+        DemandUser = 905,
+
+        /// <summary>
+        /// Part of the 900-series service-period conditions.
+        /// </summary>
+        DaysToServiceStart_NotRunning = 906,
+        /// <summary>
+        /// Part of the 900-series service-period conditions.
+        /// </summary>
+        DaysToServiceEnd_Running = 907,
+        /// <summary>
+        /// Part of the 900-series service-period conditions.
+        /// </summary>
+        DaysToServiceEnd = 908,
+
+
+        //==========================================
+        ManagedStatus = 10001,
+        /// <summary>
+        /// Codes from 10001 up form their own block. 10003 and 10005 are unused.
+        /// </summary>
+        ManagerType = 10002,
+        /// <summary>
+        /// Part of the 10000 block.
+        /// </summary>
+        DataCenterId = 10004,
+        /// <summary>
+        /// Part of the 10000 block.
+        /// </summary>
+        MachineId = 10006,
+        /// <summary>
+        /// Part of the 10000 block.
+        /// </summary>
+        ManagerId = 10007,
+        //==========================================
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    ///  Connect Type
+    /// </summary>
+
+    public enum ConnectType : int
+    {
+        /// <summary>
+        /// In-Band connect
+        /// </summary>
+
+        IB = 0,
+
+        /// <summary>
+        /// Out-Of-Band connect
+        /// </summary>
+
+        OOB = 1,
+
+        /// <summary>
+        /// Values are sequential. InBand and OutOfBand are separate numbers from IB and OOB, so the
+        /// two spellings never compare equal.
+        /// </summary>
+        CMO = 2,
+
+        Others = 3,
+
+        PIMIB = 4,
+
+        SYSMONIB = 5,
+
+        InBand = 6,
+
+        OutOfBand = 7,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Specifies connection status.
+    /// </summary>
+
+    public enum ConnectionStatus : int
+    {
+
+        /// <summary>
+        /// Connection is in unknown state.
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// There is no problem. Can be connected.
+        /// </summary>
+
+        Connected = 1,
+
+        /// <summary>
+        /// Shutting down is completed. Can be connected by AMT.
+        /// </summary>
+
+        Disconnected = 2,
+
+        /// <summary>
+        /// Powered on. OS is running. ESM is running.
+        /// </summary>
+
+        NotResponding = 3,
+
+        /// <summary>
+        /// Failed to get or update condition.
+        /// </summary>
+
+        MaintenanceMode = 4,
+
+        /// <summary>
+        /// Failed to logon, because of invalid user id or password.
+        /// </summary>
+
+        NotAuthenticate = 5,
+
+        /// <summary>
+        /// Highest value. New states should come after 6 so existing numbers keep their meaning.
+        /// </summary>
+        Invalid = 6
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Console Type
+    /// </summary>
+
+    public enum ConsoleType : int
+    {
+
+        /// <summary>
+        /// Unknown
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// VMware Mouse Keyboard Screen
+        /// </summary>
+
+        VMwareMks = 1,
+
+        /// <summary>
+        /// Remote Frame Buffer
+        /// </summary>
+
+        Rfb = 2,
+
+        /// <summary>
+        /// Remote Desktop Protocol
+        /// </summary>
+
+        Rdp = 3,
+
+        /// <summary>
+        /// Sequential console kinds. The value itself, not the name, is what the int conversion
+        /// stores.
+        /// </summary>
+        XenRfbHttp = 4,
+
+        /// <summary>
+        /// Same rule as the other console kinds: the stored number is what matters.
+        /// </summary>
+        XenRfbHttps = 5,
+
+        /// <summary>
+        /// Hyper-V Virtual Machine Connection for Remote Desktop
+        /// </summary>
+
+        HyperVRdp = 6,
+
+        /// <summary>
+        /// KVM Remote Frame Buffer
+        /// </summary>
+
+        KvmRfb = 7,
+
+        /// <summary>
+        /// Serial over LAN Mode
+        /// </summary>
+
+        SOL = 8,
+
+        /// <summary>
+        /// VMware Web Mouse Keyboard Screen
+        /// </summary>
+
+        VMwareWebMks = 9,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// コントローラ種別を表します。
+    /// </summary>
+
+    public enum ControllerType : int
+    {
+        /// <summary>
+        /// 不明を表します。
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// PCiバスを表します。
+        /// </summary>
+
+        Pci = 1,
+
+        /// <summary>
+        /// IDEコントローラを表します。
+        /// </summary>
+
+        Ide = 2,
+
+        /// <summary>
+        /// Scsiコントローラを表します。
+        /// </summary>
+
+        Scsi = 3,
+
+        /// <summary>
+        /// Sataコントローラを表します。
+        /// </summary>
+
+        Sata = 4
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// CPU使用率取得方式
+    /// </summary>
+
+    public enum CpuUsageTarget : int
+    {
+
+        /// <summary>
+        /// 取得対象なしを表します。
+        /// </summary>
+
+        None = 0,
+
+        /// <summary>
+        /// 論理CPU全体の合計使用率(タスクマネージャ相当)を表します。
+        /// </summary>
+
+        Total = 1,
+
+        /// <summary>
+        /// 物理コア毎の使用率を表します。
+        /// </summary>
+
+        Core = 2,
+
+        /// <summary>
+        /// 論理コア毎の使用率を表します。
+        /// </summary>
+
+        Thread = 3,
+
+        /// <summary>
+        /// VmwareGuestDemandの値を表します。
+        /// </summary>
+
+        GuestDemand = 4
+
+    }
+}
+namespace ZenvoNor
+{
+	/// <summary>
+	/// Defines VM's Custom Property Type.
+	/// </summary>
+	[Flags]
+	public enum CustomPropertyType : int
+	{
+		/// <summary>
+		/// Indicates no type.
+		/// </summary>
+		None = 0,
+
+        /// <summary>
+        /// Active Command Variable.
+        /// </summary>
+        CommandVariable = 1,
+
+		/// <summary>
+		/// Bit 1. Flag values must stay powers of two so they can be combined with CommandVariable
+		/// and the reserved bits.
+		/// </summary>
+		Virtualization = 2,
+
+		/// <summary>
+		/// For Preserved.
+		/// </summary>
+		Reserved3 = 4,
+
+		/// <summary>
+		/// For Preserved.
+		/// </summary>
+		Reserved4 = 8,
+
+		/// <summary>
+		/// For Preserved.
+		/// </summary>
+		Reserved5 = 16,
+
+		/// <summary>
+		/// For Preserved.
+		/// </summary>
+		Reserved6 = 32,
+
+		/// <summary>
+		/// For Preserved.
+		/// </summary>
+		Reserved7 = 64,
+
+		/// <summary>
+		/// For Preserved.
+		/// </summary>
+		Reserved8 = 128,
+	}
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Specifies CMDB datastore file type.
+    /// </summary>
+
+    public enum DatastoreFileType : int
+    {
+        /// <summary>
+        /// Specifies unknown type.
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// Specifies folder.
+        /// </summary>
+
+        Folder = 1,
+
+        /// <summary>
+        /// Specifies file.
+        /// </summary>
+
+        File = 2,
+
+        /// <summary>
+        /// Specifies virtual hard disk.
+        /// </summary>
+
+        VirtualDisk = 3,
+
+        /// <summary>
+        /// Specifies floppy disk image.
+        /// </summary>
+
+        FloppyImage = 9,
+
+        /// <summary>
+        /// Specifies ISO 9660 disk image.
+        /// </summary>
+
+        IsoImage = 10,
+
+        /// <summary>
+        /// Specifies virtual machine configuration file.
+        /// </summary>
+
+        VmConfig = 11,
+
+        /// <summary>
+        /// Specifies virtual hard disk.
+        /// </summary>
+
+        [Obsolete("VirtualDiskを使ってください。")]
+        VmDisk = 12,
+
+        /// <summary>
+        /// Specifies virtual machine log file.
+        /// </summary>
+
+        VmLog = 13,
+
+        /// <summary>
+        /// Specifies VMware BIOS data file.
+        /// </summary>
+
+        VmNvram = 14,
+
+        /// <summary>
+        /// Specifies virtual machine status data file.
+        /// </summary>
+
+        VmSnapshot = 15,
+
+        /// <summary>
+        /// Highest value. 4 to 8 are unused between VirtualDisk and FloppyImage.
+        /// </summary>
+        TemplateConfig = 16
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Specifies dedicated status.
+    /// </summary>
+
+    public enum DedicatedStatus : int
+    {
+
+        /// <summary>
+        /// Dedicated status is in unknown state.
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// Dedicated status is off.
+        /// </summary>
+
+        Off = 1,
+
+        /// <summary>
+        ///  Dedicated status is on.
+        /// </summary>
+
+        On = 2,
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 	Specify Antecedent and Dependent
+    /// </summary>
+
+    public enum Dependency : int
+    {
+        /// <summary>
+        /// Dependent
+        /// </summary>
+
+        Dependent = 0,
+
+        /// <summary>
+        /// Antecedent
+        /// </summary>
+
+        Antecedent = 1
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 操作の依存関係がある場合の依存関係の定義です。
+    /// </summary>
+
+    [Flags]
+    public enum DependencyOperationType : int
+    {
+
+        /// <summary>
+        /// OpenManager にて依存関係の機能をサポート対象外としています。
+        /// </summary>
+
+        None = 0x00,
+
+        /// <summary>
+        /// OpenManager にて依存関係の機能をサポート対象外としています。
+        /// </summary>
+
+        Unknown = 0x00,
+
+        /// <summary>
+        /// OpenManager にて依存関係の機能をサポート対象外としています。
+        /// </summary>
+
+        Startup = 0x01,
+
+        /// <summary>
+        /// OpenManager にて依存関係の機能をサポート対象外としています。
+        /// </summary>
+
+        Shutdown = 0x02,
+
+        /// <summary>
+        /// OpenManager にて依存関係の機能をサポート対象外としています。
+        /// </summary>
+
+        Reboot = 0x04,
+
+        /// <summary>
+        /// OpenManager にて依存関係の機能をサポート対象外としています。
+        /// </summary>
+
+        Evacuate = 0x08,
+
+        /// <summary>
+        /// OpenManager にて依存関係の機能をサポート対象外としています。
+        /// </summary>
+
+        All = Startup + Shutdown + Reboot + Evacuate
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Machine deploy file/folder(you executed process) target limit.
+    /// </summary>
+
+    public enum DeployFileType : int
+    {
+
+        /// <summary>
+        /// Never select
+        /// </summary>
+
+        None = 0,
+
+        /// <summary>
+        /// Only transfer to target machine.
+        /// </summary>
+
+        TransferToTarget = 1,
+
+        /// <summary>
+        /// Only transfer from target machine.
+        /// </summary>
+
+        TransferFromTarget = 2,
+
+        /// <summary>
+        /// Only execute process on target machine.
+        /// </summary>
+
+        ExecuteProcess = 3
+    }
+}
+namespace ZenvoNor
+{
+	/// <summary>
+	/// ディスクのマッピング先デバイスの種別を表します。
+	/// </summary>
+
+	public enum DeviceMappingType : int
+	{
+		/// <summary>
+		/// 不明を表します。
+		/// </summary>
+
+		Unknown = 0,
+
+		/// <summary>
+		/// 0～
+		/// </summary>
+
+		Other = 1,
+
+		/// <summary>
+		/// 1～
+		/// </summary>
+
+		ClientDevice = 2,
+
+		/// <summary>
+		/// 2～
+		/// </summary>
+
+		HostDevice = 3,
+
+		/// <summary>
+		/// 3～
+		/// </summary>
+
+		ClientFileMapping = 4,
+
+		/// <summary>
+		/// 4～
+		/// </summary>
+
+		HostFileMapping = 5,
+	}
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Diagnosis target database type.
+    /// </summary>
+
+    public enum DiagnoseDatabaseType : int
+    {
+        /// <summary>
+        /// Product informations.
+        /// </summary>
+
+        ProductEdition = 0,
+
+        /// <summary>
+        /// Database recovery setting.
+        /// </summary>
+
+        RecoveryModel = 1,
+
+        /// <summary>
+        /// The member name is used as written. Renaming it would change the text produced by
+        /// ToString and Enum.Parse.
+        /// </summary>
+        TrasactionLogSize = 2,
+
+        /// <summary>
+        /// Last diagnosis kind. New kinds should take the next free number.
+        /// </summary>
+        IndexFragmentation = 3
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Specifies event execute mode.
+    /// </summary>
+
+    public enum DisableEventType : int
+    {
+
+        /// <summary>
+        /// When event occurred, notify message to all 
+        /// subscribers.
+        /// </summary>
+
+        Enable = 0,
+
+        /// <summary>
+        /// When event occurred, record message to 
+        /// event history.
+        /// </summary>
+
+        OnlyRecordingLog = 1,
+
+        /// <summary>
+        /// When event occurred, anytime do nothing.
+        /// </summary>
+
+        Disable = 2
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Specifies resource access status.
+    /// </summary>
+
+    public enum DiskAccessStatus : int
+    {
+
+        /// <summary>
+        /// Zero is the default for an unset field, so an uninitialised status reads as Unknown.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Sequential statuses. New ones should be appended so existing numbers keep their meaning.
+        /// </summary>
+        Available = 1,
+
+        /// <summary>
+        /// Sequential status, between Available and SharedResourceNotAvailable.
+        /// </summary>
+        NotAvailable = 2,
+
+        /// <summary>
+        /// Sequential status, between NotAvailable and PathFailure.
+        /// </summary>
+        SharedResourceNotAvailable = 3,
+
+        /// <summary>
+        /// Highest current value. The next new status would be 5.
+        /// </summary>
+        PathFailure = 4
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// ディスクの削除方式を表します
+    /// </summary>
+
+    public enum DiskMoveOption : int
+    {
+        /// <summary>
+        /// 取得対象なし。
+        /// </summary>
+
+        None,
+
+        /// <summary>
+        /// 操作なし。
+        /// </summary>
+
+        NoAction,
+
+        /// <summary>
+        /// 他のデータストアにデータ移行。
+        /// </summary>
+
+        EvacuateAllData,
+
+        /// <summary>
+        /// 他のデータストアに必要なデータのみ移行。
+        /// </summary>
+
+        EnsureAccessibility
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Virtual Disk Type.
+    /// </summary>
+    [Flags]
+    public enum DiskType : int
+    {
+        /// <summary>
+        /// Specifies no type.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Specifies unknown type.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// VMware VMDK.
+        /// </summary>
+        Vmdk = 1,
+
+        /// <summary>
+        /// Hyper-V VHD.
+        /// </summary>
+        Vhd = 2,
+
+        /// <summary>
+        /// Raw data.
+        /// </summary>
+        Raw = 4,
+
+        /// <summary>
+        /// Format bits take values 1 to 64, provisioning and placement bits take 4096 and up, and
+        /// 128, 1024 and 2048 are unused. Bits from different groups combine, for example Vmdk |
+        /// Thin | SystemDisk = 1 + 4096 + 1048576 = 1052673.
+        /// </summary>
+        Lvm = 8,
+
+        /// <summary>
+        /// One of the format bits in the low range.
+        /// </summary>
+        Qcow = 16,
+
+        /// <summary>
+        /// One of the format bits in the low range.
+        /// </summary>
+        Qcow2 = 32,
+
+        /// <summary>
+        /// RAWファイルとして保存する。
+        /// </summary>
+        RawFile = 64,
+
+        /// <summary>
+        /// FC ディスク アレイで使用可能な物理またはパーティション化されていないディスク、あるいは iSCSI を含むリモート ファイル (DataStore).
+        /// </summary>
+        DataStore = 256,
+
+        /// <summary>
+        /// VMware ESX サーバー上の仮想マシンから物理ストレージ サブシステムへの直接アクセスが可能となる、特殊なマッピング ファイルにより管理されたデータ ストア
+        /// </summary>
+        Rdm = 512,
+
+        /// <summary>
+        /// Specifies thin provisioning.
+        /// </summary>
+        Thin = 4096,
+
+        /// <summary>
+        /// Specifies thick provisioning.
+        /// </summary>
+        Thick = 8192,
+
+        /// <summary>
+        /// Specifies differencing disk (subtraction).
+        /// </summary>
+        Differencing = 16384,
+
+        /// <summary>
+        /// Temporarily disables generation of VM snapshots and saved states.
+        /// This prevents rolling back the disk changes.
+        /// </summary>
+        Independent_RW = 32768,
+
+        /// <summary>
+        /// Make disk changes permanent, but disables generation of VM 
+        /// snapshots and saved states.
+        /// This prevents rolling back the disk changes.
+        /// </summary>
+        Independent_RO = 65536,
+
+        /// <summary>
+        /// Virtual compatibility RDM.
+        /// </summary>
+        Raw_Virtual = 131072,
+
+        /// <summary>
+        /// Physical compatibility RDM.
+        /// </summary>
+        Raw_Physical = 262144,
+
+        /// <summary>
+        /// Specifies system disk.
+        /// </summary>
+        SystemDisk = 1048576,
+
+        /// <summary>
+        /// Specifies extended disk.
+        /// </summary>
+        ExtendedDisk = 2097152,
+
+        /// <summary>
+        /// For VVOL.
+        /// </summary>
+        Vvol = 4194304,
+
+        /// <summary>
+        /// For VSAN.
+        /// </summary>
+        Vsan = 8388608,
+
+        /// <summary>
+        /// Boot Image.
+        /// </summary>
+        LX = 16777216,
+
+        /// <summary>
+        /// Base Image of snapshot.
+        /// </summary>
+        WN = 33554432,
+
+        /// <summary>
+        /// Difference Image of snapshot.
+        /// </summary>
+        WG = 67108864,
+
+        /// <summary>
+        /// Common Area.
+        /// </summary>
+        NX = 134217728,
+
+        /// <summary>
+        /// Meta.
+        /// </summary>
+        META = 268435456,
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// ディスクボリュームの種別を表現します。
+    /// </summary>
+
+    public enum DiskVolumeType : int
+    {
+
+        /// <summary>
+        /// 不明。
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// VOLUME。
+        /// </summary>
+
+        Volume = 1,
+
+        /// <summary>
+        /// エクステンジロジカルディスク。
+        /// </summary>
+
+        Ld = 2,
+
+        /// <summary>
+        /// 物理ディスク。
+        /// </summary>
+
+        PhysicalDisk = 3,
+
+        /// <summary>
+        /// Sequential volume kinds. New kinds should take the next free number.
+        /// </summary>
+        VirtualDisk = 4,
+
+        /// <summary>
+        /// Highest current volume kind. The next new kind would be 6.
+        /// </summary>
+        OpticalDrive = 5,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// OSドメインの種別
+    /// </summary>
+
+    public enum DomainType : int
+    {
+
+        /// <summary>
+        /// 不明
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// ワークグループ
+        /// </summary>
+
+        WorkGroup = 1,
+
+        /// <summary>
+        /// ドメイン
+        /// </summary>
+
+        Domain = 2
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 電源切断方式
+    /// </summary>
+
+    [Flags]
+    public enum ESMEventType : int
+    {
+
+        /// <summary>
+        /// Specifies others type.
+        /// </summary>
+
+        Other = 0,
+
+        /// <summary>
+        /// ESMによってリセットを受けた場合
+        /// </summary>
+
+        ESMShutdown = 0x1,
+
+        /// <summary>
+        /// CPU温度異常検出時に回復不可検出情報が生成された場合
+        /// </summary>
+
+        CPUAssert = 0x2,
+
+        /// <summary>
+        /// メモリー温度異常検出時に回復不可検出情報が生成された場合
+        /// </summary>
+
+        MemoryAssert = 0x4
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 製品バージョン情報
+    /// Enum must be a bit flag field(2^n).
+    /// </summary>
+
+    [Flags]
+    public enum EditionLicense : int
+    {
+
+        /// <summary>
+        /// 都度課金
+        /// 利用可能
+        /// ・有償最上位デザイン版。
+        /// ・体験版フロントエンドシステム化版。
+        /// ・体験版デザイン版。
+        /// ・体験版ミドルウェア版。
+        /// </summary>
+
+        None = 0x00,
+
+        /// <summary>
+        /// 試供品。
+        /// 利用可能
+        /// ・試供品フロントエンドシステム化版。
+        /// ・試供品デザイン版。
+        /// ・試供品ミドルウェア版。
+        /// Drop on next generation.
+        /// </summary>
+
+        Unknown = 0x00,
+
+        /// <summary>
+        /// ＶＰＣＣ製品のスターターキット製品
+        /// Drop on next generation.
+        /// </summary>
+
+        VpccStarter = 0x01,
+
+        /// <summary>
+        /// ＶＰＣＣ製品のスタンダード製品
+        /// Drop on next generation.
+        /// </summary>
+
+        VpccStandard = 0x02,
+
+        /// <summary>
+        /// 都度課金
+        /// 利用可能
+        /// ・フロントエンドシステム化版。
+        /// ・体験版基本版。
+        /// </summary>
+
+        Basic = 0x04,
+
+        /// <summary>
+        /// 有償上位版
+        /// 利用可能
+        /// ・デザイン版。
+        /// </summary>
+
+        Standard = 0x08,
+
+        /// <summary>
+        /// 有償最上位版
+        /// </summary>
+
+        Enterprise = 0x10,
+
+        /// <summary>
+        /// 試用版
+        /// Drop on next generation.
+        /// </summary>
+
+        Core = 0x20,
+
+        /// <summary>
+        /// 有償
+        /// 利用可能。
+        /// ・ミドルウェア版。
+        /// </summary>
+
+        Essential = 0x40,
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// リソース状態の集計条件に使用する要素情報
+    /// </summary>
+
+    public enum ElementType : int
+    {
+        /// <summary>
+        /// Values run without gaps from 0 to 131. Add new element kinds at the end so existing
+        /// numbers keep their meaning.
+        /// </summary>
+        Unknown = 0,
+
+        AccessControl = 1,
+
+        AccessLink = 2,
+
+        Acl = 3,
+
+        DevicePort = 4,
+
+        DeviceRouting = 5,
+
+        DeviceVlan = 6,
+
+        DiskArray = 7,
+
+        DiskController = 8,
+
+        DiskPartition = 9,
+
+        DiskVolume = 10,
+
+        DomainDefinition = 11,
+
+        Duplicate = 12,
+
+        EventAction = 13,
+
+        EventActionParameter = 14,
+
+        EventHistory = 15,
+
+        ExtendedParameter = 16,
+
+        GeneralParameter = 17,
+
+        InstalledSoftware = 18,
+
+        IpAddressDefinition = 19,
+
+        License = 20,
+
+        LinkAggregation = 21,
+
+        LoadBalancerGroup = 22,
+
+        Machine = 23,
+
+        MachineDetail = 24,
+
+        ManagementLogHistory = 25,
+
+        Manager = 26,
+
+        NameServerDefinition = 27,
+
+        NetworkDevice = 28,
+
+        NicTeaming = 29,
+
+        Parts = 30,
+
+        PartsGroup = 31,
+
+        PhysicalGroup = 32,
+
+        Policy = 33,
+
+        PolicyAction = 34,
+
+        PolicyParameters = 35,
+
+        PolicySetting = 36,
+
+        Scenario = 37,
+
+        ScenarioImage = 38,
+
+        ServerDefinition = 39,
+
+        ServerGroup = 40,
+
+        Tag = 41,
+
+        UserAccount = 42,
+
+        VirtualNetworkDefinition = 43,
+
+        VlanGroup = 44,
+
+        VolumeGroup = 45,
+
+        PlacementRestriction = 46,
+
+        BatchCollector = 47,
+
+        MachineAccount = 48,
+
+        Protocol = 49,
+
+        DeployHistory = 50,
+
+        SmartGroupCondition = 51,
+
+        TagCloud = 52,
+
+        Sensor = 53,
+
+        SensorGroup = 54,
+
+        MachineSettings = 55,
+
+        MachineProfile = 56,
+
+        ComputerSystemProfile = 57,
+
+        ResourceAllocationBase = 58,
+
+        NetworkProfile = 59,
+
+        StorageProfile = 60,
+
+        HardwarePartsStatus = 61,
+
+        HardwarePartsStatusHistory = 62,
+
+        DatastoreSetting = 63,
+
+        Network = 64,
+
+        VlanDefinition = 65,
+
+        PrivateVlan = 66,
+
+        NetworkSetting = 67,
+
+        ResourcePoolCompound = 68,
+
+        ResourcePool = 69,
+
+        ResourcePoolSetting = 70,
+
+        OperationTarget = 71,
+
+        CustomProfile = 72,
+
+        OsCustomDefinition = 73,
+
+        NetworkCustomDefinition = 74,
+
+        FirstLogonCommand = 75,
+
+        MonitoringProfile = 76,
+
+        MonitoringSetting = 77,
+
+        Role = 78,
+
+        Privilege = 79,
+
+        NotSupportedFeature = 80,
+
+        AliveMonitoringDefinition = 81,
+
+        MachineProfileSetting = 82,
+
+        OsCustomSetting = 83,
+
+        OrganizedDefinition = 84,
+
+        IpAddressPool = 85,
+
+        IpAddressRange = 86,
+
+        ScenarioAccessHistory = 87,
+
+        ServiceProfile = 88,
+
+        MachineAccessHistory = 89,
+
+        DiskPartitionDetail = 90,
+
+        LunSetting = 91,
+
+        TrafficShapingPolicy = 92,
+
+        ScenarioAssignment = 93,
+
+        MonitoringThreshold = 94,
+
+        StoragePool = 95,
+
+        DiskVolumeDetail = 96,
+
+        DiskArrayDetail = 97,
+
+        DatastoreFile = 98,
+
+        RestrictionGroup = 99,
+
+        MachineConfiguration = 100,
+
+        FirewallSetting = 101,
+
+        FirewallProfile = 102,
+
+        PacketFilteringProfile = 103,
+
+        PacketFilteringRule = 104,
+
+        AddressTranslationRule = 105,
+
+        StorageTopology = 106,
+
+        UserPrivileges = 107,
+
+        ServerDependency = 108,
+
+        VirtualTenantNetworkSetting = 109,
+
+        VirtualBridgeDefinition = 110,
+
+        VirtualTenantNetwork = 111,
+
+        CustomProperty = 112,
+
+        DependencySetting = 113,
+
+        CustomSettingProfile = 114,
+
+        DiskArrayPath = 115,
+
+        LogicalDeviceInfo = 116,
+
+        StoragePoolTagSummary = 117,
+
+        DeployFilePermission = 118,
+
+        RouterDefinition = 119,
+
+        RoutingDefinition = 120,
+
+        VirtualNetworkScope = 121,
+
+        OverlayVlanSetting = 122,
+
+        OsServiceSetting = 123,
+
+        OsServiceProfile = 124,
+
+        AccountProfile = 125,
+
+        CustomObject = 126,
+
+        CustomObjectNode = 127,
+
+        CustomObjectParam = 128,
+
+		NetworkTopology = 129,
+
+		ServerDependencyInfo = 130,
+
+        BackupRestoreOptionDetail = 131,
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Encryption Types
+    /// </summary>
+
+    public enum Encryption : int
+    {
+        /// <summary>
+        /// Unknown
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// None
+        /// </summary>
+
+        None = 1,
+
+        /// <summary>
+        /// AES
+        /// </summary>
+
+        AES = 2,
+
+        /// <summary>
+        /// CBC
+        /// </summary>
+
+        CBC = 3,
+
+        /// <summary>
+        /// DES
+        /// </summary>
+
+        DES = 4,
+
+        /// <summary>
+        /// RC4
+        /// </summary>
+
+        RC4 = 5
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Indicator of End Point Type.
+    /// </summary>
+
+    public enum EndPointType : int
+    {
+        /// <summary>
+        /// Unknown
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// Windows
+        /// </summary>
+
+        Windows = 1,
+
+        /// <summary>
+        /// Linux
+        /// </summary>
+
+        Linux = 2,
+
+        /// <summary>
+        /// ESX
+        /// </summary>
+
+        ESX = 3,
+
+        /// <summary>
+        /// HP-UX
+        /// </summary>
+
+        HPUX = 4,
+
+        /// <summary>
+        /// XenServer
+        /// </summary>
+
+        Xen = 5,
+
+        /// <summary>
+        /// BMC
+        /// </summary>
+
+        BMC = 6,
+
+        /// <summary>
+        /// AMT
+        /// </summary>
+
+        AMT = 7
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Specilfies ethernet lane.
+    /// </summary>
+
+    public enum EthernetType : int
+    {
+        /// <summary>
+        /// Specify unknwon lane.
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// Specify automatic resolution lane.
+        /// </summary>
+
+        Auto = 1,
+
+        /// <summary>
+        /// Specify 10Base.
+        /// </summary>
+
+        Ethernet = 2,
+
+        /// <summary>
+        /// Specify 100BaseX.
+        /// </summary>
+
+        FastEthernet = 3,
+
+        /// <summary>
+        /// Specify 1GbE.
+        /// </summary>
+
+        GigabitEthernet = 4,
+
+        /// <summary>
+        /// Specify 10GbE.
+        /// </summary>
+
+        TenGigabitEthernet = 5
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// イベントアクションのジョブの状態を表します。
+    /// </summary>
+
+    public enum EventActionStatus : int
+    {
+        /// <summary>
+        /// Zero, the default for an unset field, reads as Unknown.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Job states are sequential. New states should be appended after Warning.
+        /// </summary>
+        BeforeStart = 1,
+
+        /// <summary>
+        /// Sequential job state.
+        /// </summary>
+        InProcess = 2,
+
+        /// <summary>
+        /// Sequential job state.
+        /// </summary>
+        Success = 3,
+
+        /// <summary>
+        /// Sequential job state.
+        /// </summary>
+        Failure = 4,
+
+        /// <summary>
+        /// Sequential job state.
+        /// </summary>
+        Cancel = 5,
+
+        /// <summary>
+        /// Sequential job state.
+        /// </summary>
+        AbnormalTermination = 6,
+
+        /// <summary>
+        /// Highest current job state. The next new state would be 8.
+        /// </summary>
+        Warning = 7,
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// イベントカテゴリ定義
+    /// </summary>
+
+    public enum EventCategory : int
+    {
+        /// <summary>
+        /// Zero, the default for an unset field, reads as Unknown.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Categories run without gaps from 1 to 39. New ones should be appended after 39.
+        /// </summary>
+        DiskRecoveryFail = 1,
+
+        DiskReplaceFail = 2,
+
+        DiskFail = 3,
+
+        CpuLoadFail = 4,
+
+        MemoryDegenerationFail = 5,
+
+        MemoryFail = 6,
+
+        CpuDegeneracyFail = 7,
+
+        CpuFail = 8,
+
+        TargetDown = 9,
+
+        ServiceFail = 10,
+
+        /// <summary>
+        /// Recovery and failure categories are interleaved by number, not grouped, so no range
+        /// check can separate them.
+        /// </summary>
+        TargetUp = 11,
+
+        RecoveryFromDiskFail = 12,
+
+        RecoveryFromCpuLoadFail = 13,
+
+        RecoveryFromMemoryFail = 14,
+
+        ClusterNodeDown = 15,
+
+        ClusterLanFail = 16,
+
+        CustomizedMachineNotification = 17,
+
+        CustomizedGroupNotification = 18,
+
+        VmServerNotification = 19,
+
+        ShortageMemory = 20,
+
+        RecoveryShortageMemory = 21,
+
+        VmOptimizedPlacementNotification = 22,
+
+        CpuTempFail = 23,
+
+        RecoveryCpuTempFail = 24,
+
+        PredictiveAlertChassisTempFail = 25,
+
+        PredictiveAlertPowerUnitFail = 26,
+
+        PredictiveAlertVoltageFail = 27,
+
+        PredictiveAlertFanCoolingDeviceFail = 28,
+
+        PredictiveAlertRecoveryChassisTempFail = 29,
+
+        PredictiveAlertRecoveryPowerUnitFail = 30,
+
+        PredictiveAlertRecoveryVoltageFail = 31,
+
+        PredictiveAlertRecoveryFanCoolingDeviceFail = 32,
+
+        ClusterNodeUp = 33,
+
+        ClusterLanRecovery = 34,
+
+        NonRecoverableFanCoolingDevice = 35,
+
+        NonRecoverableChassisTemp = 36,
+
+        NonRecoverableVoltage = 37,
+
+        BmcTargetDown = 38,
+
+        /// <summary>
+        /// Highest current category.
+        /// </summary>
+        BmcTargetUp = 39
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// イベントフィルタの項目
+    /// </summary>
+
+    public enum EventFilterType : int
+    {
+        /// <summary>
+        /// Zero, the default for an unset filter, reads as Unknown.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Same number as ConditionTargetType.ProviderType, so a value can be cast between the two
+        /// enums. Changing either side breaks that match.
+        /// </summary>
+        ProviderType = 603,
+
+        /// <summary>
+        /// Same number as ConditionTargetType.JobStatus.
+        /// </summary>
+        JobStatus = 602,
+
+        /// <summary>
+        /// Same number as ConditionTargetType.Confirmed.
+        /// </summary>
+        Confirmed = 604
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Management log history level.
+    /// </summary>
+
+    public enum EventHistoryLevel : int
+    {
+        /// <summary>
+        /// Specifies fatal type message.
+        /// </summary>
+
+        Fatal = -3,
+
+        /// <summary>
+        /// Specifies error type message.
+        /// </summary>
+
+        Error = -2,
+
+        /// <summary>
+        /// Specifies warning type message.
+        /// </summary>
+
+        Warning = -1,
+
+        /// <summary>
+        /// Specifies normal type message.
+        /// </summary>
+
+        Normal = 0,
+
+        /// <summary>
+        /// Specifies detail type message.
+        /// </summary>
+
+        Detail = 1,
+
+        /// <summary>
+        /// Specifies trace type message.
+        /// </summary>
+
+        Trace = 2
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Identifier type.
+    /// </summary>
+
+    public enum EventHistoryNumberType : int
+    {
+        /// <summary>
+        /// Unknown type.
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// Resource event.
+        /// </summary>
+
+        ResourceEvent = 1,
+
+        /// <summary>
+        /// Universal Connector event.
+        /// </summary>
+
+        UniversalConnectorEvent = 2,
+
+        /// <summary>
+        /// System Service event.
+        /// </summary>
+
+        SystemServiceEvent = 3
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 資源更新イベントの通知元
+    /// </summary>
+
+    [Flags]
+    public enum EventHistoryProviderIdType : int
+    {
+        /// <summary>
+        /// 不明なプロバイダから送信されたイベント
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// VMwareプロバイダ
+        /// </summary>
+
+        VMwareProvider = 1,
+
+        /// <summary>
+        /// standalone-esx-Provider
+        /// </summary>
+
+        StandaloneEsxProvider = 1 << 1,
+
+        /// <summary>
+        /// Hyper-Vプロバイダ
+        /// </summary>
+
+        HyperVProvider = 1 << 2,
+
+        /// <summary>
+        /// VM最適配置プロバイダ
+        /// </summary>
+
+        OptimizedPlacement = 1 << 3,
+
+        /// <summary>
+        /// ServerViewM将のSystemMonitorから送信されたイベント
+        /// </summary>
+
+        SystemMonitorEvent = 1 << 4,
+
+        /// <summary>
+        /// ServerViewM将のSystemMonitorから送信された性能情報
+        /// </summary>
+
+        SystemMonitorPerf = 1 << 5,
+
+        /// <summary>
+        /// OOBプロバイダ
+        /// </summary>
+
+        OobManagement = 1 << 6,
+
+
+        /// <summary>
+        /// トラッププロバイダ
+        /// </summary>
+
+        VendorSpecificSNMPTrap = 1 << 7,
+
+        /// <summary>
+        /// OS死活監視プロバイダ
+        /// </summary>
+
+        AliveMonitor = 1 << 8,
+
+        /// <summary>
+        /// OOBプロバイダ
+        /// </summary>
+
+        Indication = 1 << 9,
+
+        /// <summary>
+        /// BMC死活監視プロバイダ
+        /// </summary>
+
+        BmcAliveMonitor = 1 << 10,
+
+        /// <summary>
+        /// その他
+        /// </summary>
+
+        Others = 1 << 30
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Iteration situation.
+    /// </summary>
+
+    [Flags]
+    public enum EventHistorySituation : int
+    {
+        /// <summary>
+        /// Unknown.
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// Specifies finished iteration.
+        /// </summary>
+
+        Finished = 1,
+
+        /// <summary>
+        /// Specifies start iteration.
+        /// </summary>
+
+        Started = 1 << 1,
+
+        /// <summary>
+        /// Specifies completed iteration.
+        /// </summary>
+
+        Completed = 1 << 2,
+
+        /// <summary>
+        /// Specifies warning iteration.
+        /// </summary>
+
+        Warning = 1 << 3,
+
+        /// <summary>
+        /// Specifies error iteration.
+        /// </summary>
+
+        Failed = 1 << 4
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// イベントポリシーの状態
+    /// </summary>
+
+    public enum EventPolicyStatus : int
+    {
+        /// <summary>
+        /// 不明
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// 全て無効
+        /// </summary>
+
+        Off = 1,
+
+        /// <summary>
+        /// 一部有効
+        /// </summary>
+
+        Partial = 2,
+
+        /// <summary>
+        /// 全て有効
+        /// </summary>
+
+        On = 3
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// リソース操作の実行状態を表します。
+    /// </summary>
+
+    public enum ExecuteStatus : int
+    {
+
+        /// <summary>
+        /// 活動状態ではないか、取得できない状態です。
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// 待機状態
+        /// </summary>
+
+        Wait = 1,
+
+        /// <summary>
+        /// 実行中
+        /// </summary>
+
+        InProcess = 2,
+
+        /// <summary>
+        /// 中断
+        /// </summary>
+
+        Abort = 3
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Fixed key strings for extended parameters. Being const, their values are copied into callers
+    /// at compile time, so a change needs those callers rebuilt.
+    /// </summary>
+    public static class ExtendedParameterKey
+    {
+        /// <summary>
+        /// Key text is "VirtualMachine". It matches only if the stored key uses exactly this text.
+        /// </summary>
+        public const string CorrespondingVM = "VirtualMachine";
+        public const string CorrespondingScenario = "VMScenario";
+        public const string VMwareCustomize = "VMwareCustomize";
+    }
+}
+namespace ZenvoNor
+{
+	/// <summary>
+	/// Member names are matched, ignoring case, against the Type attribute of the Format nodes in
+	/// the format XML file. Renaming a member stops its node from being found, and lookups then
+	/// fall back to Default.
+	/// </summary>
+	public enum FileExtensionType : int
+	{
+		/// <summary>
+		/// Specifies no type.
+		/// </summary>
+		Other = 0,
+
+		/// <summary>
+		/// Specifies OVF Format.
+		/// </summary>
+		Ovf = 1,
+
+		/// <summary>
+		/// Specifies OVA Format.
+		/// </summary>
+		Ova = 2,
+
+		/// <summary>
+		/// Specifies Hyper-V Vhd Format.
+		/// </summary>
+		Vhd = 3
+	}
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// ファイルシステムを表します。
+    /// </summary>
+
+    public enum FileSystemType : int
+    {
+        /// <summary>
+        /// 不明なファイルシステムを表します。
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// Rawファイルシステムを表します。
+        /// </summary>
+
+        Raw = 1,
+
+        /// <summary>
+        /// NTFSファイルシステムを表します。
+        /// </summary>
+
+        Ntfs = 2,
+
+        /// <summary>
+        /// FATファイルシステムを表します。
+        /// </summary>
+
+        Fat = 3,
+
+        /// <summary>
+        /// UFSファイルシステムを表します。
+        /// </summary>
+
+        Ufs = 4,
+
+        /// <summary>
+        /// EXT2ファイルシステムを表します。
+        /// </summary>
+
+        Ext2 = 5,
+
+        /// <summary>
+        /// VXFSファイルシステムを表します。
+        /// </summary>
+
+        Vxfs = 6,
+
+        /// <summary>
+        /// GedasファイルシステムではないVXFSのCFSファイルシステムを表します。
+        /// </summary>
+
+        Cfs = 7,
+
+        /// <summary>
+        /// VMWareで使用されているVmdkファイルシステム(専用ISO含む)を表します。
+        /// </summary>
+
+        Vmdk = 8,
+
+        /// <summary>
+        /// Hyper-Vで使用されているVhdファイルシステム(専用ISO含む)を表します。
+        /// </summary>
+
+        Vhd = 9,
+
+        /// <summary>
+        /// FCディスクアレイ上のディスクあるいはパーティションなしのディスク、iSCSIを含むリモートファイルを表します。
+        /// </summary>
+
+        Datastore = 10,
+
+        /// <summary>
+        /// Datastoreで使われるNFSを表します。
+        /// </summary>
+
+        Nfs = 11,
+
+        /// <summary>
+        /// Iso9660ファイルシステムを表します。
+        /// </summary>
+
+        Iso = 12,
+
+        /// <summary>
+        /// Datastoreで使われるCifsを表します。
+        /// </summary>
+
+        Cifs = 13,
+
+        /// <summary>
+        /// VVOLを表します。
+        /// </summary>
+
+        Vvol = 14,
+
+        /// <summary>
+        /// VSANを表します。
+        /// </summary>
+
+        Vsan = 15
+    }
+}
+namespace ZenvoNor
+{
+	/// <summary>
+	/// IaaS Disk Format Types.
+	/// </summary>
+	/// <remarks>
+	/// DiskImageType is included by disk formattype.
+	/// </remarks>
+
+	public enum FormatType : int
+	{
+		/// <summary>
+		/// Specifies no format
+		/// </summary>
+
+		None = 0,
+
+		/// <summary>
+		/// Specifies unknown.
+		/// </summary>
+
+		Unknown = 0,
+
+		/// <summary>
+		/// Specifies Hyper-V vhd format.
+		/// </summary>
+
+		Vhd = 1,
+
+		/// <summary>
+		/// Specifies VMware vmdk format.
+		/// </summary>
+
+		Vmdk = 2,
+
+		/// <summary>
+		///	Specifies VMware lbr format.
+		/// </summary>
+
+		Lbr = 3,
+
+		/// <summary>
+		/// Specifies VMware raw format.
+		/// </summary>
+
+		Raw = 4,
+
+		/// <summary>
+		///	Specifies VMware  lvm format.
+		/// </summary>
+
+		Lvm = 5,
+
+		/// <summary>
+		/// Specifies KVM qcow format.
+		/// </summary>
+
+		Qcow = 6,
+
+		/// <summary>
+		///	Specifies KVM  qcow2 format.
+		/// </summary>
+
+		Qcow2 = 7
+	}
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Translate Options.
+    /// </summary>
+
+    public enum ForwardType : int
+    {
+        /// <summary>
+        /// No translation.
+        /// </summary>
+
+        None = 0,
+
+        /// <summary>
+        /// MAC address translation.
+        /// </summary>
+
+        Mat = 1,
+
+        /// <summary>
+        /// Network address translation.
+        /// </summary>
+
+        Nat = 2
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// ネットワーク機能の種別を表します。
+    /// </summary>
+
+    [Flags]
+    public enum FunctionType : int
+    {
+
+        /// <summary>
+        /// 機能が確定していないことを表します。
+        /// </summary>
+
+        None = 0x00,
+
+        /// <summary>
+        /// 機能が不明であることを表します。
+        /// </summary>
+
+        Unknown = 0x00,
+
+        /// <summary>
+        /// VLANを表します。
+        /// </summary>
+
+        Vlan = 0x01,
+
+        /// <summary>
+        /// パケットフィルタリングを表します。
+        /// </summary>
+
+        Acl = 0x02,
+
+        /// <summary>
+        /// ロードバランスのリアルサーバ機能を表します。
+        /// </summary>
+
+        LoadBalance = 0x4,
+
+        /// <summary>
+        /// ロードバランスのLinuxVirtualServer機能を表します。
+        /// </summary>
+
+        LinuxVirtualServer = 0x8,
+
+        /// <summary>
+        /// ロードバランスのIntersec-VMLB(InternetSecuirty-VmwareLB)を表します。
+        /// </summary>
+
+        InterSecVmlb = 0x10,
+
+        /// <summary>
+        /// iptablesを表します。
+        /// </summary>
+
+        Iptables = 0x20
+    }
+}
+namespace ZenvoNor
+{
+	/// <summary>
+	/// ハードウェアライセンスの一覧
+	/// </summary>
+	[Flags]
+	public enum HardwareLicense : int
+	{
+		/// <summary>
+		/// ライセンスなし。
+		/// </summary>
+		None = 0,
+
+		/// <summary>
+		/// Hardwareライセンス
+		/// </summary>
+		VmsSocket = 1,
+
+		/// <summary>
+		/// 差分クローンライセンス
+		/// </summary>
+		DiffClone = 2,
+
+		/// <summary>
+		/// Bit 2. New licences should take the next power of two, 8, so values can still be
+		/// combined.
+		/// </summary>
+		SoftwareLoadBalancer = 4,
+	}
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Specifies parts state.
+    /// </summary>
+
+    public enum HardwarePartsState : int
+    {
+        /// <summary>
+        /// State is unknown.
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// Running in normal.
+        /// </summary>
+
+        Ready = 1,
+
+        /// <summary>
+        /// Running in some decreased state.
+        /// </summary>
+
+        Degraded_Conditional = 2,
+
+        /// <summary>
+        /// No problem, but deteriorates.
+        /// </summary>
+
+        Degraded = 3,
+
+        /// <summary>
+        /// Now usability is lowered.
+        /// </summary>
+
+        Faulted = 4,
+
+        /// <summary>
+        /// State cannot be verified, usability is lowered.
+        /// </summary>
+
+        Investigate = 5,
+
+        /// <summary>
+        /// DIMM error(SMBIOS only).
+        /// </summary>
+
+        Invalid = 6
+    }
+}
+namespace ZenvoNor
+{
+	/// <summary>
+	/// Hardware状態の名称を定義する。
+	/// Snmptrapのcategory名の先頭に付加される名称
+	/// ※ここに追加する名称は最後に追加するようにしてください（実機登録済みユーザの資産を変更してしまうため）。
+	/// </summary>
+	public enum HardwarePartsStatusName : int
+	{
+		/// <summary>
+		/// その他。
+		/// </summary>
+		Other = 0,
+
+		/// <summary>
+		/// 温度。
+		/// </summary>
+		Temperature = 1,
+
+		/// <summary>
+		/// 電圧。
+		/// </summary>
+		Voltage = 2,
+
+		/// <summary>
+		/// 電流。
+		/// </summary>
+		Current = 3,
+
+		/// <summary>
+		/// ファン。
+		/// </summary>
+		Fan = 4,
+
+		/// <summary>
+		/// 筐体保護センサー。
+		/// </summary>
+		PhysicalSecurity_ChassisIntrusion = 5,
+
+		/// <summary>
+		/// プラットフォームセキュリティ違反検出センサー。
+		/// </summary>
+		PlatformSecurityViolationAttempt = 6,
+
+		/// <summary>
+		/// プロセッサ。
+		/// </summary>
+		Processor = 7,
+
+		/// <summary>
+		/// 電力ユニット情報。
+		/// </summary>
+		PowerSupply = 8,
+
+		/// <summary>
+		/// 電力ユニット。
+		/// </summary>
+		PowerUnit = 9,
+
+		/// <summary>
+		/// CoolingDevice。
+		/// </summary>
+		CoolingDevice = 10,
+
+		/// <summary>
+		/// その他の値単位センサー。
+		/// </summary>
+		OtherUnitsBasedSensor = 11,
+
+		/// <summary>
+		/// メモリ診断エラー情報。
+		/// </summary>
+		Memory = 12,
+
+		/// <summary>
+		/// Driveスロット/ベイ。
+		/// </summary>
+		DriveSlot_Bay = 13,
+
+		/// <summary>
+		/// POST Memory Resize。
+		/// </summary>
+		POSTMemoryResize = 14,
+
+		/// <summary>
+		/// POST Errors。
+		/// </summary>
+		POSTError = 15,
+
+		/// <summary>
+		/// Event logging。
+		/// </summary>
+		EventLogging = 16,
+
+		/// <summary>
+		/// Watch dog1。
+		/// </summary>
+		Watchdog1 = 17,
+
+		/// <summary>
+		/// システムイベントログ。
+		/// </summary>
+		SystemEvent = 18,
+
+		/// <summary>
+		/// Critical interrupt。
+		/// </summary>
+		CriticalInterrupt = 19,
+
+		/// <summary>
+		/// Button/Switches。
+		/// </summary>
+		ButtonSwitch = 20,
+
+		/// <summary>
+		/// Module/Board(存在検出)。
+		/// </summary>
+		ModuleBoard_Missing = 21,
+
+		/// <summary>
+		/// Microcontroller/Coprocessor。
+		/// </summary>
+		Microcontroller_Coprocessor = 22,
+
+		/// <summary>
+		/// AddinCard。
+		/// </summary>
+		AddinCard = 23,
+
+		/// <summary>
+		/// FRU/シャーシ情報。
+		/// </summary>
+		Chassis = 24,
+
+		/// <summary>
+		/// Chip Set。
+		/// </summary>
+		ChipSet = 25,
+
+		/// <summary>
+		/// Other FRU。
+		/// </summary>
+		OtherFRU = 26,
+
+		/// <summary>
+		/// Cable/Interconnect。
+		/// </summary>
+		CableInterconnect = 27,
+
+		/// <summary>
+		/// Terminator。
+		/// </summary>
+		Terminator = 28,
+
+		/// <summary>
+		/// System Boot/Restart Initiated。
+		/// </summary>
+		SystemBootInitiated = 29,
+
+		/// <summary>
+		/// Boot Error。
+		/// </summary>
+		BootError = 30,
+
+		/// <summary>
+		/// OS Boot。
+		/// </summary>
+		OSBoot = 31,
+
+		/// <summary>
+		/// OS Stop/Shut down。
+		/// </summary>
+		OSCriticalStop = 32,
+
+		/// <summary>
+		/// SlotConnector。
+		/// </summary>
+		SlotConnector = 33,
+
+		/// <summary>
+		/// System ACPI Power State。
+		/// </summary>
+		SystemACPIPowerState = 34,
+
+		/// <summary>
+		/// Watchdog Timer。
+		/// </summary>
+		WatchdogTimer = 35,
+
+		/// <summary>
+		/// Flat Alert。
+		/// </summary>
+		PlatformAlert = 36,
+
+		/// <summary>
+		/// Entity Presence。
+		/// </summary>
+		EntityPresenceInformation = 37,
+
+		/// <summary>
+		/// Monitor ASIC/IC。
+		/// </summary>
+		Monitor_ASIC_IC = 38,
+
+		/// <summary>
+		/// LAN。
+		/// </summary>
+		LAN = 39,
+
+		/// <summary>
+		/// Management Subsystem Health。
+		/// </summary>
+		ManagementSubsystemHealth = 40,
+
+		/// <summary>
+		/// Battery Voltage。
+		/// </summary>
+		Battery = 41,
+
+		/// <summary>
+		/// Session Audit。
+		/// </summary>
+		Session = 42,
+
+		/// <summary>
+		/// Version Change。
+		/// </summary>
+		VersionChange = 43,
+
+		/// <summary>
+		/// FRU状態。
+		/// </summary>
+		FRUState = 44,
+
+		/// <summary>
+		/// OEM Sensor。
+		/// </summary>
+		OEMSensor = 45,
+
+		/// <summary>
+		/// クラスタLAN情報(類似情報を併記)。
+		/// </summary>
+		ClusterLan = 46,
+
+		/// <summary>
+		/// クラスタノード情報(類似情報を併記)。
+		/// </summary>
+		ClusterNode = 47,
+
+		/// <summary>
+		/// コネクション状態。
+		/// </summary>
+		ConnectionState = 48,
+
+		/// <summary>
+		/// CPU障害情報(類似情報を併記)。
+		/// </summary>
+		Cpu = 49,
+
+		/// <summary>
+		/// CPU使用率状態(類似情報を併記)。
+		/// </summary>
+		CpuUsage = 50,
+
+		/// <summary>
+		/// CPU縮退情報(類似情報を併記)。
+		/// </summary>
+		CpuDegeneracy = 51,
+
+		/// <summary>
+		/// CPU負荷情報(類似情報を併記)。
+		/// </summary>
+		CpuLoad = 52,
+
+		/// <summary>
+		/// 稼働状態（ノード全体）。
+		/// </summary>
+		DeadOrAlive = 53,
+
+		/// <summary>
+		/// Disk障害情報(類似情報を併記)。
+		/// </summary>
+		Disk = 54,
+
+		/// <summary>
+		/// Diskリカバリ情報(類似情報を併記)。
+		/// </summary>
+		DiskRecovery = 55,
+
+		/// <summary>
+		/// Diskリプレース回復情報(類似情報を併記)。
+		/// </summary>
+		DiskReplace = 56,
+
+		/// <summary>
+		/// HeartBeat。
+		/// </summary>
+		HeartbeatState = 57,
+
+		/// <summary>
+		/// Memory状態。
+		/// </summary>
+		MemoryUsage = 58,
+
+		/// <summary>
+		/// Memory縮退情報(類似情報を併記)。
+		/// </summary>
+		MemoryDegeneration = 59,
+
+		/// <summary>
+		/// ネットワーク状態。
+		/// </summary>
+		NetworkConnectivity = 60,
+
+		/// <summary>
+		/// NIC状態。
+		/// </summary>
+		NetworkInterface = 61,
+
+		/// <summary>
+		/// ノード情報（限定）。
+		/// </summary>
+		Node = 62,
+
+		/// <summary>
+		/// Power状態。
+		/// </summary>
+		PowerState = 63,
+
+		/// <summary>
+		/// 操作ログ。
+		/// </summary>
+		Resources_VM = 64,
+
+		/// <summary>
+		/// ストレージパス監視。
+		/// </summary>
+		StoragePathConnectivity = 65,
+
+		/// <summary>
+		/// ping。
+		/// </summary>
+		PingState = 66,
+
+		/// <summary>
+		/// Port死活。
+		/// </summary>
+		PortConnectivity = 67,
+
+		/// <summary>
+		/// サービス状態。
+		/// </summary>
+		AliveMonitoringState = 68,
+
+		/// <summary>
+		/// OS死活。
+		/// </summary>
+		OSStatus = 69,
+
+		/// <summary>
+		/// ディスク使用率。
+		/// </summary>
+		DiskAccess = 70,
+
+		/// <summary>
+		/// URUPhysicalDevice。
+		/// </summary>
+		URU_PhysicalDevice = 71,
+
+		/// <summary>
+		/// URULogicalDrive。
+		/// </summary>
+		URU_LogicalDrive = 72,
+
+		/// <summary>
+		/// URURaidController。
+		/// </summary>
+		URU_RaidController = 73,
+
+		/// <summary>
+		/// URUBattery。
+		/// </summary>
+		URU_Battery = 74,
+
+		/// <summary>
+		/// URUEnclosure。
+		/// </summary>
+		URU_Enclosure = 75,
+
+		/// <summary>
+		/// ESMによるシャットダウン。
+		/// </summary>
+		VMServer = 76,
+
+		/// <summary>
+		/// RMCPプロトコルによる稼働状態（システム全体）。
+		/// </summary>
+		RmcpPingState = 77,
+
+		/// <summary>
+		/// IPMIプロトコルによる電源状態。
+		/// </summary>
+		IpmiState = 78,
+
+		/// <summary>
+		/// BMC OS死活監視。
+		/// </summary>
+		BmcAliveMonitoringState = 79
+	}
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 機器状態
+    /// </summary>
+
+    public enum HardwareStatus : int
+    {
+
+        /// <summary>
+        /// 不明
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// 稼動中
+        /// </summary>
+
+        Ready = 1,
+
+        /// <summary>
+        /// 故障発生中
+        /// </summary>
+
+        Faulted = 2,
+
+        /// <summary>
+        /// ハードウェア稼動中、管理情報稼動中、ハードウェア警告発生中
+        /// </summary>
+
+        Degraded = 3
+
+    }
+}
+namespace ZenvoNor
+{
+    /// <summary>
+    /// ネットワーク参照方式
+    /// </summary>
+
+    public enum HostnameType : int
+    {
+
+        /// <summary>
+        /// 不明
+        /// </summary>
+
+        Unknown = 0,
+
+        /// <summary>
+        /// IPアドレス(IPv4)
+        /// </summary>
+
+        IPv4 = 1,
+
+        /// <summary>
+        /// IPアドレス(IPv6)
+        /// </summary>
+
+        IPv6 = 2,
+
+        /// <summary>
+        /// DNS名(完全修飾ドメイン名)
+        /// </summary>
+
+        FQDN = 3,
+
+        /// <summary>
+        /// DNS名
+        /// </summary>
+
+        HostName = 4
+
+    }
+}

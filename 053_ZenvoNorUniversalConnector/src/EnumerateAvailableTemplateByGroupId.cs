@@ -1,0 +1,80 @@
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.ConfigurationManagement.Dao;
+using ZenvoNor.ConfigurationManagement.QueryCondition;
+using ZenvoNor.ConfigurationManagement.QueryCondition.Order;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ZenvoNor.UniversalConnector
+{
+
+    /// <summary>
+    /// Lists the templates available to a server group, merged across its resource pools without
+    /// duplicates.
+    /// </summary>
+    internal class EnumerateAvailableTemplateByGroupId : OperationContract<IEnumerable<SoftwareDetail>>
+    {
+        protected override UserAccountType Authority
+        {
+            get { return UserAccountType.Operator; }
+        }
+
+        private string GroupIdKey = "groupIdKey";
+        private Guid serverGroupId;
+
+        public EnumerateAvailableTemplateByGroupId(Guid groupId)
+        {
+            this.ParameterList[GroupIdKey] = groupId;
+            this.serverGroupId = groupId;
+        }
+
+        protected override IEnumerable<SoftwareDetail> InvokeImpl()
+        {
+            Logger.DebugLogging(DLevel.TRACE, "group         : " + serverGroupId);
+
+            List<SoftwareDetail> resultList = new List<SoftwareDetail>();
+
+            using (Transaction session = Cmdb.Default.GetTransaction())
+            {
+                ServerGroup serverGroupDao = session.GetDao<ServerGroup>();
+                ServerGroup serverGroup = serverGroupDao.Read(this.serverGroupId);
+                if (serverGroup == null)
+                {
+                    // This overload treats the second argument as the parameter name, so the
+                    // message format placeholder is not filled in.
+                    throw new ArgumentException(Resource.ArgumentExceptionMessageSpecifyNotFound, "Group");
+                }
+
+                IEnumerable<ResourcePoolCompound> rpList = ResourcePoolCompound.Enumerate(serverGroup);
+                // A group with no resource pools falls back to the templates returned for
+                // Guid.Empty.
+                if (rpList.Count() != 0)
+                {   // 関連付いたリソースプールがある場合
+                    foreach (ResourcePoolCompound rp in rpList)
+                    {
+                        Logger.DebugLogging(DLevel.TRACE, "resource pool : " + rp.Identifier );
+                        SoftwareDetail[] info = Scenario.EnumerateSoftwareDetailByResourcePoolCompound(rp.Identifier);
+                        for (int index = 0; index < info.Length; index++)
+                        {
+                            // 同じテンプレートが存在しない場合のみ追加
+                            if (resultList.Exists((e) => { return e.Identifier == info[index].Identifier; }) == false)
+                            {   // まだ存在しなければ追加
+                                resultList.Add(info[index]);
+                            }
+                        }
+                    }
+                }
+                else
+                {   // 関連付いたリソースプールがない場合
+                    resultList.AddRange(Scenario.EnumerateSoftwareDetailByResourcePoolCompound(Guid.Empty ));
+                }
+            }
+
+            return resultList;
+        }
+    }
+
+}

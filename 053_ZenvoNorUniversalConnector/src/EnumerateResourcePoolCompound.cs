@@ -1,0 +1,24 @@
+using ZenvoNor.Model;
+using ZenvoNor.DataAccess;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.UniversalConnector;
+
+namespace ZenvoNor.UniversalConnector
+{
+	/// <summary>
+	/// Returns every pool compound, with no filtering by group or parent.
+	/// </summary>
+	internal class EnumerateResourcePoolCompound : OperationContract<ResourcePoolCompoundCollection>
+	{
+		protected override UserAccountType Authority { get { return UserAccountType.User; } }
+
+		public EnumerateResourcePoolCompound()
+		{
+		}
+
+		protected override ResourcePoolCompoundCollection InvokeImpl()
+		{
+			return  DataAccessBase<ResourcePoolCompound, ResourcePoolCompoundCollection>.Enumerate();
+		}	
+	}
+}

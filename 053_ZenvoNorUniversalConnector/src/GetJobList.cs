@@ -1,0 +1,633 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Runtime.Serialization;
+using ZenvoNor.Common;
+using ZenvoNor.Common.Event;
+using ZenvoNor.ConfigurationManagement.Dao;
+using ZenvoNor.Core;
+using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;
+using Resource = ZenvoNor.UniversalConnector.Properties.Resources;
+
+namespace ZenvoNor.UniversalConnector
+{
+    #region 処理グループ情報取得結果クラス
+
+    /// <summary>
+    /// 処理グループ情報取得結果クラスです。
+    /// </summary>
+    [DataContract]
+    public class GroupInfo
+    {
+        #region プロパティ
+
+        /// <summary>
+        /// 処理グループ名プロパティです。
+        /// </summary>
+        /// <value>処理グループ名</value>
+        [DataMember]
+        public string Name
+        {
+            get { return this.name; }
+            set { this.name = value; }
+        }
+
+        /// <summary>
+        /// ポリシ定義名です。
+        /// </summary>
+        /// <value>ポリシ定義名</value>
+        [DataMember]
+        public string PolicyName
+        {
+            get { return this.policyName; }
+            set { this.policyName = value; }
+        }
+
+        /// <summary>
+        /// ポリシ定義名リストです。
+        /// </summary>
+        /// <value>ポリシ定義名リスト</value>
+        [DataMember]
+        public List<string> PolicyNameList
+        {
+            // The list is created on first read, so callers never see null unless it is set to
+            // null explicitly.
+            get { return this.policyNameList ?? (this.policyNameList = new List<string>()); }
+            set { this.policyNameList = value; }
+        }
+
+        /// <summary>
+        /// 処理グループ情報プロパティです。
+        /// </summary>
+        /// <value>処理グループ情報</value>
+        [DataMember]
+        public ReadOnlyCollection<GroupInfo> SubgroupInfo
+        {
+            get { return this.groupInfo; }
+            set { this.groupInfo = value; }
+        }
+
+        /// <summary>
+        /// プロセス擬装対象区分
+        /// </summary>        
+        [DataMember]
+        public ServerGroupSubType SubType { get; set; }
+
+        #endregion
+
+        #region メンバ変数
+
+        /// <summary>
+        /// 処理グループ名
+        /// </summary>
+        private string name;
+
+        /// <summary>
+        /// ポリシー定義名
+        /// </summary>
+        private string policyName;
+
+        /// <summary>
+        /// ポリシー名リストプロパティメンバ変数です
+        /// </summary>
+        private List<string> policyNameList;
+        
+        /// <summary>
+        /// 処理グループ情報
+        /// </summary>
+        private ReadOnlyCollection<GroupInfo> groupInfo;
+
+        #endregion
+
+        /// <summary>
+        /// 処理グループ情報取得結果用クラスのコンストラクタです。
+        /// </summary>
+        /// <param name="subgroupInfo">GroupInfo</param>
+        public GroupInfo(Collection<GroupInfo> subgroupInfo)
+        {
+            // The caller's collection is wrapped, not copied, so later changes to it show through
+            // SubgroupInfo; a null argument makes the ReadOnlyCollection constructor throw.
+            this.groupInfo = new ReadOnlyCollection<GroupInfo>(subgroupInfo);
+           
+        }
+    }
+
+    #endregion
+   #region ジョブ情報取得結果クラス
+
+    /// <summary>
+    /// ジョブ情報取得結果クラスです。
+    /// </summary>
+    [DataContract]
+    public class JobInfo
+    {
+        #region メンバ
+        /// <summary>
+        /// ジョブ識別子
+        /// </summary>
+        private string jobId;
+
+        /// <summary>
+        /// ジョブ名称
+        /// </summary>
+        private string name;
+
+        /// <summary>
+        /// ジョブのパラメータ
+        /// </summary>
+        private Dictionary<string, object> parameter;
+
+        /// <summary>
+        /// 集約ジョブフラグ（同期フラグ）
+        /// </summary>
+        private bool type;
+
+        /// <summary>
+        /// ジョブ開始日時
+        /// </summary>
+        private DateTime startTime;
+
+        /// <summary>
+        /// 現在のフェーズ
+        /// </summary>
+        private string phase;
+
+        /// <summary>
+        /// 処理の状態
+        /// </summary> 
+        private string summary;
+
+        /// <summary>
+        /// 進捗度
+        /// </summary>
+        private int progress;
+
+        /// <summary>
+        /// 発生した例外
+        /// </summary>
+        private string happenedException;
+
+        /// <summary>
+        /// 処理結果が存在するかどうかのフラグ
+        /// </summary>
+        private bool resulted;
+
+        /// <summary>
+        /// ジョブステータス
+        /// </summary>
+        private EventActionStatus status;
+        #endregion
+        #region プロパティ
+
+        /// <summary>
+        /// ジョブ識別子プロパティです。
+        /// </summary>
+        /// <value>ジョブ識別子</value>
+        [DataMember]
+        public string JobId
+        {
+            get
+            {
+                return this.jobId;
+            }
+
+            set
+            {
+                this.jobId = value;
+            }
+        }
+
+        /// <summary>
+        /// ジョブ名プロパティです。
+        /// </summary>
+        /// <value>ジョブ名</value>
+        [DataMember]
+        public string Name
+        {
+            get
+            {
+                return this.name;
+            }
+
+            set
+            {
+                this.name = value;
+            }
+        }
+
+        /// <summary>
+        /// パラメータプロパティです。
+        /// </summary>
+        /// <value>パラメータ</value>
+        [DataMember]
+        public Dictionary<string, object> Parameter
+        {
+            get
+            {
+                return this.parameter;
+            }
+
+            set
+            {
+                this.parameter = value;
+            }
+        }
+
+        /// <summary>
+        /// ジョブ種別プロパティです。
+        /// </summary>
+        /// <value>ジョブ種別</value>
+        [DataMember]
+        public bool Type
+        {
+            get
+            {
+                return this.type;
+            }
+
+            set
+            {
+                this.type = value;
+            }
+        }
+
+        /// <summary>
+        /// ジョブ開始日時プロパティです。
+        /// </summary>
+        /// <value>ジョブ開始日時</value>
+        [DataMember]
+        public DateTime StartTime
+        {
+            get
+            {
+                return this.startTime;
+            }
+
+            set
+            {
+                this.startTime = value;
+            }
+        }
+
+        /// <summary>
+        /// 処理の状態プロパティです。
+        /// </summary>
+        /// <value>処理の状態</value>
+        [DataMember]
+        public string Summary
+        {
+            get
+            {
+                return this.summary;
+            }
+
+            set
+            {
+                this.summary = value;
+            }
+        }        
+
+        /// <summary>
+        /// 現在フェーズプロパティです。
+        /// </summary>
+        /// <value>現在のフェーズ</value>
+        [DataMember]
+        public string Phase
+        {
+            get
+            {
+                return this.phase;
+            }
+
+            set
+            {
+                this.phase = value;
+            }
+        }
+
+        /// <summary>
+        /// 進捗度プロパティです。
+        /// </summary>
+        /// <value>進捗度</value>
+        [DataMember]
+        public int Progress
+        {
+            get
+            {
+                return this.progress;
+            }
+
+            set
+            {
+                this.progress = value;
+            }
+        }
+
+        /// <summary>
+        /// 発生した例外プロパティです。
+        /// </summary>
+        /// <value>発生した例外</value>
+        [DataMember]
+        public string HappenedException
+        {
+            get
+            {
+                return this.happenedException;
+            }
+
+            set
+            {
+                this.happenedException = value;
+            }
+        }
+
+        /// <summary>
+        /// 処理結果が存在するかどうかのフラグプロパティです。
+        /// </summary>
+        /// <value>処理結果が存在するかどうかのフラグ</value>
+        [DataMember]
+        public bool Resulted
+        {
+            get
+            {
+                return this.resulted;
+            }
+
+            set
+            {
+                this.resulted = value;
+            }
+        }
+
+        /// <summary>
+        /// アクション管理管理情報
+        /// ジョブステータスプロパティです。
+        /// </summary>
+        /// <value>ジョブステータス</value>
+        [DataMember]
+        public EventActionStatus Status
+        {
+            get
+            {
+                //※標準で中断状態の取得が返されて無いため、エラーとして返す。
+                if (this.status == EventActionStatus.Suspended)
+                {
+                    return EventActionStatus.Error;
+                }
+                return this.status;
+            }
+
+            set
+            {
+                this.status = value;
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// コンストラクタです。
+        /// </summary>
+        /// <param name="parameter">パラメータリスト</param>
+        public JobInfo(Dictionary<string, object> parameter)
+        {
+            this.parameter = parameter;
+        }
+    }
+
+    #endregion
+
+    #region フィルタ機能 登録
+
+    /// <summary>
+    /// イベント機能 登録契約クラスです。
+    /// </summary>
+    class RegisterFilter : JobOperation<string>
+    {
+        /// <summary>
+        /// コンストラクタです。
+        /// </summary>
+        public RegisterFilter()
+            : base()
+        {
+        }
+
+        /// <summary>
+        /// 契約情報が用いるUserAccountTypeを取得します。
+        /// </summary>
+        /// <value>システム</value>
+        protected override UserAccountType Authority
+        {
+            get { return UserAccountType.System; }
+        }
+
+        /// <summary>
+        /// ジョブの中から処理する内容を指した作業順序情報への参照を取得します。
+        /// </summary>
+        /// <returns><see cref="ActionOrder"/>クラスの配列</returns>
+        protected override ActionOrder[] GetActionOrder()
+        {
+            // The order is built with an empty identifier and index 0, and runs under the
+            // IndicationReceived condition.
+            ActionOrder registerFilterOrder = ActionOrder.IndicationRegisterFilterOrder(Guid.Empty, 0);
+            registerFilterOrder.Condition = PolicyActionCondition.IndicationReceived.ToString();
+            return new ActionOrder[] { registerFilterOrder };
+        }
+
+        /// <summary>
+        /// ジョブを実行し、結果を取得します。
+        /// </summary>
+        /// <param name="job">結果を取得するジョブ</param>
+        /// <returns>ジョブ結果のオブジェクト</returns>
+        protected override string GetResult(Job job)
+        {
+            // In synchronous mode the first action frame's exception is rethrown to the caller;
+            // asynchronous callers only get the job id and must read the outcome from the job.
+            if (IsSync && job.GetActionFrame().Length > 0)
+            {
+                Exception e = job.GetActionFrame()[0].HappenedException;
+                if (e != null)
+                {
+                    // Rethrowing with "throw e" resets the stack trace to this point.
+                    throw e;
+                }
+            }
+            return job.JobId;
+        }
+    }
+
+    #endregion
+
+    #region 指定フィルタ機能 削除
+
+    /// <summary>
+    /// イベント機能 削除契約クラスです。
+    /// 指定監視対象のフィルタ機能を削除するために使用します。
+    /// </summary>
+    class UnregisterFilter : JobOperation<string>
+    {
+        /// <summary>
+        /// 指定監視対象
+        /// </summary>
+        private string mngTarget;
+
+
+        /// <summary>
+        /// コンストラクタです。
+        /// </summary>
+        public UnregisterFilter(string mngtarget)
+            : base()
+        {
+            mngTarget = mngtarget;
+        }
+
+        /// <summary>
+        /// 契約情報が用いるUserAccountTypeを取得します。
+        /// </summary>
+        /// <value>システム</value>
+        protected override UserAccountType Authority
+        {
+            get { return UserAccountType.System; }
+        }
+
+        /// <summary>
+        /// ジョブの中から処理する内容を指した作業順序情報への参照を取得します。
+        /// </summary>
+        /// <returns><see cref="ActionOrder"/>クラスの配列</returns>
+        protected override ActionOrder[] GetActionOrder()
+        {
+            ActionOrder unregisterFilterOrder = ActionOrder.IndicationUnregisterFilterOrder(Guid.Empty, 0, mngTarget);
+            // The target is appended to the description and logged only when given; a null or
+            // empty target still builds the order.
+            if (!String.IsNullOrEmpty(mngTarget))
+            {
+                logParameter = mngTarget;
+                unregisterFilterOrder.Description += String.Format(CultureInfo.CurrentCulture, " ({0})", mngTarget);
+            }
+            unregisterFilterOrder.Condition = PolicyActionCondition.IndicationReceived.ToString();
+            return new ActionOrder[] { unregisterFilterOrder };
+        }
+
+        /// <summary>
+        /// ジョブを実行し、結果を取得します。
+        /// </summary>
+        /// <param name="job">結果を取得するジョブ</param>
+        /// <returns>ジョブ結果のオブジェクト</returns>
+        protected override string GetResult(Job job)
+        {
+            if (IsSync && job.GetActionFrame().Length > 0)
+            {
+                Exception e = job.GetActionFrame()[0].HappenedException;
+                if (e != null)
+                {
+                    throw e;
+                }
+            }
+            return job.JobId;
+
+        }
+    }
+
+    #endregion
+
+    #region SELクリア
+
+    /// <summary>
+    /// SELクリア契約クラスです。
+    /// </summary>
+    class ClearSELRecord : JobOperation<string>
+    {
+        /// <summary>
+        /// サーバ識別子パラメータキー
+        /// </summary>
+        const string MachineIdentifierParamKey = "machineIdentifier";
+
+        /// <summary>
+        /// サーバ存在チェック失敗時メッセージの文言キー
+        /// </summary>
+        const string MachineNotFoundResourceKey = "ArgumentExceptionMessageServerNotFound";
+
+        #region プロパティ
+
+        /// <summary>
+        /// 契約情報が用いるUserAccountTypeを取得します。
+        /// </summary>
+        /// <value>State</value>
+        protected override UserAccountType Authority
+        {
+            get { return UserAccountType.State; }
+        }
+
+        #endregion
+
+
+        #region メソッド
+
+        #region コンストラクタ
+
+        /// <summary>
+        /// 操作コントラクトのコンストラクタです。
+        /// </summary>
+        /// <param name="machineIdentifier">サーバ識別子</param>
+        public ClearSELRecord(Guid machineIdentifier)
+            : base()
+        {
+            ParameterList[MachineIdentifierParamKey] = machineIdentifier;
+        }
+
+        #endregion
+
+        #region 作業順序情報取得
+
+        /// <summary>
+        /// ジョブの中から処理する内容を指した指したActionOrderへの参照を取得します。
+        /// </summary>
+        /// <returns>ActionOrderクラスの配列</returns>
+        protected override ActionOrder[] GetActionOrder()
+        {
+            Guid targetMachineIdentifier = (Guid)ParameterList[MachineIdentifierParamKey];
+
+            // 対象情報取得
+            Model.Machine targetMachine = null;
+            // The machine must exist when the order is built, so an unknown identifier fails
+            // before any job runs.
+            using (ConfigurationManagement.Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                var machineDao = transaction.GetDao<Machine>();
+                targetMachine = machineDao.Read(targetMachineIdentifier);
+                if (targetMachine == null)
+                {
+                    throw new ArgumentException(GetLocalizedMessage(MachineNotFoundResourceKey));
+                }
+            }
+
+            // SEL削除オーダ作成
+            ActionOrder order = ActionOrder.ClearSELRecordOrder(Guid.Empty, 0, targetMachine);
+            order.Description += String.Format(Culture, " ({0})", targetMachine.Name);
+
+            return new ActionOrder[] { order };
+        }
+
+        #endregion
+
+        #region ジョブ結果の取り出し
+
+        /// <summary>
+        /// ジョブを実行し、結果を取得します。
+        /// </summary>
+        /// <param name="job">結果を取得するジョブ</param>
+        /// <returns>ジョブ結果のオブジェクト</returns>
+        protected override String GetResult(Job job)
+        {
+            // No exception is rethrown here even in synchronous mode, unlike the filter jobs;
+            // errors appear only in the job state.
+            return job.JobId;
+        }
+
+        #endregion
+
+
+        #endregion
+    }
+    #endregion
+}

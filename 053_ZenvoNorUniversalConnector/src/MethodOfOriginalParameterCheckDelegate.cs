@@ -1,0 +1,11 @@
+using ZenvoNor.Framework.Exceptions;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.UniversalConnector
+{
+    /// <summary>
+    /// パラメータ指定チェックDelegate
+    /// </summary>
+    /// <param name="errParameterName">パラメータ名</param>
+    public delegate void MethodOfOriginalParameterCheckDelegate(ref string errParameterName);
+}

@@ -1,0 +1,31 @@
+using ZenvoNor.Model;
+using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Logics;
+using ZenvoNor.WebConnector.Models;
+using ZenvoNor.WebConnector.Models.Responses.v20141225;
+using ZenvoNor.WebConnector.Models.Validator;
+using ZenvoNor.WebConnector.Utils;
+using Req = ZenvoNor.WebConnector.Models.Requests.v20141225;
+
+namespace ZenvoNor.WebConnector.Api.DiskVolumes
+{
+    [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20160708)]
+    internal partial class UpdateDiskVolumeProperty : WebOperationBase<DiskVolume>
+    {
+        public string DiskArray { get; set; }
+        public string SerialNumber { get; set; }
+        public string DiskVolume { get; set; }
+        /// <summary>
+        /// Named Request so the base class can find and dump it by reflection.
+        /// </summary>
+        public Req.UpdateDiskVolumeProperty Request { get; set; }
+
+        public UpdateDiskVolumeProperty(string diskArray, string diskVolume, string serialNumber, Req.UpdateDiskVolumeProperty req)
+        {
+            DiskArray = diskArray;
+            DiskVolume = diskVolume;
+            SerialNumber = serialNumber;
+            Request = req;
+        }
+    }
+}

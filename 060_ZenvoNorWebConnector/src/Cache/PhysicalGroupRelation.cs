@@ -1,0 +1,11 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.WebConnector.Cache
+{
+    /// <summary>
+    /// Cache type with no added members; the generic base pairs the model type with its DAO type.
+    /// </summary>
+    class PhysicalGroupRelation : CmdbCache<ZenvoNor.Model.PhysicalGroupRelation, ConfigurationManagement.Dao.PhysicalGroupRelation>
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.WebConnector.Models.Base
+{
+    [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [CollectionDataContract(Name = "StringCollection", Namespace = "ZenvoNor.WebConnector.Models.Base", ItemName = "String")]
+    [DebuggerStepThrough]
+    public class StringCollection : List<string>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenvoNor.WebConnector.Models.Responses.v20110902
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.Runtime.Serialization.CollectionDataContractAttribute(Name = "ResourcePoolCompounds", Namespace = "ZenvoNor.WebConnector.Models.Responses.v20110902", ItemName = "ResourcePoolCompound")]
+    public class ResourcePoolCompounds : System.Collections.Generic.List<ResourcePoolCompound>
+    {
+
+    }
+}

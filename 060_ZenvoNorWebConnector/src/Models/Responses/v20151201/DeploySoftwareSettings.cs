@@ -1,0 +1,4 @@
+using System.Xml.Serialization;
+
+namespace ZenvoNor.WebConnector.Models.Responses.v20151201 {
+}

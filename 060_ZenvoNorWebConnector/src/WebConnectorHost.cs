@@ -1,0 +1,52 @@
+using System;
+using System.ServiceModel;
+using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Logger;
+
+namespace ZenvoNor.WebConnector {
+	public class WebConnectorHost {
+		private static ILogger logger = LogManager.Default.Get();
+		private static ServiceHost Instance;
+
+		public static bool Start() {
+			logger.Info("Starting WebConnector...");
+			try {
+				// The endpoints and base addresses come from the service configuration. The host
+				// is opened before Config is initialized, so configuration is loaded only once the
+				// host is listening.
+				Instance = new ServiceHost(typeof (WebConnectorServer));
+				Instance.Open();
+				Config.Default.Initialize();
+				foreach (var address in Instance.BaseAddresses) {
+					logger.Info("WebConnector started on {0}", address);
+				}
+				return true;
+			} catch (InvalidOperationException ioex) {
+				logger.Error("WebConnector disabled. ({0})", ioex.Message);
+				Instance = null;
+				return false;
+			} catch (Exception ex) {
+				logger.Exception(ex, "Failed to start WebConnector.");
+				return false;
+			}
+		}
+
+		public static void Stop() {
+			if (Instance == null)
+				return;
+			logger.Info("Stopping WebConnector.");
+			try {
+				// Calling Close on a faulted host throws, so Abort is used instead.
+				if (Instance.State != CommunicationState.Faulted) {
+					Instance.Close();
+				} else {
+					Instance.Abort();
+				}
+				Instance = null;
+				logger.Info("WebConnector stopped.");
+			} catch (Exception ex) {
+				logger.Exception(ex, "Failed to stop WebConnector.");
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ZenvoNor.Model {
+    using System.Collections.Generic;
+
+    [System.CodeDom.Compiler.GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Runtime.Serialization.CollectionDataContractAttribute(Name = "DeviceVlanCollection", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model", ItemName = "DeviceVlan")]
+    public class DeviceVlanCollection : List<DeviceVlan> {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Web;
+
+public partial class Operating_CategoryTab_CategoryResourcePool : TALTANORPage
+{
+    /// <summary>
+    /// No server-side work; the page body comes only from markup.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+    }
+}

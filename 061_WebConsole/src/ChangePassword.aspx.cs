@@ -1,0 +1,20 @@
+using System;
+using System.Web;
+using WebConsole.Business;
+using WebConsole.Business.Auth;
+using WebConsole.Web.Util;
+using ZenvoNor.Common;
+using ZenvoNor.Model;
+
+public class Control_User_ChangePassword : TALTANORPage
+{
+    /// <summary>
+    /// Page load.
+    /// </summary>
+    /// <param name="sender">sender</param>
+    /// <param name="e">e</param>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using log4net;
+using ZenvoNor.Model;
+using WebConsole.Serialize;
+using WebConsole.Business;
+using WebConsole.Data;
+using WebConsole.Data.DAO;
+using WebConsole.Web.Util;
+
+public partial class Control_ManagerList : TALTANORPage
+{
+    /// <summary>
+    /// Nothing runs on load.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+    }
+}

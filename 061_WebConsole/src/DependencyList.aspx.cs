@@ -1,0 +1,6 @@
+using System.Web;
+using System.Web.UI;
+
+public partial class Operating_DependencyList : TALTANORPage
+{
+}

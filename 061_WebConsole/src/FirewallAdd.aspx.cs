@@ -1,0 +1,19 @@
+using System;
+using System.Web;
+using WebConsole.Web.Util;
+
+/// <summary>
+/// Represents a set of firewall add page.
+/// </summary>
+public class Resource_Network_FirewallAdd : TALTANORPage
+{
+    /// <summary>
+    /// Page load.
+    /// </summary>
+    /// <param name="sender">sender</param>
+    /// <param name="e">e</param>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using log4net;
+using WebConsole.Web.Util;
+using System.Web;
+
+using WebConsole.Business;
+using WebConsole.Serialize;
+
+
+/// <summary>
+/// ファイル名   ：Group.aspx.cs<br />
+/// 画面ID      ：OJ3000<br />
+/// 画面名      ：グループ情報画面<br />
+/// 機能説明    ：本クラスはグループ情報画面を表す<br>
+/// </summary>
+public partial class Operating_Group : TALTANORPage
+{
+#region Page_Load
+    /// <summary>
+    /// Pageのロードを実現
+    /// </summary>
+    /// <param name="sender">イベントの発信元</param>
+    /// <param name="e">イベント パラメータ</param>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+#endregion
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using WebConsole;
+using WebConsole.Business;
+using WebConsole.Serialize;
+using WebConsole.Serialize.JsonModel;
+using WebConsole.Serialize.JsonModel.Table;
+using WebConsole.Web.Login.Acegi;
+using WebConsole.Web.Util;
+using ZenvoNor.Model;
+
+public partial class Common_MainPage_LatestLogList : System.Web.UI.Page
+{
+    /// <summary>
+    /// page init event
+    /// </summary>
+    /// <param name="sender">event sender</param>
+    /// <param name="e">event args</param>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+    }
+}

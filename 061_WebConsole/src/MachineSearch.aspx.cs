@@ -1,0 +1,22 @@
+using System;
+
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+using log4net;
+
+using ZenvoNor.Model;
+using ZenvoNor;
+using WebConsole.Business;
+using WebConsole.Web.Util;
+using WebConsole.UserFaces.UiStyle;
+
+public partial class Search_MachineSearch : TALTANORPage
+{
+    /// <summary>
+    /// Nothing is built on the server here; the page renders from its markup.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Web;
+using WebConsole.Web.Util;
+
+public class Resource_Network_RegisterNWDevice : TALTANORPage
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Json;
+using System.Security.Authentication;
+using System.Web.Script.Serialization;
+
+using WebConsole.Service.Client;
+
+public partial class Resource_Software_SoftwareList : TALTANORPage
+{
+    /// <summary>
+    /// Does nothing on load; this page adds no server-side logic of its own.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Web.UI;
+using WebConsole.Business;
+using WebConsole.Serialize;
+using WebConsole.Web.Util;
+using WebConsole.Main;
+using ZenvoNor;
+using ZenvoNor.Model;
+using WebConsole.Web;
+public partial class Operating_GroupTab_SubResourcePool : TALTANORPage
+{
+    /// <summary>
+    /// ページの初期化を行います。
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Web;
+using WebConsole.Web.Util;
+
+public class Control_User_UserGroupSetting : TALTANORPage
+{
+    /// <summary>
+    /// Page load.
+    /// </summary>
+    /// <param name="sender">sender</param>
+    /// <param name="e">e</param>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+    }
+}

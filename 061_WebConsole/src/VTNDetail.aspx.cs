@@ -1,0 +1,11 @@
+using System;
+using System.Web;
+using WebConsole.Web.Util;
+
+public class Resource_Network_VTNDetail : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.SessionState;
+using WebConsole.Web.Util;
+using WebConsole.Web;
+using WebConsole.Perspective.Resource;
+using WebConsole.Web.CommonControl;
+using WebConsole.Perspective.Common;
+using WebConsole.Web.Virtual;
+
+public partial class Virtual_SnapshotManager : TALTANORPage, IRequiresSessionState
+{
+    /// <summary>
+    /// Empty handler, so no snapshot is listed or changed here.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+    
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.SessionState;
+using ZenvoNor.Model;
+using WebConsole.Business;
+using WebConsole.Serialize;
+using WebConsole.Web;
+using WebConsole.Web.CommonControl;
+using WebConsole.Web.Util;
+using WebConsole.Perspective.Common;
+using ZenvoNor.Virtualization.Model;
+using ZenvoNor;
+using ZenvoNor.Common;
+using ZenvoNor.Virtualization;
+using WebConsole.Web.Virtual.Common;
+using WebConsole.Perspective.Resource;
+
+
+public partial class Virtual_VMDetail : TALTANORPage, System.Web.SessionState.IRequiresSessionState
+{
+    /// <summary>
+    /// Empty handler, so this page loads no machine detail and renders only its markup and base
+    /// page output.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using ZenvoNor.Model;
+using WebConsole.Business;
+using WebConsole.Serialize;
+using WebConsole.Web;
+using WebConsole.Web.Util;
+using ZenvoNor.Virtualization.Model;
+using ZenvoNor;
+using WebConsole.Perspective.Resource;
+using WebConsole.Perspective.Common;
+
+public partial class Virtual_VMMove : TALTANORPage, System.Web.SessionState.IRequiresSessionState
+{
+    /// <summary>
+    /// Empty handler, so no move is performed or validated when this page is requested.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+    }
+}

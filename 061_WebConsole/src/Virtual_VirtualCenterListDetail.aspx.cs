@@ -1,0 +1,26 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.SessionState;
+using WebConsole.Web.Util;
+using WebConsole.Web;
+using WebConsole.Perspective.Resource;
+using WebConsole.Web.CommonControl;
+using WebConsole.Perspective.Common;
+using WebConsole.Web.Virtual;
+using WebConsole.Web.Virtual.Common;
+
+
+public partial class VirtualCenterDetail : TALTANORPage, IRequiresSessionState
+{
+    /// <summary>
+    /// Empty handler, so this detail page loads nothing and renders only its markup.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+
+
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using ZenvoNor.DataAccess;
+using StateMaster = ZenvoNor.DataAccess.StateMaster;
+
+namespace WebConsole.Business
+{
+    public interface IViewSummaryManager
+    {
+        /// <summary>
+        /// Returns summary text keyed by string for the given view type.
+        /// </summary>
+        Dictionary<string, string >GetViewSummary(ViewType viewType);
+    }
+}

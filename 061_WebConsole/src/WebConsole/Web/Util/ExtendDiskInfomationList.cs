@@ -1,0 +1,34 @@
+using System;
+
+using WebConsole.Web.Perspective.Scenario;
+
+namespace WebConsole.Web.Util
+{
+    /// <summary>
+    /// 增设磁盘信息列表类.
+    /// </summary>
+    public class ExtendDiskInfomationList
+    {
+        private int index;
+
+        /// <summary>
+        /// 磁盘索引号.
+        /// </summary>       
+        public int Index
+        {
+            get { return index; }
+            set { index = value; }
+        }
+           
+        private ExtendDiskInfomation extendDiskInfo;
+        /// <summary>
+        /// 磁带信息.
+        /// </summary>
+        public ExtendDiskInfomation ExtendDisk
+        {
+            get { return extendDiskInfo; }
+            set { extendDiskInfo = value; }
+        }
+
+    }
+}
