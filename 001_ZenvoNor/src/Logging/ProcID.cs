@@ -1,0 +1,55 @@
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Identifies the process or component that writes a DebugLog or UsualLog; each entry carries it.
+    /// Some callers pass the number itself (PVMReport 6, StorageProvider 21).
+    /// </summary>
+    public enum ProcID
+    {
+        Undefined = 0,
+        CORE = 1,
+        PROCID_CORE = CORE,
+        PvmService = 2,
+        PVMComponents = 3,
+        CMDBAPI = 4,
+        PROCID_CASDBMGR = 5,
+        PMGR = 6,
+        ASWM = 7,
+        ActionJob1 = 8,
+        CONTROLLER = 9,
+        API = 10,
+        MsgSvr = 11,
+        ResourceEvent = 12,
+        ResourceEventListener = 13,
+        ResourceEventSender = 14,
+        Provider = 15,
+        ProviderBin = 16,
+        PROVIDERMANAGER = 17,
+        DPM_PROVIDER = 18,
+        PVMSMCP_PROVIDER_CLARIX = 19,
+        PVMSmis = 20,
+        StorageProvider = 21,
+        iSMCLI = 22,
+        symm = 23,
+        PROCID_PRVSNINTEGRATE = 24,
+        PROC_ID_ResourceEventMonitor = 26,
+        AliveMonitorService = 27,
+        PIMMON = 28,
+        Pim_Provider = 29,
+        PVM_PRC_PIMIPMI = 30,
+        PID_MCS_VMWARE = 31,
+        XenProvider = 32,
+        KVMWRAP = 33,
+        NetworkProvider = 34,
+        NETVISORPROPROVIDER = 35,
+        FirewallProvider = 36,
+        SLB = 37,
+        PRV_VCNS = 38,
+        ID_SNMP = 39,
+        PID_EVENTSAMPLER_PROV = 40,
+        PMK = 41,
+        SystemProvisioning = 42,
+        ExportReport = 43,
+        FileTransferConnector = 44,
+    }
+}
