@@ -1,7 +1,6 @@
-namespace ZenvoNor {
     
     
-    public partial class UniversalConnectorServerClient : System.ServiceModel.ClientBase<ZenvoNor.IUniversalConnectorServer>, ZenvoNor.IUniversalConnectorServer {
+    public partial class UniversalConnectorServerClient : System.ServiceModel.ClientBase<IUniversalConnectorServer>, IUniversalConnectorServer {
         
         /// <summary>
         /// The returned profile is a newly deserialized copy, not the instance passed in, so
@@ -633,4 +632,3 @@ namespace ZenvoNor {
             return base.Channel.EnumerateDifferentialCloneVMByScenarioImageId(scenarioImageId);
         }
     }
-}

@@ -1,6 +1,5 @@
 #pragma warning disable 1591
 
-namespace ConnectorProxy {
     
     
     public partial class UniversalConnectorServerClient : System.ServiceModel.ClientBase<IUniversalConnectorServer>, IUniversalConnectorServer {
@@ -777,5 +776,4 @@ namespace ConnectorProxy {
             return base.Channel.GetMachineDetailByMachineId(machineIdentifier);
         }
     }
-}
 #pragma warning restore 1591

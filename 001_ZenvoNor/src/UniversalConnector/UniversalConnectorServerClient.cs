@@ -4,8 +4,6 @@ using System.Security.Permissions;
 using System.ServiceModel;
 
  
-namespace ZenvoNor.UniversalConnector
-{
     public partial class UniversalConnectorServerClient : System.ServiceModel.ClientBase<IUniversalConnectorServer>, IUniversalConnectorServer
     {
 
@@ -844,4 +842,3 @@ namespace ZenvoNor.UniversalConnector
             return base.Channel.ReflectLDAPUserInformation(userName, password);
         }
     }
-}

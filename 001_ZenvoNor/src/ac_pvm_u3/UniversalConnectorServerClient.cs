@@ -1,10 +1,9 @@
 #pragma warning disable 1591
 
-namespace ac_pvm_u3 {
     using System.Collections.Generic;
     
     
-    public partial class UniversalConnectorServerClient : System.ServiceModel.ClientBase<ac_pvm_u3.IUniversalConnectorServer>, ac_pvm_u3.IUniversalConnectorServer {
+    public partial class UniversalConnectorServerClient : System.ServiceModel.ClientBase<IUniversalConnectorServer>, IUniversalConnectorServer {
         
         /// <summary>
         /// Every method here hands its arguments to base.Channel unchanged and returns the server's
@@ -763,6 +762,5 @@ namespace ac_pvm_u3 {
             base.Channel.UpdateRegularAliveMonitoringConfiguration(conf);
         }
     }
-}
 
 #pragma warning restore 1591
