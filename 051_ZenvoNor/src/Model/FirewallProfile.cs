@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using ZenvoNor.Model.Properties;
 
 namespace ZenvoNor.Model
 {
