@@ -2,7 +2,6 @@ using System;
 
 using ZenvoNor.Model;
 
-using Pvm.Logging;
 
 namespace ZenvoNor.CustomizationIdentity
 {

@@ -2,7 +2,6 @@ using System;
 
 using System.Linq;
 
-using Pvm.Logging;
 
 namespace ZenvoNor.CustomizationIdentity
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Text.RegularExpressions;
 
-using Pvm.Logging;
 
 using ZenvoNor.Model;
 

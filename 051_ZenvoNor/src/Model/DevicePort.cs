@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Runtime.Serialization;
-using ZenvoNor.Resource;
 
 namespace ZenvoNor.Model
 {

@@ -1,4 +1,3 @@
-using ZenvoNor.Model.Validation;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 

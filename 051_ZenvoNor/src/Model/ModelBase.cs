@@ -12,6 +12,9 @@ namespace ZenvoNor.Model
     [DataContract]
     public abstract class ModelBase : IExtendedParameters, IModelSerializable
     {
+        /// <summary>The data contract namespace of the model classes.</summary>
+        public const string NameSpace = SystemProvisioningModel.DataContractNamespace;
+
         private Dictionary<string, string> m_dicExtPara = null;
 
         [DataMember]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Caltetix.Selvevik.PvmLogWrapper;
 
 #if NoApi
 namespace Caltetix.Selvevik.Si.Model

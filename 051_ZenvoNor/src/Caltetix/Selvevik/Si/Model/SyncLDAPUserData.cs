@@ -1,6 +1,5 @@
 using System;
 
-using Caltetix.Selvevik.PvmLogWrapper;
 
 #if NoApi
 namespace Caltetix.Selvevik.Si.Model
