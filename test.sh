@@ -4,6 +4,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build ZenvoNor.slnx -nologo -v q -clp:NoSummary
+bash stubs/TdsServer/setup.sh   # PostgreSQL, the SQL Server stand-in and the CMDB registry values
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 out=$(mktemp)
 set +e

@@ -1,0 +1,1599 @@
+-- The CMDB database pvminf in its plainest working form: the tables and columns that the
+-- typed datasets (Adapter), ModelReader and the SQL of 007_ZenvoNorConfigurationManagement use.
+-- Written for PostgreSQL behind the TDS stand-in (stubs/TdsServer); types follow the readers
+-- (uniqueidentifier = uuid, int = integer, bit = boolean, datetime = timestamp, nvarchar = text).
+-- Tables stay empty, TBL_License too: no licence key is made.
+
+CREATE TABLE TBL_AccessControl (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    AclId uuid,
+    FilterNumber integer,
+    AclAction boolean,
+    SourceAddress text,
+    SourcePort integer,
+    SourceProtocolName text,
+    SourceProtocolNumber integer,
+    SourceService text,
+    SourceEtherType integer,
+    DestinationAddress text,
+    DestinationPort integer,
+    DestinationProtocolName text,
+    DestinationProtocolNumber integer,
+    DestinationService text,
+    DestinationEtherType integer,
+    Established boolean,
+    Description text
+);
+
+CREATE TABLE TBL_AccessLink (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    DeviceVlanId uuid,
+    Target text,
+    Description text
+);
+
+CREATE TABLE TBL_AccountProfile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Name text,
+    Password text,
+    GroupNames text,
+    RoleType integer,
+    Builtin boolean
+);
+
+CREATE TABLE TBL_Acl (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Number integer,
+    Type integer,
+    Description text
+);
+
+CREATE TABLE TBL_AclRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_AddressTranslationRule (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    NetworkId uuid,
+    Number integer,
+    PrivateIpAddress text,
+    PublicIpAddress text
+);
+
+CREATE TABLE TBL_BackupRestoreOptionDetail (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    TargetId uuid,
+    SoftWareId uuid,
+    ScenarioPoint integer,
+    BackupImageId uuid,
+    BackupDescription text
+);
+
+CREATE TABLE TBL_ComputerSystemProfile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Uuid uuid,
+    Name text,
+    Cost integer,
+    OsType integer,
+    OperatingSystem text,
+    ProfileName text,
+    NamedFlag boolean,
+    ResourcePoolType integer,
+    TenantId text,
+    Description text
+);
+
+CREATE TABLE TBL_ComputerSystemProfileRelation (
+    ComputerSystemProfileId uuid,
+    TargetId uuid
+);
+
+CREATE TABLE TBL_CustomObject (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Version text,
+    Name text,
+    ProductName text,
+    Type integer,
+    Description text,
+    IPAddress text,
+    ManagedStatus integer,
+    MaintenanceStatus integer,
+    SummaryStatus integer,
+    HardwareStatus integer,
+    EventPolicyStatus integer,
+    DeviceId uuid,
+    Entry timestamp,
+    EntryName text
+);
+
+CREATE TABLE TBL_CustomObjectNode (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Name text,
+    path text,
+    HardwareStatus integer
+);
+
+CREATE TABLE TBL_CustomObjectParam (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    ParameterKey text,
+    ParameterValue text,
+    ParameterStruct text,
+    path text
+);
+
+CREATE TABLE TBL_CustomObjectRelation (
+    TargetId uuid,
+    TargetType integer,
+    ObjectId uuid
+);
+
+CREATE TABLE TBL_CustomProperty (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    TargetId uuid,
+    TargetType integer,
+    Name text,
+    Value text,
+    Type integer,
+    Description text
+);
+
+CREATE TABLE TBL_DatabaseVersion (
+    Version integer
+);
+
+CREATE TABLE TBL_DatastoreFile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Type integer,
+    Size bigint,
+    CreationTime timestamp,
+    LastAccessTime timestamp,
+    LastUpdateTime timestamp,
+    ActualSize bigint,
+    Description text,
+    RelatedName text,
+    SnapshotFlag boolean,
+    VirtualDiskType integer
+);
+
+CREATE TABLE TBL_DatastoreSetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    TargetId uuid,
+    Name text,
+    Priority integer,
+    CandidateFlag boolean,
+    Description text
+);
+
+CREATE TABLE TBL_DependencySetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Enabled integer,
+    AutoDependency integer,
+    WeakDependency integer
+);
+
+CREATE TABLE TBL_DeployFilePermission (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ScenarioImageId uuid,
+    TargetId uuid,
+    ScenarioPoint integer,
+    Priority integer,
+    DeployPath text,
+    OperationType integer,
+    OperatingSystemType integer,
+    UserName text,
+    FilePermission integer,
+    DirectoryPermission integer
+);
+
+CREATE TABLE TBL_DeployHistory (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ScenarioPoint integer,
+    DeployDate timestamp,
+    MachineId uuid,
+    MachineUuid uuid,
+    MachineName text,
+    ScenarioId uuid,
+    ScenarioUuid uuid,
+    ScenarioName text,
+    Location text,
+    ScenarioPath text,
+    ScenarioType integer,
+    ManagedName text,
+    ScenarioImageId uuid,
+    ScenarioImageName text,
+    Size integer,
+    Usage integer,
+    FormatType integer,
+    HostName text,
+    ImageLocation text,
+    ImagePath text,
+    MasterMachineName text,
+    SnapshotName text,
+    ImageUpdateDate timestamp,
+    CurrentNumber integer,
+    GenerationNumber integer,
+    ServerDefinitionId uuid,
+    Priority integer,
+    Description text
+);
+
+CREATE TABLE TBL_DevicePort (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Name text,
+    Type integer,
+    BitRate integer,
+    ConnectionStatus integer,
+    IpAddress text,
+    MacAddress text,
+    TagType boolean,
+    Description text,
+    ProtectFlag boolean,
+    ManagedStatus integer,
+    ManagedSubStatus integer,
+    Netmask text,
+    PermanentAddress text,
+    HardwareStatus integer
+);
+
+CREATE TABLE TBL_DeviceRouting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    SourceAddress text,
+    DestinationAddress text,
+    DestinationMask text,
+    RoutingGateway text,
+    Metric integer,
+    Description text
+);
+
+CREATE TABLE TBL_DeviceVlan (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    VlanId integer,
+    Type integer,
+    IpAddress text,
+    NetMask text,
+    Description text,
+    ProtectFlag boolean,
+    ManagedStatus integer,
+    ManagedSubStatus integer,
+    SecondaryId integer,
+    PortGroupType integer,
+    ExternalId text
+);
+
+CREATE TABLE TBL_DeviceVlanRelation (
+    DeviceVlanId uuid,
+    TargetId uuid
+);
+
+CREATE TABLE TBL_DiskArray (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Type text,
+    Number text,
+    Description text,
+    ManagedStatus integer,
+    IpAddress text,
+    UserId text,
+    Password text,
+    Scope integer,
+    HardwareStatus integer,
+    SerialNumber text,
+    ManagedSubStatus integer,
+    UsesCapability integer,
+    Manufacturer text,
+    SummaryStatus integer,
+    OperationalStatus integer
+);
+
+CREATE TABLE TBL_DiskController (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Number integer,
+    HostName text,
+    Address1 text,
+    Address2 text,
+    WwnMode integer,
+    DiskArrayId uuid,
+    Description text,
+    BusNumber integer,
+    Type integer,
+    Uuid uuid
+);
+
+CREATE TABLE TBL_DiskControllerRelation (
+    DiskControllerId uuid,
+    TargetId uuid
+);
+
+CREATE TABLE TBL_DiskPartition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    DiskVolumeId uuid,
+    Name text,
+    Number integer,
+    Size integer,
+    FileSystem integer,
+    MountPoint text,
+    DeviceFilePath text,
+    Description text,
+    Usage integer,
+    Type integer,
+    Capacity integer,
+    DesiredMax integer,
+    LunStatus integer,
+    RdmAvailable boolean,
+    DefaultDirectory text,
+    IsoAvailable boolean,
+    VmAvailable boolean,
+    RemoteHostName text
+);
+
+CREATE TABLE TBL_DiskPartitionRelation (
+    DiskPartitionId uuid,
+    TargetId uuid
+);
+
+CREATE TABLE TBL_DiskVolume (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Type integer,
+    SharedFlag boolean,
+    Size integer,
+    Usage integer,
+    Number integer,
+    DiskArrayId uuid,
+    Description text,
+    DiskControllerId uuid,
+    ManagedStatus integer,
+    ManagedSubStatus integer,
+    UniqueId text,
+    StoragePoolId uuid,
+    ConsumedSize bigint,
+    ExtendedUniqueId text,
+    "limit" bigint,
+    Reservation bigint,
+    LimitReport boolean,
+    HardwareStatus integer,
+    TargetId uuid,
+    ParentId uuid,
+    VolumeGroupId uuid,
+    Location text,
+    Lun integer,
+    PropertyValue text,
+    MountPoint text,
+    ThreadId text,
+    LastUpdateDate timestamp
+);
+
+CREATE TABLE TBL_DiskVolumeRelation (
+    DiskVolumeId uuid,
+    TargetId uuid,
+    Lun text
+);
+
+CREATE TABLE TBL_DomainDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    WorkgroupName text,
+    DomainName text,
+    Account text,
+    Password text,
+    Suffix text,
+    Description text
+);
+
+CREATE TABLE TBL_Duplicate (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    OperatingSystem integer,
+    Owner text,
+    Organization text,
+    ProductId text,
+    LicenseMode integer,
+    MaxConnection integer,
+    TimezoneCustomCode text,
+    Description text
+);
+
+CREATE TABLE TBL_EventAction (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    EventHistoryId uuid,
+    EventNumber text,
+    ActionName text,
+    ActionOrder integer,
+    PracticeCondition text,
+    Summary text,
+    StartDate timestamp,
+    UpdateDate timestamp,
+    EndDate timestamp,
+    Information text,
+    ActionStatus integer,
+    ProgressRate integer,
+    ExceptionType text,
+    ExceptionSource text,
+    ExceptionMessage text,
+    JobNumber text,
+    JobIndexNumber integer,
+    JobSubIndexNumber integer,
+    RoleKey text
+);
+
+CREATE TABLE TBL_EventActionParameter (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    EventActionId uuid,
+    ParameterOrder integer,
+    ParameterType text,
+    Information text
+);
+
+CREATE TABLE TBL_EventHistory (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    EventNumber text,
+    EventType integer,
+    EventIndex integer,
+    TargetId uuid,
+    TargetInformation text,
+    Uuid uuid,
+    ProviderId text,
+    ProviderType integer,
+    DetailId text,
+    EventCategory integer,
+    AlertType integer,
+    Severity integer,
+    ProviderName text,
+    OwningName text,
+    Resulted integer,
+    Message text,
+    JobNumber text,
+    JobIndexNumber integer,
+    JobSubIndexNumber integer,
+    Situation text,
+    JobStatus integer,
+    OccurredDate timestamp,
+    AcceptDate timestamp,
+    JobUpdateDate timestamp,
+    CertificationNumber text,
+    RoleKey text,
+    Confirmed boolean,
+    TargetIPAddress text,
+    TargetType integer,
+    RowNum text
+);
+
+CREATE TABLE TBL_ExtendedParameter (
+    TargetId uuid,
+    PropertyName text,
+    PropertyValue text
+);
+
+CREATE TABLE TBL_FirewallProfile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    DirectFlag boolean,
+    Description text
+);
+
+CREATE TABLE TBL_FirewallSetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    NetworkId uuid,
+    EnableFlag boolean,
+    FirewallName text,
+    AddressTranslationFlag boolean
+);
+
+CREATE TABLE TBL_FirewallSettingRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_GeneralParameter (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParameterKey text,
+    Value text,
+    Description text
+);
+
+CREATE TABLE TBL_GroupRelation (
+    TargetId uuid,
+    GroupId uuid,
+    NicNumber integer,
+    TagType integer
+);
+
+CREATE TABLE TBL_HardwarePartsStatus (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    TargetId uuid,
+    HardwarePartsName text,
+    Status text,
+    UpdateDate timestamp
+);
+
+CREATE TABLE TBL_HardwarePartsStatusHistory (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    PartsStatusId uuid,
+    Status text,
+    EventNumber text,
+    Message text,
+    UpdateDate timestamp
+);
+
+CREATE TABLE TBL_InstalledSoftware (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    TargetId uuid,
+    Type integer,
+    Name text,
+    Version text,
+    Description text
+);
+
+CREATE TABLE TBL_IpAddressDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ServerDefinitionId uuid,
+    NicNumber integer,
+    NicIndex integer,
+    IpAddress text,
+    NetMask text,
+    Gateway text,
+    NetworkAddress text,
+    Monitoring boolean,
+    IpVersion integer,
+    Description text,
+    AutoAssignFlag boolean,
+    IpAddressPoolId uuid,
+    SubnetPrefixLength integer
+);
+
+CREATE TABLE TBL_IpAddressPool (
+    NetworkId uuid,
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_License (
+    Key text PRIMARY KEY
+);
+
+CREATE TABLE TBL_LinkAggregation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    IpAddress text,
+    MacAddress text,
+    Description text
+);
+
+CREATE TABLE TBL_LinkAggregationRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_LoadBalancerGroup (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    VirtualServerName text,
+    VirtualIpAddress text,
+    VirtualPort text,
+    VirtualProtocol integer,
+    LoadBalanceType integer,
+    SessionType integer,
+    Cookie text,
+    DefaultRealServerPort integer,
+    DefaultRealServerCapacity integer,
+    Segment text,
+    NetMask text,
+    Description text,
+    ProtectFlag boolean,
+    ManagedStatus integer,
+    ManagedSubStatus integer,
+    ForwardType integer,
+    PersistentTime integer,
+    CpuLoadCapacity boolean,
+    RangeNetMask text,
+    CookiePersistentTime integer,
+    ClientIpAddressFrom text,
+    ClientIpAddressTo text,
+    ClientUrl text,
+    ClientContentType integer,
+    MaxConnectionCount integer
+);
+
+CREATE TABLE TBL_LoadBalancerGroupRelation (
+    TargetId uuid,
+    LoadBalancerGroupId uuid
+);
+
+CREATE TABLE TBL_LogicalDeviceInfo (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Name text
+);
+
+CREATE TABLE TBL_LogicalDiskRelation (
+    DiskIndex text,
+    DiskPartitionId uuid,
+    ParentId uuid
+);
+
+CREATE TABLE TBL_LogicalMachineRelation (
+    PhysicalMachineId uuid,
+    LogicalMachineId uuid
+);
+
+CREATE TABLE TBL_Machine (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Uuid uuid,
+    ProductName text,
+    ProtectFlag boolean,
+    Name text,
+    SerialNo text,
+    Capacity integer,
+    Location text,
+    Number integer,
+    PreviousGroupId uuid,
+    PreviousDefinitionId uuid,
+    Priority integer,
+    ExecuteStatus integer,
+    ManagedStatus integer,
+    RunningStatus integer,
+    HardwareStatus integer,
+    PowerStatus integer,
+    OperatingSystemStatus integer,
+    DedicatedStatus integer,
+    MaintenanceStatus integer,
+    EventPolicyStatus integer,
+    PreviousPoolStatus integer,
+    SummaryStatus integer,
+    Description text,
+    SubstanceFlag boolean,
+    Type integer,
+    MachineSubType integer,
+    Path text,
+    ManagedSubStatus integer,
+    UnitName text,
+    ExtendedUuid uuid,
+    MaintenanceOwner integer,
+    DiskArrayId uuid,
+    DiskVolumeId uuid,
+    ParentId uuid,
+    HostName text,
+    IpAddress text,
+    NetworkDeviceId uuid,
+    LoadBalancerGroupId uuid,
+    LogicalMachineId uuid,
+    AccountProtocol integer,
+    TargetId uuid,
+    Address text,
+    PartsGroupId uuid,
+    PhysicalGroupId uuid,
+    PhysicalMachineId uuid,
+    ServerGroupId uuid,
+    PortId uuid,
+    MachineId uuid,
+    RunningGroupId uuid,
+    ScenarioId uuid,
+    ScenarioPoint integer,
+    ScenarioImageId uuid,
+    ConnectedDevice text,
+    ThreadId text,
+    LastUpdateDate timestamp,
+    Subtype integer
+);
+
+CREATE TABLE TBL_MachineAccessHistory (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    MachineId uuid,
+    MachineUuid uuid,
+    MachineName text,
+    Entry timestamp,
+    Revision integer,
+    RevisionStart timestamp,
+    RevisionEnd timestamp,
+    MachineProfileId uuid,
+    ResourcePoolCompoundId uuid,
+    ServiceStart timestamp,
+    ServiceEnd timestamp,
+    PowerOn timestamp,
+    PowerOff timestamp,
+    Suspend timestamp,
+    Running timestamp,
+    Pool timestamp,
+    CollectSoftware timestamp,
+    RevisionPowerOnMinutes integer,
+    TotalPowerOnMinutes integer,
+    RevisionRunningMinutes integer,
+    TotalRunningMinutes integer,
+    Charged timestamp,
+    Reconstruct timestamp,
+    Gathered timestamp,
+    DeleteMachine timestamp,
+    GroupPath text,
+    ProfileName text,
+    ResourcePoolName text,
+    ThreadId text,
+    LastUpdateDate timestamp
+);
+
+CREATE TABLE TBL_MachineAccount (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Type integer,
+    UserName text,
+    Password text,
+    Hostname text,
+    HostnameType integer,
+    Enable boolean,
+    UrlAccess boolean
+);
+
+CREATE TABLE TBL_MachineConfiguration (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Type integer,
+    Data text,
+    MachineId uuid
+);
+
+CREATE TABLE TBL_MachineRelation (
+    TargetId uuid,
+    MachineId uuid
+);
+
+CREATE TABLE TBL_MachineSettings (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    MachineId uuid,
+    NetworkName text,
+    AssetNo text,
+    Administrator text,
+    Department text,
+    ManufacturerId integer,
+    ProductId integer
+);
+
+CREATE TABLE TBL_ManagementLogHistory (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    EntryDate timestamp,
+    LogLevel text,
+    EventIndividualNumber text,
+    EventType integer,
+    EventIndex integer,
+    EventReferenceNumber integer,
+    TargetId uuid,
+    TargetInformation text,
+    Uuid uuid,
+    JobNumber text,
+    JobIndexNumber integer,
+    JobSubIndexNumber integer,
+    RoleKey text,
+    CertificationNumber text,
+    Message text,
+    TargetIPAddress text
+);
+
+CREATE TABLE TBL_Manager (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Type integer,
+    InstalledMachineId uuid,
+    Url text,
+    HostName text,
+    IpAddress text,
+    NetMask text,
+    PortNo integer,
+    UserId text,
+    Password text,
+    ProductName text,
+    Version text,
+    Description text,
+    ManagedStatus integer,
+    SubstanceFlag boolean,
+    ConnectionStatus integer,
+    RefreshAllTarget boolean
+);
+
+CREATE TABLE TBL_ManagerRelation (
+    ManagerId uuid,
+    TargetId uuid
+);
+
+CREATE TABLE TBL_MediaVersion (
+    TALTANOR text,
+    VPCC text,
+    Revision text
+);
+
+CREATE TABLE TBL_MonitoringProfile (
+    TargetId uuid,
+    TakeOverFlag text,
+    Enabled text
+);
+
+CREATE TABLE TBL_MonitoringThreshold (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    MonitoringSettingId uuid,
+    Enabled boolean,
+    Type integer,
+    TargetNodeType integer,
+    StatisticalMethod integer,
+    ThresholdValue real,
+    ExceededEventId text,
+    RecoveryEventId text,
+    ConsecutivePeriod integer,
+    Renotify boolean
+);
+
+CREATE TABLE TBL_NameServerDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Type integer,
+    NicNumber integer,
+    PrimaryIpAddress text,
+    SecondaryIpAddress text,
+    TertiaryIpAddress text,
+    Description text
+);
+
+CREATE TABLE TBL_Network (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    DirectFlag boolean,
+    Description text,
+    ResourcePoolType integer,
+    TenantId text,
+    NetworkVirtualizationType integer
+);
+
+CREATE TABLE TBL_NetworkCustomDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    PrimaryIpAddress text,
+    SecondaryIpAddress text,
+    TertiaryIpAddress text,
+    NameServerType integer,
+    NicNumber integer,
+    IpVersion text,
+    ThreadId uuid,
+    LastUpdateDate timestamp
+);
+
+CREATE TABLE TBL_NetworkDevice (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Uuid uuid,
+    Type integer,
+    FunctionType integer,
+    Name text,
+    IpAddress text,
+    MacAddress text,
+    ModelName text,
+    OsVersion text,
+    Account text,
+    LogOnPassword text,
+    EnablePassword text,
+    Number integer,
+    ManagedStatus integer,
+    Description text,
+    ManagedSubStatus integer,
+    ConnectedAddress text,
+    ParentId uuid,
+    Netmask text,
+    SummaryStatus integer,
+    HardwareStatus integer
+);
+
+CREATE TABLE TBL_NetworkDeviceRelation (
+    TargetId uuid,
+    NetworkDeviceId uuid
+);
+
+CREATE TABLE TBL_NetworkProfile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    ResourceAllocationBaseId uuid,
+    Type integer,
+    IndexId integer,
+    IpAddress text,
+    ConnectedDevice text,
+    VlanId integer,
+    TeamingType integer,
+    ActiveState boolean,
+    Description text,
+    Netmask text
+);
+
+CREATE TABLE TBL_NicTeaming (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    PartsId uuid,
+    Software integer,
+    Type integer,
+    Description text
+);
+
+CREATE TABLE TBL_NicTeamingRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_OperationTarget (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    EventNumber text,
+    JobNumber text,
+    TargetId uuid,
+    TargetInformation text,
+    TargetType integer,
+    ExecuteStatus integer,
+    HardwareStatus integer,
+    ChangedStatusType integer
+);
+
+CREATE TABLE TBL_OsCustomDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    DomainType integer,
+    NetworkName text,
+    DomainAccount text,
+    DomainPassword text,
+    DomainSuffix text
+);
+
+CREATE TABLE TBL_OsCustomSetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ResourcePoolType integer
+);
+
+CREATE TABLE TBL_OsCustomSettingRelation (
+    TargetId uuid,
+    OsCustomSettingId uuid
+);
+
+CREATE TABLE TBL_OsServiceProfile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Name text,
+    LastUpdateDate timestamp,
+    ThreadId uuid
+);
+
+CREATE TABLE TBL_OsServiceSetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    MachineId uuid,
+    Name text,
+    DisplayName text,
+    StartupType integer,
+    WaitForStartup boolean
+);
+
+CREATE TABLE TBL_OverlayVlanSetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    TargetId uuid,
+    Name text,
+    Type integer,
+    Description text,
+    ExtendId bigint,
+    MulticastAddress text
+);
+
+CREATE TABLE TBL_PacketFilteringProfile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    FirewallProfileId uuid,
+    Number integer,
+    IpVersion integer,
+    Protocol integer,
+    SourceIpAddress text,
+    SourcePort integer,
+    DestinationIpAddress text,
+    DestinationPort integer,
+    Handling integer
+);
+
+CREATE TABLE TBL_PacketFilteringRule (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    NetworkId uuid,
+    Number integer,
+    IpVersion integer,
+    Protocol integer,
+    SourceIpAddress text,
+    SourcePort integer,
+    DestinationIpAddress text,
+    DestinationPort integer,
+    Handling integer
+);
+
+CREATE TABLE TBL_Parts (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Uuid uuid,
+    Name text,
+    Description text,
+    ShareValue text,
+    Product text,
+    Version text,
+    HardwareStatus integer,
+    ManagedStatus integer,
+    Type integer,
+    Spec integer,
+    Location text,
+    Address text,
+    ExpandedAddress text,
+    VirtualFlag boolean,
+    Quantity integer,
+    "limit" integer,
+    ConnectedDevice text,
+    Reservation integer,
+    ManagedSubStatus integer,
+    Disabled boolean
+);
+
+CREATE TABLE TBL_PartsGroup (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Uuid uuid,
+    Name text,
+    Type integer,
+    Description text,
+    Size text,
+    HardwareStatus integer,
+    PowerStatus integer,
+    ManagedStatus integer,
+    Number integer,
+    SubstanceFlag boolean,
+    CpuSockets integer,
+    CpuThreads integer,
+    CpuCores integer,
+    LogicalCpus integer
+);
+
+CREATE TABLE TBL_PartsGroupRelation (
+    TargetId uuid,
+    PartsGroupId uuid
+);
+
+CREATE TABLE TBL_PhysicalGroup (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Uuid uuid,
+    Name text,
+    Type integer,
+    SerialNo text,
+    Capacity integer,
+    Description text,
+    ManagedStatus integer,
+    SubstanceFlag boolean,
+    NodeType integer,
+    NodeCapability integer,
+    HierarchyNo numeric(28,6),
+    NodePath text,
+    ThreadId text,
+    LastUpdateDate timestamp
+);
+
+CREATE TABLE TBL_PhysicalGroupRelation (
+    TargetId uuid,
+    PhysicalGroupId uuid
+);
+
+CREATE TABLE TBL_PlacementRestriction (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    GroupId uuid,
+    SourceId uuid,
+    TargetId uuid,
+    Type integer,
+    Flag integer,
+    Priority integer
+);
+
+CREATE TABLE TBL_Policy (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    RoleGroupId uuid,
+    Type integer,
+    Description text
+);
+
+CREATE TABLE TBL_PolicyAction (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    PolicySettingId uuid,
+    Type integer,
+    Action text,
+    ActionIndex integer,
+    Condition text,
+    Description text,
+    ConditionLabel text
+);
+
+CREATE TABLE TBL_PolicyParameters (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    PolicyActionId uuid,
+    ParameterIndex integer,
+    SubIndex integer,
+    Type integer,
+    Parameter text,
+    Description text
+);
+
+CREATE TABLE TBL_PolicyRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_PolicySetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ProviderId text,
+    EventId text,
+    PolicyId uuid,
+    ActionOrderDescription text,
+    Description text,
+    InvalidFlag boolean
+);
+
+CREATE TABLE TBL_PoolMachineRelation (
+    MachineId uuid,
+    ServerGroupId uuid
+);
+
+CREATE TABLE TBL_PortRelation (
+    PortId uuid,
+    TargetId uuid
+);
+
+CREATE TABLE TBL_PrivateVlan (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    NetworkDeviceId uuid,
+    Name text,
+    PrivateType integer,
+    PrimaryId integer,
+    SecondaryId integer
+);
+
+CREATE TABLE TBL_Privilege (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_PrivilegeRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_Protocol (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    AccountProtocol integer,
+    PortNo integer,
+    ProtocolOption integer,
+    EndPointType integer,
+    Version text,
+    Enable boolean,
+    ConnectStatus integer,
+    TimeOfLastChange timestamp,
+    Secure boolean,
+    AuthType integer,
+    Encryption integer,
+    MonitoringEnable boolean
+);
+
+CREATE TABLE TBL_ResourceAllocationBase (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Name text,
+    ResourceType integer,
+    ResourceSubType text,
+    AllocationUnits text,
+    Address text,
+    VirtualQuantity integer,
+    Weight integer,
+    "limit" integer,
+    Reservation integer,
+    Description text
+);
+
+CREATE TABLE TBL_ResourceAssignmentRelation (
+    OwnerId uuid,
+    TargetId uuid
+);
+
+CREATE TABLE TBL_ResourceConsumptionRelation (
+    TargetId uuid,
+    ResourcePoolId uuid
+);
+
+CREATE TABLE TBL_ResourcePool (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ResourcePoolCompoundId uuid,
+    Type integer,
+    AllocationUnits text,
+    Capacity bigint,
+    CurrentlyConsumed bigint,
+    MaxConsumableResource bigint,
+    Reserved bigint,
+    Used bigint,
+    Excluded boolean,
+    AllocationCondition text
+);
+
+CREATE TABLE TBL_ResourcePoolCompound (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Name text,
+    Description text,
+    ResourcePoolType integer,
+    OverCommit boolean,
+    OwnerId uuid
+);
+
+CREATE TABLE TBL_ResourcePoolRelation (
+    GroupId uuid,
+    ResourceId uuid
+);
+
+CREATE TABLE TBL_ResourcePoolSetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ResourcePoolCompoundId uuid,
+    Type integer,
+    VcpuAllocationValue integer
+);
+
+CREATE TABLE TBL_RestrictionGroup (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    ParentGroupId uuid,
+    Type integer,
+    Description text
+);
+
+CREATE TABLE TBL_RestrictionGroupRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_Role (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_RoleRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_RouterDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Name text,
+    DefaultGateway text
+);
+
+CREATE TABLE TBL_RoutingDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    SourceAddress text,
+    DestinationAddress text,
+    Netmask text,
+    NextHopAddress text,
+    Metric integer
+);
+
+CREATE TABLE TBL_RoutingRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_Scenario (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Uuid uuid,
+    Name text,
+    Location text,
+    Type integer,
+    DuplicateId uuid,
+    Cost integer,
+    ManagedName text,
+    Description text,
+    ManagedStatus integer,
+    TargetScope integer,
+    ScenarioPolicy integer,
+    MachineId uuid,
+    ScenarioImageId uuid,
+    Path text,
+    ManagedSubStatus integer,
+    ResourcePoolType integer,
+    TenantId text,
+    UniversalIdentifier uuid
+);
+
+CREATE TABLE TBL_ScenarioImage (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ScenarioId uuid,
+    Name text,
+    Size integer,
+    Usage integer,
+    FormatType integer,
+    HostName text,
+    Location text,
+    Path text,
+    GenerationNumber integer,
+    MasterMachineName text,
+    SnapshotName text,
+    CreateTime timestamp,
+    Description text,
+    FixedReplicaFlag boolean,
+    MasterMachinePassword text,
+    VmMode boolean,
+    UniversalIdentifier uuid,
+    BackupImageType integer
+);
+
+CREATE TABLE TBL_ScenarioImageRelation (
+    MachineId uuid,
+    ScenarioImageId uuid
+);
+
+CREATE TABLE TBL_ScenarioRelation (
+    Priority text,
+    TargetId uuid,
+    ScenarioId uuid,
+    ScenarioPoint text,
+    Type integer
+);
+
+CREATE TABLE TBL_Sensor (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    SensorGroupId uuid,
+    SensorNumber integer,
+    RecordID integer,
+    IDStrings text,
+    LowCritical text,
+    NonLowCritical text,
+    NonUpperCritical text,
+    UpperCritical text,
+    SDRBytes text,
+    SensorTypeValue integer,
+    EventReading integer,
+    BaseUnit integer,
+    SensorUnit integer,
+    ModifierUnit integer,
+    Linearization integer,
+    ReadingValue text,
+    ReadingState text,
+    Status integer,
+    ExclusionStatus boolean,
+    LastReadingDate timestamp,
+    UpperCriticalRearm text,
+    UpperWarningRearm text,
+    LowerCriticalRearm text,
+    LowerWarningRearm text,
+    UpperNonrecoverable text,
+    UpperNonrecoverableRearm text,
+    LowerNonrecoverable text,
+    LowerNonrecoverableRearm text
+);
+
+CREATE TABLE TBL_SensorGroup (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    MachineId uuid,
+    SensorTypeValue integer,
+    Description text
+);
+
+CREATE TABLE TBL_ServerDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    OwnerGroupId uuid,
+    RunningGroupId uuid,
+    DedicatedGroupId uuid,
+    MachineId uuid,
+    HostName text,
+    OperatingSystem integer,
+    ProductKey text,
+    UsedFlag boolean,
+    Account text,
+    Password text,
+    Priority integer,
+    TimezoneCustomCode text,
+    Description text,
+    RequestType integer,
+    PendingRequestType integer,
+    RequestStatus integer,
+    PendingRequestStatus integer,
+    AutoAssignFlag boolean,
+    OptimizedPlacementFlag integer
+);
+
+CREATE TABLE TBL_ServerDependency (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    DependencySettingId uuid,
+    SourceId uuid,
+    DestinationId uuid
+);
+
+CREATE TABLE TBL_ServerGroup (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    ParentGroupId uuid,
+    OperatingSystemType integer,
+    PoolServerSearchMode integer,
+    Priority integer,
+    DpmWebIpAddress text,
+    DpmManagerIpAddress text,
+    SanBootFlag boolean,
+    Description text,
+    Type integer,
+    ResourceGroupId uuid,
+    DefaultAccount text,
+    DefaultPassword text,
+    SubType integer,
+    MinRunningCount integer,
+    MaxRunningCount integer,
+    ScaleOutCount integer,
+    ScaleInCount integer,
+    TenantId text,
+    ScaleOutGroup boolean,
+    ScaleInMode integer,
+    VmsLicenseMode integer,
+    MailTo text,
+    UseHigherPolicy boolean,
+    HierarchyNo numeric(28,6),
+    ScenarioPoint integer,
+    NodePath text,
+    ResourcePoolType integer,
+    ThreadId text,
+    LastUpdateDate timestamp
+);
+
+CREATE TABLE TBL_SmartGroupCondition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    ConditionOrder integer,
+    JoinType integer,
+    TargetType integer,
+    FormulaType integer,
+    FormulaValue text
+);
+
+CREATE TABLE TBL_StoragePool (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    DiskArrayId uuid,
+    PoolId text,
+    Name text,
+    RaidType text,
+    DiskStandardType text,
+    Type integer,
+    PhysicalSize bigint,
+    Size bigint,
+    Usage bigint,
+    ConsumedSize bigint,
+    ExclusionStatus boolean,
+    IOPSGuide bigint,
+    LimitEnable boolean,
+    ReservationEnable boolean,
+    TotalLimit bigint,
+    TotalReservation bigint,
+    ReservationControlThreshold integer,
+    LimitDefault bigint,
+    ReservationDefault bigint,
+    HardwareStatus integer
+);
+
+CREATE TABLE TBL_StorageProfile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    ResourceAllocationBaseId uuid,
+    Type integer,
+    DiskType integer,
+    Size integer,
+    Usage integer,
+    Location text,
+    FileSystemType integer,
+    MountPoint text,
+    DevicePath text,
+    IndexId integer,
+    Number integer,
+    ExtendedAddress text,
+    SerialNumber text,
+    PoolId text,
+    Condition text,
+    Description text,
+    UniqueId text,
+    RemoteHostName text,
+    Position integer,
+    BusNumber integer,
+    ControllerType integer,
+    ControllerId uuid,
+    CapabilityType integer
+);
+
+CREATE TABLE TBL_Tag (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    ParentType integer,
+    Keyword text
+);
+
+CREATE TABLE TBL_TrafficShapingPolicy (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    TargetId uuid,
+    Type integer,
+    AverageBandwidth bigint,
+    PeakBandwidth bigint,
+    BurstSize bigint
+);
+
+CREATE TABLE TBL_UserAccount (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Password text,
+    Authority integer,
+    ParentId uuid,
+    Description text,
+    Disabled boolean,
+    EmailAddress text,
+    LoginDate timestamp,
+    CertificationType integer,
+    CertificatedDate timestamp,
+    DomainName text,
+    Type integer,
+    InvalidLoginAttempts integer,
+    DisabledType integer,
+    LoginIPAddress text
+);
+
+CREATE TABLE TBL_UserAccountRelation (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+);
+
+CREATE TABLE TBL_VirtualBridgeDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    VirtualTenantNetworkDefinitionId uuid,
+    Name text,
+    MappingMode integer,
+    VlanId integer
+);
+
+CREATE TABLE TBL_VirtualNetworkDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    NicIndex integer,
+    VirtualNetworkName text,
+    Description text
+);
+
+CREATE TABLE TBL_VirtualNetworkScope (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Description text
+);
+
+CREATE TABLE TBL_VirtualTenantNetwork (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text
+);
+
+CREATE TABLE TBL_VirtualTenantNetworkSetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    NetworkId uuid,
+    ControllerName text,
+    VirtualTenantNetworkName text
+);
+
+CREATE TABLE TBL_VlanDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    NetworkId uuid,
+    Name text,
+    Type integer,
+    PrivateType integer,
+    PrimaryId integer,
+    SecondaryId integer,
+    PortGroupType integer,
+    SwitchName text,
+    SwitchType integer
+);
+
+CREATE TABLE TBL_VlanGroup (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    NicNumber integer,
+    Description text,
+    TagType boolean
+);
+
+CREATE TABLE TBL_VolumeGroup (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    Type integer,
+    RaidType integer,
+    ProductName text,
+    SharedFlag boolean,
+    Description text
+);
+
+CREATE TABLE TBL_VolumeGroupRelation (
+    TargetId uuid,
+    VolumeGroupId uuid
+);

@@ -1,0 +1,104 @@
+// Stand-in for Microsoft SQL Server: turns the T-SQL that the CMDB sends into PostgreSQL's SQL,
+// as far as that SQL needs, and gives result columns back the spelling the T-SQL used.
+using System;
+using System.Collections.Concurrent;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace TdsServer
+{
+    internal static class Translator
+    {
+        private static readonly ConcurrentDictionary<string, string> names = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private const RegexOptions I = RegexOptions.IgnoreCase | RegexOptions.Multiline;
+
+        /// <summary>Remembers the spelling of a name of the schema (PostgreSQL folds it to lower case).</summary>
+        public static void AddName(string name)
+        {
+            if (name.ToLowerInvariant() != name)
+            {
+                names.TryAdd(name, name);
+            }
+        }
+
+        /// <summary>The spelling of a result column: as in the statement, else as in the schema.</summary>
+        public static string Name(string name, string tsql)
+        {
+            Match m = Regex.Match(tsql, @"(?<![\w@])" + Regex.Escape(name) + @"(?!\w)", RegexOptions.IgnoreCase);
+            if (m.Success)
+            {
+                return m.Value;
+            }
+            string known;
+            return names.TryGetValue(name, out known) ? known : name;
+        }
+
+        public static string Translate(string tsql)
+        {
+            StringBuilder output = new StringBuilder();
+            // String literals are kept as they are; the rest is translated piece by piece.
+            int last = 0;
+            foreach (Match lit in Regex.Matches(tsql, @"N?'(?:[^']|'')*'"))
+            {
+                output.Append(Code(tsql.Substring(last, lit.Index - last)));
+                output.Append(lit.Value.StartsWith("N") ? lit.Value.Substring(1) : lit.Value);
+                last = lit.Index + lit.Length;
+            }
+            output.Append(Code(tsql.Substring(last)));
+            string sql = output.ToString();
+
+            // SELECT TOP n ... becomes SELECT ... LIMIT n at the end of the statement.
+            Match top = Regex.Match(sql, @"\bSELECT(\s+DISTINCT)?\s+TOP\s*\(?\s*(\d+|@\w+)\s*\)?", I);
+            if (top.Success)
+            {
+                sql = sql.Remove(top.Index, top.Length).Insert(top.Index, "SELECT" + top.Groups[1].Value + " ");
+                sql = sql.TrimEnd(' ', '\r', '\n', '\t', ';') + " LIMIT " + top.Groups[2].Value;
+            }
+            // OUTPUT Inserted.x, ... becomes RETURNING x, ... at the end of the statement.
+            Match output2 = Regex.Match(sql, @"\bOUTPUT\s+((?:INSERTED|DELETED)\.\w+(?:\s*,\s*(?:INSERTED|DELETED)\.\w+)*)", I);
+            if (output2.Success)
+            {
+                string columns = Regex.Replace(output2.Groups[1].Value, @"(?:INSERTED|DELETED)\.", "", I);
+                sql = sql.Remove(output2.Index, output2.Length);
+                sql = sql.TrimEnd(' ', '\r', '\n', '\t', ';') + " RETURNING " + columns;
+            }
+            return sql;
+        }
+
+        private static string Code(string s)
+        {
+            // Session settings that PostgreSQL has no use for.
+            s = Regex.Replace(s, @"^\s*SET\s+(NOCOUNT|FMTONLY|NO_BROWSETABLE|ANSI_\w+|ARITHABORT|QUOTED_IDENTIFIER|TEXTSIZE|LOCK_TIMEOUT|DATEFORMAT|DATEFIRST|CONCAT_NULL_YIELDS_NULL|NUMERIC_ROUNDABORT|XACT_ABORT|IMPLICIT_TRANSACTIONS|DEADLOCK_PRIORITY|LANGUAGE|TRANSACTION\s+ISOLATION\s+LEVEL)\b[^;\r\n]*;?", "", I);
+            s = Regex.Replace(s, @"\bWITH\s*\(\s*(NOLOCK|READPAST|UPDLOCK|ROWLOCK|HOLDLOCK|TABLOCKX?|XLOCK|PAGLOCK|NOWAIT|READUNCOMMITTED|READCOMMITTED)(\s*,\s*\w+)*\s*\)|\(\s*NOLOCK\s*\)", "", I);
+            s = Regex.Replace(s, @"\[dbo\]\.|\bdbo\.", "", I);
+            s = Regex.Replace(s, @"\[([^\]]+)\]", m => Regex.IsMatch(m.Groups[1].Value, @"^\w+$") && !Reserved(m.Groups[1].Value) ? m.Groups[1].Value : "\"" + m.Groups[1].Value.ToLowerInvariant() + "\"");
+            s = Regex.Replace(s, @"\bISNULL\s*\(", "COALESCE(", I);
+            s = Regex.Replace(s, @"\bGETDATE\s*\(\s*\)", "LOCALTIMESTAMP", I);
+            s = Regex.Replace(s, @"\bGETUTCDATE\s*\(\s*\)", "(NOW() AT TIME ZONE 'UTC')", I);
+            s = Regex.Replace(s, @"\bNEWID\s*\(\s*\)", "gen_random_uuid()", I);
+            s = Regex.Replace(s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "lastval()", I);
+            s = Regex.Replace(s, @"\bCOUNT\s*\(([^()]*)\)", "CAST(COUNT($1) AS integer)", I);
+            s = Regex.Replace(s, @"\bAS\s+(n?varchar|n?char)\s*\(\s*max\s*\)", "AS text", I);
+            s = Regex.Replace(s, @"\bAS\s+n(varchar|char)\b", "AS $1", I);
+            s = Regex.Replace(s, @"\bAS\s+datetime\b", "AS timestamp", I);
+            s = Regex.Replace(s, @"\bAS\s+uniqueidentifier\b", "AS uuid", I);
+            s = Regex.Replace(s, @"\bAS\s+bit\b", "AS boolean", I);
+            s = Regex.Replace(s, @"\bAS\s+tinyint\b", "AS smallint", I);
+            return s;
+        }
+
+        private static readonly string[] reserved = {
+            "all", "analyse", "analyze", "and", "any", "array", "as", "asc", "asymmetric", "both", "case", "cast", "check",
+            "collate", "column", "constraint", "create", "current_date", "current_role", "current_time", "current_timestamp",
+            "current_user", "default", "deferrable", "desc", "distinct", "do", "else", "end", "except", "false", "fetch", "for",
+            "foreign", "from", "grant", "group", "having", "in", "initially", "intersect", "into", "lateral", "leading", "limit",
+            "localtime", "localtimestamp", "not", "null", "offset", "on", "only", "or", "order", "placing", "primary",
+            "references", "returning", "select", "session_user", "some", "symmetric", "table", "then", "to", "trailing", "true",
+            "union", "unique", "user", "using", "variadic", "when", "where", "window", "with" };
+
+        public static bool Reserved(string name)
+        {
+            return Array.IndexOf(reserved, name.ToLowerInvariant()) >= 0;
+        }
+    }
+}

@@ -1,0 +1,37 @@
+#!/usr/bin/env bash
+# Stand-in for Microsoft SQL Server (the CMDB): installs and starts PostgreSQL (Debian's package),
+# creates the database pvminf from 007_ZenvoNorConfigurationManagement/sql/pvminf.sql, starts the
+# TDS stand-in (TdsServer.exe under Mono) on 127.0.0.1:1433 and writes the registry values that
+# Cmdb.Default reads, so the CMDB points at this machine. Safe to run again.
+set -euo pipefail
+here="$(cd "$(dirname "$0")" && pwd)"
+root="$(cd "$here/../.." && pwd)"
+export DEBIAN_FRONTEND=noninteractive
+if ! dpkg -s postgresql >/dev/null 2>&1; then
+  apt-get update -qq
+  apt-get install -y -qq postgresql >/dev/null
+fi
+ver=$(ls /usr/lib/postgresql | sort -n | tail -1)
+pg_lsclusters -h | grep -q "^$ver main" || pg_createcluster "$ver" main >/dev/null
+pg_ctlcluster "$ver" main status >/dev/null 2>&1 || pg_ctlcluster "$ver" main start
+psql_() { su postgres -c "psql -q -v ON_ERROR_STOP=1 $*"; }
+for i in $(seq 30); do su postgres -c "psql -qtc 'SELECT 1'" >/dev/null 2>&1 && break; sleep 1; done
+user=pvm password=pvm
+su postgres -c "psql -qtc \"SELECT 1 FROM pg_roles WHERE rolname='$user'\"" | grep -q 1 \
+  || su postgres -c "psql -qc \"CREATE ROLE $user LOGIN PASSWORD '$password'\""
+if ! su postgres -c "psql -qtc \"SELECT 1 FROM pg_database WHERE datname='pvminf'\"" | grep -q 1; then
+  su postgres -c "psql -qc 'CREATE DATABASE pvminf OWNER $user'"
+  PGPASSWORD=$password psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U $user -d pvminf \
+    -f "$root/007_ZenvoNorConfigurationManagement/sql/pvminf.sql" >/dev/null
+fi
+exe="$here/bin/Debug/TdsServer.exe"
+[ -f "$exe" ] || dotnet build "$here/TdsServer.csproj" -nologo -v q -clp:NoSummary >/dev/null
+# The stand-in started last time is restarted, so it runs the build just made.
+if [ -f /tmp/TdsServer.pid ] && kill "$(cat /tmp/TdsServer.pid)" 2>/dev/null; then sleep 1; fi
+if ! (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
+  setsid nohup mono "$exe" --port 1433 --pg "Host=127.0.0.1;Port=5432" \
+    --schema "$root/007_ZenvoNorConfigurationManagement/sql/pvminf.sql" >/tmp/TdsServer.log 2>&1 &
+  echo $! >/tmp/TdsServer.pid
+  for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 0.5; done
+fi
+mono "$exe" --registry 127.0.0.1 SQLEXPRESS "$user" "$password"
