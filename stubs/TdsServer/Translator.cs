@@ -72,6 +72,11 @@ namespace TdsServer
             s = Regex.Replace(s, @"\bWITH\s*\(\s*(NOLOCK|READPAST|UPDLOCK|ROWLOCK|HOLDLOCK|TABLOCKX?|XLOCK|PAGLOCK|NOWAIT|READUNCOMMITTED|READCOMMITTED)(\s*,\s*\w+)*\s*\)|\(\s*NOLOCK\s*\)", "", I);
             s = Regex.Replace(s, @"\[dbo\]\.|\bdbo\.", "", I);
             s = Regex.Replace(s, @"\[([^\]]+)\]", m => Regex.IsMatch(m.Groups[1].Value, @"^\w+$") && !Reserved(m.Groups[1].Value) ? m.Groups[1].Value : "\"" + m.Groups[1].Value.ToLowerInvariant() + "\"");
+            s = Regex.Replace(s, @"(?<![\w""@.])(LIMIT|OFFSET|ANALY[SZ]E|ARRAY|BOTH|LEADING|TRAILING|PLACING|LATERAL|RETURNING|VARIADIC|WINDOW|ONLY|DO)(?![\w""])", m => "\"" + m.Value.ToLowerInvariant() + "\"", I);
+            s = Regex.Replace(s, @"^(\s*)WITH\s+(\w+)\s*\(", "$1WITH RECURSIVE $2(", I);
+            s = Regex.Replace(s, @"\bCOLLATE\s+\w+", "", I);
+            s = Regex.Replace(s, @"\b0x([0-9A-Fa-f]{32})\b", m => "'" + new Guid(Hex(m.Groups[1].Value)).ToString() + "'::uuid");
+            s = Regex.Replace(s, @"\b0x([0-9A-Fa-f]*)\b", "'\\x$1'::bytea");
             s = Regex.Replace(s, @"\bISNULL\s*\(", "COALESCE(", I);
             s = Regex.Replace(s, @"\bGETDATE\s*\(\s*\)", "LOCALTIMESTAMP", I);
             s = Regex.Replace(s, @"\bGETUTCDATE\s*\(\s*\)", "(NOW() AT TIME ZONE 'UTC')", I);
@@ -85,6 +90,16 @@ namespace TdsServer
             s = Regex.Replace(s, @"\bAS\s+bit\b", "AS boolean", I);
             s = Regex.Replace(s, @"\bAS\s+tinyint\b", "AS smallint", I);
             return s;
+        }
+
+        private static byte[] Hex(string hex)
+        {
+            byte[] bytes = new byte[hex.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                bytes[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            }
+            return bytes;
         }
 
         private static readonly string[] reserved = {

@@ -24,6 +24,7 @@ if ! su postgres -c "psql -qtc \"SELECT 1 FROM pg_database WHERE datname='pvminf
   PGPASSWORD=$password psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U $user -d pvminf \
     -f "$root/007_ZenvoNorConfigurationManagement/sql/pvminf.sql" >/dev/null
 fi
+su postgres -c "psql -q -v ON_ERROR_STOP=1 -d pvminf -f '$here/compat.sql'" >/dev/null
 exe="$here/bin/Debug/TdsServer.exe"
 [ -f "$exe" ] || dotnet build "$here/TdsServer.csproj" -nologo -v q -clp:NoSummary >/dev/null
 # The stand-in started last time is restarted, so it runs the build just made.
