@@ -1,5 +1,6 @@
 #pragma warning disable 1591
 
+#if DUPLICATE_ENUMS_052 // duplicates of the enums built from 001_ZenvoNor (CS_ENUMTYPES.cs, Core/MS_ENUMTYPES.cs, DataAccess/ViewType.cs, OptimalPlacement/RestrictionErrorType.cs)
 namespace ZenvoNor {
     
     
@@ -510,7 +511,9 @@ namespace ZenvoNor.OptimalPlacement {
     }
 }
 
+#endif
 namespace ZenvoNor.UniversalConnector {
+#if DUPLICATE_ENUMS_052 // ConfigStatus: built from 001_ZenvoNor/src/UniversalConnector/ConfigStatus.cs
     
     
     /// <summary>
@@ -529,6 +532,8 @@ namespace ZenvoNor.UniversalConnector {
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Established = 3,
     }
+#endif
+    
     
     /// <summary>
     /// 機器起動・AS通知種別

@@ -10,7 +10,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
     /// <summary>
     /// モデルリーダーを表現するクラスです。
     /// </summary>
-    internal class ModelReader
+    internal partial class ModelReader
     {
         /// <summary>
         /// DataReader情報格納エリアに格納された情報からManagerインスタンスを作成します。

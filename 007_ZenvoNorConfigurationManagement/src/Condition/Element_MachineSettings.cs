@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement.Common.Misc.Internal;
 
 namespace ZenvoNor.ConfigurationManagement.Condition
 {
+#if DUPLICATE_MACHINESETTINGS // MachineSettings is built from Condition/MachineSettings.cs
     //機器設定
     public abstract class MachineSettings : ParamCondition
     {
@@ -18,6 +19,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         /// </summary>
         public MachineSettings(ElementType elementType) : base(elementType) { }
     }
+#endif
 
 }
 namespace ZenvoNor.ConfigurationManagement.Condition
