@@ -1,5 +1,4 @@
 using System;
-using PlugInBase;
 
 namespace ZenvoNor.Core.CacheManager {
     [Module("CacheManager")]

@@ -5,8 +5,6 @@ using ZenvoNor.Model;
 using Microsoft.Win32;
 using System.IO;
 using System.Xml.Serialization;
-using System.ConfigurationManagement.ManagementOperation;
-using System.ConfigurationManagement;
 using ZenvoNor;
 
 using ZenvoNor.ConfigurationManagement;
