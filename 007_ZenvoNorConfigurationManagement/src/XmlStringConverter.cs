@@ -40,9 +40,9 @@ namespace ZenvoNor.ConfigurationManagement
         /// </summary>
         private class StringWriterUTF8 : StringWriter
         {
-            public override Encoding Encoding
+            public override System.Text.Encoding Encoding
             {
-                get { return Encoding.UTF8; }
+                get { return System.Text.Encoding.UTF8; }
             }
         }
     }

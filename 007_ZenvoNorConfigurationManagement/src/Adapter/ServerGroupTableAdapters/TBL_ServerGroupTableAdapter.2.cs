@@ -4,7 +4,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters {
     /// <summary>
     ///Represents the connection and commands used to retrieve and save data.
     ///</summary>
-    internal partial class TBL_ServerGroupTableAdapter : ZenvoNor.Common.Adapter.ElementTableAdapterBase<ZenvoNor.Model.ServerGroup>, ZenvoNor.Common.Adapter.IElementTableAdapter<ZenvoNor.Model.ServerGroup>, ZenvoNor.Common.Adapter.ITableAdapter<ZenvoNor.Model.ServerGroup> {
+    internal partial class TBL_ServerGroupTableAdapter : ZenvoNor.ConfigurationManagement.Adapter.ElementTableAdapterBase<ZenvoNor.Model.ServerGroup>, ZenvoNor.ConfigurationManagement.Adapter.IElementTableAdapter<ZenvoNor.Model.ServerGroup>, ZenvoNor.ConfigurationManagement.Adapter.ITableAdapter<ZenvoNor.Model.ServerGroup> {
         
         /// <summary>
         /// Writes one group row and checks it against the values the caller read earlier. The first
