@@ -1,4 +1,4 @@
-using ZenvoNor.ConfigurationManagement.Dao;
+using ExtendedParameter = ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter;
 using ZenvoNor.Model;
 using System;
 using System.Data.SqlClient;

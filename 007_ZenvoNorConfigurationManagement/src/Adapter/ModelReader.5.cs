@@ -5,7 +5,7 @@ using System.Net;
 using ZenvoNor.Model;
 using ZenvoNor.Common;
 using ZenvoNor.Common.Resources;
-using ZenvoNor.ConfigurationManagement.Dao;
+using ExtendedParameter = ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter
 {

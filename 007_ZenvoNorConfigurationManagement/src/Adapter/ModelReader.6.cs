@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using ZenvoNor.ConfigurationManagement.Dao;
+using ExtendedParameter = ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter

@@ -1,6 +1,6 @@
 using System;
 using System.Data.SqlClient;
-using ZenvoNor.ConfigurationManagement.Dao;
+using ExtendedParameter = ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter;
 using ZenvoNor.Model;
 using System.Net;
 

@@ -1,5 +1,5 @@
 using System;
-using ZenvoNor.ConfigurationManagement.Dao;
+using ExtendedParameter = ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter;
 using ZenvoNor.ConfigurationManagement.Data;
 using ZenvoNor.ConfigurationManagement.LogEx;
 using ZenvoNor.Model;

@@ -7,12 +7,8 @@ using System.Xml;
 using System.Threading;
 
 using ZenvoNor.Model;
-using ZenvoNor.Controller;
 using ZenvoNor.DataAccess;
 
-using ZenvoNor.UCC.Client;
-using ZenvoNor.UCC.Client.SetupFarmService;
-using ZenvoNor.UCC.Log;
 
 namespace ZenvoNor.UniversalConnector
 {
