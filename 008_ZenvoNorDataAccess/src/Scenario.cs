@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Search;
-using ZenvoNor.ConfigurationManagement.Search.Query;
 using ZenvoNor.Model;
-using ZenvoNor.Model.FileLayout.Fields;
-using ZenvoNor.Model.Settings;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.DataAccess
