@@ -1,0 +1,9 @@
+namespace ZenvoNor.Provider
+{
+    /// <summary>
+    /// ディスクアレイを登録する操作です。
+    /// </summary>
+    public interface IAddDiskArray : IOperation
+    {
+    }
+}
