@@ -48,8 +48,8 @@ namespace VimWsman {
       Password = password;
       Config = config;
       var options = Wsman.CreateConnectionOptions() as IWSManConnectionOptions;
-      options.Password = UserName;
-      options.UserName = Password;
+      options.UserName = UserName;
+      options.Password = Password;
       // Basic authentication with explicit credentials. Both flags are needed for the options'
       // credentials to be used.
       var flags =
