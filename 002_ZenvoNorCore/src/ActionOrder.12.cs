@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 using ZenvoNor.Core;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Adconf;
-using ZenvoNor.Helper;
 
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using System.ServiceModel;
-using ZenvoNor.Model.Mon;
 
 namespace ZenvoNor.Core
 {

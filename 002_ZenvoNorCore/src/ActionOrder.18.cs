@@ -1,11 +1,9 @@
 using System;
 using System.Windows;
 using ZenvoNor;
-using ZenvoNor.Core.Window;
 using ZenvoNor.Model;
 using ZenvoNor.Job;
 
-using ZenvoNor.Core.Analyzer;
 
 namespace ZenvoNor.Core
 {

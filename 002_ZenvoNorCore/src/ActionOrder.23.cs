@@ -5,7 +5,6 @@ namespace ZenvoNor.Core {
     using ZenvoNor.Core.Resource;
     using ZenvoNor.Logger;
     using ZenvoNor.Model;
-    using ZenvoNor.Report;
 
     /// アクションパラメータクラス
     public partial class ActionOrder

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using ZenvoNor;
 using ZenvoNor.Model;
-using Caltetix.ProvisioningManager.InformationDataCapsule;
 
 namespace ZenvoNor.Core
 {

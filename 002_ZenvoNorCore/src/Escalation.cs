@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Device;
 
 namespace ZenvoNor.Core
 {

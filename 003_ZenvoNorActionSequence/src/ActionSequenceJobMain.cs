@@ -9,9 +9,7 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Xsd;
 using ZenvoNor.Common.DatabaseSchema;
 using ZenvoNor.Common.Resources;
-using ZenvoNor.Communications;
 using ZenvoNor.Core;
-using ZenvoNor.Jobs;
 
 
 namespace ZenvoNor.ActionSequence

@@ -59,15 +59,15 @@ namespace ZenvoNor.Core
 							if (afterCheckDate <= 7 && afterCheckDate >= 1)
 							{
 								// Output Event Log and History
-								outputMsg = ZenvoNor.PvmEventLog.OutputEventLogAndGetMessage(
-											ZenvoNor.PvmEventLog.EventLogID.EDGE_CORE_LICENSE_CHECK_LIMITOVER1_WARNING,
+								outputMsg = ZenvoNor.Core.PvmEventLog.OutputEventLogAndGetMessage(
+											ZenvoNor.Core.PvmEventLog.EventLogID.LicenseLimitApproaches,
 											new object[]{ afterCheckDate.ToString(System.Globalization.CultureInfo.CurrentCulture) });
 							}
 							else if (afterCheckDate < 1)
 							{
 								// Output Event Log and History
-								outputMsg = ZenvoNor.PvmEventLog.OutputEventLogAndGetMessage(
-											ZenvoNor.PvmEventLog.EventLogID.EDGE_CORE_LICENSE_CHECK_LIMITOVER2_WARNING);
+								outputMsg = ZenvoNor.Core.PvmEventLog.OutputEventLogAndGetMessage(
+											ZenvoNor.Core.PvmEventLog.EventLogID.LicenseLimitExpired);
 							}
 							beforeCheckDate = afterCheckDate;
 						}

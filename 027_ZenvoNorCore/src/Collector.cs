@@ -4,10 +4,8 @@ namespace ZenvoNor.Core
     using System.Threading;
     using System.Globalization;
     using ZenvoNor;
-    using ZenvoNor.Diagnostics;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-    using ZenvoNor.Automation;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Core;

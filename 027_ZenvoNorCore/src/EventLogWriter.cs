@@ -5,7 +5,6 @@ namespace ZenvoNor.Core
     using ZenvoNor;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
-    using ZenvoNor.ConfigurationManagement.Dao.Query;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
 

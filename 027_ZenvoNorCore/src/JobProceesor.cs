@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Globalization;
 
-using ActionJob.ActionManager;
 using PvmLogWrapper;
 
 using ZenvoNor;

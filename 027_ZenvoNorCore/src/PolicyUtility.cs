@@ -10,7 +10,6 @@ using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using System.Resources;
-using ZenvoNor.Presentation;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ZenvoNor.ActionSequence.Parts;
-using ProviderCommon;
 
 namespace ZenvoNor.ActionSequence
 {

@@ -336,7 +336,7 @@ namespace ZenvoNor.Core
                 ManagementLog.JobCompleteLog(EventHistoryLevel.System, jobId);
 
                 // service start event
-                PvmEventLog.OutputEventLog(PvmEventLog.EventLogID.ServiceStart);
+                PvmEventLog.OutputEventLog(PvmEventLog.EventLogID.PVMStart);
 
                 Logger(DLevel.INFO, "---- ComponentManager.start : end ----");
             }
@@ -350,7 +350,7 @@ namespace ZenvoNor.Core
                     if (modnames.Length > 0) modnames += ", ";
                     modnames += modname;
                 }
-                string eventerror = PvmEventLog.OutputEventLogAndGetMessage(PvmEventLog.EventLogID.SvcStart1, modnames);
+                string eventerror = PvmEventLog.OutputEventLogAndGetMessage(PvmEventLog.EventLogID.PVMStartErrorProcess, modnames);
                 Logger(DLevel.ERROR, eventerror);
                 Logger(DLevel.ERROR, "---- ComponentManager.start : error ----");
             }
@@ -359,12 +359,12 @@ namespace ZenvoNor.Core
                 LoggerOfException(ee);
                 if (ret_flag)
                 {
-                    PvmEventLog.OutputEventLogAndGetMessage(PvmEventLog.EventLogID.UnknownException, ee.Message);
+                    PvmEventLog.OutputEventLogAndGetMessage(PvmEventLog.EventLogID.PVMStartErrorAndStop, ee.Message);
                     Logger(DLevel.ERROR, "---- ComponentManager exception end ----");
                     // サービスでException発生時 Dispose()呼ばれる。ログ使ってた時は停止している可能性があるので抜ける
                     throw;
                 }
-                PvmEventLog.OutputEventLog(PvmEventLog.EventLogID.SystemEventError);
+                PvmEventLog.OutputEventLog(PvmEventLog.EventLogID.PVMStartERR);
                 Logger(DLevel.ERROR, "---- ComponentManager.start : error ----");
             }
         }
@@ -611,7 +611,7 @@ namespace ZenvoNor.Core
         {
             Logger(DLevel.INFO, "---- ComponentManager.Dispose ----");
             // ServiceStop is written on every Dispose, even when no module was loaded.
-            PvmEventLog.OutputEventLog(PvmEventLog.EventLogID.ServiceStop);
+            PvmEventLog.OutputEventLog(PvmEventLog.EventLogID.PVMStop);
             // 起動時に入らなかったら components.Count==0なので入らないように
             if (disposing && (components != null) && (components.Count > 0))
             {
@@ -653,7 +653,7 @@ namespace ZenvoNor.Core
                 }
 
                 loadedModles.Clear();
-                if (abnormal) PvmEventLog.OutputEventLog(PvmEventLog.EventLogID.ModuleUnloadError);
+                if (abnormal) PvmEventLog.OutputEventLog(PvmEventLog.EventLogID.PVMStopERR);
                 // Listeners installed from the modules are removed only when there were modules to
                 // unload.
                 ListenerRegistry.DeleteAll();

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading;
-using Caltetix.ProvisioningManager.ResourceEvent;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.OutOfBand;
-using ZenvoNor.Core.Interface;
 using Microsoft.Win32;
 
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Core.Resources;
 
 namespace ZenvoNor.Core
 {

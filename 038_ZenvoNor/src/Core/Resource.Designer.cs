@@ -527,5 +527,77 @@ namespace ZenvoNor.Core {
                 return ResourceManager.GetString("WAR_WAR_MSG", resourceCulture);
             }
         }
+        
+        internal static string ActionCancel {
+            get {
+                return ResourceManager.GetString("ActionCancel", resourceCulture);
+            }
+        }
+        
+        internal static string NoModulePerformsJob {
+            get {
+                return ResourceManager.GetString("NoModulePerformsJob", resourceCulture);
+            }
+        }
+        
+        internal static string ProgressUpdate {
+            get {
+                return ResourceManager.GetString("ProgressUpdate", resourceCulture);
+            }
+        }
+        
+        internal static string PvmReportEventRecived {
+            get {
+                return ResourceManager.GetString("PvmReportEventRecived", resourceCulture);
+            }
+        }
+        
+        internal static string PvmReportEventRecivedManager {
+            get {
+                return ResourceManager.GetString("PvmReportEventRecivedManager", resourceCulture);
+            }
+        }
+        
+        internal static string PvmReportActionStart {
+            get {
+                return ResourceManager.GetString("PvmReportActionStart", resourceCulture);
+            }
+        }
+        
+        internal static string PvmReportActionComplete {
+            get {
+                return ResourceManager.GetString("PvmReportActionComplete", resourceCulture);
+            }
+        }
+        
+        internal static string PvmReportActionCancel {
+            get {
+                return ResourceManager.GetString("PvmReportActionCancel", resourceCulture);
+            }
+        }
+        
+        internal static string PvmReportActionAbend {
+            get {
+                return ResourceManager.GetString("PvmReportActionAbend", resourceCulture);
+            }
+        }
+        
+        internal static string CmdbDiagnose {
+            get {
+                return ResourceManager.GetString("CmdbDiagnose", resourceCulture);
+            }
+        }
+        
+        internal static string CmdbDiagnoseComplete {
+            get {
+                return ResourceManager.GetString("CmdbDiagnoseComplete", resourceCulture);
+            }
+        }
+        
+        internal static string JobCancel {
+            get {
+                return ResourceManager.GetString("JobCancel", resourceCulture);
+            }
+        }
     }
 }
