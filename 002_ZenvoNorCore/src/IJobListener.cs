@@ -1,6 +1,4 @@
 using System.Xml.Serialization;
-using ZenvoNor.Common.ServiceContract.Event;
-using ZenvoNor.Common.ServiceContract.Job;
 
 namespace ZenvoNor.Core
 {

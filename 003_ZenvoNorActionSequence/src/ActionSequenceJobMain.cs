@@ -3,12 +3,9 @@ using System.IO;
 using System.Reflection;
 using System.Xml.Serialization;
 
-using PvmLogWrapper = ZenvoNor.Logging.PvmLoggingFacility.PvmLoggingFacility;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Xsd;
-using ZenvoNor.Common.DatabaseSchema;
-using ZenvoNor.Common.Resources;
 using ZenvoNor.Core;
 
 

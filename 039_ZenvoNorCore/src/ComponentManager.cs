@@ -63,7 +63,7 @@ namespace ZenvoNor.Core
             public string Description { get { return description; } }
             public string TargetInformation { get { return targetInformation; } }
 
-            private string eventNumber = ManagementLog.AssignEventNumber(EventHistoryNumberType.Software);
+            private string eventNumber = ManagementLog.AssignEventNumber(EventHistoryNumberType.SystemServiceEvent);
             private string description;
             private string targetInformation;
             private EventHistory eventHistory;
@@ -110,7 +110,7 @@ namespace ZenvoNor.Core
                 eventHistory.AcceptDate = DateTime.UtcNow;
                 eventHistory.OccurredDate = eventHistory.AcceptDate;
 
-                ManagementLog.Create(this.eventHistory, this, EventHistoryLevel.System);
+                ManagementLog.Create(this.eventHistory, this, EventHistoryLevel.Normal);
             }
 
             /// <summary>
@@ -294,21 +294,21 @@ namespace ZenvoNor.Core
 
                 Logger(DLevel.VERB, "jobId=" + jobId);
                 // ActionLog: start
-                ManagementLog.JobStartLog(EventHistoryLevel.System, jobId, 4);
+                ManagementLog.JobStartLog(EventHistoryLevel.Normal, jobId, 4);
 
                 // LoadableのDLLの取得
                 EventAction eventAction = se.CreateEventAction("GetLoadable", "find Dlls");
                 Logger(DLevel.VERB, "GetLoadable jobId=" + eventAction.JobNumber);
-                ManagementLog.ActionStartLog(EventHistoryLevel.Component, eventAction.JobNumber, eventAction);
+                ManagementLog.ActionStartLog(EventHistoryLevel.Detail, eventAction.JobNumber, eventAction);
                 string[] dlls = GetLoadable();
-                ManagementLog.ActionCompleteLog(EventHistoryLevel.Component, eventAction.JobNumber);
+                ManagementLog.ActionCompleteLog(EventHistoryLevel.Detail, eventAction.JobNumber);
 
                 // モジュールのロード
                 eventAction = se.CreateEventAction("LoadModules", "Get IModules from Dlls");
                 Logger(DLevel.VERB, "LoadModules jobId=" + eventAction.JobNumber);
-                ManagementLog.ActionStartLog(EventHistoryLevel.Component, eventAction.JobNumber, eventAction);
+                ManagementLog.ActionStartLog(EventHistoryLevel.Detail, eventAction.JobNumber, eventAction);
                 LoadModules(dlls);
-                ManagementLog.ActionCompleteLog(EventHistoryLevel.Component, eventAction.JobNumber);
+                ManagementLog.ActionCompleteLog(EventHistoryLevel.Detail, eventAction.JobNumber);
 
                 foreach (IProvider pv in GetModules<IProvider>())
                 {
@@ -322,18 +322,18 @@ namespace ZenvoNor.Core
                 // InstallEventListeners
                 eventAction = se.CreateEventAction("InstallEventListeners", "Create Listener registry");
                 Logger(DLevel.VERB, "InstallEventListeners jobId=" + eventAction.JobNumber);
-                ManagementLog.ActionStartLog(EventHistoryLevel.Component, eventAction.JobNumber, eventAction);
+                ManagementLog.ActionStartLog(EventHistoryLevel.Detail, eventAction.JobNumber, eventAction);
                 InstallEventListeners();
-                ManagementLog.ActionCompleteLog(EventHistoryLevel.Component, eventAction.JobNumber);
+                ManagementLog.ActionCompleteLog(EventHistoryLevel.Detail, eventAction.JobNumber);
 
                 // モジュールのスタート
                 eventAction = se.CreateEventAction("StartIModules", "call IModule.Load");
                 Logger(DLevel.VERB, "StartIModules jobId=" + eventAction.JobNumber);
-                ManagementLog.ActionStartLog(EventHistoryLevel.Component, eventAction.JobNumber, eventAction);
+                ManagementLog.ActionStartLog(EventHistoryLevel.Detail, eventAction.JobNumber, eventAction);
                 StartIModules(eventAction.JobNumber);
-                ManagementLog.ActionCompleteLog(EventHistoryLevel.Component, eventAction.JobNumber);
+                ManagementLog.ActionCompleteLog(EventHistoryLevel.Detail, eventAction.JobNumber);
 
-                ManagementLog.JobCompleteLog(EventHistoryLevel.System, jobId);
+                ManagementLog.JobCompleteLog(EventHistoryLevel.Normal, jobId);
 
                 // service start event
                 PvmEventLog.OutputEventLog(PvmEventLog.EventLogID.PVMStart);
@@ -905,7 +905,7 @@ namespace ZenvoNor.Core
                         if (m.Load() == false)
                         {
                             Logger(DLevel.ERROR, name + ".Load() False");
-                            ManagementLog.ActionFailureStatusLog(EventHistoryLevel.Component, jobId, name + ".Load() False");
+                            ManagementLog.ActionFailureStatusLog(EventHistoryLevel.Detail, jobId, name + ".Load() False");
                             continue;
                         }
                         loaded.Add(name);
@@ -914,7 +914,7 @@ namespace ZenvoNor.Core
                         loadedModles.Insert(0, m);
                         // Progress is an integer percent of all components, e.g. 3 loaded of 8
                         // gives 37.
-                        ManagementLog.ActionStatusLog(EventHistoryLevel.Component, jobId, name + ".Load() Success", (loaded.Count * 100 / components.Count));
+                        ManagementLog.ActionStatusLog(EventHistoryLevel.Detail, jobId, name + ".Load() Success", (loaded.Count * 100 / components.Count));
 
                         badLoop = false;
                     }
@@ -930,7 +930,7 @@ namespace ZenvoNor.Core
                 if (badLoop)
                 {
                     Logger(DLevel.WARN, "  Can not continue...");
-                    ManagementLog.ActionFailureLog(EventHistoryLevel.System, jobId, "some IModules can not loaded.");
+                    ManagementLog.ActionFailureLog(EventHistoryLevel.Normal, jobId, "some IModules can not loaded.");
                     List<string> badmods = new List<string>();
                     foreach (IModule m in components)
                     {

@@ -10,7 +10,6 @@ using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Common.ProviderCommon;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

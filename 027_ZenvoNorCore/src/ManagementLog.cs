@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Core;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.DataAccess
+{
+    /// <summary>
+    /// The management log of events and jobs: numbers events and jobs, keeps each event history and
+    /// event action in the CMDB, and queues the log lines of jobs and actions
+    /// (ManagementLogHistory), which the core's ManagementLogWriter thread writes to the CMDB
+    /// through ManagementLogQueueWorkerThread.
+    /// </summary>
+    public class ManagementLog
+    {
+        private static readonly Queue<ManagementLogHistory> queue = new Queue<ManagementLogHistory>();
+        private static int eventSequence;
+        private static int jobSequence;
+
+        /// <summary>Number of a new event: its type's letter, the time and a running number.</summary>
+        public static string AssignEventNumber(EventHistoryNumberType type)
+        {
+            int sequence = Interlocked.Increment(ref eventSequence) % 10000;
+            return string.Format(CultureInfo.InvariantCulture, "{0}-{1:yyyyMMddHHmmss}-{2:D4}", type.ToString().Substring(0, 1), DateTime.UtcNow, sequence);
+        }
+
+        /// <summary>Number of the job that handles the event.</summary>
+        public static string AssignJobId(EventBase evt)
+        {
+            int sequence = Interlocked.Increment(ref jobSequence) % 100000;
+            return string.Format(CultureInfo.InvariantCulture, "{0:yyyyMMddHHmmss}-{1:D5}", DateTime.UtcNow, sequence);
+        }
+
+        /// <summary>Number of the order-th action of a job.</summary>
+        public static string AssignChildJobId(string jobId, int order)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0}-{1:D2}", jobId, order);
+        }
+
+        /// <summary>Keeps the event history in the CMDB and logs its message.</summary>
+        public static void Create(EventHistory eventHistory, EventBase evt, EventHistoryLevel level)
+        {
+            if (eventHistory.Identifier == Guid.Empty) eventHistory.Identifier = Guid.NewGuid();
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Create(eventHistory);
+                tran.Commit();
+            }
+            Put(level, eventHistory.EventNumber, eventHistory.JobNumber, eventHistory.Message);
+        }
+
+        public static void JobStartLog(EventHistoryLevel level, string jobId, int actionCount)
+        {
+            Put(level, null, jobId, string.Format(CultureInfo.InvariantCulture, "Job start (actions: {0})", actionCount));
+        }
+
+        public static void JobCompleteLog(EventHistoryLevel level, string jobId)
+        {
+            Put(level, null, jobId, "Job complete");
+        }
+
+        /// <summary>Keeps the event action in the CMDB and logs its start.</summary>
+        public static void ActionStartLog(EventHistoryLevel level, string jobId, EventAction action)
+        {
+            if (action.Identifier == Guid.Empty) action.Identifier = Guid.NewGuid();
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventAction>().Create(action);
+                tran.Commit();
+            }
+            Put(level, action.EventNumber, jobId, "Action start: " + action.ActionName + " (" + action.Summary + ")");
+        }
+
+        public static void ActionCompleteLog(EventHistoryLevel level, string jobId)
+        {
+            Put(level, null, jobId, "Action complete");
+        }
+
+        public static void ActionStatusLog(EventHistoryLevel level, string jobId, string message, int progress)
+        {
+            Put(level, null, jobId, string.Format(CultureInfo.InvariantCulture, "{0} ({1}%)", message, progress));
+        }
+
+        public static void ActionFailureStatusLog(EventHistoryLevel level, string jobId, string message)
+        {
+            Put(level, null, jobId, "Action failure: " + message);
+        }
+
+        public static void ActionFailureLog(EventHistoryLevel level, string jobId, string message)
+        {
+            Put(level, null, jobId, "Action failed: " + message);
+        }
+
+        /// <summary>
+        /// Writes up to writeAtOnce queued log lines to the CMDB in one transaction, waiting up to
+        /// a second for lines to come. Lines whose write fails are put back in front of the queue.
+        /// </summary>
+        public static void ManagementLogQueueWorkerThread(int writeAtOnce)
+        {
+            List<ManagementLogHistory> lines = new List<ManagementLogHistory>();
+            lock (queue)
+            {
+                if (queue.Count == 0) Monitor.Wait(queue, 1000);
+                while (queue.Count > 0 && lines.Count < Math.Max(1, writeAtOnce))
+                {
+                    lines.Add(queue.Dequeue());
+                }
+            }
+            if (lines.Count == 0) return;
+            try
+            {
+                using (Transaction tran = Cmdb.Default.GetTransaction())
+                {
+                    ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory dao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory>();
+                    foreach (ManagementLogHistory line in lines) dao.Create(line);
+                    tran.Commit();
+                }
+            }
+            catch
+            {
+                lock (queue)
+                {
+                    List<ManagementLogHistory> rest = new List<ManagementLogHistory>(queue);
+                    queue.Clear();
+                    foreach (ManagementLogHistory line in lines) queue.Enqueue(line);
+                    foreach (ManagementLogHistory line in rest) queue.Enqueue(line);
+                }
+                throw;
+            }
+        }
+
+        private static void Put(EventHistoryLevel level, string eventNumber, string jobId, string message)
+        {
+            ManagementLogHistory line = new ManagementLogHistory();
+            line.Identifier = Guid.NewGuid();
+            line.EntryDate = DateTime.UtcNow;
+            line.LogLevel = level.ToString();
+            line.EventIndividualNumber = eventNumber;
+            line.JobNumber = jobId;
+            line.Message = message;
+            lock (queue)
+            {
+                queue.Enqueue(line);
+                Monitor.Pulse(queue);
+            }
+        }
+    }
+}
