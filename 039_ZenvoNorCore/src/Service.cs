@@ -18,13 +18,13 @@ namespace ZenvoNor.Core
             this.componentManager = ComponentManager.Instance;
             // RequestAdditionalTime takes milliseconds, so SCMTimeout counts seconds; 30 gives
             // 30000 ms.
-            RequestAdditionalTime(this.componentManager.SCMTimeout * 1000);
+            RequestTime(this.componentManager.SCMTimeout * 1000);
             this.componentManager.Start();
         }
 
         protected override void OnStop()
         {
-            RequestAdditionalTime(this.componentManager.SCMTimeout * 1000);
+            RequestTime(this.componentManager.SCMTimeout * 1000);
             if (this.componentManager != null)
             {
                 this.componentManager.Dispose();
@@ -62,6 +62,21 @@ namespace ZenvoNor.Core
                 // Set in finally so a second Dispose call skips releasing components even if the
                 // first threw.
                 disposed = true;
+            }
+        }
+
+        /// <summary>
+        /// Asks the service control manager for more time. Mono's mono-service has none and throws
+        /// NotImplementedException there, so the request is skipped.
+        /// </summary>
+        private void RequestTime(int milliseconds)
+        {
+            try
+            {
+                RequestAdditionalTime(milliseconds);
+            }
+            catch (System.NotImplementedException)
+            {
             }
         }
 
