@@ -3,15 +3,10 @@ using System.IO;
 using System.Reflection;
 using System.Xml.Serialization;
 
-using PvmLogWrapper = ZenvoNor.Logging.PvmLoggingFacility.PvmLoggingFacility;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Xsd;
-using ZenvoNor.Common.DatabaseSchema;
-using ZenvoNor.Common.Resources;
-using ZenvoNor.Communications;
 using ZenvoNor.Core;
-using ZenvoNor.Jobs;
 
 
 namespace ZenvoNor.ActionSequence
