@@ -118,8 +118,8 @@ namespace ZenvoNor.Core
     /// <param name="level">運用ログレベル</param>
     /// <param name="providerType">運用ログ プロバイダ名</param>
     public static void OperationLog(string message,
-      EventHistoryLevel level = EventHistoryLevel.DEBUG,
-      EventHistoryProviderIdType providerType = EventHistoryProviderIdType.PVM_COMMON)
+      EventHistoryLevel level = EventHistoryLevel.Detail,
+      EventHistoryProviderIdType providerType = EventHistoryProviderIdType.Indication)
     {
       // An empty IndicationData is passed, so the history entry carries no source details, only
       // the provider tag and message.
@@ -135,8 +135,8 @@ namespace ZenvoNor.Core
     /// <param name="providerType">運用ログ プロバイダ名</param>
     public static void OperationLog(IndicationData data,
       string message,
-      EventHistoryLevel level = EventHistoryLevel.DEBUG,
-      EventHistoryProviderIdType providerType = EventHistoryProviderIdType.PVM_COMMON) {
+      EventHistoryLevel level = EventHistoryLevel.Detail,
+      EventHistoryProviderIdType providerType = EventHistoryProviderIdType.Indication) {
       // Create must run before UpdateEventHistoryFin because the update uses the event number of
       // the created entry. Any failure is swallowed so logging never breaks the caller.
       try {

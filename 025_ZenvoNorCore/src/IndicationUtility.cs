@@ -149,7 +149,7 @@ namespace ZenvoNor.Core
         /// <param name="message">変換したい情報</param>
         /// <param name="providerType">変換したい情報</param>
         /// <returns>変換結果</returns>
-        internal static EventHistory ConvertDataToEventHistory(IndicationData data, string message, EventHistoryProviderIdType providerType=EventHistoryProviderIdType.SVPrefix)
+        internal static EventHistory ConvertDataToEventHistory(IndicationData data, string message, EventHistoryProviderIdType providerType=EventHistoryProviderIdType.Indication)
         {
             var providerIdAndName = providerType.ToString();
             return new EventHistory
