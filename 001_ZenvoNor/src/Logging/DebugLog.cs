@@ -145,9 +145,9 @@ namespace ZenvoNor
             }
             string line = string.Format(
                 CultureInfo.InvariantCulture,
-                "{0}{1,-8} {2} [{3}] {4}{5} : {6}",
+                "{0}{1,-7} {2} [{3}] {4}{5} : {6}",
                 isIncludeTime ? DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fff ", CultureInfo.InvariantCulture) : string.Empty,
-                level,
+                Label(level),
                 procId,
                 Thread.CurrentThread.ManagedThreadId,
                 name == null ? string.Empty : name + " ",
@@ -172,6 +172,35 @@ namespace ZenvoNor
                 case LogLevel.Trace1: return DLevel.DEBUG;
                 case LogLevel.Trace2: return DLevel.DETAIL;
                 default: return DLevel.TRACE + (level - LogLevel.Trace3) * 2;
+            }
+        }
+
+        /// <summary>The name an entry shows for its level: the first name of its value.</summary>
+        private static string Label(DLevel level)
+        {
+            switch (level)
+            {
+                case DLevel.FATAL: return "FATAL";
+                case DLevel.ERROR: return "ERROR";
+                case DLevel.ERR_LOG: return "ERROR2";
+                case DLevel.TRACETHROW: return "ERROR3";
+                case DLevel.WARNING: return "WARNING";
+                case DLevel.Lv5: return "NOTICE5";
+                case DLevel.NOTICE: return "NOTICE";
+                case DLevel.INFO: return "INFO";
+                case DLevel.DEBUG0: return "DEBUG0";
+                case DLevel.DEBUG1: return "DEBUG1";
+                case DLevel.DEBUG: return "DEBUG";
+                case DLevel.DEBUG3: return "DEBUG3";
+                case DLevel.DETAIL: return "DETAIL";
+                case DLevel.DEBUG5: return "DEBUG5";
+                case DLevel.TRACE: return "TRACE";
+                case DLevel.VERBOSE: return "VERBOSE";
+                case DLevel.VS_TRACE3: return "TRACE3";
+                case DLevel.VS_TRACE4: return "TRACE4";
+                case DLevel.VS_TRACE5: return "TRACE5";
+                case DLevel.ALL: return "ALL";
+                default: return ((int)level).ToString(CultureInfo.InvariantCulture);
             }
         }
 
