@@ -6,7 +6,6 @@ using System.Threading;
 using System.Xml.Serialization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.ResourceEvent;
 using Resource = ZenvoNor.Core.Resource;
 
 namespace ZenvoNor.Core

@@ -1,5 +1,4 @@
 using System;
-using ZenvoNor.ResourceEvent;
 
 namespace ZenvoNor.Core
 {
