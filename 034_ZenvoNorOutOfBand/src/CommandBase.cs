@@ -45,6 +45,17 @@ namespace ZenvoNor.OutOfBand
 		/// <param name="cmd"></param>
 		/// <param name="requestData"></param>
 		/// <returns></returns>
+		public byte[] SendCommand( Netfn netfn, byte cmd )
+		{
+			// A command without request data.
+			return this.SendCommandWithLogging( (byte)netfn, cmd, null );
+		}
+
+		public byte[] SendCommand( byte netfn, byte cmd )
+		{
+			return this.SendCommandWithLogging( netfn, cmd, null );
+		}
+
 		public byte[] SendCommand( byte netfn, byte cmd, byte[] requestData )
 		{
 			return this.SendCommandWithLogging( netfn, cmd, requestData );

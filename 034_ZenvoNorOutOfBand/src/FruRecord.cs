@@ -53,9 +53,9 @@ namespace ZenvoNor.OutOfBand
                     , fruDump[FruRecordAreaStartOffset.TAIL]));
 
                 // CheckSum Check
-                if (Utility.Checksum(Utility.GetDumpSubsetByIndex(fruDump, FruRecordAreaStartOffset.COMMON, FruRecordAreaStartOffset.INTERNAL)) == false)
+                if (Utility.Checksum(Utility.GetDumpSubsetByIndex(fruDump, FruRecordAreaStartOffset.COMMON, FruRecordAreaStartOffset.TAIL)) == false)
                 {
-                    throw new PimIpmiAnalyzeException(string.Format("Header checksum failed. Dump {0}", Utility.BytesToString(Utility.GetDumpSubsetByIndex(fruDump, FruRecordAreaStartOffset.COMMON, FruRecordAreaStartOffset.INTERNAL))));
+                    throw new PimIpmiAnalyzeException(string.Format("Header checksum failed. Dump {0}", Utility.BytesToString(Utility.GetDumpSubsetByIndex(fruDump, FruRecordAreaStartOffset.COMMON, FruRecordAreaStartOffset.TAIL))));
                 }
 
                 // Format Version Number Check 

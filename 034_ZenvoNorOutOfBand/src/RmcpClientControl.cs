@@ -166,12 +166,12 @@ namespace ZenvoNor.OutOfBand
             if (IsSessionOpened)
             {
               // RMCPコマンド送信
-              receiveMessage = _rmcpClientOBJ.RMCPCommand(netfn, cmd, reqData);
+              receiveMessage = _rmcpClientOBJ.RMCPCommand(netfn, cmd, reqData, null, null);
             }
             else
             {
               // RMCPコマンド送信(セッションレス)
-              receiveMessage = ZenvoNor.OutOfBand.Rmcp.RmcpClient.DoRMCPCommand(_remoteHost.ToString(), RemotePort, RmcpClientControl.LocalPort, RmcpClientControl.MaxPortRange, netfn, cmd, reqData, _userNameStr, _passwordStr);
+              receiveMessage = ZenvoNor.OutOfBand.Rmcp.RmcpClient.DoRMCPCommand(_remoteHost.ToString(), RemotePort, RmcpClientControl.LocalPort, RmcpClientControl.MaxPortRange, netfn, cmd, reqData, _userNameStr, _passwordStr, null, null, null);
             }
 
             // An empty reply is raised as an analyze exception, which this catch does not handle,
@@ -249,7 +249,7 @@ namespace ZenvoNor.OutOfBand
           try
           {
             Logging.Write(Utility.GetMethodName(), Loglevel.Trace, string.Format("Netfn={0:X} Cmd={1:X} Request={2} remoteHost = {3}", netfn, cmd, Utility.BytesToString(reqData), rhost));
-            receiveMessage = ZenvoNor.OutOfBand.Rmcp.RmcpClient.DoSessionLess(rhost.ToString(), BMCPORT, RmcpClientControl.LocalPort, RmcpClientControl.MaxPortRange, netfn, cmd, reqData);
+            receiveMessage = ZenvoNor.OutOfBand.Rmcp.RmcpClient.DoSessionLess(rhost.ToString(), BMCPORT, RmcpClientControl.LocalPort, RmcpClientControl.MaxPortRange, netfn, cmd, reqData, null, null);
             if (receiveMessage == null || receiveMessage.Length == 0)
             {
               // Completion Code 以外のレスポンスデータが取得できない
@@ -326,7 +326,7 @@ namespace ZenvoNor.OutOfBand
           {
             if (!this.IsSessionOpened)
             {
-              _rmcpClientOBJ.OpenRMCPSession(_remoteHost.ToString(), RemotePort, _userNameStr, _passwordStr);
+              _rmcpClientOBJ.OpenRMCPSession(_remoteHost.ToString(), RemotePort, _userNameStr, _passwordStr, null);
             }
             break;
           }

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
-
+using IdType = ZenvoNor.OutOfBand.SensorOwnerIdType;
 
 namespace ZenvoNor.OutOfBand
 {

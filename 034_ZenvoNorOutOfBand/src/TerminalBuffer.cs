@@ -257,7 +257,7 @@ namespace ZenvoNor.OutOfBand
             // The '?' fallback is what gets returned if the decoder throws.
             char[] ret = DecodeDefaultChars;
             try {
-                ret = Encoding.UTF8.GetChars(data);
+                ret = System.Text.Encoding.UTF8.GetChars(data);
                 if(ret.Length == 0) {
                     return ret;
                 } else if(ret[0] == 0xfffd) {
@@ -423,7 +423,7 @@ namespace ZenvoNor.OutOfBand
                 {"M", new int[]{1}},
                 {"X", new int[]{1}},
             };
-            var rm = r.Match(Encoding.UTF8.GetString(command_bytes));
+            var rm = r.Match(System.Text.Encoding.UTF8.GetString(command_bytes));
             if(! rm.Success) {
                 return false;
             }
@@ -508,7 +508,7 @@ namespace ZenvoNor.OutOfBand
         private bool ParseSelectCharSetCommands(byte[] command_bytes) {
             var r =
                 new Regex(@"\x1b\((?<param>[0B])");
-            var rm = r.Match(Encoding.UTF8.GetString(command_bytes));
+            var rm = r.Match(System.Text.Encoding.UTF8.GetString(command_bytes));
             if(! rm.Success) {
                 return false;
             } else {

@@ -338,6 +338,11 @@ namespace ZenvoNor.OutOfBand
 		/// <param name="val"></param>
 		/// <param name="bits"></param>
 		/// <returns></returns>
+		internal static int Convert2sComplement( int val, int bits )
+		{
+			return (int)Convert2sComplement( (long)val, bits );
+		}
+
 		internal static long Convert2sComplement( long val, int bits )
 		{
 			// The int shift limits bits to 32 or fewer; at 32 the shift yields int.MinValue, which

@@ -52,7 +52,7 @@ namespace ZenvoNor.WBEM
                 if( this.QUALIFIER == null ) return false;
                 for( int i = 0; i < QUALIFIER.Length; i++ ) {
                     if( QUALIFIER[i].NAME == "Key"
-                        && QUALIFIER[i].TYPE == QUALIFIERTYPE.Boolean
+                        && QUALIFIER[i].TYPE == QUALIFIERTYPE.boolean
                         && QUALIFIER[i].Item.ToString() == "true" ) {
                         return true;
                     }

@@ -9,13 +9,13 @@ namespace ZenvoNor.WBEM
     /// </summary>
     internal class StringWriterUTF8 : StringWriter
     {
-        public override Encoding Encoding
+        public override System.Text.Encoding Encoding
         {
             get
             {
                 // StringWriter reports UTF-16 by default, and XmlSerializer writes that encoding
                 // into the XML declaration. Overriding it makes the declaration say UTF-8.
-                return Encoding.UTF8;
+                return System.Text.Encoding.UTF8;
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Collections.Generic;
 using ZenvoNor.WBEM;
-using ZenvoNor.WBEM.Properties;
 using System.Threading;
 
 namespace ZenvoNor.WBEM

@@ -4,7 +4,6 @@ using System.Web.Services.Protocols;
 using System.Reflection;
 using System.Globalization;
 using ZenvoNor.WBEM;
-using ZenvoNor.WBEM.Properties;
 using System.Threading;
 
 namespace ZenvoNor.WBEM

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using PomRisaLogWrapper;
 
 namespace ZenvoNor.OutOfBand.Rmcp
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Security.Cryptography;
-using PomRisaLogWrapper;
 
 namespace ZenvoNor.OutOfBand.Rmcp
 {

@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using System.Collections.Generic;
 using System.Linq;
 
-using PVMApplicationLogLib;
 
 namespace ZenvoNor.OutOfBand.Rmcp
 {

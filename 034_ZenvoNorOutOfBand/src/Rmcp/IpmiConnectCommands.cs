@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Collections;
 using System.Security.Cryptography;
+using EnumAuthType = ZenvoNor.OutOfBand.Rmcp.Ipmi15Request.AuthType;
 
 namespace ZenvoNor.OutOfBand.Rmcp
 {
@@ -138,7 +139,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 {
                     // The handshake messages are built with no AES instance, so they go out
                     // unencrypted.
-                    messageVer = ipmiCommandBase.SelectIpmiVer((Aes)null);
+                    messageVer = ipmiCommandBase.SelectIpmiVer((byte[])null);
                 }
                 catch (IpmiDetailException de)
                 {
@@ -434,7 +435,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
 
                 try
                 {
-                    messageVer = ipmiCommandBase.SelectIpmiVer((Aes)null);
+                    messageVer = ipmiCommandBase.SelectIpmiVer((byte[])null);
                 }
                 catch (IpmiDetailException de)
                 {
@@ -740,7 +741,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 }
                 try
                 {
-                    messageVer = ipmiCommandBase.SelectIpmiVer((Aes)null);
+                    messageVer = ipmiCommandBase.SelectIpmiVer((byte[])null);
                 }
                 catch (IpmiDetailException de)
                 {

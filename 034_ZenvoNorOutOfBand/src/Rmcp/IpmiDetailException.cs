@@ -6,6 +6,15 @@ namespace ZenvoNor.OutOfBand.Rmcp
 	/// </summary>
 	internal class IpmiDetailException : IpmiInnerException
 	{
+		/// <summary>Detail code of an unexpected system error.</summary>
+		internal const int System_Error = (int)IpmiErrorCode.DetailErrorCode.SYSTEM_EXCEPTION;
+		/// <summary>Detail code of an integrity (HMAC) check that failed.</summary>
+		internal const int HMAC_Decode_System_Error = (int)IpmiErrorCode.DetailErrorCode.INTEGRITYCODE_ERROR;
+		/// <summary>Detail code of a missing or invalid input value.</summary>
+		internal const int Input_Null_Error = (int)IpmiErrorCode.DetailErrorCode.INVALID_VALUE;
+		/// <summary>Base detail code of an RMCP+ message status error; the status byte is added.</summary>
+		internal const int RMCP_PLUS_MODE_ERR = (int)IpmiErrorCode.DetailErrorCode.RMCP_MESSAGE_STATUS_CODE_ERROR;
+
 		/// <summary>
 		/// コンストラクタ
 		/// </summary>

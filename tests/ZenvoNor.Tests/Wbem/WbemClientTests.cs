@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Xunit;
+using ZenvoNor.WBEM;
+
+namespace ZenvoNor.Tests.Wbem
+{
+    // The WBEM client posts CIM-XML operations to <url>/cimom and reads the CIM-XML reply; the
+    // CIM server is an HTTP peer on this machine here.
+    public class WbemClientTests
+    {
+        private const string Head = "<?xml version=\"1.0\" encoding=\"utf-8\"?><CIM CIMVERSION=\"2.0\" DTDVERSION=\"2.0\">"
+            + "<MESSAGE ID=\"1\" PROTOCOLVERSION=\"1.0\"><SIMPLERSP><IMETHODRESPONSE NAME=\"EnumerateInstances\">";
+        private const string Tail = "</IMETHODRESPONSE></SIMPLERSP></MESSAGE></CIM>";
+
+        [Fact]
+        public void EnumerateInstancesPostsTheCallAndReturnsTheNamedInstances()
+        {
+            string reply = Head + "<IRETURNVALUE><VALUE.NAMEDINSTANCE>"
+                + "<INSTANCENAME CLASSNAME=\"CIM_StorageVolume\"><KEYBINDING NAME=\"DeviceID\"><KEYVALUE VALUETYPE=\"string\">vol1</KEYVALUE></KEYBINDING></INSTANCENAME>"
+                + "<INSTANCE CLASSNAME=\"CIM_StorageVolume\"><PROPERTY NAME=\"DeviceID\" TYPE=\"string\"><VALUE>vol1</VALUE></PROPERTY>"
+                + "<PROPERTY NAME=\"BlockSize\" TYPE=\"uint64\"><VALUE>512</VALUE></PROPERTY></INSTANCE>"
+                + "</VALUE.NAMEDINSTANCE></IRETURNVALUE>" + Tail;
+            string request = null, cimMethod = null, path = null;
+
+            var instances = Serve(reply, ctx =>
+            {
+                cimMethod = ctx.Request.Headers["CIMMethod"];
+                path = ctx.Request.Url.AbsolutePath;
+                request = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+            }, client => client.EnumerateInstances("CIM_StorageVolume"));
+
+            Assert.Equal("/cimom", path);
+            Assert.Equal("EnumerateInstances", cimMethod);
+            var call = XDocument.Parse(request).Descendants("IMETHODCALL").Single();
+            Assert.Equal("EnumerateInstances", (string)call.Attribute("NAME"));
+            Assert.Equal(new[] { "root", "emc" },
+                call.Element("LOCALNAMESPACEPATH").Elements("NAMESPACE").Select(n => (string)n.Attribute("NAME")));
+            Assert.Equal("CIM_StorageVolume", (string)call.Elements("IPARAMVALUE")
+                .Single(p => (string)p.Attribute("NAME") == "ClassName").Element("CLASSNAME").Attribute("NAME"));
+            var volume = Assert.Single(instances);
+            Assert.Equal("512", volume._Properties["BlockSize"].ConvertToString());
+            Assert.Equal("DeviceID=\"vol1\"", volume._InstanceName._KeyBindings["DeviceID"].ToString());
+        }
+
+        [Fact]
+        public void ErrorReplyIsThrownAsWbemExceptionWithItsStatusCode()
+        {
+            string reply = Head + "<ERROR CODE=\"6\" DESCRIPTION=\"no such class\" />" + Tail;
+
+            var ex = Assert.Throws<WBEMException>(() =>
+                Serve(reply, ctx => { }, client => client.EnumerateInstances("CIM_Nothing")));
+
+            Assert.Equal(CIMStatusCode.CIM_ERR_NOT_FOUND, ex.ERROR._ErrorCode);
+        }
+
+        private static T Serve<T>(string reply, Action<HttpListenerContext> inspect, Func<WbemClient, T> call)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
+            listener.Start();
+            try
+            {
+                var server = Task.Run(() =>
+                {
+                    var ctx = listener.GetContext();
+                    inspect(ctx);
+                    byte[] body = System.Text.Encoding.UTF8.GetBytes(reply);
+                    ctx.Response.ContentType = "application/xml; charset=utf-8";
+                    ctx.Response.Headers["CIMOperation"] = "MethodResponse";
+                    ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
+                });
+                var client = new WbemClient(new Uri(string.Format("http://127.0.0.1:{0}/", port)), "user", "pass", "root/emc");
+                try
+                {
+                    return call(client);
+                }
+                finally
+                {
+                    server.Wait(5000);
+                }
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
+    }
+}
