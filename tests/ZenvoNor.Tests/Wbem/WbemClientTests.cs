@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -33,7 +34,7 @@ namespace ZenvoNor.Tests.Wbem
                 cimMethod = ctx.Request.Headers["CIMMethod"];
                 path = ctx.Request.Url.AbsolutePath;
                 request = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-            }, client => client.EnumerateInstances("CIM_StorageVolume"));
+            }, (call, url) => call.Enumerate(url, "CIM_StorageVolume"));
 
             Assert.Equal("/cimom", path);
             Assert.Equal("EnumerateInstances", cimMethod);
@@ -53,13 +54,35 @@ namespace ZenvoNor.Tests.Wbem
         {
             string reply = Head + "<ERROR CODE=\"6\" DESCRIPTION=\"no such class\" />" + Tail;
 
-            var ex = Assert.Throws<WBEMException>(() =>
-                Serve(reply, ctx => { }, client => client.EnumerateInstances("CIM_Nothing")));
+            var error = Serve(reply, ctx => { }, (call, url) => call.EnumerateError(url, "CIM_Nothing"));
 
-            Assert.Equal(CIMStatusCode.CIM_ERR_NOT_FOUND, ex.ERROR._ErrorCode);
+            Assert.Equal(CIMStatusCode.CIM_ERR_NOT_FOUND, error._ErrorCode);
         }
 
-        private static T Serve<T>(string reply, Action<HttpListenerContext> inspect, Func<WbemClient, T> call)
+        // The client runs in an AppDomain of its own: under Mono its HTTP protocol base emits a
+        // dynamic assembly, which would stay loaded for the tests that run after these.
+        public class ClientCall : MarshalByRefObject
+        {
+            public List<INSTANCE> Enumerate(string url, string className)
+            {
+                return new WbemClient(new Uri(url), "user", "pass", "root/emc").EnumerateInstances(className);
+            }
+
+            public ERROR EnumerateError(string url, string className)
+            {
+                try
+                {
+                    Enumerate(url, className);
+                    return null;
+                }
+                catch (WBEMException ex)
+                {
+                    return ex.ERROR;
+                }
+            }
+        }
+
+        private static T Serve<T>(string reply, Action<HttpListenerContext> inspect, Func<ClientCall, string, T> call)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -80,14 +103,16 @@ namespace ZenvoNor.Tests.Wbem
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
                     ctx.Response.Close();
                 });
-                var client = new WbemClient(new Uri(string.Format("http://127.0.0.1:{0}/", port)), "user", "pass", "root/emc");
+                var domain = AppDomain.CreateDomain("wbem", null, AppDomain.CurrentDomain.SetupInformation);
                 try
                 {
-                    return call(client);
+                    var client = (ClientCall)domain.CreateInstanceAndUnwrap(typeof(ClientCall).Assembly.FullName, typeof(ClientCall).FullName);
+                    return call(client, string.Format("http://127.0.0.1:{0}/", port));
                 }
                 finally
                 {
                     server.Wait(5000);
+                    AppDomain.Unload(domain);
                 }
             }
             finally
