@@ -198,16 +198,21 @@ namespace ZenvoNor.OutOfBand
 
 	/// <summary>
 	/// What an RMCP client error was caused by (<see cref="PimRmcpClientException.ErrorCause"/>);
-	/// Certification and SessionError are the names the provider uses for Account and Session.
+	/// Certification/Login, SessionError/SessionFull, Connection and Error are the names the
+	/// provider and the SOL console use for Account, Session, Network and Other.
 	/// </summary>
 	public enum ErrorCause
 	{
 		Other,
+		Error = Other,
 		Account,
 		Certification = Account,
+		Login = Account,
 		Session,
 		SessionError = Session,
+		SessionFull = Session,
 		Network,
+		Connection = Network,
 		ConnectTimeout,
 		ComunicationFailure,
 		SessionClose,
