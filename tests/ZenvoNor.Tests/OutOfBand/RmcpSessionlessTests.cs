@@ -53,10 +53,10 @@ namespace ZenvoNor.Tests.OutOfBand
         [Fact]
         public void InvalidLocalPortIsReportedAsParameterErrorOfInitialization()
         {
-            var ex = Assert.ThrowsAny<Exception>(() =>
+            var ex = Assert.Throws<IpmiInitializeException>(() =>
                 RmcpClient.DoSessionLess("127.0.0.1", 623, 70000, 0, 0x06, 0x01, null, null, null));
             // Initialization stage 10000000 + invalid parameter 1000 + INVALID_PORT 120.
-            Assert.Equal(10001120, (int)ex.GetType().GetProperty("ErrorCode").GetValue(ex));
+            Assert.Equal(10001120, ex.ErrorCode);
         }
 
         private static byte[] Sub(byte[] bytes, int start, int length)
