@@ -17,7 +17,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(Capability))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ClusterDasAdmissionControlPolicy))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ClusterDasConfigInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(ClusterDrsConfigInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ComputeResourceConfigInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ComputeResourceConfigSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ConfigTarget))]
@@ -42,14 +41,12 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVPortConfigSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVPortSetting))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVPortState))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVPortStatus))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVPortgroupConfigInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVPortgroupConfigSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVPortgroupPolicy))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSCapability))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSConfigInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSConfigSpec))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSContactInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSCreateSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSPolicy))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSSummary))]
@@ -60,15 +57,12 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DatastoreSummary))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(Description))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualPort))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualPortgroupInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchHostMember))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchHostMemberBacking))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchHostMemberConfigInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchHostMemberConfigSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchHostMemberPnicSpec))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchHostMemberRuntimeState))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchKeyedOpaqueBlob))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchPortConnectee))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchPortConnection))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistributedVirtualSwitchPortCriteria))]
@@ -87,7 +81,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(FileQueryFlags))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(FileTransferInformation))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestAuthentication))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestAuthenticationBase))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestDiskInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestFileAttributes))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestFileInfo))]
@@ -96,10 +89,8 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestOsDescriptor))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestProcessInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestProgramSpec))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HealthSystemRuntime))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostAccountSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostAutoStartManagerConfig))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostBIOSInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostBootDeviceInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostCapability))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostConfigManager))]
@@ -112,7 +103,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostDatastoreBrowserSearchSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostDatastoreConnectInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostDevice))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostDiskDimensionsChs))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostDiskDimensionsLba))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostDiskPartitionAttributes))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostDiskPartitionLayout))]
@@ -138,21 +128,15 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNasVolumeSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNasVolumeUserInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNetCapabilities))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNetOffloadCapabilities))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNetworkConfig))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNetworkConfigResult))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNetworkInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNetworkPolicy))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNetworkSecurityPolicy))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNetworkTrafficShapingPolicy))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNicOrderPolicy))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNicTeamingPolicy))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostNumaInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostPlugStoreTopology))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostPlugStoreTopologyAdapter))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostPlugStoreTopologyDevice))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostPlugStoreTopologyPath))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostPlugStoreTopologyPlugin))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostPlugStoreTopologyTarget))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostPortGroup))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostPortGroupConfig))]
@@ -170,7 +154,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostScsiTopologyTarget))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostServiceTicket))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostStorageDeviceInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostSystemIdentificationInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostSystemInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostSystemReconnectSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostTargetTransport))]
@@ -180,14 +163,11 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostVirtualNicConfig))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostVirtualNicSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostVirtualSwitch))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostVirtualSwitchBeaconConfig))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostVirtualSwitchBridge))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostVirtualSwitchConfig))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostVirtualSwitchSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostVmfsSpec))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HttpNfcLeaseDatastoreLeaseInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HttpNfcLeaseDeviceUrl))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HttpNfcLeaseHostInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HttpNfcLeaseInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ImportSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(InheritablePolicy))]
@@ -196,23 +176,18 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LicenseAssignmentManagerLicenseAssignment))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LicenseAvailabilityInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LicenseFeatureInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(LicenseManagerEvaluationInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LicenseManagerLicenseInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LicenseReservationInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LicenseSource))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LicenseUsageInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(LinkDiscoveryProtocolConfig))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LocalizableMessage))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LocalizedMethodFault))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(MissingObject))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(NetworkSummary))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(NumericRange))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ObjectContent))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ObjectSpec))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(ObjectUpdate))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OptionType))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OptionValue))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfConsumerOstNode))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfCreateDescriptorParams))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfCreateDescriptorResult))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfCreateImportSpecResult))]
@@ -221,9 +196,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfFileItem))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfManagerCommonParams))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfNetworkInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfNetworkMapping))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfParseDescriptorResult))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfResourceMap))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfValidateHostResult))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(PerfCounterInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(PerfEntityMetricBase))]
@@ -238,10 +211,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(PhysicalNicConfig))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(PhysicalNicLinkInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(PhysicalNicSpec))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(PrivilegePolicyDef))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(PropertyChange))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(PropertyFilterSpec))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(PropertyFilterUpdate))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(PropertySpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ResourceAllocationInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ResourceConfigSpec))]
@@ -253,17 +223,13 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ServiceLocator))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ServiceLocatorCredential))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(SharesInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(SharesOption))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(StorageIOAllocationInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(StorageIOAllocationOption))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(StorageIORMConfigSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(TaskInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(TaskReason))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ToolsConfigInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(ToolsConfigInfoToolsLastInstallInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(UpdateSet))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(UserSession))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(VAppEntityConfigInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VMwareDVSPvlanConfigSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VMwareDVSPvlanMapEntry))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VVolHostPE))]
@@ -271,12 +237,9 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDeviceBackingInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDeviceBackingOption))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDeviceBusSlotInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDeviceBusSlotOption))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDeviceConfigSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDeviceConnectInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDeviceConnectOption))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDeviceOption))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDiskOptionVFlashCacheConfigOption))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDiskSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualDiskVFlashCacheConfigInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualHardware))]
@@ -319,7 +282,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VmfsDatastoreOption))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VmfsDatastoreSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VsanHostConfigInfo))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(VsanHostConfigInfoClusterInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VsanHostConfigInfoStorageInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VsanHostDecommissionMode))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VsanHostDiskMapping))]
@@ -397,55 +359,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class UpdateSet : DynamicData {
         public string version { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("filterSet")]
-        public PropertyFilterUpdate[] filterSet { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class PropertyFilterUpdate : DynamicData {
-        public ManagedObjectReference filter { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("objectSet")]
-        public ObjectUpdate[] objectSet { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("missingSet")]
-        public MissingObject[] missingSet { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class ObjectUpdate : DynamicData {
-        public ObjectUpdateKind kind { get; set; }
-        public ManagedObjectReference obj { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("changeSet")]
-        public PropertyChange[] changeSet { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("missingSet")]
-        public MissingProperty[] missingSet { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class MissingObject : DynamicData {
-        public ManagedObjectReference obj { get; set; }
-        public LocalizedMethodFault fault { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class PropertyChange : DynamicData {
-        public string name { get; set; }
-        public PropertyChangeOp op { get; set; }
-        public object val { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public enum ObjectUpdateKind {
-        modify,
-        enter,
-        leave
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public enum PropertyChangeOp {
-        add,
-        remove,
-        assign,
-        indirectRemove
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -500,7 +413,6 @@ namespace VimApi {
         public NetworkEventArgument net { get; set; }
         public DvsEventArgument dvs { get; set; }
         public string fullFormattedMessage { get; set; }
-        public string changeTag { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(AccountCreatedEvent))]
@@ -534,13 +446,9 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class EventEx : Event {
         public string eventTypeId { get; set; }
-        public string severity { get; set; }
         public string message { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("arguments")]
         public KeyAnyValue[] arguments { get; set; }
-        public string objectId { get; set; }
-        public string objectType { get; set; }
-        public string objectName { get; set; }
         public LocalizedMethodFault fault { get; set; }
     }
 
@@ -627,23 +535,12 @@ namespace VimApi {
         public int key { get; set; }
         public string name { get; set; }
         public string type { get; set; }
-        public string managedObjectType { get; set; }
-        public PrivilegePolicyDef fieldDefPrivileges { get; set; }
-        public PrivilegePolicyDef fieldInstancePrivileges { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class PrivilegePolicyDef : DynamicData {
-        public string createPrivilege { get; set; }
-        public string readPrivilege { get; set; }
-        public string updatePrivilege { get; set; }
-        public string deletePrivilege { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(NamePasswordAuthentication))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class GuestAuthentication : DynamicData {
-        public bool interactiveSession { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -656,12 +553,10 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class AlarmSpec : DynamicData {
         public string name { get; set; }
-        public string systemName { get; set; }
         public string description { get; set; }
         public bool enabled { get; set; }
         public AlarmExpression expression { get; set; }
         public AlarmAction action { get; set; }
-        public int actionFrequency { get; set; }
         public AlarmSetting setting { get; set; }
     }
 
@@ -703,11 +598,9 @@ namespace VimApi {
         public int yellow { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool yellowSpecified { get; set; }
-        public int yellowInterval { get; set; }
         public int red { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool redSpecified { get; set; }
-        public int redInterval { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -738,10 +631,7 @@ namespace VimApi {
         public string key { get; set; }
         public ManagedObjectReference entity { get; set; }
         public ManagedObjectReference alarm { get; set; }
-        public ManagedEntityStatus overallStatus { get; set; }
         public DateTime time { get; set; }
-        public bool acknowledged { get; set; }
-        public string acknowledgedByUser { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -762,7 +652,6 @@ namespace VimApi {
         public HostDiskDimensionsLba capacity { get; set; }
         public string devicePath { get; set; }
         public bool ssd { get; set; }
-        public bool localDisk { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -778,28 +667,22 @@ namespace VimApi {
         public string uuid { get; set; }
         public string canonicalName { get; set; }
         public string displayName { get; set; }
-        public string lunType { get; set; }
         public string vendor { get; set; }
         public string model { get; set; }
-        public string revision { get; set; }
-        public int scsiLevel { get; set; }
-        public string serialNumber { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("operationalState")]
         public string[] operationalState { get; set; }
         public ScsiLunCapabilities capabilities { get; set; }
-        public string vStorageSupport { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("descriptor")]
         public ScsiLunDescriptor[] descriptor { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ScsiLunCapabilities : DynamicData {
-        public bool updateDisplayNameSupported { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ScsiLunDescriptor : DynamicData {
-        public string quality { get; set; }
         public string id { get; set; }
     }
 
@@ -817,12 +700,11 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostBootDeviceInfo : DynamicData {
-        public string currentBootDeviceKey { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostVffsVolume : HostFileSystemVolume {
-        public int majorVersion { get; set; }
         public string version { get; set; }
         public string uuid { get; set; }
     }
@@ -862,11 +744,9 @@ namespace VimApi {
         public object result { get; set; }
         public int progress { get; set; }
         public TaskReason reason { get; set; }
-        public DateTime queueTime { get; set; }
         public DateTime startTime { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool startTimeSpecified { get; set; }
-        public DateTime completeTime { get; set; }
         public int eventChainId { get; set; }
     }
 
@@ -953,13 +833,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualLsiLogicSASController))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualSCSIController : VirtualController {
-        public bool hotAddRemove { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool hotAddRemoveSpecified { get; set; }
         public VirtualSCSISharing sharedBus { get; set; }
-        public int scsiCtlrUnitNumber { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool scsiCtlrUnitNumberSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1018,9 +892,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualDisk : VirtualDevice {
         public long capacityInKB { get; set; }
-        public long capacityInBytes { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool capacityInBytesSpecified { get; set; }
         public SharesInfo shares { get; set; }
         public StorageIOAllocationInfo storageIOAllocation { get; set; }
         public string diskObjectId { get; set; }
@@ -1036,9 +907,6 @@ namespace VimApi {
     public partial class VirtualEthernetCard : VirtualDevice {
         public string addressType { get; set; }
         public string macAddress { get; set; }
-        public bool wakeOnLanEnabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool wakeOnLanEnabledSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1144,9 +1012,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualDeviceDeviceBackingInfo : VirtualDeviceBackingInfo {
         public string deviceName { get; set; }
-        public bool useAutoDetect { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool useAutoDetectSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualCdromRemoteAtapiBackingInfo))]
@@ -1155,9 +1020,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualDeviceRemoteDeviceBackingInfo : VirtualDeviceBackingInfo {
         public string deviceName { get; set; }
-        public bool useAutoDetect { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool useAutoDetectSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1183,9 +1045,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualEthernetCardNetworkBackingInfo : VirtualDeviceDeviceBackingInfo {
         public ManagedObjectReference network { get; set; }
-        public bool inPassthroughMode { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool inPassthroughModeSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1237,13 +1096,11 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineConfigSpec : DynamicData {
-        public string changeVersion { get; set; }
         public string name { get; set; }
         public string version { get; set; }
         public string uuid { get; set; }
         public string instanceUuid { get; set; }
         public string guestId { get; set; }
-        public string alternateGuestName { get; set; }
         public string annotation { get; set; }
         public VirtualMachineFileInfo files { get; set; }
         public int numCPUs { get; set; }
@@ -1284,9 +1141,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineFileInfo : DynamicData {
         public string vmPathName { get; set; }
-        public string snapshotDirectory { get; set; }
-        public string suspendDirectory { get; set; }
-        public string logDirectory { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1297,18 +1151,6 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineBootOptions : DynamicData {
-        public long bootDelay { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool bootDelaySpecified { get; set; }
-        public bool enterBIOSSetup { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool enterBIOSSetupSpecified { get; set; }
-        public bool bootRetryEnabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool bootRetryEnabledSpecified { get; set; }
-        public long bootRetryDelay { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool bootRetryDelaySpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("bootOrder")]
         public VirtualMachineBootOptionsBootableDevice[] bootOrder { get; set; }
     }
@@ -1329,16 +1171,10 @@ namespace VimApi {
         public long reservation { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool reservationSpecified { get; set; }
-        public bool expandableReservation { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool expandableReservationSpecified { get; set; }
         public long limit { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool limitSpecified { get; set; }
         public SharesInfo shares { get; set; }
-        public long overheadLimit { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool overheadLimitSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1368,7 +1204,6 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineConfigInfo : DynamicData {
-        public string changeVersion { get; set; }
         public DateTime modified { get; set; }
         public string name { get; set; }
         public string guestFullName { get; set; }
@@ -1377,7 +1212,6 @@ namespace VimApi {
         public string instanceUuid { get; set; }
         public bool template { get; set; }
         public string guestId { get; set; }
-        public string alternateGuestName { get; set; }
         public string annotation { get; set; }
         public VirtualMachineFileInfo files { get; set; }
         public VirtualHardware hardware { get; set; }
@@ -1406,8 +1240,6 @@ namespace VimApi {
         public int numCPU { get; set; }
         public int numCoresPerSocket { get; set; }
         public int memoryMB { get; set; }
-        public bool virtualICH7MPresent { get; set; }
-        public bool virtualSMCPresent { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("device")]
         public VirtualDevice[] device { get; set; }
     }
@@ -1425,8 +1257,6 @@ namespace VimApi {
         public int role { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("instanceUuids")]
         public string[] instanceUuids { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("configPaths")]
-        public string[] configPaths { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1437,7 +1267,7 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class FaultToleranceSecondaryConfigInfo : FaultToleranceConfigInfo {
-        public ManagedObjectReference primaryVM { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1500,8 +1330,6 @@ namespace VimApi {
         public bool powerOn { get; set; }
         public ManagedObjectReference snapshot { get; set; }
         public bool memory { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool memorySpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1511,8 +1339,6 @@ namespace VimApi {
         public CustomizationGlobalIPSettings globalIPSettings { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("nicSettingMap")]
         public CustomizationAdapterMapping[] nicSettingMap { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("encryptionKey")]
-        public byte[] encryptionKey { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(CustomizationWinOptions))]
@@ -1526,8 +1352,6 @@ namespace VimApi {
         public bool changeSID { get; set; }
         public bool deleteAccounts { get; set; }
         public CustomizationSysprepRebootOption reboot { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool rebootSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1564,9 +1388,6 @@ namespace VimApi {
         public CustomizationName hostName { get; set; }
         public string domain { get; set; }
         public string timeZone { get; set; }
-        public bool hwClockUTC { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool hwClockUTCSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1653,7 +1474,6 @@ namespace VimApi {
         public CustomizationIPSettingsIpV6AddressSpec ipV6Spec { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("dnsServerList")]
         public string[] dnsServerList { get; set; }
-        public string dnsDomain { get; set; }
         public string primaryWINS { get; set; }
         public string secondaryWINS { get; set; }
     }
@@ -1714,9 +1534,6 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class InvalidPowerState : InvalidState {
-        public VirtualMachinePowerState requestedState { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool requestedStateSpecified { get; set; }
         public VirtualMachinePowerState existingState { get; set; }
     }
 
@@ -1883,10 +1700,6 @@ namespace VimApi {
         public string name { get; set; }
         public string key { get; set; }
         public int numPorts { get; set; }
-        public int numPortsAvailable { get; set; }
-        public int mtu { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool mtuSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("portgroup")]
         public string[] portgroup { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("pnic")]
@@ -1899,9 +1712,6 @@ namespace VimApi {
         public int numPorts { get; set; }
         public HostVirtualSwitchBridge bridge { get; set; }
         public HostNetworkPolicy policy { get; set; }
-        public int mtu { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool mtuSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostVirtualSwitchBondBridge))]
@@ -1915,12 +1725,6 @@ namespace VimApi {
     public partial class HostVirtualSwitchBondBridge : HostVirtualSwitchBridge {
         [System.Xml.Serialization.XmlElementAttribute("nicDevice")]
         public string[] nicDevice { get; set; }
-        public HostVirtualSwitchBeaconConfig beacon { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostVirtualSwitchBeaconConfig : DynamicData {
-        public int interval { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -1937,47 +1741,7 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostNetworkPolicy : DynamicData {
-        public HostNetworkSecurityPolicy security { get; set; }
-        public HostNicTeamingPolicy nicTeaming { get; set; }
-        public HostNetOffloadCapabilities offloadPolicy { get; set; }
         public HostNetworkTrafficShapingPolicy shapingPolicy { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostNetworkSecurityPolicy : DynamicData {
-        public bool allowPromiscuous { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool allowPromiscuousSpecified { get; set; }
-        public bool macChanges { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool macChangesSpecified { get; set; }
-        public bool forgedTransmits { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool forgedTransmitsSpecified { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostNicTeamingPolicy : DynamicData {
-        public string policy { get; set; }
-        public bool reversePolicy { get; set; }
-        public bool notifySwitches { get; set; }
-        public bool rollingOrder { get; set; }
-        public HostNicOrderPolicy nicOrder { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostNicOrderPolicy : DynamicData {
-        [System.Xml.Serialization.XmlElementAttribute("activeNic")]
-        public string[] activeNic { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("standbyNic")]
-        public string[] standbyNic { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostNetOffloadCapabilities : DynamicData {
-        public bool csumOffload { get; set; }
-        public bool tcpSegmentation { get; set; }
-        public bool zeroCopyXmit { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2002,7 +1766,6 @@ namespace VimApi {
         [System.Xml.Serialization.XmlElementAttribute("port")]
         public HostPortGroupPort[] port { get; set; }
         public string vswitch { get; set; }
-        public HostNetworkPolicy computedPolicy { get; set; }
         public HostPortGroupSpec spec { get; set; }
     }
 
@@ -2027,19 +1790,14 @@ namespace VimApi {
         public string key { get; set; }
         public string device { get; set; }
         public string pci { get; set; }
-        public string driver { get; set; }
         public PhysicalNicLinkInfo linkSpeed { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("validLinkSpecification")]
-        public PhysicalNicLinkInfo[] validLinkSpecification { get; set; }
         public PhysicalNicSpec spec { get; set; }
-        public bool wakeOnLanSupported { get; set; }
         public string mac { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class PhysicalNicLinkInfo : DynamicData {
-        public int speedMb { get; set; }
-        public bool duplex { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2063,12 +1821,6 @@ namespace VimApi {
         public string mac { get; set; }
         public DistributedVirtualSwitchPortConnection distributedVirtualPort { get; set; }
         public string portgroup { get; set; }
-        public int mtu { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool mtuSpecified { get; set; }
-        public bool tsoEnabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool tsoEnabledSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2081,21 +1833,14 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostDnsConfig : DynamicData {
         public bool dhcp { get; set; }
-        public string virtualNicDevice { get; set; }
         public string hostName { get; set; }
-        public string domainName { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("address")]
         public string[] address { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("searchDomain")]
-        public string[] searchDomain { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostIpRouteConfig : DynamicData {
         public string defaultGateway { get; set; }
-        public string gatewayDevice { get; set; }
-        public string ipV6DefaultGateway { get; set; }
-        public string ipV6GatewayDevice { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2104,13 +1849,8 @@ namespace VimApi {
         public string dvsName { get; set; }
         public string key { get; set; }
         public int numPorts { get; set; }
-        public int configNumPorts { get; set; }
-        public int numPortsAvailable { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("uplinkPort")]
         public KeyValue[] uplinkPort { get; set; }
-        public int mtu { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool mtuSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("pnic")]
         public string[] pnic { get; set; }
         public HostProxySwitchSpec spec { get; set; }
@@ -2143,7 +1883,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DistributedVirtualSwitchHostMemberPnicSpec : DynamicData {
         public string pnicDevice { get; set; }
-        public string uplinkPortKey { get; set; }
         public string uplinkPortgroupKey { get; set; }
         public int connectionCookie { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
@@ -2191,34 +1930,18 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostNetworkConfigResult : DynamicData {
-        [System.Xml.Serialization.XmlElementAttribute("vnicDevice")]
-        public string[] vnicDevice { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("consoleVnicDevice")]
-        public string[] consoleVnicDevice { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostNetCapabilities : DynamicData {
-        public bool canSetPhysicalNicLinkSpeed { get; set; }
-        public bool supportsNicTeaming { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("nicTeamingPolicy")]
-        public string[] nicTeamingPolicy { get; set; }
-        public bool supportsVlan { get; set; }
-        public bool usesServiceConsoleNic { get; set; }
-        public bool supportsNetworkHints { get; set; }
-        public int maxPortGroupsPerVswitch { get; set; }
-        public bool vswitchConfigSupported { get; set; }
-        public bool vnicConfigSupported { get; set; }
-        public bool ipRouteConfigSupported { get; set; }
-        public bool dnsConfigSupported { get; set; }
-        public bool dhcpOnVnicSupported { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostVMotionNetConfig : DynamicData {
         [System.Xml.Serialization.XmlElementAttribute("candidateVnic")]
         public HostVirtualNic[] candidateVnic { get; set; }
-        public string selectedVnic { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2230,15 +1953,9 @@ namespace VimApi {
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(BoolPolicy))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSSecurityPolicy))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSTrafficShapingPolicy))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSVendorSpecificConfig))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(DvsFilterPolicy))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(IntPolicy))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LongPolicy))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(StringPolicy))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VmwareDistributedVirtualSwitchVlanSpec))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(VmwareUplinkPortTeamingPolicy))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class InheritablePolicy : DynamicData {
         public bool inherited { get; set; }
@@ -2258,60 +1975,17 @@ namespace VimApi {
         public bool valueSpecified { get; set; }
     }
 
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class IntPolicy : InheritablePolicy {
-        public int value { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool valueSpecified { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class StringPolicy : InheritablePolicy {
-        public string value { get; set; }
-    }
-
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VMwareDVSPortSetting))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DVPortSetting : DynamicData {
         public BoolPolicy blocked { get; set; }
-        public BoolPolicy vmDirectPathGen2Allowed { get; set; }
         public DVSTrafficShapingPolicy inShapingPolicy { get; set; }
         public DVSTrafficShapingPolicy outShapingPolicy { get; set; }
-        public DVSVendorSpecificConfig vendorSpecificConfig { get; set; }
-        public StringPolicy networkResourcePoolKey { get; set; }
-        public DvsFilterPolicy filterPolicy { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class DVSVendorSpecificConfig : InheritablePolicy {
-
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class DvsFilterPolicy : InheritablePolicy {
-
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VMwareDVSPortSetting : DVPortSetting {
         public VmwareDistributedVirtualSwitchVlanSpec vlan { get; set; }
-        public IntPolicy qosTag { get; set; }
-        public VmwareUplinkPortTeamingPolicy uplinkTeamingPolicy { get; set; }
-        public DVSSecurityPolicy securityPolicy { get; set; }
-        public BoolPolicy ipfixEnabled { get; set; }
-        public BoolPolicy txUplink { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class VmwareUplinkPortTeamingPolicy : InheritablePolicy {
-
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class DVSSecurityPolicy : InheritablePolicy {
-        public BoolPolicy allowPromiscuous { get; set; }
-        public BoolPolicy macChanges { get; set; }
-        public BoolPolicy forgedTransmits { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VmwareDistributedVirtualSwitchPvlanSpec))]
@@ -2362,25 +2036,14 @@ namespace VimApi {
     public partial class DVSConfigSpec : DynamicData {
         public string configVersion { get; set; }
         public string name { get; set; }
-        public int numStandalonePorts { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool numStandalonePortsSpecified { get; set; }
-        public int maxPorts { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxPortsSpecified { get; set; }
         public DVSUplinkPortPolicy uplinkPortPolicy { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("uplinkPortgroup")]
         public ManagedObjectReference[] uplinkPortgroup { get; set; }
         public DVPortSetting defaultPortConfig { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("host")]
         public DistributedVirtualSwitchHostMemberConfigSpec[] host { get; set; }
-        public string extensionKey { get; set; }
         public string description { get; set; }
         public DVSPolicy policy { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("vendorSpecificConfig")]
-        public DistributedVirtualSwitchKeyedOpaqueBlob[] vendorSpecificConfig { get; set; }
-        public DVSContactInfo contact { get; set; }
-        public string switchIpAddress { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DVSNameArrayUplinkPortPolicy))]
@@ -2397,37 +2060,13 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DVSPolicy : DynamicData {
-        public bool autoPreInstallAllowed { get; set; }
-        public bool autoUpgradeAllowed { get; set; }
-        public bool partialUpgradeAllowed { get; set; }
-    }
 
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class DistributedVirtualSwitchKeyedOpaqueBlob : DynamicData {
-        public string key { get; set; }
-        public string opaqueData { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class DVSContactInfo : DynamicData {
-        public string name { get; set; }
-        public string contact { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VMwareDVSConfigSpec : DVSConfigSpec {
         [System.Xml.Serialization.XmlElementAttribute("pvlanConfigSpec")]
         public VMwareDVSPvlanConfigSpec[] pvlanConfigSpec { get; set; }
-        public int maxMtu { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxMtuSpecified { get; set; }
-        public LinkDiscoveryProtocolConfig linkDiscoveryProtocolConfig { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class LinkDiscoveryProtocolConfig : DynamicData {
-        public string protocol { get; set; }
-        public string operation { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2435,9 +2074,6 @@ namespace VimApi {
         public string operation { get; set; }
         public ManagedObjectReference host { get; set; }
         public DistributedVirtualSwitchHostMemberBacking backing { get; set; }
-        public int maxProxySwitchPorts { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxProxySwitchPortsSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2453,16 +2089,11 @@ namespace VimApi {
         public string vendor { get; set; }
         public string version { get; set; }
         public string build { get; set; }
-        public string forwardingClass { get; set; }
-        public string bundleId { get; set; }
-        public string bundleUrl { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DVSCapability : DynamicData {
-        public bool dvsOperationSupported { get; set; }
-        public bool dvPortGroupOperationSupported { get; set; }
-        public bool dvPortOperationSupported { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VMwareDVSConfigInfo))]
@@ -2470,9 +2101,7 @@ namespace VimApi {
     public partial class DVSConfigInfo : DynamicData {
         public string uuid { get; set; }
         public string name { get; set; }
-        public int numStandalonePorts { get; set; }
         public int numPorts { get; set; }
-        public int maxPorts { get; set; }
         public DVSUplinkPortPolicy uplinkPortPolicy { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("uplinkPortgroup")]
         public ManagedObjectReference[] uplinkPortgroup { get; set; }
@@ -2482,30 +2111,18 @@ namespace VimApi {
         public DistributedVirtualSwitchProductSpec productInfo { get; set; }
         public string configVersion { get; set; }
         public string description { get; set; }
-        public string switchIpAddress { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DistributedVirtualSwitchHostMember : DynamicData {
-        public DistributedVirtualSwitchHostMemberRuntimeState runtimeState { get; set; }
         public DistributedVirtualSwitchHostMemberConfigInfo config { get; set; }
         public DistributedVirtualSwitchProductSpec productInfo { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("uplinkPortKey")]
-        public string[] uplinkPortKey { get; set; }
         public string status { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class DistributedVirtualSwitchHostMemberRuntimeState : DynamicData {
-        public int currentMaxProxySwitchPorts { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DistributedVirtualSwitchHostMemberConfigInfo : DynamicData {
         public ManagedObjectReference host { get; set; }
-        public int maxProxySwitchPorts { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("vendorSpecificConfig")]
-        public DistributedVirtualSwitchKeyedOpaqueBlob[] vendorSpecificConfig { get; set; }
         public DistributedVirtualSwitchHostMemberBacking backing { get; set; }
     }
 
@@ -2513,7 +2130,6 @@ namespace VimApi {
     public partial class VMwareDVSConfigInfo : DVSConfigInfo {
         [System.Xml.Serialization.XmlElementAttribute("pvlanConfig")]
         public VMwareDVSPvlanMapEntry[] pvlanConfig { get; set; }
-        public int maxMtu { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2547,9 +2163,6 @@ namespace VimApi {
         [System.Xml.Serialization.XmlElementAttribute("scope")]
         public ManagedObjectReference[] scope { get; set; }
         public DVPortgroupPolicy policy { get; set; }
-        public bool autoExpand { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool autoExpandSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2566,9 +2179,6 @@ namespace VimApi {
         [System.Xml.Serialization.XmlElementAttribute("scope")]
         public ManagedObjectReference[] scope { get; set; }
         public string configVersion { get; set; }
-        public bool autoExpand { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool autoExpandSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VMwareDVSPortgroupPolicy))]
@@ -2576,16 +2186,12 @@ namespace VimApi {
     public partial class DVPortgroupPolicy : DynamicData {
         public bool blockOverrideAllowed { get; set; }
         public bool shapingOverrideAllowed { get; set; }
-        public bool vendorConfigOverrideAllowed { get; set; }
-        public bool livePortMovingAllowed { get; set; }
         public bool portConfigResetAtDisconnect { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VMwareDVSPortgroupPolicy : DVPortgroupPolicy {
-        public bool vlanOverrideAllowed { get; set; }
-        public bool uplinkTeamingOverrideAllowed { get; set; }
-        public bool securityPolicyOverrideAllowed { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2594,15 +2200,11 @@ namespace VimApi {
         public DVPortConfigInfo config { get; set; }
         public string dvsUuid { get; set; }
         public string portgroupKey { get; set; }
-        public ManagedObjectReference proxyHost { get; set; }
         public DistributedVirtualSwitchPortConnectee connectee { get; set; }
-        public bool conflict { get; set; }
-        public string conflictPortKey { get; set; }
         public DVPortState state { get; set; }
         public int connectionCookie { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool connectionCookieSpecified { get; set; }
-        public DateTime lastStatusChange { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2617,34 +2219,17 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DistributedVirtualSwitchPortConnectee : DynamicData {
-        public ManagedObjectReference connectedEntity { get; set; }
-        public string nicKey { get; set; }
         public string type { get; set; }
-        public string addressHint { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DVPortState : DynamicData {
-        public DVPortStatus runtimeInfo { get; set; }
         public DistributedVirtualSwitchPortStatistics stats { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class DVPortStatus : DynamicData {
-        public bool linkUp { get; set; }
-        public bool blocked { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("vlanIds")]
-        public NumericRange[] vlanIds { get; set; }
-        public bool trunkingMode { get; set; }
-        public int mtu { get; set; }
-        public string linkPeer { get; set; }
-        public string macAddress { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DistributedVirtualSwitchPortStatistics : DynamicData {
-        public long packetsInUnicast { get; set; }
-        public long packetsOutUnicast { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2665,8 +2250,6 @@ namespace VimApi {
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool connectedSpecified { get; set; }
         public bool active { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool activeSpecified { get; set; }
         public bool uplinkPort { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool uplinkPortSpecified { get; set; }
@@ -2689,7 +2272,6 @@ namespace VimApi {
         public HostScsiTopology scsiTopology { get; set; }
         public HostMultipathInfo multipathInfo { get; set; }
         public HostPlugStoreTopology plugStoreTopology { get; set; }
-        public bool softwareInternetScsiEnabled { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostBlockHba))]
@@ -2703,7 +2285,6 @@ namespace VimApi {
         public int bus { get; set; }
         public string status { get; set; }
         public string model { get; set; }
-        public string driver { get; set; }
         public string pci { get; set; }
     }
 
@@ -2721,23 +2302,12 @@ namespace VimApi {
     public partial class HostFibreChannelHba : HostHostBusAdapter {
         public long portWorldWideName { get; set; }
         public long nodeWorldWideName { get; set; }
-        public FibreChannelPortType portType { get; set; }
         public long speed { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public enum FibreChannelPortType {
-        fabric,
-        loop,
-        pointToPoint,
-        unknown
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostInternetScsiHba : HostHostBusAdapter {
-        public bool isSoftwareBased { get; set; }
-        public string iScsiName { get; set; }
-        public string iScsiAlias { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2794,9 +2364,7 @@ namespace VimApi {
     public partial class HostMultipathInfoPath : DynamicData {
         public string key { get; set; }
         public string name { get; set; }
-        public string pathState { get; set; }
         public string state { get; set; }
-        public bool isWorkingPath { get; set; }
         public string adapter { get; set; }
         public string lun { get; set; }
     }
@@ -2811,8 +2379,6 @@ namespace VimApi {
         public HostPlugStoreTopologyTarget[] target { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("device")]
         public HostPlugStoreTopologyDevice[] device { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("plugin")]
-        public HostPlugStoreTopologyPlugin[] plugin { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2828,14 +2394,8 @@ namespace VimApi {
         public string key { get; set; }
         public string name { get; set; }
         public int channelNumber { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool channelNumberSpecified { get; set; }
         public int targetNumber { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool targetNumberSpecified { get; set; }
         public int lunNumber { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool lunNumberSpecified { get; set; }
         public string adapter { get; set; }
         public string target { get; set; }
         public string device { get; set; }
@@ -2856,16 +2416,6 @@ namespace VimApi {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostPlugStoreTopologyPlugin : DynamicData {
-        public string key { get; set; }
-        public string name { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("device")]
-        public string[] device { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("claimedPath")]
-        public string[] claimedPath { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostScsiDiskPartition : DynamicData {
         public string diskName { get; set; }
         public int partition { get; set; }
@@ -2873,8 +2423,6 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostFileSystemVolumeInfo : DynamicData {
-        [System.Xml.Serialization.XmlElementAttribute("volumeTypeList")]
-        public string[] volumeTypeList { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("mountInfo")]
         public HostFileSystemMountInfo[] mountInfo { get; set; }
     }
@@ -2883,7 +2431,6 @@ namespace VimApi {
     public partial class HostFileSystemMountInfo : DynamicData {
         public HostMountInfo mountInfo { get; set; }
         public HostFileSystemVolume volume { get; set; }
-        public string vStorageSupport { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2891,30 +2438,17 @@ namespace VimApi {
         public string path { get; set; }
         public string accessMode { get; set; }
         public bool mounted { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool mountedSpecified { get; set; }
         public bool accessible { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool accessibleSpecified { get; set; }
-        public string inaccessibleReason { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostVmfsVolume : HostFileSystemVolume {
-        public int blockSizeMb { get; set; }
-        public int maxBlocks { get; set; }
-        public int majorVersion { get; set; }
         public string version { get; set; }
         public string uuid { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("extent")]
         public HostScsiDiskPartition[] extent { get; set; }
-        public bool vmfsUpgradable { get; set; }
         public bool ssd { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool ssdSpecified { get; set; }
         public bool local { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool localSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2922,18 +2456,12 @@ namespace VimApi {
         public string remoteHost { get; set; }
         public string remotePath { get; set; }
         public string userName { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("remoteHostNames")]
-        public string[] remoteHostNames { get; set; }
-        public string securityType { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostVvolVolume : HostFileSystemVolume {
-        public string scId { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("hostPE")]
         public VVolHostPE[] hostPE { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("storageArray")]
-        public string[] storageArray { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -2945,18 +2473,8 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostProtocolEndpoint : DynamicData {
-        public string peType { get; set; }
         public string type { get; set; }
         public string uuid { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("hostKey")]
-        public ManagedObjectReference[] hostKey { get; set; }
-        public string storageArray { get; set; }
-        public string nfsServer { get; set; }
-        public string nfsDir { get; set; }
-        public string nfsServerScope { get; set; }
-        public string nfsServerMajor { get; set; }
-        public string nfsServerAuthType { get; set; }
-        public string nfsServerUser { get; set; }
         public string deviceId { get; set; }
     }
 
@@ -2969,9 +2487,6 @@ namespace VimApi {
         public string type { get; set; }
         public string userName { get; set; }
         public string password { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("remoteHostNames")]
-        public string[] remoteHostNames { get; set; }
-        public string securityType { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(NasDatastoreInfo))]
@@ -2982,23 +2497,11 @@ namespace VimApi {
         public string name { get; set; }
         public string url { get; set; }
         public long freeSpace { get; set; }
-        public long maxFileSize { get; set; }
-        public long maxVirtualDiskCapacity { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxVirtualDiskCapacitySpecified { get; set; }
-        public long maxMemoryFileSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxMemoryFileSizeSpecified { get; set; }
         public DateTime timestamp { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool timestampSpecified { get; set; }
-        public string containerId { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VmfsDatastoreInfo : DatastoreInfo {
-        public long maxPhysicalRDMFileSize { get; set; }
-        public long maxVirtualRDMFileSize { get; set; }
         public HostVmfsVolume vmfs { get; set; }
     }
 
@@ -3019,15 +2522,9 @@ namespace VimApi {
         public string url { get; set; }
         public long capacity { get; set; }
         public long freeSpace { get; set; }
-        public long uncommitted { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool uncommittedSpecified { get; set; }
         public bool accessible { get; set; }
         public bool multipleHostAccess { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool multipleHostAccessSpecified { get; set; }
         public string type { get; set; }
-        public string maintenanceMode { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3045,9 +2542,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VmfsDatastoreBaseOption : DynamicData {
         public HostDiskPartitionLayout layout { get; set; }
-        public bool partitionFormatChange { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool partitionFormatChangeSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3058,7 +2552,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VmfsDatastoreCreateSpec))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VmfsDatastoreSpec : DynamicData {
-        public string diskUuid { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3071,43 +2565,21 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostDiskPartitionSpec : DynamicData {
-        public string partitionFormat { get; set; }
-        public HostDiskDimensionsChs chs { get; set; }
-        public long totalSectors { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool totalSectorsSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("partition")]
         public HostDiskPartitionAttributes[] partition { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostDiskDimensionsChs : DynamicData {
-        public long cylinder { get; set; }
-        public int head { get; set; }
-        public int sector { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostDiskPartitionAttributes : DynamicData {
         public int partition { get; set; }
-        public long startSector { get; set; }
-        public long endSector { get; set; }
         public string type { get; set; }
         public string guid { get; set; }
         public bool logical { get; set; }
-        public byte attributes { get; set; }
-        public long partitionAlignment { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool partitionAlignmentSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostVmfsSpec : DynamicData {
         public HostScsiDiskPartition extent { get; set; }
-        public int blockSizeMb { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool blockSizeMbSpecified { get; set; }
-        public int majorVersion { get; set; }
         public string volumeName { get; set; }
     }
 
@@ -3136,14 +2608,8 @@ namespace VimApi {
         [System.Xml.Serialization.XmlElementAttribute("query")]
         public FileQuery[] query { get; set; }
         public FileQueryFlags details { get; set; }
-        public bool searchCaseInsensitive { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool searchCaseInsensitiveSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("matchPattern")]
         public string[] matchPattern { get; set; }
-        public bool sortFoldersFirst { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool sortFoldersFirstSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3198,8 +2664,7 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VmConfigFileQueryFilter : DynamicData {
-        [System.Xml.Serialization.XmlElementAttribute("matchConfigVersion")]
-        public int[] matchConfigVersion { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3217,13 +2682,9 @@ namespace VimApi {
     public partial class VmDiskFileQueryFilter : DynamicData {
         [System.Xml.Serialization.XmlElementAttribute("diskType")]
         public string[] diskType { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("matchHardwareVersion")]
-        public int[] matchHardwareVersion { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("controllerType")]
         public string[] controllerType { get; set; }
         public bool thin { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool thinSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3238,8 +2699,6 @@ namespace VimApi {
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool diskExtentsSpecified { get; set; }
         public bool thin { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool thinSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3268,13 +2727,8 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class FileInfo : DynamicData {
         public string path { get; set; }
-        public string friendlyName { get; set; }
         public long fileSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool fileSizeSpecified { get; set; }
         public DateTime modification { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool modificationSpecified { get; set; }
         public string owner { get; set; }
     }
 
@@ -3297,8 +2751,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VmConfigFileInfo : FileInfo {
         public int configVersion { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool configVersionSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3310,17 +2762,11 @@ namespace VimApi {
     public partial class VmDiskFileInfo : FileInfo {
         public string diskType { get; set; }
         public long capacityKb { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool capacityKbSpecified { get; set; }
         public int hardwareVersion { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool hardwareVersionSpecified { get; set; }
         public string controllerType { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("diskExtents")]
         public string[] diskExtents { get; set; }
         public bool thin { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool thinSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3363,13 +2809,8 @@ namespace VimApi {
         public string name { get; set; }
         public string type { get; set; }
         public long size { get; set; }
-        public long uniqueSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool uniqueSizeSpecified { get; set; }
         public string backingObjectId { get; set; }
         public bool accessible { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool accessibleSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3388,10 +2829,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineFileLayoutExSnapshotLayout : DynamicData {
         public ManagedObjectReference key { get; set; }
-        public int dataKey { get; set; }
-        public int memoryKey { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool memoryKeySpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("disk")]
         public VirtualMachineFileLayoutExDiskLayout[] disk { get; set; }
     }
@@ -3410,45 +2847,19 @@ namespace VimApi {
         public string name { get; set; }
         public string description { get; set; }
         public int id { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool idSpecified { get; set; }
         public DateTime createTime { get; set; }
         public VirtualMachinePowerState state { get; set; }
-        public bool quiesced { get; set; }
-        public string backupManifest { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("childSnapshotList")]
         public VirtualMachineSnapshotTree[] childSnapshotList { get; set; }
-        public bool replaySupported { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool replaySupportedSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineQuickStats : DynamicData {
         public int overallCpuUsage { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool overallCpuUsageSpecified { get; set; }
         public int overallCpuDemand { get; set; }
         public int guestMemoryUsage { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool guestMemoryUsageSpecified { get; set; }
         public int hostMemoryUsage { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool hostMemoryUsageSpecified { get; set; }
         public ManagedEntityStatus guestHeartbeatStatus { get; set; }
-        public int distributedCpuEntitlement { get; set; }
-        public int distributedMemoryEntitlement { get; set; }
-        public int staticCpuEntitlement { get; set; }
-        public int staticMemoryEntitlement { get; set; }
-        public int privateMemory { get; set; }
-        public int sharedMemory { get; set; }
-        public int swappedMemory { get; set; }
-        public int balloonedMemory { get; set; }
-        public int consumedOverheadMemory { get; set; }
-        public long compressedMemory { get; set; }
-        public int uptimeSeconds { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool uptimeSecondsSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3464,9 +2875,6 @@ namespace VimApi {
     public partial class ChoiceOption : OptionType {
         [System.Xml.Serialization.XmlElementAttribute("choiceInfo")]
         public ElementDescription[] choiceInfo { get; set; }
-        public int defaultIndex { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool defaultIndexSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(BoolOption))]
@@ -3475,9 +2883,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(LongOption))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class OptionType : DynamicData {
-        public bool valueIsReadonly { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool valueIsReadonlySpecified { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3494,8 +2900,6 @@ namespace VimApi {
         public string cfgFile { get; set; }
         public string host { get; set; }
         public int port { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool portSpecified { get; set; }
         public string sslThumbprint { get; set; }
     }
 
@@ -3505,8 +2909,6 @@ namespace VimApi {
         public string cfgFile { get; set; }
         public string host { get; set; }
         public int port { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool portSpecified { get; set; }
         public string sslThumbprint { get; set; }
     }
 
@@ -3514,27 +2916,16 @@ namespace VimApi {
     public partial class HostServiceTicket : DynamicData {
         public string host { get; set; }
         public int port { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool portSpecified { get; set; }
         public string sslThumbprint { get; set; }
         public string service { get; set; }
-        public string serviceVersion { get; set; }
         public string sessionId { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostListSummaryQuickStats : DynamicData {
         public int overallCpuUsage { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool overallCpuUsageSpecified { get; set; }
         public int overallMemoryUsage { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool overallMemoryUsageSpecified { get; set; }
-        public int distributedCpuFairness { get; set; }
-        public int distributedMemoryFairness { get; set; }
         public int uptime { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool uptimeSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3542,22 +2933,12 @@ namespace VimApi {
         public string vendor { get; set; }
         public string model { get; set; }
         public string uuid { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("otherIdentifyingInfo")]
-        public HostSystemIdentificationInfo[] otherIdentifyingInfo { get; set; }
         public long memorySize { get; set; }
         public string cpuModel { get; set; }
         public int cpuMhz { get; set; }
         public short numCpuPkgs { get; set; }
         public short numCpuCores { get; set; }
         public short numCpuThreads { get; set; }
-        public int numNics { get; set; }
-        public int numHBAs { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostSystemIdentificationInfo : DynamicData {
-        public string identifierValue { get; set; }
-        public ElementDescription identifierType { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3567,8 +2948,6 @@ namespace VimApi {
         [System.Xml.Serialization.XmlElementAttribute("cpuPkg")]
         public HostCpuPackage[] cpuPkg { get; set; }
         public long memorySize { get; set; }
-        public HostNumaInfo numaInfo { get; set; }
-        public HostBIOSInfo biosInfo { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3576,8 +2955,6 @@ namespace VimApi {
         public string vendor { get; set; }
         public string model { get; set; }
         public string uuid { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("otherIdentifyingInfo")]
-        public HostSystemIdentificationInfo[] otherIdentifyingInfo { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3593,97 +2970,27 @@ namespace VimApi {
         public short index { get; set; }
         public string vendor { get; set; }
         public long hz { get; set; }
-        public long busHz { get; set; }
         public string description { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostNumaInfo : DynamicData {
-        public string type { get; set; }
-        public int numNodes { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HostBIOSInfo : DynamicData {
-        public string biosVersion { get; set; }
-        public DateTime releaseDate { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool releaseDateSpecified { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostCapability : DynamicData {
-        public bool recursiveResourcePoolsSupported { get; set; }
-        public bool cpuMemoryResourceConfigurationSupported { get; set; }
         public bool rebootSupported { get; set; }
         public bool shutdownSupported { get; set; }
         public bool vmotionSupported { get; set; }
-        public bool standbySupported { get; set; }
-        public int maxSupportedVMs { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxSupportedVMsSpecified { get; set; }
-        public int maxRunningVMs { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxRunningVMsSpecified { get; set; }
-        public int maxSupportedVcpus { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxSupportedVcpusSpecified { get; set; }
-        public bool datastorePrincipalSupported { get; set; }
-        public bool sanSupported { get; set; }
-        public bool nfsSupported { get; set; }
-        public bool iscsiSupported { get; set; }
-        public bool vlanTaggingSupported { get; set; }
-        public bool nicTeamingSupported { get; set; }
-        public bool highGuestMemSupported { get; set; }
-        public bool maintenanceModeSupported { get; set; }
-        public bool suspendedRelocateSupported { get; set; }
-        public bool perVmSwapFiles { get; set; }
-        public bool localSwapDatastoreSupported { get; set; }
-        public bool unsharedSwapVMotionSupported { get; set; }
-        public bool virtualExecUsageSupported { get; set; }
-        public bool storageIORMSupported { get; set; }
-        public bool storageVMotionSupported { get; set; }
-        public bool vmfs3EOLSupported { get; set; }
         public bool screenshotSupported { get; set; }
         public bool vmotionWithStorageVMotionSupported { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool vmotionWithStorageVMotionSupportedSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostConfigManager : DynamicData {
-        public ManagedObjectReference cpuScheduler { get; set; }
         public ManagedObjectReference datastoreSystem { get; set; }
-        public ManagedObjectReference memoryManager { get; set; }
         public ManagedObjectReference storageSystem { get; set; }
         public ManagedObjectReference networkSystem { get; set; }
         public ManagedObjectReference vmotionSystem { get; set; }
-        public ManagedObjectReference virtualNicManager { get; set; }
-        public ManagedObjectReference serviceSystem { get; set; }
-        public ManagedObjectReference firewallSystem { get; set; }
-        public ManagedObjectReference advancedOption { get; set; }
-        public ManagedObjectReference diagnosticSystem { get; set; }
         public ManagedObjectReference autoStartManager { get; set; }
-        public ManagedObjectReference snmpSystem { get; set; }
-        public ManagedObjectReference dateTimeSystem { get; set; }
-        public ManagedObjectReference patchManager { get; set; }
-        public ManagedObjectReference imageConfigManager { get; set; }
-        public ManagedObjectReference bootDeviceSystem { get; set; }
-        public ManagedObjectReference firmwareSystem { get; set; }
-        public ManagedObjectReference healthStatusSystem { get; set; }
-        public ManagedObjectReference pciPassthruSystem { get; set; }
         public ManagedObjectReference licenseManager { get; set; }
-        public ManagedObjectReference kernelModuleSystem { get; set; }
-        public ManagedObjectReference authenticationManager { get; set; }
-        public ManagedObjectReference powerSystem { get; set; }
-        public ManagedObjectReference cacheConfigurationManager { get; set; }
-        public ManagedObjectReference esxAgentHostManager { get; set; }
-        public ManagedObjectReference iscsiManager { get; set; }
-        public ManagedObjectReference vFlashManager { get; set; }
         public ManagedObjectReference vsanSystem { get; set; }
-        public ManagedObjectReference graphicsManager { get; set; }
-        public ManagedObjectReference vsanInternalSystem { get; set; }
-        public ManagedObjectReference certificateManager { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3703,68 +3010,30 @@ namespace VimApi {
         public bool enabled { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool enabledSpecified { get; set; }
-        public int startDelay { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool startDelaySpecified { get; set; }
-        public int stopDelay { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool stopDelaySpecified { get; set; }
-        public bool waitForHeartbeat { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool waitForHeartbeatSpecified { get; set; }
-        public string stopAction { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class AutoStartPowerInfo : DynamicData {
         public ManagedObjectReference key { get; set; }
         public int startOrder { get; set; }
-        public int startDelay { get; set; }
-        public AutoStartWaitHeartbeatSetting waitForHeartbeat { get; set; }
-        public string startAction { get; set; }
-        public int stopDelay { get; set; }
-        public string stopAction { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public enum AutoStartWaitHeartbeatSetting {
-        yes,
-        no,
-        systemDefault
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostConnectSpec : DynamicData {
         public string hostName { get; set; }
         public int port { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool portSpecified { get; set; }
         public string sslThumbprint { get; set; }
         public string userName { get; set; }
         public string password { get; set; }
         public ManagedObjectReference vmFolder { get; set; }
         public bool force { get; set; }
-        public string vimAccountName { get; set; }
-        public string vimAccountPassword { get; set; }
-        public string managementIp { get; set; }
-        public string lockdownMode { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostConnectInfo : DynamicData {
-        public string serverIp { get; set; }
-        public bool inDasCluster { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool inDasClusterSpecified { get; set; }
         public HostListSummary host { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("vm")]
         public VirtualMachineSummary[] vm { get; set; }
-        public bool vimAccountNameRequired { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool vimAccountNameRequiredSpecified { get; set; }
-        public bool clusterSupported { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool clusterSupportedSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("network")]
         public HostConnectInfoNetworkInfo[] network { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("datastore")]
@@ -3777,7 +3046,6 @@ namespace VimApi {
         public ManagedObjectReference host { get; set; }
         public HostHardwareSummary hardware { get; set; }
         public HostListSummaryQuickStats quickStats { get; set; }
-        public ManagedEntityStatus overallStatus { get; set; }
         public HostListSummaryConfigInfo config { get; set; }
         public HostRuntimeInfo runtime { get; set; }
     }
@@ -3786,7 +3054,6 @@ namespace VimApi {
     public partial class VirtualMachineSummary : DynamicData {
         public ManagedObjectReference vm { get; set; }
         public VirtualMachineQuickStats quickStats { get; set; }
-        public ManagedEntityStatus overallStatus { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3799,7 +3066,6 @@ namespace VimApi {
         public ManagedObjectReference network { get; set; }
         public string name { get; set; }
         public bool accessible { get; set; }
-        public string ipPoolName { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3810,13 +3076,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostLicenseConnectInfo : DynamicData {
         public LicenseManagerLicenseInfo license { get; set; }
-        public LicenseManagerEvaluationInfo evaluation { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class LicenseManagerEvaluationInfo : DynamicData {
-        [System.Xml.Serialization.XmlElementAttribute("properties")]
-        public KeyAnyValue[] properties { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -3832,21 +3091,11 @@ namespace VimApi {
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool enabledSpecified { get; set; }
         public ManagedObjectReference hostSystem { get; set; }
-        public VsanHostConfigInfoClusterInfo clusterInfo { get; set; }
         public VsanHostConfigInfoStorageInfo storageInfo { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class VsanHostConfigInfoClusterInfo : DynamicData {
-        public string uuid { get; set; }
-        public string nodeUuid { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VsanHostConfigInfoStorageInfo : DynamicData {
-        public bool autoClaimStorage { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool autoClaimStorageSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("diskMapping")]
         public VsanHostDiskMapping[] diskMapping { get; set; }
     }
@@ -3861,17 +3110,12 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ClusterConfigInfoEx))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ComputeResourceConfigInfo : DynamicData {
-        public string vmSwapPlacement { get; set; }
-        public bool spbmEnabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool spbmEnabledSpecified { get; set; }
-        public string defaultHardwareVersionKey { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ClusterConfigInfoEx : ComputeResourceConfigInfo {
         public ClusterDasConfigInfo dasConfig { get; set; }
-        public ClusterDrsConfigInfo drsConfig { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("vsanHostConfig")]
         public VsanHostConfigInfo[] vsanHostConfig { get; set; }
     }
@@ -3883,8 +3127,6 @@ namespace VimApi {
         public bool enabledSpecified { get; set; }
         public ClusterDasAdmissionControlPolicy admissionControlPolicy { get; set; }
         public bool admissionControlEnabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool admissionControlEnabledSpecified { get; set; }
         public string hostMonitoring { get; set; }
     }
 
@@ -3901,20 +3143,8 @@ namespace VimApi {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class ClusterDrsConfigInfo : DynamicData {
-        public bool enabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool enabledSpecified { get; set; }
-        public string defaultVmBehavior { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ResourceConfigSpec : DynamicData {
         public ManagedObjectReference entity { get; set; }
-        public string changeVersion { get; set; }
-        public DateTime lastModified { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool lastModifiedSpecified { get; set; }
         public ResourceAllocationInfo cpuAllocation { get; set; }
         public ResourceAllocationInfo memoryAllocation { get; set; }
     }
@@ -3922,62 +3152,24 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class LicenseManagerLicenseInfo : DynamicData {
         public string licenseKey { get; set; }
-        public string editionKey { get; set; }
         public string name { get; set; }
         public int total { get; set; }
         public int used { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool usedSpecified { get; set; }
-        public string costUnit { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("properties")]
         public KeyAnyValue[] properties { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("labels")]
         public KeyValue[] labels { get; set; }
     }
 
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(EvaluationLicenseSource))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(LicenseServerSource))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(LocalLicenseSource))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class LicenseSource : DynamicData {
 
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class LicenseServerSource : LicenseSource {
-        public string licenseServer { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class LocalLicenseSource : LicenseSource {
-        public string licenseKeys { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class EvaluationLicenseSource : LicenseSource {
-        public long remainingHours { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool remainingHoursSpecified { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class LicenseFeatureInfo : DynamicData {
         public string key { get; set; }
-        public string featureName { get; set; }
-        public string featureDescription { get; set; }
         public LicenseFeatureInfoState state { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool stateSpecified { get; set; }
-        public string costUnit { get; set; }
-        public string sourceRestriction { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("dependentKey")]
-        public string[] dependentKey { get; set; }
-        public bool edition { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool editionSpecified { get; set; }
-        public DateTime expiresOn { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool expiresOnSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4086,35 +3278,16 @@ namespace VimApi {
         public int key { get; set; }
         public ElementDescription nameInfo { get; set; }
         public ElementDescription groupInfo { get; set; }
-        public ElementDescription unitInfo { get; set; }
         public PerfSummaryType rollupType { get; set; }
-        public PerfStatsType statsType { get; set; }
         public int level { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool levelSpecified { get; set; }
-        public int perDeviceLevel { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool perDeviceLevelSpecified { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("associatedCounterId")]
-        public int[] associatedCounterId { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public enum PerfStatsType {
-        absolute,
-        delta,
-        rate
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class PerfInterval : DynamicData {
         public int key { get; set; }
-        public int samplingPeriod { get; set; }
         public string name { get; set; }
         public int length { get; set; }
         public int level { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool levelSpecified { get; set; }
         public bool enabled { get; set; }
     }
 
@@ -4122,8 +3295,6 @@ namespace VimApi {
     public partial class PerformanceDescription : DynamicData {
         [System.Xml.Serialization.XmlElementAttribute("counterType")]
         public ElementDescription[] counterType { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("statsType")]
-        public ElementDescription[] statsType { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestWindowsProgramSpec))]
@@ -4146,7 +3317,6 @@ namespace VimApi {
         public string name { get; set; }
         public long pid { get; set; }
         public string owner { get; set; }
-        public string cmdLine { get; set; }
         public DateTime startTime { get; set; }
         public DateTime endTime { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
@@ -4157,42 +3327,16 @@ namespace VimApi {
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestPosixFileAttributes))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(GuestWindowsFileAttributes))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class GuestFileAttributes : DynamicData {
-        public DateTime modificationTime { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool modificationTimeSpecified { get; set; }
-        public DateTime accessTime { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool accessTimeSpecified { get; set; }
-        public string symlinkTarget { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class GuestPosixFileAttributes : GuestFileAttributes {
-        public int ownerId { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool ownerIdSpecified { get; set; }
-        public int groupId { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool groupIdSpecified { get; set; }
         public long permissions { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool permissionsSpecified { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class GuestWindowsFileAttributes : GuestFileAttributes {
-        public bool hidden { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool hiddenSpecified { get; set; }
-        public bool readOnly { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool readOnlySpecified { get; set; }
-        public DateTime createTime { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool createTimeSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4207,19 +3351,12 @@ namespace VimApi {
         public string path { get; set; }
         public string type { get; set; }
         public long size { get; set; }
-        public GuestFileAttributes attributes { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class FileTransferInformation : DynamicData {
-        public GuestFileAttributes attributes { get; set; }
         public long size { get; set; }
         public string url { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class GuestAuthenticationBase : DynamicData {
-
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4229,18 +3366,12 @@ namespace VimApi {
         public string[] ipAddress { get; set; }
         public string macAddress { get; set; }
         public bool connected { get; set; }
-        public int deviceConfigId { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class GuestDiskInfo : DynamicData {
-        public string diskPath { get; set; }
         public long capacity { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool capacitySpecified { get; set; }
         public long freeSpace { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool freeSpaceSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4254,7 +3385,6 @@ namespace VimApi {
         public int supportedMinMemMB { get; set; }
         public int supportedMaxMemMB { get; set; }
         public int recommendedMemMB { get; set; }
-        public int recommendedColorDepth { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("supportedDiskControllerList")]
         public string[] supportedDiskControllerList { get; set; }
         public string recommendedSCSIController { get; set; }
@@ -4265,9 +3395,6 @@ namespace VimApi {
         [System.Xml.Serialization.XmlElementAttribute("supportedEthernetCard")]
         public string[] supportedEthernetCard { get; set; }
         public string recommendedEthernetCard { get; set; }
-        public bool supportsSlaveDisk { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool supportsSlaveDiskSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("supportedFirmware")]
         public string[] supportedFirmware { get; set; }
         public string recommendedFirmware { get; set; }
@@ -4282,7 +3409,6 @@ namespace VimApi {
         public string description { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("guestOSDescriptor")]
         public GuestOsDescriptor[] guestOSDescriptor { get; set; }
-        public int guestOSDefaultIndex { get; set; }
         public VirtualHardwareOption hardwareOptions { get; set; }
         public VirtualMachineCapability capabilities { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("defaultDevice")]
@@ -4291,26 +3417,17 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineCapability : DynamicData {
-        public bool snapshotOperationsSupported { get; set; }
-        public bool multipleSnapshotsSupported { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualHardwareOption : DynamicData {
-        public int hwVersion { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("virtualDeviceOption")]
         public VirtualDeviceOption[] virtualDeviceOption { get; set; }
-        public bool deviceListReadonly { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("numCPU")]
         public int[] numCPU { get; set; }
         public IntOption numCoresPerSocket { get; set; }
-        public bool numCpuReadonly { get; set; }
         public LongOption memoryMB { get; set; }
-        public IntOption numPCIControllers { get; set; }
-        public IntOption numIDEControllers { get; set; }
-        public IntOption numUSBControllers { get; set; }
-        public IntOption numSIOControllers { get; set; }
-        public IntOption numPS2Controllers { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4334,31 +3451,11 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualDeviceOption : DynamicData {
         public string type { get; set; }
-        public VirtualDeviceConnectOption connectOption { get; set; }
-        public VirtualDeviceBusSlotOption busSlotOption { get; set; }
         public string controllerType { get; set; }
-        public BoolOption autoAssignController { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("backingOption")]
         public VirtualDeviceBackingOption[] backingOption { get; set; }
-        public int defaultBackingOptionIndex { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool defaultBackingOptionIndexSpecified { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("licensingLimit")]
-        public string[] licensingLimit { get; set; }
-        public bool deprecated { get; set; }
         public bool plugAndPlay { get; set; }
         public bool hotRemoveSupported { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class VirtualDeviceConnectOption : DynamicData {
-        public BoolOption startConnected { get; set; }
-        public BoolOption allowGuestControl { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class VirtualDeviceBusSlotOption : DynamicData {
-        public string type { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4396,17 +3493,7 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualPCIControllerOption : VirtualControllerOption {
-        public IntOption numSCSIControllers { get; set; }
         public IntOption numEthernetCards { get; set; }
-        public IntOption numVideoCards { get; set; }
-        public IntOption numSoundCards { get; set; }
-        public IntOption numVmiRoms { get; set; }
-        public IntOption numVmciDevices { get; set; }
-        public IntOption numPCIPassthroughDevices { get; set; }
-        public IntOption numSasSCSIControllers { get; set; }
-        public IntOption numVmxnet3EthernetCards { get; set; }
-        public IntOption numParaVirtualSCSIControllers { get; set; }
-        public IntOption numSATAControllers { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ParaVirtualSCSIControllerOption))]
@@ -4415,14 +3502,8 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualLsiLogicSASControllerOption))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualSCSIControllerOption : VirtualControllerOption {
-        public IntOption numSCSIDisks { get; set; }
-        public IntOption numSCSICdroms { get; set; }
-        public IntOption numSCSIPassthrough { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("sharing")]
         public VirtualSCSISharing[] sharing { get; set; }
-        public int defaultSharedIndex { get; set; }
-        public BoolOption hotAddRemove { get; set; }
-        public int scsiCtlrUnitNumber { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4448,28 +3529,6 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualDiskOption : VirtualDeviceOption {
         public LongOption capacityInKB { get; set; }
-        public StorageIOAllocationOption ioAllocationOption { get; set; }
-        public VirtualDiskOptionVFlashCacheConfigOption vFlashCacheConfigOption { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class StorageIOAllocationOption : DynamicData {
-        public LongOption limitOption { get; set; }
-        public SharesOption sharesOption { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class SharesOption : DynamicData {
-        public IntOption sharesOption { get; set; }
-        public SharesLevel defaultLevel { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class VirtualDiskOptionVFlashCacheConfigOption : DynamicData {
-        public ChoiceOption cacheConsistencyType { get; set; }
-        public ChoiceOption cacheMode { get; set; }
-        public LongOption reservationInMB { get; set; }
-        public LongOption blockSizeInKB { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4484,11 +3543,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualVmxnetOption))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualEthernetCardOption : VirtualDeviceOption {
-        public ChoiceOption supportedOUI { get; set; }
-        public ChoiceOption macType { get; set; }
-        public BoolOption wakeOnLanEnabled { get; set; }
-        public bool vmDirectPathGen2Supported { get; set; }
-        public BoolOption uptCompatibilityEnabled { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4503,7 +3558,7 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualPCNet32Option : VirtualEthernetCardOption {
-        public bool supportsMorphing { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualVmxnet2Option))]
@@ -4530,34 +3585,20 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ConfigTarget : DynamicData {
-        public int numCpus { get; set; }
         public int numCpuCores { get; set; }
-        public int numNumaNodes { get; set; }
-        public bool smcPresent { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool smcPresentSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("datastore")]
         public VirtualMachineDatastoreInfo[] datastore { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("network")]
         public VirtualMachineNetworkInfo[] network { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("distributedVirtualPortgroup")]
-        public DistributedVirtualPortgroupInfo[] distributedVirtualPortgroup { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("distributedVirtualSwitch")]
         public DistributedVirtualSwitchInfo[] distributedVirtualSwitch { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("cdRom")]
-        public VirtualMachineCdromInfo[] cdRom { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("serial")]
         public VirtualMachineSerialInfo[] serial { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("floppy")]
         public VirtualMachineFloppyInfo[] floppy { get; set; }
-        public int maxMemMBOptimalPerf { get; set; }
         public ResourcePoolRuntimeInfo resourcePool { get; set; }
-        public bool autoVmotion { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool autoVmotionSpecified { get; set; }
     }
 
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualMachineCdromInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualMachineDatastoreInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualMachineFloppyInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualMachineNetworkInfo))]
@@ -4565,26 +3606,18 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineTargetInfo : DynamicData {
         public string name { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("configurationTag")]
-        public string[] configurationTag { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineDatastoreInfo : VirtualMachineTargetInfo {
         public DatastoreSummary datastore { get; set; }
         public DatastoreCapability capability { get; set; }
-        public long maxFileSize { get; set; }
-        public long maxVirtualDiskCapacity { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxVirtualDiskCapacitySpecified { get; set; }
         public string mode { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DatastoreCapability : DynamicData {
-        public bool directoryHierarchySupported { get; set; }
-        public bool rawDiskMappingsSupported { get; set; }
-        public bool perFileThinProvisioningSupported { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4593,26 +3626,10 @@ namespace VimApi {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class DistributedVirtualPortgroupInfo : DynamicData {
-        public string switchName { get; set; }
-        public string switchUuid { get; set; }
-        public string portgroupName { get; set; }
-        public string portgroupKey { get; set; }
-        public string portgroupType { get; set; }
-        public bool uplinkPortgroup { get; set; }
-        public ManagedObjectReference portgroup { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class DistributedVirtualSwitchInfo : DynamicData {
         public string switchName { get; set; }
         public string switchUuid { get; set; }
         public ManagedObjectReference distributedVirtualSwitch { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class VirtualMachineCdromInfo : VirtualMachineTargetInfo {
-        public string description { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4627,10 +3644,9 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ResourcePoolRuntimeInfo : DynamicData {
-        public ManagedEntityStatus overallStatus { get; set; }
+
     }
 
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(FileBackedVirtualDiskSpec))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualDiskSpec : DynamicData {
         public string diskType { get; set; }
@@ -4638,25 +3654,11 @@ namespace VimApi {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class FileBackedVirtualDiskSpec : VirtualDiskSpec {
-        public long capacityKb { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class OvfFile : DynamicData {
         public string deviceId { get; set; }
         public string path { get; set; }
-        public string compressionMethod { get; set; }
-        public long chunkSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool chunkSizeSpecified { get; set; }
         public long size { get; set; }
         public long capacity { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool capacitySpecified { get; set; }
-        public long populatedSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool populatedSizeSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(OvfCreateImportSpecParams))]
@@ -4666,46 +3668,13 @@ namespace VimApi {
     public partial class OvfManagerCommonParams : DynamicData {
         public string locale { get; set; }
         public string deploymentOption { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("msgBundle")]
-        public KeyValue[] msgBundle { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("importOption")]
-        public string[] importOption { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class OvfCreateImportSpecParams : OvfManagerCommonParams {
         public string entityName { get; set; }
         public ManagedObjectReference hostSystem { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("networkMapping")]
-        public OvfNetworkMapping[] networkMapping { get; set; }
-        public string ipAllocationPolicy { get; set; }
-        public string ipProtocol { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("propertyMapping")]
-        public KeyValue[] propertyMapping { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("resourceMapping")]
-        public OvfResourceMap[] resourceMapping { get; set; }
         public string diskProvisioning { get; set; }
-        public OvfConsumerOstNode instantiationOst { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class OvfNetworkMapping : DynamicData {
-        public string name { get; set; }
-        public ManagedObjectReference network { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class OvfResourceMap : DynamicData {
-        public string source { get; set; }
-        public ManagedObjectReference parent { get; set; }
-        public ResourceConfigSpec resourceSpec { get; set; }
-        public ManagedObjectReference datastore { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class OvfConsumerOstNode : DynamicData {
-        public string id { get; set; }
-        public string type { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4723,34 +3692,13 @@ namespace VimApi {
     public partial class OvfFileItem : DynamicData {
         public string deviceId { get; set; }
         public string path { get; set; }
-        public string compressionMethod { get; set; }
-        public long chunkSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool chunkSizeSpecified { get; set; }
         public long size { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool sizeSpecified { get; set; }
-        public int cimType { get; set; }
         public bool create { get; set; }
     }
 
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(VirtualMachineImportSpec))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ImportSpec : DynamicData {
-        public VAppEntityConfigInfo entityConfig { get; set; }
-        public OvfConsumerOstNode instantiationOst { get; set; }
-    }
 
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class VAppEntityConfigInfo : DynamicData {
-        public ManagedObjectReference key { get; set; }
-        public string tag { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class VirtualMachineImportSpec : ImportSpec {
-        public VirtualMachineConfigSpec configSpec { get; set; }
-        public ManagedObjectReference resPoolEntity { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4760,29 +3708,11 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class OvfParseDescriptorResult : DynamicData {
-        [System.Xml.Serialization.XmlElementAttribute("eula")]
-        public string[] eula { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("network")]
         public OvfNetworkInfo[] network { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("ipAllocationScheme")]
-        public string[] ipAllocationScheme { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("ipProtocols")]
-        public string[] ipProtocols { get; set; }
-        public string defaultEntityName { get; set; }
-        public bool virtualApp { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("deploymentOption")]
         public OvfDeploymentOption[] deploymentOption { get; set; }
-        public string defaultDeploymentOption { get; set; }
         public string annotation { get; set; }
-        public long approximateDownloadSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool approximateDownloadSizeSpecified { get; set; }
-        public long approximateFlatDeploymentSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool approximateFlatDeploymentSizeSpecified { get; set; }
-        public long approximateSparseDeploymentSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool approximateSparseDeploymentSizeSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("error")]
         public LocalizedMethodFault[] error { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("warning")]
@@ -4809,21 +3739,10 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class OvfValidateHostResult : DynamicData {
-        public long downloadSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool downloadSizeSpecified { get; set; }
-        public long flatDeploymentSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool flatDeploymentSizeSpecified { get; set; }
-        public long sparseDeploymentSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool sparseDeploymentSizeSpecified { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("error")]
         public LocalizedMethodFault[] error { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("warning")]
         public LocalizedMethodFault[] warning { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("supportedDiskProvisioning")]
-        public string[] supportedDiskProvisioning { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4832,11 +3751,6 @@ namespace VimApi {
         public OvfFile[] ovfFiles { get; set; }
         public string name { get; set; }
         public string description { get; set; }
-        public bool includeImageFiles { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool includeImageFilesSpecified { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("exportOption")]
-        public string[] exportOption { get; set; }
         public ManagedObjectReference snapshot { get; set; }
     }
 
@@ -4847,9 +3761,6 @@ namespace VimApi {
         public LocalizedMethodFault[] error { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("warning")]
         public LocalizedMethodFault[] warning { get; set; }
-        public bool includeImageFiles { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool includeImageFilesSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4859,9 +3770,6 @@ namespace VimApi {
         [System.Xml.Serialization.XmlElementAttribute("deviceUrl")]
         public HttpNfcLeaseDeviceUrl[] deviceUrl { get; set; }
         public long totalDiskCapacityInKB { get; set; }
-        public int leaseTimeout { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("hostMap")]
-        public HttpNfcLeaseDatastoreLeaseInfo[] hostMap { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4871,26 +3779,8 @@ namespace VimApi {
         public string url { get; set; }
         public string sslThumbprint { get; set; }
         public bool disk { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool diskSpecified { get; set; }
         public string targetId { get; set; }
-        public string datastoreKey { get; set; }
         public long fileSize { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool fileSizeSpecified { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HttpNfcLeaseDatastoreLeaseInfo : DynamicData {
-        public string datastoreKey { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("hosts")]
-        public HttpNfcLeaseHostInfo[] hosts { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HttpNfcLeaseHostInfo : DynamicData {
-        public string url { get; set; }
-        public string sslThumbprint { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4906,9 +3796,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class AuthorizationPrivilege : DynamicData {
         public string privId { get; set; }
-        public bool onParent { get; set; }
         public string name { get; set; }
-        public string privGroupName { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4925,16 +3813,8 @@ namespace VimApi {
         public string key { get; set; }
         public string userName { get; set; }
         public string fullName { get; set; }
-        public DateTime loginTime { get; set; }
-        public DateTime lastActiveTime { get; set; }
         public string locale { get; set; }
-        public string messageLocale { get; set; }
-        public bool extensionSession { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool extensionSessionSpecified { get; set; }
         public string ipAddress { get; set; }
-        public string userAgent { get; set; }
-        public long callCount { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4944,22 +3824,15 @@ namespace VimApi {
         public string vendor { get; set; }
         public string version { get; set; }
         public string build { get; set; }
-        public string localeVersion { get; set; }
-        public string localeBuild { get; set; }
         public string osType { get; set; }
         public string productLineId { get; set; }
         public string apiType { get; set; }
-        public string apiVersion { get; set; }
         public string instanceUuid { get; set; }
-        public string licenseProductName { get; set; }
-        public string licenseProductVersion { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class Capability : DynamicData {
-        public bool provisioningSupported { get; set; }
-        public bool multiHostSupported { get; set; }
-        public bool userShellAccessSupported { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -4968,24 +3841,13 @@ namespace VimApi {
         public EventFilterSpecByTime time { get; set; }
         public EventFilterSpecByUsername userName { get; set; }
         public int eventChainId { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool eventChainIdSpecified { get; set; }
         public ManagedObjectReference alarm { get; set; }
-        public ManagedObjectReference scheduledTask { get; set; }
-        public bool disableFullMessage { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool disableFullMessageSpecified { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("category")]
-        public string[] category { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("type")]
         public string[] type { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("tag")]
         public string[] tag { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("eventTypeId")]
         public string[] eventTypeId { get; set; }
-        public int maxCount { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool maxCountSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -5003,9 +3865,6 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class EventFilterSpecByTime : DynamicData {
-        public DateTime beginTime { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool beginTimeSpecified { get; set; }
         public DateTime endTime { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool endTimeSpecified { get; set; }
@@ -5013,13 +3872,6 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class EventFilterSpecByUsername : DynamicData {
-        public bool systemUser { get; set; }
-        [System.Xml.Serialization.XmlElementAttribute("userList")]
-        public string[] userList { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class RuntimeFault : MethodFault {
 
     }
 
@@ -5027,57 +3879,30 @@ namespace VimApi {
     public partial class ServiceContent : DynamicData {
         public ManagedObjectReference rootFolder { get; set; }
         public ManagedObjectReference propertyCollector { get; set; }
-        public ManagedObjectReference viewManager { get; set; }
         public AboutInfo about { get; set; }
         public ManagedObjectReference setting { get; set; }
-        public ManagedObjectReference userDirectory { get; set; }
         public ManagedObjectReference sessionManager { get; set; }
         public ManagedObjectReference authorizationManager { get; set; }
-        public ManagedObjectReference serviceManager { get; set; }
         public ManagedObjectReference perfManager { get; set; }
-        public ManagedObjectReference scheduledTaskManager { get; set; }
         public ManagedObjectReference alarmManager { get; set; }
         public ManagedObjectReference eventManager { get; set; }
-        public ManagedObjectReference taskManager { get; set; }
-        public ManagedObjectReference extensionManager { get; set; }
-        public ManagedObjectReference customizationSpecManager { get; set; }
-        public ManagedObjectReference customFieldsManager { get; set; }
-        public ManagedObjectReference accountManager { get; set; }
-        public ManagedObjectReference diagnosticManager { get; set; }
         public ManagedObjectReference licenseManager { get; set; }
         public ManagedObjectReference searchIndex { get; set; }
         public ManagedObjectReference fileManager { get; set; }
-        public ManagedObjectReference datastoreNamespaceManager { get; set; }
         public ManagedObjectReference virtualDiskManager { get; set; }
-        public ManagedObjectReference virtualizationManager { get; set; }
-        public ManagedObjectReference snmpSystem { get; set; }
-        public ManagedObjectReference vmProvisioningChecker { get; set; }
-        public ManagedObjectReference vmCompatibilityChecker { get; set; }
         public ManagedObjectReference ovfManager { get; set; }
-        public ManagedObjectReference ipPoolManager { get; set; }
-        public ManagedObjectReference dvSwitchManager { get; set; }
-        public ManagedObjectReference hostProfileManager { get; set; }
-        public ManagedObjectReference clusterProfileManager { get; set; }
-        public ManagedObjectReference complianceManager { get; set; }
-        public ManagedObjectReference localizationManager { get; set; }
         public ManagedObjectReference storageResourceManager { get; set; }
         public ManagedObjectReference guestOperationsManager { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostSystemReconnectSpec : DynamicData {
-        public bool syncState { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool syncStateSpecified { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ComputeResourceConfigSpec : DynamicData {
-        public string vmSwapPlacement { get; set; }
-        public bool spbmEnabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool spbmEnabledSpecified { get; set; }
-        public string defaultHardwareVersionKey { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -5093,47 +3918,25 @@ namespace VimApi {
         public int port { get; set; }
         public string sslThumbprint { get; set; }
         public AboutInfo product { get; set; }
-        public bool vmotionEnabled { get; set; }
-        public bool faultToleranceEnabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool faultToleranceEnabledSpecified { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostRuntimeInfo : DynamicData {
         public HostSystemConnectionState connectionState { get; set; }
         public HostSystemPowerState powerState { get; set; }
-        public string standbyMode { get; set; }
         public bool inMaintenanceMode { get; set; }
         public DateTime bootTime { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool bootTimeSpecified { get; set; }
-        public HealthSystemRuntime healthSystemRuntime { get; set; }
-    }
-
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class HealthSystemRuntime : DynamicData {
-
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualDiskVFlashCacheConfigInfo : DynamicData {
-        public string vFlashModule { get; set; }
-        public long reservationInMB { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool reservationInMBSpecified { get; set; }
-        public string cacheConsistencyType { get; set; }
-        public string cacheMode { get; set; }
-        public long blockSizeInKB { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool blockSizeInKBSpecified { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(MemoryAffinityInfo))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineAffinityInfo : DynamicData {
-        [System.Xml.Serialization.XmlElementAttribute("affinitySet")]
-        public int[] affinitySet { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -5143,47 +3946,12 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineDefaultPowerOpInfo : DynamicData {
-        public string powerOffType { get; set; }
-        public string suspendType { get; set; }
-        public string resetType { get; set; }
-        public string defaultPowerOffType { get; set; }
-        public string defaultSuspendType { get; set; }
-        public string defaultResetType { get; set; }
-        public string standbyAction { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VirtualMachineFlagInfo : DynamicData {
-        public bool disableAcceleration { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool disableAccelerationSpecified { get; set; }
-        public bool enableLogging { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool enableLoggingSpecified { get; set; }
-        public bool useToe { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool useToeSpecified { get; set; }
-        public bool runWithDebugInfo { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool runWithDebugInfoSpecified { get; set; }
-        public string monitorType { get; set; }
-        public string htSharing { get; set; }
-        public bool snapshotDisabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool snapshotDisabledSpecified { get; set; }
-        public bool snapshotLocked { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool snapshotLockedSpecified { get; set; }
-        public bool diskUuidEnabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool diskUuidEnabledSpecified { get; set; }
-        public string virtualMmuUsage { get; set; }
-        public string virtualExecUsage { get; set; }
-        public string snapshotPowerOffBehavior { get; set; }
-        public bool recordReplayEnabled { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool recordReplayEnabledSpecified { get; set; }
-        public string faultToleranceType { get; set; }
+
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
@@ -5191,12 +3959,6 @@ namespace VimApi {
         public bool enabled { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool enabledSpecified { get; set; }
-        public long peakBps { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool peakBpsSpecified { get; set; }
-        public long averageBps { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool averageBpsSpecified { get; set; }
         public long burstSize { get; set; }
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool burstSizeSpecified { get; set; }
@@ -5204,36 +3966,7 @@ namespace VimApi {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class ToolsConfigInfo : DynamicData {
-        public int toolsVersion { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool toolsVersionSpecified { get; set; }
-        public bool afterPowerOn { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool afterPowerOnSpecified { get; set; }
-        public bool afterResume { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool afterResumeSpecified { get; set; }
-        public bool beforeGuestStandby { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool beforeGuestStandbySpecified { get; set; }
-        public bool beforeGuestShutdown { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool beforeGuestShutdownSpecified { get; set; }
-        public bool beforeGuestReboot { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool beforeGuestRebootSpecified { get; set; }
-        public string toolsUpgradePolicy { get; set; }
-        public string pendingCustomization { get; set; }
-        public bool syncTimeWithHost { get; set; }
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool syncTimeWithHostSpecified { get; set; }
-        public ToolsConfigInfoToolsLastInstallInfo lastInstallInfo { get; set; }
-    }
 
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
-    public partial class ToolsConfigInfoToolsLastInstallInfo : DynamicData {
-        public int counter { get; set; }
-        public LocalizedMethodFault fault { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]

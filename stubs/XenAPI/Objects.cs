@@ -14,17 +14,12 @@ namespace XenAPI
 
         public string uuid { get; set; }
         public List<vm_operations> allowed_operations { get; set; }
-        public Dictionary<string, vm_operations> current_operations { get; set; }
         public vm_power_state power_state { get; set; }
         public string name_label { get; set; }
         public string name_description { get; set; }
-        public long user_version { get; set; }
         public bool is_a_template { get; set; }
-        public XenRef<VDI> suspend_VDI { get; set; }
         public XenRef<Host> resident_on { get; set; }
         public XenRef<Host> affinity { get; set; }
-        public long memory_overhead { get; set; }
-        public long memory_target { get; set; }
         public long memory_static_max { get; set; }
         public long memory_dynamic_max { get; set; }
         public long memory_dynamic_min { get; set; }
@@ -35,14 +30,7 @@ namespace XenAPI
         public List<XenRef<Console>> consoles { get; set; }
         public List<XenRef<VIF>> VIFs { get; set; }
         public List<XenRef<VBD>> VBDs { get; set; }
-        public string PV_bootloader { get; set; }
-        public string PV_kernel { get; set; }
-        public string PV_args { get; set; }
-        public string HVM_boot_policy { get; set; }
-        public Dictionary<string, string> HVM_boot_params { get; set; }
-        public Dictionary<string, string> platform { get; set; }
         public Dictionary<string, string> other_config { get; set; }
-        public long domid { get; set; }
         public bool is_control_domain { get; set; }
         public XenRef<VM_metrics> metrics { get; set; }
         public XenRef<VM_guest_metrics> guest_metrics { get; set; }
@@ -51,9 +39,7 @@ namespace XenAPI
         public List<XenRef<VM>> snapshots { get; set; }
         public DateTime snapshot_time { get; set; }
         public XenRef<VM> parent { get; set; }
-        public List<XenRef<VM>> children { get; set; }
         public string[] tags { get; set; }
-        public Dictionary<vm_operations, string> blocked_operations { get; set; }
         public Dictionary<string, string> snapshot_info { get; set; }
 
         public static VM get_record(Session session, string _ref)
@@ -267,28 +253,19 @@ namespace XenAPI
         public string name_label { get; set; }
         public string name_description { get; set; }
         public List<host_allowed_operations> allowed_operations { get; set; }
-        public Dictionary<string, host_allowed_operations> current_operations { get; set; }
         public long API_version_major { get; set; }
         public long API_version_minor { get; set; }
         public string API_version_vendor { get; set; }
         public bool enabled { get; set; }
         public Dictionary<string, string> software_version { get; set; }
         public Dictionary<string, string> other_config { get; set; }
-        public string[] capabilities { get; set; }
-        public Dictionary<string, string> cpu_configuration { get; set; }
-        public string sched_policy { get; set; }
         public List<XenRef<VM>> resident_VMs { get; set; }
         public List<XenRef<PBD>> PBDs { get; set; }
         public List<XenRef<PIF>> PIFs { get; set; }
         public List<XenRef<Host_cpu>> host_CPUs { get; set; }
-        public Dictionary<string, string> cpu_info { get; set; }
         public string hostname { get; set; }
         public string address { get; set; }
         public XenRef<Host_metrics> metrics { get; set; }
-        public long memory_overhead { get; set; }
-        public XenRef<SR> suspend_image_sr { get; set; }
-        public XenRef<SR> crash_dump_sr { get; set; }
-        public Dictionary<string, string> bios_strings { get; set; }
         public string[] tags { get; set; }
 
         public static Host get_record(Session session, string _ref)
@@ -378,7 +355,6 @@ namespace XenAPI
         public string name_description { get; set; }
         public List<XenRef<VDI>> VDIs { get; set; }
         public List<XenRef<PBD>> PBDs { get; set; }
-        public long virtual_allocation { get; set; }
         public long physical_utilisation { get; set; }
         public long physical_size { get; set; }
         public string type { get; set; }
@@ -396,11 +372,6 @@ namespace XenAPI
         public static XenRef<SR> get_by_uuid(Session session, string _uuid)
         {
             return session.Call<XenRef<SR>>("SR.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<SR>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<SR>>>("SR.get_all");
         }
 
         public static Dictionary<XenRef<SR>, SR> get_all_records(Session session)
@@ -433,15 +404,12 @@ namespace XenAPI
         public long virtual_size { get; set; }
         public long physical_utilisation { get; set; }
         public vdi_type type { get; set; }
-        public bool sharable { get; set; }
         public bool read_only { get; set; }
         public Dictionary<string, string> other_config { get; set; }
-        public bool storage_lock { get; set; }
         public string location { get; set; }
         public bool managed { get; set; }
         public bool missing { get; set; }
         public XenRef<VDI> parent { get; set; }
-        public Dictionary<string, string> xenstore_data { get; set; }
         public Dictionary<string, string> sm_config { get; set; }
         public bool is_a_snapshot { get; set; }
         public XenRef<VDI> snapshot_of { get; set; }
@@ -457,11 +425,6 @@ namespace XenAPI
         public static XenRef<VDI> get_by_uuid(Session session, string _uuid)
         {
             return session.Call<XenRef<VDI>>("VDI.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<VDI>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<VDI>>>("VDI.get_all");
         }
 
         public static Dictionary<XenRef<VDI>, VDI> get_all_records(Session session)
@@ -508,7 +471,6 @@ namespace XenAPI
 
         public string uuid { get; set; }
         public List<vbd_operations> allowed_operations { get; set; }
-        public Dictionary<string, vbd_operations> current_operations { get; set; }
         public XenRef<VM> VM { get; set; }
         public XenRef<VDI> VDI { get; set; }
         public string device { get; set; }
@@ -517,16 +479,9 @@ namespace XenAPI
         public vbd_mode mode { get; set; }
         public vbd_type type { get; set; }
         public bool unpluggable { get; set; }
-        public bool storage_lock { get; set; }
         public bool empty { get; set; }
         public Dictionary<string, string> other_config { get; set; }
         public bool currently_attached { get; set; }
-        public long status_code { get; set; }
-        public string status_detail { get; set; }
-        public Dictionary<string, string> runtime_properties { get; set; }
-        public string qos_algorithm_type { get; set; }
-        public Dictionary<string, string> qos_algorithm_params { get; set; }
-        public string[] qos_supported_algorithms { get; set; }
 
         public static VBD get_record(Session session, string _ref)
         {
@@ -536,11 +491,6 @@ namespace XenAPI
         public static XenRef<VBD> get_by_uuid(Session session, string _uuid)
         {
             return session.Call<XenRef<VBD>>("VBD.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<VBD>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<VBD>>>("VBD.get_all");
         }
 
         public static Dictionary<XenRef<VBD>, VBD> get_all_records(Session session)
@@ -580,16 +530,8 @@ namespace XenAPI
         public XenRef<Network> network { get; set; }
         public XenRef<VM> VM { get; set; }
         public string MAC { get; set; }
-        public long MTU { get; set; }
         public Dictionary<string, string> other_config { get; set; }
         public bool currently_attached { get; set; }
-        public long status_code { get; set; }
-        public string status_detail { get; set; }
-        public Dictionary<string, string> runtime_properties { get; set; }
-        public string qos_algorithm_type { get; set; }
-        public Dictionary<string, string> qos_algorithm_params { get; set; }
-        public string[] qos_supported_algorithms { get; set; }
-        public bool MAC_autogenerated { get; set; }
 
         public static VIF get_record(Session session, string _ref)
         {
@@ -599,11 +541,6 @@ namespace XenAPI
         public static XenRef<VIF> get_by_uuid(Session session, string _uuid)
         {
             return session.Call<XenRef<VIF>>("VIF.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<VIF>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<VIF>>>("VIF.get_all");
         }
 
         public static Dictionary<XenRef<VIF>, VIF> get_all_records(Session session)
@@ -643,7 +580,6 @@ namespace XenAPI
         public string name_description { get; set; }
         public List<XenRef<VIF>> VIFs { get; set; }
         public List<XenRef<PIF>> PIFs { get; set; }
-        public long MTU { get; set; }
         public Dictionary<string, string> other_config { get; set; }
         public string bridge { get; set; }
         public string[] tags { get; set; }
@@ -656,11 +592,6 @@ namespace XenAPI
         public static XenRef<Network> get_by_uuid(Session session, string _uuid)
         {
             return session.Call<XenRef<Network>>("network.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<Network>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<Network>>>("network.get_all");
         }
 
         public static Dictionary<XenRef<Network>, Network> get_all_records(Session session)
@@ -685,18 +616,12 @@ namespace XenAPI
         public XenRef<Network> network { get; set; }
         public XenRef<Host> host { get; set; }
         public string MAC { get; set; }
-        public long MTU { get; set; }
         public long VLAN { get; set; }
         public bool physical { get; set; }
         public bool currently_attached { get; set; }
-        public ip_configuration_mode ip_configuration_mode { get; set; }
         public string IP { get; set; }
-        public string netmask { get; set; }
-        public string gateway { get; set; }
-        public string DNS { get; set; }
         public bool management { get; set; }
         public Dictionary<string, string> other_config { get; set; }
-        public bool disallow_unplug { get; set; }
 
         public static PIF get_record(Session session, string _ref)
         {
@@ -706,11 +631,6 @@ namespace XenAPI
         public static XenRef<PIF> get_by_uuid(Session session, string _uuid)
         {
             return session.Call<XenRef<PIF>>("PIF.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<PIF>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<PIF>>>("PIF.get_all");
         }
 
         public static Dictionary<XenRef<PIF>, PIF> get_all_records(Session session)
@@ -728,7 +648,6 @@ namespace XenAPI
         public string uuid { get; set; }
         public XenRef<Host> host { get; set; }
         public XenRef<SR> SR { get; set; }
-        public Dictionary<string, string> device_config { get; set; }
         public bool currently_attached { get; set; }
         public Dictionary<string, string> other_config { get; set; }
 
@@ -740,11 +659,6 @@ namespace XenAPI
         public static XenRef<PBD> get_by_uuid(Session session, string _uuid)
         {
             return session.Call<XenRef<PBD>>("PBD.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<PBD>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<PBD>>>("PBD.get_all");
         }
 
         public static Dictionary<XenRef<PBD>, PBD> get_all_records(Session session)
@@ -763,11 +677,7 @@ namespace XenAPI
         public string name_label { get; set; }
         public string name_description { get; set; }
         public XenRef<Host> master { get; set; }
-        public XenRef<SR> default_SR { get; set; }
-        public XenRef<SR> suspend_image_SR { get; set; }
-        public XenRef<SR> crash_dump_SR { get; set; }
         public Dictionary<string, string> other_config { get; set; }
-        public bool ha_enabled { get; set; }
         public string[] tags { get; set; }
 
         public static Pool get_record(Session session, string _ref)
@@ -835,27 +745,10 @@ namespace XenAPI
         public string result { get; set; }
         public string[] error_info { get; set; }
         public Dictionary<string, string> other_config { get; set; }
-        public XenRef<Task> subtask_of { get; set; }
-        public List<XenRef<Task>> subtasks { get; set; }
 
         public static Task get_record(Session session, string _ref)
         {
             return Record<Task>(session, "task.get_record", _ref);
-        }
-
-        public static XenRef<Task> get_by_uuid(Session session, string _uuid)
-        {
-            return session.Call<XenRef<Task>>("task.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<Task>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<Task>>>("task.get_all");
-        }
-
-        public static Dictionary<XenRef<Task>, Task> get_all_records(Session session)
-        {
-            return AllRecords<Task>(session, "task.get_all_records");
         }
 
         public static XenRef<Task> async_cancel(Session session, string _task)
@@ -900,7 +793,6 @@ namespace XenAPI
         public long model { get; set; }
         public string stepping { get; set; }
         public string flags { get; set; }
-        public string features { get; set; }
         public double utilisation { get; set; }
         public Dictionary<string, string> other_config { get; set; }
 
@@ -933,9 +825,7 @@ namespace XenAPI
 
         public string uuid { get; set; }
         public long memory_total { get; set; }
-        public long memory_free { get; set; }
         public bool live { get; set; }
-        public DateTime last_updated { get; set; }
         public Dictionary<string, string> other_config { get; set; }
 
         public static Host_metrics get_record(Session session, string _ref)
@@ -976,16 +866,11 @@ namespace XenAPI
         }
 
         public string uuid { get; set; }
-        public long memory_actual { get; set; }
         public long VCPUs_number { get; set; }
         public Dictionary<long, double> VCPUs_utilisation { get; set; }
-        public Dictionary<long, long> VCPUs_CPU { get; set; }
         public Dictionary<string, string> VCPUs_params { get; set; }
-        public string[] VCPUs_flags { get; set; }
         public string[] state { get; set; }
         public DateTime start_time { get; set; }
-        public DateTime install_time { get; set; }
-        public DateTime last_updated { get; set; }
         public Dictionary<string, string> other_config { get; set; }
 
         public static VM_metrics get_record(Session session, string _ref)
@@ -1018,12 +903,10 @@ namespace XenAPI
         public string uuid { get; set; }
         public Dictionary<string, string> os_version { get; set; }
         public Dictionary<string, string> PV_drivers_version { get; set; }
-        public bool PV_drivers_up_to_date { get; set; }
         public Dictionary<string, string> memory { get; set; }
         public Dictionary<string, string> disks { get; set; }
         public Dictionary<string, string> networks { get; set; }
         public Dictionary<string, string> other { get; set; }
-        public DateTime last_updated { get; set; }
         public Dictionary<string, string> other_config { get; set; }
         public bool live { get; set; }
 
@@ -1035,11 +918,6 @@ namespace XenAPI
         public static XenRef<VM_guest_metrics> get_by_uuid(Session session, string _uuid)
         {
             return session.Call<XenRef<VM_guest_metrics>>("VM_guest_metrics.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<VM_guest_metrics>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<VM_guest_metrics>>>("VM_guest_metrics.get_all");
         }
 
         public static Dictionary<XenRef<VM_guest_metrics>, VM_guest_metrics> get_all_records(Session session)
@@ -1059,26 +937,6 @@ namespace XenAPI
         public string location { get; set; }
         public XenRef<VM> VM { get; set; }
         public Dictionary<string, string> other_config { get; set; }
-
-        public static Console get_record(Session session, string _ref)
-        {
-            return Record<Console>(session, "console.get_record", _ref);
-        }
-
-        public static XenRef<Console> get_by_uuid(Session session, string _uuid)
-        {
-            return session.Call<XenRef<Console>>("console.get_by_uuid", _uuid);
-        }
-
-        public static List<XenRef<Console>> get_all(Session session)
-        {
-            return session.Call<List<XenRef<Console>>>("console.get_all");
-        }
-
-        public static Dictionary<XenRef<Console>, Console> get_all_records(Session session)
-        {
-            return AllRecords<Console>(session, "console.get_all_records");
-        }
 
         public static string get_location(Session session, string _console)
         {

@@ -103,11 +103,6 @@ namespace XenAPI
             proxy.Timeout = timeout;
         }
 
-        public Session(string url)
-            : this(STANDARD_TIMEOUT, url)
-        {
-        }
-
         public Session(int timeout, string host, int port)
             : this(timeout, string.Format("{0}://{1}:{2}", port == 443 ? "https" : "http", host, port))
         {
@@ -126,19 +121,9 @@ namespace XenAPI
             get { return _uuid; }
         }
 
-        public string Url
-        {
-            get { return proxy.Url; }
-        }
-
         public void login_with_password(string username, string password)
         {
             _uuid = proxy.Call<string>("session.login_with_password", username, password).parse();
-        }
-
-        public void login_with_password(string username, string password, string version)
-        {
-            _uuid = proxy.Call<string>("session.login_with_password", username, password, version).parse();
         }
 
         public void logout()
@@ -149,11 +134,6 @@ namespace XenAPI
             }
             proxy.Call<string>("session.logout", _uuid).parse();
             _uuid = null;
-        }
-
-        public static void logout(Session session)
-        {
-            session.logout();
         }
 
         /// <summary>Calls a method that takes the session reference first and answers a T.</summary>
@@ -227,31 +207,6 @@ namespace XenAPI
         public XenRef(string opaqueRef)
         {
             this.opaqueRef = opaqueRef;
-        }
-
-        public XenRef(T obj)
-            : this(obj.opaque_ref)
-        {
-        }
-
-        public static XenRef<T> Create(string opaqueRef)
-        {
-            return new XenRef<T>(opaqueRef);
-        }
-
-        public static XenRef<T> Create(object opaqueRef)
-        {
-            return new XenRef<T>((string)opaqueRef);
-        }
-
-        public static List<XenRef<T>> Create(string[] opaqueRefs)
-        {
-            List<XenRef<T>> list = new List<XenRef<T>>();
-            foreach (string r in opaqueRefs)
-            {
-                list.Add(new XenRef<T>(r));
-            }
-            return list;
         }
 
         public string opaque_ref
