@@ -15,7 +15,7 @@ namespace ZenvoNor
 
         // ****************************************************
         // UT正解に比較するためにPvmLogに比較対象を出力する。
-        private static void DebugLog(string strMsg, PvmLogWrapper.LogLevel traceLevel)
+        private static void DebugLog(string strMsg, LogLevel traceLevel)
         {
             // Each line of a multi-line message becomes its own log entry, so stack traces stay
             // line-aligned.
