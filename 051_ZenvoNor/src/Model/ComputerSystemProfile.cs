@@ -8,7 +8,7 @@ namespace ZenvoNor.Model
     /// not record changes, so only the other properties reach an update.
     /// </summary>
     [DataContract]
-    public class ComputerSystemProfile : ModelBase
+    public partial class ComputerSystemProfile : ModelBase
     {
         private ProfileSource m_Source;
         [DataMember]

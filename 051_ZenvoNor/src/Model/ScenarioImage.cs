@@ -10,7 +10,7 @@ namespace ZenvoNor.Model
 	/// Scenario image
 	/// </summary>
 	[DataContract]
-	public class ScenarioImage : ModelBase
+	public partial class ScenarioImage : ModelBase
 	{
 		#region Member variable
 
