@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using ZenvoNor.Core;
 
 #endregion
 

@@ -232,7 +232,7 @@ namespace ZenvoNor.Model
 		///</summary>
 		///<remarks>ProfileManagerDB上のResourceAllocationBase テーブルのResourceType 列に該当。「Network」固定値。</remarks>
         [DataMember]
-		public ZenvoNor.Model.ResourceType ResourceType { 
+		public ZenvoNor.ResourceType ResourceType { 
 			get { return this.ResourceAllocationBase.ResourceType; }
 			set { this.ResourceAllocationBase.ResourceType = value; }
 		}
@@ -312,7 +312,7 @@ namespace ZenvoNor.Model
 		///</summary>
 		///<remarks>ProfileManagerDB上のResourceAllocationBase テーブルのSource 列に該当。</remarks>
         [DataMember]
-		public ZenvoNor.Model.ProfileSource Source { 
+		public ZenvoNor.ProfileSource Source { 
 			get { return this.ResourceAllocationBase.Source; }
 			set { this.ResourceAllocationBase.Source = value; }
 		}
@@ -332,7 +332,7 @@ namespace ZenvoNor.Model
 		///</summary>
 		///<remarks>ProfileManagerDB上のResourceAllocationBase テーブルのRequest 列に該当。</remarks>
         [DataMember]
-		public ZenvoNor.Model.ProfileRequest Request { 
+		public ZenvoNor.ProfileRequest Request { 
 			get { return this.ResourceAllocationBase.Request; }
 			set { this.ResourceAllocationBase.Request = value; }
 		}

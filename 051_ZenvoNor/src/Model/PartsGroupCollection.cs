@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using ZenvoNor.Model;
-using Caltetix.Cloudy.ObjectPersistence;
 
 
 namespace ZenvoNor.Model

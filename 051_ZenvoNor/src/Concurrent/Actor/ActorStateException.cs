@@ -1,4 +1,3 @@
-using Caltetix.lib.pvm.log;
 
 namespace ZenvoNor.Concurrent.Actor
 {
