@@ -185,6 +185,7 @@ namespace TdsServer
                 b.Username = user;
                 b.Password = password;
                 b.Database = database;
+                b.Pooling = false;
                 pg = new NpgsqlConnection(b.ConnectionString);
                 pg.Open();
             }

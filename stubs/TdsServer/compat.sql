@@ -1,6 +1,7 @@
 -- Stand-in for Microsoft SQL Server: what T-SQL expressions need in PostgreSQL beyond the
 -- translation done in Translator.cs. Applied by setup.sh (as the superuser) to pvminf.
 -- '+' joins strings, as in T-SQL.
+SET client_min_messages = warning;
 DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '+' AND oprleft = 'text'::regtype AND oprright = 'text'::regtype) THEN
     CREATE OPERATOR + (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);

@@ -19,19 +19,23 @@ for i in $(seq 30); do su postgres -c "psql -qtc 'SELECT 1'" >/dev/null 2>&1 && 
 user=pvm password=pvm
 su postgres -c "psql -qtc \"SELECT 1 FROM pg_roles WHERE rolname='$user'\"" | grep -q 1 \
   || su postgres -c "psql -qc \"CREATE ROLE $user LOGIN PASSWORD '$password'\""
-if ! su postgres -c "psql -qtc \"SELECT 1 FROM pg_database WHERE datname='pvminf'\"" | grep -q 1; then
+# pvminf is made again whenever the schema file changes (its checksum is the database's comment).
+schema="$root/007_ZenvoNorConfigurationManagement/sql/pvminf.sql"
+sum=$(md5sum "$schema" | cut -d' ' -f1)
+if [ "$(su postgres -c "psql -qtAc \"SELECT shobj_description(oid, 'pg_database') FROM pg_database WHERE datname='pvminf'\"")" != "$sum" ]; then
+  su postgres -c "psql -qc 'DROP DATABASE IF EXISTS pvminf WITH (FORCE)'"
   su postgres -c "psql -qc 'CREATE DATABASE pvminf OWNER $user'"
-  PGPASSWORD=$password psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U $user -d pvminf \
-    -f "$root/007_ZenvoNorConfigurationManagement/sql/pvminf.sql" >/dev/null
+  PGPASSWORD=$password psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U $user -d pvminf -f "$schema" >/dev/null
+  su postgres -c "psql -qc \"COMMENT ON DATABASE pvminf IS '$sum'\""
 fi
 su postgres -c "psql -q -v ON_ERROR_STOP=1 -d pvminf -f '$here/compat.sql'" >/dev/null
 exe="$here/bin/Debug/TdsServer.exe"
 [ -f "$exe" ] || dotnet build "$here/TdsServer.csproj" -nologo -v q -clp:NoSummary >/dev/null
-# The stand-in started last time is restarted, so it runs the build just made.
-if [ -f /tmp/TdsServer.pid ] && kill "$(cat /tmp/TdsServer.pid)" 2>/dev/null; then sleep 1; fi
+# The stand-in that this script started is restarted when its build or the schema is newer.
+if [ -f /tmp/TdsServer.pid ] && { [ "$exe" -nt /tmp/TdsServer.pid ] || [ "$schema" -nt /tmp/TdsServer.pid ]; } && kill "$(cat /tmp/TdsServer.pid)" 2>/dev/null; then sleep 1; fi
 if ! (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
   setsid nohup mono "$exe" --port 1433 --pg "Host=127.0.0.1;Port=5432" \
-    --schema "$root/007_ZenvoNorConfigurationManagement/sql/pvminf.sql" >/tmp/TdsServer.log 2>&1 &
+    --schema "$schema" >/tmp/TdsServer.log 2>&1 &
   echo $! >/tmp/TdsServer.pid
   for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 0.5; done
 fi
