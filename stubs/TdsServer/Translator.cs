@@ -24,7 +24,7 @@ namespace TdsServer
         /// <summary>The spelling of a result column: as in the statement, else as in the schema.</summary>
         public static string Name(string name, string tsql)
         {
-            Match m = Regex.Match(tsql, @"(?<![\w@])" + Regex.Escape(name) + @"(?!\w)", RegexOptions.IgnoreCase);
+            Match m = Regex.Match(Regex.Replace(tsql, @"'(?:[^']|'')*'", "''"), @"(?<![\w@])" + Regex.Escape(name) + @"(?!\w)", RegexOptions.IgnoreCase);
             if (m.Success)
             {
                 return m.Value;
@@ -83,6 +83,7 @@ namespace TdsServer
             s = Regex.Replace(s, @"\bNEWID\s*\(\s*\)", "gen_random_uuid()", I);
             s = Regex.Replace(s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "lastval()", I);
             s = Regex.Replace(s, @"\bCOUNT\s*\(([^()]*)\)", "CAST(COUNT($1) AS integer)", I);
+            s = Regex.Replace(s, @"\bCONVERT\s*\(\s*n?(var)?char\s*(\(\s*\w+\s*\))?\s*,", "text(", I);
             s = Regex.Replace(s, @"\bAS\s+(n?varchar|n?char)\s*\(\s*max\s*\)", "AS text", I);
             s = Regex.Replace(s, @"\bAS\s+n(varchar|char)\b", "AS $1", I);
             s = Regex.Replace(s, @"\bAS\s+datetime\b", "AS timestamp", I);

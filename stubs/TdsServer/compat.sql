@@ -30,3 +30,7 @@ CREATE OR REPLACE FUNCTION object_id(text) RETURNS bigint LANGUAGE sql STABLE
   AS $$ SELECT to_regclass(lower($1))::oid::bigint $$;
 GRANT USAGE ON SCHEMA sys TO PUBLIC;
 GRANT SELECT ON sys.sysprocesses, sysobjects TO PUBLIC;
+-- SERVERPROPERTY, for the product edition that the maintenance job logs.
+CREATE OR REPLACE FUNCTION serverproperty(text) RETURNS text LANGUAGE sql STABLE
+  AS $$ SELECT CASE lower($1) WHEN 'edition' THEN 'PostgreSQL (SQL Server stand-in)' WHEN 'productlevel' THEN 'RTM'
+                              WHEN 'productversion' THEN current_setting('server_version') END $$;
