@@ -32,7 +32,9 @@ su postgres -c "psql -q -v ON_ERROR_STOP=1 -d pvminf -f '$here/compat.sql'" >/de
 exe="$here/bin/Debug/TdsServer.exe"
 [ -f "$exe" ] || dotnet build "$here/TdsServer.csproj" -nologo -v q -clp:NoSummary >/dev/null
 # The stand-in that this script started is restarted when its build or the schema is newer.
-if [ -f /tmp/TdsServer.pid ] && { [ "$exe" -nt /tmp/TdsServer.pid ] || [ "$schema" -nt /tmp/TdsServer.pid ]; } && kill "$(cat /tmp/TdsServer.pid)" 2>/dev/null; then sleep 1; fi
+if [ -f /tmp/TdsServer.pid ] && { [ "$exe" -nt /tmp/TdsServer.pid ] || [ "$schema" -nt /tmp/TdsServer.pid ]; } && kill "$(cat /tmp/TdsServer.pid)" 2>/dev/null; then
+  for i in $(seq 20); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null || break; sleep 0.5; done
+fi
 if ! (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
   setsid nohup mono "$exe" --port 1433 --pg "Host=127.0.0.1;Port=5432" \
     --schema "$schema" >/tmp/TdsServer.log 2>&1 &
