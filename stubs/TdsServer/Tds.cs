@@ -99,7 +99,8 @@ namespace TdsServer
                 case 0xF1:
                     {
                         Byte();
-                        return Text(0xE7, Plp());
+                        object xml = Text(0xE7, Plp());
+                        return xml == null ? null : ((string)xml).TrimStart('\uFEFF');
                     }
                 case 0x62:
                     {
