@@ -375,7 +375,7 @@ CREATE TABLE TBL_DiskVolume (
 CREATE TABLE TBL_DiskVolumeRelation (
     DiskVolumeId uuid,
     TargetId uuid,
-    Lun text
+    Lun integer
 );
 
 CREATE TABLE TBL_DomainDefinition (
@@ -464,7 +464,7 @@ CREATE TABLE TBL_EventHistory (
     Confirmed boolean,
     TargetIPAddress text,
     TargetType integer,
-    RowNum text
+    RowNum integer
 );
 
 CREATE TABLE TBL_ExtendedParameter (
@@ -612,7 +612,7 @@ CREATE TABLE TBL_LogicalDeviceInfo (
 );
 
 CREATE TABLE TBL_LogicalDiskRelation (
-    DiskIndex text,
+    DiskIndex integer,
     DiskPartitionId uuid,
     ParentId uuid
 );
@@ -852,8 +852,8 @@ CREATE TABLE TBL_NetworkCustomDefinition (
     TertiaryIpAddress text,
     NameServerType integer,
     NicNumber integer,
-    IpVersion text,
-    ThreadId uuid,
+    IpVersion integer,
+    ThreadId text,
     LastUpdateDate timestamp
 );
 
@@ -950,7 +950,7 @@ CREATE TABLE TBL_OsServiceProfile (
     ParentId uuid,
     Name text,
     LastUpdateDate timestamp,
-    ThreadId uuid
+    ThreadId text
 );
 
 CREATE TABLE TBL_OsServiceSetting (
@@ -1317,10 +1317,10 @@ CREATE TABLE TBL_ScenarioImageRelation (
 );
 
 CREATE TABLE TBL_ScenarioRelation (
-    Priority text,
+    Priority integer,
     TargetId uuid,
     ScenarioId uuid,
-    ScenarioPoint text,
+    ScenarioPoint integer,
     Type integer
 );
 
