@@ -1,6 +1,7 @@
 using System;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
+using ExtendedParameter = ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter
 {

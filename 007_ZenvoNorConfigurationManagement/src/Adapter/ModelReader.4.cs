@@ -2,7 +2,7 @@ using System;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter
 {
-    using Dao;
+    using ExtendedParameter = ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter;
     using Model;
     using System.Data.SqlClient;
     using System.Net;

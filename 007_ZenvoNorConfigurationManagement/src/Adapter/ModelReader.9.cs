@@ -1,7 +1,5 @@
 using System;
 using ExtendedParameter = ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter;
-using ZenvoNor.ConfigurationManagement.Data;
-using ZenvoNor.ConfigurationManagement.LogEx;
 using ZenvoNor.Model;
 using System.Data.SqlClient;
 using System.Data;

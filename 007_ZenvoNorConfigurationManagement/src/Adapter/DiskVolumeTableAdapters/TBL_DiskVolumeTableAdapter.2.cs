@@ -1,7 +1,7 @@
 namespace ZenvoNor.ConfigurationManagement.Adapter.DiskVolumeTableAdapters {
     
     
-    internal partial class TBL_DiskVolumeTableAdapter : ZenvoNor.ConfigurationManagement.Adapter.ElementTableAdapterBase<ZenvoNor.Model.DiskVolume>, ZenvoNor.ConfigurationManagement.IElementTableAdapter<ZenvoNor.Model.DiskVolume> {
+    internal partial class TBL_DiskVolumeTableAdapter : ZenvoNor.ConfigurationManagement.Adapter.ElementTableAdapterBase<ZenvoNor.Model.DiskVolume>, ZenvoNor.ConfigurationManagement.Adapter.IElementTableAdapter<ZenvoNor.Model.DiskVolume> {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
         [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]

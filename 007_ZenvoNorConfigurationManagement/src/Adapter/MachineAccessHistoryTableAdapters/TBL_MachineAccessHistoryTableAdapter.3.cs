@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text;
-using ZenvoNor.ConfigurationManagement.Adapter.ConfigurationManagementTableAdapters;
 using ZenvoNor.ConfigurationManagement.Dao;
+using MachineAccessHistory = ZenvoNor.Model.MachineAccessHistory;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.MachineAccessHistoryTableAdapters {
