@@ -9,6 +9,7 @@ using ZenvoNor;
 
 using ZenvoNor.ConfigurationManagement;
 using GeneralParameterDao = ZenvoNor.ConfigurationManagement.Dao.GeneralParameter;
+using PolicyParameters = ZenvoNor.Model.PolicyParameters;
 
 namespace ZenvoNor.CmdbConverter
 {

@@ -8,6 +8,10 @@ using System.Threading;
 
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 
 namespace ZenvoNor.UniversalConnector
