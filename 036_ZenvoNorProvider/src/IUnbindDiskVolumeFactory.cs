@@ -1,4 +1,3 @@
-using ZenvoNor.Model.Interface;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider

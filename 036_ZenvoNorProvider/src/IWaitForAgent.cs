@@ -1,5 +1,4 @@
 using ZenvoNor.Model;
-using ZenvoNor.Model.Interface;
 
 namespace ZenvoNor.Provider
 {

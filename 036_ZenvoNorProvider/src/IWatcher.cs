@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Interface;
 
 namespace ZenvoNor.Provider
 {

@@ -8,9 +8,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.PowerControl;
-using ZenvoNor.Provider.VM.VmServerStorage;
-using ZenvoNor.Plugin.Common;
 using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
 
 namespace ZenvoNor.Provider.VM {

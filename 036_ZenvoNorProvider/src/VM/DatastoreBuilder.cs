@@ -4,8 +4,6 @@ using System.Linq;
 using ZenvoNor.Common.Log;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
-using PVMLOGWRAPPERLib;
-using PVMDEFINELib;
 
 namespace ZenvoNor.Provider.VM
 {

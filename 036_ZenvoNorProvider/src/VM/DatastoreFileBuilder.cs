@@ -2,8 +2,6 @@ using System;
 using ZenvoNor.Common.Log;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
-using PVMLOGWRAPPERLib;
-using PVMDEFINELib;
 
 namespace ZenvoNor.Provider.VM
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.Common.Log;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
-using PVMLOGWRAPPERLib;
-using PVMDEFINELib;
 
 namespace ZenvoNor.Provider.VM
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor;
-using ZenvoNor.Structure;
 using ZenvoNor.Provider.VM;
 using ZenvoNor.Model;
 

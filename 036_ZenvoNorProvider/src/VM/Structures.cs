@@ -3,7 +3,6 @@ using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
 
-using MsgKey = ZenvoNor.Message.MessageKey;
 
 namespace ZenvoNor.Provider.VM
 {
