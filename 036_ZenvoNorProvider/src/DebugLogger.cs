@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 
-using PvmLog;
 
 using ZenvoNor.Model;
 
