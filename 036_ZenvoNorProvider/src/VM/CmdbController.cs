@@ -11,6 +11,7 @@ using ZenvoNor.Model;
 using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
 
 namespace ZenvoNor.Provider.VM {
+    using Storage = ZenvoNor.Model.Storage;
     class CmdbController : IDisposable {
         const string reserveOwnerName = "VMCommon";
 
