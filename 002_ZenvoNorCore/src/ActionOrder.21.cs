@@ -1,7 +1,6 @@
 namespace ZenvoNor.Core
 {
     using System;
-    using PvmLogWrapper.Log.CR;
     using ZenvoNor;
     using ZenvoNor.Model;
 

@@ -13,7 +13,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.Core;
-using PvmReport;
 
 using GeneralParameterDao = ZenvoNor.ConfigurationManagement.Dao.GeneralParameter;
 using GeneralParameterModel = ZenvoNor.Model.GeneralParameter;

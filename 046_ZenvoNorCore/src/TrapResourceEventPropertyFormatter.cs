@@ -232,7 +232,7 @@ namespace ZenvoNor.Core
         /// </summary>
         /// <param name="args">The trap send arguments.</param>
         /// <param name="source">The source.</param>
-        private static object getVariableBindings(Model.SNMPTrap args, REVendorSpecificDataSourceParameter source, Encoding enc)
+        private static object getVariableBindings(Model.SNMPTrap args, REVendorSpecificDataSourceParameter source, System.Text.Encoding enc)
         {
             object retrieved = null;
             if (!String.IsNullOrEmpty(source.Oid))
