@@ -11,7 +11,6 @@ using System.Security.Permissions;
 
 using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
