@@ -645,7 +645,7 @@ namespace ZenvoNor.ActionSequence
             foreach (KeyValuePair<string, ZenvoNor.ActionSequence.Parts.PartBase.ParamsDescription> pair in this.standAlonePartInstance.Parts.PartsParametersDescription)
             {
                 if ((pair.Value != null)
-                && (pair.Value.Useage == ParamsDescription.UseageKind.TARGET))
+                && (pair.Value.Useage == ParamsDescription.UseageKind.Target))
                 {
                     // Only the first TARGET parameter is considered. If the caller did not supply
                     // it, target stays null.
