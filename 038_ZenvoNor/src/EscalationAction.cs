@@ -720,7 +720,7 @@ namespace ZenvoNor
 
             try
             {
-                using (EventLogOutput elog = new EventLogOutput())
+                using (PvmReport.EventLogOutput elog = new PvmReport.EventLogOutput())
                 {
                     ret = elog.WriteEntry(message, type, id);
                 }

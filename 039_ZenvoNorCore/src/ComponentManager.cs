@@ -560,7 +560,7 @@ namespace ZenvoNor.Core
 
                 recs[0] = Cmdb.Default.RecoveryModel.ToString();
 
-                DatabaseSize tmpdbsz = Cmdb.Default.GetDatabaseSize(DatabaseName.Temporary);
+                DatabaseSize tmpdbsz = Cmdb.Default.GetDatabaseSize(DatabaseName.Tempdb);
                 tmpdbs[0] = ((double)tmpdbsz.DataAllocatedSize).ToString();
                 tmpdbs[1] = ((double)tmpdbsz.SecondaryDataAllocatedSize).ToString();
                 tmpdblog[0] = ((double)tmpdbsz.LogAllocatedSize).ToString();
