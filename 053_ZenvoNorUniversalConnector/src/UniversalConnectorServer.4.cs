@@ -19,13 +19,7 @@ namespace ZenvoNor.UniversalConnector {
     /// <summary>
     /// 外部連携APIのコールバック処理定義クラス
     /// </summary>
-    [ServiceBehavior(Namespace = "ZenvoNor.UniversalConnector", ConfigurationName = "UniversalConnectorServer", ConcurrencyMode = ConcurrencyMode.Multiple)]
-    public class UniversalConnectorServer : IUniversalConnectorServer, IDisposable {
-        /// <summary>
-        /// 現在実行中イベント一覧
-        /// </summary>
-        private static Dictionary<int, UniversalConnectorEvent> activeEventList;
-
+    public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable {
         /// <summary>
         /// VM移動
         /// </summary>

@@ -16,7 +16,6 @@ namespace ZenvoNor.UniversalConnector
     /// <summary>
     /// UniversalConnectorServerクラス
     /// </summary>
-    [ServiceBehavior(Namespace = "ZenvoNor.UniversalConnector", ConfigurationName = "UniversalConnectorServer",ConcurrencyMode=ConcurrencyMode.Multiple)]
     public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable
     {
         /// <summary>

@@ -42,7 +42,6 @@ using ZenvoNor.rm_pfmAPIwrap;
 
 namespace ZenvoNor.UniversalConnector
 {
-    [ServiceBehavior(Namespace = "ZenvoNor.UniversalConnector", ConfigurationName = "UniversalConnectorServer", ConcurrencyMode = ConcurrencyMode.Multiple)]
     public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable
     {
         /// <summary>
