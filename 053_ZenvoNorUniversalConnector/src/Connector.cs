@@ -12,7 +12,6 @@ using ZenvoNor.Model;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Event;
 
 using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
 using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;

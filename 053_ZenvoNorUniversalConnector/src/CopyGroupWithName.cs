@@ -6,8 +6,6 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 
 using ZenvoNor.Model;
-using ZenvoNor.Model.Converter;
-using ZenvoNor.ActionJob;
 using ZenvoNor.Common;
 using ZenvoNor.ReportDocument;
 

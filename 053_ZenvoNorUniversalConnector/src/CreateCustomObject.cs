@@ -1,5 +1,3 @@
-using ZenvoNor.ConfigurationRole;
-using ZenvoNor.ResourceEvent;
 using System;
 using System.Globalization;
 using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;

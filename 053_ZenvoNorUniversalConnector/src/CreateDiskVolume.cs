@@ -9,7 +9,6 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Core;
-    using ZenvoNor.Driver.ProviderCommon;
     using ZenvoNor.Model;
 
     /// <summary>

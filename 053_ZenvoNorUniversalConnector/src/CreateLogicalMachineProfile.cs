@@ -1,7 +1,6 @@
 using System;
 using System.ServiceModel;
 using System.Globalization;
-using ZenvoNor.ApplicationPlatform;
 using CMGrp = ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Model = ZenvoNor.Model;

@@ -2,7 +2,6 @@ using System;
 using CMGrp = ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Model = ZenvoNor.Model;
-using ZenvoNor.ApplicationPlatform;
 using ZenvoNor.DataAccess;
 using System.ServiceModel;
 using System.Globalization;

@@ -4,7 +4,6 @@ using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.OptimalPlacement;
 using ZenvoNor.Model;
-using ZenvoNor.ErrorNotification;
 using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
 
 namespace ZenvoNor.UniversalConnector

@@ -7,8 +7,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
-using ZenvoNor.ConfigurationManagement.QueryCondition;
-using ZenvoNor.ConfigurationManagement.Query;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.EventHistory;
 using ZenvoNor.Provider;
-using ZenvoNor.PlugInBase;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.DataAccess.Condition.Linq;
 using ZenvoNor.UniversalConnector;
 using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;
 

@@ -2,17 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-using ZenvoNor.ActionJob;
 using ZenvoNor.Common;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 
-using BaseService = ZenvoNor.ConfigurationManagement.Dao.Service;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using Resource = ZenvoNor.UniversalConnector.ConnectorResource;
-using ConnJobMgr = ZenvoNor.UniversalConnector.JobManagerWrapper;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 
 using ZenvoNor.Core;
-using ZenvoNor.Extensions;
 using ZenvoNor.ConfigurationManagement;
 using CMDao = ZenvoNor.ConfigurationManagement.Dao;
 using Model = ZenvoNor.Model;

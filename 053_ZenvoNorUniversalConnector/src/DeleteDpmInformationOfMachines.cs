@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
-using ZenvoNor.Extension.OptimalPlacement;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

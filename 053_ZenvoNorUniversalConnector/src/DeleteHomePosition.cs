@@ -6,7 +6,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using Resource = ZenvoNor.UniversalConnector.ConnectorResource;
 
 namespace ZenvoNor.UniversalConnector
 {

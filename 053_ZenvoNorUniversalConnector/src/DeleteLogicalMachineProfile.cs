@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Resource = ZenvoNor.UniversalConnector.Properties.Resources;
 using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;
 
 namespace ZenvoNor.UniversalConnector

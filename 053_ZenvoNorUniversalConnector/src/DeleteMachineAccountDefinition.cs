@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CMGrp = ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
-using ZenvoNor.ApplicationPlatform;
 using ZenvoNor.DataAccess;
 using System.Globalization;
 

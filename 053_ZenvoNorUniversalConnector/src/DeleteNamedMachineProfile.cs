@@ -7,7 +7,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using Resource = ZenvoNor.UniversalConnector.ConnectorResource;
 
 namespace ZenvoNor.UniversalConnector
 {

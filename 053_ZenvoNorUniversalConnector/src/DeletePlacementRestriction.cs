@@ -5,8 +5,6 @@ using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 
-using Service = ZenvoNor.ConfigurationManagement.Dao.Service;
-using Resource = ZenvoNor.UniversalConnector.ConnectorResource;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -1,7 +1,5 @@
 using System;
 using ZenvoNor.Common;
-using CmdbService = ZenvoNor.ConfigurationManagement.Dao.Service;
-using Resource = ZenvoNor.UniversalConnector.ConnectorResource;
 
 namespace ZenvoNor.UniversalConnector
 {

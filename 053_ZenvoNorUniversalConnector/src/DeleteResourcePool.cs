@@ -3,11 +3,8 @@ using System.Collections.Generic;
 
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.EventHistory;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.DataAccess.Condition.Linq;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.ConfigurationManagement.PropertyClass;
 using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;
 using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
 

@@ -4,7 +4,6 @@ using ZenvoNor.Common;
 using ZenvoNor.Model;
 
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using Resource = ZenvoNor.UniversalConnector.ConnectorResource;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -8,8 +8,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using Resource = ZenvoNor.UniversalConnector.ConnectorResource;
-using ConnJobMgr = ZenvoNor.UniversalConnector.JobManagerWrapper;
 
 namespace ZenvoNor.UniversalConnector
 {

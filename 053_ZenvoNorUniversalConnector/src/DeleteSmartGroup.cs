@@ -1,7 +1,6 @@
 using System;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.Guide;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

@@ -4,7 +4,6 @@ using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.Guide;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

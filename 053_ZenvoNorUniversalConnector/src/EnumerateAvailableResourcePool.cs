@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.PlugInBase;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.ConfigurationManagement.PropertyClass;
 using System.Globalization;
 using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;
 using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;

@@ -1,7 +1,5 @@
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.QueryCondition;
-using ZenvoNor.ConfigurationManagement.QueryCondition.Order;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using System;

@@ -3,8 +3,6 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using CustomObjectDao = ZenvoNor.ConfigurationManagement.Dao.CustomObject;
 using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
-using ZenvoNor.EntityBase;
-using ZenvoNor.ResourceEvent;
 using ZenvoNor.Core;
 
 namespace ZenvoNor.UniversalConnector

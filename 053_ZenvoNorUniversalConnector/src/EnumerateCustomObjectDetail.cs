@@ -1,4 +1,3 @@
-using ZenvoNor.EntityBase;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using System.Collections.Generic;

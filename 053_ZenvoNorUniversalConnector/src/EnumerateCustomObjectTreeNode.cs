@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 
-using ZenvoNor.UniversalConnector.TreeResource;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Const;
-using ZenvoNor.ConfigurationManagement.Condition.ElementUtility;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

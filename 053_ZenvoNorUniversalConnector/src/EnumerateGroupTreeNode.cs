@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using ZenvoNor.UniversalConnector.TreeResource;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Const;
-using ZenvoNor.ConfigurationManagement.Condition.ElementUtility;
-using ZenvoNor.ConfigurationManagement.Cache.RoleAuthCache;
-using ZenvoNor.ConfigurationManagement.Ammunition;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

@@ -8,7 +8,6 @@ using System.Net.NetworkInformation;
 using System.Collections;
 
 namespace ZenvoNor.UniversalConnector {
-    using SortOrder = Dao.SortOrder;
 
     /// <summary>
     /// 【IF-015-005-003】

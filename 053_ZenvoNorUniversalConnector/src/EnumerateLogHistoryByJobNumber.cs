@@ -8,7 +8,6 @@ using System.Net.NetworkInformation;
 using System.Collections;
 
 namespace ZenvoNor.UniversalConnector {
-    using SortOrder = Dao.SortOrder;
 
     /// <summary>
     /// ： イベント履歴テーブルに格納されたイベント情報を取得するクラス(ジョブ番号指定)。

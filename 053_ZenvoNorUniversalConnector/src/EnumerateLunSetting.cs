@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.DataAccess.Condition.Linq;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.ConfigurationManagement.PropertyClass;
 using LunSettingDao = ZenvoNor.ConfigurationManagement.Dao.LunSetting;
 using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
 using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;
-using ProtocolStatus = ZenvoNor.Model.ProtocolStatus;
 
 namespace ZenvoNor.UniversalConnector
 {

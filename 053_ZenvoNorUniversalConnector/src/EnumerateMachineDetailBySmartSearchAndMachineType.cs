@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
-using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
-using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility.Imp;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;

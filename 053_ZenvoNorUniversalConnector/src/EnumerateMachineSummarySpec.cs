@@ -1,4 +1,3 @@
-using ZenvoNor.BackEnd;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;

@@ -3,12 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ModelDao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.Lock;
-using ZenvoNor.ConfigurationManagement.Configuration;
-using ZenvoNor.ConfigurationManagement.PatternManagement;
-using ZenvoNor.ConfigurationManagement.Setting;
-using SysprovisioningCacheContext = ZenvoNor.CacheManager.CacheContext;
-using CacheManager.Accessor;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

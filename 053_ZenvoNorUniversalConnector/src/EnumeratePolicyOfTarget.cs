@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using UUCController.Properties;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.DataAccess.Condition.Linq;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.ConfigurationManagement.PropertyClass;
 using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;
 using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 

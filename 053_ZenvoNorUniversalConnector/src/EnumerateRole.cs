@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using ZenvoNor.Model.ExceptionMessage;
 
 using cm = ZenvoNor.ConfigurationManagement;
 using dao = ZenvoNor.ConfigurationManagement.Dao;

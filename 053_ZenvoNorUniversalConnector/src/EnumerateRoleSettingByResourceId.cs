@@ -9,7 +9,6 @@ namespace ZenvoNor.UniversalConnector
 {
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-    using ZenvoNor.Model.ExceptionMessage;
     using System.Globalization;
 
     /// <summary>

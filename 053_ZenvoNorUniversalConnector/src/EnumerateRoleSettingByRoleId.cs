@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using ZenvoNor.Model.ExceptionMessage;
 using ZenvoNor.DataAccess;
 
 using cm = ZenvoNor.ConfigurationManagement;

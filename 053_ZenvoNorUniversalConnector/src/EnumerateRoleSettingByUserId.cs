@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Security.Cryptography;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Model.ExceptionMessage;
 
 using cm = ZenvoNor.ConfigurationManagement;
 using dao = ZenvoNor.ConfigurationManagement.Dao;

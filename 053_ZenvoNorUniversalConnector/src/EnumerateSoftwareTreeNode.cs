@@ -4,8 +4,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using System.Security.Principal;
-using ZenvoNor.PlugInBase.Security;
-using ZenvoNor.PlugInBase;
 
 namespace ZenvoNor.UniversalConnector
 {

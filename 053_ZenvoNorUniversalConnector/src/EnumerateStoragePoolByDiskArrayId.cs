@@ -5,7 +5,6 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using LibCaltetix.PsmJob.ActionJob;
 
 namespace ZenvoNor.UniversalConnector
 {

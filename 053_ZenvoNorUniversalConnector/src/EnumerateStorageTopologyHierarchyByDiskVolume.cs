@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LibCaltetix.PsmJob.ActionJob;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement;

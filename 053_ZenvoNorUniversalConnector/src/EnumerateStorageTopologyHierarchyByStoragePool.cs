@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LibCaltetix.PsmJob.ActionJob;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 

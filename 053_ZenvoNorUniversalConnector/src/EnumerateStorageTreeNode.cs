@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
-using ZenvoNor.PlugInBase.Security;
-using ZenvoNor.PlugInBase;
 
 namespace ZenvoNor.UniversalConnector
 {

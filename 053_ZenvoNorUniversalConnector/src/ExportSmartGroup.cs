@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.Guide;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

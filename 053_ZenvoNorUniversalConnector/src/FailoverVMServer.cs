@@ -7,7 +7,6 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Model = ZenvoNor.Model;
 using DataAccess = ZenvoNor.DataAccess;
 using Cmdb = ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ServerModel;
 
 namespace ZenvoNor.UniversalConnector
 {

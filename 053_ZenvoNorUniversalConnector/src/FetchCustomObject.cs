@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenvoNor.ConfigurationRole;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
-using ZenvoNor.EntityBase;
 using CustomObjectDao = ZenvoNor.ConfigurationManagement.Dao.CustomObject;
 
 namespace ZenvoNor.UniversalConnector

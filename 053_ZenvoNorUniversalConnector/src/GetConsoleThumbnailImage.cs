@@ -10,7 +10,6 @@ using ZenvoNor.Core.CacheManager;
 using ZenvoNor.Provider;
 using ModelManager = ZenvoNor.Model.Manager;
 using ModelMachine = ZenvoNor.Model.Machine;
-using Resource = UUCController.Properties.Resource;
 
 namespace ZenvoNor.UniversalConnector
 {

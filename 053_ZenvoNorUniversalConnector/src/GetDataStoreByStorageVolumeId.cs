@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using ZenvoNor.Core;
-using ZenvoNor.Extensions;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Provider;

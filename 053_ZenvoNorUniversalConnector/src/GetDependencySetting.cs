@@ -1,7 +1,6 @@
 using System;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.ErrorNotification;
 using System.Globalization;
 using DependencySettingDao = ZenvoNor.ConfigurationManagement.Dao.DependencySetting;
 

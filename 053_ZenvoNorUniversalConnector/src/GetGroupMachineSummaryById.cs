@@ -1,7 +1,6 @@
 using System;
 
 using ZenvoNor.Core;
-using ZenvoNor.Extensions;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 

@@ -3,7 +3,6 @@ using Framework = ZenvoNor.Core;
 using CM = ZenvoNor.ConfigurationManagement;
 using CMDao = ZenvoNor.ConfigurationManagement.Dao;
 using Model = ZenvoNor.Model;
-using ZenvoNor.Extensions;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -8,7 +8,6 @@ using ZenvoNor.Common.Event;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Core;
 using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;
-using Resource = ZenvoNor.UniversalConnector.Properties.Resources;
 
 namespace ZenvoNor.UniversalConnector
 {

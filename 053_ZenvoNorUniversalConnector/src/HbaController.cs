@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 
 using ZenvoNor.Core;
-using ZenvoNor.Extensions;
 using ZenvoNor.ConfigurationManagement;
 
 using CMDao = ZenvoNor.ConfigurationManagement.Dao;

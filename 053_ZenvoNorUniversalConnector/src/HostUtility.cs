@@ -13,7 +13,6 @@ using ZenvoNor.DataAccess;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ServerGroup = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 using Model = ZenvoNor.Model;
-using Resource = ZenvoNor.UniversalConnector.Properties.Resources;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenvoNor.ActionJob;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 using MD = ZenvoNor.ConfigurationManagement.Dao;

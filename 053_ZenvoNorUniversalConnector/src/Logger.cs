@@ -1,7 +1,5 @@
 using ZenvoNor.DataAccess;
-using ZenvoNor.M3.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Web.ProvisioningService;
 using System;
 using System.Diagnostics;
 using System.IO;

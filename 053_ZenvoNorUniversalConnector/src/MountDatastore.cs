@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using ZenvoNor.Core;
-using ZenvoNor.Extensions;
 using ZenvoNor.ConfigurationManagement;
 using CMDao = ZenvoNor.ConfigurationManagement.Dao;
 using Model = ZenvoNor.Model;

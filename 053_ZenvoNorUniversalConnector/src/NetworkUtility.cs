@@ -6,8 +6,6 @@ using System.Net;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.PlugInBase.V2;
-using ZenvoNor.ServerDataAccess;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector

@@ -5,9 +5,6 @@ using CustomPropertyDao = ZenvoNor.ConfigurationManagement.Dao.CustomProperty;
 using ZenvoNor.ConfigurationManagement;
 using System.Resources;
 using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
-using ZenvoNor.EntityBase;
-using ZenvoNor.ResourceEvent;
-using ZenvoNor.ConfigurationRole;
 
 namespace ZenvoNor.UniversalConnector
 {

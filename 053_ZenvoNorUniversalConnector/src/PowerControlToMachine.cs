@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
-using rmpfmAPI;
 using System.Globalization;
 
 namespace ZenvoNor.UniversalConnector

@@ -1,6 +1,4 @@
-using ZenvoNor.EntityBase;
 using ZenvoNor.Model;
-using ZenvoNor.ResourceEvent;
 using System;
 using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
 using ZenvoNor.ConfigurationManagement;

@@ -1,4 +1,3 @@
-using ZenvoNor.EntityBase;
 using ZenvoNor.Model;
 using System;
 using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;

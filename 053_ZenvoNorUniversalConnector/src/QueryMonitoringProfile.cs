@@ -1,15 +1,8 @@
 using System;
 using System.ServiceModel;
 using ModelDao = ZenvoNor.ConfigurationManagement.Dao;
-using ManagementLog = ZenvoNor.DataAccess.ManagementLog;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Lock;
-using ZenvoNor.ConfigurationManagement.Configuration;
-using ZenvoNor.ConfigurationManagement.PatternManagement;
-using ZenvoNor.ConfigurationManagement.Setting;
-using SysprovisioningCacheContext = ZenvoNor.CacheManager.CacheContext;
-using CacheManager.Accessor;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -8,8 +8,6 @@ using System.Text.RegularExpressions;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.Core;
-using ZenvoNor.EventReporting;
-using ZenvoNor.Management;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 

@@ -8,7 +8,6 @@ using ZenvoNor.Core;
 using Model = ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.DataAccess.Query;
 namespace ZenvoNor.UniversalConnector
 {
     /// <summary>

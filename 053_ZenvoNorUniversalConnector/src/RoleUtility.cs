@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Caltetix.Naos.Trg;
 using System.Xml.Serialization;
 using System.IO;
 using System.Reflection;
@@ -13,16 +12,10 @@ using System.ServiceModel;
 using System.Security.Principal;
 using Microsoft.Win32;
 using ZenvoNor.DataAccess;
-using ZenvoNor.APIProxy;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.JobManager;
-using ZenvoNor.JobManager.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.OptimalPlacementParts;
-using ZenvoNor.ResourceEvent;
-using ZenvoNor.Web.PowerMonitor;
 
 
 namespace ZenvoNor.UniversalConnector

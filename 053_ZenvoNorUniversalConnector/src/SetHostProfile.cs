@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using DataAccess;
-using ProviderCommon;
-using PFM.Common;
-using JobManager;
 using ZenvoNor.ConfigurationManagement;
 
 namespace ZenvoNor.UniversalConnector

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using DataAccess;
-using ProviderCommon;
-using PFM.Common;
-using JobManager;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 

@@ -1,7 +1,5 @@
 using System.Xml.Serialization;
-using ZenvoNor.UniversalConnector.ResourceManager;
 using System.ServiceModel;
-using ZenvoNor.UniversalConnector.ServiceModel;
 using System.ServiceModel.Channels;
 using ZenvoNor.Ovf;
 

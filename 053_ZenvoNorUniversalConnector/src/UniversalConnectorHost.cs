@@ -13,8 +13,6 @@ using System.DirectoryServices;
 using ZenvoNor;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
-using ZenvoNor.Graph;
-using ZenvoNor.Graph.Runtime;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 

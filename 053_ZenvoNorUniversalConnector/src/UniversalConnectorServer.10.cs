@@ -6,7 +6,6 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-    using Util = ZenvoNor.ConfigurationManagement.Util;
     using System.ServiceModel;
     using System.Globalization;
     using ZenvoNor.Core;
@@ -22,7 +21,6 @@ namespace ZenvoNor.UniversalConnector
     using Scenario = ZenvoNor.Model.Scenario;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using UserAccount = ZenvoNor.Model.UserAccount;
-    using Util2 = ZenvoNor.DataAccess.Util;
 
 
 

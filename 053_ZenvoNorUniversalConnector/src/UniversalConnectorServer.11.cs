@@ -14,7 +14,6 @@ using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.PvmLogWrapper;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using ZenvoNor.UniversalConnector.OperationCore;
 using System.ServiceModel;
 using ZenvoNor.OptimalPlacement;
-using Jobmgr;
 using System.Text.RegularExpressions;
 
 namespace ZenvoNor.UniversalConnector

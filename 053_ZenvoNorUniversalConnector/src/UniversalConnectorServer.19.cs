@@ -8,15 +8,10 @@ using System.Threading;
 using System.Diagnostics;
 
 using ZenvoNor.Provider;
-using ZenvoNor.Provisioning;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.Provider;
-using ZenvoNor.ConfigurationManagement.PreProvider;
 using ZenvoNor.Common;
 using ZenvoNor.Model;
-using ZenvoNor.PreProvider;
-using ZenvoNor.ResourceEvent;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -4,22 +4,14 @@ using System.ServiceModel;
 using System.Text;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Plugin;
 using Pvm = ZenvoNor;
-using Dpm.Plugin;
 using ZenvoNor.DataAccess;
-using Caltetix.OptimalPlacement.Parts.Client;
 using ZenvoNor;
-using Caltetix.Cloud.ObjectManager;
 using System.Security.Principal;
 using ZenvoNor.Provider;
-using Caltetix.Cloud.Ovf;
-using Ovf = Caltetix.Cloud.Ovf.Implementation;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Globalization;
-using Caltetix.Cloud.ReportManager;
-using FileUtil = ZenvoNor.FileIO.FileUtil;
 using System.IO;
 
 namespace ZenvoNor.UniversalConnector

@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 
 using ZenvoNor;
-using ZenvoNor.ApiAdapter;
 using ZenvoNor.ConfigurationManagement;
 
 using Dao = ZenvoNor.ConfigurationManagement.Dao;

@@ -7,16 +7,12 @@ using System.Threading;
 using Microsoft.Win32;
 
 using ZenvoNor.Core;
-using ZenvoNor.Core.ActionJob;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
 using ZenvoNor.ConfigurationManagement;
 
-using ZenvoNor.Event;
-using ZenvoNor.ResourceEvent;
 
-using ZenvoNor.UniversalConnector.Resources;
 
 using GeneralParameter = ZenvoNor.Model.GeneralParameter;
 using Manager = ZenvoNor.Model.Manager;

@@ -10,34 +10,19 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.UniversalConnector.Common;
-using EventHistory = ZenvoNor.UniversalConnector.Common.EventHistory;
-using Resource = ZenvoNor.UniversalConnector.Common.Resource;
-using ActionLog = ZenvoNor.UniversalConnector.Common.ActionLog;
-using ZenvoNor.DataAccess.JobManager;
-using ZenvoNor.Model.Setting;
 using ZenvoNor.Common.Setting;
-using ZenvoNor.ConfigurationManagement.Report;
 using System.IO;
-using ZenvoNor.ConfigurationManagement.OperationLog;
 using ZenvoNor.Common.TreeResource;
 using ZenvoNor.Common.SettingServices;
 using System.ComponentModel.DataAnnotations;
-using Resources = ZenvoNor.DataAccess.Resources;
-using ZenvoNor.DataAccess.InventoryManager;
 using ZenvoNor.Common.Logging.JobManagement.Management;
-using ZenvoNor.ConfigurationManagement.Catalog;
 using ZenvoNor.Common.License;
 using ZenvoNor.Common.JobManagement.Management;
 using ZenvoNor.Common.ConfigModifyTrigger;
 using ZenvoNor.Common.Setting.MachineGroup;
-using ZenvoNor.DataAccess.CmdbCatalog;
 using System.IO.Pipes;
-using Resources_Message = ZenvoNor.UniversalConnector.Resources;
 using ZenvoNor.Common.Policy;
 using ZenvoNor.Common.Logging;
-using ZenvoNor.Model.Work;
-using ZenvoNor.DataAccess.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -11,26 +11,9 @@ using System.Security.Principal;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 
-using ZenvoNor.CacheManager;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Exceptions;
-using ZenvoNor.JobManager;
-using ZenvoNor.Library;
-using ZenvoNor.Library.Exceptions;
-using ZenvoNor.Library.Plugin.AgentlessSP;
-using ZenvoNor.Library.Plugin.Bmc.AgentlessSP;
-using ZenvoNor.Library.Plugin.Bmc.UniversalSP;
-using ZenvoNor.Library.Plugin.SanBoot.AgentlessSP;
-using ZenvoNor.Library.Plugin.SanBoot.UniversalSP;
-using ZenvoNor.Library.Plugin.PreManager;
-using ZenvoNor.Library.Plugin.UniversalSP;
-using ZenvoNor.Log;
 using ZenvoNor.Model;
-using ZenvoNor.ProviderCommon;
-using ZenvoNor.ResourceEvent;
-using ZenvoNor.Web.Common;
-using Resource = ZenvoNor.Library.Resource;
 using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
 using PhysicalGroupDao = ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup;
 using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
@@ -38,8 +21,6 @@ using PartsDao = ZenvoNor.ConfigurationManagement.Dao.Parts;
 using PartsGroupDao = ZenvoNor.ConfigurationManagement.Dao.PartsGroup;
 using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
 // for PXEBoot
-using ZenvoNor.Library.Plugin.PxeBoot.UniversalSP;
-using Cmmn = ZenvoNor.Library.Common;
 
 namespace ZenvoNor.UniversalConnector
 {

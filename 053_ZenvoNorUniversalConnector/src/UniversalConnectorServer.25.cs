@@ -7,12 +7,10 @@ using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ResourceBase = ZenvoNor.Common.Resource;
 using Machine = ZenvoNor.Model.Machine;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using System.Threading;
-using ZenvoNor.Types;
 
 namespace ZenvoNor.UniversalConnector
 {

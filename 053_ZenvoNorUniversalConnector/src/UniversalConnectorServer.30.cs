@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ProviderCommon;
 using NetworkDeviceDao = ZenvoNor.ConfigurationManagement.Dao.NetworkDevice;
 using DeviceVlanDao = ZenvoNor.ConfigurationManagement.Dao.DeviceVlan;
 using NetworkSettingDao = ZenvoNor.ConfigurationManagement.Dao.NetworkSetting;

@@ -18,18 +18,9 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Core;
     using ZenvoNor.DataAccess;
-    using ZenvoNor.ExternalConfiguration;
-    using ZenvoNor.JobManager;
     using ZenvoNor.Model;
-    using ZenvoNor.Resolver;
-    using ZenvoNor.Resolver.MachineConfigurator;
-    using ZenvoNor.Resolver.PlatformAccessor;
-    using ZenvoNor.UniversalConnector.Common;
-    using ZenvoNor.UniversalConnector.Authentication;
-    using ZenvoNor.UniversalConnector.Parameter;
     using System.Reflection.Emit;
     using System.DirectoryServices;
-    using ZenvoNor.Resolver.Diagnostics;
     using Machine = ZenvoNor.Model.Machine;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using ServerGroup = ZenvoNor.Model.ServerGroup;

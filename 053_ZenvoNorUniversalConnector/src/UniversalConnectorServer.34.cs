@@ -14,7 +14,6 @@ using System.Threading;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using CustomProperty = ZenvoNor.Core.CustomProperty;
 using DiskPartition = ZenvoNor.Model.DiskPartition;
 using Machine = ZenvoNor.Model.Machine;
 using Manager = ZenvoNor.Model.Manager;

@@ -8,10 +8,6 @@ using System.Xml.Serialization;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.CacheManager;
-using ZenvoNor.PvmLog;
-using ZenvoNor.ResourceEvent;
-using ZenvoNor.ProviderCommon;
 
 using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
 using ScenarioDao = ZenvoNor.ConfigurationManagement.Dao.Scenario;

@@ -15,7 +15,6 @@ namespace ZenvoNor.UniversalConnector {
     using ZenvoNor.Model;
     using Model = ZenvoNor.Model;
     using System.Net;
-    using ZenvoNor.PluginProvider.VMServer.Vmm;
     using System.Globalization;
 
     #endregion

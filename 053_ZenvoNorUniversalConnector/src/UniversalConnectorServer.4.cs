@@ -9,8 +9,6 @@ using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
-using ZenvoNor.Implementation;
-using ZenvoNor.EventManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 using System.Diagnostics;

@@ -10,14 +10,9 @@ using System.Threading;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.UniversalConnector.PerformanceMonitor;
-using ZenvoNor.SystemManagerConnection;
-using ZenvoNor.MonitoringManagement;
 using Caltetix.SystemMonitor.Performance;
-using OptimalPlacementParts;
 using MachineType = ZenvoNor.Model.MachineType;
 using System.Text;
-using ZenvoNor.UniversalConnector.Asset;
 
 namespace ZenvoNor.UniversalConnector
 {

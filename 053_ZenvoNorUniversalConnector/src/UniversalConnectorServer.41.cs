@@ -10,12 +10,7 @@ using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Ovf;
 using ZenvoNor.Model;
-using ZenvoNor.SearchExpression;
 using System.ServiceModel;
-using ZenvoNor.PlugInBase;   //テーブル情報取得用
-using PLUGIN_MODEL = ZenvoNor.PlugInBase.Model;
-using ZenvoNor.PlugInBase.Constants;   //モジュール種別定義
-using ZenvoNor.ResourceEvent;
 using ManagementLog = ZenvoNor.DataAccess.ManagementLog;
 using ReserveResource = ZenvoNor.DataAccess.ReserveResource;
 

@@ -7,13 +7,8 @@ using System.Threading;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
-using ZenvoNor.Core.Schedule;
 using ZenvoNor.DataAccess;
-using ZenvoNor.DataAccess.PfmIntegration;
-using ZenvoNor.Job;
-using ZenvoNor.Jobm.Client;
 using ZenvoNor.Model;
-using ZenvoNor.Report;
 
 namespace ZenvoNor.UniversalConnector
 {

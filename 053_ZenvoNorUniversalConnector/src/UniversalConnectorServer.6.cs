@@ -11,22 +11,10 @@ using System.Text.RegularExpressions;
 using System.Threading;
 
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.DataAccess.NodeReport;
-using ZenvoNor.UniversalConnector.ExportService;
-using ZenvoNor.UniversalConnector.ImportService;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Core;
-using Caltetix.OptimalPlacementParts;
-using Caltetix.PvmLogWrapper;
-using Caltetix.PvmLogWrapper.CommonLogger;
-using ZenvoNor.Management.Commander;
-using ZenvoNor.Management.Service;
 
-using DicConfigAcc = ZenvoNor.ConfigurationManagement.Dao.DicConfig;
-using DicConfigModel = ZenvoNor.Model.DicConfig;
-using DicItemConfigModel = ZenvoNor.Model.DicItemConfig;
-using DicItemDefineModel = ZenvoNor.Model.DicItemDefine;
 using Machine = ZenvoNor.Model.Machine;
 using Manager = ZenvoNor.Model.Manager;
 using ServerGroup = ZenvoNor.Model.ServerGroup;

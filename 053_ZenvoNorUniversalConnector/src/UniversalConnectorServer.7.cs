@@ -23,22 +23,12 @@ using System.Data.SqlTypes;
 
 using ZenvoNor;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Administration;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Types;
 using ZenvoNor.Core;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.Resources.Filters;
-using ZenvoNor.ConfigurationManagement.Relationships;
-using ZenvoNor.ConfigurationManagement.Relationships.Management;
-using ZenvoNor.ConfigurationManagement.Relationships.Management.NodePaths;
-using ZenvoNor.AddInManager;
 
-using ZenvoNor.Plugin.VMware.vCenter.VI55;
-using ZenvoNor.Plugin.XenCenter;
 
-using ZenvoNor.rm_pfmAPIwrap;
 
 namespace ZenvoNor.UniversalConnector
 {

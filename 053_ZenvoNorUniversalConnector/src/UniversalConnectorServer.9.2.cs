@@ -6,7 +6,6 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.Common.Resources;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-    using ZenvoNor.Model.ActionParameter;
 
     /// <summary>
     /// マシンプロファイルを扱うクラスです。

@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using System.Threading;
 using System.Runtime.CompilerServices;
 
-using ZenvoNor.Configuration.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Core;
@@ -17,7 +16,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 
-using rm_pfmAPI;
 
 
 namespace ZenvoNor.UniversalConnector

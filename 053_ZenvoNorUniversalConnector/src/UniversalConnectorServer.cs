@@ -17,22 +17,12 @@ using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
-using ZenvoNor.OptimalPlacement.Plan;
 
-using ProviderElement = ZenvoNor.Model.ProviderElement;
-using ZenvoNor.ResourceEvent;
-using rm_pfmAPI;
 
-using ZenvoNor.Job;
-using pfmLogCtl;
 using System.Xml.Serialization;
-using ZenvoNor.Provisioning;
-using ZenvoNor.Model.Reservation;
 using System.ServiceModel.Activation;
 using System.Security.Principal;
 using ZenvoNor.ConfigurationManagement;
-using Reservation =ZenvoNor.DataAccess.Reservation;
-using ZenvoNor.Model.UserAccountEx;
 
 namespace ZenvoNor.UniversalConnector
 {

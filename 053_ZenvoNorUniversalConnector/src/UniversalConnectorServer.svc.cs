@@ -9,8 +9,6 @@ using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
-using ZenvoNor.ProviderCommon;
-using ZenvoNor.UniversalConnector.Business;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ManagementLog = ZenvoNor.DataAccess.ManagementLog;
 

@@ -9,15 +9,10 @@ using System.ServiceModel;
 using System.Text.RegularExpressions;
 using System.Threading;
 using ZenvoNor.DataAccess;
-using ZenvoNor.UniversalConnector.LogWrapper;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Extension.PowerControl;
-using ZenvoNor.ConfigurationManagement.Model;
 using ZenvoNor.Model;
 using ConfigurationManagementDao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Agent.Client;
 using ZenvoNor.Common.Util;
-using ZenvoNor.UniversalConnector.Util;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
-using ZenvoNor.ErrorNotification;
 using ZenvoNor.Model;
 using CustomPropertyDao = ZenvoNor.ConfigurationManagement.Dao.CustomProperty;
 using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;

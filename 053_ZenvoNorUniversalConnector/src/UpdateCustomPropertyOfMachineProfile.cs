@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ErrorNotification;
 using ZenvoNor.Model;
 using MachineProfileDao = ZenvoNor.ConfigurationManagement.Dao.MachineProfile;
 using ScenarioDao = ZenvoNor.ConfigurationManagement.Dao.Scenario;

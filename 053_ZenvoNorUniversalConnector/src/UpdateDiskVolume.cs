@@ -6,8 +6,6 @@ using ZenvoNor;
 using ZenvoNor.Core;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Deploy;
-using ZenvoNor.Deploy.Virtualization;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using ActionLog = ZenvoNor.Common.Event.ActionEvent.ActionLog;
 using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;
-using Resource = ZenvoNor.UniversalConnector.Properties.Resources;
 
 namespace ZenvoNor.UniversalConnector
 {

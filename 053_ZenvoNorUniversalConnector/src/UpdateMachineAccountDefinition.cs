@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
-using Resource = ZenvoNor.UniversalConnector.Properties.Resources;
 using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb ;
 
 namespace ZenvoNor.UniversalConnector

@@ -9,7 +9,6 @@ using System.Net;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 
-using AuthenticationResult = ZenvoNor.Model.AuthenticationResult;
 using UserAccountDao = ZenvoNor.ConfigurationManagement.Dao.UserAccount;
 
 using System.ServiceModel.Configuration;
