@@ -62,7 +62,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// Gets string of operation target resource type.
         /// </summary>
-        protected override ServerModel.ElementType TargetResourceType
+        protected override ElementType TargetResourceType
         {
             get
             {

@@ -67,7 +67,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// Gets string of operation target resource type.
         /// </summary>
-        protected override ServerModel.ElementType TargetResourceType
+        protected override ElementType TargetResourceType
         {
             get
             {

@@ -11,6 +11,7 @@ using Machine = ZenvoNor.Model.Machine;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using System.Threading;
+using ZenvoNor.Types;
 
 namespace ZenvoNor.UniversalConnector
 {
