@@ -419,7 +419,7 @@ namespace ZenvoNor.UniversalConnector
         /// <param name="height">高さ。</param>
         /// <param name="refresh">画像を更新する場合は <c>true</c> 。</param>
         /// <returns>画像ストリーム。</returns>
-        [OperationBehavior(AutoDisposeParameters = true)]
+        [System.ServiceModel.OperationBehavior(AutoDisposeParameters = true)]
         public Stream GetConsoleThumbnailImage(Guid machineIdentifier, int width, int height, bool refresh)
         {
             // The returned byte array is wrapped in a new stream. AutoDisposeParameters lets WCF

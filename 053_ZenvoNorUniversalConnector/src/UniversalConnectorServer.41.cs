@@ -688,8 +688,7 @@ namespace ZenvoNor.UniversalConnector
 		/// </summary>
 		/// <param name="policy">削除するポリシー</param>
 		/// <returns>処理結果</returns>
-		[UniversalConnectorServer.API(Outline = "DeletePolicy")]
-		public object DeletePolicy(Policy policy)
+		private object DeletePolicyFromCmdb(Policy policy)
 		{
 			if (policy == null)
 			{

@@ -153,9 +153,9 @@ namespace ZenvoNor.UniversalConnector
             TryInvokeAdministrators(() =>
             {
                 // Validation, deletion and cache handling all happen inside
-                // PolicyUtility.DeletePolicy. The log afterwards reads policy.Name, so a null
+                // DeletePolicyFromCmdb. The log afterwards reads policy.Name, so a null
                 // policy has to be rejected before that point.
-                PolicyUtility.DeletePolicy(policy);
+                DeletePolicyFromCmdb(policy);
 
                 UniversalConnectorEvent universalEvent = UniversalConnectorServer.activeEventList[System.Threading.Thread.CurrentThread.ManagedThreadId];
                 ManagementLog.InformationLog(universalEvent.ID, EventHistoryLevel.APIIO, ActionLog.GetMessageWithTarget(universalEvent.EventHistory, Resource.TargetPolicy, policy.Name, Resource.ActionDelete));
