@@ -140,7 +140,7 @@ namespace ZenvoNor.UniversalConnector
                 this.enable = true;
             }
 
-            public EventCatalogdata(ResourceEvent data)
+            public EventCatalogdata(Core.ResourceEvent data)
             {
                 this.category = data.Category;
                 this.providerId = data.ProviderId;
@@ -333,7 +333,7 @@ namespace ZenvoNor.UniversalConnector
             return eventEnable;
         }
 
-        public ResourceEvent[] AllEvents()
+        public Core.ResourceEvent[] AllEvents()
         {
             String typeName = UniversalConnectorHost.EventCatalogDataFileName;
             string methodname = Utility.GetMethodName();
@@ -341,7 +341,7 @@ namespace ZenvoNor.UniversalConnector
             // ログ出力
             Logger.StartLogging(methodname);
 
-            List<ResourceEvent> list = new List<ResourceEvent>();
+            List<Core.ResourceEvent> list = new List<Core.ResourceEvent>();
             try
             {
                 lock (typeName)
@@ -371,10 +371,10 @@ namespace ZenvoNor.UniversalConnector
                     //オブジェクトよりResouceEventリストを構築
                     foreach (EventCatalog info in eventCatalog)
                     {
-                        ResourceEvent tmp = new ResourceEvent();
+                        Core.ResourceEvent tmp = new Core.ResourceEvent();
                         tmp.ProviderId = info.ProviderId;
                         tmp.Category = (EventCategory)Enum.Parse(typeof(EventCategory), info.EventCategory);
-                        tmp.Detail = new ResourceEventDetail();
+                        tmp.Detail = new Core.ResourceEventDetail();
                         tmp.Detail.Id = info.EventId;
                         if (!isJa)
                             tmp.Detail.Messages = info.EventSourceEn;
@@ -383,7 +383,7 @@ namespace ZenvoNor.UniversalConnector
                         
                         //新規登録したResourceEventかどうかチェック
                         bool isNewResourceEvent = true;
-                        foreach (ResourceEvent rEvent in list)
+                        foreach (Core.ResourceEvent rEvent in list)
                         {
                             if ((rEvent.ProviderId == tmp.ProviderId) && (rEvent.Detail.Id == tmp.Detail.Id))
                             {
@@ -435,16 +435,16 @@ namespace ZenvoNor.UniversalConnector
             return list.ToArray();
         }
 
-        public ResourceEvent[] Filter()
+        public Core.ResourceEvent[] Filter()
         {
             return null;
         }
 
-        public void AddEnableEvents(ResourceEvent[] resourceEventList)
+        public void AddEnableEvents(Core.ResourceEvent[] resourceEventList)
         {
         }
 
-        public void RemoveEnableEvents(ResourceEvent[] resourceEventList)
+        public void RemoveEnableEvents(Core.ResourceEvent[] resourceEventList)
         {
         }
 
@@ -546,7 +546,7 @@ namespace ZenvoNor.UniversalConnector
         /// EventCatalogDataの行を削除・追加に用いられるメソッド
         /// </summary>
         /// <param name="data">EventCatalogDataのエントリ情報</param>
-        internal static void writeEventCatalogData(ResourceEvent[] data)
+        internal static void writeEventCatalogData(Core.ResourceEvent[] data)
         {
             string methodName = Utility.GetMethodName();
             // ログ出力
@@ -590,9 +590,9 @@ namespace ZenvoNor.UniversalConnector
         /// EventCatalogDataのエントリ情報を取得するメソッド
         /// </summary>
         /// <returns>EventCatalogDataのエントリ情報</returns>
-        internal static List<ResourceEvent> readEventCatalogData()
+        internal static List<Core.ResourceEvent> readEventCatalogData()
         {
-            List<ResourceEvent> list = new List<ResourceEvent>();
+            List<Core.ResourceEvent> list = new List<Core.ResourceEvent>();
 
             string methodName = Utility.GetMethodName();
             // ログ出力
@@ -617,8 +617,8 @@ namespace ZenvoNor.UniversalConnector
 
                 foreach (var row in item)
                 {
-                    ResourceEvent eventSource = new ResourceEvent();
-                    eventSource.Detail = new ResourceEventDetail();
+                    Core.ResourceEvent eventSource = new Core.ResourceEvent();
+                    eventSource.Detail = new Core.ResourceEventDetail();
                     eventSource.Category = row.Category;
                     eventSource.ProviderId = row.ProviderId;
                     eventSource.Detail.Id = row.EventId;
