@@ -7,7 +7,6 @@ using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ResourceBase = ZenvoNor.Common.Resource;
 using Machine = ZenvoNor.Model.Machine;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
