@@ -1,5 +1,3 @@
-using Caltetix.VirtualizationManager.PvmLogger;
-using Caltetix.VirtualizationManager.PvmLogger.DataPackager;
 
 namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 {

@@ -1,12 +1,9 @@
-using ZenvoNor.VmProvider;
 using System.Xml.Linq;
 using System;
 using System.Collections.Generic;
 using ZenvoNor;
 using System.Runtime.InteropServices;
-using Caltetix.ProvisioningDb.Business.Vm;
 using System.Linq;
-using ZenvoNor.Common.Util;
 using System.IO;
 
 namespace ZenvoNor.Provider.VM.Kvm.Libvirt
@@ -602,8 +599,8 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             else
             {
                 Warning.Log("Updating DomainInfo failed. {0}", name);
-                powerStatus = ZenvoNor.PowerStatus.UNKNOWN;
-                operatingSystemStatus = ZenvoNor.OperatingSystemStatus.UNKNOWN;
+                powerStatus = ZenvoNor.PowerStatus.Unknown;
+                operatingSystemStatus = ZenvoNor.OperatingSystemStatus.Unknown;
                 return false;
             }
         }
@@ -615,7 +612,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
         {
             // The guest OS can only be ON when the domain is powered on. Without agent support the
             // guest is assumed ON.
-            if (powerStatus == ZenvoNor.PowerStatus.ON)
+            if (powerStatus == ZenvoNor.PowerStatus.On)
             {
                 if (connection.IsGuestAgentSupported())
                 {
@@ -627,33 +624,33 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
                         {
                             if (LibvirtError.DidAgentRespond(connection))
                             {
-                                operatingSystemStatus = ZenvoNor.OperatingSystemStatus.ON;
+                                operatingSystemStatus = ZenvoNor.OperatingSystemStatus.On;
                             }
                             else
                             {
-                                operatingSystemStatus = ZenvoNor.OperatingSystemStatus.UNKNOWN;
+                                operatingSystemStatus = ZenvoNor.OperatingSystemStatus.Unknown;
                             }
                         }
                         else
                         {
-                            operatingSystemStatus = ZenvoNor.OperatingSystemStatus.ON;
+                            operatingSystemStatus = ZenvoNor.OperatingSystemStatus.On;
                         }
                     }
                     else
                     {
                         // The agent is supported but no enabled agent channel is defined, so the
                         // guest state cannot be told.
-                        operatingSystemStatus = ZenvoNor.OperatingSystemStatus.UNKNOWN;
+                        operatingSystemStatus = ZenvoNor.OperatingSystemStatus.Unknown;
                     }
                 }
                 else
                 {
-                    operatingSystemStatus = ZenvoNor.OperatingSystemStatus.ON;
+                    operatingSystemStatus = ZenvoNor.OperatingSystemStatus.On;
                 }
             }
             else
             {
-                operatingSystemStatus = ZenvoNor.OperatingSystemStatus.OFF;
+                operatingSystemStatus = ZenvoNor.OperatingSystemStatus.Off;
             }
 
             Debug.Log("OS Status:{0}", operatingSystemStatus);
@@ -853,7 +850,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
         {
             // Scheduler parameters are read from a live domain only. Only a single parameter is
             // requested, and it must be the CPU shares field.
-            if (powerStatus == ZenvoNor.PowerStatus.OFF)
+            if (powerStatus == ZenvoNor.PowerStatus.Off)
             {
                 return;
             }
@@ -929,7 +926,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
         {
             // cpuNum comes from UpdateDomainInfo and sizes the array, so Vcpus only works after
             // DomainInfo has run in the same or an earlier Update.
-            if (cpuNum == 0 || powerStatus != ZenvoNor.PowerStatus.ON)
+            if (cpuNum == 0 || powerStatus != ZenvoNor.PowerStatus.On)
             {
                 return;
             }
@@ -1038,7 +1035,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 
             // Block stats need a running domain, a parsed disk list (Disk info) and connection
             // support. Otherwise the previous samples are kept unchanged.
-            if (powerStatus != ZenvoNor.PowerStatus.ON
+            if (powerStatus != ZenvoNor.PowerStatus.On
                 || diskList == null
                 || !connection.IsBlockStatsSupported())
             {
@@ -1112,7 +1109,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
         /// </summary>
         internal void UpdateNetworkStats()
         {
-            if (powerStatus != ZenvoNor.PowerStatus.ON || nicList == null)
+            if (powerStatus != ZenvoNor.PowerStatus.On || nicList == null)
             {
                 return;
             }
@@ -1199,15 +1196,15 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             switch (state)
             {
                 case VirDomainState.VIR_DOMAIN_RUNNING:
-                    return ZenvoNor.OperatingSystemStatus.UNKNOWN;
+                    return ZenvoNor.OperatingSystemStatus.Unknown;
                 case VirDomainState.VIR_DOMAIN_BLOCKED:
                 case VirDomainState.VIR_DOMAIN_PAUSED:
                 case VirDomainState.VIR_DOMAIN_SHUTDOWN:
                 case VirDomainState.VIR_DOMAIN_SHUTOFF:
                 case VirDomainState.VIR_DOMAIN_CRASHED:
-                    return ZenvoNor.OperatingSystemStatus.OFF;
+                    return ZenvoNor.OperatingSystemStatus.Off;
                 default:
-                    return ZenvoNor.OperatingSystemStatus.UNKNOWN;
+                    return ZenvoNor.OperatingSystemStatus.Unknown;
             }
         }
 
@@ -1222,14 +1219,14 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             switch (state)
             {
                 case VirDomainState.VIR_DOMAIN_RUNNING:
-                    return ZenvoNor.PowerStatus.ON;
+                    return ZenvoNor.PowerStatus.On;
                 case VirDomainState.VIR_DOMAIN_PAUSED:
-                    return ZenvoNor.PowerStatus.SUSPENDED;
+                    return ZenvoNor.PowerStatus.Suspend;
                 case VirDomainState.VIR_DOMAIN_SHUTDOWN:
                 case VirDomainState.VIR_DOMAIN_SHUTOFF:
-                    return ZenvoNor.PowerStatus.OFF;
+                    return ZenvoNor.PowerStatus.Off;
                 default:
-                    return ZenvoNor.PowerStatus.UNKNOWN;
+                    return ZenvoNor.PowerStatus.Unknown;
             }
         }
 
@@ -1467,7 +1464,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             Debug.Log("Change name ({0}) -> ({1})", this.name, name);
             // Renaming requires the domain to be fully OFF, and it is redefined rather than edited
             // in place.
-            if (GetPowerStatus() != ZenvoNor.PowerStatus.OFF)
+            if (GetPowerStatus() != ZenvoNor.PowerStatus.Off)
             {
                 throw new LibvirtOperationException(Resources.DOMAIN_NOT_OFF);
             }
@@ -2156,7 +2153,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
                 return;
             }
 
-            if (GetPowerStatus() != ZenvoNor.PowerStatus.OFF)
+            if (GetPowerStatus() != ZenvoNor.PowerStatus.Off)
             {
                 throw new LibvirtOperationException(Resources.DOMAIN_NOT_OFF);
             }
@@ -2487,7 +2484,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             // CONFIG is always set so changes persist. LIVE is added for any state other than OFF,
             // which includes suspended and unknown.
             VirDomainDeviceModifyFlags flag = VirDomainDeviceModifyFlags.VIR_DOMAIN_DEVICE_MODIFY_CONFIG;
-            if (GetPowerStatus() != ZenvoNor.PowerStatus.OFF)
+            if (GetPowerStatus() != ZenvoNor.PowerStatus.Off)
             {
                 flag |= VirDomainDeviceModifyFlags.VIR_DOMAIN_DEVICE_MODIFY_LIVE;
             }
@@ -3316,7 +3313,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             VirDomainModificationImpact flag = VirDomainModificationImpact.VIR_DOMAIN_AFFECT_CONFIG;
             // Unlike GetModifyFlag, LIVE is added only for ON, not for suspended or unknown
             // states.
-            if (GetPowerStatus() == ZenvoNor.PowerStatus.ON)
+            if (GetPowerStatus() == ZenvoNor.PowerStatus.On)
             {
                 flag |= VirDomainModificationImpact.VIR_DOMAIN_AFFECT_LIVE;
             }

@@ -1,6 +1,4 @@
 using System;
-using Caltetix.VirtualizationManager.PvmLogger;
-using Caltetix.VirtualizationManager.PvmLogger.Internal;
 
 namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 {

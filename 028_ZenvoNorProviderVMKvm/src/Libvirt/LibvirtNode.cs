@@ -5,9 +5,6 @@ using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Linq;
-using Caltetix.VirtualizationManager.PvmLogger;
-using Caltetix.VirtualizationManager.PvmLogger.DataPackager;
-using Caltetix.VirtualizationManager.PvmLogger.Internal;
 
 namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 {

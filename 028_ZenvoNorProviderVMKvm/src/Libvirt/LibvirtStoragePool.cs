@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using Caltetix.VirtualizationManager.PvmLogger;
-using Caltetix.VirtualizationManager.PvmLogger.Internal;
 
 namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using ZenvoNor.Common;
 using System.Xml.Linq;
 using System.Net;
 using System.Collections.Generic;
@@ -14,8 +13,13 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 	/// <summary>
 	/// libvirt(C++ dll)の構造体のポインタを保持する抽象クラス。
 	/// </summary>
-	internal abstract class VirStructPtr
+	internal abstract class VirStructPtr : SafeHandle
 	{
+		/// <summary>
+		/// libvirtが返すポインタを保持する（無効値はNULL）。
+		/// </summary>
+		protected VirStructPtr() : base(IntPtr.Zero, true) { }
+
 		/// <summary>
 		/// デストラクタ。
 		/// </summary>
@@ -31,12 +35,15 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 		/// <summary>
 		/// このオブジェクトが持つポインタを使ったlibvirtのメモリ解放を行う。
 		/// </summary>
-		public abstract void Free();
+		public virtual void Free()
+		{
+			Dispose();
+		}
 
 		/// <summary>
 		/// このオブジェクトが無効かどうかを取得する。
 		/// </summary>
-		public abstract bool IsInvalid { get; }
+		public override bool IsInvalid { get { return handle == IntPtr.Zero; } }
 	}
 
 	/// <summary>
@@ -2504,12 +2511,12 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 				// fail, the result is an empty string, not partly decoded text.
 				if (retry)
 				{
-					Encoding enc;
+					System.Text.Encoding enc;
 					try
 					{
 						// The EncoderFallback argument has no effect here, since the encoding is
 						// only used to decode.
-						enc = Encoding.GetEncoding(
+						enc = System.Text.Encoding.GetEncoding(
 							"utf-8",
 							EncoderFallback.ReplacementFallback, new DecoderExceptionFallback());
 						return enc.GetString(unicodeBytes.ToArray());
@@ -2519,7 +2526,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 						Debug.Log("Decoding into utf8 failed. {0}", ex.Message);
 						try
 						{
-							enc = Encoding.GetEncoding(
+							enc = System.Text.Encoding.GetEncoding(
 											"Shift_JIS",
 											EncoderFallback.ReplacementFallback,new DecoderExceptionFallback());
 							return enc.GetString(unicodeBytes.ToArray());
@@ -2535,7 +2542,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 				}
 				// Without retry, Encoding.UTF8 replaces invalid byte sequences with U+FFFD instead
 				// of throwing. Text in another encoding comes back garbled, not empty.
-				return Encoding.UTF8.GetString(unicodeBytes.ToArray());
+				return System.Text.Encoding.UTF8.GetString(unicodeBytes.ToArray());
 			}
 			catch (Exception ex)
 			{
@@ -2555,7 +2562,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 		{
 			// Encoding.UTF8.GetBytes throws ArgumentNullException for a null string. No
 			// terminating NUL byte is appended to the result.
-			return Encoding.UTF8.GetBytes(str);
+			return System.Text.Encoding.UTF8.GetBytes(str);
 		}
 
 		/// <summary>
