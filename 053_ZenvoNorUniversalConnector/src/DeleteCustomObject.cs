@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
 using ZenvoNor.Core;
 
 namespace ZenvoNor.UniversalConnector

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using CustomObjectDao = ZenvoNor.ConfigurationManagement.Dao.CustomObject;
-using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
 using ZenvoNor.Core;
 
 namespace ZenvoNor.UniversalConnector

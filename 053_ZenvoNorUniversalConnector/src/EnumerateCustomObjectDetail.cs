@@ -2,7 +2,6 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using System.Collections.Generic;
 using CustomObjectDao = ZenvoNor.ConfigurationManagement.Dao.CustomObject;
-using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
 
 namespace ZenvoNor.UniversalConnector
 {

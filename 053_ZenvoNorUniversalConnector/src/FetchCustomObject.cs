@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
 using CustomObjectDao = ZenvoNor.ConfigurationManagement.Dao.CustomObject;
 
 namespace ZenvoNor.UniversalConnector

@@ -9,7 +9,7 @@ namespace ZenvoNor.UniversalConnector
 	/// <summary>
 	/// ホスト接続情報取得
 	/// </summary>
-	internal class GetHostDiskSettingByDiskVolumeId : Framework.OperationContract<HostDiskInformation>
+	internal class GetHostDiskSettingByDiskVolumeId : OperationContract<HostDiskInformation>
 	{
 		#region Constants
 

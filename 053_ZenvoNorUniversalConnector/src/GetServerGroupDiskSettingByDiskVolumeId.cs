@@ -10,7 +10,7 @@ namespace ZenvoNor.UniversalConnector
 	/// <summary>
 	/// サーバグループ接続情報取得
 	/// </summary>
-	internal class GetServerGroupDiskSettingByDiskVolumeId : Framework.OperationContract<HostDiskInformation>
+	internal class GetServerGroupDiskSettingByDiskVolumeId : OperationContract<HostDiskInformation>
 	{
 		#region Constants
 

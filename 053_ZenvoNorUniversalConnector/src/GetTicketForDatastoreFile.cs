@@ -8,7 +8,7 @@ namespace ZenvoNor.UniversalConnector
 	/// <summary>
 	/// データストアファイル用チケット取得処理操作
 	/// </summary>
-	class GetTicketForDatastoreFile : Framework.OperationContract<int>
+	class GetTicketForDatastoreFile : OperationContract<int>
 	{
         /// <summary>
         /// 要求ユーザ権限を返却します。

@@ -4,7 +4,6 @@ using ZenvoNor.Model;
 using CustomPropertyDao = ZenvoNor.ConfigurationManagement.Dao.CustomProperty;
 using ZenvoNor.ConfigurationManagement;
 using System.Resources;
-using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -1,6 +1,5 @@
 using ZenvoNor.Model;
 using System;
-using UserAccountType = ZenvoNor.ConfigurationRole.User.UserAccountType;
 using ZenvoNor.ConfigurationManagement;
 using CustomObjectNodeDao = ZenvoNor.ConfigurationManagement.Dao.CustomObjectNode;
 using CustomObjectRelationDao = ZenvoNor.ConfigurationManagement.Dao.CustomObjectRelation;

@@ -19,7 +19,7 @@ namespace ZenvoNor.UniversalConnector
         private Guid targetId = Guid.Empty;
         private Model.MachineProfile targetMachineProfile;
 
-        protected override DataAccess.UserAccountType Authority => UserAccountType.Administrator;
+        protected override UserAccountType Authority => UserAccountType.Administrator;
 
         protected override bool CheckRolePermission => true;
 
