@@ -7,7 +7,6 @@ using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ProtocolStatus = ZenvoNor.Model.ProtocolStatus;
 
 namespace ZenvoNor.UniversalConnector
 {
