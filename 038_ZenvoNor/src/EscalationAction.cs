@@ -13,7 +13,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.Core;
-using PvmReport;
 
 using GeneralParameterDao = ZenvoNor.ConfigurationManagement.Dao.GeneralParameter;
 using GeneralParameterModel = ZenvoNor.Model.GeneralParameter;
@@ -721,7 +720,7 @@ namespace ZenvoNor
 
             try
             {
-                using (EventLogOutput elog = new EventLogOutput())
+                using (PvmReport.EventLogOutput elog = new PvmReport.EventLogOutput())
                 {
                     ret = elog.WriteEntry(message, type, id);
                 }

@@ -1,6 +1,7 @@
 -- Stand-in for Microsoft SQL Server: what T-SQL expressions need in PostgreSQL beyond the
 -- translation done in Translator.cs. Applied by setup.sh (as the superuser) to pvminf.
 -- '+' joins strings, as in T-SQL.
+SET client_min_messages = warning;
 DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '+' AND oprleft = 'text'::regtype AND oprright = 'text'::regtype) THEN
     CREATE OPERATOR + (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);
@@ -29,3 +30,7 @@ CREATE OR REPLACE FUNCTION object_id(text) RETURNS bigint LANGUAGE sql STABLE
   AS $$ SELECT to_regclass(lower($1))::oid::bigint $$;
 GRANT USAGE ON SCHEMA sys TO PUBLIC;
 GRANT SELECT ON sys.sysprocesses, sysobjects TO PUBLIC;
+-- SERVERPROPERTY, for the product edition that the maintenance job logs.
+CREATE OR REPLACE FUNCTION serverproperty(text) RETURNS text LANGUAGE sql STABLE
+  AS $$ SELECT CASE lower($1) WHEN 'edition' THEN 'PostgreSQL (SQL Server stand-in)' WHEN 'productlevel' THEN 'RTM'
+                              WHEN 'productversion' THEN current_setting('server_version') END $$;

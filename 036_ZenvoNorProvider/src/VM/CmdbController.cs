@@ -8,12 +8,10 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.PowerControl;
-using ZenvoNor.Provider.VM.VmServerStorage;
-using ZenvoNor.Plugin.Common;
 using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
 
 namespace ZenvoNor.Provider.VM {
+    using Storage = ZenvoNor.Model.Storage;
     class CmdbController : IDisposable {
         const string reserveOwnerName = "VMCommon";
 
