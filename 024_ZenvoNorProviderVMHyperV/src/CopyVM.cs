@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Management;
-using ZenvoNor.Provider.PowerControl;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.Exception;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.Database;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Management;
-using ZenvoNor.Provider.PowerControl;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.Exception;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.Database;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {

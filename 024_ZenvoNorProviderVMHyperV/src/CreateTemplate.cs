@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor;
-using ZenvoNor.Provider.Database;
 using ZenvoNor.Provider.VM.HyperV;
-using ZenvoNor.Provider.PowerControl;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM;
-using ZenvoNor.Provider.Exception;
 using ZenvoNor.Provider;
 using System.Management;
 

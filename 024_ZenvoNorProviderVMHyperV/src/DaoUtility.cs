@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using LogWrapper;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;

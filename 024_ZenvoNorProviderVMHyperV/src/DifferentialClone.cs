@@ -1,8 +1,6 @@
 using System;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.HyperV.ClusterWMIv1;
-using ZenvoNor.Provider.VM.HyperV.ClusterWMIv2;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {

@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor.Model;
-using ZenvoNor.InventoryProvider.ConfigurationManagement;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM;
 

@@ -1,4 +1,3 @@
-using Caltetix.ApplianceController.DataAccess;
 using ZenvoNor.Model;
 using System;
 using System.Collections.Generic;

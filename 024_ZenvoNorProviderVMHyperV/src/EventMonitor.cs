@@ -3,7 +3,6 @@ namespace ZenvoNor.Provider.VM.HyperV
     using ZenvoNor.Model;
     using ZenvoNor.Model.Common;
     using ZenvoNor.Model.MachineExtensionInfos;
-    using ZenvoNor.Provider.VM.HyperV.Client;
     using System;
     using System.Collections;
     using System.Collections.Generic;

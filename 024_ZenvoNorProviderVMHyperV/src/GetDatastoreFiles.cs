@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using MTx.Common.Logging;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,7 +7,6 @@ using System.Management;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using SqlDataAccessor;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {

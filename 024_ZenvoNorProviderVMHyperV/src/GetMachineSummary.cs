@@ -4,7 +4,6 @@ namespace ZenvoNor.Provider.VM.HyperV {
     using System.Diagnostics;
     using System.Management;
     using ZenvoNor;
-    using ZenvoNor.Helper.SSCWMIHelper;
     using ZenvoNor.Model;
     using ZenvoNor.Provider;
 

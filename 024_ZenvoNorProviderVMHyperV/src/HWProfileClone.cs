@@ -1,4 +1,3 @@
-using MTx.Common.Logging;
 
 using ZenvoNor;
 using ZenvoNor.Model;

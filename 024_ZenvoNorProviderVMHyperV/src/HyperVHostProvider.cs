@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using ZenvoNor.Collection;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
 using System.Threading;
-using ZenvoNor.Provider.VM.Cluster.MSFTVCluster;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {

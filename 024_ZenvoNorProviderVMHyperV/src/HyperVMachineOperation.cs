@@ -7,9 +7,6 @@ using System.Management;
 using System.Threading;
 using System.Text.RegularExpressions;
 using System.Diagnostics;
-using Caltetix.Cloud;
-using Caltetix.Cloud.Wsdl.Provider.V10;
-using Caltetix.Cloud.SystemProvisioning.V10;
 
 using ZenvoNor.Model;
 using DataConverter = ZenvoNor.Model.DataConverter;

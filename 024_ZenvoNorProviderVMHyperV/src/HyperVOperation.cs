@@ -3,9 +3,7 @@ using System.Threading;
 
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.VM.HyperV.Wmi;
 using System.Runtime.InteropServices;
-using Caltetix.Common;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {

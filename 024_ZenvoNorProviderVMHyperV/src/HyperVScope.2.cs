@@ -4,12 +4,8 @@ using System.Security.Permissions;
 using System.Collections.Generic;
 
 using ZenvoNor;
-using ZenvoNor.CommonTools;
-using ZenvoNor.Payload;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.Messaging;
 using ZenvoNor.Model;
-using ZenvoNor.TaskEntry;
 using ZenvoNor.Provider.VM;
 
 namespace ZenvoNor.Provider.VM.HyperV

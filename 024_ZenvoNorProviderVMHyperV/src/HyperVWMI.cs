@@ -11,8 +11,6 @@ using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.HyperV;
 using ZenvoNor.Core;
 using ZenvoNor.Provider.VM;
-using ZenvoNor.Provider.VM.Common;
-using ZenvoNor.Common.Common;
 
 namespace ZenvoNor.Provider.VM.HyperV {
 	/// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security.Principal;
 using System.Management;
 using System.IO;
-using Caltetix.ProvisioningDB.PvmProvider;
 namespace ZenvoNor.Provider.VM.HyperV
 {
     /// <summary>
@@ -16,7 +15,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         
         #region VirtualHardDiskService
 
-        internal static uint CreateVirtualHardDisk(HyperVScope scope, Types.VHDType type, string path
+        internal static uint CreateVirtualHardDisk(HyperVScope scope, VHDType type, string path
                                                     , string ParentPath, ulong size, out HyperVJob job)
         {
             using (ManagementObject imageManagementService = GetImageManagementService(scope))
@@ -37,7 +36,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
-        internal static uint ConvertVirtualHardDisk(HyperVScope scope, string SourcePath, string DestinationPath, Types.VHDType totype, Types.VirtualHardDiskFormat diskFormat, out HyperVJob job)
+        internal static uint ConvertVirtualHardDisk(HyperVScope scope, string SourcePath, string DestinationPath, VHDType totype, VirtualHardDiskFormat diskFormat, out HyperVJob job)
         {
             using (ManagementObject imageManagementService = GetImageManagementService(scope))
             {
@@ -89,7 +88,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             throw new ConnectionException(string.Format(Resources.MSG_CONNECTION_ERROR_HYPERV, scope.Hostname));
         }
 
-        private static string GetVirtualHardDiskSettingData(ManagementScope scope, Types.VHDType type, Types.VirtualHardDiskFormat diskFormat
+        private static string GetVirtualHardDiskSettingData(ManagementScope scope, VHDType type, VirtualHardDiskFormat diskFormat
                                                                 , string path, string parentPath, ulong size)
         {
             using (ManagementClass settingClass = GetManagementClass(scope, CLASS_MSVM_VIRTUAL_HARDDISK_SETTING_DATA))
@@ -837,7 +836,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                     inParams[PROPERTY_DESTINATION_HOST] = destinationScope.Hostname;
                     // Migration setting data is picked by an instance id built from the migration
                     // type name.
-                    inParams[PROPERTY_MIGRATION_SETTING_DATA] = GetMigrationSettingData(sourceScope.ScopeV2, Types.MigrationType.VirtualSystem);
+                    inParams[PROPERTY_MIGRATION_SETTING_DATA] = GetMigrationSettingData(sourceScope.ScopeV2, MigrationType.VirtualSystem);
                     inParams[PROPERTY_NEW_SYSTEM_SETTING_DATA] = null;
                     inParams[PROPERTY_NEW_RESOURCE_SETTING_DATA] = null;
                 }))
@@ -849,7 +848,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         }
 
         internal static uint StorageMigration(HyperVScope sourceScope, HyperVScope destinationScope,
-            HyperVVM vm, Types.MigrationType type, string newLocation, bool onlySystemDisk, NotifyMessageDelegate notify, out HyperVJob job)
+            HyperVVM vm, MigrationType type, string newLocation, bool onlySystemDisk, NotifyMessageDelegate notify, out HyperVJob job)
         {
             string condition = Condition(
                 PROPERTY_NAME, vm.Name);
@@ -862,7 +861,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                     inParams[PROPERTY_COMPUTER_SYSTEM] = vmobj.Path.Path;
                     // The destination host is set only for types other than Storage; a storage
                     // migration stays on the source host.
-                    if (type != Types.MigrationType.Storage)
+                    if (type != MigrationType.Storage)
                     {
                         inParams[PROPERTY_DESTINATION_HOST] = destinationScope.Hostname;
                     }
@@ -879,7 +878,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
-        private static string GetMigrationSettingData(ManagementScope scope, Types.MigrationType type)
+        private static string GetMigrationSettingData(ManagementScope scope, MigrationType type)
         {
             string condition = Condition(
                     PROPERTY_INSTANCEID, string.Format(MICROSOFT_INSTANCE_ID_FORMAT, type.ToString()));
@@ -890,7 +889,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
-        private static string GetNewSystemSettingData(ManagementScope scope, Guid name, string newLocation, Types.MigrationType type)
+        private static string GetNewSystemSettingData(ManagementScope scope, Guid name, string newLocation, MigrationType type)
         {
             string condition = Condition(
                     PROPERTY_INSTANCEID, string.Format(MICROSOFT_INSTANCE_ID_FORMAT, name));
@@ -912,7 +911,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                         || (oldSwapDir.Equals(newLocation, StringComparison.OrdinalIgnoreCase))
                         )
                 {
-                    if (type == Types.MigrationType.Storage)
+                    if (type == MigrationType.Storage)
                     {
                         return null;//Storage migration ignore no change systemsettingdata
                     }
@@ -924,7 +923,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
-        private static string[] GetNewResourceSettingData(ManagementScope scope, HyperVVM vm, string newLocation, bool onlySystemDisk, Types.MigrationType type, NotifyMessageDelegate notify)
+        private static string[] GetNewResourceSettingData(ManagementScope scope, HyperVVM vm, string newLocation, bool onlySystemDisk, MigrationType type, NotifyMessageDelegate notify)
         {
             List<String> strList = new List<String>();
             string condition = Condition(
@@ -985,7 +984,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             return strList.ToArray();
         }
 
-        private static ManagementObject ChangeFilePath(Types.MigrationType type,ManagementObject sasd, string newLocation)
+        private static ManagementObject ChangeFilePath(MigrationType type,ManagementObject sasd, string newLocation)
         {
             if (sasd[PROPERTY_HOSTRESOURCE] != null)
             {
@@ -1001,7 +1000,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 // which drops it from the new resource list. Other migration types still send it
                 // unchanged.
                 if (oldPath.Equals(newPath,StringComparison.OrdinalIgnoreCase)
-                    && type == Types.MigrationType.Storage) return null;
+                    && type == MigrationType.Storage) return null;
                 sasd[PROPERTY_HOSTRESOURCE] = new string[] { newPath };
             }
             //Change the pools id

@@ -6,8 +6,6 @@ using System.Security.Principal;
 using System.Threading;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.HyperV.ClusterWMIv1;
-using ZenvoNor.Provider.VM.HyperV.ClusterWMIv2;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using MTx.Common.Logging;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,4 @@
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.HyperV.Parameters;
-using ZenvoNor.Provider.VM.XSD;
 using System;
 using System.Collections.Generic;
 using System.Management;

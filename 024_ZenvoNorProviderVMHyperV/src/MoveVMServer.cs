@@ -1,4 +1,3 @@
-using MTx.Common.Logging;
 using Microsoft.Win32;
 
 using ZenvoNor;

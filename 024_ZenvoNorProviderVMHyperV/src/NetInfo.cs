@@ -1,4 +1,3 @@
-using ZenvoNor.BackgroundFaultProvider;
 using ZenvoNor.Model;
 using System;
 using System.Collections.Generic;

@@ -6,12 +6,9 @@ using System.Management;
 using System.Threading;
 
 using ZenvoNor;
-using ZenvoNor.Message;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM;
-using ZenvoNor.Provider.VM.HyperV.V2.WMI;
-using ZenvoNor.Provider.VM.HyperV.V2.WMI.MSCluster;
 #endregion
 
 namespace ZenvoNor.Provider.VM.HyperV

@@ -1,9 +1,6 @@
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Plugin;
 using ZenvoNor.Provider;
-using ZenvoNor.Resources;
-using ZenvoNor.Storage;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {

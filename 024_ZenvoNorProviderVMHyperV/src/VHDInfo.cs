@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Management;
 
-using Caltetix.ApplianceController.DataAccess;
 
 using DiskType = ZenvoNor.DiskType;
 

@@ -2,17 +2,10 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using ZenvoNor.ConfCat;
-using ZenvoNor.ConfCat.SystemConfiguration;
-using ZenvoNor.ConfCat.VirtualMachine;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Model.VMHost;
-using ZenvoNor.PettyPvmCommon;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
-using ZenvoNor.Sqlconst;
-using ZenvoNor.VMCatWrapper;
-using ZenvoNor.Provider.Common;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {

@@ -5,7 +5,6 @@ using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Kvm;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using pvm.sp.util;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.VM.Kvm

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.Kvm.Domain;
 
 namespace ZenvoNor.Provider.VM.Kvm {
     /// <summary>

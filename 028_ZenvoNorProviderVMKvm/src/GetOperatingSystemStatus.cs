@@ -6,7 +6,6 @@ using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.Util;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.VM.Kvm.Remote;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 namespace ZenvoNor.Provider.VM.Kvm {

@@ -3,7 +3,6 @@ using System;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.VM.Kvm.Properties;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
