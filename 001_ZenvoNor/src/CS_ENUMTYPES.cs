@@ -67,6 +67,18 @@ namespace ZenvoNor
         Users = 3,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UserSetting = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Normal = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AdminNormal = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MspOperator = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MspManager = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MspTenant = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CaltetixScale = 10,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -2,6 +2,7 @@ using System;
 
 namespace ZenvoNor
 {
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// Same three values as the first three of PowerStatus (Unknown 0, Off 1, On 2). PowerStatus
     /// adds Suspend = 3, which has no counterpart here.
@@ -12,7 +13,9 @@ namespace ZenvoNor
         Off,
         On
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// Shares Unknown 0, Off 1, On 2 with RunningStatus and PowerStatus.
     /// </summary>
@@ -22,6 +25,7 @@ namespace ZenvoNor
         Off,
         On
     }
+#endif
 
     /// <summary>
     /// These are indexes, while OperatingSystemType holds the matching bits: flag = 1 &lt;&lt;
@@ -37,6 +41,7 @@ namespace ZenvoNor
         LinuxIpf = 5
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// Each license index n maps to bit 1 &lt;&lt; n here, so several licenses can be combined,
     /// e.g. WindowsServer|Linux = 0x03.
@@ -52,6 +57,8 @@ namespace ZenvoNor
         WindowsIpf = 0x10,
         LinuxIpf = 0x20
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// マシンの状態種別
     /// </summary>
@@ -66,7 +73,9 @@ namespace ZenvoNor
         /// <summary>サスペンド</summary>
         Suspend
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Models.Single.MachineHistorySummaryType.Generated.cs
     /// <summary>
     /// Explicit values; None = 0 is what an unset field reads as.
     /// </summary>
@@ -77,7 +86,9 @@ namespace ZenvoNor
         AllHistory = 2,
         MachineProfile = 3
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Models.Single.MachineStatusMode.Generated.cs
     /// <summary>
     /// Modify = 0 is the default when no mode is set.
     /// </summary>
@@ -86,7 +97,9 @@ namespace ZenvoNor
         Modify = 0,
         Replace = 1
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Models.Single.MachineSummaryScope.Generated.cs
     /// <summary>
     /// Standard = 0x01|0x10|0x02 = 0x13. All = 0x3F, every defined bit.
     /// </summary>
@@ -116,7 +129,9 @@ namespace ZenvoNor
         /// <summary>すべての情報</summary>
         All = MachineBasic | MachineResource | Storage | IPAddress | QuickStatsStandard | QuickStatsAdvanced
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// ポリシー構成種別
     /// </summary>
@@ -129,6 +144,7 @@ namespace ZenvoNor
         /// <summary>資源管理</summary>
         VmsManager
     }
+#endif
 
     /// <summary>
     /// ポリシーサブ種別
@@ -150,6 +166,7 @@ namespace ZenvoNor
         VirtualMachine
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// アクションシーケンスの実行方法
     /// </summary>
@@ -174,6 +191,8 @@ namespace ZenvoNor
         /// <summary>常時監視中に実行(SERIAL_WHENEVER_PREVIOUS_ENDSと同じ)</summary>
         SERIAL_ALWAYS = 8
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// アクションの種別
     /// </summary>
@@ -188,6 +207,8 @@ namespace ZenvoNor
         /// <summary>イベント条件エスカレーション</summary>
         Escalation
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// イベント複合構成種別 
     /// </summary>
@@ -200,7 +221,9 @@ namespace ZenvoNor
         /// <summary>OR条件(イベント2つ以上)</summary>
         PLURAL
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// リカバリパラメータタイプ
     /// </summary>
@@ -223,7 +246,9 @@ namespace ZenvoNor
         /// </summary>
         FromEvent
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// Values are implicit from None = 0, so inserting a member renumbers everything after it;
     /// append instead. For example Reconstruct = 2, Revert = 3 and ApplyProfile = 4.
@@ -260,7 +285,9 @@ namespace ZenvoNor
         Failover,
         OptimizedPlacement,
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// One bit per lifecycle stage, so a status can carry several at once, e.g. Approved|Processing
     /// = 0x0C.
@@ -277,6 +304,8 @@ namespace ZenvoNor
         Failed = 0x20,
         Aborted = 0x40
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// プロファイル種類
     /// </summary>
@@ -302,6 +331,7 @@ namespace ZenvoNor
         /// </summary>
         NamedHostProfile
     }
+#endif
 
     /// <summary>
     /// Numbered from 0, unlike RequestType, where Reconstruct = 2. Casting between the two shifts
@@ -315,6 +345,7 @@ namespace ZenvoNor
         ApplyProfileWithShutdown = 3
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// Changes combine by bit, e.g. Storage|Network = 0x03.
     /// </summary>
@@ -341,7 +372,9 @@ namespace ZenvoNor
         VirtualMachineServer = 0x80,
         VirtualTenantNetwork = 0x100
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// The obsolete members keep 4 to 7; using them compiles but raises a warning.
     /// </summary>
@@ -360,6 +393,8 @@ namespace ZenvoNor
         [Obsolete("PeripheralBladeは廃止されます。")]
         PeripheralBlade = 7,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// Implicit values; the obsolete Emezzanine is 5.
     /// </summary>
@@ -379,6 +414,7 @@ namespace ZenvoNor
         [Obsolete("Emezzanineは廃止されます。")]
         Emezzanine
     }
+#endif
 
     /// <summary>
     /// Unitary = 1 and Blade = 2 equal the MachineType.Unitary and Blade bits numerically.
@@ -399,6 +435,7 @@ namespace ZenvoNor
         PG
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// 物理グループオブジェクト種類
     /// </summary>
@@ -419,4 +456,5 @@ namespace ZenvoNor
         /// <summary>スマートグループ</summary>
         SmartGroup
     }
+#endif
 }

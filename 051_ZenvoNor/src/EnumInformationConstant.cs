@@ -19,6 +19,7 @@ namespace ZenvoNor
         UNISYS = 0x10
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// Values are sparse and not in declaration order, so match by value, never by position.
     /// </summary>
@@ -33,6 +34,7 @@ namespace ZenvoNor
         EMC = 1139,
         NetApp = 789
     }
+#endif
 
     /// <summary>
     /// No 0x01 bit is defined; the lowest level is Monitor = 0x02.
@@ -49,10 +51,12 @@ namespace ZenvoNor
         NonRecoverable = 0x40
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     [Flags]
     public enum ProtocolStatus
     {
         None = 0x0,
         IsDefault = 0x1,
     }
+#endif
 }

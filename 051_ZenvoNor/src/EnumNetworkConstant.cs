@@ -2,6 +2,7 @@ using System;
 
 namespace ZenvoNor
 {
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Models.Single.IpAddressRangeType.Generated.cs
     /// <summary>
     /// フレームワークのネットワーク設定でIPAddressのRangeの種類：
     /// Networkオブジェクト、Nodeで使用
@@ -25,7 +26,9 @@ namespace ZenvoNor
         /// </summary>
         Monitoring = 4
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Models.Single.IpVersionType.Generated.cs
     /// <summary>
     /// IPv4 = 0 is the default when the field is unset.
     /// </summary>
@@ -34,7 +37,9 @@ namespace ZenvoNor
         IPv4 = 0,
         IPv6 = 1
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Models.Single.LoadBalanceType.Generated.cs
     /// <summary>LoadBalance方式定数クラス</summary>
     public enum LoadBalanceType
     {
@@ -49,6 +54,8 @@ namespace ZenvoNor
         /// <summary>最小レスポンスタイム:ResponseTime</summary>
         ResponseTime,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// DNSのネームの種類
     /// </summary>
@@ -62,6 +69,7 @@ namespace ZenvoNor
         Wins = 2,
         IpAddress = 3
     }
+#endif
 
     /// <summary>
     /// Port設定のタイプ
@@ -84,6 +92,7 @@ namespace ZenvoNor
         /// <summary>範囲ポート</summary>
         Range = 0x04
     }
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// Networkオブジェクトの種類
     /// </summary>
@@ -126,7 +135,9 @@ namespace ZenvoNor
         ServiceConsole = 0x00040000,
         Uplink = 0x00080000
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// None = 0 is the default; explicit codes follow.
     /// </summary>
@@ -138,7 +149,9 @@ namespace ZenvoNor
         Router = 3,
         Interface = 4
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// ネットワークリソースタイプ
     /// </summary>
@@ -151,19 +164,25 @@ namespace ZenvoNor
         Vlan,
         Ofs
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     public enum NetworkVirtualizationType
     {
         None = 0,
         ProgrammableFlow = 1
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     public enum OverlayVlanType
     {
         None = 0,
         Vxlan = 1
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// Community, Isolated and Promiscuous (1-3) line up with the ProfileVlanType bits 0x10000
     /// &lt;&lt; (value - 1). For example Isolated 2 gives 0x20000.
@@ -175,7 +194,9 @@ namespace ZenvoNor
         Isolated = 2,
         Promiscuous = 3
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// Bits 0-6 are VLAN kinds and bits 16-18 private VLAN roles, so a Private entry can also carry
     /// one role bit.
@@ -195,7 +216,9 @@ namespace ZenvoNor
         Isolated = 0x00020000,
         Promiscuous = 0x00040000
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     [Flags]
     public enum NodeCapability
     {
@@ -205,7 +228,9 @@ namespace ZenvoNor
         Unknown = 0x0,
         ModifySupported = 0x01,
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Models.Single.LicenseMode.Generated.cs
     /// <summary>
     /// PerServer = 0 is the default.
     /// </summary>
@@ -214,7 +239,9 @@ namespace ZenvoNor
         PerServer = 0,
         PerSeat = 1
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     [Flags]
     public enum OptionLicenses : int
     {
@@ -247,6 +274,7 @@ namespace ZenvoNor
         /// </summary>
         NotCore = 0x8000
     }
+#endif
 
     /// <summary>
     /// Slash = 0 is the default.
@@ -257,6 +285,7 @@ namespace ZenvoNor
         Yen,
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// Implicit values from Unknown = 0 to iSCSI = 7.
     /// </summary>
@@ -279,6 +308,8 @@ namespace ZenvoNor
         /// <summary>iScsiポート</summary>
         iSCSI
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// Unused = 0, so an unset connection reads as unconnected.
     /// </summary>
@@ -291,6 +322,8 @@ namespace ZenvoNor
         /// <summary>デバイス接続済み</summary>
         Device
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// プロトコルの種類
     /// </summary>
@@ -309,7 +342,9 @@ namespace ZenvoNor
         /// <summary>ALL</summary>
         All
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/CS_ENUMTYPES.cs
     /// <summary>
     /// USERACCOUNTのタイプ
     /// </summary>
@@ -332,4 +367,5 @@ namespace ZenvoNor
         /// </summary>
         CaltetixScale,
     }
+#endif
 }

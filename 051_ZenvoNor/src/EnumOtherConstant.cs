@@ -2,6 +2,7 @@ using System;
 
 namespace ZenvoNor
 {
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// レストリクションのリレーション
     /// </summary>
@@ -21,6 +22,8 @@ namespace ZenvoNor
         /// <summary>保留</summary>
         Hold
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// レストリクションのフラグ
     /// </summary>
@@ -43,6 +46,8 @@ namespace ZenvoNor
         /// <summary>Source は Group か</summary>
         SourceIsGroup = 0x02000000
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// None = 0 is the default; explicit codes follow.
     /// </summary>
@@ -52,6 +57,8 @@ namespace ZenvoNor
         VM = 1,
         VMS = 2,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// ネットワークから見たデバイス
     /// </summary>
@@ -78,6 +85,7 @@ namespace ZenvoNor
         /// </summary>
         Router
     }
+#endif
     /// <summary>
     /// RDMAコマンドのリレーションの値クラス
     /// </summary>
@@ -190,6 +198,7 @@ namespace ZenvoNor
         VMS
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     [Flags]
     public enum OptimizedPlacementFlag
     {
@@ -207,7 +216,9 @@ namespace ZenvoNor
 
         AutoStartup = 0x10000,
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// FullControl is its own bit 0x10, not the union of the other four (0x0F). Test it separately.
     /// </summary>
@@ -221,6 +232,7 @@ namespace ZenvoNor
         Modify = 0x08,
         FullControl = 0x10
     }
+#endif
 
     /// <summary>
     /// Explicit codes with None = 0 as the default.
@@ -232,6 +244,7 @@ namespace ZenvoNor
         Update = 2
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// Bits 0-2 give scope and bits 3-8 role, combined for example as ForSystem|Operator = 0x012.
     /// </summary>
@@ -249,4 +262,5 @@ namespace ZenvoNor
         UserSetting = 0x080,
         Particular = 0x100
     }
+#endif
 }

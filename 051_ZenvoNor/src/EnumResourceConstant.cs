@@ -18,6 +18,7 @@ namespace ZenvoNor
        Txt, // TXT
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Models.Single.LunStatus.Generated.cs
     /// <summary>
     /// None = 0 is an unset status, distinct from Clean = 1.
     /// </summary>
@@ -28,6 +29,7 @@ namespace ZenvoNor
         InUse = 2,
         Dirty = 3
     }
+#endif
 
     /// <summary>
     /// The value is not the RAID level: Raid0 = 1, Raid1 = 2 and Raid5 = 3, so never use it as the
@@ -41,6 +43,7 @@ namespace ZenvoNor
         Raid5 = 3
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// GroupAndShared = 0 is the default.
     /// </summary>
@@ -49,7 +52,9 @@ namespace ZenvoNor
         GroupAndShared = 0,
         GroupOnly = 1
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// Shared = 0 is the default.
     /// </summary>
@@ -58,7 +63,9 @@ namespace ZenvoNor
         Shared = 0,
         Dedicated = 1
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// Explicit codes from None = 0 up to Detach = 10.
     /// </summary>
@@ -76,7 +83,9 @@ namespace ZenvoNor
         Connect = 9,
         Detach = 10
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// Explicit, contiguous codes from 0 to 38.
     /// </summary>
@@ -122,4 +131,5 @@ namespace ZenvoNor
         Vcpu = 37,
         CustomSetting = 38
     }
+#endif
 }

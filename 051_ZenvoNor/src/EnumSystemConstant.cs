@@ -2,6 +2,7 @@ using System;
 
 namespace ZenvoNor
 {
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// both = 3 equals forward|backward (1|2). The enum is not [Flags], so only 3 itself prints as
     /// both.
@@ -13,6 +14,8 @@ namespace ZenvoNor
         backward = 2,
         both = 3
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs
     /// <summary>
     /// Unknown = 0 is the default; explicit codes follow.
     /// </summary>
@@ -22,6 +25,7 @@ namespace ZenvoNor
         Shared = 1,
         Group = 2
     }
+#endif
     /// <summary>
     /// Same values as ActionResult (0-3), so casting between them keeps the meaning.
     /// </summary>
@@ -81,6 +85,7 @@ namespace ZenvoNor
         Simple = 3
     }
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// Bits 0-5 hold state, 6-8 and 12-13 management state, 9-11 power and 16-22 connection, e.g.
     /// Normal|PowerOn|Managed = 0x1|0x200|0x1000 = 0x1201. Bit positions differ from
@@ -172,7 +177,9 @@ namespace ZenvoNor
         ConnectionInvalid = 0x00400000,
         #endregion
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>
     /// Values are implicit from Unknown = 0 through EMCard, so inserting a member shifts every
     /// later value; append only. Names shared with ManagerType do not share its numbers.
@@ -319,4 +326,5 @@ namespace ZenvoNor
         UPS,
         EMCard,
     }
+#endif
 }

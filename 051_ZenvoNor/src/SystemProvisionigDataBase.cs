@@ -10,6 +10,7 @@ using ZenvoNor.Concurrent;
 
 namespace ZenvoNor
 {
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// System Provisioning対象機器種類を定義する列挙型
     /// </summary>
@@ -76,6 +77,8 @@ namespace ZenvoNor
         /// </summary>
         MachineTypeMask = unchecked((int)0xF0000000),
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// ScaleInModeを定義する列挙型
     /// </summary>
@@ -85,7 +88,9 @@ namespace ZenvoNor
         Weak,
         Normal,
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// シナリオ実行ポイントを定義する列挙型
     /// </summary>
@@ -119,7 +124,9 @@ namespace ZenvoNor
         /// </summary>
         Startup = 21,
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// シナリオ設定ポリシーを定義する列挙型
     /// </summary>
@@ -129,6 +136,8 @@ namespace ZenvoNor
         Unknown = 0x00000000,
         UseBelongingDataStore = 0x00000001,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// シナリオ関連タイプを定義する列挙型
     /// </summary>
@@ -137,6 +146,8 @@ namespace ZenvoNor
         ScenarioToTarget = 0,
         ImageToTarget,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// シナリオタイプを定義する列挙型
     /// </summary>
@@ -233,6 +244,8 @@ namespace ZenvoNor
         /// </summary>
         FullClone = 0x100000,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// SelState
     /// </summary>
@@ -242,6 +255,7 @@ namespace ZenvoNor
 	    WARNING,
 	    CRITICAL,
 	}
+#endif
     /// <summary>
     /// SensorEventEnabled
     /// </summary>
@@ -251,6 +265,7 @@ namespace ZenvoNor
         Disable,
         Unknown,
     }
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// SensorStatus
     /// </summary>
@@ -261,6 +276,7 @@ namespace ZenvoNor
         Warning,
         Critical,
     }
+#endif
     /// <summary>
     /// SensorUnitType
     /// </summary>
@@ -278,6 +294,7 @@ namespace ZenvoNor
         PerDay,				//	/日
         Unknown,			
     }
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// ServerGroupSubType
     /// </summary>
@@ -294,6 +311,8 @@ namespace ZenvoNor
         /// </summary>
         DefaultModel = Container,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// ServerGroupType
     /// </summary>
@@ -306,6 +325,8 @@ namespace ZenvoNor
         VM,
         VMServer,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// ServiceStartupType
     /// </summary>
@@ -316,6 +337,8 @@ namespace ZenvoNor
         Auto,
         DelayedAuto,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// SSL Session Types
     /// </summary>
@@ -331,6 +354,8 @@ namespace ZenvoNor
         Url = 7,
         ClientType = 8,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// SnapshotType
     /// </summary>
@@ -349,6 +374,8 @@ namespace ZenvoNor
         HyperV = 0x00400000,
         Kvm = 0x00800000,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// SoftwareType
     /// </summary>
@@ -360,6 +387,7 @@ namespace ZenvoNor
         Patch,
         Bios,
     }
+#endif
     /// <summary>
     /// 並び順を判別するenum
     /// </summary>
@@ -374,6 +402,7 @@ namespace ZenvoNor
         /// </summary>
         Descending,
     }
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// StatisticalMethod
     /// </summary>
@@ -388,6 +417,8 @@ namespace ZenvoNor
         Minimum = 4,
         Summation = 6,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// StatusType
     /// </summary>
@@ -412,7 +443,9 @@ namespace ZenvoNor
         Reserved14 = 0x4000,
         Reserved15 = 0x8000,
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// ストレージの機能を表す列挙型です。
     /// </summary>
@@ -436,7 +469,9 @@ namespace ZenvoNor
         /// </summary>
         ThinProvisioning = 0x04,
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// ストレージを配備できるボリュームのタイプを表す列挙型です。
     /// </summary>
@@ -460,6 +495,7 @@ namespace ZenvoNor
         /// </summary>
         IsoImagePlacement = 0x0008,
     }
+#endif
     /// <summary>
     /// StoragePoolSelectAlgorithm
     /// </summary>
@@ -469,6 +505,7 @@ namespace ZenvoNor
         MaximumFreeCapacity,
         JustFitFreeCapacity,
     }
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// StoragePoolType
     /// </summary>
@@ -480,6 +517,8 @@ namespace ZenvoNor
         Thin = 3,
         Hybrid = 4,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// StorageTopologyNodeType
     /// </summary>
@@ -493,6 +532,8 @@ namespace ZenvoNor
         VirtualMachine = 5,
         VirtualMachineServer = 6,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// StorageType
     /// </summary>
@@ -506,6 +547,8 @@ namespace ZenvoNor
         OpticalDrive,
 
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// SummaryStatus
     /// </summary>
@@ -526,6 +569,7 @@ namespace ZenvoNor
         Pool = 0x0020,
         Discovered = 0x0040,
     }
+#endif
     /// <summary>
     /// SummaryType
     /// </summary>
@@ -535,6 +579,7 @@ namespace ZenvoNor
         CurrentlyConsumed = 1,
         Used = 2,
     }
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// TargetNodeType
     /// </summary>
@@ -543,6 +588,8 @@ namespace ZenvoNor
         Machine = 0,
         Group=1,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// TargetRange
     /// </summary>
@@ -554,7 +601,9 @@ namespace ZenvoNor
         Instracted = 3,
         None = 4,
     }
+#endif
 
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>
     /// 利用可能なターゲットの種類を示す列挙型
     /// </summary>
@@ -593,6 +642,7 @@ namespace ZenvoNor
         /// </summary>
         LocalStorage,
     }
+#endif
 
     /// <summary>
     /// TeamingSoftware
@@ -603,6 +653,7 @@ namespace ZenvoNor
         Bonding,
         ProSet,
     }
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/CS_ENUMTYPES.cs
     /// <summary>
     /// TeamingType
     /// </summary>
@@ -622,6 +673,8 @@ namespace ZenvoNor
         Sla		= 0x00000020,
         Dla		= 0x00000040,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/CS_ENUMTYPES.cs
     /// <summary>
     /// スレッシュホールド値種別
     /// </summary>
@@ -632,6 +685,8 @@ namespace ZenvoNor
         UpperWarning,
         UpperError,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/CS_ENUMTYPES.cs
     /// <summary>
     /// TrafficHandlingType
     /// </summary>
@@ -642,6 +697,8 @@ namespace ZenvoNor
         Drop,
         Reject,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 048_ZenvoNor/src/TrafficShapingType.cs
     /// <summary>
     /// トラフィックシェイピングの種類を定義する列挙型
     /// </summary>
@@ -652,6 +709,7 @@ namespace ZenvoNor
         In = 0x0001,
         Out = 0x0002,
     }
+#endif
     /// <summary>
     /// TrapType
     /// </summary>
@@ -661,6 +719,7 @@ namespace ZenvoNor
         SNMPTrap,	// SNMP Trapイベント
         PET,		// プラットフォームイベントトラップイベント
     }
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/CS_ENUMTYPES.cs
     /// <summary>
     /// UserAccountType
     /// </summary>
@@ -672,6 +731,8 @@ namespace ZenvoNor
         Users,
         UserSetting,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/CS_ENUMTYPES.cs
     /// <summary>
     /// UserDisabledType
     /// </summary>
@@ -681,6 +742,8 @@ namespace ZenvoNor
         UserSetting,
         Lockout,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 048_ZenvoNor/src/UserType.cs
     /// <summary>
     /// UserType
     /// </summary>
@@ -689,6 +752,8 @@ namespace ZenvoNor
         User = 0,
         Group,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 048_ZenvoNor/src/VcpuAllocationType.cs
     /// <summary>
     /// Vcpu割当ての単位
     /// </summary>
@@ -697,6 +762,8 @@ namespace ZenvoNor
         VcpuSpeed = 0,
         VcpusPerCore = 1,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/CS_ENUMTYPES.cs
     /// <summary>
     /// VlanType
     /// </summary>
@@ -712,6 +779,8 @@ namespace ZenvoNor
         Trunk,
         Private,
     }
+#endif
+#if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/CS_ENUMTYPES.cs
     /// <summary>
     /// VmsLicenseModeを定義するenumです。
     /// </summary>
@@ -726,6 +795,7 @@ namespace ZenvoNor
         /// </summary>
         OSOnly,
     }
+#endif
     /// <summary>
     /// VolumeGroupType
     /// </summary>
@@ -762,6 +832,7 @@ namespace ZenvoNor
         WSManFlagUseClientCertificate				= 0x200000,
         WSManFlagEnableSPNServerPort				= 0x400000,
     }
+#if DUPLICATE_ENUMS_051 // duplicate of 048_ZenvoNor/src/WwnMode.cs
     /// <summary>
     /// WwnMode
     /// </summary>
@@ -771,4 +842,5 @@ namespace ZenvoNor
         Wwpn    = 1,
         Wwnn    = 2,
     }
+#endif
 }

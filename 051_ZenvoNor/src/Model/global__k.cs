@@ -931,6 +931,7 @@ public class SensorInformation {
         set;
     }
 }
+#if DUPLICATE_MODEL_051 // duplicate of 048_ZenvoNor/src/Model/Snapshot.cs
 /// <summary>
 /// A serializable VM snapshot record. ParentId is a plain Guid, not a nullable one, so a snapshot
 /// without a parent can only be shown with a sentinel value such as Guid.Empty.
@@ -1060,6 +1061,7 @@ public class Snapshot {
         }
     }
 }
+#endif
 /// <summary>
 /// A plain received-trap record with no serialization attributes. MachineId is a public field
 /// rather than a property, so reflection code that walks only properties, such as CopyModel, will
