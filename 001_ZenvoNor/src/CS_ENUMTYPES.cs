@@ -125,5 +125,7 @@ namespace ZenvoNor
         SocketOrOS = 0,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OSOnly = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OnlyUncheckedVmhost = 2,
     }
 }

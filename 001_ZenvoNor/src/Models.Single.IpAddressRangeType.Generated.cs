@@ -19,5 +19,7 @@ public enum IpAddressRangeType
     Enable = 1,
 
     [EnumMember()]
-    Monitoring = 4
+    Monitoring = 4,
+    [EnumMember()]
+    Disable = 2,
 }

@@ -14,5 +14,7 @@ public enum IpVersionType
     IPv4,
 
     [EnumMember()]
-    IPv6
+    IPv6,
+    [EnumMember()]
+    None = -1,
 }

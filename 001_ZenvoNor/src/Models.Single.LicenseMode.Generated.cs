@@ -14,5 +14,7 @@ public enum LicenseMode
     PerServer,
 
     [EnumMember()]
-    PerSeat
+    PerSeat,
+    [EnumMember()]
+    None = -1,
 }

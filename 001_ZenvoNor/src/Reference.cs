@@ -113,6 +113,8 @@ namespace ZenvoNor
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IpAddress = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = -1,
     }
 
     /// <summary>

@@ -324,6 +324,8 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         ImageToTarget = 1,
+        [EnumMemberAttribute()]
+        WaitExecution = 2,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -777,6 +779,8 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Startup = 21,
+        [EnumMemberAttribute()]
+        None = -1,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

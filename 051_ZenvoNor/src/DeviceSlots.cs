@@ -169,6 +169,27 @@ namespace ZenvoNor
     public class DeviceSlotInformation
     {
         /// <summary>
+        /// <paramref name="type"/> のバス <paramref name="busNumber"/> について、0 から <paramref name="maxNumber"/>
+        /// までのデバイス番号のうち <paramref name="reservedNumbers"/> を除いたものを利用可能とする。
+        /// コントローラ名は種別とバス番号をつないだもの (例: Scsi0) とする。
+        /// </summary>
+        public DeviceSlotInformation(ControllerType type, int busNumber, int maxNumber, int[] reservedNumbers)
+        {
+            Type = type;
+            BusNumber = busNumber;
+            ControllerName = type.ToString() + busNumber;
+            List<int> numbers = new List<int>();
+            for (int number = 0; number <= maxNumber; number++)
+            {
+                if (Array.IndexOf(reservedNumbers, number) < 0)
+                {
+                    numbers.Add(number);
+                }
+            }
+            SupportedNumbers = numbers.ToArray();
+        }
+
+        /// <summary>
         /// コントローラ種別を取得または設定する。
         /// </summary>
         [DataMember]

@@ -132,9 +132,9 @@ namespace ZenvoNor
 
             // Disposing the writer also closes the destination stream; each reader likewise closes
             // its source when that source is done.
-            using (var writer = new StreamWriter(destination, Encoding.ASCII, bufferSize))
+            using (var writer = new StreamWriter(destination, System.Text.Encoding.ASCII, bufferSize))
             foreach(var source in Target)
-                using (var reader = new StreamReader(source, Encoding.ASCII, false, bufferSize))
+                using (var reader = new StreamReader(source, System.Text.Encoding.ASCII, false, bufferSize))
                     copiedSize = ProcessWithEvent(() => Copy(reader, writer, bufferSize, copiedSize));
 
             return copiedSize;
@@ -151,9 +151,9 @@ namespace ZenvoNor
             long copiedSize = 0;
 
             // Same ownership as the text copy: destination and every source are closed on return.
-            using (var writer = new BinaryWriter(destination, Encoding.ASCII))
+            using (var writer = new BinaryWriter(destination, System.Text.Encoding.ASCII))
             foreach(var source in Target)
-                using (var reader = new BinaryReader(source, Encoding.ASCII))
+                using (var reader = new BinaryReader(source, System.Text.Encoding.ASCII))
                     copiedSize = ProcessWithEvent(() => Copy(reader, writer, bufferSize, copiedSize));
 
             return copiedSize;

@@ -422,6 +422,7 @@ namespace ZenvoNor
         /// </summary>
 
         Restore = 2,
+        None = -1,
 
     }
 }

@@ -5,6 +5,7 @@ namespace ZenvoNor.Model {
     using System.Runtime.Serialization;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -89,8 +90,10 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -188,8 +191,10 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -287,8 +292,10 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -373,8 +380,10 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -511,8 +520,10 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -636,8 +647,10 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -748,6 +761,7 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
     
     /// <remarks/>
@@ -755,6 +769,18 @@ namespace ZenvoNor.Model {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="RouterDefinition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     public class RouterDefinition : ModelBase {
+        private System.Guid ElementIdField;
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public override System.Guid ElementId {
+            get {
+                return this.ElementIdField;
+            }
+            set {
+                this.ElementIdField = value;
+            }
+        }
+
         
         private System.Net.IPAddress DefaultGatewayField;
         
@@ -836,6 +862,7 @@ namespace ZenvoNor.Model {
     }
 
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -933,8 +960,10 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -1019,8 +1048,10 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -1092,4 +1123,5 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 }

@@ -1,4 +1,5 @@
 namespace ZenvoNor.Model {
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="NetworkCustomDefinition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -20,7 +21,7 @@ namespace ZenvoNor.Model {
         
         private System.Net.IPAddress SecondaryIpAddressField;
         
-        private ZenvoNor.Model.ProfileSource SourceField;
+        private ZenvoNor.ProfileSource SourceField;
         
         private string SourceNameField;
         
@@ -107,7 +108,7 @@ namespace ZenvoNor.Model {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.Model.ProfileSource Source {
+        public ZenvoNor.ProfileSource Source {
             get {
                 return this.SourceField;
             }
@@ -136,7 +137,9 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="IpAddressDefinition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -310,7 +313,9 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="OrganizedDefinition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -332,7 +337,7 @@ namespace ZenvoNor.Model {
         
         private string ProductIdField;
         
-        private ZenvoNor.Model.ProfileSource SourceField;
+        private ZenvoNor.ProfileSource SourceField;
         
         private string SourceNameField;
         
@@ -419,7 +424,7 @@ namespace ZenvoNor.Model {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.Model.ProfileSource Source {
+        public ZenvoNor.ProfileSource Source {
             get {
                 return this.SourceField;
             }
@@ -448,11 +453,24 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="OsCustomDefinition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     public class OsCustomDefinition : ZenvoNor.Model.ModelBase {
+        private System.Guid ElementIdField;
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public override System.Guid ElementId {
+            get {
+                return this.ElementIdField;
+            }
+            set {
+                this.ElementIdField = value;
+            }
+        }
+
         
         private string AnsFilePathField;
         
@@ -466,7 +484,7 @@ namespace ZenvoNor.Model {
         
         private string DomainSuffixField;
         
-        private ZenvoNor.Model.DomainType DomainTypeField;
+        private ZenvoNor.DomainType DomainTypeField;
         
         private System.Guid IdentifierField;
         
@@ -478,7 +496,7 @@ namespace ZenvoNor.Model {
         
         private System.Guid ParentIdField;
         
-        private ZenvoNor.Model.ProfileSource SourceField;
+        private ZenvoNor.ProfileSource SourceField;
         
         private string SourceNameField;
 
@@ -543,7 +561,7 @@ namespace ZenvoNor.Model {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.Model.DomainType DomainType {
+        public ZenvoNor.DomainType DomainType {
             get {
                 return this.DomainTypeField;
             }
@@ -603,7 +621,7 @@ namespace ZenvoNor.Model {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.Model.ProfileSource Source {
+        public ZenvoNor.ProfileSource Source {
             get {
                 return this.SourceField;
             }
@@ -627,6 +645,18 @@ namespace ZenvoNor.Model {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="OsCustomSetting", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     public class OsCustomSetting : ZenvoNor.Model.ModelBase {
+        private System.Guid ElementIdField;
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public override System.Guid ElementId {
+            get {
+                return this.ElementIdField;
+            }
+            set {
+                this.ElementIdField = value;
+            }
+        }
+
         
         private string AnsFilePathField;
         
@@ -648,9 +678,9 @@ namespace ZenvoNor.Model {
         
         private string ProfileNameField;
         
-        private ZenvoNor.Model.ResourcePoolType ResourcePoolTypeField;
+        private ZenvoNor.ResourcePoolType ResourcePoolTypeField;
         
-        private ZenvoNor.Model.ProfileSource SourceField;
+        private ZenvoNor.ProfileSource SourceField;
         
         private string SourceNameField;
         
@@ -757,7 +787,7 @@ namespace ZenvoNor.Model {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.Model.ResourcePoolType ResourcePoolType {
+        public ZenvoNor.ResourcePoolType ResourcePoolType {
             get {
                 return this.ResourcePoolTypeField;
             }
@@ -767,7 +797,7 @@ namespace ZenvoNor.Model {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.Model.ProfileSource Source {
+        public ZenvoNor.ProfileSource Source {
             get {
                 return this.SourceField;
             }
@@ -801,6 +831,18 @@ namespace ZenvoNor.Model {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="OsServiceProfile", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     public class OsServiceProfile : ZenvoNor.Model.ModelBase {
+        private System.Guid ElementIdField;
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public override System.Guid ElementId {
+            get {
+                return this.ElementIdField;
+            }
+            set {
+                this.ElementIdField = value;
+            }
+        }
+
         
         private System.Guid IdentifierField;
         
@@ -808,7 +850,7 @@ namespace ZenvoNor.Model {
         
         private System.Guid ParentIdField;
         
-        private ZenvoNor.Model.ProfileSource SourceField;
+        private ZenvoNor.ProfileSource SourceField;
         
         private string SourceNameField;
 
@@ -843,7 +885,7 @@ namespace ZenvoNor.Model {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.Model.ProfileSource Source {
+        public ZenvoNor.ProfileSource Source {
             get {
                 return this.SourceField;
             }
@@ -863,6 +905,7 @@ namespace ZenvoNor.Model {
         }
     }
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="SmartGroupCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -964,7 +1007,9 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="PhysicalGroup", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -1102,7 +1147,9 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="ScenarioImage", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -1337,7 +1384,9 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="BackupRestoreOptionDetail", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -1427,4 +1476,5 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 }

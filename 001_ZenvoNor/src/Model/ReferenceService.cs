@@ -336,6 +336,7 @@ namespace ZenvoNor.Model
         }
     }
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [DataContractAttribute(Name = "Storage", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -538,7 +539,9 @@ namespace ZenvoNor.Model
             }
         }
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 048_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [DataContractAttribute(Name = "Snapshot", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -711,7 +714,9 @@ namespace ZenvoNor.Model
             }
         }
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DataContractAttribute(Name = "ScenarioSetting", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -794,21 +799,27 @@ namespace ZenvoNor.Model
             }
         }
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DebuggerStepThroughAttribute()]
     [CollectionDataContractAttribute(Name = "DiskArrayCollection", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model", ItemName = "DiskArray")]
     public class DiskArrayCollection : System.Collections.Generic.List<DiskArray>
     {
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [DebuggerStepThroughAttribute()]
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [CollectionDataContractAttribute(Name = "ServerDefinitionCollection", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model", ItemName = "ServerDefinition")]
     public class ServerDefinitionCollection : System.Collections.Generic.List<ServerDefinition>
     {
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 048_ZenvoNor/src/Model classes of the same names
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DebuggerStepThroughAttribute()]
     [DataContractAttribute(Name = "LunSummary", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -936,7 +947,9 @@ namespace ZenvoNor.Model
             }
         }
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 048_ZenvoNor/src/Model classes of the same names
     [DebuggerStepThroughAttribute()]
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DataContractAttribute(Name = "LunSetting", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -1139,18 +1152,23 @@ namespace ZenvoNor.Model
             }
         }
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [DebuggerStepThroughAttribute()]
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [CollectionDataContractAttribute(Name = "ResourcePoolCompoundCollection", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model", ItemName = "ResourcePoolCompound")]
     public class ResourcePoolCompoundCollection : System.Collections.Generic.List<ResourcePoolCompound>
     {
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [DebuggerStepThroughAttribute()]
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [CollectionDataContractAttribute(Name = "PartsCollection", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model", ItemName = "Parts")]
     public class PartsCollection : System.Collections.Generic.List<Parts>
     {
     }
+#endif
 }

@@ -6,6 +6,7 @@ using System.Net;
 using System.Xml.Serialization;
 namespace ZenvoNor.Model
 {
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="ManagementLogHistory", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -215,7 +216,9 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="AliveMonitoringDefinition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -293,7 +296,9 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="CustomObject", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -539,7 +544,9 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="CustomObjectNode", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -665,7 +672,9 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="CustomObjectParam", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -743,7 +752,9 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="DependencySetting", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -809,7 +820,9 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="ServerDependency", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -887,11 +900,24 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="ResourcePoolCompound", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
 	public class ResourcePoolCompound : ZenvoNor.Model.ModelBase {
+	    private System.Guid ElementIdField;
+
+	    [System.Runtime.Serialization.DataMemberAttribute()]
+	    public override System.Guid ElementId {
+	        get {
+	            return this.ElementIdField;
+	        }
+	        set {
+	            this.ElementIdField = value;
+	        }
+	    }
+
 		
 		private string DescriptionField;
 		
@@ -907,7 +933,7 @@ namespace ZenvoNor.Model
 		
 		private ZenvoNor.Model.ResourcePoolSetting ResourcePoolSettingField;
 		
-		private ZenvoNor.Model.ResourcePoolType ResourcePoolTypeField;
+		private ZenvoNor.ResourcePoolType ResourcePoolTypeField;
 		
 		private ZenvoNor.Model.ResourcePool[] ResourcePoolsField;
 
@@ -982,7 +1008,7 @@ namespace ZenvoNor.Model
 		}
 
 		[System.Runtime.Serialization.DataMemberAttribute()]
-		public ZenvoNor.Model.ResourcePoolType ResourcePoolType {
+		public ZenvoNor.ResourcePoolType ResourcePoolType {
 			get {
 				return ResourcePoolTypeField;
 			}
@@ -1002,18 +1028,23 @@ namespace ZenvoNor.Model
 		}
 	}
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.CollectionDataContractAttribute(Name="EventActionCollection", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model", ItemName="EventAction")]
 	public class EventActionCollection : System.Collections.Generic.List<ZenvoNor.Model.EventAction> {
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.CollectionDataContractAttribute(Name="ScenarioImageCollection", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model", ItemName="ScenarioImage")]
 	public class ScenarioImageCollection : System.Collections.Generic.List<ZenvoNor.Model.ScenarioImage> {
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="CustomProfile", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -1150,7 +1181,9 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="MachineProfile", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -1275,7 +1308,9 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.Runtime.Serialization.DataContractAttribute(Name="GroupMachineSummary", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -1412,4 +1447,5 @@ namespace ZenvoNor.Model
 			}
 		}
 	}
+#endif
 }

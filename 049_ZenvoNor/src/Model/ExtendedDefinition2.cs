@@ -10,6 +10,7 @@ using System.Net;
 
 namespace ZenvoNor.Model
 {
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     /// <summary>
     /// ロードバランサグループ定義を表すデータモデル
     /// </summary>
@@ -207,7 +208,9 @@ namespace ZenvoNor.Model
             set { this.VirtualServerNameField = value; }
         }
 	}
+#endif
  
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name = "PrivateVlan", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -256,7 +259,9 @@ namespace ZenvoNor.Model
             set { this.SecondaryIdField = value; }
         }
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.Runtime.Serialization.DataContractAttribute(Name = "Network", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -311,7 +316,9 @@ namespace ZenvoNor.Model
             set { this.TenantIdField = value; }
         }
 	}
+#endif
  
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.Runtime.Serialization.DataContractAttribute(Name = "FirewallSetting", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -367,7 +374,9 @@ namespace ZenvoNor.Model
             set { this.NetworkIdField = value; }
         }
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name = "FirewallProfile", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -415,7 +424,9 @@ namespace ZenvoNor.Model
             set { this.PacketFilteringProfilesField = value; }
         }
 	}
+#endif
  
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name = "PacketFilteringProfile", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -491,7 +502,9 @@ namespace ZenvoNor.Model
             set { this.SourcePortField = value; }
         }
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.Runtime.Serialization.DataContractAttribute(Name = "IpAddressPool", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -560,7 +573,9 @@ namespace ZenvoNor.Model
             set { this.SubnetPrefixLengthField = value; }
         }
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name = "IpAddressRange", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -623,7 +638,9 @@ namespace ZenvoNor.Model
             set { this.TypeField = value; }
         }
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicate of 001_ZenvoNor/src/Model/Model_Service_Network.cs
     [System.Runtime.Serialization.DataContractAttribute(Name = "RouterDefinition", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -671,7 +688,9 @@ namespace ZenvoNor.Model
             set { this.RoutingListField = value; }
         }
 	}
+#endif
  
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name = "RoutingDefinition", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -727,7 +746,9 @@ namespace ZenvoNor.Model
             set { this.SourceAddressField = value; }
         }
     }
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name = "VirtualTenantNetworkSetting", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -775,7 +796,9 @@ namespace ZenvoNor.Model
             set { this.VirtualTenantNetworkNameField = value; }
         }
 	}
+#endif
 
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.Runtime.Serialization.DataContractAttribute(Name = "VirtualBridgeDefinition", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -816,4 +839,5 @@ namespace ZenvoNor.Model
             set { this.VlanIdField = value; }
         }
 	}
+#endif
 }

@@ -21,6 +21,18 @@ namespace ZenvoNor.Model
     [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
     public partial class OverlayVlanSetting : ModelBase
     {
+        private System.Guid ElementIdField;
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public override System.Guid ElementId {
+            get {
+                return this.ElementIdField;
+            }
+            set {
+                this.ElementIdField = value;
+            }
+        }
+
         [DataMember]
         public string Description { get; set; }
 

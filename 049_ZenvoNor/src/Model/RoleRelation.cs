@@ -10,6 +10,18 @@ namespace ZenvoNor.Model
     [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
     public class RoleRelation : ModelBase
     {
+        private System.Guid ElementIdField;
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public override System.Guid ElementId {
+            get {
+                return this.ElementIdField;
+            }
+            set {
+                this.ElementIdField = value;
+            }
+        }
+
         [DataMember]
         public bool IsTakeOverRole { get; set; }
 

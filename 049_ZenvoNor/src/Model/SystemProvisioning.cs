@@ -3,6 +3,7 @@ namespace ZenvoNor.Model {
     using System;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="VirtualMachineFormat", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -91,12 +92,14 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 }
 namespace ZenvoNor.Model {
     using System.Runtime.Serialization;
     using System;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="SELRecord", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -149,12 +152,14 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 }
 namespace ZenvoNor.Model {
     using System.Runtime.Serialization;
     using System;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="SensorCategoryInformation", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -207,12 +212,14 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 }
 namespace ZenvoNor.Model {
     using System.Runtime.Serialization;
     using System;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="SensorInformation", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -361,12 +368,14 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 }
 namespace ZenvoNor.Model {
     using System.Runtime.Serialization;
     using System;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="MachineSpec", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -527,23 +536,27 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 }
 namespace ZenvoNor.Model {
     using System.Runtime.Serialization;
     using System;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.CollectionDataContractAttribute(Name="ManagementLogHistoryCollection", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model", ItemName="ManagementLogHistory")]
     public class ManagementLogHistoryCollection : System.Collections.Generic.List<ZenvoNor.Model.ManagementLogHistory> {
     }
+#endif
 }
 namespace ZenvoNor.Model {
     using System.Runtime.Serialization;
     using System;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 051_ZenvoNor/src/Model classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="MachineHistorySummary", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
@@ -608,6 +621,7 @@ namespace ZenvoNor.Model {
             }
         }
     }
+#endif
 }
 namespace ZenvoNor.Model {
     using System.Runtime.Serialization;

@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
-using ZenvoNor.Framework;
 
 namespace ZenvoNor.Model
 {

@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using System.Net;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
-using ZenvoNor.Framework;
 
 namespace ZenvoNor.Model
 {

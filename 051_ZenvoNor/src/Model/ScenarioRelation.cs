@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using ZenvoNor.Framework;
 
 namespace ZenvoNor.Model
 {

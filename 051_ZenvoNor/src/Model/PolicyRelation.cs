@@ -1,0 +1,38 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.Model {
+	/// <summary>
+	/// ポリシーと適用対象との紐付け (TBL_PolicyRelation の行: PolicyId, TargetId)
+	/// </summary>
+	[DataContract]
+	public class PolicyRelation : ModelBase {
+		private Guid m_PolicyId;
+		private Guid m_TargetId;
+
+		/// <summary>
+		/// 要素ID
+		/// </summary>
+		[DataMember]
+		public override Guid ElementId {
+			get { return this.PolicyId; }
+			set { this.PolicyId = value; }
+		}
+		/// <summary>
+		/// ポリシーID
+		/// </summary>
+		[DataMember]
+		public Guid PolicyId {
+			get { return this.m_PolicyId; }
+			set { this.m_PolicyId = value; }
+		}
+		/// <summary>
+		/// 対象ID
+		/// </summary>
+		[DataMember]
+		public Guid TargetId {
+			get { return this.m_TargetId; }
+			set { this.m_TargetId = value; }
+		}
+	}
+}
