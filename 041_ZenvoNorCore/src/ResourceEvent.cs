@@ -6,6 +6,8 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Core
 {
+    // AlertType, Severity and Resulted are built from 001_ZenvoNor/src/Core/MS_ENUMTYPES.cs (same members, with their data contracts).
+#if DUPLICATE_ENUMS_041
     //
     // アラートタイプ
     //
@@ -178,6 +180,7 @@ namespace ZenvoNor.Core
         ProceduralError = 129,                  // Procedural Error
         UnexpectedInformation = 130,            // Unexpected Information
     }
+#endif
 
     //
     // リソースイベント
