@@ -27,7 +27,7 @@ namespace ZenvoNor.Core.CacheManager {
         }
 
         // Helpers
-        public static Byte[] ToBytes(String str) { return Encoding.UTF8.GetBytes(str); }
+        public static Byte[] ToBytes(String str) { return System.Text.Encoding.UTF8.GetBytes(str); }
         public static String ToHexString(Byte[] bytes) { return BitConverter.ToString(bytes).ToLower().Replace("-", ""); }
 
         // EncryptValue(AES)
