@@ -1,4 +1,4 @@
-// The server operations of the smart-group and service-profile contract classes of this part: the classes
+// The server operations of the smart-group, target-group and service-profile contract classes of this part: the classes
 // were in the tree and the clients call the operations, but no server piece handed them on. Each operation
 // runs its contract class, as the other pieces do.
 using System;
@@ -94,6 +94,12 @@ namespace ZenvoNor.UniversalConnector
         public void ExportSmartGroup(string fileName, string groupPath)
         {
             new ExportSmartGroup(fileName, groupPath).Invoke();
+        }
+
+        public Guid[] GetTargetGroup(string groupPath)
+        {
+            IEnumerable<Guid> groupIds = new GetTargetGroup(groupPath).Invoke();
+            return groupIds == null ? null : groupIds.ToArray();
         }
 
         #endregion

@@ -1,0 +1,24 @@
+// Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
+// that UniversalConnectorServer.11.2.cs serves, with its signatures and its usings; generated from that piece.
+namespace ZenvoNor.UniversalConnector
+{
+    using System;
+    using System.Collections.Generic;
+    using ZenvoNor.Common;
+    using ZenvoNor.DataAccess;
+    using ZenvoNor.Model;
+    using System.ServiceModel;
+    using System.Diagnostics.CodeAnalysis;
+    using System.ServiceModel.Channels;
+    partial interface IUniversalConnectorServer
+    {
+        [OperationContract]
+        string DeleteRunningVirtualMachines(Guid groupId, List<Guid> hostIdList, bool deleteDisk);
+
+        [OperationContract]
+        string CopyVirtualMachine(Machine copyMahine, Guid sourceMachineId, Guid vmsMachineId, Guid datastoreId);
+
+        [OperationContract]
+        IEnumerable<MachineDetail> EnumerateMachineDetailByDiskVolumeId(Guid diskvolumeId);
+    }
+}

@@ -1,0 +1,28 @@
+// Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
+// that UniversalConnectorServer.19.cs serves, with its signatures and its usings; generated from that piece.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using System.Xml.Serialization;
+using System.Globalization;
+using System.Threading;
+using System.Diagnostics;
+
+using ZenvoNor.Provider;
+using ZenvoNor.ConfigurationManagement;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using ZenvoNor.Common;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.UniversalConnector
+{
+    partial interface IUniversalConnectorServer
+    {
+        [OperationContract]
+        Dictionary<string, string> GetConsoleInfo(Guid machineIdentifier);
+
+        [OperationContract]
+        void UpdateRunningGroupOfHost(Guid sourceServerGroupIdentifier, Guid destinationServerGroupIdentifier, Guid serverDefinitionIdentifier);
+    }
+}

@@ -1,0 +1,15 @@
+// Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
+// that UniversalConnectorServer.2.2.cs serves, with its signatures and its usings; generated from that piece.
+using System.ServiceModel;
+namespace ZenvoNor.UniversalConnector
+{
+    using System.Collections.Generic;
+    using ZenvoNor.Common;
+    using ZenvoNor.DataAccess;
+    using ZenvoNor.Model;
+    partial interface IUniversalConnectorServer
+    {
+        [OperationContract]
+        IEnumerable<ManagementLogHistory> EnumerateLogHistoryAll(EventHistoryLevel level, Dictionary<string, string> searchKey);
+    }
+}

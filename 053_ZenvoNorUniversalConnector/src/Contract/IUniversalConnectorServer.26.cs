@@ -1,0 +1,59 @@
+// Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
+// that UniversalConnectorServer.26.cs serves, with its signatures and its usings; generated from that piece.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ServiceModel;
+using System.Net.Sockets;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using ZenvoNor.Ovf;
+using ZenvoNor.Provider;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Security.Tokens;
+using System.IdentityModel.Selectors;
+using System.IdentityModel.Policy;
+using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
+using MachineDetailDao = ZenvoNor.ConfigurationManagement.Dao.MachineDetail;
+using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
+using PartsDao = ZenvoNor.ConfigurationManagement.Dao.Parts;
+using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
+
+namespace ZenvoNor.UniversalConnector
+{
+    //----------------------------------------------------------------------
+    // Service Server
+    //----------------------------------------------------------------------
+    partial interface IUniversalConnectorServer
+    {
+        [OperationContract]
+        MachineDetailCollection EnumerateUnusedMachineDetail(Guid serverGroupIdentifier);
+
+        [OperationContract]
+        MachineDetailCollection EnumerateMachineDetailByVMServerMachineId(Guid machineIdentifier);
+
+        [OperationContract]
+        MachineCollection EnumerateVMServerByGroupInfo(Guid hostIdentifier, Guid vmModelGroupIdentifier, Guid resourcePoolId);
+
+        [OperationContract]
+        MachineDetailCollection EnumerateDeletableMachineDetail();
+
+        [OperationContract]
+        MachineDetailCollection EnumerateMachineDetailByManagedStatus(ManagedStatus managedStatus);
+
+        [OperationContract]
+        MachineDetail GetVMServerMachineByVMMachineId(Guid machineIdentifier);
+
+        [OperationContract]
+        string GetVMServerNameByMachineId(Guid machineIdentifier);
+
+        [OperationContract]
+        PartsCollection EnumeratePartsByMachineId(Guid machineIdentifier);
+
+        [OperationContract]
+        PartsCollection EnumeratePartsByMachineIdAndType(Guid machineIdentifier, PartsType partsType);
+
+        [OperationContract]
+        PartsCollection EnumerateUnusedPartsByType(PartsType partsType);
+    }
+}

@@ -1,0 +1,44 @@
+// Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
+// that UniversalConnectorServer.27.cs serves, with its signatures and its usings; generated from that piece.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using ZenvoNor.ConfigurationManagement;
+using System.ServiceModel;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
+using System.IO;
+using System.Threading;
+using Microsoft.Win32;
+using System.Net.NetworkInformation;
+using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Machine = ZenvoNor.Model.Machine;
+using Parts = ZenvoNor.Model.Parts;
+using PartsGroup = ZenvoNor.Model.PartsGroup;
+using DevicePort = ZenvoNor.Model.DevicePort;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+
+namespace ZenvoNor.UniversalConnector
+{
+    //-----------------------------------------------------------------------------------------------------
+    //サービスクラスの実装
+    //-----------------------------------------------------------------------------------------------------
+    partial interface IUniversalConnectorServer
+    {
+        [OperationContract]
+        void UpdateMachineNetworkSetting(Guid machineIdentifier, Parts partsNic, Guid devicePortIdentifier);
+
+        [OperationContract]
+        void UpdateMachineStorageSetting(Guid machineIdentifier, Parts partsHba);
+
+        [OperationContract]
+        void DeletePartsByMachineId(Guid machineIdentifier, Guid[] partsIdentifierList);
+
+        [OperationContract]
+        Dictionary<PartsGroup, Parts> GetMachineSocketInfo(Guid machineId);
+
+        [OperationContract]
+        void UpdateNetworkDevice(NetworkDevice[] networkDevice, bool updatePassword);
+    }
+}

@@ -1,0 +1,32 @@
+// Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
+// that UniversalConnectorServer.3.2.cs serves, with its signatures and its usings; generated from that piece.
+using System.ServiceModel;
+namespace ZenvoNor.UniversalConnector
+{
+    using System;
+    using System.Collections.Generic;
+    using ZenvoNor.Common.Action;
+    using ZenvoNor.Common.Resources;
+    using ZenvoNor.DataAccess;
+    using ZenvoNor.Model;
+    partial interface IUniversalConnectorServer
+    {
+        [OperationContract]
+        List<HardwarePartsStatus> EnumerateHardwarePartsStatus(Guid machineId);
+
+        [OperationContract]
+        void UpdateHardwarePartsStatusByEnum(Guid machineId, HardwarePartsStatusName partsName, HardwarePartsState status);
+
+        [OperationContract]
+        void UpdateHardwarePartsStatusByString(Guid machineId, string partsName, string status);
+
+        [OperationContract]
+        List<HardwarePartsStatusHistory> EnumerateHardwarePartsStatusHistory(HardwarePartsStatus partsStatus);
+
+        [OperationContract]
+        List<HardwarePartsStatusHistory> EnumerateHardwarePartsStatusHistoryAll(Guid machineId);
+
+        [OperationContract]
+        void DeleteHardwarePartsStatus(Guid machineId, string[] partsNames);
+    }
+}

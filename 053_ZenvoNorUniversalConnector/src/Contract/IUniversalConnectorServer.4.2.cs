@@ -1,0 +1,17 @@
+// Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
+// that UniversalConnectorServer.4.2.cs serves, with its signatures and its usings; generated from that piece.
+using System.ServiceModel;
+using System;
+using System.Collections.Generic;
+using ZenvoNor.Common;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.UniversalConnector
+{
+    partial interface IUniversalConnectorServer
+    {
+        [OperationContract]
+        IEnumerable<Guid> EnumerateHostIdBySmartGroupPath(string groupPath, string smartGroupPath);
+    }
+}

@@ -1,0 +1,53 @@
+// Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
+// that UniversalConnectorServer.6.cs serves, with its signatures and its usings; generated from that piece.
+using System;
+using System.Reflection;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using System.Xml.Schema;
+using System.Globalization;
+using System.ServiceModel;
+using System.Security.Principal;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Core;
+
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+
+namespace ZenvoNor.UniversalConnector
+{
+    partial interface IUniversalConnectorServer
+    {
+        [OperationContract]
+        string CollectAll();
+
+        [OperationContract]
+        string CollectManager( Guid[] managerIdentifierList );
+
+        [OperationContract]
+        string CollectResource(TreeNodeItem[] treeNodeitemList);
+
+        [OperationContract]
+        string CollectLoadBalancer();
+
+        [OperationContract]
+        string CollectStorage();
+
+        [OperationContract]
+        string CollectSwitch();
+
+        [OperationContract]
+        string CollectSoftware(ZenvoNor.Model.ScenarioType type);
+
+        [OperationContract]
+        void CancelJob( string jobId );
+    }
+}

@@ -1,0 +1,68 @@
+// Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
+// that UniversalConnectorServerIntegration.cs serves, with its signatures and its usings; generated from that piece.
+using System.ServiceModel;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.ConfigurationManagement.Dao;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
+using ZenvoNor.Provider;
+
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+
+namespace ZenvoNor.UniversalConnector
+{
+    partial interface IUniversalConnectorServer
+    {
+        [OperationContract]
+        void UpdateGroupAndPolicy( ZenvoNor.Model.ServerGroup serverGroup, string policyName, bool updatePassword);
+
+        [OperationContract]
+        void UpdateGroup( ZenvoNor.Model.ServerGroup serverGroup, bool updatePassword);
+
+        [OperationContract]
+        void SetPolicyToGroup(Guid groupIdentifier, string policyName);
+
+        [OperationContract]
+        void SetPoliciesToGroup(Guid groupIdentifier, List<string> policyNameList);
+
+        [OperationContract]
+        void DeleteGroup(Guid serverGroupIdentifier);
+
+        [OperationContract]
+        ZenvoNor.Model.ServerGroup QueryGroup(Guid serverGroupIdentifier);
+
+        [OperationContract]
+        ZenvoNor.Model.ServerGroup QueryGroupByPath(ViewType viewType, string groupFullPath);
+
+        [OperationContract]
+        ServerGroupCollection EnumerateGroupTop();
+
+        [OperationContract]
+        ZenvoNor.Model.ServerGroupCollection EnumerateGroup();
+
+        [OperationContract]
+        ZenvoNor.Model.ServerGroupCollection EnumerateSubgroup(Guid serverGroupIdentifier);
+
+        [OperationContract]
+        ZenvoNor.Model.ServerGroup GetGroupByMachineId(Guid machineIdentifier);
+
+        [OperationContract]
+        ServerGroupCollection EnumeratePoolGroupByMachineId(Guid machineIdentifier);
+
+        [OperationContract]
+        ZenvoNor.Model.ServerGroup GetParentGroup(Guid serverGroupIdentifier);
+
+        [OperationContract]
+        ServerGroup GetGroupByServerDefinitionId(Guid serverDefinitionIdentifier);
+
+        [OperationContract]
+        string GetGroupFullPath(Guid serverGroupIdentifier);
+    }
+}
