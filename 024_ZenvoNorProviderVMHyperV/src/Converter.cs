@@ -1295,7 +1295,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 case 3:
                 case 4:
                 case 32774:
-                    return PowerStatus.PoweredOn;
+                    return PowerStatus.PoweredOff;
                 case 6:
                 case 9:
                 case 32768:
@@ -1308,7 +1308,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 case 32770:
                 case 32771:
                 case 32777:
-                    return PowerStatus.PoweredOff;
+                    return PowerStatus.PoweredOn;
                 default:
                     return PowerStatus.Unknown;
             }
