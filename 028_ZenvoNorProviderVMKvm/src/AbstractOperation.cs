@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Model.VMHost;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 namespace ZenvoNor.Provider.VM.Kvm

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {

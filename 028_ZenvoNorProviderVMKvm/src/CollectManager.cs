@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using ZenvoNor.ConfigurationManagement.SoftStructure;
-using ConfigurationManagement.Dao;
 using ZenvoNor;
 
 namespace ZenvoNor.Provider.VM.Kvm

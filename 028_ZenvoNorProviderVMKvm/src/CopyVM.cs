@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.NetworkConfig;
 using ZenvoNor.Provider;
-using ZenvoNor.Resource;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 namespace ZenvoNor.Provider.VM.Kvm

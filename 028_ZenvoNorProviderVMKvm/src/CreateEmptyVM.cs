@@ -5,7 +5,6 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
-using ZenvoNor.Resource;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.NetworkConfig;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
-using ZenvoNor.Resource;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {

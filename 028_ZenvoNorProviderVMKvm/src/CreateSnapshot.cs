@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor;
-using ZenvoNor.Util;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;

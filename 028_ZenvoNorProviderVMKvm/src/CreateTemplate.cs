@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
-using ZenvoNor.Net;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {

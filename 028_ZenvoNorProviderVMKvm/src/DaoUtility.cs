@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Kvm;
+using ZenvoNor.Provider.VM.Kvm.Libvirt;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;

@@ -1,6 +1,4 @@
 using ZenvoNor.Model;
-using ZenvoNor.Model.Storage;
-using ZenvoNor.Model.Virtualization;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 // デプロイ機能は現状CLONE用のI/Fを踏襲しています

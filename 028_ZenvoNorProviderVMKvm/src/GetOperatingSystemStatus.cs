@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using ZenvoNor;
 using ZenvoNor.Common;
 using ZenvoNor.Model;
-using ZenvoNor.Util;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 

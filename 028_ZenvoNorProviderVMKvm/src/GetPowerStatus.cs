@@ -1,6 +1,5 @@
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Util;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 

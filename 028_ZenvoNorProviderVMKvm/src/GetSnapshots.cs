@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using ZenvoNor;
-using ZenvoNor.Util;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;

@@ -29,7 +29,7 @@ namespace ZenvoNor.Provider.VM.Kvm
         /// <param name="machine">物理サーバー情報</param>
         /// <param name="updateVM">VM情報更新フラグ</param>
         /// <returns></returns>
-        internal static KvmHostMachine Convert(Model.Manager vmServerManager, KvmConnection connection, Model.Machine machine, bool updateVM)
+        internal static KvmHostMachine Convert(Model.Manager vmServerManager, KvmConnection connection, Model.Machine machine, bool updateVM = false)
         {
             // Gathers the host's hardware, software and manager entry into one inventory
             // structure. When machine is null it is looked up by the UUID just read from the host.

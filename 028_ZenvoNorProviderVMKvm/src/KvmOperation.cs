@@ -5,6 +5,7 @@ using System.Runtime.ExceptionServices;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM.Kvm {
+	using RegistryUtility = ZenvoNor.Provider.VM.Xen.RegistryUtility;
 	public abstract class KvmOperation : OperationBase
 	{
 		internal static Logger Error { get { return Logger.Error; } }

@@ -16,6 +16,8 @@ using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+	using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
 	/// <summary>
 	/// KVM provider module.
 	/// </summary>

@@ -1,6 +1,4 @@
-using ConfigurationManagement.Dao;
 using ZenvoNor;
-using ZenvoNor.ConfigurationManagement.SoftStructure;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 using System;

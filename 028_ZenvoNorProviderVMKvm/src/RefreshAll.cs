@@ -1,4 +1,3 @@
-using ConfigurationManagement.Dao;
 using ZenvoNor;
 using ZenvoNor.Model;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using System;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.ConfigurationManagement.SoftStructure;
-using ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {

@@ -12,7 +12,7 @@ namespace ZenvoNor.Provider.VM.Kvm
     /// <summary>
     /// Declares support for both hard power-off and OS shutdown.
     /// </summary>
-    [ClassFeatureQualifier(TALTANORSupportFeatures.IsHardPowerOffSupported | TALTANORSupportFeatures.IsOSShutdownSupported)]
+    [ClassFeatureQualifier(TALTANORSupportFeatures.PowerOff | TALTANORSupportFeatures.Shutdown)]
     public class Shutdown : KvmPowerOperation, IShutdown, IOperation, ISupportCheckMachine
     {
         private static readonly String KEY_TIMEOUT = "ShutdownTimeout";

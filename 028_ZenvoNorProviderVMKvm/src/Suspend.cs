@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using ZenvoNor;
-using ZenvoNor.Util;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Model.Common;

@@ -34,7 +34,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 		/// <summary>Boot order; 0 when the disk has none.</summary>
 		internal int Order { get; private set; }
 
-		internal long TotalIops { get; private set; }
+		internal long TotalIops { get; set; }
 
 		internal bool IsSystem { get; set; }
 
@@ -132,6 +132,9 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 	/// </summary>
 	internal class LibvirtVNic : LibvirtWrapperBase
 	{
+		/// <summary>Interface type: network (a libvirt network) or bridge (a host bridge).</summary>
+		internal string Type { get; private set; }
+
 		/// <summary>MAC address.</summary>
 		internal string Address { get; private set; }
 
@@ -153,6 +156,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 
 		internal LibvirtVNic(XElement nic)
 		{
+			Type = ParseStringAttribute(nic, XML_ATTRIBUTE_TYPE);
 			Address = ParseStringAttribute(nic.Element(XML_DOMAIN_MAC), XML_DOMAIN_ATTRIBUTE_ADDRESS);
 			XElement source = nic.Element(XML_DOMAIN_SOURCE);
 			Network = ParseStringAttribute(source, XML_DOMAIN_ATTRIBUTE_NETWORK) ?? ParseStringAttribute(source, "bridge");
@@ -277,6 +281,20 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 			this.device = device;
 			this.time = time;
 			TotalBytes = parameters.Where(p => p.field == "rd_bytes" || p.field == "wr_bytes").Sum(p => p.value.l);
+		}
+	}
+
+	/// <summary>
+	/// Helpers over a domain for the provider's operations.
+	/// </summary>
+	internal static class LibvirtUtils
+	{
+		/// <summary>
+		/// The domain's definition (XML) kept with a template; empty when the domain does not exist.
+		/// </summary>
+		internal static string GetExtraInfo(LibvirtDomain domain)
+		{
+			return domain == null ? string.Empty : domain.Xml;
 		}
 	}
 }
