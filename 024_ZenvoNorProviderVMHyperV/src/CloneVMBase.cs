@@ -882,7 +882,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                             }
                             else
                             {
-                                ctrl = HyperVMachineOperation.CheckIDEControllerPosition(tvm, 0, 0);
+                                ctrl = CheckIDEControllerPosition(tvm, 0, 0);
                                 dn = (uint)(disk.Position);
                             }
 

@@ -33,6 +33,21 @@ namespace ZenvoNor.Provider.VM.HyperV
         private List<VMDisk> vmOpticalDriveList = new List<VMDisk>();
         private List<ManagementObject> syntheticNICList = new List<ManagementObject>();
         private List<ManagementObject> emulatedNICList = new List<ManagementObject>();
+        private bool isGeneration2;
+        private ushort startupAction;
+        private ushort shutdownAction;
+        private string startupActionDelay;
+        private ulong processorVirtualQuantity;
+        private uint processorWeight;
+        private ulong processorLimit;
+        private ulong processorReservation;
+        private ulong maxProcessorsPerNumaNode;
+        private ulong maxNumaNodesPerSocket;
+        private ulong memoryVirtualQuantity;
+        private uint memoryWeight;
+        private ulong memoryLimit;
+        private ulong memoryReservation;
+        private ulong maxMemoryBlocksPerNumaNode;
         #endregion
 
         #region Constructors
@@ -108,6 +123,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         internal bool IsClustered
         {
             get { return isClustered; }
+            set { isClustered = value; }
         }
 
         internal string ExternalDataRoot
@@ -143,6 +159,85 @@ namespace ZenvoNor.Provider.VM.HyperV
         internal List<ManagementObject> EmulatedNICList
         {
             get { return emulatedNICList; }
+        }
+
+        /// <summary>第2世代（UEFI）の仮想マシンか</summary>
+        internal bool IsGeneration2
+        {
+            get { return isGeneration2; }
+        }
+
+        /// <summary>自動開始アクション（AutomaticStartupAction）</summary>
+        internal ushort StartupAction
+        {
+            get { return startupAction; }
+        }
+
+        /// <summary>自動停止アクション（AutomaticShutdownAction）</summary>
+        internal ushort HyperVShutdownAction
+        {
+            get { return shutdownAction; }
+        }
+
+        /// <summary>自動開始の遅延（CIM の間隔形式）</summary>
+        internal string StartupActionDelay
+        {
+            get { return startupActionDelay; }
+        }
+
+        internal ulong ProcessorVirtualQuantity
+        {
+            get { return processorVirtualQuantity; }
+        }
+
+        internal uint ProcessorWeight
+        {
+            get { return processorWeight; }
+        }
+
+        internal ulong ProcessorLimit
+        {
+            get { return processorLimit; }
+        }
+
+        internal ulong ProcessorReservation
+        {
+            get { return processorReservation; }
+        }
+
+        internal ulong MaxProcessorsPerNumaNode
+        {
+            get { return maxProcessorsPerNumaNode; }
+        }
+
+        internal ulong MaxNumaNodesPerSocket
+        {
+            get { return maxNumaNodesPerSocket; }
+        }
+
+        internal ulong MemoryVirtualQuantity
+        {
+            get { return memoryVirtualQuantity; }
+        }
+
+        internal uint MemoryWeight
+        {
+            get { return memoryWeight; }
+        }
+
+        internal ulong MemoryLimit
+        {
+            get { return memoryLimit; }
+        }
+
+        internal ulong MemoryReservation
+        {
+            get { return memoryReservation; }
+        }
+
+        internal ulong MaxMemoryBlocksPerNumaNode
+        {
+            get { return maxMemoryBlocksPerNumaNode; }
         }
 
         public int MemorySize
@@ -206,18 +301,42 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
             }
 
-            if ((r & RequiredVMInfo.Memory) == RequiredVMInfo.Memory)
+            if ((r & RequiredVMInfo.CPU) == RequiredVMInfo.CPU)
             {
-                using (ManagementObjectCollection mems = GetSpecifiedResourcesByClass(CLASS_VM_MEMORY))
+                using (ManagementObject proc = GetProcessorSettingData())
                 {
-                    foreach (ManagementObject mem in mems)
+                    this.processorVirtualQuantity = GetValue<ulong>(proc, PROPERTY_VIRTUALQUANTITY);
+                    this.processorWeight = GetValue<uint>(proc, PROPERTY_WEIGHT);
+                    this.processorLimit = GetValue<ulong>(proc, PROPERTY_LIMIT);
+                    this.processorReservation = GetValue<ulong>(proc, PROPERTY_RESERVATION);
+                    if (scope.IsLaterWS2012R2)
                     {
-                        using (mem)
-                        {
-                            this.memorySize = (int)GetValue<ulong>(mem, PROPERTY_VIRTUALQUANTITY);
-                        }
+                        this.maxProcessorsPerNumaNode = GetValue<ulong>(proc, HyperVConstant.WMIP_PRASD_MAXPROCESSORSPERNUMANODE);
+                        this.maxNumaNodesPerSocket = GetValue<ulong>(proc, HyperVConstant.WMIP_PRASD_MAXNUMANODESPERSOCKET);
                     }
                 }
+            }
+
+            if ((r & RequiredVMInfo.Memory) == RequiredVMInfo.Memory)
+            {
+                using (ManagementObject mem = GetMemorySettingData())
+                {
+                    this.memoryVirtualQuantity = GetValue<ulong>(mem, PROPERTY_VIRTUALQUANTITY);
+                    this.memorySize = (int)this.memoryVirtualQuantity;
+                    this.memoryWeight = GetValue<uint>(mem, PROPERTY_WEIGHT);
+                    this.memoryLimit = GetValue<ulong>(mem, PROPERTY_LIMIT);
+                    this.memoryReservation = GetValue<ulong>(mem, PROPERTY_RESERVATION);
+                    if (scope.IsLaterWS2012R2)
+                    {
+                        this.maxMemoryBlocksPerNumaNode = GetValue<ulong>(mem, HyperVConstant.WMIP_PRASD_MAXMEMORYBLOCKSPERNUMANODE);
+                    }
+                }
+            }
+
+            if ((r & RequiredVMInfo.NIC) == RequiredVMInfo.NIC)
+            {
+                this.syntheticNICList = GetSyntheticEthernet();
+                this.emulatedNICList = GetEmulatedEthernet();
             }
 
             if ((r & RequiredVMInfo.OSStatus) == RequiredVMInfo.OSStatus)
@@ -238,6 +357,10 @@ namespace ZenvoNor.Provider.VM.HyperV
                 this.uuid = ToGuid(GetString(sd, PROPERTY_BIOSGUID));
                 this.bootOrder = sd[PROPERTY_BOOTORDER] as ushort[];
             }
+            this.isGeneration2 = VIRTUAL_SYSTEM_SUBTYPE_GENERATION2 == GetString(sd, PROPERTY_VIRTUAL_SYSTEM_SUB_TYPE);
+            this.startupAction = GetValue<ushort>(sd, PROPERTY_AUTOMATIC_STARTUP_ACTION);
+            this.shutdownAction = GetValue<ushort>(sd, PROPERTY_AUTOMATIC_SHUTDOWN_ACTION);
+            this.startupActionDelay = GetString(sd, PROPERTY_AUTOMATIC_STARTUP_ACTION_DELAY);
             this.externalDataRoot = GetString(sd, PROPERTY_EXTERNAL_DATA_ROOT);
             this.snapshotDataRoot = GetString(sd, PROPERTY_SNAPSHOT_DATA_ROOT);
         }
@@ -400,14 +523,214 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
-        internal uint AddResources(string[] resources, out HyperVJob job)
+        /// <summary>仮想マシンのリソースのうち、指定のリソースサブタイプのものを返します。</summary>
+        internal ManagementObjectCollection GetSpecifiedResourcesByType(string resourceSubType)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                return HyperVWMI.GetSpecifiedResourcesByCondition(scope, GetString(sd, PROPERTY_INSTANCEID),
+                    Condition(PROPERTY_RESOURCE_SUB_TYPE, resourceSubType));
+            }
+        }
+
+        /// <summary>指定のリソース（コントローラなど）に接続されたリソースを返します。</summary>
+        internal ManagementObjectCollection GetSpecifiedResourcesByParent(string parentPath)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                return HyperVWMI.GetSpecifiedResourcesByCondition(scope, GetString(sd, PROPERTY_INSTANCEID),
+                    Condition(PROPERTY_PARENT, parentPath));
+            }
+        }
+
+        internal ManagementObject GetProcessorSettingData()
+        {
+            return GetFirst(GetSpecifiedResourcesByClass(CLASS_VM_PROCESSOR));
+        }
+
+        internal ManagementObject GetProcessorSettingDataV2()
+        {
+            return GetProcessorSettingData();
+        }
+
+        internal ManagementObject GetMemorySettingData()
+        {
+            return GetFirst(GetSpecifiedResourcesByClass(CLASS_VM_MEMORY));
+        }
+
+        internal ManagementObject GetMemorySettingDataV2()
+        {
+            return GetMemorySettingData();
+        }
+
+        /// <summary>IDE コントローラ（番号はアドレス）を返します。</summary>
+        internal ManagementObject GetIDEController(long controllerId)
+        {
+            return GetByAddress(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_IDE_CONTROLLER_V2 : RESOURCE_SUBTYPE_IDE_CONTROLLER, controllerId);
+        }
+
+        /// <summary>SCSI コントローラ（番号は作成順）を返します。</summary>
+        internal ManagementObject GetSCSIController(long busNumber)
+        {
+            int i = 0;
+            using (ManagementObjectCollection controllers = GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_SCSI_CONTROLLER_V2 : RESOURCE_SUBTYPE_SCSI_CONTROLLER))
+            {
+                foreach (ManagementObject c in controllers)
+                {
+                    if (i++ == busNumber)
+                    {
+                        return c;
+                    }
+                    c.Dispose();
+                }
+            }
+            return null;
+        }
+
+        internal List<ManagementObject> GetSyntheticEthernet()
+        {
+            return ToList(GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_SYNTHETIC_NIC_V2 : RESOURCE_SUBTYPE_SYNTHETIC_NIC));
+        }
+
+        internal List<ManagementObject> GetEmulatedEthernet()
+        {
+            return ToList(GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_EMULATED_NIC_V2 : RESOURCE_SUBTYPE_EMULATED_NIC));
+        }
+
+        /// <summary>合成・レガシーの全ネットワークアダプタを返します。</summary>
+        internal List<ManagementObject> GetEthernetList()
+        {
+            List<ManagementObject> list = GetSyntheticEthernet();
+            list.AddRange(GetEmulatedEthernet());
+            return list;
+        }
+
+        /// <summary>仮想スイッチに接続されていない合成ネットワークアダプタがあるか</summary>
+        internal bool IsUnassignedSyntheticNIC
+        {
+            get { return syntheticNICList.Exists(IsUnassigned); }
+        }
+
+        /// <summary>仮想スイッチに接続されていないレガシーネットワークアダプタがあるか</summary>
+        internal bool IsUnassignedEmulatedNIC
+        {
+            get { return emulatedNICList.Exists(IsUnassigned); }
+        }
+
+        private bool IsUnassigned(ManagementObject nic)
+        {
+            if (scope.IsLaterWS2012R2)
+            {
+                // v2 connects a port through an Ethernet connection allocation whose parent is the port.
+                using (ManagementObjectCollection connections = GetSpecifiedResourcesByParent(nic.Path.Path))
+                {
+                    return connections.Count == 0;
+                }
+            }
+            string[] connection = nic[PROPERTY_CONNECTION] as string[];
+            return connection == null || connection.Length == 0 || string.IsNullOrEmpty(connection[0]);
+        }
+
+        internal uint AddResource(ManagementObject resource, out ManagementPath resourcePath, out HyperVJob job)
         {
             ManagementPath[] added;
+            uint ret = AddResources(new string[] { resource.GetText(TextFormat.CimDtd20) }, out added, out job);
+            resourcePath = (added != null && added.Length > 0) ? added[0] : null;
+            return ret;
+        }
+
+        internal uint AddResource(ManagementObject resource, out HyperVJob job)
+        {
+            ManagementPath resourcePath;
+            return AddResource(resource, out resourcePath, out job);
+        }
+
+        internal uint AddResources(string[] resources, out ManagementPath[] added, out HyperVJob job)
+        {
             if (scope.IsLaterWS2012R2)
             {
                 return HyperVWMIV2.AddResourceSettings(scope, csPath, resources, out added, out job);
             }
             return HyperVWMI.AddVirtualSystemResources(scope, csPath, resources, out added, out job);
+        }
+
+        internal uint ModifyResourceSettings(string[] resources, out HyperVJob job)
+        {
+            return HyperVWMIV2.ModifyResourceSettings(scope, resources, out job);
+        }
+
+        internal uint AddFeatureSettings(ManagementPath portPath, string[] featureSettings, out HyperVJob job)
+        {
+            return HyperVWMIV2.AddFeatureSettings(scope, portPath, featureSettings, out job);
+        }
+
+        internal uint ModifyFeatureSettings(string[] featureSettings, out HyperVJob job)
+        {
+            return HyperVWMIV2.ModifyFeatureSettings(scope, featureSettings, out job);
+        }
+
+        internal ManagementObject GetDefaultFeatureSetting(string featureId)
+        {
+            return HyperVWMIV2.GetDefaultFeatureSetting(scope, featureId);
+        }
+
+        private ManagementObject GetByAddress(string resourceSubType, long address)
+        {
+            using (ManagementObjectCollection controllers = GetSpecifiedResourcesByType(resourceSubType))
+            {
+                ManagementObject found = null;
+                foreach (ManagementObject c in controllers)
+                {
+                    if (found == null && GetString(c, PROPERTY_ADDRESS) == address.ToString())
+                    {
+                        found = c;
+                    }
+                    else
+                    {
+                        c.Dispose();
+                    }
+                }
+                return found;
+            }
+        }
+
+        private static ManagementObject GetFirst(ManagementObjectCollection collection)
+        {
+            using (collection)
+            {
+                ManagementObject first = null;
+                foreach (ManagementObject mo in collection)
+                {
+                    if (first == null)
+                    {
+                        first = mo;
+                    }
+                    else
+                    {
+                        mo.Dispose();
+                    }
+                }
+                return first;
+            }
+        }
+
+        private static List<ManagementObject> ToList(ManagementObjectCollection collection)
+        {
+            List<ManagementObject> list = new List<ManagementObject>();
+            using (collection)
+            {
+                foreach (ManagementObject mo in collection)
+                {
+                    list.Add(mo);
+                }
+            }
+            return list;
+        }
+
+        internal uint AddResources(string[] resources, out HyperVJob job)
+        {
+            ManagementPath[] added;
+            return AddResources(resources, out added, out job);
         }
 
         internal uint ModifyResources(string[] resources, out HyperVJob job)
@@ -438,7 +761,50 @@ namespace ZenvoNor.Provider.VM.HyperV
         }
         #endregion
 
+        #region Settings
+        /// <summary>仮想マシンの表示名を変更します。</summary>
+        internal uint SetElementName(string newName, out HyperVJob job)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                sd[PROPERTY_ELEMENT_NAME] = newName;
+                uint ret = scope.IsLaterWS2012R2 ? HyperVWMIV2.ModifySystemSettings(scope, sd, out job) : HyperVWMI.ModifyVirtualSystem(scope, csPath, sd, out job);
+                this.elementName = newName;
+                return ret;
+            }
+        }
+
+        /// <summary>構成バージョン（Msvm_VirtualSystemSettingData.Version）</summary>
+        internal string GetVersion()
+        {
+            if (version == null)
+            {
+                using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+                {
+                    version = GetString(sd, PROPERTY_VERSION);
+                }
+            }
+            return version;
+        }
+        #endregion
+
         #region Console
+        /// <summary>
+        /// 仮想マウスを動かして、スクリーンセーバー等で止まっているゲストを起こします。
+        /// </summary>
+        internal void MoveMouse()
+        {
+            using (ManagementObject mouse = HyperVWMI.GetSystemDevice(scope, csPath, CLASS_SYNTHETIC_MOUSE))
+            {
+                if (mouse == null)
+                {
+                    return;
+                }
+                HyperVWMI.SetAbsolutePosition(mouse, 1, 1);
+                HyperVWMI.SetAbsolutePosition(mouse, 0, 0);
+            }
+        }
+
         /// <summary>
         /// 仮想マシン画面のサムネイル画像を取得します。
         /// </summary>

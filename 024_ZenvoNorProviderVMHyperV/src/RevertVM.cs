@@ -55,7 +55,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                         if (hyperVvm.IsClustered)
                         {
                             cluster = GetCluster(Manager);
-                            using (System.Management.ManagementObject rd = cluster.GetVMResourceSelected(hyperVvm))
+                            using (System.Management.ManagementObject rd = cluster.GetVMResourceSelected(hyperVvm, null))
                                 TakeVMOffline(hyperVvm, OfflineAction.TurnOff, rd);
                         }
                         else
