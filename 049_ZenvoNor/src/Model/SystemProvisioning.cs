@@ -984,6 +984,7 @@ namespace ZenvoNor.UniversalConnector {
     using System;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 053_ZenvoNorUniversalConnector/src classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="HostDiskInformation", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.UniversalConnector" +
@@ -1074,12 +1075,14 @@ namespace ZenvoNor.UniversalConnector {
             }
         }
     }
+#endif
 }
 namespace ZenvoNor.UniversalConnector {
     using System.Runtime.Serialization;
     using System;
     
     
+#if DUPLICATE_MODEL_051 // duplicates of the 053_ZenvoNorUniversalConnector/src classes of the same names
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="ServerGroupDetail", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.UniversalConnector" +
@@ -1098,6 +1101,7 @@ namespace ZenvoNor.UniversalConnector {
             }
         }
     }
+#endif
 }
 namespace ZenvoNor.UniversalConnector {
     using System.Runtime.Serialization;
