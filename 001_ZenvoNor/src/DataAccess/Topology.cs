@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.DataAccess

@@ -1,7 +1,6 @@
 using System;
 
 
-using ZenvoNor.Common;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -3,7 +3,6 @@ using System;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 
-using ZenvoNor.Common;
 
 namespace ZenvoNor.UniversalConnector
 {
