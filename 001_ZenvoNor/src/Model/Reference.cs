@@ -492,7 +492,7 @@ namespace ZenvoNor.Model {
         
         private string NetworkNameField;
         
-        private ZenvoNor.Model.OperatingSystemType OperatingSystemTypeField;
+        private ZenvoNor.OperatingSystemType OperatingSystemTypeField;
         
         private System.Guid ParentIdField;
         
@@ -601,7 +601,7 @@ namespace ZenvoNor.Model {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.Model.OperatingSystemType OperatingSystemType {
+        public ZenvoNor.OperatingSystemType OperatingSystemType {
             get {
                 return this.OperatingSystemTypeField;
             }
@@ -674,7 +674,7 @@ namespace ZenvoNor.Model {
         
         private int OperatingSystemNameCodeField;
         
-        private ZenvoNor.Model.OperatingSystemType OperatingSystemTypeField;
+        private ZenvoNor.OperatingSystemType OperatingSystemTypeField;
         
         private string ProfileNameField;
         
@@ -767,7 +767,7 @@ namespace ZenvoNor.Model {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.Model.OperatingSystemType OperatingSystemType {
+        public ZenvoNor.OperatingSystemType OperatingSystemType {
             get {
                 return this.OperatingSystemTypeField;
             }
