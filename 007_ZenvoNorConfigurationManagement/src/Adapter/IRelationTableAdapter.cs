@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using ZenvoNor.Framework;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement.Adapter;

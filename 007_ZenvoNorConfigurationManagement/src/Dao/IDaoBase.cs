@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZenvoNor.Framework;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
 
