@@ -6,10 +6,8 @@ using System.Data.SqlClient;
 using System.Data;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
-using ZenvoNor.Validation;
 using System.Net.NetworkInformation;
 using System.Net;
-using ZenvoNor.Internals;
 using System.Collections;
 
 namespace ZenvoNor.ConfigurationManagement.Dao

@@ -3,7 +3,6 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     #region Using Directives
 
     using ZenvoNor.ConfigurationManagement.Adapter.DiskVolumeTableAdapters;
-    using ZenvoNor.ConfigurationManagement.Model;
 
     using ZenvoNor.Model;
     using System.Linq;

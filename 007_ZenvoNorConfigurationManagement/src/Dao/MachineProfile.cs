@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Text;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Migration;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

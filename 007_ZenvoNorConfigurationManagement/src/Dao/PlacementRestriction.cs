@@ -7,7 +7,6 @@ using Json = ZenvoNor.Common.ManagementAPI.Json;
 using ZenvoNor.Framework.Exception;
 using ZenvoNor.ConfigurationManagement.Adapter.PlacementRestrictionTableAdapters;
 using ZenvoNor.ConfigurationManagement.Adapter;
-using com.caltetix.nsgm.common.util;
 using ZenvoNor.Model;
 
 /**

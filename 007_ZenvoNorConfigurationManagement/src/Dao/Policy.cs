@@ -6,10 +6,8 @@ using ZenvoNor.Framework.Data.Adapter;
 using ZenvoNor.Framework.Data.Context;
 using Json = ZenvoNor.Common.ManagementAPI.Json;
 using ZenvoNor.Framework.Exception;
-using ZenvoNor.Resource.Exception;
 using System.Data.SqlClient;
 using System.IO;
-using com.caltetix.nsgm.common.util;
 using ZenvoNor.Model;
 
 /**

@@ -5,7 +5,6 @@ using ZenvoNor.Framework.Data.Adapter;
 using ZenvoNor.Framework.Data.Context;
 using Json = ZenvoNor.Common.ManagementAPI.Json;
 using ZenvoNor.Framework.Exception;
-using ZenvoNor.Resource.Exception;
 using System.Data.SqlClient;
 
 /**

@@ -5,9 +5,7 @@ using ZenvoNor.Framework.Data.Adapter;
 using ZenvoNor.Framework.Data.Context;
 using Json = ZenvoNor.Common.ManagementAPI.Json;
 using ZenvoNor.Framework.Exception;
-using ZenvoNor.Resource.Exception;
 using System.Data.SqlClient;
-using ZenvoNor.ConfigurationManagement.Model;
 
 
 /**
@@ -16,7 +14,6 @@ using ZenvoNor.ConfigurationManagement.Model;
  * @brief  PolicySetting クラスを表すソースファイル
  */
 
-using com.caltetix.nsgm.common.util;
 namespace ZenvoNor.ConfigurationManagement.Dao {
     /**
      *  @brief  ポリシー設定の管理機能を提供します。

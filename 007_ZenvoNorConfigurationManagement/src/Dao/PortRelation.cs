@@ -1,7 +1,6 @@
 using System;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.ConfigurationManagement.Adapter.PortRelationTableAdapters;
-using ZenvoNor.ConfigurationManagement.Exception;
 using ZenvoNor.Framework.Data.Adapter;
 using ZenvoNor.Framework.Data.Context;
 using Json = ZenvoNor.Common.ManagementAPI.Json;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.ConfigurationManagement.Adapter.PrivateVlanTableAdapters;
-using ZenvoNor.ConfigurationManagement.Exception;
 using ZenvoNor.Framework.Data.Adapter;
 using ZenvoNor.Framework.Data.Context;
 using ZenvoNor.Common.ManagementAPI;
-using com.caltetix.nsgm.common.util;
 using ZenvoNor.Model;
 
 /**

@@ -7,7 +7,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// </summary>
     public class ScenarioAccessHistory : Element<ZenvoNor.Model.ScenarioAccessHistory>
     {
-        internal ScenarioAccessHistory(ZenvoNor.ConfigurationManagement.Dao.Transaction session) :
+        internal ScenarioAccessHistory(ZenvoNor.ConfigurationManagement.Transaction session) :
 			base(session)
 		{
 			TableAdapter = session.GetAdapter<ZenvoNor.ConfigurationManagement.Adapter.ScenarioAccessHistoryTableAdapters.TBL_ScenarioAccessHistoryTableAdapter>();

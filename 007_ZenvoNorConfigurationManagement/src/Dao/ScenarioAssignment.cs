@@ -13,9 +13,9 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     [HasAdapterAttribute(false)]
     public class ScenarioAssignment
     {
-        private ZenvoNor.ConfigurationManagement.Dao.Transaction m_Session;
+        private ZenvoNor.ConfigurationManagement.Transaction m_Session;
 
-        private ZenvoNor.ConfigurationManagement.Dao.Transaction Session
+        private ZenvoNor.ConfigurationManagement.Transaction Session
         {
             get { return this.m_Session; }
         }
@@ -43,7 +43,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 return (ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter)this.Session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter>();
             }
         }
-        internal ScenarioAssignment(ZenvoNor.ConfigurationManagement.Dao.Transaction session)
+        internal ScenarioAssignment(ZenvoNor.ConfigurationManagement.Transaction session)
             : base()
         {
             this.m_Session = session;

@@ -8,7 +8,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// </summary>
     public class ScenarioImageRelation : Relation<ZenvoNor.Model.ScenarioImageRelation>
     {
-        internal ScenarioImageRelation(ZenvoNor.ConfigurationManagement.Dao.Transaction session) : 
+        internal ScenarioImageRelation(ZenvoNor.ConfigurationManagement.Transaction session) : 
 			base(session)
 		{
 			TableAdapter = session.GetAdapter<ZenvoNor.ConfigurationManagement.Adapter.ScenarioImageRelationTableAdapters.TBL_ScenarioImageRelationTableAdapter>();

@@ -8,7 +8,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// </summary>
     public class ScenarioRelation : Relation<ZenvoNor.Model.ScenarioRelation>
     {
-        internal ScenarioRelation(ZenvoNor.ConfigurationManagement.Dao.Transaction session) :
+        internal ScenarioRelation(ZenvoNor.ConfigurationManagement.Transaction session) :
             base(session)
         {
             TableAdapter = session.GetAdapter<ZenvoNor.ConfigurationManagement.Adapter.ScenarioRelationTableAdapters.TBL_ScenarioRelationTableAdapter>();

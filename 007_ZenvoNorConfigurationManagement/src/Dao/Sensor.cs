@@ -10,7 +10,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// </summary>
     public class Sensor : Element<ZenvoNor.Model.Sensor>
     {
-        internal Sensor(ZenvoNor.ConfigurationManagement.Dao.Transaction session) :
+        internal Sensor(ZenvoNor.ConfigurationManagement.Transaction session) :
             base(session)
         {
             TableAdapter = session.GetAdapter<ZenvoNor.ConfigurationManagement.Adapter.SensorTableAdapters.TBL_SensorTableAdapter>();

@@ -10,7 +10,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// </summary>
     public class SensorGroup : Element<ZenvoNor.Model.SensorGroup>
     {
-        internal SensorGroup(ZenvoNor.ConfigurationManagement.Dao.Transaction session) :
+        internal SensorGroup(ZenvoNor.ConfigurationManagement.Transaction session) :
             base(session)
         {
             TableAdapter = session.GetAdapter<ZenvoNor.ConfigurationManagement.Adapter.SensorGroupTableAdapters.TBL_SensorGroupTableAdapter>();

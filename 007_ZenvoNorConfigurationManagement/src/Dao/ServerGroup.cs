@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using ZenvoNor;
-using ZenvoNor.Utf;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters;

@@ -5,7 +5,6 @@ using System.Reflection;
 using ZenvoNor;
 using Model = ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter.StoragePoolTagSummaryTableAdapters;
-using ZenvoNor.ConfigurationManagement.Dao.Extension;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Adapter.StorageProfileTableAdapters;
 using ZenvoNor.Model;
 using ZenvoNor;
-using ZenvoNor.ConfigurationManagement.Dao.Extension;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

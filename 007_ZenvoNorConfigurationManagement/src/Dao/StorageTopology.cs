@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Reflection;
 using ZenvoNor;
 using ZenvoNor.ConfigurationManagement.Adapter.StorageTopologyTableAdapters;
-using ZenvoNor.ConfigurationManagement.Dao.Extension;
 using Model = ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Dao

@@ -1,4 +1,3 @@
-using ApplicationLogger;
 using ZenvoNor.Model;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using ApplicationLogger;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.Model;
 using System;
