@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Management;
+using System.Xml.Linq;
 
 using ZenvoNor.Model;
 
@@ -48,6 +49,8 @@ namespace ZenvoNor.Provider.VM.HyperV
         private ulong memoryLimit;
         private ulong memoryReservation;
         private ulong maxMemoryBlocksPerNumaNode;
+        private Dictionary<string, string> kvp = new Dictionary<string, string>();
+        private List<VMService> servicesList = new List<VMService>();
         #endregion
 
         #region Constructors
@@ -240,6 +243,36 @@ namespace ZenvoNor.Provider.VM.HyperV
             get { return maxMemoryBlocksPerNumaNode; }
         }
 
+        /// <summary>ゲスト OS が KVP で報告した IPv4 アドレスのうち先頭のもの（報告がなければ null）</summary>
+        internal string PriorityIP
+        {
+            get
+            {
+                string[] addresses = IPAddresses;
+                return addresses.Length > 0 ? addresses[0] : null;
+            }
+        }
+
+        /// <summary>ゲスト OS が KVP で報告した IPv4 アドレス</summary>
+        internal string[] IPAddresses
+        {
+            get
+            {
+                string value;
+                if (!kvp.TryGetValue(KVP_NETWORK_ADDRESS_IPV4, out value) || string.IsNullOrEmpty(value))
+                {
+                    return new string[0];
+                }
+                return value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            }
+        }
+
+        /// <summary>ゲスト OS のサービス一覧（HyperVUtility が読み込みます）</summary>
+        internal List<VMService> ServicesList
+        {
+            get { return servicesList; }
+        }
+
         public int MemorySize
         {
             get { return memorySize; }
@@ -368,6 +401,62 @@ namespace ZenvoNor.Provider.VM.HyperV
         private static Guid ToGuid(string s)
         {
             return string.IsNullOrEmpty(s) ? Guid.Empty : new Guid(s);
+        }
+        #endregion
+
+        #region Guest (KVP, heartbeat)
+        private const string KVP_OS_NAME = "OSName";
+        private const string KVP_OS_VERSION = "OSVersion";
+        private const string KVP_NETWORK_ADDRESS_IPV4 = "NetworkAddressIPv4";
+
+        /// <summary>
+        /// Msvm_KvpExchangeComponent.GuestIntrinsicExchangeItems（Msvm_KvpExchangeDataItem の XML）を読み込みます。
+        /// </summary>
+        internal void SetKVP(string[] items)
+        {
+            foreach (string item in items)
+            {
+                try
+                {
+                    XElement instance = XElement.Parse(item);
+                    string itemName = null;
+                    string data = null;
+                    foreach (XElement property in instance.Elements("PROPERTY"))
+                    {
+                        string propertyName = (string)property.Attribute("NAME");
+                        string value = (string)property.Element("VALUE");
+                        if (propertyName == "Name")
+                        {
+                            itemName = value;
+                        }
+                        else if (propertyName == "Data")
+                        {
+                            data = value;
+                        }
+                    }
+                    if (itemName != null)
+                    {
+                        kvp[itemName] = data;
+                    }
+                }
+                catch (System.Xml.XmlException e)
+                {
+                    HyperVOperation.Debug.Log("Invalid KVP item of {0}: {1}", elementName, e.Message);
+                }
+            }
+            kvp.TryGetValue(KVP_OS_NAME, out osName);
+            kvp.TryGetValue(KVP_OS_VERSION, out osVersion);
+        }
+
+        internal void SetHeartbeatStatus(ushort status)
+        {
+            this.heartbeat = status;
+        }
+
+        /// <summary>ゲスト OS が Windows か（KVP の OSName による）</summary>
+        internal bool IsWindowsVM()
+        {
+            return osName != null && osName.IndexOf("Windows", StringComparison.OrdinalIgnoreCase) >= 0;
         }
         #endregion
 
@@ -512,6 +601,40 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             return scope.IsLaterWS2012R2 ? HyperVWMIV2.DestroySnapshotTree(scope, root, out job) : HyperVWMI.RemoveSnapshotTree(scope, root, out job);
         }
+
+        /// <summary>
+        /// 作成したスナップショットに名前と説明を設定します。
+        /// </summary>
+        internal uint ModifySnapshot(ManagementPath snapshotPath, Snapshot snapshot, out HyperVJob job)
+        {
+            using (ManagementObject sd = new ManagementObject(scope.Scope, snapshotPath, null))
+            {
+                sd.Get();
+                sd[PROPERTY_ELEMENT_NAME] = snapshot.Name;
+                if (snapshot.Description != null)
+                {
+                    sd[PROPERTY_NOTES] = scope.IsLaterWS2012R2 ? (object)new string[] { snapshot.Description } : snapshot.Description;
+                }
+                return scope.IsLaterWS2012R2 ? HyperVWMIV2.ModifySystemSettings(scope, sd, out job) : HyperVWMI.ModifyVirtualSystem(scope, csPath, sd, out job);
+            }
+        }
+
+        /// <summary>スナップショットの InstanceID の一覧を返します。</summary>
+        internal string[] GetSnapshotsInstanceID()
+        {
+            List<string> ids = new List<string>();
+            using (ManagementObjectCollection snapshots = GetSnapshots())
+            {
+                foreach (ManagementObject snapshot in snapshots)
+                {
+                    using (snapshot)
+                    {
+                        ids.Add(GetString(snapshot, PROPERTY_INSTANCEID));
+                    }
+                }
+            }
+            return ids.ToArray();
+        }
         #endregion
 
         #region Resources
@@ -637,6 +760,12 @@ namespace ZenvoNor.Provider.VM.HyperV
             uint ret = AddResources(new string[] { resource.GetText(TextFormat.CimDtd20) }, out added, out job);
             resourcePath = (added != null && added.Length > 0) ? added[0] : null;
             return ret;
+        }
+
+        /// <summary>ネットワークアダプタの一覧を読み直します。</summary>
+        internal void UpdateNICInfo()
+        {
+            Update(RequiredVMInfo.NIC);
         }
 
         internal uint AddResource(ManagementObject resource, out HyperVJob job)
