@@ -366,6 +366,11 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
             }
 
+            if ((r & RequiredVMInfo.Disk) == RequiredVMInfo.Disk)
+            {
+                UpdateDisk();
+            }
+
             if ((r & RequiredVMInfo.NIC) == RequiredVMInfo.NIC)
             {
                 this.syntheticNICList = GetSyntheticEthernet();
@@ -762,6 +767,110 @@ namespace ZenvoNor.Provider.VM.HyperV
             return ret;
         }
 
+        /// <summary>
+        /// 収集時に、ホストから一括取得したこの仮想マシンのリソース（RASD）を 1 つ反映します。
+        /// プロセッサ・メモリは設定値、ネットワークアダプタは一覧、仮想ハードディスク・DVD はディスク一覧に入れます。
+        /// </summary>
+        internal void SetResource(ManagementObject rasd, RequiredVMInfo r, NetInfo ni)
+        {
+            string subType = GetString(rasd, PROPERTY_RESOURCE_SUB_TYPE);
+            switch (subType)
+            {
+                case RESOURCE_SUBTYPE_PROCESSOR:
+                case RESOURCE_SUBTYPE_PROCESSOR_V2:
+                    if ((r & RequiredVMInfo.CPU) == RequiredVMInfo.CPU)
+                    {
+                        this.processorVirtualQuantity = GetValue<ulong>(rasd, PROPERTY_VIRTUALQUANTITY);
+                        this.processorWeight = GetValue<uint>(rasd, PROPERTY_WEIGHT);
+                        this.processorLimit = GetValue<ulong>(rasd, PROPERTY_LIMIT);
+                        this.processorReservation = GetValue<ulong>(rasd, PROPERTY_RESERVATION);
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_MEMORY:
+                case RESOURCE_SUBTYPE_MEMORY_V2:
+                    if ((r & RequiredVMInfo.Memory) == RequiredVMInfo.Memory)
+                    {
+                        this.memoryVirtualQuantity = GetValue<ulong>(rasd, PROPERTY_VIRTUALQUANTITY);
+                        this.memorySize = (int)this.memoryVirtualQuantity;
+                        this.memoryWeight = GetValue<uint>(rasd, PROPERTY_WEIGHT);
+                        this.memoryLimit = GetValue<ulong>(rasd, PROPERTY_LIMIT);
+                        this.memoryReservation = GetValue<ulong>(rasd, PROPERTY_RESERVATION);
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_SYNTHETIC_NIC:
+                case RESOURCE_SUBTYPE_SYNTHETIC_NIC_V2:
+                    if ((r & RequiredVMInfo.NIC) == RequiredVMInfo.NIC)
+                    {
+                        syntheticNICList.Add(new ManagementObject(scope.Scope, rasd.Path, null));
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_EMULATED_NIC:
+                case RESOURCE_SUBTYPE_EMULATED_NIC_V2:
+                    if ((r & RequiredVMInfo.NIC) == RequiredVMInfo.NIC)
+                    {
+                        emulatedNICList.Add(new ManagementObject(scope.Scope, rasd.Path, null));
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_VIRTUAL_HARDDISK:
+                case RESOURCE_SUBTYPE_VIRTUAL_HARDDISK_V2:
+                    if ((r & RequiredVMInfo.Disk) == RequiredVMInfo.Disk)
+                    {
+                        vmDiskList.Add(ToVMDisk(rasd));
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_DVD_DISK:
+                case RESOURCE_SUBTYPE_DVD_DISK_V2:
+                    if ((r & RequiredVMInfo.Disk) == RequiredVMInfo.Disk)
+                    {
+                        vmOpticalDriveList.Add(ToVMDisk(rasd));
+                    }
+                    break;
+            }
+        }
+
+        private VMDisk ToVMDisk(ManagementObject rasd)
+        {
+            VMDisk disk = new VMDisk();
+            disk.ResourceType = GetValue<ushort>(rasd, PROPERTY_RESOURCE_TYPE);
+            disk.Name = GetString(rasd, PROPERTY_RESOURCE_SUB_TYPE);
+            string[] hostResource = rasd[scope.IsLaterWS2012R2 ? PROPERTY_HOSTRESOURCE : "Connection"] as string[];
+            if (hostResource != null && hostResource.Length > 0)
+            {
+                disk.info.Path = hostResource[0];
+            }
+            disk.info.DataStoreHost = scope.Hostname;
+            return disk;
+        }
+
+        /// <summary>仮想ハードディスクのファイルサイズの合計（バイト）</summary>
+        internal ulong GetTotleDiskSize()
+        {
+            ulong total = 0;
+            foreach (VMDisk disk in vmDiskList)
+            {
+                total += disk.info.FileSize + disk.GetAllDiffSize();
+            }
+            return total;
+        }
+
+        /// <summary>ディスクの一覧を読み直します。</summary>
+        internal void UpdateDisk()
+        {
+            vmDiskList = new List<VMDisk>();
+            vmOpticalDriveList = new List<VMDisk>();
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            using (ManagementObjectCollection resources = HyperVWMI.GetResources(scope, sd.Path))
+            {
+                foreach (ManagementObject rasd in resources)
+                {
+                    using (rasd)
+                    {
+                        SetResource(rasd, RequiredVMInfo.Disk, null);
+                    }
+                }
+            }
+        }
+
         /// <summary>ネットワークアダプタの一覧を読み直します。</summary>
         internal void UpdateNICInfo()
         {
@@ -887,6 +996,57 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             return scope.IsLaterWS2012R2 && info != null && info.Path != null
                 && info.Path.EndsWith(".vhds", StringComparison.OrdinalIgnoreCase);
+        }
+        #endregion
+
+        #region Validation
+        /// <summary>メモリ上限の最大値（ホストのメモリ設定範囲）</summary>
+        internal ulong GetMemoryLimitMax()
+        {
+            return scope.MemoryData.LimitMax;
+        }
+
+        internal void ValidateMemorySize(ulong memory)
+        {
+            CheckRange(memory, scope.MemoryData.QuantityMin, scope.MemoryData.QuantityMax, Resources.MSG_INVALID_MEMORY_MIN, Resources.MSG_INVALID_MEMORY_MAX);
+        }
+
+        /// <summary>動的メモリの上限は起動メモリ以上、ホストの上限以下であること。</summary>
+        internal void ValidateMemoryLimit(ulong limit, ulong memory)
+        {
+            CheckRange(limit, Math.Max(memory, scope.MemoryData.LimitMin), GetMemoryLimitMax(), Resources.MSG_INVALID_MEMORY_LIMIT_MIN, Resources.MSG_INVALID_MEMORY_LIMIT_MAX);
+        }
+
+        internal void ValidateMemoryWeight(uint weight)
+        {
+            CheckRange(weight, scope.MemoryData.WeightMin, scope.MemoryData.WeightMax, Resources.MSG_INVALID_MEMORY_WEIGHT_ERROR, Resources.MSG_INVALID_MEMORY_WEIGHT_ERROR);
+        }
+
+        /// <summary>動的メモリの最小値はホストの最小値以上、起動メモリ・上限以下であること。</summary>
+        internal void ValidateMemoryReservation(ulong reservation, ulong memory, ulong limit)
+        {
+            CheckRange(reservation, scope.MemoryData.ReservationMin, Math.Min(memory, limit), Resources.MSG_INVALID_MEMORY_RESERVATION_ERROR, Resources.MSG_INVALID_MEMORY_RESERVATION_ERROR);
+        }
+
+        internal void ValidateProcessorParameters(ulong quantity, uint weight, ulong limit, ulong reservation)
+        {
+            ProcessorMemorySettingDataInfo p = scope.ProcessorData;
+            CheckRange(quantity, p.QuantityMin, p.QuantityMax, Resources.MSG_INVALID_PROC_NUM, Resources.MSG_INVALID_PROC_NUM);
+            CheckRange(weight, p.WeightMin, p.WeightMax, Resources.MSG_INVALID_PROC_WEIGHT, Resources.MSG_INVALID_PROC_WEIGHT);
+            CheckRange(limit, p.LimitMin, p.LimitMax, Resources.MSG_INVALID_PROC_LIMIT, Resources.MSG_INVALID_PROC_LIMIT);
+            CheckRange(reservation, p.ReservationMin, Math.Min(p.ReservationMax, limit), Resources.MSG_INVALID_PROC_RESERVATION, Resources.MSG_INVALID_PROC_RESERVATION);
+        }
+
+        private static void CheckRange(ulong value, ulong min, ulong max, string belowMessage, string aboveMessage)
+        {
+            if (value < min)
+            {
+                throw new OperationException(string.Format(belowMessage, value, min, max));
+            }
+            if (value > max)
+            {
+                throw new OperationException(string.Format(aboveMessage, value, min, max));
+            }
         }
         #endregion
 
