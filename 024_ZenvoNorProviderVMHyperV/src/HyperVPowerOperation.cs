@@ -80,6 +80,12 @@ namespace ZenvoNor.Provider.VM.HyperV
         }
         #endregion
 
+        /// <summary>WMI オブジェクトのプロパティ値（NULL なら既定値）。</summary>
+        internal static T GetValue<T>(ManagementBaseObject mo, string propertyName) where T : struct
+        {
+            return HyperVWMIBase.GetValue<T>(mo, propertyName);
+        }
+
         #region CMDB
         protected void UpdateCmdbMachineStatus(PowerStatus power)
         {

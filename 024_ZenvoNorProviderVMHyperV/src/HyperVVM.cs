@@ -149,6 +149,12 @@ namespace ZenvoNor.Provider.VM.HyperV
             get { return vmDiskList; }
         }
 
+        /// <summary>システムディスク（最初に接続された仮想ハードディスク）のパス</summary>
+        internal string VirtualSystemDiskPath
+        {
+            get { return vmDiskList.Count > 0 ? vmDiskList[0].info.Path : null; }
+        }
+
         internal List<VMDisk> VMOpticalDriveList
         {
             get { return vmOpticalDriveList; }

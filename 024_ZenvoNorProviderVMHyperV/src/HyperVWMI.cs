@@ -20,6 +20,10 @@ namespace ZenvoNor.Provider.VM.HyperV {
 		/// <summary>
 		/// HyperVのWMIアクセス用ユーティリティをRaw経由でアクセスするため、HyperVProvider専用のシングルトンです。
 		/// </summary>
+		/// <summary>EnabledState of a resource allocation (Ethernet connection): enabled / disabled.</summary>
+		internal const ushort ENABLEDSTATE_ENABLE = STATE_ENABLED;
+		internal const ushort ENABLEDSTATE_DISABLE = STATE_DISABLED;
+
 		private static HyperVWMI instance = new HyperVWMI();
 
 		/// <summary>

@@ -1271,6 +1271,18 @@ namespace ZenvoNor.Provider.VM.HyperV
         #endregion
 
         #region WMI atrribute (any type)
+        /// <summary>
+        /// GetValue と同じだが、プロパティが NULL のときは null を返す。
+        /// </summary>
+        internal static T? GetNullableValue<T>(ManagementBaseObject mo, String PropertyName) where T : struct
+        {
+            if (mo == null || String.IsNullOrEmpty(PropertyName) || mo[PropertyName] == null)
+            {
+                return null;
+            }
+            return (T)mo[PropertyName];
+        }
+
         internal static T GetValue<T>(ManagementBaseObject mo, String PropertyName) where T : struct
         {
             if (mo != null && !String.IsNullOrEmpty(PropertyName))
@@ -1391,7 +1403,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 return false;
             }
 
-            Encoding asciiEncoding = Encoding.ASCII;
+            System.Text.Encoding asciiEncoding = System.Text.Encoding.ASCII;
             Decoder asciiDecoder = asciiEncoding.GetDecoder();
             // Each byte maps to one ASCII char; bytes above 0x7F become replacement characters,
             // which cannot match the keyword, so only plain ASCII text in the footer counts.
@@ -1434,7 +1446,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 return false;
             }
 
-            Encoding asciiEncoding = Encoding.ASCII;
+            System.Text.Encoding asciiEncoding = System.Text.Encoding.ASCII;
             Decoder asciiDecoder = asciiEncoding.GetDecoder();
             asciiDecoder.GetChars(headerBytes, 0, KEYWORD_VHDX_FILE.Length, headerChars, 0);
             string readHeaderKeywords = String.Join("", headerChars);

@@ -6,6 +6,8 @@ using System.Management;
 using System.IO;
 namespace ZenvoNor.Provider.VM.HyperV
 {
+    using static HyperVWMI;
+
     /// <summary>
     /// This class wraps the v2 Hyper-V WMI services. Each call returns the service's return value
     /// and, where the service hands one back, a job for asynchronous completion.
