@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Management;
+using System.Xml.Linq;
 
 using ZenvoNor.Model;
 
@@ -48,6 +49,8 @@ namespace ZenvoNor.Provider.VM.HyperV
         private ulong memoryLimit;
         private ulong memoryReservation;
         private ulong maxMemoryBlocksPerNumaNode;
+        private Dictionary<string, string> kvp = new Dictionary<string, string>();
+        private List<VMService> servicesList = new List<VMService>();
         #endregion
 
         #region Constructors
@@ -146,6 +149,12 @@ namespace ZenvoNor.Provider.VM.HyperV
             get { return vmDiskList; }
         }
 
+        /// <summary>システムディスク（最初に接続された仮想ハードディスク）のパス</summary>
+        internal string VirtualSystemDiskPath
+        {
+            get { return vmDiskList.Count > 0 ? vmDiskList[0].info.Path : null; }
+        }
+
         internal List<VMDisk> VMOpticalDriveList
         {
             get { return vmOpticalDriveList; }
@@ -238,6 +247,36 @@ namespace ZenvoNor.Provider.VM.HyperV
         internal ulong MaxMemoryBlocksPerNumaNode
         {
             get { return maxMemoryBlocksPerNumaNode; }
+        }
+
+        /// <summary>ゲスト OS が KVP で報告した IPv4 アドレスのうち先頭のもの（報告がなければ null）</summary>
+        internal string PriorityIP
+        {
+            get
+            {
+                string[] addresses = IPAddresses;
+                return addresses.Length > 0 ? addresses[0] : null;
+            }
+        }
+
+        /// <summary>ゲスト OS が KVP で報告した IPv4 アドレス</summary>
+        internal string[] IPAddresses
+        {
+            get
+            {
+                string value;
+                if (!kvp.TryGetValue(KVP_NETWORK_ADDRESS_IPV4, out value) || string.IsNullOrEmpty(value))
+                {
+                    return new string[0];
+                }
+                return value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            }
+        }
+
+        /// <summary>ゲスト OS のサービス一覧（HyperVUtility が読み込みます）</summary>
+        internal List<VMService> ServicesList
+        {
+            get { return servicesList; }
         }
 
         public int MemorySize
@@ -333,6 +372,11 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
             }
 
+            if ((r & RequiredVMInfo.Disk) == RequiredVMInfo.Disk)
+            {
+                UpdateDisk();
+            }
+
             if ((r & RequiredVMInfo.NIC) == RequiredVMInfo.NIC)
             {
                 this.syntheticNICList = GetSyntheticEthernet();
@@ -368,6 +412,62 @@ namespace ZenvoNor.Provider.VM.HyperV
         private static Guid ToGuid(string s)
         {
             return string.IsNullOrEmpty(s) ? Guid.Empty : new Guid(s);
+        }
+        #endregion
+
+        #region Guest (KVP, heartbeat)
+        private const string KVP_OS_NAME = "OSName";
+        private const string KVP_OS_VERSION = "OSVersion";
+        private const string KVP_NETWORK_ADDRESS_IPV4 = "NetworkAddressIPv4";
+
+        /// <summary>
+        /// Msvm_KvpExchangeComponent.GuestIntrinsicExchangeItems（Msvm_KvpExchangeDataItem の XML）を読み込みます。
+        /// </summary>
+        internal void SetKVP(string[] items)
+        {
+            foreach (string item in items)
+            {
+                try
+                {
+                    XElement instance = XElement.Parse(item);
+                    string itemName = null;
+                    string data = null;
+                    foreach (XElement property in instance.Elements("PROPERTY"))
+                    {
+                        string propertyName = (string)property.Attribute("NAME");
+                        string value = (string)property.Element("VALUE");
+                        if (propertyName == "Name")
+                        {
+                            itemName = value;
+                        }
+                        else if (propertyName == "Data")
+                        {
+                            data = value;
+                        }
+                    }
+                    if (itemName != null)
+                    {
+                        kvp[itemName] = data;
+                    }
+                }
+                catch (System.Xml.XmlException e)
+                {
+                    HyperVOperation.Debug.Log("Invalid KVP item of {0}: {1}", elementName, e.Message);
+                }
+            }
+            kvp.TryGetValue(KVP_OS_NAME, out osName);
+            kvp.TryGetValue(KVP_OS_VERSION, out osVersion);
+        }
+
+        internal void SetHeartbeatStatus(ushort status)
+        {
+            this.heartbeat = status;
+        }
+
+        /// <summary>ゲスト OS が Windows か（KVP の OSName による）</summary>
+        internal bool IsWindowsVM()
+        {
+            return osName != null && osName.IndexOf("Windows", StringComparison.OrdinalIgnoreCase) >= 0;
         }
         #endregion
 
@@ -512,6 +612,40 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             return scope.IsLaterWS2012R2 ? HyperVWMIV2.DestroySnapshotTree(scope, root, out job) : HyperVWMI.RemoveSnapshotTree(scope, root, out job);
         }
+
+        /// <summary>
+        /// 作成したスナップショットに名前と説明を設定します。
+        /// </summary>
+        internal uint ModifySnapshot(ManagementPath snapshotPath, Snapshot snapshot, out HyperVJob job)
+        {
+            using (ManagementObject sd = new ManagementObject(scope.Scope, snapshotPath, null))
+            {
+                sd.Get();
+                sd[PROPERTY_ELEMENT_NAME] = snapshot.Name;
+                if (snapshot.Description != null)
+                {
+                    sd[PROPERTY_NOTES] = scope.IsLaterWS2012R2 ? (object)new string[] { snapshot.Description } : snapshot.Description;
+                }
+                return scope.IsLaterWS2012R2 ? HyperVWMIV2.ModifySystemSettings(scope, sd, out job) : HyperVWMI.ModifyVirtualSystem(scope, csPath, sd, out job);
+            }
+        }
+
+        /// <summary>スナップショットの InstanceID の一覧を返します。</summary>
+        internal string[] GetSnapshotsInstanceID()
+        {
+            List<string> ids = new List<string>();
+            using (ManagementObjectCollection snapshots = GetSnapshots())
+            {
+                foreach (ManagementObject snapshot in snapshots)
+                {
+                    using (snapshot)
+                    {
+                        ids.Add(GetString(snapshot, PROPERTY_INSTANCEID));
+                    }
+                }
+            }
+            return ids.ToArray();
+        }
         #endregion
 
         #region Resources
@@ -639,6 +773,116 @@ namespace ZenvoNor.Provider.VM.HyperV
             return ret;
         }
 
+        /// <summary>
+        /// 収集時に、ホストから一括取得したこの仮想マシンのリソース（RASD）を 1 つ反映します。
+        /// プロセッサ・メモリは設定値、ネットワークアダプタは一覧、仮想ハードディスク・DVD はディスク一覧に入れます。
+        /// </summary>
+        internal void SetResource(ManagementObject rasd, RequiredVMInfo r, NetInfo ni)
+        {
+            string subType = GetString(rasd, PROPERTY_RESOURCE_SUB_TYPE);
+            switch (subType)
+            {
+                case RESOURCE_SUBTYPE_PROCESSOR:
+                case RESOURCE_SUBTYPE_PROCESSOR_V2:
+                    if ((r & RequiredVMInfo.CPU) == RequiredVMInfo.CPU)
+                    {
+                        this.processorVirtualQuantity = GetValue<ulong>(rasd, PROPERTY_VIRTUALQUANTITY);
+                        this.processorWeight = GetValue<uint>(rasd, PROPERTY_WEIGHT);
+                        this.processorLimit = GetValue<ulong>(rasd, PROPERTY_LIMIT);
+                        this.processorReservation = GetValue<ulong>(rasd, PROPERTY_RESERVATION);
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_MEMORY:
+                case RESOURCE_SUBTYPE_MEMORY_V2:
+                    if ((r & RequiredVMInfo.Memory) == RequiredVMInfo.Memory)
+                    {
+                        this.memoryVirtualQuantity = GetValue<ulong>(rasd, PROPERTY_VIRTUALQUANTITY);
+                        this.memorySize = (int)this.memoryVirtualQuantity;
+                        this.memoryWeight = GetValue<uint>(rasd, PROPERTY_WEIGHT);
+                        this.memoryLimit = GetValue<ulong>(rasd, PROPERTY_LIMIT);
+                        this.memoryReservation = GetValue<ulong>(rasd, PROPERTY_RESERVATION);
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_SYNTHETIC_NIC:
+                case RESOURCE_SUBTYPE_SYNTHETIC_NIC_V2:
+                    if ((r & RequiredVMInfo.NIC) == RequiredVMInfo.NIC)
+                    {
+                        syntheticNICList.Add(new ManagementObject(scope.Scope, rasd.Path, null));
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_EMULATED_NIC:
+                case RESOURCE_SUBTYPE_EMULATED_NIC_V2:
+                    if ((r & RequiredVMInfo.NIC) == RequiredVMInfo.NIC)
+                    {
+                        emulatedNICList.Add(new ManagementObject(scope.Scope, rasd.Path, null));
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_VIRTUAL_HARDDISK:
+                case RESOURCE_SUBTYPE_VIRTUAL_HARDDISK_V2:
+                    if ((r & RequiredVMInfo.Disk) == RequiredVMInfo.Disk)
+                    {
+                        vmDiskList.Add(ToVMDisk(rasd));
+                    }
+                    break;
+                case RESOURCE_SUBTYPE_DVD_DISK:
+                case RESOURCE_SUBTYPE_DVD_DISK_V2:
+                    if ((r & RequiredVMInfo.Disk) == RequiredVMInfo.Disk)
+                    {
+                        vmOpticalDriveList.Add(ToVMDisk(rasd));
+                    }
+                    break;
+            }
+        }
+
+        private VMDisk ToVMDisk(ManagementObject rasd)
+        {
+            VMDisk disk = new VMDisk();
+            disk.ResourceType = GetValue<ushort>(rasd, PROPERTY_RESOURCE_TYPE);
+            disk.Name = GetString(rasd, PROPERTY_RESOURCE_SUB_TYPE);
+            string[] hostResource = rasd[scope.IsLaterWS2012R2 ? PROPERTY_HOSTRESOURCE : "Connection"] as string[];
+            if (hostResource != null && hostResource.Length > 0)
+            {
+                disk.info.Path = hostResource[0];
+            }
+            disk.info.DataStoreHost = scope.Hostname;
+            return disk;
+        }
+
+        /// <summary>仮想ハードディスクのファイルサイズの合計（バイト）</summary>
+        internal ulong GetTotleDiskSize()
+        {
+            ulong total = 0;
+            foreach (VMDisk disk in vmDiskList)
+            {
+                total += disk.info.FileSize + disk.GetAllDiffSize();
+            }
+            return total;
+        }
+
+        /// <summary>ディスクの一覧を読み直します。</summary>
+        internal void UpdateDisk()
+        {
+            vmDiskList = new List<VMDisk>();
+            vmOpticalDriveList = new List<VMDisk>();
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            using (ManagementObjectCollection resources = HyperVWMI.GetResources(scope, sd.Path))
+            {
+                foreach (ManagementObject rasd in resources)
+                {
+                    using (rasd)
+                    {
+                        SetResource(rasd, RequiredVMInfo.Disk, null);
+                    }
+                }
+            }
+        }
+
+        /// <summary>ネットワークアダプタの一覧を読み直します。</summary>
+        internal void UpdateNICInfo()
+        {
+            Update(RequiredVMInfo.NIC);
+        }
+
         internal uint AddResource(ManagementObject resource, out HyperVJob job)
         {
             ManagementPath resourcePath;
@@ -758,6 +1002,57 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             return scope.IsLaterWS2012R2 && info != null && info.Path != null
                 && info.Path.EndsWith(".vhds", StringComparison.OrdinalIgnoreCase);
+        }
+        #endregion
+
+        #region Validation
+        /// <summary>メモリ上限の最大値（ホストのメモリ設定範囲）</summary>
+        internal ulong GetMemoryLimitMax()
+        {
+            return scope.MemoryData.LimitMax;
+        }
+
+        internal void ValidateMemorySize(ulong memory)
+        {
+            CheckRange(memory, scope.MemoryData.QuantityMin, scope.MemoryData.QuantityMax, Resources.MSG_INVALID_MEMORY_MIN, Resources.MSG_INVALID_MEMORY_MAX);
+        }
+
+        /// <summary>動的メモリの上限は起動メモリ以上、ホストの上限以下であること。</summary>
+        internal void ValidateMemoryLimit(ulong limit, ulong memory)
+        {
+            CheckRange(limit, Math.Max(memory, scope.MemoryData.LimitMin), GetMemoryLimitMax(), Resources.MSG_INVALID_MEMORY_LIMIT_MIN, Resources.MSG_INVALID_MEMORY_LIMIT_MAX);
+        }
+
+        internal void ValidateMemoryWeight(uint weight)
+        {
+            CheckRange(weight, scope.MemoryData.WeightMin, scope.MemoryData.WeightMax, Resources.MSG_INVALID_MEMORY_WEIGHT_ERROR, Resources.MSG_INVALID_MEMORY_WEIGHT_ERROR);
+        }
+
+        /// <summary>動的メモリの最小値はホストの最小値以上、起動メモリ・上限以下であること。</summary>
+        internal void ValidateMemoryReservation(ulong reservation, ulong memory, ulong limit)
+        {
+            CheckRange(reservation, scope.MemoryData.ReservationMin, Math.Min(memory, limit), Resources.MSG_INVALID_MEMORY_RESERVATION_ERROR, Resources.MSG_INVALID_MEMORY_RESERVATION_ERROR);
+        }
+
+        internal void ValidateProcessorParameters(ulong quantity, uint weight, ulong limit, ulong reservation)
+        {
+            ProcessorMemorySettingDataInfo p = scope.ProcessorData;
+            CheckRange(quantity, p.QuantityMin, p.QuantityMax, Resources.MSG_INVALID_PROC_NUM, Resources.MSG_INVALID_PROC_NUM);
+            CheckRange(weight, p.WeightMin, p.WeightMax, Resources.MSG_INVALID_PROC_WEIGHT, Resources.MSG_INVALID_PROC_WEIGHT);
+            CheckRange(limit, p.LimitMin, p.LimitMax, Resources.MSG_INVALID_PROC_LIMIT, Resources.MSG_INVALID_PROC_LIMIT);
+            CheckRange(reservation, p.ReservationMin, Math.Min(p.ReservationMax, limit), Resources.MSG_INVALID_PROC_RESERVATION, Resources.MSG_INVALID_PROC_RESERVATION);
+        }
+
+        private static void CheckRange(ulong value, ulong min, ulong max, string belowMessage, string aboveMessage)
+        {
+            if (value < min)
+            {
+                throw new OperationException(string.Format(belowMessage, value, min, max));
+            }
+            if (value > max)
+            {
+                throw new OperationException(string.Format(aboveMessage, value, min, max));
+            }
         }
         #endregion
 
