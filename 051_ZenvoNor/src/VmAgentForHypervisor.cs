@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor.Model;
-using ZenvoNor.ResourceAccessor;
 
 namespace ZenvoNor
 {
