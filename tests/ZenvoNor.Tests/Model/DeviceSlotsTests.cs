@@ -17,6 +17,5 @@ namespace ZenvoNor.Tests.Model
             Assert.Equal(0, slot.BusNumber);
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 8, 9, 10, 11, 12, 13, 14, 15 }, slot.SupportedNumbers);
         }
-
     }
 }
