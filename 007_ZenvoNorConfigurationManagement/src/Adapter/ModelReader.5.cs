@@ -3,8 +3,6 @@ using System.Text;
 using System.Data.SqlClient;
 using System.Net;
 using ZenvoNor.Model;
-using ZenvoNor.Common;
-using ZenvoNor.Common.Resources;
 using ExtendedParameter = ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter
