@@ -31,7 +31,7 @@ namespace ZenvoNor.DataAccess
                     ZenvoNor.Model.ModelBase model = this.ModelObject as ZenvoNor.Model.ModelBase;
                     if (model != null)
                     {
-                        return string.Format(CultureInfo.CurrentCulture, "{0}({1})", model.Name, model.ElementId);
+                        return string.Format(CultureInfo.CurrentCulture, "{0}({1})", model.GetType().Name, model.ElementId);
                     }
                     return this.ModelObject == null ? string.Empty : this.ModelObject.ToString();
                 }
