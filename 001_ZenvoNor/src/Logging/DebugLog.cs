@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
+using System.Reflection;
 using System.IO;
 using System.Threading;
 
@@ -19,17 +22,22 @@ namespace ZenvoNor
     /// size come from HKLM\SOFTWARE\CALTETIX\PVM\LOG (DLogPath, DLogLevel, DLogSize); without them
     /// the log is written to a "log" folder beside the program.
     /// </summary>
-    public class DebugLog
+    public class DebugLog : IDisposable
     {
         private const int DefaultMaxLogSize = 10 * 1024 * 1024;
         private const int MaxBackups = 5;
 
         private static readonly object sync = new object();
 
+        /// <summary>How many open DebugLogs write each file; the last Dispose closes it.</summary>
+        private static readonly Dictionary<string, int> useCount = new Dictionary<string, int>();
+
         private readonly ProcID procId;
         private readonly string name;
         private readonly ILogger logger;
         private readonly RollingFileAppender appender;
+        private readonly string path;
+        private bool disposed;
         private int maxLogSize = DefaultMaxLogSize;
 
         public DebugLog(PvmLog_RegInfo regInfo, ProcID procId, string fileName)
@@ -76,34 +84,44 @@ namespace ZenvoNor
             {
                 fileName = procId + "%d.log";
             }
-            string path = Path.Combine(folder, fileName.Replace("%d", string.Empty));
+            path = Path.Combine(folder, fileName.Replace("%d", string.Empty));
 
             lock (sync)
             {
-                Hierarchy hierarchy = (Hierarchy)LogManager.GetRepository(typeof(DebugLog).Assembly);
-                Logger log = (Logger)hierarchy.GetLogger("ZenvoNor.DebugLog." + Path.GetFileName(path));
-                appender = FindAppender(log, path);
-                if (appender == null)
+                try
                 {
-                    PatternLayout layout = new PatternLayout("%message%newline");
-                    layout.ActivateOptions();
-                    appender = new RollingFileAppender();
-                    appender.Name = path;
-                    appender.File = path;
-                    appender.AppendToFile = true;
-                    appender.RollingStyle = RollingFileAppender.RollingMode.Size;
-                    appender.MaxSizeRollBackups = MaxBackups;
-                    appender.MaximumFileSize = maxLogSize.ToString(CultureInfo.InvariantCulture);
-                    appender.StaticLogFileName = true;
-                    appender.LockingModel = new FileAppender.MinimalLock();
-                    appender.Layout = layout;
-                    appender.ActivateOptions();
-                    log.AddAppender(appender);
-                    log.Additivity = false;
-                    log.Level = Level.All;
-                    hierarchy.Configured = true;
+                    Hierarchy hierarchy = (Hierarchy)LogManager.GetRepository(typeof(DebugLog).Assembly);
+                    Logger log = (Logger)hierarchy.GetLogger("ZenvoNor.DebugLog." + Path.GetFileName(path));
+                    appender = FindAppender(log, path);
+                    if (appender == null)
+                    {
+                        PatternLayout layout = new PatternLayout("%message%newline");
+                        layout.ActivateOptions();
+                        appender = new RollingFileAppender();
+                        appender.Name = path;
+                        appender.File = path;
+                        appender.AppendToFile = true;
+                        appender.RollingStyle = RollingFileAppender.RollingMode.Size;
+                        appender.MaxSizeRollBackups = MaxBackups;
+                        appender.MaximumFileSize = maxLogSize.ToString(CultureInfo.InvariantCulture);
+                        appender.StaticLogFileName = true;
+                        appender.LockingModel = new FileAppender.MinimalLock();
+                        appender.Layout = layout;
+                        appender.ActivateOptions();
+                        log.AddAppender(appender);
+                        log.Additivity = false;
+                        log.Level = Level.All;
+                        hierarchy.Configured = true;
+                    }
+                    logger = log;
                 }
-                logger = log;
+                catch (Exception e)
+                {
+                    throw new PvmLogException("The debug log " + path + " cannot be opened.", e);
+                }
+                int count;
+                useCount.TryGetValue(path, out count);
+                useCount[path] = count + 1;
             }
         }
 
@@ -127,7 +145,7 @@ namespace ZenvoNor
         /// </summary>
         public void PutDebugLog(string className, DLevel level, bool isIncludeTime, string logFormat, params object[] logParam)
         {
-            if (level > DebugLogLevel)
+            if (disposed || level > DebugLogLevel)
             {
                 return;
             }
@@ -160,6 +178,57 @@ namespace ZenvoNor
         public void PutDebugLog(string className, LogLevel level, bool isIncludeTime, string logFormat, params object[] logParam)
         {
             PutDebugLog(className, ToDLevel(level), isIncludeTime, logFormat, logParam);
+        }
+
+        /// <summary>
+        /// Name of the method depth frames up from this call: 1 is the method calling
+        /// GetMethodName, 2 (the default) the one that called that method.
+        /// </summary>
+        public string GetMethodName(int depth = 2)
+        {
+            MethodBase method = new StackFrame(depth).GetMethod();
+            return method == null ? string.Empty : method.Name;
+        }
+
+        /// <summary>Closes this log; its file is closed when no other DebugLog writes it.</summary>
+        public void Dispose()
+        {
+            lock (sync)
+            {
+                if (disposed)
+                {
+                    return;
+                }
+                disposed = true;
+                int count;
+                useCount.TryGetValue(path, out count);
+                if (count > 1)
+                {
+                    useCount[path] = count - 1;
+                    return;
+                }
+                useCount.Remove(path);
+                Logger log = logger as Logger;
+                if (log != null)
+                {
+                    log.RemoveAppender(appender);
+                }
+                appender.Close();
+            }
+        }
+
+        /// <summary>
+        /// Ends logging for the process (the service's last call): every debug log file is flushed
+        /// and closed. A DebugLog made afterwards opens its file again.
+        /// </summary>
+        public void DoLogShutdown()
+        {
+            lock (sync)
+            {
+                LogManager.GetRepository(typeof(DebugLog).Assembly).Shutdown();
+                useCount.Clear();
+                disposed = true;
+            }
         }
 
         internal static DLevel ToDLevel(LogLevel level)
