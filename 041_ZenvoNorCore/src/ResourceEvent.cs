@@ -427,7 +427,7 @@ namespace ZenvoNor.Core
 
             // The number comes from the shared ManagementLog counter for the Resource history
             // type, the same sequence that log entries use.
-            eventNumber = ManagementLog.AssignEventNumber(EventHistoryNumberType.Resource);
+            eventNumber = ManagementLog.AssignEventNumber(EventHistoryNumberType.ResourceEvent);
         }
 
         //
