@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.VMS.Xen;
 using CookComputing.XmlRpc;
 using System.Net;
 using XenAPI;

@@ -1,7 +1,6 @@
 using System;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.Xen.Properties;
 using XenAPI;
 
 namespace ZenvoNor.Provider.VM.Xen

@@ -7,7 +7,6 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using XenAPI;
 using System.Threading;
-using ZenvoNor.Provider.VM.Xen.Dao;
 
 namespace ZenvoNor.Provider.VM.Xen
 {

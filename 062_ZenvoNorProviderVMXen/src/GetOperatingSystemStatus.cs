@@ -2,7 +2,6 @@ using System;
 using ZenvoNor.Provider;
 using ZenvoNor.Model;
 using ZenvoNor;
-using ZenvoNor.Provider.VM.Xen.Dao;
 
 namespace ZenvoNor.Provider.VM.Xen
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using SystemProvisioning;
 using XenAPI;
 
 namespace ZenvoNor.Provider.VM.Xen

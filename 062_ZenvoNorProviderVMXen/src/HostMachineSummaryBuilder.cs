@@ -127,9 +127,9 @@ namespace ZenvoNor.Provider.VM.Xen
 
         }
 
-        protected override Storage[] GetStoragesImpl()
+        protected override Model.Storage[] GetStoragesImpl()
         {
-            List<Storage> infoList = new List<Storage>();
+            List<Model.Storage> infoList = new List<Model.Storage>();
             List<XenAPI.SR> srs = Factory.SR.GetApiListOnlyDisk(host);
             foreach (XenAPI.SR sr in srs)
             {
@@ -138,7 +138,7 @@ namespace ZenvoNor.Provider.VM.Xen
                     continue;
                 }
 
-                Storage info = new Storage();
+                Model.Storage info = new Model.Storage();
                 info.Name = sr.name_label;
 
                 info.DiskType = DiskType.SR;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.VMS.Xen;
 using ZenvoNor.Provider.VM.Xen;
 using XenAPI;
 using System.Threading;

@@ -4,12 +4,8 @@ using ZenvoNor.Provider.VM.Xen;
 using Resources = ZenvoNor.Xen.Resources.StrResources;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor;
-using PVMProvider.DAO;
-using PVMProvider.Common;
 using ZenvoNor.Provider;
 using ZenvoNor.Model;
-using ManagerEVT;
-using ZenvoNor.Xen.MPC.Model;
 
 
 namespace ZenvoNor.Provider.VM.Xen

@@ -18,22 +18,22 @@ namespace ZenvoNor.Provider.VM.Xen
 
 
 		// Method
-		internal virtual Network GetApi(XenRef<Network> reference)
+		internal virtual XenAPI.Network GetApi(XenRef<XenAPI.Network> reference)
 		{
-			return this.GetApi(Network.get_record, reference);
+			return this.GetApi(XenAPI.Network.get_record, reference);
 		}
 
-		internal Network GetApi(string uuid)
+		internal XenAPI.Network GetApi(string uuid)
 		{
 			return GetApi(GetReference(uuid));
 		}
 
-		internal virtual XenRef<Network> GetReference(string uuid)
+		internal virtual XenRef<XenAPI.Network> GetReference(string uuid)
 		{
-			return this.GetReference(Network.get_by_uuid, uuid);
+			return this.GetReference(XenAPI.Network.get_by_uuid, uuid);
 		}
 
-		internal XenRef<Network> GetReference(Network api)
+		internal XenRef<XenAPI.Network> GetReference(XenAPI.Network api)
 		{
 			if (api != null)
 			{
@@ -42,7 +42,7 @@ namespace ZenvoNor.Provider.VM.Xen
 			return null;
 		}
 
-		private Network GetApi(PIF pif)
+		private XenAPI.Network GetApi(PIF pif)
 		{
 			return GetApi(pif.network);
 		}
@@ -54,15 +54,15 @@ namespace ZenvoNor.Provider.VM.Xen
         /// </summary>
         /// <param name="api">指定されたホストオブジェクト</param>
         /// <returns>ネットワークAPIリスト</returns>
-		internal List<Network> GetApiList(Host api)
+		internal List<XenAPI.Network> GetApiList(Host api)
 		{
-			List<Network> retList = new List<Network>();
+			List<XenAPI.Network> retList = new List<XenAPI.Network>();
 
 			// Networks are reached only through the host's PIFs, so a host with no PIFs gives an
 			// empty list.
 			foreach(PIF pif in Factory.PIF.GetApiList(api))
 			{
-				Network network = GetApi(pif);
+				XenAPI.Network network = GetApi(pif);
 				if(network == null)
 				{
 					// A PIF whose network cannot be fetched is logged and skipped, and the rest of
@@ -86,9 +86,9 @@ namespace ZenvoNor.Provider.VM.Xen
         /// ネットワークオブジェクトリストを取得します
         /// </summary>
         /// <returns>ネットワークAPIリスト</returns>
-		internal List<Network> GetApiList()
+		internal List<XenAPI.Network> GetApiList()
 		{
-            return this.GetAllApi<Network>(Network.get_all_records);
+            return this.GetAllApi<XenAPI.Network>(XenAPI.Network.get_all_records);
 		}
 
 	}

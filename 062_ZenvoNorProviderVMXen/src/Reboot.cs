@@ -3,11 +3,8 @@ using System.Net;
 using System.Threading;
 
 using CookComputing.XmlRpc;
-using Caltetix.ProvisioningDB;
 using ZenvoNor;
-using ZenvoNor.Exceptions;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.Util;
 using ZenvoNor.Provider.VM.Xen;
 using XenAPI;
 

@@ -3,9 +3,7 @@ using System.Net;
 using System.Threading;
 
 using CookComputing.XmlRpc;
-using Caltetix.ProvisioningDB;
 using ZenvoNor;
-using ZenvoNor.Exceptions;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM.Xen;
 using XenAPI;

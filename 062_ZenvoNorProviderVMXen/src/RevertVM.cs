@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 
 using ZenvoNor.Model;
-using SystemProvisioning;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Xen;
 using XenAPI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using ZenvoNor.Common;
 using ZenvoNor.Provider.VM.Xen;
 using XenAPI;
 
@@ -79,7 +78,7 @@ namespace ZenvoNor.Provider.VM.Xen
 		/// </summary>
 		/// <param name="vmRef">VM</param>
 		/// <returns>ストレージ</returns>
-		private List<SR> GetApiListOnlyDiskForShared(XenRef<VM> vmRef)
+		private List<SR> GetApiListOnlyDiskForShared(XenRef<XenAPI.VM> vmRef)
 		{
 			return GetApiList(vmRef, delegate(SR api)
 			{
@@ -93,7 +92,7 @@ namespace ZenvoNor.Provider.VM.Xen
 		/// </summary>
 		/// <param name="vmRef">VM</param>
 		/// <returns>ストレージ</returns>
-		private List<SR> GetApiListOnlyDiskForNotShared(XenRef<VM> vmRef)
+		private List<SR> GetApiListOnlyDiskForNotShared(XenRef<XenAPI.VM> vmRef)
 		{
 			return GetApiList(vmRef, delegate(SR api)
 			{
@@ -163,7 +162,7 @@ namespace ZenvoNor.Provider.VM.Xen
 		/// <param name="vmRef"></param>
 		/// <param name="condition"></param>
 		/// <returns></returns>
-		private List<SR> GetApiList(XenRef<VM> vmRef, GetCondition condition)
+		private List<SR> GetApiList(XenRef<XenAPI.VM> vmRef, GetCondition condition)
 		{
 			List<SR> srs = new List<SR>();
 			// Starts from the SRs holding the VM's disks, which already have ISO SRs and repeats
@@ -259,7 +258,7 @@ namespace ZenvoNor.Provider.VM.Xen
 			return GetApiListOnlyDisk(list);
 		}
 
-		internal List<SR> GetApiListOnlyDisk(VM api)
+		internal List<SR> GetApiListOnlyDisk(XenAPI.VM api)
 		{
 			List<XenRef<SR>> list = new List<XenRef<SR>>();
 			// Null VBDs, VBDs without a VDI reference and VDIs that cannot be fetched are skipped,
@@ -289,7 +288,7 @@ namespace ZenvoNor.Provider.VM.Xen
 			return GetApiListOnlyDisk(list);
 		}
 
-		internal List<SR> GetApiListOnlyDisk(XenRef<VM> reference)
+		internal List<SR> GetApiListOnlyDisk(XenRef<XenAPI.VM> reference)
 		{
 			return GetApiListOnlyDisk(Factory.VM.GetApi(reference));
 		}
@@ -354,7 +353,7 @@ namespace ZenvoNor.Provider.VM.Xen
 		/// <param name="host"></param>
 		/// <param name="reference"></param>
 		/// <returns></returns>
-		internal SR GetApiMaxEmpty(Host host, XenRef<VM> reference)
+		internal SR GetApiMaxEmpty(Host host, XenRef<XenAPI.VM> reference)
 		{
 			// 選択したホストが利用可能な全ストレージを取得
 			List<SR> hostList = Factory.SR.GetApiListOnlyDisk(host);
@@ -572,7 +571,7 @@ namespace ZenvoNor.Provider.VM.Xen
             return false;
         }
 
-        internal XenRef<SR> GetSrReferenceByVmSystemDisk(VM vm)
+        internal XenRef<SR> GetSrReferenceByVmSystemDisk(XenAPI.VM vm)
         {
             if (null == vm)
             {

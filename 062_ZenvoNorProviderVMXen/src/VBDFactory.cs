@@ -48,7 +48,7 @@ namespace ZenvoNor.Provider.VM.Xen
 		/// </summary>
 		/// <param name="api"></param>
 		/// <returns></returns>
-		internal List<VBD> GetApiListOnlyDisk(VM api)
+		internal List<VBD> GetApiListOnlyDisk(XenAPI.VM api)
 		{
 			List<VBD> disks = new List<VBD>();
 			foreach (XenRef<VBD> reference in api.VBDs)
@@ -77,7 +77,7 @@ namespace ZenvoNor.Provider.VM.Xen
 		/// </summary>
 		/// <param name="api"></param>
 		/// <returns></returns>
-		internal VBD GetApiOnlySystemDisk( VM api)
+		internal VBD GetApiOnlySystemDisk( XenAPI.VM api)
 		{
 			// 一つのものしか取れない
 			List<VBD> disks = GetApiListOnlyDisk(api);
@@ -101,7 +101,7 @@ namespace ZenvoNor.Provider.VM.Xen
 		/// <param name="vdiReference"></param>
 		/// <param name="device"></param>
 		/// <returns></returns>
-		internal VBD CreateVBD(XenRef<VM> vmReference, XenRef<VDI> vdiReference, string device)
+		internal VBD CreateVBD(XenRef<XenAPI.VM> vmReference, XenRef<VDI> vdiReference, string device)
 		{
 			// Nothing is created on the server here; the caller has to send the returned record.
 			VBD newDisk = new VBD();
@@ -124,7 +124,7 @@ namespace ZenvoNor.Provider.VM.Xen
         /// <param name="vm">VM</param>
         /// <param name="disk">検索対象のVDI</param>
         /// <returns>発見したVBD(見つからない時はNULL)</returns>
-        internal VBD GetApi(VM vm, VDI disk)
+        internal VBD GetApi(XenAPI.VM vm, VDI disk)
         {
             // A null VM or disk gives null with no lookup.
             if (null == vm || null == disk)

@@ -264,9 +264,9 @@ namespace ZenvoNor.Provider.VM.Xen
             return (ret);
         }
 
-        protected override Storage[] GetStoragesImpl()
+        protected override Model.Storage[] GetStoragesImpl()
         {
-            List<Storage> infoList = new List<Storage>();
+            List<Model.Storage> infoList = new List<Model.Storage>();
             // Only disk VBDs are listed; entries whose VBD, VDI or SR cannot be resolved are
             // skipped silently.
             List<XenAPI.VBD> vbds = Factory.VBD.GetApiListOnlyDisk(target);
@@ -290,7 +290,7 @@ namespace ZenvoNor.Provider.VM.Xen
                     continue;
                 }
 
-                Storage info = new Storage();
+                Model.Storage info = new Model.Storage();
                 info.Name = string.Format("[{0}] {1}", sr.name_label, vdi.uuid);
                 // Bytes to MB; a value above int.MaxValue MB would overflow the cast.
                 info.Size = (int)(vdi.virtual_size / 1024 / 1024);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.Xen.Properties;
 using XenAPI;
 
 namespace ZenvoNor.Provider.VM.Xen

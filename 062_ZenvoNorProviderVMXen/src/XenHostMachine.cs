@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using ZenvoNor.Operation;
 using ZenvoNor.Model;
 using XenAPI;
 using ZenvoNor.Provider.VM.Xen;

@@ -1,7 +1,6 @@
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.Xen.Properties;
 
 namespace ZenvoNor.Provider.VM.Xen
 {

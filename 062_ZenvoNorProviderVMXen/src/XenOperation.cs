@@ -6,10 +6,8 @@ using System.Net.Sockets;
 using System.Security.Authentication;
 using System.Threading;
 using CookComputing.XmlRpc;
-using ZenvoNor.Agent;
 using ZenvoNor.Provider;
 using ZenvoNor.Model;
-using ZenvoNor.NicInfoUpdater;
 using XenAPI;
 
 namespace ZenvoNor.Provider.VM.Xen

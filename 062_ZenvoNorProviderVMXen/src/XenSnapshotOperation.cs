@@ -1,6 +1,5 @@
 using System;
 using XenAPI;
-using LogWrapper;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 

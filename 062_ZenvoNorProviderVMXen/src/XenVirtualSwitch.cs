@@ -11,7 +11,7 @@ namespace ZenvoNor.Provider.VM.Xen
         {
         }
 
-        internal static XenVirtualSwitch Convert(Session session, Network network)
+        internal static XenVirtualSwitch Convert(Session session, XenAPI.Network network)
         {
             Logger.TraceAll.Log("start");
 
@@ -20,7 +20,7 @@ namespace ZenvoNor.Provider.VM.Xen
             return Convert(factory, network);
         }
 
-        internal static XenVirtualSwitch Convert(ApiCache cache, Network network)
+        internal static XenVirtualSwitch Convert(ApiCache cache, XenAPI.Network network)
         {
             Logger.TraceAll.Log("start");
 
@@ -35,7 +35,7 @@ namespace ZenvoNor.Provider.VM.Xen
             }
         }
 
-        internal static XenVirtualSwitch Convert(XenApiFactory factory, Network network)
+        internal static XenVirtualSwitch Convert(XenApiFactory factory, XenAPI.Network network)
         {
             // DeviceVlan
             System.Collections.Generic.List<PIF> pifs = factory.PIF.GetApiList(network);
