@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using PV = ZenvoNor.Provider;
-using VimApi = Caltetix.VirtualizedInfrastructure.Client.VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

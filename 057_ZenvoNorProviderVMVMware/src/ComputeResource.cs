@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VimApi = Caltetix.VirtualizedInfrastructure.Client.VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

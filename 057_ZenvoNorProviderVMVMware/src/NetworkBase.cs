@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using VimApi = Caltetix.VirtualizedInfrastructure.Client.VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -9,6 +9,7 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.CustomizationIdentity;
 using System.Linq;
+using VimApi;
 using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.VM.VMware

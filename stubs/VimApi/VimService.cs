@@ -491,6 +491,13 @@ namespace VimApi {
         }
 
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("urn:vim25/5.5", RequestNamespace="urn:vim25", ResponseNamespace="urn:vim25", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [return: System.Xml.Serialization.XmlElementAttribute("returnval")]
+        public UserSession Login(ManagedObjectReference _this, string userName, string password, string locale) {
+            object[] results = this.Invoke("Login", new object[] {_this, userName, password, locale});
+            return ((UserSession)(results[0]));
+        }
+
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("urn:vim25/5.5", RequestNamespace="urn:vim25", ResponseNamespace="urn:vim25", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public void Logout(ManagedObjectReference _this) {
             this.Invoke("Logout", new object[] {_this});
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using ConfigurationManagement;
 using ZenvoNor.Provider.VM.VMware;
+using VimApi;
 using Model = ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
