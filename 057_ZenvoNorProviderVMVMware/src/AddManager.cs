@@ -1,5 +1,4 @@
 using System;
-using PVM.EventManage;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -1,9 +1,7 @@
 using VimApi;
 using ZenvoNor;
-using ZenvoNor.BladeLink;
 using ZenvoNor.Model;
 using System.Net;
-using Caltetix.PVM.LogWrapper;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

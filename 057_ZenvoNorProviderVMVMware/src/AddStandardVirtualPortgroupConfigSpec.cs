@@ -134,7 +134,7 @@ namespace ZenvoNor.Provider.VM.VMware
 		/// <summary>
 		/// From VMware.Execute.
 		/// </summary>
-		internal override VimApi.Task CreateTask()
+		internal override Task CreateTask()
 		{
 			// CreateTask returns null on both paths, so the caller gets no task to wait on.
 			if (this.duplicateHostPortgroup != null)

@@ -3,7 +3,6 @@ using ZenvoNor.Common;
 using VimApi;
 
 using ZenvoNor.Model;
-using ZenvoNor.Provider.Configuration;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

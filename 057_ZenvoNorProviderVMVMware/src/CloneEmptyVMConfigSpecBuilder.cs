@@ -7,16 +7,11 @@ using System.Net.Http;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.VM.VMware;
 using VimApi;
-using VMDK;
 using File = System.IO.File;
 using FileMode = System.IO.FileMode;
 using Trace = Caltetix.ClusterSystem.PVMLogWrapper.Trace;
 using Exception = System.Exception;
-using ZenvoNor.VM.VMware.VmImageDeploy;
-using DataAccess;
-using ProviderCommon;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using VimApi;
 
 using ZenvoNor.Model;
-using ZenvoNor.Provider.Configuration;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

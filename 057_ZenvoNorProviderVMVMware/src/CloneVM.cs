@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PVM.Foundation.Trace;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -1,7 +1,6 @@
 using System.Net;
 using ZenvoNor.Framework.Log;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.Vim25;
 using OperatingSystemStatus = ZenvoNor.OperatingSystemStatus;
 
 namespace ZenvoNor.Provider.VM.VMware

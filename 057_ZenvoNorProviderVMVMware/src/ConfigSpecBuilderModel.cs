@@ -1,5 +1,4 @@
 using System;
-using ZenvoNor.VM.VMware;
 using ZenvoNor.Provider;
 using VimApi;
 using ZenvoNor.Model;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using VimApi;
 using ZenvoNor;
 using ZenvoNor;
-using ZenvoNor.BladeLink;
 using ZenvoNor.Model;
 using System.Linq;
 using ZenvoNor.Provider;
-using ZenvoNor.Model.VMware.Update;
 using System.Web;
-using Caltetix.PVM.LogWrapper;
 namespace ZenvoNor.Provider.VM.VMware
 {
 	/// <summary>

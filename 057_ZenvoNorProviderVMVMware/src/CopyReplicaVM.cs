@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Util;
 using ZenvoNor.Provider;
 using VimApi;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Plugin;
 using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware
@@ -26,7 +25,7 @@ namespace ZenvoNor.Provider.VM.VMware
         protected VirtualMachine masterVM;
         protected HostSystem dstHost;
         protected HostSystem srcHost;
-        protected VimApi.Datastore ds;
+        protected Datastore ds;
 
         internal VirtualMachineConfigSpecBuilder builder;
         internal ConfigSpecBuilderModel[] macheneProfileModels;
@@ -734,11 +733,11 @@ namespace ZenvoNor.Provider.VM.VMware
         protected void CreateDstHostNetworkInfoObject(Connection conn)
         {
             ManagedObjectPack mop = new ManagedObjectPack(conn);
-            VimApi.DistributedVirtualSwitchBase[] vdsArray = VimApi.DistributedVirtualSwitchBase.FindAll(conn);
+            DistributedVirtualSwitchBase[] vdsArray = DistributedVirtualSwitchBase.FindAll(conn);
 
             Array.ForEach(vdsArray, mop.Add);
             #region LITHIUMADD MCUSTOM ADDITEM ADD
-            VimApi.DistributedVirtualPortgroup[] dvpgArray = VimApi.DistributedVirtualPortgroup.FindAll(conn);
+            DistributedVirtualPortgroup[] dvpgArray = DistributedVirtualPortgroup.FindAll(conn);
 
             Array.ForEach(dvpgArray, mop.Add);
             // All switches and portgroups are refreshed in one batch before the host reads them.

@@ -3,7 +3,6 @@ namespace ZenvoNor.Provider.VM.VMware
 	using System;
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
-	using Caltetix.WinVMPrv.VimApi;
 
 	/// <summary>
 	/// NFSデータストアを作成するオブジェクトをアクセスするクラス。

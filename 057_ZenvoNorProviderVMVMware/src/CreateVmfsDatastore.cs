@@ -4,7 +4,6 @@ namespace ZenvoNor.Provider.VM.VMware
 
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
-	using Caltetix.WinVMPrv.VimApi;
 
 	/// <summary>
 	/// VMFSデータストアを作成するオブジェクトをアクセスするクラス。

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.VMware.Shared;
 using VimApi;
 using System;
 using System.Web.Services.Configuration;

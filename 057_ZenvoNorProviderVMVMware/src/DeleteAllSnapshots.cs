@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using PluginBase.UnifiedVM.VMware;
 
 using VimApi;
 

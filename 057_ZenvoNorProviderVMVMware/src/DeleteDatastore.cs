@@ -5,7 +5,6 @@ namespace ZenvoNor.Provider.VM.VMware
 
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
-	using Caltetix.WinVMPrv.VimApi;
 
 	/// <summary>
 	/// データストアを削除するオブジェクトをアクセスするクラス。

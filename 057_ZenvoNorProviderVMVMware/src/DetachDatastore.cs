@@ -4,7 +4,6 @@ namespace ZenvoNor.Provider.VM.VMware
 
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
-	using Caltetix.WinVMPrv.VimApi;
 
 	/// <summary>
 	/// データストアを削除時の LUN 切り離しオブジェクトをアクセスするクラス。

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using VimApi;
 using ZenvoNor;
-using ZenvoNor.BladeLink;
 using ZenvoNor.Model;
 using System.Linq;
 using System.Collections;
 using ZenvoNor.Provider;
-using ZenvoNor.Model.VMware.Update;
 using System.Web;
-using Caltetix.PVM.LogWrapper;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

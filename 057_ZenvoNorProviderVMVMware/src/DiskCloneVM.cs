@@ -27,7 +27,7 @@ namespace ZenvoNor.Provider.VM.VMware
             this.sourceVM = SourceVM;
         }
 
-        protected override VimApi.VirtualMachine FindMasterVirtualMachine()
+        protected override VirtualMachine FindMasterVirtualMachine()
         {
             return EntityOperation.FindVirtualMachine(conn, SourceVM);
         }

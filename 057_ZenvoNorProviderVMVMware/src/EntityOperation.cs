@@ -6,7 +6,6 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.VirtualCenter;
 using VimApi;
 using ManagedEntityStatus = VimApi.ManagedEntityStatus;
 using NetworkProfile = ZenvoNor.Model.NetworkProfile;

@@ -4,7 +4,6 @@ using System.Linq;
 
 using ZenvoNor.Provider.VM.VMware;
 using VimApi;
-using ProviderCommon;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

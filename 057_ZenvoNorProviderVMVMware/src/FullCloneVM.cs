@@ -1,5 +1,4 @@
 using ZenvoNor;
-using ZenvoNor.Database;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using VimApi;

@@ -6,7 +6,6 @@ namespace ZenvoNor.Provider.VM.VMware
 
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
-	using Caltetix.WinVMPrv.VimApi;
 
 	/// <summary>
 	/// VMware ESX のデータストア情報取得を行うプロバイダクラスが使用するメソッドを定義する。

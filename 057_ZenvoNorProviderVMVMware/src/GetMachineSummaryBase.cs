@@ -5,7 +5,6 @@ using System.IO;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Util;
 using ZenvoNor.Provider;
 using VimApi;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using VimApi;
-using ProviderCommon;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -1,4 +1,3 @@
-using ZenvoNor.OpenApi;
 using System;
 using System.Collections.Generic;
 using System.Linq;

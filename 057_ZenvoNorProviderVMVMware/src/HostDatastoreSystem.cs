@@ -1,6 +1,5 @@
 using System;
 
-using ZenvoNor.Diagnostics;
 using ZenvoNor.Provider;
 using VimApi;
 

@@ -4,7 +4,6 @@ using System.Linq;
 
 using VimApi;
 using ZenvoNor.Provider.VM.VMware;
-using ProviderCommon;
 using ZenvoNor.Provider;
 using ZenvoNor.Common.ManagedObject;
 

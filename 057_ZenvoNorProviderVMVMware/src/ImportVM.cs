@@ -10,7 +10,6 @@ namespace ZenvoNor.Provider.VM.VMware
     using ZenvoNor.Model;
     using ZenvoNor.Ovf;
     using ZenvoNor.Provider;
-    using ZenvoNor.Provider.VM.Util;
     using Resource = ZenvoNor.Provider.VM.VMware.Resources.Resource;
 
     /// <summary>

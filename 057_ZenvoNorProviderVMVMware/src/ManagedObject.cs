@@ -1,7 +1,6 @@
 using System;
 
 
-using ZenvoNor.Diagnostics;
 
 namespace ZenvoNor.Provider.VM.VMware {
 	

@@ -1,5 +1,3 @@
-using Caltetix.Pvm.PhysicalResource;
-using ProviderCommon;
 using ZenvoNor.Common.Strings;
 using VimApi;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 
-using PluginBase.UnifiedVM.VMware;
 
 using VimApi;
 

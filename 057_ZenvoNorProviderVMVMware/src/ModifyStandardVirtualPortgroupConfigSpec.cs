@@ -89,7 +89,7 @@ namespace ZenvoNor.Provider.VM.VMware
 		/// <summary>
 		/// From VMware.Execute.
 		/// </summary>
-		internal override VimApi.Task CreateTask()
+		internal override Task CreateTask()
 		{
 			// This assumes CheckTargetObject passed, so swInfo and hostPortgroup are not null.
 			VimApi.HostPortGroupSpec spec = new VimApi.HostPortGroupSpec();

@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Caltetix.VirtualizedPlatformController.VMware.VimSoapWrapper;
-using Caltetix.VirtualizedPlatformController.VMware.WSManWrapper;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

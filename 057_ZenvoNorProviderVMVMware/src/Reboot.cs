@@ -3,7 +3,6 @@ using System.Threading;
 using System.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.ProviderCommon;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.VMware;
 using VimApi;

@@ -10,13 +10,7 @@ namespace ZenvoNor.Provider.VM.VMware
 	using VimApi;
 	using ZenvoNor;
 	using ZenvoNor.Model;
-	using ZenvoNor.Bundling;
-	using ZenvoNor.Bundling.Ovf;
 	using ZenvoNor.Provider;
-	using ZenvoNor.Resources;
-	using ZenvoNor.Cmdb;
-	using ZenvoNor.Cmdb.DataAccess;
-	using ZenvoNor.VMSpecification;
 
 	public abstract class ReconstructBase : EntityOperation, IReconstructVM
 	{

@@ -1,5 +1,4 @@
 using System;
-using ZenvoNor.Provider.VM.VMware.Stub;
 using VimApi;
 using NetworkProfile = ZenvoNor.Model.NetworkProfile;
 

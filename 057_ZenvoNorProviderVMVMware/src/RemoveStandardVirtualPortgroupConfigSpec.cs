@@ -112,7 +112,7 @@ namespace ZenvoNor.Provider.VM.VMware
 		/// <summary>
 		/// From VMware.Execute.
 		/// </summary>
-		internal override VimApi.Task CreateTask()
+		internal override Task CreateTask()
 		{
 			// This runs only after CheckTargetObject passed, so hostPortgroup is set and no
 			// virtual machine was attached at check time.

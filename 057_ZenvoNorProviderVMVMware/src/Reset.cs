@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.ProviderCommon;
 using ZenvoNor.Provider;
 
 using VimApi;

@@ -67,7 +67,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			return stack;
 		}
 
-		internal ResourcePoolTreeElement FindByRef(VimApi.ResourcePool pool)
+		internal ResourcePoolTreeElement FindByRef(ResourcePool pool)
 		{
 			if (pool == null)
 			{
@@ -111,8 +111,8 @@ namespace ZenvoNor.Provider.VM.VMware
 		internal static ResourcePoolTree Create(ComputeResource cr)
 		{
 			string[] properties = new string[]{
-				VimApi.ManagedEntity.PROP_Name,
-				VimApi.ResourcePool.PROP_ResourcePools
+				ManagedEntity.PROP_Name,
+				ResourcePool.PROP_ResourcePools
 			};
 			var list = cr.GetChildResourcePools(properties);
 

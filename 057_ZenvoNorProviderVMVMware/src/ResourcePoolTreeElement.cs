@@ -43,7 +43,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			}
 		}
 
-		internal ResourcePoolTreeElement(VimApi.ResourcePool pool)
+		internal ResourcePoolTreeElement(ResourcePool pool)
 		{
 			this.self = pool;
 			this.childrenList = new List<ResourcePoolTreeElement>();
@@ -66,7 +66,7 @@ namespace ZenvoNor.Provider.VM.VMware
 		/// <summary>
 		/// Matches direct children only, comparing names case-insensitively.
 		/// </summary>
-		internal ResourcePoolTreeElement FindChildByName(VimApi.ResourcePool pool)
+		internal ResourcePoolTreeElement FindChildByName(ResourcePool pool)
 		{
 			if (pool == null)
 			{
@@ -83,7 +83,7 @@ namespace ZenvoNor.Provider.VM.VMware
 		/// Matches by managed object reference, which stays unique even when names repeat across
 		/// branches.
 		/// </summary>
-		internal ResourcePoolTreeElement FindChildByRef(VimApi.ResourcePool pool)
+		internal ResourcePoolTreeElement FindChildByRef(ResourcePool pool)
 		{
 			if (pool == null)
 			{
@@ -95,7 +95,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			});
 		}
 
-		internal ResourcePoolTreeElement FindRecursivelyByName(VimApi.ResourcePool pool)
+		internal ResourcePoolTreeElement FindRecursivelyByName(ResourcePool pool)
 		{
 			if (pool == null)
 			{
@@ -107,7 +107,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			});
 		}
 
-		internal ResourcePoolTreeElement FindRecursivelyByRef(VimApi.ResourcePool pool)
+		internal ResourcePoolTreeElement FindRecursivelyByRef(ResourcePool pool)
 		{
 			if (pool == null)
 			{

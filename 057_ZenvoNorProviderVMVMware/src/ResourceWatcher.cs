@@ -1,6 +1,6 @@
 using System;
 using VimApi;
-using Task = VimApi.Task;
+using Task = Task;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

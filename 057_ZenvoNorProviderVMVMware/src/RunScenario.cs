@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Caltetix.VirtualizedPlatformController.VMware.Common;
-using Caltetix.VirtualizedPlatformController.VMware.VimSoapWrapper;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

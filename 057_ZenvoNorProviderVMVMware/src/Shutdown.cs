@@ -1,19 +1,14 @@
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.VM.VMware.Connect.detail;
-using ZenvoNor.Provider.VM.VMware.Log;
-using ZenvoNor.Provider.VM.VMware.Error;
 using System;
 using System.Linq;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using ZenvoNor.Provider.VM.VMware.Model;
 using System.Threading;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
     using VimApi;
-    using ZenvoNor.Provider.VM.VMware.Operation;
 
     /// <summary>
     /// The shutdown operation.

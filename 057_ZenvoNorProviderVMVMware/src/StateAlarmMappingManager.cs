@@ -1,7 +1,6 @@
 using System.IO;
 using System.Xml.Serialization;
 using ZenvoNor;
-using ZenvoNor.Diagnostics;
 using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware {

@@ -1,4 +1,3 @@
-using ZenvoNor.Provider.Share;
 using VimApi;
 
 

@@ -1,6 +1,5 @@
 using System;
 
-using PluginBase.UnifiedVM.VMware;
 
 using Vim = VimApi;
 

@@ -20,7 +20,7 @@ namespace ZenvoNor.Provider.VM.VMware
         private ZenvoNor.Model.StorageProfile systemDiskProfile;
         private ReconstructBase.ReconstructVirtualMachine rvm;
 
-        internal SystemDiskChangeSizeAndDiskModeConfigBuilderSpec( VMwareOperation.NotifyMessageMethod method, VimApi.HostSystem targetHost, VirtualMachine targetVM, VimApi.RecommendedReconfigOption reconfigOption )
+        internal SystemDiskChangeSizeAndDiskModeConfigBuilderSpec( VMwareOperation.NotifyMessageMethod method, HostSystem targetHost, VirtualMachine targetVM, RecommendedReconfigOption reconfigOption )
             : base( method, targetHost, targetVM, reconfigOption )
         {
         }
@@ -150,7 +150,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// Host and VM are passed as null because this spec describes a machine that does not exist
         /// yet.
         /// </summary>
-        internal MinimumVirtualMachineConfigBuilderSpec( VMwareOperation.NotifyMessageMethod method, string vmName, string dsName, VimApi.RecommendedReconfigOption reconfigOption )
+        internal MinimumVirtualMachineConfigBuilderSpec( VMwareOperation.NotifyMessageMethod method, string vmName, string dsName, RecommendedReconfigOption reconfigOption )
             : base( method, null, null, reconfigOption )
         {
             this.vmName = vmName;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Core;
-using ZenvoNor.Provider.OperationMessages;
 using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;

@@ -1,6 +1,5 @@
 using System;
 
-using ZenvoNor.Integration.Model;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

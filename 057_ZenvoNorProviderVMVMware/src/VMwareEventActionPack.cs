@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using ZenvoNor.Integration.Model;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -1,5 +1,4 @@
 using System;
-using ZenvoNor.Integration.Model;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

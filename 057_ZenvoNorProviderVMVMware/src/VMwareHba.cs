@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using VimApi;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Params.DataDisk;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -13,7 +13,6 @@ using System.Xml.Schema;
 using System.Drawing.Text;
 using System.Drawing.Drawing2D;
 
-using ZenvoNor.Master;
 using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware

@@ -6,7 +6,6 @@ using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.VMware;
-using VMwareProvider_Jp.co.caltetix.soft.j2ss;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -3,7 +3,6 @@ using System.Text;
 using System.IO;
 
 using ZenvoNor.Provider.VM;
-using ZenvoNor.Xenon.Model;
 using ZenvoNor.Model;
 using VimApi;
 using VMwareNs = ZenvoNor.Provider.VM.VMware;

@@ -1,4 +1,3 @@
-using ZenvoNor.Provider.VM.VMware.Resources;
 using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware

@@ -1,6 +1,5 @@
 using System;
 using VimApi;
-using ZenvoNor.Provider.VM.VMware.Resources;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -5,7 +5,6 @@ using System.Net;
 using System.IO;
 using System.Xml.Serialization;
 using ZenvoNor.Provider.VM;
-using ZenvoNor.Provider.Rds;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Provider.VM.VMware.Resources;
 using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware

@@ -3,7 +3,6 @@ namespace ZenvoNor.Provider.VM.VMware
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using Caltetix.WinVMPrv.VimApi;
 
 	/// <summary>
 	/// VM機能のSnapshot対応においては、VMの現行情報を示す Snapshot == null のもの、

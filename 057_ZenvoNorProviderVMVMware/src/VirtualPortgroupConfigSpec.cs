@@ -1,11 +1,8 @@
 using VimApi;
 using ZenvoNor;
-using ZenvoNor.BladeLink;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Model.VMware.Update;
 using System.Web;
-using Caltetix.PVM.LogWrapper;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

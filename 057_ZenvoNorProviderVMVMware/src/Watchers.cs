@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PvmLogWrapper;
 using VimApi;
-using PVM.Foundation.Trace;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

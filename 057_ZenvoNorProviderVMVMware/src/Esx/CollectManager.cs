@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Search;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM.VMware.Esx

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Caltetix.VirtualizedPlatformController.VMware.VimSoapWrapper;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using ConfigurationManagement;
 using ZenvoNor.Provider.VM.VMware;
 using VimApi;
 using Model = ZenvoNor.Model;

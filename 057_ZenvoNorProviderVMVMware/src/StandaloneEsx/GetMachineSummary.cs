@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Caltetix.VirtualizedPlatformController.VMware.Common;
-using Caltetix.VirtualizedPlatformController.VMware.VimSoapWrapper;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using Caltetix.VirtualizedPlatformController.VMware.VimSoapWrapper;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

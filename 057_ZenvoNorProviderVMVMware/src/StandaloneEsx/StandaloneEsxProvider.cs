@@ -7,13 +7,8 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Provider.Filter;
-using ZenvoNor.Provider.UI;
 using ZenvoNor.Provider.VM.VMware;
 using ZenvoNor.Provider.VM.VMware.StandaloneEsx;
-using ResourceEvent;
-using DataAccess;
-using VMware.Vim;
 
 namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
 {
