@@ -23,7 +23,6 @@ using Scenario = ZenvoNor.Model.Scenario;
 #endregion
 
 namespace ZenvoNor.UniversalConnector { 
-	#region UniversalConnectorServer
 	partial interface IUniversalConnectorServer
 	{
 	    [OperationContract]
