@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
-using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
+using static ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Framework.Model;

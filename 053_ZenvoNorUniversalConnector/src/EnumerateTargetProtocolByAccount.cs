@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
-using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
+using static ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
-using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
+using static ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
