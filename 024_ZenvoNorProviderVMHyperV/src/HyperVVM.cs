@@ -667,6 +667,49 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
+        /// <summary>指定のドライブに挿入されたストレージ（Msvm_StorageAllocationSettingData、v2）を返します。</summary>
+        internal ManagementObjectCollection GetSpecifiedStorageResourcesByParent(string parentPath)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                return HyperVWMIV2.GetSpecifiedStorageResourcesByCondition(scope, GetString(sd, PROPERTY_INSTANCEID),
+                    Condition(PROPERTY_PARENT, parentPath));
+            }
+        }
+
+        /// <summary>指定のコントローラの指定の位置に接続されたリソースを返します。</summary>
+        internal ManagementObjectCollection GetSpecifiedResourcesByParentAddress(string parentPath, uint position)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                return HyperVWMI.GetSpecifiedResourcesByCondition(scope, GetString(sd, PROPERTY_INSTANCEID),
+                    Condition(PROPERTY_PARENT, parentPath) + " and " + Condition(PROPERTY_ADDRESS, position.ToString()));
+            }
+        }
+
+        /// <summary>指定のパスの仮想ハードディスクのストレージ割り当て（v2）を返します。見つからなければ null。</summary>
+        internal ManagementObject GetStorageAllocationSettingData(string path)
+        {
+            using (ManagementObjectCollection storages = GetSpecifiedResourcesByClass(CLASS_MSVM_STORAGE_ALLOCATION_SETTING_DATA))
+            {
+                ManagementObject found = null;
+                foreach (ManagementObject storage in storages)
+                {
+                    string[] hostResource = storage[PROPERTY_HOSTRESOURCE] as string[];
+                    if (found == null && hostResource != null && hostResource.Length > 0
+                        && string.Equals(hostResource[0], path, StringComparison.OrdinalIgnoreCase))
+                    {
+                        found = storage;
+                    }
+                    else
+                    {
+                        storage.Dispose();
+                    }
+                }
+                return found;
+            }
+        }
+
         /// <summary>指定のリソース（コントローラなど）に接続されたリソースを返します。</summary>
         internal ManagementObjectCollection GetSpecifiedResourcesByParent(string parentPath)
         {
@@ -1066,6 +1109,35 @@ namespace ZenvoNor.Provider.VM.HyperV
                 uint ret = scope.IsLaterWS2012R2 ? HyperVWMIV2.ModifySystemSettings(scope, sd, out job) : HyperVWMI.ModifyVirtualSystem(scope, csPath, sd, out job);
                 this.elementName = newName;
                 return ret;
+            }
+        }
+
+        /// <summary>起動順（BootOrder、v1）を変更します。</summary>
+        internal uint SetBootOrder(ushort[] bootOrder, out HyperVJob job)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                sd[PROPERTY_BOOTORDER] = bootOrder;
+                uint ret = scope.IsLaterWS2012R2 ? HyperVWMIV2.ModifySystemSettings(scope, sd, out job) : HyperVWMI.ModifyVirtualSystem(scope, csPath, sd, out job);
+                this.bootOrder = bootOrder;
+                return ret;
+            }
+        }
+
+        /// <summary>セキュアブートが有効か（第2世代、v2）</summary>
+        internal bool SecureBootChecked
+        {
+            get
+            {
+                if (!scope.IsLaterWS2012R2)
+                {
+                    return false;
+                }
+                using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+                {
+                    object value = sd["SecureBootEnabled"];
+                    return value != null && (bool)value;
+                }
             }
         }
 
