@@ -945,7 +945,7 @@ namespace ZenvoNor.Provider.VM.Kvm
             MD5 hash = new MD5CryptoServiceProvider();
             try
             {
-                byte[] bbb = Encoding.ASCII.GetBytes(s);
+                byte[] bbb = System.Text.Encoding.ASCII.GetBytes(s);
                 byte[] gg = hash.ComputeHash(bbb);
 
                 return new Guid(gg);

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ZenvoNor.Net.Vnc;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Storage;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 using System.Drawing.Imaging;
 using System.IO;
