@@ -536,18 +536,18 @@ namespace ZenvoNor.Provider.VM.HyperV
 
         /// <summary>
         /// ハートビートコンポーネントの OperationalStatus を OS 状態に変換します。
-        /// 2 (OK) だけが稼動、0 (ハートビートなし) は取得不可、それ以外は応答なしです。
+        /// 2 (OK) だけが稼動、0 (ハートビートなし) は不明、それ以外（応答なし・通信断）は停止です。
         /// </summary>
         internal static OperatingSystemStatus ConvertHeartbeatStatus(ushort heartbeat)
         {
             switch (heartbeat)
             {
                 case 2:
-                    return OperatingSystemStatus.Running;
+                    return OperatingSystemStatus.On;
                 case 0:
-                    return OperatingSystemStatus.NotAvailable;
+                    return OperatingSystemStatus.Unknown;
                 default:
-                    return OperatingSystemStatus.Down;
+                    return OperatingSystemStatus.Off;
             }
         }
         #endregion
@@ -917,6 +917,96 @@ namespace ZenvoNor.Provider.VM.HyperV
                         SetResource(rasd, RequiredVMInfo.Disk, null);
                     }
                 }
+            }
+        }
+
+        /// <summary>パススルー（物理ディスク）で接続されたディスクの署名の一覧</summary>
+        internal List<uint> GetPassThroughDiskSignatureList()
+        {
+            List<uint> signatures = new List<uint>();
+            using (ManagementObjectCollection drives = GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_PHYSICAL_DRIVE_V2 : RESOURCE_SUBTYPE_PHYSICAL_DRIVE))
+            {
+                foreach (ManagementObject drive in drives)
+                {
+                    using (drive)
+                    {
+                        string[] hostResource = drive[PROPERTY_HOSTRESOURCE] as string[];
+                        if (hostResource == null || hostResource.Length == 0)
+                        {
+                            continue;
+                        }
+                        using (ManagementObject disk = new ManagementObject(scope.Scope, new ManagementPath(hostResource[0]), null))
+                        {
+                            disk.Get();
+                            uint? index = GetNullableValue<uint>(disk, "DriveNumber");
+                            if (!index.HasValue)
+                            {
+                                continue;
+                            }
+                            using (ManagementObject physical = HyperVWMI.GetPhysicalDisk(scope.Win32Scope, index.Value))
+                            {
+                                if (physical != null)
+                                {
+                                    signatures.Add(GetValue<uint>(physical, "Signature"));
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return signatures;
+        }
+
+        /// <summary>仮想マシンの構成ファイル（現在の構成）のパス</summary>
+        internal string GetCurrentVirtualSystemFilePath()
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                string dataRoot = GetString(sd, scope.IsLaterWS2012R2 ? "ConfigurationDataRoot" : PROPERTY_EXTERNAL_DATA_ROOT);
+                string file = GetString(sd, scope.IsLaterWS2012R2 ? "ConfigurationFile" : null) ?? (name.ToString().ToUpper() + ".xml");
+                return System.IO.Path.Combine(dataRoot ?? string.Empty, scope.IsLaterWS2012R2 ? file : System.IO.Path.Combine("Virtual Machines", file));
+            }
+        }
+
+        /// <summary>仮想マシンのディレクトリを（中身ごと）削除します。</summary>
+        internal void RemoveVMDir(List<string> directories)
+        {
+            foreach (string directory in directories)
+            {
+                if (!HyperVWMI.RemoveDirectoryByCondition(scope.Win32Scope, directory, true))
+                {
+                    HyperVOperation.Warning.Log("Failed to remove the directory {0} of {1}.", directory, elementName);
+                }
+            }
+        }
+
+        /// <summary>
+        /// ゲスト OS が KVP で IPv4 アドレスを報告するまで待ちます（秒）。報告がないまま時間切れになれば戻ります。
+        /// </summary>
+        internal void WaitForIPReady(int timeoutSeconds)
+        {
+            DateTime limit = DateTime.Now.AddSeconds(timeoutSeconds);
+            while (true)
+            {
+                string[] kvpItems = HyperVWMI.GetKvpExchangeComponent(scope, csPath);
+                if (kvpItems != null)
+                {
+                    SetKVP(kvpItems);
+                }
+                if (PriorityIP != null || DateTime.Now >= limit)
+                {
+                    return;
+                }
+                System.Threading.Thread.Sleep(1000);
+            }
+        }
+
+        /// <summary>クラスタに登録された仮想マシンの構成（ディスク依存関係）を更新します。</summary>
+        internal void UpdateClusterConfig()
+        {
+            if (scope.Cluster != null)
+            {
+                scope.Cluster.UpdateClusterConfig(this, true);
             }
         }
 
