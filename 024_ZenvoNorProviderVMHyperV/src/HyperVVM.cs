@@ -740,6 +740,103 @@ namespace ZenvoNor.Provider.VM.HyperV
             return GetMemorySettingData();
         }
 
+        /// <summary>
+        /// プロセッサの設定（Msvm_ProcessorSettingData）に指定の値を入れて返します（ModifyResources 用）。
+        /// 複製元の仮想マシンがあれば、NUMA の設定を引き継ぎます。
+        /// </summary>
+        internal ManagementObject GetProcessorSetting(ulong quantity, uint weight, ulong limit, ulong reservation, HyperVVM source = null)
+        {
+            ManagementObject proc = GetProcessorSettingData();
+            if (proc == null)
+            {
+                return null;
+            }
+            proc[PROPERTY_VIRTUALQUANTITY] = quantity;
+            proc[PROPERTY_WEIGHT] = weight;
+            proc[PROPERTY_LIMIT] = limit;
+            proc[PROPERTY_RESERVATION] = reservation;
+            if (source != null && scope.IsLaterWS2012R2 && source.Scope.IsLaterWS2012R2 && source.MaxProcessorsPerNumaNode != 0)
+            {
+                proc[HyperVConstant.WMIP_PRASD_MAXPROCESSORSPERNUMANODE] = source.MaxProcessorsPerNumaNode;
+                proc[HyperVConstant.WMIP_PRASD_MAXNUMANODESPERSOCKET] = source.MaxNumaNodesPerSocket;
+            }
+            return proc;
+        }
+
+        /// <summary>
+        /// メモリの設定（Msvm_MemorySettingData）に指定の値を入れて返します（ModifyResources 用）。
+        /// 上限が起動メモリより大きいときは動的メモリとします。
+        /// </summary>
+        internal ManagementObject GetMemorySetting(ulong quantity, ulong limit, uint weight, ulong reservation, HyperVVM source = null)
+        {
+            ManagementObject mem = GetMemorySettingData();
+            if (mem == null)
+            {
+                return null;
+            }
+            mem[PROPERTY_VIRTUALQUANTITY] = quantity;
+            mem[PROPERTY_LIMIT] = limit;
+            mem[PROPERTY_WEIGHT] = weight;
+            mem[PROPERTY_RESERVATION] = reservation;
+            mem["DynamicMemoryEnabled"] = limit > quantity;
+            if (source != null && scope.IsLaterWS2012R2 && source.Scope.IsLaterWS2012R2 && source.MaxMemoryBlocksPerNumaNode != 0)
+            {
+                mem[HyperVConstant.WMIP_PRASD_MAXMEMORYBLOCKSPERNUMANODE] = source.MaxMemoryBlocksPerNumaNode;
+            }
+            return mem;
+        }
+
+        /// <summary>プロセッサの NUMA 上限（v2）を設定した Msvm_ProcessorSettingData を返します。</summary>
+        internal ManagementObject GetProcessorSettingInV2(ulong maxProcessorsPerNumaNode, ulong maxNumaNodesPerSocket)
+        {
+            ManagementObject proc = GetProcessorSettingData();
+            if (proc != null)
+            {
+                proc[HyperVConstant.WMIP_PRASD_MAXPROCESSORSPERNUMANODE] = maxProcessorsPerNumaNode;
+                proc[HyperVConstant.WMIP_PRASD_MAXNUMANODESPERSOCKET] = maxNumaNodesPerSocket;
+            }
+            return proc;
+        }
+
+        /// <summary>メモリの NUMA 上限（v2）を設定した Msvm_MemorySettingData を返します。</summary>
+        internal ManagementObject GetMemorySettingInV2(ulong maxMemoryBlocksPerNumaNode)
+        {
+            ManagementObject mem = GetMemorySettingData();
+            if (mem != null)
+            {
+                mem[HyperVConstant.WMIP_PRASD_MAXMEMORYBLOCKSPERNUMANODE] = maxMemoryBlocksPerNumaNode;
+            }
+            return mem;
+        }
+
+        /// <summary>仮想 NUMA が有効か（v2 の VirtualNumaEnabled）</summary>
+        internal bool IsVirualNumaEnable
+        {
+            get
+            {
+                using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+                {
+                    object value = sd["VirtualNumaEnabled"];
+                    return value != null && (bool)value;
+                }
+            }
+        }
+
+        /// <summary>仮想 NUMA の有効・無効を設定します（v2）。</summary>
+        internal void SetVirtualNumaEnable(bool enable)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                sd["VirtualNumaEnabled"] = enable;
+                HyperVJob job;
+                uint ret = HyperVWMIV2.ModifySystemSettings(scope, sd, out job);
+                if (ret != JOB_SUCCESS && ret != JOB_RUNNING)
+                {
+                    throw new OperationException(string.Format(Resources.MSG_MSVM_METHOD_ERROR, ret));
+                }
+            }
+        }
+
         /// <summary>IDE コントローラ（番号はアドレス）を返します。</summary>
         internal ManagementObject GetIDEController(long controllerId)
         {
