@@ -1,8 +1,6 @@
 namespace ZenvoNor.Provider.VM.HyperV
 {
     using ZenvoNor.Model;
-    using ZenvoNor.Model.Common;
-    using ZenvoNor.Model.MachineExtensionInfos;
     using System;
     using System.Collections;
     using System.Collections.Generic;

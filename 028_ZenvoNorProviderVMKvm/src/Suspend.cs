@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Model.Common;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 namespace ZenvoNor.Provider.VM.Kvm {
