@@ -84,7 +84,7 @@ namespace ZenvoNor.FileTransferConnector
         internal static void CheckFreeSpace(string fullPath, long boundSize)
         {
             long total = 0;
-            long free = global::ZenvoNor.Utility.GetAvailableFreeSpace(fullPath, ref total);
+            long free = global::ZenvoNor.Utility.GetAvailableFreeSpace(fullPath, out total);
             // A negative result means the space could not be read, and the transfer goes on.
             if (free < 0)
             {
@@ -96,7 +96,7 @@ namespace ZenvoNor.FileTransferConnector
             }
 
             string sufix = null;
-            double value = global::ZenvoNor.Utility.GetHumanizeValue(boundSize, ref sufix, true, false);
+            double value = global::ZenvoNor.Utility.GetHumanizeValue(boundSize, out sufix, true, false);
             // Builds text such as "100.0MB" for the message.
             string boundSizeStr = string.Format("{0}{1}{2}", value.ToString(".0"), sufix, "B");
             string reason = string.Format(Resource.MSG_NotEnoughFreeSpace, boundSizeStr);

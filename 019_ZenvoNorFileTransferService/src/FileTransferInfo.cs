@@ -223,9 +223,9 @@ namespace ZenvoNor.FileTransferService
         private void UpdateTotalSizeAndFreeSpece()
         {
             long totalSpace = 0;
-            // The helper returns free space and hands back the drive's total size through the ref
+            // The helper returns free space and hands back the drive's total size through the out
             // argument.
-            this.Context.AvailableDriveFreeSpace = Utility.GetAvailableFreeSpace(this.FolderFullPath, ref totalSpace);
+            this.Context.AvailableDriveFreeSpace = Utility.GetAvailableFreeSpace(this.FolderFullPath, out totalSpace);
             this.Context.TotalDriveSize = totalSpace;
         }
 

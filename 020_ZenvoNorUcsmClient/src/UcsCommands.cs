@@ -460,7 +460,7 @@ namespace ZenvoNor.UcsmClient
                         serchXml.FirstChild.FirstChild.Attributes["property"].Value = "uuid";
                         break;
                     default:
-                        throw new UCSXmlAPIClient.UcsmException("Invalid Argument");
+                        throw new UcsmException("Invalid Argument");
                 }
                 serchXml.FirstChild.FirstChild.Attributes["value"].Value = keyValue;
             }
@@ -480,7 +480,7 @@ namespace ZenvoNor.UcsmClient
                 else {
                     Logging.Write(Logging.Loglevel.Error, "response null");
                 }
-                throw new UCSXmlAPIClient.UcsmInstanceNullException("UnexpectedResponse");
+                throw new UcsmInstanceNullException("UnexpectedResponse");
             }
             XmlSerializer xmlSer = new XmlSerializer(typeof(ComputeBladeInfo));
             List<ComputeBladeInfo> conbInfs = new List<ComputeBladeInfo>();
@@ -489,7 +489,7 @@ namespace ZenvoNor.UcsmClient
                 ComputeBladeInfo conbInf = null;
                 // Each child element is serialized back to text and deserialized on its own. One
                 // XmlSerializer is reused for all children, since they share one type.
-                using (MemoryStream mStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
+                using (MemoryStream mStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
                 {
                     conbInf = (ComputeBladeInfo)xmlSer.Deserialize(mStream);
                     mStream.Close();
@@ -625,14 +625,14 @@ namespace ZenvoNor.UcsmClient
                 {
                     Logging.Write(Logging.Loglevel.Error, "response null");
                 }
-                throw new UCSXmlAPIClient.UcsmInstanceNullException("UnexpectedResponse");
+                throw new UcsmInstanceNullException("UnexpectedResponse");
             }
             XmlSerializer xmlSer = new XmlSerializer(typeof(ServiceProfileInfo));
             List<ServiceProfileInfo> spInfs = new List<ServiceProfileInfo>();
             for (int i = 0; i < outPutXml.ChildNodes.Count; i++)
             {
                 ServiceProfileInfo spInf = null;
-                using (MemoryStream mStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
+                using (MemoryStream mStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
                 {
                     spInf = (ServiceProfileInfo)xmlSer.Deserialize(mStream);
                     mStream.Close();
@@ -669,11 +669,11 @@ namespace ZenvoNor.UcsmClient
                 {
                     Logging.Write(Logging.Loglevel.Error, "response null");
                 }
-                throw new UCSXmlAPIClient.UcsmInstanceNullException("UnexpectedResponse");
+                throw new UcsmInstanceNullException("UnexpectedResponse");
             }
             XmlSerializer xmlSer = new XmlSerializer(typeof(ServiceProfileInfo));
             ServiceProfileInfo spInf = null;
-            using (MemoryStream mStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.FirstChild.CreateNavigator().OuterXml)))
+            using (MemoryStream mStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.FirstChild.CreateNavigator().OuterXml)))
             {
                 spInf = (ServiceProfileInfo)xmlSer.Deserialize(mStream);
                 mStream.Close();
@@ -715,7 +715,7 @@ namespace ZenvoNor.UcsmClient
                     return contInfs;
                 }
             }
-            catch (UCSXmlAPIClient.UcsmInstanceNullException)
+            catch (UcsmInstanceNullException)
             {
                 //SercheModeはNullExceptionをエラーとしない。別関数から読み出されてExceptionが上がった際に対処する。
                 return contInfs;
@@ -725,7 +725,7 @@ namespace ZenvoNor.UcsmClient
             for (int i = 0; i < outPutXml.ChildNodes.Count; i++)
             {
                 ControllerInfo contInf = null;
-                using (MemoryStream mStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
+                using (MemoryStream mStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
                 {
                     contInf = (ControllerInfo)xmlSer.Deserialize(mStream);
                     mStream.Close();
@@ -771,7 +771,7 @@ namespace ZenvoNor.UcsmClient
                     return outPutList;
                 }
             }
-            catch (UCSXmlAPIClient.UcsmInstanceNullException)
+            catch (UcsmInstanceNullException)
             {
                 //SercheModeはNullExceptionをエラーとしない。別関数から読み出されてExceptionが上がった際に対処する。
                 return outPutList;
@@ -779,7 +779,7 @@ namespace ZenvoNor.UcsmClient
 
             for (int i = 0; i < outPutXml.ChildNodes.Count; i++)
             {
-                using (MemoryStream mStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
+                using (MemoryStream mStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
                 {
 
                     if (outPutXml.ChildNodes[i].Name == "vnicIpV4PooledAddr")
@@ -829,7 +829,7 @@ namespace ZenvoNor.UcsmClient
                     return AdaptorUnitInfos;
                 }
             }
-            catch (UCSXmlAPIClient.UcsmInstanceNullException)
+            catch (UcsmInstanceNullException)
             {
                 //SercheModeはNullExceptionをエラーとしない。別関数から読み出されてExceptionが上がった際に対処する。
                 return AdaptorUnitInfos;
@@ -838,7 +838,7 @@ namespace ZenvoNor.UcsmClient
             for (int i = 0; i < outPutXml.ChildNodes.Count; i++)
             {
                 AdaptorUnitInfo adapterInf = null;
-                using (MemoryStream mStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
+                using (MemoryStream mStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
                 {
                     adapterInf = (AdaptorUnitInfo)xmlSer.Deserialize(mStream);
                     mStream.Close();
@@ -899,7 +899,7 @@ namespace ZenvoNor.UcsmClient
                     return outPutList;
                 }
             }
-            catch (UCSXmlAPIClient.UcsmInstanceNullException)
+            catch (UcsmInstanceNullException)
             {
                 //SercheModeはNullExceptionをエラーとしない。別関数から読み出されてExceptionが上がった際に対処する。
                 return outPutList;
@@ -907,7 +907,7 @@ namespace ZenvoNor.UcsmClient
 
             for (int i = 0; i < outPutXml.ChildNodes.Count; i++)
             {
-                using (MemoryStream mStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
+                using (MemoryStream mStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
                 {
 
                     if (outPutXml.ChildNodes[i].Name == "adaptorHostEthIf")
@@ -937,14 +937,14 @@ namespace ZenvoNor.UcsmClient
                                 return outPutList;
                             }
                         }
-                        catch (UCSXmlAPIClient.UcsmInstanceNullException)
+                        catch (UcsmInstanceNullException)
                         {
                             //SercheModeはNullExceptionをエラーとしない。別関数から読み出されてExceptionが上がった際に対処する。
                             return outPutList;
                         }
                         for (int j = 0; j < outPutVnicXml.ChildNodes.Count; j++)
                         {
-                            using (MemoryStream vnicStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutVnicXml.ChildNodes[j].CreateNavigator().OuterXml)))
+                            using (MemoryStream vnicStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutVnicXml.ChildNodes[j].CreateNavigator().OuterXml)))
                             {
                                 if (outPutVnicXml.ChildNodes[j].Name == "vnicEtherIf")
                                 {
@@ -976,14 +976,14 @@ namespace ZenvoNor.UcsmClient
                                 return outPutList;
                             }
                         }
-                        catch (UCSXmlAPIClient.UcsmInstanceNullException)
+                        catch (UcsmInstanceNullException)
                         {
                             //SercheModeはNullExceptionをエラーとしない。別関数から読み出されてExceptionが上がった際に対処する。
                             return outPutList;
                         }
                         for (int j = 0; j < outPutVnicXml.ChildNodes.Count; j++)
                         {
-                            using (MemoryStream vnicStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutVnicXml.ChildNodes[j].CreateNavigator().OuterXml)))
+                            using (MemoryStream vnicStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutVnicXml.ChildNodes[j].CreateNavigator().OuterXml)))
                             {
                                 if (outPutVnicXml.ChildNodes[j].Name == "vnicFcIf")
                                 {
@@ -1037,7 +1037,7 @@ namespace ZenvoNor.UcsmClient
                     return outPutList;
                 }
             }
-            catch (UCSXmlAPIClient.UcsmInstanceNullException)
+            catch (UcsmInstanceNullException)
             {
                 //SercheModeはNullExceptionをエラーとしない。別関数から読み出されてExceptionが上がった際に対処する。
                 return outPutList;
@@ -1045,7 +1045,7 @@ namespace ZenvoNor.UcsmClient
 
             for (int i = 0; i < outPutXml.ChildNodes.Count; i++)
             {
-                using (MemoryStream mStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
+                using (MemoryStream mStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
                 {
 
                     if (outPutXml.ChildNodes[i].Name == "vnicEther")
@@ -1054,7 +1054,7 @@ namespace ZenvoNor.UcsmClient
                         VnicEtherInfo contInf = (VnicEtherInfo)xmlSer.Deserialize(mStream);
                         for (int j = 0; j < outPutXml.ChildNodes[i].ChildNodes.Count; j++)
                         {
-                            using (MemoryStream vnicStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].ChildNodes[j].CreateNavigator().OuterXml)))
+                            using (MemoryStream vnicStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].ChildNodes[j].CreateNavigator().OuterXml)))
                             {
                                 if (outPutXml.ChildNodes[i].ChildNodes[j].Name == "vnicEtherIf")
                                 {
@@ -1072,7 +1072,7 @@ namespace ZenvoNor.UcsmClient
                         VnicFcInfo contInf = (VnicFcInfo)xmlSer.Deserialize(mStream);
                         for (int j = 0; j < outPutXml.ChildNodes[i].ChildNodes.Count; j++)
                         {
-                            using (MemoryStream vnicStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].ChildNodes[j].CreateNavigator().OuterXml)))
+                            using (MemoryStream vnicStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].ChildNodes[j].CreateNavigator().OuterXml)))
                             {
                                 if (outPutXml.ChildNodes[i].ChildNodes[j].Name == "vnicFcIf")
                                 {
@@ -1120,7 +1120,7 @@ namespace ZenvoNor.UcsmClient
                     return outPutList;
                 }
             }
-            catch (UCSXmlAPIClient.UcsmInstanceNullException)
+            catch (UcsmInstanceNullException)
             {
                 //SercheModeはNullExceptionをエラーとしない。別関数から読み出されてExceptionが上がった際に対処する。
                 return outPutList;
@@ -1128,7 +1128,7 @@ namespace ZenvoNor.UcsmClient
 
             for (int i = 0; i < outPutXml.ChildNodes.Count; i++)
             {
-                using (MemoryStream mStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
+                using (MemoryStream mStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].CreateNavigator().OuterXml)))
                 {
 
                     if (outPutXml.ChildNodes[i].Name == "lsbootVirtualMedia")
@@ -1143,7 +1143,7 @@ namespace ZenvoNor.UcsmClient
                         LsbootStorage lsbStgs = (LsbootStorage)xmlSer.Deserialize(mStream);
                         for (int j = 0; j < outPutXml.ChildNodes[i].ChildNodes.Count; j++)
                         {
-                            using (MemoryStream bootVnicStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].ChildNodes[j].CreateNavigator().OuterXml)))
+                            using (MemoryStream bootVnicStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].ChildNodes[j].CreateNavigator().OuterXml)))
                             {
                                 if (outPutXml.ChildNodes[i].ChildNodes[j].Name == "lsbootSanImage")
                                 {
@@ -1168,7 +1168,7 @@ namespace ZenvoNor.UcsmClient
                         LsbootLan lsbLan = (LsbootLan)xmlSerLsbLan.Deserialize(mStream);
                         for (int j = 0; j < outPutXml.ChildNodes[i].ChildNodes.Count; j++)
                         {
-                            using (MemoryStream bootVnicStream = new MemoryStream(Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].ChildNodes[j].CreateNavigator().OuterXml)))
+                            using (MemoryStream bootVnicStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(outPutXml.ChildNodes[i].ChildNodes[j].CreateNavigator().OuterXml)))
                             {
                                 if (outPutXml.ChildNodes[i].ChildNodes[j].Name == "lsbootLanImagePath")
                                 {
@@ -1243,7 +1243,7 @@ namespace ZenvoNor.UcsmClient
                 {
                     Logging.Write(Logging.Loglevel.Error, "response null");
                 }
-                throw new UCSXmlAPIClient.UcsmInstanceNullException("UnexpectedResponse");
+                throw new UcsmInstanceNullException("UnexpectedResponse");
             }
 
             return outPutXml.FirstChild.Attributes["version"].Value;
@@ -1272,7 +1272,7 @@ namespace ZenvoNor.UcsmClient
                     Logging.Write(Logging.Loglevel.Error, String.Format("error:{0} :{1}", attr.Value, ret.Attributes["errorDescr"].Value));
                     // This assumes errorDescr comes with errorCode, and that the code is numeric.
                     // If either is missing, a different exception results.
-                    throw new UCSXmlAPIClient.UcsmQueryErrorException(String.Format("error:{0} :{1}", attr.Value, ret.Attributes["errorDescr"].Value), int.Parse(attr.Value));
+                    throw new UcsmQueryErrorException(String.Format("error:{0} :{1}", attr.Value, ret.Attributes["errorDescr"].Value), int.Parse(attr.Value));
                 }
             }
             foreach (XmlNode unit in ret.ChildNodes)
@@ -1284,7 +1284,7 @@ namespace ZenvoNor.UcsmClient
                     if (!unit.HasChildNodes)
                     {
                         Logging.Write(Logging.Loglevel.Error, "Instance Null");
-                        throw new UCSXmlAPIClient.UcsmInstanceNullException("No Instance is found.");
+                        throw new UcsmInstanceNullException("No Instance is found.");
                     }
                     Logging.Write(Logging.Loglevel.Info, "CheckReturnXml() OK");
                     return unit;
