@@ -34,7 +34,7 @@ namespace ZenvoNor.Gui.Models
         /// the prefix.
         /// </summary>
         public ConsoleArgumentException(string paramName, object paramValue, string message, Exception innerException)
-            : base(string.Format(Resources.Msg_Error_ArgumentError, paramName, paramValue, message), innerException)
+            : base(string.Format(Properties.Resources.Msg_Error_ArgumentError, paramName, paramValue, message), innerException)
         {
             ParamName = paramName;
             ParamValue = paramValue;
@@ -74,42 +74,42 @@ namespace ZenvoNor.Gui.Models
         /// The value is shown as the text "(null)" because there is no value to format.
         /// </summary>
         public ConsoleArgumentNullException(string paramName)
-            : base(paramName, "(null)", Resources.Msg_Error_ArgumentNull)
+            : base(paramName, "(null)", Properties.Resources.Msg_Error_ArgumentNull)
         {}
     }
 
     public class ConsoleArgumentInvalidFormatException : ConsoleArgumentException
     {
         public ConsoleArgumentInvalidFormatException(string paramName, string paramValue)
-            : base(paramName, paramValue, Resources.Msg_Error_ArgumentInvalidFormat)
+            : base(paramName, paramValue, Properties.Resources.Msg_Error_ArgumentInvalidFormat)
         {}
     }
 
     public class ConsoleArgumentOutOfRangeException : ConsoleArgumentException
     {
         public ConsoleArgumentOutOfRangeException(string paramName, object paramValue, object min, object max)
-            : base(paramName, paramValue, string.Format(Resources.Msg_Error_ArgumentOutOfRange, min, max))
+            : base(paramName, paramValue, string.Format(Properties.Resources.Msg_Error_ArgumentOutOfRange, min, max))
         {}
     }
 
     public class ConsoleArgumentInvalidPortNoException : ConsoleArgumentException
     {
         public ConsoleArgumentInvalidPortNoException(string paramName, int portNo, int minPortNo, int maxPortNo)
-            : base(paramName, portNo, string.Format(Resources.Msg_Error_ArgumentInvalidPortNo, minPortNo, maxPortNo))
+            : base(paramName, portNo, string.Format(Properties.Resources.Msg_Error_ArgumentInvalidPortNo, minPortNo, maxPortNo))
         {}
     }
 
     public class ConsoleArgumentInvalidSizeFormatException : ConsoleArgumentException
     {
         public ConsoleArgumentInvalidSizeFormatException(string paramName, string paramValue)
-            : base(paramName, paramValue, Resources.Msg_Error_ArgumentInvalidSizeFormat)
+            : base(paramName, paramValue, Properties.Resources.Msg_Error_ArgumentInvalidSizeFormat)
         {}
     }
 
     public class ConsoleArgumentUnsupportedSizeUnitException : ConsoleArgumentException
     {
         public ConsoleArgumentUnsupportedSizeUnitException(string paramName, string paramValue)
-            : base(paramName, paramValue, Resources.Msg_Error_ArgumentUnsupportedSizeUnit)
+            : base(paramName, paramValue, Properties.Resources.Msg_Error_ArgumentUnsupportedSizeUnit)
         {}
     }
 }

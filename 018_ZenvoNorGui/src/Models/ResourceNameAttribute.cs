@@ -22,7 +22,7 @@ namespace ZenvoNor.Gui.Models {
                     var name = ((ResourceNameAttribute) attrs[0]).Name;
                     // The name must match a static property on Resources, which is read and cast
                     // to string.
-                    var get = typeof (Resources).GetProperty(name);
+                    var get = typeof (Properties.Resources).GetProperty(name);
                     if (get != null) return (string) get.GetValue(null, null);
                 }
             }

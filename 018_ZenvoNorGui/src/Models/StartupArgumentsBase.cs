@@ -12,7 +12,7 @@ namespace ZenvoNor.Gui.Models
     public abstract partial class StartupArgumentsBase
     {
         protected Dictionary<string, string> Arguments { get; set; }
-        private Dictionary<string, StartupArgumentsBase.ArgumentProperty> Properties { get; set; }
+        private Dictionary<string, ArgumentProperty> Properties { get; set; }
 
         public int Count
         {
@@ -175,9 +175,9 @@ namespace ZenvoNor.Gui.Models
             }
         }
 
-        private Dictionary<string, StartupArgumentsBase.ArgumentProperty> GetArgumentProperties()
+        private Dictionary<string, ArgumentProperty> GetArgumentProperties()
         {
-            var props = new Dictionary<string, StartupArgumentsBase.ArgumentProperty>();
+            var props = new Dictionary<string, ArgumentProperty>();
 
             // Only public properties are read, and they are keyed by property name, so argument
             // names must match property names exactly in case.
