@@ -40,7 +40,7 @@ namespace ZenvoNor.Gui.SOLConsole.Logger
                         // array would print only its type name.
                         if (message is byte[])
                         {
-                            msg += Utility.BytesToString((byte[])message);
+                            msg += OutOfBand.Utility.BytesToString((byte[])message);
                         }
                         else
                         {

@@ -1,6 +1,5 @@
 using ZenvoNor.Gui.Logger;
 using ZenvoNor.OutOfBand.Rmcp;
-using ZenvoNor.OutOfBand.Rmcp.Logging;
 using Utility = ZenvoNor.OutOfBand.Utility;
 
 namespace ZenvoNor.Gui.SOLConsole.Logger
@@ -37,7 +36,7 @@ namespace ZenvoNor.Gui.SOLConsole.Logger
                     {
                         if (message is byte[])
                         {
-                            msg += Utility.BytesToString((byte[])message);
+                            msg += OutOfBand.Utility.BytesToString((byte[])message);
                         }
                         else
                         {
