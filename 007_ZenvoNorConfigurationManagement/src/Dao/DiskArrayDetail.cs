@@ -82,7 +82,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                throw new Dao.DataAccessException(Utility.GetMethodName(), Resource.IDM_SQLEXCEPTION_THROW, ex, ex.Number, ex.Message);
+                throw new DataAccessException(Utility.GetMethodName(), Resource.IDM_SQLEXCEPTION_THROW, ex, ex.Number, ex.Message);
             }
         }
 
@@ -126,7 +126,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                throw new Dao.DataAccessException(Utility.GetMethodName(), Resource.IDM_SQLEXCEPTION_THROW, ex, ex.Number, ex.Message);
+                throw new DataAccessException(Utility.GetMethodName(), Resource.IDM_SQLEXCEPTION_THROW, ex, ex.Number, ex.Message);
             }
         }
 
@@ -175,7 +175,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                throw new Dao.DataAccessException(Utility.GetMethodName(), Resource.IDM_SQLEXCEPTION_THROW, ex, ex.Number, ex.Message);
+                throw new DataAccessException(Utility.GetMethodName(), Resource.IDM_SQLEXCEPTION_THROW, ex, ex.Number, ex.Message);
             }
         }
 

@@ -83,7 +83,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                throw new Dao.DataAccessException(name, Resource.IDM_SQLEXCEPTION_THROW, ex, ex.Number, ex.Message);
+                throw new DataAccessException(name, Resource.IDM_SQLEXCEPTION_THROW, ex, ex.Number, ex.Message);
             }
         }
 

@@ -35,7 +35,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="model">
         /// モデルオブジェクト。
         /// </param>
-        /// <exception cref="Dao.DataAccessException">
+        /// <exception cref="DataAccessException">
         /// SQLServer側のエラーが発生した場合。
         /// </exception>
         public override void Delete(Model.DiskController model)
@@ -74,7 +74,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model">列挙するディスクアレイモデル。</param>
         /// <returns>モデルオブジェクトを返します。</returns>
-        /// <exception cref="Dao.DataAccessException">
+        /// <exception cref="DataAccessException">
         /// SQLServer側のエラーが発生した場合。
         /// ネットワーク到達不可等、原因はSQLException参照
         /// </exception>
@@ -97,7 +97,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model">物理サーバモデル。</param>
         /// <returns>モデルオブジェクトを返します。</returns>
-        /// <exception cref="Dao.DataAccessException">
+        /// <exception cref="DataAccessException">
         /// SQLServer側のエラーが発生した場合。
         /// ネットワーク到達不可等、原因はSQLException参照
         /// </exception>
@@ -211,7 +211,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model">物理サーバモデル。</param>
         /// <returns>モデルオブジェクトを返します。</returns>
-        /// <exception cref="Dao.DataAccessException">
+        /// <exception cref="DataAccessException">
         /// SQLServer側のエラーが発生した場合。
         /// ネットワーク到達不可等、原因はSQLException参照
         /// </exception>
@@ -249,7 +249,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="model">物理サーバモデル。</param>
         /// <param name="type">物理サーバモデルの種類。物理サーバ毎に設定したパーツを除きたい場合に指定します。</param>
         /// <returns>モデルオブジェクトを返します。</returns>
-        /// <exception cref="Dao.DataAccessException">
+        /// <exception cref="DataAccessException">
         /// SQLServer側のエラーが発生した場合。
         /// ネットワーク到達不可等、原因はSQLException参照
         /// </exception>
