@@ -1,0 +1,77 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectRelationTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// Table adapter of TBL_CustomObjectRelation: the relation rows as ZenvoNor.Model.CustomObjectRelation, keyed by TargetId and ObjectId, with the
+    /// queries that the CustomObjectRelation DAO calls. Every command runs on the session's connection and transaction.
+    /// </summary>
+    internal partial class TBL_CustomObjectRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.CustomObjectRelation>, IRelationTableAdapter<ZenvoNor.Model.CustomObjectRelation> {
+        private const string Columns = "[TargetId], [TargetType], [ObjectId]";
+
+        internal TBL_CustomObjectRelationTableAdapter(Transaction session) {
+            m_Session = session;
+            m_TableName = "TBL_CustomObjectRelation";
+        }
+
+        private SqlCommand CreateCommand(string sql) {
+            SqlCommand command = Utility.CreateQuery(Session);
+            command.CommandText = sql;
+            return command;
+        }
+
+        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
+            command.Parameters.Add(name, type).Value = value ?? DBNull.Value;
+        }
+
+        private static int Execute(SqlCommand command) {
+            using (command) {
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        private IEnumerable<ZenvoNor.Model.CustomObjectRelation> Select(SqlCommand command) {
+            SetSortOrder(command);
+            return new List<ZenvoNor.Model.CustomObjectRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.CustomObjectRelation>, command, null));
+        }
+
+        public int Create(ZenvoNor.Model.CustomObjectRelation model) {
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_CustomObjectRelation] ([TargetId], [TargetType], [ObjectId]) VALUES (@TargetId, @TargetType, @ObjectId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@TargetType", SqlDbType.Int, model.TargetType);
+            AddParameter(command, "@ObjectId", SqlDbType.UniqueIdentifier, model.ObjectId);
+            return Execute(command);
+        }
+
+        public int Update(ZenvoNor.Model.CustomObjectRelation model) {
+            SqlCommand command = CreateCommand("UPDATE [TBL_CustomObjectRelation] SET [TargetType] = @TargetType WHERE ([TargetId] = @TargetId) AND ([ObjectId] = @ObjectId)");
+            AddParameter(command, "@TargetType", SqlDbType.Int, model.TargetType);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@ObjectId", SqlDbType.UniqueIdentifier, model.ObjectId);
+            return Execute(command);
+        }
+
+        public int Delete(ZenvoNor.Model.CustomObjectRelation model) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_CustomObjectRelation] WHERE ([TargetId] = @TargetId) AND ([ObjectId] = @ObjectId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@ObjectId", SqlDbType.UniqueIdentifier, model.ObjectId);
+            return Execute(command);
+        }
+
+        public IEnumerable<ZenvoNor.Model.CustomObjectRelation> Enumerate() {
+            return Select(CreateCommand("SELECT " + Columns + " FROM TBL_CustomObjectRelation"));
+        }
+
+        public ZenvoNor.Model.CustomObjectRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_CustomObjectRelation WHERE (TargetId = @PrimaryKey) AND (ObjectId = @SecondaryKey)");
+            AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
+            AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
+            foreach (ZenvoNor.Model.CustomObjectRelation model in Select(command)) {
+                return model;
+            }
+            return null;
+        }
+    }
+}

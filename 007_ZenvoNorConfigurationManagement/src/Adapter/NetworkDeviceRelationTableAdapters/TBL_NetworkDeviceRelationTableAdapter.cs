@@ -1,0 +1,90 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkDeviceRelationTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// Table adapter of TBL_NetworkDeviceRelation: the relation rows as ZenvoNor.Model.NetworkDeviceRelation, keyed by TargetId and NetworkDeviceId, with the
+    /// queries that the NetworkDeviceRelation DAO calls. Every command runs on the session's connection and transaction.
+    /// </summary>
+    internal partial class TBL_NetworkDeviceRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.NetworkDeviceRelation>, IRelationTableAdapter<ZenvoNor.Model.NetworkDeviceRelation> {
+        private const string Columns = "[TargetId], [NetworkDeviceId]";
+
+        internal TBL_NetworkDeviceRelationTableAdapter(Transaction session) {
+            m_Session = session;
+            m_TableName = "TBL_NetworkDeviceRelation";
+        }
+
+        private SqlCommand CreateCommand(string sql) {
+            SqlCommand command = Utility.CreateQuery(Session);
+            command.CommandText = sql;
+            return command;
+        }
+
+        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
+            command.Parameters.Add(name, type).Value = value ?? DBNull.Value;
+        }
+
+        private static int Execute(SqlCommand command) {
+            using (command) {
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        private IEnumerable<ZenvoNor.Model.NetworkDeviceRelation> Select(SqlCommand command) {
+            SetSortOrder(command);
+            return new List<ZenvoNor.Model.NetworkDeviceRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.NetworkDeviceRelation>, command, null));
+        }
+
+        public int Create(ZenvoNor.Model.NetworkDeviceRelation model) {
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_NetworkDeviceRelation] ([TargetId], [NetworkDeviceId]) VALUES (@TargetId, @NetworkDeviceId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@NetworkDeviceId", SqlDbType.UniqueIdentifier, model.NetworkDeviceId);
+            return Execute(command);
+        }
+
+        public int Update(ZenvoNor.Model.NetworkDeviceRelation model) {
+            // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_NetworkDeviceRelation] WHERE ([TargetId] = @TargetId) AND ([NetworkDeviceId] = @NetworkDeviceId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@NetworkDeviceId", SqlDbType.UniqueIdentifier, model.NetworkDeviceId);
+            using (command) {
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
+        }
+
+        public int Delete(ZenvoNor.Model.NetworkDeviceRelation model) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_NetworkDeviceRelation] WHERE ([TargetId] = @TargetId) AND ([NetworkDeviceId] = @NetworkDeviceId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@NetworkDeviceId", SqlDbType.UniqueIdentifier, model.NetworkDeviceId);
+            return Execute(command);
+        }
+
+        public IEnumerable<ZenvoNor.Model.NetworkDeviceRelation> Enumerate() {
+            return Select(CreateCommand("SELECT " + Columns + " FROM TBL_NetworkDeviceRelation"));
+        }
+
+        public ZenvoNor.Model.NetworkDeviceRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NetworkDeviceRelation WHERE (TargetId = @PrimaryKey) AND (NetworkDeviceId = @SecondaryKey)");
+            AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
+            AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
+            foreach (ZenvoNor.Model.NetworkDeviceRelation model in Select(command)) {
+                return model;
+            }
+            return null;
+        }
+
+        internal int DeleteByNetworkDeviceId(Guid networkDeviceId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_NetworkDeviceRelation] WHERE ([NetworkDeviceId] = @NetworkDeviceId)");
+            AddParameter(command, "@NetworkDeviceId", SqlDbType.UniqueIdentifier, networkDeviceId);
+            return Execute(command);
+        }
+
+        internal int DeleteByTargetId(Guid targetId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_NetworkDeviceRelation] WHERE ([TargetId] = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, targetId);
+            return Execute(command);
+        }
+    }
+}

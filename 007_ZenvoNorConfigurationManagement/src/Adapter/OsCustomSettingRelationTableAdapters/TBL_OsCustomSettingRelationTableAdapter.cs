@@ -1,0 +1,77 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingRelationTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// Table adapter of TBL_OsCustomSettingRelation: the relation rows as ZenvoNor.Model.OsCustomSettingRelation, keyed by TargetId and OsCustomSettingId, with the
+    /// queries that the OsCustomSettingRelation DAO calls. Every command runs on the session's connection and transaction.
+    /// </summary>
+    internal partial class TBL_OsCustomSettingRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.OsCustomSettingRelation>, IRelationTableAdapter<ZenvoNor.Model.OsCustomSettingRelation> {
+        private const string Columns = "[TargetId], [OsCustomSettingId]";
+
+        internal TBL_OsCustomSettingRelationTableAdapter(Transaction session) {
+            m_Session = session;
+            m_TableName = "TBL_OsCustomSettingRelation";
+        }
+
+        private SqlCommand CreateCommand(string sql) {
+            SqlCommand command = Utility.CreateQuery(Session);
+            command.CommandText = sql;
+            return command;
+        }
+
+        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
+            command.Parameters.Add(name, type).Value = value ?? DBNull.Value;
+        }
+
+        private static int Execute(SqlCommand command) {
+            using (command) {
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        private IEnumerable<ZenvoNor.Model.OsCustomSettingRelation> Select(SqlCommand command) {
+            SetSortOrder(command);
+            return new List<ZenvoNor.Model.OsCustomSettingRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.OsCustomSettingRelation>, command, null));
+        }
+
+        public int Create(ZenvoNor.Model.OsCustomSettingRelation model) {
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_OsCustomSettingRelation] ([TargetId]) VALUES (@TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            return Execute(command);
+        }
+
+        public int Update(ZenvoNor.Model.OsCustomSettingRelation model) {
+            // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_OsCustomSettingRelation] WHERE ([TargetId] = @TargetId) AND ([OsCustomSettingId] = @OsCustomSettingId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@OsCustomSettingId", SqlDbType.UniqueIdentifier, model.OsCustomSettingId);
+            using (command) {
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
+        }
+
+        public int Delete(ZenvoNor.Model.OsCustomSettingRelation model) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_OsCustomSettingRelation] WHERE ([TargetId] = @TargetId) AND ([OsCustomSettingId] = @OsCustomSettingId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@OsCustomSettingId", SqlDbType.UniqueIdentifier, model.OsCustomSettingId);
+            return Execute(command);
+        }
+
+        public IEnumerable<ZenvoNor.Model.OsCustomSettingRelation> Enumerate() {
+            return Select(CreateCommand("SELECT " + Columns + " FROM TBL_OsCustomSettingRelation"));
+        }
+
+        public ZenvoNor.Model.OsCustomSettingRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_OsCustomSettingRelation WHERE (TargetId = @PrimaryKey) AND (OsCustomSettingId = @SecondaryKey)");
+            AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
+            AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
+            foreach (ZenvoNor.Model.OsCustomSettingRelation model in Select(command)) {
+                return model;
+            }
+            return null;
+        }
+    }
+}

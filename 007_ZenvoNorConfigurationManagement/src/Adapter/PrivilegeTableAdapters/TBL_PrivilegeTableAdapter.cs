@@ -1,0 +1,77 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// Table adapter of TBL_Privilege: the element table's rows as ZenvoNor.Model.Privilege, with the queries
+    /// that the Privilege DAO calls. Every command runs on the session's connection and transaction.
+    /// </summary>
+    internal partial class TBL_PrivilegeTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.Privilege>, IElementTableAdapter<ZenvoNor.Model.Privilege> {
+        private const string Columns = "[Identifier]";
+
+        internal TBL_PrivilegeTableAdapter(Transaction session) {
+            m_Session = session;
+            m_TableName = "TBL_Privilege";
+        }
+
+        private SqlCommand CreateCommand(string sql) {
+            SqlCommand command = Utility.CreateQuery(Session);
+            command.CommandText = sql;
+            return command;
+        }
+
+        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
+            command.Parameters.Add(name, type).Value = value ?? DBNull.Value;
+        }
+
+        private static int Execute(SqlCommand command) {
+            using (command) {
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        private IEnumerable<ZenvoNor.Model.Privilege> Select(SqlCommand command) {
+            SetSortOrder(command);
+            return new List<ZenvoNor.Model.Privilege>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.Privilege>, command, ExtendedParameterDao));
+        }
+
+        public int Create(ZenvoNor.Model.Privilege model) {
+            if (model.ElementId == Guid.Empty) {
+                model.ElementId = Guid.NewGuid();
+            }
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_Privilege] ([Identifier]) VALUES (@Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            return Execute(command);
+        }
+
+        public int Update(ZenvoNor.Model.Privilege model) {
+            // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_Privilege] WHERE ([Identifier] = @Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            using (command) {
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
+        }
+
+        public int Delete(ZenvoNor.Model.Privilege model) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_Privilege] WHERE ([Identifier] = @Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            return Execute(command);
+        }
+
+        public IEnumerable<ZenvoNor.Model.Privilege> Enumerate() {
+            return Select(CreateCommand("SELECT " + Columns + " FROM TBL_Privilege"));
+        }
+
+        public ZenvoNor.Model.Privilege Read(Guid strElementID) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_Privilege WHERE (Identifier = @Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, strElementID);
+            foreach (ZenvoNor.Model.Privilege model in Select(command)) {
+                return model;
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,77 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.RoleTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// Table adapter of TBL_Role: the element table's rows as ZenvoNor.Model.Role, with the queries
+    /// that the Role DAO calls. Every command runs on the session's connection and transaction.
+    /// </summary>
+    internal partial class TBL_RoleTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.Role>, IElementTableAdapter<ZenvoNor.Model.Role> {
+        private const string Columns = "[Identifier]";
+
+        internal TBL_RoleTableAdapter(Transaction session) {
+            m_Session = session;
+            m_TableName = "TBL_Role";
+        }
+
+        private SqlCommand CreateCommand(string sql) {
+            SqlCommand command = Utility.CreateQuery(Session);
+            command.CommandText = sql;
+            return command;
+        }
+
+        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
+            command.Parameters.Add(name, type).Value = value ?? DBNull.Value;
+        }
+
+        private static int Execute(SqlCommand command) {
+            using (command) {
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        private IEnumerable<ZenvoNor.Model.Role> Select(SqlCommand command) {
+            SetSortOrder(command);
+            return new List<ZenvoNor.Model.Role>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.Role>, command, ExtendedParameterDao));
+        }
+
+        public int Create(ZenvoNor.Model.Role model) {
+            if (model.ElementId == Guid.Empty) {
+                model.ElementId = Guid.NewGuid();
+            }
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_Role] ([Identifier]) VALUES (@Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            return Execute(command);
+        }
+
+        public int Update(ZenvoNor.Model.Role model) {
+            // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_Role] WHERE ([Identifier] = @Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            using (command) {
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
+        }
+
+        public int Delete(ZenvoNor.Model.Role model) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_Role] WHERE ([Identifier] = @Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            return Execute(command);
+        }
+
+        public IEnumerable<ZenvoNor.Model.Role> Enumerate() {
+            return Select(CreateCommand("SELECT " + Columns + " FROM TBL_Role"));
+        }
+
+        public ZenvoNor.Model.Role Read(Guid strElementID) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_Role WHERE (Identifier = @Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, strElementID);
+            foreach (ZenvoNor.Model.Role model in Select(command)) {
+                return model;
+            }
+            return null;
+        }
+    }
+}

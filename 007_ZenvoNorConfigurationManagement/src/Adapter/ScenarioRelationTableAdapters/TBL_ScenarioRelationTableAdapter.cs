@@ -1,0 +1,79 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.ScenarioRelationTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// Table adapter of TBL_ScenarioRelation: the relation rows as ZenvoNor.Model.ScenarioRelation, keyed by TargetId and ScenarioId, with the
+    /// queries that the ScenarioRelation DAO calls. Every command runs on the session's connection and transaction.
+    /// </summary>
+    internal partial class TBL_ScenarioRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.ScenarioRelation>, IRelationTableAdapter<ZenvoNor.Model.ScenarioRelation> {
+        private const string Columns = "[Priority], [TargetId], [ScenarioId], [ScenarioPoint], [Type]";
+
+        internal TBL_ScenarioRelationTableAdapter(Transaction session) {
+            m_Session = session;
+            m_TableName = "TBL_ScenarioRelation";
+        }
+
+        private SqlCommand CreateCommand(string sql) {
+            SqlCommand command = Utility.CreateQuery(Session);
+            command.CommandText = sql;
+            return command;
+        }
+
+        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
+            command.Parameters.Add(name, type).Value = value ?? DBNull.Value;
+        }
+
+        private static int Execute(SqlCommand command) {
+            using (command) {
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        private IEnumerable<ZenvoNor.Model.ScenarioRelation> Select(SqlCommand command) {
+            SetSortOrder(command);
+            return new List<ZenvoNor.Model.ScenarioRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.ScenarioRelation>, command, null));
+        }
+
+        public int Create(ZenvoNor.Model.ScenarioRelation model) {
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_ScenarioRelation] ([Priority], [TargetId], [ScenarioId], [ScenarioPoint]) VALUES (@Priority, @TargetId, @ScenarioId, @ScenarioPoint)");
+            AddParameter(command, "@Priority", SqlDbType.Int, model.Priority);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@ScenarioId", SqlDbType.UniqueIdentifier, model.ScenarioId);
+            AddParameter(command, "@ScenarioPoint", SqlDbType.Int, model.ScenarioPoint);
+            return Execute(command);
+        }
+
+        public int Update(ZenvoNor.Model.ScenarioRelation model) {
+            SqlCommand command = CreateCommand("UPDATE [TBL_ScenarioRelation] SET [Priority] = @Priority, [ScenarioPoint] = @ScenarioPoint WHERE ([TargetId] = @TargetId) AND ([ScenarioId] = @ScenarioId)");
+            AddParameter(command, "@Priority", SqlDbType.Int, model.Priority);
+            AddParameter(command, "@ScenarioPoint", SqlDbType.Int, model.ScenarioPoint);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@ScenarioId", SqlDbType.UniqueIdentifier, model.ScenarioId);
+            return Execute(command);
+        }
+
+        public int Delete(ZenvoNor.Model.ScenarioRelation model) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_ScenarioRelation] WHERE ([TargetId] = @TargetId) AND ([ScenarioId] = @ScenarioId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@ScenarioId", SqlDbType.UniqueIdentifier, model.ScenarioId);
+            return Execute(command);
+        }
+
+        public IEnumerable<ZenvoNor.Model.ScenarioRelation> Enumerate() {
+            return Select(CreateCommand("SELECT " + Columns + " FROM TBL_ScenarioRelation"));
+        }
+
+        public ZenvoNor.Model.ScenarioRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_ScenarioRelation WHERE (TargetId = @PrimaryKey) AND (ScenarioId = @SecondaryKey)");
+            AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
+            AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
+            foreach (ZenvoNor.Model.ScenarioRelation model in Select(command)) {
+                return model;
+            }
+            return null;
+        }
+    }
+}
