@@ -51,7 +51,10 @@ CREATE TABLE TBL_Acl (
 );
 
 CREATE TABLE TBL_AclRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    AclId uuid,
+    TargetId uuid,
+    Bound integer
 );
 
 CREATE TABLE TBL_AddressTranslationRule (
@@ -489,7 +492,10 @@ CREATE TABLE TBL_FirewallSetting (
 );
 
 CREATE TABLE TBL_FirewallSettingRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    FirewallSettingId uuid,
+    TargetId uuid,
+    RuleNumber integer
 );
 
 CREATE TABLE TBL_GeneralParameter (
@@ -1141,11 +1147,18 @@ CREATE TABLE TBL_PrivateVlan (
 );
 
 CREATE TABLE TBL_Privilege (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    Name text,
+    Keyword text,
+    Description text,
+    OrderNo integer
 );
 
 CREATE TABLE TBL_PrivilegeRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    PrivilegeId uuid,
+    RoleId uuid
 );
 
 CREATE TABLE TBL_Protocol (
@@ -1235,15 +1248,23 @@ CREATE TABLE TBL_RestrictionGroup (
 );
 
 CREATE TABLE TBL_RestrictionGroupRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    RestrictionGroupId uuid,
+    TargetId uuid
 );
 
 CREATE TABLE TBL_Role (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    RoleType integer,
+    Description text
 );
 
 CREATE TABLE TBL_RoleRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    IsTakeOverRole boolean,
+    RoleId uuid,
+    TargetResourceId uuid
 );
 
 CREATE TABLE TBL_RouterDefinition (
@@ -1525,7 +1546,9 @@ CREATE TABLE TBL_UserAccount (
 );
 
 CREATE TABLE TBL_UserAccountRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    UserGroupId uuid,
+    TargetId uuid
 );
 
 CREATE TABLE TBL_VirtualBridgeDefinition (
@@ -1596,4 +1619,64 @@ CREATE TABLE TBL_VolumeGroup (
 CREATE TABLE TBL_VolumeGroupRelation (
     TargetId uuid,
     VolumeGroupId uuid
+);
+
+CREATE TABLE TBL_AliveMonitoringDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    EnableDefinition boolean,
+    DisplayEnable boolean,
+    TargetId uuid,
+    MonitoringTargetType integer,
+    MonitoringPort text
+);
+
+CREATE TABLE TBL_FirstLogonCommand (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    SourceName text,
+    ParentId uuid,
+    OrderNumber integer,
+    CommandLine text
+);
+
+CREATE TABLE TBL_IpAddressRange (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    IpAddressPoolId uuid,
+    Name text,
+    Type integer
+);
+
+CREATE TABLE TBL_MonitoringSetting (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    MonitoringProfileId uuid,
+    Name text,
+    MetricId integer,
+    Interval integer,
+    Enabled boolean
+);
+
+CREATE TABLE TBL_NotSupportedFeature (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    MachineName text,
+    ParentId uuid
+);
+
+CREATE TABLE TBL_OrganizedDefinition (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    SourceName text,
+    ParentId uuid,
+    Name text,
+    Owner text,
+    Organization text,
+    TimezoneCustomCode text,
+    ProductId text,
+    LicenseMode integer,
+    MaxConnection integer
+);
+
+CREATE TABLE TBL_ScenarioAccessHistory (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ScenarioId uuid,
+    Entry timestamp,
+    Modify timestamp,
+    Deploy timestamp
 );

@@ -5,11 +5,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.AclRelationTableAdapters {
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_AclRelation: the relation rows as ZenvoNor.Model.AclRelation, keyed by Identifier, with the
+    /// Table adapter of TBL_AclRelation: the relation rows as ZenvoNor.Model.AclRelation, keyed by AclId and TargetId, with the
     /// queries that the AclRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_AclRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.AclRelation>, IRelationTableAdapter<ZenvoNor.Model.AclRelation> {
-        private const string Columns = "[Identifier]";
+        private const string Columns = "[Identifier], [AclId], [TargetId], [Bound]";
 
         internal TBL_AclRelationTableAdapter(Transaction session) {
             m_Session = session;
@@ -38,22 +38,25 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.AclRelationTableAdapters {
         }
 
         public int Create(ZenvoNor.Model.AclRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_AclRelation] () VALUES ()");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_AclRelation] ([AclId], [TargetId], [Bound]) VALUES (@AclId, @TargetId, @Bound)");
+            AddParameter(command, "@AclId", SqlDbType.UniqueIdentifier, model.AclId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@Bound", SqlDbType.Int, model.Bound);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.AclRelation model) {
-            // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_AclRelation] WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
-            using (command) {
-                return Convert.ToInt32(command.ExecuteScalar());
-            }
+            SqlCommand command = CreateCommand("UPDATE [TBL_AclRelation] SET [Bound] = @Bound WHERE ([AclId] = @AclId) AND ([TargetId] = @TargetId)");
+            AddParameter(command, "@Bound", SqlDbType.Int, model.Bound);
+            AddParameter(command, "@AclId", SqlDbType.UniqueIdentifier, model.AclId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            return Execute(command);
         }
 
         public int Delete(ZenvoNor.Model.AclRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_AclRelation] WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_AclRelation] WHERE ([AclId] = @AclId) AND ([TargetId] = @TargetId)");
+            AddParameter(command, "@AclId", SqlDbType.UniqueIdentifier, model.AclId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -62,13 +65,25 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.AclRelationTableAdapters {
         }
 
         public ZenvoNor.Model.AclRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_AclRelation WHERE (Identifier = @PrimaryKey) AND (Identifier = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_AclRelation WHERE (AclId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.AclRelation model in Select(command)) {
                 return model;
             }
             return null;
+        }
+
+        internal int DeleteByAclId(Guid aclId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_AclRelation] WHERE ([AclId] = @AclId)");
+            AddParameter(command, "@AclId", SqlDbType.UniqueIdentifier, aclId);
+            return Execute(command);
+        }
+
+        internal int DeleteByTargetId(Guid targetId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_AclRelation] WHERE ([TargetId] = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, targetId);
+            return Execute(command);
         }
     }
 }

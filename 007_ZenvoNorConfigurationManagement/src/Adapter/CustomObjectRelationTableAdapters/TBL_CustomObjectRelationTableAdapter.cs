@@ -5,7 +5,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectRelationTableAdap
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_CustomObjectRelation: the relation rows as ZenvoNor.Model.CustomObjectRelation, keyed by TargetId and ObjectId, with the
+    /// Table adapter of TBL_CustomObjectRelation: the relation rows as ZenvoNor.Model.CustomObjectRelation, keyed by ObjectId and TargetId, with the
     /// queries that the CustomObjectRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_CustomObjectRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.CustomObjectRelation>, IRelationTableAdapter<ZenvoNor.Model.CustomObjectRelation> {
@@ -46,17 +46,17 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectRelationTableAdap
         }
 
         public int Update(ZenvoNor.Model.CustomObjectRelation model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_CustomObjectRelation] SET [TargetType] = @TargetType WHERE ([TargetId] = @TargetId) AND ([ObjectId] = @ObjectId)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_CustomObjectRelation] SET [TargetType] = @TargetType WHERE ([ObjectId] = @ObjectId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@TargetType", SqlDbType.Int, model.TargetType);
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             AddParameter(command, "@ObjectId", SqlDbType.UniqueIdentifier, model.ObjectId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
         public int Delete(ZenvoNor.Model.CustomObjectRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_CustomObjectRelation] WHERE ([TargetId] = @TargetId) AND ([ObjectId] = @ObjectId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_CustomObjectRelation] WHERE ([ObjectId] = @ObjectId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@ObjectId", SqlDbType.UniqueIdentifier, model.ObjectId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -65,7 +65,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectRelationTableAdap
         }
 
         public ZenvoNor.Model.CustomObjectRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_CustomObjectRelation WHERE (TargetId = @PrimaryKey) AND (ObjectId = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_CustomObjectRelation WHERE (ObjectId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.CustomObjectRelation model in Select(command)) {

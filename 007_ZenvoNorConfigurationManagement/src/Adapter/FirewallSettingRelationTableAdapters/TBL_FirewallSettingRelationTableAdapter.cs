@@ -5,11 +5,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.FirewallSettingRelationTableA
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_FirewallSettingRelation: the relation rows as ZenvoNor.Model.FirewallSettingRelation, keyed by Identifier, with the
+    /// Table adapter of TBL_FirewallSettingRelation: the relation rows as ZenvoNor.Model.FirewallSettingRelation, keyed by FirewallSettingId and TargetId, with the
     /// queries that the FirewallSettingRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_FirewallSettingRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.FirewallSettingRelation>, IRelationTableAdapter<ZenvoNor.Model.FirewallSettingRelation> {
-        private const string Columns = "[Identifier]";
+        private const string Columns = "[Identifier], [FirewallSettingId], [TargetId], [RuleNumber]";
 
         internal TBL_FirewallSettingRelationTableAdapter(Transaction session) {
             m_Session = session;
@@ -38,22 +38,25 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.FirewallSettingRelationTableA
         }
 
         public int Create(ZenvoNor.Model.FirewallSettingRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_FirewallSettingRelation] () VALUES ()");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_FirewallSettingRelation] ([FirewallSettingId], [TargetId], [RuleNumber]) VALUES (@FirewallSettingId, @TargetId, @RuleNumber)");
+            AddParameter(command, "@FirewallSettingId", SqlDbType.UniqueIdentifier, model.FirewallSettingId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@RuleNumber", SqlDbType.Int, model.RuleNumber);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.FirewallSettingRelation model) {
-            // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_FirewallSettingRelation] WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
-            using (command) {
-                return Convert.ToInt32(command.ExecuteScalar());
-            }
+            SqlCommand command = CreateCommand("UPDATE [TBL_FirewallSettingRelation] SET [RuleNumber] = @RuleNumber WHERE ([FirewallSettingId] = @FirewallSettingId) AND ([TargetId] = @TargetId)");
+            AddParameter(command, "@RuleNumber", SqlDbType.Int, model.RuleNumber);
+            AddParameter(command, "@FirewallSettingId", SqlDbType.UniqueIdentifier, model.FirewallSettingId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            return Execute(command);
         }
 
         public int Delete(ZenvoNor.Model.FirewallSettingRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_FirewallSettingRelation] WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_FirewallSettingRelation] WHERE ([FirewallSettingId] = @FirewallSettingId) AND ([TargetId] = @TargetId)");
+            AddParameter(command, "@FirewallSettingId", SqlDbType.UniqueIdentifier, model.FirewallSettingId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -62,13 +65,25 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.FirewallSettingRelationTableA
         }
 
         public ZenvoNor.Model.FirewallSettingRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_FirewallSettingRelation WHERE (Identifier = @PrimaryKey) AND (Identifier = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_FirewallSettingRelation WHERE (FirewallSettingId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.FirewallSettingRelation model in Select(command)) {
                 return model;
             }
             return null;
+        }
+
+        internal int DeleteByFirewallSettingId(Guid firewallSettingId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_FirewallSettingRelation] WHERE ([FirewallSettingId] = @FirewallSettingId)");
+            AddParameter(command, "@FirewallSettingId", SqlDbType.UniqueIdentifier, firewallSettingId);
+            return Execute(command);
+        }
+
+        internal int DeleteByTargetId(Guid targetId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_FirewallSettingRelation] WHERE ([TargetId] = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, targetId);
+            return Execute(command);
         }
     }
 }

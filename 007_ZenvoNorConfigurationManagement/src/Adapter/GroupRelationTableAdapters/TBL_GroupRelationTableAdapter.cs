@@ -5,7 +5,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.GroupRelationTableAdapters {
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_GroupRelation: the relation rows as ZenvoNor.Model.GroupRelation, keyed by TargetId and GroupId, with the
+    /// Table adapter of TBL_GroupRelation: the relation rows as ZenvoNor.Model.GroupRelation, keyed by GroupId and TargetId, with the
     /// queries that the GroupRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_GroupRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.GroupRelation>, IRelationTableAdapter<ZenvoNor.Model.GroupRelation> {
@@ -47,18 +47,18 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.GroupRelationTableAdapters {
         }
 
         public int Update(ZenvoNor.Model.GroupRelation model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_GroupRelation] SET [NicNumber] = @NicNumber, [TagType] = @TagType WHERE ([TargetId] = @TargetId) AND ([GroupId] = @GroupId)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_GroupRelation] SET [NicNumber] = @NicNumber, [TagType] = @TagType WHERE ([GroupId] = @GroupId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@NicNumber", SqlDbType.Int, model.NicNumber);
             AddParameter(command, "@TagType", SqlDbType.Int, model.TagType);
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             AddParameter(command, "@GroupId", SqlDbType.UniqueIdentifier, model.GroupId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
         public int Delete(ZenvoNor.Model.GroupRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_GroupRelation] WHERE ([TargetId] = @TargetId) AND ([GroupId] = @GroupId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_GroupRelation] WHERE ([GroupId] = @GroupId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@GroupId", SqlDbType.UniqueIdentifier, model.GroupId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -67,7 +67,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.GroupRelationTableAdapters {
         }
 
         public ZenvoNor.Model.GroupRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_GroupRelation WHERE (TargetId = @PrimaryKey) AND (GroupId = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_GroupRelation WHERE (GroupId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.GroupRelation model in Select(command)) {

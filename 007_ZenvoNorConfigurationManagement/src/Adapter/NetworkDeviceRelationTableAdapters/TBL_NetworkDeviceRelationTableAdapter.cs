@@ -5,7 +5,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkDeviceRelationTableAda
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_NetworkDeviceRelation: the relation rows as ZenvoNor.Model.NetworkDeviceRelation, keyed by TargetId and NetworkDeviceId, with the
+    /// Table adapter of TBL_NetworkDeviceRelation: the relation rows as ZenvoNor.Model.NetworkDeviceRelation, keyed by NetworkDeviceId and TargetId, with the
     /// queries that the NetworkDeviceRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_NetworkDeviceRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.NetworkDeviceRelation>, IRelationTableAdapter<ZenvoNor.Model.NetworkDeviceRelation> {
@@ -46,18 +46,18 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkDeviceRelationTableAda
 
         public int Update(ZenvoNor.Model.NetworkDeviceRelation model) {
             // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_NetworkDeviceRelation] WHERE ([TargetId] = @TargetId) AND ([NetworkDeviceId] = @NetworkDeviceId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_NetworkDeviceRelation] WHERE ([NetworkDeviceId] = @NetworkDeviceId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@NetworkDeviceId", SqlDbType.UniqueIdentifier, model.NetworkDeviceId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             using (command) {
                 return Convert.ToInt32(command.ExecuteScalar());
             }
         }
 
         public int Delete(ZenvoNor.Model.NetworkDeviceRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_NetworkDeviceRelation] WHERE ([TargetId] = @TargetId) AND ([NetworkDeviceId] = @NetworkDeviceId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_NetworkDeviceRelation] WHERE ([NetworkDeviceId] = @NetworkDeviceId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@NetworkDeviceId", SqlDbType.UniqueIdentifier, model.NetworkDeviceId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -66,7 +66,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkDeviceRelationTableAda
         }
 
         public ZenvoNor.Model.NetworkDeviceRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NetworkDeviceRelation WHERE (TargetId = @PrimaryKey) AND (NetworkDeviceId = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NetworkDeviceRelation WHERE (NetworkDeviceId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.NetworkDeviceRelation model in Select(command)) {

@@ -5,7 +5,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingRelationTableA
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_OsCustomSettingRelation: the relation rows as ZenvoNor.Model.OsCustomSettingRelation, keyed by TargetId and OsCustomSettingId, with the
+    /// Table adapter of TBL_OsCustomSettingRelation: the relation rows as ZenvoNor.Model.OsCustomSettingRelation, keyed by OsCustomSettingId and TargetId, with the
     /// queries that the OsCustomSettingRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_OsCustomSettingRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.OsCustomSettingRelation>, IRelationTableAdapter<ZenvoNor.Model.OsCustomSettingRelation> {
@@ -45,18 +45,18 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingRelationTableA
 
         public int Update(ZenvoNor.Model.OsCustomSettingRelation model) {
             // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_OsCustomSettingRelation] WHERE ([TargetId] = @TargetId) AND ([OsCustomSettingId] = @OsCustomSettingId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_OsCustomSettingRelation] WHERE ([OsCustomSettingId] = @OsCustomSettingId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@OsCustomSettingId", SqlDbType.UniqueIdentifier, model.OsCustomSettingId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             using (command) {
                 return Convert.ToInt32(command.ExecuteScalar());
             }
         }
 
         public int Delete(ZenvoNor.Model.OsCustomSettingRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_OsCustomSettingRelation] WHERE ([TargetId] = @TargetId) AND ([OsCustomSettingId] = @OsCustomSettingId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_OsCustomSettingRelation] WHERE ([OsCustomSettingId] = @OsCustomSettingId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@OsCustomSettingId", SqlDbType.UniqueIdentifier, model.OsCustomSettingId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -65,7 +65,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingRelationTableA
         }
 
         public ZenvoNor.Model.OsCustomSettingRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_OsCustomSettingRelation WHERE (TargetId = @PrimaryKey) AND (OsCustomSettingId = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_OsCustomSettingRelation WHERE (OsCustomSettingId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.OsCustomSettingRelation model in Select(command)) {

@@ -5,7 +5,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PoolMachineRelationTableAdapt
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_PoolMachineRelation: the relation rows as ZenvoNor.Model.PoolMachineRelation, keyed by MachineId and ServerGroupId, with the
+    /// Table adapter of TBL_PoolMachineRelation: the relation rows as ZenvoNor.Model.PoolMachineRelation, keyed by ServerGroupId and MachineId, with the
     /// queries that the PoolMachineRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_PoolMachineRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.PoolMachineRelation>, IRelationTableAdapter<ZenvoNor.Model.PoolMachineRelation> {
@@ -46,18 +46,18 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PoolMachineRelationTableAdapt
 
         public int Update(ZenvoNor.Model.PoolMachineRelation model) {
             // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_PoolMachineRelation] WHERE ([MachineId] = @MachineId) AND ([ServerGroupId] = @ServerGroupId)");
-            AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, model.MachineId);
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_PoolMachineRelation] WHERE ([ServerGroupId] = @ServerGroupId) AND ([MachineId] = @MachineId)");
             AddParameter(command, "@ServerGroupId", SqlDbType.UniqueIdentifier, model.ServerGroupId);
+            AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, model.MachineId);
             using (command) {
                 return Convert.ToInt32(command.ExecuteScalar());
             }
         }
 
         public int Delete(ZenvoNor.Model.PoolMachineRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_PoolMachineRelation] WHERE ([MachineId] = @MachineId) AND ([ServerGroupId] = @ServerGroupId)");
-            AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, model.MachineId);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_PoolMachineRelation] WHERE ([ServerGroupId] = @ServerGroupId) AND ([MachineId] = @MachineId)");
             AddParameter(command, "@ServerGroupId", SqlDbType.UniqueIdentifier, model.ServerGroupId);
+            AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, model.MachineId);
             return Execute(command);
         }
 
@@ -66,7 +66,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PoolMachineRelationTableAdapt
         }
 
         public ZenvoNor.Model.PoolMachineRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_PoolMachineRelation WHERE (MachineId = @PrimaryKey) AND (ServerGroupId = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_PoolMachineRelation WHERE (ServerGroupId = @PrimaryKey) AND (MachineId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.PoolMachineRelation model in Select(command)) {

@@ -5,11 +5,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeRelationTableAdapter
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_PrivilegeRelation: the relation rows as ZenvoNor.Model.PrivilegeRelation, keyed by Identifier, with the
+    /// Table adapter of TBL_PrivilegeRelation: the relation rows as ZenvoNor.Model.PrivilegeRelation, keyed by PrivilegeId and RoleId, with the
     /// queries that the PrivilegeRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_PrivilegeRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.PrivilegeRelation>, IRelationTableAdapter<ZenvoNor.Model.PrivilegeRelation> {
-        private const string Columns = "[Identifier]";
+        private const string Columns = "[Identifier], [PrivilegeId], [RoleId]";
 
         internal TBL_PrivilegeRelationTableAdapter(Transaction session) {
             m_Session = session;
@@ -38,22 +38,25 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeRelationTableAdapter
         }
 
         public int Create(ZenvoNor.Model.PrivilegeRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_PrivilegeRelation] () VALUES ()");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_PrivilegeRelation] ([RoleId]) VALUES (@RoleId)");
+            AddParameter(command, "@RoleId", SqlDbType.UniqueIdentifier, model.RoleId);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.PrivilegeRelation model) {
             // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_PrivilegeRelation] WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_PrivilegeRelation] WHERE ([PrivilegeId] = @PrivilegeId) AND ([RoleId] = @RoleId)");
+            AddParameter(command, "@PrivilegeId", SqlDbType.UniqueIdentifier, model.PrivilegeId);
+            AddParameter(command, "@RoleId", SqlDbType.UniqueIdentifier, model.RoleId);
             using (command) {
                 return Convert.ToInt32(command.ExecuteScalar());
             }
         }
 
         public int Delete(ZenvoNor.Model.PrivilegeRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_PrivilegeRelation] WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_PrivilegeRelation] WHERE ([PrivilegeId] = @PrivilegeId) AND ([RoleId] = @RoleId)");
+            AddParameter(command, "@PrivilegeId", SqlDbType.UniqueIdentifier, model.PrivilegeId);
+            AddParameter(command, "@RoleId", SqlDbType.UniqueIdentifier, model.RoleId);
             return Execute(command);
         }
 
@@ -62,7 +65,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeRelationTableAdapter
         }
 
         public ZenvoNor.Model.PrivilegeRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_PrivilegeRelation WHERE (Identifier = @PrimaryKey) AND (Identifier = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_PrivilegeRelation WHERE (PrivilegeId = @PrimaryKey) AND (RoleId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.PrivilegeRelation model in Select(command)) {

@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeTableAdapters {
     /// that the Privilege DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_PrivilegeTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.Privilege>, IElementTableAdapter<ZenvoNor.Model.Privilege> {
-        private const string Columns = "[Identifier]";
+        private const string Columns = "[Identifier], [ParentId], [Name], [Keyword], [Description], [OrderNo]";
 
         internal TBL_PrivilegeTableAdapter(Transaction session) {
             m_Session = session;
@@ -41,18 +41,25 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeTableAdapters {
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_Privilege] ([Identifier]) VALUES (@Identifier)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_Privilege] ([Identifier], [ParentId], [Name], [Keyword], [Description], [OrderNo]) VALUES (@Identifier, @ParentId, @Name, @Keyword, @Description, @OrderNo)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
+            AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
+            AddParameter(command, "@Keyword", SqlDbType.NVarChar, model.Keyword);
+            AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
+            AddParameter(command, "@OrderNo", SqlDbType.Int, model.OrderNo);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.Privilege model) {
-            // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_Privilege] WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_Privilege] SET [ParentId] = @ParentId, [Name] = @Name, [Keyword] = @Keyword, [Description] = @Description, [OrderNo] = @OrderNo WHERE ([Identifier] = @Identifier)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
+            AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
+            AddParameter(command, "@Keyword", SqlDbType.NVarChar, model.Keyword);
+            AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
+            AddParameter(command, "@OrderNo", SqlDbType.Int, model.OrderNo);
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
-            using (command) {
-                return Convert.ToInt32(command.ExecuteScalar());
-            }
+            return Execute(command);
         }
 
         public int Delete(ZenvoNor.Model.Privilege model) {

@@ -5,7 +5,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourceConsumptionRelationTa
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_ResourceConsumptionRelation: the relation rows as ZenvoNor.Model.ResourceConsumptionRelation, keyed by TargetId and ResourcePoolId, with the
+    /// Table adapter of TBL_ResourceConsumptionRelation: the relation rows as ZenvoNor.Model.ResourceConsumptionRelation, keyed by ResourcePoolId and TargetId, with the
     /// queries that the ResourceConsumptionRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_ResourceConsumptionRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.ResourceConsumptionRelation>, IRelationTableAdapter<ZenvoNor.Model.ResourceConsumptionRelation> {
@@ -45,18 +45,18 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourceConsumptionRelationTa
 
         public int Update(ZenvoNor.Model.ResourceConsumptionRelation model) {
             // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_ResourceConsumptionRelation] WHERE ([TargetId] = @TargetId) AND ([ResourcePoolId] = @ResourcePoolId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_ResourceConsumptionRelation] WHERE ([ResourcePoolId] = @ResourcePoolId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@ResourcePoolId", SqlDbType.UniqueIdentifier, model.ResourcePoolId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             using (command) {
                 return Convert.ToInt32(command.ExecuteScalar());
             }
         }
 
         public int Delete(ZenvoNor.Model.ResourceConsumptionRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_ResourceConsumptionRelation] WHERE ([TargetId] = @TargetId) AND ([ResourcePoolId] = @ResourcePoolId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_ResourceConsumptionRelation] WHERE ([ResourcePoolId] = @ResourcePoolId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@ResourcePoolId", SqlDbType.UniqueIdentifier, model.ResourcePoolId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -65,7 +65,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourceConsumptionRelationTa
         }
 
         public ZenvoNor.Model.ResourceConsumptionRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_ResourceConsumptionRelation WHERE (TargetId = @PrimaryKey) AND (ResourcePoolId = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_ResourceConsumptionRelation WHERE (ResourcePoolId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.ResourceConsumptionRelation model in Select(command)) {

@@ -5,11 +5,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RestrictionGroupRelationTable
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_RestrictionGroupRelation: the relation rows as ZenvoNor.Model.RestrictionGroupRelation, keyed by Identifier, with the
+    /// Table adapter of TBL_RestrictionGroupRelation: the relation rows as ZenvoNor.Model.RestrictionGroupRelation, keyed by RestrictionGroupId and TargetId, with the
     /// queries that the RestrictionGroupRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_RestrictionGroupRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.RestrictionGroupRelation>, IRelationTableAdapter<ZenvoNor.Model.RestrictionGroupRelation> {
-        private const string Columns = "[Identifier]";
+        private const string Columns = "[Identifier], [RestrictionGroupId], [TargetId]";
 
         internal TBL_RestrictionGroupRelationTableAdapter(Transaction session) {
             m_Session = session;
@@ -38,22 +38,26 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RestrictionGroupRelationTable
         }
 
         public int Create(ZenvoNor.Model.RestrictionGroupRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_RestrictionGroupRelation] () VALUES ()");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_RestrictionGroupRelation] ([RestrictionGroupId], [TargetId]) VALUES (@RestrictionGroupId, @TargetId)");
+            AddParameter(command, "@RestrictionGroupId", SqlDbType.UniqueIdentifier, model.RestrictionGroupId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.RestrictionGroupRelation model) {
             // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_RestrictionGroupRelation] WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_RestrictionGroupRelation] WHERE ([RestrictionGroupId] = @RestrictionGroupId) AND ([TargetId] = @TargetId)");
+            AddParameter(command, "@RestrictionGroupId", SqlDbType.UniqueIdentifier, model.RestrictionGroupId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             using (command) {
                 return Convert.ToInt32(command.ExecuteScalar());
             }
         }
 
         public int Delete(ZenvoNor.Model.RestrictionGroupRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_RestrictionGroupRelation] WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_RestrictionGroupRelation] WHERE ([RestrictionGroupId] = @RestrictionGroupId) AND ([TargetId] = @TargetId)");
+            AddParameter(command, "@RestrictionGroupId", SqlDbType.UniqueIdentifier, model.RestrictionGroupId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -62,13 +66,25 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RestrictionGroupRelationTable
         }
 
         public ZenvoNor.Model.RestrictionGroupRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_RestrictionGroupRelation WHERE (Identifier = @PrimaryKey) AND (Identifier = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_RestrictionGroupRelation WHERE (RestrictionGroupId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.RestrictionGroupRelation model in Select(command)) {
                 return model;
             }
             return null;
+        }
+
+        internal int DeleteByRestrictionGroupId(Guid restrictionGroupId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_RestrictionGroupRelation] WHERE ([RestrictionGroupId] = @RestrictionGroupId)");
+            AddParameter(command, "@RestrictionGroupId", SqlDbType.UniqueIdentifier, restrictionGroupId);
+            return Execute(command);
+        }
+
+        internal int DeleteByTargetId(Guid targetId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_RestrictionGroupRelation] WHERE ([TargetId] = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, targetId);
+            return Execute(command);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleTableAdapters {
     /// that the Role DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_RoleTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.Role>, IElementTableAdapter<ZenvoNor.Model.Role> {
-        private const string Columns = "[Identifier]";
+        private const string Columns = "[Identifier], [Name], [RoleType], [Description]";
 
         internal TBL_RoleTableAdapter(Transaction session) {
             m_Session = session;
@@ -41,18 +41,21 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleTableAdapters {
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_Role] ([Identifier]) VALUES (@Identifier)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_Role] ([Identifier], [Name], [RoleType], [Description]) VALUES (@Identifier, @Name, @RoleType, @Description)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
+            AddParameter(command, "@RoleType", SqlDbType.Int, model.RoleType);
+            AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.Role model) {
-            // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_Role] WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_Role] SET [Name] = @Name, [RoleType] = @RoleType, [Description] = @Description WHERE ([Identifier] = @Identifier)");
+            AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
+            AddParameter(command, "@RoleType", SqlDbType.Int, model.RoleType);
+            AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
-            using (command) {
-                return Convert.ToInt32(command.ExecuteScalar());
-            }
+            return Execute(command);
         }
 
         public int Delete(ZenvoNor.Model.Role model) {

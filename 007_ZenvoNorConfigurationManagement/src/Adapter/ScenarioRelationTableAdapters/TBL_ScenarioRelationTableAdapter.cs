@@ -5,7 +5,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ScenarioRelationTableAdapters
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_ScenarioRelation: the relation rows as ZenvoNor.Model.ScenarioRelation, keyed by TargetId and ScenarioId, with the
+    /// Table adapter of TBL_ScenarioRelation: the relation rows as ZenvoNor.Model.ScenarioRelation, keyed by ScenarioId and TargetId, with the
     /// queries that the ScenarioRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_ScenarioRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.ScenarioRelation>, IRelationTableAdapter<ZenvoNor.Model.ScenarioRelation> {
@@ -47,18 +47,18 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ScenarioRelationTableAdapters
         }
 
         public int Update(ZenvoNor.Model.ScenarioRelation model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_ScenarioRelation] SET [Priority] = @Priority, [ScenarioPoint] = @ScenarioPoint WHERE ([TargetId] = @TargetId) AND ([ScenarioId] = @ScenarioId)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_ScenarioRelation] SET [Priority] = @Priority, [ScenarioPoint] = @ScenarioPoint WHERE ([ScenarioId] = @ScenarioId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@Priority", SqlDbType.Int, model.Priority);
             AddParameter(command, "@ScenarioPoint", SqlDbType.Int, model.ScenarioPoint);
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             AddParameter(command, "@ScenarioId", SqlDbType.UniqueIdentifier, model.ScenarioId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
         public int Delete(ZenvoNor.Model.ScenarioRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_ScenarioRelation] WHERE ([TargetId] = @TargetId) AND ([ScenarioId] = @ScenarioId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_ScenarioRelation] WHERE ([ScenarioId] = @ScenarioId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@ScenarioId", SqlDbType.UniqueIdentifier, model.ScenarioId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -67,7 +67,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ScenarioRelationTableAdapters
         }
 
         public ZenvoNor.Model.ScenarioRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_ScenarioRelation WHERE (TargetId = @PrimaryKey) AND (ScenarioId = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_ScenarioRelation WHERE (ScenarioId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.ScenarioRelation model in Select(command)) {

@@ -5,7 +5,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VolumeGroupRelationTableAdapt
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_VolumeGroupRelation: the relation rows as ZenvoNor.Model.VolumeGroupRelation, keyed by TargetId and VolumeGroupId, with the
+    /// Table adapter of TBL_VolumeGroupRelation: the relation rows as ZenvoNor.Model.VolumeGroupRelation, keyed by VolumeGroupId and TargetId, with the
     /// queries that the VolumeGroupRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_VolumeGroupRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.VolumeGroupRelation>, IRelationTableAdapter<ZenvoNor.Model.VolumeGroupRelation> {
@@ -45,18 +45,18 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VolumeGroupRelationTableAdapt
 
         public int Update(ZenvoNor.Model.VolumeGroupRelation model) {
             // Every column is part of the key, so there is nothing to change; the row count tells whether it exists.
-            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_VolumeGroupRelation] WHERE ([TargetId] = @TargetId) AND ([VolumeGroupId] = @VolumeGroupId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM [TBL_VolumeGroupRelation] WHERE ([VolumeGroupId] = @VolumeGroupId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@VolumeGroupId", SqlDbType.UniqueIdentifier, model.VolumeGroupId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             using (command) {
                 return Convert.ToInt32(command.ExecuteScalar());
             }
         }
 
         public int Delete(ZenvoNor.Model.VolumeGroupRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_VolumeGroupRelation] WHERE ([TargetId] = @TargetId) AND ([VolumeGroupId] = @VolumeGroupId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_VolumeGroupRelation] WHERE ([VolumeGroupId] = @VolumeGroupId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@VolumeGroupId", SqlDbType.UniqueIdentifier, model.VolumeGroupId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }
 
@@ -65,7 +65,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VolumeGroupRelationTableAdapt
         }
 
         public ZenvoNor.Model.VolumeGroupRelation Read(Guid PrimaryKey, Guid SecondaryKey) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_VolumeGroupRelation WHERE (TargetId = @PrimaryKey) AND (VolumeGroupId = @SecondaryKey)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_VolumeGroupRelation WHERE (VolumeGroupId = @PrimaryKey) AND (TargetId = @SecondaryKey)");
             AddParameter(command, "@PrimaryKey", SqlDbType.UniqueIdentifier, PrimaryKey);
             AddParameter(command, "@SecondaryKey", SqlDbType.UniqueIdentifier, SecondaryKey);
             foreach (ZenvoNor.Model.VolumeGroupRelation model in Select(command)) {
