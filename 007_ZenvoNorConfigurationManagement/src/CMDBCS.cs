@@ -234,13 +234,13 @@ namespace ZenvoNor.ConfigurationManagement
             object[] ignoreNoDeleteDataAttribute;
             ZenvoNor.ConfigurationManagement.Dao.IgnoreNoDeleteDataAttribute ignoreNoDeleteAttribute;
             MethodInfo setOnlyMethodInfo;
-            // Every ElementType except UNDEFINED is mapped by name to a DAO type. That type gets
+            // Every ElementType except Unknown is mapped by name to a DAO type. That type gets
             // its UpdateDate value through a static non-public Initialize, then its
             // IgnoreNoDeleteData value through SetIgnoreNoDeleteData.
             foreach (ElementType elementType in Enum.GetValues(typeof(ElementType)))
             {
-                // UNDEFINEDは除く
-                if (elementType == ElementType.UNDEFINED)
+                // Unknownは除く
+                if (elementType == ElementType.Unknown)
                 {
                     continue;
                 }

@@ -172,10 +172,10 @@ namespace ZenvoNor.ConfigurationManagement
                 m_DbTransaction = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 
                 // プール種別ごとにロックしてカウントアップ
-                if (m_DBConnectionPool == DBConnectionPool.CmdbDefault)
+                if (m_DBConnectionPool == DBConnectionPool.Default)
                 {
                     // Each counter has its own lock, so Begin and End updates do not block each
-                    // other. Pools other than CmdbDefault and Maintenance are not counted.
+                    // other. Pools other than Default and Maintenance are not counted.
                     lock (lockDefaultBegin)
                     {
                         m_BeginDefaultCount = Utility.Countup(m_BeginDefaultCount,
@@ -388,7 +388,7 @@ namespace ZenvoNor.ConfigurationManagement
                 }
 
                 // 呼び出しカウントをアップ
-                if (m_DBConnectionPool == DBConnectionPool.CmdbDefault)
+                if (m_DBConnectionPool == DBConnectionPool.Default)
                 {
                     lock (lockDefaultEnd)
                     {

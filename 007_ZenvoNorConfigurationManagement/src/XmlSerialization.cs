@@ -73,7 +73,7 @@ namespace ZenvoNor.ConfigurationManagement
                 // DataContractSerializer writes UTF-8 by default, so decoding the bytes as UTF-8
                 // gives back the same text; Deserialize relies on this by encoding with UTF-8
                 // again.
-                rStr = Encoding.UTF8.GetString(writeByte);
+                rStr = System.Text.Encoding.UTF8.GetString(writeByte);
             }
         }
 
@@ -121,7 +121,7 @@ namespace ZenvoNor.ConfigurationManagement
                 ser.WriteObject(mstream, serializData);
 
                 Byte[] writeByte = mstream.ToArray();
-                rStr = Encoding.UTF8.GetString(writeByte);
+                rStr = System.Text.Encoding.UTF8.GetString(writeByte);
             }
         }
 
@@ -158,7 +158,7 @@ namespace ZenvoNor.ConfigurationManagement
             XmlSerializData serializData = new XmlSerializData();
 
             //XMLをXmlSerializDataに変換
-            Byte[] readByte = Encoding.UTF8.GetBytes(pData);
+            Byte[] readByte = System.Text.Encoding.UTF8.GetBytes(pData);
 
             System.Runtime.Serialization.DataContractSerializer ser
                 = new System.Runtime.Serialization.DataContractSerializer(typeof(XmlSerializData));
@@ -209,7 +209,7 @@ namespace ZenvoNor.ConfigurationManagement
             XmlSerializData serializData = new XmlSerializData();
 
             //XMLをXmlSerializDataに変換
-            Byte[] readByte = Encoding.UTF8.GetBytes(pData);
+            Byte[] readByte = System.Text.Encoding.UTF8.GetBytes(pData);
 
             System.Runtime.Serialization.DataContractSerializer ser
                 = new System.Runtime.Serialization.DataContractSerializer(typeof(XmlSerializData));
