@@ -1264,7 +1264,9 @@ CREATE TABLE TBL_RoleRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     IsTakeOverRole boolean,
     RoleId uuid,
-    TargetResourceId uuid
+    TargetResourceId uuid,
+    TargetType text,
+    UserAccountId uuid
 );
 
 CREATE TABLE TBL_RouterDefinition (

@@ -41,21 +41,23 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectParamTableAdapter
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_CustomObjectParam] ([Identifier], [ParentId], [ParameterKey], [ParameterValue], [ParameterStruct]) VALUES (@Identifier, @ParentId, @ParameterKey, @ParameterValue, @ParameterStruct)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_CustomObjectParam] ([Identifier], [ParentId], [ParameterKey], [ParameterValue], [ParameterStruct], [path]) VALUES (@Identifier, @ParentId, @ParameterKey, @ParameterValue, @ParameterStruct, @path)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
             AddParameter(command, "@ParameterKey", SqlDbType.NVarChar, model.ParameterKey);
             AddParameter(command, "@ParameterValue", SqlDbType.NVarChar, model.ParameterValue);
             AddParameter(command, "@ParameterStruct", SqlDbType.NVarChar, model.ParameterStruct);
+            AddParameter(command, "@path", SqlDbType.NVarChar, model.path);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.CustomObjectParam model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_CustomObjectParam] SET [ParentId] = @ParentId, [ParameterKey] = @ParameterKey, [ParameterValue] = @ParameterValue, [ParameterStruct] = @ParameterStruct WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_CustomObjectParam] SET [ParentId] = @ParentId, [ParameterKey] = @ParameterKey, [ParameterValue] = @ParameterValue, [ParameterStruct] = @ParameterStruct, [path] = @path WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
             AddParameter(command, "@ParameterKey", SqlDbType.NVarChar, model.ParameterKey);
             AddParameter(command, "@ParameterValue", SqlDbType.NVarChar, model.ParameterValue);
             AddParameter(command, "@ParameterStruct", SqlDbType.NVarChar, model.ParameterStruct);
+            AddParameter(command, "@path", SqlDbType.NVarChar, model.path);
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             return Execute(command);
         }

@@ -41,7 +41,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskControllerTableAdapters {
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_DiskController] ([Identifier], [Name], [Number], [HostName], [Address1], [Address2], [WwnMode], [DiskArrayId], [Description], [BusNumber], [Type]) VALUES (@Identifier, @Name, @Number, @HostName, @Address1, @Address2, @WwnMode, @DiskArrayId, @Description, @BusNumber, @Type)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_DiskController] ([Identifier], [Name], [Number], [HostName], [Address1], [Address2], [WwnMode], [DiskArrayId], [Description], [BusNumber], [Type], [Uuid]) VALUES (@Identifier, @Name, @Number, @HostName, @Address1, @Address2, @WwnMode, @DiskArrayId, @Description, @BusNumber, @Type, @Uuid)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@Number", SqlDbType.Int, model.Number);
@@ -53,11 +53,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskControllerTableAdapters {
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
             AddParameter(command, "@BusNumber", SqlDbType.Int, model.BusNumber);
             AddParameter(command, "@Type", SqlDbType.Int, model.Type);
+            AddParameter(command, "@Uuid", SqlDbType.UniqueIdentifier, model.Uuid);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.DiskController model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_DiskController] SET [Name] = @Name, [Number] = @Number, [HostName] = @HostName, [Address1] = @Address1, [Address2] = @Address2, [WwnMode] = @WwnMode, [DiskArrayId] = @DiskArrayId, [Description] = @Description, [BusNumber] = @BusNumber, [Type] = @Type WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_DiskController] SET [Name] = @Name, [Number] = @Number, [HostName] = @HostName, [Address1] = @Address1, [Address2] = @Address2, [WwnMode] = @WwnMode, [DiskArrayId] = @DiskArrayId, [Description] = @Description, [BusNumber] = @BusNumber, [Type] = @Type, [Uuid] = @Uuid WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@Number", SqlDbType.Int, model.Number);
             AddParameter(command, "@HostName", SqlDbType.NVarChar, model.HostName);
@@ -68,6 +69,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskControllerTableAdapters {
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
             AddParameter(command, "@BusNumber", SqlDbType.Int, model.BusNumber);
             AddParameter(command, "@Type", SqlDbType.Int, model.Type);
+            AddParameter(command, "@Uuid", SqlDbType.UniqueIdentifier, model.Uuid);
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             return Execute(command);
         }

@@ -41,11 +41,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.IpAddressDefinitionTableAdapt
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_IpAddressDefinition] ([Identifier], [ServerDefinitionId], [NicNumber], [NicIndex], [NetMask], [Gateway], [NetworkAddress], [Monitoring], [IpVersion], [Description], [AutoAssignFlag], [IpAddressPoolId], [SubnetPrefixLength]) VALUES (@Identifier, @ServerDefinitionId, @NicNumber, @NicIndex, @NetMask, @Gateway, @NetworkAddress, @Monitoring, @IpVersion, @Description, @AutoAssignFlag, @IpAddressPoolId, @SubnetPrefixLength)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_IpAddressDefinition] ([Identifier], [ServerDefinitionId], [NicNumber], [NicIndex], [IpAddress], [NetMask], [Gateway], [NetworkAddress], [Monitoring], [IpVersion], [Description], [AutoAssignFlag], [IpAddressPoolId], [SubnetPrefixLength]) VALUES (@Identifier, @ServerDefinitionId, @NicNumber, @NicIndex, @IpAddress, @NetMask, @Gateway, @NetworkAddress, @Monitoring, @IpVersion, @Description, @AutoAssignFlag, @IpAddressPoolId, @SubnetPrefixLength)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@ServerDefinitionId", SqlDbType.UniqueIdentifier, model.ServerDefinitionId);
             AddParameter(command, "@NicNumber", SqlDbType.Int, model.NicNumber);
             AddParameter(command, "@NicIndex", SqlDbType.Int, model.NicIndex);
+            AddParameter(command, "@IpAddress", SqlDbType.NVarChar, model.IpAddress);
             AddParameter(command, "@NetMask", SqlDbType.NVarChar, model.NetMask);
             AddParameter(command, "@Gateway", SqlDbType.NVarChar, model.Gateway);
             AddParameter(command, "@NetworkAddress", SqlDbType.NVarChar, model.NetworkAddress);
@@ -59,10 +60,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.IpAddressDefinitionTableAdapt
         }
 
         public int Update(ZenvoNor.Model.IpAddressDefinition model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_IpAddressDefinition] SET [ServerDefinitionId] = @ServerDefinitionId, [NicNumber] = @NicNumber, [NicIndex] = @NicIndex, [NetMask] = @NetMask, [Gateway] = @Gateway, [NetworkAddress] = @NetworkAddress, [Monitoring] = @Monitoring, [IpVersion] = @IpVersion, [Description] = @Description, [AutoAssignFlag] = @AutoAssignFlag, [IpAddressPoolId] = @IpAddressPoolId, [SubnetPrefixLength] = @SubnetPrefixLength WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_IpAddressDefinition] SET [ServerDefinitionId] = @ServerDefinitionId, [NicNumber] = @NicNumber, [NicIndex] = @NicIndex, [IpAddress] = @IpAddress, [NetMask] = @NetMask, [Gateway] = @Gateway, [NetworkAddress] = @NetworkAddress, [Monitoring] = @Monitoring, [IpVersion] = @IpVersion, [Description] = @Description, [AutoAssignFlag] = @AutoAssignFlag, [IpAddressPoolId] = @IpAddressPoolId, [SubnetPrefixLength] = @SubnetPrefixLength WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@ServerDefinitionId", SqlDbType.UniqueIdentifier, model.ServerDefinitionId);
             AddParameter(command, "@NicNumber", SqlDbType.Int, model.NicNumber);
             AddParameter(command, "@NicIndex", SqlDbType.Int, model.NicIndex);
+            AddParameter(command, "@IpAddress", SqlDbType.NVarChar, model.IpAddress);
             AddParameter(command, "@NetMask", SqlDbType.NVarChar, model.NetMask);
             AddParameter(command, "@Gateway", SqlDbType.NVarChar, model.Gateway);
             AddParameter(command, "@NetworkAddress", SqlDbType.NVarChar, model.NetworkAddress);

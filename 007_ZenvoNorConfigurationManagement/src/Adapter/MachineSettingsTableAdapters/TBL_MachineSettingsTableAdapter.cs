@@ -41,22 +41,26 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineSettingsTableAdapters 
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_MachineSettings] ([Identifier], [MachineId], [AssetNo], [Administrator], [Department], [ProductId]) VALUES (@Identifier, @MachineId, @AssetNo, @Administrator, @Department, @ProductId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_MachineSettings] ([Identifier], [MachineId], [NetworkName], [AssetNo], [Administrator], [Department], [ManufacturerId], [ProductId]) VALUES (@Identifier, @MachineId, @NetworkName, @AssetNo, @Administrator, @Department, @ManufacturerId, @ProductId)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, model.MachineId);
+            AddParameter(command, "@NetworkName", SqlDbType.NVarChar, model.NetworkName);
             AddParameter(command, "@AssetNo", SqlDbType.NVarChar, model.AssetNo);
             AddParameter(command, "@Administrator", SqlDbType.NVarChar, model.Administrator);
             AddParameter(command, "@Department", SqlDbType.NVarChar, model.Department);
+            AddParameter(command, "@ManufacturerId", SqlDbType.Int, model.ManufacturerId);
             AddParameter(command, "@ProductId", SqlDbType.Int, model.ProductId);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.MachineSettings model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_MachineSettings] SET [MachineId] = @MachineId, [AssetNo] = @AssetNo, [Administrator] = @Administrator, [Department] = @Department, [ProductId] = @ProductId WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_MachineSettings] SET [MachineId] = @MachineId, [NetworkName] = @NetworkName, [AssetNo] = @AssetNo, [Administrator] = @Administrator, [Department] = @Department, [ManufacturerId] = @ManufacturerId, [ProductId] = @ProductId WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, model.MachineId);
+            AddParameter(command, "@NetworkName", SqlDbType.NVarChar, model.NetworkName);
             AddParameter(command, "@AssetNo", SqlDbType.NVarChar, model.AssetNo);
             AddParameter(command, "@Administrator", SqlDbType.NVarChar, model.Administrator);
             AddParameter(command, "@Department", SqlDbType.NVarChar, model.Department);
+            AddParameter(command, "@ManufacturerId", SqlDbType.Int, model.ManufacturerId);
             AddParameter(command, "@ProductId", SqlDbType.Int, model.ProductId);
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             return Execute(command);

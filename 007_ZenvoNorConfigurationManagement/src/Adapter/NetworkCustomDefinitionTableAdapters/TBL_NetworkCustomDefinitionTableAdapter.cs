@@ -9,7 +9,6 @@ using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement.Adapter.NetworkCustomDefinitionTableAdapters;
-using NetworkCustomDefinition = ZenvoNor.Model.NetworkCustomDefinition;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkCustomDefinitionTableAdapters
 {

@@ -74,5 +74,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NotSupportedFeatureTableAdapt
             }
             return null;
         }
+
+        internal int DeleteByParentId(Guid parentId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_NotSupportedFeature] WHERE ([ParentId] = @ParentId)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, parentId);
+            return Execute(command);
+        }
     }
 }

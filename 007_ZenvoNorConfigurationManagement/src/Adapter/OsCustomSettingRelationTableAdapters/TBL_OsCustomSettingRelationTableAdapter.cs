@@ -38,8 +38,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingRelationTableA
         }
 
         public int Create(ZenvoNor.Model.OsCustomSettingRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_OsCustomSettingRelation] ([TargetId]) VALUES (@TargetId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_OsCustomSettingRelation] ([TargetId], [OsCustomSettingId]) VALUES (@TargetId, @OsCustomSettingId)");
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@OsCustomSettingId", SqlDbType.UniqueIdentifier, model.OsCustomSettingId);
             return Execute(command);
         }
 

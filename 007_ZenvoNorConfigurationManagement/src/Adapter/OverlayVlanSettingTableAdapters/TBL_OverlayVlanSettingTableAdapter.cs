@@ -41,9 +41,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OverlayVlanSettingTableAdapte
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_OverlayVlanSetting] ([Identifier], [Name], [Description], [ExtendId], [MulticastAddress]) VALUES (@Identifier, @Name, @Description, @ExtendId, @MulticastAddress)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_OverlayVlanSetting] ([Identifier], [TargetId], [Name], [Type], [Description], [ExtendId], [MulticastAddress]) VALUES (@Identifier, @TargetId, @Name, @Type, @Description, @ExtendId, @MulticastAddress)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
+            AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
             AddParameter(command, "@ExtendId", SqlDbType.BigInt, model.ExtendId);
             AddParameter(command, "@MulticastAddress", SqlDbType.NVarChar, model.MulticastAddress);
@@ -51,8 +53,10 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OverlayVlanSettingTableAdapte
         }
 
         public int Update(ZenvoNor.Model.OverlayVlanSetting model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_OverlayVlanSetting] SET [Name] = @Name, [Description] = @Description, [ExtendId] = @ExtendId, [MulticastAddress] = @MulticastAddress WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_OverlayVlanSetting] SET [TargetId] = @TargetId, [Name] = @Name, [Type] = @Type, [Description] = @Description, [ExtendId] = @ExtendId, [MulticastAddress] = @MulticastAddress WHERE ([Identifier] = @Identifier)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
+            AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
             AddParameter(command, "@ExtendId", SqlDbType.BigInt, model.ExtendId);
             AddParameter(command, "@MulticastAddress", SqlDbType.NVarChar, model.MulticastAddress);

@@ -38,7 +38,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeRelationTableAdapter
         }
 
         public int Create(ZenvoNor.Model.PrivilegeRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_PrivilegeRelation] ([RoleId]) VALUES (@RoleId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_PrivilegeRelation] ([PrivilegeId], [RoleId]) VALUES (@PrivilegeId, @RoleId)");
+            AddParameter(command, "@PrivilegeId", SqlDbType.UniqueIdentifier, model.PrivilegeId);
             AddParameter(command, "@RoleId", SqlDbType.UniqueIdentifier, model.RoleId);
             return Execute(command);
         }

@@ -38,7 +38,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourceAssignmentRelationTab
         }
 
         public int Create(ZenvoNor.Model.ResourceAssignmentRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_ResourceAssignmentRelation] ([TargetId]) VALUES (@TargetId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_ResourceAssignmentRelation] ([OwnerId], [TargetId]) VALUES (@OwnerId, @TargetId)");
+            AddParameter(command, "@OwnerId", SqlDbType.UniqueIdentifier, model.OwnerId);
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);
         }

@@ -38,8 +38,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourceConsumptionRelationTa
         }
 
         public int Create(ZenvoNor.Model.ResourceConsumptionRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_ResourceConsumptionRelation] ([TargetId]) VALUES (@TargetId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_ResourceConsumptionRelation] ([TargetId], [ResourcePoolId]) VALUES (@TargetId, @ResourcePoolId)");
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@ResourcePoolId", SqlDbType.UniqueIdentifier, model.ResourcePoolId);
             return Execute(command);
         }
 

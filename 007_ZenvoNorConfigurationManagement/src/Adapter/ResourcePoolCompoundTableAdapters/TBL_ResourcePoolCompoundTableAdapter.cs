@@ -41,21 +41,23 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourcePoolCompoundTableAdap
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_ResourcePoolCompound] ([Identifier], [ParentId], [Name], [Description], [OverCommit], [OwnerId]) VALUES (@Identifier, @ParentId, @Name, @Description, @OverCommit, @OwnerId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_ResourcePoolCompound] ([Identifier], [ParentId], [Name], [Description], [ResourcePoolType], [OverCommit], [OwnerId]) VALUES (@Identifier, @ParentId, @Name, @Description, @ResourcePoolType, @OverCommit, @OwnerId)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
+            AddParameter(command, "@ResourcePoolType", SqlDbType.Int, model.ResourcePoolType);
             AddParameter(command, "@OverCommit", SqlDbType.Bit, model.OverCommit);
             AddParameter(command, "@OwnerId", SqlDbType.UniqueIdentifier, model.OwnerId);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.ResourcePoolCompound model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_ResourcePoolCompound] SET [ParentId] = @ParentId, [Name] = @Name, [Description] = @Description, [OverCommit] = @OverCommit, [OwnerId] = @OwnerId WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_ResourcePoolCompound] SET [ParentId] = @ParentId, [Name] = @Name, [Description] = @Description, [ResourcePoolType] = @ResourcePoolType, [OverCommit] = @OverCommit, [OwnerId] = @OwnerId WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
+            AddParameter(command, "@ResourcePoolType", SqlDbType.Int, model.ResourcePoolType);
             AddParameter(command, "@OverCommit", SqlDbType.Bit, model.OverCommit);
             AddParameter(command, "@OwnerId", SqlDbType.UniqueIdentifier, model.OwnerId);
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);

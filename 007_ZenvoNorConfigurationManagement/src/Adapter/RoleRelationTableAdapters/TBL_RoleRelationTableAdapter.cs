@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleRelationTableAdapters {
     /// queries that the RoleRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_RoleRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.RoleRelation>, IRelationTableAdapter<ZenvoNor.Model.RoleRelation> {
-        private const string Columns = "[Identifier], [IsTakeOverRole], [RoleId], [TargetResourceId]";
+        private const string Columns = "[Identifier], [IsTakeOverRole], [RoleId], [TargetResourceId], [TargetType], [UserAccountId]";
 
         internal TBL_RoleRelationTableAdapter(Transaction session) {
             m_Session = session;
@@ -38,16 +38,20 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleRelationTableAdapters {
         }
 
         public int Create(ZenvoNor.Model.RoleRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_RoleRelation] ([IsTakeOverRole], [RoleId], [TargetResourceId]) VALUES (@IsTakeOverRole, @RoleId, @TargetResourceId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_RoleRelation] ([IsTakeOverRole], [RoleId], [TargetResourceId], [TargetType], [UserAccountId]) VALUES (@IsTakeOverRole, @RoleId, @TargetResourceId, @TargetType, @UserAccountId)");
             AddParameter(command, "@IsTakeOverRole", SqlDbType.Bit, model.IsTakeOverRole);
             AddParameter(command, "@RoleId", SqlDbType.UniqueIdentifier, model.RoleId);
             AddParameter(command, "@TargetResourceId", SqlDbType.UniqueIdentifier, model.TargetResourceId);
+            AddParameter(command, "@TargetType", SqlDbType.NVarChar, model.TargetType);
+            AddParameter(command, "@UserAccountId", SqlDbType.UniqueIdentifier, model.UserAccountId);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.RoleRelation model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_RoleRelation] SET [IsTakeOverRole] = @IsTakeOverRole WHERE ([RoleId] = @RoleId) AND ([TargetResourceId] = @TargetResourceId)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_RoleRelation] SET [IsTakeOverRole] = @IsTakeOverRole, [TargetType] = @TargetType, [UserAccountId] = @UserAccountId WHERE ([RoleId] = @RoleId) AND ([TargetResourceId] = @TargetResourceId)");
             AddParameter(command, "@IsTakeOverRole", SqlDbType.Bit, model.IsTakeOverRole);
+            AddParameter(command, "@TargetType", SqlDbType.NVarChar, model.TargetType);
+            AddParameter(command, "@UserAccountId", SqlDbType.UniqueIdentifier, model.UserAccountId);
             AddParameter(command, "@RoleId", SqlDbType.UniqueIdentifier, model.RoleId);
             AddParameter(command, "@TargetResourceId", SqlDbType.UniqueIdentifier, model.TargetResourceId);
             return Execute(command);

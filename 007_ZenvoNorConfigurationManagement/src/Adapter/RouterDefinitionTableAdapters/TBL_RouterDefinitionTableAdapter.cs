@@ -41,14 +41,18 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RouterDefinitionTableAdapters
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_RouterDefinition] ([Identifier], [DefaultGateway]) VALUES (@Identifier, @DefaultGateway)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_RouterDefinition] ([Identifier], [ParentId], [Name], [DefaultGateway]) VALUES (@Identifier, @ParentId, @Name, @DefaultGateway)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
+            AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@DefaultGateway", SqlDbType.NVarChar, model.DefaultGateway);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.RouterDefinition model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_RouterDefinition] SET [DefaultGateway] = @DefaultGateway WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_RouterDefinition] SET [ParentId] = @ParentId, [Name] = @Name, [DefaultGateway] = @DefaultGateway WHERE ([Identifier] = @Identifier)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
+            AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@DefaultGateway", SqlDbType.NVarChar, model.DefaultGateway);
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             return Execute(command);

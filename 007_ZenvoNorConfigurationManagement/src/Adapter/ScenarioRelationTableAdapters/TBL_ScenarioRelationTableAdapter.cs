@@ -38,18 +38,20 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ScenarioRelationTableAdapters
         }
 
         public int Create(ZenvoNor.Model.ScenarioRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_ScenarioRelation] ([Priority], [TargetId], [ScenarioId], [ScenarioPoint]) VALUES (@Priority, @TargetId, @ScenarioId, @ScenarioPoint)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_ScenarioRelation] ([Priority], [TargetId], [ScenarioId], [ScenarioPoint], [Type]) VALUES (@Priority, @TargetId, @ScenarioId, @ScenarioPoint, @Type)");
             AddParameter(command, "@Priority", SqlDbType.Int, model.Priority);
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             AddParameter(command, "@ScenarioId", SqlDbType.UniqueIdentifier, model.ScenarioId);
             AddParameter(command, "@ScenarioPoint", SqlDbType.Int, model.ScenarioPoint);
+            AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.ScenarioRelation model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_ScenarioRelation] SET [Priority] = @Priority, [ScenarioPoint] = @ScenarioPoint WHERE ([ScenarioId] = @ScenarioId) AND ([TargetId] = @TargetId)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_ScenarioRelation] SET [Priority] = @Priority, [ScenarioPoint] = @ScenarioPoint, [Type] = @Type WHERE ([ScenarioId] = @ScenarioId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@Priority", SqlDbType.Int, model.Priority);
             AddParameter(command, "@ScenarioPoint", SqlDbType.Int, model.ScenarioPoint);
+            AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             AddParameter(command, "@ScenarioId", SqlDbType.UniqueIdentifier, model.ScenarioId);
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);

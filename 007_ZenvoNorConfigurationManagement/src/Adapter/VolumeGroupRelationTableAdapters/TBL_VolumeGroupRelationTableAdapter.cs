@@ -38,8 +38,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VolumeGroupRelationTableAdapt
         }
 
         public int Create(ZenvoNor.Model.VolumeGroupRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_VolumeGroupRelation] ([TargetId]) VALUES (@TargetId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_VolumeGroupRelation] ([TargetId], [VolumeGroupId]) VALUES (@TargetId, @VolumeGroupId)");
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
+            AddParameter(command, "@VolumeGroupId", SqlDbType.UniqueIdentifier, model.VolumeGroupId);
             return Execute(command);
         }
 
