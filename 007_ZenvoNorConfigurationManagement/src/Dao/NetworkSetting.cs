@@ -10,7 +10,6 @@ using ZenvoNor.Common.Collections;
 using ZenvoNor.Common.Util;
 
 using ZenvoNor.ConfigurationManagement.Adapter;
-using ZenvoNor.ConfigurationManagement.Adapter.ConfigurationManagementTableAdapters;
 
 
 namespace ZenvoNor.ConfigurationManagement.Dao

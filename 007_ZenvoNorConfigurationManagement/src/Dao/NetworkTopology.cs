@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
-using ZenvoNor.ConfigurationManagement.Adapter.ConfigurationManagementTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

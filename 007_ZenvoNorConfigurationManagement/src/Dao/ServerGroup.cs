@@ -8,7 +8,6 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters;
 using ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters;
-using ZenvoNor.ConfigurationManagement.Adapter.VmMonitoringTableAdapters;
 namespace ZenvoNor.ConfigurationManagement.Dao {
 	/**
 	 * サーバグループDOAクラス
