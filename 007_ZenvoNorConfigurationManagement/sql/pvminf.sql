@@ -812,7 +812,12 @@ CREATE TABLE TBL_MediaVersion (
 CREATE TABLE TBL_MonitoringProfile (
     TargetId uuid,
     TakeOverFlag text,
-    Enabled text
+    Enabled text,
+    Identifier uuid,
+    Name text,
+    Description text,
+    ResourcePoolType integer,
+    TenantId text
 );
 
 CREATE TABLE TBL_MonitoringThreshold (
