@@ -9,7 +9,6 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
-using Spring.Globalization;
 
 using WebConsole.Perspective.Resource;
 using WebConsole.Perspective.Common;

@@ -1,6 +1,5 @@
 using log4net;
 using Microsoft.Practices.ServiceLocation;
-using Spring.Aop.Support;
 using ZenvoNor.DataAccess;
 using ZenvoNor.DataAccess.Filters;
 using ZenvoNor.Server;
@@ -21,7 +20,6 @@ using ZenvoNor.VMOperator.Agent;
 using WebConsole.Perspective.SoftwareRepository;
 using WebConsole.Web.Util;
 using ZenvoNor.Model;
-using Spring.Expressions;
 namespace WebConsole.Plugins
 {
     /// <summary>

@@ -10,7 +10,6 @@ using ZenvoNor.Server.Operations;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.VMOperator.Agent;
 using Spring.Context;
-using Spring.Expressions;
 using Spring.Objects.Factory;
 using System;
 using System.ServiceModel;
