@@ -5,6 +5,7 @@ using System.Xml.XPath;
 using System.Xml;
 using WebConsole.Web.Util;
 using log4net;
+using ESMPro.Interface;
 
 public sealed class CustomConfigManager : ICustomConfigManager
 {

@@ -3,7 +3,6 @@ using WebConsole.Serialize;
 using ZenvoNor.DataAccess;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Definitions;
 
 /// <summary>
 /// Table model for the policy event action rows; one instance renders a single row, whose position

@@ -5,6 +5,7 @@ using System.Xml;
 using System.Collections;
 using WebConsole.Web.Util;
 using log4net;
+using ESMPro.Interface;
 
 /// <summary>
 /// 拓扑视图配置ファイル読取クラス

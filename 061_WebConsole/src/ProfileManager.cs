@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using ZenvoNor.Common;
 using ZenvoNor;
-using ZenvoNor.UniversalConnector.Model;
 using WebConsole.Web;
 
 /// <summary>

@@ -17,7 +17,6 @@ using WebConsole.Web.Util;
 using Caltetix.SystemMonitor.Performance;
 using Performance = Resources.Performance;
 using Messages = Resources.Messages;
-using System.Web.UI.DataVisualization.Charting;
 
 public class SysmonPfmUtility
 {

@@ -8,8 +8,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using ZenvoNor.DataAccess;
-using ZenvoNor.AccessControl;
-using ZenvoNor.Common.Exceptions;
 using System.Threading;
 using System.Resources;
 

@@ -9,7 +9,6 @@ using ZenvoNor.Model;
 using WebConsole.Serialize.TagCloud;
 using WebConsole.Web.Util;
 using WebConsole.Plugins;
-using WebConsole.Util;
 using log4net;
 using ZenvoNor;
 

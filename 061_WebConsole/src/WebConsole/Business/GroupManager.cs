@@ -6,7 +6,6 @@ using WebConsole.Web.Util;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Framework;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 

@@ -5,12 +5,6 @@ using System.IO;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.ExtendedLogger;
-using WebConsole.Common;
-using WebConsole.Delegates;
-using WebConsole.Connector;
-using WebConsole.Connector.ProxyCache;
-using ZenvoNor.Context;
 
 namespace WebConsole.Business
 {

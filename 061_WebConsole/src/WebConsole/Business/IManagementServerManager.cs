@@ -1,11 +1,5 @@
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.ExtendedLogger;
-using WebConsole.Common;
-using WebConsole.Delegates;
-using WebConsole.Connector;
-using WebConsole.Connector.ProxyCache;
-using ZenvoNor.Context;
 using ZenvoNor.UniversalConnector;
 
 namespace WebConsole.Business

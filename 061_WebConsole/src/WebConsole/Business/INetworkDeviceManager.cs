@@ -3,13 +3,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.ExtendedLogger;
-using WebConsole.Common;
-using WebConsole.Delegates;
-using WebConsole.Connector;
-using WebConsole.Connector.ProxyCache;
 using ZenvoNor;
-using ZenvoNor.Context;
 using ZenvoNor.UniversalConnector;
 
 namespace WebConsole.Business

@@ -3,12 +3,7 @@ using System;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.ExtendedLogger;
-using WebConsole.Common;
-using WebConsole.Connector;
-using WebConsole.Connector.ProxyCache;
 using System.Collections.ObjectModel;
-using ZenvoNor.Context;
 using ZenvoNor.UniversalConnector;
 
 namespace WebConsole.Business

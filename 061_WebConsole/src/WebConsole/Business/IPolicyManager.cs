@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
-using WebConsole.Delegates;
-using WebConsole.Connector;
-using WebConsole.Connector.ProxyCache;
-using ZenvoNor.Context;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 

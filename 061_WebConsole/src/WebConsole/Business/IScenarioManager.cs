@@ -6,8 +6,6 @@ namespace WebConsole.Business
     using ZenvoNor.Model;
     using ZenvoNor.DataAccess;
     using ZenvoNor.UniversalConnector;
-    using WebConsole.Serialize.Tree;
-    using Speedy.DataAccess;
 
     /// <summary>
     /// Interface defining API of web console scenario specific operation.

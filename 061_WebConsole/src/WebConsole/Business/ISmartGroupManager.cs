@@ -4,7 +4,6 @@ namespace WebConsole.Business
     using ZenvoNor.Model;
     using ZenvoNor;
     using ZenvoNor.DataAccess;
-    using Speedy.DataAccess;
 
 	/// <summary>
 	/// Interface defing API of Smart Group manager.

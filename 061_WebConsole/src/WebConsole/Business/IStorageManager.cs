@@ -6,7 +6,6 @@ namespace WebConsole.Business
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     using ZenvoNor.UniversalConnector;
-    using Serialize.WebGlacier.BladeLinks;
 
     /// <summary>
     /// 永続化機能提供インターフェースの定義を行います

@@ -9,8 +9,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 
 using ZenvoNor;
-using ZenvoNor.JobManagement;
-using ZenvoNor.Monitoring;
 
 using ZenvoNor.Model;
 

@@ -1,5 +1,4 @@
 using ZenvoNor.Model;
-using ZenvoNor.Data;
 
 namespace WebConsole.Business
 {

@@ -5,7 +5,6 @@ using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
-using WebConsole.ServiceProxy;
 using WebConsole.Web.Util;
 
 namespace WebConsole.Business {

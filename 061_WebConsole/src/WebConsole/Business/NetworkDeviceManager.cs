@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Business;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web.Util;
 using System.ServiceModel;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using NUAPIModel = ZenvoNor.UniversalConnector.Model;
-using ZenvoNor.Common;
 using ZenvoNor;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web;

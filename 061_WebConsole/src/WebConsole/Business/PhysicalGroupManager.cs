@@ -4,7 +4,6 @@ namespace WebConsole.Business
     using System.ServiceModel;
     using ZenvoNor;
     using ZenvoNor.Model;
-    using ZenvoNor.WebService;
     using WebConsole.Web.Util;
 
     /// <summary>

@@ -1,9 +1,6 @@
 using System;
 using ZenvoNor;
-using ZenvoNor.ManagerService;
-using ZenvoNor.Common;
 using System.ServiceModel;
-using ZenvoNor.SandMService.Contract;
 using ZenvoNor.Model;
 using WebConsole.Web.Util;
 

@@ -6,7 +6,6 @@ namespace WebConsole.Business
     using ZenvoNor;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-    using ZenvoNor.WebService;
     using WebConsole.Web.Util;
 
     /// <summary>

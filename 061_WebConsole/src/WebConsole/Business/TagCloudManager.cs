@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using log4net;
 using ZenvoNor;
-using ZenvoNor.Business;
-using ZenvoNor.Common;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 using WebConsole.Serialize.TagCloud;
-using WebConsole.Web.Presentation;
 using WebConsole.Web.Util;
 
 namespace WebConsole.Business

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web.Util;
 using System.ServiceModel;
-using ZenvoNor.Common;
 using ZenvoNor.DataAccess;
 
 namespace WebConsole.Business

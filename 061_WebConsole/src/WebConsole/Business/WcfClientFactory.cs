@@ -1,6 +1,5 @@
 using System;
 using WebConsole.Web.Util;
-using WebConsole.WCFService;
 using System.ServiceModel;
 using log4net;
 using System.Web.Configuration;

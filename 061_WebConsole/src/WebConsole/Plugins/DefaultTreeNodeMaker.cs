@@ -1,7 +1,6 @@
 using System;
 using WebConsole.Serialize;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.CoreEngine;
 using ZenvoNor.DataAccess;
 namespace WebConsole.Plugins
 {

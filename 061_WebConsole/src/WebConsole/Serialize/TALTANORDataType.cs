@@ -4,7 +4,6 @@ using System.Web.Script.Serialization;
 using System.Reflection;
 using System.Collections;
 
-using WebConsole.Log;
 using WebConsole.Web.Util;
 
 namespace WebConsole.Serialize

@@ -56,6 +56,18 @@ namespace WebConsole.Serialize
                 item.selected = item.action == action;
             }
         }
+
+        public override bool Equals(object obj)
+        {
+            TALTANORMenu other = obj as TALTANORMenu;
+            return other != null && id == other.id && name == other.name && action == other.action
+                && selected == other.selected && TALTANORTableRow.SameItems(menuitems, other.menuitems);
+        }
+
+        public override int GetHashCode()
+        {
+            return (id ?? string.Empty).GetHashCode();
+        }
     }
 
     /// <summary>
@@ -88,6 +100,19 @@ namespace WebConsole.Serialize
         public void Add(TALTANORMenuItem item)
         {
             items.Add(item);
+        }
+
+        public override bool Equals(object obj)
+        {
+            TALTANORMenuItem other = obj as TALTANORMenuItem;
+            return other != null && id == other.id && name == other.name && action == other.action
+                && tooltip == other.tooltip && selected == other.selected && menuItemType == other.menuItemType
+                && TALTANORTableRow.SameItems(menuitems, other.menuitems);
+        }
+
+        public override int GetHashCode()
+        {
+            return (id ?? string.Empty).GetHashCode();
         }
     }
 }

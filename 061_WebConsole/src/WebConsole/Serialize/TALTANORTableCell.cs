@@ -52,6 +52,30 @@ namespace WebConsole.Serialize
         public TALTANORTableCell[] cells { get; set; }
 
         /// <summary>
+        /// Cells are equal when everything sent to the client is equal.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            TALTANORTableCell other = obj as TALTANORTableCell;
+            if (other == null)
+            {
+                return false;
+            }
+            return type == other.type && id == other.id && name == other.name && text == other.text
+                && displayValue == other.displayValue && value == other.value && title == other.title
+                && css == other.css && src == other.src && alt == other.alt && href == other.href
+                && onclick == other.onclick && action == other.action && width == other.width
+                && colSpan == other.colSpan && color == other.color && isTextOnRight == other.isTextOnRight
+                && selected == other.selected && object.Equals(menu, other.menu)
+                && TALTANORTableRow.SameItems(cells, other.cells);
+        }
+
+        public override int GetHashCode()
+        {
+            return (type ?? string.Empty).GetHashCode() ^ (text ?? string.Empty).GetHashCode();
+        }
+
+        /// <summary>
         /// The value the table sorts this cell by; without one set, the cell sorts by its text.
         /// </summary>
         public void SetSortValue(object value)

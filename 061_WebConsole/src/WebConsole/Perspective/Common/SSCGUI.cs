@@ -7,7 +7,6 @@ using ZenvoNor.UniversalConnector;
 
 using ZenvoNor.DataAccess;
 
-using ZenvoNor.ExtensionInterface.Informations.Provisioning;
 
 namespace WebConsole.Perspective.Common
 {

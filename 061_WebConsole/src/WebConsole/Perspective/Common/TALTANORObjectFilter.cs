@@ -1,13 +1,11 @@
 using WebConsole.Plugins;
 using WebConsole.Serialize;
-using WebConsole.Serialize.Chart;
 using WebConsole.Web.Util;
 
 using ZenvoNor.Model;
 using System.Web.UI;
 using log4net;
 using WebConsole.Business;
-using WebConsole.Util;
 
 namespace WebConsole.Perspective.Common
 {

@@ -12,7 +12,6 @@ using Spring.Context;
 using Spring.Objects.Factory;
 
 using WebConsole.Plugins;
-using WebConsole.Plugins.NodeTypes;
 
 using Resources;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZenvoNor.Common;
 using ZenvoNor;
 using ZenvoNor.Model;
 using WebConsole.Plugins;

@@ -1,14 +1,8 @@
 using log4net;
-using Microsoft.Practices.EnterpriseLibrary.Logging;
-using Microsoft.Practices.EnterpriseLibrary.Validation;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
-using ZenvoNor.DataAccess.Filters;
 using ZenvoNor.Model;
-using ZenvoNor.Server;
-using ZenvoNor.Server.Operations;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.VMOperator.Agent;
 using Spring.Context;
 using Spring.Objects.Factory;
 using System;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using WebConsole.Serialize;
 using System.Web.SessionState;
 using log4net;
-using WebConsole.BizCommon;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.CoreEngine;
 using ZenvoNor.DataAccess;
 
 

@@ -2,7 +2,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 using System;
 using WebConsole.Perspective.Common;
-using WebConsole.Selector;
 using WebConsole.Serialize;
 
 namespace WebConsole.Perspective.Operating

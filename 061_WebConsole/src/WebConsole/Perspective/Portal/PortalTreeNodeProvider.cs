@@ -1,11 +1,7 @@
 using System;
 using ZenvoNor;
-using ZenvoNor.Common;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Monitor;
-using ZenvoNor.Monitor.Dao;
-using ZenvoNor.Monitor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
 using WebConsole.Perspective.Common;

@@ -7,17 +7,11 @@ using System.Web;
 using System.Drawing.Imaging;
 
 using WebConsole.Serialize;
-using WebConsole.BizCommon;
-using WebConsole.Resource;
-using WebConsole.Service.BizCommon;
 
-using ZenvoNor.CoreEngine;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 
-using WebConsole.Log;
 using log4net;
-using Common;
 
 
 

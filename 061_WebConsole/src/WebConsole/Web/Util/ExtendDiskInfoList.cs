@@ -1,6 +1,5 @@
 using System;
 using WebConsole;
-using WebConsole.Management.Rule;
 
 namespace WebConsole.Web.Util
 {

@@ -1,5 +1,4 @@
 using WebConsole.Serialize;
-using WebConsole.Serialize.SysProvJson;
 
 namespace WebConsole.Web.Util
 {

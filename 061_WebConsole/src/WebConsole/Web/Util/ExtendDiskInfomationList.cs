@@ -1,6 +1,5 @@
 using System;
 
-using WebConsole.Web.Perspective.Scenario;
 
 namespace WebConsole.Web.Util
 {

@@ -10,7 +10,6 @@ using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
 using WebConsole.Serialize;
-using WebConsole.Web.Resources;
 using System.Web;
 
 namespace WebConsole.Web.Util

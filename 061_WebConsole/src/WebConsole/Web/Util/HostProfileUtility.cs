@@ -6,7 +6,6 @@ using WebConsole.Serialize;
 using WebConsole.Business;
 using ZenvoNor.Model;
 using ZenvoNor;
-using ZenvoNor.Common.Network;
 using System.Net;
 
 namespace WebConsole.Web.Util

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor;
-using ZenvoNor.AccessControl;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.Common.Util;
 using WebConsole.Perspective.Common;
 using WebConsole.Serialize;
-using WebConsole.Serialize.SysProvJson;
 using WebConsole.Web.Util;
 
 namespace WebConsole.Web.Util

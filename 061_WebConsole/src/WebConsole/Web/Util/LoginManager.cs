@@ -11,18 +11,9 @@ using log4net;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
 using WebConsole.Business;
-using WebConsole.Configuration;
-using WebConsole.Configuration.Controls;
-using WebConsole.Flash.Common;
-using WebConsole.FlashCommon.Controls;
 using WebConsole.Perspective.Common;
-using WebConsole.Perspective.Map;
 using WebConsole.Perspective.Resource;
-using WebConsole.Perspective.Summary;
 using WebConsole.Serialize;
-using WebConsole.Session;
-using WebConsole.Util;
-using WebConsole.Web.Security;
 
 namespace WebConsole.Web.Util
 {

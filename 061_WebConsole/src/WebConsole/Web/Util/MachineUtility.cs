@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor;
-using WebConsole.Resources;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 using WebConsole.Business;

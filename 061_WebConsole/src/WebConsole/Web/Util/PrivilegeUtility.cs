@@ -4,7 +4,6 @@ using System.Web;
 using WebConsole.Serialize;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Model;
-using ZenvoNor.Common;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
 

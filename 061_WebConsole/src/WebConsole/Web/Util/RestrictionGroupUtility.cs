@@ -6,20 +6,14 @@ using System.Data;
 using log4net;
 
 using ZenvoNor;
-using ZenvoNor.Collection;
-using ZenvoNor.Client.LDO.Network;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.Client.Controller.Operation;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using ZenvoNor.Client.LDO.Message;
-using ZenvoNor.Client.Controller.Operation.VMValidator;
 using AppResources = Resources;
 
 
 using WebConsole.Business;
-using WebConsole.Serialize.TableBody;
 
 namespace WebConsole.Web.Util
 {

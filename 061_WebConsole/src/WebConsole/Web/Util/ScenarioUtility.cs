@@ -9,7 +9,6 @@ using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.Web.Plugins.Perspective.Server;
 using WebConsole.Plugins;
 using WebConsole.Serialize;
 using WebConsole.Web;

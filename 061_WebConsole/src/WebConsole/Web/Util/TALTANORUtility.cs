@@ -15,7 +15,6 @@ using WebConsole.Business;
 using System.Web.UI;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.ExternalService;
 using System.Reflection;
 
 namespace WebConsole.Web.Util

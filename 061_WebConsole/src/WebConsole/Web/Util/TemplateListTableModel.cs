@@ -1,7 +1,6 @@
 using System;
 using ZenvoNor.DataAccess;
 using WebConsole.Serialize;
-using WebConsole.Perspective.Scenario;
 using WebConsole.Web.Util;
 
 namespace WebConsole.Web.Util
