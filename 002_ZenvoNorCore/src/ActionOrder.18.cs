@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Job;
 
 
 namespace ZenvoNor.Core

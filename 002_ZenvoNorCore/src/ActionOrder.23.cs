@@ -2,7 +2,6 @@ namespace ZenvoNor.Core {
     using System;
     using System.Collections.Generic;
     using System.Globalization;
-    using ZenvoNor.Logger;
     using ZenvoNor.Model;
 
     /// アクションパラメータクラス

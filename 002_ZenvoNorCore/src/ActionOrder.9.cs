@@ -23,7 +23,7 @@ namespace ZenvoNor.Core
         /// <param name="machineProfile">마쉰프로파일</param>
         /// <param name="files">업로드 파일</param>
         /// <returns>출력할 Job</returns>
-        [ZenvoNor.Description("ja", "仮想マシンのインポート",
+        [ZenvoNor.Core.Description("ja", "仮想マシンのインポート",
             new string[] { "ticket", "targetVm", "targetVms", "targetDatastore", "machineProfile", "files" },
             new string[] { "チケット", "作成するVM名", "作成するVMの所属するVMサーバ", "作成するVMのデータストア", "マインプロファイル", "ファイル" },
             new string[] { "", "", "", "", "", "" },
@@ -41,7 +41,7 @@ namespace ZenvoNor.Core
         /// <param name="machineProfile">the machine profile</param>
         /// <param name="files">The import files</param>
         /// <returns>Job</returns>
-        [ZenvoNor.Description("en", "import the virtual machine.",
+        [ZenvoNor.Core.Description("en", "import the virtual machine.",
             new string[] { "ticket", "targetVm", "targetVms", "targetDatastore", "machineProfile", "files" },
             new string[] { "ticket", "VM to create", "VMS to which VM to create belongs", "Datastore of VM to create", "the machine profile", "The import files" },
             new string[] { "", "", "", "", "", "" },
@@ -76,7 +76,7 @@ namespace ZenvoNor.Core
         /// <param name="resourcePoolCompound">払出し元리소스～폴</param>
         /// <param name="dirContents">업로드 파일</param>
         /// <returns>출력할 Job</returns>
-        [ZenvoNor.Description("ja", "VMをインポートし、グループで稼動する",
+        [ZenvoNor.Core.Description("ja", "VMをインポートし、グループで稼動する",
             new string[] { "ticket", "serverGroup", "targetVm", "targetServerDefinition", "targetVms", "targetDatastore", "chkMaxMachine", "powerFlag", "resourcePoolCompound", "dirContents" },
             new string[] { "チケット", "マシンを稼動させるグループ", "作成するVM名", "作成するVMのマシン定義", "作成するVMの所属するVMサーバ", "作成するVMのデータストア", "最大稼動台数をチェック", "電源操作有無フラグ", "払い出し元リソースプール", "アップロードファイル" },
             new string[] { "", "TARGET", "", "", "", "", "", "", "", "" },
@@ -96,7 +96,7 @@ namespace ZenvoNor.Core
         /// <param name="resourcePoolCompound">resource pool compound.</param>
         /// <param name="dirContents">uploading file</param>
         /// <returns>Job</returns>
-        [ZenvoNor.Description("en", "importing a virtual machine and adding it to the group",
+        [ZenvoNor.Core.Description("en", "importing a virtual machine and adding it to the group",
             new string[] { "ticket", "serverGroup", "targetVm", "targetServerDefinition", "targetVms", "targetDatastore", "chkMaxMachine", "powerFlag", "resourcePoolCompound", "dirContents" },
             new string[] { "ticket", "The group which works a machine", "VM to create", "The machine definition of VM to create", "VMS to which VM to create belongs", "Datastore of VM to create", "Check maximum count of running machine.", "Whether the power operation.", "Resource pool compound.", "uploading file" },
             new string[] { "", "TARGET", "", "", "", "", "", "", "", "" },
@@ -136,7 +136,7 @@ namespace ZenvoNor.Core
         /// <param name="resourcePoolCompound">払出し元리소스～폴</param>
         /// <param name="dirContents">업로드 파일</param>
         /// <returns>출력할 Job</returns>
-        [ZenvoNor.Description("ja", "VMをインポートし、グループで稼動する",
+        [ZenvoNor.Core.Description("ja", "VMをインポートし、グループで稼動する",
             new string[] { "ticket", "serverGroup", "targetVm", "targetServerDefinition", "targetVms", "targetDatastore", "chkMaxMachine", "powerFlag", "resourcePoolCompound", "dirContents" },
             new string[] { "チケット", "マシンを稼動させるグループ", "作成するVM名", "作成するVMのマシン定義", "作成するVMの所属するVMサーバ", "作成するVMのデータストア", "最大稼動台数をチェック", "電源操作有無フラグ", "払い出し元リソースプール", "アップロードファイル" },
             new string[] { "", "TARGET", "", "", "", "", "", "", "", "" },
@@ -155,7 +155,7 @@ namespace ZenvoNor.Core
         /// <param name="resourcePoolCompound">resource pool compound.</param>
         /// <param name="dirContents">uploading file</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("en", "importing a virtual machine and adding it to the group",
+        [ZenvoNor.Core.Description("en", "importing a virtual machine and adding it to the group",
             new string[] { "ticket", "serverGroup", "targetVm", "targetServerDefinition", "targetVms", "targetDatastore", "chkMaxMachine", "powerFlag", "resourcePoolCompound", "dirContents" },
             new string[] { "ticket", "The group which works a machine", "VM to create", "The machine definition of VM to create", "VMS to which VM to create belongs", "Datastore of VM to create", "Check maximum count of running machine.", "Whether the power operation.", "Resource pool compound.", "uploading file" },
             new string[] { "", "TARGET", "", "", "", "", "", "", "", "" },
@@ -228,7 +228,7 @@ namespace ZenvoNor.Core
         /// <param name="isDefaultImage">デフォ이미지</param>
         /// <param name="force">강제의 유무</param>
         /// <returns>出力할 Job</returns>
-        [ZenvoNor.Description("ja", "テンプレートのインポート",
+        [ZenvoNor.Core.Description("ja", "テンプレートのインポート",
             new string[] { "ticket", "template", "image", "masterVm", "machineProfile", "vmServerManager", "datastore", "files", "isDefaultImage", "force" },
             new string[] { "チケット", "インポートするテンプレート", "インポートするイメージ", "マスタVM", "マシンプロファイル", "仮想マシンサーバ", "データストア", "インポートするファイル", "デフォルトイメージ", "強制" },
             new string[] { "", "", "", "", "", "", "", "", "", "" },
@@ -250,7 +250,7 @@ namespace ZenvoNor.Core
         /// <param name="isDefaultImage">Default image</param>
         /// <param name="force">Force or not</param>
         /// <returns>Job</returns>
-        [ZenvoNor.Description("en", "import the template.",
+        [ZenvoNor.Core.Description("en", "import the template.",
             new string[] { "ticket", "template", "image", "masterVm", "machineProfile", "vmServerManager", "datastore", "files", "isDefaultImage", "force" },
             new string[] { "ticket", "Scenario to import", "Image to import", "Master virtual machine", "Machine profile", "Virtual machine server", "Datastore", "The import files", "Default image", "Force" },
             new string[] { "", "", "", "", "", "", "", "", "", "" },
@@ -291,7 +291,7 @@ namespace ZenvoNor.Core
         /// <param name="isDefaultImage">デフォ이미지</param>
         /// <param name="force">강제의 유무</param>
         /// <returns>出力할 Job</returns>
-        [ZenvoNor.Description("ja", "テンプレートのインポート",
+        [ZenvoNor.Core.Description("ja", "テンプレートのインポート",
             new string[] { "ticket", "template", "image", "masterVm", "machineProfile", "vmServerManager", "datastore", "files", "isDefaultImage", "force" },
             new string[] { "チケット", "インポートするテンプレート", "インポートするイメージ", "マスタVM", "マシンプロファイル", "仮想マシンサーバ", "データストア", "インポートするファイル", "デフォルトイメージ", "強制" },
             new string[] { "", "", "", "", "", "", "", "", "", "" },
@@ -312,7 +312,7 @@ namespace ZenvoNor.Core
         /// <param name="isDefaultImage">Default image</param>
         /// <param name="force">Force or not</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("en", "import the template.",
+        [ZenvoNor.Core.Description("en", "import the template.",
             new string[] { "ticket", "template", "image", "masterVm", "machineProfile", "vmServerManager", "datastore", "files", "isDefaultImage", "force" },
             new string[] { "ticket", "Scenario to import", "Image to import", "Master virtual machine", "Machine profile", "Virtual machine server", "Datastore", "The import files", "Default image", "Force" },
             new string[] { "", "", "", "", "", "", "", "", "", "" },
@@ -369,7 +369,7 @@ namespace ZenvoNor.Core
         /// <param name="Investigate">진단옵션</param>
         /// <param name="IsSafeShutdown">true:電源Off 전에 셧다운한다</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("ja", "マシンの診断",
+        [ZenvoNor.Core.Description("ja", "マシンの診断",
             new string[] { "machine", "Investigate", "IsSafeShutdown" },
             new string[] { "診断するマシン", "診断オプション", "電源Offの前にシャットダウンする" },
             new string[] { "TARGET", "", "" },
@@ -383,7 +383,7 @@ namespace ZenvoNor.Core
         /// <param name="Investigate">Diagnosis option</param>
         /// <param name="IsSafeShutdown">True: shutdown before Power Off</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("en", "Diagnose the machine",
+        [ZenvoNor.Core.Description("en", "Diagnose the machine",
             new string[] { "machine", "Investigate", "IsSafeShutdown" },
             new string[] { "Machine to be Diagnosed.", "Diagnosis option.", "shutdown before Power Off." },
             new string[] { "TARGET", "", "" },
@@ -424,12 +424,12 @@ namespace ZenvoNor.Core
         /// <param name="Investigate">진단옵션</param>
         /// <param name="IsSafeShutdown">true:電源Off 전에 셧다운한다</param>
         /// <returns>出력할 job</returns>
-        [ZenvoNor.Description("en", "Diagnose the machine",
+        [ZenvoNor.Core.Description("en", "Diagnose the machine",
             new string[] { "machine", "Investigate", "IsSafeShutdown" },
             new string[] { "Machine to be Diagnosed.", "Diagnosis option.", "shutdown before Power Off." },
             new string[] { "TARGET", "", "" },
             new string[] { }, "Shutdown")]
-        [ZenvoNor.Description("ja", "マシンの診断",
+        [ZenvoNor.Core.Description("ja", "マシンの診断",
             new string[] { "machine", "Investigate", "IsSafeShutdown" },
             new string[] { "診断するマシン", "診断オプション", "電源Offの前にシャットダウンする" },
             new string[] { "TARGET", "", "" },
@@ -455,7 +455,7 @@ namespace ZenvoNor.Core
         /// <param name="investigateType">진단의 타입</param>
         /// <param name="investigateParameter">진단의 파라미터</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("ja", "指定タイプでのマシン診断",
+        [ZenvoNor.Core.Description("ja", "指定タイプでのマシン診断",
             new string[] { "machine", "investigateType", "investigateParameter" },
             new string[] { "診断するマシン", "診断するタイプ", "診断パラメータ" },
             new string[] { "TARGET", "", "" },
@@ -469,7 +469,7 @@ namespace ZenvoNor.Core
         /// <param name="investigateType">Diagnosis type</param>
         /// <param name="investigateParameter">Diagnosis parameter</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("en", "Diagnose the machine by Type",
+        [ZenvoNor.Core.Description("en", "Diagnose the machine by Type",
             new string[] { "machine", "investigateType", "investigateParameter" },
             new string[] { "Machine to be Diagnosed.", "Diagnosis type.", "Diagnosis parameter." },
             new string[] { "TARGET", "", "" },
@@ -514,12 +514,12 @@ namespace ZenvoNor.Core
         /// <param name="investigateType">진단의 타입</param>
         /// <param name="investigateParameter">진단의 파라미터</param>
         /// <returns>출력할 job</returns>
-        [ZenvoNor.Description("en", "Diagnose the machine by Type",
+        [ZenvoNor.Core.Description("en", "Diagnose the machine by Type",
             new string[] { "machine", "investigateType", "investigateParameter" },
             new string[] { "Machine to be Diagnosed.", "Diagnosis type.", "Diagnosis parameter." },
             new string[] { "TARGET", "", "" },
             new string[] { }, "None")]
-        [ZenvoNor.Description("ja", "指定タイプでのマシン診断",
+        [ZenvoNor.Core.Description("ja", "指定タイプでのマシン診断",
             new string[] { "machine", "investigateType", "investigateParameter" },
             new string[] { "診断するマシン", "診断するタイプ", "診断パラメータ" },
             new string[] { "TARGET", "", "" },
@@ -547,7 +547,7 @@ namespace ZenvoNor.Core
         /// <param name="isHWPartsStatusCheckOnly">true:개별부품상태만진단</param>
         /// <param name="isPerfectHWPartsStatusCheck">true:개별부품상태진단을 완전체크한다</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("ja", "総合的な回復診断 回復設定",
+        [ZenvoNor.Core.Description("ja", "総合的な回復診断 回復設定",
             new string[] { "machine", "actionType", "investigateParameter", "isHWPartsStatusCheckOnly", "isPerfectHWPartsStatusCheck" },
             new string[] { "診断するマシン", "診断の動作タイプ", "診断パラメータ", "個別ステータスのみチェックする", "個別ステータス診断の完全チェック" },
             new string[] { "TARGET", "", "", "", "" },
@@ -563,7 +563,7 @@ namespace ZenvoNor.Core
         /// <param name="isHWPartsStatusCheckOnly">True: Diagnose individual hardware parts status.</param>
         /// <param name="isPerfectHWPartsStatusCheck">True: Hardware parts status become normal if the parts completely recovered.</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("en", "Composite diagnosis and setting ready status",
+        [ZenvoNor.Core.Description("en", "Composite diagnosis and setting ready status",
             new string[] { "machine", "actionType", "investigateParameter", "isHWPartsStatusCheckOnly", "isPerfectHWPartsStatusCheck" },
             new string[] { "Machine to be diagnosed.", "Diagnosis Action type.", "Diagnosis parameter.", "True: Diagnose individual hardware parts status.", "True: Hardware parts status become normal if the parts completely recovered." },
             new string[] { "TARGET", "", "", "", "" },
@@ -610,12 +610,12 @@ namespace ZenvoNor.Core
         /// <param name="isHWPartsStatusCheckOnly">true:개별부품상태만진단</param>
         /// <param name="isPerfectHWPartsStatusCheck">true:개별부품상태진단을 완전체크한다</param>
         /// <returns>출력할 job</returns>
-        [ZenvoNor.Description("en", "Composite diagnosis and setting ready status",
+        [ZenvoNor.Core.Description("en", "Composite diagnosis and setting ready status",
             new string[] { "machine", "actionType", "investigateParameter", "isHWPartsStatusCheckOnly", "isPerfectHWPartsStatusCheck" },
             new string[] { "Machine to be diagnosed.", "Diagnosis Action type.", "Diagnosis parameter.", "True: Diagnose individual hardware parts status.", "True: Hardware parts status become normal if the parts completely recovered." },
             new string[] { "TARGET", "", "", "", "" },
             new string[] { }, "None")]
-        [ZenvoNor.Description("ja", "総合的な回復診断 回復設定",
+        [ZenvoNor.Core.Description("ja", "総合的な回復診断 回復設定",
             new string[] { "machine", "actionType", "investigateParameter", "isHWPartsStatusCheckOnly", "isPerfectHWPartsStatusCheck" },
             new string[] { "診断するマシン", "診断の動作タイプ", "診断パラメータ", "個別ステータスのみチェックする", "個別ステータス診断の完全チェック" },
             new string[] { "TARGET", "", "", "", "" },
@@ -641,7 +641,7 @@ namespace ZenvoNor.Core
         /// <param name="index">index</param>
         /// <param name="targetMachines">LED를 소등하는 머신.</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("ja", "マシンのLEDを消灯する",
+        [ZenvoNor.Core.Description("ja", "マシンのLEDを消灯する",
             new string[] { "targetMachines" },
             new string[] { "LEDを消灯するマシン" },
             new string[] { "TARGET" },
@@ -653,7 +653,7 @@ namespace ZenvoNor.Core
         /// <param name="index">index</param>
         /// <param name="targetMachines">Machine to turn off LED.</param>
         /// <returns>ActionOrder</returns>
-        [ZenvoNor.Description("en", "Turn off the LED of machine",
+        [ZenvoNor.Core.Description("en", "Turn off the LED of machine",
             new string[] { "targetMachines" },
             new string[] { "Machine to turn off LED." },
             new string[] { "TARGET" },

@@ -6,7 +6,6 @@ using System.IO;
 using System.Threading;
 using ZenvoNor.Provider;
 using System.Net;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
