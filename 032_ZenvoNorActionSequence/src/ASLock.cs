@@ -563,7 +563,7 @@ namespace ZenvoNor.ActionSequence
 
             // ロックテーブルをクリーンアップ
             PartsLog.Logger(jobId, DLevel.INFO, "CleanLockResourceAll...");
-            using (Reservation manager = new Reservation(MappedFileMode.OpenOrCreate))
+            using (Reservation manager = new Reservation(MappedFileMode.Client))
             {
                 // Reservations under the ASWM key are deleted before the in-memory register is
                 // emptied by Clean().

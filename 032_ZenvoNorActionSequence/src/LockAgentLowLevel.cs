@@ -162,7 +162,7 @@ namespace ZenvoNor.ActionSequence
                 {
                     ZenvoNor.Model.Reservation reserve = new ZenvoNor.Model.Reservation(asLockTarget.lockResourceId, ASWM);
 
-                    using (Reservation reservation = new Reservation(MappedFileMode.OpenExistingOrCreateNew))
+                    using (Reservation reservation = new Reservation(MappedFileMode.Client))
                     {
                         //最初にDB予約リストにKeyがなかったらDB予約を行う
                         if (isFirstTime)
@@ -250,7 +250,7 @@ namespace ZenvoNor.ActionSequence
                     {
                         ZenvoNor.Model.Reservation reserve = new ZenvoNor.Model.Reservation(asLockTarget.lockResourceId, ASWM);
 
-                        using (Reservation reservation = new Reservation(MappedFileMode.OpenExistingOrCreateNew))
+                        using (Reservation reservation = new Reservation(MappedFileMode.Client))
                         {
                             reservation.Delete(reserve);
                         }
@@ -310,7 +310,7 @@ namespace ZenvoNor.ActionSequence
                         return reserveList;
                     }
 
-                    using (Reservation reservation = new Reservation(MappedFileMode.OpenExistingOrCreateNew))
+                    using (Reservation reservation = new Reservation(MappedFileMode.Client))
                     {
                         ZenvoNor.Model.Reservation reserve = reservation.Read(identify);
 

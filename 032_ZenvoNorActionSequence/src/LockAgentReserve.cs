@@ -285,7 +285,7 @@ namespace ZenvoNor.ActionSequence
                         {
                             ZenvoNor.Model.Reservation reserve = new ZenvoNor.Model.Reservation(identify, ASWM);
 
-                            using (Reservation reservation = new Reservation(MappedFileMode.OpenExistingOrCreateNew))
+                            using (Reservation reservation = new Reservation(MappedFileMode.Client))
                             {
                                 reservation.Delete(reserve);
                             }
@@ -322,7 +322,7 @@ namespace ZenvoNor.ActionSequence
         {
             LockAgentLogger(jobId, DLevel.TRCE, "CleanLockResource...");
 
-            using (Reservation reservation = new Reservation(MappedFileMode.OpenExistingOrCreateNew))
+            using (Reservation reservation = new Reservation(MappedFileMode.Client))
             {
                 // This deletes every stored reservation under the ASWM name and then cleans the
                 // lock manager, whatever job ids are still recorded. The local reservation table

@@ -1985,5 +1985,359 @@ namespace ZenvoNor.ActionSequence {
                 return ResourceManager.GetString("WaitStartupHost_Failed", resourceCulture);
             }
         }
+        
+        internal static string ABORTED_PREFIX {
+            get {
+                return ResourceManager.GetString("ABORTED_PREFIX", resourceCulture);
+            }
+        }
+        
+        internal static string ABORTED_SUFFIX {
+            get {
+                return ResourceManager.GetString("ABORTED_SUFFIX", resourceCulture);
+            }
+        }
+        
+        internal static string AS_INTERNAL_PROGRESS_START {
+            get {
+                return ResourceManager.GetString("AS_INTERNAL_PROGRESS_START", resourceCulture);
+            }
+        }
+        
+        internal static string ArgumentException {
+            get {
+                return ResourceManager.GetString("ArgumentException", resourceCulture);
+            }
+        }
+        
+        internal static string ArgumentExceptionDetail {
+            get {
+                return ResourceManager.GetString("ArgumentExceptionDetail", resourceCulture);
+            }
+        }
+        
+        internal static string ArgumentNullExceptionMessage {
+            get {
+                return ResourceManager.GetString("ArgumentNullExceptionMessage", resourceCulture);
+            }
+        }
+        
+        internal static string AsLock {
+            get {
+                return ResourceManager.GetString("AsLock", resourceCulture);
+            }
+        }
+        
+        internal static string CANCELED_PREFIX {
+            get {
+                return ResourceManager.GetString("CANCELED_PREFIX", resourceCulture);
+            }
+        }
+        
+        internal static string CANCELED_SUFFIX {
+            get {
+                return ResourceManager.GetString("CANCELED_SUFFIX", resourceCulture);
+            }
+        }
+        
+        internal static string COMMON_EXCEPTION {
+            get {
+                return ResourceManager.GetString("COMMON_EXCEPTION", resourceCulture);
+            }
+        }
+        
+        internal static string COMPLETED_PREFIX {
+            get {
+                return ResourceManager.GetString("COMPLETED_PREFIX", resourceCulture);
+            }
+        }
+        
+        internal static string COMPLETED_SUFFIX {
+            get {
+                return ResourceManager.GetString("COMPLETED_SUFFIX", resourceCulture);
+            }
+        }
+        
+        internal static string CallActionSequence_ParamDescription_AsName {
+            get {
+                return ResourceManager.GetString("CallActionSequence_ParamDescription_AsName", resourceCulture);
+            }
+        }
+        
+        internal static string CallActionSequence_ParamDescription_ParamList {
+            get {
+                return ResourceManager.GetString("CallActionSequence_ParamDescription_ParamList", resourceCulture);
+            }
+        }
+        
+        internal static string CallActionSequence_PartsDescription {
+            get {
+                return ResourceManager.GetString("CallActionSequence_PartsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CallActionSequence_WarningMessage {
+            get {
+                return ResourceManager.GetString("CallActionSequence_WarningMessage", resourceCulture);
+            }
+        }
+        
+        internal static string CancelException {
+            get {
+                return ResourceManager.GetString("CancelException", resourceCulture);
+            }
+        }
+        
+        internal static string CancelExceptionSimpleType {
+            get {
+                return ResourceManager.GetString("CancelExceptionSimpleType", resourceCulture);
+            }
+        }
+        
+        internal static string CancelReceiveInfomation {
+            get {
+                return ResourceManager.GetString("CancelReceiveInfomation", resourceCulture);
+            }
+        }
+        
+        internal static string DataRead_InformationNotFound {
+            get {
+                return ResourceManager.GetString("DataRead_InformationNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string FailOperationException {
+            get {
+                return ResourceManager.GetString("FailOperationException", resourceCulture);
+            }
+        }
+        
+        internal static string FailOperationExceptionDefaultTitle {
+            get {
+                return ResourceManager.GetString("FailOperationExceptionDefaultTitle", resourceCulture);
+            }
+        }
+        
+        internal static string FailStatusException {
+            get {
+                return ResourceManager.GetString("FailStatusException", resourceCulture);
+            }
+        }
+        
+        internal static string INVALID_CALL {
+            get {
+                return ResourceManager.GetString("INVALID_CALL", resourceCulture);
+            }
+        }
+        
+        internal static string INVALID_XML_PARAMETER {
+            get {
+                return ResourceManager.GetString("INVALID_XML_PARAMETER", resourceCulture);
+            }
+        }
+        
+        internal static string INVOKE_CANCEL {
+            get {
+                return ResourceManager.GetString("INVOKE_CANCEL", resourceCulture);
+            }
+        }
+        
+        internal static string INVOKE_COMPLETE {
+            get {
+                return ResourceManager.GetString("INVOKE_COMPLETE", resourceCulture);
+            }
+        }
+        
+        internal static string INVOKE_FAILED {
+            get {
+                return ResourceManager.GetString("INVOKE_FAILED", resourceCulture);
+            }
+        }
+        
+        internal static string INVOKE_START {
+            get {
+                return ResourceManager.GetString("INVOKE_START", resourceCulture);
+            }
+        }
+        
+        internal static string JOB_ID {
+            get {
+                return ResourceManager.GetString("JOB_ID", resourceCulture);
+            }
+        }
+        
+        internal static string LicenseException {
+            get {
+                return ResourceManager.GetString("LicenseException", resourceCulture);
+            }
+        }
+        
+        internal static string LockError_AddGuidError {
+            get {
+                return ResourceManager.GetString("LockError_AddGuidError", resourceCulture);
+            }
+        }
+        
+        internal static string LockError_EmptyGuid {
+            get {
+                return ResourceManager.GetString("LockError_EmptyGuid", resourceCulture);
+            }
+        }
+        
+        internal static string LockError_NotSupportStage {
+            get {
+                return ResourceManager.GetString("LockError_NotSupportStage", resourceCulture);
+            }
+        }
+        
+        internal static string LockResourceComplete {
+            get {
+                return ResourceManager.GetString("LockResourceComplete", resourceCulture);
+            }
+        }
+        
+        internal static string LockResourceError {
+            get {
+                return ResourceManager.GetString("LockResourceError", resourceCulture);
+            }
+        }
+        
+        internal static string LockResourceId {
+            get {
+                return ResourceManager.GetString("LockResourceId", resourceCulture);
+            }
+        }
+        
+        internal static string LoopProcess_CancelCount {
+            get {
+                return ResourceManager.GetString("LoopProcess_CancelCount", resourceCulture);
+            }
+        }
+        
+        internal static string LoopProcess_ErrorCount {
+            get {
+                return ResourceManager.GetString("LoopProcess_ErrorCount", resourceCulture);
+            }
+        }
+        
+        internal static string LoopProcess_IsThrowException {
+            get {
+                return ResourceManager.GetString("LoopProcess_IsThrowException", resourceCulture);
+            }
+        }
+        
+        internal static string LoopProcess_LoopCondition {
+            get {
+                return ResourceManager.GetString("LoopProcess_LoopCondition", resourceCulture);
+            }
+        }
+        
+        internal static string LoopProcess_SetParentActionFailed {
+            get {
+                return ResourceManager.GetString("LoopProcess_SetParentActionFailed", resourceCulture);
+            }
+        }
+        
+        internal static string LoopProcess_ThreadCountLimit {
+            get {
+                return ResourceManager.GetString("LoopProcess_ThreadCountLimit", resourceCulture);
+            }
+        }
+        
+        internal static string NotRunningAction {
+            get {
+                return ResourceManager.GetString("NotRunningAction", resourceCulture);
+            }
+        }
+        
+        internal static string NotSupportParameter {
+            get {
+                return ResourceManager.GetString("NotSupportParameter", resourceCulture);
+            }
+        }
+        
+        internal static string NotSupportedException {
+            get {
+                return ResourceManager.GetString("NotSupportedException", resourceCulture);
+            }
+        }
+        
+        internal static string NotSupportedExceptionSimpleType {
+            get {
+                return ResourceManager.GetString("NotSupportedExceptionSimpleType", resourceCulture);
+            }
+        }
+        
+        internal static string NothingLockJobId {
+            get {
+                return ResourceManager.GetString("NothingLockJobId", resourceCulture);
+            }
+        }
+        
+        internal static string NothingLockKey {
+            get {
+                return ResourceManager.GetString("NothingLockKey", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRY_EXCEPTION {
+            get {
+                return ResourceManager.GetString("REGISTRY_EXCEPTION", resourceCulture);
+            }
+        }
+        
+        internal static string ReportActionResult_PartsDescription {
+            get {
+                return ResourceManager.GetString("ReportActionResult_PartsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string RepositoryLock {
+            get {
+                return ResourceManager.GetString("RepositoryLock", resourceCulture);
+            }
+        }
+        
+        internal static string SPECIFIED_SAME_NAME {
+            get {
+                return ResourceManager.GetString("SPECIFIED_SAME_NAME", resourceCulture);
+            }
+        }
+        
+        internal static string STARTED_PREFIX {
+            get {
+                return ResourceManager.GetString("STARTED_PREFIX", resourceCulture);
+            }
+        }
+        
+        internal static string STARTED_SUFFIX {
+            get {
+                return ResourceManager.GetString("STARTED_SUFFIX", resourceCulture);
+            }
+        }
+        
+        internal static string UnLockResourceComplete {
+            get {
+                return ResourceManager.GetString("UnLockResourceComplete", resourceCulture);
+            }
+        }
+        
+        internal static string UnLockResourceError {
+            get {
+                return ResourceManager.GetString("UnLockResourceError", resourceCulture);
+            }
+        }
+        
+        internal static string UnLockResourceId {
+            get {
+                return ResourceManager.GetString("UnLockResourceId", resourceCulture);
+            }
+        }
+        
+        internal static string XML_EXCEPTION {
+            get {
+                return ResourceManager.GetString("XML_EXCEPTION", resourceCulture);
+            }
+        }
     }
 }
