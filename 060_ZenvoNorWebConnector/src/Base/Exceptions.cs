@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text;
-using ZenvoNor.Data;
-using ZenvoNor.DiskArray;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Models;
-using NetworkDeviceType = ZenvoNor.Data.NetworkDeviceType;
-using NodeType = ZenvoNor.Data.NodeType;
+using NetworkDeviceType = ZenvoNor.NetworkDeviceType;
+using NodeType = ZenvoNor.NodeType;
 
 namespace ZenvoNor.WebConnector.Base
 {

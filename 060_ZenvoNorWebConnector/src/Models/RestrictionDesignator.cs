@@ -1,5 +1,4 @@
 using ZenvoNor.WebConnector.Base;
-using ZenvoNor.WebConnector.Base.Diagnosis;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Common.v20131013;
 using Model = ZenvoNor.Model;

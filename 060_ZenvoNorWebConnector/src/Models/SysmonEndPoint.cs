@@ -86,9 +86,7 @@ namespace ZenvoNor.WebConnector.Models
 
         public void UpdateExtendedParameters(MonitoringProfile monitoringProfile)
         {
-            if (monitoringProfile.ExtendedParameters == null)
-                monitoringProfile.ExtendedParameters = new System.Collections.Generic.Dictionary<string, string>();
-
+            // ExtendedParameters creates its dictionary on first read.
             var dict = monitoringProfile.ExtendedParameters;
             // Without a manager name the name and port keys are set to null rather than removed.
             if (ManagerName.IsNotBlank())
