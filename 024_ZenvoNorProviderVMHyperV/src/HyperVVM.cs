@@ -536,18 +536,18 @@ namespace ZenvoNor.Provider.VM.HyperV
 
         /// <summary>
         /// ハートビートコンポーネントの OperationalStatus を OS 状態に変換します。
-        /// 2 (OK) だけが稼動、0 (ハートビートなし) は取得不可、それ以外は応答なしです。
+        /// 2 (OK) だけが稼動、0 (ハートビートなし) は不明、それ以外（応答なし・通信断）は停止です。
         /// </summary>
         internal static OperatingSystemStatus ConvertHeartbeatStatus(ushort heartbeat)
         {
             switch (heartbeat)
             {
                 case 2:
-                    return OperatingSystemStatus.Running;
+                    return OperatingSystemStatus.On;
                 case 0:
-                    return OperatingSystemStatus.NotAvailable;
+                    return OperatingSystemStatus.Unknown;
                 default:
-                    return OperatingSystemStatus.Down;
+                    return OperatingSystemStatus.Off;
             }
         }
         #endregion
@@ -667,6 +667,49 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
+        /// <summary>指定のドライブに挿入されたストレージ（Msvm_StorageAllocationSettingData、v2）を返します。</summary>
+        internal ManagementObjectCollection GetSpecifiedStorageResourcesByParent(string parentPath)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                return HyperVWMIV2.GetSpecifiedStorageResourcesByCondition(scope, GetString(sd, PROPERTY_INSTANCEID),
+                    Condition(PROPERTY_PARENT, parentPath));
+            }
+        }
+
+        /// <summary>指定のコントローラの指定の位置に接続されたリソースを返します。</summary>
+        internal ManagementObjectCollection GetSpecifiedResourcesByParentAddress(string parentPath, uint position)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                return HyperVWMI.GetSpecifiedResourcesByCondition(scope, GetString(sd, PROPERTY_INSTANCEID),
+                    Condition(PROPERTY_PARENT, parentPath) + " and " + Condition(PROPERTY_ADDRESS, position.ToString()));
+            }
+        }
+
+        /// <summary>指定のパスの仮想ハードディスクのストレージ割り当て（v2）を返します。見つからなければ null。</summary>
+        internal ManagementObject GetStorageAllocationSettingData(string path)
+        {
+            using (ManagementObjectCollection storages = GetSpecifiedResourcesByClass(CLASS_MSVM_STORAGE_ALLOCATION_SETTING_DATA))
+            {
+                ManagementObject found = null;
+                foreach (ManagementObject storage in storages)
+                {
+                    string[] hostResource = storage[PROPERTY_HOSTRESOURCE] as string[];
+                    if (found == null && hostResource != null && hostResource.Length > 0
+                        && string.Equals(hostResource[0], path, StringComparison.OrdinalIgnoreCase))
+                    {
+                        found = storage;
+                    }
+                    else
+                    {
+                        storage.Dispose();
+                    }
+                }
+                return found;
+            }
+        }
+
         /// <summary>指定のリソース（コントローラなど）に接続されたリソースを返します。</summary>
         internal ManagementObjectCollection GetSpecifiedResourcesByParent(string parentPath)
         {
@@ -695,6 +738,103 @@ namespace ZenvoNor.Provider.VM.HyperV
         internal ManagementObject GetMemorySettingDataV2()
         {
             return GetMemorySettingData();
+        }
+
+        /// <summary>
+        /// プロセッサの設定（Msvm_ProcessorSettingData）に指定の値を入れて返します（ModifyResources 用）。
+        /// 複製元の仮想マシンがあれば、NUMA の設定を引き継ぎます。
+        /// </summary>
+        internal ManagementObject GetProcessorSetting(ulong quantity, uint weight, ulong limit, ulong reservation, HyperVVM source = null)
+        {
+            ManagementObject proc = GetProcessorSettingData();
+            if (proc == null)
+            {
+                return null;
+            }
+            proc[PROPERTY_VIRTUALQUANTITY] = quantity;
+            proc[PROPERTY_WEIGHT] = weight;
+            proc[PROPERTY_LIMIT] = limit;
+            proc[PROPERTY_RESERVATION] = reservation;
+            if (source != null && scope.IsLaterWS2012R2 && source.Scope.IsLaterWS2012R2 && source.MaxProcessorsPerNumaNode != 0)
+            {
+                proc[HyperVConstant.WMIP_PRASD_MAXPROCESSORSPERNUMANODE] = source.MaxProcessorsPerNumaNode;
+                proc[HyperVConstant.WMIP_PRASD_MAXNUMANODESPERSOCKET] = source.MaxNumaNodesPerSocket;
+            }
+            return proc;
+        }
+
+        /// <summary>
+        /// メモリの設定（Msvm_MemorySettingData）に指定の値を入れて返します（ModifyResources 用）。
+        /// 上限が起動メモリより大きいときは動的メモリとします。
+        /// </summary>
+        internal ManagementObject GetMemorySetting(ulong quantity, ulong limit, uint weight, ulong reservation, HyperVVM source = null)
+        {
+            ManagementObject mem = GetMemorySettingData();
+            if (mem == null)
+            {
+                return null;
+            }
+            mem[PROPERTY_VIRTUALQUANTITY] = quantity;
+            mem[PROPERTY_LIMIT] = limit;
+            mem[PROPERTY_WEIGHT] = weight;
+            mem[PROPERTY_RESERVATION] = reservation;
+            mem["DynamicMemoryEnabled"] = limit > quantity;
+            if (source != null && scope.IsLaterWS2012R2 && source.Scope.IsLaterWS2012R2 && source.MaxMemoryBlocksPerNumaNode != 0)
+            {
+                mem[HyperVConstant.WMIP_PRASD_MAXMEMORYBLOCKSPERNUMANODE] = source.MaxMemoryBlocksPerNumaNode;
+            }
+            return mem;
+        }
+
+        /// <summary>プロセッサの NUMA 上限（v2）を設定した Msvm_ProcessorSettingData を返します。</summary>
+        internal ManagementObject GetProcessorSettingInV2(ulong maxProcessorsPerNumaNode, ulong maxNumaNodesPerSocket)
+        {
+            ManagementObject proc = GetProcessorSettingData();
+            if (proc != null)
+            {
+                proc[HyperVConstant.WMIP_PRASD_MAXPROCESSORSPERNUMANODE] = maxProcessorsPerNumaNode;
+                proc[HyperVConstant.WMIP_PRASD_MAXNUMANODESPERSOCKET] = maxNumaNodesPerSocket;
+            }
+            return proc;
+        }
+
+        /// <summary>メモリの NUMA 上限（v2）を設定した Msvm_MemorySettingData を返します。</summary>
+        internal ManagementObject GetMemorySettingInV2(ulong maxMemoryBlocksPerNumaNode)
+        {
+            ManagementObject mem = GetMemorySettingData();
+            if (mem != null)
+            {
+                mem[HyperVConstant.WMIP_PRASD_MAXMEMORYBLOCKSPERNUMANODE] = maxMemoryBlocksPerNumaNode;
+            }
+            return mem;
+        }
+
+        /// <summary>仮想 NUMA が有効か（v2 の VirtualNumaEnabled）</summary>
+        internal bool IsVirualNumaEnable
+        {
+            get
+            {
+                using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+                {
+                    object value = sd["VirtualNumaEnabled"];
+                    return value != null && (bool)value;
+                }
+            }
+        }
+
+        /// <summary>仮想 NUMA の有効・無効を設定します（v2）。</summary>
+        internal void SetVirtualNumaEnable(bool enable)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                sd["VirtualNumaEnabled"] = enable;
+                HyperVJob job;
+                uint ret = HyperVWMIV2.ModifySystemSettings(scope, sd, out job);
+                if (ret != JOB_SUCCESS && ret != JOB_RUNNING)
+                {
+                    throw new OperationException(string.Format(Resources.MSG_MSVM_METHOD_ERROR, ret));
+                }
+            }
         }
 
         /// <summary>IDE コントローラ（番号はアドレス）を返します。</summary>
@@ -874,6 +1014,96 @@ namespace ZenvoNor.Provider.VM.HyperV
                         SetResource(rasd, RequiredVMInfo.Disk, null);
                     }
                 }
+            }
+        }
+
+        /// <summary>パススルー（物理ディスク）で接続されたディスクの署名の一覧</summary>
+        internal List<uint> GetPassThroughDiskSignatureList()
+        {
+            List<uint> signatures = new List<uint>();
+            using (ManagementObjectCollection drives = GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_PHYSICAL_DRIVE_V2 : RESOURCE_SUBTYPE_PHYSICAL_DRIVE))
+            {
+                foreach (ManagementObject drive in drives)
+                {
+                    using (drive)
+                    {
+                        string[] hostResource = drive[PROPERTY_HOSTRESOURCE] as string[];
+                        if (hostResource == null || hostResource.Length == 0)
+                        {
+                            continue;
+                        }
+                        using (ManagementObject disk = new ManagementObject(scope.Scope, new ManagementPath(hostResource[0]), null))
+                        {
+                            disk.Get();
+                            uint? index = GetNullableValue<uint>(disk, "DriveNumber");
+                            if (!index.HasValue)
+                            {
+                                continue;
+                            }
+                            using (ManagementObject physical = HyperVWMI.GetPhysicalDisk(scope.Win32Scope, index.Value))
+                            {
+                                if (physical != null)
+                                {
+                                    signatures.Add(GetValue<uint>(physical, "Signature"));
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return signatures;
+        }
+
+        /// <summary>仮想マシンの構成ファイル（現在の構成）のパス</summary>
+        internal string GetCurrentVirtualSystemFilePath()
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                string dataRoot = GetString(sd, scope.IsLaterWS2012R2 ? "ConfigurationDataRoot" : PROPERTY_EXTERNAL_DATA_ROOT);
+                string file = GetString(sd, scope.IsLaterWS2012R2 ? "ConfigurationFile" : null) ?? (name.ToString().ToUpper() + ".xml");
+                return System.IO.Path.Combine(dataRoot ?? string.Empty, scope.IsLaterWS2012R2 ? file : System.IO.Path.Combine("Virtual Machines", file));
+            }
+        }
+
+        /// <summary>仮想マシンのディレクトリを（中身ごと）削除します。</summary>
+        internal void RemoveVMDir(List<string> directories)
+        {
+            foreach (string directory in directories)
+            {
+                if (!HyperVWMI.RemoveDirectoryByCondition(scope.Win32Scope, directory, true))
+                {
+                    HyperVOperation.Warning.Log("Failed to remove the directory {0} of {1}.", directory, elementName);
+                }
+            }
+        }
+
+        /// <summary>
+        /// ゲスト OS が KVP で IPv4 アドレスを報告するまで待ちます（秒）。報告がないまま時間切れになれば戻ります。
+        /// </summary>
+        internal void WaitForIPReady(int timeoutSeconds)
+        {
+            DateTime limit = DateTime.Now.AddSeconds(timeoutSeconds);
+            while (true)
+            {
+                string[] kvpItems = HyperVWMI.GetKvpExchangeComponent(scope, csPath);
+                if (kvpItems != null)
+                {
+                    SetKVP(kvpItems);
+                }
+                if (PriorityIP != null || DateTime.Now >= limit)
+                {
+                    return;
+                }
+                System.Threading.Thread.Sleep(1000);
+            }
+        }
+
+        /// <summary>クラスタに登録された仮想マシンの構成（ディスク依存関係）を更新します。</summary>
+        internal void UpdateClusterConfig()
+        {
+            if (scope.Cluster != null)
+            {
+                scope.Cluster.UpdateClusterConfig(this, true);
             }
         }
 
@@ -1066,6 +1296,35 @@ namespace ZenvoNor.Provider.VM.HyperV
                 uint ret = scope.IsLaterWS2012R2 ? HyperVWMIV2.ModifySystemSettings(scope, sd, out job) : HyperVWMI.ModifyVirtualSystem(scope, csPath, sd, out job);
                 this.elementName = newName;
                 return ret;
+            }
+        }
+
+        /// <summary>起動順（BootOrder、v1）を変更します。</summary>
+        internal uint SetBootOrder(ushort[] bootOrder, out HyperVJob job)
+        {
+            using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+            {
+                sd[PROPERTY_BOOTORDER] = bootOrder;
+                uint ret = scope.IsLaterWS2012R2 ? HyperVWMIV2.ModifySystemSettings(scope, sd, out job) : HyperVWMI.ModifyVirtualSystem(scope, csPath, sd, out job);
+                this.bootOrder = bootOrder;
+                return ret;
+            }
+        }
+
+        /// <summary>セキュアブートが有効か（第2世代、v2）</summary>
+        internal bool SecureBootChecked
+        {
+            get
+            {
+                if (!scope.IsLaterWS2012R2)
+                {
+                    return false;
+                }
+                using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+                {
+                    object value = sd["SecureBootEnabled"];
+                    return value != null && (bool)value;
+                }
             }
         }
 
