@@ -10,7 +10,6 @@ using ZenvoNor.Provider;
 using VimApi;
 using File = System.IO.File;
 using FileMode = System.IO.FileMode;
-using Trace = Caltetix.ClusterSystem.PVMLogWrapper.Trace;
 using Exception = System.Exception;
 
 namespace ZenvoNor.Provider.VM.VMware

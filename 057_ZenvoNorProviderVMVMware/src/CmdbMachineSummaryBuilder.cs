@@ -93,7 +93,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// <para>対象のデータストアが未対応のフォーマットだった場合には nullを返します。</para>
         /// </summary>
         /// <returns>利用可能なストレージオブジェクトの一覧</returns>
-        protected override Storage[] GetStoragesImpl()
+        protected override ZenvoNor.Model.Storage[] GetStoragesImpl()
         {
             //CMDBから情報を取得する機能は、未実装です。
             return null;

@@ -2,7 +2,6 @@ using System;
 using ZenvoNor.Provider;
 using VimApi;
 using ZenvoNor.Model;
-using VmSysModel = Caltetix.SystemsManagement.SvcEngine.SysModel.Model;
 using ZenvoNor;
 
 

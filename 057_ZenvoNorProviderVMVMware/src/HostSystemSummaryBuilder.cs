@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ImportExportVe5 = ZenvoNor.Provider.VM.VMware.Import.ImportExportVe5;
 using System.Net;
 using VimApi;
 
@@ -164,16 +163,16 @@ namespace ZenvoNor.Provider.VM.VMware{
             return quickStats;
         }
 
-        protected override Storage[] GetStoragesImpl(){
+        protected override ZenvoNor.Model.Storage[] GetStoragesImpl(){
             if (Scope.IsStorage == false){
                 return null;
             }
             if (datastoreList == null || datastoreList.Count == 0){
                 return null;
             }
-            List<Storage> list = new List<Storage>();
+            List<ZenvoNor.Model.Storage> list = new List<ZenvoNor.Model.Storage>();
             foreach (Datastore datastore in datastoreList){
-                Storage storage  = new Storage();
+                ZenvoNor.Model.Storage storage  = new ZenvoNor.Model.Storage();
                         storage.DiskType        = DiskType.VMFS;                                           // vSphere管理対象はデータストアの場合、VMFS。データストアの内容によらずVMFS
                         storage.Location        = datastore.Summary.url;                                  // マニュアル「IP Utility for VMware」を参照した結果です。
                         storage.Name            = datastore.Summary.name;                                 // 論理ドライブ名となるMount Point。

@@ -10,7 +10,6 @@ namespace ZenvoNor.Provider.VM.VMware
     using ZenvoNor.Model;
     using ZenvoNor.Ovf;
     using ZenvoNor.Provider;
-    using Resource = ZenvoNor.Provider.VM.VMware.Resources.Resource;
 
     /// <summary>
     /// OVFファイル群から仮想マシンを作成する。

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ImportExportVe5 = ZenvoNor.Provider.VM.VMware.Import.ImportExportVe5;
 
 namespace ZenvoNor.Provider.VM.VMware{
     /// <summary>

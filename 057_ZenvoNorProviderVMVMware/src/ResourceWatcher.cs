@@ -1,6 +1,5 @@
 using System;
 using VimApi;
-using Task = Task;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

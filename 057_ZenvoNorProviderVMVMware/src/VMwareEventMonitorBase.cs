@@ -4,7 +4,6 @@ using System.Linq;
 using MGR = ZenvoNor.Model;
 
 using ZenvoNor.Core;
-using ZenvoNor.Resource;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -7,7 +7,6 @@ using ZenvoNor.Provider.VM;
 using ZenvoNor.Provider.VM.VMware;
 using VimApi;
 using ZenvoNor.Model;
-using VMWareModel = ZenvoNor.Xenon.Model;
 using VMwareNs = ZenvoNor.Provider.VM.VMware;
 
 namespace ZenvoNor.Provider.VM.VMware

@@ -3,7 +3,6 @@ using System;
 using ZenvoNor.Provider.VM;
 using VimApi;
 using ZenvoNor.Model;
-using VMWareModel=ZenvoNor.Xenon.Model;
 using VMwareNs = ZenvoNor.Provider.VM.VMware;
 
 namespace ZenvoNor.Provider.VM.VMware {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ImportExportVe5 = ZenvoNor.Provider.VM.VMware.Import.ImportExportVe5;
 using System.Security.Cryptography;
 using System.Net.Sockets;
 using VimApi;
@@ -168,7 +167,7 @@ namespace ZenvoNor.Provider.VM.VMware{
                        return quickStats;
         }
 
-        protected override Storage[] GetStoragesImpl(){
+        protected override ZenvoNor.Model.Storage[] GetStoragesImpl(){
             if (Scope.IsStorage == false){
                 return null;
             }
@@ -179,7 +178,7 @@ namespace ZenvoNor.Provider.VM.VMware{
             if (hba.Length == 0){
                 return null;
             }
-            List<Storage> list = new List<Storage>();
+            List<ZenvoNor.Model.Storage> list = new List<ZenvoNor.Model.Storage>();
             foreach(VMwareHba h in hba){
                 VMwareDiskController diskController = h.DiskController as VMwareDiskController;
                 if (diskController == null || diskController.DiskVolumeCollection == null || diskController.DiskVolumeCollection.Count == 0){
@@ -191,7 +190,7 @@ namespace ZenvoNor.Provider.VM.VMware{
                 Dictionary<string, Dictionary<bool, List<DiskPartition>>> partitionDic = GetPatitionDictByVolumeNumber(volumeCol);
                 Dictionary<string, DiskPartition> partitionDic2 = GetPartitionByType(partitionDic);
                 foreach (KeyValuePair<string, DiskPartition> p in partitionDic2){
-                    Storage storage = new Storage();
+                    ZenvoNor.Model.Storage storage = new ZenvoNor.Model.Storage();
                     // DiskType is OR-ed in, so a merged delta entry keeps every type flag of its
                     // parts.
                     storage.DiskType    |= p.Value.Type;
