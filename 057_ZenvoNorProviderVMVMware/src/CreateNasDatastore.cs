@@ -3,6 +3,7 @@ namespace ZenvoNor.Provider.VM.VMware
 	using System;
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
+	using VimApi;
 
 	/// <summary>
 	/// NFSデータストアを作成するオブジェクトをアクセスするクラス。

@@ -5,6 +5,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
+	using VimApi;
 
 	/// <summary>
 	/// データストアを削除するオブジェクトをアクセスするクラス。

@@ -4,6 +4,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
+	using VimApi;
 
 	/// <summary>
 	/// データストアを削除時の LUN 切り離しオブジェクトをアクセスするクラス。

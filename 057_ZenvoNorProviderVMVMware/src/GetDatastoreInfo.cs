@@ -6,6 +6,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
+	using VimApi;
 
 	/// <summary>
 	/// VMware ESX のデータストア情報取得を行うプロバイダクラスが使用するメソッドを定義する。

@@ -3,6 +3,7 @@ namespace ZenvoNor.Provider.VM.VMware
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
+	using VimApi;
 
 	/// <summary>
 	/// VM機能のSnapshot対応においては、VMの現行情報を示す Snapshot == null のもの、

@@ -8,7 +8,6 @@ namespace ZenvoNor.Provider.VM.Xen
     using ZenvoNor.Net.Vnc;
     using ZenvoNor.Provider;
     using Encoding = ZenvoNor.Encoding;
-    using Debug = XenOperation.Debug;
 
     /// <summary>
     /// サムネイルイメージ取得オペレーション
@@ -75,7 +74,7 @@ namespace ZenvoNor.Provider.VM.Xen
         /// </summary>
         protected override void WorkerImpl()
         {
-            Debug.Log("start.");
+            Logger.Debug.Log("start.");
 
             this.ProgressPercentage = 0;
 
@@ -131,7 +130,7 @@ namespace ZenvoNor.Provider.VM.Xen
             // プログレス設定
             this.ProgressPercentage = 100;
 
-            Debug.Log("end.");
+            Logger.Debug.Log("end.");
         }
 
         private byte[] CaptureConsole(Uri rfbLocation)

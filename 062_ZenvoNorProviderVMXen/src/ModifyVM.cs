@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Provider.VM.Xen;
-using Resources = ZenvoNor.Xen.Resources.StrResources;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor;
 using ZenvoNor.Provider;
