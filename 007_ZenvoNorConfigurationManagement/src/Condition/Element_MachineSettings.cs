@@ -304,7 +304,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         /// id together. If the lookup yields nothing, WhereParams stays null and no filter is
         /// added.
         /// </summary>
-        protected internal override void BeforehandGetSqlInternal(Core.Transaction session, ElementType elementType)
+        protected internal override void BeforehandGetSqlInternal(Transaction session, ElementType elementType)
         {
             // Cleared first so that running this again does not append a second copy of the
             // expanded filters.
@@ -390,7 +390,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         /// Expands the parent manager into all its descendant groups and ORs a filter for each one.
         /// An empty result leaves WhereParams null.
         /// </summary>
-        protected internal override void BeforehandGetSqlInternal(Core.Transaction session, ElementType elementType)
+        protected internal override void BeforehandGetSqlInternal(Transaction session, ElementType elementType)
         {
             // Reset so a repeated call rebuilds the list rather than appending to it.
             this.WhereParams = null;
@@ -477,7 +477,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         /// Rebuilds the having filters as one OR chain over every group the DAO returns for the
         /// parent. An empty result leaves HavingParams null.
         /// </summary>
-        protected internal override void BeforehandGetSqlInternal(Core.Transaction session, ElementType elementType)
+        protected internal override void BeforehandGetSqlInternal(Transaction session, ElementType elementType)
         {
             // Reset first so that repeated calls do not pile up duplicate filters.
             this.HavingParams = null;
@@ -586,7 +586,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         /// Builds an OR chain of server group ids. For the top dummy id it uses every group plus
         /// the dummy id itself; otherwise it uses the descendants of the parent.
         /// </summary>
-        protected internal override void BeforehandGetSqlInternal(Core.Transaction session, ElementType elementType)
+        protected internal override void BeforehandGetSqlInternal(Transaction session, ElementType elementType)
         {
             // Reset so that repeated calls do not duplicate the filters.
             this.WhereParams = null;

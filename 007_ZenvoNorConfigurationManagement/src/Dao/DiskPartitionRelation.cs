@@ -4,6 +4,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     using System.Collections.Generic;
     using ZenvoNor.ConfigurationManagement.Adapter;
     using ZenvoNor.Model;
+    using DiskPartitionRelationTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.DiskPartitionRelationTableAdapters;
     public class DiskPartitionRelation : Relation<ZenvoNor.Model.DiskPartitionRelation>
     {
         /// <summary>

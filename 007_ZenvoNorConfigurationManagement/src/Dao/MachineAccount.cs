@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.Model;
+using MachineAccountTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.MachineAccountTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

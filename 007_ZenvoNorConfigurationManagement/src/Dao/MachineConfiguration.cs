@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.Model;
+using MachineConfigurationTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.MachineConfigurationTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

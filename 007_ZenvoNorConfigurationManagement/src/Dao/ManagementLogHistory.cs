@@ -2,6 +2,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 {
     using ZenvoNor.ConfigurationManagement.Adapter;
     using Model = ZenvoNor.Model;
+    using ManagementLogHistoryTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.ManagementLogHistoryTableAdapters;
 
     using System;
     using System.Collections.Generic;

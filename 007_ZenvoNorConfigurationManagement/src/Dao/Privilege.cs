@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
+using PrivilegeTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.PrivilegeTableAdapters;
 
 
 namespace ZenvoNor.ConfigurationManagement.Dao

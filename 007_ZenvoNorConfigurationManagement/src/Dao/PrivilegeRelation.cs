@@ -1,6 +1,7 @@
 using System;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
+using PrivilegeRelationTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.PrivilegeRelationTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
+using ProtocolTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.ProtocolTableAdapters;
 
 
 namespace ZenvoNor.ConfigurationManagement.Dao

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
+using ResourceAllocationBaseTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.ResourceAllocationBaseTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

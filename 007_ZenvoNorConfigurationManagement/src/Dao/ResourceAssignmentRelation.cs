@@ -1,6 +1,7 @@
 using System;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
+using ResourceAssignmentRelationTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.ResourceAssignmentRelationTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

@@ -1,6 +1,7 @@
 using System;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
+using ResourceConsumptionRelationTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.ResourceConsumptionRelationTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

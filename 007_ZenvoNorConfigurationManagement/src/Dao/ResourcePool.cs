@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Adapter;
+using ResourcePoolTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.ResourcePoolTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

@@ -2,6 +2,7 @@ using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.Model;
 using System;
 using System.Collections.Generic;
+using VirtualTenantNetworkSettingTableAdapters = ZenvoNor.ConfigurationManagement.Adapter.VirtualTenantNetworkSettingTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Dao
 {

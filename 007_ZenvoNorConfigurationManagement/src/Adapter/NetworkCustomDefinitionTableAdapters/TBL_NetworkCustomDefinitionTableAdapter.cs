@@ -65,7 +65,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkCustomDefinitionTableA
         /// Binds every command to the session so that work done through this adapter runs on that
         /// session's connection.
         /// </summary>
-        internal TBL_NetworkCustomDefinitionTableAdapter(Adapter.Transaction session)
+        internal TBL_NetworkCustomDefinitionTableAdapter(Transaction session)
             : this()
         {
             this.m_Session = session;
