@@ -4,6 +4,8 @@ using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+    using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
     /// <summary>
     /// Process-wide table of shared host connections, keyed by Manager.HostName with the default
     /// case-sensitive comparer, so managers with the same host name share one connection.

@@ -6,6 +6,8 @@ using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+    using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
     class Converter
     {
 

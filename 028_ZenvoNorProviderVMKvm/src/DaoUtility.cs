@@ -10,6 +10,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+	using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
 	/// <summary>
 	/// This class encapsulates DAO.
 	/// </summary>

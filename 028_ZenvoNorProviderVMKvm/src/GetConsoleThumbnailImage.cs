@@ -8,6 +8,8 @@ using System.IO;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+    using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
     /// <summary>
     /// コンソール画面のスクリーンショットを取得する
     /// </summary>

@@ -7,6 +7,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 namespace ZenvoNor.Provider.VM.Kvm {
+    using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
  public class GetMachineSummary : KvmPerformanceOperation, IGetMachineSummary {
   #region private members
   private ICollection < Machine > machines; 

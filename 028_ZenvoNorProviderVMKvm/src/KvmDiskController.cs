@@ -6,6 +6,8 @@ using Converter = ZenvoNor.Provider.VM.Kvm.Converter;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+    using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
     /// <summary>
     /// ディスクコントローラクラスです
     /// </summary>

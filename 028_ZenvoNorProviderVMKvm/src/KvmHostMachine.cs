@@ -7,6 +7,8 @@ using Converter = ZenvoNor.Provider.VM.Kvm.Converter;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+    using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
     /// <summary>
     /// VMホスト構成情報クラスです
     /// </summary>

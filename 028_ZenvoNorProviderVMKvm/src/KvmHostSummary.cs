@@ -1,5 +1,7 @@
 namespace ZenvoNor.Provider.VM.Kvm
 {
+    using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
     using System;
     using System.Collections.Generic;
     using System.Net;

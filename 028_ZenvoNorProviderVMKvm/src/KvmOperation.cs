@@ -5,6 +5,8 @@ using System.Runtime.ExceptionServices;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM.Kvm {
+	using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
 	using RegistryUtility = ZenvoNor.Provider.VM.Xen.RegistryUtility;
 	public abstract class KvmOperation : OperationBase
 	{

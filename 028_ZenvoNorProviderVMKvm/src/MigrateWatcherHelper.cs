@@ -4,6 +4,8 @@ using System.Threading;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+	using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
 	/// <summary>
 	/// マイグレーションを監視するヘルパーです。
 	/// </summary>
