@@ -2560,9 +2560,9 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 		/// <returns></returns>
 		internal static byte[] StrToByteUtf8(string str)
 		{
-			// Encoding.UTF8.GetBytes throws ArgumentNullException for a null string. No
-			// terminating NUL byte is appended to the result.
-			return System.Text.Encoding.UTF8.GetBytes(str);
+			// Encoding.UTF8.GetBytes throws ArgumentNullException for a null string. libvirt reads
+			// the bytes as a C string, so the terminating NUL byte is appended.
+			return System.Text.Encoding.UTF8.GetBytes(str + "\0");
 		}
 
 		/// <summary>
