@@ -143,7 +143,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 Logger.Out.Trace5("GET({0} = {1})", customProperty.Name, customProperty.Value);
 
                 var type = VMwareEnum.ConvertToGuestOsDescriptorFirmwareType(customProperty.Value);
-                if (type != GuestOsDescriptorFirmwareType.none)
+                if (type != GuestOsDescriptorFirmwareType.Unknown)
                 {
                     firmware = VMwareEnum.ToString(type);
                     AddToCPList(customProperty.Name, customProperty.Value);

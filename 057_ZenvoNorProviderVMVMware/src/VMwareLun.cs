@@ -24,7 +24,7 @@ namespace ZenvoNor.Provider.VM.VMware
             // The display name is preferred, with the canonical name used when it is empty.
             Model.Name = string.IsNullOrEmpty(lun.displayName) ? lun.canonicalName : lun.displayName;
             Model.FileSystem = FileSystemType.VmfsRaw;
-            Model.Size = (int)lun.GetCapacityMB();
+            Model.Size = (int)ScsiLunObject.GetCapacityMB(lun);
             Model.Type = default(DiskType);
             Model.RdmAvailable = lun.operationalState.Length > 0 &&
                                  string.Equals(lun.operationalState[0], "ok", StringComparison.CurrentCultureIgnoreCase)
