@@ -24,7 +24,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			Model.CpuThreads = vm.CPU;
 			Model.LogicalCpus = vm.CPU;
 			Model.HardwareStatus = HardwareStatus.Other;
-			Model.PowerStatus = PowerStatus.Other;
+			Model.PowerStatus = PowerStatus.Unknown;
 			Model.ManagedStatus = ManagedStatus.Unmanaged;
 		}
 
@@ -40,7 +40,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			// Logical CPUs take the core count, not the thread count.
 			Model.LogicalCpus = host.Hardware.cpuInfo.numCpuCores;
 			Model.HardwareStatus = HardwareStatus.Other;
-			Model.PowerStatus = PowerStatus.Other;
+			Model.PowerStatus = PowerStatus.Unknown;
 			Model.ManagedStatus = ManagedStatus.Unmanaged;
 		}
 

@@ -244,7 +244,7 @@ namespace ZenvoNor.Provider.VM.VMware
 				case VirtualMachinePowerState.suspended:
 					return (PowerStatus.Suspend);
 				default:
-					return (PowerStatus.Other);
+					return (PowerStatus.Unknown);
 			}
 		}
 

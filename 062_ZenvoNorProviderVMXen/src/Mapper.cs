@@ -94,7 +94,7 @@ namespace ZenvoNor.Provider.VM.Xen
                 case XenAPI.vm_power_state.Running:
                     return PowerStatus.On;
                 case XenAPI.vm_power_state.Suspended:
-                    return PowerStatus.Standby;
+                    return PowerStatus.Suspend;
                 default:
                     return PowerStatus.Unknown;
             }
