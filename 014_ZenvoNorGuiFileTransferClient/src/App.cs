@@ -38,7 +38,7 @@ namespace ZenvoNor.Gui.FileTransferClient {
 
         protected override void OnMainWindowClosing(object sender, CancelEventArgs e) {
             if (!this.callShutdown) {
-                var result = System.Windows.MessageBox.Show(Properties.Resources.Confirm_Close, Properties.Resources.Text_Close, MessageBoxButton.OKCancel);
+                var result = System.Windows.MessageBox.Show(Gui.FileTransferClient.Properties.Resources.Confirm_Close, Gui.FileTransferClient.Properties.Resources.Text_Close, MessageBoxButton.OKCancel);
                 if (result != MessageBoxResult.OK) {
                     e.Cancel = true;
                     return;

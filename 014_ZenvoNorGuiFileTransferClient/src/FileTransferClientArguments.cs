@@ -88,7 +88,7 @@ namespace ZenvoNor.Gui.FileTransferClient
         {
             if (string.IsNullOrWhiteSpace(Id))
             {
-                throw new ApplicationExit(ExitStatus.InvalidParameter, "Id");
+                throw new ApplicationExit(ExitStatus.Fail_InvalidArgument, "Id");
             }
         }
 
@@ -96,7 +96,7 @@ namespace ZenvoNor.Gui.FileTransferClient
         {
             if (!IsUpload && !IsDownload)
             {
-                throw new ApplicationExit(ExitStatus.InvalidParameter, "Operation");
+                throw new ApplicationExit(ExitStatus.Fail_InvalidArgument, "Operation");
             }
         }
 
@@ -104,7 +104,7 @@ namespace ZenvoNor.Gui.FileTransferClient
         {
             if (string.IsNullOrWhiteSpace(RemoteHostOrIp))
             {
-                throw new ApplicationExit(ExitStatus.InvalidParameter, "RemoteHostOrIp");
+                throw new ApplicationExit(ExitStatus.Fail_InvalidArgument, "RemoteHostOrIp");
             }
         }
 

@@ -23,7 +23,7 @@ namespace ZenvoNor.Gui.FileTransferClient
         public sealed override void SetupMain()
         {
             var msgInfo = new MessegeInfo();
-            msgInfo.Msg.Value = string.Format(Resources.Msg_GetInformation, Resources.Text_File);
+            msgInfo.Msg.Value = string.Format(Properties.Resources.Msg_GetInformation, Properties.Resources.Text_File);
 
             var message = new InnerMessage();
             message.DataContext = msgInfo;
@@ -32,7 +32,7 @@ namespace ZenvoNor.Gui.FileTransferClient
 
         public sealed override void SetupApplyCommand()
         {
-            ApplyCommand.Name.Value = Resources.Button_Connecting;
+            ApplyCommand.Name.Value = Properties.Resources.Button_Connecting;
             ApplyCommand.Command.Value = Command;
             ApplyCommand.DisableOnStarted();
 
@@ -51,14 +51,14 @@ namespace ZenvoNor.Gui.FileTransferClient
                 throw new Exception(ArgumentContainer.Arguments.Operation);
             }
 
-            Command.ShowMessageIfFailed(string.Format(Resources.Msg_Failed, Resources.Text_GetFileInfo));
-            Command.ShowMessageIfCanceled(string.Format(Resources.Msg_Canceled, Resources.Text_GetFileInfo));
+            Command.ShowMessageIfFailed(string.Format(Properties.Resources.Msg_Failed, Properties.Resources.Text_GetFileInfo));
+            Command.ShowMessageIfCanceled(string.Format(Properties.Resources.Msg_Canceled, Properties.Resources.Text_GetFileInfo));
             Command.CloseSessionOnNotSuccessed(ArgumentContainer.Arguments.Session);
         }
 
         public sealed override void SetupRejectCommand()
         {
-            RejectCommand.Cancel(Resources.Text_GetFileInfo, Command, ArgumentContainer.Arguments.Session);
+            RejectCommand.Cancel(Properties.Resources.Text_GetFileInfo, Command, ArgumentContainer.Arguments.Session);
             RejectCommand.CloseOnCanceled(Command);
             RejectCommand.CloseOnFailed(Command);
         }

@@ -61,7 +61,7 @@ namespace ZenvoNor.Gui.FileTransferClient
         public void Update(string fullPath)
         {
             long total = 0;
-            long free = Utility.GetAvailableFreeSpace(fullPath, ref total);
+            long free = Utility.GetAvailableFreeSpace(fullPath, out total);
 
             Update(total, free);
         }

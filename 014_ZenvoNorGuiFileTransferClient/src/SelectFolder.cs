@@ -45,13 +45,13 @@ namespace ZenvoNor.Gui.FileTransferClient
 
         public sealed override void SetupApplyCommand()
         {
-            ApplyCommand.Name.Value = Resources.Button_Download;
+            ApplyCommand.Name.Value = Properties.Resources.Button_Download;
             ApplyCommand.Command.Value = Command;
             ApplyCommand.DisableOnStarted();
 
             // CheckDirectory decides whether the not-empty confirmation comes into play before the
             // download starts.
-            Command.Confirm(Resources.Text_Download, Resources.Confirm_Download_IsNot_Empty, CheckDirectory);
+            Command.Confirm(Properties.Resources.Text_Download, Properties.Resources.Confirm_Download_IsNot_Empty, CheckDirectory);
             Command.OnSuccessed += (o, e) => ArgumentContainer.UpdateRemoteHostInfo();
             Command.NextOnSuccessed<WaitForReadey>(Manager);
             Command.CompletedOnNotSuccessed(ArgumentContainer.Arguments.Session);
@@ -60,7 +60,7 @@ namespace ZenvoNor.Gui.FileTransferClient
         public override void SetupRejectCommand()
         {
             RejectCommand.Close();
-            RejectCommand.CancelOnStarted(Resources.Text_Download, Command, ArgumentContainer.Arguments.Session);
+            RejectCommand.CancelOnStarted(Properties.Resources.Text_Download, Command, ArgumentContainer.Arguments.Session);
         }
 
         public override void PostSetup()

@@ -49,19 +49,19 @@ namespace ZenvoNor.Gui.FileTransferClient
 
         public sealed override void SetupApplyCommand()
         {
-            ApplyCommand.Name.Value = Resources.Button_Upload;
+            ApplyCommand.Name.Value = Properties.Resources.Button_Upload;
             ApplyCommand.Command.Value = Command;
             ApplyCommand.DisableOnStarted();
 
-            Command.Confirm(Resources.Text_Upload, Resources.Confirm_Upload_Incorrect_File, CheckFileName);
+            Command.Confirm(Properties.Resources.Text_Upload, Properties.Resources.Confirm_Upload_Incorrect_File, CheckFileName);
             // The status view replaces Main.Value, which the window binds to, so it is built
             // through the event's dispatcher.
             Command.OnStarted += (o, e) => e.Dispatcher.Do(() => SetupTransferStatus());
             Command.OnStarted += (o, e) => this.TimeInfo.Start();
             Command.OnCompleted += (o, e) => this.TimeInfo.Stop();
-            Command.ShowMessageIfSuucess(string.Format(Resources.Msg_Successed, Resources.Text_Upload));
-            Command.ShowMessageIfFailed(string.Format(Resources.Msg_Failed, Resources.Text_Upload));
-            Command.ShowMessageIfCanceled(string.Format(Resources.Msg_Canceled, Resources.Text_Upload));
+            Command.ShowMessageIfSuucess(string.Format(Properties.Resources.Msg_Successed, Properties.Resources.Text_Upload));
+            Command.ShowMessageIfFailed(string.Format(Properties.Resources.Msg_Failed, Properties.Resources.Text_Upload));
+            Command.ShowMessageIfCanceled(string.Format(Properties.Resources.Msg_Canceled, Properties.Resources.Text_Upload));
             Command.CompletedOnNotSuccessed(ArgumentContainer.Arguments.Session);
         }
 
@@ -71,7 +71,7 @@ namespace ZenvoNor.Gui.FileTransferClient
             RejectCommand.CloseOnSuccessed(Command);
             RejectCommand.CloseOnCanceled(Command);
             RejectCommand.CloseOnFailed(Command);
-            RejectCommand.CancelOnStarted(Resources.Text_Upload, Command, ArgumentContainer.Arguments.Session);
+            RejectCommand.CancelOnStarted(Properties.Resources.Text_Upload, Command, ArgumentContainer.Arguments.Session);
         }
 
         public sealed override void PostSetup()
@@ -91,7 +91,7 @@ namespace ZenvoNor.Gui.FileTransferClient
 
         private void SetupTransferStatus()
         {
-            ApplyCommand.Name.Value = Resources.Button_Uploading;
+            ApplyCommand.Name.Value = Properties.Resources.Button_Uploading;
             var control = new TransferStatus();
             control.DataContext = fileSelectList;
             Main.Value = control;

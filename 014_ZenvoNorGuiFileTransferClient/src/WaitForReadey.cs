@@ -30,9 +30,9 @@ namespace ZenvoNor.Gui.FileTransferClient
 
         public override void SetupMain()
         {
-            var name = ArgumentContainer.Arguments.IsUpload ? Resources.Text_Upload : Resources.Text_Download;
+            var name = ArgumentContainer.Arguments.IsUpload ? Properties.Resources.Text_Upload : Properties.Resources.Text_Download;
             info = new MessegeInfo();
-            info.Msg.Value = string.Format(Resources.Msg_PrepareInformation, name, 0);
+            info.Msg.Value = string.Format(Properties.Resources.Msg_PrepareInformation, name, 0);
 
             var message = new InnerMessage();
             message.DataContext = info;
@@ -41,7 +41,7 @@ namespace ZenvoNor.Gui.FileTransferClient
 
         public override void SetupApplyCommand()
         {
-            ApplyCommand.Name.Value = Resources.Button_Connecting;
+            ApplyCommand.Name.Value = Properties.Resources.Button_Connecting;
             ApplyCommand.Command.Value = Command;
             ApplyCommand.DisableOnStarted();
             // Subscribes on start and unsubscribes in OnCompleted. Once this state is left, later
@@ -62,15 +62,15 @@ namespace ZenvoNor.Gui.FileTransferClient
                 throw new Exception(ArgumentContainer.Arguments.Operation);
             }
 
-            Command.ShowMessageIfFailed(string.Format(Resources.Msg_Failed, Resources.Text_Prepare));
-            Command.ShowMessageIfCanceled(string.Format(Resources.Msg_Canceled, Resources.Text_Prepare));
+            Command.ShowMessageIfFailed(string.Format(Properties.Resources.Msg_Failed, Properties.Resources.Text_Prepare));
+            Command.ShowMessageIfCanceled(string.Format(Properties.Resources.Msg_Canceled, Properties.Resources.Text_Prepare));
             Command.OnCompleted += (o, e) => TearDownTransferStatus();
             Command.CompletedOnNotSuccessed(ArgumentContainer.Arguments.Session);
         }
 
         public override void SetupRejectCommand()
         {
-            RejectCommand.Cancel(Resources.Text_GetFileInfo, Command, ArgumentContainer.Arguments.Session);
+            RejectCommand.Cancel(Properties.Resources.Text_GetFileInfo, Command, ArgumentContainer.Arguments.Session);
             RejectCommand.CloseOnCanceled(Command);
             RejectCommand.CloseOnFailed(Command);
         }
@@ -91,7 +91,7 @@ namespace ZenvoNor.Gui.FileTransferClient
             ArgumentContainer.Arguments.Session.Callback.OnProgressChanged -= UpdateProgress;
         }
 
-        private void UpdateProgress(object o, ZenvoNor.FileTransfer.FileTransferEventArgs e)
+        private void UpdateProgress(object o, FileTransferEventArgs e)
         {
             var fragment = e.Fragment;
             // Progress events without a fragment carry nothing to show.
@@ -105,8 +105,8 @@ namespace ZenvoNor.Gui.FileTransferClient
             if (progress < fragment.Progress)
             {
                 progress = fragment.Progress;
-                var name = ArgumentContainer.Arguments.IsUpload ? Resources.Text_Upload : Resources.Text_Download;
-                info.Msg.Value = string.Format(Resources.Msg_PrepareInformation, name, progress);
+                var name = ArgumentContainer.Arguments.IsUpload ? Properties.Resources.Text_Upload : Properties.Resources.Text_Download;
+                info.Msg.Value = string.Format(Properties.Resources.Msg_PrepareInformation, name, progress);
             }
         }
     }
