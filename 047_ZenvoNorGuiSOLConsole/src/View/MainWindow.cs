@@ -46,7 +46,7 @@ namespace ZenvoNor.Gui.SOLConsole.View
         /// <summary>
         /// アプリケーションのバージョン情報
         /// </summary>
-        public ProductInfo ProductInfo { get; set; }
+        public Gui.ProductInfo ProductInfo { get; set; }
 
         /// <summary>
         /// Console起動時に渡された情報

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Text;
 using System.Windows;
 
-namespace ZenvoNor.Gui.Models
+namespace ZenvoNor.Gui
 {
     /// <summary>
     /// Name and version of the running console, read from its entry assembly, and the About dialog
@@ -31,6 +31,12 @@ namespace ZenvoNor.Gui.Models
             var version = FileVersionInfo.GetVersionInfo(assembly.Location);
             ProductName = string.IsNullOrEmpty(version.ProductName) ? assembly.GetName().Name : version.ProductName;
             ProductVersion = string.IsNullOrEmpty(version.ProductVersion) ? assembly.GetName().Version.ToString() : version.ProductVersion;
+        }
+
+        /// <summary>Window title: the machine the console shows, then the product.</summary>
+        public string CreateTitle(string machineName)
+        {
+            return string.IsNullOrEmpty(machineName) ? ProductFullName : string.Format("{0} - {1}", machineName, ProductFullName);
         }
 
         public void ShowAboutDialog(Window owner, OrderedDictionary lines)
