@@ -6,6 +6,8 @@ using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+    using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
     class Converter
     {
 
@@ -945,7 +947,7 @@ namespace ZenvoNor.Provider.VM.Kvm
             MD5 hash = new MD5CryptoServiceProvider();
             try
             {
-                byte[] bbb = Encoding.ASCII.GetBytes(s);
+                byte[] bbb = System.Text.Encoding.ASCII.GetBytes(s);
                 byte[] gg = hash.ComputeHash(bbb);
 
                 return new Guid(gg);
