@@ -19,7 +19,7 @@ namespace ZenvoNor.Gui.Models
         public string HostName { get; set; }
 
         [Argument]
-        public int? PortNo { get; set; }
+        public int PortNo { get; set; }
 
         [Argument]
         public string DisplayAddress { get; set; }
