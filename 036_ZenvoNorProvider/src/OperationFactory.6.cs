@@ -2,7 +2,6 @@ namespace ZenvoNor.Provider {
 	using System;
 	using System.Collections.Generic;
 	using ZenvoNor;
-	using ZenvoNor.Common;
 	using ZenvoNor.ConfigurationManagement;
 	using Dao = ZenvoNor.ConfigurationManagement.Dao;
 	using ZenvoNor.Model;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using ZenvoNor.Model;
-using ZenvoNor.Common;
 
 namespace ZenvoNor.Provider {
     /// <summary>

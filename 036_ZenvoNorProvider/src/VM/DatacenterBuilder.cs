@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenvoNor.Common.Log;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 

@@ -1,5 +1,4 @@
 using System;
-using ZenvoNor.Common.Log;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common.Log;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 

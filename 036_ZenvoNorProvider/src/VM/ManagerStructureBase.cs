@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using ZenvoNor.Common.Data;
-using ZenvoNor.Common.Data.Management;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM;
 

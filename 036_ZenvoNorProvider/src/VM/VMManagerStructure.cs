@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common.Data;
-using ZenvoNor.Common.Data.Management;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM;
 
