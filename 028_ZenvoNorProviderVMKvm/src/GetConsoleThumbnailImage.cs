@@ -2,13 +2,14 @@ using System;
 using System.Linq;
 using ZenvoNor.Net.Vnc;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Storage;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 using System.Drawing.Imaging;
 using System.IO;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {
+    using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+
     /// <summary>
     /// コンソール画面のスクリーンショットを取得する
     /// </summary>

@@ -1,9 +1,7 @@
 using System;
-using ZenvoNor.VM.VMware;
 using ZenvoNor.Provider;
 using VimApi;
 using ZenvoNor.Model;
-using VmSysModel = Caltetix.SystemsManagement.SvcEngine.SysModel.Model;
 using ZenvoNor;
 
 

@@ -4,7 +4,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
-	using Caltetix.WinVMPrv.VimApi;
+	using VimApi;
 
 	/// <summary>
 	/// VMFSデータストアを作成するオブジェクトをアクセスするクラス。
