@@ -14,7 +14,7 @@ namespace ZenvoNor.Provider {
 
         public const ResourceType TypeVM = ResourceType.VirtualMachine;
         public const ResourceType TypeCpu = ResourceType.Processor;
-        public const ResourceType TypeVcpu = ResourceType.VCpu;
+        public const ResourceType TypeVcpu = ResourceType.Vcpu;
         public const ResourceType TypeMemory = ResourceType.Memory;
         public const ResourceType TypeDatastore = ResourceType.DatastoreSize;
         public const ResourceType TypeLun = ResourceType.AllocationUnits;
@@ -663,7 +663,7 @@ namespace ZenvoNor.Provider {
 
         public static string GetResourceName(ResourceType type) {
             switch (type) {
-                case ResourceType.VCpu:
+                case ResourceType.Vcpu:
                     return Resource.ResourceName_Vcpu;
                 case ResourceType.Processor:
                     return Resource.ResourceName_Cpu;
