@@ -1233,6 +1233,12 @@ namespace ZenvoNor
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         both = 3,
+
+        Source = forward,
+
+        Destination = backward,
+
+        Both = both,
     }
 
     /// <summary>

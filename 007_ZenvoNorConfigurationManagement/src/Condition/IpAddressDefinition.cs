@@ -1,4 +1,3 @@
-using ZenvoNor.Common.ConfigurationManagement;
 
 namespace ZenvoNor.ConfigurationManagement.Condition
 {

@@ -1,6 +1,5 @@
 using ZenvoNor.ConfigurationManagement.Condition.Attributies;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
-using ZenvoNor.Common.ConfigurationManagement;
 
 namespace ZenvoNor.ConfigurationManagement.Condition
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 using ZenvoNor.ConfigurationManagement.Condition.Attributies;
-using ZenvoNor.Common.ConfigurationManagement;
 
 namespace ZenvoNor.ConfigurationManagement.Condition
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common.Model.ConfigurationManagement;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Dao

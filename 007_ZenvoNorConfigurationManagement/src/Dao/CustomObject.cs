@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Net;
 using ZenvoNor.ConfigurationManagement.Adapter.CustomObjectTableAdapters;
-using ZenvoNor.Framework.SystemProvisioningDB.DataAccess.Core;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Dao

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using ZenvoNor.Common;
 
 namespace ZenvoNor.ConfigurationManagement.Dao {
   [HasAdapter(false)]

@@ -109,14 +109,14 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                 // Only integrated storage parts carry controller links. Any other part type is
                 // rejected rather than returning an empty list.
-                if (model.Type != Model.PartsType.INTEGRATED_STORAGE)
+                if (model.Type != ZenvoNor.PartsType.INTEGRATED_STORAGE)
                 {
                     var message = Utility.NewInvalidException(
                         Utility.GetMethodName(),
                         Resource.IDM_INVALID_MODELTYPE,
                         model.Identifier,
                         model.Type,
-                        Model.PartsType.INTEGRATED_STORAGE);
+                        ZenvoNor.PartsType.INTEGRATED_STORAGE);
 
                     throw message;
                 }
@@ -143,14 +143,14 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                     Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
                     Utility.ThrowNullException(Utility.GetMethodName(), list, "list");
 
-                    if (model.Type != Model.PartsType.INTEGRATED_STORAGE)
+                    if (model.Type != ZenvoNor.PartsType.INTEGRATED_STORAGE)
                     {
                         var message = Utility.NewInvalidException(
                             Utility.GetMethodName(),
                             Resource.IDM_INVALID_MODELTYPE,
                             model.Identifier,
                             model.Type,
-                            Model.PartsType.INTEGRATED_STORAGE);
+                            ZenvoNor.PartsType.INTEGRATED_STORAGE);
 
                         throw message;
                     }
@@ -182,14 +182,14 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                     // This is the same type rule as Connect, so a part that could never have been
                     // linked cannot be disconnected.
-                    if (model.Type != Model.PartsType.INTEGRATED_STORAGE)
+                    if (model.Type != ZenvoNor.PartsType.INTEGRATED_STORAGE)
                     {
                         var message = Utility.NewInvalidException(
                             Utility.GetMethodName(),
                             Resource.IDM_INVALID_MODELTYPE,
                             model.Identifier,
                             model.Type,
-                            Model.PartsType.INTEGRATED_STORAGE);
+                            ZenvoNor.PartsType.INTEGRATED_STORAGE);
 
                         throw message;
                     }
@@ -253,7 +253,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// SQLServer側のエラーが発生した場合。
         /// ネットワーク到達不可等、原因はSQLException参照
         /// </exception>
-        public IEnumerable<Model.DiskController> Enumerate(Model.Machine model, Model.PartsType type)
+        public IEnumerable<Model.DiskController> Enumerate(Model.Machine model, ZenvoNor.PartsType type)
         {
             var command = new EnumerateCommand<Model.DiskController>(() =>
             {

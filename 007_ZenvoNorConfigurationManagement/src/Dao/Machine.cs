@@ -54,24 +54,24 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <summary>
         /// 運用中絞込みの条件
         /// </summary>
-        private Model.SummaryStatus ManagedSummary
+        private ZenvoNor.SummaryStatus ManagedSummary
         {
             get
             {
-                return Model.SummaryStatus.Normal | Model.SummaryStatus.Error |
-                    Model.SummaryStatus.Warning | Model.SummaryStatus.Maintenance |
-                    Model.SummaryStatus.Execute;
+                return ZenvoNor.SummaryStatus.Normal | ZenvoNor.SummaryStatus.Error |
+                    ZenvoNor.SummaryStatus.Warning | ZenvoNor.SummaryStatus.Maintenance |
+                    ZenvoNor.SummaryStatus.Execute;
             }
         }
 
         /// <summary>
         /// プール稼動状態の絞込みの条件
         /// </summary>
-        private Model.SummaryStatus NotRunningSummary
+        private ZenvoNor.SummaryStatus NotRunningSummary
         {
             get
             {
-                return Model.SummaryStatus.Discovered | Model.SummaryStatus.NotRunning;
+                return ZenvoNor.SummaryStatus.Discovered | ZenvoNor.SummaryStatus.NotRunning;
             }
         }
         #endregion
@@ -261,10 +261,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 foreach (Model.Parts part in Parts)
                 {
                      // 接続中のディスクアレイであるかを判定。
-                    if ((part.Type == Model.PartsType.DiskArray) && (partsDao.IsConnectedDiskArray(part)))
+                    if ((part.Type == ZenvoNor.PartsType.DiskArray) && (partsDao.IsConnectedDiskArray(part)))
                     {
                         // 接続中のディスクアレイの場合は管理対象を「非管理」に変更。
-                        part.ManagedStatus = Model.ManagedStatus.VirtualUnmanaged;
+                        part.ManagedStatus = ZenvoNor.ManagedStatus.VirtualUnmanaged;
                         partsDao.Update(part);
                     }
                     else
@@ -440,7 +440,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
                 List<string> list = new List<string>();
                 Parts       partsDao       = Session.GetDao<Parts>();
-                IEnumerable<Model.Parts> partsList = partsDao.Enumerate(model, Model.PartsType.NIC);
+                IEnumerable<Model.Parts> partsList = partsDao.Enumerate(model, ZenvoNor.PartsType.NIC);
                 foreach (Model.Parts parts in partsList)
                 {
                     list.Add(parts.Address);
@@ -504,12 +504,12 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model">マシン。</param>
         /// <returns>マネージャの種類リスト</returns>
-        public List<Model.ManagerType> EnumerateType(Model.Machine model)
+        public List<ZenvoNor.ManagerType> EnumerateType(Model.Machine model)
         {
-            return this.GetType<List<Model.ManagerType>>(delegate()
+            return this.GetType<List<ZenvoNor.ManagerType>>(delegate()
             {
                 Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
-                List<Model.ManagerType> list = new List<Model.ManagerType>();
+                List<ZenvoNor.ManagerType> list = new List<ZenvoNor.ManagerType>();
                 Manager managerDao = Session.GetDao<Manager>();
                 IEnumerable<Model.Manager> managerList = managerDao.Enumerate(model);
                 foreach (Model.Manager record in managerList)
@@ -1295,7 +1295,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         {
                             // The view returns one row per status with a count. Statuses not
                             // handled by AddSummary are ignored.
-                            this.AddSummary(summary, (Model.SummaryStatus)reader["SummaryStatus"], (int)reader["MachineNumber"]);
+                            this.AddSummary(summary, (ZenvoNor.SummaryStatus)reader["SummaryStatus"], (int)reader["MachineNumber"]);
                         }
                     }
 
@@ -1328,7 +1328,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             // The order of these branches is the priority order of the summary status.
             if ((int)(model.ManagedSubStatus & (ManagedSubStatus.Dpm | ManagedSubStatus.Vm)) > 0)
             {
-                model.SummaryStatus = Model.SummaryStatus.Warning;
+                model.SummaryStatus = ZenvoNor.SummaryStatus.Warning;
             }
             else if (model.ManagedStatus == ManagedStatus.VirtualUnmanaged)
             {
@@ -1338,37 +1338,37 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             else if (model.ExecuteStatus == ExecuteStatus.Starting)
             {
                 // 実行中
-                model.SummaryStatus = Model.SummaryStatus.Execute;
+                model.SummaryStatus = ZenvoNor.SummaryStatus.Execute;
             }
             else if ((model.HardwareStatus == HardwareStatus.ConnectionError) || (model.ExecuteStatus == ExecuteStatus.StartupError))
             {
                 // 接続エラー
-                model.SummaryStatus = Model.SummaryStatus.Error;
+                model.SummaryStatus = ZenvoNor.SummaryStatus.Error;
             }
             else if (model.HardwareStatus == HardwareStatus.Error)
             {
                 // エラー
-                model.SummaryStatus = Model.SummaryStatus.Warning;
+                model.SummaryStatus = ZenvoNor.SummaryStatus.Warning;
             }
             else if (model.MaintenanceStatus == MaintenanceStatus.Maintenanced)
             {
                 // 保守中
-                model.SummaryStatus = Model.SummaryStatus.Maintenance;
+                model.SummaryStatus = ZenvoNor.SummaryStatus.Maintenance;
             }
             else if (((model.ManagedSubStatus & ManagedSubStatus.ServerStatusManager) == ManagedSubStatus.ServerStatusManager) && (model.EventPolicyStatus == EventPolicyStatus.Error))
             {
                 // サーバ管理が有効でかつ監視ポリシーエラーの場合
-                model.SummaryStatus = Model.SummaryStatus.Warning;
+                model.SummaryStatus = ZenvoNor.SummaryStatus.Warning;
             }
             else if ((model.RunningStatus == RunningStatus.Running) && (model.HardwareStatus == HardwareStatus.Normal))
             {
                 // Normal needs both running status and normal hardware. Anything left over counts
                 // as not running.
-                model.SummaryStatus = Model.SummaryStatus.Normal;
+                model.SummaryStatus = ZenvoNor.SummaryStatus.Normal;
             }
             else
             {
-                model.SummaryStatus = Model.SummaryStatus.NotRunning;
+                model.SummaryStatus = ZenvoNor.SummaryStatus.NotRunning;
             }
         }
 
@@ -1378,7 +1378,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="summary">要約情報</param>
         /// <param name="eStatus">状態</param>
         /// <param name="number">マシン数</param>
-        private void AddSummary(Model.GroupMachineSummary summary, Model.SummaryStatus eStatus, int number)
+        private void AddSummary(Model.GroupMachineSummary summary, ZenvoNor.SummaryStatus eStatus, int number)
         {
             switch (eStatus)
             {

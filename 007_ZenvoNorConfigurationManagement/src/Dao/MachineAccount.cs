@@ -95,7 +95,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// <param name="parentId">親のID</param>
     /// <param name="connectType">接続種別</param>
     /// <returns>ture:アカウント情報あり/false:アカウント情報なし</returns>
-    public bool IsConnect( Guid parentId, ConnectType connectType, ZenvoNor.Model.AccountProtocolType accountProtocolType )
+    public bool IsConnect( Guid parentId, ConnectType connectType, ZenvoNor.AccountProtocolType accountProtocolType )
     {
       Utility.ThrowArgumentException( Utility.GetMethodName(), parentId, "parentId" );
 

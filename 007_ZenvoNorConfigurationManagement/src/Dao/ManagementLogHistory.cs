@@ -41,7 +41,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="level">イベント種別</param>
         /// <param name="timeSpan">今現在からの時間</param>
         /// <returns>IEnumerable</returns>
-        public IEnumerable<Model::ManagementLogHistory> Enumerate(Model::EventHistoryLevel level, TimeSpan timeSpan)
+        public IEnumerable<Model::ManagementLogHistory> Enumerate(ZenvoNor.EventHistoryLevel level, TimeSpan timeSpan)
         {
             // The current time is read once so that both ends of the range come from the same
             // instant.
@@ -84,7 +84,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="minDateTime">Enumerateする最小の日時。指定した日時を含む。エントリ日時で絞り込まれる。</param>
         /// <param name="type">Enumerateする順序。</param>
         /// <returns>IEnumerable</returns>
-        public IEnumerable<Model::ManagementLogHistory> Enumerate(Model::EventHistoryLevel level, DateTime maxDateTime, DateTime minDateTime, Model::SortOrder type)
+        public IEnumerable<Model::ManagementLogHistory> Enumerate(ZenvoNor.EventHistoryLevel level, DateTime maxDateTime, DateTime minDateTime, ZenvoNor.SortOrder type)
         {
             // Per the parameter docs, both bounds are inclusive and filter on the entry date. The
             // sort order goes to the adapter as it is.
@@ -98,7 +98,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="eventType">取込んだRegsitry所属</param>
         /// <param name="eventIndex">EventIndex</param>
         /// <returns>IEnumerable</returns>
-        public IEnumerable<Model::ManagementLogHistory> EnumerateByEventIndex(Model::EventHistoryLevel level, Model::EventHistoryNumberType eventType, int eventIndex)
+        public IEnumerable<Model::ManagementLogHistory> EnumerateByEventIndex(ZenvoNor.EventHistoryLevel level, ZenvoNor.EventHistoryNumberType eventType, int eventIndex)
         {
             // Both the level and eventType enums are converted to their integer values for the
             // query.
@@ -112,7 +112,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="jobIndexNumber">JobIndexNumber</param>
         /// <param name="jobSubIndexNumber">JobSubIndexNumber</param>
         /// <returns>IEnumerable</returns>
-        public IEnumerable<Model::ManagementLogHistory> EnumerateByJobIndexNumber(Model::EventHistoryLevel level, int jobIndexNumber, int jobSubIndexNumber)
+        public IEnumerable<Model::ManagementLogHistory> EnumerateByJobIndexNumber(ZenvoNor.EventHistoryLevel level, int jobIndexNumber, int jobSubIndexNumber)
         {
             return EnumerateModel(() => { return LogHistoryAdapter.EnumerateByJobIndexNumber((int)level, jobIndexNumber, jobSubIndexNumber); });
         }
@@ -122,7 +122,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="targetId">対象ターゲットのID</param>
         /// <param name="type">ターゲットタイプ</param>
         /// <returns>履歴情報</returns>
-        public IEnumerable<Model::ManagementLogHistory> Enumerate(Guid targetId, Model::ElementType type)
+        public IEnumerable<Model::ManagementLogHistory> Enumerate(Guid targetId, ZenvoNor.ElementType type)
         {
             // Wraps the target-ID lookup in EnumerateModel, which follows the same calling pattern
             // as the other queries.
@@ -135,7 +135,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="targetId">対象ターゲットのID</param>
         /// <param name="type">ターゲットタイプ</param>
         /// <returns>イベント情報</returns>
-        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumber(Guid targetId, Model::ElementType type)
+        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumber(Guid targetId, ZenvoNor.ElementType type)
         {
             OperationTarget target = Session.GetDao<OperationTarget>();
             List<Model::ManagementLogHistory> Logs = new List<Model::ManagementLogHistory>();
@@ -165,7 +165,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="targetName">対象ターゲットの名前</param>
         /// <param name="type">ターゲットタイプ</param>
         /// <returns>履歴情報</returns>
-        public IEnumerable<Model::ManagementLogHistory> Enumerate(string targetName, Model::ElementType type)
+        public IEnumerable<Model::ManagementLogHistory> Enumerate(string targetName, ZenvoNor.ElementType type)
         {
             // The null check runs inside the EnumerateModel callback, so a null targetName is
             // raised within the same wrapper as the query itself.
@@ -182,7 +182,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="targetName">対象ターゲットの名前</param>
         /// <param name="type">ターゲットタイプ</param>
         /// <returns>イベント情報</returns>
-        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumberAndName(string targetName, Model::ElementType type)
+        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumberAndName(string targetName, ZenvoNor.ElementType type)
         {
             OperationTarget target = Session.GetDao<OperationTarget>();
             List<Model::ManagementLogHistory> Logs = new List<Model::ManagementLogHistory>();
@@ -231,7 +231,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="targetId">ターゲットアイディ</param>
         /// <param name="type">ターゲットタイプ</param>
         /// <returns>イベント情報</returns>
-        public IEnumerable<Model::ManagementLogHistory> Enumerate(Guid targetId, Model::ElementType type, Guid baseId, Model::SortOrder sortOrder, int count)
+        public IEnumerable<Model::ManagementLogHistory> Enumerate(Guid targetId, ZenvoNor.ElementType type, Guid baseId, ZenvoNor.SortOrder sortOrder, int count)
         {
             // Paged by target ID. Passing count as zero always yields an empty result.
             return EnumerateModel(() => { return EnumerateByEventAndJobNumber(targetId, type, baseId, sortOrder, count); });
@@ -246,7 +246,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="sortOrder"></param>
         /// <param name="count"></param>
         /// <returns>ターゲットIDで指定したログデータ</returns>
-        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumber(Guid targetId, Model::ElementType type, Guid baseId, Model::SortOrder sortOrder, int count)
+        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumber(Guid targetId, ZenvoNor.ElementType type, Guid baseId, ZenvoNor.SortOrder sortOrder, int count)
         {
             OperationTarget target = Session.GetDao<OperationTarget>();
             List<Model::ManagementLogHistory> Logs = new List<Model::ManagementLogHistory>();
@@ -296,7 +296,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="targetName"></param>
         /// <param name="type">ターゲットタイプ</param>
         /// <returns>イベント情報</returns>
-        public IEnumerable<Model::ManagementLogHistory> Enumerate(string targetName, Model::ElementType type, Guid baseId, Model::SortOrder sortOrder, int count)
+        public IEnumerable<Model::ManagementLogHistory> Enumerate(string targetName, ZenvoNor.ElementType type, Guid baseId, ZenvoNor.SortOrder sortOrder, int count)
         {
             return EnumerateModel(() =>
             {
@@ -315,7 +315,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="sortOrder"></param>
         /// <param name="count"></param>
         /// <returns>ターゲット名で指定したログデータ</returns>
-        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumberAndName(string targetName, Model::ElementType type, Guid baseId, Model::SortOrder sortOrder, int count)
+        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumberAndName(string targetName, ZenvoNor.ElementType type, Guid baseId, ZenvoNor.SortOrder sortOrder, int count)
         {
             OperationTarget target = Session.GetDao<OperationTarget>();
             List<Model::ManagementLogHistory> Logs = new List<Model::ManagementLogHistory>();
@@ -360,7 +360,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="type">ターゲットタイプ</param>
         /// <param name="level">イベントログレベル</param>
         /// <returns>イベント情報</returns>
-        public IEnumerable<Model::ManagementLogHistory> Enumerate(Guid targetId, Model::ElementType type, Guid baseId, Model::EventHistoryLevel level, Model::SortOrder sortOrder, int count)
+        public IEnumerable<Model::ManagementLogHistory> Enumerate(Guid targetId, ZenvoNor.ElementType type, Guid baseId, ZenvoNor.EventHistoryLevel level, ZenvoNor.SortOrder sortOrder, int count)
         {
             // The same as the paged target-ID overload, with the result also filtered by event
             // level.
@@ -377,7 +377,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="sortOrder"></param>
         /// <param name="count"></param>
         /// <returns>ターゲットIDで指定したログデータ</returns>
-        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumber(Guid targetId, Model::ElementType type, Guid baseId, Model::EventHistoryLevel level, Model::SortOrder sortOrder, int count)
+        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumber(Guid targetId, ZenvoNor.ElementType type, Guid baseId, ZenvoNor.EventHistoryLevel level, ZenvoNor.SortOrder sortOrder, int count)
         {
             OperationTarget target = Session.GetDao<OperationTarget>();
             List<Model::ManagementLogHistory> Logs = new List<Model::ManagementLogHistory>();
@@ -420,7 +420,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="type">ターゲットタイプ</param>
         /// <param name="level">イベントログレベル</param>
         /// <returns>イベント情報</returns>
-        public IEnumerable<Model::ManagementLogHistory> Enumerate(string targetName, Model::ElementType type, Guid baseId, Model::EventHistoryLevel level, Model::SortOrder sortOrder, int count)
+        public IEnumerable<Model::ManagementLogHistory> Enumerate(string targetName, ZenvoNor.ElementType type, Guid baseId, ZenvoNor.EventHistoryLevel level, ZenvoNor.SortOrder sortOrder, int count)
         {
             return EnumerateModel(() =>
             {
@@ -440,7 +440,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="sortOrder"></param>
         /// <param name="count"></param>
         /// <returns>ターゲット名で指定したログデータ</returns>
-        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumberAndName(string targetName, Model::ElementType type, Guid baseId, Model::EventHistoryLevel level, Model::SortOrder sortOrder, int count)
+        private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumberAndName(string targetName, ZenvoNor.ElementType type, Guid baseId, ZenvoNor.EventHistoryLevel level, ZenvoNor.SortOrder sortOrder, int count)
         {
             OperationTarget target = Session.GetDao<OperationTarget>();
             List<Model::ManagementLogHistory> Logs = new List<Model::ManagementLogHistory>();
@@ -484,7 +484,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="level">イベントログレベル</param>
         /// <param name="targetInformationList">ターゲット情報のリスト</param>
         /// <returns>イベント情報</returns>
-        public IEnumerable<Model::ManagementLogHistory> Enumerate(Model::EventHistoryLevel level, Guid baseId, List<string> targetInformationList, Model::SortOrder sortOrder, int count)
+        public IEnumerable<Model::ManagementLogHistory> Enumerate(ZenvoNor.EventHistoryLevel level, Guid baseId, List<string> targetInformationList, ZenvoNor.SortOrder sortOrder, int count)
         {
             // Paged across several targets given as strings, with the result filtered by event
             // level.
@@ -501,7 +501,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="count"></param>
         /// <returns>ターゲット情報で指定したログデータ</returns>
         private IEnumerable<Model::ManagementLogHistory> EnumerateByEventAndJobNumberAndName(
-            Model::EventHistoryLevel level, Guid baseId, List<string> targetInformationList, Model::SortOrder sortOrder, int count)
+            ZenvoNor.EventHistoryLevel level, Guid baseId, List<string> targetInformationList, ZenvoNor.SortOrder sortOrder, int count)
         {
             OperationTarget target = Session.GetDao<OperationTarget>();
             List<Model::ManagementLogHistory> Logs = new List<Model::ManagementLogHistory>();

@@ -104,7 +104,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="model">取得対象</param>
         /// <param name="managerType">取得にする機器種別</param>
         /// <returns>物理グループに追加された機器</returns>
-        public IEnumerable<Model.Manager> Enumerate(Model.PhysicalGroup model, ZenvoNor.ConfigurationManagement.ManagerType managerType)
+        public IEnumerable<Model.Manager> Enumerate(Model.PhysicalGroup model, ZenvoNor.ManagerType managerType)
         {
             return EnumerateModel<Model.Manager>(
                 delegate
@@ -135,7 +135,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="model">取得対象</param>
         /// <param name="managerType">取得にする機器種別</param>
         /// <returns>サーバに関連づけられている管理/監視サーバ</returns>
-        public IEnumerable<ZenvoNor.Model.Manager> Enumerate(ZenvoNor.Model.Machine model, ZenvoNor.ConfigurationManagement.ManagerType managerType)
+        public IEnumerable<ZenvoNor.Model.Manager> Enumerate(ZenvoNor.Model.Machine model, ZenvoNor.ManagerType managerType)
         {
             return EnumerateModel<ZenvoNor.Model.Manager>(
                 delegate

@@ -6,8 +6,6 @@ using System.Collections;
 using System.IO;
 
 using ZenvoNor.Model;
-using ZenvoNor.Common.Collections;
-using ZenvoNor.Common.Util;
 
 using ZenvoNor.ConfigurationManagement.Adapter;
 

@@ -1,10 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using ZenvoNor.Framework.Data.Adapter;
-using ZenvoNor.Framework.Data.Context;
 using System.Data.SqlClient;
-using Json = ZenvoNor.Common.ManagementAPI.Json;
-using ZenvoNor.Framework.Exception;
 using ZenvoNor.ConfigurationManagement.Adapter.PlacementRestrictionTableAdapters;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.Model;

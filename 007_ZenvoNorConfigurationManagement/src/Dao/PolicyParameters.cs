@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.ConfigurationManagement.Adapter.PolicyParametersTableAdapters;
-using ZenvoNor.Framework.Data.Adapter;
-using ZenvoNor.Framework.Data.Context;
-using Json = ZenvoNor.Common.ManagementAPI.Json;
-using ZenvoNor.Framework.Exception;
 
 /**
  * @file   PolicyParameters.cs

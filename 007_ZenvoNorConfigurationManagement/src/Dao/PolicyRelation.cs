@@ -1,10 +1,6 @@
 using System;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.ConfigurationManagement.Adapter.PolicyRelationTableAdapters;
-using ZenvoNor.Framework.Data.Adapter;
-using ZenvoNor.Framework.Data.Context;
-using Json = ZenvoNor.Common.ManagementAPI.Json;
-using ZenvoNor.Framework.Exception;
 using System.Data.SqlClient;
 
 /**

@@ -1,9 +1,6 @@
 using System;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.ConfigurationManagement.Adapter.PoolMachineRelationTableAdapters;
-using ZenvoNor.Framework.Data.Adapter;
-using ZenvoNor.Framework.Data.Context;
-using Json = ZenvoNor.Common.ManagementAPI.Json;
 
 /**
  * @file   PoolMachineRelation.cs

@@ -1,9 +1,6 @@
 using System;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.ConfigurationManagement.Adapter.PortRelationTableAdapters;
-using ZenvoNor.Framework.Data.Adapter;
-using ZenvoNor.Framework.Data.Context;
-using Json = ZenvoNor.Common.ManagementAPI.Json;
 
 /**
  * @file   PortRelation.cs
@@ -11,7 +8,6 @@ using Json = ZenvoNor.Common.ManagementAPI.Json;
  * @brief  PortRelation クラスを表すソースファイル
  */
 
-using ZenvoNor.Framework.Exception;
 using System.Data.SqlClient;
 namespace ZenvoNor.ConfigurationManagement.Dao {
     /**

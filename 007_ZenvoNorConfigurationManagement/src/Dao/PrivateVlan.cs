@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.ConfigurationManagement.Adapter.PrivateVlanTableAdapters;
-using ZenvoNor.Framework.Data.Adapter;
-using ZenvoNor.Framework.Data.Context;
-using ZenvoNor.Common.ManagementAPI;
 using ZenvoNor.Model;
 
 /**

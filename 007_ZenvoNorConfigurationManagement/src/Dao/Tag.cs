@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common.Data;
 using ZenvoNor.ConfigurationManagement.Adapter.TagTableAdapters;
 using ZenvoNor.Model;
 

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
-using ZenvoNor.Common.Data;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
-using ZenvoNor.Common.SqlClient;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Dao

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common;
-using ZenvoNor.Common.Data;
 using ZenvoNor.ConfigurationManagement.Adapter.TrafficShapingPolicyTableAdapters;
 using ZenvoNor.Model;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common.Data;
 using ZenvoNor.ConfigurationManagement.Adapter.UserAccountTableAdapters;
 using ZenvoNor.Model;
 

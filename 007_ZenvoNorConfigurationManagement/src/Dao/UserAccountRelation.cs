@@ -1,5 +1,4 @@
 using System;
-using ZenvoNor.Common.Data;
 using ZenvoNor.ConfigurationManagement.Adapter.UserAccountRelationTableAdapters;
 using ZenvoNor.Model;
 

@@ -1,4 +1,3 @@
-using ZenvoNor.Common.Data;
 using ZenvoNor.Model;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using ZenvoNor.Common.Util.DataSetUtils;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.DiskArrayTableAdapters

@@ -514,7 +514,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskVolumeTableAdapters {
             return Utility.ReadModel(ModelReader.DiskVolume, command, this.ExtendedParameterDao);
         }
 
-        internal System.Collections.Generic.IEnumerable<ZenvoNor.Model.DiskVolume> EnumerateByArrayId(System.Guid arrayId, ZenvoNor.Model.ManagedStatus managedStatus)
+        internal System.Collections.Generic.IEnumerable<ZenvoNor.Model.DiskVolume> EnumerateByArrayId(System.Guid arrayId, ZenvoNor.ManagedStatus managedStatus)
         {
             System.Data.SqlClient.SqlCommand command = Utility.GetCommand(this.CommandCollection[2], arrayId, managedStatus);
             return Utility.EnumerateModel(ModelReader.DiskVolume, command, this.ExtendedParameterDao);
