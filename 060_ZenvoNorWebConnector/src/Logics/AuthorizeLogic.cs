@@ -5,8 +5,6 @@ using System.Text.RegularExpressions;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Cache;
-using ZenvoNor.WebConnector.Enums;
-using ZenvoNor.WebConnector.Exceptions;
 using ZenvoNor.WebConnector.Logger;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Utils;

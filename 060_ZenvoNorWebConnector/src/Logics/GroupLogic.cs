@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.ServiceModel;
 
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;

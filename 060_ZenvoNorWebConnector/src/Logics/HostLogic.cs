@@ -19,7 +19,6 @@ using ZenvoNor.DataAccess;
 
 using imcdb = ZenvoNor.ConfigurationManagement.Dao;
 using HostDesignator = ZenvoNor.WebConnector.Models.HostDesignator;
-using ZenvoNor.WebConnector.Logics.Impl.v20150601;
 using WebDataAccess=ZenvoNor.WebConnector.DataAccess;
 
 namespace ZenvoNor.WebConnector.Logics

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Models.Requests.v20140410;
-using ZenvoNor.WebConnector.Builder;
 using ZenvoNor.WebConnector.Base;
 
 namespace ZenvoNor.WebConnector.Logics

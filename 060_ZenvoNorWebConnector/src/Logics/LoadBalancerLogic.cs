@@ -12,7 +12,6 @@ using v20140410 = ZenvoNor.WebConnector.Models.Requests.v20140410;
 using ModelCmdb = ZenvoNor.Model;
 using ZenvoNor.WebConnector.Cache;
 using ZenvoNor.WebConnector.Models.Common.v20140410;
-using ZenvoNor.WebConnector.Base.Kvm;
 
 namespace ZenvoNor.WebConnector.Logics
 {

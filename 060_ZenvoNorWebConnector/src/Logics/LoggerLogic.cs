@@ -4,7 +4,6 @@ using System.Linq;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Logger;
 using ZenvoNor.WebConnector.Models.Common.v20140410;
-using ZenvoNor.WebConnector.Models.Common.v20140725;
 using ZenvoNor.WebConnector.Models.Common.v20151201;
 using ZenvoNor.WebConnector.Models.Responses.v20110902;
 

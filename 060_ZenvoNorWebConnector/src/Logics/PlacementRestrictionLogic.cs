@@ -5,7 +5,6 @@ using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
-using ZenvoNor.WebConnector.Base.RestApplications;
 using ZenvoNor.WebConnector.Logics.Impl.v20151201;
 using ZenvoNor.WebConnector.Models;
 using PlacementRestrictions = ZenvoNor.WebConnector.Models.Responses.v20151201.PlacementRestrictions;

@@ -5,7 +5,6 @@ using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
-using ZenvoNor.WebConnector.Base.RestApplications;
 using Snapshot = ZenvoNor.WebConnector.Models.Responses.v20110902.Snapshot;
 using Snapshots = ZenvoNor.WebConnector.Models.Responses.v20110902.Snapshots;
 

@@ -2,7 +2,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
-using ZenvoNor.WebConnector.Logics.Impl.v20120921;
 using ZenvoNor.WebConnector.Logics.Impl.v20121020;
 using ZenvoNor.WebConnector.Logics.Impl.v20131013;
 using ZenvoNor.WebConnector.Logics.Impl.v20140410;

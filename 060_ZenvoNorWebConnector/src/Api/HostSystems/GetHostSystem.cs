@@ -6,7 +6,6 @@ using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Models.Responses.v20121020;
 using ZenvoNor.WebConnector.Models.Responses.v20130406;
 using ZenvoNor.WebConnector.Models.Responses.v20140410;
-using ZenvoNor.WebConnector.Services;
 
 namespace ZenvoNor.WebConnector.Api.HostSystems
 {

@@ -4,7 +4,6 @@ using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Models.Responses.v20131013;
-using ZenvoNor.WebConnector.Services;
 
 namespace ZenvoNor.WebConnector.Api.Hosts
 {

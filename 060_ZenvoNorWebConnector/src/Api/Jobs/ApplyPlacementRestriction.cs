@@ -7,7 +7,6 @@ using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Models.Requests.v20151201;
 using ZenvoNor.WebConnector.Models.Requests.v20160708;
 using ZenvoNor.WebConnector.Models.Responses.v20110902;
-using ZenvoNor.WebConnector.Services;
 using ZenvoNor.WebConnector.Models.Validator;
 using ZenvoNor.Model;
 

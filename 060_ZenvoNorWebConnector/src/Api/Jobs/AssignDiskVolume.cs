@@ -1,7 +1,6 @@
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Base;
-using ZenvoNor.WebConnector.Api.Machines;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ModelDiskVolumeGroup = ZenvoNor.Model.DiskVolumeGroup;
 using AssignDiskVolumeRequest = ZenvoNor.WebConnector.Models.Requests.v20141225.AssignDiskVolume;

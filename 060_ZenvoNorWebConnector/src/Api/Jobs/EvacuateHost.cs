@@ -1,6 +1,5 @@
 namespace ZenvoNor.WebConnector.Api.Jobs
 {
-	using ZenvoNor.Description;
 	using ZenvoNor.WebConnector.Base;
 	using ZenvoNor.WebConnector.Base.Extensions;
 	using ZenvoNor.WebConnector.Logics;

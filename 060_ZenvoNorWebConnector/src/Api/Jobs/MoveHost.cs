@@ -1,6 +1,5 @@
 namespace ZenvoNor.WebConnector.Api.Jobs
 {
-	using ZenvoNor.Description;
 	using ZenvoNor.WebConnector.Base;
 	using ZenvoNor.WebConnector.Logics;
 	using ZenvoNor.WebConnector.Models.Requests.v20140410;

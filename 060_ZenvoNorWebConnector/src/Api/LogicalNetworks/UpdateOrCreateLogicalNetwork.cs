@@ -1,6 +1,5 @@
 using System.Net;
 
-using Caltetix.SystemMonitor.Core;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;

@@ -1,5 +1,4 @@
 using System.Net;
-using Caltetix.SystemMonitor.Core;
 
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Api.Hosts;

@@ -5,7 +5,6 @@ using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Requests.v20151201;
-using ZenvoNor.WebConnector.Models.Responses.v20121220;
 
 namespace ZenvoNor.WebConnector.Api.PlacementRestrictions
 {

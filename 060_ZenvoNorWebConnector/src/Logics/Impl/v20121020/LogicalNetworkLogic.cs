@@ -1,13 +1,11 @@
 using ZenvoNor.Model;
 using ZenvoNor.Model.Constants;
 using ZenvoNor.WebConnector.Base.Constants;
-using ZenvoNor.WebConnector.Base.Exceptions;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Logics.Impl.v20120304;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Models.Base;
-using ZenvoNor.WebConnector.Models.Common.v20110502;
 using ZenvoNor.WebConnector.Models.Common.v20120304;
 using ZenvoNor.WebConnector.Models.Common.v20121020;
 using ZenvoNor.WebConnector.Models.Responses.v20120304;

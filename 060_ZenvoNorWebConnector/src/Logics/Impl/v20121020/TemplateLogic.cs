@@ -3,8 +3,6 @@ using ZenvoNor.WebConnector.Base.Extensions;
 
 using ZenvoNor.WebConnector.Models.Common.v20110902;
 using ZenvoNor.WebConnector.Models.Common.v20130406;
-using ZenvoNor.WebConnector.Models.Requests.v20111216;
-using ZenvoNor.WebConnector.Models.Requests.v20120501;
 using ZenvoNor.WebConnector.Models.Requests.v20120304;
 
 using ZenvoNor.WebConnector.Models.Responses.v20121020;

@@ -4,7 +4,6 @@ using ZenvoNor.ServerDefinition.OptimalPlacement;
 using ZenvoNor.ServerDefinition.OptimalPlacement.Exception;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
-using ZenvoNor.WebConnector.Models.Common.v20111201;
 using ZenvoNor.WebConnector.Models.Common.v20110902;
 using ZenvoNor.WebConnector.Models.Common.v20140410;
 namespace ZenvoNor.WebConnector.Logics.Impl.v20151201

@@ -2,7 +2,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.ServerDefinition.OptimalPlacement;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
-using ZenvoNor.WebConnector.Models.Common.v20111201;
 using ZenvoNor.WebConnector.Models.Common.v20110902;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20151201

@@ -5,7 +5,6 @@ using ZenvoNor.ServerDefinition.Subsystem;
 using ZenvoNor.ServerDefinition.Subsystem.Transaction;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
-using ZenvoNor.WebConnector.Models.Common.v20130909;
 using ZenvoNor.WebConnector.Models.Common.v20110902;
 using ZenvoNor.WebConnector.Models.Responses.v20160708;
 

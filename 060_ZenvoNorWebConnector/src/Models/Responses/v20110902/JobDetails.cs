@@ -1,0 +1,14 @@
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.WebConnector.Models.Responses.v20110902
+{
+    [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [CollectionDataContract(Name = "JobDetails", Namespace = "ZenvoNor.WebConnector.Models.Responses.v20110902", ItemName = "JobDetail")]
+    [DebuggerStepThrough]
+    public class JobDetails : List<JobDetail>
+    {
+    }
+}

@@ -1,0 +1,16 @@
+namespace ZenvoNor.WebConnector.Models.Responses.v20110902
+{
+    /// <summary>
+    /// Response body of the PerformanceData enumeration.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.Runtime.Serialization.DataContractAttribute(Name = "PerformanceDataList", Namespace = "ZenvoNor.WebConnector.Models.Responses.v20110902")]
+    public class PerformanceDataList : System.Runtime.Serialization.IExtensibleDataObject
+    {
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute]
+        public PerformanceDatum Performances { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.WebConnector.Models.Responses.v20121020
+{
+    [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [CollectionDataContract(Name = "HostSystemSimples", Namespace = "ZenvoNor.WebConnector.Models.Responses.v20121020", ItemName = "HostSystemSimple")]
+    [DebuggerStepThrough]
+    public class HostSystemSimples : List<HostSystemSimple>
+    {
+    }
+}
