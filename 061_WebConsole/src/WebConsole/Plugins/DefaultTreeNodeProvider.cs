@@ -1,27 +1,15 @@
 using log4net;
-using Microsoft.Practices.ServiceLocation;
-using Spring.Aop.Support;
 using ZenvoNor.DataAccess;
-using ZenvoNor.DataAccess.Filters;
-using ZenvoNor.Server;
-using ZenvoNor.Server.BackupRestore;
-using ZenvoNor.Server.Operations;
 using ZenvoNor.UniversalConnector;
 using Spring.Context;
 using WebConsole.Plugins;
 using WebConsole.Perspective.Common;
 using WebConsole.Serialize;
 using ZenvoNor;
-using ZenvoNor.MulticastAdapter.Plugin;
-using Microsoft.Practices.EnterpriseLibrary.Logging;
-using Microsoft.Practices.EnterpriseLibrary.Validation;
 using System.Web.UI.WebControls;
 using System.ServiceModel;
-using ZenvoNor.VMOperator.Agent;
-using WebConsole.Perspective.SoftwareRepository;
 using WebConsole.Web.Util;
 using ZenvoNor.Model;
-using Spring.Expressions;
 namespace WebConsole.Plugins
 {
     /// <summary>
