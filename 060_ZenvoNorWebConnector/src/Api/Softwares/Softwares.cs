@@ -4,7 +4,7 @@ using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Models.Responses.v20140410;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ScenarioType = ZenvoNor.Model.ScenarioType;
-using ManagerType = ZenvoNor.Model.ManagerType;
+using ManagerType = ZenvoNor.ManagerType;
 
 namespace ZenvoNor.WebConnector.Api.Softwares
 {

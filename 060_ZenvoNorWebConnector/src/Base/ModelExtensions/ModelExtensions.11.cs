@@ -59,18 +59,18 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
         /// </summary>
         /// <param name="managerType">管理ソフトウェアの種別。</param>
         /// <returns>管理ソフトウェアが仮想マネージャの種別である場合は <c>true</c>、そうでない場合は <c>false</c>。</returns>
-        public static Boolean IsVirtualManager(this Model.ManagerType managerType)
+        public static Boolean IsVirtualManager(this ZenvoNor.ManagerType managerType)
         {
             switch (managerType)
             {
                 // Standalone and cluster managers both count as virtual managers; host types do
                 // not.
-                case Model.ManagerType.VirtualCenter:
-                case Model.ManagerType.XenManager:
-                case Model.ManagerType.StandaloneEsxManager:
-                case Model.ManagerType.HyperVManager:
-                case Model.ManagerType.HyperVCluster:
-                case Model.ManagerType.KvmManager:
+                case ZenvoNor.ManagerType.VirtualCenter:
+                case ZenvoNor.ManagerType.XenManager:
+                case ZenvoNor.ManagerType.StandaloneEsxManager:
+                case ZenvoNor.ManagerType.HyperVManager:
+                case ZenvoNor.ManagerType.HyperVCluster:
+                case ZenvoNor.ManagerType.KvmManager:
                     return true;
             }
             return false;
@@ -81,13 +81,13 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
         /// </summary>
         /// <param name="managerType">管理ソフトウェアの種別。</param>
         /// <returns>管理ソフトウェアが単独の仮想マネージャの種別である場合は <c>true</c>、そうでない場合は <c>false</c>。</returns>
-        public static Boolean IsStandaloneVirtualManager(this Model.ManagerType managerType)
+        public static Boolean IsStandaloneVirtualManager(this ZenvoNor.ManagerType managerType)
         {
             // A subset of IsVirtualManager: the three standalone types, excluding VirtualCenter,
             // XenManager and HyperVCluster.
-            if (managerType != Model.ManagerType.StandaloneEsxManager
-                && managerType != Model.ManagerType.HyperVManager
-                && managerType != Model.ManagerType.KvmManager)
+            if (managerType != ZenvoNor.ManagerType.StandaloneEsxManager
+                && managerType != ZenvoNor.ManagerType.HyperVManager
+                && managerType != ZenvoNor.ManagerType.KvmManager)
             {
                 return false;
             }
@@ -99,14 +99,14 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
         /// </summary>
         /// <param name="managerType">管理ソフトウェアの種別。</param>
         /// <returns>管理ソフトウェアが仮想サーバの種別である場合は <c>true</c>、そうでない場合は <c>false</c>。</returns>
-        public static Boolean IsVMServerManager(this Model.ManagerType managerType)
+        public static Boolean IsVMServerManager(this ZenvoNor.ManagerType managerType)
         {
             // Host-level manager types, kept separate from the manager types above.
-            if (managerType != Model.ManagerType.Esx
-                && managerType != Model.ManagerType.Gsx
-                && managerType != Model.ManagerType.XenHost
-                && managerType != Model.ManagerType.HyperVHost
-                && managerType != Model.ManagerType.KvmHost)
+            if (managerType != ZenvoNor.ManagerType.Esx
+                && managerType != ZenvoNor.ManagerType.Gsx
+                && managerType != ZenvoNor.ManagerType.XenHost
+                && managerType != ZenvoNor.ManagerType.HyperVHost
+                && managerType != ZenvoNor.ManagerType.KvmHost)
             {
                 return false;
             }
@@ -117,11 +117,11 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
         /// </summary>
         /// <param name="managerType">管理ソフトウェアの種別。</param>
         /// <returns>管理ソフトウェアがDPMである場合は <c>true</c>、そうでない場合は <c>false</c>。</returns>
-        public static Boolean IsDpmManager(this Model.ManagerType managerType)
+        public static Boolean IsDpmManager(this ZenvoNor.ManagerType managerType)
         {
-            if (managerType != Model.ManagerType.DpmHpux
-                && managerType != Model.ManagerType.DpmWinLinux
-                && managerType != Model.ManagerType.DpmWebServer)
+            if (managerType != ZenvoNor.ManagerType.DpmHpux
+                && managerType != ZenvoNor.ManagerType.DpmWinLinux
+                && managerType != ZenvoNor.ManagerType.DpmWebServer)
             {
                 return false;
             }

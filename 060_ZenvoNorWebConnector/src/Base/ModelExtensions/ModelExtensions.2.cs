@@ -1,7 +1,7 @@
 using System;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models;
-using OsType = ZenvoNor.WebConnector.OperatingSystemType;
+using OsType = ZenvoNor.OperatingSystemType;
 
 namespace ZenvoNor.WebConnector.Base.ModelExtensions
 {

@@ -14,22 +14,22 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
         /// </summary>
         /// <param name="type">Web 窓口サービス向けのスイッチ種別。</param>
         /// <returns>コンポーネントが扱うネットワークデバイスの種別。</returns>
-        internal static Model.NetworkDeviceType[] ToNetworkDeviceTypes(this WebSwitchType type)
+        internal static ZenvoNor.NetworkDeviceType[] ToNetworkDeviceTypes(this WebSwitchType type)
         {
             // A physical switch maps to two device types, so callers must accept arrays longer
             // than one element.
             switch (type)
             {
                 case WebSwitchType.VirtualSwitch:
-                    return new Model.NetworkDeviceType[] { Model.NetworkDeviceType.VirtualSwitch };
+                    return new ZenvoNor.NetworkDeviceType[] { ZenvoNor.NetworkDeviceType.VirtualSwitch };
                 case WebSwitchType.DistributedVirtualSwitch:
-                    return new Model.NetworkDeviceType[] { Model.NetworkDeviceType.DistributedVirtualSwitch };
+                    return new ZenvoNor.NetworkDeviceType[] { ZenvoNor.NetworkDeviceType.DistributedVirtualSwitch };
                 case WebSwitchType.PhysicalSwitch:
-                    return new Model.NetworkDeviceType[] { Model.NetworkDeviceType.GeneralSwitch, Model.NetworkDeviceType.SwitchBlade };
+                    return new ZenvoNor.NetworkDeviceType[] { ZenvoNor.NetworkDeviceType.GeneralSwitch, ZenvoNor.NetworkDeviceType.SwitchBlade };
             }
 
             // Unmatched values get a one-element Unknown array rather than null or an empty array.
-            return new Model.NetworkDeviceType[] { Model.NetworkDeviceType.Unknown };
+            return new ZenvoNor.NetworkDeviceType[] { ZenvoNor.NetworkDeviceType.Unknown };
         }
 
         /// <summary>
@@ -37,18 +37,18 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
         /// </summary>
         /// <param name="type">コンポーネントが扱うネットワークデバイスの種別。</param>
         /// <returns>Web 窓口サービス向けのスイッチ種別。</returns>
-        internal static WebSwitchType ToWebSwitchType(this Model.NetworkDeviceType type)
+        internal static WebSwitchType ToWebSwitchType(this ZenvoNor.NetworkDeviceType type)
         {
             // Inverse of ToNetworkDeviceTypes: both general switches and switch blades collapse to
             // PhysicalSwitch.
             switch (type)
             {
-                case Model.NetworkDeviceType.VirtualSwitch:
+                case ZenvoNor.NetworkDeviceType.VirtualSwitch:
                     return WebSwitchType.VirtualSwitch;
-                case Model.NetworkDeviceType.DistributedVirtualSwitch:
+                case ZenvoNor.NetworkDeviceType.DistributedVirtualSwitch:
                     return WebSwitchType.DistributedVirtualSwitch;
-                case Model.NetworkDeviceType.GeneralSwitch:
-                case Model.NetworkDeviceType.SwitchBlade:
+                case ZenvoNor.NetworkDeviceType.GeneralSwitch:
+                case ZenvoNor.NetworkDeviceType.SwitchBlade:
                     return WebSwitchType.PhysicalSwitch;
             }
 
