@@ -6,6 +6,7 @@ using System.Runtime.Serialization.Json;
 using System.ServiceModel.Web;
 
 using ZenvoNor.WebConnector.Logger;
+using ZenvoNor.WebConnector.Models.Responses;
 using ZenvoNor.WebConnector.Models.Responses.v20110902;
 using ZenvoNor.WebConnector.Utils;
 

@@ -59,7 +59,7 @@ namespace ZenvoNor.WebConnector.Base
                 Dump(obj, sw);
                 sw.Close();
                 ms.Close();
-                return Encoding.UTF8.GetString(ms.ToArray());
+                return System.Text.Encoding.UTF8.GetString(ms.ToArray());
             }
         }
 

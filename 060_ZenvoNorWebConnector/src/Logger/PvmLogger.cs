@@ -22,8 +22,8 @@ namespace ZenvoNor.WebConnector.Logger
         /// </remarks>
         public override DLevel DebugLogLevel
         {
-            // Depends on DebugLog converting to pvmLogger; the level is read on every call.
-            get { return ((pvmLogger)Logger).DebugLogLevel; }
+            // The level is read from the DebugLog on every call.
+            get { return Logger.DebugLogLevel; }
         }
 
         internal override void PutLogImpl(string className, string methodName, DLevel level, string message)

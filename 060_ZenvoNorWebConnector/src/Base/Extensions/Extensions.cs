@@ -49,7 +49,7 @@ namespace ZenvoNor.WebConnector.Base.Extensions
             return string.Format(format, args);
         }
 
-        public static string Join(this IEnumerable<string> values, string separator)
+        public static string Join<T>(this IEnumerable<T> values, string separator)
         {
             return string.Join(separator, values);
         }
@@ -93,6 +93,18 @@ namespace ZenvoNor.WebConnector.Base.Extensions
             if (tags == null) { return result; }
             result.AddRange(tags.Split(TagSeparators, StringSplitOptions.RemoveEmptyEntries).Distinct());
             return result;
+        }
+
+        // ---- ids
+
+        public static bool IsEmpty(this Guid value)
+        {
+            return value == Guid.Empty;
+        }
+
+        public static bool IsNotEmpty(this Guid value)
+        {
+            return value != Guid.Empty;
         }
 
         // ---- collections

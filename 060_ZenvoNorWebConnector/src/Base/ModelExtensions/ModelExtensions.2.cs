@@ -1,10 +1,11 @@
 using System;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models;
-using OsType = ZenvoNor.OperatingSystemType;
 
 namespace ZenvoNor.WebConnector.Base.ModelExtensions
 {
+    using OsType = ZenvoNor.OperatingSystemType;
+
     /// <summary>
     /// Web 窓口サービス向けに定義するオペレーティングシステムの種別を操作する拡張メソッドを定義します。
     /// </summary>
