@@ -1,7 +1,7 @@
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Logics;
 
-using LogicFactory = ZenvoNor.WebConnector.Base.LogicFactory;
+using LogicFactory = ZenvoNor.WebConnector.Logics.LogicFactory;
 using Res = ZenvoNor.WebConnector.Models.Responses.v20130406;
 
 namespace ZenvoNor.WebConnector.Api.DiskArrays

@@ -3,7 +3,7 @@ using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Logics;
 using BaseExtensions = ZenvoNor.WebConnector.Base.Extensions;
 using BaseExtension = ZenvoNor.WebConnector.Base.Extensions.Extensions;
-using LogicFactory = ZenvoNor.WebConnector.Base.LogicFactory;
+using LogicFactory = ZenvoNor.WebConnector.Logics.LogicFactory;
 using Res = ZenvoNor.WebConnector.Models.Responses.v20130406;
 
 namespace ZenvoNor.WebConnector.Api.StoragePools

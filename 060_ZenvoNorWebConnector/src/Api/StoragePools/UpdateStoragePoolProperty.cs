@@ -1,6 +1,6 @@
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Logics;
-using LogicFactory = ZenvoNor.WebConnector.Base.LogicFactory;
+using LogicFactory = ZenvoNor.WebConnector.Logics.LogicFactory;
 using Req = ZenvoNor.WebConnector.Models.Requests.v20141225;
 using Res1 = ZenvoNor.WebConnector.Models.Responses.v20130406;
 using Res2 = ZenvoNor.WebConnector.Models.Responses.v20141225;

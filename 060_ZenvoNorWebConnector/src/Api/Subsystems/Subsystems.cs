@@ -2,7 +2,7 @@ using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Models;
-using LogicFactory = ZenvoNor.WebConnector.Base.LogicFactory;
+using LogicFactory = ZenvoNor.WebConnector.Logics.LogicFactory;
 using ResJoint = ZenvoNor.WebConnector.Models.Responses.v20160708;
 using BaseExtensions = ZenvoNor.WebConnector.Base.Extensions;
 using BaseExtension = ZenvoNor.WebConnector.Base.Extensions.Extensions;

@@ -1,6 +1,6 @@
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Logics;
-using LogicFactory = ZenvoNor.WebConnector.Base.LogicFactory;
+using LogicFactory = ZenvoNor.WebConnector.Logics.LogicFactory;
 using Res = ZenvoNor.WebConnector.Models.Responses.v20121020;
 using Res2 = ZenvoNor.WebConnector.Models.Responses.v20140410;
 
