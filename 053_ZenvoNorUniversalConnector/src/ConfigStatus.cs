@@ -1,7 +1,6 @@
 using System;
 using System.ServiceModel;
 using System.ServiceModel.Web;
-using ZenvoNor.Common.Net;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector {
