@@ -2712,9 +2712,14 @@ namespace ZenvoNor
         AbnormalTermination = 6,
 
         /// <summary>
-        /// Highest current job state. The next new state would be 8.
+        /// Sequential job state.
         /// </summary>
         Warning = 7,
+
+        /// <summary>
+        /// Suspended job; the connector hands it out as Failure.
+        /// </summary>
+        Suspended = 8,
     }
 }
 namespace ZenvoNor
