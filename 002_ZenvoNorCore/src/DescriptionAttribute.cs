@@ -137,26 +137,26 @@ namespace ZenvoNor.Core
         }
 
         /// <summary>
-        /// These shorter overloads default the request type to RequestType.Sync.
+        /// These shorter overloads default the request type to RequestType.None.
         /// </summary>
         public DescriptionAttribute(string cultureName, string description, string[] parameterNames, string[] parameterDescriptions, string[] parameterUsages, string[] constraints)
         {
-            Initialize(cultureName, description, parameterNames, parameterDescriptions, parameterUsages, constraints, RequestType.Sync);
+            Initialize(cultureName, description, parameterNames, parameterDescriptions, parameterUsages, constraints, RequestType.None);
         }
 
         public DescriptionAttribute(string cultureName, string description, string[] parameterNames, string[] parameterDescriptions, string[] parameterUsages)
         {
-            Initialize(cultureName, description, parameterNames, parameterDescriptions, parameterUsages, null, RequestType.Sync);
+            Initialize(cultureName, description, parameterNames, parameterDescriptions, parameterUsages, null, RequestType.None);
         }
 
         public DescriptionAttribute(string cultureName, string description, string[] parameterNames, string[] parameterDescriptions)
         {
-            Initialize(cultureName, description, parameterNames, parameterDescriptions, null, null, RequestType.Sync);
+            Initialize(cultureName, description, parameterNames, parameterDescriptions, null, null, RequestType.None);
         }
 
         public DescriptionAttribute(string cultureName, string description, string[] parameterNames)
         {
-            Initialize(cultureName, description, parameterNames, null, null, null, RequestType.Sync);
+            Initialize(cultureName, description, parameterNames, null, null, null, RequestType.None);
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace ZenvoNor.Core
 
             // Add cache.
             EventCache.Add(eh);
-            ManagementLog.Create(eh, item, EventHistoryLevel.Information);
+            ManagementLog.Create(eh, item, EventHistoryLevel.Normal);
             return eh;
         }
 
