@@ -6,7 +6,6 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.VirtualCenter;
 using VimApi;
 using ManagedEntityStatus = VimApi.ManagedEntityStatus;
 using NetworkProfile = ZenvoNor.Model.NetworkProfile;
@@ -144,7 +143,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 Logger.Out.Trace5("GET({0} = {1})", customProperty.Name, customProperty.Value);
 
                 var type = VMwareEnum.ConvertToGuestOsDescriptorFirmwareType(customProperty.Value);
-                if (type != GuestOsDescriptorFirmwareType.none)
+                if (type != GuestOsDescriptorFirmwareType.Unknown)
                 {
                     firmware = VMwareEnum.ToString(type);
                     AddToCPList(customProperty.Name, customProperty.Value);
