@@ -3,7 +3,6 @@ using System.IO;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using System.Globalization;
-using ZenvoNor.Resources.Logging;
 
 namespace ZenvoNor.Provider.FirewallProvider
 {

@@ -1,4 +1,3 @@
-using ZenvoNor.Sdk;
 
 namespace ZenvoNor.ReportDocument
 {

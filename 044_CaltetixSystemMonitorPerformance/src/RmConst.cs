@@ -1,6 +1,4 @@
 using System;
-using Caltetix.SystemMonitor.Common;
-using Caltetix.SystemMonitor.Xml;
 
 namespace Caltetix.SystemMonitor.Performance
 {

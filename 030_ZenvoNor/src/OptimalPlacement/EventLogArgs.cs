@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 
-using ZenvoNor.AlertEvent;
 
 namespace ZenvoNor.OptimalPlacement
 {

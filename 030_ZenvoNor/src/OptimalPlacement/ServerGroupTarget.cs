@@ -1,5 +1,4 @@
 using System;
-using ZenvoNor.Common;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Linq;
-using ZenvoNor.Utility;
 using ZenvoNor.Model;
 using System.Globalization;
 using System.Xml;

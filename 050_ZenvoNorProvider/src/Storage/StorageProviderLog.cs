@@ -1,4 +1,3 @@
-using ZenvoNor.PvmLogWrapper;
 
 namespace ZenvoNor.Provider.Storage
 {
