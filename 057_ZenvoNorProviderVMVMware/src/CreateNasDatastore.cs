@@ -3,7 +3,7 @@ namespace ZenvoNor.Provider.VM.VMware
 	using System;
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
-	using Caltetix.WinVMPrv.VimApi;
+	using VimApi;
 
 	/// <summary>
 	/// NFSデータストアを作成するオブジェクトをアクセスするクラス。

@@ -5,7 +5,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
-	using Caltetix.WinVMPrv.VimApi;
+	using VimApi;
 
 	/// <summary>
 	/// データストアを削除するオブジェクトをアクセスするクラス。
