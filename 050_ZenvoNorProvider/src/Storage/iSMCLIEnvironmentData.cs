@@ -164,13 +164,13 @@ namespace ZenvoNor.Provider.Storage
 		/// <summary>
 		/// The char Encoding name (default for SSH.NET library is ASCII.)
 		/// </summary>
-		public static Encoding GetEncoding(string hostname)
+		public static System.Text.Encoding GetEncoding(string hostname)
 		{
-			// The XML value is passed to Encoding.GetEncoding as is; the fallback is UTF-8,
+			// The XML value is passed to System.Text.Encoding.GetEncoding as is; the fallback is UTF-8,
 			// whatever the summary says about ASCII.
 			return (_list.ContainsKey(hostname) && _list[hostname].Encoding != null
-				? Encoding.GetEncoding(_list[hostname].Encoding.Value)
-				: Encoding.UTF8);
+				? System.Text.Encoding.GetEncoding(_list[hostname].Encoding.Value)
+				: System.Text.Encoding.UTF8);
 		}
 		/// <summary>
 		/// The number of connection port (default for SSH.NET library is 22.)
