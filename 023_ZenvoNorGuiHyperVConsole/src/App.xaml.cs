@@ -55,7 +55,7 @@ namespace ZenvoNor.Gui.HyperVConsole
             }
 
             throw new ApplicationExit(ExitStatus.CredSspNotSupported,
-                string.Format(Resources.Msg_Error_CredSspNotSupported));
+                string.Format(HyperVConsole.Properties.Resources.Msg_Error_CredSspNotSupported));
         }
 
         /// <summary>
@@ -88,12 +88,12 @@ namespace ZenvoNor.Gui.HyperVConsole
             if (!credSspSetting.CredSspEnabled)
             {
                 throw new ApplicationExit(ExitStatus.CredSspNotEnabled,
-                    Resources.Msg_Error_CredSspNotEnabled);
+                    HyperVConsole.Properties.Resources.Msg_Error_CredSspNotEnabled);
             }
             if (!credSspSetting.HyperVPolicyEnabled)
             {
                 throw new ApplicationExit(ExitStatus.CredSspNotEnabled,
-                    Resources.Msg_Error_CredSspHyperVPolicyNotConfigured);
+                    HyperVConsole.Properties.Resources.Msg_Error_CredSspHyperVPolicyNotConfigured);
             }
         }
 
@@ -121,7 +121,7 @@ namespace ZenvoNor.Gui.HyperVConsole
             }
 
             throw new ApplicationExit(ExitStatus.SetupProgramFailed,
-                string.Format(Resources.Msg_Error_SetupInstallFailed,
+                string.Format(HyperVConsole.Properties.Resources.Msg_Error_SetupInstallFailed,
                 exitCode.ToDiagString()));
         }
     }

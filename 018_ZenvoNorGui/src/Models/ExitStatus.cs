@@ -11,7 +11,12 @@ namespace ZenvoNor.Gui.Models
         Fail_InvalidArgument = 3,
         Fail_FailStart = 4,
         Fail_FailStop = 5,
+        SetupProgramCancelled = 7,
+        RebootRequired = 8,
         Cancel_ByUser = 9,
+        CredSspNotSupported = 10,
+        CredSspNotEnabled = 11,
+        SetupProgramFailed = 12,
     }
 
     public static class ExitStatusExtensions

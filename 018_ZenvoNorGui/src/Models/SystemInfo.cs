@@ -34,6 +34,11 @@ namespace ZenvoNor.Gui.Models
             get { return IsWindows && (OsVersion.Major > 6 || (OsVersion.Major == 6 && OsVersion.Minor >= 1)); }
         }
 
+        public static bool IsWindows8_1OrLater
+        {
+            get { return IsWindows && (OsVersion.Major > 6 || (OsVersion.Major == 6 && OsVersion.Minor >= 3)); }
+        }
+
         public static int ServicePackLevel
         {
             get { return Environment.OSVersion.Version.MajorRevision; }

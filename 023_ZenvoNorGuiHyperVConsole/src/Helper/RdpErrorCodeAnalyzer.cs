@@ -1,10 +1,11 @@
 using System;
 
 using ZenvoNor.Gui.HyperVConsole.Models;
-using ZenvoNor.Gui.HyperVConsole.Properties;
 
 namespace ZenvoNor.Gui.HyperVConsole.Helper
 {
+    using ZenvoNor.Gui.HyperVConsole.Properties;
+
     // Reference: Remote Desktop Connection ActiveX v1.0
     //
     // Analysis of error codes

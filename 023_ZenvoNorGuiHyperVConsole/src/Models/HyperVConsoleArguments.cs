@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Input;
 
 using ZenvoNor.Gui.Helper;
-using ZenvoNor.Gui.HyperVConsole.Properties;
 using ZenvoNor.Gui.Logger;
 using ZenvoNor.Gui.Models;
 using ZenvoNor.Gui.MsTscAxControl;
@@ -16,6 +15,8 @@ using ZenvoNor.Gui.Natives;
 
 namespace ZenvoNor.Gui.HyperVConsole.Models
 {
+    using ZenvoNor.Gui.HyperVConsole.Properties;
+
     public class HyperVConsoleArguments : ConsoleArguments,
         IRdpEndPoint, IConnectionConfig
     {

@@ -1,7 +1,7 @@
-using ZenvoNor.Gui.HyperVConsole.Properties;
-
 namespace ZenvoNor.Gui.HyperVConsole.Models
 {
+    using ZenvoNor.Gui.HyperVConsole.Properties;
+
     /// <summary>
     /// Wraps the generated resources in an instance property.
     /// </summary>
