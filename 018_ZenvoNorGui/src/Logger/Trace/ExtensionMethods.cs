@@ -5,25 +5,25 @@ namespace ZenvoNor.Gui.Logger.Trace
     public static class TraceEventTypeExtensions
     {
         /// <summary>
-        /// Critical and Error both become ERROR, so converting back cannot restore Critical.
+        /// Critical and Error both become Error, so converting back cannot restore Critical.
         /// </summary>
         public static LogLevel ToLogLevel(this TraceEventType eventType)
         {
             switch (eventType)
             {
             case TraceEventType.Critical:
-                return LogLevel.ERROR;
+                return LogLevel.Error;
             case TraceEventType.Error:
-                return LogLevel.ERROR;
+                return LogLevel.Error;
             case TraceEventType.Warning:
-                return LogLevel.WARN;
+                return LogLevel.Warn;
             case TraceEventType.Information:
-                return LogLevel.INFO;
+                return LogLevel.Info;
             case TraceEventType.Verbose:
-                return LogLevel.DEBUG;
-            // Start, Stop, Suspend, Resume and Transfer have no log level and become OFF.
+                return LogLevel.Debug;
+            // Start, Stop, Suspend, Resume and Transfer have no log level and become Off.
             default:
-                return LogLevel.OFF;
+                return LogLevel.Off;
             }
         }
     }
@@ -34,11 +34,11 @@ namespace ZenvoNor.Gui.Logger.Trace
         {
             switch (level)
             {
-            case LogLevel.ERROR:
+            case LogLevel.Error:
                 return TraceEventType.Error;
-            case LogLevel.WARN:
+            case LogLevel.Warn:
                 return TraceEventType.Warning;
-            case LogLevel.INFO:
+            case LogLevel.Info:
                 return TraceEventType.Information;
             // Any level without its own case, such as DEBUG, becomes Verbose.
             default:
@@ -50,11 +50,11 @@ namespace ZenvoNor.Gui.Logger.Trace
         {
             switch (level)
             {
-            case LogLevel.ERROR:
+            case LogLevel.Error:
                 return SourceLevels.Error;
-            case LogLevel.WARN:
+            case LogLevel.Warn:
                 return SourceLevels.Warning;
-            case LogLevel.INFO:
+            case LogLevel.Info:
                 return SourceLevels.Information;
             // SourceLevels are cumulative, so Warning also lets Error and Critical events through.
             default:
