@@ -79,6 +79,10 @@ namespace ZenvoNor
         MspTenant = 9,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CaltetixScale = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        User = Users,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Reference = 11,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -20,5 +20,7 @@ public enum MachineHistorySummaryType
     AllHistory,
 
     [EnumMember()]
-    MachineProfile
+    MachineProfile,
+    [EnumMember()]
+    Records,
 }

@@ -124,5 +124,17 @@ public enum MachineSubType
     Reserved30 = 1073741824,
 
     [EnumMember()]
-    Reserved31 = -2147483648
+    Reserved31 = -2147483648,
+    [EnumMember()]
+    KVM_LINKED = 64,
+    [EnumMember()]
+    KVM_DELTA = 128,
+    [EnumMember()]
+    MMV = 256,
+    [EnumMember()]
+    RMMV = 512,
+    [EnumMember()]
+    ReplicaVM = 1024,
+    [EnumMember()]
+    Scenario = 2048,
 }

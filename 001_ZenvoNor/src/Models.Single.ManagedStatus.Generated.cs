@@ -17,5 +17,7 @@ public enum ManagedStatus
     Discovered,
 
     [EnumMember()]
-    Managed
+    Managed,
+    [EnumMember()]
+    Registered = Managed,
 }

@@ -121,5 +121,11 @@ public enum ManagedSubStatus
     Reserved30 = 1073741824,
 
     [EnumMember()]
-    Reserved31 = -2147483648
+    Reserved31 = -2147483648,
+    [EnumMember()]
+    Unmanaged = 128,
+    [EnumMember()]
+    SoftwareSetting = 256,
+    [EnumMember()]
+    ManagementCoverageCreated = 512,
 }

@@ -98,5 +98,11 @@ public enum ManagerType
     ProgrammableFlowController,
 
     [EnumMember()]
-    VCloudNetworkAndSecurity
+    VCloudNetworkAndSecurity,
+    [EnumMember()]
+    XenServer = XenManager,
+    [EnumMember()]
+    VM = 30,
+    [EnumMember()]
+    VMManager = 31,
 }

@@ -1259,6 +1259,16 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         On = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Running = On,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stopped = Off,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stopping = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Other = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NotAvailable = 5,
     }
 
     /// <summary>
@@ -1430,5 +1440,33 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NotCore = 32768,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VM = VirtualMachine,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KvmProvider = 512,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Cluster = 1024,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProVMA = 2048,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReceiveResourceEvent = 4096,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMScenarioProvisioning = 8192,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Vmware = 16384,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StandaloneEsxProvider = 65536,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BlackOut1 = 131072,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IndicationLicense = 262144,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ExtendedCaltetixProfessionalJobScenarioEditor = 524288,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        JobManager = 1048576,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventMonitoring = 2097152,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenManageChanel = 4194304,
     }
 }

@@ -204,6 +204,16 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         CustomSetting = 38,
+        [EnumMemberAttribute()]
+        VCpu = Vcpu,
+        [EnumMemberAttribute()]
+        VirtualMachine = 39,
+        [EnumMemberAttribute()]
+        DatastoreSize = 40,
+        [EnumMemberAttribute()]
+        AllocationUnits = 41,
+        [EnumMemberAttribute()]
+        Cost = 42,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

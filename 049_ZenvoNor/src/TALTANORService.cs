@@ -610,6 +610,18 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Suspend = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OFF = Off,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ON = On,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Suspended = Suspend,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PoweredOn = On,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerOff = Off,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Running = On,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

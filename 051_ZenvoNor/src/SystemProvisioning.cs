@@ -1295,7 +1295,14 @@ namespace ZenvoNor
         /// <summary>
         /// Highest value. New states should come after 6 so existing numbers keep their meaning.
         /// </summary>
-        Invalid = 6
+        Invalid = 6,
+        Normal = Connected,
+        Abnormal = 7,
+        Error = 8,
+        NotManaged = 9,
+        Manageable = 10,
+        MANAGED = 11,
+        PROVIDE_LICENSE_NG = 12,
     }
 }
 namespace ZenvoNor
@@ -1404,7 +1411,10 @@ namespace ZenvoNor
         /// Sataコントローラを表します。
         /// </summary>
 
-        Sata = 4
+        Sata = 4,
+        IDE = Ide,
+        SCSI = Scsi,
+        virtio = 5,
     }
 }
 namespace ZenvoNor
@@ -2044,6 +2054,7 @@ namespace ZenvoNor
         /// Meta.
         /// </summary>
         META = 268435456,
+        FIXED_DISK = 536870912,
     }
 }
 namespace ZenvoNor
@@ -3126,8 +3137,11 @@ namespace ZenvoNor
         /// 中断
         /// </summary>
 
-        Abort = 3
+        Abort = 3,
 
+        Running = InProcess,
+        Completed = 4,
+        Failed = 5,
     }
 }
 namespace ZenvoNor
