@@ -14,7 +14,6 @@ fi
 ver=$(ls /usr/lib/postgresql | sort -n | tail -1)
 pg_lsclusters -h | grep -q "^$ver main" || pg_createcluster "$ver" main >/dev/null
 pg_ctlcluster "$ver" main status >/dev/null 2>&1 || pg_ctlcluster "$ver" main start
-psql_() { su postgres -c "psql -q -v ON_ERROR_STOP=1 $*"; }
 for i in $(seq 30); do su postgres -c "psql -qtc 'SELECT 1'" >/dev/null 2>&1 && break; sleep 1; done
 user=pvm password=pvm
 su postgres -c "psql -qtc \"SELECT 1 FROM pg_roles WHERE rolname='$user'\"" | grep -q 1 \
