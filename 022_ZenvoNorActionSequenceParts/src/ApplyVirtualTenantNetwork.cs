@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

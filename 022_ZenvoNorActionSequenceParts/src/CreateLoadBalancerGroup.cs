@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common;
 using ZenvoNor.ActionSequence.ASLockManager;
-using ZenvoNor.Common.Exceptions;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao.Base.Attribute;
 using ZenvoNor.ConfigurationManagement.Dao;

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common;
-using ZenvoNor.Common.Plugin;
-using ZenvoNor.Common.TraceLog;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ActionSequence.Parts

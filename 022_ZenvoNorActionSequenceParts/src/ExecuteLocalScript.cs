@@ -5,7 +5,6 @@ using System.Globalization;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Parts;
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using ZenvoNor.Common;
-using ZenvoNor.Common.Plugin;
-using ZenvoNor.Common.TraceLog;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ActionSequence.Parts

@@ -1,9 +1,7 @@
 using System;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Common.IpmiTaskLog;
 using ZenvoNor.Model;
 using Microsoft.Win32;
 

@@ -12,7 +12,6 @@ using ZenvoNor.Provider;
 using Model = ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Extension;
-using ZenvoNor.Common;
 using Microsoft.Win32;
 using System.Threading;
 

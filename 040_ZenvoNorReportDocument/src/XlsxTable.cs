@@ -7,6 +7,7 @@ using DocumentFormat.OpenXml.Drawing.Charts;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using Table = DocumentFormat.OpenXml.Spreadsheet.Table;
+using Selection = DocumentFormat.OpenXml.Spreadsheet.Selection;
 using Chart = DocumentFormat.OpenXml.Drawing.Charts.Chart;
 using Formula = DocumentFormat.OpenXml.Drawing.Charts.Formula;
 using Index = DocumentFormat.OpenXml.Drawing.Charts.Index;

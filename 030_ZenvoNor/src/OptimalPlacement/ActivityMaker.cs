@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using ZenvoNor.Common;
-using CommonCalendar = ZenvoNor.Common.Calendar.Calendar;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 

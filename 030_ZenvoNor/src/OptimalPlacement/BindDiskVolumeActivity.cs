@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Parts;
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common;
-using CommonCalendar = ZenvoNor.Common.Calendar.Calendar;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 

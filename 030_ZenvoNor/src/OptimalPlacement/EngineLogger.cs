@@ -1,8 +1,6 @@
 using System;
 using System.Reflection;
 using System.Diagnostics;
-using Log;
-using ResourceEvent;
 
 namespace ZenvoNor.OptimalPlacement
 {

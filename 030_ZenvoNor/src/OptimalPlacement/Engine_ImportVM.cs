@@ -1,4 +1,3 @@
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement

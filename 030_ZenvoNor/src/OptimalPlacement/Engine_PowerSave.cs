@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 namespace ZenvoNor.OptimalPlacement
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement

@@ -1,6 +1,5 @@
 using System;
 
-using PerformanceType = Caltetix.Cloudful.Core.PerformanceType;
 
 namespace ZenvoNor.OptimalPlacement
 {

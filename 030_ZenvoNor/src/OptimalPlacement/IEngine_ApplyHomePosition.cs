@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 
 using ZenvoNor.Model;
-using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
-using HomePositionSourceAvailablePowerOffPolicy=ZenvoNor.Model.SystemPolicy.HomePositionSourceAvailablePowerOffPositionPolicy;
-using HomePositionNonIdfGroupAvailablePowerOffPolicy=ZenvoNor.Model.SystemPolicy.HomePositionNonIdfGroupAvailablePowerOffPolicy;
 using Machine=ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.OptimalPlacement

@@ -2,11 +2,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.Model;
 
-using Caltetix.Cloudful.Core;
-using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
-using Caltetix.Cloudful.Extension;
 
-using LogModule = Caltetix.Cloudful.Log.PvmLogModule;
 
 namespace ZenvoNor.OptimalPlacement
 {

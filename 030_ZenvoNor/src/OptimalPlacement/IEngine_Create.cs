@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using ZenvoNor.Model;
-using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
 using Model=ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement

@@ -2,10 +2,7 @@ using System;
 
 using ZenvoNor.Model;
 using ZenvoNor.ActionSequence;
-using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
-using Caltetix.Cloudful.Extension;
 
-using HomePositionSourceAvailablePowerOffPolicy=ZenvoNor.Model.SystemPolicy.HomePositionSourceAvailablePowerOffPositionPolicy;
 
 namespace ZenvoNor.OptimalPlacement
 {

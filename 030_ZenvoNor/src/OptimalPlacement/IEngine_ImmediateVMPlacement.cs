@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 
 using SystemModel=ZenvoNor.Model;
-using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
 
 namespace ZenvoNor.OptimalPlacement
 {

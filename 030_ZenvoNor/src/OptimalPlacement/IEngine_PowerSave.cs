@@ -1,5 +1,4 @@
 using ZenvoNor.Model;
-using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
 
 namespace ZenvoNor.OptimalPlacement
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using ZenvoNor.Model;
-using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
 
 namespace ZenvoNor.OptimalPlacement
 {

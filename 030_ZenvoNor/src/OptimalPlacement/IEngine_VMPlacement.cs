@@ -1,7 +1,6 @@
 using ZenvoNor.Model;
 
 using SystemModel=ZenvoNor.Model;
-using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
 
 namespace ZenvoNor.OptimalPlacement
 {

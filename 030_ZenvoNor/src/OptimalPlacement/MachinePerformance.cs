@@ -4,13 +4,7 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider;
 
 using SystemModel=ZenvoNor.Model;
-using Caltetix.Cloudful.Core;
-using Caltetix.Cloudful.Extension;
-using ComponentType=Caltetix.Cloudful.Core.ComponentType;
-using PerformanceType=Caltetix.Cloudful.Core.PerformanceType;
-using ZenvoNor.Model.SystemPolicy;
 
-using LogModule = Caltetix.Cloudful.Log.PvmLogModule;
 
 namespace ZenvoNor.OptimalPlacement
 {

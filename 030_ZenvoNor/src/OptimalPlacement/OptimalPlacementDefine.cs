@@ -103,6 +103,8 @@ namespace ZenvoNor.OptimalPlacement
 		failure=2,
 		/// <summary>キャンセル</summary>
 		cancel=3,
+		/// <summary>実行されなかった（先行アクティビティが成功しなかった）</summary>
+		none=4,
 	}
 	
 	/// <summary>省電力の結果を表す列挙型</summary>
@@ -180,6 +182,8 @@ namespace ZenvoNor.OptimalPlacement
 		Spare = 0x00200000,
 	}
 	
+#if DUPLICATE_RestrictionErrorType
+	// duplicate of 001_ZenvoNor/src/OptimalPlacement/RestrictionErrorType.cs
 	/// <summary>エラー種別</summary>
 	[Flags]
 	public enum RestrictionErrorType
@@ -218,6 +222,7 @@ namespace ZenvoNor.OptimalPlacement
 		LegacyRestriction	  = 0x0100,
 	}
 	
+#endif
 	/// <summary>
 	/// What a restriction points at; Unknown is the default value 0, so an unset field reads as
 	/// Unknown.

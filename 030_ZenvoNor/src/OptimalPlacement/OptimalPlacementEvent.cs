@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.Common;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 

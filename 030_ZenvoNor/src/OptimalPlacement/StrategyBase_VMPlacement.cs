@@ -1,7 +1,5 @@
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.VMServerProvider;
 
 namespace ZenvoNor.OptimalPlacement
 {

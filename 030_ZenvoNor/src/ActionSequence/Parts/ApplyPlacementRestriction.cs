@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Client;
-using ZenvoNor.Client.Dao;
-using ZenvoNor.Commons.Util;
-using ZenvoNor.Commons.Validation;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;

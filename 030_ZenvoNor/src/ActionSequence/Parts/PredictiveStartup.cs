@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using ZenvoNor.Common;
 using ZenvoNor.OptimalPlacement;
 using ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.Model;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using ZenvoNor.Common;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.OptimalPlacement;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.StorageProvider;
-using ZenvoNor.VMServerProvider;
 
 namespace ZenvoNor.OptimalPlacement.TaltanorDev
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.StorageProvider;
-using ZenvoNor.VMServerProvider;
 
 namespace ZenvoNor.OptimalPlacement.TaltanorDev
 {

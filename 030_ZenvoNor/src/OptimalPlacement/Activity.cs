@@ -1,0 +1,310 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.OptimalPlacement
+{
+    /// <summary>
+    /// One step of a placement workflow. A step runs once (Start on a pool thread, Invoke on the
+    /// caller's), reports progress, status, messages and event-log entries to whoever holds it
+    /// (SetReportingEvent), and can be scheduled after other steps: after their end
+    /// (ScheduleAfter), or only after their success (ScheduleAfterSuccess). A step whose strict
+    /// predecessor did not succeed ends with ActivityResult.none without running.
+    /// </summary>
+    public abstract class Activity
+    {
+        public delegate void NotifyDelegate(Activity activity);
+
+        /// <summary>Raised just before Execute runs.</summary>
+        public event NotifyDelegate OnStart;
+        /// <summary>Raised once the step has ended (run, failed, canceled or skipped).</summary>
+        public event NotifyDelegate OnEnd;
+
+        public event EventHandler ProgressChanged;
+        public event EventHandler StatusChanged;
+        public event EventHandler NotifyMessageHandler;
+        public event EventHandler EventLogNotified;
+        public event EventHandler<MachineLogTargetEventArgs> CreateDescriptionLogTargetEventHandler;
+
+        private static int lastId;
+
+        private readonly object dependencyLock = new object();
+        private readonly List<Activity> predecessors = new List<Activity>();
+        private readonly List<Activity> strictPredecessors = new List<Activity>();
+        private int remaining;
+        private bool blocked;
+        private bool ended;
+
+        private readonly string id;
+        private int progress;
+        private string status;
+        private ActivityResult result = ActivityResult.unknown;
+
+        /// <summary>The failure cause of this step, set by Execute.</summary>
+        protected Exception exception;
+
+        protected Activity()
+        {
+            id = Interlocked.Increment(ref lastId).ToString();
+            IsCritical = true;
+        }
+
+        #region properties
+        public string Id
+        {
+            get { return id; }
+        }
+
+        public string JobId { get; private set; }
+
+        public int Stage { get; private set; }
+
+        /// <summary>Short name of the kind of step, used in traces.</summary>
+        public virtual string NickName
+        {
+            get { return "activity"; }
+        }
+
+        /// <summary>Text shown to the user for this step.</summary>
+        public string Description { get; set; }
+
+        public ActivityResult Result
+        {
+            get { return result; }
+        }
+
+        public Exception Exception
+        {
+            get { return exception; }
+        }
+
+        /// <summary>A failure of a critical step fails the workflow that holds it.</summary>
+        public bool IsCritical { get; set; }
+
+        /// <summary>Set when the resources are already locked by the caller.</summary>
+        public bool SkipLock { get; set; }
+
+        public bool CancelFlag { get; private set; }
+
+        /// <summary>Number of steps this one waits for.</summary>
+        public int DependencyCount
+        {
+            get { lock (dependencyLock) return predecessors.Count; }
+        }
+
+        public int Progress
+        {
+            get { return progress; }
+            protected set
+            {
+                if (progress == value) return;
+                progress = value;
+                if (ProgressChanged != null) ProgressChanged(this, EventArgs.Empty);
+            }
+        }
+
+        public string Status
+        {
+            get { return status; }
+            protected set
+            {
+                if (status == value) return;
+                status = value;
+                if (StatusChanged != null) StatusChanged(this, EventArgs.Empty);
+            }
+        }
+        #endregion
+
+        #region life cycle
+        public virtual void Init(string jobId, int stage)
+        {
+            JobId = jobId;
+            Stage = stage;
+            lock (dependencyLock)
+            {
+                remaining = predecessors.Count;
+                blocked = false;
+                ended = false;
+            }
+            result = ActivityResult.unknown;
+            exception = null;
+        }
+
+        public abstract ActivityResult Execute();
+
+        public virtual void Lock() { }
+
+        public virtual void Unlock() { }
+
+        public virtual void Refresh(Dictionary<Guid, object> reliable) { }
+
+        public virtual void Cancel()
+        {
+            CancelFlag = true;
+        }
+
+        public virtual void Cleanup() { }
+
+        /// <summary>Runs this step on a pool thread.</summary>
+        public void Start()
+        {
+            ThreadPool.QueueUserWorkItem(delegate { Invoke(); });
+        }
+
+        /// <summary>Runs this step on the calling thread and raises OnEnd.</summary>
+        public void Invoke()
+        {
+            try
+            {
+                if (OnStart != null) OnStart(this);
+                if (CancelFlag)
+                {
+                    result = ActivityResult.cancel;
+                }
+                else
+                {
+                    result = Execute();
+                }
+            }
+            catch (Exception e)
+            {
+                EngineLogger.Trace1.Log("{0} failed : {1}", this, e);
+                exception = e;
+                result = ActivityResult.failure;
+            }
+            End();
+        }
+
+        private void End()
+        {
+            lock (dependencyLock)
+            {
+                if (ended) return;
+                ended = true;
+            }
+            if (OnEnd != null) OnEnd(this);
+        }
+        #endregion
+
+        #region dependency
+        /// <summary>
+        /// Runs this step after the given one ends. Unless anyResult is set, a canceled
+        /// predecessor cancels this step too.
+        /// </summary>
+        public void ScheduleAfter(Activity preceding, bool anyResult = false)
+        {
+            AddPredecessor(preceding, false, anyResult);
+        }
+
+        /// <summary>Runs this step only after the given one succeeded.</summary>
+        public void ScheduleAfterSuccess(Activity preceding)
+        {
+            AddPredecessor(preceding, true, false);
+        }
+
+        /// <summary>Runs this step once the given one has reported its end, whatever its result.</summary>
+        public void ScheduleAfterNotified(Activity preceding, bool anyResult)
+        {
+            AddPredecessor(preceding, false, anyResult);
+        }
+
+        private void AddPredecessor(Activity preceding, bool strict, bool anyResult)
+        {
+            if (preceding == null || preceding == this) return;
+            lock (dependencyLock)
+            {
+                if (predecessors.Contains(preceding)) return;
+                predecessors.Add(preceding);
+                if (strict) strictPredecessors.Add(preceding);
+                remaining = predecessors.Count;
+            }
+            preceding.OnEnd += delegate(Activity finished)
+            {
+                OnPredecessorEnd(finished, strict, anyResult);
+            };
+        }
+
+        private void OnPredecessorEnd(Activity finished, bool strict, bool anyResult)
+        {
+            bool startNow;
+            lock (dependencyLock)
+            {
+                if (strict && finished.Result != ActivityResult.success) blocked = true;
+                if (!strict && !anyResult && finished.Result == ActivityResult.cancel) CancelFlag = true;
+                startNow = (--remaining == 0);
+            }
+            if (!startNow) return;
+
+            if (blocked)
+            {
+                EngineLogger.Trace1.Log("{0} is skipped, a preceding activity did not succeed", this);
+                result = ActivityResult.none;
+                End();
+                return;
+            }
+            Start();
+        }
+
+        public virtual void ShowDependency()
+        {
+            lock (dependencyLock)
+            {
+                foreach (Activity p in predecessors)
+                {
+                    System.Console.WriteLine(Id + " after " + p.Id + (strictPredecessors.Contains(p) ? " [success]" : " [any]"));
+                }
+            }
+        }
+        #endregion
+
+        #region reporting
+        /// <summary>Passes the child's messages, event-log entries and log targets on to the holders of this step.</summary>
+        protected void SetReportingEvent(Activity child)
+        {
+            child.NotifyMessageHandler += (sender, args) => { NotifyMessage(args as MessageEventArgs); };
+            child.EventLogNotified += (sender, args) => { NotifyEvent(args as EventLogArgs); };
+            child.CreateDescriptionLogTargetEventHandler += (sender, args) => { CreateDescriptionLogTarget(args); };
+            child.StatusChanged += (sender, args) => { Status = child.Status; };
+        }
+
+        public void NotifyMessage(MessageEventArgs args)
+        {
+            if (args != null && NotifyMessageHandler != null) NotifyMessageHandler(this, args);
+        }
+
+        public void NotifyMessage(EventHistoryLevel level, string messageFormat, params object[] args)
+        {
+            string message = (args == null || args.Length == 0) ? messageFormat : string.Format(messageFormat, args);
+            NotifyMessage(new MessageEventArgs(message, level, Progress));
+        }
+
+        public void NotifyEvent(EventLogArgs args)
+        {
+            if (args != null && EventLogNotified != null) EventLogNotified(this, args);
+        }
+
+        public void NotifyEvent(EventLogEntryType type, int eventLogId, string messageFormat, params object[] args)
+        {
+            string message = (args == null || args.Length == 0) ? messageFormat : string.Format(messageFormat, args);
+            NotifyEvent(new EventLogArgs(message, type, eventLogId));
+        }
+
+        public void NotifyEvent(EventLogEntryType type, PlacementEventId eventLogId, string messageFormat, params object[] args)
+        {
+            NotifyEvent(type, (int)eventLogId, messageFormat, args);
+        }
+
+        public void CreateDescriptionLogTarget(MachineLogTargetEventArgs args)
+        {
+            if (args != null && CreateDescriptionLogTargetEventHandler != null) CreateDescriptionLogTargetEventHandler(this, args);
+        }
+        #endregion
+
+        public override string ToString()
+        {
+            return NickName + "#" + Id;
+        }
+    }
+}
