@@ -131,5 +131,13 @@ namespace ZenvoNor
         OSOnly = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OnlyUncheckedVmhost = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Disable = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IMode = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMode = 6,
     }
 }

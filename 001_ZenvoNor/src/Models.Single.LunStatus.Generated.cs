@@ -20,5 +20,7 @@ public enum LunStatus
     InUse,
 
     [EnumMember()]
-    Dirty
+    Dirty,
+    [EnumMember()]
+    Use = 4,
 }

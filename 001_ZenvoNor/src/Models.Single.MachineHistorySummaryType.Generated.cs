@@ -23,4 +23,8 @@ public enum MachineHistorySummaryType
     MachineProfile,
     [EnumMember()]
     Records,
+    [EnumMember()]
+    Profile = 5,
+    [EnumMember()]
+    Unknown = 6,
 }

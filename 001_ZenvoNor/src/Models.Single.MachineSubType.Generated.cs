@@ -137,4 +137,12 @@ public enum MachineSubType
     ReplicaVM = 1024,
     [EnumMember()]
     Scenario = 2048,
+    [EnumMember()]
+    DiffCloneMachine = DiffClone,
+    [EnumMember()]
+    Logical = LogicalMachine,
+    [EnumMember()]
+    Physical = Reserved12,
+    [EnumMember()]
+    Service = Reserved13,
 }

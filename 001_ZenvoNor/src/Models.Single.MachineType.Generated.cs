@@ -112,5 +112,13 @@ public enum MachineType
     Reserved30 = 1073741824,
 
     [EnumMember()]
-    Reserved31 = -2147483648
+    Reserved31 = -2147483648,
+    [EnumMember()]
+    HddInstantRestore = Reserved4,
+    [EnumMember()]
+    SanBootOnly = Reserved5,
+    [EnumMember()]
+    VirtualMachineAndServer = Reserved6,
+    [EnumMember()]
+    VirtualMachineOnly = Reserved7,
 }

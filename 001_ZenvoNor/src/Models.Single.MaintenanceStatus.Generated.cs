@@ -17,5 +17,9 @@ public enum MaintenanceStatus
     Off,
 
     [EnumMember()]
-    On
+    On,
+    [EnumMember()]
+    Maintenanced = 3,
+    [EnumMember()]
+    OutOfMaintenance = 4,
 }

@@ -20,4 +20,14 @@ public enum ManagedStatus
     Managed,
     [EnumMember()]
     Registered = Managed,
+    [EnumMember()]
+    Free = 3,
+    [EnumMember()]
+    NA = 4,
+    [EnumMember()]
+    NotManaged = 5,
+    [EnumMember()]
+    UnManaged = 6,
+    [EnumMember()]
+    VirtualUnmanaged = 7,
 }

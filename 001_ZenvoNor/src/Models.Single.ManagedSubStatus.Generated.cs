@@ -128,4 +128,8 @@ public enum ManagedSubStatus
     SoftwareSetting = 256,
     [EnumMember()]
     ManagementCoverageCreated = 512,
+    [EnumMember()]
+    ServerStatusManager = Reserved10,
+    [EnumMember()]
+    Vm = VM,
 }

@@ -115,6 +115,8 @@ namespace ZenvoNor
         IpAddress = 3,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = -1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IpCustomSetting = 4,
     }
 
     /// <summary>
@@ -171,6 +173,14 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Router = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Bridge = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Lb = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Switch = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VRouter = 11,
     }
 
     /// <summary>
@@ -334,6 +344,12 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Uplink = 524288,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Internal = 1048576,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Iscsi = 2097152,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Lan = 4194304,
     }
 
     /// <summary>
@@ -1326,6 +1342,14 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         LinuxIpf = 32,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ESXi = 64,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NotSpecified = 128,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 256,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMware = 512,
     }
 
     /// <summary>
@@ -1365,6 +1389,8 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         AutoStartup = 65536,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Invalid = 131072,
     }
 
     /// <summary>
@@ -1474,5 +1500,11 @@ namespace ZenvoNor
         EventMonitoring = 2097152,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OpenManageChanel = 4194304,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AvailableOnlySC3 = 8388608,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Host = 16777216,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MainLicense = 33554432,
     }
 }

@@ -36,6 +36,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Particular = 256,
+        [EnumMemberAttribute()]
+        Resource = 512,
+        [EnumMemberAttribute()]
+        System = 1024,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -59,6 +63,70 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VMServer = 5,
+        [EnumMemberAttribute()]
+        Address = 6,
+        [EnumMemberAttribute()]
+        BareMetal = 7,
+        [EnumMemberAttribute()]
+        Enterprise = 8,
+        [EnumMemberAttribute()]
+        Folder = 9,
+        [EnumMemberAttribute()]
+        Model = 10,
+        [EnumMemberAttribute()]
+        Navigator = 11,
+        [EnumMemberAttribute()]
+        NetworkSlotFolder = 12,
+        [EnumMemberAttribute()]
+        None = 13,
+        [EnumMemberAttribute()]
+        Normal = 14,
+        [EnumMemberAttribute()]
+        Operate = 15,
+        [EnumMemberAttribute()]
+        PhysicalNetwork = 16,
+        [EnumMemberAttribute()]
+        Pool = 17,
+        [EnumMemberAttribute()]
+        Resource = 18,
+        [EnumMemberAttribute()]
+        ResourceDomain = 19,
+        [EnumMemberAttribute()]
+        ResourcePool = 20,
+        [EnumMemberAttribute()]
+        Root = 21,
+        [EnumMemberAttribute()]
+        Server = 22,
+        [EnumMemberAttribute()]
+        ServerFolder = 23,
+        [EnumMemberAttribute()]
+        ServerModel = 24,
+        [EnumMemberAttribute()]
+        Service = 25,
+        [EnumMemberAttribute()]
+        ServiceTemplate = 26,
+        [EnumMemberAttribute()]
+        TenantSub = 27,
+        [EnumMemberAttribute()]
+        Virtual = 28,
+        [EnumMemberAttribute()]
+        VirtualMachine = 29,
+        [EnumMemberAttribute()]
+        VirtualMachineSetting = 30,
+        [EnumMemberAttribute()]
+        VirtualNetwork = 31,
+        [EnumMemberAttribute()]
+        VirtualSwitch = 32,
+        [EnumMemberAttribute()]
+        VmHostFolder = 33,
+        [EnumMemberAttribute()]
+        VmHttpLoadBalancer = 34,
+        [EnumMemberAttribute()]
+        VmMirror = 35,
+        [EnumMemberAttribute()]
+        VmModel = 36,
+        [EnumMemberAttribute()]
+        VmServerModel = 37,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -82,6 +150,14 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         DefaultModel = 4,
+        [EnumMemberAttribute()]
+        Normal = 5,
+        [EnumMemberAttribute()]
+        ResourcePool = 6,
+        [EnumMemberAttribute()]
+        Tenant = 7,
+        [EnumMemberAttribute()]
+        VmModel = 8,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -214,6 +290,30 @@ namespace ZenvoNor {
         AllocationUnits = 41,
         [EnumMemberAttribute()]
         Cost = 42,
+        [EnumMemberAttribute()]
+        Disk = 43,
+        [EnumMemberAttribute()]
+        DiskForInternal = 44,
+        [EnumMemberAttribute()]
+        GuestMemory = 45,
+        [EnumMemberAttribute()]
+        Machine = 46,
+        [EnumMemberAttribute()]
+        MachineNumber = 47,
+        [EnumMemberAttribute()]
+        MachineProfile = 48,
+        [EnumMemberAttribute()]
+        MaxCpuQuantity = 49,
+        [EnumMemberAttribute()]
+        Network = 50,
+        [EnumMemberAttribute()]
+        PhysicalDisk = 51,
+        [EnumMemberAttribute()]
+        RDMLun = 52,
+        [EnumMemberAttribute()]
+        Storage = 53,
+        [EnumMemberAttribute()]
+        VirtualCpu = Vcpu,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -323,6 +423,10 @@ namespace ZenvoNor {
             
         [EnumMemberAttribute()]
         FullClone = 1048576,
+        [EnumMemberAttribute()]
+        Executable = 2097152,
+        [EnumMemberAttribute()]
+        Preset = 4194304,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -336,6 +440,8 @@ namespace ZenvoNor {
         ImageToTarget = 1,
         [EnumMemberAttribute()]
         WaitExecution = 2,
+        [EnumMemberAttribute()]
+        Priority = 3,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -496,6 +602,18 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Discovered = 64,
+        [EnumMemberAttribute()]
+        Critical = 128,
+        [EnumMemberAttribute()]
+        Failure = 256,
+        [EnumMemberAttribute()]
+        NA = 512,
+        [EnumMemberAttribute()]
+        NotRunning = 1024,
+        [EnumMemberAttribute()]
+        UnManaged = 2048,
+        [EnumMemberAttribute()]
+        Unmanaged = UnManaged,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -537,6 +655,12 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         OpticalDrive = 5,
+        [EnumMemberAttribute()]
+        Disk = 6,
+        [EnumMemberAttribute()]
+        Lun = 7,
+        [EnumMemberAttribute()]
+        Rdm = 8,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -675,6 +799,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Reserved15 = 32768,
+        [EnumMemberAttribute()]
+        Execute = 65536,
+        [EnumMemberAttribute()]
+        Hardware = 131072,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -791,6 +919,12 @@ namespace ZenvoNor {
         Startup = 21,
         [EnumMemberAttribute()]
         None = -1,
+        [EnumMemberAttribute()]
+        After = 22,
+        [EnumMemberAttribute()]
+        BackupAfter = 23,
+        [EnumMemberAttribute()]
+        RestoreAfter = 24,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -919,6 +1053,16 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         On = 2,
+        [EnumMemberAttribute()]
+        Available = 3,
+        [EnumMemberAttribute()]
+        Draining = 4,
+        [EnumMemberAttribute()]
+        Normal = 5,
+        [EnumMemberAttribute()]
+        NotRunning = 6,
+        [EnumMemberAttribute()]
+        Running = 7,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -1119,7 +1119,9 @@ CREATE TABLE TBL_PolicyParameters (
 );
 
 CREATE TABLE TBL_PolicyRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    PolicyId uuid,
+    TargetId uuid
 );
 
 CREATE TABLE TBL_PolicySetting (
@@ -1453,6 +1455,17 @@ CREATE TABLE TBL_ServerGroup (
     ResourcePoolType integer,
     ThreadId text,
     LastUpdateDate timestamp
+);
+
+CREATE TABLE TBL_ServiceProfile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    ServiceStartDate timestamp,
+    ServiceEndDate timestamp,
+    Owner text,
+    Actor text,
+    DemandUserId uuid,
+    DemandDate timestamp
 );
 
 CREATE TABLE TBL_SmartGroupCondition (

@@ -19,5 +19,9 @@ namespace ZenvoNor
         /// </summary>
         [EnumMember]
         VcpusPerCore = 1,
+        [EnumMember]
+        Fixed = 2,
+        [EnumMember]
+        Ratio = 3,
     }
 }

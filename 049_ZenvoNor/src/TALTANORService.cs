@@ -364,6 +364,10 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PeripheralBlade = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Individuality = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Machine = 9,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -386,6 +390,22 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Emezzanine = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DiskArray = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FiberChannelCard = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        INTEGRATED_STORAGE = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NETWORK = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NIC = Nic,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkCard = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkInterface = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkPortCard = 12,
     }
     
     [System.Flags()]
@@ -564,6 +584,8 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Device = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 3,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PortType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -622,6 +644,8 @@ namespace ZenvoNor {
         PowerOff = Off,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Running = On,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Run = Running,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -720,6 +744,50 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NamedHostProfile = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Default = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Definition = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Definition_DefinitionProfileId = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Engine = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ExecutableScenario = 12,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        General = 13,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Group_ModelProfileId = 14,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IndividualServer = 15,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NamedMachine = 16,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 17,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OwnerServerGroup = 18,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalAgentGroup = 19,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Resource_ModelProfileId = 20,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RunningServerGroup = 21,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 22,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerDefinition = 23,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServiceGroup = 24,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServiceTemplate = 25,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Standalone = 26,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TenantAdmin = 27,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UsingScenario = 28,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Window = 29,
     }
 
     [System.Flags()]
@@ -924,5 +992,7 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Dedicated = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Tenant = 2,
     }
 }

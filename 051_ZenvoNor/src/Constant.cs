@@ -424,6 +424,7 @@ namespace ZenvoNor
         Unknown = 0,
         Unitary = 1,
         Blade = 2,
+        Other = 3,
     }
     /// <summary>
     /// ディスクボリューム作成状態を表すクラス

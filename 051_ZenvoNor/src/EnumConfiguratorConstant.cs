@@ -52,5 +52,13 @@ namespace ZenvoNor
         Reserved8 = 34,
         Reserved9 = 35,
         Reserved10 = 36,
+        IOModuleNetworkDevice = 37,
+        ManagementModuleNetworkDevice = 38,
+        NetworkDevice = 39,
+        OtherDevice = 40,
+        RouterLnbt = 41,
+        Server = 42,
+        StorageDevice = 43,
+        Switch = 44,
     };
 }

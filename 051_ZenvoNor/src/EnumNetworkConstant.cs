@@ -283,6 +283,7 @@ namespace ZenvoNor
     {
         Slash,
         Yen,
+        BackSlash = 2,
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs

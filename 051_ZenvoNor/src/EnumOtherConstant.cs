@@ -241,7 +241,9 @@ namespace ZenvoNor
     {
         None = 0,
         Close = 1,
-        Update = 2
+        Update = 2,
+        Start = 3,
+        Up = 4,
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs

@@ -82,7 +82,8 @@ namespace ZenvoNor
     {
         Unknown = 0,
         Full = 1,
-        Simple = 3
+        Simple = 3,
+        Undefined = 4,
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs

@@ -578,6 +578,8 @@ namespace ZenvoNor
         Capacity = 0,
         CurrentlyConsumed = 1,
         Used = 2,
+        Consumed = CurrentlyConsumed,
+        Total = 3,
     }
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>

@@ -289,6 +289,7 @@ namespace ZenvoNor
 
         OSState = 0x0004,
 
+        VirtualMachine = 8,
     }
 }
 namespace ZenvoNor
@@ -451,8 +452,9 @@ namespace ZenvoNor
         /// 帯域制御を強制的に有効化する
         /// </summary>
 
-        Enable = 2
+        Enable = 2,
 
+        User = 3,
     }
 }
 namespace ZenvoNor
@@ -498,8 +500,9 @@ namespace ZenvoNor
         ///  バインドに失敗した
         /// </summary>
 
-        Error = 4
+        Error = 4,
 
+        BindTagVlan = 5,
     }
 }
 namespace ZenvoNor
@@ -1245,6 +1248,8 @@ namespace ZenvoNor
 
         OutOfBand = 7,
 
+        BMC = 8,
+        Host = 9,
     }
 }
 namespace ZenvoNor
@@ -1641,7 +1646,8 @@ namespace ZenvoNor
         /// Antecedent
         /// </summary>
 
-        Antecedent = 1
+        Antecedent = 1,
+        BelongTarget = 2,
     }
 }
 namespace ZenvoNor
@@ -1805,7 +1811,11 @@ namespace ZenvoNor
         /// <summary>
         /// Last diagnosis kind. New kinds should take the next free number.
         /// </summary>
-        IndexFragmentation = 3
+        IndexFragmentation = 3,
+        ChangeProductEdition = 4,
+        ChangeRecoveryModel = 5,
+        ChangeTransactionLog = 6,
+        OccurrenceIndexFragmentation = 7,
     }
 }
 namespace ZenvoNor
@@ -2055,6 +2065,12 @@ namespace ZenvoNor
         /// </summary>
         META = 268435456,
         FIXED_DISK = 536870912,
+        Data = 1073741824,
+        Location = 128,
+        Lun = 1024,
+        RawDiskMask = Raw | Rdm | Raw_Virtual | Raw_Physical,
+        Shared = 2048,
+        System = 524288,
     }
 }
 namespace ZenvoNor
@@ -2100,6 +2116,7 @@ namespace ZenvoNor
         /// </summary>
         OpticalDrive = 5,
 
+        Rdm = 6,
     }
 }
 namespace ZenvoNor
@@ -2252,6 +2269,8 @@ namespace ZenvoNor
 
         Essential = 0x40,
 
+        CALTETIXPro = 128,
+        VPC = 256,
     }
 }
 namespace ZenvoNor
@@ -3108,7 +3127,10 @@ namespace ZenvoNor
         /// 全て有効
         /// </summary>
 
-        On = 3
+        On = 3,
+        Error = 4,
+        NA = 5,
+        None = 6,
     }
 }
 namespace ZenvoNor
@@ -3147,6 +3169,9 @@ namespace ZenvoNor
         Running = InProcess,
         Completed = 4,
         Failed = 5,
+        Normal = 6,
+        Starting = 7,
+        StartupError = 8,
     }
 }
 namespace ZenvoNor
@@ -3480,6 +3505,8 @@ namespace ZenvoNor
 		/// combined.
 		/// </summary>
 		SoftwareLoadBalancer = 4,
+		NetworkDevice = 8,
+		Vms = 16,
 	}
 }
 namespace ZenvoNor
@@ -3974,8 +4001,20 @@ namespace ZenvoNor
         /// ハードウェア稼動中、管理情報稼動中、ハードウェア警告発生中
         /// </summary>
 
-        Degraded = 3
+        Degraded = 3,
 
+        ConnectionError = 4,
+        Default = 5,
+        DoublingUp = 6,
+        Error = 7,
+        Fatal = 8,
+        Mounted = 9,
+        NA = 10,
+        NonFatal = 11,
+        Normal = 12,
+        NotMounted = 13,
+        NotSet = 14,
+        True = 15,
     }
 }
 namespace ZenvoNor

@@ -2166,7 +2166,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
             switch (type)
             {
-                case ElementType.NetworkInterface:
+                case ElementType.DevicePort:
                     DevicePort portDao = Session.GetDao<DevicePort>();
                     return portDao.Read(id);
 
@@ -2212,7 +2212,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
             switch (type)
             {
-                case ElementType.NetworkInterface:
+                case ElementType.DevicePort:
                     ZenvoNor.Model.DevicePort port = model as ZenvoNor.Model.DevicePort;
                     if(port == null)
                     {

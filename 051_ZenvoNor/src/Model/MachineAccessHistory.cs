@@ -432,11 +432,11 @@ namespace ZenvoNor.Model {
     /// </summary>
     public enum HistoryPowerType {
       /// <summary>
-      /// Only the two stop states used for power-on accounting are listed here. There is no On
-      /// member.
+      /// The stop states used for power-on accounting, and PowerOn for a machine that runs.
       /// </summary>
       Off,
-      Suspend
+      Suspend,
+      PowerOn = 2
     }
 
     #endregion

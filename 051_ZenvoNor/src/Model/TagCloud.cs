@@ -17,7 +17,9 @@ namespace ZenvoNor.Model
             /// <summary>フリーワード</summary>
             FreeTag = 0,
             /// <summary>その他</summary>
-            Etc = 1
+            Etc = 1,
+            KeywordFrequency = 2,
+            NodeFrequency = 3
         }
 
         /// <summary>

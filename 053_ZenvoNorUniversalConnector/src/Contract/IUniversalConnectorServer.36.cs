@@ -16,6 +16,7 @@ namespace ZenvoNor.UniversalConnector {
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Model;
     using Model = ZenvoNor.Model;
+    using BackupRestoreOptionDetail = ZenvoNor.Model.BackupRestoreOptionDetail;
     using System.Net;
     using System.Globalization;
 

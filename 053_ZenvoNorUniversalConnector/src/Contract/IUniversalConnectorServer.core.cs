@@ -17,6 +17,8 @@ using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
+using Manager = ZenvoNor.Model.Manager;
+using PlacementRestriction = ZenvoNor.Model.PlacementRestriction;
 
 
 

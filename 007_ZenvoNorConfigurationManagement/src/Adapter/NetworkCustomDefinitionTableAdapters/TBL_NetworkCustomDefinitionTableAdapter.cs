@@ -618,7 +618,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkCustomDefinitionTableA
                 ), CommandCollection[TBL_NetworkCustomDefinitionTableAdapter.QueryIndex_GetData], this.ExtendedParameterDao);
         }
 
-        internal IEnumerable<ZenvoNor.Model.NetworkCustomDefinition> Enumerate(OsCustomSetting model)
+        internal IEnumerable<ZenvoNor.Model.NetworkCustomDefinition> Enumerate(ZenvoNor.Model.OsCustomSetting model)
         {
             // The setting's identifier is matched against ParentId, so only records belonging to
             // that setting are listed.
