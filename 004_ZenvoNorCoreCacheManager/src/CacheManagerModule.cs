@@ -3,7 +3,7 @@ using System;
 namespace ZenvoNor.Core.CacheManager {
     [Module("CacheManager")]
     public class CacheManagerModule : IModule {
-        public String Name { get { return GetType().Assembly.GetName().Name; } }
+        public String Name { get { return "CacheManager"; } }
 
         public Version Version { get { return GetType().Assembly.GetName().Version; } }
 

@@ -11,7 +11,7 @@ namespace ZenvoNor.FileTransferConnector
     [Module("FileTransferConnector")]
     public class FileTransferConnector : IModule
     {
-        public string Name { get { return GetType().Assembly.GetName().Name; } }        // F6.5 Interface
+        public string Name { get { return "FileTransferConnector"; } }        // F6.5 Interface
 
         public Version Version { get { return GetType().Assembly.GetName().Version; } }    // F6.5 Interface
 

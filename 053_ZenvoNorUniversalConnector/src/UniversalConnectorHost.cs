@@ -45,7 +45,7 @@ namespace ZenvoNor.UniversalConnector
 
         public string Name
         {
-            get { return this.GetType().Assembly.GetName().Name; }
+            get { return "UniversalConnector"; }
         }
 
         public Version Version

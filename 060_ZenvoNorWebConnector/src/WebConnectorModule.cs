@@ -6,7 +6,7 @@ namespace ZenvoNor.WebConnector {
     [Module("WebConnector")]
     public class WebConnectorModule : IModule {
         public string Name {
-            get { return GetType().Assembly.GetName().Name; }
+            get { return "WebConnector"; }
         }
 
         public Version Version {
