@@ -137,4 +137,12 @@ public enum MachineSubType
     ReplicaVM = 1024,
     [EnumMember()]
     Scenario = 2048,
+    [EnumMember()]
+    Azure = 4096,
+    [EnumMember()]
+    OpenStackType = 8192,
+    [EnumMember()]
+    AWS = 16384,
+    [EnumMember()]
+    ThinServer = 32768,
 }

@@ -112,5 +112,25 @@ public enum MachineType
     Reserved30 = 1073741824,
 
     [EnumMember()]
-    Reserved31 = -2147483648
+    Reserved31 = -2147483648,
+    [EnumMember()]
+    KVMPublicGuestOS = 16777216,
+    [EnumMember()]
+    Generic = 33554432,
+    [EnumMember()]
+    OABase = 67108864,
+    [EnumMember()]
+    KVM = Kvm,
+    [EnumMember()]
+    SPServer = 134217728,
+    [EnumMember()]
+    HostMachine = 268435456,
+    [EnumMember()]
+    TowerServer = 536870912,
+    [EnumMember()]
+    PowerStation = 1073741824,
+    [EnumMember()]
+    BladeServer = Blade,
+    [EnumMember()]
+    RackServer = RackMount,
 }

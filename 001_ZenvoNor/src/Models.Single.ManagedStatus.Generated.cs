@@ -20,4 +20,6 @@ public enum ManagedStatus
     Managed,
     [EnumMember()]
     Registered = Managed,
+    [EnumMember()]
+    NotManaged = 3,
 }

@@ -128,4 +128,10 @@ public enum ManagedSubStatus
     SoftwareSetting = 256,
     [EnumMember()]
     ManagementCoverageCreated = 512,
+    [EnumMember()]
+    WaitingForAssignment = 1024,
+    [EnumMember()]
+    Processing = 2048,
+    [EnumMember()]
+    Snapshot = 4096,
 }

@@ -105,4 +105,46 @@ public enum ManagerType
     VM = 30,
     [EnumMember()]
     VMManager = 31,
+    [EnumMember()]
+    VMwareServer = 32,
+    [EnumMember()]
+    VMwareManager = 33,
+    [EnumMember()]
+    OpenStackManager = 34,
+    [EnumMember()]
+    PoolManagerServer = 35,
+    [EnumMember()]
+    GenericServer = 36,
+    [EnumMember()]
+    VMwareVCServer = 37,
+    [EnumMember()]
+    IaasGateway = 38,
+    [EnumMember()]
+    AzureManager = 39,
+    [EnumMember()]
+    AWSManager = 40,
+    [EnumMember()]
+    OpenStackServer = 41,
+    [EnumMember()]
+    OPMNetAgent = 42,
+    [EnumMember()]
+    OracleManager = 43,
+    [EnumMember()]
+    KVMController = 44,
+    [EnumMember()]
+    OPMStorageAgent = 45,
+    [EnumMember()]
+    OAManagerMachine = 46,
+    [EnumMember()]
+    KVMpManager = 47,
+    [EnumMember()]
+    SPManager = 48,
+    [EnumMember()]
+    SPServer = 49,
+    [EnumMember()]
+    SPTopologyServer = 50,
+    [EnumMember()]
+    ThinCLM = 51,
+    [EnumMember()]
+    ThinServerManager = 52,
 }

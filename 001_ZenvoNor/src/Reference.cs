@@ -171,6 +171,16 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Router = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FCSwitch = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SignatureSwitch = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IntelligentEthernetSwitch = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InfinibandSwitch = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageControlEthernetSwitch = 12,
     }
 
     /// <summary>
@@ -375,6 +385,8 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ModifySupported = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = Unknown,
     }
 
     /// <summary>
@@ -522,6 +534,32 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ConnectionInvalid = 4194304,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CreateVM_Loading = 8388608,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RequestToAssign = 16777216,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        On = PowerOn,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Off = PowerOff,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Pause = PowerSuspend,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DuringSnapshotProcessing = 33554432,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionStatus_Register = 67108864,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionStatus_Discovered = 134217728,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionStatus_Connecting = 268435456,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionStatus_Ready = ConnectionConnected,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionStatus_Disconnect = ConnectionDisconnected,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionStatus_Disconnecting = 536870912,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConnectionStatus_None = ConnectionUnknown,
     }
 
     /// <summary>
@@ -1213,6 +1251,170 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         EMCard = 113,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ScenarioImageFolder = 114,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SPServerProgram = 115,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerDefinition = 116,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RackServer = 117,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BladeServer = 118,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TowerServer = 119,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ModularServer = 120,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachine = 121,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GenericServer = 122,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AzureVM = 123,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AWSVM = 124,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ThinServerVM = 125,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenStackVM = 126,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OAVirtualMachine = 127,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OABaseMachine = 128,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AzureOAVM = 129,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AWSOAVM = 130,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ThinServerOAVM = 131,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenStackOAVM = 132,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KVMVirtualMachine = 133,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KVM = 134,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AzureKVMVM = 135,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AWSKVMVM = 136,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ThinServerKVMVM = 137,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenStackKVMVM = 138,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SPServerVM = 139,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SPAgent = 140,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AzureSPServerVM = 141,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AWSSPServerVM = 142,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ThinServerSPServerVM = 143,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenStackSPServerVM = 144,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Standard = 145,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicalGroup = 146,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerPool = 147,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualGroup = 148,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerFarm = 149,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VenusChassisGroup = 150,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CBChassisGroup = 151,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoLicense_Unlimited = 152,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoLicense_Limited = 153,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EvaluationVersion = 154,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KVMPublicGuestOS = 155,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RomeChassisGroup = 156,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SignatureSwitch = 157,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IntelligentEthernetSwitch = 158,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InfinibandSwitch = 159,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageControlEthernetSwitch = 160,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMware = 161,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperVMM = 162,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VCenter = 163,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenStack = 164,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PoolManager = 165,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IaasGW = 166,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Azure = 167,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AWS = 168,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenStackServer = 169,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OracleVMM = 170,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Storage = 171,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BalancerKVMpManager = 172,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SPManager = 173,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SPTopologyServer = 174,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ThinCLM = 175,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ThinServer = 176,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoloGroup = 177,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OSSoftwareImage = 178,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Software_AddOnFLMSingle = 179,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Software_AddOnEventTriggerRelatedFamily = 180,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Software_AddOnClusterRelatedFamily = 181,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Software_AddOn = 182,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Software_LimitedShift = 183,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AgentSetSoftware = 184,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AgentScenario = 185,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMManagerScenario = 186,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ThinServerProgram = 187,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Software = 188,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerStation = 189,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ChatsBoard = 190,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FCCableBundle = 191,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LANCableBundle = 192,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WANCableBundle = 193,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SANCableBundle = 194,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerCableBundle = 195,
     }
 
     /// <summary>

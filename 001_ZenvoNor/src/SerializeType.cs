@@ -59,6 +59,16 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VMServer = 5,
+        [EnumMemberAttribute()]
+        Standard = 6,
+        [EnumMemberAttribute()]
+        LogicalGroup = 7,
+        [EnumMemberAttribute()]
+        ServerFarm = 8,
+        [EnumMemberAttribute()]
+        ServerPool = 9,
+        [EnumMemberAttribute()]
+        VirtualGroup = 10,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -82,6 +92,12 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         DefaultModel = 4,
+        [EnumMemberAttribute()]
+        NoLicense_Unlimited = 5,
+        [EnumMemberAttribute()]
+        NoLicense_Limited = 6,
+        [EnumMemberAttribute()]
+        EvaluationVersion = 7,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -323,6 +339,28 @@ namespace ZenvoNor {
             
         [EnumMemberAttribute()]
         FullClone = 1048576,
+        [EnumMemberAttribute()]
+        Image = 2097152,
+        [EnumMemberAttribute()]
+        ManagedScenario = 4194304,
+        [EnumMemberAttribute()]
+        AddOn = 8388608,
+        [EnumMemberAttribute()]
+        AddOn_FLMSingle = 16777216,
+        [EnumMemberAttribute()]
+        AddOn_EventTriggerRelatedFamily = 33554432,
+        [EnumMemberAttribute()]
+        AddOn_ClusterRelatedFamily = 67108864,
+        [EnumMemberAttribute()]
+        LimitedOS = 134217728,
+        [EnumMemberAttribute()]
+        Agent = 268435456,
+        [EnumMemberAttribute()]
+        VMManager = 536870912,
+        [EnumMemberAttribute()]
+        ThinServer = 1073741824,
+        [EnumMemberAttribute()]
+        SPServer = -2147483648,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

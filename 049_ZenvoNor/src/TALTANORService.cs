@@ -436,6 +436,18 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SmartGroup = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ChatsGroup = Chassis,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RackGroup = Rack,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoloGroup = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CBChatsGroup = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RomeChassisGroup = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VenusChassisGroup = 10,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -52,5 +52,18 @@ namespace ZenvoNor
         Reserved8 = 34,
         Reserved9 = 35,
         Reserved10 = 36,
+        ChatsBoard = 37,
+        FCCableBundle = 38,
+        LANCableBundle = 39,
+        WANCableBundle = 40,
+        SANCableBundle = 41,
+        ServerCableBundle = 42,
+        Machine = 43,
+        ManagerModeMachine = 44,
+        MaintenanceModeMachine = 45,
+        ResourcePool = 46,
+        Chassis = 47,
+        VirtualFolder = 48,
+        LparGroup = 49,
     };
 }

@@ -1303,6 +1303,13 @@ namespace ZenvoNor
         Manageable = 10,
         MANAGED = 11,
         PROVIDE_LICENSE_NG = 12,
+        Register = 13,
+        Discovered = 14,
+        Ready = Connected,
+        Connecting = 15,
+        Disconnect = Disconnected,
+        Disconnecting = 16,
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -3108,7 +3115,8 @@ namespace ZenvoNor
         /// 全て有効
         /// </summary>
 
-        On = 3
+        On = 3,
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -3974,8 +3982,11 @@ namespace ZenvoNor
         /// ハードウェア稼動中、管理情報稼動中、ハードウェア警告発生中
         /// </summary>
 
-        Degraded = 3
+        Degraded = 3,
 
+        Normal = Ready,
+        Error = Faulted,
+        Warning = Degraded,
     }
 }
 namespace ZenvoNor

@@ -395,7 +395,7 @@ namespace ZenvoNor.UniversalConnector
             nwDeviceNode.NodeStatus = ConvertToNodeStatus(nwDevice);
         }
 
-        public static void CreateSoftwareNode(TALTANORNode softwareNode, Scenario software, TALTANORNode parentNode)
+        public static void CreateSoftwareNode(TALTANORNode softwareNode, ZenvoNor.Model.Scenario software, TALTANORNode parentNode)
         {
             if (softwareNode == null)
             {
@@ -1449,7 +1449,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         /// <param name="software"></param>
         /// <returns></returns>
-        public static NodeStatus ConvertToNodeStatus(Scenario software)
+        public static NodeStatus ConvertToNodeStatus(ZenvoNor.Model.Scenario software)
         {
             NodeStatus status = NodeStatus.Unknown;
 
