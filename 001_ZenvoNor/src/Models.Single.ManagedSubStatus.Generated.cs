@@ -132,4 +132,9 @@ public enum ManagedSubStatus
     ServerStatusManager = Reserved10,
     [EnumMember()]
     Vm = VM,
+    WaitingForAssignment = 1024,
+    [EnumMember()]
+    Processing = 2048,
+    [EnumMember()]
+    Snapshot = 4096,
 }

@@ -1308,6 +1308,13 @@ namespace ZenvoNor
         Manageable = 10,
         MANAGED = 11,
         PROVIDE_LICENSE_NG = 12,
+        Register = 13,
+        Discovered = 14,
+        Ready = Connected,
+        Connecting = 15,
+        Disconnect = Disconnected,
+        Disconnecting = 16,
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -3130,7 +3137,7 @@ namespace ZenvoNor
         On = 3,
         Error = 4,
         NA = 5,
-        None = 6,
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -4006,15 +4013,16 @@ namespace ZenvoNor
         ConnectionError = 4,
         Default = 5,
         DoublingUp = 6,
-        Error = 7,
         Fatal = 8,
         Mounted = 9,
         NA = 10,
         NonFatal = 11,
-        Normal = 12,
         NotMounted = 13,
         NotSet = 14,
         True = 15,
+        Normal = Ready,
+        Error = Faulted,
+        Warning = Degraded,
     }
 }
 namespace ZenvoNor
