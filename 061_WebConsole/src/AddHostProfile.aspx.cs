@@ -10,7 +10,7 @@ using System.Web.UI.WebControls.WebParts;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Common.Extention;
+using ASP;
 
 public partial class Resource_Profile_AddHostProfile : TALTANORPage
 {

@@ -12,7 +12,6 @@ using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 using Resources;
-using WebConsole.Web.Util.TarimoUtil;
 
 public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState
 {

@@ -5,10 +5,7 @@ using WebConsole.Serialize;
 using System.Collections;
 using System.Web.Profile;
 using WebConsole.Business;
-using WebConsole.ServiceAgent;
 using log4net;
-using Caltetix.CloudPf.Core.Common;
-using WebConsole.ServiceHandler;
 using ZenvoNor;
 using ZenvoNor.Model;
 

@@ -14,7 +14,6 @@ using ZenvoNor.UniversalConnector;
 using ZenvoNor.DataAccess;
 
 using WebConsole.Business;
-using WebConsole.Common;
 
 using WebConsole.Serialize;
 using WebConsole.Web.Util;

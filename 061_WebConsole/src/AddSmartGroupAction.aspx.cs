@@ -11,7 +11,6 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using ZenvoNor.Model;
 using ZenvoNor;
-using WebConsole.Web.Pagination;
 using WebConsole.Perspective.Resource;
 
 

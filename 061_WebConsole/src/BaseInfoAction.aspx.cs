@@ -4,7 +4,6 @@ using System.Web.Profile;
 using System.Web.UI.HtmlControls;
 
 using log4net;
-using WebConsole.Main;
 using WebConsole.Web.Util;
 using WebConsole.Business;
 using WebConsole.Serialize;

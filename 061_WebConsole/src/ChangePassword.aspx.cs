@@ -1,9 +1,7 @@
 using System;
 using System.Web;
 using WebConsole.Business;
-using WebConsole.Business.Auth;
 using WebConsole.Web.Util;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 
 public class Control_User_ChangePassword : TALTANORPage

@@ -7,16 +7,11 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using ZenvoNor.Model;
 using ZenvoNor;
-using ZenvoNor.Definitions;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Integration;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using log4net;
-using WebConsole.Web.Logging;
-using WebConsole.Web.ClassDefinition;
 using WebConsole.Business;
-using WebConsole.Business.Util;
 
 public partial class Control_Action_ManagerListAction : TALTANORPage
 {

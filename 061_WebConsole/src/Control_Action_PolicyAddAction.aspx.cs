@@ -6,10 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using WebConsole.Serialize;
-using WebConsole.Web.Profile;
 using System.Web.Profile;
-using WebConsole.Web.ClassDefinition;
-using ZenvoNor.Definitions;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor;
@@ -19,7 +16,6 @@ using WebConsole.Web.Util;
 using WebConsole.Business;
 using System.Collections.Concurrent;
 using log4net;
-using WebConsole.Web.Logging;
 
 public partial class Control_Action_PolicyAddAction : TALTANORPage
 {

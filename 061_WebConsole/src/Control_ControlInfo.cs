@@ -3,11 +3,8 @@ using log4net;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Business;
-using ZenvoNor.Model.User;
 using ZenvoNor.Model;
-using WebConsole.Data;
 using Resources;
-using WebConsole.Security;
 
 public partial class Control_ControlInfo : TALTANORPage
 {

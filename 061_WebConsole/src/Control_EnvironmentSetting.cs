@@ -1,7 +1,5 @@
 using System;
 using WebConsole.Business;
-using WebConsole.Data;
-using WebConsole.Data.DAO;
 using WebConsole.Web.Util;
 
 public partial class Control_EnvironmentSetting : TALTANORPage

@@ -1,7 +1,6 @@
 using System;
 using log4net;
 using WebConsole.Business;
-using WebConsole.Data;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
 

@@ -1,14 +1,9 @@
 using System;
 using log4net;
-using ZenvoNor.Model.Rest.Response.Policy;
 using Collections = System.Collections;
-using Microsoft.Practices.EnterpriseLibrary.Validation;
-using Microsoft.Practices.EnterpriseLibrary.Validation.Validators;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 using WebConsole.Business;
-using WebConsole.Data;
-using WebConsole.Data.DAO;
 using WebConsole.Web.Util;
 
 public partial class Control_PolicyActionDetail : TALTANORPage

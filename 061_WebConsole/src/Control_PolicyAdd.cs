@@ -5,8 +5,6 @@ using log4net;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 using WebConsole.Business;
-using WebConsole.Data;
-using WebConsole.Data.DAO;
 using WebConsole.Web.Util;
 
 public partial class Control_PolicyAdd : TALTANORPage

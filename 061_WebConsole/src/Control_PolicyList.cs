@@ -4,7 +4,6 @@ using log4net;
 
 using WebConsole.Serialize;
 using WebConsole.Business;
-using WebConsole.Data;
 using WebConsole.Web.Util;
 
 public partial class Control_PolicyList : TALTANORPage

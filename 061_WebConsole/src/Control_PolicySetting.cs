@@ -3,7 +3,6 @@ using System;
 using log4net;
 
 using WebConsole.Serialize;
-using WebConsole.Data;
 using WebConsole.Business;
 using WebConsole.Web.Util;
 

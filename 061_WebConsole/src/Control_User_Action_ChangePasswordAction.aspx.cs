@@ -6,19 +6,14 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using ZenvoNor.WebClient;
 using ZenvoNor.UniversalConnector;
 using WebConsole;
 using WebConsole.Business;
-using ZenvoNor.WebCompoment;
-using ZenvoNor.Model.Common;
-using ZenvoNor.UniversalConnector.MimeHeader;
 using System.Web.DynamicData;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using log4net;
-using ZenvoNor.UniversalConnector.Util;
 
 public partial class Control_User_Action_ChangePasswordAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState
 {

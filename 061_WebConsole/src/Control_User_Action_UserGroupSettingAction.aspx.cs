@@ -13,12 +13,8 @@ using WebConsole.Business;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Model;
 using System.ServiceModel;
-using ZenvoNor.UniversalConnector.Util;
 using WebConsole.Serialize;
-using WebConsole.Serialize.Json;
-using ZenvoNor.WebCompoment;
 using WebConsole.Web.Util;
-using ZenvoNor.UniversalConnector.Context;
 using System.Data.SqlClient;
 using WebConsole;
 

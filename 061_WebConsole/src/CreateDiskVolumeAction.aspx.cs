@@ -12,7 +12,6 @@ using Resources;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Business;
-using WebConsole.ControlUtil;
 using ZenvoNor.Model;
 using ZenvoNor;
 using System.Collections.Generic;

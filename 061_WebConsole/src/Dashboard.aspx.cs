@@ -3,13 +3,11 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using WebConsole.Service.Client;
 using System.Dynamic;
 using System.Web.Script.Serialization;
 using System.Security.Authentication;
 
 using System.Net.Sockets;
-using ZenvoNor.UniversalConnector.Portable;
 
 public partial class Operating_Dashboard : TALTANORPage
 {

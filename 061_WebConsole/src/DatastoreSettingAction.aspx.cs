@@ -13,14 +13,13 @@ using System. Text;
 
 using System. Collections. Specialized;
 
-using Caltetix. SystemProvisioning. ConfigurationServices;
-using Caltetix. SystemProvisioning. Model;
-using Caltetix. SystemProvisioning. DataAccess;
 
 using WebConsole. Web. Util;
 using WebConsole. Serialize;
 using WebConsole. Business;
 using ZenvoNor.UniversalConnector;
+using ZenvoNor.Model;
+using ZenvoNor.DataAccess;
 
 public partial class Virtual_Action_DatastoreSettingAction : TALTANORPage {
     /// <summary>

@@ -14,7 +14,7 @@ using Spring.Context;
 using System.Collections;
 using log4net;
 using WebConsole.Serialize;
-using WebConsole.Common.Extention;
+using ASP;
 
 public partial class _Default : TALTANORPage
 {

@@ -6,9 +6,7 @@ using System.Web.Profile;
 using System.Collections;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Serialize.Json;
 using ZenvoNor.Model;
-using WebConsole.Serialize.JSTree;
 using WebConsole.Business;
 using ZenvoNor;
 

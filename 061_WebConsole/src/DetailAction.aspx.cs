@@ -8,7 +8,6 @@ using log4net;
 using ZenvoNor.DataAccess;
 using System.Security.Principal;
 using System.Web.Security;
-using ZenvoNor.Common;
 
 public partial class Common_MainPage_Action_DetailAction : TALTANORPage
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using System.Json;
 
 public partial class Monitor_DisabledEventManagement : TALTANORPage
 {

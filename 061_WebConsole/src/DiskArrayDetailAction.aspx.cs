@@ -8,8 +8,6 @@ using WebConsole.Business;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using Resources;
-using WebConsole.Serialize.PerspectiveInfo;
-using WebConsole.Business.Settingmanage;
 using WebConsole.Perspective.Resource;
 
 public partial class Resource_Storage_Action_DiskArrayDetailAction : TALTANORPage

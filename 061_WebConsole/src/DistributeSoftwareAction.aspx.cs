@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
-using WebConsole.Web.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using ZenvoNor.Exceptions;
-using ZenvoNor.Web.Exceptions;
 
 using System.Net;
 using ZenvoNor;
@@ -14,8 +12,6 @@ using WebConsole.Serialize;
 using ZenvoNor.Model;
 using Resources;
 using WebConsole.Web.Util;
-using WebConsole.Common;
-using WebConsole.ServiceInterface;
 
 public partial class Resource_Network_Action_EditLoadBalancerGroupAction : TALTANORPage
 {

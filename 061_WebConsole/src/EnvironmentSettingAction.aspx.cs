@@ -11,10 +11,7 @@ using WebConsole.Web.Util;
 using WebConsole.Business;
 
 using log4net;
-using ZenvoNor.Api.Domain.JobManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Assist;
-using ZenvoNor.Api.Domain.ResourceManagement;
 using WebConsole.Web;
 
 using WebConsole.Serialize;

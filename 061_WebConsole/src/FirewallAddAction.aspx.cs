@@ -7,6 +7,7 @@ using WebConsole.Web.Util;
 using WebConsole.Business;
 using ZenvoNor.Model;
 using System.Net;
+using ASP;
 
 public partial class Resource_Network_Action_FirewallAddAction : TALTANORPage
 {

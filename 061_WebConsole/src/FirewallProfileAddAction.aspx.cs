@@ -7,15 +7,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using WebConsole.Business;
-using WebConsole.ServiceInterface;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor.Model;
 
-using ZenvoNor.Exceptions;
-using ZenvoNor.Web.Exceptions;
 using ZenvoNor;
-using WebConsole.Common;
 using Resources;
 
 public partial class Resource_Network_Action_FirewallProfileAddAction : TALTANORPage

@@ -4,7 +4,6 @@ using System.Web.UI;
 using ZenvoNor.Model;
 
 using WebConsole.Business;
-using WebConsole.Main;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Web;

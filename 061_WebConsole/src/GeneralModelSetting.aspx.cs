@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using log4net;
 using WebConsole.Web.Util;
 using System.Web;
-using System.Json;
 
 using WebConsole.Business;
 using WebConsole.Serialize;

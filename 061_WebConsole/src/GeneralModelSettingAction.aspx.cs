@@ -17,9 +17,7 @@ using ZenvoNor;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.DataAccess;
 using Spring.Context;
-using ZenvoNor.ss;
 using Resources;
-using ZenvoNor.DiskUtility.UniversalStorageConnector;
 
 public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
 {

@@ -7,7 +7,6 @@ using System.Web;
 using System.Web.Security;
 using System.Text;
 using System.Web.UI;
-using System.Web.UI.DataVisualization.Charting;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;

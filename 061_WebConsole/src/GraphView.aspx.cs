@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Web.UI.DataVisualization.Charting;
 using Caltetix.SystemMonitor;
 using Caltetix.SystemMonitor.Performance;
 using System.Collections.Specialized;

@@ -7,9 +7,6 @@ using WebConsole.Business;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 using ZenvoNor;
-using ZenvoNor.Model.Resource;
-using WebConsole.Session;
-using WebConsole.DataMapping;
 using Resources;
 using System;
 

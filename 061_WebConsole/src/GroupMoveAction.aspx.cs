@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using ZenvoNor;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Business;

@@ -14,16 +14,12 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using System.Web.Caching;
 using WebConsole.Business;
-using WebConsole.Web.Model;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Repository;
-using ZenvoNor.Interactive;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.DataAccess;
 using Spring.Objects.Factory;
 using Spring.Context;
-using WebConsole.Exceptions;
 using log4net;
 
 public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage

@@ -6,14 +6,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using log4net;
 using ZenvoNor;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
-using WebConsole.Main;
 using WebConsole.Serialize;
 using WebConsole.Web;
-using WebConsole.Web.UI;
 using WebConsole.Web.Util;
 
 public partial class Operating_Action_GroupPropertyTabForm_GeneralSettingAction : TALTANORPage

@@ -5,13 +5,10 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using log4net;
 using ZenvoNor;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 using WebConsole.Business;
-using WebConsole.Main;
 using WebConsole.Serialize;
 using WebConsole.Web;
-using WebConsole.Web.UI;
 using WebConsole.Web.Util;
 
 public partial class Operating_Action_GroupPropertyTabForm_HostProfileSettingAction : TALTANORPage

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using WebConsole.Web.Base;
 using ZenvoNor;
 using ZenvoNor.Model;
 using System.Collections;
 using WebConsole.Business;
 using WebConsole.Serialize;
-using WebConsole.Serialize.JsonSerializer;
 using WebConsole.Web.Util;
 
 public partial class Operating_Action_GroupSettingAction : TALTANORPage

@@ -5,7 +5,6 @@ using System.Web;
 
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
-using WebConsole.Serialize.JsonSerializer;
 using WebConsole.Business;
 using ZenvoNor;
 using ZenvoNor.Model;

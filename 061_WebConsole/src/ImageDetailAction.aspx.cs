@@ -14,9 +14,6 @@ using System. Text;
 
 using System. Collections. Specialized;
 
-using Caltetix. SystemProvisioning. ConfigurationServices;
-using Caltetix. SystemProvisioning. Model;
-using Caltetix. SystemProvisioning. DataAccess;
 
 using WebConsole. Web. Util;
 using WebConsole. Serialize;
@@ -24,6 +21,8 @@ using WebConsole. Business;
 using ZenvoNor;
 using WebConsole.Plugins;
 using Resources;
+using ZenvoNor.Model;
+using ZenvoNor.DataAccess;
 
 public partial class Virtual_Action_ImageDetailAction : TALTANORPage {    
     /// <summary>

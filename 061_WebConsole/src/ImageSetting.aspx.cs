@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Security.Authentication;
-using WebConsole.Service.Client;
 
 public partial class Virtual_ImageSetting : System.Web.UI.Page
 {

@@ -13,7 +13,6 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.DeploymentManager;
 using ZenvoNor.UniversalConnector;
 using log4net;
 

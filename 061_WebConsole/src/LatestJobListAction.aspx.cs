@@ -11,8 +11,7 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor.UniversalConnector;
-using WebConsole.Model;
-using WebConsole.Common.Extention;
+using ASP;
 
 public partial class Common_MainPage_Action_LatestJobListAction : TALTANORPage
 {

@@ -4,9 +4,6 @@ using System.Web.UI.WebControls;
 using WebConsole;
 using WebConsole.Business;
 using WebConsole.Serialize;
-using WebConsole.Serialize.JsonModel;
-using WebConsole.Serialize.JsonModel.Table;
-using WebConsole.Web.Login.Acegi;
 using WebConsole.Web.Util;
 using ZenvoNor.Model;
 

@@ -9,7 +9,8 @@ using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Common.Extention;
+using ASP;
+using ZenvoNor.UniversalConnector;
 
 public partial class Common_MainPage_Action_LatestLogListAction : TALTANORPage
 {

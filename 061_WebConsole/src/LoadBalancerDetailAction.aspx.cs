@@ -13,7 +13,6 @@ using ZenvoNor;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Web.Common.Util;
 using WebConsole.Web;
 
 public partial class Resource_Network_Action_LoadBalancerDetailAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState

@@ -11,8 +11,6 @@ using ZenvoNor;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Config;
-using WebConsole.Job;
 
 public partial class Operating_Action_GroupPropertyTabForm_LoadBalancerSettingAction : TALTANORPage
 {

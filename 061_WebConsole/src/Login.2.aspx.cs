@@ -10,6 +10,7 @@ using System.Web.UI.WebControls.WebParts;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using log4net;
+using ASP;
 
 public partial class _Login : TALTANORPage
 {

@@ -18,7 +18,6 @@ using Spring.Objects.Factory;
 using Spring.Context;
 using System.Collections;
 using System.Web.Security;
-using ZenvoNor.Common;
 
 public partial class Common_MainPage_Action_Login : TALTANORPage
 {

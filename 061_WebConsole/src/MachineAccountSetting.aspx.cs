@@ -9,7 +9,6 @@ using ZenvoNor.Model;
 using ZenvoNor;
 using WebConsole.Business;
 using WebConsole.Web.Util;
-using WebConsole.UserFaces.UiStyle;
 
 public partial class Resource_Machine_MachineAccountSetting : TALTANORPage
 {

@@ -6,7 +6,6 @@ using WebConsole.Serialize;
 using System.Collections;
 using System.Collections.Generic;
 using System.Web.UI.WebControls;
-using WebConsole.Serialize.Json;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;

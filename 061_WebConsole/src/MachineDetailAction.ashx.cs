@@ -7,11 +7,9 @@ using System.Reflection;
 using WebConsole.Web.Util;
 using log4net;
 using WebConsole.Business;
-using WebConsole.Authentication;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 using ZenvoNor;
-using WebConsole.Serialize.JScript;
 using ZenvoNor.DataAccess;
 
 /// <summary>

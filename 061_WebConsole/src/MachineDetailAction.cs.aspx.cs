@@ -10,11 +10,9 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using WebConsole.Business;
 using WebConsole.Web;
-using WebConsole.Serialize.JsonSerializer;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Management;
 using ZenvoNor.DataAccess;
 
 /// <summary>

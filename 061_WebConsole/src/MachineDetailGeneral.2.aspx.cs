@@ -10,10 +10,6 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using ZenvoNor;
 using ZenvoNor.Model;
-using WebConsole.Authentication;
-using WebConsole.Serialize.JsonAPI;
-using WebConsole.Serialize.JsonAPI.MachineIF;
-using WebConsole.Serialize.JsonAPI.GroupIF;
 using ZenvoNor.DataAccess;
 using Resources;
 

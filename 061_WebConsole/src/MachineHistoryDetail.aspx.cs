@@ -2,7 +2,6 @@ using System;
 using System.Web.Profile;
 using System.Web.UI.HtmlControls;
 using log4net;
-using WebConsole.Main;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 

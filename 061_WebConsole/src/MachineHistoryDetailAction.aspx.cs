@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
-using WebConsole.Serialize.JsonSerializer;
 using WebConsole.Business;
 using ZenvoNor.Model;
 using ZenvoNor;

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 
 using log4net;
-using WebConsole.Main;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 

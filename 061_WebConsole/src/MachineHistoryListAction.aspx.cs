@@ -10,22 +10,11 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using WebConsole.Serialize;
 using ZenvoNor.Model;
-using ZenvoNor.ServerDefinition;
 using WebConsole.Business;
-using WebConsole.Web.Profiles;
-using WebConsole.Exceptions.Management;
-using WebConsole.Exceptions.Common;
-using WebConsole.Exceptions.Authority;
-using WebConsole.Business.ViewModels;
-using WebConsole.Exceptions.Network;
 using System.ServiceModel;
-using WebConsole.Web.Service;
 using Resources;
-using WebConsole.Exceptions.Record;
 using WebConsole.Web.Util;
-using Caltetix.StorageManager;
 using ZenvoNor;
-using ZenvoNor.Authority;
 
 public partial class Operating_Action_GroupTabAction_MachineHistoryListAction : TALTANORPage
 {

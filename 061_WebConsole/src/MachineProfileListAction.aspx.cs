@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using WebConsole.Business;
 using WebConsole.Serialize;
-using WebConsole.Serialize.Json;
 using WebConsole.Web.Util;
 using Res = Resources.Messages;
 using ResImage = Resources.Images;

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using WebConsole.Serialize;
-using WebConsole.UniversalConnector;
 using WebConsole.Web.Util;
 using System.Web.Services;
     using ZenvoNor.UniversalConnector;

@@ -10,7 +10,6 @@ using System.Web.Profile;
 using System.Web.SessionState;
 using WebConsole.Business;
 using WebConsole.Serialize;
-using WebConsole.Serialize.Json;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 

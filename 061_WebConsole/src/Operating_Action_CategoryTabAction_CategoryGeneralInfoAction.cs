@@ -5,16 +5,12 @@ using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Util;
 
 using WebConsole.Serialize;
 using WebConsole.Business;
 using WebConsole.Web.Util;
 using log4net;
 
-using ZenvoNor.Common;
-using ZenvoNor.Common.Model.Entity;
-using ZenvoNor.Common.Model;
 
 /// <summary>
 /// 组页面中的基本信息tab类。

@@ -4,15 +4,11 @@ using System.Collections;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Util;
 
 using WebConsole.Serialize;
 using WebConsole.Business;
 using WebConsole.Web.Util;
 
-using ZenvoNor.Common;
-using ZenvoNor.Common.Model.Entity;
-using ZenvoNor.Common.Model;
 
 public partial class Operating_Action_CategoryTabAction_CategoryIntegratedTopologyAction : TALTANORPage
 {

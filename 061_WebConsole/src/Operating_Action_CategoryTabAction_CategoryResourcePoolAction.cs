@@ -4,7 +4,6 @@ using System.Collections;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.Util;
 using ZenvoNor.DataAccess;
 
 using WebConsole.Serialize;

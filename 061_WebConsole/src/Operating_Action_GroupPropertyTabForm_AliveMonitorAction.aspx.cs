@@ -8,8 +8,6 @@ using WebConsole.Business;
 using WebConsole.Web.Util;
 using System.Collections;
 using log4net;
-using WebConsole.Logging;
-using ZenvoNor.Common;
 
 
 public partial class Operating_Action_GroupPropertyTabForm_AliveMonitorAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState

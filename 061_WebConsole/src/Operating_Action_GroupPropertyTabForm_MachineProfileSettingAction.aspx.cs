@@ -10,7 +10,6 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Web.Util;
-using WebConsole.Common;
 
 
 public partial class Operating_Action_GroupPropertyTabForm_MachineProfileSettingAction : TALTANORPage, IRequiresSessionState

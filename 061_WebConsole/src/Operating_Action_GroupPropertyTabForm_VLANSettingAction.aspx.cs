@@ -8,7 +8,6 @@ using WebConsole.Serialize;
 using System.Collections;
 using WebConsole.Business;
 using log4net;
-using WebConsole.Logging;
 using System.Collections.Generic;
 
 

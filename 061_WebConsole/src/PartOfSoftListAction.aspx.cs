@@ -14,7 +14,7 @@ using WebConsole.Plugins;
 using WebConsole.Perspective.Common;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Perspective.Resource;
-using ZenvoNor.Web.UI.Utility;
+using Scenario = ZenvoNor.Model.Scenario;
 /// <summary>
 /// 说    明：资源 - 软件画面后台处理类
 /// </summary>

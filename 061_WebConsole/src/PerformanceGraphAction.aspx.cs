@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Web;
-using ZenvoNor.ExceptionHandling;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Business;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using log4net;
 
-using WebConsole.Main;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 
 using WebConsole.Web.Util;
 using Resources;
-using WebConsole.Resource;
 using WebConsole.Perspective.Resource;
 using WebConsole.Business;
 using ZenvoNor;
@@ -17,7 +16,6 @@ using ZenvoNor.Model;
 using WebConsole.Serialize;
 using WebConsole.Serialize.TagCloud;
 using WebConsole.Web.Util;
-using WebConsole.Web.Enums;
 
 using log4net;
 

@@ -7,20 +7,12 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using System.Data.SqlClient;
-using ZenvoNor.WebClient;
 using ZenvoNor.UniversalConnector;
 using WebConsole;
 using WebConsole.Business;
-using ZenvoNor.WebCompoment;
-using ZenvoNor.UniversalConnector.Context;
 using log4net;
-using ZenvoNor.Model.Common;
 using System.IO.Compression;
-using ZenvoNor.UniversalConnector.MimeHeader;
-using ZenvoNor.UniversalConnector.Util;
 using ZenvoNor.Model;
-using WebUI;
-using WebUI.Resource.CustomObject.ActionAndModel;
 
 public partial class Portal_PortalMainPage : TALTANORPage, System.Web.SessionState.IRequiresSessionState
 {

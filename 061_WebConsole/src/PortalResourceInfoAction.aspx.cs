@@ -9,15 +9,11 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
-using WebConsole.Web.Xsl;
 using System.Xml.Xsl;
 using ZenvoNor.Model;
-using Consts = ZenvoNor.Property.Currency;
 using ZenvoNor;
 using System.Collections.Generic;
 using WebConsole.Business;
-using ZenvoNor.JobHistoryUtility;
-using WebConsole.Task.TaskManager;
 using log4net;
 
 public partial class Portal_Action_PortalMainPageTabAction_PortalResourceInfoAction : TALTANORPage

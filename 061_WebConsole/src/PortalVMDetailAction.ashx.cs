@@ -5,14 +5,11 @@ using System.Net;
 using System.Web;
 using System.Web.SessionState;
 using WebConsole.Serialize;
-using WebConsole.Web.Business;
-using WebConsole.Serialize.Json;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web.Util;
 using WebConsole.Business;
-using ZenvoNor.Service;
 
 public class Portal_Action_PortalVMDetailAction : TALTANORPage, IRequiresSessionState
 {

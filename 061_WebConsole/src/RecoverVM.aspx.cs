@@ -9,11 +9,7 @@ using WebConsole.Web.Util;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
-using WebConsole.Web.Xsl;
 using System.Xml.Xsl;
-using WebConsole.Business.ServiceManager;
-using ZenvoNor.Exceptions;
-using WebConsole.Task.TaskManager;
 using System.Web;
 
 using ZenvoNor;

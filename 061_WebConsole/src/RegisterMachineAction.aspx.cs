@@ -2,15 +2,12 @@ using System;
 using log4net;
 using System.Web;
 using WebConsole.Serialize;
-using WebConsole.Serialize.Json;
 using WebConsole.Web.Util;
 using System.Collections;
 using WebConsole.Business;
 using ZenvoNor;
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using ZenvoNor.Common.UnifiedLog;
-using ZenvoNor.Exceptions;
 using ZenvoNor.DataAccess;
 
 public partial class Resource_Machine_Action_RegisterMachineAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState {

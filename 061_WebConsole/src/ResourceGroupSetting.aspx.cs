@@ -6,7 +6,6 @@ using WebConsole.Web.Util;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
 using WebConsole.Serialize;
-using ZenvoNor.Resource;
 
 public partial class Resource_Machine_ResourceGroupSetting : TALTANORPage
 {

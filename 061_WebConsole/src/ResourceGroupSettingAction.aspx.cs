@@ -10,8 +10,6 @@ using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 using WebConsole.Perspective.Resource;
-using WebConsole.Perspective.Resource.Util;
-using WebConsole.Web.CommonControl;
 
 
 public partial class Resource_Machine_Action_ResourceGroupSettingAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState

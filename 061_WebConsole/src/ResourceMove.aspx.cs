@@ -8,7 +8,6 @@ using log4net;
 using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Web.Util;
-using WebConsole.UserFaces.UiStyle;
 
 public partial class Resource_Machine_ResourceMove : TALTANORPage
 {

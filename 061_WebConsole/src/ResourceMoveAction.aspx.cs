@@ -1,8 +1,6 @@
 using log4net;
 using ZenvoNor;
-using ZenvoNor.Common.UnifiedLog;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Exceptions;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using System;

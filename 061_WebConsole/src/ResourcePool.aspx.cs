@@ -3,7 +3,6 @@ using System.Web.UI;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Main;
 using ZenvoNor;
 using ZenvoNor.Model;
 using WebConsole.Web;

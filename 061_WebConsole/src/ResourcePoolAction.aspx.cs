@@ -9,6 +9,7 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Business;
 using Resources;
+using ResourcePool = ZenvoNor.Model.ResourcePool;
 
 
 public partial class Operating_Action_GroupTabAction_ResourcePoolAction : TALTANORPage

@@ -7,16 +7,12 @@ using log4net;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Util;
 
 using WebConsole.Serialize;
 using WebConsole.Business;
 using WebConsole.Web.Util;
 using System.Collections;
 
-using ZenvoNor.Common;
-using ZenvoNor.Common.Model.Entity;
-using ZenvoNor.Common.Model;
 
 /// <summary>
 /// 资源管理处理类。

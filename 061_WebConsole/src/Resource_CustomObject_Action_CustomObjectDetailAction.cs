@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Web;
 using WebConsole.Serialize;
-using WebConsole.UniversalConnector;
 using WebConsole.Business;
 using WebConsole.Web.Util;
 using System.Web.Services;

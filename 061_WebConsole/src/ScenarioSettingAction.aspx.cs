@@ -1,18 +1,12 @@
 using System;
 using System.Collections;
-using WebConsole.Web.Control;
 using WebConsole.Serialize;
-using WebConsole.Serialize.JsonConverters;
 using WebConsole.Business;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using WebConsole.Web.Util;
-using WebConsole.Exceptions;
-using WebConsole.Web.Events;
 using System.Web;
-using WebConsole.Web.PortalObjects;
 using ZenvoNor;
-using WebConsole.Web.Exceptions;
 using log4net;
 
 public partial class Resource_Software_Action_ScenarioSettingAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState

@@ -2,7 +2,6 @@ using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using WebConsole.Service.Client;
 using System.Security.Authentication;
 using System.Web.Script.Serialization;
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using WebConsole.Business;
-using WebConsole.Data;
-using WebConsole.Data.DAO;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 

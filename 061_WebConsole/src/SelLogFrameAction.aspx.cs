@@ -12,8 +12,6 @@ using ZenvoNor;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Config;
-using WebConsole.Job;
 
 
 public partial class Resource_Machine_IpmiInformation_Action_SelLogFrameAction :

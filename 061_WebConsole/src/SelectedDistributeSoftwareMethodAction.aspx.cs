@@ -11,12 +11,9 @@ using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Web.Serialize;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.Dashboard;
 using WebConsole.Web;
-using Globalization;
 
 public partial class Operating_Action_SelectedDistributeSoftwareMethodAction : TALTANORPage
 {

@@ -10,7 +10,6 @@ using ZenvoNor.UniversalConnector;
 using ZenvoNor;
 using ZenvoNor.Model;
 using WebConsole.Business;
-using ZenvoNor.Model.State;
 using WebConsole.Web.Util;
 using log4net;
 

@@ -14,7 +14,6 @@ using WebConsole.Serialize;
 using ZenvoNor;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Model;
-using ZenvoNor.DeploymentManager;
 using log4net;
 
 public partial class Monitor_Action_ManagementServerGroupAction : TALTANORPage

@@ -17,8 +17,6 @@ using Resources;
 using log4net;
 using System.Security.Principal;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.Authentication;
-using WebConsole.Web.JS;
 
 public partial class Operating_Action_SetPrivilegeAction : TALTANORPage
 {

@@ -1,13 +1,10 @@
 using System;
-using ZenvoNor.Presentation;
 using WebConsole.Web.Util;
 using System.Collections;
-using WebConsole.Configuration;
 using WebConsole.Business;
 using System.Web.UI.WebControls;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
-using ZenvoNor.Common.Model;
 
 public partial class Virtual_Action_SnapshotSettingAction : TALTANORPage
 {

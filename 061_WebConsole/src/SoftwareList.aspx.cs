@@ -1,11 +1,9 @@
 using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using System.Json;
 using System.Security.Authentication;
 using System.Web.Script.Serialization;
 
-using WebConsole.Service.Client;
 
 public partial class Resource_Software_SoftwareList : TALTANORPage
 {

@@ -8,7 +8,6 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Web.Util;
-using ZenvoNor.Web.UI.Utility;
 
 /// <summary>
 /// 说    明：資源ーソフトウェアクライアント領域ー資源一覧画面バックグラウンド処理クラス

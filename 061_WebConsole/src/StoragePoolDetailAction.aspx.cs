@@ -16,7 +16,6 @@ using WebConsole.Serialize;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Exceptions;
 
 public partial class Resource_Storage_Action_StoragePoolDetailAction : TALTANORPage
 {

@@ -1,15 +1,12 @@
 using System;
 using System.Collections;
 using ZenvoNor;
-using ZenvoNor.Exceptions;
 using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor.UniversalConnector;
-using WebConsole.Web.Controls;
 using log4net;
-using WebConsole.Serialize.ModelSerializer;
 using System.Collections.Generic;
 using WebConsole.Web;
 public partial class Resource_Network_Action_SwitchDetailAction : TALTANORPage

@@ -8,8 +8,6 @@ using log4net;
 using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Web.Util;
-using WebConsole.UserFaces.UiStyle;
-using WebConsole.UserFaces;
 
 public partial class Resource_SystemResourceRoot : TALTANORPage
 {

@@ -10,7 +10,6 @@ using WebConsole.Business;
 using WebConsole.Perspective.Resource;
 using System.Collections.Generic;
 using WebConsole.Web.Util;
-using WebConsole.Web.Enums;
 using Resources;
 using ZenvoNor;
 using ZenvoNor.DataAccess;

@@ -5,6 +5,7 @@ using System.Web.Profile;
 using log4net;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using ASP;
 
 public partial class Common_TableAction_TableMultiPageAction : TALTANORPage
 {

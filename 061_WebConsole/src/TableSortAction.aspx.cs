@@ -6,6 +6,7 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Business;
 using log4net;
+using ASP;
 
 public partial class Common_TableAction_TableSortAction : TALTANORPage
 {

@@ -14,7 +14,6 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.TempFile;
 using System.Collections.Generic;
 using log4net;
 

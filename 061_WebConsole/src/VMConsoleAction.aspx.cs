@@ -8,15 +8,12 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 
-using ZenvoNor.ConfigurationServices;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 
-using WebConsole.Control;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using WebConsole.Business;
-using WebConsole.Web.Resources;
 using WebConsole.Plugins;
 using log4net;
 

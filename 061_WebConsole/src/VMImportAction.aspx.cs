@@ -11,6 +11,7 @@ using ZenvoNor;
 using Resources;
 using System.Collections.Generic;
 using log4net;
+using ASP;
 
 public partial class Virtual_Action_VMImportAction: TALTANORPage, IRequiresSessionState
 {

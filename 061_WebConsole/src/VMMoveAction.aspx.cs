@@ -5,7 +5,6 @@ using System.Web.Profile;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Web.Util.File;
 using ZenvoNor;
 using ZenvoNor.Model;
 using Resources;

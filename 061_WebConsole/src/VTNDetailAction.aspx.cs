@@ -10,6 +10,7 @@ using WebConsole.Business;
 using WebConsole.Web.Util;
 using ZenvoNor.Model;
 using ZenvoNor;
+using ASP;
 
 public partial class Resource_Network_Action_VTNDetailAction : TALTANORPage
 {

@@ -13,7 +13,6 @@ using ZenvoNor.DataAccess;
 
 using WebConsole.Business;
 using WebConsole.Serialize;
-using WebConsole.Serialize.Json;
 using ZenvoNor;
 using WebConsole.Web.Util;
 

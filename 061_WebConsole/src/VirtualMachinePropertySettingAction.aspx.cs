@@ -16,9 +16,9 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Web.Profile;
 using ZenvoNor.DataAccess;
-using WebConsole.Web.Util.Validation;
 using log4net;
 using Resources;
+using Scenario = ZenvoNor.Model.Scenario;
 
 
 public partial class Resource_Machine_MachinePropertySettingAction : TALTANORPage

@@ -6,23 +6,18 @@ using System.Linq;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.Services;
-using WebConsole.DBAccess;
-using WebConsole.Web.Ajax;
 using System.Web.Profile;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using WebConsole.Web.Processors;
 using WebConsole.Serialize;
 using ZenvoNor;
-using ZenvoNor.UiModel;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 
 using WebConsole.Web.Util;
 using WebConsole.Business;
-using ZenvoNor.Common.Utils;
 using Resources;
 
 using log4net;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Web;
 
 using WebConsole.Serialize;
-using Caltetix.NebulaNE.Model;
 using WebConsole.Business;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;

@@ -1,10 +1,7 @@
 using System;
 using ZenvoNor;
-using ZenvoNor.Job;
 using ZenvoNor.Model;
-using ZenvoNor.Virtualization.Model;
 using WebConsole.Business;
-using WebConsole.Business.Kernel;
 using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;

@@ -6,9 +6,7 @@ using System.Web.SessionState;
 using WebConsole.Web.Util;
 using WebConsole.Web;
 using WebConsole.Perspective.Resource;
-using WebConsole.Web.CommonControl;
 using WebConsole.Perspective.Common;
-using WebConsole.Web.Virtual;
 
 
 

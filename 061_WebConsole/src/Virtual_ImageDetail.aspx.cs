@@ -1,15 +1,12 @@
 using System;
 using ZenvoNor.Model;
-using ZenvoNor.Rest.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
-using ZenvoNor.Virtualization.Model;
 using ZenvoNor;
 
 
-using WebConsole.Web.Virtual.Common;
 using WebConsole.Perspective.Common;
 using WebConsole.Perspective.Resource;
 

@@ -1,10 +1,8 @@
 using ZenvoNor;
-using ZenvoNor.Job;
 using ZenvoNor.Model;
 using Spring.Context;
 using Spring.Context.Support;
 using System;
-using ZenvoNor.Snapshot;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;

@@ -2,7 +2,6 @@ using System;
 using System.ServiceModel;
 using System.Web;
 using WebConsole.Business;
-using WebConsole.Business.Services;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 using ZenvoNor.Model;
@@ -10,7 +9,6 @@ using ZenvoNor;
 
 
 using WebConsole.Perspective.Resource;
-using WebConsole.Web.Virtual.Common;
 
 public partial class Virtual_VMConsole : TALTANORPage,System.Web.SessionState.IRequiresSessionState
 {

@@ -7,14 +7,9 @@ using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
-using WebConsole.Web.CommonControl;
 using WebConsole.Web.Util;
 using WebConsole.Perspective.Common;
-using ZenvoNor.Virtualization.Model;
 using ZenvoNor;
-using ZenvoNor.Common;
-using ZenvoNor.Virtualization;
-using WebConsole.Web.Virtual.Common;
 using WebConsole.Perspective.Resource;
 
 

@@ -1,13 +1,9 @@
 using System;
-using ZenvoNor.Job;
 using ZenvoNor.Model;
-using ZenvoNor.Rest.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
-using ZenvoNor.Virtualization.Kernel;
-using ZenvoNor.Virtualization.Model;
 using ZenvoNor;
 
 

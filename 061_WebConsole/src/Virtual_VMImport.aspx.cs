@@ -8,8 +8,6 @@ using WebConsole.Web;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Perspective.Common;
-using ZenvoNor.Virtualization;
-using ZenvoNor.Virtualization.Model;
 using ZenvoNor.Model;
 using ZenvoNor;
 

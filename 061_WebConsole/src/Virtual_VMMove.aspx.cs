@@ -4,7 +4,6 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
-using ZenvoNor.Virtualization.Model;
 using ZenvoNor;
 using WebConsole.Perspective.Resource;
 using WebConsole.Perspective.Common;

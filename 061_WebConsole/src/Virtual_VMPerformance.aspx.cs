@@ -7,11 +7,8 @@ using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
-using WebConsole.Web.CommonControl;
 using WebConsole.Web.Util;
 using WebConsole.Perspective.Common;
-using ZenvoNor.Virtualization.Model;
-using ZenvoNor.Virtualization;
 
 public partial class Virtual_VMPerformance : TALTANORPage, System.Web.SessionState.IRequiresSessionState
 {

@@ -6,7 +6,6 @@ using System.Web.SessionState;
 using WebConsole.Web.Util;
 using WebConsole.Web;
 using ZenvoNor.Model;
-using WebConsole.Web.Virtual.Common;
 
 public partial class Virtual_VMServerEdit : TALTANORPage,IRequiresSessionState
 {

@@ -4,14 +4,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.SessionState;
 using ZenvoNor.Model;
-using ZenvoNor.Virtualization;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
-using WebConsole.Web.CommonControl;
 using WebConsole.Web.Util;
 using WebConsole.Perspective.Common;
-using ZenvoNor.Virtualization.Model;
 using WebConsole.Perspective.Resource;
 
 public partial class VirtualSummary : TALTANORPage, System.Web.SessionState.IRequiresSessionState

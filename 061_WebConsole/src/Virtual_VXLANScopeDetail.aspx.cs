@@ -7,15 +7,8 @@ using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web;
-using WebConsole.Web.CommonControl;
 using WebConsole.Web.Util;
 using WebConsole.Perspective.Common;
-using WebConsole.Business.Kernel;
-using ZenvoNor.Network.Virtualization;
-using WebConsole.Web.Network.Virtual;
-using ZenvoNor.Network.Common;
-using ZenvoNor.Network.Virtualization.Model;
-using WebConsole.Web.Network.Common;
 
 public partial class Virtual_VXLANScopeDetail : System.Web.UI.Page,IRequiresSessionState
 {

@@ -9,6 +9,8 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using WebConsole.Business;
 using ZenvoNor.Model;
+using ASP;
+using ZenvoNor;
 
 public partial class Resource_Network_Action_VlanDetailAction : TALTANORPage
 {

@@ -5,6 +5,7 @@ using System.IO;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
+using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 
 namespace WebConsole.Business
 {

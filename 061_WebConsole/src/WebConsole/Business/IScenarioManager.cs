@@ -1,3 +1,4 @@
+using Scenario = ZenvoNor.Model.Scenario;
 namespace WebConsole.Business
 {
     using System;

@@ -2,14 +2,12 @@ using System;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using WSMetaData = ZenvoNor.DataAccess.Metadata;
-using WSMetaView = ZenvoNor.DataAccess.View;
 using ZenvoNor.UniversalConnector;
 using System.Collections.Generic;
-using WSVMManager = ZenvoNor.VMManager;
 using Spring;
 using Spring.Context;
 using WebConsole.Web.Util;
+using Scenario = ZenvoNor.Model.Scenario;
  
 namespace WebConsole.Business
 {

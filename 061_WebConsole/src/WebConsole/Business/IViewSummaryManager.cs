@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
-using StateMaster = ZenvoNor.DataAccess.StateMaster;
 
 namespace WebConsole.Business
 {

@@ -6,6 +6,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web.Util;
+using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 
 namespace WebConsole.Business {
     /// <summary>

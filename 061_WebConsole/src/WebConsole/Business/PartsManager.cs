@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using NUAPIModel = ZenvoNor.UniversalConnector.Model;
 using ZenvoNor;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web;

@@ -7,6 +7,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
+using Scenario = ZenvoNor.Model.Scenario;
 
 namespace WebConsole.Business {
     /// <summary>

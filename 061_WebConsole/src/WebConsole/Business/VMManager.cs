@@ -6,6 +6,7 @@ using ZenvoNor.UniversalConnector;
 using WebConsole.Web.Util;
 using System.ServiceModel;
 using ZenvoNor.DataAccess;
+using Scenario = ZenvoNor.Model.Scenario;
 
 namespace WebConsole.Business
 {

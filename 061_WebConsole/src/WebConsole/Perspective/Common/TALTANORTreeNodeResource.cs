@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
 using WebConsole.Plugins;
-using NUAPIModel = ZenvoNor.UniversalConnector.Model;
 namespace WebConsole.Perspective.Common
 {
     /// <summary>

@@ -11,6 +11,8 @@ using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using System.Web;
+using Scenario = ZenvoNor.Model.Scenario;
+using ResourcePool = ZenvoNor.Model.ResourcePool;
 
 namespace WebConsole.Web.Util
 {

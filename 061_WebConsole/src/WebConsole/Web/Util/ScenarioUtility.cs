@@ -14,6 +14,7 @@ using WebConsole.Serialize;
 using WebConsole.Web;
 using Resources;
 using Message = Resources.Messages;
+using Scenario = ZenvoNor.Model.Scenario;
 namespace WebConsole.Web.Util
 {
     public class ScenarioUtility
