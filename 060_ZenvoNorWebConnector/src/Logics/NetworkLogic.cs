@@ -34,7 +34,6 @@ using PortGroupDetails2_v20140410 = ZenvoNor.WebConnector.Models.Common.v2014041
 using UpdateOrCreateLogicalNetwork_v20140410 =
     ZenvoNor.WebConnector.Models.Requests.v20140410.UpdateOrCreateLogicalNetwork;
 using IPAddressPool_v20131013 = ZenvoNor.WebConnector.Models.Common.v20131013.IPAddressPool;
-using IPAddressPools_v20121020 = ZenvoNor.WebConnector.Models.Common.v20121020.IPAddressPools;
 using IPAddressPools_v20131013 = ZenvoNor.WebConnector.Models.Common.v20131013.IPAddressPools;
 using IPAddressRange_v20121020 = ZenvoNor.WebConnector.Models.Common.v20121020.IPAddressRange;
 using IPAddressRanges_v20121020 = ZenvoNor.WebConnector.Models.Common.v20121020.IPAddressRanges;

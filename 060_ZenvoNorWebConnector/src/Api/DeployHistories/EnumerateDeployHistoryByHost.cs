@@ -33,7 +33,7 @@ namespace ZenvoNor.WebConnector.Api.DeployHistories
         /// An empty Host lists histories for all hosts; otherwise only that host's, both filtered
         /// by software and deployment manager.
         /// </summary>
-        internal DeployHistories EnumerateDeployHistory()
+        internal Models.Responses.v20140410.DeployHistories EnumerateDeployHistory()
         {
             var softwareLogic = LogicFactory.Get<ISoftwareLogic>();
             // The scenario type is None and the manager type is fixed to DpmWinLinux for both

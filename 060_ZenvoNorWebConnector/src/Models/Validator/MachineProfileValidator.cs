@@ -2,6 +2,7 @@ using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Common.v20131013;
 using ZenvoNor.WebConnector.Models.Common.v20140410;
+using MachineProfile = ZenvoNor.WebConnector.Models.Common.v20140410.MachineProfile;
 
 namespace ZenvoNor.WebConnector.Models.Validator {
     /// <summary>

@@ -2,6 +2,7 @@ using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Common.v20110902;
 using ZenvoNor.WebConnector.Models.Common.v20131013;
+using IPAddressDefinition = ZenvoNor.WebConnector.Models.Common.v20131013.IPAddressDefinition;
 using System;
 using System.Collections.Generic;
 using System.Linq;

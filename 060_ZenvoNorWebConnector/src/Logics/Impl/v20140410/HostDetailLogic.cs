@@ -9,7 +9,6 @@ using HostDesignator = ZenvoNor.WebConnector.Models.Common.v20131013.HostDesigna
 using HostDetail = ZenvoNor.WebConnector.Models.Responses.v20140410.HostDetail;
 using HostDetailBase = ZenvoNor.WebConnector.Models.Responses.v20110902.HostDetailBase;
 using MachineProfile = ZenvoNor.Model.MachineProfile;
-using NetworkProfiles = ZenvoNor.WebConnector.Models.Common.v20140410.NetworkProfiles;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20140410
 {

@@ -8,7 +8,6 @@ using ZenvoNor.WebConnector.Models.Responses.v20140410;
 using HostSystemDetail = ZenvoNor.WebConnector.Models.Responses.v20140410.HostSystemDetail;
 using HostSystemDetailBase = ZenvoNor.WebConnector.Models.Responses.v20121020.HostSystemDetailBase;
 using MachineProfile = ZenvoNor.Model.MachineProfile;
-using NetworkProfiles = ZenvoNor.WebConnector.Models.Common.v20140410.NetworkProfiles;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20140410
 {

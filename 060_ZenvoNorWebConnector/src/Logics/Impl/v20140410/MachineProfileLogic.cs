@@ -14,7 +14,6 @@ using ZenvoNor.WebConnector.Models.Responses.v20121020;
 using CustomProperties = ZenvoNor.WebConnector.Models.Common.v20140410.CustomProperties;
 using CustomProperty = ZenvoNor.WebConnector.Models.Common.v20140410.CustomProperty;
 using DiskProfile = ZenvoNor.WebConnector.Models.Common.v20131013.DiskProfile;
-using HostNetworkAdapterDetail = ZenvoNor.WebConnector.Models.Common.v20131013.HostNetworkAdapterDetail;
 using MachineProfile = ZenvoNor.WebConnector.Models.Common.v20140410.MachineProfile;
 using MachineProfileBase = ZenvoNor.WebConnector.Models.Common.v20110902.MachineProfileBase;
 

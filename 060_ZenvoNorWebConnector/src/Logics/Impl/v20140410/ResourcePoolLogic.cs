@@ -5,9 +5,7 @@ using ZenvoNor.WebConnector.Logics.Impl.v20121020;
 using ZenvoNor.WebConnector.Logics.Impl.v20130406;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Models.Responses.v20110902;
-using ResourcePoolDetail = ZenvoNor.WebConnector.Models.Responses.v20140410.ResourcePoolDetail;
 using PortGroupDetail2 = ZenvoNor.WebConnector.Models.Common.v20140410.PortGroupDetail2;
-using PortGroupDetail2s = ZenvoNor.WebConnector.Models.Common.v20140410.PortGroupDetail2s;
 using ResourcePoolCompound = ZenvoNor.WebConnector.Models.Responses.v20140410.ResourcePoolCompound;
 using v20140410 = ZenvoNor.WebConnector.Models.Responses.v20140410;
 

@@ -1,9 +1,11 @@
-namespace ZenvoNor.WebConnector.Models.Base.v20121020
+namespace ZenvoNor.WebConnector.Models.Common.v20121020
 {
     using System.CodeDom.Compiler;
     using System.Diagnostics;
     using System.Runtime.Serialization;
 
+#if DUPLICATE_LUNDetail
+    // duplicate of 060_ZenvoNorWebConnector/src/Models/Common/v20121020/PostSnapshot.cs
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DebuggerStepThroughAttribute()]
     [DataContractAttribute(Name="LUNDetail", Namespace="ZenvoNor.WebConnector.Models.Base.v20121020")]
@@ -112,10 +114,11 @@ namespace ZenvoNor.WebConnector.Models.Base.v20121020
             }
         }
     }
+#endif
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DebuggerStepThroughAttribute()]
-    [DataContractAttribute(Name="LUNDetail2", Namespace="ZenvoNor.WebConnector.Models.Base.v20121020")]
+    [DataContractAttribute(Name="LUNDetail2", Namespace="ZenvoNor.WebConnector.Models.Common.v20121020")]
 
     public class LUNDetail2 : LUNDetail
     {
@@ -137,8 +140,8 @@ namespace ZenvoNor.WebConnector.Models.Base.v20121020
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DebuggerStepThroughAttribute()]
-    [CollectionDataContractAttribute(Name="LUNs2", Namespace="ZenvoNor.WebConnector.Models.Base.v20121020", ItemName="LUN")]
-    public class LUNs2 : System.Collections.Generic.List<LUNDetail2> {
+    [CollectionDataContractAttribute(Name="LUNDetails2", Namespace="ZenvoNor.WebConnector.Models.Common.v20121020", ItemName="LUN")]
+    public class LUNDetails2 : System.Collections.Generic.List<LUNDetail2> {
 
     }
 }

@@ -1,6 +1,8 @@
 using System.Runtime.Serialization;
 using ZenvoNor.WebConnector.Models.Base;
 
+#if DUPLICATE_CreateHostBase
+// duplicate of 060_ZenvoNorWebConnector/src/Models/Requests/v20110902/PostSnapshot.cs
 namespace ZenvoNor.WebConnector.Models.Requests.Jobs
 {
     /// <summary>
@@ -96,7 +98,10 @@ namespace ZenvoNor.WebConnector.Models.Requests.Jobs
         }
     }
 }
+#endif
 
+#if DUPLICATE_CreateHost
+// duplicate of 060_ZenvoNorWebConnector/src/Models/Requests/v20110902/PostSnapshot.cs
 namespace ZenvoNor.WebConnector.Models.Requests.Jobs
 {
     /// <summary>
@@ -157,13 +162,14 @@ namespace ZenvoNor.WebConnector.Models.Requests.Jobs
         }
     }
 }
+#endif
 
-namespace ZenvoNor.WebConnector.Models.Requests.Jobs
+namespace ZenvoNor.WebConnector.Models.Requests.v20110902
 {
     /// <summary>
     /// Job実行要求データ構造(Snapshot作成)
     /// </summary>
-    [System.Runtime.Serialization.DataContractAttribute(Name = "CreateSnapshot", Namespace = "ZenvoNor.WebConnector.Models.Requests.Jobs")]
+    [System.Runtime.Serialization.DataContractAttribute(Name = "CreateSnapshot", Namespace = "ZenvoNor.WebConnector.Models.Requests.v20110902")]
     [System.CodeDom.Compiler.GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class CreateSnapshot : object, System.Runtime.Serialization.IExtensibleDataObject
@@ -217,12 +223,12 @@ namespace ZenvoNor.WebConnector.Models.Requests.Jobs
     }
 }
 
-namespace ZenvoNor.WebConnector.Models.Requests.Jobs
+namespace ZenvoNor.WebConnector.Models.Requests.v20110902
 {
     /// <summary>
     /// Job実行要求データ構造(Host削除)
     /// </summary>
-    [System.Runtime.Serialization.DataContractAttribute(Name = "DeleteHost", Namespace = "ZenvoNor.WebConnector.Models.Requests.Jobs")]
+    [System.Runtime.Serialization.DataContractAttribute(Name = "DeleteHost", Namespace = "ZenvoNor.WebConnector.Models.Requests.v20110902")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
     public partial class DeleteHost : object, System.Runtime.Serialization.IExtensibleDataObject
@@ -276,6 +282,8 @@ namespace ZenvoNor.WebConnector.Models.Requests.Jobs
     }
 }
 
+#if DUPLICATE_DeleteSnapshot
+// duplicate of 060_ZenvoNorWebConnector/src/Models/Requests/v20110902/DeleteSnapshot.cs
 namespace ZenvoNor.WebConnector.Models.Requests.Jobs
 {
     /// <summary>
@@ -350,17 +358,18 @@ namespace ZenvoNor.WebConnector.Models.Requests.Jobs
         }
     }
 }
+#endif
 
-namespace ZenvoNor.WebConnector.Models.Requests.Jobs
+namespace ZenvoNor.WebConnector.Models.Requests.v20110902
 {
     /// <summary>
     /// Job実行要求データ構造(Host構成変更)のベース型
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
-    [System.Runtime.Serialization.KnownType(typeof(ZenvoNor.WebConnector.Models.Requests.Jobs.ReconfigureHost))]
+    [System.Runtime.Serialization.KnownType(typeof(ZenvoNor.WebConnector.Models.Requests.v20110902.ReconfigureHost))]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.Runtime.Serialization.DataContractAttribute(Name = "ReconfigureHostBase", Namespace = "ZenvoNor.WebConnector.Models.Requests.Jobs")]
-    [System.Runtime.Serialization.KnownType(typeof(ZenvoNor.WebConnector.Models.Requests.Jobs.v20140410.ReconfigureHost))]
+    [System.Runtime.Serialization.DataContractAttribute(Name = "ReconfigureHostBase", Namespace = "ZenvoNor.WebConnector.Models.Requests.v20110902")]
+    [System.Runtime.Serialization.KnownType(typeof(ZenvoNor.WebConnector.Models.Requests.v20140410.ReconfigureHost))]
     public partial class ReconfigureHostBase : object, System.Runtime.Serialization.IExtensibleDataObject
     {
 
@@ -396,6 +405,8 @@ namespace ZenvoNor.WebConnector.Models.Requests.Jobs
     }
 }
 
+#if DUPLICATE_ReconfigureHost
+// duplicate of 060_ZenvoNorWebConnector/src/Models/Requests/v20110902/ReconfigureHost.cs
 namespace ZenvoNor.WebConnector.Models.Requests.Jobs
 {
     /// <summary>
@@ -440,3 +451,4 @@ namespace ZenvoNor.WebConnector.Models.Requests.Jobs
         }
     }
 }
+#endif

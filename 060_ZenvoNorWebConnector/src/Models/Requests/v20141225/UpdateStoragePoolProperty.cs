@@ -1,0 +1,13 @@
+namespace ZenvoNor.WebConnector.Models.Requests.v20141225
+{
+    /// <summary>
+    /// ストレージプールのプロパティ更新要求
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute(Name = "UpdateStoragePoolProperty", Namespace = "ZenvoNor.WebConnector.Models.Requests.v20141225")]
+    [System.CodeDom.Compiler.GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public partial class UpdateStoragePoolProperty : object, System.Runtime.Serialization.IExtensibleDataObject
+    {
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
+    }
+}
