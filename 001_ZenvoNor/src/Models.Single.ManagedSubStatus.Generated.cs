@@ -128,4 +128,13 @@ public enum ManagedSubStatus
     SoftwareSetting = 256,
     [EnumMember()]
     ManagementCoverageCreated = 512,
+    [EnumMember()]
+    ServerStatusManager = Reserved10,
+    [EnumMember()]
+    Vm = VM,
+    WaitingForAssignment = 1024,
+    [EnumMember()]
+    Processing = 2048,
+    [EnumMember()]
+    Snapshot = 4096,
 }
