@@ -355,6 +355,9 @@ namespace ZenvoNor
         Iscsi = 2097152,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Lan = 4194304,
+
+        // Hyper-V's synthetic adapter, the virtual NIC that is not the legacy one (031's OVF import).
+        Synthetic = VirtualNic,
     }
 
     /// <summary>

@@ -680,6 +680,10 @@ namespace ZenvoNor {
         Lun = 7,
         [EnumMemberAttribute()]
         Rdm = 8,
+
+        // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
+        System = SystemDisk,
+        Expanded = ExtendedDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

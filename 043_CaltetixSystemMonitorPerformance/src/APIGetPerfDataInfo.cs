@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Threading;
-using Caltetix.SystemMonitor.Core;
 
 /*
  * [Caltetix.SystemMonitor.Performance.APIGetPerfDataInfo]

@@ -1,5 +1,4 @@
 using System.Threading;
-using Caltetix.SystemMonitor.Core;
 
 /*
  * [Caltetix.SystemMonitor.Performance.APIGetPerfInfo]

@@ -1,5 +1,4 @@
 using System;
-using Caltetix.SystemMonitor.Core;
 using ZenvoNor.Core;
 using ZenvoNor.Provider;
 
@@ -163,6 +162,8 @@ namespace Caltetix.SystemMonitor.Performance
         public const int TimeOut = 3;
     }
 
+#if DUPLICATE_MonitorType
+    // duplicate of 049_ZenvoNor/src/Caltetix/SystemMonitor/Performance/MonitorType.cs
     /// <summary>
     /// 見たい情報の類型
     /// </summary>
@@ -171,7 +172,10 @@ namespace Caltetix.SystemMonitor.Performance
         Node, Performance,
         Method
     };
+#endif
 
+#if DUPLICATE_StatisticalMode
+    // duplicate of 049_ZenvoNor/src/Caltetix/SystemMonitor/Performance/StatisticalMode.cs
     /// <summary>
     /// 各の性能連続値の代表値算出方式
     /// </summary>
@@ -185,4 +189,5 @@ namespace Caltetix.SystemMonitor.Performance
         WeightAverage,          //重み付き相加平均
         Summation,              //合計値
     };
+#endif
 }

@@ -2,6 +2,8 @@ using System;
 
 namespace Caltetix.SystemMonitor.Performance
 {
+#if DUPLICATE_PerformanceDataSeries
+    // duplicate of 060_ZenvoNorWebConnector/src/Caltetix/SystemMonitor/Performance/QuerySpec.cs
     /// <summary>
     /// PerformanceDataSeries class.
     /// </summary>
@@ -43,7 +45,10 @@ namespace Caltetix.SystemMonitor.Performance
         /// </summary>
         public PerformanceData[] DataList;
     }
+#endif
 
+#if DUPLICATE_PerformanceData
+    // duplicate of 060_ZenvoNorWebConnector/src/Caltetix/SystemMonitor/Performance/QuerySpec.cs
     /// <summary>
     /// PerformanceData class.
     /// </summary>
@@ -59,7 +64,10 @@ namespace Caltetix.SystemMonitor.Performance
         /// </summary>
         public float Value;
     }
+#endif
 
+#if DUPLICATE_QuerySpec
+    // duplicate of 060_ZenvoNorWebConnector/src/Caltetix/SystemMonitor/Performance/QuerySpec.cs
     /// <summary>
     /// QuerySpec class.
     /// </summary>
@@ -101,6 +109,7 @@ namespace Caltetix.SystemMonitor.Performance
         /// </summary>
         public MonitorType Type;
     }
+#endif
 
     /// <summary>
     /// StatisticConvertStr class.

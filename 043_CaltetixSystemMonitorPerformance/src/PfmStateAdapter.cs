@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.Remoting.Lifetime;
 using System.Text;
 using System.Threading;
-using Caltetix.SystemMonitor.Core;
 
 /*
  * [Caltetix.SystemMonitor.Performance.PfmStateAdapter]
@@ -418,7 +417,7 @@ namespace Caltetix.SystemMonitor.Performance
                 sponsor.RenewalTime = TimeSpan.FromMinutes(cache.Configure.TimeOut - 1);
                 // The sponsor keeps the remote state manager's lease alive while the possibly long
                 // query runs.
-                sponsor.Register(stateManager);
+                sponsor.Register((MarshalByRefObject)stateManager);
 
                 PerfDataGetInfo pfmDataGetInfo = apiGetDataInfo.PfmDataGetInfo;
                 ArrayList getTargets = pfmDataGetInfo.Targets;
@@ -470,7 +469,7 @@ namespace Caltetix.SystemMonitor.Performance
                     // entry per target in target order.
                     if (allData[i] != null)
                     {
-                        CnV.Lib.SysmonComponent.Data[] get = (CnV.Lib.SysmonComponent.Data[])allData[i];
+                        Data[] get = (Data[])allData[i];
                         if (get == null || get.Length == 0)
                         {
                             series.DataList = new PerformanceData[0];
@@ -514,7 +513,7 @@ namespace Caltetix.SystemMonitor.Performance
                     // GetStateManager threw, stateManager is null and this block is skipped
                     // silently.
                     stateManager.End();
-                    sponsor.Unregister(stateManager);
+                    sponsor.Unregister((MarshalByRefObject)stateManager);
                     sponsor.Close();
                 }
                 catch

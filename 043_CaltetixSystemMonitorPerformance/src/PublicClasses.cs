@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Remoting.Lifetime;
 using System.Threading;
-using Caltetix.SystemMonitor.Core;
 
 /*
  * [Caltetix.SystemMonitor.Performance]
@@ -16,6 +15,8 @@ using Caltetix.SystemMonitor.Core;
 
 namespace Caltetix.SystemMonitor.Performance
 {
+#if DUPLICATE_PerformanceIndicator
+    // duplicate of 060_ZenvoNorWebConnector/src/Caltetix/SystemMonitor/Performance/QuerySpec.cs
     /// <summary>
     /// API用の情報
     /// </summary>
@@ -62,6 +63,7 @@ namespace Caltetix.SystemMonitor.Performance
             }
         }
     }
+#endif
 
     /// <summary>
     /// 資源情報のアダプタークラス

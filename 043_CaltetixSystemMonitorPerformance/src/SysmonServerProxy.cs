@@ -4,10 +4,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Remoting.Messaging;
-using ProviMain;
 using ZenvoNor;
-using ZenvoNor.IntraComm;
-using Caltetix.SystemMonitor.Control;
 
 namespace Caltetix.SystemMonitor.Performance
 {

@@ -187,7 +187,7 @@ namespace Caltetix.SystemMonitor.Performance
                 case (int)NoticeType.UpperWarningExceeded:
                 case (int)NoticeType.UpperErrorRecovery:
                 case (int)NoticeType.UpperErrorExceeded:
-                    if (pfminfo != null && pfminfo.Type == PerformanceInformationType.WindowsPerformanceCounter)
+                    if (pfminfo != null && pfminfo.Type == PerformanceInformationSettingType.Builtin)
                     {
                         int perfindexid = ((BuiltinPerformanceInformation)pfminfo.Entities[0]).PerformanceIndexID;
                         id = id + 0x20000000 + Convert.ToUInt32(Convert.ToString(perfindexid, 16) + "00", 16);
@@ -232,7 +232,7 @@ namespace Caltetix.SystemMonitor.Performance
                 case (int)NoticeType.UpperWarningExceeded:
                 case (int)NoticeType.UpperErrorRecovery:
                 case (int)NoticeType.UpperErrorExceeded:
-                    if (pfminfo != null && pfminfo.Type == PerformanceInformationType.WindowsPerformanceCounter)
+                    if (pfminfo != null && pfminfo.Type == PerformanceInformationSettingType.Builtin)
                     {
                         int perfindexid = ((BuiltinPerformanceInformation)pfminfo.Entities[0]).PerformanceIndexID;
                         UInt32 eventid = ((UInt32)div.Num);

@@ -14,5 +14,10 @@ namespace Caltetix.SystemMonitor.Performance
         /// カスタム監視方式
         /// </summary>
 		Custom,
+
+        /// <summary>
+        /// Another name of Builtin: the setting names a built-in performance index (043's PfmStateAdapter).
+        /// </summary>
+		PerformanceIndexName = Builtin,
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Caltetix.SystemMonitor.Common;
 namespace Caltetix.SystemMonitor.Performance
 {
     /// <summary>

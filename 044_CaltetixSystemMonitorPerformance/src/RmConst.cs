@@ -293,6 +293,8 @@ namespace Caltetix.SystemMonitor.Performance
         Stop = 0,
         Start = 1,
         StoppedByPvm = 2,
+        // Another spelling of Stop (RmGuiUtil).
+        Stopped = Stop,
     }
     /// <summary>
     /// Stored as short and starting at 1. There is no 0 member, so default(RmEventType) is not a
@@ -344,7 +346,13 @@ namespace Caltetix.SystemMonitor.Performance
         Disconnecting,
         Connected,
         Connecting,
-        Error
+        Error,
+        // The states that SysmonServerProxy (043) goes through.
+        NotConnested = 5,
+        Trying = 6,
+        Connect = 7,
+        ConnetedFail = 8,
+        Disconnested = 9,
     }
     public enum RmProccess
     {

@@ -2038,6 +2038,11 @@ namespace ZenvoNor
         ExtendedDisk = 2097152,
 
         /// <summary>
+        /// Another spelling of ExtendedDisk (031's OVF import).
+        /// </summary>
+        ExpandedDisk = ExtendedDisk,
+
+        /// <summary>
         /// For VVOL.
         /// </summary>
         Vvol = 4194304,
