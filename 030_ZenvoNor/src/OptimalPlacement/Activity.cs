@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
+using ZenvoNor.ActionSequence;
+using ZenvoNor.ActionSequence.Parts;
+using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement
@@ -44,6 +47,10 @@ namespace ZenvoNor.OptimalPlacement
 
         /// <summary>The failure cause of this step, set by Execute.</summary>
         protected Exception exception;
+
+        private EventLogArgs eventLogOnStart;
+        private EventLogArgs eventLogOnNormalEnd;
+        private EventLogArgs eventLogOnError;
 
         protected Activity()
         {
@@ -165,6 +172,7 @@ namespace ZenvoNor.OptimalPlacement
                 }
                 else
                 {
+                    NotifyEvent(eventLogOnStart);
                     result = Execute();
                 }
             }
@@ -174,6 +182,8 @@ namespace ZenvoNor.OptimalPlacement
                 exception = e;
                 result = ActivityResult.failure;
             }
+            if (result == ActivityResult.success) NotifyEvent(eventLogOnNormalEnd);
+            if (result == ActivityResult.failure) NotifyEvent(eventLogOnError);
             End();
         }
 
@@ -276,8 +286,7 @@ namespace ZenvoNor.OptimalPlacement
 
         public void NotifyMessage(EventHistoryLevel level, string messageFormat, params object[] args)
         {
-            string message = (args == null || args.Length == 0) ? messageFormat : string.Format(messageFormat, args);
-            NotifyMessage(new MessageEventArgs(message, level, Progress));
+            NotifyMessage(new MessageEventArgs(Format(messageFormat, args), level, Progress));
         }
 
         public void NotifyEvent(EventLogArgs args)
@@ -287,13 +296,35 @@ namespace ZenvoNor.OptimalPlacement
 
         public void NotifyEvent(EventLogEntryType type, int eventLogId, string messageFormat, params object[] args)
         {
-            string message = (args == null || args.Length == 0) ? messageFormat : string.Format(messageFormat, args);
-            NotifyEvent(new EventLogArgs(message, type, eventLogId));
+            NotifyEvent(new EventLogArgs(Format(messageFormat, args), type, eventLogId));
         }
 
         public void NotifyEvent(EventLogEntryType type, PlacementEventId eventLogId, string messageFormat, params object[] args)
         {
             NotifyEvent(type, (int)eventLogId, messageFormat, args);
+        }
+
+        /// <summary>The event-log entry written when this step starts to run.</summary>
+        protected void SetEventLogOnStart(EventLogEntryType type, PlacementEventId eventLogId, string messageFormat, params object[] args)
+        {
+            eventLogOnStart = new EventLogArgs(Format(messageFormat, args), type, (int)eventLogId);
+        }
+
+        /// <summary>The event-log entry written when this step succeeds.</summary>
+        protected void SetEventLogOnNormalEnd(EventLogEntryType type, PlacementEventId eventLogId, string messageFormat, params object[] args)
+        {
+            eventLogOnNormalEnd = new EventLogArgs(Format(messageFormat, args), type, (int)eventLogId);
+        }
+
+        /// <summary>The event-log entry written when this step fails.</summary>
+        protected void SetEventLogOnError(EventLogEntryType type, PlacementEventId eventLogId, string messageFormat, params object[] args)
+        {
+            eventLogOnError = new EventLogArgs(Format(messageFormat, args), type, (int)eventLogId);
+        }
+
+        private static string Format(string messageFormat, object[] args)
+        {
+            return (args == null || args.Length == 0) ? messageFormat : string.Format(messageFormat, args);
         }
 
         public void CreateDescriptionLogTarget(MachineLogTargetEventArgs args)
@@ -305,6 +336,136 @@ namespace ZenvoNor.OptimalPlacement
         public override string ToString()
         {
             return NickName + "#" + Id;
+        }
+    }
+
+    /// <summary>
+    /// A step that runs one action-sequence part. The part's parameters are set through the
+    /// indexer before the run; Init hands them to a new part with the job id and stage, and the
+    /// part's progress, status, messages and log targets are passed on as this step's own.
+    /// PreProcess runs before the part, PostProcess after it whatever the outcome.
+    /// </summary>
+    public class Activity<TParts> : Activity where TParts : PartBase, new()
+    {
+        private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        private TParts parts;
+        private string label;
+
+        /// <summary>Short text naming this step in traces.</summary>
+        public string Label
+        {
+            get { return label ?? typeof(TParts).Name; }
+            set { label = value; }
+        }
+
+        public override string NickName
+        {
+            get { return Label; }
+        }
+
+        /// <summary>A parameter handed to the part.</summary>
+        public object this[string key]
+        {
+            get
+            {
+                object value;
+                return parameters.TryGetValue(key, out value) ? value : null;
+            }
+            set { parameters[key] = value; }
+        }
+
+        /// <summary>The part of the current run (set by Init).</summary>
+        protected TParts Parts
+        {
+            get { return parts; }
+        }
+
+        public override void Init(string jobId, int stage)
+        {
+            base.Init(jobId, stage);
+            parts = new TParts();
+            TParts current = parts;
+            current.ProgressEventHandler += (sender, args) => { Progress = current.Progress; };
+            current.StatusDescriptionEventHandler += (sender, args) => { Status = current.StatusDescription; };
+            current.StatusDescriptionWithLevelEventHandler += (sender, args) => { NotifyMessage(args as MessageEventArgs); };
+            current.CreateDescriptionLogTargetEventHandler += (sender, args) => { CreateDescriptionLogTarget(args); };
+            current.SetPartsParameter(jobId, stage, parameters);
+        }
+
+        public override void Lock()
+        {
+            parts.Lock();
+        }
+
+        public override void Unlock()
+        {
+            if (parts != null) parts.Unlock();
+        }
+
+        public override void Cancel()
+        {
+            base.Cancel();
+            TParts current = parts;
+            if (current != null) current.Cancel();
+        }
+
+        public override ActivityResult Execute()
+        {
+            bool canceled = false;
+            Exception error = null;
+            try
+            {
+                PreProcess();
+                parts.Invoke();
+                canceled = parts.IsCanceled;
+            }
+            catch (CancelException e)
+            {
+                canceled = true;
+                exception = e;
+            }
+            catch (Exception e)
+            {
+                error = e;
+                throw;
+            }
+            finally
+            {
+                PostProcess(canceled, error);
+            }
+            return canceled ? ActivityResult.cancel : ActivityResult.success;
+        }
+
+        /// <summary>Runs before the part.</summary>
+        protected virtual void PreProcess() { }
+
+        /// <summary>Runs after the part, also when it was canceled or failed.</summary>
+        protected virtual void PostProcess(bool canceled, Exception exception) { }
+
+        /// <summary>
+        /// Reads the model held under key again, from reliable when another step already read it
+        /// in this refresh, else from the CMDB, and hands the fresh one to the part.
+        /// </summary>
+        protected TModel RefreshParameter<TModel, TDao>(string key, TModel current, Dictionary<Guid, object> reliable)
+            where TModel : ModelBase
+            where TDao : ZenvoNor.ConfigurationManagement.Dao.Element<TModel>
+        {
+            if (current == null) return null;
+
+            object known;
+            TModel fresh = null;
+            if (reliable != null && reliable.TryGetValue(current.ElementId, out known)) fresh = known as TModel;
+            if (fresh == null)
+            {
+                using (Transaction tran = Cmdb.Default.GetTransaction())
+                {
+                    fresh = tran.GetDao<TDao>().Read(current.ElementId);
+                }
+                if (fresh == null) return current;
+                if (reliable != null) reliable[current.ElementId] = fresh;
+            }
+            this[key] = fresh;
+            return fresh;
         }
     }
 }

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.OptimalPlacement
 {

@@ -4,6 +4,8 @@ using System.Linq;
 
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
+using DependencySetting = ZenvoNor.Model.DependencySetting;
+using ServerDependency = ZenvoNor.Model.ServerDependency;
 
 namespace ZenvoNor.OptimalPlacement
 {

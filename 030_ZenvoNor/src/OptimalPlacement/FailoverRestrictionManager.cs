@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.OptimalPlacement
 {

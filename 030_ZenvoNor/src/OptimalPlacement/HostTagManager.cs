@@ -5,6 +5,9 @@ using System.Text.RegularExpressions;
 
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using Tag = ZenvoNor.Model.Tag;
 
 namespace ZenvoNor.OptimalPlacement
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-using ZenvoNor.ActionSequence.Moudle;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement

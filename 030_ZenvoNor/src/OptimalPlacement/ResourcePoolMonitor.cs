@@ -6,6 +6,10 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Migrated.Model;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
+using Machine = ZenvoNor.Model.Machine;
+using ResourcePool = ZenvoNor.Model.ResourcePool;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.OptimalPlacement
 {

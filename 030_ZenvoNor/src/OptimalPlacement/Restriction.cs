@@ -4,6 +4,8 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 // Add VirtualPool project 2013/07/18
 using ZenvoNor.VirtualPool;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.OptimalPlacement
 {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
+using PlacementRestriction = ZenvoNor.Model.PlacementRestriction;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.OptimalPlacement
 {

@@ -8,6 +8,9 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement.Dao;
 using System.Diagnostics;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.OptimalPlacement
 {

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

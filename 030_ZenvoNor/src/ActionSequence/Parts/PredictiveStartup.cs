@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using ZenvoNor.OptimalPlacement;
-using ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ActionSequence.Parts

@@ -6,6 +6,9 @@ using ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.OptimalPlacement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using ZenvoNor.Model;
-using ZenvoNor.Resource;
 using ZenvoNor.Provider;
 
 namespace ZenvoNor.OptimalPlacement.TaltanorDev {
