@@ -11,7 +11,6 @@ using ZenvoNor.WebConnector.Models.Responses.v20131013;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
-using ZenvoNor.WebConnector.Converters.Impl.v20131013;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Utils;
 using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
@@ -19,7 +18,7 @@ using ZenvoNor.DataAccess;
 
 using imcdb = ZenvoNor.ConfigurationManagement.Dao;
 using HostDesignator = ZenvoNor.WebConnector.Models.HostDesignator;
-using WebDataAccess=ZenvoNor.WebConnector.DataAccess;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
 
 namespace ZenvoNor.WebConnector.Logics
 {

@@ -8,7 +8,6 @@ using WebRequest = ZenvoNor.WebConnector.Models.Requests;
 
 using v20121020 = ZenvoNor.WebConnector.Models.Requests.v20121020;
 using v20140410 = ZenvoNor.WebConnector.Models.Requests.v20140410;
-using ZenvoNor.Model.Constants;
 
 namespace ZenvoNor.WebConnector.Logics
 {

@@ -10,6 +10,7 @@ using ZenvoNor.WebConnector.Models;
 using PlacementRestrictions = ZenvoNor.WebConnector.Models.Responses.v20151201.PlacementRestrictions;
 using CaltetixPlacementRestriction = ZenvoNor.WebConnector.Models.Responses.v20151201.PlacementRestriction;
 using UpdateOrCreatePlacementRestriction = ZenvoNor.WebConnector.Models.Requests.v20151201.UpdateOrCreatePlacementRestriction;
+using RestrictionItem = ZenvoNor.WebConnector.Models.Responses.v20151201.RestrictionItem;
 
 namespace ZenvoNor.WebConnector.Logics
 {

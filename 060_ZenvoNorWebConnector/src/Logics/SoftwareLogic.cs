@@ -10,7 +10,7 @@ using ZenvoNor.UniversalConnector;
 using ZenvoNor.ConfigurationManagement;
 using ModelCommon = ZenvoNor.WebConnector.Models.Common;
 using WebResponse = ZenvoNor.WebConnector.Models.Responses;
-using ModelConst = ZenvoNor.WebConnector.Models.Const;
+using Scenario = ZenvoNor.Model.Scenario;
 
 namespace ZenvoNor.WebConnector.Logics
 {

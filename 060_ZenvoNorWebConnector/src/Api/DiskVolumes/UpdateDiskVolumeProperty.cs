@@ -6,6 +6,7 @@ using ZenvoNor.WebConnector.Models.Responses.v20141225;
 using ZenvoNor.WebConnector.Models.Validator;
 using ZenvoNor.WebConnector.Utils;
 using Req = ZenvoNor.WebConnector.Models.Requests.v20141225;
+using DiskVolume = ZenvoNor.WebConnector.Models.Responses.v20141225.DiskVolume;
 
 namespace ZenvoNor.WebConnector.Api.DiskVolumes
 {

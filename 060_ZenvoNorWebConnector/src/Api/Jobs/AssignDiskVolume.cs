@@ -2,7 +2,6 @@ using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
-using ModelDiskVolumeGroup = ZenvoNor.Model.DiskVolumeGroup;
 using AssignDiskVolumeRequest = ZenvoNor.WebConnector.Models.Requests.v20141225.AssignDiskVolume;
 
 namespace ZenvoNor.WebConnector.Api.Jobs

@@ -9,6 +9,7 @@ using ZenvoNor.WebConnector.Models.Common.v20110902;
 using HostProfile = ZenvoNor.WebConnector.Models.Common.v20140410.HostProfile;
 using ModelHostProfile = ZenvoNor.Model.CustomProfile;
 using ModelMachineProfile = ZenvoNor.Model.MachineProfile;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
 using System.Text.RegularExpressions;
 using ZenvoNor.WebConnector.Models.Validator;
 using System.Collections;

@@ -42,7 +42,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
         /// The OS name comes from the request's host profile, not from the template alone, because
         /// the template is null for a manual install.
         /// </summary>
-        internal override UniversalConnector.OsNameInformation GetOsNameInfo(
+        internal override OsNameInformation GetOsNameInfo(
           ZenvoNor.Model.Scenario template, ZenvoNor.Model.ServerGroup group)
         {
             IProfileLogic ProfileLogic = LogicFactory.Get<IProfileLogic>();
@@ -65,7 +65,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 
         internal override string CreateVirtualMachine(ZenvoNor.Model.Machine m, ZenvoNor.Model.ServerGroup group,
           ZenvoNor.Model.Machine vms, ZenvoNor.Model.DiskPartition vmfs, ZenvoNor.Model.ServerDefinition host, System.Guid poolId,
-          ZenvoNor.Model.CustomProfile hostProfile, UniversalConnector.OsNameInformation osInfo)
+          ZenvoNor.Model.CustomProfile hostProfile, OsNameInformation osInfo)
         {
             // Only the manual-install path creates an empty machine; every other request keeps the
             // base creation flow unchanged.

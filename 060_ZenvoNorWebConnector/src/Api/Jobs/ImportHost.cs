@@ -6,7 +6,6 @@ using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Models.Requests.v20140410;
 using ZenvoNor.WebConnector.Models.Validator;
 using ZenvoNor.WebConnector.Utils;
-using OptimalPlacement.PlacementServiceClientProxy;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,6 +9,7 @@ using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.Model;
 using ZenvoNor.Core;
+using Scenario = ZenvoNor.Model.Scenario;
 using IPAddress = ZenvoNor.WebConnector.Models.Requests.v20141225.IPAddress;
 using ReconfigureSystemRequest = ZenvoNor.WebConnector.Models.Requests.v20141225.ReconfigureSystem;
 using ZenvoNor.WebConnector.Models.Validator;

@@ -3,7 +3,6 @@ using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Api.DiskVolumes;
 using ZenvoNor.WebConnector.Base.Extensions;
-using ModelDiskVolumeGroup = ZenvoNor.Model.DiskVolumeGroup;
 using ReleaseDiskVolumeRequest = ZenvoNor.WebConnector.Models.Requests.v20141225.ReleaseDiskVolume;
 
 namespace ZenvoNor.WebConnector.Api.Jobs

@@ -6,6 +6,7 @@ using ZenvoNor.WebConnector.Models.Responses.v20141225;
 using ZenvoNor.WebConnector.Models.Validator;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.Model;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.WebConnector.Api.ResourcePools
 {

@@ -3,7 +3,7 @@ using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Models.Responses.v20140410;
 using ZenvoNor.WebConnector.Base.Extensions;
-using ScenarioType = ZenvoNor.Model.ScenarioType;
+using ScenarioType = ZenvoNor.ScenarioType;
 using ManagerType = ZenvoNor.ManagerType;
 
 namespace ZenvoNor.WebConnector.Api.Softwares

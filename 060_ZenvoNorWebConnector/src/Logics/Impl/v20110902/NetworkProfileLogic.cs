@@ -8,6 +8,7 @@ using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Models.Common.v20110902;
 using NetworkProfile = ZenvoNor.WebConnector.Models.Common.v20110902.NetworkProfile;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20110902
 {

@@ -1,6 +1,4 @@
 using ZenvoNor.Model;
-using ZenvoNor.Model.Constants;
-using ZenvoNor.WebConnector.Base.Constants;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Logics.Impl.v20120304;
@@ -10,6 +8,7 @@ using ZenvoNor.WebConnector.Models.Common.v20120304;
 using ZenvoNor.WebConnector.Models.Common.v20121020;
 using ZenvoNor.WebConnector.Models.Responses.v20120304;
 using ZenvoNor.WebConnector.Models.Responses.v20121020;
+using LogicalNetworkBase = ZenvoNor.WebConnector.Models.Responses.v20120304.LogicalNetworkBase;
 
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20121020

@@ -1,6 +1,7 @@
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Models.Common.v20130406;
 using ZenvoNor.WebConnector.Models.Responses.v20130406;
+using DiskVolume = ZenvoNor.WebConnector.Models.Responses.v20130406.DiskVolume;
 
 
 

@@ -7,6 +7,7 @@ using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Models.Common.v20131013;
 using ZenvoNor.WebConnector.Models.Responses.v20131013;
+using HostDesignator = ZenvoNor.WebConnector.Models.Common.v20131013.HostDesignator;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20131013
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using ZenvoNor.Model;
-using ZenvoNor.Model.Constants;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Models.Base;

@@ -7,6 +7,7 @@ using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Models.Common.v20110902;
 using Models20131013 = ZenvoNor.WebConnector.Models.Common.v20131013;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20131013
 {

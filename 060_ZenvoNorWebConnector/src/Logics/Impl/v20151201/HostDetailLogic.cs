@@ -1,6 +1,5 @@
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Pvm.Ucon;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;

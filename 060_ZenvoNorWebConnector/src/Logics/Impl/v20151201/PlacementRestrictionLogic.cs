@@ -1,7 +1,5 @@
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.ServerDefinition.OptimalPlacement;
-using ZenvoNor.ServerDefinition.OptimalPlacement.Exception;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Common.v20110902;

@@ -1,5 +1,4 @@
 using ZenvoNor.DataAccess;
-using ZenvoNor.ServerDefinition.OptimalPlacement;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Common.v20110902;

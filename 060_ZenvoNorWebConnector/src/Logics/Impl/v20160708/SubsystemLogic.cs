@@ -1,8 +1,5 @@
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.ServerDefinition.OptimalPlacement;
-using ZenvoNor.ServerDefinition.Subsystem;
-using ZenvoNor.ServerDefinition.Subsystem.Transaction;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Common.v20110902;

@@ -1,0 +1,14 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.WebConnector.Models {
+   /// <summary>
+   /// ロードバランサグループ情報モデル (what ILoadBalancerLogic.FindLoadBalancerGroup finds; its
+   /// LoadBalancerGroup stays null when the group does not exist yet).
+   /// </summary>
+   public class LoadBalancerGroupModels {
+      /// <summary>
+      /// ロードバランサグループ
+      /// </summary>
+      public LoadBalancerGroup LoadBalancerGroup { get; set; }
+   }
+}
