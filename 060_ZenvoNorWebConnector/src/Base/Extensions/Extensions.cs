@@ -87,6 +87,20 @@ namespace ZenvoNor.WebConnector.Base.Extensions
             return string.Join(" ", tags.ToTagCollection());
         }
 
+        /// <summary>
+        /// The tags of every element, de-duplicated and joined with one space.
+        /// </summary>
+        public static string NormalizeTag(this IEnumerable<string> tags)
+        {
+            if (tags == null) { return string.Empty; }
+            return string.Join(" ", tags.SelectMany(e => e.ToTagCollection()).Distinct());
+        }
+
+        public static bool IsIPv4(this IPAddress address)
+        {
+            return address.AddressFamily == AddressFamily.InterNetwork;
+        }
+
         public static StringCollection ToTagCollection(this string tags)
         {
             var result = new StringCollection();
