@@ -13,7 +13,7 @@ using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Utils;
-using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
+using static ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using ZenvoNor.DataAccess;
 
 using imcdb = ZenvoNor.ConfigurationManagement.Dao;
