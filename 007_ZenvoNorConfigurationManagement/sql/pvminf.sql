@@ -573,7 +573,9 @@ CREATE TABLE TBL_LinkAggregation (
 );
 
 CREATE TABLE TBL_LinkAggregationRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    LinkAggregationId uuid,
+    TargetId uuid
 );
 
 CREATE TABLE TBL_LoadBalancerGroup (
@@ -921,7 +923,9 @@ CREATE TABLE TBL_NicTeaming (
 );
 
 CREATE TABLE TBL_NicTeamingRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    VirtualNicId uuid,
+    RealNicId uuid
 );
 
 CREATE TABLE TBL_OperationTarget (
@@ -1121,7 +1125,8 @@ CREATE TABLE TBL_PolicyParameters (
 CREATE TABLE TBL_PolicyRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     PolicyId uuid,
-    TargetId uuid
+    TargetId uuid,
+    OrderNumber integer
 );
 
 CREATE TABLE TBL_PolicySetting (
@@ -1294,7 +1299,9 @@ CREATE TABLE TBL_RoutingDefinition (
 );
 
 CREATE TABLE TBL_RoutingRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    DeviceRoutingId uuid,
+    TargetId uuid
 );
 
 CREATE TABLE TBL_Scenario (

@@ -12,6 +12,28 @@ namespace ZenvoNor.Model
     {
         private System.Guid ElementIdField;
 
+        public RoleRelation() { }
+
+        /// <summary>
+        /// The relation of a role to a user account.
+        /// </summary>
+        public RoleRelation(Guid roleId, Guid userAccountId)
+        {
+            this.RoleId = roleId;
+            this.UserAccountId = userAccountId;
+        }
+
+        /// <summary>
+        /// The relation of a role to a user account on a target resource.
+        /// </summary>
+        public RoleRelation(Guid roleId, Guid userAccountId, Guid targetResourceId, string targetType, bool isTakeOverRole)
+            : this(roleId, userAccountId)
+        {
+            this.TargetResourceId = targetResourceId;
+            this.TargetType = targetType;
+            this.IsTakeOverRole = isTakeOverRole;
+        }
+
         [System.Runtime.Serialization.DataMemberAttribute()]
         public override System.Guid ElementId {
             get {

@@ -14,6 +14,11 @@ namespace ZenvoNor.Model
         private Guid m_TargetId;
         private int m_Bound;
 
+        /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public AclRelation() { }
+
         public AclRelation(Guid aclId, Guid targetId, int bound)
             : this(aclId, targetId)
         {

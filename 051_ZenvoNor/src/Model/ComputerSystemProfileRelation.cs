@@ -14,6 +14,11 @@ namespace ZenvoNor.Model
         private Guid m_TargetId;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public ComputerSystemProfileRelation() { }
+
+        /// <summary>
         /// The elementId argument becomes ComputerSystemProfileId through the ElementId alias.
         /// </summary>
         public ComputerSystemProfileRelation(Guid elementId, Guid targetId)

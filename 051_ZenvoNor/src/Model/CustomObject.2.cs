@@ -152,6 +152,11 @@ namespace ZenvoNor.Model {
     [DataContract]
     public class CustomObjectRelation : ModelBase {
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public CustomObjectRelation() { }
+
+        /// <summary>
         /// 新しいインスタンスを初期化します。
         /// </summary>
         public CustomObjectRelation(

@@ -13,6 +13,11 @@ namespace ZenvoNor.Model
         private Guid m_TargetId;
         private BindStatus m_ConnectionStatus;
 
+        /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public DeviceVlanRelation() { }
+
         public DeviceVlanRelation(Guid deviceVlanId, Guid targetId, BindStatus connectionStatus)
         {
             DeviceVlanId = deviceVlanId;

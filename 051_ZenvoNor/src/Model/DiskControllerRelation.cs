@@ -9,6 +9,11 @@ namespace ZenvoNor.Model
         #region << Constructors >>
 		#region << コンストラクタ >>
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public DiskControllerRelation() { }
+
+        /// <summary>
         ///  コンストラクタ
         /// </summary>
         /// <param name="elementId">ディスクコントローラID</param>

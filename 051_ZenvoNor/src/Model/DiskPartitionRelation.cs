@@ -14,6 +14,11 @@ namespace ZenvoNor.Model
 		#region << コンストラクタ >>
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public DiskPartitionRelation() { }
+
+        /// <summary>
         ///  コンストラクタ
         /// </summary>
         /// <param name="elementId">ID</param>

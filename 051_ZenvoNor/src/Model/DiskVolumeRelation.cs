@@ -14,6 +14,11 @@ namespace ZenvoNor.Model {
         private Guid m_DiskVolumeId;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public DiskVolumeRelation() { }
+
+        /// <summary>
         /// コンストラクタ
         /// </summary>
         /// <param name="elementId">ブートストレージチーム他情報NO または IO装置NO</param>

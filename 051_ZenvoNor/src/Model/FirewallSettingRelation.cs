@@ -16,6 +16,11 @@ namespace ZenvoNor.Model
         private int m_RuleNumber;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public FirewallSettingRelation() { }
+
+        /// <summary>
         /// Assigning ElementId stores into FirewallSettingId. RuleNumber stays 0 with this
         /// constructor.
         /// </summary>

@@ -19,6 +19,11 @@ namespace ZenvoNor.Model
         private Boolean m_TagType;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public GroupRelation() { }
+
+        /// <summary>
         /// コンストラクタのオーバーロード
         /// </summary>
         /// <param name="groupId">グループID</param>

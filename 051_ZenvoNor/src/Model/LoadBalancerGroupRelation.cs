@@ -12,6 +12,11 @@ namespace ZenvoNor.Model
 
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public LoadBalancerGroupRelation() { }
+
+        /// <summary>
         ///  コンストラクタ
         /// </summary>
         /// <param name="elementId">ID</param>

@@ -15,6 +15,11 @@ namespace ZenvoNor.Model {
         private Guid m_ParentId;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public LogicalDiskRelation() { }
+
+        /// <summary>
         /// コンストラクタ
         /// </summary>
         /// <param name="elementId">ブレードシャーシNO または ラックNO</param>

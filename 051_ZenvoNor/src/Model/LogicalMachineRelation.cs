@@ -14,6 +14,11 @@ namespace ZenvoNor.Model
         private Guid m_PhysicalMachineId;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public LogicalMachineRelation() { }
+
+        /// <summary>
         /// The elementId argument becomes LogicalMachineId through the ElementId alias.
         /// </summary>
         public LogicalMachineRelation(Guid elementId, Guid physicalMachineId)

@@ -14,6 +14,11 @@ namespace ZenvoNor.Model
         private Guid m_TargetId;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public MachineRelation() { }
+
+        /// <summary>
         /// Assigning ElementId stores into MachineId.
         /// </summary>
         public MachineRelation(Guid elementId, Guid targetId)

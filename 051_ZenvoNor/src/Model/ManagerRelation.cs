@@ -16,6 +16,11 @@ namespace ZenvoNor.Model {
 		private String m_ManagementKey;
 		#region メンバ定義
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public ManagerRelation() { }
+
+        /// <summary>
         /// コンストラクタ
         /// </summary>
         /// <param name="elementId"></param>

@@ -12,6 +12,11 @@ namespace ZenvoNor.Model
     public class NicTeamingRelation : ModelBase
     {
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public NicTeamingRelation() { }
+
+        /// <summary>
         /// The constructor sets both IDs. There is no parameterless constructor, and DataContract
         /// deserialization does not need one because it does not run constructors.
         /// </summary>

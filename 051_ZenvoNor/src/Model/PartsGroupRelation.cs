@@ -14,6 +14,11 @@ namespace ZenvoNor.Model {
 		private Guid m_TargetId;
 		#region メンバ定義
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public PartsGroupRelation() { }
+
+        /// <summary>
         /// コンストラクタ
         /// </summary>
         /// <param name="elementId"></param>

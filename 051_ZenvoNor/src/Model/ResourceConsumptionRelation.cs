@@ -21,6 +21,11 @@ namespace ZenvoNor.Model
         private Guid m_TargetId;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public ResourceConsumptionRelation() { }
+
+        /// <summary>
         /// コンストラクタ
         /// </summary>
         /// <param name="elementId">操作対象のID</param>

@@ -14,6 +14,11 @@ namespace ZenvoNor.Model
         private Guid m_ResourceId;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public ResourcePoolRelation() { }
+
+        /// <summary>
         /// The elementId argument becomes GroupId through the ElementId alias.
         /// </summary>
         public ResourcePoolRelation(Guid elementId, Guid resourceId)

@@ -12,6 +12,11 @@ namespace ZenvoNor.Model {
 		private Guid m_TargetId;
 
 		/// <summary>
+		/// An empty relation, filled from a row by the relation table adapters.
+		/// </summary>
+		public RoutingRelation() { }
+
+		/// <summary>
 		/// コンストラクタ 
 		/// </summary>
 		/// <param name="elementId">Idを示します。</param>

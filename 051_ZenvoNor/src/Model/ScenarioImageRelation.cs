@@ -6,6 +6,11 @@ namespace ZenvoNor.Model
     public class ScenarioImageRelation : ModelBase
     {
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public ScenarioImageRelation() { }
+
+        /// <summary>
         /// Has no parameterless constructor. DataContractSerializer does not need one, because it
         /// creates instances without running a constructor.
         /// </summary>

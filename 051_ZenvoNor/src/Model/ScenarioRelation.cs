@@ -12,6 +12,11 @@ namespace ZenvoNor.Model
 		#region Constructor
 
 		/// <summary>
+		/// An empty relation, filled from a row by the relation table adapters.
+		/// </summary>
+		public ScenarioRelation() { }
+
+		/// <summary>
 		/// Constructor
 		/// </summary>
 		/// <param name="elementId">Scenario ID</param>

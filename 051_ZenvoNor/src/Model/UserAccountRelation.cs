@@ -15,6 +15,11 @@ namespace ZenvoNor.Model
         private Guid m_TargetId;
 
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public UserAccountRelation() { }
+
+        /// <summary>
         /// Assigning ElementId stores into UserGroupId.
         /// </summary>
         public UserAccountRelation(Guid elementId, Guid targetId)

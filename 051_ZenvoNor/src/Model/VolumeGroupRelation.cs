@@ -8,6 +8,11 @@ namespace ZenvoNor.Model
 	{
         #region <<Constructors >>
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapters.
+        /// </summary>
+        public VolumeGroupRelation() { }
+
+        /// <summary>
         ///  コンストラクタ
         /// </summary>
         /// <param name="elementId">ボリュームグループID</param>

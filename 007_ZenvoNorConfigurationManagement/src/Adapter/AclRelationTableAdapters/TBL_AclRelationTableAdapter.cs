@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.AclRelationTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.AclRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.AclRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.AclRelation>, command, null));
+            return new List<ZenvoNor.Model.AclRelation>(Utility.EnumerateModel<ZenvoNor.Model.AclRelation>(Utility.ReaderToModel<ZenvoNor.Model.AclRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.AclRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.AliveMonitoringDefinitionTabl
 
         private IEnumerable<ZenvoNor.Model.AliveMonitoringDefinition> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.AliveMonitoringDefinition>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.AliveMonitoringDefinition>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.AliveMonitoringDefinition>(Utility.EnumerateModel<ZenvoNor.Model.AliveMonitoringDefinition>(Utility.ReaderToModel<ZenvoNor.Model.AliveMonitoringDefinition>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.AliveMonitoringDefinition model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ComputerSystemProfileRelation
 
         private IEnumerable<ZenvoNor.Model.ComputerSystemProfileRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.ComputerSystemProfileRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.ComputerSystemProfileRelation>, command, null));
+            return new List<ZenvoNor.Model.ComputerSystemProfileRelation>(Utility.EnumerateModel<ZenvoNor.Model.ComputerSystemProfileRelation>(Utility.ReaderToModel<ZenvoNor.Model.ComputerSystemProfileRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.ComputerSystemProfileRelation model) {

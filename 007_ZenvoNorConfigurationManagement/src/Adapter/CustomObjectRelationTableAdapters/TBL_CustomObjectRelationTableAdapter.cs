@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectRelationTableAdap
 
         private IEnumerable<ZenvoNor.Model.CustomObjectRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.CustomObjectRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.CustomObjectRelation>, command, null));
+            return new List<ZenvoNor.Model.CustomObjectRelation>(Utility.EnumerateModel<ZenvoNor.Model.CustomObjectRelation>(Utility.ReaderToModel<ZenvoNor.Model.CustomObjectRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.CustomObjectRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DeviceVlanRelationTableAdapte
 
         private IEnumerable<ZenvoNor.Model.DeviceVlanRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.DeviceVlanRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.DeviceVlanRelation>, command, null));
+            return new List<ZenvoNor.Model.DeviceVlanRelation>(Utility.EnumerateModel<ZenvoNor.Model.DeviceVlanRelation>(Utility.ReaderToModel<ZenvoNor.Model.DeviceVlanRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.DeviceVlanRelation model) {

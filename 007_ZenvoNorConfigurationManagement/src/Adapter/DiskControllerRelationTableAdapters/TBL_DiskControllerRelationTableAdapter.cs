@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskControllerRelationTableAd
 
         private IEnumerable<ZenvoNor.Model.DiskControllerRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.DiskControllerRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.DiskControllerRelation>, command, null));
+            return new List<ZenvoNor.Model.DiskControllerRelation>(Utility.EnumerateModel<ZenvoNor.Model.DiskControllerRelation>(Utility.ReaderToModel<ZenvoNor.Model.DiskControllerRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.DiskControllerRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskPartitionRelationTableAda
 
         private IEnumerable<ZenvoNor.Model.DiskPartitionRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.DiskPartitionRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.DiskPartitionRelation>, command, null));
+            return new List<ZenvoNor.Model.DiskPartitionRelation>(Utility.EnumerateModel<ZenvoNor.Model.DiskPartitionRelation>(Utility.ReaderToModel<ZenvoNor.Model.DiskPartitionRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.DiskPartitionRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskVolumeRelationTableAdapte
 
         private IEnumerable<ZenvoNor.Model.DiskVolumeRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.DiskVolumeRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.DiskVolumeRelation>, command, null));
+            return new List<ZenvoNor.Model.DiskVolumeRelation>(Utility.EnumerateModel<ZenvoNor.Model.DiskVolumeRelation>(Utility.ReaderToModel<ZenvoNor.Model.DiskVolumeRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.DiskVolumeRelation model) {

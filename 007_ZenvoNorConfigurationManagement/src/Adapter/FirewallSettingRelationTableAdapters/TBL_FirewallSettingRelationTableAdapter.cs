@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.FirewallSettingRelationTableA
 
         private IEnumerable<ZenvoNor.Model.FirewallSettingRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.FirewallSettingRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.FirewallSettingRelation>, command, null));
+            return new List<ZenvoNor.Model.FirewallSettingRelation>(Utility.EnumerateModel<ZenvoNor.Model.FirewallSettingRelation>(Utility.ReaderToModel<ZenvoNor.Model.FirewallSettingRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.FirewallSettingRelation model) {

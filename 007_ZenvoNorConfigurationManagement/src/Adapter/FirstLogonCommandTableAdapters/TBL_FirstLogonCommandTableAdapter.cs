@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.FirstLogonCommandTableAdapter
 
         private IEnumerable<ZenvoNor.Model.FirstLogonCommand> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.FirstLogonCommand>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.FirstLogonCommand>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.FirstLogonCommand>(Utility.EnumerateModel<ZenvoNor.Model.FirstLogonCommand>(Utility.ReaderToModel<ZenvoNor.Model.FirstLogonCommand>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.FirstLogonCommand model) {

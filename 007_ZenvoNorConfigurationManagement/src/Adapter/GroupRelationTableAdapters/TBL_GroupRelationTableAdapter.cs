@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.GroupRelationTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.GroupRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.GroupRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.GroupRelation>, command, null));
+            return new List<ZenvoNor.Model.GroupRelation>(Utility.EnumerateModel<ZenvoNor.Model.GroupRelation>(Utility.ReaderToModel<ZenvoNor.Model.GroupRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.GroupRelation model) {

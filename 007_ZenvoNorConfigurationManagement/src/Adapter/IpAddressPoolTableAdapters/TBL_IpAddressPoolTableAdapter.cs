@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.IpAddressPoolTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.IpAddressPool> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.IpAddressPool>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.IpAddressPool>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.IpAddressPool>(Utility.EnumerateModel<ZenvoNor.Model.IpAddressPool>(Utility.ReaderToModel<ZenvoNor.Model.IpAddressPool>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.IpAddressPool model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.IpAddressRangeTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.IpAddressRange> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.IpAddressRange>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.IpAddressRange>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.IpAddressRange>(Utility.EnumerateModel<ZenvoNor.Model.IpAddressRange>(Utility.ReaderToModel<ZenvoNor.Model.IpAddressRange>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.IpAddressRange model) {

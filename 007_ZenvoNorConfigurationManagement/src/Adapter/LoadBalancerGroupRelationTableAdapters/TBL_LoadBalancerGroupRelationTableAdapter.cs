@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LoadBalancerGroupRelationTabl
 
         private IEnumerable<ZenvoNor.Model.LoadBalancerGroupRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.LoadBalancerGroupRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.LoadBalancerGroupRelation>, command, null));
+            return new List<ZenvoNor.Model.LoadBalancerGroupRelation>(Utility.EnumerateModel<ZenvoNor.Model.LoadBalancerGroupRelation>(Utility.ReaderToModel<ZenvoNor.Model.LoadBalancerGroupRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.LoadBalancerGroupRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LogicalDiskRelationTableAdapt
 
         private IEnumerable<ZenvoNor.Model.LogicalDiskRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.LogicalDiskRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.LogicalDiskRelation>, command, null));
+            return new List<ZenvoNor.Model.LogicalDiskRelation>(Utility.EnumerateModel<ZenvoNor.Model.LogicalDiskRelation>(Utility.ReaderToModel<ZenvoNor.Model.LogicalDiskRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.LogicalDiskRelation model) {

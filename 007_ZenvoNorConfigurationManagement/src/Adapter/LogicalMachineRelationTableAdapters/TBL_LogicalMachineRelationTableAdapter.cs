@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LogicalMachineRelationTableAd
 
         private IEnumerable<ZenvoNor.Model.LogicalMachineRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.LogicalMachineRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.LogicalMachineRelation>, command, null));
+            return new List<ZenvoNor.Model.LogicalMachineRelation>(Utility.EnumerateModel<ZenvoNor.Model.LogicalMachineRelation>(Utility.ReaderToModel<ZenvoNor.Model.LogicalMachineRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.LogicalMachineRelation model) {

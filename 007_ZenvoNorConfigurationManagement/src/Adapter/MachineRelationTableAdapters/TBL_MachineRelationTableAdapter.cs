@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineRelationTableAdapters 
 
         private IEnumerable<ZenvoNor.Model.MachineRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.MachineRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.MachineRelation>, command, null));
+            return new List<ZenvoNor.Model.MachineRelation>(Utility.EnumerateModel<ZenvoNor.Model.MachineRelation>(Utility.ReaderToModel<ZenvoNor.Model.MachineRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.MachineRelation model) {

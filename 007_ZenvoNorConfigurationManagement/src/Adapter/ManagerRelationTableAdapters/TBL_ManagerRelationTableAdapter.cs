@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ManagerRelationTableAdapters 
 
         private IEnumerable<ZenvoNor.Model.ManagerRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.ManagerRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.ManagerRelation>, command, null));
+            return new List<ZenvoNor.Model.ManagerRelation>(Utility.EnumerateModel<ZenvoNor.Model.ManagerRelation>(Utility.ReaderToModel<ZenvoNor.Model.ManagerRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.ManagerRelation model) {

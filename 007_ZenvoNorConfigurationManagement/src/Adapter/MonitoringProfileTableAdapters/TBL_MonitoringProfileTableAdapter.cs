@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MonitoringProfileTableAdapter
 
         private IEnumerable<ZenvoNor.Model.MonitoringProfile> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.MonitoringProfile>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.MonitoringProfile>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.MonitoringProfile>(Utility.EnumerateModel<ZenvoNor.Model.MonitoringProfile>(Utility.ReaderToModel<ZenvoNor.Model.MonitoringProfile>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.MonitoringProfile model) {

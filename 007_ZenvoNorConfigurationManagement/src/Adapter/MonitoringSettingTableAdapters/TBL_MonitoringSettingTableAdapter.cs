@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MonitoringSettingTableAdapter
 
         private IEnumerable<ZenvoNor.Model.MonitoringSetting> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.MonitoringSetting>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.MonitoringSetting>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.MonitoringSetting>(Utility.EnumerateModel<ZenvoNor.Model.MonitoringSetting>(Utility.ReaderToModel<ZenvoNor.Model.MonitoringSetting>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.MonitoringSetting model) {

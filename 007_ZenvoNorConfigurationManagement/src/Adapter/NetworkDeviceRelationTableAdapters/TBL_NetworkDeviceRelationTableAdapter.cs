@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkDeviceRelationTableAda
 
         private IEnumerable<ZenvoNor.Model.NetworkDeviceRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.NetworkDeviceRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.NetworkDeviceRelation>, command, null));
+            return new List<ZenvoNor.Model.NetworkDeviceRelation>(Utility.EnumerateModel<ZenvoNor.Model.NetworkDeviceRelation>(Utility.ReaderToModel<ZenvoNor.Model.NetworkDeviceRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.NetworkDeviceRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NotSupportedFeatureTableAdapt
 
         private IEnumerable<ZenvoNor.Model.NotSupportedFeature> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.NotSupportedFeature>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.NotSupportedFeature>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.NotSupportedFeature>(Utility.EnumerateModel<ZenvoNor.Model.NotSupportedFeature>(Utility.ReaderToModel<ZenvoNor.Model.NotSupportedFeature>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.NotSupportedFeature model) {

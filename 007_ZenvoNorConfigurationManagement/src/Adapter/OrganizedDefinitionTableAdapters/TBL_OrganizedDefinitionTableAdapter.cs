@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OrganizedDefinitionTableAdapt
 
         private IEnumerable<ZenvoNor.Model.OrganizedDefinition> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.OrganizedDefinition>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.OrganizedDefinition>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.OrganizedDefinition>(Utility.EnumerateModel<ZenvoNor.Model.OrganizedDefinition>(Utility.ReaderToModel<ZenvoNor.Model.OrganizedDefinition>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.OrganizedDefinition model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingRelationTableA
 
         private IEnumerable<ZenvoNor.Model.OsCustomSettingRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.OsCustomSettingRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.OsCustomSettingRelation>, command, null));
+            return new List<ZenvoNor.Model.OsCustomSettingRelation>(Utility.EnumerateModel<ZenvoNor.Model.OsCustomSettingRelation>(Utility.ReaderToModel<ZenvoNor.Model.OsCustomSettingRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.OsCustomSettingRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingTableAdapters 
 
         private IEnumerable<ZenvoNor.Model.OsCustomSetting> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.OsCustomSetting>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.OsCustomSetting>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.OsCustomSetting>(Utility.EnumerateModel<ZenvoNor.Model.OsCustomSetting>(Utility.ReaderToModel<ZenvoNor.Model.OsCustomSetting>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.OsCustomSetting model) {

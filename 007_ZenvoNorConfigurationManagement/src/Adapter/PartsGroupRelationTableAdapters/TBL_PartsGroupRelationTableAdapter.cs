@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PartsGroupRelationTableAdapte
 
         private IEnumerable<ZenvoNor.Model.PartsGroupRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.PartsGroupRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.PartsGroupRelation>, command, null));
+            return new List<ZenvoNor.Model.PartsGroupRelation>(Utility.EnumerateModel<ZenvoNor.Model.PartsGroupRelation>(Utility.ReaderToModel<ZenvoNor.Model.PartsGroupRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.PartsGroupRelation model) {

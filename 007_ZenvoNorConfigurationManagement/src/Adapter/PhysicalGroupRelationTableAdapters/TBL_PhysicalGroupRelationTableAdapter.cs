@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PhysicalGroupRelationTableAda
 
         private IEnumerable<ZenvoNor.Model.PhysicalGroupRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.PhysicalGroupRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.PhysicalGroupRelation>, command, null));
+            return new List<ZenvoNor.Model.PhysicalGroupRelation>(Utility.EnumerateModel<ZenvoNor.Model.PhysicalGroupRelation>(Utility.ReaderToModel<ZenvoNor.Model.PhysicalGroupRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.PhysicalGroupRelation model) {

@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PolicyRelationTableAdapters {
     /// queries that the PolicyRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_PolicyRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.PolicyRelation>, IRelationTableAdapter<ZenvoNor.Model.PolicyRelation> {
-        private const string Columns = "[PolicyId], [TargetId]";
+        private const string Columns = "[PolicyId], [TargetId], [OrderNumber]";
 
         internal TBL_PolicyRelationTableAdapter(Transaction session) {
             m_Session = session;
@@ -34,11 +34,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PolicyRelationTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.PolicyRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.PolicyRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.PolicyRelation>, command, null));
+            return new List<ZenvoNor.Model.PolicyRelation>(Utility.EnumerateModel<ZenvoNor.Model.PolicyRelation>(Utility.ReaderToModel<ZenvoNor.Model.PolicyRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.PolicyRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_PolicyRelation] ([PolicyId], [TargetId]) VALUES (@PolicyId, @TargetId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_PolicyRelation] ([PolicyId], [TargetId], [OrderNumber]) VALUES (@PolicyId, @TargetId, @OrderNumber)");
+            AddParameter(command, "@OrderNumber", SqlDbType.Int, model.OrderNumber);
             AddParameter(command, "@PolicyId", SqlDbType.UniqueIdentifier, model.PolicyId);
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PoolMachineRelationTableAdapt
 
         private IEnumerable<ZenvoNor.Model.PoolMachineRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.PoolMachineRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.PoolMachineRelation>, command, null));
+            return new List<ZenvoNor.Model.PoolMachineRelation>(Utility.EnumerateModel<ZenvoNor.Model.PoolMachineRelation>(Utility.ReaderToModel<ZenvoNor.Model.PoolMachineRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.PoolMachineRelation model) {

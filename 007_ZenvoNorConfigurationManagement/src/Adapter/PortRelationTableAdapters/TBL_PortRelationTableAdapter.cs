@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PortRelationTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.PortRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.PortRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.PortRelation>, command, null));
+            return new List<ZenvoNor.Model.PortRelation>(Utility.EnumerateModel<ZenvoNor.Model.PortRelation>(Utility.ReaderToModel<ZenvoNor.Model.PortRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.PortRelation model) {

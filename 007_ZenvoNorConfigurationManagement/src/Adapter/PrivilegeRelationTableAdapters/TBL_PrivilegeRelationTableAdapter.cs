@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeRelationTableAdapter
 
         private IEnumerable<ZenvoNor.Model.PrivilegeRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.PrivilegeRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.PrivilegeRelation>, command, null));
+            return new List<ZenvoNor.Model.PrivilegeRelation>(Utility.EnumerateModel<ZenvoNor.Model.PrivilegeRelation>(Utility.ReaderToModel<ZenvoNor.Model.PrivilegeRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.PrivilegeRelation model) {

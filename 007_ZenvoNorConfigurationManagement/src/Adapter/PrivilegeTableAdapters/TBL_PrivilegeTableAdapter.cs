@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.Privilege> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.Privilege>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.Privilege>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.Privilege>(Utility.EnumerateModel<ZenvoNor.Model.Privilege>(Utility.ReaderToModel<ZenvoNor.Model.Privilege>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.Privilege model) {

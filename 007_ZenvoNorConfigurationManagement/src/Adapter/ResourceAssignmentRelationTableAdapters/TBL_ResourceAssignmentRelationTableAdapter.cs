@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourceAssignmentRelationTab
 
         private IEnumerable<ZenvoNor.Model.ResourceAssignmentRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.ResourceAssignmentRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.ResourceAssignmentRelation>, command, null));
+            return new List<ZenvoNor.Model.ResourceAssignmentRelation>(Utility.EnumerateModel<ZenvoNor.Model.ResourceAssignmentRelation>(Utility.ReaderToModel<ZenvoNor.Model.ResourceAssignmentRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.ResourceAssignmentRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourceConsumptionRelationTa
 
         private IEnumerable<ZenvoNor.Model.ResourceConsumptionRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.ResourceConsumptionRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.ResourceConsumptionRelation>, command, null));
+            return new List<ZenvoNor.Model.ResourceConsumptionRelation>(Utility.EnumerateModel<ZenvoNor.Model.ResourceConsumptionRelation>(Utility.ReaderToModel<ZenvoNor.Model.ResourceConsumptionRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.ResourceConsumptionRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourcePoolRelationTableAdap
 
         private IEnumerable<ZenvoNor.Model.ResourcePoolRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.ResourcePoolRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.ResourcePoolRelation>, command, null));
+            return new List<ZenvoNor.Model.ResourcePoolRelation>(Utility.EnumerateModel<ZenvoNor.Model.ResourcePoolRelation>(Utility.ReaderToModel<ZenvoNor.Model.ResourcePoolRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.ResourcePoolRelation model) {

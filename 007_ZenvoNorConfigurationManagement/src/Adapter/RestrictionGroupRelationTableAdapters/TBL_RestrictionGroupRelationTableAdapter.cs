@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RestrictionGroupRelationTable
 
         private IEnumerable<ZenvoNor.Model.RestrictionGroupRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.RestrictionGroupRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.RestrictionGroupRelation>, command, null));
+            return new List<ZenvoNor.Model.RestrictionGroupRelation>(Utility.EnumerateModel<ZenvoNor.Model.RestrictionGroupRelation>(Utility.ReaderToModel<ZenvoNor.Model.RestrictionGroupRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.RestrictionGroupRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleRelationTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.RoleRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.RoleRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.RoleRelation>, command, null));
+            return new List<ZenvoNor.Model.RoleRelation>(Utility.EnumerateModel<ZenvoNor.Model.RoleRelation>(Utility.ReaderToModel<ZenvoNor.Model.RoleRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.RoleRelation model) {

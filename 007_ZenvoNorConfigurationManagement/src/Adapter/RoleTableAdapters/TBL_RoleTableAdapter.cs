@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.Role> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.Role>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.Role>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.Role>(Utility.EnumerateModel<ZenvoNor.Model.Role>(Utility.ReaderToModel<ZenvoNor.Model.Role>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.Role model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ScenarioAccessHistoryTableAda
 
         private IEnumerable<ZenvoNor.Model.ScenarioAccessHistory> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.ScenarioAccessHistory>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.ScenarioAccessHistory>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.ScenarioAccessHistory>(Utility.EnumerateModel<ZenvoNor.Model.ScenarioAccessHistory>(Utility.ReaderToModel<ZenvoNor.Model.ScenarioAccessHistory>, command, ExtendedParameterDao));
         }
 
         public int Create(ZenvoNor.Model.ScenarioAccessHistory model) {

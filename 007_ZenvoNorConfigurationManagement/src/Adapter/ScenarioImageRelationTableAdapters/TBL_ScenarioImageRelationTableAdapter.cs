@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ScenarioImageRelationTableAda
 
         private IEnumerable<ZenvoNor.Model.ScenarioImageRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.ScenarioImageRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.ScenarioImageRelation>, command, null));
+            return new List<ZenvoNor.Model.ScenarioImageRelation>(Utility.EnumerateModel<ZenvoNor.Model.ScenarioImageRelation>(Utility.ReaderToModel<ZenvoNor.Model.ScenarioImageRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.ScenarioImageRelation model) {

@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ScenarioRelationTableAdapters
 
         private IEnumerable<ZenvoNor.Model.ScenarioRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.ScenarioRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.ScenarioRelation>, command, null));
+            return new List<ZenvoNor.Model.ScenarioRelation>(Utility.EnumerateModel<ZenvoNor.Model.ScenarioRelation>(Utility.ReaderToModel<ZenvoNor.Model.ScenarioRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.ScenarioRelation model) {

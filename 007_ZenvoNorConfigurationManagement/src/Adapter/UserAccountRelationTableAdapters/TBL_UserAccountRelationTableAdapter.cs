@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.UserAccountRelationTableAdapt
 
         private IEnumerable<ZenvoNor.Model.UserAccountRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.UserAccountRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.UserAccountRelation>, command, null));
+            return new List<ZenvoNor.Model.UserAccountRelation>(Utility.EnumerateModel<ZenvoNor.Model.UserAccountRelation>(Utility.ReaderToModel<ZenvoNor.Model.UserAccountRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.UserAccountRelation model) {

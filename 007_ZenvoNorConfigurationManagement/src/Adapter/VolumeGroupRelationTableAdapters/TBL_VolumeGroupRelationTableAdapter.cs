@@ -34,7 +34,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VolumeGroupRelationTableAdapt
 
         private IEnumerable<ZenvoNor.Model.VolumeGroupRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.VolumeGroupRelation>(Utility.EnumerateModel(Utility.ReaderToModel<ZenvoNor.Model.VolumeGroupRelation>, command, null));
+            return new List<ZenvoNor.Model.VolumeGroupRelation>(Utility.EnumerateModel<ZenvoNor.Model.VolumeGroupRelation>(Utility.ReaderToModel<ZenvoNor.Model.VolumeGroupRelation>, command, null));
         }
 
         public int Create(ZenvoNor.Model.VolumeGroupRelation model) {

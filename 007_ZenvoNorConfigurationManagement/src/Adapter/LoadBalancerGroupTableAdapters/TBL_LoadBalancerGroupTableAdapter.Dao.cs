@@ -1,0 +1,17 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.LoadBalancerGroupTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// The queries of TBL_LoadBalancerGroup that the LoadBalancerGroup DAO calls beyond the element or relation members.
+    /// </summary>
+    internal partial class TBL_LoadBalancerGroupTableAdapter {
+        internal IEnumerable<ZenvoNor.Model.LoadBalancerGroup> Enumerate(ZenvoNor.Model.ServerDefinition model) {
+            SqlCommand command = CreateCommand("SELECT lbg.* FROM TBL_LoadBalancerGroup AS lbg INNER JOIN TBL_LoadBalancerGroupRelation AS rel ON lbg.Identifier = rel.LoadBalancerGroupId WHERE (rel.TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.SensorTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// The queries of TBL_Sensor that the Sensor DAO calls beyond the element or relation members.
+    /// </summary>
+    internal partial class TBL_SensorTableAdapter {
+        internal int DeleteBySensorGroupId(Guid sensorGroupId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_Sensor] WHERE ([SensorGroupId] = @SensorGroupId)");
+            AddParameter(command, "@SensorGroupId", SqlDbType.UniqueIdentifier, sensorGroupId);
+            return Execute(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.Sensor> Enumerate(Guid machineId) {
+            SqlCommand command = CreateCommand("SELECT sn.* FROM TBL_Sensor AS sn INNER JOIN TBL_SensorGroup AS sg ON sn.SensorGroupId = sg.Identifier WHERE (sg.MachineId = @MachineId)");
+            AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, machineId);
+            return Select(command);
+        }
+    }
+}

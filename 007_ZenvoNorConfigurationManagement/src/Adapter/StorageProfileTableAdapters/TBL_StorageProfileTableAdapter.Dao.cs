@@ -1,0 +1,31 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.StorageProfileTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// The queries of TBL_StorageProfile that the StorageProfile DAO calls beyond the element or relation members.
+    /// </summary>
+    internal partial class TBL_StorageProfileTableAdapter {
+        internal IEnumerable<ZenvoNor.Model.StorageProfile> Enumerate(ZenvoNor.Model.ComputerSystemProfile model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_StorageProfile WHERE (ParentId = @ParentId)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.StorageProfile> Enumerate(Guid parentId, ZenvoNor.ResourceType type, int number) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_StorageProfile WHERE (ParentId = @ParentId) AND (Type = @Type) AND (Number = @Number)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, parentId);
+            AddParameter(command, "@Type", SqlDbType.Int, (int)type);
+            AddParameter(command, "@Number", SqlDbType.Int, number);
+            return Select(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.StorageProfile> FindByName(string name) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_StorageProfile WHERE (Location = @Name)");
+            AddParameter(command, "@Name", SqlDbType.NVarChar, name);
+            return Select(command);
+        }
+    }
+}
