@@ -145,4 +145,11 @@ public enum MachineSubType
     Physical = Reserved12,
     [EnumMember()]
     Service = Reserved13,
+    Azure = 4096,
+    [EnumMember()]
+    OpenStackType = 8192,
+    [EnumMember()]
+    AWS = 16384,
+    [EnumMember()]
+    ThinServer = 32768,
 }

@@ -121,4 +121,23 @@ public enum MachineType
     VirtualMachineAndServer = Reserved6,
     [EnumMember()]
     VirtualMachineOnly = Reserved7,
+    KVMPublicGuestOS = 16777216,
+    [EnumMember()]
+    Generic = 33554432,
+    [EnumMember()]
+    OABase = 67108864,
+    [EnumMember()]
+    KVM = Kvm,
+    [EnumMember()]
+    SPServer = 134217728,
+    [EnumMember()]
+    HostMachine = 268435456,
+    [EnumMember()]
+    TowerServer = 536870912,
+    [EnumMember()]
+    PowerStation = 1073741824,
+    [EnumMember()]
+    BladeServer = Blade,
+    [EnumMember()]
+    RackServer = RackMount,
 }

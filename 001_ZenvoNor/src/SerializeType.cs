@@ -127,6 +127,11 @@ namespace ZenvoNor {
         VmModel = 36,
         [EnumMemberAttribute()]
         VmServerModel = 37,
+        Standard = 6,
+        LogicalGroup = 7,
+        ServerFarm = 8,
+        ServerPool = 9,
+        VirtualGroup = 10,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -158,6 +163,9 @@ namespace ZenvoNor {
         Tenant = 7,
         [EnumMemberAttribute()]
         VmModel = 8,
+        NoLicense_Unlimited = 5,
+        NoLicense_Limited = 6,
+        EvaluationVersion = 7,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -427,6 +435,17 @@ namespace ZenvoNor {
         Executable = 2097152,
         [EnumMemberAttribute()]
         Preset = 4194304,
+        Image = 2097152,
+        ManagedScenario = 4194304,
+        AddOn = 8388608,
+        AddOn_FLMSingle = 16777216,
+        AddOn_EventTriggerRelatedFamily = 33554432,
+        AddOn_ClusterRelatedFamily = 67108864,
+        LimitedOS = 134217728,
+        Agent = 268435456,
+        VMManager = 536870912,
+        ThinServer = 1073741824,
+        SPServer = -2147483648,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

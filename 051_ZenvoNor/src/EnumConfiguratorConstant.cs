@@ -60,5 +60,18 @@ namespace ZenvoNor
         Server = 42,
         StorageDevice = 43,
         Switch = 44,
+        ChatsBoard = 37,
+        FCCableBundle = 38,
+        LANCableBundle = 39,
+        WANCableBundle = 40,
+        SANCableBundle = 41,
+        ServerCableBundle = 42,
+        Machine = 43,
+        ManagerModeMachine = 44,
+        MaintenanceModeMachine = 45,
+        ResourcePool = 46,
+        Chassis = 47,
+        VirtualFolder = 48,
+        LparGroup = 49,
     };
 }
