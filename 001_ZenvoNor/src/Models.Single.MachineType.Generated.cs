@@ -112,5 +112,11 @@ public enum MachineType
     Reserved30 = 1073741824,
 
     [EnumMember()]
-    Reserved31 = -2147483648
+    Reserved31 = -2147483648,
+
+    // 007 MachineType condition (another version's kinds, on reserved bits)
+    PHYSICAL_SERVER = Reserved24,
+    NETWORK_DEVICE = Reserved25,
+    OTHER_DEVICE = Reserved26,
+    VERTUAL_SERVER = VirtualMachine,
 }

@@ -20,4 +20,6 @@ public enum ManagedStatus
     Managed,
     [EnumMember()]
     Registered = Managed,
+    // 007 ManagedStatus condition (another version)
+    UnManaged = 3,
 }

@@ -692,6 +692,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Critical = 3,
+
+        // 007 SensorStatus condition (another version's name)
+        Error = Critical,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -919,6 +922,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         On = 2,
+
+        // 007 RunningStatus condition (another version)
+        Normalized = 3,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -761,6 +761,57 @@ namespace ZenvoNor
         /// </summary>
 
         NotEmpty = 12,
+
+        // 007 condition engine (other versions' names). Each naming family spells the twelve
+        // comparisons above once (its format tables key on all twelve), so these are aliases.
+        // WhereTargetData names
+        PARTIAL_MATCH_S = BeginWith,
+        PARTIAL_UNMATCH_S = EndsWith,
+        PERFECT_MATCH = Equal,
+        PERFECT_UN_MATCH = NotEqual,
+        PARTIAL_UNMATCH = NotMatch,
+        PARTIAL_MATCH = Match,
+        NOT_MORE_THAN = LessEqual,
+        NOT_LESS_THAN = GreaterEqual,
+        MATCH_OVER_VALUE = Any,
+        MATCH_UNDER_VALUE = NotAny,
+        IS_NULL = Empty,
+        IS_NOT_NULL = NotEmpty,
+        // HavingTargetData names (a negated formula's positive form: NBIT->BIT, NLIKE->NEQUAL,
+        // NBLANK->BLANK, VALID->NVALID)
+        EQUAL = BeginWith,
+        LIKE = EndsWith,
+        BIT = Equal,
+        NBIT = NotEqual,
+        NLIKE = NotMatch,
+        NEQUAL = Match,
+        LE = LessEqual,
+        GE = GreaterEqual,
+        BLANK = Any,
+        NBLANK = NotAny,
+        VALID = Empty,
+        NVALID = NotEmpty,
+        // condition classes' names
+        Eq = Equal,
+        EqualTo = Equal,
+        Between = Equal,
+        Unequal = NotEqual,
+        NotBetween = NotEqual,
+        Like = Match,
+        Nlike = NotMatch,
+        NotContain = NotMatch,
+        LessThanEqual = LessEqual,
+        LessThanOrEqual = LessEqual,
+        Lunder = LessEqual,
+        GreaterThanEqual = GreaterEqual,
+        Fover = GreaterEqual,
+        BelongIsNot = NotAny,
+        Isnull = Empty,
+        Isnotnull = NotEmpty,
+        IsNot = NotEmpty,
+        // strict comparisons
+        GreaterThan = 13,
+        LessThan = 14,
     }
 }
 namespace ZenvoNor
@@ -788,8 +839,12 @@ namespace ZenvoNor
         /// Except Condition Term that execute Disjunction.     [Or]
         /// </summary>
 
-        Or = 2
+        Or = 2,
 
+        // 007 condition engine (other versions' names)
+        AND = And,
+        OR = Or,
+        NotSet = None,
     }
 }
 namespace ZenvoNor
@@ -1206,6 +1261,64 @@ namespace ZenvoNor
         /// </summary>
         ManagerId = 10007,
         //==========================================
+
+        // 007 condition classes (another version's names for the targets above, as their
+        // class names show)
+        Machine_Name = MachineName,
+        Machine_ModelName = ModelName,
+        Isolated_MachineTag_L1 = MachineTag,
+        Machine_Location = Location,
+        Machine_MachineType_L1 = MachineType,
+        Machine_Description = MachineDescription,
+        PartsList = CpuName,
+        PartsList11 = CpuClock,
+        Parts_MemorySize = MemorySize,
+        PartsGroupCpuThread = CpuThread,
+        PartsGroupCpuSocket = CpuSocket,
+        MachinePowerStatus = PowerStatus,
+        MachineRunningStatus = RunningStatus,
+        MachineOperatingSystemStatus = OperatingSystemStatus,
+        HardwareStatus_L1 = HardwareStatus,
+        EventPolicyStatus = PolicyStatus,
+        Machine_Maintenance_L1 = MaintenanceStatus,
+        SensorStatus = SensorCurrentStatus,
+        MachineAccountOobAddress = OobAddress,
+        MachineAccountOobUser = OobUser,
+        MachineProtocol_IpmiConnectionStatus = IpmiStatus,
+        MachineSettingsNetworkName = NetworkName,
+        PhysicalGroupName = DataCenterName,
+        ServerDefinition_Name = HostName,
+        InstalledSoftwareOsName = OsName,
+        IpAddressDefinition = DefinedIpAddress,
+        IsolatedRelatedOperationGroupName = RelatedOperationGroupName,
+        GroupPoolId = GroupPoolSetting,
+        EventHistory_JobStatus_L1 = JobStatus,
+        EventHistoryProviderType = ProviderType,
+        EventHis_Confirmed = Confirmed,
+        EventHistory_JobNumber_L1 = JobNumber,
+        PhysicalGroupIdParentGroupIdElement = ParentPhysicalGroupId,
+        ServerGroupParentGroupIdElement = ParentServerGroupId,
+        ManagerParentManagerId = ParentManagerIdGetVmsId,
+        HostIdParentDataCenterId = ParentDataCenterIdGetVmsId,
+        ServiceStartDateTime = ServiceStartDate,
+        ServiceEndDateTime = ServiceEndDate,
+        Machine_ManagedStatus_L1 = ManagedStatus,
+        Manager_Type = ManagerType,
+        Machine_MachineId = MachineId,
+        ManagerRel_ManagerId = ManagerId,
+        // 007 targets with no member above
+        InSmartGroup = 10008,
+        InSmartGroupRec = 10009,
+        InSGroup = 10010,
+        InSGroupRec = 10011,
+        InManagerRec = 10012,
+        InDataCenterRec = 10013,
+        Node = 10014,
+        ConnectedNode = 10015,
+        // kind bits of a condition class (searched as a range; string or date value)
+        Range = 0x100000,
+        String = 0x200000,
+        DateTime = 0x400000,
 
     }
 }
@@ -2529,6 +2642,14 @@ namespace ZenvoNor
 		ServerDependencyInfo = 130,
 
         BackupRestoreOptionDetail = 131,
+
+        // 007 conditions (element kinds of another version)
+        HostNicSettings = 132,
+        CustomField = 133,
+        ServerDefinitionGroup = 134,
+        ServerGroupRelation = 135,
+        Cluster = 136,
+        PhysicalMachine = 137,
     }
 }
 namespace ZenvoNor
@@ -3143,6 +3264,9 @@ namespace ZenvoNor
         /// </summary>
 
         Abort = 3,
+        // 007 ExecuteStatus condition (another version)
+        Unserviceable = 9,
+        Operational = 10,
 
         Running = InProcess,
         Completed = 4,

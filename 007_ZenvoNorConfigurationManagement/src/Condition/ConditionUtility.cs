@@ -627,7 +627,16 @@ namespace ZenvoNor.ConfigurationManagement.Condition
 			ValueError_DataType,
 			ValueError_Lower,
 			ValueError_Upper,
-			ValueError_Accept
+			ValueError_Accept,
+			// another version's names (053 ImportSmartGroup)
+			IllegalTarget = TargetError_Invalid,
+			IllegalView = TargetError_View,
+			IllegalFormula = FormulaError_Invalid,
+			FormulaNotCompatible = FormulaError_Target,
+			ValueInvalid = ValueError_DataType,
+			ValueUnderMinimum = ValueError_Lower,
+			ValueUpperMaximum = ValueError_Upper,
+			NonPermissibleValue = ValueError_Accept
 		}
 
 		public enum ConditionPattern

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 using ZenvoNor.ConfigurationManagement.Condition.Attributies;
-using ZenvoNor.ConfigurationManagement.Common.Misc;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
-using ZenvoNor.ConfigurationManagement.Common.Misc.Internal;
 
 namespace ZenvoNor.ConfigurationManagement.Condition
 {
@@ -487,7 +485,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             // The first entry has no join and each later one uses OR.
             ConditionJoinType? nextJoin = null;
 
-            foreach (Guid physicalGroupId in dao.EnumerateAllGroupInParent(_parentGroupId))
+            foreach (Guid physicalGroupId in dao.EnumerateAllGroupInParent(_parentGroupId, null))
             {
                 this.SetParam(_formula, physicalGroupId, nextJoin);
                 nextJoin = ConditionJoinType.OR;
@@ -612,7 +610,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             else
             {
                 // If this yields nothing, WhereParams stays null and no group filter applies.
-                foreach (Guid serverGroupId in dao.EnumerateAllGroupInParent(_parentGroupId))
+                foreach (Guid serverGroupId in dao.EnumerateAllGroupInParent(_parentGroupId, null))
                 {
                     this.SetParam(_formula, serverGroupId, nextJoin);
                     nextJoin = ConditionJoinType.OR;

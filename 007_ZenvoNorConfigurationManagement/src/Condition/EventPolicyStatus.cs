@@ -7,7 +7,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
     /// マシンのステータス(Eventポリシ稼働中)
     /// </summary>
     [Condition(TargetType = ConditionTargetType.EventPolicyStatus,
-               ValueType = typeof(SystemProvisioning.EventPolicyStatus))]
+               ValueType = typeof(ZenvoNor.EventPolicyStatus))]
     public class EventPolicyStatus : Machine
     {
         /// <summary>
@@ -19,7 +19,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         /// <param name="conditionPattern">条件パターン</param>
         [Condition.Attributies.ConditionInitializer]
         [Condition.Attributies.SupportComparisonValidiate]
-        public EventPolicyStatus(ElementType elementType, ConditionFormulaType formula, SystemProvisioning.EventPolicyStatus value, ConditionUtility.ConditionPattern conditionPattern)
+        public EventPolicyStatus(ElementType elementType, ConditionFormulaType formula, ZenvoNor.EventPolicyStatus value, ConditionUtility.ConditionPattern conditionPattern)
             : base(elementType)
         {
             // The enum is cast to int first so the bound value matches the integer column and the

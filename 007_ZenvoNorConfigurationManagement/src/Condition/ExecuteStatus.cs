@@ -7,7 +7,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
     /// マシンのステータス(実行ステータス)
     /// </summary>
     [Condition(TargetType = ConditionTargetType.ExecuteStatus,
-               ValueType = typeof(SystemProvisioning.ExecuteStatus))]
+               ValueType = typeof(ZenvoNor.ExecuteStatus))]
     public class ExecuteStatus : Machine
     {
         /// <summary>
@@ -19,13 +19,13 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         /// <param name="conditionPattern">条件パターン</param>
         [Condition.Attributies.ConditionInitializer]
         [Condition.Attributies.SupportComparisonValidiate]
-        public ExecuteStatus(ElementType elementType, ConditionFormulaType formula, SystemProvisioning.ExecuteStatus value, ConditionUtility.ConditionPattern conditionPattern)
+        public ExecuteStatus(ElementType elementType, ConditionFormulaType formula, ZenvoNor.ExecuteStatus value, ConditionUtility.ConditionPattern conditionPattern)
             : base(elementType)
         {
             // These two statuses are matched as the pair of raw values 1 and 0 instead of the
             // enum's own number.
-            if(value == SystemProvisioning.ExecuteStatus.Unserviceable
-                || value == SystemProvisioning.ExecuteStatus.Operational)
+            if(value == ZenvoNor.ExecuteStatus.Unserviceable
+                || value == ZenvoNor.ExecuteStatus.Operational)
             {
                 ConditionJoinType join = ConditionJoinType.OR;
                 // A positive test ORs 1 and 0; a negated test ANDs them so that both are excluded.

@@ -1,6 +1,5 @@
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 using ZenvoNor.ConfigurationManagement.Condition.Attributies;
-using ZenvoNor.ConfigurationManagement.Common.Misc;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 

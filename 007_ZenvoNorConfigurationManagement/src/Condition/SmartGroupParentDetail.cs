@@ -163,7 +163,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
                 case GroupTypeForSmartGroup.DataCenter:        // データセンタ
                     {
                         Dao.PhysicalGroup pDao = session.GetDao<Dao.PhysicalGroup>();
-                        retGroupId = pDao.EnumerateAllGroupInParent(GroupId);
+                        retGroupId = pDao.EnumerateAllGroupInParent(GroupId, null);
                         break;
                     }
                 case GroupTypeForSmartGroup.OperationTop: // サーバグループのトップグループ
@@ -171,7 +171,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
                 case GroupTypeForSmartGroup.ResourcePool: // リソースプール
                     {
                         Dao.ServerGroup sDao = session.GetDao<Dao.ServerGroup>();
-                        retGroupId = sDao.EnumerateAllGroupInParent(GroupId);
+                        retGroupId = sDao.EnumerateAllGroupInParent(GroupId, null);
                         break;
                     }
                 case GroupTypeForSmartGroup.VirtualTop: // 仮想リソースビューのトップ

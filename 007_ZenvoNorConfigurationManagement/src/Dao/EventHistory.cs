@@ -1004,7 +1004,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         #region EnumerateByCondition
 
         public IEnumerable<Model.EventHistory> EnumerateByCondition( 
-            Condition.GroupCondition condition, int index, int count )
+            Condition.Core.GroupCondition condition, int index, int count )
         {
             Utility.ThrowNullException( Utility.GetMethodName(), condition, "condition" );
             

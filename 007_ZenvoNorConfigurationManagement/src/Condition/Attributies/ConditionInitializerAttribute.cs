@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
-using ZenvoNor.ConfigurationManagement.Condition.Core.Map;
 using ZenvoNor.ConfigurationManagement.Condition.Aspect;
 
 namespace ZenvoNor.ConfigurationManagement.Condition.Attributies

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Dao;
 using System.Data.Common;
-using ZenvoNor.ConfigurationManagement.Condition.Dao;
 
 namespace ZenvoNor.ConfigurationManagement.Condition.Core
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting.Proxies;
 using System.Reflection;
-using ZenvoNor.ConfigurationManagement.Core;
 using ZenvoNor.ConfigurationManagement.Condition.Attributies;
 using ZenvoNor.ConfigurationManagement.Condition.Aspect;
 
@@ -60,6 +59,14 @@ namespace ZenvoNor.ConfigurationManagement.Condition.Core
         }
 
         internal abstract void SetParam(ConditionFormulaType formula, object value, ConditionJoinType? join);
+
+        /// <summary>
+        /// 結合方法なし（先頭）の条件を追加する
+        /// </summary>
+        internal void SetParam(ConditionFormulaType formula, object value)
+        {
+            SetParam(formula, value, null);
+        }
         internal List<string> Selects
         {
             get { return _selects; }
