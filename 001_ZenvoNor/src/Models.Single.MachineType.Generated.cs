@@ -113,10 +113,37 @@ public enum MachineType
 
     [EnumMember()]
     Reserved31 = -2147483648,
+    [EnumMember()]
+    HddInstantRestore = Reserved4,
+    [EnumMember()]
+    SanBootOnly = Reserved5,
+    [EnumMember()]
+    VirtualMachineAndServer = Reserved6,
+    [EnumMember()]
+    VirtualMachineOnly = Reserved7,
+    KVMPublicGuestOS = 16777216,
+    [EnumMember()]
+    Generic = 33554432,
+    [EnumMember()]
+    OABase = 67108864,
+    [EnumMember()]
+    KVM = Kvm,
+    [EnumMember()]
+    SPServer = 134217728,
+    [EnumMember()]
+    HostMachine = 268435456,
+    [EnumMember()]
+    TowerServer = 536870912,
+    [EnumMember()]
+    PowerStation = 1073741824,
+    [EnumMember()]
+    BladeServer = Blade,
+    [EnumMember()]
+    RackServer = RackMount,
 
     // 007 MachineType condition (another version's kinds, on reserved bits)
-    PHYSICAL_SERVER = Reserved24,
-    NETWORK_DEVICE = Reserved25,
-    OTHER_DEVICE = Reserved26,
+    PHYSICAL_SERVER = Reserved10,
+    NETWORK_DEVICE = Reserved11,
+    OTHER_DEVICE = Reserved12,
     VERTUAL_SERVER = VirtualMachine,
 }
