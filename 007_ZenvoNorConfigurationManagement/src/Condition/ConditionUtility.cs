@@ -654,7 +654,15 @@ namespace ZenvoNor.ConfigurationManagement.Condition
 			ResourceView = 1,
 			OperationView = 2,
 			VirtualView = 4,
-			MonitorView = 8
+			MonitorView = 8,
+			// another version's names (053 smart group commands)
+			Invalid = None,
+			Resource = ResourceView,
+			ResourceMachine = ResourceView,
+			Operation = OperationView,
+			Virtual = VirtualView,
+			Detail = 16,
+			All = ResourceView | OperationView | VirtualView | MonitorView
 		}
 	}
 

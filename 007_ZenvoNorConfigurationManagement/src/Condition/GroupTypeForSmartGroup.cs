@@ -15,6 +15,11 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         /// The value 99999 sits far from the small sequential values, so new built-in kinds can be
         /// added after DataCenter without clashing.
         /// </summary>
-        SmartGroup = 99999
+        SmartGroup = 99999,
+        // another version's names (053 smart group commands)
+        NotFound = Unknown,
+        StaticServerGroup = ServerGroup,
+        WorkArea = SmartGroup,
+        VariantType = 9
     }
 }
