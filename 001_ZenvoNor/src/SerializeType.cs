@@ -839,6 +839,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Critical = 3,
+
+        // 007 SensorStatus condition (another version's name)
+        Error = Critical,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1082,6 +1085,9 @@ namespace ZenvoNor {
         NotRunning = 6,
         [EnumMemberAttribute()]
         Running = 7,
+
+        // 007 RunningStatus condition (another version's name)
+        Normalized = Normal,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
