@@ -5,7 +5,6 @@ using System.Globalization;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Common;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 

@@ -6,7 +6,6 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 
 using ZenvoNor.Model;
-using ZenvoNor.Common;
 using ZenvoNor.ReportDocument;
 
 

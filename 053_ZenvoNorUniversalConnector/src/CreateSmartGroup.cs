@@ -4,7 +4,6 @@ namespace ZenvoNor.UniversalConnector
 
     using System;
     using System.Globalization;
-    using ZenvoNor.Common;
     using ZenvoNor.Model;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Condition;

@@ -8,7 +8,6 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.Model;
     using ZenvoNor.ConfigurationManagement.Condition;
     using ZenvoNor.ConfigurationManagement;
-    using ZenvoNor.Common;
 
     #endregion
 

@@ -1,6 +1,5 @@
 using System;
 
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;

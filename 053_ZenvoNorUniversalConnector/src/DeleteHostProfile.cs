@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Common;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 

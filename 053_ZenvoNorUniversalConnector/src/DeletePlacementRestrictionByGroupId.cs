@@ -1,5 +1,4 @@
 using System;
-using ZenvoNor.Common;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -1,6 +1,5 @@
 using System;
 
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 
 using Dao = ZenvoNor.ConfigurationManagement.Dao;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Common;
 
 namespace ZenvoNor.UniversalConnector
 {

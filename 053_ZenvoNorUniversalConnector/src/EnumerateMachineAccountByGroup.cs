@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

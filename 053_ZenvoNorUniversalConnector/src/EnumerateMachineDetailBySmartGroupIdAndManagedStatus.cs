@@ -5,7 +5,6 @@ using ZenvoNor.ConfigurationManagement.Condition;
 using static ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

@@ -4,7 +4,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
 using static ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 namespace ZenvoNor.UniversalConnector

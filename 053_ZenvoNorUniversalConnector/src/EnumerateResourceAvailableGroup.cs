@@ -3,7 +3,6 @@ using C = ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 
 using ZenvoNor.Model;
-using ZenvoNor.Common;
 namespace ZenvoNor.UniversalConnector
 {
     /// <summary>

@@ -4,7 +4,6 @@ using C = ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 
 using ZenvoNor.Model;
-using ZenvoNor.Common;
 namespace ZenvoNor.UniversalConnector
 {
     /// <summary>

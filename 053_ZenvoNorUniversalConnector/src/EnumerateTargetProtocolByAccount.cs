@@ -4,7 +4,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 using static ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
-using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 

@@ -4,9 +4,6 @@ using System.Linq;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Common;
-using ZenvoNor.Common.Log;
-using ZenvoNor.Common.Plugin;
 
 namespace ZenvoNor.UniversalConnector
 {

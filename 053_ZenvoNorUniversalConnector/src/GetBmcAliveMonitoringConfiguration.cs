@@ -1,4 +1,3 @@
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 using ZenvoNor.Model;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Runtime.Serialization;
-using ZenvoNor.Common;
-using ZenvoNor.Common.Event;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Core;
 using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;

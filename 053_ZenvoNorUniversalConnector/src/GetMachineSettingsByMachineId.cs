@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Framework.Model;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 
-using ZenvoNor.Common.Net;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;

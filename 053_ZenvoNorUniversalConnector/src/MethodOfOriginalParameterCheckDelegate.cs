@@ -1,4 +1,3 @@
-using ZenvoNor.Framework.Exceptions;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

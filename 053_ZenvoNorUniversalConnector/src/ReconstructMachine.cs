@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Resources;
 using System.ServiceModel;
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;

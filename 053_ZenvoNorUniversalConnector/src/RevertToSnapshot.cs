@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common.Utils;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Core;

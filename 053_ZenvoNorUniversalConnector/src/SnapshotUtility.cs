@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Common.Utils;
 
 namespace ZenvoNor.UniversalConnector
 {

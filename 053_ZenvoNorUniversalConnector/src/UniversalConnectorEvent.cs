@@ -10,8 +10,6 @@ using System.Net;
 
 using SV = ZenvoNor.Core;
 using SVM = ZenvoNor.Model;
-using ZenvoNor.Common;
-using ZenvoNor.Common.Log;
 using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.UniversalConnector

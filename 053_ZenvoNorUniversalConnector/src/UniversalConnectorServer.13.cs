@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using ZenvoNor.Common;
-using ZenvoNor.Common.Resources;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 

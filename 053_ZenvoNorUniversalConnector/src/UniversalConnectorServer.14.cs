@@ -1,7 +1,6 @@
 namespace ZenvoNor.UniversalConnector
 {
     using System;
-    using ZenvoNor.Common;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
 

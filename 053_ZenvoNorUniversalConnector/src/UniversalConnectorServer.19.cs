@@ -10,7 +10,6 @@ using System.Diagnostics;
 using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
@@ -245,7 +244,7 @@ namespace ZenvoNor.UniversalConnector
                 // instead of returning an empty dictionary.
                 if (operations == null || operations.Length == 0)
                 {
-                    Logger.DebugLogging(ZenvoNor.Common.DLevel.Information, "  -operations = null || operations.Length = 0");
+                    Logger.DebugLogging(DLevel.Information, "  -operations = null || operations.Length = 0");
                     throw new Exception(Resource.ExecuteExceptionNotUsed);
                 }
 
@@ -262,7 +261,7 @@ namespace ZenvoNor.UniversalConnector
 
                     if (operation.ConsoleInfo == null)
                     {
-                        Logger.DebugLogging(ZenvoNor.Common.DLevel.Information, "  -operation.ConsoleInfo = null ");
+                        Logger.DebugLogging(DLevel.Information, "  -operation.ConsoleInfo = null ");
                         throw new Exception(Resource.ExecuteExceptionNotUsed);
                     }
 

@@ -1,7 +1,6 @@
 namespace ZenvoNor.UniversalConnector
 {
     using System.Collections.Generic;
-    using ZenvoNor.Common;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
 

@@ -5,24 +5,13 @@ using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.Threading;
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Common.Setting;
 using System.IO;
-using ZenvoNor.Common.TreeResource;
-using ZenvoNor.Common.SettingServices;
 using System.ComponentModel.DataAnnotations;
-using ZenvoNor.Common.Logging.JobManagement.Management;
-using ZenvoNor.Common.License;
-using ZenvoNor.Common.JobManagement.Management;
-using ZenvoNor.Common.ConfigModifyTrigger;
-using ZenvoNor.Common.Setting.MachineGroup;
 using System.IO.Pipes;
-using ZenvoNor.Common.Policy;
-using ZenvoNor.Common.Logging;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -4,13 +4,9 @@ using System.Linq;
 using System.Collections.Generic;
 using System.ServiceModel;
 using ZenvoNor.Model;
-using ZenvoNor.Common.OvfManagement;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Common;
 using System.Threading;
-using ZenvoNor.Common.Task;
-using ZenvoNor.Common.Parts;
 using System.ServiceModel.Description;
 
 namespace ZenvoNor.UniversalConnector

@@ -2,8 +2,6 @@ namespace ZenvoNor.UniversalConnector
 {
     using System;
     using System.Collections.Generic;
-    using ZenvoNor.Common.Action;
-    using ZenvoNor.Common.Resources;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
 

@@ -12,7 +12,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ConfigurationManagementDao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Common.Util;
 
 namespace ZenvoNor.UniversalConnector
 {

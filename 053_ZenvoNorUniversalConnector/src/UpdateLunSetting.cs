@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 

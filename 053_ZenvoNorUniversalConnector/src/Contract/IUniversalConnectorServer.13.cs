@@ -4,8 +4,6 @@ using System.ServiceModel;
 using System;
 using System.Collections.Generic;
 
-using ZenvoNor.Common;
-using ZenvoNor.Common.Resources;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 

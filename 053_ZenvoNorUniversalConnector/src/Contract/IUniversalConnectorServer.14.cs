@@ -4,7 +4,6 @@ using System.ServiceModel;
 namespace ZenvoNor.UniversalConnector
 {
     using System;
-    using ZenvoNor.Common;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     partial interface IUniversalConnectorServer

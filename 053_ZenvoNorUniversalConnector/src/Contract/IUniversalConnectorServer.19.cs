@@ -12,7 +12,6 @@ using System.Diagnostics;
 using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector

@@ -6,7 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.ServiceModel;
 using System.Threading;
-using ZenvoNor.Common;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;

@@ -15,8 +15,6 @@ namespace ZenvoNor.UniversalConnector
     using System.ServiceModel.Channels;
     using System.Text.RegularExpressions;
     using System.Threading;
-    using ZenvoNor.Common;
-    using ZenvoNor.Common.Parameter;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Core;
     using ZenvoNor.DataAccess;

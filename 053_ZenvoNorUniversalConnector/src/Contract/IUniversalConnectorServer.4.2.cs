@@ -3,7 +3,6 @@
 using System.ServiceModel;
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Common;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 

@@ -14,7 +14,6 @@ using System.Runtime.InteropServices;
 using System.Net.Mail;
 using System.Globalization;
 
-using ZenvoNor.Common;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
