@@ -138,6 +138,13 @@ public enum MachineSubType
     [EnumMember()]
     Scenario = 2048,
     [EnumMember()]
+    DiffCloneMachine = DiffClone,
+    [EnumMember()]
+    Logical = LogicalMachine,
+    [EnumMember()]
+    Physical = Reserved12,
+    [EnumMember()]
+    Service = Reserved13,
     Azure = 4096,
     [EnumMember()]
     OpenStackType = 8192,

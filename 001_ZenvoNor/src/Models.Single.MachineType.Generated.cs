@@ -114,6 +114,13 @@ public enum MachineType
     [EnumMember()]
     Reserved31 = -2147483648,
     [EnumMember()]
+    HddInstantRestore = Reserved4,
+    [EnumMember()]
+    SanBootOnly = Reserved5,
+    [EnumMember()]
+    VirtualMachineAndServer = Reserved6,
+    [EnumMember()]
+    VirtualMachineOnly = Reserved7,
     KVMPublicGuestOS = 16777216,
     [EnumMember()]
     Generic = 33554432,

@@ -21,5 +21,13 @@ public enum ManagedStatus
     [EnumMember()]
     Registered = Managed,
     [EnumMember()]
-    NotManaged = 3,
+    Free = 3,
+    [EnumMember()]
+    NA = 4,
+    [EnumMember()]
+    NotManaged = 5,
+    [EnumMember()]
+    UnManaged = 6,
+    [EnumMember()]
+    VirtualUnmanaged = 7,
 }

@@ -129,6 +129,9 @@ public enum ManagedSubStatus
     [EnumMember()]
     ManagementCoverageCreated = 512,
     [EnumMember()]
+    ServerStatusManager = Reserved10,
+    [EnumMember()]
+    Vm = VM,
     WaitingForAssignment = 1024,
     [EnumMember()]
     Processing = 2048,

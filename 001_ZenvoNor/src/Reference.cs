@@ -115,6 +115,8 @@ namespace ZenvoNor
         IpAddress = 3,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = -1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IpCustomSetting = 4,
     }
 
     /// <summary>
@@ -172,14 +174,17 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Router = 7,
         [System.Runtime.Serialization.EnumMemberAttribute()]
+        Bridge = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Lb = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Switch = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VRouter = 11,
         FCSwitch = 8,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         SignatureSwitch = 9,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         IntelligentEthernetSwitch = 10,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         InfinibandSwitch = 11,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         StorageControlEthernetSwitch = 12,
     }
 
@@ -344,6 +349,12 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Uplink = 524288,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Internal = 1048576,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Iscsi = 2097152,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Lan = 4194304,
     }
 
     /// <summary>
@@ -1528,6 +1539,14 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         LinuxIpf = 32,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ESXi = 64,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NotSpecified = 128,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 256,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMware = 512,
     }
 
     /// <summary>
@@ -1567,6 +1586,8 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         AutoStartup = 65536,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Invalid = 131072,
     }
 
     /// <summary>
@@ -1676,5 +1697,11 @@ namespace ZenvoNor
         EventMonitoring = 2097152,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OpenManageChanel = 4194304,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AvailableOnlySC3 = 8388608,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Host = 16777216,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MainLicense = 33554432,
     }
 }
