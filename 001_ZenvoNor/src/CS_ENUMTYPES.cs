@@ -83,6 +83,8 @@ namespace ZenvoNor
         User = Users,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Reference = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = Unknown,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -147,4 +147,26 @@ public enum ManagerType
     ThinCLM = 51,
     [EnumMember()]
     ThinServerManager = 52,
+    [EnumMember()]
+    VM_SERVER_EXPRESS = 53,
+    [EnumMember()]
+    VM_SERVER = 54,
+    [EnumMember()]
+    HYPERVCLUSTER = HyperVCluster,
+    [EnumMember()]
+    INFRA_VIRTUAL = 55,
+    [EnumMember()]
+    XEN = 56,
+    [EnumMember()]
+    VIRTUAL_EXPRESS = 57,
+    [EnumMember()]
+    VMWAREVCENTER = VirtualCenter,
+    [EnumMember()]
+    SCVMM = 58,
+    [EnumMember()]
+    EXSI = 59,
+    [EnumMember()]
+    VIRTUAL = 60,
+    [EnumMember()]
+    VCFOUNDATION = 61,
 }

@@ -937,7 +937,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// 操作シナリオ情報のログ出力
         /// </summary>
-        internal static void ScenarioLogging(Scenario scenario)
+        internal static void ScenarioLogging(ZenvoNor.Model.Scenario scenario)
         {
             // A null scenario writes nothing.
             if (scenario == null)
@@ -1005,7 +1005,7 @@ namespace ZenvoNor.UniversalConnector
                 return;
             }
 
-            foreach (Scenario scenario in scenarioCollection)
+            foreach (ZenvoNor.Model.Scenario scenario in scenarioCollection)
             {
                 ScenarioLogging(scenario);
             }
