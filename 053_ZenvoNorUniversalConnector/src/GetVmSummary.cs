@@ -110,6 +110,7 @@ namespace ZenvoNor.UniversalConnector
         #endregion
     }
 
+#if DUPLICATE_VMSummary // duplicate of 001_ZenvoNor/src/UniversalConnector/VMSummary.cs
     /// <summary>
     /// Serialized result of GetVMSummary; any of its three members may be null.
     /// </summary>
@@ -129,4 +130,5 @@ namespace ZenvoNor.UniversalConnector
 
         #endregion
     }
+#endif
 }

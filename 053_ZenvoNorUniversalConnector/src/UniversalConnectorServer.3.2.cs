@@ -4,6 +4,8 @@ namespace ZenvoNor.UniversalConnector
     using System.Collections.Generic;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+    using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
+    using HardwarePartsStatusHistory = ZenvoNor.DataAccess.HardwarePartsStatusHistory;
 
     /// <summary>
     /// Hardwareの情報を処理するApplication層クラス

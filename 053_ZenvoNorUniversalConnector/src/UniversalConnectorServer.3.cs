@@ -8,7 +8,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using DAO = ZenvoNor.ConfigurationManagement.Dao;
-using Ovf;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -11,7 +11,7 @@ using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using Caltetix.SystemMonitor.Performance;
-using MachineType = ZenvoNor.Model.MachineType;
+using MachineType = ZenvoNor.MachineType;
 using System.Text;
 
 namespace ZenvoNor.UniversalConnector

@@ -309,12 +309,12 @@ namespace ZenvoNor.UniversalConnector
         }
         
         [APIAttribute(Outline="CollectSoftware")]
-        public string CollectSoftware(ZenvoNor.Model.ScenarioType type)
+        public string CollectSoftware(ZenvoNor.ScenarioType type)
         {
             return (string)TryInvokeOperators( delegate()
             {
                 // None counts as a missing scenario type and is reported as a null argument.
-                if( type == ZenvoNor.Model.ScenarioType.None )
+                if( type == ZenvoNor.ScenarioType.None )
                 {
                     throw new ArgumentNullException( "ScenarioType" );
                 }

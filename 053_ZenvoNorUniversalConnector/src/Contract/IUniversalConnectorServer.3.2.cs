@@ -7,6 +7,8 @@ namespace ZenvoNor.UniversalConnector
     using System.Collections.Generic;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+    using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
+    using HardwarePartsStatusHistory = ZenvoNor.DataAccess.HardwarePartsStatusHistory;
     partial interface IUniversalConnectorServer
     {
         [OperationContract]

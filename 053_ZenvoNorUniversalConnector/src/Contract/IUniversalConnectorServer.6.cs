@@ -45,7 +45,7 @@ namespace ZenvoNor.UniversalConnector
         string CollectSwitch();
 
         [OperationContract]
-        string CollectSoftware(ZenvoNor.Model.ScenarioType type);
+        string CollectSoftware(ZenvoNor.ScenarioType type);
 
         [OperationContract]
         void CancelJob( string jobId );
