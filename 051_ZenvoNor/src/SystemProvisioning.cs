@@ -2731,6 +2731,8 @@ namespace ZenvoNor
         /// Suspended job; the connector hands it out as Failure.
         /// </summary>
         Suspended = 8,
+
+        Normal = 9,
     }
 }
 namespace ZenvoNor

@@ -15,6 +15,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <summary>
     /// Class of command.
     /// </summary>
@@ -1141,8 +1143,8 @@ namespace ZenvoNor.Tools
 
             // Only a node with unknown machine, manager and physical-group types is used as the
             // related id. Any other kind of node leaves Guid.Empty.
-            if (node.MachineType != InventoryType.Unknown ||
-                node.ManagerType != ManagementControllerType.Unknown ||
+            if (node.MachineType != MachineType.Unknown ||
+                node.ManagerType != ManagerType.Unknown ||
                 node.PhysicalGroupType != PhysicalGroupType.Unknown)
             {
                 return relatedId;

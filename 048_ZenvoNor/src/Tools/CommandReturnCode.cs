@@ -12,6 +12,7 @@ namespace ZenvoNor.Tools
         /// The return code normality
         /// </summary>
         NORMAL = 0,
+        SUCCEEDED = NORMAL,
         /// <summary>
         /// Because the expression of argument is incorrect,
         ///  the process was stopped

@@ -11,6 +11,7 @@ namespace ZenvoNor.Tools
         /// The service should still be running.
         /// </summary>
         QUIET  = 0,
+        OFF = QUIET,
 
         /// <summary>
         /// Fulfilling the client request but there was an unexpected error.

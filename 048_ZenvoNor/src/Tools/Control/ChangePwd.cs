@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using ZenvoNor.Common;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 
-using ZenvoNor.Tools.Commands;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.DataAccess;
 

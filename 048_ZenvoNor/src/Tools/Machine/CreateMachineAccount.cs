@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Commands;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Commands;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.UniversalConnector;
 

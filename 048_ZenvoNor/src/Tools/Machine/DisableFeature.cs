@@ -1,5 +1,4 @@
 using System;
-using ZenvoNor.Tools.Commands;
 
 namespace ZenvoNor.Tools.Machine
 {

@@ -1,6 +1,5 @@
 using System;
 
-using ZenvoNor.Tools.Commands;
 
 namespace ZenvoNor.Tools.Machine
 {

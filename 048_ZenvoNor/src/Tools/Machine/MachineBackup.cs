@@ -5,7 +5,6 @@ using System.Linq;
 using ZenvoNor.Tools.Controls.View;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Commands;
 
 namespace ZenvoNor.Tools.Machine
 {

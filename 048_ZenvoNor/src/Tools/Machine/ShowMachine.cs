@@ -6,7 +6,6 @@ using System.Globalization;
 using ZenvoNor.Model;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Common;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine

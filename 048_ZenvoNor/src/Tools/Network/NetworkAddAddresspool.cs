@@ -6,7 +6,6 @@ using System.Net.Sockets;
 
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Properties;
 using Caltetix.LIB.ManagementCommand;
 
 namespace ZenvoNor.Tools.Network

@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor.Tools.Network;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.Interface;
 using ZenvoNor.Tools.Util;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Common;
 using ZenvoNor.Tools.Network;
 using System.Globalization;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Network;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.Interface;
 using System.Globalization;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Resources;
 using CfgMgtAPILib;
 using System.Globalization;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Resources;
 using ZenvoNor.Model;
 using System.Globalization;
 

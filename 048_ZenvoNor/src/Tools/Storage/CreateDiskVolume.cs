@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Resources;
 using ZenvoNor.Tools.Util;
 using Caltetix.ZenvoNor.Tools.Storage;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 
-using ZenvoNor.Tools.Resources;
 using ZenvoNor.Tools.Util;
 using Caltetix.ZenvoNor.Tools.Storage;
 

@@ -4,7 +4,6 @@ using System.Globalization;
 
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Resources;
 using ZenvoNor.Tools.Util;
 using Caltetix.ZenvoNor.Tools.Storage;
 

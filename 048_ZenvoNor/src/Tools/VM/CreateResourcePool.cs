@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Properties;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Tools.Properties;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM

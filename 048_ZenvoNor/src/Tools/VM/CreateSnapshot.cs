@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Properties;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM

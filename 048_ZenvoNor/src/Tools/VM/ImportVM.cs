@@ -1,6 +1,4 @@
 using ZenvoNor.Model;													// Proxy変数利用の為
-using ZenvoNor.Tools.Commands;									// CommandAttribute利用の為
-using ZenvoNor.Tools.Properties;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

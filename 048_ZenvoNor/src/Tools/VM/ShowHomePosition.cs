@@ -4,7 +4,6 @@ using System.Globalization;
 using ZenvoNor.Tools.Conf;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Tools.Properties;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM {

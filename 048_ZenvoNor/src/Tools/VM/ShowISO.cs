@@ -5,7 +5,6 @@ using System.IO;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Properties;
 using ZenvoNor.VmStore;
 using ZenvoNor.Tools.Exceptions;
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Properties;
 
 namespace ZenvoNor.Tools.VM
 {

@@ -1,0 +1,72 @@
+// The shell's helper class ZenvoNor.Tools.Util.Utility was not in the tree: written from its callers
+// (CommandBase and the commands), with the members that the built files call.
+namespace ZenvoNor.Tools.Util
+{
+    using System;
+    using System.Globalization;
+    using System.Net;
+    using System.Net.Sockets;
+    using ZenvoNor.DataAccess;
+
+    /// <summary>
+    /// Helpers of the command-line shell.
+    /// </summary>
+    internal static class Utility
+    {
+        /// <summary>
+        /// Formats an error message from a resource format and its values.
+        /// </summary>
+        /// <param name="format">Message format (a resource string).</param>
+        /// <param name="args">Values of its placeholders.</param>
+        /// <returns>Message.</returns>
+        internal static string EditErrorMessage(string format, params object[] args)
+        {
+            return string.Format(CultureInfo.CurrentCulture, format, args);
+        }
+
+        /// <summary>
+        /// Checks that a string is an IPv4 net mask: an address whose one bits stand together
+        /// from the left.
+        /// </summary>
+        /// <param name="netmask">Net mask text.</param>
+        /// <returns>true: a net mask.</returns>
+        internal static bool IsNetmask(string netmask)
+        {
+            IPAddress address;
+            if (string.IsNullOrEmpty(netmask) || !IPAddress.TryParse(netmask, out address) || address.AddressFamily != AddressFamily.InterNetwork)
+            {
+                return false;
+            }
+
+            byte[] bytes = address.GetAddressBytes();
+            uint mask = ((uint)bytes[0] << 24) | ((uint)bytes[1] << 16) | ((uint)bytes[2] << 8) | bytes[3];
+            uint inverted = ~mask;
+            return (inverted & (inverted + 1)) == 0;
+        }
+
+        /// <summary>
+        /// Searches a host of a group by its name (letter case ignored).
+        /// </summary>
+        /// <param name="groupId">Group identifier.</param>
+        /// <param name="hostName">Host name.</param>
+        /// <returns>The host's node; null when the group has no such host.</returns>
+        internal static TreeNodeItem SearchHost(Guid groupId, string hostName)
+        {
+            TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateChildTreeNodeItem(ViewType.GroupView, groupId);
+            if (nodes == null)
+            {
+                return null;
+            }
+
+            foreach (TreeNodeItem node in nodes)
+            {
+                if (node != null && string.Equals(node.Name, hostName, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    return node;
+                }
+            }
+
+            return null;
+        }
+    }
+}
