@@ -2878,6 +2878,8 @@ namespace ZenvoNor
         /// Suspended job; the connector hands it out as Failure.
         /// </summary>
         Suspended = 8,
+
+        Normal = 9,
     }
 }
 namespace ZenvoNor
