@@ -15,6 +15,7 @@ using System.Collections;
 using log4net;
 using WebConsole.Serialize;
 using ASP;
+using Util = WebConsole.Web.Util;
 
 public partial class _Default : TALTANORPage
 {

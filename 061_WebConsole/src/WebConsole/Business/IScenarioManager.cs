@@ -1,4 +1,3 @@
-using Scenario = ZenvoNor.Model.Scenario;
 namespace WebConsole.Business
 {
     using System;
@@ -7,6 +6,7 @@ namespace WebConsole.Business
     using ZenvoNor.Model;
     using ZenvoNor.DataAccess;
     using ZenvoNor.UniversalConnector;
+    using Scenario = ZenvoNor.Model.Scenario;
 
     /// <summary>
     /// Interface defining API of web console scenario specific operation.

@@ -88,6 +88,19 @@ namespace WebConsole.Serialize
             return sortValue ?? text;
         }
 
+        /// <summary>
+        /// A copy of the cell and its inner cells (TALTANORTableRow.DeepClone).
+        /// </summary>
+        public TALTANORTableCell DeepClone()
+        {
+            TALTANORTableCell copy = (TALTANORTableCell)MemberwiseClone();
+            if (cells != null)
+            {
+                copy.cells = Array.ConvertAll(cells, c => c == null ? null : c.DeepClone());
+            }
+            return copy;
+        }
+
         public static TALTANORTableCell CreateTextCell(string text)
         {
             return CreateTextCell(text, null);

@@ -46,6 +46,52 @@ namespace WebConsole.Serialize
             return rowId == null ? 0 : rowId.GetHashCode();
         }
 
+        /// <summary>
+        /// A label/value row of a detail table.
+        /// </summary>
+        public static TALTANORTableRow CreatTextRow(string label, string value)
+        {
+            return CreatTextRow(label, value, null, null);
+        }
+
+        public static TALTANORTableRow CreatTextRow(string label, string value, string labelWidth, string valueWidth)
+        {
+            TALTANORTableRow row = new TALTANORTableRow(2);
+            row.cells[0] = TALTANORTableCell.CreateTextCell(label);
+            row.cells[0].width = labelWidth;
+            row.cells[1] = TALTANORTableCell.CreateTextCell(value);
+            row.cells[1].width = valueWidth;
+            return row;
+        }
+
+        /// <summary>
+        /// A label/time row of a detail table; an unknown time shows empty.
+        /// </summary>
+        public static TALTANORTableRow CreateDateRow(string label, DateTime? time)
+        {
+            TALTANORTableRow row = new TALTANORTableRow(2);
+            row.cells[0] = TALTANORTableCell.CreateTextCell(label);
+            row.cells[1] = TALTANORTableCell.CreateDateTimeCell(time);
+            return row;
+        }
+
+        /// <summary>
+        /// A copy of the row, its cells and its child rows, that later edits of this row leave as it is.
+        /// </summary>
+        public TALTANORTableRow DeepClone()
+        {
+            TALTANORTableRow copy = (TALTANORTableRow)MemberwiseClone();
+            if (cells != null)
+            {
+                copy.cells = Array.ConvertAll(cells, c => c == null ? null : c.DeepClone());
+            }
+            if (childNodes != null)
+            {
+                copy.childNodes = Array.ConvertAll(childNodes, r => r == null ? null : r.DeepClone());
+            }
+            return copy;
+        }
+
         internal static bool SameItems(object[] a, object[] b)
         {
             if (a == null || b == null)

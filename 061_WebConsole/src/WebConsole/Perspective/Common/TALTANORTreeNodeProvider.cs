@@ -8,6 +8,7 @@ using WebConsole.Business;
 using WebConsole.Plugins;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using ZenvoNor;
 
 namespace WebConsole.Perspective.Common
 {

@@ -13,6 +13,7 @@ using WebConsole.Serialize;
 using System.Web;
 using Scenario = ZenvoNor.Model.Scenario;
 using ResourcePool = ZenvoNor.Model.ResourcePool;
+using Resources;
 
 namespace WebConsole.Web.Util
 {

@@ -8,6 +8,7 @@ using System.Web;
 using System.Collections;
 using log4net;
 using System.ServiceModel;
+using Resources;
 
 namespace WebConsole.Web.Util
 {
