@@ -137,4 +137,19 @@ public enum MachineSubType
     ReplicaVM = 1024,
     [EnumMember()]
     Scenario = 2048,
+    [EnumMember()]
+    DiffCloneMachine = DiffClone,
+    [EnumMember()]
+    Logical = LogicalMachine,
+    [EnumMember()]
+    Physical = Reserved12,
+    [EnumMember()]
+    Service = Reserved13,
+    Azure = 4096,
+    [EnumMember()]
+    OpenStackType = 8192,
+    [EnumMember()]
+    AWS = 16384,
+    [EnumMember()]
+    ThinServer = 32768,
 }
