@@ -140,4 +140,10 @@ public enum MachineType
     BladeServer = Blade,
     [EnumMember()]
     RackServer = RackMount,
+
+    // 007 MachineType condition (another version's kinds, on reserved bits)
+    PHYSICAL_SERVER = Reserved10,
+    NETWORK_DEVICE = Reserved11,
+    OTHER_DEVICE = Reserved12,
+    VERTUAL_SERVER = VirtualMachine,
 }

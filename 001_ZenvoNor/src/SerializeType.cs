@@ -680,6 +680,10 @@ namespace ZenvoNor {
         Lun = 7,
         [EnumMemberAttribute()]
         Rdm = 8,
+
+        // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
+        System = SystemDisk,
+        Expanded = ExtendedDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -839,6 +843,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Critical = 3,
+
+        // 007 SensorStatus condition (another version's name)
+        Error = Critical,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1082,6 +1089,9 @@ namespace ZenvoNor {
         NotRunning = 6,
         [EnumMemberAttribute()]
         Running = 7,
+
+        // 007 RunningStatus condition (another version's name)
+        Normalized = Normal,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
