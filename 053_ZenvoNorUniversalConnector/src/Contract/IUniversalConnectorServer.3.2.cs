@@ -5,10 +5,10 @@ namespace ZenvoNor.UniversalConnector
 {
     using System;
     using System.Collections.Generic;
-    using ZenvoNor.Common.Action;
-    using ZenvoNor.Common.Resources;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+    using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
+    using HardwarePartsStatusHistory = ZenvoNor.DataAccess.HardwarePartsStatusHistory;
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
