@@ -152,4 +152,8 @@ public enum MachineSubType
     AWS = 16384,
     [EnumMember()]
     ThinServer = 32768,
+    // Virtualization servers that the placement engine's reboot treats as managers (030), on
+    // reserved bits.
+    HYPER_V_TYPE = Reserved24,
+    KVM_TYPE = Reserved25,
 }

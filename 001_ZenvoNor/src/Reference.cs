@@ -1706,5 +1706,7 @@ namespace ZenvoNor
         Host = 16777216,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MainLicense = 33554432,
+        // Placement event manager (030); no key grants it.
+        VirtualQuota = 67108864,
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

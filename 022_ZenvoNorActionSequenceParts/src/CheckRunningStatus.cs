@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ZenvoNor;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ActionSequence.Parts

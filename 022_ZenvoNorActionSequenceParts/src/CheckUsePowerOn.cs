@@ -9,7 +9,7 @@ namespace ZenvoNor.ActionSequence.Parts
     using ZenvoNor.ConfigurationManagement;
 
     using ZenvoNor.Provider;
-    using ZenvoNor.ActionSequence.ASLockManager;
+    using static ZenvoNor.ActionSequence.ASLockManager;
     using ZenvoNor.ActionSequence;
 
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.Model;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -4,7 +4,7 @@ using System.Globalization;
 using ZenvoNor.Model;
 using ZenvoNor.InformationCollect;
 
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 namespace ZenvoNor.ActionSequence.Parts
 {
     /// <summary>

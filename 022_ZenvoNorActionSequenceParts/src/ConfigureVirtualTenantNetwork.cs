@@ -4,7 +4,7 @@ using System.Linq;
 
 
 using ZenvoNor.ActionSequence;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ActionSequence.NawService;
 using ZenvoNor.ActionSequence.NawUtility;
 using ZenvoNor.Provider;

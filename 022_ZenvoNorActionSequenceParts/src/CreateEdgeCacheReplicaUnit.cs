@@ -1,5 +1,5 @@
 using System;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ActionSequence.PartsModel;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;

@@ -3,7 +3,7 @@ namespace ZenvoNor.ActionSequence.Parts
     using System;
     using System.Collections.Generic;
     using ZenvoNor;
-    using ZenvoNor.ActionSequence.ASLockManager;
+    using static ZenvoNor.ActionSequence.ASLockManager;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Model;
     using ZenvoNor.Provider;

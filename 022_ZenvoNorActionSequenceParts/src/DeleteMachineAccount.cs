@@ -4,7 +4,7 @@ namespace ZenvoNor.ActionSequence.Parts
     using System.Collections.Generic;
     using System.Linq;
     using ZenvoNor;
-    using ZenvoNor.ActionSequence.ASLockManager;
+    using static ZenvoNor.ActionSequence.ASLockManager;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Model;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Provider = ZenvoNor.Provider;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;

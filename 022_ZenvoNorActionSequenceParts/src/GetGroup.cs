@@ -1,6 +1,6 @@
 using System;
 
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using System.Threading;

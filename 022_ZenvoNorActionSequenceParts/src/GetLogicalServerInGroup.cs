@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ActionSequence.Parts

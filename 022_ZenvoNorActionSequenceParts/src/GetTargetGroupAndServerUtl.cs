@@ -6,7 +6,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Provider;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Machine = ZenvoNor.Model.Machine;
 using ServerGroup = ZenvoNor.Model.ServerGroup;

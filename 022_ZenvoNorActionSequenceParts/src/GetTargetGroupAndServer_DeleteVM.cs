@@ -6,7 +6,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.DataTransport;
 using ZenvoNor.Model;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ActionSequence.ASLockManager.Dao;
 
 namespace ZenvoNor.ActionSequence.Parts

@@ -4,7 +4,7 @@ using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataTransport;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using ZenvoNor;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

@@ -1,5 +1,5 @@
 using ZenvoNor.Model;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.Provider;
 
 namespace ZenvoNor.ActionSequence.Parts

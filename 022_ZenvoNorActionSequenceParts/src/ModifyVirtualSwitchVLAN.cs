@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZenvoNor.Provider;
 using ZenvoNor.Model;
 using ZenvoNor.Ivy;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.EventInformation;
 

@@ -7,7 +7,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Utilities;
 using ZenvoNor.Manifest;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using System.IO;
 using ZenvoNor.ActionSequence.Provisioning;
 namespace ZenvoNor.ActionSequence.Parts

@@ -9,7 +9,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Manifest;
 using ZenvoNor.Model;
 using ZenvoNor.Utilities;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 namespace ZenvoNor.ActionSequence.Parts
 {
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Provider;
 using ZenvoNor.Model;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using L = ZenvoNor.ActionSequence;
 using System.Globalization;
 

@@ -1,4 +1,4 @@
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using System;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.Provider;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;

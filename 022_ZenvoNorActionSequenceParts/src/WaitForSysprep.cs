@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ActionSequence.AutoProcedureGeneration;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;

@@ -6,9 +6,7 @@ namespace ZenvoNor.OptimalPlacement
 	using System.Collections.Generic;
 	using System.Text;
 	using ZenvoNor.ActionSequence;
-	using ZenvoNor.ActionSequence.Service;
 	using ZenvoNor.Model;
-	using ZenvoNor.Model.Service;
 
 	#endregion
 
@@ -25,6 +23,22 @@ namespace ZenvoNor.OptimalPlacement
 		/// Source host.
 		/// </summary>
 		private HostMachinePerformance sourceHost;
+
+		/// <summary>
+		/// The host registered through AddSource, taken from the strategy's hosts once they are
+		/// known.
+		/// </summary>
+		public HostMachinePerformance SourceHost
+		{
+			get
+			{
+				if (sourceHost == null)
+				{
+					sourceHost = Strategy.AllHost(h => h.IsSource).Find(h => true);
+				}
+				return sourceHost;
+			}
+		}
 
 		private ServerGroup ownerGroup;
 		private ServerGroup runningGroup;
@@ -61,7 +75,7 @@ namespace ZenvoNor.OptimalPlacement
 					// changes to the groups or UseOwner are ignored.
 					restrictionManager = (ownerGroup != null && runningGroup != null)
 						? new RestrictionManager(ownerGroup, runningGroup, UseOwner)
-						: new RestrictionManager((Machine)sourceHost, UseOwner);
+						: new RestrictionManager((Machine)SourceHost, UseOwner);
 					restrictionManager.Init();
 					// The conflict is reported once, when the manager is first built, not on every
 					// access.

@@ -1,7 +1,6 @@
 using System;
 
 using ZenvoNor.Core;
-using ZenvoNor.Quota;
 
 namespace ZenvoNor.OptimalPlacement
 {

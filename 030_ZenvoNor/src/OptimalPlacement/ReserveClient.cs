@@ -6,7 +6,6 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ActionSequence;
 
-using ZenvoNor.OptimalPlacement.PlacementRestrictionChecker;
 
 namespace ZenvoNor.OptimalPlacement {
 	/// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Migrated.Model;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using Machine = ZenvoNor.Model.Machine;

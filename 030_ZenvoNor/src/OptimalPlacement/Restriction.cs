@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 // Add VirtualPool project 2013/07/18
-using ZenvoNor.VirtualPool;
 using Machine = ZenvoNor.Model.Machine;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 

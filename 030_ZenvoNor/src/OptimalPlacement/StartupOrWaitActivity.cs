@@ -5,7 +5,6 @@ using System.Text;
 using ZenvoNor.Model;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.Provider;
-using ZenvoNor.ConfigurationManagement.Dao.Criterion;
 
 namespace ZenvoNor.OptimalPlacement
 {

@@ -1,4 +1,3 @@
-using ZenvoNor.Extension;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
-using ZenvoNor.ConfigurationManagement.Util;
 using Machine = ZenvoNor.Model.Machine;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ServerGroup = ZenvoNor.Model.ServerGroup;

@@ -4,7 +4,6 @@ using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
 using ZenvoNor.Provider;
-using OptimalPlacementParts;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

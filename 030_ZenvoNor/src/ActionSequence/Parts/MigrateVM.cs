@@ -10,7 +10,7 @@ using PV_OptimalPlacement = ZenvoNor.OptimalPlacement;
 namespace ZenvoNor.ActionSequence.Parts
 {
 	/// <summary>仮想マシンの移設を実行します。対象として、複数のVMを一度に指定する場合には、最適配置計算による効率的な移設手順を生成します。</summary>
-	[ZenvoNor.ActionSequence.AccessibleAttribute()]
+	[ZenvoNor.ActionSequence.Parts.AccessibleAttribute()]
 	public class MigrateVM : MultipleMachinesParts<MigrateVMInternal, PV_OptimalPlacement.DependencyManager_Migrate>
 	{
 		/// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using static ZenvoNor.ActionSequence.Resource;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
-using OptimalPlacementParts;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -5,7 +5,6 @@ using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
 using ZenvoNor.Provider;
 using ZenvoNor.ActionSequence;
-using Caltetix.PvmLogWrapper;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -6,7 +6,6 @@ using ZenvoNor.OptimalPlacement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.ActionSequence;
-using OptimalPlacementParts;
 using Resource = ZenvoNor.ActionSequence.Resource;
 
 namespace ZenvoNor.ActionSequence.Parts

@@ -5,7 +5,6 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
 using ZenvoNor.Provider;
-using OptimalPlacementParts;
 using Resource = ZenvoNor.ActionSequence.Resource;
 
 namespace ZenvoNor.ActionSequence.Parts

@@ -6,7 +6,6 @@ using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
 using ZenvoNor.Provider;
-using OptimalPlacementParts;
 using System.Threading;
 
 namespace ZenvoNor.ActionSequence.Parts

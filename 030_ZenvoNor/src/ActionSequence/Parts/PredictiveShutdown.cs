@@ -4,7 +4,6 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
-using OptimalPlacementParts;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
