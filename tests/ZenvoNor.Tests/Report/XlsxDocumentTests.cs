@@ -21,9 +21,9 @@ namespace ZenvoNor.Tests.Report
             File.Delete(path);
         }
 
-        // A template with one sheet holding the table "Load" (header Host, Cpu and one empty
-        // data row, A1:B2).
-        private void WriteTemplate()
+        // A template with one sheet holding one table, "Load" unless named otherwise (header
+        // Host, Cpu and one empty data row, A1:B2).
+        private void WriteTemplate(string tableName = "Load")
         {
             using (var doc = SpreadsheetDocument.Create(path, SpreadsheetDocumentType.Workbook))
             {
@@ -39,7 +39,7 @@ namespace ZenvoNor.Tests.Report
                 tp.Table = new Table(
                     new AutoFilter { Reference = "A1:B2" },
                     new TableColumns(new TableColumn { Id = 1, Name = "Host" }, new TableColumn { Id = 2, Name = "Cpu" }) { Count = 2 })
-                { Id = 1, Name = "Load", DisplayName = "Load", Reference = "A1:B2" };
+                { Id = 1, Name = tableName, DisplayName = tableName, Reference = "A1:B2" };
                 ws.Worksheet.Append(new TableParts(new TablePart { Id = ws.GetIdOfPart(tp) }) { Count = 1 });
                 wb.Workbook.Append(new Sheets(new Sheet { Id = wb.GetIdOfPart(ws), SheetId = 1, Name = "Sheet1" }));
                 wb.Workbook.Save();
@@ -108,6 +108,36 @@ namespace ZenvoNor.Tests.Report
 
             string range;
             Assert.Equal(new[] { "host3=100", "host2=75", "host1=9" }, ReadBack(out range));
+        }
+
+        [Fact]
+        public void ATableDerivedFromAnotherTakesTheRowsThatMeetItsConditionComparedAsNumbers()
+        {
+            // "Busy" has no rows of its own: it is filled from "Load", which the template lacks.
+            WriteTemplate("Busy");
+            var definition = new ReportDefinition
+            {
+                Name = "busy hosts",
+                Tables = new[]
+                {
+                    new TableDefinition { Key = "Load" },
+                    new TableDefinition
+                    {
+                        Key = "Busy",
+                        SourceTable = "Load",
+                        Condition = new ConditionDefinition { TargetColumn = "Cpu", GreaterThan = "50" },
+                    },
+                },
+            };
+            using (var doc = new XlsxDocument(path, definition))
+            {
+                doc.InsertToTable("Load", new List<List<CellData>> { Row("host1", "9"), Row("host2", "75"), Row("host3", "100") });
+                doc.FillRestTables();
+            }
+
+            string range;
+            Assert.Equal(new[] { "host2=75", "host3=100" }, ReadBack(out range));
+            Assert.Equal("A1:B3", range);
         }
 
         [Fact]
