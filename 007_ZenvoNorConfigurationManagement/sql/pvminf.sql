@@ -467,7 +467,9 @@ CREATE TABLE TBL_EventHistory (
     Confirmed boolean,
     TargetIPAddress text,
     TargetType integer,
-    RowNum integer
+    RowNum integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ExtendedParameter (
@@ -1034,7 +1036,9 @@ CREATE TABLE TBL_Parts (
     ConnectedDevice text,
     Reservation integer,
     ManagedSubStatus integer,
-    Disabled boolean
+    Disabled boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PartsGroup (
@@ -1420,7 +1424,9 @@ CREATE TABLE TBL_ServerDefinition (
     RequestStatus integer,
     PendingRequestStatus integer,
     AutoAssignFlag boolean,
-    OptimizedPlacementFlag integer
+    OptimizedPlacementFlag integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ServerDependency (
