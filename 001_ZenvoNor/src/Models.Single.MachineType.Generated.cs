@@ -140,4 +140,10 @@ public enum MachineType
     BladeServer = Blade,
     [EnumMember()]
     RackServer = RackMount,
+    [EnumMember()]
+    Loadbalancer = Reserved10,
+    [EnumMember()]
+    Logical = Reserved11,
+    [EnumMember()]
+    VmServer = VMServer,
 }

@@ -22,4 +22,6 @@ public enum MaintenanceStatus
     Maintenanced = 3,
     [EnumMember()]
     OutOfMaintenance = 4,
+    [EnumMember()]
+    UnderManagement = 5,
 }

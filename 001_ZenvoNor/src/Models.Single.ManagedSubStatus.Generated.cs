@@ -137,4 +137,10 @@ public enum ManagedSubStatus
     Processing = 2048,
     [EnumMember()]
     Snapshot = 4096,
+    [EnumMember()]
+    Inconsistent = Reserved13,
+    [EnumMember()]
+    StrangeVersion = Reserved14,
+    [EnumMember()]
+    Suspended = Reserved15,
 }

@@ -166,6 +166,7 @@ namespace ZenvoNor {
         NoLicense_Unlimited = 5,
         NoLicense_Limited = 6,
         EvaluationVersion = 7,
+        VmServerOne = 9,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -226,6 +226,14 @@ CREATE TABLE TBL_DeployHistory (
     Description text
 );
 
+CREATE TABLE TBL_DeployImageRelation (
+    ScenarioImageId uuid,
+    TargetId uuid,
+    ScenarioPoint integer,
+    Priority integer,
+    ExclusiveKey text
+);
+
 CREATE TABLE TBL_DevicePort (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     ParentId uuid,

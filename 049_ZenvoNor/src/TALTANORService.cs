@@ -468,6 +468,10 @@ namespace ZenvoNor {
         RomeChassisGroup = 9,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VenusChassisGroup = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BladeChassis = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 12,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -658,6 +662,10 @@ namespace ZenvoNor {
         Running = On,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Run = Running,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerOn = PoweredOn,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stand_by = 4,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -3481,7 +3481,8 @@ namespace ZenvoNor
         /// iptablesを表します。
         /// </summary>
 
-        Iptables = 0x20
+        Iptables = 0x20,
+        NATTraversal = 64,
     }
 }
 namespace ZenvoNor

@@ -680,7 +680,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 // The order of these checks sets precedence. A suspended or version-mismatched
                 // array reports Warning even when it is not managed or has a fatal fault, so
                 // moving this check lower would change the summary those arrays show.
-                if (0 < (model.ManagedSubStatus & (ZenvoNor.Model.ManagedMask.Suspended | ZenvoNor.Model.ManagedMask.StrangeVersion)))
+                if (0 < (model.ManagedSubStatus & (ManagedSubStatus.Suspended | ManagedSubStatus.StrangeVersion)))
                 {
                     model.SummaryStatus = SummaryStatus.Warning;
                     return;
@@ -704,7 +704,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                     || HardwareStatus.NonFatal == model.OperationalStatus
                     || HardwareStatus.Fatal == chdHardwareStatus
                     || HardwareStatus.NonFatal == chdHardwareStatus
-                    || 0 < (model.ManagedSubStatus & ZenvoNor.Model.ManagedMask.Inconsistent))
+                    || 0 < (model.ManagedSubStatus & ManagedSubStatus.Inconsistent))
                 {
                     model.SummaryStatus = SummaryStatus.Warning;
                     return;

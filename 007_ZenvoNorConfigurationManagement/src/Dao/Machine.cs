@@ -90,11 +90,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             // SetSummaryStatus, which reads it.
             if (model.MaintenanceOwner == 0)
             {
-                model.MaintenanceStatus = Model.MaintenanceStatus.UnderManagement;
+                model.MaintenanceStatus = MaintenanceStatus.UnderManagement;
             }
             else
             {
-                model.MaintenanceStatus = Model.MaintenanceStatus.Maintenanced;
+                model.MaintenanceStatus = MaintenanceStatus.Maintenanced;
             }
 
             // The summary status is derived and stored on every write, so callers' values are
@@ -126,8 +126,8 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
             // Logical load balancers are written alone. Logical machines also push their power, OS
             // and event-policy status to the linked physical machine.
-            if (((model.Type & Model.MachineType.Logical) == Model.MachineType.Logical)
-                || ((model.Type & Model.MachineType.Loadbalancer) == Model.MachineType.Loadbalancer))
+            if (((model.Type & MachineType.Logical) == MachineType.Logical)
+                || ((model.Type & MachineType.Loadbalancer) == MachineType.Loadbalancer))
             {
                 // 論理ロードバランサの場合
                 this.update(model);
@@ -190,11 +190,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             // データの置き換えが必要なため、TBL_Machineのアップデートより先に処理する。
             if (model.MaintenanceOwner == 0)
             {
-                model.MaintenanceStatus = Model.MaintenanceStatus.UnderManagement;
+                model.MaintenanceStatus = MaintenanceStatus.UnderManagement;
             }
             else
             {
-                model.MaintenanceStatus = Model.MaintenanceStatus.Maintenanced;
+                model.MaintenanceStatus = MaintenanceStatus.Maintenanced;
             }
 
             this.SetSummaryStatus(model);
@@ -274,7 +274,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 }
 
                 // 該当のマシンに定義されている未知のパーツグループを削除する。
-                IEnumerable<Model.PartsGroup> partGroups = partsGroupDao.Enumerate(model, Model.PartsGroupType.Unknown);
+                IEnumerable<Model.PartsGroup> partGroups = partsGroupDao.Enumerate(model, PartsGroupType.Unknown);
                 foreach (Model.PartsGroup partGroup in partGroups)
                 {
                     partsGroupDao.Delete(partGroup);
@@ -285,7 +285,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 Model.Manager manager;
                 Dao.RoleRelation relationDao;
 
-                if ((model.Type & Model.MachineType.VmServer) == Model.MachineType.VmServer)
+                if ((model.Type & MachineType.VmServer) == MachineType.VmServer)
                 {
                     // マネージャ取得。
                     managerDao = Session.GetDao<Dao.Manager>();
@@ -541,7 +541,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
                 PhysicalGroup physicalDao = Session.GetDao<PhysicalGroup>();
                 // Any one blade chassis link is enough to classify the machine as Blade.
-                foreach (Model.PhysicalGroup physicalGroup in physicalDao.Enumerate(model, Model.PhysicalGroupType.BladeChassis))
+                foreach (Model.PhysicalGroup physicalGroup in physicalDao.Enumerate(model, PhysicalGroupType.BladeChassis))
                 {
                     // 1件でもブレードシャーシと結びついていたらブレード規格とする。従来仕様では親の管理グループが1つだけだったので1件で十分。
                     return MachineFormType.Blade;
@@ -644,7 +644,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 // A model with type None is treated as a bare identifier, and the stored group is
                 // read to learn its real type. If the group is missing, the passed model is used
                 // as is.
-                if (model.Type == Model.PhysicalGroupType.None)
+                if (model.Type == PhysicalGroupType.None)
                 {
                     PhysicalGroup physicalgroupDao = Session.GetDao<PhysicalGroup>();
                     orgPhysicalGroup = physicalgroupDao.Read(model.Identifier);
@@ -657,7 +657,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                 // Smart groups are rejected before any relation is created, so a failing call
                 // inserts nothing.
-                if (orgPhysicalGroup.Type == Model.PhysicalGroupType.SmartGroup)
+                if (orgPhysicalGroup.Type == PhysicalGroupType.SmartGroup)
                 {
                     throw Utility.NewInvalidException(Utility.GetMethodName(), Resource.IDM_NOT_CONNECT_MACHINE_TO_SMARTGROUP, orgPhysicalGroup.Name);
                 }
@@ -2569,7 +2569,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             {
                 // VmServerOne groups record their parent's full path. If there is no parent, the
                 // path stays null.
-                if (group.SubType == Model.ServerGroupSubType.VmServerOne)
+                if (group.SubType == ServerGroupSubType.VmServerOne)
                 {
                     Model.ServerGroup parentGroup = serverGroupDao.GetParent(group);
                     if (parentGroup != null)
@@ -2924,7 +2924,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             Utility.ThrowNullException(Utility.GetMethodName(), machine, "machine");
             // The power status is stored before the history, while Shutdown updates the history
             // first and stores the power status last.
-            machine.PowerStatus = Model.PowerStatus.PowerOn;
+            machine.PowerStatus = PowerStatus.PowerOn;
             this.Update(machine);
 
             this.ModifyModel(delegate()
@@ -2978,7 +2978,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                     machine.AccessHistory = machineAccessHistory;
                 }
             });
-            machine.PowerStatus = Model.PowerStatus.PowerOff;
+            machine.PowerStatus = PowerStatus.PowerOff;
             this.Update(machine);
         }
 
@@ -2989,7 +2989,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         public void Suspend(Model.Machine machine)
         {
             Utility.ThrowNullException(Utility.GetMethodName(), machine, "machine");
-            machine.PowerStatus = Model.PowerStatus.Stand_by;
+            machine.PowerStatus = PowerStatus.Stand_by;
             this.Update(machine);
 
             this.ModifyModel(delegate()

@@ -655,10 +655,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         // RouterLnbt.
         case NetworkDeviceType.Router:
           // ロードバランサ、もしくはNATトラバーサルの場合
-          if ((model.FunctionType & ZenvoNor.Model.NetworkDeviceFunction.LoadBalancer)
-              == ZenvoNor.Model.NetworkDeviceFunction.LoadBalancer
-              || (model.FunctionType & ZenvoNor.Model.NetworkDeviceFunction.NATTraversal)
-              == ZenvoNor.Model.NetworkDeviceFunction.NATTraversal)
+          if ((model.FunctionType & FunctionType.LoadBalance)
+              == FunctionType.LoadBalance
+              || (model.FunctionType & FunctionType.NATTraversal)
+              == FunctionType.NATTraversal)
           {
             // ルータ（LBNT）として返す
             return IntegratedTopologyNodeType.RouterLnbt;

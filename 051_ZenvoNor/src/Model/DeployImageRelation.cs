@@ -22,6 +22,11 @@ namespace ZenvoNor.Model
         #endregion
         #region Publicコンストラクタ
         /// <summary>
+        /// An empty relation, filled from a row by the relation table adapter.
+        /// </summary>
+        public DeployImageRelation() { }
+
+        /// <summary>
         /// モデルの作成
         /// </summary>
         /// <param name="scenarioImageId">シナリオイメージのID</param>

@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using ZenvoNor.ConfigurationManagement.Adapter.ScenarioImageTableAdapters;
+
+namespace ZenvoNor.ConfigurationManagement.Dao
+{
+    /// <summary>
+    /// シナリオイメージ管理クラス
+    /// </summary>
+    public class ScenarioImage : Element<ZenvoNor.Model.ScenarioImage>
+    {
+        internal ScenarioImage( Transaction session ) : base( session ) { TableAdapter = session.GetAdapter<TBL_ScenarioImageTableAdapter>(); }
+
+        /// <summary>
+        /// シナリオのイメージを列挙します。
+        /// </summary>
+        public IEnumerable<ZenvoNor.Model.ScenarioImage> Enumerate( ZenvoNor.Model.Scenario model )
+        {
+            return EnumerateModel( delegate()
+            {
+                Utility.ThrowNullException( Utility.GetMethodName(), model, "model" );
+                SqlCommand command = Utility.CreateCommand( Session, "SELECT * FROM TBL_ScenarioImage WHERE (ScenarioId = @ScenarioId)" );
+                command.Parameters.Add( "@ScenarioId", SqlDbType.UniqueIdentifier ).Value = model.Identifier;
+                return new List<ZenvoNor.Model.ScenarioImage>( Utility.EnumerateModel<ZenvoNor.Model.ScenarioImage>( Adapter.ModelReader.ScenarioImage, command, ExtendedParameterFlag ? Session.GetDao<ExtendedParameter>() : null ) );
+            } );
+        }
+    }
+}
