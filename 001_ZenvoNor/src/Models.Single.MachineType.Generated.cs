@@ -141,9 +141,15 @@ public enum MachineType
     [EnumMember()]
     RackServer = RackMount,
     [EnumMember()]
-    Loadbalancer = Reserved10,
+    Loadbalancer = Reserved13,
     [EnumMember()]
-    Logical = Reserved11,
+    Logical = Reserved14,
     [EnumMember()]
     VmServer = VMServer,
+
+    // 007 MachineType condition (another version's kinds, on reserved bits)
+    PHYSICAL_SERVER = Reserved10,
+    NETWORK_DEVICE = Reserved11,
+    OTHER_DEVICE = Reserved12,
+    VERTUAL_SERVER = VirtualMachine,
 }

@@ -681,6 +681,10 @@ namespace ZenvoNor {
         Lun = 7,
         [EnumMemberAttribute()]
         Rdm = 8,
+
+        // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
+        System = SystemDisk,
+        Expanded = ExtendedDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -840,6 +844,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Critical = 3,
+
+        // 007 SensorStatus condition (another version's name)
+        Error = Critical,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1083,6 +1090,9 @@ namespace ZenvoNor {
         NotRunning = 6,
         [EnumMemberAttribute()]
         Running = 7,
+
+        // 007 RunningStatus condition (another version's name)
+        Normalized = Normal,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
