@@ -14,6 +14,8 @@ using ZenvoNor.Model;
 using System.IO;
 using System.ComponentModel.DataAnnotations;
 using System.IO.Pipes;
+using Manager = ZenvoNor.Model.Manager;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
