@@ -2668,14 +2668,6 @@ namespace ZenvoNor
 		ServerDependencyInfo = 130,
 
         BackupRestoreOptionDetail = 131,
-
-        // 007 conditions (element kinds of another version)
-        HostNicSettings = 132,
-        CustomField = 133,
-        ServerDefinitionGroup = 134,
-        ServerGroupRelation = 135,
-        Cluster = 136,
-        PhysicalMachine = 137,
     }
 }
 namespace ZenvoNor

@@ -510,7 +510,9 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             switch (_elementType)
             {
                 case ElementType.MachineSettings:
+#if ELEMENT_KINDS_OF_ANOTHER_VERSION // this version's ElementType has no such element kind (a new member would break the per-element DAO map of Transaction)
                 case ElementType.HostNicSettings:
+#endif
                     targetColumn = "phygrprel.PhysicalGroupId";
                     break;
                 default:
@@ -634,11 +636,15 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             // and all other element types match svrgrp.Identifier.
             switch( _elementType )
             {
+#if ELEMENT_KINDS_OF_ANOTHER_VERSION // this version's ElementType has no such element kind (a new member would break the per-element DAO map of Transaction)
                 case ElementType.CustomField:
                     targetColumn = "grprel.GroupId";
                     break;
+#endif
                 case ElementType.MachineSettings:
+#if ELEMENT_KINDS_OF_ANOTHER_VERSION // this version's ElementType has no such element kind (a new member would break the per-element DAO map of Transaction)
                 case ElementType.HostNicSettings:
+#endif
                     targetColumn = "svrdef.OwnerGroupId";
                     break;
                 default:

@@ -53,6 +53,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             //HavingParamsの初期化
             this.HavingParams = null;
             //条件の作成
+#if ELEMENT_KINDS_OF_ANOTHER_VERSION // this version's ElementType has no such element kind (a new member would break the per-element DAO map of Transaction)
             if (_elementType == ElementType.ServerGroupRelation)
             {
                 //指定したサーバグループが所有する物理グループから配下と自分を探す
@@ -72,6 +73,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
                 }
             }
             else
+#endif
             {
                 //普通の方法
                 SetParam(_formula, _parentGroupId, null);
@@ -103,7 +105,9 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             {
                 // Both server definition kinds compare against phygrprel.PhysicalGroupId.
                 case ElementType.ServerDefinition:
+#if ELEMENT_KINDS_OF_ANOTHER_VERSION // this version's ElementType has no such element kind (a new member would break the per-element DAO map of Transaction)
                 case ElementType.ServerDefinitionGroup:
+#endif
                     //物理グループのリレーションを参照
                     column = "phygrprel.PhysicalGroupId";
                     break;

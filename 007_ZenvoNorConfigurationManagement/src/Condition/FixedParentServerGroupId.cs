@@ -54,7 +54,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             //WhereParamsの初期化
             this.WhereParams = null;
             //条件の作成
-            if (_elementType == ElementType.Cluster)
+            if (_elementType == ElementType.ServerGroup)
             {
                 //指定したサーバグループが所有するサーバグループと配下を探す
                 Dao.ServerGroup dao = session.GetDao<Dao.ServerGroup>();
@@ -120,18 +120,22 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             switch(_elementType)
             {
                 // Cluster elements compare the group's own identifier.
-                case ElementType.Cluster:
+                case ElementType.ServerGroup:
                     //クラスタ（という名のサーバグループ）
                     column = "svrgrp.Identifier";
                     break;
                 // Relation rows compare grprel.GroupId.
+#if ELEMENT_KINDS_OF_ANOTHER_VERSION // this version's ElementType has no such element kind (a new member would break the per-element DAO map of Transaction)
                 case ElementType.ServerGroupRelation:
                     //サーバグループとサーバグループのリレーション
                     column = "grprel.GroupId";
                     break;
+#endif
                 // Both server definition kinds compare the owner group ID.
                 case ElementType.ServerDefinition:
+#if ELEMENT_KINDS_OF_ANOTHER_VERSION // this version's ElementType has no such element kind (a new member would break the per-element DAO map of Transaction)
                 case ElementType.ServerDefinitionGroup:
+#endif
                     //サーバ定義は自分が持つオーナーグループIDを参照
                     column = "svrdef.OwnerGroupId";
                     break;

@@ -59,19 +59,23 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             switch(_elementType)
             {
                 // Cluster and the default case both use svrgrp.Identifier.
-                case ElementType.Cluster:
+                case ElementType.ServerGroup:
                     //クラスタ（という名のサーバグループ）
                     column = "svrgrp.Identifier";
                     break;
                 // For relation rows, the ID is matched against grprel.GroupId.
+#if ELEMENT_KINDS_OF_ANOTHER_VERSION // this version's ElementType has no such element kind (a new member would break the per-element DAO map of Transaction)
                 case ElementType.ServerGroupRelation:
                     //サーバグループとサーバグループのリレーション
                     column = "grprel.GroupId";
                     break;
+#endif
                 // Both server definition kinds compare against the owner group they reference, not
                 // against a group table.
                 case ElementType.ServerDefinition:
+#if ELEMENT_KINDS_OF_ANOTHER_VERSION // this version's ElementType has no such element kind (a new member would break the per-element DAO map of Transaction)
                 case ElementType.ServerDefinitionGroup:
+#endif
                     //サーバ定義は自分が持つオーナーグループIDを参照
                     column = "svrdef.OwnerGroupId";
                     break;

@@ -313,7 +313,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
                 case GroupTypeForSmartGroup.ResouceMachineTop:
                     // The resource top only gets a recursive condition for physical machines. For
                     // any other element type the result is null.
-                    if (elementType == ElementType.PhysicalMachine)
+                    if (elementType == ElementType.Machine)
                     {
                         // 物理マシンのスマートグループ用の条件
                         type = ConditionTargetType.InSmartGroupRec;
