@@ -2151,6 +2151,11 @@ namespace ZenvoNor
         ExtendedDisk = 2097152,
 
         /// <summary>
+        /// Another spelling of ExtendedDisk (031's OVF import).
+        /// </summary>
+        ExpandedDisk = ExtendedDisk,
+
+        /// <summary>
         /// For VVOL.
         /// </summary>
         Vvol = 4194304,
@@ -2870,6 +2875,8 @@ namespace ZenvoNor
         /// Suspended job; the connector hands it out as Failure.
         /// </summary>
         Suspended = 8,
+
+        Normal = 9,
     }
 }
 namespace ZenvoNor
