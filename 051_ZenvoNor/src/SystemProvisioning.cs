@@ -815,6 +815,16 @@ namespace ZenvoNor
         // strict comparisons
         GreaterThan = 13,
         LessThan = 14,
+        // 053 smart group commands (another version's names)
+        BeginsWith = BeginWith,
+        ExactMatch = Equal,
+        OperatorEquals = Equal,
+        Greater = GreaterThan,
+        Nested_Belongs = NotEmpty,
+        Nested_NotBelongs = Empty,
+        // an enum target given several values, joined by And / Or (ImportSmartGroup)
+        NestedAnd = 15,
+        NestedOr = 16,
     }
 }
 namespace ZenvoNor
@@ -847,6 +857,7 @@ namespace ZenvoNor
         // 007 condition engine (other versions' names)
         AND = And,
         OR = Or,
+        OrCondition = Or,
         NotSet = None,
     }
 }
@@ -1318,6 +1329,23 @@ namespace ZenvoNor
         InDataCenterRec = 10013,
         Node = 10014,
         ConnectedNode = 10015,
+        // 053 smart group commands (another version's names for the targets above)
+        TargetTool_ResourceManagement_Server_Name__PhysicalServerGroupIds = ParentPhysicalGroupId,
+        TargetTool_SystemConfiguration_Server_Name__ServerGroupId = ParentServerGroupId,
+        TargetTool_VirtualMachine_Information_ParentVirtualMachine__VirtualServerId = ParentManagerIdGetVmsId,
+        TargetTool_VirtualMachine_Information_Datacenter____Virtualization__DataCenter_Id = ParentDataCenterIdGetVmsId,
+        StatusFlag = ManagedStatus,
+        MachineLoadConditionLogicalGroupId = PhysicalGroupId,
+        // 053 targets with no member above
+        FullPhysicalGroupType = 10016,
+        EventHistoryEventHistoryLevel = 10017,
+        EventHistoryEventDate = 10018,
+        EventHistoryMachineIdentifier = 10019,
+        CheckedDate = 10020,
+        SensorCheckedDate = 10021,
+        SensorUpdatedDate = 10022,
+        SensorLatestDate = 10023,
+        VirtualBios = 10024,
         // kind bits of a condition class (searched as a range; string or date value)
         Range = 0x100000,
         String = 0x200000,
