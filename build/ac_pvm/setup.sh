@@ -7,7 +7,7 @@
 # - the .NET Framework 3.0 folder that IsDotNetFrameworkExist looks for under %SystemRoot%
 #   (bin/Debug/windows, given as SystemRoot at the start);
 # - stubs/Kernel32Profile compiled beside the exe (the INI file functions its IniFile calls).
-# Start: MONO_IOMAP=all SystemRoot=build/ac_pvm/bin/Debug/windows mono build/ac_pvm/bin/Debug/ac_pvm.exe
+# Start (SystemRoot an absolute path): MONO_IOMAP=all SystemRoot=$PWD/build/ac_pvm/bin/Debug/windows mono build/ac_pvm/bin/Debug/ac_pvm.exe
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 bin="$here/bin/Debug"
