@@ -7,6 +7,8 @@ using System.Net.Sockets;
 
 namespace ZenvoNor.Tools.Host
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <summary>
     /// The -p value is kept out of the log.
     /// </summary>

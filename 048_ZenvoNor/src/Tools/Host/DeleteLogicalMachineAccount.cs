@@ -5,6 +5,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Host
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <summary>
     /// Removes the host's account of the given connect type; -type is required and must be OOB.
     /// </summary>

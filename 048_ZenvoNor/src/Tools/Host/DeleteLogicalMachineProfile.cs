@@ -5,6 +5,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Host
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     [CommandAttribute("lm delete-profile",
         Alias = "logicalmachine delete-profile")]
     [CommandAttribute("logicalmachine delete-profile",

@@ -8,6 +8,8 @@ using System.Net.Sockets;
 
 namespace ZenvoNor.Tools.Host
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     [Command("logicalmachine update-account",
         Help = "COMMANDUpdateLogicalMachineAccount",
         Description = "TargetUpdateLogicalMachineAccount")]

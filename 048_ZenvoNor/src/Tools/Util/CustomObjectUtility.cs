@@ -6,6 +6,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Util
 {
+    using CustomObject = ZenvoNor.Model.CustomObject;
+
     /// <summary>
     /// ユーティリティクラス
     /// </summary>

@@ -9,6 +9,8 @@ using System.Collections;
 
 namespace ZenvoNor.Tools.Util
 {
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
+
     /// <summary>
     /// Resolves the target of a custom property command (group, host, machine, machine profile,
     /// named machine profile or VM template), reads its properties and checks and parses name/value

@@ -11,6 +11,11 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Util
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using CustomObject = ZenvoNor.Model.CustomObject;
+    using Policy = ZenvoNor.Model.Policy;
+    using Network = ZenvoNor.Model.Network;
+
     /// <summary>
     /// SSC表示情報 NOTE：FormatListで表示・出力名が指定されているので修正するときFormatListも修正する事
     /// </summary>

@@ -5,6 +5,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Util
 {
+    using Machine = ZenvoNor.Model.Machine;
+
     class StorageUtility
     {
         /// <summary>

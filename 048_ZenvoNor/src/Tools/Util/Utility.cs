@@ -7,6 +7,7 @@ namespace ZenvoNor.Tools.Util
     using System.Net;
     using System.Net.Sockets;
     using ZenvoNor.DataAccess;
+    using ZenvoNor.Model;
 
     /// <summary>
     /// Helpers of the command-line shell.
@@ -67,6 +68,55 @@ namespace ZenvoNor.Tools.Util
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Searches a host of a group by its name (letter case ignored); the group is given by its
+        /// path in the group view, its levels divided by '\\'.
+        /// </summary>
+        /// <param name="groupPath">Group path.</param>
+        /// <param name="hostName">Host name.</param>
+        /// <returns>The host's definition.</returns>
+        /// <exception cref="ArgumentException">The group or the host was not found.</exception>
+        internal static ServerDefinition SearchHost(string groupPath, string hostName)
+        {
+            TreeNodeItem group = null;
+            TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateTreeNodeItemTop(ViewType.GroupView);
+            foreach (string name in groupPath.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (group != null)
+                {
+                    nodes = Context.Instance.Proxy.EnumerateChildTreeNodeItem(ViewType.GroupView, group.Guid);
+                }
+
+                group = null;
+                foreach (TreeNodeItem node in nodes ?? new TreeNodeItem[0])
+                {
+                    if (node != null && string.Equals(node.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        group = node;
+                        break;
+                    }
+                }
+
+                if (group == null)
+                {
+                    throw new ArgumentException(EditErrorMessage(Resource.NotFound, "GroupPath", groupPath));
+                }
+            }
+
+            if (group != null)
+            {
+                foreach (ServerDefinition server in Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(group.Guid))
+                {
+                    if (server.HostName.Equals(hostName, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        return server;
+                    }
+                }
+            }
+
+            throw new ArgumentException(EditErrorMessage(Resource.NotFound, "Host", hostName));
         }
     }
 }
