@@ -89,6 +89,11 @@ namespace ZenvoNor.Tools
             get { return ResourceManager.GetString("Continue", resourceCulture); }
         }
 
+        internal static string DuplicateHit3
+        {
+            get { return ResourceManager.GetString("DuplicateHit3", resourceCulture); }
+        }
+
         internal static string ExtensionError
         {
             get { return ResourceManager.GetString("ExtensionError", resourceCulture); }
@@ -169,6 +174,11 @@ namespace ZenvoNor.Tools
             get { return ResourceManager.GetString("NoSuchCommand", resourceCulture); }
         }
 
+        internal static string NotCreate
+        {
+            get { return ResourceManager.GetString("NotCreate", resourceCulture); }
+        }
+
         internal static string NotFound
         {
             get { return ResourceManager.GetString("NotFound", resourceCulture); }
@@ -217,6 +227,11 @@ namespace ZenvoNor.Tools
         internal static string OptionNoExistError
         {
             get { return ResourceManager.GetString("OptionNoExistError", resourceCulture); }
+        }
+
+        internal static string OrParamFormat
+        {
+            get { return ResourceManager.GetString("OrParamFormat", resourceCulture); }
         }
 
         internal static string ParameterNumberError
@@ -272,6 +287,11 @@ namespace ZenvoNor.Tools
         internal static string UCConnectionError
         {
             get { return ResourceManager.GetString("UCConnectionError", resourceCulture); }
+        }
+
+        internal static string ValueUnKnown
+        {
+            get { return ResourceManager.GetString("ValueUnKnown", resourceCulture); }
         }
     }
 }

@@ -6,6 +6,8 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <summary>
     /// This is the shared parser for control-features enable and disable. It combines the feature,
     /// component and optional machine type into the single flag value notSupportValue.

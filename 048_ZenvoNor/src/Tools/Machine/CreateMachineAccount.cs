@@ -10,6 +10,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <LIST> 
     /// [@COMMAND_LINE@ machine-account create]
     /// *@DESCRIPTION@

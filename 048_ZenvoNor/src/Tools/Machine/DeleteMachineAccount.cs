@@ -8,6 +8,8 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <LIST>
     /// [@COMMAND_LINE@ machine-account delete]
     /// *@DESCRIPTION@

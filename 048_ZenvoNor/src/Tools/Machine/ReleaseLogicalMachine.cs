@@ -5,6 +5,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <summary>
     /// Implements "logicalmachine release" command.
     /// </summary>

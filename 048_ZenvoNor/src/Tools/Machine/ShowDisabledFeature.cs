@@ -8,6 +8,8 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <summary>
     /// コントロールフィーチャーを取得情報を表示するクラス
     /// </summary>

@@ -9,6 +9,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <summary>
     /// machineaccount show command
     /// </summary>

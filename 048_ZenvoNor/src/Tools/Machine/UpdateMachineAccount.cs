@@ -1,4 +1,6 @@
 namespace ZenvoNor.Tools.Machine {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -118,5 +118,66 @@ namespace ZenvoNor.Tools.Util
 
             throw new ArgumentException(EditErrorMessage(Resource.NotFound, "Host", hostName));
         }
+
+        /// <summary>
+        /// Checks that a string is a UUID.
+        /// </summary>
+        /// <param name="value">Text.</param>
+        /// <returns>true: a UUID.</returns>
+        internal static bool IsUUID(string value)
+        {
+            Guid uuid;
+            return Guid.TryParse(value, out uuid);
+        }
+
+        /// <summary>
+        /// Searches a machine by its UUID, or by its name among the machines of a view's tree
+        /// (letter case ignored).
+        /// </summary>
+        /// <param name="key">UUID or name.</param>
+        /// <param name="viewType">View whose tree holds the machine.</param>
+        /// <param name="isUuid">true: key is the machine's UUID.</param>
+        /// <returns>The machine's identifier.</returns>
+        /// <exception cref="ArgumentException">No machine, or more than one, matches.</exception>
+        internal static Guid SearchMachine(string key, ViewType viewType, bool isUuid)
+        {
+            Guid found = Guid.Empty;
+            int count = 0;
+            if (isUuid)
+            {
+                Guid uuid = new Guid(key);
+                foreach (Machine machine in Context.Instance.Proxy.EnumerateMachine())
+                {
+                    if (machine.Uuid == uuid)
+                    {
+                        found = machine.Identifier;
+                        count++;
+                    }
+                }
+            }
+            else
+            {
+                foreach (TreeNodeItem node in Context.Instance.Proxy.EnumerateTreeNodeItemAll(viewType) ?? new TreeNodeItem[0])
+                {
+                    if (node != null && node.MachineType != MachineType.Unknown && string.Equals(node.Name, key, StringComparison.CurrentCultureIgnoreCase) && node.Guid != found)
+                    {
+                        found = node.Guid;
+                        count++;
+                    }
+                }
+            }
+
+            if (count == 0)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.NotFound, "Machine", key));
+            }
+
+            if (count > 1)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.DuplicateHit3, key));
+            }
+
+            return found;
+        }
     }
 }
