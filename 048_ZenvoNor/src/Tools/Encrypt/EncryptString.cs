@@ -20,7 +20,7 @@ namespace ZenvoNor.Tools.Encrypt
 
 		protected override string Invoke()
 		{
-			string cipher = EncryptManager.Encode(ZenvoNor.Encrypt.EncodingType.Type1, encData);
+			string cipher = EncryptManager.Encode(ZenvoNor.Encrypt.EncodingType.DefaultEncoder, encData);
 			Console.WriteLine(cipher);
 			return null;
 		}
