@@ -1,6 +1,6 @@
 // Stand-in for Spring.NET (Spring.Core): an object container read from a Spring "objects" XML file.
 // Holds only what 061 WebConsole calls: IApplicationContext/IObjectFactory.GetObject and
-// GetObjectsOfType, and XmlApplicationContext reading <object id type singleton> elements with
+// GetObjectsOfType (an unknown name throws NoSuchObjectDefinitionException), and XmlApplicationContext reading <object id type singleton> elements with
 // <property name value|ref> and <constructor-arg value|ref> children.
 using System;
 using System.Collections;
@@ -16,6 +16,15 @@ namespace Spring
     {
         public ObjectsException(string message) : base(message) { }
         public ObjectsException(string message, Exception inner) : base(message, inner) { }
+    }
+}
+
+namespace Spring.Objects.Factory
+{
+    /// <summary>Thrown by GetObject for a name that no object definition has.</summary>
+    public class NoSuchObjectDefinitionException : Spring.ObjectsException
+    {
+        public NoSuchObjectDefinitionException(string message) : base(message) { }
     }
 }
 
@@ -87,7 +96,7 @@ namespace Spring.Context.Support
             Definition d;
             if (!definitions.TryGetValue(name, out d))
             {
-                throw new ObjectsException("No object named '" + name + "' is defined");
+                throw new Spring.Objects.Factory.NoSuchObjectDefinitionException("No object named '" + name + "' is defined");
             }
             object o;
             if (d.Singleton && singletons.TryGetValue(name, out o)) return o;

@@ -1079,5 +1079,275 @@ namespace Resources {
                 return ResourceManager.GetString("Text_reservationControl", resourceCulture);
             }
         }
+
+        public static string Text_MachineStatus_Discovered {
+            get {
+                return ResourceManager.GetString("Text_MachineStatus_Discovered", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineStatus_Inprocess {
+            get {
+                return ResourceManager.GetString("Text_MachineStatus_Inprocess", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineStatus_Maintenance {
+            get {
+                return ResourceManager.GetString("Text_MachineStatus_Maintenance", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineStatus_Normal {
+            get {
+                return ResourceManager.GetString("Text_MachineStatus_Normal", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineStatus_Pool {
+            get {
+                return ResourceManager.GetString("Text_MachineStatus_Pool", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineSubType_Logical {
+            get {
+                return ResourceManager.GetString("Text_MachineSubType_Logical", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_Blade {
+            get {
+                return ResourceManager.GetString("Text_MachineType_Blade", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_HyperV {
+            get {
+                return ResourceManager.GetString("Text_MachineType_HyperV", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_Kvm {
+            get {
+                return ResourceManager.GetString("Text_MachineType_Kvm", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_Partition {
+            get {
+                return ResourceManager.GetString("Text_MachineType_Partition", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_Unitary {
+            get {
+                return ResourceManager.GetString("Text_MachineType_Unitary", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_Unknown {
+            get {
+                return ResourceManager.GetString("Text_MachineType_Unknown", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_VMServer {
+            get {
+                return ResourceManager.GetString("Text_MachineType_VMServer", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_VMware {
+            get {
+                return ResourceManager.GetString("Text_MachineType_VMware", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_VirtualMachine {
+            get {
+                return ResourceManager.GetString("Text_MachineType_VirtualMachine", resourceCulture);
+            }
+        }
+
+        public static string Text_MachineType_Xen {
+            get {
+                return ResourceManager.GetString("Text_MachineType_Xen", resourceCulture);
+            }
+        }
+
+        public static string Text_MaintenanceOwnerHintMessage {
+            get {
+                return ResourceManager.GetString("Text_MaintenanceOwnerHintMessage", resourceCulture);
+            }
+        }
+
+        public static string Text_MaintenanceStatus_Off {
+            get {
+                return ResourceManager.GetString("Text_MaintenanceStatus_Off", resourceCulture);
+            }
+        }
+
+        public static string Text_MaintenanceStatus_On {
+            get {
+                return ResourceManager.GetString("Text_MaintenanceStatus_On", resourceCulture);
+            }
+        }
+
+        public static string Text_Manage_StartupRestrained {
+            get {
+                return ResourceManager.GetString("Text_Manage_StartupRestrained", resourceCulture);
+            }
+        }
+
+        public static string Text_MonitoringProfileSpecifyNotFound {
+            get {
+                return ResourceManager.GetString("Text_MonitoringProfileSpecifyNotFound", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Dump {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Dump", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Extend {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Extend", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Failover {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Failover", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_LedTurnOff {
+            get {
+                return ResourceManager.GetString("Text_RequestType_LedTurnOff", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_LedTurnOn {
+            get {
+                return ResourceManager.GetString("Text_RequestType_LedTurnOn", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_MoveVM {
+            get {
+                return ResourceManager.GetString("Text_RequestType_MoveVM", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_OptimizedPlacement {
+            get {
+                return ResourceManager.GetString("Text_RequestType_OptimizedPlacement", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_PowerCycle {
+            get {
+                return ResourceManager.GetString("Text_RequestType_PowerCycle", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_PowerOff {
+            get {
+                return ResourceManager.GetString("Text_RequestType_PowerOff", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_PowerOn {
+            get {
+                return ResourceManager.GetString("Text_RequestType_PowerOn", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Reboot {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Reboot", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Reconfigure {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Reconfigure", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Reconstruct {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Reconstruct", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Release {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Release", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Replace {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Replace", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Reset {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Reset", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Revert {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Revert", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Shutdown {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Shutdown", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Snapshot {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Snapshot", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Startup {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Startup", resourceCulture);
+            }
+        }
+
+        public static string Text_RequestType_Suspend {
+            get {
+                return ResourceManager.GetString("Text_RequestType_Suspend", resourceCulture);
+            }
+        }
+
+        public static string Text_ResourcePoolCapacity {
+            get {
+                return ResourceManager.GetString("Text_ResourcePoolCapacity", resourceCulture);
+            }
+        }
+
+        public static string Text_RunningStatus_Off {
+            get {
+                return ResourceManager.GetString("Text_RunningStatus_Off", resourceCulture);
+            }
+        }
+
+        public static string Text_RunningStatus_On {
+            get {
+                return ResourceManager.GetString("Text_RunningStatus_On", resourceCulture);
+            }
+        }
     }
 }

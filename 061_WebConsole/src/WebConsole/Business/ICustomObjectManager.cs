@@ -7,7 +7,7 @@ using ZenvoNor.UniversalConnector;
 namespace WebConsole.Business
 {
     /// <summary>
-    /// The calls of the CustomObjectManager that the pages make (implemented by CustomObjectManager, handed out by ManagerFactory).
+    /// The calls of the CustomObjectManager that the pages make (implemented by CustomObjectManager, looked up by TALTANORUtility.GetManagerByType).
     /// </summary>
     public interface ICustomObjectManager
     {

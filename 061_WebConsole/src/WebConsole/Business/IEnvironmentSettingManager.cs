@@ -8,7 +8,7 @@ using ZenvoNor.UniversalConnector;
 namespace WebConsole.Business
 {
     /// <summary>
-    /// The calls of the EnvironmentSettingManager that the pages make (implemented by EnvironmentSettingManager, handed out by ManagerFactory).
+    /// The calls of the EnvironmentSettingManager that the pages make (implemented by EnvironmentSettingManager, looked up by TALTANORUtility.GetManagerByType).
     /// </summary>
     public interface IEnvironmentSettingManager
     {

@@ -17,6 +17,11 @@ namespace WebConsole.Plugins
         Show = 0x2,
         Hide = 0x3,
         Destroy = 0x4,
+        // The fresh state (New) under the names DefaultView, DefaultTreePerspective and
+        // TALTANORUtility give it.
+        Create = New,
+        Default = New,
+        NotInitialized = New,
     }
     /// <summary>
     /// A switchable UI screen that owns named views and moves through the PerspectiveStatus

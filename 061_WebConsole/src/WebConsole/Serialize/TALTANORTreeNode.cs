@@ -366,7 +366,7 @@ namespace WebConsole.Serialize
             this.id = p.Identifier.ToString();
             // A node without a parent gets the empty GUID in "N" form, which is 32 zeros with no
             // dashes.
-            this.parentId = p.ParentId == null?Guid.Empty.ToString("N"):p.ParentId.Value.ToString("N");
+            this.parentId = p.ParentId.ToString("N");
             this.selected = privilegePair.Value;            
         }
 

@@ -192,7 +192,7 @@ namespace WebConsole.Perspective.Common
                     {
                         // Unlike the item based build, children here come from the node's own
                         // ChildNodes rather than a parent id scan of the cached array.
-                        TALTANORNode[] tempchidren = child.ChildNodes;
+                        TALTANORNode[] tempchidren = child.ChildNodes?.ToArray();
                         root.Add(node);
                         CreateTreeNodeByTALTANORNode(viewType, node, tempchidren);
                     }

@@ -28,7 +28,7 @@ namespace WebConsole.Perspective.Common
 			WebConsole.Serialize.TALTANORTreeNode node = null;
 			
 			// A tree model that is not an TALTANORTree gives null here, and the next line then throws.
-			WebConsole.Serialize.TALTANORTree treeModel = this.TreeModel as WebConsole.Serialize.TALTANORTree;
+			WebConsole.Serialize.TALTANORTree treeModel = this[TreeModel] as WebConsole.Serialize.TALTANORTree;
 			node = treeModel.GetTreeNodeById(id);
 					
 			if(node != null)
@@ -53,7 +53,7 @@ namespace WebConsole.Perspective.Common
         public WebConsole.Serialize.TALTANORTreeNode GetTreeNode(string id)
         {
            
-            WebConsole.Serialize.TALTANORTree treeModel = this.TreeModel as WebConsole.Serialize.TALTANORTree;
+            WebConsole.Serialize.TALTANORTree treeModel = this[TreeModel] as WebConsole.Serialize.TALTANORTree;
       
             WebConsole.Serialize.TALTANORTreeNode node = treeModel.GetTreeNodeById(id);
 

@@ -53,7 +53,7 @@ namespace WebConsole.Serialize.TagCloud
             }
             else
             {
-                droplets = cluster.Droplets;
+                droplets = cluster.Droplets.ToArray();
             }
 
             TagCloudConfigManager tagConfigManager = TagCloudConfigManager.Instance;

@@ -10,6 +10,7 @@ using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Perspective.Common;
 using WebConsole.Serialize;
+using System.Linq;
 
 namespace WebConsole.Web.Util
 {
@@ -117,7 +118,7 @@ namespace WebConsole.Web.Util
             }
             // If the saved history filters out every server, the history is cleared and the cloud
             // is built again with no filter, so a stale filter cannot leave the list empty.
-            if (tagCloud.ServerIds.Length == 0)
+            if (tagCloud.ServerIds.Count() == 0)
             {
                 TALTANORUtility.SetTagHistories(groupId, TAGCLOUD_ID, null);
                 tagCloud = GetTagCloud(serializerData, groupId, null, nodeType);
@@ -141,7 +142,7 @@ namespace WebConsole.Web.Util
             {
                 return null;
             }
-            if (tagCloud.ServerIds.Length == 0)
+            if (tagCloud.ServerIds.Count() == 0)
             {
                 TALTANORUtility.SetTagHistories(groupId, TAGCLOUD_ID, null);
                 tagCloud = GetTagCloud(serializerData, groupId, null, NodeType.operationsGroupNode);
