@@ -4,7 +4,6 @@ namespace ZenvoNor.Provider.SLBProvider
     using System.Globalization;
     using ZenvoNor;
     using ZenvoNor.Model;
-    using ZenvoNor.SbxSsh;
 
     /// <summary>
     /// 情報取集（ロードバランサマネージャ単位）を実行するクラス。

@@ -7,8 +7,6 @@ namespace ZenvoNor.Provider.SLBProvider
 
     using ZenvoNor;
     using ZenvoNor.Model;
-    using ZenvoNor.OperationException;
-    using ZenvoNor.SbxSsh;
 
     /// <summary>
     /// SLBモデルのベースクラス

@@ -5,7 +5,6 @@ using System.Text;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.CustomizationIdentity;
-using ZenvoNor.CustomizationIdentity.TcpIp;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.DpmProvider

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.DpmProvider;
-using ZenvoNor.ReceptionistClient;
-using ZenvoNor.OperationAudit;
 using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement;
 

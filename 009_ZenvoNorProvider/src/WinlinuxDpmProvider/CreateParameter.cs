@@ -8,8 +8,6 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 using ZenvoNor.Provider.DpmProvider;
-using ZenvoNor.Provider.DpmProvider.Properties;
-using ZenvoNor.Provider.ProviderCommon;
 using ZenvoNor.ConfigurationManagement;
 using System.Runtime.Remoting.Contexts;
 

@@ -6,11 +6,8 @@ using System.Xml.Schema;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.ModelResources;
 using ZenvoNor.Provider.DpmProvider;
-using ZenvoNor.Provider.DpmProvider.Properties;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Provider.ProviderCommon;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider

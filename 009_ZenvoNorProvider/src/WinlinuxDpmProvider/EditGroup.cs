@@ -5,10 +5,7 @@ using System.Windows.Forms;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.ModelResources;
-using ZenvoNor.Provider.DpmProvider.Properties;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Provider.ProviderCommon;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 using ZenvoNor.Provider.DpmProvider;
 

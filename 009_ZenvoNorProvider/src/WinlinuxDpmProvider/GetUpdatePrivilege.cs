@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ZenvoNor.Provider.DpmProvider;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
-using ZenvoNor.Provider.DpmProvider.DpmLibWrapper.Exception;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {

@@ -2,12 +2,10 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
     using System;
     using ZenvoNor;
-    using ZenvoNor.EventLogWrapper;
     using ZenvoNor.Model;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Provider.DpmProvider;
     using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
-    using ZenvoNor.Common;
 
     /// <summary>
     /// Reboot class

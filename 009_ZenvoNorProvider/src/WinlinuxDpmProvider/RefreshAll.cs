@@ -5,7 +5,6 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
     using ZenvoNor;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
-    using ZenvoNor.EventLogWrapper;
     using ZenvoNor.Model;
     using ZenvoNor.Provider.DpmProvider;
 

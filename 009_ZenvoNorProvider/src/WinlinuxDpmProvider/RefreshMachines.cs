@@ -4,12 +4,12 @@ using System.Linq;
 using System.Threading;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Repository;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.WinlinuxDpmProvider;
 using ZenvoNor.Provider.DpmProvider;
+using DpmLibWrapper = ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {

@@ -2,7 +2,6 @@ using System;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Session;
 using ZenvoNor.Provider.DpmProvider;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 using System.Collections.Generic;
@@ -12,7 +11,7 @@ using System.Threading;
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
     class RunScenario : OperationBase,
-        ZenvoNor.IRunScenario
+        ZenvoNor.Provider.IRunScenario
     {
         // シナリオ分類用
         const uint DPM_CL_EXEC = 1;

@@ -8,11 +8,8 @@ using ZenvoNor.Provider;
 using ZenvoNor.Provider.DpmProvider;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Provider.DpmProvider.Dao;
 using ZenvoNor;
-using ZenvoNor.Provider.DpmProvider.Model;
 using System.Diagnostics;
-using ZenvoNor.Provider.DpmProvider.Properties;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 

@@ -4,7 +4,6 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
     using System.Collections.Generic;
     using ZenvoNor;
     using ZenvoNor.ConfigurationManagement;
-    using ZenvoNor.EventLogWrapper;
     using ZenvoNor.Model;
     using ZenvoNor.Provider.DpmProvider;
     using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
