@@ -1474,5 +1474,9 @@ namespace ZenvoNor
         EventMonitoring = 2097152,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OpenManageChanel = 4194304,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PIM = 67108864,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EnterpriseEdition = 134217728,
     }
 }

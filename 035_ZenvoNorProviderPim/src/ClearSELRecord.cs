@@ -4,7 +4,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.OutOfBand;
 using ZenvoNor.Provider.Pim.Properties;
-using ZenvoNor.Vmf;
 using System.Threading;
 
 namespace ZenvoNor.Provider.Pim

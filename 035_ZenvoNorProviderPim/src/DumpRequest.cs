@@ -3,7 +3,6 @@ using System.Threading;
 
 using ZenvoNor.Model;
 using ZenvoNor.OutOfBand;
-using ZenvoNor.Provider.Common;
 
 namespace ZenvoNor.Provider.Pim
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 
-using Caltetix.PvmLogWrapper;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.Pim.Properties;
 

@@ -6,7 +6,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.OutOfBand;
 using ZenvoNor.Provider.Pim.Properties;
-using ZenvoNor.Vmf;
 using System.Threading;
 
 namespace ZenvoNor.Provider.Pim

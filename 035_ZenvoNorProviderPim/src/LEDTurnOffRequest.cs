@@ -3,7 +3,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.OutOfBand;
 using ZenvoNor.Provider.Pim.Properties;
-using ZenvoNor.Vmf;
 using ZenvoNor;
 using System.Threading;
 

@@ -1,4 +1,5 @@
 using System;
+using ZenvoNor.WBEM;
 
 namespace ZenvoNor.Provider.NetvisorPro {
 

@@ -1,4 +1,5 @@
 using System;
+using ZenvoNor.WBEM;
 using System.Xml.Serialization;
 using System.Net;
 using System.Web.Services.Protocols;
