@@ -1706,5 +1706,9 @@ namespace ZenvoNor
         Host = 16777216,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MainLicense = 33554432,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PIM = 67108864,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EnterpriseEdition = 134217728,
     }
 }
