@@ -1710,5 +1710,8 @@ namespace ZenvoNor
         PIM = 67108864,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         EnterpriseEdition = 134217728,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // Placement event manager (030); no key grants it.
+        VirtualQuota = 268435456,
     }
 }
