@@ -962,7 +962,14 @@ CREATE TABLE TBL_OsCustomDefinition (
 
 CREATE TABLE TBL_OsCustomSetting (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
-    ResourcePoolType integer
+    Name text,
+    ProfileName text,
+    NamedFlag boolean,
+    ResourcePoolType integer,
+    TenantId text,
+    OperatingSystemType integer,
+    OperatingSystemNameCode integer,
+    AnsFilePath text
 );
 
 CREATE TABLE TBL_OsCustomSettingRelation (
@@ -1698,7 +1705,8 @@ CREATE TABLE TBL_MonitoringSetting (
 CREATE TABLE TBL_NotSupportedFeature (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     MachineName text,
-    ParentId uuid
+    ParentId uuid,
+    NotSupportValue integer
 );
 
 CREATE TABLE TBL_OrganizedDefinition (

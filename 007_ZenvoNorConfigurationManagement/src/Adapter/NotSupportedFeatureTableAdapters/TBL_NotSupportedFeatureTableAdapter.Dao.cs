@@ -13,5 +13,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NotSupportedFeatureTableAdapt
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, parentId);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.NotSupportedFeature> Enumerate(Guid parentId, ZenvoNor.TALTANORSupportFeatures value) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NotSupportedFeature WHERE (ParentId = @ParentId) AND (NotSupportValue = @NotSupportValue)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, parentId);
+            AddParameter(command, "@NotSupportValue", SqlDbType.Int, (int)value);
+            return Select(command);
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingTableAdapters 
     /// that the OsCustomSetting DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_OsCustomSettingTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.OsCustomSetting>, IElementTableAdapter<ZenvoNor.Model.OsCustomSetting> {
-        private const string Columns = "[Identifier], [ResourcePoolType]";
+        private const string Columns = "[Identifier], [Name], [ProfileName], [NamedFlag], [ResourcePoolType], [TenantId], [OperatingSystemType], [OperatingSystemNameCode], [AnsFilePath]";
 
         internal TBL_OsCustomSettingTableAdapter(Transaction session) {
             m_Session = session;
@@ -34,29 +34,40 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingTableAdapters 
 
         private IEnumerable<ZenvoNor.Model.OsCustomSetting> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.OsCustomSetting>(Utility.EnumerateModel<ZenvoNor.Model.OsCustomSetting>(Utility.ReaderToModel<ZenvoNor.Model.OsCustomSetting>, command, ExtendedParameterDao));
+            return new List<ZenvoNor.Model.OsCustomSetting>(Utility.EnumerateModel<ZenvoNor.Model.OsCustomSetting>(ModelReader.OsCustomSetting, command, ExtendedParameterDao));
+        }
+
+        private static void AddValues(SqlCommand command, ZenvoNor.Model.OsCustomSetting model) {
+            AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
+            AddParameter(command, "@ProfileName", SqlDbType.NVarChar, model.ProfileName);
+            AddParameter(command, "@NamedFlag", SqlDbType.Bit, model.NamedFlag);
+            AddParameter(command, "@ResourcePoolType", SqlDbType.Int, (int)model.ResourcePoolType);
+            AddParameter(command, "@TenantId", SqlDbType.NVarChar, model.TenantId);
+            AddParameter(command, "@OperatingSystemType", SqlDbType.Int, (int)model.OperatingSystemType);
+            AddParameter(command, "@OperatingSystemNameCode", SqlDbType.Int, model.OperatingSystemNameCode);
+            AddParameter(command, "@AnsFilePath", SqlDbType.NVarChar, model.AnsFilePath);
         }
 
         public int Create(ZenvoNor.Model.OsCustomSetting model) {
-            if (model.ElementId == Guid.Empty) {
-                model.ElementId = Guid.NewGuid();
+            if (model.Identifier == Guid.Empty) {
+                model.Identifier = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_OsCustomSetting] ([Identifier], [ResourcePoolType]) VALUES (@Identifier, @ResourcePoolType)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
-            AddParameter(command, "@ResourcePoolType", SqlDbType.Int, model.ResourcePoolType);
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_OsCustomSetting] (" + Columns + ") VALUES (@Identifier, @Name, @ProfileName, @NamedFlag, @ResourcePoolType, @TenantId, @OperatingSystemType, @OperatingSystemNameCode, @AnsFilePath)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
+            AddValues(command, model);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.OsCustomSetting model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_OsCustomSetting] SET [ResourcePoolType] = @ResourcePoolType WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@ResourcePoolType", SqlDbType.Int, model.ResourcePoolType);
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            SqlCommand command = CreateCommand("UPDATE [TBL_OsCustomSetting] SET [Name] = @Name, [ProfileName] = @ProfileName, [NamedFlag] = @NamedFlag, [ResourcePoolType] = @ResourcePoolType, [TenantId] = @TenantId, [OperatingSystemType] = @OperatingSystemType, [OperatingSystemNameCode] = @OperatingSystemNameCode, [AnsFilePath] = @AnsFilePath WHERE ([Identifier] = @Identifier)");
+            AddValues(command, model);
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
             return Execute(command);
         }
 
         public int Delete(ZenvoNor.Model.OsCustomSetting model) {
             SqlCommand command = CreateCommand("DELETE FROM [TBL_OsCustomSetting] WHERE ([Identifier] = @Identifier)");
-            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.Identifier);
             return Execute(command);
         }
 
@@ -67,8 +78,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingTableAdapters 
         public ZenvoNor.Model.OsCustomSetting Read(Guid strElementID) {
             SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_OsCustomSetting WHERE (Identifier = @Identifier)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, strElementID);
-            foreach (ZenvoNor.Model.OsCustomSetting model in Select(command)) {
-                return model;
+            foreach (ZenvoNor.Model.OsCustomSetting row in Select(command)) {
+                return row;
             }
             return null;
         }
