@@ -118,7 +118,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                     // Returns the disk partition.
                     // ディスク・パーティションを返却します。
-                    return TableAdapter.Enumerate(model);
+                    return ((TBL_DiskPartitionTableAdapter)TableAdapter).Enumerate(model);
                 }
             );
         }
@@ -154,7 +154,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                     // Returns the disk partition.
                     // ディスク・パーティションを返却します。
-                    return TableAdapter.Enumerate(model.Identifier);
+                    return ((TBL_DiskPartitionTableAdapter)TableAdapter).Enumerate(model.Identifier);
                 }
             );
         }
@@ -289,7 +289,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                     // Returns the disk partition.
                     // ディスク・パーティションを返却します。
-                    return TableAdapter.Enumerate(model);
+                    return ((TBL_DiskPartitionTableAdapter)TableAdapter).Enumerate(model);
                 }
             );
         }
@@ -417,7 +417,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                     // Returns the disk partition.
                     // ディスク・パーティションを返却します。
-                    return TableAdapter.Enumerate(model);
+                    return ((TBL_DiskPartitionTableAdapter)TableAdapter).Enumerate(model);
                 }
             );
         }
@@ -492,11 +492,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                     int rdmHighestLimit = (lunSizeRange + lunSizeRange * index) * power;
 
                     List<Guid> findingDiskPartitions = new List<Guid>();
-                    findingDiskPartitions = TableAdapter.EnumerateCleanRdmLunIds(model, rdmLowestLimit, rdmHighestLimit);
+                    findingDiskPartitions = ((TBL_DiskPartitionTableAdapter)TableAdapter).EnumerateCleanRdmLunIds(model, rdmLowestLimit, rdmHighestLimit);
 
                     // Returns the disk partition.
                     // ディスク・パーティションを返却します。
-                    return TableAdapter.EnumerateCleanRdmLun(findingDiskPartitions);
+                    return ((TBL_DiskPartitionTableAdapter)TableAdapter).EnumerateCleanRdmLun(findingDiskPartitions);
                 }
             );
         }
@@ -616,7 +616,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             // パラメータをチェックします。
             Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
 
-            return TableAdapter.EnumerateRdmFromVmPartition(model);
+            return ((TBL_DiskPartitionTableAdapter)TableAdapter).EnumerateRdmFromVmPartition(model);
         }
         #endregion
 
@@ -627,7 +627,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 {
                     // Returns the disk partition.
                     // ディスク・パーティションを返却します。
-                    return TableAdapter.Enumerate(type);
+                    return ((TBL_DiskPartitionTableAdapter)TableAdapter).Enumerate(type);
                 }
             );
         }
@@ -643,7 +643,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                     // Returns the disk partition.
                     // ディスク・パーティションを返却します。
-                    return TableAdapter.Enumerate(model.Identifier);
+                    return ((TBL_DiskPartitionTableAdapter)TableAdapter).Enumerate(model.Identifier);
                 }
             );
         }
@@ -745,7 +745,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                     }
                     // Returns the disk partition.
                     // ディスク・パーティションを返却します。
-                    return TableAdapter.EnumerateDatastoreByStorageVolume(model);
+                    return ((TBL_DiskPartitionTableAdapter)TableAdapter).EnumerateDatastoreByStorageVolume(model);
                 }
             );
         }

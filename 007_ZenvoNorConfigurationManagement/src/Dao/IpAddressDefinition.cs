@@ -45,26 +45,26 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
         public IEnumerable<Model.IpAddressDefinition> Enumerate(Model.ServerDefinition model) {
             return EnumerateModel<Model.IpAddressDefinition>(() => {
                 Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
-                return TableAdapter.Enumerate(model);
+                return ((TBL_IpAddressDefinitionTableAdapter)TableAdapter).Enumerate(model);
             });
         }
 
         public Model.IpAddressDefinition GetMonitoring(Model.ServerDefinition model) {
             return ReadModel<Model.IpAddressDefinition>(() => {
                 Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
-                return TableAdapter.Read(model);
+                return ((TBL_IpAddressDefinitionTableAdapter)TableAdapter).Read(model);
             });
         }
 
         /// <summary> 停止中以外のサーバのプライマリIPを返す </summary>
         public Dictionary<Guid, IPAddress> GetRunningPrimary() {
-            return TableAdapter.GetRunningPrimary();
+            return ((TBL_IpAddressDefinitionTableAdapter)TableAdapter).GetRunningPrimary();
         }
 
         public void ReleaseIPAddress(Model.ServerDefinition model) {
             ModifyModel(() => {
                 Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
-                TableAdapter.ReleaseIPAddress(model.Identifier);
+                ((TBL_IpAddressDefinitionTableAdapter)TableAdapter).ReleaseIPAddress(model.Identifier);
             });
         }
 
@@ -81,7 +81,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 
                 // Addresses go into one list with duplicates skipped. The free-address search then
                 // checks every source against a single set.
-                foreach (Model.IpAddressDefinition assignedIP in TableAdapter.EnumerateAssigned(ipPool)) {
+                foreach (Model.IpAddressDefinition assignedIP in ((TBL_IpAddressDefinitionTableAdapter)TableAdapter).EnumerateAssigned(ipPool)) {
                     if (!assignedList.Contains(assignedIP.IpAddress))
                         assignedList.Add(assignedIP.IpAddress);
                 }
@@ -104,7 +104,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
                     }
                 }
                 // サーバに直接アサインしているIP
-                foreach (Model.IpAddressDefinition assignedIP in TableAdapter.Enumerate(sdef)) {
+                foreach (Model.IpAddressDefinition assignedIP in ((TBL_IpAddressDefinitionTableAdapter)TableAdapter).Enumerate(sdef)) {
                     if (!assignedList.Contains(assignedIP.IpAddress))
                         assignedList.Add(assignedIP.IpAddress);
                 }
@@ -157,7 +157,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
         /// <param name="ipPool">対象IPプール</param>
         private void SearchAssignedIpAddressInPhysicalNetwork(List<IPAddress> assignedList, Model.IpAddressPool ipPool) {
 
-            foreach (Model.IpAddressDefinition assignedIP in TableAdapter.EnumerateAssignedInPhysicalNetwork(ipPool)) {
+            foreach (Model.IpAddressDefinition assignedIP in ((TBL_IpAddressDefinitionTableAdapter)TableAdapter).EnumerateAssignedInPhysicalNetwork(ipPool)) {
                 if (!assignedList.Contains(assignedIP.IpAddress))
                     assignedList.Add(assignedIP.IpAddress);
             }
@@ -168,7 +168,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
         /// <param name="groupIdList">サーバグループ識別子</param>
         private void SearchAssignedIpAddressInVirtualNetwork(List<IPAddress> assignedList, List<Guid> groupIdList) {
 
-            foreach (Model.IpAddressDefinition assignedIP in TableAdapter.EnumerateAssignedInVirtualNetwork(groupIdList)) {
+            foreach (Model.IpAddressDefinition assignedIP in ((TBL_IpAddressDefinitionTableAdapter)TableAdapter).EnumerateAssignedInVirtualNetwork(groupIdList)) {
                 if (!assignedList.Contains(assignedIP.IpAddress))
                     assignedList.Add(assignedIP.IpAddress);
             }

@@ -84,7 +84,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
         public IEnumerable<Model.IpAddressPool> Enumerate(Model.Network model) {
             return EnumerateModel<Model.IpAddressPool>(() => {
                 Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
-                return TableAdapter.Enumerate(model);
+                return ((TBL_IpAddressPoolTableAdapter)TableAdapter).Enumerate(model);
             });
         }
 
@@ -97,7 +97,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
             Dictionary<int, List<Model.IpAddressPool>> ipPoolListMap = new Dictionary<int, List<Model.IpAddressPool>>();
 
             if (modelGroup.Type == ServerGroupType.PhysicalNetwork) {
-                ipPoolListMap = TableAdapter.EnumerateWithNicNumber(sdef, modelGroup);
+                ipPoolListMap = ((TBL_IpAddressPoolTableAdapter)TableAdapter).EnumerateWithNicNumber(sdef, modelGroup);
             }
             else if (modelGroup.Type == ServerGroupType.VirtualNetwork) {
                 MachineProfile mpd = Session.GetDao<MachineProfile>();
@@ -151,7 +151,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
         public Model.IpAddressPool Read(string networkName) {
             return ReadModel<Model.IpAddressPool>(() => {
                 Utility.ThrowNullException(Utility.GetMethodName(), networkName, "networkName");
-                return TableAdapter.Read(networkName);
+                return ((TBL_IpAddressPoolTableAdapter)TableAdapter).Read(networkName);
             });
         }
 
@@ -161,7 +161,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
             Utility.ThrowNullException(Utility.GetMethodName(), networkName, "networkName");
 
             // IPv4, IPv6の同期プールは除外する（見つかった場合は無視する）
-            foreach (Model.IpAddressPool pool in TableAdapter.EnumerateByNetworkName(networkName)) {
+            foreach (Model.IpAddressPool pool in ((TBL_IpAddressPoolTableAdapter)TableAdapter).EnumerateByNetworkName(networkName)) {
                 if (ipPoolList.Find(p => p.IpVersion == pool.IpVersion) == null)
                     ipPoolList.Add(pool);
             }

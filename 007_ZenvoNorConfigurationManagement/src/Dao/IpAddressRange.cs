@@ -17,7 +17,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
         public IEnumerable<Model.IpAddressRange> Enumerate(Model.IpAddressPool model) {
             return EnumerateModel<Model.IpAddressRange>(() => {
                 Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
-                return TableAdapter.Enumerate(model.Identifier);
+                return ((TBL_IpAddressRangeTableAdapter)TableAdapter).Enumerate(model.Identifier);
             });
         }
     }

@@ -162,7 +162,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 
 				// The adapter returns Guid.Empty when no profile is found for the group. That case
 				// is turned into a null result.
-				Guid profileId = TableAdapter.FindMonitoringProfile(groupId, ignoreNoMonitor);
+				Guid profileId = ((TBL_MonitoringProfileTableAdapter)TableAdapter).FindMonitoringProfile(groupId, ignoreNoMonitor);
 				if (profileId == Guid.Empty) {
 					return null;
 				}
@@ -323,7 +323,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 		/// <returns></returns>
 		public ZenvoNor.Model.MonitoringProfile ReadByTargetId(Guid targetId) {
 
-			return TableAdapter.ReadByTargetId(targetId);
+			return ((TBL_MonitoringProfileTableAdapter)TableAdapter).ReadByTargetId(targetId);
 		}
 
 		public void DeleteByTargetId(Guid targetId)
@@ -336,7 +336,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 				{
 					return;
 				}
-				ZenvoNor.Model.MonitoringProfile profile = TableAdapter.ReadByTargetId(targetId);
+				ZenvoNor.Model.MonitoringProfile profile = ((TBL_MonitoringProfileTableAdapter)TableAdapter).ReadByTargetId(targetId);
 				if (profile == null) { return; }
 				// Goes through Delete so the profile's settings and thresholds are removed too.
 				Delete(profile);
@@ -356,7 +356,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 				// The null check runs inside ReadModel, so it is thrown from within that wrapper.
 				Utility.ThrowNullException(Utility.GetMethodName(), name, "name");
 
-				return TableAdapter.FindByName(name);
+				return ((TBL_MonitoringProfileTableAdapter)TableAdapter).FindByName(name);
 			});
 		}
 	}

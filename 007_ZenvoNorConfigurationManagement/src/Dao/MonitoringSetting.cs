@@ -123,7 +123,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 
 				// Lists only the settings stored for the profile's Identifier. Inherited settings
 				// held in memory are not included.
-				return TableAdapter.Enumerate(model.Identifier);
+				return ((TBL_MonitoringSettingTableAdapter)TableAdapter).Enumerate(model.Identifier);
 			});
 		}
 	}

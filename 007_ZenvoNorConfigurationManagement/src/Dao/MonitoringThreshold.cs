@@ -30,7 +30,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 				Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
 
 				// The whole setting model is passed to the adapter, not just its Identifier.
-				return TableAdapter.Enumerate(model);
+				return ((TBL_MonitoringThresholdTableAdapter)TableAdapter).Enumerate(model);
 			});
 		}
 	}

@@ -30,7 +30,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao{
 
 				// The same adapter overload serves groups and server definitions, since only the
 				// Identifier is passed.
-				return TableAdapter.Enumerate(model.Identifier);
+				return ((TBL_NameServerDefinitionTableAdapter)TableAdapter).Enumerate(model.Identifier);
 			});
 		}
 
@@ -46,7 +46,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao{
 
 				// Keyed by the server definition's Identifier, through the same query as the group
 				// overload.
-				return TableAdapter.Enumerate(model.Identifier);
+				return ((TBL_NameServerDefinitionTableAdapter)TableAdapter).Enumerate(model.Identifier);
 			});
 		}
 
@@ -64,7 +64,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao{
 			// inside the ReadModel wrapper.
 			return this.ReadModel<ZenvoNor.Model.NameServerDefinition>(delegate() {
 				Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
-				return TableAdapter.Read(model, nameServerType, nicNumber);
+				return ((TBL_NameServerDefinitionTableAdapter)TableAdapter).Read(model, nameServerType, nicNumber);
 			});
 		}
 
@@ -79,7 +79,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao{
 			// Unlike Read, this lists every NIC's entry of the given type for the group.
 			return this.EnumerateModel<ZenvoNor.Model.NameServerDefinition>(delegate() {
 				Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
-				return TableAdapter.Enumerate(model, nameServerType);
+				return ((TBL_NameServerDefinitionTableAdapter)TableAdapter).Enumerate(model, nameServerType);
 			});
 		}
 	}

@@ -91,7 +91,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 
 				Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
 
-				return TableAdapter.Enumerate(model);
+				return ((TBL_NetworkTableAdapter)TableAdapter).Enumerate(model);
 			});
 		}
 
@@ -108,7 +108,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 
 				// Returns only the networks connected directly to the group, not every network the
 				// group can reach.
-				return TableAdapter.EnumerateByDirectFlag(model);
+				return ((TBL_NetworkTableAdapter)TableAdapter).EnumerateByDirectFlag(model);
 			});
 		}
 
@@ -182,7 +182,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 			return this.EnumerateModel<ZenvoNor.Model.Network>(delegate() {
 
 				Utility.ThrowNullException(Utility.GetMethodName(), tenant, "tenant");
-				return TableAdapter.EnumerateInTenant(tenant, type);
+				return ((TBL_NetworkTableAdapter)TableAdapter).EnumerateInTenant(tenant, type);
 			});
 		}
 
@@ -193,7 +193,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 		public IEnumerable<ZenvoNor.Model.Network> EnumeratePublicResource() {
 			return this.EnumerateModel<ZenvoNor.Model.Network>(delegate() {
 				// Takes no filter and lists the system pool's public networks.
-				return TableAdapter.EnumeratePublicResource();
+				return ((TBL_NetworkTableAdapter)TableAdapter).EnumeratePublicResource();
 			});
 		}
 
@@ -201,7 +201,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 			return this.EnumerateModel<ZenvoNor.Model.Network>(delegate() {
 				Utility.ThrowNullException(Utility.GetMethodName(), name, "name");
 				// Lists every network with this name, so more than one may be returned.
-				return TableAdapter.EnumerateByName(name);
+				return ((TBL_NetworkTableAdapter)TableAdapter).EnumerateByName(name);
 			});
 		}
 
@@ -211,7 +211,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 
 				Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
 
-				return TableAdapter.EnumerateByDeviceVlan(model);
+				return ((TBL_NetworkTableAdapter)TableAdapter).EnumerateByDeviceVlan(model);
 			});
 		}
 

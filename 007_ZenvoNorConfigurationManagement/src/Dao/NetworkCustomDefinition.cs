@@ -29,7 +29,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 
 				// The whole OsCustomSetting model is handed to the adapter, which decides the key
 				// to search by. A null model throws before the query runs.
-				return TableAdapter.Enumerate(model);
+				return ((TBL_NetworkCustomDefinitionTableAdapter)TableAdapter).Enumerate(model);
 			});
 		}
 	}

@@ -13,5 +13,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.AddressTranslationRuleTableAd
             AddParameter(command, "@NetworkId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.AddressTranslationRule> Enumerate(ZenvoNor.Model.Network model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_AddressTranslationRule WHERE (NetworkId = @NetworkId)");
+            AddParameter(command, "@NetworkId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

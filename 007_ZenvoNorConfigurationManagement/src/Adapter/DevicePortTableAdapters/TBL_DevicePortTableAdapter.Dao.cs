@@ -25,5 +25,23 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DevicePortTableAdapters {
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, targetId);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.DevicePort> Enumerate(ZenvoNor.Model.LogicalDeviceInfo model) {
+            SqlCommand command = CreateCommand("SELECT port.* FROM TBL_DevicePort AS port INNER JOIN TBL_PortRelation AS rel ON port.Identifier = rel.PortId WHERE (rel.TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.DevicePort> Enumerate(ZenvoNor.Model.DeviceVlan model) {
+            SqlCommand command = CreateCommand("SELECT port.* FROM TBL_DevicePort AS port INNER JOIN TBL_DeviceVlanRelation AS rel ON port.Identifier = rel.TargetId WHERE (rel.DeviceVlanId = @DeviceVlanId)");
+            AddParameter(command, "@DeviceVlanId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.DevicePort> Enumerate(ZenvoNor.Model.DiskArray model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_DevicePort WHERE (ParentId = @ParentId)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

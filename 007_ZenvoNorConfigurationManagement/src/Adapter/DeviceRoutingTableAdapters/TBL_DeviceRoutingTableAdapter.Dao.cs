@@ -13,5 +13,17 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DeviceRoutingTableAdapters {
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.DeviceRouting> Enumerate(ZenvoNor.Model.DeviceVlan model) {
+            SqlCommand command = CreateCommand("SELECT rt.* FROM TBL_DeviceRouting AS rt INNER JOIN TBL_RoutingRelation AS rel ON rt.Identifier = rel.DeviceRoutingId WHERE (rel.TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.DeviceRouting> Enumerate(ZenvoNor.Model.DevicePort model) {
+            SqlCommand command = CreateCommand("SELECT rt.* FROM TBL_DeviceRouting AS rt INNER JOIN TBL_RoutingRelation AS rel ON rt.Identifier = rel.DeviceRoutingId WHERE (rel.TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

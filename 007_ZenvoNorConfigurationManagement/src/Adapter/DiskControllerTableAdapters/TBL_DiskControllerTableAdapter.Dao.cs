@@ -32,5 +32,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskControllerTableAdapters {
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, targetId);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.DiskController> Enumerate(ZenvoNor.Model.DiskArray model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_DiskController WHERE (DiskArrayId = @DiskArrayId)");
+            AddParameter(command, "@DiskArrayId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

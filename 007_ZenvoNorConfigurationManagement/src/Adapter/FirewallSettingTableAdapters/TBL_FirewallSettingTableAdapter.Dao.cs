@@ -13,5 +13,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.FirewallSettingTableAdapters 
             AddParameter(command, "@NetworkId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.FirewallSetting> Enumerate(ZenvoNor.Model.FirewallProfile model) {
+            SqlCommand command = CreateCommand("SELECT fs.* FROM TBL_FirewallSetting AS fs INNER JOIN TBL_FirewallSettingRelation AS rel ON fs.Identifier = rel.FirewallSettingId WHERE (rel.TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

@@ -13,5 +13,17 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LoadBalancerGroupTableAdapter
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.LoadBalancerGroup> Enumerate(ZenvoNor.Model.ServerGroup model) {
+            SqlCommand command = CreateCommand("SELECT lbg.* FROM TBL_LoadBalancerGroup AS lbg INNER JOIN TBL_LoadBalancerGroupRelation AS rel ON lbg.Identifier = rel.LoadBalancerGroupId WHERE (rel.TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.LoadBalancerGroup> Enumerate(ZenvoNor.Model.NetworkDevice model) {
+            SqlCommand command = CreateCommand("SELECT lbg.* FROM TBL_LoadBalancerGroup AS lbg INNER JOIN TBL_LoadBalancerGroupRelation AS rel ON lbg.Identifier = rel.LoadBalancerGroupId WHERE (rel.TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

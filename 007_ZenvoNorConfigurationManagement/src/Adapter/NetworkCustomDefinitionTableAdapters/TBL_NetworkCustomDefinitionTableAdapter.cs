@@ -600,7 +600,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkCustomDefinitionTableA
             var command = Utility.GetCommandById(this.CommandCollection[TBL_NetworkCustomDefinitionTableAdapter.QueryIndex_GetDataById],ElementId);
             return Utility.ReadModel
                 (new Utility.ReadByReader<ZenvoNor.Model.NetworkCustomDefinition>(
-                    delegate(System.Data.SqlClient.SqlDataReader reader, ExtendedParameter epDao)
+                    delegate(System.Data.SqlClient.SqlDataReader reader, Dao.ExtendedParameter epDao)
                     {
                         return ModelReader.NetworkCustomDefinition(reader, epDao);
                     }
@@ -611,7 +611,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkCustomDefinitionTableA
         {
             return Utility.EnumerateModel
                 (new Utility.ReadByReader<ZenvoNor.Model.NetworkCustomDefinition>(
-                    delegate(System.Data.SqlClient.SqlDataReader reader, ExtendedParameter epDao)
+                    delegate(System.Data.SqlClient.SqlDataReader reader, Dao.ExtendedParameter epDao)
                     {
                         return ModelReader.NetworkCustomDefinition(reader, epDao);
                     }
@@ -625,7 +625,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkCustomDefinitionTableA
             var command = Utility.GetCommandById(this.CommandCollection[TBL_NetworkCustomDefinitionTableAdapter.QueryIndex_GetDataByOsCustomSettingId], model.Identifier);
             return Utility.EnumerateModel
                 (new Utility.ReadByReader<ZenvoNor.Model.NetworkCustomDefinition>(
-                    delegate(System.Data.SqlClient.SqlDataReader reader, ExtendedParameter epDao)
+                    delegate(System.Data.SqlClient.SqlDataReader reader, Dao.ExtendedParameter epDao)
                     {
                         return ModelReader.NetworkCustomDefinition(reader, epDao);
                     }

@@ -13,5 +13,20 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NicTeamingTableAdapters {
             AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal ZenvoNor.Model.NicTeaming Read(ZenvoNor.Model.Parts model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NicTeaming WHERE (PartsId = @PartsId)");
+            AddParameter(command, "@PartsId", SqlDbType.UniqueIdentifier, model.Identifier);
+            foreach (ZenvoNor.Model.NicTeaming row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
+
+        internal IEnumerable<ZenvoNor.Model.NicTeaming> Enumerate(ZenvoNor.Model.PartsGroup model) {
+            SqlCommand command = CreateCommand("SELECT nt.* FROM TBL_NicTeaming AS nt INNER JOIN TBL_PartsGroupRelation AS rel ON nt.PartsId = rel.TargetId WHERE (rel.PartsGroupId = @PartsGroupId)");
+            AddParameter(command, "@PartsGroupId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

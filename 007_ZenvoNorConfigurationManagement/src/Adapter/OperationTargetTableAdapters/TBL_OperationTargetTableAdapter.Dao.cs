@@ -28,5 +28,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OperationTargetTableAdapters 
             AddParameter(command, "@TargetType", SqlDbType.Int, (int)type);
             return Select(command);
         }
+
+        internal int DeleteCount() {
+            SqlCommand command = CreateCommand("SELECT COUNT(*) FROM TBL_OperationTarget AS ot WHERE NOT EXISTS (SELECT eh.Identifier FROM TBL_EventHistory AS eh WHERE (eh.EventNumber = ot.EventNumber) AND (eh.JobNumber = ot.JobNumber))");
+            using (command) {
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
+        }
     }
 }

@@ -13,5 +13,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PacketFilteringProfileTableAd
             AddParameter(command, "@FirewallProfileId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.PacketFilteringProfile> Enumerate(ZenvoNor.Model.FirewallSetting model) {
+            SqlCommand command = CreateCommand("SELECT pfp.* FROM TBL_PacketFilteringProfile AS pfp INNER JOIN TBL_FirewallSettingRelation AS rel ON pfp.FirewallProfileId = rel.TargetId WHERE (rel.FirewallSettingId = @FirewallSettingId)");
+            AddParameter(command, "@FirewallSettingId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

@@ -13,5 +13,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PacketFilteringRuleTableAdapt
             AddParameter(command, "@NetworkId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.PacketFilteringRule> Enumerate(ZenvoNor.Model.Network model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_PacketFilteringRule WHERE (NetworkId = @NetworkId)");
+            AddParameter(command, "@NetworkId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

@@ -1,0 +1,29 @@
+namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectTableAdapters {
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    /// <summary>
+    /// The queries of TBL_CustomObject that the CustomObject DAO calls beyond the element or relation members.
+    /// </summary>
+    internal partial class TBL_CustomObjectTableAdapter {
+        internal ZenvoNor.Model.CustomObject Read(string name) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_CustomObject WHERE (Name = @Name)");
+            AddParameter(command, "@Name", SqlDbType.NVarChar, name);
+            foreach (ZenvoNor.Model.CustomObject row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
+
+        internal ZenvoNor.Model.CustomObject Read(System.Net.IPAddress ipaddress) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_CustomObject WHERE (IPAddress = @IPAddress)");
+            AddParameter(command, "@IPAddress", SqlDbType.NVarChar, ipaddress.ToString());
+            foreach (ZenvoNor.Model.CustomObject row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
+    }
+}
