@@ -69,7 +69,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model">機器</param>
         /// <returns>ディスクパーティション詳細のコレクション</returns>
-        internal IEnumerable<ZenvoNor.Model.DiskPartitionDetail> Enumerate(Machine model)
+        internal IEnumerable<ZenvoNor.Model.DiskPartitionDetail> Enumerate(ZenvoNor.Model.Machine model)
         {
             try
             {

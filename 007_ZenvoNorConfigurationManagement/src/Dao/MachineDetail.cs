@@ -86,7 +86,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="machines">機器</param>
         /// <returns>機器の構成情報</returns>
-        public IEnumerable<ZenvoNor.Model.MachineDetail> Enumerate(IEnumerable<Machine> machines)
+        public IEnumerable<ZenvoNor.Model.MachineDetail> Enumerate(IEnumerable<ZenvoNor.Model.Machine> machines)
         {
             // The caller's frame, not this method, names the operation in DataAccessException.
             // This fails if the method is called from a frame with no declaring type.

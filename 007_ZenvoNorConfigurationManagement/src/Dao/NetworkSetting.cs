@@ -228,7 +228,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model">サーバグループモデル</param>
         /// <returns>複合モデルオブジェクト列挙</returns>
-        private IEnumerable<ZenvoNor.Model.NetworkSetting> EnumerateByGroup(ServerGroup model)
+        private IEnumerable<ZenvoNor.Model.NetworkSetting> EnumerateByGroup(ZenvoNor.Model.ServerGroup model)
         {
             Network networkDao = this.Session.GetDao<Network>();
             VlanDefinition vlanDefinitionDao = this.Session.GetDao<VlanDefinition>();

@@ -183,7 +183,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(Manager model)
+        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(ZenvoNor.Model.Manager model)
         {
             return this.EnumerateModel(delegate()
             {
@@ -203,7 +203,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="model"></param>
         /// <param name="physicalGroupModel"></param>
         /// <param name="managementKey"></param>
-        public void Connect(Manager model, ZenvoNor.Model.PhysicalGroup physicalGroupModel, string managementKey)
+        public void Connect(ZenvoNor.Model.Manager model, ZenvoNor.Model.PhysicalGroup physicalGroupModel, string managementKey)
         {
             this.ModifyModel(delegate()
             {
@@ -225,7 +225,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model"></param>
         /// <param name="list"></param>
-        public void Connect(Manager model, IEnumerable<ZenvoNor.Model.PhysicalGroup> list)
+        public void Connect(ZenvoNor.Model.Manager model, IEnumerable<ZenvoNor.Model.PhysicalGroup> list)
         {
             // All links are made in one ModifyModel call, so the whole list is handled as one
             // modification.
@@ -251,7 +251,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model"></param>
         /// <param name="list"></param>
-        public void Disconnect(Manager model, IEnumerable<ZenvoNor.Model.PhysicalGroup> list)
+        public void Disconnect(ZenvoNor.Model.Manager model, IEnumerable<ZenvoNor.Model.PhysicalGroup> list)
         {
             this.ModifyModel(delegate()
             {
@@ -275,7 +275,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model"></param>
         /// <param name="list"></param>
-        public void Connect(ServerGroup model, IEnumerable<ZenvoNor.Model.PhysicalGroup> list)
+        public void Connect(ZenvoNor.Model.ServerGroup model, IEnumerable<ZenvoNor.Model.PhysicalGroup> list)
         {
             this.ModifyModel(delegate()
             {
@@ -299,7 +299,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model"></param>
         /// <param name="list"></param>
-        public void Disconnect(ServerGroup model, IEnumerable<ZenvoNor.Model.PhysicalGroup> list)
+        public void Disconnect(ZenvoNor.Model.ServerGroup model, IEnumerable<ZenvoNor.Model.PhysicalGroup> list)
         {
             this.ModifyModel(delegate()
             {
@@ -367,7 +367,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(NetworkDevice model)
+        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(ZenvoNor.Model.NetworkDevice model)
         {
             return this.EnumerateModel(delegate()
             {
@@ -383,7 +383,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(DiskArray model)
+        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(ZenvoNor.Model.DiskArray model)
         {
             return this.EnumerateModel(delegate()
             {
@@ -660,7 +660,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="model"></param>
         /// <param name="physicalGroupType"></param>
         /// <returns></returns>
-        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(Manager model, PhysicalGroupType physicalGroupType)
+        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(ZenvoNor.Model.Manager model, PhysicalGroupType physicalGroupType)
         {
             return this.EnumerateModel(delegate()
             {
@@ -676,7 +676,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="model"></param>
         /// <param name="physicalGroupType"></param>
         /// <returns></returns>
-        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(ServerGroup model, PhysicalGroupType physicalGroupType)
+        public IEnumerable<ZenvoNor.Model.PhysicalGroup> Enumerate(ZenvoNor.Model.ServerGroup model, PhysicalGroupType physicalGroupType)
         {
             return this.EnumerateModel(delegate()
             {

@@ -18,7 +18,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 		/// The null check runs inside the ReadModel delegate, so it fires before the adapter is
 		/// queried.
 		/// </summary>
-		public Model.ResourcePoolSetting Read (ResourcePoolCompound model)
+		public Model.ResourcePoolSetting Read (ZenvoNor.Model.ResourcePoolCompound model)
 		{
 			return ReadModel<Model.ResourcePoolSetting>(delegate() {
 				Utility.ThrowNullException(Utility.GetMethodName(), model, "model");

@@ -27,7 +27,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// サーバ(依存元)を削除します。
         /// </summary>
         /// <param name="sdef">サーバ定義</param>
-        public void Delete(ServerDefinition sdef)
+        public void Delete(ZenvoNor.Model.ServerDefinition sdef)
         {
             // The null check runs before ModifyModel, so a null argument throws before any delete
             // starts.
@@ -60,7 +60,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="sdef">サーバ定義</param>
         /// <returns>サーバ依存情報</returns>
-        public IEnumerable<ZenvoNor.Model.ServerDependency> EnumerateByDependencySource(ServerDefinition sdef)
+        public IEnumerable<ZenvoNor.Model.ServerDependency> EnumerateByDependencySource(ZenvoNor.Model.ServerDefinition sdef)
         {
             // Here the null check sits inside the delegate, so a null sdef throws only when
             // EnumerateModel runs the delegate.
@@ -75,7 +75,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="sdef">サーバ定義</param>
         /// <returns>サーバ依存情報</returns>
-        public IEnumerable<ZenvoNor.Model.ServerDependency> EnumerateByDependencyDestination(ServerDefinition sdef)
+        public IEnumerable<ZenvoNor.Model.ServerDependency> EnumerateByDependencyDestination(ZenvoNor.Model.ServerDefinition sdef)
         {
             return EnumerateModel<ZenvoNor.Model.ServerDependency>(delegate()
             {
