@@ -286,6 +286,20 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
 
         /// <summary>
+        /// 要素のDB操作を共通化。列挙の最初の要素 (なければ null) を返します。
+        /// </summary>
+        /// <param name="command">処理</param>
+        protected MODEL ReadModel<MODEL>(EnumerateCommand<MODEL> command)
+            where MODEL : ZenvoNor.Model.IExtendedParameters
+        {
+            foreach (MODEL model in EnumerateModel<MODEL>(command))
+            {
+                return model;
+            }
+            return default(MODEL);
+        }
+
+        /// <summary>
         /// 要素のDB操作を共通化。
         /// </summary>
         protected delegate MODEL GetTypeCommand<MODEL>();

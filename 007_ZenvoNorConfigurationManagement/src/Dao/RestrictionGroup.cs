@@ -33,7 +33,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 			base.Delete(rg);
 		}
 
-		public IEnumerable<Model.RestrictionGroup> Enumerate (ServerGroup sg)
+		public IEnumerable<Model.RestrictionGroup> Enumerate (ZenvoNor.Model.ServerGroup sg)
 		{
 			return EnumerateModel<Model.RestrictionGroup>(delegate() {
 				Utility.ThrowNullException(Utility.GetMethodName(), sg, "ServerGroup");
@@ -51,7 +51,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 			});
 		}
 
-		public IEnumerable<Model.RestrictionGroup> Enumerate (ServerDefinition sdef)
+		public IEnumerable<Model.RestrictionGroup> Enumerate (ZenvoNor.Model.ServerDefinition sdef)
 		{
 			return EnumerateModel<Model.RestrictionGroup>(delegate() {
 				Utility.ThrowNullException(Utility.GetMethodName(), sdef, "ServerDefinition");
@@ -63,13 +63,13 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 		/// Adds one relation row per server definition, with the group as the first key. An empty
 		/// list changes nothing. Duplicates behave as the relation table allows.
 		/// </summary>
-		public void Connect (Model.RestrictionGroup model, IEnumerable<ServerDefinition> list)
+		public void Connect (Model.RestrictionGroup model, IEnumerable<ZenvoNor.Model.ServerDefinition> list)
 		{
 			ModifyModel(delegate() {
 				Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
 				Utility.ThrowNullException(Utility.GetMethodName(), list, "list");
 				RestrictionGroupRelation dao = Session.GetDao<RestrictionGroupRelation>();
-				foreach (ServerDefinition serverDefinition in list) {
+				foreach (ZenvoNor.Model.ServerDefinition serverDefinition in list) {
 					Model.RestrictionGroupRelation relation = new Model.RestrictionGroupRelation(model.Identifier, serverDefinition.Identifier);
 					dao.Create(relation);
 				}
@@ -80,13 +80,13 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 		/// Mirrors Connect, deleting the same key pairs; pairs that do not exist are passed to
 		/// Delete unchanged.
 		/// </summary>
-		public void Disconnect (Model.RestrictionGroup model, IEnumerable<ServerDefinition> list)
+		public void Disconnect (Model.RestrictionGroup model, IEnumerable<ZenvoNor.Model.ServerDefinition> list)
 		{
 			ModifyModel(delegate() {
 				Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
 				Utility.ThrowNullException(Utility.GetMethodName(), list, "list");
 				RestrictionGroupRelation dao = Session.GetDao<RestrictionGroupRelation>();
-				foreach (ServerDefinition serverDefinition in list) {
+				foreach (ZenvoNor.Model.ServerDefinition serverDefinition in list) {
 					Model.RestrictionGroupRelation relation = new Model.RestrictionGroupRelation(model.Identifier, serverDefinition.Identifier);
 					dao.Delete(relation);
 				}

@@ -13,5 +13,20 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.IpAddressPoolTableAdapters {
             AddParameter(command, "@NetworkId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal ZenvoNor.Model.IpAddressPool Read(string networkName) {
+            SqlCommand command = CreateCommand("SELECT pool.* FROM TBL_IpAddressPool AS pool INNER JOIN TBL_Network AS nw ON pool.NetworkId = nw.Identifier WHERE (nw.Name = @Name)");
+            AddParameter(command, "@Name", SqlDbType.NVarChar, networkName);
+            foreach (ZenvoNor.Model.IpAddressPool row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
+
+        internal IEnumerable<ZenvoNor.Model.IpAddressPool> EnumerateByNetworkName(string networkName) {
+            SqlCommand command = CreateCommand("SELECT pool.* FROM TBL_IpAddressPool AS pool INNER JOIN TBL_Network AS nw ON pool.NetworkId = nw.Identifier WHERE (nw.Name = @Name)");
+            AddParameter(command, "@Name", SqlDbType.NVarChar, networkName);
+            return Select(command);
+        }
     }
 }
