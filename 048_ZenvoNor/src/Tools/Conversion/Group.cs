@@ -54,7 +54,7 @@ namespace ZenvoNor.Tools.Conversion
 
         #region Private Methods
 
-        private bool IsTargetGroupType(Model.ServerGroupType targetType, string[] searchType)
+        private bool IsTargetGroupType(ServerGroupType targetType, string[] searchType)
         {
             // searchType is null
             if (searchType == null || searchType.Length == 0)

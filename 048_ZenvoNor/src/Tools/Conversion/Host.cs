@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Net;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Web.Client;
 using Model = ZenvoNor.Model;
-using WebClient = ZenvoNor.Web.Client;
 
 
 namespace ZenvoNor.Tools.Conversion

@@ -5,7 +5,6 @@ using System.Globalization;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.DataAccess;
 using Model = ZenvoNor.Model;
-using WebClient = ZenvoNor.Web.Client;
 
 
 namespace ZenvoNor.Tools.Conversion
@@ -103,7 +102,7 @@ namespace ZenvoNor.Tools.Conversion
             return machineList.ToArray();
         }
 
-        private bool IsTargetMachineType(Model.MachineType targetType, string[] searchType)
+        private bool IsTargetMachineType(MachineType targetType, string[] searchType)
         {
             // searchType is null
             if (searchType == null || searchType.Length == 0)

@@ -4,7 +4,6 @@ using System.Globalization;
 using ZenvoNor.Tools.Util;
 using DataAccess = ZenvoNor.DataAccess;
 using Model = ZenvoNor.Model;
-using WebClient = ZenvoNor.Web.Client;
 
 
 namespace ZenvoNor.Tools.Conversion

@@ -5,6 +5,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Network
 {
+    using Machine = ZenvoNor.Model.Machine;
+
     /// <summary>
     /// ShowVlan クラスです
     /// </summary>
