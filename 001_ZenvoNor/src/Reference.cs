@@ -1706,5 +1706,12 @@ namespace ZenvoNor
         Host = 16777216,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MainLicense = 33554432,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PIM = 67108864,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EnterpriseEdition = 134217728,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // Placement event manager (030); no key grants it.
+        VirtualQuota = 268435456,
     }
 }
