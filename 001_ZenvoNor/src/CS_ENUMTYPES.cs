@@ -51,6 +51,8 @@ namespace ZenvoNor
         Drop = 2,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Reject = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NOT_FILTER = 4,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserAccountType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -1478,5 +1478,7 @@ namespace ZenvoNor
         PIM = 67108864,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         EnterpriseEdition = 134217728,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Professional = 268435456,
     }
 }

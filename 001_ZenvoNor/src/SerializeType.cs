@@ -909,37 +909,26 @@ namespace ZenvoNor {
         // Other versions' names: spellings of the members above, and operations (components)
         // that take the reserved bits kept for them.
         
-        [EnumMemberAttribute()]
         ACPIShutdown = AcpiShutdown,
         
-        [EnumMemberAttribute()]
         SENSOR_CONSTRUCT = SensorConstruct,
         
-        [EnumMemberAttribute()]
         LED_ON = LED,
         
-        [EnumMemberAttribute()]
         InvestigateRequest = Reserved14,
         
-        [EnumMemberAttribute()]
         GetPowerInfo = Reserved15,
         
-        [EnumMemberAttribute()]
         CANCEL_LED_ON = Reserved16,
         
-        [EnumMemberAttribute()]
         UPDATE_STOPPED_MACHINE_STATUS = Reserved17,
         
-        [EnumMemberAttribute()]
         ResetRequest = Reserved18,
         
-        [EnumMemberAttribute()]
         UpdatePowerAndOsStatus = Reserved19,
         
-        [EnumMemberAttribute()]
         ShutdownRequest = Reserved20,
         
-        [EnumMemberAttribute()]
         SensorAbsent = Reserved25,
     }
     

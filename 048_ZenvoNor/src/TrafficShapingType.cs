@@ -26,6 +26,13 @@ namespace ZenvoNor
         /// Control on outgoing traffic.
         /// </summary>
         [EnumMember]
-        Out = 2
+        Out = 2,
+
+        /// <summary>
+        /// Control on traffic before routing (another version's name; the firewall provider
+        /// configures it in the PREROUTING chain).
+        /// </summary>
+        [EnumMember]
+        Plus = 4
     }
 }

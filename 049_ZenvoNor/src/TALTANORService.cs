@@ -691,6 +691,12 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Detach = 10,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Create = 11,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Destroy = 12,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -791,6 +797,24 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         All = 4,
+
+        // Other versions' spellings, and the protocols the firewall rules name.
+        
+        None = Unknown,
+        
+        TCP = Tcp,
+        
+        UDP = Udp,
+        
+        ICMP = Icmp,
+        
+        ALL = All,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IGMP = 5,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MULTI_PROTOCOL = 6,
     }
     
     [System.Flags()]
