@@ -85,6 +85,8 @@ namespace ZenvoNor
         User = Users,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Reference = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = Unknown,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -133,5 +135,13 @@ namespace ZenvoNor
         OSOnly = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OnlyUncheckedVmhost = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Disable = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IMode = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMode = 6,
     }
 }

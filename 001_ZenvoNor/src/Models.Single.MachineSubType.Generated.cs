@@ -137,4 +137,23 @@ public enum MachineSubType
     ReplicaVM = 1024,
     [EnumMember()]
     Scenario = 2048,
+    [EnumMember()]
+    DiffCloneMachine = DiffClone,
+    [EnumMember()]
+    Logical = LogicalMachine,
+    [EnumMember()]
+    Physical = Reserved12,
+    [EnumMember()]
+    Service = Reserved13,
+    Azure = 4096,
+    [EnumMember()]
+    OpenStackType = 8192,
+    [EnumMember()]
+    AWS = 16384,
+    [EnumMember()]
+    ThinServer = 32768,
+    // Virtualization servers that the placement engine's reboot treats as managers (030), on
+    // reserved bits.
+    HYPER_V_TYPE = Reserved24,
+    KVM_TYPE = Reserved25,
 }

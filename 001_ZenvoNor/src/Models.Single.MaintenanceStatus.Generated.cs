@@ -17,5 +17,11 @@ public enum MaintenanceStatus
     Off,
 
     [EnumMember()]
-    On
+    On,
+    [EnumMember()]
+    Maintenanced = 3,
+    [EnumMember()]
+    OutOfMaintenance = 4,
+    [EnumMember()]
+    UnderManagement = 5,
 }

@@ -105,4 +105,68 @@ public enum ManagerType
     VM = 30,
     [EnumMember()]
     VMManager = 31,
+    [EnumMember()]
+    VMwareServer = 32,
+    [EnumMember()]
+    VMwareManager = 33,
+    [EnumMember()]
+    OpenStackManager = 34,
+    [EnumMember()]
+    PoolManagerServer = 35,
+    [EnumMember()]
+    GenericServer = 36,
+    [EnumMember()]
+    VMwareVCServer = 37,
+    [EnumMember()]
+    IaasGateway = 38,
+    [EnumMember()]
+    AzureManager = 39,
+    [EnumMember()]
+    AWSManager = 40,
+    [EnumMember()]
+    OpenStackServer = 41,
+    [EnumMember()]
+    OPMNetAgent = 42,
+    [EnumMember()]
+    OracleManager = 43,
+    [EnumMember()]
+    KVMController = 44,
+    [EnumMember()]
+    OPMStorageAgent = 45,
+    [EnumMember()]
+    OAManagerMachine = 46,
+    [EnumMember()]
+    KVMpManager = 47,
+    [EnumMember()]
+    SPManager = 48,
+    [EnumMember()]
+    SPServer = 49,
+    [EnumMember()]
+    SPTopologyServer = 50,
+    [EnumMember()]
+    ThinCLM = 51,
+    [EnumMember()]
+    ThinServerManager = 52,
+    [EnumMember()]
+    VM_SERVER_EXPRESS = 53,
+    [EnumMember()]
+    VM_SERVER = 54,
+    [EnumMember()]
+    HYPERVCLUSTER = HyperVCluster,
+    [EnumMember()]
+    INFRA_VIRTUAL = 55,
+    [EnumMember()]
+    XEN = 56,
+    [EnumMember()]
+    VIRTUAL_EXPRESS = 57,
+    [EnumMember()]
+    VMWAREVCENTER = VirtualCenter,
+    [EnumMember()]
+    SCVMM = 58,
+    [EnumMember()]
+    EXSI = 59,
+    [EnumMember()]
+    VIRTUAL = 60,
+    [EnumMember()]
+    VCFOUNDATION = 61,
 }

@@ -36,6 +36,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Particular = 256,
+        [EnumMemberAttribute()]
+        Resource = 512,
+        [EnumMemberAttribute()]
+        System = 1024,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -59,6 +63,75 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VMServer = 5,
+        [EnumMemberAttribute()]
+        Address = 6,
+        [EnumMemberAttribute()]
+        BareMetal = 7,
+        [EnumMemberAttribute()]
+        Enterprise = 8,
+        [EnumMemberAttribute()]
+        Folder = 9,
+        [EnumMemberAttribute()]
+        Model = 10,
+        [EnumMemberAttribute()]
+        Navigator = 11,
+        [EnumMemberAttribute()]
+        NetworkSlotFolder = 12,
+        [EnumMemberAttribute()]
+        None = 13,
+        [EnumMemberAttribute()]
+        Normal = 14,
+        [EnumMemberAttribute()]
+        Operate = 15,
+        [EnumMemberAttribute()]
+        PhysicalNetwork = 16,
+        [EnumMemberAttribute()]
+        Pool = 17,
+        [EnumMemberAttribute()]
+        Resource = 18,
+        [EnumMemberAttribute()]
+        ResourceDomain = 19,
+        [EnumMemberAttribute()]
+        ResourcePool = 20,
+        [EnumMemberAttribute()]
+        Root = 21,
+        [EnumMemberAttribute()]
+        Server = 22,
+        [EnumMemberAttribute()]
+        ServerFolder = 23,
+        [EnumMemberAttribute()]
+        ServerModel = 24,
+        [EnumMemberAttribute()]
+        Service = 25,
+        [EnumMemberAttribute()]
+        ServiceTemplate = 26,
+        [EnumMemberAttribute()]
+        TenantSub = 27,
+        [EnumMemberAttribute()]
+        Virtual = 28,
+        [EnumMemberAttribute()]
+        VirtualMachine = 29,
+        [EnumMemberAttribute()]
+        VirtualMachineSetting = 30,
+        [EnumMemberAttribute()]
+        VirtualNetwork = 31,
+        [EnumMemberAttribute()]
+        VirtualSwitch = 32,
+        [EnumMemberAttribute()]
+        VmHostFolder = 33,
+        [EnumMemberAttribute()]
+        VmHttpLoadBalancer = 34,
+        [EnumMemberAttribute()]
+        VmMirror = 35,
+        [EnumMemberAttribute()]
+        VmModel = 36,
+        [EnumMemberAttribute()]
+        VmServerModel = 37,
+        Standard = 6,
+        LogicalGroup = 7,
+        ServerFarm = 8,
+        ServerPool = 9,
+        VirtualGroup = 10,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -82,6 +155,18 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         DefaultModel = 4,
+        [EnumMemberAttribute()]
+        Normal = 5,
+        [EnumMemberAttribute()]
+        ResourcePool = 6,
+        [EnumMemberAttribute()]
+        Tenant = 7,
+        [EnumMemberAttribute()]
+        VmModel = 8,
+        NoLicense_Unlimited = 5,
+        NoLicense_Limited = 6,
+        EvaluationVersion = 7,
+        VmServerOne = 9,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -214,6 +299,30 @@ namespace ZenvoNor {
         AllocationUnits = 41,
         [EnumMemberAttribute()]
         Cost = 42,
+        [EnumMemberAttribute()]
+        Disk = 43,
+        [EnumMemberAttribute()]
+        DiskForInternal = 44,
+        [EnumMemberAttribute()]
+        GuestMemory = 45,
+        [EnumMemberAttribute()]
+        Machine = 46,
+        [EnumMemberAttribute()]
+        MachineNumber = 47,
+        [EnumMemberAttribute()]
+        MachineProfile = 48,
+        [EnumMemberAttribute()]
+        MaxCpuQuantity = 49,
+        [EnumMemberAttribute()]
+        Network = 50,
+        [EnumMemberAttribute()]
+        PhysicalDisk = 51,
+        [EnumMemberAttribute()]
+        RDMLun = 52,
+        [EnumMemberAttribute()]
+        Storage = 53,
+        [EnumMemberAttribute()]
+        VirtualCpu = Vcpu,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -323,6 +432,21 @@ namespace ZenvoNor {
             
         [EnumMemberAttribute()]
         FullClone = 1048576,
+        [EnumMemberAttribute()]
+        Executable = 2097152,
+        [EnumMemberAttribute()]
+        Preset = 4194304,
+        Image = 2097152,
+        ManagedScenario = 4194304,
+        AddOn = 8388608,
+        AddOn_FLMSingle = 16777216,
+        AddOn_EventTriggerRelatedFamily = 33554432,
+        AddOn_ClusterRelatedFamily = 67108864,
+        LimitedOS = 134217728,
+        Agent = 268435456,
+        VMManager = 536870912,
+        ThinServer = 1073741824,
+        SPServer = -2147483648,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -336,6 +460,8 @@ namespace ZenvoNor {
         ImageToTarget = 1,
         [EnumMemberAttribute()]
         WaitExecution = 2,
+        [EnumMemberAttribute()]
+        Priority = 3,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -496,6 +622,18 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Discovered = 64,
+        [EnumMemberAttribute()]
+        Critical = 128,
+        [EnumMemberAttribute()]
+        Failure = 256,
+        [EnumMemberAttribute()]
+        NA = 512,
+        [EnumMemberAttribute()]
+        NotRunning = 1024,
+        [EnumMemberAttribute()]
+        UnManaged = 2048,
+        [EnumMemberAttribute()]
+        Unmanaged = UnManaged,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -537,6 +675,16 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         OpticalDrive = 5,
+        [EnumMemberAttribute()]
+        Disk = 6,
+        [EnumMemberAttribute()]
+        Lun = 7,
+        [EnumMemberAttribute()]
+        Rdm = 8,
+
+        // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
+        System = SystemDisk,
+        Expanded = ExtendedDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -675,6 +823,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Reserved15 = 32768,
+        [EnumMemberAttribute()]
+        Execute = 65536,
+        [EnumMemberAttribute()]
+        Hardware = 131072,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -692,6 +844,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Critical = 3,
+
+        // 007 SensorStatus condition (another version's name)
+        Error = Critical,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -791,6 +946,12 @@ namespace ZenvoNor {
         Startup = 21,
         [EnumMemberAttribute()]
         None = -1,
+        [EnumMemberAttribute()]
+        After = 22,
+        [EnumMemberAttribute()]
+        BackupAfter = 23,
+        [EnumMemberAttribute()]
+        RestoreAfter = 24,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -944,6 +1105,19 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         On = 2,
+        [EnumMemberAttribute()]
+        Available = 3,
+        [EnumMemberAttribute()]
+        Draining = 4,
+        [EnumMemberAttribute()]
+        Normal = 5,
+        [EnumMemberAttribute()]
+        NotRunning = 6,
+        [EnumMemberAttribute()]
+        Running = 7,
+
+        // 007 RunningStatus condition (another version's name)
+        Normalized = Normal,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -226,6 +226,14 @@ CREATE TABLE TBL_DeployHistory (
     Description text
 );
 
+CREATE TABLE TBL_DeployImageRelation (
+    ScenarioImageId uuid,
+    TargetId uuid,
+    ScenarioPoint integer,
+    Priority integer,
+    ExclusiveKey text
+);
+
 CREATE TABLE TBL_DevicePort (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     ParentId uuid,
@@ -467,7 +475,9 @@ CREATE TABLE TBL_EventHistory (
     Confirmed boolean,
     TargetIPAddress text,
     TargetType integer,
-    RowNum integer
+    RowNum integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ExtendedParameter (
@@ -573,7 +583,9 @@ CREATE TABLE TBL_LinkAggregation (
 );
 
 CREATE TABLE TBL_LinkAggregationRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    LinkAggregationId uuid,
+    TargetId uuid
 );
 
 CREATE TABLE TBL_LoadBalancerGroup (
@@ -921,7 +933,9 @@ CREATE TABLE TBL_NicTeaming (
 );
 
 CREATE TABLE TBL_NicTeamingRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    VirtualNicId uuid,
+    RealNicId uuid
 );
 
 CREATE TABLE TBL_OperationTarget (
@@ -1030,7 +1044,9 @@ CREATE TABLE TBL_Parts (
     ConnectedDevice text,
     Reservation integer,
     ManagedSubStatus integer,
-    Disabled boolean
+    Disabled boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PartsGroup (
@@ -1119,7 +1135,10 @@ CREATE TABLE TBL_PolicyParameters (
 );
 
 CREATE TABLE TBL_PolicyRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    PolicyId uuid,
+    TargetId uuid,
+    OrderNumber integer
 );
 
 CREATE TABLE TBL_PolicySetting (
@@ -1292,7 +1311,9 @@ CREATE TABLE TBL_RoutingDefinition (
 );
 
 CREATE TABLE TBL_RoutingRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    DeviceRoutingId uuid,
+    TargetId uuid
 );
 
 CREATE TABLE TBL_Scenario (
@@ -1411,7 +1432,9 @@ CREATE TABLE TBL_ServerDefinition (
     RequestStatus integer,
     PendingRequestStatus integer,
     AutoAssignFlag boolean,
-    OptimizedPlacementFlag integer
+    OptimizedPlacementFlag integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ServerDependency (
@@ -1453,6 +1476,17 @@ CREATE TABLE TBL_ServerGroup (
     ResourcePoolType integer,
     ThreadId text,
     LastUpdateDate timestamp
+);
+
+CREATE TABLE TBL_ServiceProfile (
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ParentId uuid,
+    ServiceStartDate timestamp,
+    ServiceEndDate timestamp,
+    Owner text,
+    Actor text,
+    DemandUserId uuid,
+    DemandDate timestamp
 );
 
 CREATE TABLE TBL_SmartGroupCondition (

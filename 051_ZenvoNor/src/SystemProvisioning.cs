@@ -289,6 +289,7 @@ namespace ZenvoNor
 
         OSState = 0x0004,
 
+        VirtualMachine = 8,
     }
 }
 namespace ZenvoNor
@@ -451,8 +452,9 @@ namespace ZenvoNor
         /// 帯域制御を強制的に有効化する
         /// </summary>
 
-        Enable = 2
+        Enable = 2,
 
+        User = 3,
     }
 }
 namespace ZenvoNor
@@ -498,8 +500,9 @@ namespace ZenvoNor
         ///  バインドに失敗した
         /// </summary>
 
-        Error = 4
+        Error = 4,
 
+        BindTagVlan = 5,
     }
 }
 namespace ZenvoNor
@@ -761,6 +764,67 @@ namespace ZenvoNor
         /// </summary>
 
         NotEmpty = 12,
+
+        // 007 condition engine (other versions' names). Each naming family spells the twelve
+        // comparisons above once (its format tables key on all twelve), so these are aliases.
+        // WhereTargetData names
+        PARTIAL_MATCH_S = BeginWith,
+        PARTIAL_UNMATCH_S = EndsWith,
+        PERFECT_MATCH = Equal,
+        PERFECT_UN_MATCH = NotEqual,
+        PARTIAL_UNMATCH = NotMatch,
+        PARTIAL_MATCH = Match,
+        NOT_MORE_THAN = LessEqual,
+        NOT_LESS_THAN = GreaterEqual,
+        MATCH_OVER_VALUE = Any,
+        MATCH_UNDER_VALUE = NotAny,
+        IS_NULL = Empty,
+        IS_NOT_NULL = NotEmpty,
+        // HavingTargetData names (a negated formula's positive form: NBIT->BIT, NLIKE->NEQUAL,
+        // NBLANK->BLANK, VALID->NVALID)
+        EQUAL = BeginWith,
+        LIKE = EndsWith,
+        BIT = Equal,
+        NBIT = NotEqual,
+        NLIKE = NotMatch,
+        NEQUAL = Match,
+        LE = LessEqual,
+        GE = GreaterEqual,
+        BLANK = Any,
+        NBLANK = NotAny,
+        VALID = Empty,
+        NVALID = NotEmpty,
+        // condition classes' names
+        Eq = Equal,
+        EqualTo = Equal,
+        Between = Equal,
+        Unequal = NotEqual,
+        NotBetween = NotEqual,
+        Like = Match,
+        Nlike = NotMatch,
+        NotContain = NotMatch,
+        LessThanEqual = LessEqual,
+        LessThanOrEqual = LessEqual,
+        Lunder = LessEqual,
+        GreaterThanEqual = GreaterEqual,
+        Fover = GreaterEqual,
+        BelongIsNot = NotAny,
+        Isnull = Empty,
+        Isnotnull = NotEmpty,
+        IsNot = NotEmpty,
+        // strict comparisons
+        GreaterThan = 13,
+        LessThan = 14,
+        // 053 smart group commands (another version's names)
+        BeginsWith = BeginWith,
+        ExactMatch = Equal,
+        OperatorEquals = Equal,
+        Greater = GreaterThan,
+        Nested_Belongs = NotEmpty,
+        Nested_NotBelongs = Empty,
+        // an enum target given several values, joined by And / Or (ImportSmartGroup)
+        NestedAnd = 15,
+        NestedOr = 16,
     }
 }
 namespace ZenvoNor
@@ -788,8 +852,13 @@ namespace ZenvoNor
         /// Except Condition Term that execute Disjunction.     [Or]
         /// </summary>
 
-        Or = 2
+        Or = 2,
 
+        // 007 condition engine (other versions' names)
+        AND = And,
+        OR = Or,
+        OrCondition = Or,
+        NotSet = None,
     }
 }
 namespace ZenvoNor
@@ -1207,6 +1276,81 @@ namespace ZenvoNor
         ManagerId = 10007,
         //==========================================
 
+        // 007 condition classes (another version's names for the targets above, as their
+        // class names show)
+        Machine_Name = MachineName,
+        Machine_ModelName = ModelName,
+        Isolated_MachineTag_L1 = MachineTag,
+        Machine_Location = Location,
+        Machine_MachineType_L1 = MachineType,
+        Machine_Description = MachineDescription,
+        PartsList = CpuName,
+        PartsList11 = CpuClock,
+        Parts_MemorySize = MemorySize,
+        PartsGroupCpuThread = CpuThread,
+        PartsGroupCpuSocket = CpuSocket,
+        MachinePowerStatus = PowerStatus,
+        MachineRunningStatus = RunningStatus,
+        MachineOperatingSystemStatus = OperatingSystemStatus,
+        HardwareStatus_L1 = HardwareStatus,
+        EventPolicyStatus = PolicyStatus,
+        Machine_Maintenance_L1 = MaintenanceStatus,
+        SensorStatus = SensorCurrentStatus,
+        MachineAccountOobAddress = OobAddress,
+        MachineAccountOobUser = OobUser,
+        MachineProtocol_IpmiConnectionStatus = IpmiStatus,
+        MachineSettingsNetworkName = NetworkName,
+        PhysicalGroupName = DataCenterName,
+        ServerDefinition_Name = HostName,
+        InstalledSoftwareOsName = OsName,
+        IpAddressDefinition = DefinedIpAddress,
+        IsolatedRelatedOperationGroupName = RelatedOperationGroupName,
+        GroupPoolId = GroupPoolSetting,
+        EventHistory_JobStatus_L1 = JobStatus,
+        EventHistoryProviderType = ProviderType,
+        EventHis_Confirmed = Confirmed,
+        EventHistory_JobNumber_L1 = JobNumber,
+        PhysicalGroupIdParentGroupIdElement = ParentPhysicalGroupId,
+        ServerGroupParentGroupIdElement = ParentServerGroupId,
+        ManagerParentManagerId = ParentManagerIdGetVmsId,
+        HostIdParentDataCenterId = ParentDataCenterIdGetVmsId,
+        ServiceStartDateTime = ServiceStartDate,
+        ServiceEndDateTime = ServiceEndDate,
+        Machine_ManagedStatus_L1 = ManagedStatus,
+        Manager_Type = ManagerType,
+        Machine_MachineId = MachineId,
+        ManagerRel_ManagerId = ManagerId,
+        // 007 targets with no member above
+        InSmartGroup = 10008,
+        InSmartGroupRec = 10009,
+        InSGroup = 10010,
+        InSGroupRec = 10011,
+        InManagerRec = 10012,
+        InDataCenterRec = 10013,
+        Node = 10014,
+        ConnectedNode = 10015,
+        // 053 smart group commands (another version's names for the targets above)
+        TargetTool_ResourceManagement_Server_Name__PhysicalServerGroupIds = ParentPhysicalGroupId,
+        TargetTool_SystemConfiguration_Server_Name__ServerGroupId = ParentServerGroupId,
+        TargetTool_VirtualMachine_Information_ParentVirtualMachine__VirtualServerId = ParentManagerIdGetVmsId,
+        TargetTool_VirtualMachine_Information_Datacenter____Virtualization__DataCenter_Id = ParentDataCenterIdGetVmsId,
+        StatusFlag = ManagedStatus,
+        MachineLoadConditionLogicalGroupId = PhysicalGroupId,
+        // 053 targets with no member above
+        FullPhysicalGroupType = 10016,
+        EventHistoryEventHistoryLevel = 10017,
+        EventHistoryEventDate = 10018,
+        EventHistoryMachineIdentifier = 10019,
+        CheckedDate = 10020,
+        SensorCheckedDate = 10021,
+        SensorUpdatedDate = 10022,
+        SensorLatestDate = 10023,
+        VirtualBios = 10024,
+        // kind bits of a condition class (searched as a range; string or date value)
+        Range = 0x100000,
+        String = 0x200000,
+        DateTime = 0x400000,
+
     }
 }
 namespace ZenvoNor
@@ -1245,6 +1389,8 @@ namespace ZenvoNor
 
         OutOfBand = 7,
 
+        BMC = 8,
+        Host = 9,
     }
 }
 namespace ZenvoNor
@@ -1303,6 +1449,13 @@ namespace ZenvoNor
         Manageable = 10,
         MANAGED = 11,
         PROVIDE_LICENSE_NG = 12,
+        Register = 13,
+        Discovered = 14,
+        Ready = Connected,
+        Connecting = 15,
+        Disconnect = Disconnected,
+        Disconnecting = 16,
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -1641,7 +1794,8 @@ namespace ZenvoNor
         /// Antecedent
         /// </summary>
 
-        Antecedent = 1
+        Antecedent = 1,
+        BelongTarget = 2,
     }
 }
 namespace ZenvoNor
@@ -1805,7 +1959,11 @@ namespace ZenvoNor
         /// <summary>
         /// Last diagnosis kind. New kinds should take the next free number.
         /// </summary>
-        IndexFragmentation = 3
+        IndexFragmentation = 3,
+        ChangeProductEdition = 4,
+        ChangeRecoveryModel = 5,
+        ChangeTransactionLog = 6,
+        OccurrenceIndexFragmentation = 7,
     }
 }
 namespace ZenvoNor
@@ -2021,6 +2179,11 @@ namespace ZenvoNor
         ExtendedDisk = 2097152,
 
         /// <summary>
+        /// Another spelling of ExtendedDisk (031's OVF import).
+        /// </summary>
+        ExpandedDisk = ExtendedDisk,
+
+        /// <summary>
         /// For VVOL.
         /// </summary>
         Vvol = 4194304,
@@ -2055,6 +2218,12 @@ namespace ZenvoNor
         /// </summary>
         META = 268435456,
         FIXED_DISK = 536870912,
+        Data = 1073741824,
+        Location = 128,
+        Lun = 1024,
+        RawDiskMask = Raw | Rdm | Raw_Virtual | Raw_Physical,
+        Shared = 2048,
+        System = 524288,
     }
 }
 namespace ZenvoNor
@@ -2100,6 +2269,7 @@ namespace ZenvoNor
         /// </summary>
         OpticalDrive = 5,
 
+        Rdm = 6,
     }
 }
 namespace ZenvoNor
@@ -2252,6 +2422,8 @@ namespace ZenvoNor
 
         Essential = 0x40,
 
+        CALTETIXPro = 128,
+        VPC = 256,
     }
 }
 namespace ZenvoNor
@@ -2731,6 +2903,8 @@ namespace ZenvoNor
         /// Suspended job; the connector hands it out as Failure.
         /// </summary>
         Suspended = 8,
+
+        Normal = 9,
     }
 }
 namespace ZenvoNor
@@ -3108,7 +3282,10 @@ namespace ZenvoNor
         /// 全て有効
         /// </summary>
 
-        On = 3
+        On = 3,
+        Error = 4,
+        NA = 5,
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -3143,10 +3320,16 @@ namespace ZenvoNor
         /// </summary>
 
         Abort = 3,
+        // 007 ExecuteStatus condition (another version)
+        Unserviceable = 9,
+        Operational = 10,
 
         Running = InProcess,
         Completed = 4,
         Failed = 5,
+        Normal = 6,
+        Starting = 7,
+        StartupError = 8,
     }
 }
 namespace ZenvoNor
@@ -3449,7 +3632,8 @@ namespace ZenvoNor
         /// iptablesを表します。
         /// </summary>
 
-        Iptables = 0x20
+        Iptables = 0x20,
+        NATTraversal = 64,
     }
 }
 namespace ZenvoNor
@@ -3480,6 +3664,8 @@ namespace ZenvoNor
 		/// combined.
 		/// </summary>
 		SoftwareLoadBalancer = 4,
+		NetworkDevice = 8,
+		Vms = 16,
 	}
 }
 namespace ZenvoNor
@@ -3974,8 +4160,21 @@ namespace ZenvoNor
         /// ハードウェア稼動中、管理情報稼動中、ハードウェア警告発生中
         /// </summary>
 
-        Degraded = 3
+        Degraded = 3,
 
+        ConnectionError = 4,
+        Default = 5,
+        DoublingUp = 6,
+        Fatal = 8,
+        Mounted = 9,
+        NA = 10,
+        NonFatal = 11,
+        NotMounted = 13,
+        NotSet = 14,
+        True = 15,
+        Normal = Ready,
+        Error = Faulted,
+        Warning = Degraded,
     }
 }
 namespace ZenvoNor

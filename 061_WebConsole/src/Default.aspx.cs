@@ -14,7 +14,8 @@ using Spring.Context;
 using System.Collections;
 using log4net;
 using WebConsole.Serialize;
-using WebConsole.Common.Extention;
+using ASP;
+using Util = WebConsole.Web.Util;
 
 public partial class _Default : TALTANORPage
 {

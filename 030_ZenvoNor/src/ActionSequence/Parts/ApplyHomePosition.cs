@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Client;
-using ZenvoNor.Client.Dao;
-using ZenvoNor.Commons.Util;
-using ZenvoNor.Commons.Validation;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
-using ZenvoNor.ConfigurationManagement.Util;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

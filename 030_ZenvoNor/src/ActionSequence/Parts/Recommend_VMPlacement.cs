@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using ZenvoNor.Common;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.ActionSequence.ASLockManager;
+using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.OptimalPlacement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -3,12 +3,13 @@ using System.Globalization;
 using System.Linq;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Commands;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <LIST>
     /// [@COMMAND_LINE@ machine-account delete]
     /// *@DESCRIPTION@

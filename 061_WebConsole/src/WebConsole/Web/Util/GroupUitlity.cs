@@ -11,6 +11,9 @@ using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using System.Web;
+using Scenario = ZenvoNor.Model.Scenario;
+using ResourcePool = ZenvoNor.Model.ResourcePool;
+using Resources;
 
 namespace WebConsole.Web.Util
 {
