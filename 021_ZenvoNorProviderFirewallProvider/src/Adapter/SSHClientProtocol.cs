@@ -110,7 +110,7 @@ namespace ZenvoNor.Provider.FirewallProvider.Adapter {
             param.Password = ZenvoNor.Encoding.Decode(password);
             
             try {
-                socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                 socket.ReceiveTimeout = TimeOut;
                 socket.SendTimeout = TimeOut;
                 socket.Connect(new IPEndPoint(ipAddress, CONNECT_PORTNO));
