@@ -1713,5 +1713,7 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         // Placement event manager (030); no key grants it.
         VirtualQuota = 268435456,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Professional = 536870912,
     }
 }
