@@ -140,6 +140,12 @@ public enum MachineType
     BladeServer = Blade,
     [EnumMember()]
     RackServer = RackMount,
+    [EnumMember()]
+    Loadbalancer = Reserved13,
+    [EnumMember()]
+    Logical = Reserved14,
+    [EnumMember()]
+    VmServer = VMServer,
 
     // 007 MachineType condition (another version's kinds, on reserved bits)
     PHYSICAL_SERVER = Reserved10,

@@ -166,6 +166,7 @@ namespace ZenvoNor {
         NoLicense_Unlimited = 5,
         NoLicense_Limited = 6,
         EvaluationVersion = 7,
+        VmServerOne = 9,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1065,6 +1066,31 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         MachineTypeMask = -268435456,
+        
+        // Other versions' names: spellings of the members above, and operations (components)
+        // that take the reserved bits kept for them.
+        
+        ACPIShutdown = AcpiShutdown,
+        
+        SENSOR_CONSTRUCT = SensorConstruct,
+        
+        LED_ON = LED,
+        
+        InvestigateRequest = Reserved14,
+        
+        GetPowerInfo = Reserved15,
+        
+        CANCEL_LED_ON = Reserved16,
+        
+        UPDATE_STOPPED_MACHINE_STATUS = Reserved17,
+        
+        ResetRequest = Reserved18,
+        
+        UpdatePowerAndOsStatus = Reserved19,
+        
+        ShutdownRequest = Reserved20,
+        
+        SensorAbsent = Reserved25,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

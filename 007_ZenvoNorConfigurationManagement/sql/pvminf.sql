@@ -226,6 +226,14 @@ CREATE TABLE TBL_DeployHistory (
     Description text
 );
 
+CREATE TABLE TBL_DeployImageRelation (
+    ScenarioImageId uuid,
+    TargetId uuid,
+    ScenarioPoint integer,
+    Priority integer,
+    ExclusiveKey text
+);
+
 CREATE TABLE TBL_DevicePort (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     ParentId uuid,
@@ -467,7 +475,9 @@ CREATE TABLE TBL_EventHistory (
     Confirmed boolean,
     TargetIPAddress text,
     TargetType integer,
-    RowNum integer
+    RowNum integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ExtendedParameter (
@@ -952,7 +962,14 @@ CREATE TABLE TBL_OsCustomDefinition (
 
 CREATE TABLE TBL_OsCustomSetting (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
-    ResourcePoolType integer
+    Name text,
+    ProfileName text,
+    NamedFlag boolean,
+    ResourcePoolType integer,
+    TenantId text,
+    OperatingSystemType integer,
+    OperatingSystemNameCode integer,
+    AnsFilePath text
 );
 
 CREATE TABLE TBL_OsCustomSettingRelation (
@@ -1034,7 +1051,9 @@ CREATE TABLE TBL_Parts (
     ConnectedDevice text,
     Reservation integer,
     ManagedSubStatus integer,
-    Disabled boolean
+    Disabled boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PartsGroup (
@@ -1420,7 +1439,9 @@ CREATE TABLE TBL_ServerDefinition (
     RequestStatus integer,
     PendingRequestStatus integer,
     AutoAssignFlag boolean,
-    OptimizedPlacementFlag integer
+    OptimizedPlacementFlag integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ServerDependency (
@@ -1684,7 +1705,8 @@ CREATE TABLE TBL_MonitoringSetting (
 CREATE TABLE TBL_NotSupportedFeature (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     MachineName text,
-    ParentId uuid
+    ParentId uuid,
+    NotSupportValue integer
 );
 
 CREATE TABLE TBL_OrganizedDefinition (
