@@ -355,11 +355,14 @@ namespace ZenvoNor.ActionSequence {
             }
         }
         
+#if DUPLICATE_DataRead_InformationNotFound
+        // duplicate of 030_ZenvoNor/src/ActionSequence/Resource.Designer.cs
         internal static string DataRead_InformationNotFound {
             get {
                 return ResourceManager.GetString("DataRead_InformationNotFound", resourceCulture);
             }
         }
+#endif
         
         internal static string DeleteAllSnapshot {
             get {

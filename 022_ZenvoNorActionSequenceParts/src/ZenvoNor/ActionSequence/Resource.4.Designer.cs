@@ -438,6 +438,8 @@ namespace ZenvoNor.ActionSequence {
             }
         }
         
+#if DUPLICATE_JOB_ID
+        // duplicate of 030_ZenvoNor/src/ActionSequence/Resource.Designer.cs
         /// <summary>
         ///   Looks up a localized string similar to Job Id.
         /// </summary>
@@ -446,6 +448,7 @@ namespace ZenvoNor.ActionSequence {
                 return ResourceManager.GetString("JOB_ID", resourceCulture);
             }
         }
+#endif
         
         /// <summary>
         ///   Looks up a localized string similar to Extinguish the machine LED.

@@ -10,11 +10,16 @@ namespace ZenvoNor.ActionSequence {
     // class via a tool like ResGen or Visual Studio.
     // To add or remove a member, edit your .ResX file then rerun ResGen
     // with the /str option, or rebuild your VS project.
+#if DUPLICATE_ResourceBoilerplate
+    // duplicate of 030_ZenvoNor/src/ActionSequence/Resource.Designer.cs
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+#endif
     internal partial class Resource {
 
+#if DUPLICATE_ResourceBoilerplate
+        // duplicate of 030_ZenvoNor/src/ActionSequence/Resource.Designer.cs
         private static global::System.Resources.ResourceManager resourceMan;
 
         private static global::System.Globalization.CultureInfo resourceCulture;
@@ -50,6 +55,7 @@ namespace ZenvoNor.ActionSequence {
                 resourceCulture = value;
             }
         }
+#endif
         
         /// <summary>
         ///   Looks up a localized string similar to There is no mechanism value confirmed in proper time..
