@@ -1,5 +1,4 @@
 using System;
-using TaskState = ZenvoNor.Model.TaskState;
 using NetApp.Manage;
 
 namespace ZenvoNor.Provider.NetApp
