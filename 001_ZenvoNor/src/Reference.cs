@@ -1715,5 +1715,14 @@ namespace ZenvoNor
         VirtualQuota = 268435456,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Professional = 536870912,
+        // 050 storage providers: other names of Base and Storage; Clarix is a new bit that no key grants.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BasicLicense = Base,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageControlLicense = Storage,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageAreaNetwork = Storage,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Clarix = 1073741824,
     }
 }

@@ -194,5 +194,77 @@ namespace ZenvoNor.WBEM.Storage
 
         /// <remarks/>
         PrivateLUsFromRaid,
+
+        /// <remarks/>
+        CIM_STORAGEPOOL,
+
+        /// <remarks/>
+        CIM_PROTOCOLCONTROLLER,
+
+        /// <remarks/>
+        CIM_CONTROLLERCONFIGURATIONSERVICE,
+
+        /// <remarks/>
+        CIM_STORAGECONFIGURATIONSERVICE,
+
+        /// <remarks/>
+        CIM_HARDWAREIDMANAGEMENTSERVICE,
+
+        /// <remarks/>
+        CIM_PHYSICALPACKAGE,
+
+        /// <remarks/>
+        CIM_NETWORKPORT,
+
+        /// <remarks/>
+        CIM_STORAGECLIENTSETTINGDATA,
+
+        /// <remarks/>
+        CIM_PROTOCOLCONTROLLERMASKINGCAPABILITIES,
+
+        /// <remarks/>
+        CIM_STORAGEVOLUME,
+
+        /// <remarks/>
+        CIM_STORAGECONFIGURATIONCAPABILITIES,
+
+        /// <remarks/>
+        CIM_STORAGESETTING,
+
+        /// <remarks/>
+        CIM_ALLOCATEDFROMSTORAGEPOOL,
+
+        /// <remarks/>
+        CIM_DEVICESAPARTOFCONFIGPROTOCOLCONTROLLER,
+
+        /// <remarks/>
+        CIM_AUTHORIZEDPRIVILEGE,
+
+        /// <remarks/>
+        CIM_CONTROLLEROFPROTOCOLCONTROLLER,
+
+        /// <remarks/>
+        CIM_STORAGEHARDWAREID,
+
+        /// <remarks/>
+        ElementSettingData,
+
+        /// <remarks/>
+        AuthorizedPrivilege,
+
+        /// <remarks/>
+        AuthorizedSubject,
+
+        /// <remarks/>
+        PROTOCOLCONTROLLER,
+
+        /// <remarks/>
+        JOB_STORAGEVOLUME,
+
+        /// <remarks/>
+        JOB_TARGET,
+
+        /// <remarks/>
+        PortImpl,
     }
 }

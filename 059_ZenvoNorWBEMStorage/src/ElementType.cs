@@ -110,6 +110,34 @@ namespace ZenvoNor.WBEM.Storage
 
         [Description("PrivateLU")] PrivateLUsFromConcrete,
         [Description("PrivateLU")] PrivateLUsFromSnap,
-        [Description("PrivateLU")] PrivateLUsFromRaid
+        [Description("PrivateLU")] PrivateLUsFromRaid,
+
+        /// <summary>
+        /// Relations that the SMI-S provider (050 Smis) follows with WbemStorageClient.CimRelation.
+        /// </summary>
+        [Description("Relation")] CIM_STORAGEPOOL,
+        [Description("Relation")] CIM_PROTOCOLCONTROLLER,
+        [Description("Relation")] CIM_CONTROLLERCONFIGURATIONSERVICE,
+        [Description("Relation")] CIM_STORAGECONFIGURATIONSERVICE,
+        [Description("Relation")] CIM_HARDWAREIDMANAGEMENTSERVICE,
+        [Description("Relation")] CIM_PHYSICALPACKAGE,
+        [Description("Relation")] CIM_NETWORKPORT,
+        [Description("Relation")] CIM_STORAGECLIENTSETTINGDATA,
+        [Description("Relation")] CIM_PROTOCOLCONTROLLERMASKINGCAPABILITIES,
+        [Description("Relation")] CIM_STORAGEVOLUME,
+        [Description("Relation")] CIM_STORAGECONFIGURATIONCAPABILITIES,
+        [Description("Relation")] CIM_STORAGESETTING,
+        [Description("Relation")] CIM_ALLOCATEDFROMSTORAGEPOOL,
+        [Description("Relation")] CIM_DEVICESAPARTOFCONFIGPROTOCOLCONTROLLER,
+        [Description("Relation")] CIM_AUTHORIZEDPRIVILEGE,
+        [Description("Relation")] CIM_CONTROLLEROFPROTOCOLCONTROLLER,
+        [Description("Relation")] CIM_STORAGEHARDWAREID,
+        [Description("Relation")] ElementSettingData,
+        [Description("Relation")] AuthorizedPrivilege,
+        [Description("Relation")] AuthorizedSubject,
+        [Description("Relation")] PROTOCOLCONTROLLER,
+        [Description("Relation")] JOB_STORAGEVOLUME,
+        [Description("Relation")] JOB_TARGET,
+        [Description("Relation")] PortImpl
     }
 }

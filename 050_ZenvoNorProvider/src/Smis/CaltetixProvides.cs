@@ -3,19 +3,6 @@ using System.Collections.Generic;
 using System.Security.AccessControl;
 
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Storage;
-using ZenvoNor.CpCommon;
-using ZenvoNor.DPManager;
-using ZenvoNor.EPManager;
-using ZenvoNor.Internal.Provider;
-using ZenvoNor.LogDef;
-using ZenvoNor.Plugin.Storage;
-using ZenvoNor.PvmLogWrapper;
-using ZenvoNor.SP;
-using ZenvoNor.Smis;
-using ZenvoNor.Smis.Common;
-using ZenvoNor.ModuleSSH;
-using ZenvoNor.StorageHelper;
 using ZenvoNor.WBEM;
 
 using Microsoft.Win32;

@@ -8,6 +8,7 @@ using ZenvoNor.Provider.Smis;
 
 namespace ZenvoNor.Provider.Smis
 {
+    using ElementType = ZenvoNor.WBEM.Storage.ElementType;
     /// <summary>
     /// Wraps the array's controller configuration service and sends its ExposePaths, HidePaths and
     /// ExposePathsWithNameAndHostType calls. ClassInfo must be set before any of those calls,

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using ZenvoNor.Model;
 using ZenvoNor.WBEM;
-using ZenvoNor.WBEM.Provider;
 using ZenvoNor.WBEM.Storage;
 using System.Xml.Serialization;
 using System.IO;

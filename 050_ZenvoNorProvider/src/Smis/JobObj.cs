@@ -7,6 +7,7 @@ using ZenvoNor.Provider.Smis;
 
 namespace ZenvoNor.Provider.Smis
 {
+    using ElementType = ZenvoNor.WBEM.Storage.ElementType;
     /// <summary>
     /// Holds the state of an asynchronous array job and finds the volumes and controllers tied to
     /// it.

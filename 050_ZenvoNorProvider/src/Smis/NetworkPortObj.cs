@@ -4,6 +4,7 @@ using ZenvoNor.WBEM.Storage;
 
 namespace ZenvoNor.Provider.Smis
 {
+    using ElementType = ZenvoNor.WBEM.Storage.ElementType;
 	internal class NetworkPortObj : SMISObjectBase
 	{
 		public const string CIM_NAME = "CIM_NetworkPort";

@@ -5,6 +5,7 @@ using ZenvoNor.WBEM.Storage;
 
 namespace ZenvoNor.Provider.Smis
 {
+    using ElementType = ZenvoNor.WBEM.Storage.ElementType;
     /// <summary>
     /// LU割り当て情報のデータ格納オブジェクトです。
     /// </summary>

@@ -6,6 +6,7 @@ using ZenvoNor.WBEM.Storage;
 
 namespace ZenvoNor.Provider.Smis
 {
+    using ElementType = ZenvoNor.WBEM.Storage.ElementType;
     /// <summary>
     /// ディスクアレイでのストレージサーバハードウェア ID 管理機能を提供します。
     /// </summary>

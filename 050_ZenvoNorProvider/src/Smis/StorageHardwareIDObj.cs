@@ -8,6 +8,7 @@ using ZenvoNor.WBEM.Storage;
 
 namespace ZenvoNor.Provider.Smis
 {
+    using ElementType = ZenvoNor.WBEM.Storage.ElementType;
     #region CIM_StorageHardwareID_Obj
 
     /// <summary>

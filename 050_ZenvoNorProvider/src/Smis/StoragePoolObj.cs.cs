@@ -7,6 +7,7 @@ using ZenvoNor.WBEM.Storage;
 
 namespace ZenvoNor.Provider.Smis
 {
+    using ElementType = ZenvoNor.WBEM.Storage.ElementType;
     /// <summary>
     /// RGStoragePoolのデータを格納したオブジェクトです。
     /// </summary>

@@ -5,6 +5,7 @@ using ZenvoNor.WBEM.Storage;
 
 namespace ZenvoNor.Provider.Smis
 {
+    using ElementType = ZenvoNor.WBEM.Storage.ElementType;
     /// <summary>
     /// LogicalUnitのデータを格納したオブジェクトです。
     /// </summary>
