@@ -1,8 +1,6 @@
 using System;
 using System.Threading;
 using ZenvoNor.Model;
-using ZenvoNor.Operation;
-using ZenvoNor.Provider.Smis.Operation;
 
 namespace ZenvoNor.Provider.Smis
 {

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 using System.Threading;
 using ZenvoNor.Model;
-using ZenvoNor.PluginFramework.RemoveStorageServiceType.Result;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.WBEM.Storage;

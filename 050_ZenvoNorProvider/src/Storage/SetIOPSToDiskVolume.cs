@@ -1,10 +1,8 @@
 namespace ZenvoNor.Provider.Storage
 {
     using ZenvoNor;
-    using ZenvoNor.Common;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
-    using ZenvoNor.Interface;
     using ZenvoNor.Model;
     using System;
     using System.Threading;

@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using ZenvoNor.PvmLogWrapper;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 namespace ZenvoNor.Provider.Storage
