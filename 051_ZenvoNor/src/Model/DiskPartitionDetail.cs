@@ -137,6 +137,43 @@ namespace ZenvoNor.Model
     /// <typeparam name="T">モデルの型</typeparam>
     public class ModelCollection<T> : Collection<T> where T : ModelBase
     {
+        // The list operations that the web console (061) calls on the model's collections.
+        public T[] ToArray()
+        {
+            T[] array = new T[Count];
+            CopyTo(array, 0);
+            return array;
+        }
+
+        public void Sort(Comparison<T> comparison)
+        {
+            System.Collections.Generic.List<T> sorted = new System.Collections.Generic.List<T>(this);
+            sorted.Sort(comparison);
+            for (int i = 0; i < sorted.Count; i++)
+            {
+                Items[i] = sorted[i];
+            }
+        }
+
+        public void AddRange(System.Collections.Generic.IEnumerable<T> items)
+        {
+            foreach (T item in items)
+            {
+                Add(item);
+            }
+        }
+
+        public bool Exists(Predicate<T> match)
+        {
+            foreach (T item in Items)
+            {
+                if (match(item))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 
     /// <summary>

@@ -41,6 +41,8 @@ namespace WebConsole.Serialize
         [Serialize(true)]
         public string colSpan { get; set; }
         [Serialize(true)]
+        public string rowsSpan { get; set; }
+        [Serialize(true)]
         public string color { get; set; }
         [Serialize(true)]
         public string isTextOnRight { get; set; }
@@ -65,7 +67,7 @@ namespace WebConsole.Serialize
                 && displayValue == other.displayValue && value == other.value && title == other.title
                 && css == other.css && src == other.src && alt == other.alt && href == other.href
                 && onclick == other.onclick && action == other.action && width == other.width
-                && colSpan == other.colSpan && color == other.color && isTextOnRight == other.isTextOnRight
+                && colSpan == other.colSpan && rowsSpan == other.rowsSpan && color == other.color && isTextOnRight == other.isTextOnRight
                 && selected == other.selected && object.Equals(menu, other.menu)
                 && TALTANORTableRow.SameItems(cells, other.cells);
         }

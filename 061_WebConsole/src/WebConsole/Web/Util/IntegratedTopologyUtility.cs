@@ -6,6 +6,7 @@ using ZenvoNor.UniversalConnector;
 using WebConsole.Perspective.Common;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using System.Linq;
 
 namespace WebConsole.Web.Util
 {
@@ -35,7 +36,7 @@ namespace WebConsole.Web.Util
                 {
                     bool flag = false;
                     bool flagOne = true;
-                    if (integratedTopology.TopologyNodes.Length > 0)
+                    if (integratedTopology.TopologyNodes.Count > 0)
                     {
 
                         for (int i = 0; i < strArray.Count; i++)
@@ -88,9 +89,9 @@ namespace WebConsole.Web.Util
                                                 }
 
                                                 ((TALTANORIntegratedTopology.HierarchyNodes)taltanorIntegratedTopology.AllNodes[inumber]).Nodes.Add(stringnode);
-                                                if (vnode.ChildNodes.Length > 0)
+                                                if (vnode.ChildNodes.Count > 0)
                                                 {
-                                                    GetHierarchy(vnode.ChildNodes, inumber, taltanorIntegratedTopology, hb);
+                                                    GetHierarchy(vnode.ChildNodes.ToArray(), inumber, taltanorIntegratedTopology, hb);
                                                 }
                                                 flagOne = false;
                                             }
@@ -129,7 +130,7 @@ namespace WebConsole.Web.Util
                             }
                         }
                     }
-                    if (integratedTopology.TopologyLinks.Length > 0)
+                    if (integratedTopology.TopologyLinks.Count > 0)
                     {
                         foreach (ZenvoNor.UniversalConnector.IntegratedTopologyLink link in integratedTopology.TopologyLinks)
                         {
@@ -178,10 +179,10 @@ namespace WebConsole.Web.Util
                     taltanorHb.Nodes.Add(stringnode);
                     hasOperationGroup = true;
                 }
-                if (vnode.ChildNodes.Length > 0)
+                if (vnode.ChildNodes.Count > 0)
                 {
 
-                    GetHierarchy(vnode.ChildNodes, m, taltanorIt, taltanorHb);
+                    GetHierarchy(vnode.ChildNodes.ToArray(), m, taltanorIt, taltanorHb);
                 }
             }
         }
@@ -214,12 +215,12 @@ namespace WebConsole.Web.Util
             }
             taltanorNode.Icon = IntegratedTopologyUtility.GetIntegratedTopologyIcon(node.TopologyNodeType, node.NodeStatus, node.NodeType);
             taltanorNode.Description = node.Description;
-            if (node.ChildNodes.Length > 0 &&
+            if (node.ChildNodes.Count > 0 &&
                 !(node.TopologyNodeType == ZenvoNor.IntegratedTopologyNodeType.Tenant ||
                   node.TopologyNodeType == ZenvoNor.IntegratedTopologyNodeType.Category))
             {
                 taltanorNode.Nodes = new List<TALTANORIntegratedTopology.Node>();
-                for (int i = 0; i < node.ChildNodes.Length; i++)
+                for (int i = 0; i < node.ChildNodes.Count; i++)
                 {
                     TALTANORIntegratedTopology.Node vic = new TALTANORIntegratedTopology.Node();
                     vic = GetNodesByIntegratedTopologyNode(vic, node.ChildNodes[i]);

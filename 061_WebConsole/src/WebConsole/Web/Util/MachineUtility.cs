@@ -80,7 +80,7 @@ namespace WebConsole.Web.Util
                             && !string.IsNullOrEmpty(machineDetail.OwnerGroupName))
                         {
                             // 仅存放文本
-                            table.type = TALTANORCellType.text.ToString();
+                            table.type = TALTANORTableCellType.text.ToString();
                             table.text = machineDetail.OwnerGroupName;
                         }
                         else
@@ -1191,7 +1191,7 @@ namespace WebConsole.Web.Util
             //// 设置表格数据，设置列头、增加表格行数据
             TALTANORTableView table = new TALTANORTableView();
             MovedMachineListTableModel dataModel = new MovedMachineListTableModel(6);
-            dataModel.SetObjects(machines.ToArray(), setRowId(machines));
+            dataModel.SetObjects(machines.ToArray(), setRowId(new List<MachineDetail>(machines)));
             table.tableModel = dataModel;
             return table;
         }
@@ -2781,7 +2781,7 @@ namespace WebConsole.Web.Util
                 }
 
                 // 把SSCTableCellType.container:类型和电源状态的开始时间信息加入Cell
-                machinePowerStatusCell.type = TALTANORCellType.container.ToString();
+                machinePowerStatusCell.type = TALTANORTableCellType.container.ToString();
                 // The time cells stay null when there is no matching history time or the power
                 // state is not On, Off or Suspend. The container then holds null entries after the
                 // status cell.
@@ -3052,7 +3052,7 @@ namespace WebConsole.Web.Util
         public static TALTANORTableView CreateVMServerListTable(MachineDetailCollection vmServerDetailList)
         {
             VMServerListTableModel dataModel = new VMServerListTableModel(6);
-            dataModel.SetObjects(vmServerDetailList.ToArray(), setRowId(vmServerDetailList));
+            dataModel.SetObjects(vmServerDetailList.ToArray(), setRowId(new List<MachineDetail>(vmServerDetailList)));
             return TALTANORUtility.CreateTALTANORTableView(dataModel);
         }
         /// <summary>
@@ -3063,7 +3063,7 @@ namespace WebConsole.Web.Util
         public static TALTANORTableView CreateVMServerListTableIncludeConnectionStatusColumn(MachineDetailCollection vmServerDetailList)
         {
             VMServerListTableModelIncludeConnectionStatus dataModel = new VMServerListTableModelIncludeConnectionStatus(7);
-            dataModel.SetObjects(vmServerDetailList.ToArray(), setRowId(vmServerDetailList));
+            dataModel.SetObjects(vmServerDetailList.ToArray(), setRowId(new List<MachineDetail>(vmServerDetailList)));
             return TALTANORUtility.CreateTALTANORTableView(dataModel);
         }
 

@@ -26,7 +26,7 @@ namespace WebConsole.Web.Util
             if (networkDef.NameServerType == NameServerType.Dns)
             {
                 // Any version other than Ipv4 is stored as IPv6 DNS.
-                if (networkDef.IpVersion == IpVersion.Ipv4)
+                if (networkDef.IpVersion == IpVersionType.IPv4)
                 {
                     nic.PrimaryDNS = networkDef.PrimaryIpAddress;
                     nic.SecondDNS = networkDef.SecondaryIpAddress;

@@ -1012,7 +1012,7 @@ namespace WebConsole.Web.Util
             IStorageManager manager;
             manager = TALTANORUtility.GetManagerByType(typeof(IStorageManager).Name) as IStorageManager;
             List<DiskVolume> diskVolumeList;
-            diskVolumeList = manager.EnumerateDiskVolumeByDiskArrayIdAndManaged(diskArrayId, ManagedStatus.Managed);
+            diskVolumeList = new List<DiskVolume>(manager.EnumerateDiskVolumeByDiskArrayIdAndManaged(diskArrayId, ManagedStatus.Managed));
             Guid[] usedGuids = TALTANORUtility.StringToGuidArray(HttpContext.Current.Request["exist"]);
             Guid[] alreadySetting = manager.EnumerateAlreadySettingDiskVolumeId(diskArrayId, TALTANORUtility.StringToGuid(HttpContext.Current.Request["id"]));
             List<Guid> usedDisks = new List<Guid>();
@@ -1165,7 +1165,7 @@ namespace WebConsole.Web.Util
             IGroupManager Manager;
             Manager = TALTANORUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
             HostDiskInformation hostDiskInformation;
-            hostDiskInformation = new HostDiskInformation();
+            hostDiskInformation = new HostDiskInformation(new LogicalDiskRelation(Guid.Empty, Guid.Empty));
             switch (profileSource)
             {
                 case ProfileSource.Model:
@@ -1315,7 +1315,7 @@ namespace WebConsole.Web.Util
                     if (orders[i] != "")
                     {
                         HostDiskInformation disk;
-                        disk = new HostDiskInformation();
+                        disk = new HostDiskInformation(new LogicalDiskRelation(Guid.Empty, Guid.Empty));
                         disk.DiskVolume = new DiskVolume();
                         disk.DiskVolume.Identifier = diskArrays[i];
                         disk.DiskIndex = Int32.Parse(orders[i]);
@@ -2664,7 +2664,7 @@ namespace WebConsole.Web.Util
                     case 10:
                         if (diskInfo.DiskArray != null && diskInfo.DiskArray.Type == "NetAppStorage")
                         {
-                            cell.text = true;
+                            cell.text = "true";
                         }
                         break;
                 }
@@ -2834,7 +2834,7 @@ namespace WebConsole.Web.Util
                         // path.
                         if (diskInfo.DiskArray != null && diskInfo.DiskArray.Type == "NetAppStorage")
                         {
-                            cell.text = true;
+                            cell.text = "true";
                         }
                         break;
                 }
@@ -2916,10 +2916,10 @@ namespace WebConsole.Web.Util
                         break;
                     case 6:
                         TALTANORTableCell[] cellss;
-                        cellss = new TALTANORTableCell[tag.DiskArrayList.Length];
+                        cellss = new TALTANORTableCell[tag.DiskArrayList.Count];
                         // Each disk array becomes a link ending in a line break, so the names
                         // stack inside one cell.
-                        for(int i = 0;i<tag.DiskArrayList.Length;i++){
+                        for(int i = 0;i<tag.DiskArrayList.Count;i++){
                             DiskArray disk = tag.DiskArrayList[i];
                             TALTANORTableCell nameCell = TALTANORTableCell.CreateLinkCell(disk.Name + "\n", TALTANORUtility.GetActionSelectedUrlByGuid(disk.Identifier));
                             cellss[i] = nameCell;

@@ -923,7 +923,7 @@ namespace WebConsole.Web.Util
             // Guid.Empty is passed as the third argument of GetMachineProfile.
             MachineProfile machineProfile = vmManager.GetMachineProfile(ElementType.Machine, id, Guid.Empty);
 
-            VMBasicTableModel model = new VMBasicTableModel(page, id, machineSummary, machineProfile.StorageProfiles);
+            VMBasicTableModel model = new VMBasicTableModel(page, id, machineSummary, machineProfile.StorageProfiles.ToArray());
 
             model.SetObject(performanceHref);
 
@@ -1622,7 +1622,7 @@ namespace WebConsole.Web.Util
                 tableCellList.Add(allocatedNameCell);
 
                 // Allocated is Usage as a percentage of Size; for example, 250 of 1000 gives "25".
-                float rate = TALTANORUtility.GetRatePercent((float)storagePool.Usage, (float)storagePool.Size);
+                float rate = TALTANORUtility.GetRatePercent(storagePool.Usage, storagePool.Size);
                 string usage = StorageUtility.GetOptimizedSizeAndUnits(storagePool.Usage);
 
                 TALTANORTableCell allocatedValueCell = TALTANORTableCell.CreateProgressCell(String.Format(digit, rate),
@@ -1754,7 +1754,7 @@ namespace WebConsole.Web.Util
                 tableCellList.Add(allocatedNameCell);
 
                 // The allocated rate uses the summed usage over the summed size of all pools.
-                rate = TALTANORUtility.GetRatePercent((float)spoolusage, (float)spoolsize);
+                rate = TALTANORUtility.GetRatePercent(spoolusage, spoolsize);
                 usage = StorageUtility.GetOptimizedSizeAndUnits(spoolusage);
 
                 TALTANORTableCell allocatedValueCell = TALTANORTableCell.CreateProgressCell(String.Format(digit, rate),
@@ -1787,7 +1787,7 @@ namespace WebConsole.Web.Util
                 tableCellList.Add(realUsageNameCell);
 
                 // Real usage uses the summed consumed size over the summed physical size.
-                rate = TALTANORUtility.GetRatePercent((float)spoolconsumedsize, (float)spoolphysicalsize);
+                rate = TALTANORUtility.GetRatePercent(spoolconsumedsize, spoolphysicalsize);
                 usage = StorageUtility.GetOptimizedSizeAndUnits(spoolconsumedsize);
                 TALTANORTableCell realUsageCell = StorageUtility.CreateProgressCell(rate, usage, StorageUtility.Vector.Positive);
 
