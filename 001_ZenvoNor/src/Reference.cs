@@ -355,6 +355,9 @@ namespace ZenvoNor
         Iscsi = 2097152,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Lan = 4194304,
+
+        // Hyper-V's synthetic adapter, the virtual NIC that is not the legacy one (031's OVF import).
+        Synthetic = VirtualNic,
     }
 
     /// <summary>
@@ -1703,5 +1706,14 @@ namespace ZenvoNor
         Host = 16777216,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MainLicense = 33554432,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PIM = 67108864,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EnterpriseEdition = 134217728,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // Placement event manager (030); no key grants it.
+        VirtualQuota = 268435456,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Professional = 536870912,
     }
 }

@@ -166,6 +166,7 @@ namespace ZenvoNor {
         NoLicense_Unlimited = 5,
         NoLicense_Limited = 6,
         EvaluationVersion = 7,
+        VmServerOne = 9,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -680,6 +681,10 @@ namespace ZenvoNor {
         Lun = 7,
         [EnumMemberAttribute()]
         Rdm = 8,
+
+        // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
+        System = SystemDisk,
+        Expanded = ExtendedDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -839,6 +844,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Critical = 3,
+
+        // 007 SensorStatus condition (another version's name)
+        Error = Critical,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1058,6 +1066,31 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         MachineTypeMask = -268435456,
+        
+        // Other versions' names: spellings of the members above, and operations (components)
+        // that take the reserved bits kept for them.
+        
+        ACPIShutdown = AcpiShutdown,
+        
+        SENSOR_CONSTRUCT = SensorConstruct,
+        
+        LED_ON = LED,
+        
+        InvestigateRequest = Reserved14,
+        
+        GetPowerInfo = Reserved15,
+        
+        CANCEL_LED_ON = Reserved16,
+        
+        UPDATE_STOPPED_MACHINE_STATUS = Reserved17,
+        
+        ResetRequest = Reserved18,
+        
+        UpdatePowerAndOsStatus = Reserved19,
+        
+        ShutdownRequest = Reserved20,
+        
+        SensorAbsent = Reserved25,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1082,6 +1115,9 @@ namespace ZenvoNor {
         NotRunning = 6,
         [EnumMemberAttribute()]
         Running = 7,
+
+        // 007 RunningStatus condition (another version's name)
+        Normalized = Normal,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -226,6 +226,14 @@ CREATE TABLE TBL_DeployHistory (
     Description text
 );
 
+CREATE TABLE TBL_DeployImageRelation (
+    ScenarioImageId uuid,
+    TargetId uuid,
+    ScenarioPoint integer,
+    Priority integer,
+    ExclusiveKey text
+);
+
 CREATE TABLE TBL_DevicePort (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     ParentId uuid,
@@ -467,7 +475,9 @@ CREATE TABLE TBL_EventHistory (
     Confirmed boolean,
     TargetIPAddress text,
     TargetType integer,
-    RowNum integer
+    RowNum integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ExtendedParameter (
@@ -573,7 +583,9 @@ CREATE TABLE TBL_LinkAggregation (
 );
 
 CREATE TABLE TBL_LinkAggregationRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    LinkAggregationId uuid,
+    TargetId uuid
 );
 
 CREATE TABLE TBL_LoadBalancerGroup (
@@ -921,7 +933,9 @@ CREATE TABLE TBL_NicTeaming (
 );
 
 CREATE TABLE TBL_NicTeamingRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    VirtualNicId uuid,
+    RealNicId uuid
 );
 
 CREATE TABLE TBL_OperationTarget (
@@ -948,7 +962,14 @@ CREATE TABLE TBL_OsCustomDefinition (
 
 CREATE TABLE TBL_OsCustomSetting (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
-    ResourcePoolType integer
+    Name text,
+    ProfileName text,
+    NamedFlag boolean,
+    ResourcePoolType integer,
+    TenantId text,
+    OperatingSystemType integer,
+    OperatingSystemNameCode integer,
+    AnsFilePath text
 );
 
 CREATE TABLE TBL_OsCustomSettingRelation (
@@ -1030,7 +1051,9 @@ CREATE TABLE TBL_Parts (
     ConnectedDevice text,
     Reservation integer,
     ManagedSubStatus integer,
-    Disabled boolean
+    Disabled boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PartsGroup (
@@ -1121,7 +1144,8 @@ CREATE TABLE TBL_PolicyParameters (
 CREATE TABLE TBL_PolicyRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     PolicyId uuid,
-    TargetId uuid
+    TargetId uuid,
+    OrderNumber integer
 );
 
 CREATE TABLE TBL_PolicySetting (
@@ -1294,7 +1318,9 @@ CREATE TABLE TBL_RoutingDefinition (
 );
 
 CREATE TABLE TBL_RoutingRelation (
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    DeviceRoutingId uuid,
+    TargetId uuid
 );
 
 CREATE TABLE TBL_Scenario (
@@ -1413,7 +1439,9 @@ CREATE TABLE TBL_ServerDefinition (
     RequestStatus integer,
     PendingRequestStatus integer,
     AutoAssignFlag boolean,
-    OptimizedPlacementFlag integer
+    OptimizedPlacementFlag integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ServerDependency (
@@ -1677,7 +1705,8 @@ CREATE TABLE TBL_MonitoringSetting (
 CREATE TABLE TBL_NotSupportedFeature (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     MachineName text,
-    ParentId uuid
+    ParentId uuid,
+    NotSupportValue integer
 );
 
 CREATE TABLE TBL_OrganizedDefinition (

@@ -468,6 +468,10 @@ namespace ZenvoNor {
         RomeChassisGroup = 9,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VenusChassisGroup = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BladeChassis = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 12,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -658,6 +662,10 @@ namespace ZenvoNor {
         Running = On,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Run = Running,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerOn = PoweredOn,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stand_by = 4,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -727,6 +735,12 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Detach = 10,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Create = 11,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Destroy = 12,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -871,6 +885,24 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         All = 4,
+
+        // Other versions' spellings, and the protocols the firewall rules name.
+        
+        None = Unknown,
+        
+        TCP = Tcp,
+        
+        UDP = Udp,
+        
+        ICMP = Icmp,
+        
+        ALL = All,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IGMP = 5,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MULTI_PROTOCOL = 6,
     }
     
     [System.Flags()]

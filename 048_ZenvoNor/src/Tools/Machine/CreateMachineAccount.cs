@@ -6,11 +6,12 @@ using System.Net;
 using System.Net.Sockets;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Commands;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+
     /// <LIST> 
     /// [@COMMAND_LINE@ machine-account create]
     /// *@DESCRIPTION@
