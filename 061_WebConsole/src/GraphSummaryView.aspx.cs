@@ -18,6 +18,7 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using System.Threading;
 using System.Collections.Specialized;
+using System.Web.UI.DataVisualization.Charting;
 
 public partial class Operating_GraphSummaryView : TALTANORPage
 {

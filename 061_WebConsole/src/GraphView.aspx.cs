@@ -16,6 +16,7 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using System.Web.SessionState;
 using System.Web.UI;
+using System.Web.UI.DataVisualization.Charting;
 
 public partial class Operating_GraphView : TALTANORPage ,IRequiresSessionState
 {

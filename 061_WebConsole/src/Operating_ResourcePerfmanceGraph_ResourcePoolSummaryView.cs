@@ -15,6 +15,7 @@ using System.Web;
 using Resources;
 using System.Web.Services.Protocols;
 using System.ServiceModel;
+using System.Web.UI.DataVisualization.Charting;
 
 public partial class Operating_ResourcePerfmanceGraph_ResourcePoolSummaryView : TALTANORPage
 {
