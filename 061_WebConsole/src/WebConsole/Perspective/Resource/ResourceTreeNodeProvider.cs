@@ -3,6 +3,9 @@ using ZenvoNor;
 using WebConsole.Serialize;
 using WebConsole.Perspective.Common;
 using ZenvoNor.DataAccess;
+using WebConsole.Business;
+using WebConsole.Web.Util;
+using ZenvoNor.UniversalConnector;
 
 
 namespace WebConsole.Perspective.Resource

@@ -9,6 +9,7 @@ namespace WebConsole.Web.Util
     using System.Web;
     using WebConsole.Serialize;
     using Model = ZenvoNor.Model;
+using System.Linq;
 
     /// <summary>
     /// The machine profile uitlity
@@ -140,10 +141,10 @@ namespace WebConsole.Web.Util
 
                 data.Add("memoryInfo", InitMemoryInfo(machineProfile.MemoryProfile));
 
-                data.Add("virtualNICInfo", InitNetworkInfo(machineProfile.NetworkProfiles, networkTypeNamesDict));
+                data.Add("virtualNICInfo", InitNetworkInfo(machineProfile.NetworkProfiles.ToArray(), networkTypeNamesDict));
 
                 // Disk information
-                data.Add("diskInfo", InitDiskInfo(machineProfile.StorageProfiles, diskPartitions, slotInfos));
+                data.Add("diskInfo", InitDiskInfo(machineProfile.StorageProfiles.ToArray(), diskPartitions, slotInfos));
 
                 // Reading NamedFlag here dereferences ComputerSystemProfile, so a non-null profile
                 // is expected to carry one.
@@ -166,7 +167,7 @@ namespace WebConsole.Web.Util
                 // table. The extra "paraSettingIsEmpty" flag marks the section as unset.
                 if (machineProfile.CustomSettingProfile != null)
                 {
-                    data.Add("parametersetting", InitParameterListTable(machineProfile.CustomSettingProfile.Properties));
+                    data.Add("parametersetting", InitParameterListTable(machineProfile.CustomSettingProfile.Properties.ToArray()));
                     data.Add("paraSettingSource", GetDefinationSourceText(machineProfile.CustomSettingProfile.Source));
                 }
                 else
@@ -1498,7 +1499,7 @@ namespace WebConsole.Web.Util
                 profile.ComputerSystemProfile = new ComputerSystemProfile();
             }
 
-            profile.ProfileName = HttpContext.Current.Request["Txt_machineProfileName"];
+            profile.ComputerSystemProfile.ProfileName = HttpContext.Current.Request["Txt_machineProfileName"];
 
             // Public Type is empty when host is being added to the container or host has been added already.
             string publicType = HttpContext.Current.Request["publicType"];
@@ -1624,7 +1625,7 @@ namespace WebConsole.Web.Util
             UpdataNetworkSetting(machineProfile);
             if (machineProfile.NetworkProfiles != null)
             {
-                for (int i = 0; i < machineProfile.NetworkProfiles.Length; i++)
+                for (int i = 0; i < machineProfile.NetworkProfiles.Count; i++)
                 {
                     // The type is replaced, not combined. A Logical entry, or one combining both
                     // flags, becomes NetworkAdapter only.
@@ -1647,12 +1648,12 @@ namespace WebConsole.Web.Util
             if ("true".Equals(HttpContext.Current.Request["saveReferenceProfileName"]))
             {
                 machineProfile.ComputerSystemProfile.NamedFlag = true;
-                machineProfile.Identifier = TALTANORUtility.StringToGuid(HttpContext.Current.Request["selectedNamedProfileName"]);
+                machineProfile.ComputerSystemProfile.Identifier = TALTANORUtility.StringToGuid(HttpContext.Current.Request["selectedNamedProfileName"]);
             }
             else
             {
                 machineProfile.ComputerSystemProfile.NamedFlag = false;
-                machineProfile.Identifier = Guid.Empty;
+                machineProfile.ComputerSystemProfile.Identifier = Guid.Empty;
             }
         }
 
@@ -1881,15 +1882,19 @@ namespace WebConsole.Web.Util
                     allNetworkList.AddRange(newNetworkList);
                 }
 
-                machineProfile.NetworkProfiles = allNetworkList.ToArray();
+                machineProfile.NetworkProfiles.Clear();
+                foreach (NetworkProfile network in allNetworkList)
+                {
+                    machineProfile.NetworkProfiles.Add(network);
+                }
             }
-            else if (machineProfile.NetworkProfiles != null && machineProfile.NetworkProfiles.Length > 0)
+            else if (machineProfile.NetworkProfiles != null && machineProfile.NetworkProfiles.Count > 0)
             {
                 // Without the box, all adapters are cleared only when the first entry comes from
                 // the current source level.
                 if (machineProfile.NetworkProfiles[0].Source == GetProfileSourceEnum(HttpContext.Current.Request["profilesource"]))
                 {
-                    machineProfile.NetworkProfiles = new NetworkProfile[0];
+                    machineProfile.NetworkProfiles.Clear();
                 }
             }
         }
@@ -1938,10 +1943,10 @@ namespace WebConsole.Web.Util
         /// <param name="machineProfile">The machine profile.</param>
         private static void UpdateDiskSetting(MachineProfile machineProfile)
         {
-            // Works on a copy in a list, then writes it back as a new array, so a failure partway
-            // does not touch the profile's array.
+            // Works on a copy in a list, then writes it back into the profile's list, so a failure partway
+            // does not touch the profile's list.
             List<StorageProfile> storageProfileList;
-            if (machineProfile.StorageProfiles != null && machineProfile.StorageProfiles.Length > 0)
+            if (machineProfile.StorageProfiles != null && machineProfile.StorageProfiles.Count > 0)
             {
                 storageProfileList = new List<StorageProfile>(machineProfile.StorageProfiles);
             }
@@ -1956,7 +1961,11 @@ namespace WebConsole.Web.Util
 
             UpdateExtendDiskSetting(storageProfileList);
 
-            machineProfile.StorageProfiles = storageProfileList.ToArray();
+            machineProfile.StorageProfiles.Clear();
+            foreach (StorageProfile storage in storageProfileList)
+            {
+                machineProfile.StorageProfiles.Add(storage);
+            }
         }
 
         /// <summary>
@@ -2692,7 +2701,7 @@ namespace WebConsole.Web.Util
         {
             string cpuInfo = GetResourceVirtualQuantity(profile.CpuProfile, string.Empty);
             string memoryInfo = GetResourceVirtualQuantity(profile.MemoryProfile, Resources.Messages.Text_Unit_MB);
-            string diskInfo = GetDiskInformatioin(profile.StorageProfiles);
+            string diskInfo = GetDiskInformatioin(profile.StorageProfiles.ToArray());
             string summaryInfomation = TALTANORUtility.GetStringWithSeparator(new List<string>() { cpuInfo, memoryInfo, diskInfo }.ToArray(), ", ");
             return summaryInfomation;
         }
