@@ -5,12 +5,6 @@ using System.Security.Cryptography.X509Certificates;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Cli;
-using ZenvoNor.Lan;
-using ZenvoNor.Lan.Snmp.ClarixMib;
-using ZenvoNor.Lan.Ssh;
-using ZenvoNor.Lan.Snmp.ClarixMib.Modeling;
-using ZenvoNor.Lan.Ssh.Clarix;
 using System.Runtime.Remoting.Messaging;
 using System.Reflection;
 

@@ -1,7 +1,5 @@
 using System;
 using ZenvoNor.Model;
-using ZenvoNor.Lan.Ssh;
-using ZenvoNor.Lan.Ssh.Clarix;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using System.Reflection;

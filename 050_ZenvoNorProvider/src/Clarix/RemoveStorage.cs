@@ -6,7 +6,6 @@ using ZenvoNor;
 using ZenvoNor.Core;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.BelderenWrapper;
 
 using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;
 using DiskControllerDao = ZenvoNor.ConfigurationManagement.Dao.DiskController;

@@ -16,20 +16,20 @@ namespace ZenvoNor.Provider.NetApp
         {
             try
             {
-                NetAppProviderLog.DebugLog(Name, DLevel.INFO, String.Format(Properties.Resources.TraceAddManager, Properties.Resources.Start));
+                NetAppProviderLog.DebugLog(Name, DLevel.INFO, String.Format(Resources.TraceAddManager, Resources.Start));
                 using (ConfigurationManagement.Transaction transaction = Cmdb.Default.GetTransaction())
                 {
 
                     var daoManager = transaction.GetDao<ConfigurationManagement.Dao.Manager>();
                     foreach (Manager mgr in daoManager.Enumerate(ManagerType.NetApp))
                     {
-                        NetAppProviderLog.DebugLog(Name, DLevel.DEBUG, String.Format(Properties.Resources.ErrorManagerAlreadyExist, Manager.Type));
-                        throw new OperationException(String.Format(Properties.Resources.ErrorManagerAlreadyExist, Manager.Type));
+                        NetAppProviderLog.DebugLog(Name, DLevel.DEBUG, String.Format(Resources.ErrorManagerAlreadyExist, Manager.Type));
+                        throw new OperationException(String.Format(Resources.ErrorManagerAlreadyExist, Manager.Type));
                     }
 
                     Manager.HostName = "";
                     Manager.IpAddress = null;
-                    Manager.ProductName = Properties.Resources.NetAppStorage;
+                    Manager.ProductName = Resources.NetAppStorage;
                     Manager.PortNo = 0;
 
                     Manager.ConnectionStatus = ConnectionStatus.UNKNOWN;
@@ -39,11 +39,11 @@ namespace ZenvoNor.Provider.NetApp
                     transaction.Commit();
                 }
 
-                NetAppProviderLog.DebugLog(Name, DLevel.INFO, String.Format(Properties.Resources.TraceAddManager, Properties.Resources.End));
+                NetAppProviderLog.DebugLog(Name, DLevel.INFO, String.Format(Resources.TraceAddManager, Resources.End));
             }
             catch (System.Threading.ThreadAbortException)
             {
-                NetAppProviderLog.DebugLog(Name, DLevel.INFO, String.Format(Properties.Resources.TraceOperationCanceled, Name));
+                NetAppProviderLog.DebugLog(Name, DLevel.INFO, String.Format(Resources.TraceOperationCanceled, Name));
                 OperationCompleted(true, null);
             }
             catch (Exception e)

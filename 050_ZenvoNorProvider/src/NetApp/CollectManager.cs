@@ -2,8 +2,6 @@ using System;
 using System.Threading;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.NetApp.Properties;
-using ZenvoNor.Storage.PropertyCollectorWrapper;
 
 namespace ZenvoNor.Provider.NetApp
 {
@@ -18,21 +16,21 @@ namespace ZenvoNor.Provider.NetApp
 		{
 			try
 			{
-				NetAppProviderLog.DebugLog(base.Name, DLevel.DEBUG, string.Format(NetApp.Properties.Resources.TraceCollectManager, NetApp.Properties.Resources.Start), new string[0]);
+				NetAppProviderLog.DebugLog(base.Name, DLevel.DEBUG, string.Format(Resources.TraceCollectManager, Resources.Start), new string[0]);
 				CollectStorage collectStorage = new CollectStorage();
 				collectStorage.CopyNotifiedEvents(this);
 				collectStorage.Invoke();
 				// Cancellation and errors inside CollectStorage come back as properties rather
 				// than exceptions, and are reported here.
 				base.OperationCompleted(collectStorage.Canceled, collectStorage.Exception);
-				NetAppProviderLog.DebugLog(base.Name, DLevel.DEBUG, string.Format(NetApp.Properties.Resources.TraceCollectManager, NetApp.Properties.Resources.End), new string[0]);
+				NetAppProviderLog.DebugLog(base.Name, DLevel.DEBUG, string.Format(Resources.TraceCollectManager, Resources.End), new string[0]);
 			}
 			catch (ThreadAbortException)
 			{
 				// Runs when the thread is aborted. The runtime rethrows the abort after this
 				// block, so cancellation is reported first. This catch must stay ahead of the
 				// general one.
-				NetAppProviderLog.DebugLog(base.Name, DLevel.DEBUG, string.Format(NetApp.Properties.Resources.TraceOperationCanceled, base.Name), new string[0]);
+				NetAppProviderLog.DebugLog(base.Name, DLevel.DEBUG, string.Format(Resources.TraceOperationCanceled, base.Name), new string[0]);
 				base.OperationCompleted(true, null);
 			}
 			catch (Exception e)

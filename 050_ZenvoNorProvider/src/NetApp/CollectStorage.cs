@@ -5,7 +5,6 @@ using System.Threading;
 using ZenvoNor;
 using Storage = ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.NetApp

@@ -4,7 +4,6 @@ using System.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Logs;
 
 namespace ZenvoNor.Provider.NetApp
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor;
-using ZenvoNor.Logs;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Logs;
 using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;
 using DiskVolumeDao = ZenvoNor.ConfigurationManagement.Dao.DiskVolume;
 using StoragePoolDao = ZenvoNor.ConfigurationManagement.Dao.StoragePool;

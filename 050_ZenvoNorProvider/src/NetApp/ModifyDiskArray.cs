@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using ZenvoNor;
-using ZenvoNor.Logs;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;

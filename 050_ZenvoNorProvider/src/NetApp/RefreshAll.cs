@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Logs;
 using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
 
 namespace ZenvoNor.Provider.NetApp

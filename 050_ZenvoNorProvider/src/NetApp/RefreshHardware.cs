@@ -3,7 +3,6 @@ using System;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Logs;
 using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;
 
 namespace ZenvoNor.Provider.NetApp

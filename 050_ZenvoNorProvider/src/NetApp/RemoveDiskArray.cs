@@ -3,7 +3,6 @@ using System;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Logs;
 using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
 using DiskVolumeDetailDao = ZenvoNor.ConfigurationManagement.Dao.DiskVolumeDetail;
 using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;

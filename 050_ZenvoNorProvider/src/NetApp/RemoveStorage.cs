@@ -3,7 +3,7 @@ namespace ZenvoNor.Provider.NetApp
     using System;
     using System.Collections.Generic;
     using System.Threading;
-    using Resources = ZenvoNor.Provider.NetApp.Resources;
+    using Resources = ZenvoNor.Provider.Resources;
     using Dlevel = ZenvoNor.DLevel;
     using global::NetApp.Manage;
     using ZenvoNor.ConfigurationManagement;

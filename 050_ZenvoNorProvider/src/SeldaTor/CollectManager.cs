@@ -1,12 +1,8 @@
 using System;
 using System.Reflection;
 using System.Threading;
-using Caltetix.Framework;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Helper;
-using ZenvoNor.Provider.SeldaTor.AccessConnection;
-using ZenvoNor.Provider.WbemStorage;
 
 namespace ZenvoNor.Provider.SeldaTor
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Reflection;
-using Caltetix.Framework;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.SeldaTor.AccessConnection;
-using ZenvoNor.Provider.WbemStorage;
 
 namespace ZenvoNor.Provider.SeldaTor
 {

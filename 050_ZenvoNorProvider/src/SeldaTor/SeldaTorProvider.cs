@@ -5,8 +5,6 @@ using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.Clarix;
-using ZenvoNor.Provider.ClarixM;
-using ZenvoNor.Provider.V;
 
 namespace ZenvoNor.Provider.SeldaTor
 {
