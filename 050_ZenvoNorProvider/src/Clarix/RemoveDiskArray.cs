@@ -53,7 +53,7 @@ namespace ZenvoNor.Provider.Clarix
                     ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
                     ZenvoNor.ConfigurationManagement.Dao.ServerDefinition serverDefinitionDao = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>();
 
-                    if (diskArray.Type == ZenvoNor.Provider.Clarix.Resources.Clarix)
+                    if (diskArray.Type == ZenvoNor.Provider.Resources.Clarix)
                     {
                         // [Check] Under cooperation.
                         IEnumerable<Machine> clarixRunningMachineCol = machineDao.EnumerateRunning();
