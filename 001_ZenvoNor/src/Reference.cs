@@ -1715,5 +1715,7 @@ namespace ZenvoNor
         VirtualQuota = 268435456,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Professional = 536870912,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Kaiten = 1073741824,
     }
 }

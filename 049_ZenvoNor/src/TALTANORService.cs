@@ -335,6 +335,9 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Vxlan = 1,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VCNS = 2,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsGroupType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

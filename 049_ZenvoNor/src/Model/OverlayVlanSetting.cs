@@ -56,5 +56,13 @@ namespace ZenvoNor.Model
 
         [DataMember]
         public OverlayVlanType Type { get; set; }
+
+        /// <summary>The setting's id on its manager (another version's member).</summary>
+        [DataMember]
+        public string ExternalId { get; set; }
+
+        /// <summary>The manager's ids of the port groups that back the setting (another version's member).</summary>
+        [DataMember]
+        public System.Collections.Generic.List<string> PortGroupExternalIdList { get; set; }
     }
 }

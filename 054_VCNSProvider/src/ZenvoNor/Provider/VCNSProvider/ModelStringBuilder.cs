@@ -1,7 +1,6 @@
 namespace ZenvoNor.Provider.VCNSProvider
 {
     using ZenvoNor.Model;
-    using SystemProvisioning;
     using System;
 
     /// <summary>

@@ -3,8 +3,6 @@ namespace ZenvoNor.Provider.VCNSProvider
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Model;
-    using ZenvoNor.Net;
-    using ZenvoNor.Net.Rest;
     using ZenvoNor.Provider.VCNSProvider.Adapter;
     using System;
     using System.Diagnostics;

@@ -68,7 +68,7 @@ namespace ZenvoNor.Provider.VCNSProvider.Adapter
             }
             try
             {
-                byte[] msgBytes = Encoding.UTF8.GetBytes(requestData.BodyMessage);
+                byte[] msgBytes = System.Text.Encoding.UTF8.GetBytes(requestData.BodyMessage);
                 // The length is in UTF-8 bytes, not characters, and must be set before the stream
                 // is opened: "é" is 1 character but 2 bytes.
                 webRequest.ContentLength = msgBytes.Length;
@@ -153,7 +153,7 @@ namespace ZenvoNor.Provider.VCNSProvider.Adapter
                 }
                 Stream httpResponseStream = httpWebResp.GetResponseStream();
                 // The body is decoded as UTF-8 whatever charset the reply declares.
-                System.IO.StreamReader respStreamReader = new System.IO.StreamReader(httpResponseStream, Encoding.UTF8);
+                System.IO.StreamReader respStreamReader = new System.IO.StreamReader(httpResponseStream, System.Text.Encoding.UTF8);
                 response = respStreamReader.ReadToEnd();
                 respStreamReader.Close();
                 httpResponseStream.Close();
