@@ -123,6 +123,8 @@ namespace ZenvoNor
         Trunk = 7,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Private = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MappedBridgeIF = 9,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -186,6 +186,9 @@ namespace ZenvoNor
         IntelligentEthernetSwitch = 10,
         InfinibandSwitch = 11,
         StorageControlEthernetSwitch = 12,
+        // The PFC provider's names of the virtual bridge and router.
+        VirtualBridge = Bridge,
+        VirtualRouter = VRouter,
     }
 
     /// <summary>

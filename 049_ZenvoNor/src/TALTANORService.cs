@@ -634,6 +634,9 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         iSCSI = 7,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualFabricInterface = 8,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

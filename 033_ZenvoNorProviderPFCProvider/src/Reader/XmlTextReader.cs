@@ -7,7 +7,6 @@ namespace ZenvoNor.Provider.PFCProvider.Reader
     using System.Net;
     using System.Xml.Serialization;
     using ZenvoNor.Model;
-    using ZenvoNor.WebApiClient;
 
     /// <summary>
     /// class of Xml Text Reader
