@@ -4,7 +4,6 @@ using System.Globalization;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.FirewallProvider.Adapter;
 using System.Diagnostics;
-using ZenvoNor.Cloud;
 
 namespace ZenvoNor.Provider.FirewallProvider.Operation
 {
