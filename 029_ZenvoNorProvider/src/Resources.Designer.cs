@@ -6,10 +6,13 @@ namespace ZenvoNor.Provider {
     // または Visual Studio のようなツールを使用して自動生成されました。
     // メンバーを追加または削除するには、.ResX ファイルを編集して、/str オプションと共に
     // ResGen を実行し直すか、または VS プロジェクトをビルドし直します。
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Resources {
+#endif
+    internal partial class Resources {
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         
         private static global::System.Resources.ResourceManager resourceMan;
         
@@ -46,11 +49,14 @@ namespace ZenvoNor.Provider {
             }
         }
         
+#endif
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         internal static string End {
             get {
                 return ResourceManager.GetString("End", resourceCulture);
             }
         }
+#endif
         
         internal static string ErrorApplyTagTypeSetting {
             get {
@@ -598,11 +604,13 @@ namespace ZenvoNor.Provider {
             }
         }
         
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         internal static string Start {
             get {
                 return ResourceManager.GetString("Start", resourceCulture);
             }
         }
+#endif
         
         internal static string Switch {
             get {
@@ -616,17 +624,21 @@ namespace ZenvoNor.Provider {
             }
         }
         
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         internal static string TraceAddManager {
             get {
                 return ResourceManager.GetString("TraceAddManager", resourceCulture);
             }
         }
+#endif
         
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         internal static string TraceCollectAll {
             get {
                 return ResourceManager.GetString("TraceCollectAll", resourceCulture);
             }
         }
+#endif
         
         internal static string TraceCollectLoadBalancer {
             get {
@@ -640,11 +652,13 @@ namespace ZenvoNor.Provider {
             }
         }
         
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         internal static string TraceCollectManager {
             get {
                 return ResourceManager.GetString("TraceCollectManager", resourceCulture);
             }
         }
+#endif
         
         internal static string TraceCollectSwitch {
             get {
@@ -706,11 +720,13 @@ namespace ZenvoNor.Provider {
             }
         }
         
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         internal static string TraceModifyManager {
             get {
                 return ResourceManager.GetString("TraceModifyManager", resourceCulture);
             }
         }
+#endif
         
         internal static string TraceProcessTime {
             get {
@@ -718,23 +734,29 @@ namespace ZenvoNor.Provider {
             }
         }
         
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         internal static string TraceRefreshAll {
             get {
                 return ResourceManager.GetString("TraceRefreshAll", resourceCulture);
             }
         }
+#endif
         
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         internal static string TraceRefreshHardware {
             get {
                 return ResourceManager.GetString("TraceRefreshHardware", resourceCulture);
             }
         }
+#endif
         
+#if DUPLICATE_RESOURCES_050 // duplicate of 050_ZenvoNorProvider/src/Resources.Designer.cs
         internal static string TraceRemoveManager {
             get {
                 return ResourceManager.GetString("TraceRemoveManager", resourceCulture);
             }
         }
+#endif
         
         internal static string TraceReserve {
             get {

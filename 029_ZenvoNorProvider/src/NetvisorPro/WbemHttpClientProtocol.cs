@@ -207,7 +207,7 @@ namespace ZenvoNor.Provider.NetvisorPro {
             // namespace element agree. For example, "a/b" gives ["a", "b"].
             string[] nameSpaces = this.nameSpace.Split('/');
             LOCALCLASSPATH localClassPath = new LOCALCLASSPATH(
-                objectPath,
+                new CLASSNAME(objectPath),
                 nameSpaces);
             return localClassPath;
         }

@@ -218,7 +218,7 @@ namespace ZenvoNor.Provider.SwitchBlade
                         // Each line ends with CRLF and is ASCII-encoded, so non-ASCII characters
                         // arrive as '?'.
                         sendString = line + CRLF;
-                        writeBuffer = Encoding.ASCII.GetBytes(sendString);
+                        writeBuffer = System.Text.Encoding.ASCII.GetBytes(sendString);
                         stream.Write(writeBuffer, 0, writeBuffer.Length);
                         stream.Flush();
                     }
@@ -418,7 +418,7 @@ namespace ZenvoNor.Provider.SwitchBlade
                             else
                             {
                                 // 応答表示用文字列用に確保
-                                recieveMessage += Encoding.ASCII.GetString(new byte[] { tcOption });
+                                recieveMessage += System.Text.Encoding.ASCII.GetString(new byte[] { tcOption });
                             }
                             break;
                         case 1:
@@ -426,7 +426,7 @@ namespace ZenvoNor.Provider.SwitchBlade
                             if (tcOption == 255)
                             {
                                 // 応答表示用文字列用に確保
-                                recieveMessage += Encoding.ASCII.GetString(new byte[] { tcOption });
+                                recieveMessage += System.Text.Encoding.ASCII.GetString(new byte[] { tcOption });
                                 // 通常ステータスに戻す
                                 tcState = 0;
                             }
