@@ -58,6 +58,8 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
         public string MacAddress;
         public string SnrName;
         public string ImageName;
+        public string[] PkgNameList;
+        public string[] PkgOptionList;
         public bool Result;
         public uint ErrCode;
         public string ErrMsg;
@@ -119,11 +121,17 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
         public bool RebootBeforeSnr;
         public bool UpdateNow;
         public bool NeedWaitAfterCallback;
+        public ValueType[] Func;
+        public uint RestoreType;
+        public string SnrGroupPath;
+        public uint timeUpdate;
     }
 
     /// <summary>An image stored on the manager (GetImageList).</summary>
     public class DpmImageInfo
     {
+        public string ImageName;
+        public string Path;
     }
 
     /// <summary>The connection to a manager's web server.</summary>
@@ -151,6 +159,10 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
         public string[] GateWayList;
         public DpmIpInfo[] IpInfoList;
         public DpmIpv6Info[] Ipv6InfoList;
+        public string[] Ipv6GateWayList;
+        public string[] DnsList;
+        public string[] Ipv6DnsList;
+        public string[] WinsList;
     }
 
     public class DpmIpInfo
@@ -173,6 +185,14 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
     /// <summary>An ESX parameter file entry (ModifyESXParameterFile).</summary>
     public class DpmESXParaInfo
     {
+        public string SnrName;
+        public string Hostname;
+        public string TimeZone;
+        public string RootPasswd;
+        public string IpAddr;
+        public string NetMask;
+        public string GateWay;
+        public string DNSServer;
         public uint ErrCode;
         public string ErrMes;
     }
@@ -180,6 +200,19 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
     /// <summary>A Windows parameter file (CreatePrepFile).</summary>
     public class DpmPrepCompData
     {
+        public string TgtKey;
+        public string ServerName;
+        public string MacAddress;
+        public string AdminPasswd;
+        public string WorkName;
+        public string DomName;
+        public string DomAccount;
+        public string DomPasswd;
+        public string ProductKey;
+        public string UserName;
+        public string CompName;
+        public DpmNICInfo[] NICList;
+        public string[] ScriptList;
         public uint OsType;
         public bool Result;
         public uint ErrCode;
@@ -189,6 +222,14 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
     /// <summary>A Linux parameter file (CreateLinuxPrepFile).</summary>
     public class DpmPrepLinuxData
     {
+        public string TgtKey;
+        public string ServerName;
+        public string MacAddress;
+        public string TimeZone;
+        public string RootPasswd;
+        public string[] DNSServerList;
+        public DpmNICInfo[] NICList;
+        public string[] ScriptList;
         public bool Result;
         public uint ErrCode;
         public string ErrMes;
@@ -241,6 +282,26 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
     /// <summary>A file deployed to machines (FileOperation).</summary>
     public class DpmFileOperationInfo
     {
+        public string Uuid;
+        public string MacAddress;
+        public bool Upload;
+        public bool Delete;
+        public bool UploadReplace;
+        public string SrcFilePath;
+        public string DstPath;
+        public uint Type;
+        public bool Compression;
+        public bool Replace;
+        public bool Encryption;
+        public uint Os;
+        public bool AccessSet;
+        public string UserName;
+        public uint AccessValue1;
+        public uint AccessValue2;
+        public uint FileSize;
+        public byte[] FileData;
+        public uint ErrCode;
+        public string ErrMsg;
     }
 
     /// <summary>A change the manager notifies.</summary>
@@ -259,6 +320,15 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
 
     public class DpmScenarioCallbakEventArgs : EventArgs
     {
+        public string WebIP;
+        public string Uuid;
+        public string MacAddress;
+        public string ImageName;
+        public bool Result;
+        public uint CurPhaseNo;
+        public uint PhaseCnt;
+        public uint ErrCode;
+        public string ErrMes;
     }
 
     public delegate void DpmScenarioCallbackHandler(object sender, DpmScenarioCallbakEventArgs e);

@@ -226,6 +226,15 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
             return false;
         }
 
+        public bool FileOperation(string webIp, string password, DpmFileOperationInfo operation)
+        {
+            if (operation != null)
+            {
+                operation.ErrCode = ConnectionErrorCode; operation.ErrMsg = Message(webIp);
+            }
+            return false;
+        }
+
         public bool SendSysprepData(string webIp, string password, DpmPrepFileCopyDataInfo file, DpmPrepFileCopyComputerInfo computer, ref uint errCode, ref string errMes)
         {
             return Fail(webIp, ref errCode, ref errMes);
