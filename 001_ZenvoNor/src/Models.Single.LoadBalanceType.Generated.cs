@@ -23,5 +23,9 @@ public enum LoadBalanceType
     Weight,
 
     [EnumMember()]
-    ResponseTime
+    ResponseTime,
+    [EnumMember()]
+    WeightLeastConnection = 5,
+    None = Unknown,
+    WRR = Weight
 }

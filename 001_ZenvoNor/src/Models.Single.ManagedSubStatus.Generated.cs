@@ -29,6 +29,7 @@ public enum ManagedSubStatus
 
     [EnumMember()]
     DeletePending = 8,
+    DELETE_PENDING = DeletePending,
 
     [EnumMember()]
     Reserved4 = 16,

@@ -511,6 +511,21 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         ClientType = 8,
+        
+        // Other versions' names of the members above (load balancer providers).
+        None = Unknown,
+        Single = NoSetting,
+        NONE = NoSetting,
+        ClientIp = SingleIp,
+        SourceIP = SingleIp,
+        SCH_IP = SingleIp,
+        ClientNetwork = RangeIp,
+        SCH_NETMASK = RangeIp,
+        TerminalType = ClientType,
+        ClientContent = ClientType,
+        
+        [EnumMemberAttribute()]
+        SCH_SH = 9,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

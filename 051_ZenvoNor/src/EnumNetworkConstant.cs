@@ -90,7 +90,12 @@ namespace ZenvoNor
         /// <summary>全ポート</summary>
         All = 0x03,
         /// <summary>範囲ポート</summary>
-        Range = 0x04
+        Range = 0x04,
+        // Other versions' names of the members above.
+        SinglePort = Single,
+        MultiList = Multi,
+        AllPort = All,
+        RANGE = Range
     }
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>

@@ -559,7 +559,10 @@ namespace ZenvoNor
         /// VPCC Mobile Client
         /// </summary>
 
-        IMode = 2
+        IMode = 2,
+        // Other versions' names of the members above.
+        Pc = PC,
+        IModel = IMode
     }
 }
 namespace ZenvoNor
@@ -3573,7 +3576,10 @@ namespace ZenvoNor
         /// Network address translation.
         /// </summary>
 
-        Nat = 2
+        Nat = 2,
+        // Other versions' names of the members above.
+        Route = Mat,
+        Masq = Nat
     }
 }
 namespace ZenvoNor
@@ -3634,6 +3640,14 @@ namespace ZenvoNor
 
         Iptables = 0x20,
         NATTraversal = 64,
+        // Other versions' names of the members above.
+        LVS = LinuxVirtualServer,
+        InterSec = InterSecVmlb,
+        SUB_LOADBALANCER_IVM = InterSecVmlb,
+        /// <summary>
+        /// No type set yet (a controller before its device type is known).
+        /// </summary>
+        Invalid = 0x80,
     }
 }
 namespace ZenvoNor
