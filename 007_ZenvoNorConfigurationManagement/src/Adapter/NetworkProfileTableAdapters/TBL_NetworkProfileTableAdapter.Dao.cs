@@ -21,5 +21,17 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkProfileTableAdapters {
             AddParameter(command, "@IndexId", SqlDbType.Int, indexId);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.NetworkProfile> Enumerate(ZenvoNor.Model.ResourceAllocationBase model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NetworkProfile WHERE (ResourceAllocationBaseId = @ResourceAllocationBaseId)");
+            AddParameter(command, "@ResourceAllocationBaseId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.NetworkProfile> Enumerate(ZenvoNor.Model.RouterDefinition model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NetworkProfile WHERE (ParentId = @ParentId)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

@@ -45,5 +45,17 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PlacementRestrictionTableAdap
             AddParameter(command, "@Id", SqlDbType.UniqueIdentifier, rg.Identifier);
             return Execute(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.PlacementRestriction> Enumerate(ZenvoNor.Model.ServerGroup model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_PlacementRestriction WHERE (GroupId = @GroupId)");
+            AddParameter(command, "@GroupId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.PlacementRestriction> Enumerate(ZenvoNor.Model.ServerDefinition model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_PlacementRestriction WHERE (SourceId = @Id) OR (TargetId = @Id)");
+            AddParameter(command, "@Id", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

@@ -13,5 +13,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeTableAdapters {
             AddParameter(command, "@RoleId", SqlDbType.UniqueIdentifier, roleId);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.Privilege> EnumerateByUser(Guid userAccountId, ZenvoNor.RoleType roleType) {
+            SqlCommand command = CreateCommand("SELECT DISTINCT pv.* FROM TBL_Privilege AS pv INNER JOIN TBL_PrivilegeRelation AS prel ON pv.Identifier = prel.PrivilegeId INNER JOIN TBL_Role AS rl ON rl.Identifier = prel.RoleId INNER JOIN TBL_RoleRelation AS rr ON rr.RoleId = rl.Identifier WHERE (rr.UserAccountId = @UserAccountId) AND ((rl.RoleType & @RoleType) <> 0)");
+            AddParameter(command, "@UserAccountId", SqlDbType.UniqueIdentifier, userAccountId);
+            AddParameter(command, "@RoleType", SqlDbType.Int, (int)roleType);
+            return Select(command);
+        }
     }
 }

@@ -19,5 +19,16 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.SensorTableAdapters {
             AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, machineId);
             return Select(command);
         }
+
+        internal ZenvoNor.Model.Sensor Read(Guid machineId, byte sensorType, byte sensorNumber) {
+            SqlCommand command = CreateCommand("SELECT sn.* FROM TBL_Sensor AS sn INNER JOIN TBL_SensorGroup AS sg ON sn.SensorGroupId = sg.Identifier WHERE (sg.MachineId = @MachineId) AND (sn.SensorTypeValue = @SensorType) AND (sn.SensorNumber = @SensorNumber)");
+            AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, machineId);
+            AddParameter(command, "@SensorType", SqlDbType.Int, (int)sensorType);
+            AddParameter(command, "@SensorNumber", SqlDbType.Int, (int)sensorNumber);
+            foreach (ZenvoNor.Model.Sensor row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
     }
 }

@@ -27,5 +27,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StorageProfileTableAdapters {
             AddParameter(command, "@Name", SqlDbType.NVarChar, name);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.StorageProfile> Enumerate(ZenvoNor.Model.ResourceAllocationBase model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_StorageProfile WHERE (ResourceAllocationBaseId = @ResourceAllocationBaseId)");
+            AddParameter(command, "@ResourceAllocationBaseId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

@@ -32,5 +32,17 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.TagTableAdapters {
             AddParameter(command, "@OldKeyword", SqlDbType.NVarChar, oldKeyword);
             return Execute(command);
         }
+
+        internal int Delete(string keyword) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_Tag] WHERE ([Keyword] = @Keyword)");
+            AddParameter(command, "@Keyword", SqlDbType.NVarChar, keyword);
+            return Execute(command);
+        }
+
+        internal int Delete(Guid parentId) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_Tag] WHERE ([ParentId] = @ParentId)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, parentId);
+            return Execute(command);
+        }
     }
 }

@@ -19,5 +19,17 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.TrafficShapingPolicyTableAdap
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.TrafficShapingPolicy> Enumerate(ZenvoNor.Model.Parts model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_TrafficShapingPolicy WHERE (TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.TrafficShapingPolicy> Enumerate(ZenvoNor.Model.NetworkProfile model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_TrafficShapingPolicy WHERE (TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

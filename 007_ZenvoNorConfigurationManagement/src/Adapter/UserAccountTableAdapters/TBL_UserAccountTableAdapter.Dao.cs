@@ -70,5 +70,21 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.UserAccountTableAdapters {
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, identifier);
             return Execute(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.UserAccount> EnumerateInTenant(string tenantId) {
+            SqlCommand command = CreateCommand("SELECT DISTINCT ua.* FROM TBL_UserAccount AS ua INNER JOIN TBL_RoleRelation AS rel ON ua.Identifier = rel.UserAccountId INNER JOIN TBL_ServerGroup AS sg ON sg.Identifier = rel.TargetResourceId WHERE (sg.TenantId = @TenantId)");
+            AddParameter(command, "@TenantId", SqlDbType.NVarChar, tenantId);
+            return Select(command);
+        }
+
+        internal ZenvoNor.Model.UserAccount Read(string name, ZenvoNor.UserType type) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_UserAccount WHERE (Name = @Name) AND (Type = @Type)");
+            AddParameter(command, "@Name", SqlDbType.NVarChar, name);
+            AddParameter(command, "@Type", SqlDbType.Int, (int)type);
+            foreach (ZenvoNor.Model.UserAccount row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
     }
 }

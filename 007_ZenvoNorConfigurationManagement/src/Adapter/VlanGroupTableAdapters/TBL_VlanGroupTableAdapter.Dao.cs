@@ -13,5 +13,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VlanGroupTableAdapters {
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.VlanGroup> Enumerate(ZenvoNor.Model.ServerGroup model) {
+            SqlCommand command = CreateCommand("SELECT vg.* FROM TBL_VlanGroup AS vg INNER JOIN TBL_GroupRelation AS rel ON vg.Identifier = rel.GroupId WHERE (rel.TargetId = @TargetId)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }

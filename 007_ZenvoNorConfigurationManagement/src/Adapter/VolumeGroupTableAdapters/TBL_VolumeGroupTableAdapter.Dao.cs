@@ -13,5 +13,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VolumeGroupTableAdapters {
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal IEnumerable<ZenvoNor.Model.VolumeGroup> Enumerate(ZenvoNor.Model.VolumeGroup model) {
+            SqlCommand command = CreateCommand("SELECT vg.* FROM TBL_VolumeGroup AS vg INNER JOIN TBL_VolumeGroupRelation AS rel ON vg.Identifier = rel.TargetId WHERE (rel.VolumeGroupId = @VolumeGroupId)");
+            AddParameter(command, "@VolumeGroupId", SqlDbType.UniqueIdentifier, model.Identifier);
+            return Select(command);
+        }
     }
 }
