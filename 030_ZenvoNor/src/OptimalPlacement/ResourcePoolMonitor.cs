@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Threading;
 
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Migrated.Model;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
+using Machine = ZenvoNor.Model.Machine;
+using ResourcePool = ZenvoNor.Model.ResourcePool;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.OptimalPlacement
 {

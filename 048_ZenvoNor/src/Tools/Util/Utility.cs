@@ -7,6 +7,7 @@ namespace ZenvoNor.Tools.Util
     using System.Net;
     using System.Net.Sockets;
     using ZenvoNor.DataAccess;
+    using ZenvoNor.Model;
 
     /// <summary>
     /// Helpers of the command-line shell.
@@ -67,6 +68,116 @@ namespace ZenvoNor.Tools.Util
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Searches a host of a group by its name (letter case ignored); the group is given by its
+        /// path in the group view, its levels divided by '\\'.
+        /// </summary>
+        /// <param name="groupPath">Group path.</param>
+        /// <param name="hostName">Host name.</param>
+        /// <returns>The host's definition.</returns>
+        /// <exception cref="ArgumentException">The group or the host was not found.</exception>
+        internal static ServerDefinition SearchHost(string groupPath, string hostName)
+        {
+            TreeNodeItem group = null;
+            TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateTreeNodeItemTop(ViewType.GroupView);
+            foreach (string name in groupPath.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (group != null)
+                {
+                    nodes = Context.Instance.Proxy.EnumerateChildTreeNodeItem(ViewType.GroupView, group.Guid);
+                }
+
+                group = null;
+                foreach (TreeNodeItem node in nodes ?? new TreeNodeItem[0])
+                {
+                    if (node != null && string.Equals(node.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        group = node;
+                        break;
+                    }
+                }
+
+                if (group == null)
+                {
+                    throw new ArgumentException(EditErrorMessage(Resource.NotFound, "GroupPath", groupPath));
+                }
+            }
+
+            if (group != null)
+            {
+                foreach (ServerDefinition server in Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(group.Guid))
+                {
+                    if (server.HostName.Equals(hostName, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        return server;
+                    }
+                }
+            }
+
+            throw new ArgumentException(EditErrorMessage(Resource.NotFound, "Host", hostName));
+        }
+
+        /// <summary>
+        /// Checks that a string is a UUID.
+        /// </summary>
+        /// <param name="value">Text.</param>
+        /// <returns>true: a UUID.</returns>
+        internal static bool IsUUID(string value)
+        {
+            Guid uuid;
+            return Guid.TryParse(value, out uuid);
+        }
+
+        /// <summary>
+        /// Searches a machine by its UUID, or by its name among the machines of a view's tree
+        /// (letter case ignored).
+        /// </summary>
+        /// <param name="key">UUID or name.</param>
+        /// <param name="viewType">View whose tree holds the machine.</param>
+        /// <param name="isUuid">true: key is the machine's UUID.</param>
+        /// <returns>The machine's identifier.</returns>
+        /// <exception cref="ArgumentException">No machine, or more than one, matches.</exception>
+        internal static Guid SearchMachine(string key, ViewType viewType, bool isUuid)
+        {
+            Guid found = Guid.Empty;
+            int count = 0;
+            if (isUuid)
+            {
+                Guid uuid = new Guid(key);
+                foreach (Machine machine in Context.Instance.Proxy.EnumerateMachine())
+                {
+                    if (machine.Uuid == uuid)
+                    {
+                        found = machine.Identifier;
+                        count++;
+                    }
+                }
+            }
+            else
+            {
+                foreach (TreeNodeItem node in Context.Instance.Proxy.EnumerateTreeNodeItemAll(viewType) ?? new TreeNodeItem[0])
+                {
+                    if (node != null && node.MachineType != MachineType.Unknown && string.Equals(node.Name, key, StringComparison.CurrentCultureIgnoreCase) && node.Guid != found)
+                    {
+                        found = node.Guid;
+                        count++;
+                    }
+                }
+            }
+
+            if (count == 0)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.NotFound, "Machine", key));
+            }
+
+            if (count > 1)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.DuplicateHit3, key));
+            }
+
+            return found;
         }
     }
 }
