@@ -76,5 +76,47 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PhysicalGroupTableAdapters {
                 this.CommandCollection[0],
                 this.ExtendedParameterDao);
         }
+        /// <summary>
+        /// Runs a scalar command of the collection with its parameters in order; no row or a NULL
+        /// value gives null.
+        /// </summary>
+        private object Scalar(int index, params object[] values) {
+            SqlCommand command = this.CommandCollection[index];
+            for (int i = 0; i < values.Length; i++) {
+                command.Parameters[i].Value = values[i] ?? DBNull.Value;
+            }
+            object value = command.ExecuteScalar();
+            return (value == null || value is DBNull) ? null : value;
+        }
+
+        public virtual object ScalarSameNameCountInParent(Guid identifier, string name, Guid selfId) {
+            return Scalar(QueryIndex_ScalarSameNameCountInParent, identifier, name, selfId);
+        }
+
+        public virtual object ScalarGroupTypeForSmartGroup(Guid identifier) {
+            return Scalar(QueryIndex_ScalarGroupTypeForSmartGroup, identifier);
+        }
+
+        public virtual object ScalarParentGroupId(Guid identifier) {
+            return Scalar(QueryIndex_ScalarParentGroupId, identifier);
+        }
+
+        public virtual object ScalarGroupIdByPath(string groupPath) {
+            return Scalar(QueryIndex_ScalarGroupIdByPath, groupPath);
+        }
+
+        internal IEnumerable<PhysicalGroup> EnumerateByType(PhysicalGroupType type) {
+            return Utility.EnumerateModel<PhysicalGroup>(
+                (reader, epDao) => ModelReader.PhysicalGroup(reader, epDao),
+                Utility.GetCommand(this.CommandCollection[QueryIndex_GetDataByType], (int)type),
+                this.ExtendedParameterDao);
+        }
+
+        internal IEnumerable<PhysicalGroup> Enumerate(Manager model) {
+            return Utility.EnumerateModel<PhysicalGroup>(
+                (reader, epDao) => ModelReader.PhysicalGroup(reader, epDao),
+                Utility.GetCommandById(this.CommandCollection[5], model.Identifier),
+                this.ExtendedParameterDao);
+        }
     }
 }

@@ -35,5 +35,30 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StoragePoolTableAdapters {
             }
             return null;
         }
+
+        internal IEnumerable<string> EnumerateTag() {
+            SqlCommand command = CreateCommand("SELECT DISTINCT t.Keyword FROM TBL_Tag AS t INNER JOIN TBL_StoragePool AS sp ON t.ParentId = sp.Identifier ORDER BY t.Keyword");
+            List<string> names = new List<string>();
+            using (command)
+            using (SqlDataReader reader = command.ExecuteReader()) {
+                while (reader.Read()) {
+                    names.Add(reader.IsDBNull(0) ? null : reader.GetString(0));
+                }
+            }
+            return names;
+        }
+
+        internal IEnumerable<string> EnumerateTag(ZenvoNor.Model.DiskArray array) {
+            SqlCommand command = CreateCommand("SELECT DISTINCT t.Keyword FROM TBL_Tag AS t INNER JOIN TBL_StoragePool AS sp ON t.ParentId = sp.Identifier WHERE (sp.DiskArrayId = @DiskArrayId) ORDER BY t.Keyword");
+            AddParameter(command, "@DiskArrayId", SqlDbType.UniqueIdentifier, array.Identifier);
+            List<string> names = new List<string>();
+            using (command)
+            using (SqlDataReader reader = command.ExecuteReader()) {
+                while (reader.Read()) {
+                    names.Add(reader.IsDBNull(0) ? null : reader.GetString(0));
+                }
+            }
+            return names;
+        }
     }
 }
