@@ -358,6 +358,7 @@ namespace ZenvoNor
 
         // Hyper-V's synthetic adapter, the virtual NIC that is not the legacy one (031's OVF import).
         Synthetic = VirtualNic,
+        Management = 8388608,
     }
 
     /// <summary>

@@ -74,7 +74,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                                         // 物理サーバ単位
                                         foreach( ZenvoNor.Model.DiskPartition diskPartition in diskPartitionDao.Enumerate( machine ) ){
                                             // パーティション単位
-                                            if( ( ( int )diskPartition.Type & ( int )DiskPartitionType.DataStore ) > 0 ){
+                                            if( ( ( int )diskPartition.Type & ( int )DiskType.DataStore ) > 0 ){
                                                 // 接続済みパーティションリスト作成
                                                 CreateConnectedDatastoreList( diskPartition, mergeSettingSourceList );
                                             }
@@ -110,7 +110,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                                 // 物理サーバ単位
                                 foreach( ZenvoNor.Model.DiskPartition diskPartition in diskPartitionDao.Enumerate( machine ) ){
                                     // パーティション単位
-                                    if( ( ( int )diskPartition.Type & ( int )DiskPartitionType.DataStore ) > 0 ){
+                                    if( ( ( int )diskPartition.Type & ( int )DiskType.DataStore ) > 0 ){
                                         // 接続済みパーティションリスト作成
                                         CreateConnectedDatastoreList( diskPartition, mergeSettingSourceList );
                                     }
@@ -187,7 +187,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                                     // 物理サーバ単位
                                     foreach( ZenvoNor.Model.DiskPartition diskPartition in diskPartitionDao.Enumerate( machine ) ){
                                         // パーティション単位
-                                        if( ( ( int )diskPartition.Type & ( int )DiskPartitionType.DataStore ) > 0 ){
+                                        if( ( ( int )diskPartition.Type & ( int )DiskType.DataStore ) > 0 ){
                                             // 接続済みパーティションリスト作成
                                             CreateConnectedDatastoreList( diskPartition, mergeSettingSourceList );
                                         }
@@ -246,11 +246,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             connectedDatastore.Name = diskPartition.Name;
             // System partitions get priority 10 and are never candidates. Other partitions get
             // priority 1 and are candidates.
-            if( ( ( int )diskPartition.Type & ( int )DiskPartitionType.System ) > 0 ){
+            if( ( ( int )diskPartition.Type & ( int )DiskType.System ) > 0 ){
                 // システムパーティションなら
                 connectedDatastore.Priority = 10;
                 connectedDatastore.CandidateFlag = false;
-            } else if( ( ( int )diskPartition.Type & ( int )DiskPartitionType.System ) == 0 ){
+            } else if( ( ( int )diskPartition.Type & ( int )DiskType.System ) == 0 ){
                 connectedDatastore.Priority = 1;
                 connectedDatastore.CandidateFlag = true;
             }

@@ -714,7 +714,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                                             {
                                                 foreach (ZenvoNor.Model.VlanDefinition vlanConfig in vlanDao.Enumerate(network))
                                                 {
-                                                    if ((vlanConfig.PortGroupType & PortGroupType.Management) > 0)
+                                                    if ((vlanConfig.PortGroupType & NetworkType.Management) > 0)
                                                     {
                                                         // Mgmt ポートグループを選択
                                                         connectedDevice = vlanConfig.Name;
@@ -930,7 +930,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                                             {
                                                 foreach (ZenvoNor.Model.VlanDefinition vlanConfig in vlanDao.Enumerate(network))
                                                 {
-                                                    if ((vlanConfig.PortGroupType & PortGroupType.Management) > 0)
+                                                    if ((vlanConfig.PortGroupType & NetworkType.Management) > 0)
                                                     {
                                                         // Mgmt ポートグループを選択
                                                         connectedDevice = vlanConfig.Name;
@@ -1142,7 +1142,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                                             {
                                                 foreach (ZenvoNor.Model.VlanDefinition vlanConfig in vlanDao.Enumerate(network))
                                                 {
-                                                    if ((vlanConfig.PortGroupType & PortGroupType.Management) > 0)
+                                                    if ((vlanConfig.PortGroupType & NetworkType.Management) > 0)
                                                     {
                                                         // Mgmt ポートグループを選択
                                                         connectedDevice = vlanConfig.Name;

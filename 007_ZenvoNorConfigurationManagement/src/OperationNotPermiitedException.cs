@@ -1,0 +1,22 @@
+using System;
+
+namespace ZenvoNor
+{
+    /// <summary>
+    /// 許可されない操作 (既存ユーザの削除など) を求められたときに投げる例外。メッセージはリソースの書式に引数を埋めたもの。
+    /// </summary>
+    [Serializable]
+    public class OperationNotPermiitedException : DataAccessException
+    {
+        /// <summary>
+        /// <paramref name="format"/> に <paramref name="args"/> を埋めたメッセージで例外を作る。
+        /// </summary>
+        /// <param name="methodName">例外を投げたメソッド名</param>
+        /// <param name="format">メッセージの書式</param>
+        /// <param name="args">書式に埋める値</param>
+        public OperationNotPermiitedException(string methodName, string format, params object[] args)
+            : base(methodName, format, args)
+        {
+        }
+    }
+}
