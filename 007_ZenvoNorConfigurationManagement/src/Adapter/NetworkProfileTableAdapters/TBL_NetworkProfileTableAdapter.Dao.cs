@@ -33,5 +33,30 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkProfileTableAdapters {
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal ZenvoNor.Model.NetworkProfile ReadProfile(Guid identifier) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NetworkProfile WHERE (Identifier = @Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, identifier);
+            foreach (ZenvoNor.Model.NetworkProfile row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
+
+        internal IEnumerable<ZenvoNor.Model.NetworkProfile> EnumerateProfile() {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NetworkProfile WHERE (1 = 1)");
+            return Select(command);
+        }
+
+        internal ZenvoNor.Model.NetworkProfile ReadProfile(Guid parentId, ZenvoNor.ResourceType type, string addr) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_NetworkProfile WHERE (ParentId = @ParentId) AND (Type = @Type) AND (IpAddress = @Address)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, parentId);
+            AddParameter(command, "@Type", SqlDbType.Int, (int)type);
+            AddParameter(command, "@Address", SqlDbType.NVarChar, addr);
+            foreach (ZenvoNor.Model.NetworkProfile row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
     }
 }

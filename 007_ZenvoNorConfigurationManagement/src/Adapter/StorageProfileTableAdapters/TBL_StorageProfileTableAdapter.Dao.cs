@@ -33,5 +33,30 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StorageProfileTableAdapters {
             AddParameter(command, "@ResourceAllocationBaseId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
+
+        internal ZenvoNor.Model.StorageProfile ReadProfile(Guid identifier) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_StorageProfile WHERE (Identifier = @Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, identifier);
+            foreach (ZenvoNor.Model.StorageProfile row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
+
+        internal IEnumerable<ZenvoNor.Model.StorageProfile> EnumerateProfile() {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_StorageProfile WHERE (1 = 1)");
+            return Select(command);
+        }
+
+        internal ZenvoNor.Model.StorageProfile ReadProfile(Guid parentId, ZenvoNor.ResourceType type, string addr) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_StorageProfile WHERE (ParentId = @ParentId) AND (Type = @Type) AND (ExtendedAddress = @Address)");
+            AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, parentId);
+            AddParameter(command, "@Type", SqlDbType.Int, (int)type);
+            AddParameter(command, "@Address", SqlDbType.NVarChar, addr);
+            foreach (ZenvoNor.Model.StorageProfile row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
     }
 }
