@@ -596,7 +596,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 // データベースアクセスエラーが発生した場合は、DataAccessExceptionをスローします。
                 throw new DataAccessException(
                     Utility.GetMethodName(),
-                    ZenvoNor.ConfigurationManagement.Dao.Resource.IDM_SQLEXCEPTION_THROW,
+                    ZenvoNor.ConfigurationManagement.Resource.IDM_SQLEXCEPTION_THROW,
                     exception,
                     exception.Number, exception.Message
                 );

@@ -103,7 +103,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 StringBuilder targetGuidBuilder = new StringBuilder();
                 // Builds a quoted, comma-separated list of identifiers for an IN clause. For
                 // example, two machines give 'id1','id2'.
-                foreach (Machine machine in machines)
+                foreach (ZenvoNor.Model.Machine machine in machines)
                 {
                     if (targetGuidBuilder.Length == 0)
                     {

@@ -188,7 +188,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="model">サーバグループモデル</param>
         /// <returns>複合モデルオブジェクト列挙</returns>
-        public IEnumerable<ZenvoNor.Model.NetworkSetting> Enumerate(ServerGroup model)
+        public IEnumerable<ZenvoNor.Model.NetworkSetting> Enumerate(ZenvoNor.Model.ServerGroup model)
         {
             Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
 

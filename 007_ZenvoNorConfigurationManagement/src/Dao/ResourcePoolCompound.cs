@@ -704,7 +704,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 							break;
 						case ResourceType.DiskForInternal:
                             if (profile.StorageProfiles.Count == 0) continue;
-                            foreach (StorageProfile sp in profile.StorageProfiles)
+                            foreach (ZenvoNor.Model.StorageProfile sp in profile.StorageProfiles)
                             {   //RawDisk以外
                                 // Disks with any RawDiskMask bit set are left out, so only the
                                 // sizes of standard disks add up.
@@ -817,7 +817,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                             LogWriter.Information(Utility.GetMethodName(), "profile.StorageProfiles.Count = 0");
                             continue;
                         }
-                        foreach (StorageProfile sp in profile.StorageProfiles)
+                        foreach (ZenvoNor.Model.StorageProfile sp in profile.StorageProfiles)
                         {   //RawDisk以外
                             if ((sp.DiskType & DiskType.RawDiskMask) <= 0)
                             {

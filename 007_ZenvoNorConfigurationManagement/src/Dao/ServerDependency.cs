@@ -42,7 +42,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// サーバ(依存先)を削除します。
         /// </summary>
         /// <param name="dset">依存元／依存先設定</param>
-        public void Delete(DependencySetting dset)
+        public void Delete(ZenvoNor.Model.DependencySetting dset)
         {
             Utility.ThrowNullException(Utility.GetMethodName(), dset, "dset");
             ModifyModel(delegate()
@@ -88,7 +88,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         /// <param name="dset">依存元／依存先設定</param>
         /// <returns>サーバ依存情報</returns>
-        public IEnumerable<ZenvoNor.Model.ServerDependency> Enumerate(DependencySetting dset)
+        public IEnumerable<ZenvoNor.Model.ServerDependency> Enumerate(ZenvoNor.Model.DependencySetting dset)
         {
             return EnumerateModel<ZenvoNor.Model.ServerDependency>(delegate()
             {

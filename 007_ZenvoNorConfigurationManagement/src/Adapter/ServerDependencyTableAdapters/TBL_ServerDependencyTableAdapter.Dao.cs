@@ -19,5 +19,23 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDependencyTableAdapters
             AddParameter(command, "@SourceId", SqlDbType.UniqueIdentifier, sdef.Identifier);
             return Select(command);
         }
+
+        internal int Delete(ZenvoNor.Model.ServerDefinition sdef) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_ServerDependency] WHERE ([SourceId] = @Id) OR ([DestinationId] = @Id)");
+            AddParameter(command, "@Id", SqlDbType.UniqueIdentifier, sdef.Identifier);
+            return Execute(command);
+        }
+
+        internal int DeleteByDependencySetting(ZenvoNor.Model.DependencySetting dset) {
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_ServerDependency] WHERE ([DependencySettingId] = @DependencySettingId)");
+            AddParameter(command, "@DependencySettingId", SqlDbType.UniqueIdentifier, dset.Identifier);
+            return Execute(command);
+        }
+
+        internal IEnumerable<ZenvoNor.Model.ServerDependency> EnumerateByDependencySetting(ZenvoNor.Model.DependencySetting dset) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_ServerDependency WHERE (DependencySettingId = @DependencySettingId)");
+            AddParameter(command, "@DependencySettingId", SqlDbType.UniqueIdentifier, dset.Identifier);
+            return Select(command);
+        }
     }
 }
