@@ -1673,7 +1673,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         // DAO. When isQueryAssignedIp is false, those counters keep whatever the
                         // DAO set.
                         detail.IpAddressPool.Assignment.Assigned = detail.Assigned.Count;
-                        detail.IpAddressPool.Assignment.Total = pool.GetFreeCount();
+                        detail.IpAddressPool.Assignment.Total = (long)pool.GetFreeCount();
                     }
 
                     returnList.Add(detail);
