@@ -186,6 +186,9 @@ namespace ZenvoNor
         IntelligentEthernetSwitch = 10,
         InfinibandSwitch = 11,
         StorageControlEthernetSwitch = 12,
+        // The PFC provider's names of the virtual bridge and router.
+        VirtualBridge = Bridge,
+        VirtualRouter = VRouter,
     }
 
     /// <summary>
@@ -1716,5 +1719,7 @@ namespace ZenvoNor
         VirtualQuota = 268435456,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Professional = 536870912,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Kaiten = 1073741824,
     }
 }
