@@ -1713,5 +1713,8 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         // Placement event manager (030); no key grants it.
         VirtualQuota = 268435456,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // Resource event listener (042); no key grants it.
+        BasicSystem = 536870912,
     }
 }
