@@ -720,6 +720,11 @@ namespace ZenvoNor
         Unknown = 0,
         SNMPTrap,	// SNMP Trapイベント
         PET,		// プラットフォームイベントトラップイベント
+        // Other spellings (046, 035). MachineEventManager marks every trap that is no PET as
+        // SnmpTrap, and SNMPTrapManager takes those as the enterprise specific traps.
+        SnmpTrap = SNMPTrap,
+        EnterpriseSpecificTrap = SNMPTrap,
+        Pet = PET,
     }
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/CS_ENUMTYPES.cs
     /// <summary>

@@ -3203,7 +3203,14 @@ namespace ZenvoNor
         /// その他
         /// </summary>
 
-        Others = 1 << 30
+        Others = 1 << 30,
+
+        // The trap receiver's (046) names: its SNMP traps are the vendor specific ones (bit 8),
+        // and received PETs get a bit of their own.
+        SnmpTrap = VendorSpecificSNMPTrap,
+        TrapEvent = VendorSpecificSNMPTrap,
+        Reserved_Size8 = VendorSpecificSNMPTrap,
+        Pet = 1 << 11
     }
 }
 namespace ZenvoNor
