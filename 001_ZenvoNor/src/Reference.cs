@@ -1715,6 +1715,6 @@ namespace ZenvoNor
         VirtualQuota = 268435456,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         // Resource event listener (042); no key grants it.
-        BasicSystem = 536870912,
+        BasicSystem = 1073741824,
     }
 }

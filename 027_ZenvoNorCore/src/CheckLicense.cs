@@ -78,7 +78,7 @@ namespace ZenvoNor.Core
 							// システム履歴
 							ScheduleEvent ev = new ScheduleEvent("Check License Limit", "Scheduler");
 							ev.CreateEventHistory();
-							ZenvoNor.DataAccess.ManagementLog.InformationLog(ev.EventNumber, EventHistoryLevel.Information, outputMsg);
+							ZenvoNor.DataAccess.ManagementLog.InformationLog(ev.EventNumber, EventHistoryLevel.Normal, outputMsg);
 
 							// 発行済みのメッセージ出力
 							JobListener.Logger(DLevel.INFO, outputMsg);

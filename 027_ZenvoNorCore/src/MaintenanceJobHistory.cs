@@ -6,6 +6,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using EventHistory = ZenvoNor.Model.EventHistory;
 
 namespace ZenvoNor.Core {
     /// <summary>

@@ -53,6 +53,24 @@ namespace ZenvoNor.DataAccess
             Put(level, eventHistory.EventNumber, eventHistory.JobNumber, eventHistory.Message);
         }
 
+        /// <summary>Logs the final message of an event history that Create kept.</summary>
+        public static void UpdateEventHistoryFin(string eventNumber, EventHistoryLevel level, string message)
+        {
+            Put(level, eventNumber, null, message);
+        }
+
+        /// <summary>Logs an information message of an event.</summary>
+        public static void InformationLog(string eventNumber, EventHistoryLevel level, string message)
+        {
+            Put(level, eventNumber, null, message);
+        }
+
+        /// <summary>Keeps the event history of a received trap (046's operation log).</summary>
+        public static void Create(EventHistory eventHistory, SNMPTrap trap, EventHistoryLevel level)
+        {
+            Create(eventHistory, (EventBase)null, level);
+        }
+
         public static void JobStartLog(EventHistoryLevel level, string jobId, int actionCount)
         {
             Put(level, null, jobId, string.Format(CultureInfo.InvariantCulture, "Job start (actions: {0})", actionCount));

@@ -4,6 +4,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using GeneralParameter = ZenvoNor.ConfigurationManagement.Dao.GeneralParameter;
 
 namespace ZenvoNor.Core
 {

@@ -181,8 +181,8 @@ namespace ZenvoNor.Core
             // The history entry is created in PROGRESS state and then finished with the given
             // message, so it is written in two steps.
             EventHistory eventHistory = convertModelToEventHistory(model, "[" + providerType.ToString() + "]", providerType);
-            ManagementLog.Create(eventHistory, model, EventHistoryLevel.PROGRESS);
-            ManagementLog.UpdateEventHistoryFin(eventHistory.EventNumber, EventHistoryLevel.INFORMATIONAL, message);
+            ManagementLog.Create(eventHistory, model, EventHistoryLevel.Normal);
+            ManagementLog.UpdateEventHistoryFin(eventHistory.EventNumber, EventHistoryLevel.Normal, message);
         }
 
         /// <summary>
@@ -195,7 +195,7 @@ namespace ZenvoNor.Core
         public static void OperationLog(SNMPTrap model, string message, EventHistoryProviderIdType providerType, EventHistoryLevel level)
         {
             EventHistory eventHistory = convertModelToEventHistory(model, "[" + providerType.ToString() + "]", providerType);
-            ManagementLog.Create(eventHistory, model, EventHistoryLevel.PROGRESS);
+            ManagementLog.Create(eventHistory, model, EventHistoryLevel.Normal);
             ManagementLog.UpdateEventHistoryFin(eventHistory.EventNumber, level, message);
         }
 
@@ -224,7 +224,7 @@ namespace ZenvoNor.Core
             // show the provider id as their target instead.
             eventHistory.TargetInformation = ((null == model.AgentAddress) ? providerId : model.AgentAddress.ToString());
             eventHistory.Resulted = (int)EventResultType.SUCCESS;
-            eventHistory.Severity = (int)EventSeverity.INFORMATION;
+            eventHistory.Severity = (int)Severity.Information;
             eventHistory.Message = message;
 
             return eventHistory;

@@ -720,7 +720,7 @@ namespace ZenvoNor.Core
         {
             try
             {
-                PetEventArgs args = new PetEventArgs(
+                ZenvoNor.OutOfBand.PetEventArgs args = new ZenvoNor.OutOfBand.PetEventArgs(
                     item.Enterprise,
                     item.AgentAddress,
                     item.GenericTrap,

@@ -282,12 +282,12 @@ namespace ZenvoNor.Core
                         int trimCount = Convert.ToInt32(trimNode.InnerText);
                         // ASCII is the fallback; an unknown or non-numeric CodePage is silently
                         // ignored and keeps ASCII.
-                        var cp = Encoding.ASCII;
+                        var cp = System.Text.Encoding.ASCII;
                         if (cpNode != null)
                         {
                             try
                             {
-                                cp = Encoding.GetEncoding(Convert.ToInt32(cpNode.InnerText));
+                                cp = System.Text.Encoding.GetEncoding(Convert.ToInt32(cpNode.InnerText));
                             }
                             catch { }
                         }

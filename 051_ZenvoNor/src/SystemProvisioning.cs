@@ -3006,7 +3006,10 @@ namespace ZenvoNor
         /// <summary>
         /// Highest current category.
         /// </summary>
-        BmcTargetUp = 39
+        BmcTargetUp = 39,
+
+        // Operation log entries of the trap receiver (046).
+        HARDWARE = 40
     }
 }
 namespace ZenvoNor
@@ -3114,7 +3117,10 @@ namespace ZenvoNor
         /// System Service event.
         /// </summary>
 
-        SystemServiceEvent = 3
+        SystemServiceEvent = 3,
+
+        // Machine events (SNMP traps, PETs) of the trap receiver (046).
+        MACHINE_NUMBER = 4
     }
 }
 namespace ZenvoNor
