@@ -1714,6 +1714,8 @@ namespace ZenvoNor
         // Placement event manager (030); no key grants it.
         VirtualQuota = 268435456,
         [System.Runtime.Serialization.EnumMemberAttribute()]
+        Professional = 536870912,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         // Resource event listener (042); no key grants it.
         BasicSystem = 1073741824,
     }
