@@ -1721,5 +1721,8 @@ namespace ZenvoNor
         Professional = 536870912,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Kaiten = 1073741824,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // Resource event listener (042); no key grants it (the last free bit).
+        BasicSystem = unchecked((int)0x80000000),
     }
 }
