@@ -1724,5 +1724,12 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         // Resource event listener (042); no key grants it (the last free bit).
         BasicSystem = unchecked((int)0x80000000),
+        // 050 storage providers: other names of Base and Storage; Clarix is new (below).
+        BasicLicense = Base,
+        StorageControlLicense = Storage,
+        StorageAreaNetwork = Storage,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // No single bit is left: Clarix is the pair of the two last bits, which no key grants.
+        Clarix = Kaiten | BasicSystem,
     }
 }
