@@ -1,0 +1,49 @@
+using Xunit;
+using ZenvoNor.Provider.VM.HyperV;
+using ZenvoNor.Provider.VM.VMware;
+
+namespace ZenvoNor.Tests.VM
+{
+    // Rules of the Hyper-V and VMware providers that run without their hosts.
+    public class VmProviderRuleTests
+    {
+        // Hyper-V cluster collection names a shared disk by the identifier read from the SCSI
+        // device identification page (0x83): EUI-64 before NAA, and never the host RAID's own NAA.
+        [Fact]
+        public void DiskIdentifierPrefersEuiAndRejectsTheHostRaidNaa()
+        {
+            byte[] naa = { 0x01, 0x03, 0x00, 0x08, 0x60, 0x0A, 0x0B, 0x80, 0x00, 0x11, 0x22, 0x33 };
+            byte[] eui = { 0x01, 0x02, 0x00, 0x08, 0x00, 0x11, 0x22, 0x33, 0x44, 0x55, 0x66, 0x77 };
+            byte[] raid = { 0x01, 0x03, 0x00, 0x08, 0x60, 0x00, 0x80, 0x5E, 0x00, 0x00, 0x00, 0x00 };
+
+            var both = new DiskIdentifier(Page(0x83, naa, eui));
+            Assert.Equal("eui", both.Type());
+            Assert.Equal("0011223344556677", both.Identifier);
+
+            var onlyNaa = new DiskIdentifier(Page(0x83, naa));
+            Assert.Equal("naa", onlyNaa.Type());
+            Assert.Equal("600a0b8000112233", onlyNaa.Identifier);
+
+            Assert.Null(new DiskIdentifier(Page(0x83, raid)).Identifier);
+            Assert.Null(new DiskIdentifier(Page(0x80, naa)).Identifier);
+        }
+
+        private static byte[] Page(byte code, params byte[][] descriptors)
+        {
+            var page = new System.Collections.Generic.List<byte> { 0x00, code, 0x00, 0x00 };
+            foreach (var d in descriptors) page.AddRange(d);
+            return page.ToArray();
+        }
+
+        // VMware splits a datastore path "[ds] folder/file.vmx" to find a VM's datastore and
+        // folder (failover re-registration, summaries); a path without a folder is not one.
+        [Fact]
+        public void DatastorePathSplitsIntoDatastoreFolderAndFile()
+        {
+            Assert.Equal(new[] { "ds 01", "vm01", "vm01.vmx" }, SdkUtils.GetVmxPath("[ds 01] vm01/vm01.vmx"));
+            Assert.Equal(new[] { "ds1", "a/b", "disk.vmdk" }, SdkUtils.GetVmdkPath("[ds1] a/b/disk.vmdk"));
+            Assert.Null(SdkUtils.GetVmxPath("[ds1] vm01.vmx"));
+            Assert.Null(SdkUtils.GetVmtxPath("[ds1] vm01/vm01.vmx"));
+        }
+    }
+}
