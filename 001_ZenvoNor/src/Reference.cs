@@ -361,6 +361,7 @@ namespace ZenvoNor
 
         // Hyper-V's synthetic adapter, the virtual NIC that is not the legacy one (031's OVF import).
         Synthetic = VirtualNic,
+        Management = 8388608,
     }
 
     /// <summary>
@@ -1720,5 +1721,15 @@ namespace ZenvoNor
         Professional = 536870912,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Kaiten = 1073741824,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // Resource event listener (042); no key grants it (the last free bit).
+        BasicSystem = unchecked((int)0x80000000),
+        // 050 storage providers: other names of Base and Storage; Clarix is new (below).
+        BasicLicense = Base,
+        StorageControlLicense = Storage,
+        StorageAreaNetwork = Storage,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // No single bit is left: Clarix is the pair of the two last bits, which no key grants.
+        Clarix = Kaiten | BasicSystem,
     }
 }

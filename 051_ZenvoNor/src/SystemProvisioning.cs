@@ -3009,7 +3009,10 @@ namespace ZenvoNor
         /// <summary>
         /// Highest current category.
         /// </summary>
-        BmcTargetUp = 39
+        BmcTargetUp = 39,
+
+        // Operation log entries of the trap receiver (046).
+        HARDWARE = 40
     }
 }
 namespace ZenvoNor
@@ -3117,7 +3120,10 @@ namespace ZenvoNor
         /// System Service event.
         /// </summary>
 
-        SystemServiceEvent = 3
+        SystemServiceEvent = 3,
+
+        // Machine events (SNMP traps, PETs) of the trap receiver (046).
+        MACHINE_NUMBER = 4
     }
 }
 namespace ZenvoNor
@@ -3206,7 +3212,14 @@ namespace ZenvoNor
         /// その他
         /// </summary>
 
-        Others = 1 << 30
+        Others = 1 << 30,
+
+        // The trap receiver's (046) names: its SNMP traps are the vendor specific ones (bit 8),
+        // and received PETs get a bit of their own.
+        SnmpTrap = VendorSpecificSNMPTrap,
+        TrapEvent = VendorSpecificSNMPTrap,
+        Reserved_Size8 = VendorSpecificSNMPTrap,
+        Pet = 1 << 11
     }
 }
 namespace ZenvoNor
