@@ -3087,7 +3087,11 @@ namespace ZenvoNor
         /// Specifies trace type message.
         /// </summary>
 
-        Trace = 2
+        Trace = 2,
+        /// <summary>
+        /// A message for the caller of the API (another version's level).
+        /// </summary>
+        API = 3
     }
 }
 namespace ZenvoNor
