@@ -6,7 +6,7 @@ using System.Management;
 using ZenvoNor.Provider;
 
 using ArrayList = System.Collections.ArrayList;
-using Resources = ZenvoNor.Provider.Properties.Resources;
+using Resources = ZenvoNor.Provider.VM.HyperV.Resources;
 using Converter = ZenvoNor.Provider.VM.HyperV.Converter;
 
 using ZenvoNor.Model;

@@ -141,7 +141,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             // This is reached only when the query matched no file, so a missing source always ends
             // in OperationException.
             Error.Log("File not found: {0}", FromFile);
-            throw new OperationException(string.Format(Properties.Resources.MSG_NOT_FOUND_FILE, FromFile));
+            throw new OperationException(string.Format(Resources.MSG_NOT_FOUND_FILE, FromFile));
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             if (!File.Exists(resourceFileName))
             {
                 Error.Log("File not found: {0}", resourceFileName);
-                throw new OperationException(string.Format(Properties.Resources.MSG_COPY_RESOURCE_FILE_NOT_EXIST, resourceFileName));
+                throw new OperationException(string.Format(Resources.MSG_COPY_RESOURCE_FILE_NOT_EXIST, resourceFileName));
             }
 
             // When overwrite is false, an existing destination is rejected here with a resource
@@ -165,7 +165,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             if (!overwrite && File.Exists(destFileName))
             {
                 Error.Log("Destination file exists: {0}", destFileName);
-                throw new OperationException(string.Format(Properties.Resources.MSG_COPY_DESTINATION_FILE_ALREADY_EXISTS, destFileName));
+                throw new OperationException(string.Format(Resources.MSG_COPY_DESTINATION_FILE_ALREADY_EXISTS, destFileName));
             }
 
             // The destination folder is created first because FileInfo.CopyTo does not create
@@ -293,7 +293,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                                 // This OperationException is caught by the catch-all below and
                                 // wrapped again, so the caller gets the rename error message with
                                 // the inner message inside it.
-                                throw new OperationException(string.Format(Properties.Resources.MSG_FILE_MODIFYNAME_ERROR, sourceFileName, destinationFileName, intResult));
+                                throw new OperationException(string.Format(Resources.MSG_FILE_MODIFYNAME_ERROR, sourceFileName, destinationFileName, intResult));
                             }
                             return;
                         }
@@ -301,7 +301,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
                 // Like the throw above, this goes through the catch below, which re-wraps the
                 // not-found text as a rename error.
-                throw new OperationException(string.Format(Properties.Resources.MSG_NOT_FOUND_FILE, sourceFileName));
+                throw new OperationException(string.Format(Resources.MSG_NOT_FOUND_FILE, sourceFileName));
             }
             catch (System.Threading.ThreadAbortException)
             {
@@ -313,11 +313,11 @@ namespace ZenvoNor.Provider.VM.HyperV
                 // apart from other failures. Both cases end as OperationException.
                 if (ex is ManagementException)
                 {
-                    throw new OperationException(string.Format(Properties.Resources.MSG_FILE_MODIFYNAME_ERROR, sourceFileName, destinationFileName, string.Format(Properties.Resources.MSG_MESSAGE_PREFIX_WMI_ERROR, ex.Message)));
+                    throw new OperationException(string.Format(Resources.MSG_FILE_MODIFYNAME_ERROR, sourceFileName, destinationFileName, string.Format(Resources.MSG_MESSAGE_PREFIX_WMI_ERROR, ex.Message)));
                 }
                 else
                 {
-                    throw new OperationException(string.Format(Properties.Resources.MSG_FILE_MODIFYNAME_ERROR, sourceFileName, destinationFileName, ex.Message));
+                    throw new OperationException(string.Format(Resources.MSG_FILE_MODIFYNAME_ERROR, sourceFileName, destinationFileName, ex.Message));
                 }
             }
         }
@@ -348,7 +348,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                         }
                         else
                         {
-                            throw new OperationException(string.Format(Properties.Resources.MSG_DIRECTORY_MODIFYNAME_ERROR, sourcePath, destinationPath, intResult));
+                            throw new OperationException(string.Format(Resources.MSG_DIRECTORY_MODIFYNAME_ERROR, sourcePath, destinationPath, intResult));
                         }
                     }
                 }
@@ -363,11 +363,11 @@ namespace ZenvoNor.Provider.VM.HyperV
                 // OperationException, with the WMI error prefix for ManagementException.
                 if (ex is ManagementException)
                 {
-                    throw new OperationException(string.Format(Properties.Resources.MSG_DIRECTORY_MODIFYNAME_ERROR, sourcePath, destinationPath, string.Format(Properties.Resources.MSG_MESSAGE_PREFIX_WMI_ERROR, ex.Message)));
+                    throw new OperationException(string.Format(Resources.MSG_DIRECTORY_MODIFYNAME_ERROR, sourcePath, destinationPath, string.Format(Resources.MSG_MESSAGE_PREFIX_WMI_ERROR, ex.Message)));
                 }
                 else
                 {
-                    throw new OperationException(string.Format(Properties.Resources.MSG_DIRECTORY_MODIFYNAME_ERROR, sourcePath, destinationPath, ex.Message));
+                    throw new OperationException(string.Format(Resources.MSG_DIRECTORY_MODIFYNAME_ERROR, sourcePath, destinationPath, ex.Message));
                 }
             }
         }
@@ -674,7 +674,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
             }
             Debug.Log("Can not find the disk by specified signature.");
-            throw new OperationException(string.Format(Properties.Resources.MSG_DISK_SEARCH_ERROR, "Signature:" + Signature));
+            throw new OperationException(string.Format(Resources.MSG_DISK_SEARCH_ERROR, "Signature:" + Signature));
         }
 
         /// <summary>
@@ -722,7 +722,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 else
                 {
                     Debug.Log("Can not find the disk by specified signature.");
-                    throw new OperationException(string.Format(Properties.Resources.MSG_DISK_SEARCH_ERROR, "Signature:" + Signature));
+                    throw new OperationException(string.Format(Resources.MSG_DISK_SEARCH_ERROR, "Signature:" + Signature));
                 }
             }
             return LogicalDisks;
@@ -757,7 +757,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
             }
             Debug.Log("Can not find the disk in this vm server by specified datastore name.");
-            throw new OperationException(string.Format(Properties.Resources.MSG_DISK_SEARCH_ERROR, "Partition Name:" + PartitionName));
+            throw new OperationException(string.Format(Resources.MSG_DISK_SEARCH_ERROR, "Partition Name:" + PartitionName));
         }
         #endregion
 
@@ -782,7 +782,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                         // plain Exception, not OperationException.
                         if (authenticationType != 1) // Kerberos
                         {
-                            throw new Exception(string.Format(Properties.Resources.MSG_VMS_MIGRATION_AUTHENTICATION_INVALID, Hostname));
+                            throw new Exception(string.Format(Resources.MSG_VMS_MIGRATION_AUTHENTICATION_INVALID, Hostname));
                         }
                     }
                     else
@@ -817,7 +817,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
             catch (Exception ex)
             {
-                Logger.Error.Log(string.Format(Properties.Resources.MSG_NOT_FOUND_DIRECTORY, createSettingVolumeInfo.Name));
+                Logger.Error.Log(string.Format(Resources.MSG_NOT_FOUND_DIRECTORY, createSettingVolumeInfo.Name));
                 Logger.Error.Log("Error message:", ex);
             }
         }
@@ -897,7 +897,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 // Any other extension, such as ".iso", is rejected.
                 default:
                     {
-                        throw new OperationException(string.Format(Properties.Resources.MSG_INVALID_VIRTUAL_DISK_SUFFIX, path));
+                        throw new OperationException(string.Format(Resources.MSG_INVALID_VIRTUAL_DISK_SUFFIX, path));
                     }
             }
         }
@@ -919,7 +919,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             else
             {
                 //satus is offline or unknown
-                throw new OperationException(string.Format(Properties.Resources.MSG_CONNECTION_ERROR_SERVER, Hostname));
+                throw new OperationException(string.Format(Resources.MSG_CONNECTION_ERROR_SERVER, Hostname));
             }
         }
 

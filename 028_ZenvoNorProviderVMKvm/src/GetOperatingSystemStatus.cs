@@ -2,7 +2,6 @@ using System;
 using System.Net.Sockets;
 using System.Xml.Serialization;
 using ZenvoNor;
-using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;

@@ -1,4 +1,3 @@
-using ZenvoNor.Common;
 
 using VimApi;
 

@@ -5,7 +5,6 @@ using VimApi;
 using ZenvoNor.Provider.VM.VMware;
 using ZenvoNor;
 using ZenvoNor.Provider;
-using ZenvoNor.Common;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

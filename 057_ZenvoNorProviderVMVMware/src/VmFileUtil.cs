@@ -5,7 +5,6 @@ using ZenvoNor.Model;
 using ZenvoNor;
 using System.IO;
 using ZenvoNor.Provider;
-using ZenvoNor.Common;
 using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware

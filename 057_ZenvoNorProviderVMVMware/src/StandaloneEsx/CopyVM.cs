@@ -1,7 +1,6 @@
 using ICSharpCode.SharpZipLib.Zip;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Common;
 using ZenvoNor.Provider.VM.VMware.StandaloneEsx;
 
 namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
