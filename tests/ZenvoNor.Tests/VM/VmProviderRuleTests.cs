@@ -35,6 +35,51 @@ namespace ZenvoNor.Tests.VM
             return page.ToArray();
         }
 
+        // Hyper-V looks its objects up with WQL built from names the user typed: a quote or
+        // backslash in a value stays inside its literal.
+        [Fact]
+        public void WqlConditionsEscapeValuesAndWmiPathsYieldTheirKeys()
+        {
+            Assert.Equal(@"ElementName='it\'s a\\b' and EnabledState=2",
+                HyperVWMIBase.Condition("ElementName", (object)@"it's a\b") + " and " + HyperVWMIBase.Condition("EnabledState", 2));
+            Assert.Equal("Name='x' OR Name='y'", HyperVWMIBase.ConditionOr("Name", new object[] { "x", "y" }));
+
+            string path = @"\\HV1\root\virtualization\v2:Msvm_ComputerSystem.CreationClassName=""Msvm_ComputerSystem"",Name=""1B2C3D4E-0000-1111-2222-333344445555""";
+            Assert.Equal("1B2C3D4E-0000-1111-2222-333344445555", HyperVWMIBase.GetPropertyFromWMIPath(path, "Name"));
+            Assert.Equal("1B2C3D4E-0000-1111-2222-333344445555", HyperVWMIBase.GetGuidFromWMIPath(path));
+            Assert.Null(HyperVWMIBase.GetPropertyFromWMIPath(path, "ElementName"));
+        }
+
+        // Import accepts a .vhd/.vhdx only when the file really is one: a VHD carries "conectix" in
+        // its 512-byte footer, a VHDX starts with "vhdxfile".
+        [Fact]
+        public void VirtualDiskFilesAreRecognisedByTheirSignature()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString());
+            System.IO.Directory.CreateDirectory(dir);
+            try
+            {
+                var vhd = new byte[2048];
+                System.Text.Encoding.ASCII.GetBytes("conectix").CopyTo(vhd, 2048 - 512);
+                string vhdPath = System.IO.Path.Combine(dir, "a.vhd");
+                System.IO.File.WriteAllBytes(vhdPath, vhd);
+                string vhdxPath = System.IO.Path.Combine(dir, "b.vhdx");
+                System.IO.File.WriteAllBytes(vhdxPath, System.Text.Encoding.ASCII.GetBytes("vhdxfile" + new string('\0', 100)));
+
+                Assert.True(HyperVWMIBase.IsVhdFile(vhdPath));
+                Assert.False(HyperVWMIBase.IsVhdxFile(vhdPath));
+                Assert.True(HyperVWMIBase.IsVhdxFile(vhdxPath));
+                Assert.False(HyperVWMIBase.IsVhdFile(vhdxPath));
+                Assert.False(HyperVWMIBase.IsVhdFile(System.IO.Path.Combine(dir, "missing.vhd")));
+                Assert.True(HyperVWMIBase.IsAvhdSuffix(@"C:\vm\disk_1234.AVHDX"));
+                Assert.False(HyperVWMIBase.IsVhdSuffix(@"C:\vm\disk_1234.avhdx"));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(dir, true);
+            }
+        }
+
         // VMware splits a datastore path "[ds] folder/file.vmx" to find a VM's datastore and
         // folder (failover re-registration, summaries); a path without a folder is not one.
         [Fact]
