@@ -186,6 +186,9 @@ namespace ZenvoNor
         IntelligentEthernetSwitch = 10,
         InfinibandSwitch = 11,
         StorageControlEthernetSwitch = 12,
+        // The PFC provider's names of the virtual bridge and router.
+        VirtualBridge = Bridge,
+        VirtualRouter = VRouter,
     }
 
     /// <summary>
@@ -358,6 +361,7 @@ namespace ZenvoNor
 
         // Hyper-V's synthetic adapter, the virtual NIC that is not the legacy one (031's OVF import).
         Synthetic = VirtualNic,
+        Management = 8388608,
     }
 
     /// <summary>
@@ -1715,5 +1719,17 @@ namespace ZenvoNor
         VirtualQuota = 268435456,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Professional = 536870912,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Kaiten = 1073741824,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // Resource event listener (042); no key grants it (the last free bit).
+        BasicSystem = unchecked((int)0x80000000),
+        // 050 storage providers: other names of Base and Storage; Clarix is new (below).
+        BasicLicense = Base,
+        StorageControlLicense = Storage,
+        StorageAreaNetwork = Storage,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        // No single bit is left: Clarix is the pair of the two last bits, which no key grants.
+        Clarix = Kaiten | BasicSystem,
     }
 }
