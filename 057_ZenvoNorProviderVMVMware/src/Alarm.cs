@@ -1,7 +1,7 @@
 using ZenvoNor.Provider;
 using System;
 using System.Collections.Generic;
-using Resource = ZenvoNor.Provider.OperationMessages.Messages;
+using Resource = ZenvoNor.Provider.VM.VMware.Resource;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

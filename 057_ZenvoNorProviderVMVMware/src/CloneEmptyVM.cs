@@ -2,8 +2,6 @@ using System;
 
 using ZenvoNor.Model;
 
-using DbManageInfo = ZenvoNor.ConfigurationManagement.ManagementDataAccess;
-using OpManageInfo = ZenvoNor.VirtualMachineOperationManagement.ManagementDataAccess;
 
 using VimApi;
 

@@ -1,5 +1,4 @@
 using System.Net;
-using ZenvoNor.Framework.Log;
 using ZenvoNor.Model;
 using OperatingSystemStatus = ZenvoNor.OperatingSystemStatus;
 

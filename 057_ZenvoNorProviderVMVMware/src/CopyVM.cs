@@ -3,8 +3,6 @@ using VimApi;
 
 using ZenvoNor.Model;
 
-using DbManageInfo = ZenvoNor.ConfigurationManagement.ManagementDataAccess;
-using OpManageInfo = ZenvoNor.VirtualMachineOperationManagement.ManagementDataAccess;
 
 using Machine = ZenvoNor.Model.Machine;
 

@@ -9,7 +9,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// Creates a named snapshot, then replaces Snapshot and VM with models read back from the
     /// server and updates the CMDB.
     /// </summary>
-    public class CreateSnapshot : PluginBase.UnifiedVM.VMware.EntityOperation, ZenvoNor.Provider.ICreateSnapshot
+    public class CreateSnapshot : EntityOperation, ZenvoNor.Provider.ICreateSnapshot
     {
         public ZenvoNor.Model.Machine VM { get { return this.vm; } }
         ZenvoNor.Model.Machine vm;

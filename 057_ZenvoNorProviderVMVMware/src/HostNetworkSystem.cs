@@ -5,7 +5,6 @@ using System.Linq;
 using VimApi;
 using ZenvoNor.Provider.VM.VMware;
 using ZenvoNor.Provider;
-using ZenvoNor.Common.ManagedObject;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -5,9 +5,6 @@ using VimApi;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 
-using DbManageInfo      = ZenvoNor.ConfigurationManagement.ManagementDataAccess;
-using OpManageInfo      = ZenvoNor.VirtualMachineOperationManagement.ManagementDataAccess;
-using SpecManager       = ZenvoNor.ConfigurationManagement.SpecManager;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

@@ -1,4 +1,3 @@
-using ZenvoNor.Common.Strings;
 using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware

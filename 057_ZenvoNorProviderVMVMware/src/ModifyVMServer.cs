@@ -3,8 +3,6 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Provider.VM.VMware;
 
-using DbManageInfo      = ZenvoNor.ConfigurationManagement.ManagementDataAccess;
-using OpManageInfo      = ZenvoNor.VirtualMachineOperationManagement.ManagementDataAccess;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

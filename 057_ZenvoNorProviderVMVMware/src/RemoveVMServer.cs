@@ -4,8 +4,6 @@ using System.Linq;
 using ZenvoNor.Model;
 using VimApi;
 
-using DbManageInfo      = ZenvoNor.ConfigurationManagement.ManagementDataAccess;
-using OpManageInfo      = ZenvoNor.VirtualMachineOperationManagement.ManagementDataAccess;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
