@@ -559,7 +559,10 @@ namespace ZenvoNor
         /// VPCC Mobile Client
         /// </summary>
 
-        IMode = 2
+        IMode = 2,
+        // Other versions' names of the members above.
+        Pc = PC,
+        IModel = IMode
     }
 }
 namespace ZenvoNor
@@ -3006,7 +3009,10 @@ namespace ZenvoNor
         /// <summary>
         /// Highest current category.
         /// </summary>
-        BmcTargetUp = 39
+        BmcTargetUp = 39,
+
+        // Operation log entries of the trap receiver (046).
+        HARDWARE = 40
     }
 }
 namespace ZenvoNor
@@ -3081,7 +3087,11 @@ namespace ZenvoNor
         /// Specifies trace type message.
         /// </summary>
 
-        Trace = 2
+        Trace = 2,
+        /// <summary>
+        /// A message for the caller of the API (another version's level).
+        /// </summary>
+        API = 3
     }
 }
 namespace ZenvoNor
@@ -3114,7 +3124,10 @@ namespace ZenvoNor
         /// System Service event.
         /// </summary>
 
-        SystemServiceEvent = 3
+        SystemServiceEvent = 3,
+
+        // Machine events (SNMP traps, PETs) of the trap receiver (046).
+        MACHINE_NUMBER = 4
     }
 }
 namespace ZenvoNor
@@ -3203,7 +3216,14 @@ namespace ZenvoNor
         /// その他
         /// </summary>
 
-        Others = 1 << 30
+        Others = 1 << 30,
+
+        // The trap receiver's (046) names: its SNMP traps are the vendor specific ones (bit 8),
+        // and received PETs get a bit of their own.
+        SnmpTrap = VendorSpecificSNMPTrap,
+        TrapEvent = VendorSpecificSNMPTrap,
+        Reserved_Size8 = VendorSpecificSNMPTrap,
+        Pet = 1 << 11
     }
 }
 namespace ZenvoNor
@@ -3573,7 +3593,10 @@ namespace ZenvoNor
         /// Network address translation.
         /// </summary>
 
-        Nat = 2
+        Nat = 2,
+        // Other versions' names of the members above.
+        Route = Mat,
+        Masq = Nat
     }
 }
 namespace ZenvoNor
@@ -3634,6 +3657,14 @@ namespace ZenvoNor
 
         Iptables = 0x20,
         NATTraversal = 64,
+        // Other versions' names of the members above.
+        LVS = LinuxVirtualServer,
+        InterSec = InterSecVmlb,
+        SUB_LOADBALANCER_IVM = InterSecVmlb,
+        /// <summary>
+        /// No type set yet (a controller before its device type is known).
+        /// </summary>
+        Invalid = 0x80,
     }
 }
 namespace ZenvoNor
