@@ -26,6 +26,17 @@ namespace ZenvoNor.ConfigurationManagement
         #region paublic method
 
         /// <summary>
+        /// The model array with the item added at its end (a null array counts as empty).
+        /// </summary>
+        internal static T[] Append<T>(T[] array, T item)
+        {
+            T[] result = new T[(array == null ? 0 : array.Length) + 1];
+            if (array != null) array.CopyTo(result, 0);
+            result[result.Length - 1] = item;
+            return result;
+        }
+
+        /// <summary>
         /// Acquire thread identifier.
         /// </summary>
         /// <returns>Thread identifier</returns>

@@ -2224,6 +2224,10 @@ namespace ZenvoNor
         RawDiskMask = Raw | Rdm | Raw_Virtual | Raw_Physical,
         Shared = 2048,
         System = 524288,
+        /// <summary>
+        /// A partition that a machine boots from over the SAN: bit 31, the one bit no other member uses.
+        /// </summary>
+        SanBoot = unchecked((int)0x80000000),
     }
 }
 namespace ZenvoNor

@@ -815,7 +815,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             //SAN起動のマシンの場合は、SAN起動属性のパーティションに限定する
             if( (machineType & MachineType.SanBootOnly) == MachineType.SanBootOnly )
             {
-                query.AppendFormat( " AND ((topology.PartitionType & " + (int)PartitionType.SanBoot + ") = " + (int)PartitionType.SanBoot + ") " );
+                query.AppendFormat( " AND ((topology.PartitionType & " + (int)DiskType.SanBoot + ") = " + (int)DiskType.SanBoot + ") " );
             }
 
             query.AppendFormat( " ) " );

@@ -202,6 +202,12 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// テナント配下のOSカスタム設定情報一覧を取得する
         /// サーバグループ情報のテナント名
         /// </summary>
+        internal IEnumerable<ZenvoNor.Model.OsCustomSetting> EnumerateInTenant(ZenvoNor.Model.ServerGroup model)
+        {
+            return EnumerateModel<Model.OsCustomSetting>(
+                    () => ((Adapter.OsCustomSettingTableAdapters.TBL_OsCustomSettingTableAdapter)TableAdapter).EnumerateInTenant(model));
+        }
+
         internal IEnumerable<ZenvoNor.Model.OsCustomSetting> EnumerateInTenant(ZenvoNor.Model.ServerGroup model, ResourcePoolType type)
         {
             return EnumerateModel<Model.OsCustomSetting>(

@@ -92,7 +92,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                     {
                         foreach (Model.DeviceVlan child2 in dao.Enumerate(ret))
                         {
-                            ret.PortGroupList.Add(child2);
+                            ret.PortGroupList = Utility.Append(ret.PortGroupList, child2);
                         }
                     }
 					return ret;
@@ -119,7 +119,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         {
                             foreach (Model.DeviceVlan child2 in dao.Enumerate(ret))
                             {
-                                ret.PortGroupList.Add(child2);
+                                ret.PortGroupList = Utility.Append(ret.PortGroupList, child2);
                             }
                         }
                     }
@@ -155,7 +155,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                             // デバイスVLANセッティング
                             foreach (Model.DeviceVlan child2 in dao.Enumerate(child))
                             {
-                                child.PortGroupList.Add(child2);
+                                child.PortGroupList = Utility.Append(child.PortGroupList, child2);
                             }
                         }
 

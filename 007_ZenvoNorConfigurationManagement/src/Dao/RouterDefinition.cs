@@ -63,11 +63,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 					foreach (Model.RoutingDefinition routing in routingDao.EnumerateByParentId(value.Identifier)) {
 						// Adds to whatever RoutingList and InterfaceList the model already holds,
 						// with no clearing first.
-						value.RoutingList.Add(routing);
+						value.RoutingList = Utility.Append(value.RoutingList, routing);
 					}
 					NetworkProfile networkProfileDao = Session.GetDao<NetworkProfile>();
 					foreach (Model.NetworkProfile profile in networkProfileDao.Enumerate(value)) {
-						value.InterfaceList.Add(profile);
+						value.InterfaceList = Utility.Append(value.InterfaceList, profile);
 					}
 				}
 				return value;
@@ -85,10 +85,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 				NetworkProfile networkProfileDao = Session.GetDao<NetworkProfile>();
 				foreach (Model.RouterDefinition definition in ((TBL_RouterDefinitionTableAdapter)TableAdapter).Enumerate()) {
 					foreach (Model.RoutingDefinition routing in routingDao.EnumerateByParentId(definition.Identifier)) {
-						definition.RoutingList.Add(routing);
+						definition.RoutingList = Utility.Append(definition.RoutingList, routing);
 					}
 					foreach (Model.NetworkProfile profile in networkProfileDao.Enumerate(definition)) {
-						definition.InterfaceList.Add(profile);
+						definition.InterfaceList = Utility.Append(definition.InterfaceList, profile);
 					}
 					enumValue.Add(definition);
 				}
@@ -104,10 +104,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 				NetworkProfile networkProfileDao = Session.GetDao<NetworkProfile>();
 				foreach (Model.RouterDefinition definition in ((TBL_RouterDefinitionTableAdapter)TableAdapter).EnumerateByParentId(parentid)) {
 					foreach (Model.RoutingDefinition routing in routingDao.EnumerateByParentId(definition.Identifier)) {
-						definition.RoutingList.Add(routing);
+						definition.RoutingList = Utility.Append(definition.RoutingList, routing);
 					}
 					foreach (Model.NetworkProfile profile in networkProfileDao.Enumerate(definition)) {
-						definition.InterfaceList.Add(profile);
+						definition.InterfaceList = Utility.Append(definition.InterfaceList, profile);
 					}
 					enumValue.Add(definition);
 				}

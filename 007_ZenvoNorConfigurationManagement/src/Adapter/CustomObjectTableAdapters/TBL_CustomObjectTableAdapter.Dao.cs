@@ -25,5 +25,19 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectTableAdapters {
             }
             return null;
         }
-    }
+    
+        /// <summary>The custom objects defined by XML (no device behind them).</summary>
+        internal IEnumerable<ZenvoNor.Model.CustomObject> EnumerateByXML() {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_CustomObject WHERE (DeviceId IS NULL) OR (DeviceId = @EmptyId)");
+            AddParameter(command, "@EmptyId", SqlDbType.UniqueIdentifier, Guid.Empty);
+            return Select(command);
+        }
+
+        /// <summary>The custom objects that stand for a device.</summary>
+        internal IEnumerable<ZenvoNor.Model.CustomObject> EnumerateByDevice() {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_CustomObject WHERE (DeviceId IS NOT NULL) AND (DeviceId <> @EmptyId)");
+            AddParameter(command, "@EmptyId", SqlDbType.UniqueIdentifier, Guid.Empty);
+            return Select(command);
+        }
+}
 }

@@ -16,5 +16,31 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MonitoringProfileTableAdapter
             }
             return null;
         }
-    }
+    
+        /// <summary>
+        /// The profile set directly (TakeOverFlag off) on the group or, failing that, on the nearest
+        /// parent group; with ignoreNoMonitor, disabled profiles are passed over. Guid.Empty when none.
+        /// </summary>
+        internal Guid FindMonitoringProfile(Guid groupId, bool ignoreNoMonitor) {
+            List<Guid> visited = new List<Guid>();
+            while (groupId != Guid.Empty && !visited.Contains(groupId)) {
+                visited.Add(groupId);
+                SqlCommand command = CreateCommand("SELECT Identifier FROM TBL_MonitoringProfile WHERE (TargetId = @TargetId) AND (TakeOverFlag = 0)" + (ignoreNoMonitor ? " AND (Enabled = 1)" : ""));
+                AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, groupId);
+                using (command) {
+                    object id = command.ExecuteScalar();
+                    if (id != null && id != DBNull.Value) {
+                        return (Guid)id;
+                    }
+                }
+                command = CreateCommand("SELECT ParentGroupId FROM TBL_ServerGroup WHERE (Identifier = @Identifier)");
+                AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, groupId);
+                using (command) {
+                    object parent = command.ExecuteScalar();
+                    groupId = (parent == null || parent == DBNull.Value) ? Guid.Empty : (Guid)parent;
+                }
+            }
+            return Guid.Empty;
+        }
+}
 }

@@ -59,5 +59,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingTableAdapters 
             AddParameter(command, "@ResourcePoolType", SqlDbType.Int, (int)type);
             return Select(command);
         }
-    }
+    
+        internal IEnumerable<ZenvoNor.Model.OsCustomSetting> EnumerateInTenant(ZenvoNor.Model.ServerGroup model) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_OsCustomSetting WHERE (TenantId = @TenantId)");
+            AddParameter(command, "@TenantId", SqlDbType.NVarChar, model.TenantId);
+            return Select(command);
+        }
+}
 }

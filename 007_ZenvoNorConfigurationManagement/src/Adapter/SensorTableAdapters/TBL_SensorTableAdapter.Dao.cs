@@ -30,5 +30,13 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.SensorTableAdapters {
             }
             return null;
         }
-    }
+    
+        /// <summary>The machine's sensors stored as inverse (Linearization 7, as the PIM provider reads them).</summary>
+        internal IEnumerable<ZenvoNor.Model.Sensor> GetInverseSensor(Guid machineId) {
+            SqlCommand command = CreateCommand("SELECT sn.* FROM TBL_Sensor AS sn INNER JOIN TBL_SensorGroup AS sg ON sn.SensorGroupId = sg.Identifier WHERE (sg.MachineId = @MachineId) AND (sn.Linearization = @Linearization)");
+            AddParameter(command, "@MachineId", SqlDbType.UniqueIdentifier, machineId);
+            AddParameter(command, "@Linearization", SqlDbType.Int, 7);
+            return Select(command);
+        }
+}
 }
