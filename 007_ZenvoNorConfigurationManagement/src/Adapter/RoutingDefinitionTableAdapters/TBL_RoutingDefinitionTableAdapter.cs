@@ -23,7 +23,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoutingDefinitionTableAdapter
         }
 
         private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            command.Parameters.Add(name, type).Value = value ?? DBNull.Value;
+            // Addresses are stored as their text, which ModelReader parses back.
+            command.Parameters.Add(name, type).Value = value is System.Net.IPAddress ? value.ToString() : value ?? DBNull.Value;
         }
 
         private static int Execute(SqlCommand command) {
