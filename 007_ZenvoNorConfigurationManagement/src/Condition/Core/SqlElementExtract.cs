@@ -616,8 +616,9 @@ namespace ZenvoNor.ConfigurationManagement.Condition.Core
                 System.Reflection.Assembly[] asms = currentDomain.GetAssemblies();
                 foreach (System.Reflection.Assembly asm in asms)
                 {
-                    // Only public types are searched; GetExportedTypes throws for dynamic
-                    // assemblies.
+                    // Only public types are searched; dynamic assemblies, whose
+                    // GetExportedTypes throws, are passed over.
+                    if (asm.IsDynamic) continue;
                     Type[] types = asm.GetExportedTypes();
                     foreach (Type t in types)
                     {
