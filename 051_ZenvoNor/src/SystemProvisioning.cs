@@ -559,7 +559,10 @@ namespace ZenvoNor
         /// VPCC Mobile Client
         /// </summary>
 
-        IMode = 2
+        IMode = 2,
+        // Other versions' names of the members above.
+        Pc = PC,
+        IModel = IMode
     }
 }
 namespace ZenvoNor
@@ -3088,7 +3091,11 @@ namespace ZenvoNor
         /// Specifies trace type message.
         /// </summary>
 
-        Trace = 2
+        Trace = 2,
+        /// <summary>
+        /// A message for the caller of the API (another version's level).
+        /// </summary>
+        API = 3
     }
 }
 namespace ZenvoNor
@@ -3590,7 +3597,10 @@ namespace ZenvoNor
         /// Network address translation.
         /// </summary>
 
-        Nat = 2
+        Nat = 2,
+        // Other versions' names of the members above.
+        Route = Mat,
+        Masq = Nat
     }
 }
 namespace ZenvoNor
@@ -3651,6 +3661,14 @@ namespace ZenvoNor
 
         Iptables = 0x20,
         NATTraversal = 64,
+        // Other versions' names of the members above.
+        LVS = LinuxVirtualServer,
+        InterSec = InterSecVmlb,
+        SUB_LOADBALANCER_IVM = InterSecVmlb,
+        /// <summary>
+        /// No type set yet (a controller before its device type is known).
+        /// </summary>
+        Invalid = 0x80,
     }
 }
 namespace ZenvoNor
