@@ -7,6 +7,19 @@ namespace ZenvoNor.Provider
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Model;
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using Manager = ZenvoNor.Model.Manager;
+    using StorageProfile = ZenvoNor.Model.StorageProfile;
+    using Machine = ZenvoNor.Model.Machine;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using DiskVolumeDetail = ZenvoNor.Model.DiskVolumeDetail;
+    using Parts = ZenvoNor.Model.Parts;
+    using DiskController = ZenvoNor.Model.DiskController;
+    using StorageTopology = ZenvoNor.Model.StorageTopology;
+    using Tag = ZenvoNor.Model.Tag;
+    using StoragePool = ZenvoNor.Model.StoragePool;
     using ZenvoNor.Provider.Storage;
     using Microsoft.Win32;
     using System.Net;
@@ -91,12 +104,12 @@ namespace ZenvoNor.Provider
             {
                 using (Transaction session = Cmdb.Default.GetTransaction())
                 {
-                    Machine machineDao = session.GetDao<Machine>();
-                    ServerDefinition serverDefinitionDao = session.GetDao<ServerDefinition>();
-                    DiskVolumeDetail diskVolumeDetailDao = session.GetDao<DiskVolumeDetail>();
-                    Parts partsDao = session.GetDao<Parts>();
-                    DiskController controllerDao = session.GetDao<DiskController>();
-                    DiskArray daDao = session.GetDao<DiskArray>();
+                    Dao.Machine machineDao = session.GetDao<Dao.Machine>();
+                    Dao.ServerDefinition serverDefinitionDao = session.GetDao<Dao.ServerDefinition>();
+                    Dao.DiskVolumeDetail diskVolumeDetailDao = session.GetDao<Dao.DiskVolumeDetail>();
+                    Dao.Parts partsDao = session.GetDao<Dao.Parts>();
+                    Dao.DiskController controllerDao = session.GetDao<Dao.DiskController>();
+                    Dao.DiskArray daDao = session.GetDao<Dao.DiskArray>();
 
                     List<string> machineNames = new List<string>();
                     List<Guid> diskArrayIdList = new List<Guid>();
@@ -116,7 +129,7 @@ namespace ZenvoNor.Provider
                     }
                     else
                     {
-                        Manager mgrDao = session.GetDao<Manager>();
+                        Dao.Manager mgrDao = session.GetDao<Dao.Manager>();
                         foreach (Manager mgr in mgrDao.Enumerate(type))
                         {
                             foreach (DiskArray tDA in daDao.Enumerate(mgr))
@@ -260,9 +273,9 @@ namespace ZenvoNor.Provider
             // and rethrows so the caller can skip its commit.
             try
             {
-                Machine machineDao = session.GetDao<Machine>();
-                Parts partsDao = session.GetDao<Parts>();
-                DiskController diskControllerDao = session.GetDao<DiskController>();
+                Dao.Machine machineDao = session.GetDao<Dao.Machine>();
+                Dao.Parts partsDao = session.GetDao<Dao.Parts>();
+                Dao.DiskController diskControllerDao = session.GetDao<Dao.DiskController>();
 
                 // HBAのパーツを取得
                 IEnumerable<Parts> hbaParts = partsDao.Enumerate(PartsType.IoAdapter);
@@ -334,7 +347,7 @@ namespace ZenvoNor.Provider
 
             //ＤＳを特定する
             Guid dsId = Guid.Empty;
-            StorageTopology topologyDao = session.GetDao<StorageTopology>();
+            Dao.StorageTopology topologyDao = session.GetDao<Dao.StorageTopology>();
             // The first topology entry that names a datastore decides the target; later entries
             // are not looked at.
             foreach (StorageTopology topology in topologyDao.Enumerate(volume))
@@ -353,7 +366,7 @@ namespace ZenvoNor.Provider
 
             //まだ同じキーワードを保持したＬＵが存在しない場合のみキーワードを引き継がせる。
             {
-                Tag tagDao = session.GetDao<Tag>();
+                Dao.Tag tagDao = session.GetDao<Dao.Tag>();
                 // If the datastore already has any tag, nothing is created, so repeated calls
                 // never duplicate or change existing tags.
                 foreach (Tag dstag in tagDao.Enumerate(dsId))
@@ -511,9 +524,9 @@ namespace ZenvoNor.Provider
         {
             try
             {
-                DiskArray diskArrayDao = session.GetDao<DiskArray>();
-                StoragePool storagePoolDao = session.GetDao<StoragePool>();
-                DiskVolume diskVolumeDao = session.GetDao<DiskVolume>();
+                Dao.DiskArray diskArrayDao = session.GetDao<Dao.DiskArray>();
+                Dao.StoragePool storagePoolDao = session.GetDao<Dao.StoragePool>();
+                Dao.DiskVolume diskVolumeDao = session.GetDao<Dao.DiskVolume>();
 
                 List<StoragePool> upStoragePools = new List<StoragePool>();
                 List<DiskVolume> upDiskVolumes = new List<DiskVolume>();
@@ -652,7 +665,7 @@ namespace ZenvoNor.Provider
             try
             {
                 bool updated = false;
-                StoragePool poolDao = session.GetDao<StoragePool>();
+                Dao.StoragePool poolDao = session.GetDao<Dao.StoragePool>();
 
                 // The pool is read by id, and its name is used to query the device.
                 using (iSMCLISshConnection con = new iSMCLISshConnection(diskArrayModel.IpAddress.ToString()))
@@ -709,7 +722,7 @@ namespace ZenvoNor.Provider
                     if (volId != Guid.Empty)
                     {
                         updated = false;
-                        DiskVolume vDao = session.GetDao<DiskVolume>();
+                        Dao.DiskVolume vDao = session.GetDao<Dao.DiskVolume>();
                         DiskVolume targetVol = vDao.Read(volId);
                         // The device volume is matched to the stored volume by logical disk
                         // number.
@@ -779,7 +792,7 @@ namespace ZenvoNor.Provider
                 }
             }
 
-            StoragePool storagePoolDao = session.GetDao<StoragePool>();
+            Dao.StoragePool storagePoolDao = session.GetDao<Dao.StoragePool>();
             List<StoragePool> commonPools = new List<StoragePool>(storagePoolDao.Enumerate(diskArrayModel));
 
             //ストレージリソースにIOPS設定値を格納
@@ -849,7 +862,7 @@ namespace ZenvoNor.Provider
                 // Only iSMCLIException is caught here; other exceptions leave this method.
                 try
                 {
-                    StoragePool poolDao = session.GetDao<StoragePool>();
+                    Dao.StoragePool poolDao = session.GetDao<Dao.StoragePool>();
                     foreach (StoragePool pool in poolDao.Enumerate(diskArrayModel))
                     {
                         iSMiocShow iocshow = new iSMiocShow(con, pool.Name);
