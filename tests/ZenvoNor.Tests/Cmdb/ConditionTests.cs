@@ -1,8 +1,11 @@
+using System;
 using System.Data.SqlClient;
 using System.Linq;
 using Xunit;
+using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Tests.Cmdb
 {
@@ -10,6 +13,32 @@ namespace ZenvoNor.Tests.Cmdb
     // "WHERE x.Identifier IN ( {0} )"; the values travel as query parameters.
     public class ConditionTests
     {
+        [Fact]
+        public void TheMachineDaoFindsTheMachinesAConditionSelects()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            string prefix = "cnd" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Guid web = Guid.NewGuid(), db = Guid.NewGuid();
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                foreach (var machine in new[] { Tuple.Create(web, prefix + "-web"), Tuple.Create(db, prefix + "-db") })
+                {
+                    SqlCommand insert = new SqlCommand("INSERT INTO TBL_Machine (Identifier, Name) VALUES (@id, @name)", tx.DbConnection, tx.DbTransaction);
+                    insert.Parameters.AddWithValue("@id", machine.Item1);
+                    insert.Parameters.AddWithValue("@name", machine.Item2);
+                    insert.ExecuteNonQuery();
+                }
+                var gui = new ConditionUtility.TargetCondition(ConditionJoinType.And);
+                gui.AddString(ConditionTargetType.MachineName, ConditionFormulaType.BeginWith, prefix);
+                gui.AddString(ConditionTargetType.MachineName, ConditionFormulaType.NotMatch, "db");
+
+                var ids = tx.GetDao<Dao.Machine>().GetMachineIds(ConditionUtility.GetCondition(ElementType.Machine, gui)).ToList();
+
+                Assert.Equal(new[] { web }, ids);
+                tx.Rollback();
+            }
+        }
+
         [Fact]
         public void ConditionsBuildTheirWhereClauseWithParameters()
         {
