@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using ZenvoNor.Util;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.InterSystemCommunication;
 using PhysicalGroupDao = ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup;
 using BatchCollectorDao = ZenvoNor.ConfigurationManagement.Dao.BatchCollector;
 using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
@@ -15,7 +13,7 @@ namespace ZenvoNor.DataAccess
     /// <summary>
     /// 障害ツリーの操作に関するデータアクセスクラスです。
     /// </summary>
-    public class Node : DataAccessBase<PhysicalGroup, PhysicalGroupCollection>
+    public class Node : DataAccessBase<ZenvoNor.Model.PhysicalGroup, PhysicalGroupCollection>
     {
         #region TALANT010対応：2011.03.31.ADD START
         #region Empty Collection

@@ -10,7 +10,7 @@ namespace ZenvoNor.DataAccess
     /// <summary>
     /// ロールアクセスクラスです。
     /// </summary>
-    public class Role : DataAccessBase<ServerGroup, ServerGroupCollection>
+    public class Role : DataAccessBase<ZenvoNor.Model.ServerGroup, ServerGroupCollection>
     {
         /// <summary>
         /// ロール情報のキー

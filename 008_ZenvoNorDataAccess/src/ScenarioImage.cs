@@ -1,6 +1,4 @@
 using System;
-using Pvm.Base;
-using ZenvoNor.Control;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 
