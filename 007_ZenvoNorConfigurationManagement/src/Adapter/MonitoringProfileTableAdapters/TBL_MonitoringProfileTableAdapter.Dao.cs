@@ -25,8 +25,13 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MonitoringProfileTableAdapter
             List<Guid> visited = new List<Guid>();
             while (groupId != Guid.Empty && !visited.Contains(groupId)) {
                 visited.Add(groupId);
-                SqlCommand command = CreateCommand("SELECT Identifier FROM TBL_MonitoringProfile WHERE (TargetId = @TargetId) AND (TakeOverFlag = 0)" + (ignoreNoMonitor ? " AND (Enabled = 1)" : ""));
+                SqlCommand command = CreateCommand("SELECT Identifier FROM TBL_MonitoringProfile WHERE (TargetId = @TargetId) AND (TakeOverFlag = @TakeOverFlag)" + (ignoreNoMonitor ? " AND (Enabled = @Enabled)" : ""));
                 AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, groupId);
+                // The flags are written as Create writes them.
+                AddParameter(command, "@TakeOverFlag", SqlDbType.NVarChar, false);
+                if (ignoreNoMonitor) {
+                    AddParameter(command, "@Enabled", SqlDbType.NVarChar, true);
+                }
                 using (command) {
                     object id = command.ExecuteScalar();
                     if (id != null && id != DBNull.Value) {
