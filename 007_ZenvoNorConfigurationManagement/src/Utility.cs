@@ -595,14 +595,24 @@ namespace ZenvoNor.ConfigurationManagement
         internal static System.Collections.Generic.IEnumerable<MODEL> EnumerateModel<MODEL>(ReadByReader<MODEL> method, SqlCommand command, Dao.ExtendedParameter epDao)
             where MODEL : ModelBase
         {
+            // The rows are read first and their extended parameters after the reader is closed,
+            // as the session's connection holds one open reader at a time.
+            System.Collections.Generic.List<MODEL> models = new System.Collections.Generic.List<MODEL>();
             using (SqlDataReader reader = Utility.ExecuteReader(command))
             {
                 while (reader.Read())
                 {
-                    yield return method(reader, epDao);
+                    models.Add(method(reader, null));
                 }
             }
-
+            if (epDao != null)
+            {
+                foreach (MODEL model in models)
+                {
+                    epDao.Enumerate(model);
+                }
+            }
+            return models;
         }
 
         /// <summary>
@@ -612,14 +622,19 @@ namespace ZenvoNor.ConfigurationManagement
         internal static MODEL ReadModel<MODEL>(ReadByReader<MODEL> method, SqlCommand command, Dao.ExtendedParameter epDao)
             where MODEL : ModelBase
         {
+            MODEL model = null;
             using (SqlDataReader reader = Utility.ExecuteReader(command))
             {
-                while (reader.Read())
+                if (reader.Read())
                 {
-                    return method(reader, epDao);
+                    model = method(reader, null);
                 }
             }
-            return null;
+            if (model != null && epDao != null)
+            {
+                epDao.Enumerate(model);
+            }
+            return model;
         }
 
         #endregion
