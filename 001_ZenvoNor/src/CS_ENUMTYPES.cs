@@ -125,6 +125,9 @@ namespace ZenvoNor
         Private = 8,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MappedBridgeIF = 9,
+        // The KVM provider's kinds (028): a bridge without VLAN configuration and a tagged VLAN bridge.
+        WithoutVlanConfig = 10,
+        TagVlan = 11,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

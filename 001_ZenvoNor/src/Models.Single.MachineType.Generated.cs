@@ -152,4 +152,11 @@ public enum MachineType
     NETWORK_DEVICE = Reserved11,
     OTHER_DEVICE = Reserved12,
     VERTUAL_SERVER = VirtualMachine,
+    // The KVM provider's names (028): a KVM virtual machine is a VirtualMachine on Kvm and a KVM
+    // host a VMServer on Kvm, as the other providers type theirs.
+    VM = VirtualMachine,
+    KvmVirtualMachine = VirtualMachine | Kvm,
+    KvmVMServer = VMServer | Kvm,
+    PARTITION_VM = KvmVirtualMachine,
+    PARTITION_VMHOST = KvmVMServer,
 }

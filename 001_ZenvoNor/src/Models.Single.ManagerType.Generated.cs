@@ -169,4 +169,7 @@ public enum ManagerType
     VIRTUAL = 60,
     [EnumMember()]
     VCFOUNDATION = 61,
+    // The KVM provider's manager (028).
+    [EnumMember()]
+    VMPARTITION_MANAGER = 62,
 }

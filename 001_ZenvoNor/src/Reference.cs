@@ -189,6 +189,8 @@ namespace ZenvoNor
         // The PFC provider's names of the virtual bridge and router.
         VirtualBridge = Bridge,
         VirtualRouter = VRouter,
+        // The KVM provider's name (028) of the virtual bridge.
+        VIRTUAL_BRIDGE = Bridge,
     }
 
     /// <summary>
@@ -362,6 +364,8 @@ namespace ZenvoNor
         // Hyper-V's synthetic adapter, the virtual NIC that is not the legacy one (031's OVF import).
         Synthetic = VirtualNic,
         Management = 8388608,
+        // The KVM provider's bridge networks and port groups (028), on a free bit.
+        Normal = 64,
     }
 
     /// <summary>

@@ -546,6 +546,8 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Bios = 4,
+        // The KVM provider's name (028) of OperatingSystem.
+        OS = OperatingSystem,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -371,6 +371,8 @@ namespace ZenvoNor {
         Individuality = 8,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Machine = 9,
+        // The KVM provider's group of a machine's CPUs (028).
+        CPU = 10,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -409,6 +411,9 @@ namespace ZenvoNor {
         NetworkInterface = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NetworkPortCard = 12,
+        // The KVM provider's names (028): other spellings of Processor and Hba.
+        CPU = Processor,
+        HBA = Hba,
     }
     
     [System.Flags()]

@@ -16,6 +16,8 @@ namespace ZenvoNor
        /// Implicitly 5, following Vmx = 4.
        /// </summary>
        Txt, // TXT
+       // The KVM provider's domain configuration (028).
+       OS = 6,
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Models.Single.LunStatus.Generated.cs

@@ -1747,8 +1747,14 @@ namespace ZenvoNor
         /// <summary>
         /// Highest value. 4 to 8 are unused between VirtualDisk and FloppyImage.
         /// </summary>
-        TemplateConfig = 16
+        TemplateConfig = 16,
 
+        // The KVM provider's names (028): other spellings of the members above.
+        Directory = Folder,
+        Normal = File,
+        DiskFile = VirtualDisk,
+        FloppyFile = FloppyImage,
+        IsoFile = IsoImage,
     }
 }
 namespace ZenvoNor
@@ -2227,6 +2233,22 @@ namespace ZenvoNor
         RawDiskMask = Raw | Rdm | Raw_Virtual | Raw_Physical,
         Shared = 2048,
         System = 524288,
+        // The KVM provider's names (028): other spellings of the members above.
+        LVM = Lvm,
+        RAW = Raw,
+        QCOW = Qcow,
+        QCOW2 = Qcow2,
+        VMDK = Vmdk,
+        DIFFERENCING_DISK = Differencing,
+        THIN_PROVISIONING_DISK = Thin,
+        SYSTEM = System,
+        // A directory storage pool (028), on the last free bit.
+        DIR = unchecked((int)0x80000000),
+        // No bit is left: the default storage pool and a non-system (application) disk of the KVM
+        // provider are combinations that no other member has; an application disk carries both
+        // data-disk bits (Data, ExtendedDisk).
+        DEFAULT = DIR | Location,
+        APPLICATION = Data | ExtendedDisk,
     }
 }
 namespace ZenvoNor
@@ -2273,6 +2295,10 @@ namespace ZenvoNor
         OpticalDrive = 5,
 
         Rdm = 6,
+        // The KVM provider's volume kinds (028): a device and a partition (a pool's volume).
+        Device = 7,
+        DEVICE = Device,
+        PARTITION = 8,
     }
 }
 namespace ZenvoNor
@@ -3500,7 +3526,14 @@ namespace ZenvoNor
         /// VSANを表します。
         /// </summary>
 
-        Vsan = 15
+        Vsan = 15,
+        // The KVM provider's names (028): RAW, VMDK, UNKNOWN and ISO_9660 are other spellings of the
+        // members above; DIR is a directory storage pool.
+        RAW = Raw,
+        VMDK = Vmdk,
+        UNKNOWN = Unknown,
+        ISO_9660 = Iso,
+        DIR = 16,
     }
 }
 namespace ZenvoNor
