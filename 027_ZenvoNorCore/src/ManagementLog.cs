@@ -45,6 +45,7 @@ namespace ZenvoNor.DataAccess
         public static void Create(EventHistory eventHistory, EventBase evt, EventHistoryLevel level)
         {
             if (eventHistory.Identifier == Guid.Empty) eventHistory.Identifier = Guid.NewGuid();
+            eventHistory.JobUpdateDate = DateTime.UtcNow;
             using (Transaction tran = Cmdb.Default.GetTransaction())
             {
                 tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Create(eventHistory);
