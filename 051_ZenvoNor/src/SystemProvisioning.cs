@@ -1747,8 +1747,14 @@ namespace ZenvoNor
         /// <summary>
         /// Highest value. 4 to 8 are unused between VirtualDisk and FloppyImage.
         /// </summary>
-        TemplateConfig = 16
+        TemplateConfig = 16,
 
+        // The KVM provider's names (028): other spellings of the members above.
+        Directory = Folder,
+        Normal = File,
+        DiskFile = VirtualDisk,
+        FloppyFile = FloppyImage,
+        IsoFile = IsoImage,
     }
 }
 namespace ZenvoNor
@@ -2231,6 +2237,22 @@ namespace ZenvoNor
         /// A partition that a machine boots from over the SAN: bit 31, the one bit no other member uses.
         /// </summary>
         SanBoot = unchecked((int)0x80000000),
+        // The KVM provider's names (028): other spellings of the members above.
+        LVM = Lvm,
+        RAW = Raw,
+        QCOW = Qcow,
+        QCOW2 = Qcow2,
+        VMDK = Vmdk,
+        DIFFERENCING_DISK = Differencing,
+        THIN_PROVISIONING_DISK = Thin,
+        SYSTEM = System,
+        // A directory storage pool (028): no bit is left (SanBoot took the last), a combination no other member has.
+        DIR = SanBoot | Lun,
+        // No bit is left: the default storage pool and a non-system (application) disk of the KVM
+        // provider are combinations that no other member has; an application disk carries both
+        // data-disk bits (Data, ExtendedDisk).
+        DEFAULT = DIR | Location,
+        APPLICATION = Data | ExtendedDisk,
     }
 }
 namespace ZenvoNor
@@ -2277,6 +2299,10 @@ namespace ZenvoNor
         OpticalDrive = 5,
 
         Rdm = 6,
+        // The KVM provider's volume kinds (028): a device and a partition (a pool's volume).
+        Device = 7,
+        DEVICE = Device,
+        PARTITION = 8,
     }
 }
 namespace ZenvoNor
@@ -3504,7 +3530,14 @@ namespace ZenvoNor
         /// VSANを表します。
         /// </summary>
 
-        Vsan = 15
+        Vsan = 15,
+        // The KVM provider's names (028): RAW, VMDK, UNKNOWN and ISO_9660 are other spellings of the
+        // members above; DIR is a directory storage pool.
+        RAW = Raw,
+        VMDK = Vmdk,
+        UNKNOWN = Unknown,
+        ISO_9660 = Iso,
+        DIR = 16,
     }
 }
 namespace ZenvoNor
