@@ -2233,6 +2233,10 @@ namespace ZenvoNor
         RawDiskMask = Raw | Rdm | Raw_Virtual | Raw_Physical,
         Shared = 2048,
         System = 524288,
+        /// <summary>
+        /// A partition that a machine boots from over the SAN: bit 31, the one bit no other member uses.
+        /// </summary>
+        SanBoot = unchecked((int)0x80000000),
         // The KVM provider's names (028): other spellings of the members above.
         LVM = Lvm,
         RAW = Raw,
@@ -2242,12 +2246,11 @@ namespace ZenvoNor
         DIFFERENCING_DISK = Differencing,
         THIN_PROVISIONING_DISK = Thin,
         SYSTEM = System,
-        // A directory storage pool (028), on the last free bit.
-        DIR = unchecked((int)0x80000000),
-        // No bit is left: the default storage pool and a non-system (application) disk of the KVM
-        // provider are combinations that no other member has; an application disk carries both
-        // data-disk bits (Data, ExtendedDisk).
-        DEFAULT = DIR | Location,
+        // No bit is left for the KVM provider's (028) directory storage pool, its default pool and a
+        // non-system (application) disk: combinations that no other member has. A directory pool is a
+        // DataStore at a Location; an application disk carries both data-disk bits.
+        DIR = DataStore | Location,
+        DEFAULT = Location | Shared,
         APPLICATION = Data | ExtendedDisk,
     }
 }
