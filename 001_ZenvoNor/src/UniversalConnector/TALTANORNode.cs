@@ -17,7 +17,7 @@ namespace ZenvoNor.UniversalConnector {
         
         private ZenvoNor.Model.GroupMachineSummary GroupMachineSummaryField;
         
-        private ZenvoNor.UniversalConnector.HardwareStatus HardwareStatusField;
+        private ZenvoNor.HardwareStatus HardwareStatusField;
         
         private System.Guid IdentifierField;
         
@@ -25,13 +25,13 @@ namespace ZenvoNor.UniversalConnector {
         
         private string NameField;
         
-        private ZenvoNor.UniversalConnector.NodeCapability NodeCapabilityField;
+        private ZenvoNor.NodeCapability NodeCapabilityField;
         
         private string NodePathField;
         
-        private ZenvoNor.UniversalConnector.NodeStatus NodeStatusField;
+        private ZenvoNor.NodeStatus NodeStatusField;
         
-        private ZenvoNor.UniversalConnector.NodeType NodeTypeField;
+        private ZenvoNor.NodeType NodeTypeField;
         
         private System.Guid ParentIdField;
         
@@ -75,7 +75,7 @@ namespace ZenvoNor.UniversalConnector {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.UniversalConnector.HardwareStatus HardwareStatus {
+        public ZenvoNor.HardwareStatus HardwareStatus {
             get {
                 return this.HardwareStatusField;
             }
@@ -115,7 +115,7 @@ namespace ZenvoNor.UniversalConnector {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.UniversalConnector.NodeCapability NodeCapability {
+        public ZenvoNor.NodeCapability NodeCapability {
             get {
                 return this.NodeCapabilityField;
             }
@@ -135,7 +135,7 @@ namespace ZenvoNor.UniversalConnector {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.UniversalConnector.NodeStatus NodeStatus {
+        public ZenvoNor.NodeStatus NodeStatus {
             get {
                 return this.NodeStatusField;
             }
@@ -145,7 +145,7 @@ namespace ZenvoNor.UniversalConnector {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public ZenvoNor.UniversalConnector.NodeType NodeType {
+        public ZenvoNor.NodeType NodeType {
             get {
                 return this.NodeTypeField;
             }
