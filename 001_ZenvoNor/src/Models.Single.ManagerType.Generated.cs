@@ -169,4 +169,11 @@ public enum ManagerType
     VIRTUAL = 60,
     [EnumMember()]
     VCFOUNDATION = 61,
+    // 009/021/045 providers: Firewall and SLB are other spellings; LocalProvider is new.
+    [EnumMember()]
+    Firewall = FirewallManager,
+    [EnumMember()]
+    SLB = SoftwareLoadBalancer,
+    [EnumMember()]
+    LocalProvider = 62,
 }

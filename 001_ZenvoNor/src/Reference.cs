@@ -1731,5 +1731,23 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         // No single bit is left: Clarix is the pair of the two last bits, which no key grants.
         Clarix = Kaiten | BasicSystem,
+        // 009/026/029/033/035 providers: new licences. Keys carry bits 0-15 only, so no key grants
+        // any of these: each is the two last bits plus one more high bit, a combination no other member has.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Winlinux = unchecked((int)0xC0010000),
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LocalScript = unchecked((int)0xC0020000),
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SP_PFC = unchecked((int)0xC0040000),
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagerlessProvider = unchecked((int)0xC0080000),
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SwitchBLADE = unchecked((int)0xC0100000),
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LoadBalancer = unchecked((int)0xC0200000),
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerControlModule = unchecked((int)0xC0400000),
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SigmaSystemCenter = unchecked((int)0xC0800000),
     }
 }

@@ -5,6 +5,9 @@ using System.Threading;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using Protocol = ZenvoNor.Model.Protocol;
 
 namespace ZenvoNor.Provider.Pim
 {

@@ -7,6 +7,8 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.OutOfBand;
 using ZenvoNor.Provider.Pim.Properties;
 using System.Threading;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.Pim
 {

@@ -6,6 +6,8 @@ using ZenvoNor.Model;
 using ZenvoNor.OutOfBand;
 
 using Sensor = ZenvoNor.Model.Sensor;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.Pim
 {

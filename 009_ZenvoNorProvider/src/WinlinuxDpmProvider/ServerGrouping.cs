@@ -12,6 +12,8 @@ using ZenvoNor;
 using System.Diagnostics;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {

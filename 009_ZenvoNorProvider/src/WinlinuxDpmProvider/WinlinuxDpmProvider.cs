@@ -11,6 +11,9 @@ using ZenvoNor.Provider.DpmProvider;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 using Manager = ZenvoNor.Model.Manager;
 using Machine = ZenvoNor.Model.Machine;
+using CustomProfile = ZenvoNor.Model.CustomProfile;
+using Scenario = ZenvoNor.Model.Scenario;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Provider.PluginUtils;
 using ZenvoNor.Provider.NetworkProvider;
 using NetworkDeviceDao = ZenvoNor.ConfigurationManagement.Dao.NetworkDevice;
 using ManagerRelationDao = ZenvoNor.ConfigurationManagement.Dao.ManagerRelation;

@@ -3,7 +3,6 @@ using System.Globalization;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Property;
 using ZenvoNor.ConfigurationManagement;
 
 using ZenvoNor.Provider.NetworkProvider;

@@ -3,8 +3,6 @@ using System.Globalization;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Resource;
-using ZenvoNor.Property;
 using ZenvoNor.ConfigurationManagement;
 
 using ZenvoNor.Provider.NetworkProvider;

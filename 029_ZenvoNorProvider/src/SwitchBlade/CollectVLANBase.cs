@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Reflection;
 
 using ZenvoNor;
-using ZenvoNor.Common;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.NetworkProvider;

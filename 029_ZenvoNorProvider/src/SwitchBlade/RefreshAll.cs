@@ -4,8 +4,6 @@ using System.Globalization;
 using System.Reflection;
 
 using ZenvoNor;
-using ZenvoNor.Common;
-using ZenvoNor.Common.Services;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 

@@ -6,9 +6,7 @@ using System.Text.RegularExpressions;
 
 using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Query;
 using ZenvoNor.Model;
-using ZenvoNor.PluginInfrastructure.ProviderBase;
 using ZenvoNor.Provider.NetworkProvider;
 
 using G = ZenvoNor.ConfigurationManagement;

@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using Microsoft.Win32;
 using ZenvoNor.ConfigurationManagement;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Provider.Pim.Properties;

@@ -8,6 +8,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.Provider.Pim.AliveMonitoring {
     /// <summary>
