@@ -172,4 +172,11 @@ public enum ManagerType
     // The KVM provider's manager (028).
     [EnumMember()]
     VMPARTITION_MANAGER = 62,
+    // 009/021/045 providers: Firewall and SLB are other spellings; LocalProvider is new.
+    [EnumMember()]
+    Firewall = FirewallManager,
+    [EnumMember()]
+    SLB = SoftwareLoadBalancer,
+    [EnumMember()]
+    LocalProvider = 63,
 }
