@@ -11,8 +11,8 @@ using ZenvoNor.WebConnector.Base;
 namespace ZenvoNor.Tests.WebConnector
 {
     // The endpoint the WebConnector's configuration builds (webHttpBinding under http://127.0.0.1:<port>/Api,
-    // ErrorHandler as its endpoint behaviour), here on a tiny test service: one route answers, the other
-    // fails with a WebOperationException as the operations do.
+    // ErrorHandlerElement putting ErrorHandler on it), here on a tiny test service: one route answers, the
+    // other fails with a WebOperationException as the operations do.
     public class ErrorHandlerTests
     {
         [ServiceContract]
@@ -49,37 +49,106 @@ namespace ZenvoNor.Tests.WebConnector
             catch (WebException ex) when (ex.Response != null) { return (HttpWebResponse)ex.Response; }
         }
 
+        // The system.serviceModel entries PvmService's App.config carries for the WebConnector; only the
+        // service and contract names point at the probe here. Mono wants the service's behaviorConfiguration
+        // named even when it is empty.
+        const string Config = @"<?xml version=""1.0"" encoding=""utf-8""?>
+<configuration>
+  <system.serviceModel>
+    <extensions>
+      <behaviorExtensions>
+        <add name=""webConnectorErrorHandler"" type=""ZenvoNor.WebConnector.Base.ErrorHandlerElement, ZenvoNor"" />
+      </behaviorExtensions>
+    </extensions>
+    <bindings>
+      <webHttpBinding>
+        <binding name=""WebConnectorBinding"" maxReceivedMessageSize=""2147483647"">
+          <readerQuotas maxStringContentLength=""2147483647"" maxArrayLength=""2147483647"" />
+        </binding>
+      </webHttpBinding>
+    </bindings>
+    <behaviors>
+      <serviceBehaviors>
+        <behavior name=""WebConnectorServerBehavior"" />
+      </serviceBehaviors>
+      <endpointBehaviors>
+        <behavior name=""WebConnectorEndpointBehavior"">
+          <webConnectorErrorHandler />
+        </behavior>
+      </endpointBehaviors>
+    </behaviors>
+    <services>
+      <service name=""ZenvoNor.Tests.WebConnector.ErrorHandlerTests+Probe"" behaviorConfiguration=""WebConnectorServerBehavior"">
+        <host>
+          <baseAddresses>
+            <add baseAddress=""http://127.0.0.1:{0}/Api"" />
+          </baseAddresses>
+        </host>
+        <endpoint address="""" binding=""webHttpBinding"" bindingConfiguration=""WebConnectorBinding"" behaviorConfiguration=""WebConnectorEndpointBehavior"" contract=""ZenvoNor.Tests.WebConnector.ErrorHandlerTests+IProbe"" />
+      </service>
+    </services>
+  </system.serviceModel>
+</configuration>";
+
+        // Opens the host as WebConnectorHost does (new ServiceHost(type), all else from the configuration),
+        // inside a domain whose configuration file is the one above.
+        public class ConfiguredHost : MarshalByRefObject
+        {
+            ServiceHost host;
+
+            public void Open()
+            {
+                host = new ServiceHost(typeof(Probe));
+                // WebGet on each operation, as IWebConnectorServer's attributes put it there (System.ServiceModel.Web is not referenced by the tests).
+                var webGet = Type.GetType("System.ServiceModel.Web.WebGetAttribute, System.ServiceModel.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true);
+                foreach (var endpoint in host.Description.Endpoints)
+                    foreach (var operation in endpoint.Contract.Operations)
+                        operation.Behaviors.Add((IOperationBehavior)Activator.CreateInstance(webGet));
+                host.Open();
+            }
+
+            public void Close()
+            {
+                host.Abort();
+            }
+        }
+
         [Fact]
         public void RouteAnswersAndWebOperationExceptionComesBackAsItsStatusInJson()
         {
-            string baseAddress = "http://127.0.0.1:" + FreePort() + "/Api";
-            var host = new ServiceHost(typeof(Probe), new Uri(baseAddress));
-            // WebHttpBinding and WebHttpBehavior live in System.ServiceModel.Web, which the tests do not reference.
-            var binding = (Binding)Activator.CreateInstance(Type.GetType("System.ServiceModel.WebHttpBinding, System.ServiceModel.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true));
-            var endpoint = host.AddServiceEndpoint(typeof(IProbe), binding, "");
-            // WebGet on each operation, as IWebConnectorServer's attributes put it there.
-            var webGet = Type.GetType("System.ServiceModel.Web.WebGetAttribute, System.ServiceModel.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true);
-            foreach (var operation in endpoint.Contract.Operations)
-                operation.Behaviors.Add((IOperationBehavior)Activator.CreateInstance(webGet));
-            endpoint.Behaviors.Add((IEndpointBehavior)Activator.CreateInstance(typeof(ErrorHandler)));
-            host.Open();
+            int port = FreePort();
+            string configFile = Path.GetTempFileName();
+            File.WriteAllText(configFile, string.Format(Config, port));
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = configFile };
+            var domain = AppDomain.CreateDomain("WebConnectorConfig", null, setup);
             try
             {
-                using (var ok = Get(baseAddress + "/Answer"))
+                var host = (ConfiguredHost)domain.CreateInstanceAndUnwrap(typeof(ConfiguredHost).Assembly.FullName, typeof(ConfiguredHost).FullName);
+                host.Open();
+                try
                 {
-                    Assert.Equal(HttpStatusCode.OK, ok.StatusCode);
+                    string baseAddress = "http://127.0.0.1:" + port + "/Api";
+                    using (var ok = Get(baseAddress + "/Answer"))
+                    {
+                        Assert.Equal(HttpStatusCode.OK, ok.StatusCode);
+                    }
+                    using (var missing = Get(baseAddress + "/Missing"))
+                    using (var reader = new StreamReader(missing.GetResponseStream()))
+                    {
+                        Assert.Equal(HttpStatusCode.NotFound, missing.StatusCode);
+                        Assert.StartsWith("application/json", missing.ContentType);
+                        Assert.Contains("Host not found: name=none", reader.ReadToEnd());
+                    }
                 }
-                using (var missing = Get(baseAddress + "/Missing"))
-                using (var reader = new StreamReader(missing.GetResponseStream()))
+                finally
                 {
-                    Assert.Equal(HttpStatusCode.NotFound, missing.StatusCode);
-                    Assert.StartsWith("application/json", missing.ContentType);
-                    Assert.Contains("Host not found: name=none", reader.ReadToEnd());
+                    host.Close();
                 }
             }
             finally
             {
-                host.Abort();
+                AppDomain.Unload(domain);
+                File.Delete(configFile);
             }
         }
     }
