@@ -2246,12 +2246,11 @@ namespace ZenvoNor
         DIFFERENCING_DISK = Differencing,
         THIN_PROVISIONING_DISK = Thin,
         SYSTEM = System,
-        // A directory storage pool (028): no bit is left (SanBoot took the last), a combination no other member has.
-        DIR = SanBoot | Lun,
-        // No bit is left: the default storage pool and a non-system (application) disk of the KVM
-        // provider are combinations that no other member has; an application disk carries both
-        // data-disk bits (Data, ExtendedDisk).
-        DEFAULT = DIR | Location,
+        // No bit is left for the KVM provider's (028) directory storage pool, its default pool and a
+        // non-system (application) disk: combinations that no other member has. A directory pool is a
+        // DataStore at a Location; an application disk carries both data-disk bits.
+        DIR = DataStore | Location,
+        DEFAULT = Location | Shared,
         APPLICATION = Data | ExtendedDisk,
     }
 }
