@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+using ZenvoNor.Encrypt;
+
+namespace ZenvoNor.Tests.Shell
+{
+    // ssc (build/ssc): MainShell finds the command named by the leading words among the [Command]
+    // classes of its assembly, and CommandBase splits the rest into parameters and options and
+    // checks their count before the command runs.
+    public class ShellArgumentTests
+    {
+        private static int Run(string arguments, out string output)
+        {
+            string dir = Path.GetDirectoryName(typeof(ShellArgumentTests).Assembly.Location);
+            string ssc = Path.GetFullPath(Path.Combine(dir, "..", "..", "..", "..", "build", "ssc", "bin", "Debug", "ssc.exe"));
+            var start = new ProcessStartInfo("mono", "\"" + ssc + "\" " + arguments)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = Path.GetTempPath(),
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process process = Process.Start(start))
+            {
+                output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        [Fact]
+        public void CommandWordsAreMatchedAndTheParameterReachesTheCommand()
+        {
+            string output;
+            int code = Run("-q encrypt-string s3cret", out output);
+
+            Assert.Equal(0, code);
+            Assert.Equal("s3cret", EncryptManager.Decode(output.Trim()));
+        }
+
+        [Fact]
+        public void WrongParameterCountPrintsTheUsageAndReturnsArgumentError()
+        {
+            string output;
+            int code = Run("encrypt-string one two", out output);
+
+            Assert.Equal(1, code);
+            Assert.Contains("The number of parameters is invalid.", output);
+            Assert.Contains("Usage: ssc encrypt-string <text>", output);
+            Assert.Contains("Exit code: 1", output);
+        }
+    }
+}
