@@ -176,7 +176,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.EventHistoryTableAdapters
 
         private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value)
         {
-            command.Parameters.Add(name, type).Value = value ?? DBNull.Value;
+            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
         }
 
         private IEnumerable<EventHistory> Select(SqlCommand command)

@@ -23,7 +23,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LogicalMachineRelationTableAd
         }
 
         private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            command.Parameters.Add(name, type).Value = value ?? DBNull.Value;
+            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
         }
 
         private static int Execute(SqlCommand command) {

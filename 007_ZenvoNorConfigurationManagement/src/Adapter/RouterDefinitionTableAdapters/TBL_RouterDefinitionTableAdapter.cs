@@ -24,7 +24,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RouterDefinitionTableAdapters
 
         private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
             // Addresses are stored as their text, which ModelReader parses back.
-            command.Parameters.Add(name, type).Value = value is System.Net.IPAddress ? value.ToString() : value ?? DBNull.Value;
+            command.Parameters.Add(name, type).Value = value is System.Net.IPAddress ? value.ToString() : value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
         }
 
         private static int Execute(SqlCommand command) {

@@ -29,7 +29,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ExtendedParameterTableAdapter
 
         private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value)
         {
-            command.Parameters.Add(name, type).Value = value ?? (object)DBNull.Value;
+            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? (object)DBNull.Value;
         }
 
         private int Execute(SqlCommand command)
