@@ -1729,3 +1729,22 @@ CREATE TABLE TBL_ScenarioAccessHistory (
     Modify timestamp,
     Deploy timestamp
 );
+
+-- The licence counters' views (Dao/License.cs), in their plainest working form over the tables
+-- above. The profile and scenario OS types they would join in have no columns in this schema: each
+-- machine is listed with its profile OS types unknown (NULL), which License counts as no OS.
+CREATE VIEW VIEW_HostProfileOSType AS
+    SELECT Identifier AS MachineId, NULL::integer AS HostCustomOsType, NULL::integer AS ModelCustomOsType,
+           NULL::integer AS GroupCustomOsType, NULL::integer AS HostScenarioCustomOsType,
+           NULL::integer AS ModelScenarioCustomOsType, NULL::integer AS GeneralScenarioCustomOsType,
+           NULL::integer AS GroupOsType
+    FROM TBL_Machine;
+-- CPU sockets of the parts groups that report them.
+CREATE VIEW VIEW_UsedVmsSockets AS
+    SELECT CpuSockets FROM TBL_PartsGroup WHERE CpuSockets IS NOT NULL;
+-- Every network device counts as a network appliance.
+CREATE VIEW VIEW_NetworkDeviceWithLicense AS
+    SELECT Identifier FROM TBL_NetworkDevice;
+-- No column of this schema marks a running VM as licence-free: none is listed.
+CREATE VIEW VIEW_RunningVMWithoutLicense AS
+    SELECT Identifier FROM TBL_Machine WHERE false;
