@@ -172,4 +172,7 @@ public enum ManagerType
     // The KVM provider's manager (028).
     [EnumMember()]
     VMPARTITION_MANAGER = 62,
+    // The KVM provider's name (028) of VM_SERVER.
+    [EnumMember()]
+    VMServer = VM_SERVER,
 }

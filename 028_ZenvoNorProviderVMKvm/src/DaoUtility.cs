@@ -816,7 +816,7 @@ namespace ZenvoNor.Provider.VM.Kvm
 					Dao.DiskPartition partitionDao = transaction.GetDao<Dao.DiskPartition>();
 					// From the partitions related to this one, returns the first whose Type has
 					// the Datastore flag set, or null if there is none.
-					return partitionDao.Enumerate(partition).Where(p => (p.Type & DiskDeviceType.Datastore) == DiskDeviceType.Datastore).FirstOrDefault();
+					return partitionDao.Enumerate(partition).Where(p => (p.Type & DiskType.DataStore) == DiskType.DataStore).FirstOrDefault();
 				}
                 catch (System.Threading.ThreadAbortException) { throw; }
                 catch (ArgumentException) { throw; }

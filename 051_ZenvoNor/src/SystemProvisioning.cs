@@ -1667,6 +1667,8 @@ namespace ZenvoNor
 		/// For Preserved.
 		/// </summary>
 		Reserved8 = 128,
+		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
+		Extended = Reserved3,
 	}
 }
 namespace ZenvoNor
