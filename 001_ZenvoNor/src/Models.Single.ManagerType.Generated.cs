@@ -175,4 +175,11 @@ public enum ManagerType
     // The KVM provider's name (028) of VM_SERVER.
     [EnumMember()]
     VMServer = VM_SERVER,
+    // 009/021/045 providers: Firewall and SLB are other spellings; LocalProvider is new.
+    [EnumMember()]
+    Firewall = FirewallManager,
+    [EnumMember()]
+    SLB = SoftwareLoadBalancer,
+    [EnumMember()]
+    LocalProvider = 63,
 }
