@@ -172,6 +172,9 @@ public enum ManagerType
     // The KVM provider's manager (028).
     [EnumMember()]
     VMPARTITION_MANAGER = 62,
+    // The KVM provider's name (028) of VM_SERVER.
+    [EnumMember()]
+    VMServer = VM_SERVER,
     // 009/021/045 providers: Firewall and SLB are other spellings; LocalProvider is new.
     [EnumMember()]
     Firewall = FirewallManager,
