@@ -169,11 +169,14 @@ public enum ManagerType
     VIRTUAL = 60,
     [EnumMember()]
     VCFOUNDATION = 61,
+    // The KVM provider's manager (028).
+    [EnumMember()]
+    VMPARTITION_MANAGER = 62,
     // 009/021/045 providers: Firewall and SLB are other spellings; LocalProvider is new.
     [EnumMember()]
     Firewall = FirewallManager,
     [EnumMember()]
     SLB = SoftwareLoadBalancer,
     [EnumMember()]
-    LocalProvider = 62,
+    LocalProvider = 63,
 }
