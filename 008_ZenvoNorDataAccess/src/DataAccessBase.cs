@@ -76,6 +76,22 @@ namespace ZenvoNor.DataAccess {
         }
 
         /// <summary>
+        /// Every stored record of the model, read in its own transaction.
+        /// </summary>
+        public static TCollection Enumerate() {
+            return (TCollection)TryInvoke(delegate() {
+                TCollection collection = new TCollection();
+                using (Transaction session = Cmdb.Default.GetTransaction()) {
+                    var dao = session.GetDaoFromModel<T>();
+                    foreach (T model in dao.Enumerate()) {
+                        collection.Add(model);
+                    }
+                }
+                return collection;
+            });
+        }
+
+        /// <summary>
         /// Wraps a command with start and end logging; the end entry is always written, even when
         /// the command throws.
         /// </summary>

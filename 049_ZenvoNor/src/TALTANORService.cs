@@ -529,6 +529,9 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Escalation = 3,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Notice = 4,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyEventCompositType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -543,6 +546,9 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PLURAL = 2,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InFixTime = 3,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyParametersType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

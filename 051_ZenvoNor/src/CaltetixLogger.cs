@@ -28,6 +28,9 @@ namespace ZenvoNor
         Trace2,
         Trace3,
         Trace4,
-        Trace5					//!< function Trace
+        Trace5,					//!< function Trace
+        E = Error,				//!< letter spelling: error
+        D = Trace1,				//!< letter spelling: debug (Trace Base)
+        F = Trace5,				//!< letter spelling: function trace
     };
 }

@@ -1,5 +1,14 @@
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using DevicePort = ZenvoNor.Model.DevicePort;
+using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using VlanGroup = ZenvoNor.Model.VlanGroup;
 using System;
 using System.Diagnostics;
 using System.IO;

@@ -4,6 +4,7 @@ namespace ZenvoNor.UniversalConnector
     using System.Runtime.Serialization;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+    using Role = ZenvoNor.Model.Role;
 
     #region RoleSetting
 

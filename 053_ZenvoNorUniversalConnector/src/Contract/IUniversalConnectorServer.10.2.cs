@@ -5,7 +5,6 @@ namespace ZenvoNor.UniversalConnector
 {
     using System;
     using System.Collections.Generic;
-    using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     partial interface IUniversalConnectorServer
     {

@@ -4,7 +4,6 @@ namespace ZenvoNor.UniversalConnector
 {
     using System;
     using System.Collections.Generic;
-    using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     using System.ServiceModel;
     using System.Diagnostics.CodeAnalysis;

@@ -16,6 +16,8 @@ using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using CustomObject = ZenvoNor.Model.CustomObject;
+using CustomProperty = ZenvoNor.Model.CustomProperty;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
-using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using System.Linq;
 using System.Globalization;

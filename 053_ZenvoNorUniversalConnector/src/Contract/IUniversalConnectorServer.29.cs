@@ -9,7 +9,6 @@ namespace ZenvoNor.UniversalConnector
     using System.Threading;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Core;
-    using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
 
     using Dao = ZenvoNor.ConfigurationManagement.Dao;

@@ -7,7 +7,6 @@ using System.Globalization;
 using System.ServiceModel;
 using System.Threading;
 using ZenvoNor.Core;
-using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using CMD = ZenvoNor.ConfigurationManagement;
 using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;

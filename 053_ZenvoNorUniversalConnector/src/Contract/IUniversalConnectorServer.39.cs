@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using ZenvoNor.Model;
 using ZenvoNor.Core;
-using ZenvoNor.DataAccess;
 using System.Threading;
 using System.ServiceModel.Description;
 

@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using m = ZenvoNor.WebConnector.Models;
 using mr = ZenvoNor.WebConnector.Models.Responses;

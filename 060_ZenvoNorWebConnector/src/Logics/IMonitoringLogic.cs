@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using Caltetix.SystemMonitor.Performance;
 using m = ZenvoNor.WebConnector.Models;

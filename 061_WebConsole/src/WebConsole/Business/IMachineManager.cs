@@ -4,6 +4,8 @@ using System.IO;
 
 using ZenvoNor;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ZenvoNor.DataAccess;
 using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using ZenvoNor.Model;
-using ZenvoNor.DataAccess;
 using ZenvoNor;
 using ZenvoNor.UniversalConnector;
 

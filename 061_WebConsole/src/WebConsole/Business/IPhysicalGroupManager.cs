@@ -2,7 +2,6 @@ using System;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.DataAccess;
 using System.Collections.ObjectModel;
 using ZenvoNor.UniversalConnector;
 

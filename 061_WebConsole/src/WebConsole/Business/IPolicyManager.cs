@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
+using Policy = ZenvoNor.Model.Policy;
+using PolicySetting = ZenvoNor.Model.PolicySetting;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.DataAccess;
 
 
 

@@ -4,6 +4,7 @@ namespace WebConsole.Business
     using System.Collections.Generic;
     using ZenvoNor;
     using ZenvoNor.Model;
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
     using ZenvoNor.DataAccess;
     using ZenvoNor.UniversalConnector;
     using Scenario = ZenvoNor.Model.Scenario;

@@ -3,7 +3,6 @@ namespace WebConsole.Business
     using System;
     using ZenvoNor.Model;
     using ZenvoNor;
-    using ZenvoNor.DataAccess;
 
 	/// <summary>
 	/// Interface defing API of Smart Group manager.

@@ -3,7 +3,6 @@ namespace WebConsole.Business
     using System;
     using System.Collections.Generic;
     using ZenvoNor;
-    using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     using ZenvoNor.UniversalConnector;
 

@@ -6,6 +6,8 @@ namespace WebConsole.Business
 
     using ZenvoNor;
     using ZenvoNor.Model;
+    using Role = ZenvoNor.Model.Role;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ZenvoNor.DataAccess;
     using ZenvoNor.UniversalConnector;
 

@@ -1,6 +1,14 @@
 using System;
 using ZenvoNor;
 using ZenvoNor.Model;
+using CustomProperty = ZenvoNor.Model.CustomProperty;
+using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 using System.Collections.Generic;
