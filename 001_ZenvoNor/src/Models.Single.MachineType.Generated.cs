@@ -159,4 +159,10 @@ public enum MachineType
     KvmVMServer = VMServer | Kvm,
     PARTITION_VM = KvmVirtualMachine,
     PARTITION_VMHOST = KvmVMServer,
+    // 006 converter: the machine kinds of the older CMDB.
+    Physical = PHYSICAL_SERVER,
+    Virtual = VirtualMachine,
+    Network = NETWORK_DEVICE,
+    Storage = Reserved15,
+    Normal = Reserved19,
 }

@@ -30,4 +30,6 @@ public enum ManagedStatus
     UnManaged = 6,
     [EnumMember()]
     VirtualUnmanaged = 7,
+    [EnumMember()]
+    PhysicalMachine = 8,
 }

@@ -179,4 +179,6 @@ public enum ManagerType
     SLB = SoftwareLoadBalancer,
     [EnumMember()]
     LocalProvider = 63,
+    [EnumMember()]
+    PvMW = 64,
 }

@@ -132,6 +132,12 @@ namespace ZenvoNor {
         ServerFarm = 8,
         ServerPool = 9,
         VirtualGroup = 10,
+        [EnumMemberAttribute()]
+        Network = 38,
+        [EnumMemberAttribute()]
+        Storage = 39,
+        [EnumMemberAttribute()]
+        Job = 40,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

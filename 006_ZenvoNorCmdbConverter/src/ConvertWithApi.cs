@@ -89,11 +89,11 @@ namespace ZenvoNor.CmdbConverter
                         // null included, is cleared to null.
                         if (disk.Type == "0")
                         {
-                            disk.Type = ZenvoNor.ConfigurationManagement.Resource.SeldaTor;
+                            disk.Type = Resource.SeldaTor;
                         }
                         else if (disk.Type == "1")
                         {
-                            disk.Type = ZenvoNor.ConfigurationManagement.Resource.SymmetrixStorage;
+                            disk.Type = Resource.SymmetrixStorage;
                         }
                         else
                         {

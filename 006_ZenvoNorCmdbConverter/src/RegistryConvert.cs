@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using PolicyAction = ZenvoNor.Model.PolicyAction;
+using PolicySetting = ZenvoNor.Model.PolicySetting;
 using Microsoft.Win32;
 using System.IO;
 using System.Xml.Serialization;

@@ -16,7 +16,9 @@ namespace ZenvoNor.DataAccess {
             ResourceMachineArray,
             ResourceHost,
             ResourceHostArray,
-            InvestigateParameter
+            InvestigateParameter,
+            Common,
+            Group
         }
 
         public struct CompoundEventsInfo {
@@ -110,6 +112,18 @@ namespace ZenvoNor.DataAccess {
                 parameters.Add(HappenedCountKey, happenedCount.ToString());
             }
             return parameters;
+        }
+
+        /// <summary>
+        /// Encodes events A that count only when none of events B follows within waitTime
+        /// seconds (composite type WITHOUT), in the same keys as ComposeEvent.
+        /// </summary>
+        public static Dictionary<string, string> WaitWithoutEvent(
+            Model.PolicySettingCollection EventList_A,
+            Model.PolicySettingCollection EventList_B,
+            int waitTime
+        ) {
+            return ComposeEvent(EventList_A, EventList_B, PolicyEventCompositType.WITHOUT, waitTime, 0);
         }
 
         /// <summary>

@@ -532,6 +532,12 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Notice = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        System = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Machine = 7,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyEventCompositType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -575,6 +581,8 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FromEvent = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Boolean = Bool,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -589,6 +597,14 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VmsManager = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Logical = LogicalGroup,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Virtualization = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Custom = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmServer = 5,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PoolRange", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -11,6 +11,7 @@ using System.Threading;
 
 using ZenvoNor.Core;
 using ZenvoNor.Model;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 using ZenvoNor.DataAccess;
 using Caltetix.SystemMonitor.Performance;
 using MachineType = ZenvoNor.MachineType;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using m = ZenvoNor.WebConnector.Models;
 using ms = ZenvoNor.WebConnector.Models.Common;
 using mr = ZenvoNor.WebConnector.Models.Responses;
