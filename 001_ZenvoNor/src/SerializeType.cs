@@ -138,6 +138,12 @@ namespace ZenvoNor {
         Storage = 39,
         [EnumMemberAttribute()]
         Job = 40,
+        [EnumMemberAttribute()]
+        Group = 41,
+        [EnumMemberAttribute()]
+        RunningGroup = 42,
+        [EnumMemberAttribute()]
+        ServerGroup = 43,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

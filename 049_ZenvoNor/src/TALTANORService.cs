@@ -414,6 +414,10 @@ namespace ZenvoNor {
         // The KVM provider's names (028): other spellings of Processor and Hba.
         CPU = Processor,
         HBA = Hba,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ND = Nic,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FC = Hba,
     }
     
     [System.Flags()]
