@@ -16,6 +16,7 @@ using ZenvoNor.Tools.Util;
 namespace ZenvoNor.Tools
 {
     using Utility = ZenvoNor.Tools.Util.Utility;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
     /// <summary>
     /// Class of command.

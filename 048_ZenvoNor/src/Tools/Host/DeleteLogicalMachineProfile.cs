@@ -1,6 +1,7 @@
 using System;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Host
