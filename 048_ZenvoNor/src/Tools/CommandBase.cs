@@ -11,6 +11,7 @@ using System.Text;
 using System.Threading;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools
