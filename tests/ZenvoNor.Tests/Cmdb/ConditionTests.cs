@@ -30,7 +30,7 @@ namespace ZenvoNor.Tests.Cmdb
                 }
                 var gui = new ConditionUtility.TargetCondition(ConditionJoinType.And);
                 gui.AddString(ConditionTargetType.MachineName, ConditionFormulaType.BeginWith, prefix);
-                gui.AddString(ConditionTargetType.MachineName, ConditionFormulaType.NotMatch, "db");
+                gui.AddString(ConditionTargetType.MachineName, ConditionFormulaType.NotMatch, "-db");
 
                 var ids = tx.GetDao<Dao.Machine>().GetMachineIds(ConditionUtility.GetCondition(ElementType.Machine, gui)).ToList();
 
