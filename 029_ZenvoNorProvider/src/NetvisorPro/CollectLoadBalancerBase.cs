@@ -4,7 +4,6 @@ using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.NetworkProvider;
-using ZenvoNor.ManagerProxy;
 
 namespace ZenvoNor.Provider.NetvisorPro
 {

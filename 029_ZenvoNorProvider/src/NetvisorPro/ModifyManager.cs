@@ -3,7 +3,6 @@ using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.NetworkProvider;
-using ZenvoNor.ManagerProxy;
 
 namespace ZenvoNor.Provider.NetvisorPro
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.ManagerProxy;
 using ZenvoNor.Provider.NetworkProvider;
 
 

@@ -5,7 +5,6 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.NetworkProvider;
 using ZenvoNor.ConfigurationManagement;
-using Resources = ZenvoNor.Provider.SwitchBlade.Properties.Resources;
 
 namespace ZenvoNor.Provider.SwitchBlade
 {
