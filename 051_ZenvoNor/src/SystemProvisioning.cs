@@ -1891,7 +1891,19 @@ namespace ZenvoNor
         /// Only execute process on target machine.
         /// </summary>
 
-        ExecuteProcess = 3
+        ExecuteProcess = 3,
+
+        /// <summary>
+        /// Deploy to target machine (the web console's deploy-only setting).
+        /// </summary>
+
+        Deploy = 4,
+
+        /// <summary>
+        /// Deploy to target machine and execute it (the web console's deploy-and-execute setting).
+        /// </summary>
+
+        DeployAndExecute = 5
     }
 }
 namespace ZenvoNor

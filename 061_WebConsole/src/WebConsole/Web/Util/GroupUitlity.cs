@@ -14,6 +14,7 @@ using System.Web;
 using Scenario = ZenvoNor.Model.Scenario;
 using ResourcePool = ZenvoNor.Model.ResourcePool;
 using Resources;
+using IpVersion = ZenvoNor.IpVersionType;
 
 namespace WebConsole.Web.Util
 {
