@@ -132,6 +132,18 @@ namespace ZenvoNor {
         ServerFarm = 8,
         ServerPool = 9,
         VirtualGroup = 10,
+        [EnumMemberAttribute()]
+        Network = 38,
+        [EnumMemberAttribute()]
+        Storage = 39,
+        [EnumMemberAttribute()]
+        Job = 40,
+        [EnumMemberAttribute()]
+        Group = 41,
+        [EnumMemberAttribute()]
+        RunningGroup = 42,
+        [EnumMemberAttribute()]
+        ServerGroup = 43,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

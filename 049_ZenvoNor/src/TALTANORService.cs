@@ -414,6 +414,10 @@ namespace ZenvoNor {
         // The KVM provider's names (028): other spellings of Processor and Hba.
         CPU = Processor,
         HBA = Hba,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ND = Nic,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FC = Hba,
     }
     
     [System.Flags()]
@@ -529,6 +533,15 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Escalation = 3,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Notice = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        System = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Machine = 7,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyEventCompositType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -543,6 +556,9 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PLURAL = 2,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InFixTime = 3,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyParametersType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -569,6 +585,8 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FromEvent = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Boolean = Bool,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -583,6 +601,14 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VmsManager = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Logical = LogicalGroup,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Virtualization = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Custom = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmServer = 5,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PoolRange", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
