@@ -15,6 +15,8 @@ using Scenario = ZenvoNor.Model.Scenario;
 using ResourcePool = ZenvoNor.Model.ResourcePool;
 using Resources;
 using IpVersion = ZenvoNor.IpVersionType;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace WebConsole.Web.Util
 {

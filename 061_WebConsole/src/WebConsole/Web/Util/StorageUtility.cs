@@ -12,6 +12,8 @@ using ZenvoNor.UniversalConnector;
 using System.Web.UI;
 using ZenvoNor.DataAccess;
 using Resources;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using DiskArray = ZenvoNor.Model.DiskArray;
 
 namespace WebConsole.Web.Util
 {

@@ -8,6 +8,8 @@ using log4net;
 using WebConsole.Serialize;
 using WebConsole.Plugins;
 using Resources;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using DiskArray = ZenvoNor.Model.DiskArray;
 using WebConsole.Perspective.Common;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.DataAccess;
