@@ -11,11 +11,13 @@ using System.Text;
 using System.Threading;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools
 {
     using Utility = ZenvoNor.Tools.Util.Utility;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
     /// <summary>
     /// Class of command.
