@@ -17,6 +17,7 @@ using Resources;
 using IpVersion = ZenvoNor.IpVersionType;
 using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 using Manager = ZenvoNor.Model.Manager;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace WebConsole.Web.Util
 {

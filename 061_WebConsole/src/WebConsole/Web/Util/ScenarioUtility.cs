@@ -7,6 +7,7 @@ using WebConsole.Business;
 using log4net;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
+using Manager = ZenvoNor.Model.Manager;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Plugins;

@@ -11,6 +11,7 @@ using System.Xml.Serialization;
 using WebConsole.Serialize;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using WebConsole.Business;
 using ZenvoNor;
 

@@ -14,6 +14,8 @@ using ZenvoNor.DataAccess;
 using Resources;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
 using DiskArray = ZenvoNor.Model.DiskArray;
+using LogicalDiskRelation = ZenvoNor.Model.LogicalDiskRelation;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
 
 namespace WebConsole.Web.Util
 {

@@ -10,6 +10,7 @@ using WebConsole.Plugins;
 using Resources;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
 using DiskArray = ZenvoNor.Model.DiskArray;
+using License = ZenvoNor.Model.License;
 using WebConsole.Perspective.Common;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.DataAccess;
