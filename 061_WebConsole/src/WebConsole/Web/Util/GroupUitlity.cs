@@ -14,6 +14,10 @@ using System.Web;
 using Scenario = ZenvoNor.Model.Scenario;
 using ResourcePool = ZenvoNor.Model.ResourcePool;
 using Resources;
+using IpVersion = ZenvoNor.IpVersionType;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+using Manager = ZenvoNor.Model.Manager;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace WebConsole.Web.Util
 {
