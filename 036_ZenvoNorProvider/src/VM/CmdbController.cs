@@ -11,6 +11,19 @@ using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
 
 namespace ZenvoNor.Provider.VM {
     using Storage = ZenvoNor.Model.Storage;
+    using Machine = ZenvoNor.Model.Machine;
+    using Manager = ZenvoNor.Model.Manager;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Scenario = ZenvoNor.Model.Scenario;
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using PartsGroup = ZenvoNor.Model.PartsGroup;
+    using Parts = ZenvoNor.Model.Parts;
+    using CustomProfile = ZenvoNor.Model.CustomProfile;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using DiskController = ZenvoNor.Model.DiskController;
     class CmdbController : IDisposable {
         const string reserveOwnerName = "VMCommon";
 

@@ -6,6 +6,10 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.VM
 {
+    using Manager = ZenvoNor.Model.Manager;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Machine = ZenvoNor.Model.Machine;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     /// <summary>
     /// 物理グループ ビルダクラス
     /// </summary>

@@ -6,6 +6,7 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
     /// <summary>
     /// Builds datastore partitions found in the inventory; they connect under another partition.
     /// </summary>

@@ -4,6 +4,8 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.VM
 {
+    using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
     /// <summary>
     /// Builds datastore file records kept under a datastore partition.
     /// </summary>

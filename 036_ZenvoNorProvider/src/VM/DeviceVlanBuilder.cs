@@ -1,11 +1,12 @@
 using System;
 using ZenvoNor.Model;
-using ZenvoNor.ConfigurationManagement.Log;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.Relation;
 
 namespace ZenvoNor.Provider.VM
 {
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+    using TrafficShapingPolicy = ZenvoNor.Model.TrafficShapingPolicy;
     /// <summary>
     /// VlanStructureの集合を操作する構造ビルダです
     /// </summary>

@@ -1,11 +1,13 @@
 using ZenvoNor.Model;
-using ZenvoNor.ConfigurationManagement.Log;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.Relation;
 using System;
 
 namespace ZenvoNor.Provider.VM
 {
+    using DiskController = ZenvoNor.Model.DiskController;
+    using Parts = ZenvoNor.Model.Parts;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using DiskVolumeRelation = ZenvoNor.Model.DiskVolumeRelation;
     /// <summary>
     /// DiskControllerStructureの集合を操作する構造ビルダです
     /// </summary>

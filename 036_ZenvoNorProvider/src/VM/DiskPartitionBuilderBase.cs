@@ -5,6 +5,8 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
     /// <summary>
     /// Shared create, update and compare rules for disk partitions; the upper model type differs
     /// per subclass.

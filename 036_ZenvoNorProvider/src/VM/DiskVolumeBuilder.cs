@@ -7,6 +7,9 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM
 {
+    using DiskController = ZenvoNor.Model.DiskController;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
     using ZenvoNor;
     /// <summary>
     /// Keeps disk volume records and their single partition in step with a scan, under a disk

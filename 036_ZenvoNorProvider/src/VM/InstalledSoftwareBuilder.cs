@@ -5,6 +5,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM
 {
+    using InstalledSoftware = ZenvoNor.Model.InstalledSoftware;
+    using Machine = ZenvoNor.Model.Machine;
     using ZenvoNor;
     /// <summary>
     /// Keeps installed software records attached to machines. Each record holds its machine's

@@ -4,6 +4,9 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.Provider.VM
 {
+    using Manager = ZenvoNor.Model.Manager;
+    using Machine = ZenvoNor.Model.Machine;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     /// <summary>
     /// VMマネージャのビルダークラスです。
     /// </summary>

@@ -4,6 +4,13 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.Provider.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using Machine = ZenvoNor.Model.Machine;
+    using Manager = ZenvoNor.Model.Manager;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Parts = ZenvoNor.Model.Parts;
+    using PartsGroup = ZenvoNor.Model.PartsGroup;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// VMServer機能を実装している物理マシンのビルダークラスです。
     /// </summary>
