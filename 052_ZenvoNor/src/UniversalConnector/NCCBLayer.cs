@@ -31,6 +31,7 @@ namespace ZenvoNor.UniversalConnector
         {
             NOT_DUMMY = 0,					// ダミー以外のグループ
             PVM_DUMMY_GROUP = 1,					// ダミーグループ
+            DUMMY = PVM_DUMMY_GROUP,
         };
 
         //OS種別
@@ -58,6 +59,8 @@ namespace ZenvoNor.UniversalConnector
         {
             GROUP_ONLY = 0,					// プールにはHW入れない
             SYSTEM_POOL_USE = 1,					// プールにもHW入れる
+            NOT_POOL = GROUP_ONLY,
+            POOL = SYSTEM_POOL_USE,
         };
 
         //network属性項目

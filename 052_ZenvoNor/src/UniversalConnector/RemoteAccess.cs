@@ -12,6 +12,9 @@ using Machine = ZenvoNor.Model.Machine;
 using Manager = ZenvoNor.Model.Manager;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using DomainDefinition = ZenvoNor.Model.DomainDefinition;
 
 
 namespace ZenvoNor.UniversalConnector
