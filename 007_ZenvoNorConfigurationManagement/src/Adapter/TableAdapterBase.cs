@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Data;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
 
@@ -29,6 +30,36 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
 		#endregion
 
 		#region Methods
+		/// <summary>
+		/// A command with the given text on the session's connection and transaction.
+		/// </summary>
+		protected SqlCommand CreateCommand(string sql)
+		{
+			SqlCommand command = Utility.CreateQuery(Session);
+			command.CommandText = sql;
+			return command;
+		}
+
+		/// <summary>
+		/// Adds a typed parameter; null and an unset date (DateTime.MinValue, what the readers make
+		/// of NULL) go in as NULL.
+		/// </summary>
+		protected static void AddParameter(SqlCommand command, string name, SqlDbType type, object value)
+		{
+			command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
+		}
+
+		/// <summary>
+		/// Runs the command and disposes of it; returns the number of rows it touched.
+		/// </summary>
+		protected static int Execute(SqlCommand command)
+		{
+			using (command)
+			{
+				return command.ExecuteNonQuery();
+			}
+		}
+
 		/// <summary>
 		/// Binds every command to the session's connection and transaction. Each call inserts the
 		/// READPAST hint again, so call it only once per adapter.

@@ -167,18 +167,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.EventHistoryTableAdapters
             }
         }
 
-        private SqlCommand CreateCommand(string sql)
-        {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value)
-        {
-            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
         private IEnumerable<EventHistory> Select(SqlCommand command)
         {
             return new List<EventHistory>(Utility.EnumerateModel<EventHistory>(ModelReader.EventHistory, command, ExtendedParameterDao));

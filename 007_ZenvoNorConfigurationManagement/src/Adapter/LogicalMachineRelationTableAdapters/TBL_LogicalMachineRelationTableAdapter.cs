@@ -16,22 +16,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LogicalMachineRelationTableAd
             m_TableName = "TBL_LogicalMachineRelation";
         }
 
-        private SqlCommand CreateCommand(string sql) {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
-        private static int Execute(SqlCommand command) {
-            using (command) {
-                return command.ExecuteNonQuery();
-            }
-        }
-
         private IEnumerable<ZenvoNor.Model.LogicalMachineRelation> Select(SqlCommand command) {
             SetSortOrder(command);
             return new List<ZenvoNor.Model.LogicalMachineRelation>(Utility.EnumerateModel<ZenvoNor.Model.LogicalMachineRelation>(Utility.ReaderToModel<ZenvoNor.Model.LogicalMachineRelation>, command, null));

@@ -16,22 +16,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ManagerRelationTableAdapters 
             m_TableName = "TBL_ManagerRelation";
         }
 
-        private SqlCommand CreateCommand(string sql) {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
-        private static int Execute(SqlCommand command) {
-            using (command) {
-                return command.ExecuteNonQuery();
-            }
-        }
-
         private IEnumerable<ZenvoNor.Model.ManagerRelation> Select(SqlCommand command) {
             SetSortOrder(command);
             return new List<ZenvoNor.Model.ManagerRelation>(Utility.EnumerateModel<ZenvoNor.Model.ManagerRelation>(Utility.ReaderToModel<ZenvoNor.Model.ManagerRelation>, command, null));

@@ -16,22 +16,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingRelationTableA
             m_TableName = "TBL_OsCustomSettingRelation";
         }
 
-        private SqlCommand CreateCommand(string sql) {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
-        private static int Execute(SqlCommand command) {
-            using (command) {
-                return command.ExecuteNonQuery();
-            }
-        }
-
         private IEnumerable<ZenvoNor.Model.OsCustomSettingRelation> Select(SqlCommand command) {
             SetSortOrder(command);
             return new List<ZenvoNor.Model.OsCustomSettingRelation>(Utility.EnumerateModel<ZenvoNor.Model.OsCustomSettingRelation>(Utility.ReaderToModel<ZenvoNor.Model.OsCustomSettingRelation>, command, null));

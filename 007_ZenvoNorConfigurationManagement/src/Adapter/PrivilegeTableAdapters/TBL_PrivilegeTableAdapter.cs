@@ -16,22 +16,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivilegeTableAdapters {
             m_TableName = "TBL_Privilege";
         }
 
-        private SqlCommand CreateCommand(string sql) {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
-        private static int Execute(SqlCommand command) {
-            using (command) {
-                return command.ExecuteNonQuery();
-            }
-        }
-
         private IEnumerable<ZenvoNor.Model.Privilege> Select(SqlCommand command) {
             SetSortOrder(command);
             return new List<ZenvoNor.Model.Privilege>(Utility.EnumerateModel<ZenvoNor.Model.Privilege>(Utility.ReaderToModel<ZenvoNor.Model.Privilege>, command, ExtendedParameterDao));

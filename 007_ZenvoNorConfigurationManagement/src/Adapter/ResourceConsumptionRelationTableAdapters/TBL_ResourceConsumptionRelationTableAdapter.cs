@@ -16,22 +16,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourceConsumptionRelationTa
             m_TableName = "TBL_ResourceConsumptionRelation";
         }
 
-        private SqlCommand CreateCommand(string sql) {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
-        private static int Execute(SqlCommand command) {
-            using (command) {
-                return command.ExecuteNonQuery();
-            }
-        }
-
         private IEnumerable<ZenvoNor.Model.ResourceConsumptionRelation> Select(SqlCommand command) {
             SetSortOrder(command);
             return new List<ZenvoNor.Model.ResourceConsumptionRelation>(Utility.EnumerateModel<ZenvoNor.Model.ResourceConsumptionRelation>(Utility.ReaderToModel<ZenvoNor.Model.ResourceConsumptionRelation>, command, null));

@@ -16,22 +16,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleRelationTableAdapters {
             m_TableName = "TBL_RoleRelation";
         }
 
-        private SqlCommand CreateCommand(string sql) {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
-        private static int Execute(SqlCommand command) {
-            using (command) {
-                return command.ExecuteNonQuery();
-            }
-        }
-
         private IEnumerable<ZenvoNor.Model.RoleRelation> Select(SqlCommand command) {
             SetSortOrder(command);
             return new List<ZenvoNor.Model.RoleRelation>(Utility.EnumerateModel<ZenvoNor.Model.RoleRelation>(Utility.ReaderToModel<ZenvoNor.Model.RoleRelation>, command, null));

@@ -16,21 +16,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RouterDefinitionTableAdapters
             m_TableName = "TBL_RouterDefinition";
         }
 
-        private SqlCommand CreateCommand(string sql) {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
+        private static new void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
             // Addresses are stored as their text, which ModelReader parses back.
             command.Parameters.Add(name, type).Value = value is System.Net.IPAddress ? value.ToString() : value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
-        private static int Execute(SqlCommand command) {
-            using (command) {
-                return command.ExecuteNonQuery();
-            }
         }
 
         private IEnumerable<ZenvoNor.Model.RouterDefinition> Select(SqlCommand command) {

@@ -16,22 +16,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.UserAccountRelationTableAdapt
             m_TableName = "TBL_UserAccountRelation";
         }
 
-        private SqlCommand CreateCommand(string sql) {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
-        private static int Execute(SqlCommand command) {
-            using (command) {
-                return command.ExecuteNonQuery();
-            }
-        }
-
         private IEnumerable<ZenvoNor.Model.UserAccountRelation> Select(SqlCommand command) {
             SetSortOrder(command);
             return new List<ZenvoNor.Model.UserAccountRelation>(Utility.EnumerateModel<ZenvoNor.Model.UserAccountRelation>(Utility.ReaderToModel<ZenvoNor.Model.UserAccountRelation>, command, null));

@@ -20,26 +20,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ExtendedParameterTableAdapter
             m_TableName = "TBL_ExtendedParameter";
         }
 
-        private SqlCommand CreateCommand(string sql)
-        {
-            SqlCommand command = Utility.CreateQuery(Session);
-            command.CommandText = sql;
-            return command;
-        }
-
-        private static void AddParameter(SqlCommand command, string name, SqlDbType type, object value)
-        {
-            command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? (object)DBNull.Value;
-        }
-
-        private int Execute(SqlCommand command)
-        {
-            using (command)
-            {
-                return command.ExecuteNonQuery();
-            }
-        }
-
         public int Create(ZenvoNor.Model.ExtendedParameter model)
         {
             SqlCommand command = CreateCommand("INSERT INTO [TBL_ExtendedParameter] ([TargetId], [PropertyName], [PropertyValue]) VALUES (@TargetId, @PropertyName, @PropertyValue)");
