@@ -23,4 +23,6 @@ public enum LunStatus
     Dirty,
     [EnumMember()]
     Use = 4,
+    // 030 placement: another spelling of Clean
+    Free = Clean,
 }

@@ -37,5 +37,8 @@ public enum MachineSummaryScope
     Standard = 19,
 
     [EnumMember()]
-    All = 63
+    All = 63,
+    // 030 placement: other spellings of QuickStatsStandard and Storage
+    QuickStats = QuickStatsStandard,
+    Storages = Storage,
 }

@@ -24,4 +24,11 @@ public enum MaintenanceStatus
     OutOfMaintenance = 4,
     [EnumMember()]
     UnderManagement = 5,
+    // 030 placement: other spellings of On (in maintenance) and Off
+    Maintenance = On,
+    InMaintenance = On,
+    MaintenanceNow = On,
+    NotMaintenance = Off,
+    // 030 placement: maintenance reserved for a machine
+    Reserved = 406,
 }

@@ -1499,6 +1499,9 @@ namespace ZenvoNor
         Other = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NotAvailable = 5,
+        // 030 placement: the OS of a machine being shut down, another spelling of Off
+        NotReady = Off,
+        Operating = On,
     }
 
     /// <summary>
@@ -1599,6 +1602,13 @@ namespace ZenvoNor
         AutoStartup = 65536,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Invalid = 131072,
+        // 030 placement: other spellings of KeepReserved and Opened; continuous, spare and emergency
+        // hosts on the free bits 3, 4 and 5
+        ReserveKept = KeepReserved,
+        Unsealed = Opened,
+        Continuous = 8,
+        Spare = 16,
+        Emergency = 32,
     }
 
     /// <summary>

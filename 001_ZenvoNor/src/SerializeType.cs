@@ -144,6 +144,15 @@ namespace ZenvoNor {
         RunningGroup = 42,
         [EnumMemberAttribute()]
         ServerGroup = 43,
+        // 030 placement: other spellings of VMServer, Category and Pool; groups of that version
+        VMS = VMServer,
+        VmsGroup = VMServer,
+        GROUP = Category,
+        VMPool = Pool,
+        Global = 741,
+        VMTemplate = 742,
+        OperationTemplate = 743,
+        CpuCompatibilityGroup = 744,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -335,6 +344,12 @@ namespace ZenvoNor {
         Storage = 53,
         [EnumMemberAttribute()]
         VirtualCpu = Vcpu,
+        [EnumMemberAttribute()]
+        DATASTORE = DatastoreSize,
+        // 030 placement: other spellings of Processor, VirtualMachine and EthernetAdapter
+        Cpu = Processor,
+        VM = VirtualMachine,
+        Nic = EthernetAdapter,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -364,6 +379,12 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         LocalStorage = 7,
+        // 030 placement: other spellings of the scopes
+        InSameManager = Manager,
+        InSameDatacenter = DataCenter,
+        OnlySameHost = Host,
+        OnlyHostsHaveSameStoarge = SharedStorage,
+        OnlySameStorage = LocalStorage,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -459,6 +480,10 @@ namespace ZenvoNor {
         VMManager = 536870912,
         ThinServer = 1073741824,
         SPServer = -2147483648,
+        // 030 placement: VirtualMachine is VMScenario; a manager's scenario on the free bit 27
+        VirtualMachine = VMScenario,
+        Manager = 134217728,
+        VM = VMScenario,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -714,6 +739,8 @@ namespace ZenvoNor {
         // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
         System = SystemDisk,
         Expanded = ExtendedDisk,
+        // 030 placement: another spelling of SystemDisk
+        Primary = SystemDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1170,6 +1197,18 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Hold = 5,
+        // 030 placement: other spellings of the types; the slot, single, group and different-disk rules
+        // of physical placement
+        PIN = Pinned,
+        Pin = Pinned,
+        Refuse = Refused,
+        EQ = Equal,
+        NE = NotEqual,
+        HOLD = Hold,
+        SLOT = 405,
+        Single = 406,
+        Group = 407,
+        DifferentDisk = 408,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1184,6 +1223,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VMS = 2,
+        // 030 placement: a rule group of any kind, and an independent group
+        ANY = 303,
+        Independent = 304,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1208,5 +1250,20 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         SourceIsGroup = 33554432,
+        // 030 placement: other spellings of the flags; a dependency rule and a rule on a physical
+        // location that does not exist yet take the free bits 3 and 4
+        NONE = None,
+        FORCE = Force,
+        Hard = Force,
+        WEAK = Weak,
+        IGNORE = Ignore,
+        TARGET_GROUP = TargetIsGroup,
+        Target = TargetIsGroup,
+        SOURCE_GROUP = SourceIsGroup,
+        Source = SourceIsGroup,
+        SourceTarget = SourceIsGroup | TargetIsGroup,
+        Dependency = 8,
+        NonExistentPhysicalLocation = 16,
+        FullMask = Force | Weak | Ignore | Dependency | NonExistentPhysicalLocation | TargetIsGroup | SourceIsGroup,
     }
 }

@@ -373,6 +373,8 @@ namespace ZenvoNor {
         Machine = 9,
         // The KVM provider's group of a machine's CPUs (028).
         CPU = 10,
+        // 030 placement: another spelling of CPU
+        Cpu = CPU,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -484,6 +486,8 @@ namespace ZenvoNor {
         BladeChassis = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = 12,
+        // 030 placement: a virtual physical group
+        Virtual = 413,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -703,6 +707,9 @@ namespace ZenvoNor {
         PowerOn = PoweredOn,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stand_by = 4,
+        // 030 placement: another spelling of Off
+        PoweredOff = Off,
+        Operating = On,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -342,7 +342,9 @@ namespace ZenvoNor
         Reconstruct = 0,
         Revert = 1,
         ApplyProfile = 2,
-        ApplyProfileWithShutdown = 3
+        ApplyProfileWithShutdown = 3,
+        // 030 placement: another spelling of Reconstruct
+        normal = Reconstruct,
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs

@@ -1859,7 +1859,13 @@ namespace ZenvoNor
         /// OpenManager にて依存関係の機能をサポート対象外としています。
         /// </summary>
 
-        All = Startup + Shutdown + Reboot + Evacuate
+        All = Startup + Shutdown + Reboot + Evacuate,
+        // 030 placement: Start is another spelling of Startup; migration and failover dependencies take
+        // the free bits 4, 5 and 6
+        Start = Startup,
+        Migrate = 0x10,
+        Failover = 0x20,
+        FailoverStartup = 0x40,
     }
 }
 namespace ZenvoNor
@@ -2266,6 +2272,10 @@ namespace ZenvoNor
         DIR = DataStore | Location,
         DEFAULT = Location | Shared,
         APPLICATION = Data | ExtendedDisk,
+        // 030 placement: other spellings of DataStore and SystemDisk
+        Datastore = DataStore,
+        OperatingSystem = SystemDisk,
+        OSDisk = SystemDisk,
     }
 }
 namespace ZenvoNor
@@ -3134,7 +3144,19 @@ namespace ZenvoNor
         /// <summary>
         /// A message for the caller of the API (another version's level).
         /// </summary>
-        API = 3
+        API = 3,
+        // 030 placement, 032 PartBase: other spellings of Normal (information), Warning, Fatal and Detail
+        Info = Normal,
+        Information = Normal,
+        INFORMATION = Normal,
+        Informational = Normal,
+        info = Normal,
+        情報 = Normal,
+        Warn = Warning,
+        WARNING = Warning,
+        warning = Warning,
+        Critical = Fatal,
+        Debug = Detail,
     }
 }
 namespace ZenvoNor
@@ -4256,6 +4278,13 @@ namespace ZenvoNor
         Normal = Ready,
         Error = Faulted,
         Warning = Degraded,
+        // 030 placement: other spellings of Ready, Faulted and Fatal
+        OK = Ready,
+        Fault = Faulted,
+        Failure = Faulted,
+        Broken = Faulted,
+        FaultFreeze = Fatal,
+        NotAvailable = NA,
     }
 }
 namespace ZenvoNor

@@ -9,6 +9,8 @@ using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;
 using StoragePoolDao = ZenvoNor.ConfigurationManagement.Dao.StoragePool;
 
 namespace ZenvoNor.OptimalPlacement {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// BindDiskVolume用Activity
     /// </summary>

@@ -6,6 +6,8 @@ using ZenvoNor.ActionSequence;
 
 namespace ZenvoNor.OptimalPlacement
 {
+	// ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+	using Resource = ZenvoNor.ActionSequence.Resource;
 	/// <summary>
 	/// Caches dependency data per machine id for one operation type, so one instance should not be
 	/// reused after the stored dependencies change.
@@ -516,7 +518,7 @@ namespace ZenvoNor.OptimalPlacement
 			}
 			foreach (Machine dep in deps)
 			{
-				if ((dep.Type & Ccim_ComputerSystem_Type.Virtual_Machine) == Ccim_ComputerSystem_Type.Virtual_Machine)
+				if ((dep.Type & MachineType.Virtual) == MachineType.Virtual)
 				{
 					return true; 
 				}

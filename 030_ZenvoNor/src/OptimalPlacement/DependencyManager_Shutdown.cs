@@ -262,12 +262,12 @@ namespace ZenvoNor.OptimalPlacement
 
 		private bool IsVM(Machine machine)
 		{
-			return (machine.Type & Ccim_ComputerSystem_Type.Virtual_Machine) == Ccim_ComputerSystem_Type.Virtual_Machine;
+			return (machine.Type & MachineType.Virtual) == MachineType.Virtual;
 		}
 
 		private bool IsVMServer(Machine machine)
 		{
-			return (machine.Type & Ccim_ComputerSystem_Type.VM_Server) == Ccim_ComputerSystem_Type.VM_Server;
+			return (machine.Type & MachineType.VMServer) == MachineType.VMServer;
 		}
 	}
 }

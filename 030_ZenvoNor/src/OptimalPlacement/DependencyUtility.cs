@@ -6,9 +6,12 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.ConfigurationManagement.Dao;
 using DependencySetting = ZenvoNor.Model.DependencySetting;
 using ServerDependency = ZenvoNor.Model.ServerDependency;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// Static entry points for dependency settings and server dependencies. Every public mutator
     /// takes lockObject so that checks and the write that follows run as one step for this process.

@@ -5,6 +5,8 @@ using ZenvoNor.ActionSequence;
 
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     abstract class EngineBase
     {
 		protected static readonly EngineLogger Error = EngineLogger.Error;

@@ -5,6 +5,8 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.OptimalPlacement.TaltanorDev;
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
 /// <summary>配置エンジンの基底クラスです。</summary>
 internal abstract class Engine_ImmediateVMPlacement<T1, T2> : EngineBase<T1> , IEngine_ImmediateVMPlacement, IEngine, IMultipleMachinesParts
         where T1 : Strategy_ImmediateVMPlacement<T2>, new() where T2 : IEngine_ImmediateVMPlacement

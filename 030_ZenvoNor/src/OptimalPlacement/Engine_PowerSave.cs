@@ -3,6 +3,8 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// IEngine_PowerSave が処理を実行するエンジンの実装クラスです。
     /// </summary>

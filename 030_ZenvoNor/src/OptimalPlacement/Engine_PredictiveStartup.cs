@@ -5,6 +5,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement
 {
+	// ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+	using Resource = ZenvoNor.ActionSequence.Resource;
 	/// <summary>
 	/// 電源投入エンジンクラス
 	/// </summary>

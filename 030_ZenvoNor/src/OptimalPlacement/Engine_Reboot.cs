@@ -6,6 +6,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// IEngine_Reboot が処理を実行するエンジンの実装クラスです。
     /// </summary>

@@ -6,6 +6,8 @@ using ZenvoNor.Provider;
 
 namespace ZenvoNor.OptimalPlacement
 {
+	// ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+	using Resource = ZenvoNor.ActionSequence.Resource;
 	/// <summary>
 	/// 再構成系エンジンクラス
 	/// </summary>

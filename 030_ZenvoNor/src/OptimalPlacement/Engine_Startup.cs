@@ -2,6 +2,8 @@ using ZenvoNor.ActionSequence;
 
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// IEngine_PowerControl が処理を実行するエンジンの実装クラスです。
     /// </summary>

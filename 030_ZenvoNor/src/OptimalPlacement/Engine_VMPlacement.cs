@@ -1,5 +1,7 @@
 namespace ZenvoNor.OptimalPlacement
 {
+	// ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+	using Resource = ZenvoNor.ActionSequence.Resource;
 	#region using directives
 
 	using System;

@@ -7,6 +7,8 @@ using ZenvoNor.ActionSequence;
 
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// Failover用最適配置エンジンのクラス
     /// </summary>

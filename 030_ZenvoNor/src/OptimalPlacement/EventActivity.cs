@@ -3,6 +3,8 @@ using ZenvoNor.ActionSequence;
 
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// Base for steps that only raise a notification; subclasses override SendEvent.
     /// </summary>

@@ -183,7 +183,7 @@ namespace ZenvoNor.OptimalPlacement
 			bool hasWeak =
 				pinned.Exists ((PlacementRestriction r) => {
 					// One weak-flagged rule makes the whole rule set for this definition weak.
-					return PlacementType.WeakForce == (r.Flag & PlacementType.WeakForce);
+					return RestrictionFlag.Weak == (r.Flag & RestrictionFlag.Weak);
 				});
 
 			bool foundOwn = false;

@@ -5,6 +5,8 @@ using System.Text.RegularExpressions;
 using ZenvoNor.ActionSequence;
 
 namespace ZenvoNor.OptimalPlacement {
+	// ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+	using Resource = ZenvoNor.ActionSequence.Resource;
 	public class HomePositionUtil {
 		public static int MaxKeywordLength {
 			get {

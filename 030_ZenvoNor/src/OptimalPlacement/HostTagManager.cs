@@ -357,7 +357,7 @@ namespace ZenvoNor.OptimalPlacement
 
                 Tag newTag = new Tag();
                 newTag.ParentId = id;
-                newTag.ParentType = ElementType.Host;
+                newTag.ParentType = ElementType.Machine;
                 newTag.Keyword = tagData;
                 session.tagDao.Create(newTag);
             }

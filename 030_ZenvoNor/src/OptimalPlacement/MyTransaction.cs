@@ -878,7 +878,7 @@ namespace ZenvoNor.OptimalPlacement
         {
             foreach (Machine vm in mDao.Enumerate(manager))
             {
-                if ((vm.Type & ManagementType.VirtualMachine) == ManagementType.VirtualMachine)
+                if ((vm.Type & MachineType.Virtual) == MachineType.Virtual)
                 {
                     yield return vm;
                 }
@@ -1364,7 +1364,7 @@ namespace ZenvoNor.OptimalPlacement
                     restriction.Type == RestrictionType.Group ||
                     (!completely && restriction.Type == RestrictionType.DifferentDisk))
                 {
-                    if ((restriction.Flag & PlacementRestrictionFlag.NonExistentPhysicalLocation) == PlacementRestrictionFlag.NonExistentPhysicalLocation)
+                    if ((restriction.Flag & RestrictionFlag.NonExistentPhysicalLocation) == RestrictionFlag.NonExistentPhysicalLocation)
                     {
                         synonyms.Add(restriction.SourceId);
                     }

@@ -249,6 +249,10 @@ namespace ZenvoNor.OptimalPlacement
 		LoadBalance,
 		/// <summary>依存関係による再起動</summary>
 		DependentReboot,
+		/// <summary>Other, under the name the restriction cache uses</summary>
+		Default = Other,
+		/// <summary>Restrictions read the legacy way, weak pins ignored</summary>
+		LEGACY_IGNORE_WEAK = 517,
 	}
 	
 	/// <summary>
@@ -260,6 +264,8 @@ namespace ZenvoNor.OptimalPlacement
 		Info,		// 情報
 		Warning,	// 警告
 		Critical,	// 強い警告
+		// The level of a pool that asserts nothing, under the name the event code uses
+		OK = None,
 	}
 }
 namespace ZenvoNor.OptimalPlacement.TaltanorDev

@@ -7,6 +7,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement
 {
+	// ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+	using Resource = ZenvoNor.ActionSequence.Resource;
 	/// <summary>
 	/// 最適配置イベント
 	/// </summary>

@@ -135,7 +135,7 @@ namespace ZenvoNor.OptimalPlacement
 		/// </summary>
 		/// <param name="machine"></param>
 		/// <param name="path"></param>
-		public void AddSourceHost(Model.Machine machine, string path)
+		public void AddSourceHost(Model.Machine machine, string path = null)
 		{
 			// An already registered host, matched by reference or by Identifier, keeps its data
 			// and only gains the source flag.
@@ -153,7 +153,7 @@ namespace ZenvoNor.OptimalPlacement
 		/// </summary>
 		/// <param name="machine"></param>
 		/// <param name="path"></param>
-		public void AddDestinationHost(Model.Machine machine, string path)
+		public void AddDestinationHost(Model.Machine machine, string path = null)
 		{
 			// An already registered host only gains the destination flag, so a host can be both
 			// source and destination.

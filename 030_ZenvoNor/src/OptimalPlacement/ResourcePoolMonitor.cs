@@ -9,6 +9,8 @@ using Machine = ZenvoNor.Model.Machine;
 using ResourcePool = ZenvoNor.Model.ResourcePool;
 using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using DatastoreSetting = ZenvoNor.Model.DatastoreSetting;
 
 namespace ZenvoNor.OptimalPlacement
 {

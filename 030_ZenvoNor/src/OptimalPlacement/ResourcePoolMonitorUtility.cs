@@ -12,6 +12,8 @@ using ZenvoNor.ConfigurationManagement;
 using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;
 
 namespace ZenvoNor.OptimalPlacement {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
   /// <summary>
   /// リソースプール監視ユーティリティ
   /// </summary>
@@ -492,7 +494,7 @@ namespace ZenvoNor.OptimalPlacement {
     }
 
     private static T FromJson<T>(string json) {
-      MemoryStream ms = new MemoryStream(Encoding.Unicode.GetBytes(json));
+      MemoryStream ms = new MemoryStream(System.Text.Encoding.Unicode.GetBytes(json));
       var serializer = new DataContractJsonSerializer(typeof(T));
       try {
         return (T)serializer.ReadObject(ms);

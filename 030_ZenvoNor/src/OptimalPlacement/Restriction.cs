@@ -5,6 +5,7 @@ using ZenvoNor.ConfigurationManagement.Dao;
 // Add VirtualPool project 2013/07/18
 using Machine = ZenvoNor.Model.Machine;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.OptimalPlacement
 {
@@ -140,6 +141,7 @@ namespace ZenvoNor.OptimalPlacement
                     return new FailoverRebootRestrictionManager(owner, running, destinations, excludes);
                 case OptimalPlacementType.PowerSave:
                 case OptimalPlacementType.LoadBalance:
+                case OptimalPlacementType.LEGACY_IGNORE_WEAK:
                     return new RestrictionManager(owner, running);
                 default:
                     // Default and any type not listed get ExtRestrictionManager.

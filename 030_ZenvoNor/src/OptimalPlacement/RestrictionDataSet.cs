@@ -5,6 +5,8 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
 using PlacementRestriction = ZenvoNor.Model.PlacementRestriction;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using RestrictionGroup = ZenvoNor.Model.RestrictionGroup;
 
 namespace ZenvoNor.OptimalPlacement
 {

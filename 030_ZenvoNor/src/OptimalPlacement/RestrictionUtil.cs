@@ -5,11 +5,12 @@ using System.Text.RegularExpressions;
 
 using ZenvoNor.Model;
 
-using Resource = ZenvoNor.ActionSequence.Resource;
 using RestrictionGroupDao = ZenvoNor.ConfigurationManagement.Dao.RestrictionGroup;
 
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// Singleton holding the rule operations. Writes are serialised on a single static lock, and
     /// each step opens its own transaction.
@@ -419,7 +420,7 @@ namespace ZenvoNor.OptimalPlacement
                     return;
                 }
 
-                using (ReserveClient im = new ReserveClient(ReservationType.REST_GROUP))
+                using (ReserveClient im = new ReserveClient())
                 {
                     im.Reserve(new Guid[] { rGroup.Identifier });
                     dao.Delete(rGroup);
@@ -764,7 +765,7 @@ namespace ZenvoNor.OptimalPlacement
                         }
                         // The group is created before its members are reserved, all inside the
                         // uncommitted session.
-                        using (ReserveClient im = new ReserveClient(ReservationType.REST_GROUP))
+                        using (ReserveClient im = new ReserveClient())
                         {
                             session.rgDao.Create(rGroup);
                             im.Reserve(reserveList);
@@ -781,7 +782,7 @@ namespace ZenvoNor.OptimalPlacement
                 {
                     List<string> infoList = DumpRestriction(nameMap, restriction);
                     infoList.ForEach((info) => EngineLogger.Trace1.Log("delete:{0}", info));
-                    using (ReserveClient im = new ReserveClient(ReservationType.REST_GROUP))
+                    using (ReserveClient im = new ReserveClient())
                     {
                         im.Reserve(new Guid[] { restriction.Identifier });
                         session.restrictionDao.Delete(restriction);
@@ -791,7 +792,7 @@ namespace ZenvoNor.OptimalPlacement
                 {
                     List<string> infoList = DumpRestriction(nameMap, restriction);
                     infoList.ForEach((info) => EngineLogger.Trace1.Log("delete:{0}", info));
-                    using (ReserveClient im = new ReserveClient(ReservationType.REST_GROUP))
+                    using (ReserveClient im = new ReserveClient())
                     {
                         im.Reserve(new Guid[] { restriction.Identifier });
                         session.restrictionDao.Delete(restriction);
@@ -813,7 +814,7 @@ namespace ZenvoNor.OptimalPlacement
                         // the form that is no longer counted as legacy.
                         restriction.Flag = RestrictionFlag.SOURCE_GROUP;
 
-                        using (ReserveClient im = new ReserveClient(ReservationType.REST_GROUP))
+                        using (ReserveClient im = new ReserveClient())
                         {
                             im.Reserve(new Guid[] { restriction.GroupId });
 
@@ -1953,7 +1954,7 @@ namespace ZenvoNor.OptimalPlacement
                         Resource.RestrictionUtil_NotFoundSpecify,
                         "RestrictionGroup"));
                 
-                using (ReserveClient im = new ReserveClient(ReservationType.REST_GROUP))
+                using (ReserveClient im = new ReserveClient())
                 {
                     im.Reserve(new Guid[] { group.Identifier });
 

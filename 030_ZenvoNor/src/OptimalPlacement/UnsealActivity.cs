@@ -14,6 +14,8 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// Marks emergency hosts as unsealed once the set of active guests on their manager differs
     /// from the set captured when this activity was built.

@@ -80,7 +80,7 @@ namespace ZenvoNor.OptimalPlacement
 		public string Location { get { return profile.Location; } }
 		public string Condition { get { return profile.Condition; } }
 		public bool IsSystemDisk { get { return (Type == StorageType.SystemDisk); } }
-		public bool IsRaw { get { return ((DiskType & ExtendedDiskType.RawModeFlag) == ExtendedDiskType.RawModeFlag); } }
+		public bool IsRaw { get { return ((DiskType & DiskType.Raw) == DiskType.Raw); } }
 		public int UnitSize { get { return unitSize; } }
 		public StoragePerformance Specified { get { return specified; } }
 		public HashSet<string> RequiredTags { get { return requiredTags; } }
@@ -107,8 +107,8 @@ namespace ZenvoNor.OptimalPlacement
 			// duplicates collapse.
 			if (!string.IsNullOrEmpty(this.profile.Condition))
 			{
-				List<Tag> required = Tag.CreateFromKeywords(this.profile.Condition,
-					this.profile.Identifier, ElementType.RDMProfile);
+				IEnumerable<Tag> required = Tag.CreateFromKeywords(this.profile.Condition,
+					this.profile.Identifier, ElementType.StorageProfile);
 				foreach (Tag tag in required) this.requiredTags.Add(tag.Keyword);
 			}
 

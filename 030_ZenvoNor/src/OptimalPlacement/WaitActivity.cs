@@ -5,6 +5,8 @@ using System;
 
 namespace ZenvoNor.OptimalPlacement
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// Blocks until the watcher signals its handle, then maps abort to cancel and a watcher
     /// exception to failure.

@@ -8,6 +8,8 @@ using ZenvoNor.Provider;
 
 namespace ZenvoNor.OptimalPlacement.TaltanorDev
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// Shared flow for creating a machine: qualify hosts, score them, then search and reserve under
     /// the storage reservation lock.

@@ -6,6 +6,8 @@ using ZenvoNor.Provider;
 
 namespace ZenvoNor.OptimalPlacement.TaltanorDev
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// Places a machine that is created from one of several templates or images and reserves cost
     /// and host resources on the chosen host.

@@ -5,6 +5,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement.TaltanorDev
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// Places a machine that has no template, in a single pass with one sub-strategy.
     /// </summary>

@@ -6,6 +6,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.OptimalPlacement.TaltanorDev
 {
+    // ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// The class which extends 'VMPlacementStrategy'.
     /// This class is used to request VM"Placement" automatically.<br/>

@@ -7,6 +7,8 @@ using ZenvoNor.ActionSequence;
 
 namespace ZenvoNor.OptimalPlacement.TaltanorDev
 {
+	// ZenvoNor.Resource of the one library would hide this part's resources otherwise.
+	using Resource = ZenvoNor.ActionSequence.Resource;
 	/// <summary>
 	/// OptimalPlacement戦略クラス
 	/// </summary>

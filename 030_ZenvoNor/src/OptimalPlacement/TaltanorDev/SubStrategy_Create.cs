@@ -233,7 +233,7 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
             useTemplate = ((template != null && sourceHost != null) && sourceStorage != null);
             if (useTemplate)
             {
-                isLinkedClone = (template.Type & Model.ScenarioType.isLinkedClone) == Model.ScenarioType.isLinkedClone;
+                isLinkedClone = (template.Type & ScenarioType.LinkedClone) == ScenarioType.LinkedClone;
                 isLimitedToSameStorage = (template.TargetScope == TargetScope.OnlySameStorage);
                 // The same-storage scope implies the same host. Each wider flag includes the
                 // narrower ones, so the checks in IsAvailable can test them in an else-if chain
@@ -251,7 +251,7 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
                     (isLimitedToHostsHaveSameStorage || isLimitedToSameDatacenter ||
                         (template.TargetScope == TargetScope.InSameManager)
                     );
-                isPreferredSameStorage = (template.ScenarioPolicy & Model.ScenarioType.isSameStorage) == Model.ScenarioType.isSameStorage;
+                isPreferredSameStorage = (template.ScenarioPolicy & ScenarioPolicy.UseBelongingDataStore) == ScenarioPolicy.UseBelongingDataStore;
             }
 
             Trace1.Log("{0} : image={1},host={2},storage={3},linked={4},limited(s)={5},limited(h)={6},limited(hs)={7},limited(d)={8},limited(m)={9},preferred(s)={10}"
