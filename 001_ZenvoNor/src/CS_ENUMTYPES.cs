@@ -87,6 +87,9 @@ namespace ZenvoNor
         Reference = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = Unknown,
+        // Another version's spellings (008 Role)
+        SystemAdmin = Administrators,
+        Operator = Operators,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -165,4 +165,14 @@ public enum MachineType
     Network = NETWORK_DEVICE,
     Storage = Reserved15,
     Normal = Reserved19,
+    // 008 Machine.GetType: another version's spellings, and the roles a managed server plays (only listed, never stored as a machine's type), on the free bit Reserved31 and combinations with it
+    Vmsvr = VMServer,
+    Vm = VirtualMachine,
+    Camp = Reserved31,
+    BladeCamp = Camp | Blade,
+    Mirror = Reserved31 | Reserved24,
+    IscsiBoot = Reserved31 | Reserved25,
+    ISStandbymonitorer = Reserved31 | Reserved26,
+    Dpr = Reserved31 | Reserved27,
+    DprAgent = Reserved31 | Reserved28,
 }

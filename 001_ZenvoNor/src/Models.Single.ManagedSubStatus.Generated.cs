@@ -144,4 +144,7 @@ public enum ManagedSubStatus
     StrangeVersion = Reserved14,
     [EnumMember()]
     Suspended = Reserved15,
+    // 008 HardwarePartsStatusSetting (another version's names, on free reserved bits)
+    HardwarePartsDegraded = Reserved23,
+    HardwarePartsFatal = Reserved24,
 }

@@ -184,4 +184,16 @@ public enum ManagerType
     LocalProvider = 63,
     [EnumMember()]
     PvMW = 64,
+    // 008 Machine: another version's managers
+    Camp = 402,
+    InfoMgr = 403,
+    ResourcePoolOperation = 404,
+    ResourcePoolGrouping = 405,
+    VirtualMgr = 406,
+    Mirror = 407,
+    IscsiBootOperation = 408,
+    IscsiBootAgent = 409,
+    ISStandbymonitorer = 410,
+    DpManager = 411,
+    DeduplicationClient = 412,
 }

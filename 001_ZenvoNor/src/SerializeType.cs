@@ -179,6 +179,9 @@ namespace ZenvoNor {
         NoLicense_Limited = 6,
         EvaluationVersion = 7,
         VmServerOne = 9,
+        // Another version's sub types (008 ServerGroup)
+        Choice = 412,
+        Revision = 413,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -378,6 +381,8 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Normal = 2,
+        // Another version's mode (008 ServerGroup): scale-in off
+        None = 218,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

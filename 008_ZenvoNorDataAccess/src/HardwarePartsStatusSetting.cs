@@ -149,7 +149,7 @@ namespace ZenvoNor.DataAccess
                 // ディレクトリの読み込み
                 string dir = null;
 
-                dir = Utility.GetConfDirectoryPath();
+                dir = ZenvoNor.Utility.GetConfDirectoryPath();
 
                 if (string.IsNullOrEmpty(dir))
                 {
@@ -1329,7 +1329,7 @@ namespace ZenvoNor.DataAccess
             {
                 string dir = null;
 
-                dir = Utility.GetConfDirectoryPath();
+                dir = ZenvoNor.Utility.GetConfDirectoryPath();
 
                 if (string.IsNullOrEmpty(dir))
                 {
@@ -1858,7 +1858,7 @@ namespace ZenvoNor.DataAccess
             // ディレクトリの読み込み。
             string dir = null;
 
-            dir = Utility.GetConfDirectoryPath();
+            dir = ZenvoNor.Utility.GetConfDirectoryPath();
 
             if (string.IsNullOrEmpty(dir))
             {

@@ -348,7 +348,7 @@ namespace ZenvoNor.DataAccess
         /// </summary>
         /// <param name="group">サーバグループ</param>
         /// <param name="session">トランザクションセッション</param>
-        internal static bool IsInRole(ServerGroup group, Transaction session)
+        internal static bool IsInRole(Model.ServerGroup group, Transaction session)
         {
             var daoUser = session.GetDao<Dao.UserAccount>();
 

@@ -18,6 +18,8 @@ namespace ZenvoNor
         /// Group.
         /// </summary>
         [EnumMember]
-        Group = 1
+        Group = 1,
+        // Another version's spelling (008 Role): a person's account
+        Human = User,
     }
 }

@@ -418,6 +418,8 @@ namespace ZenvoNor {
         ND = Nic,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FC = Hba,
+        // Another version's spelling (008 Machine)
+        HostBusAdapter = Hba,
     }
     
     [System.Flags()]
@@ -484,6 +486,8 @@ namespace ZenvoNor {
         BladeChassis = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = 12,
+        // Another version's kind (008 Machine)
+        VmImages = 317,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -3797,7 +3797,15 @@ namespace ZenvoNor
         /// DIMM error(SMBIOS only).
         /// </summary>
 
-        Invalid = 6
+        Invalid = 6,
+
+        // Another version's states (008 HardwarePartsStatus/HardwarePartsStatusSetting).
+        None = 437,
+        Normal = 438,
+        Fail = 439,
+        Fatal = 440,
+        NotDefined = 441,
+        UtilityShutdown = 442
     }
 }
 namespace ZenvoNor
@@ -4207,7 +4215,11 @@ namespace ZenvoNor
 		/// <summary>
 		/// BMC OS死活監視。
 		/// </summary>
-		BmcAliveMonitoringState = 79
+		BmcAliveMonitoringState = 79,
+
+		// Another version's names (008 HardwarePartsStatus, Machine).
+		None = 612,
+		VM = 613
 	}
 }
 namespace ZenvoNor

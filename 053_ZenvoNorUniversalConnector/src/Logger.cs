@@ -6,6 +6,7 @@ using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
 using Machine = ZenvoNor.Model.Machine;
 using Manager = ZenvoNor.Model.Manager;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using Parts = ZenvoNor.Model.Parts;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using VlanGroup = ZenvoNor.Model.VlanGroup;

@@ -11,7 +11,7 @@ namespace ZenvoNor.DataAccess
 	[System.Diagnostics.DebuggerStepThrough()]
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.DataAccess", Name = "SoftwareDetail")]
-	public class SoftwareDetail : Scenario
+	public class SoftwareDetail : Model.Scenario
 	{
 		/// <summary>
 		/// カスタムプロファイルのオブジェクトです。
@@ -625,6 +625,7 @@ namespace ZenvoNor.DataAccess
 		}
 	}
 
+#if DUPLICATE_HardwarePartsStatus // duplicate of 008_ZenvoNorDataAccess/src/HardwarePartsStatus.cs
 	/// <summary>
 	/// ハードウェア部品の詳細の状態を表すデータ契約です。
 	/// </summary>
@@ -839,4 +840,5 @@ namespace ZenvoNor.DataAccess
 			}
 		}
 	}
+#endif
 }

@@ -11,6 +11,7 @@ using ZenvoNor.DataAccess;
 using Machine = ZenvoNor.Model.Machine;
 using Manager = ZenvoNor.Model.Manager;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using Parts = ZenvoNor.Model.Parts;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using DiskPartition = ZenvoNor.Model.DiskPartition;

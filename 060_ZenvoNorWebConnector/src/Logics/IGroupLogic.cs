@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using m = ZenvoNor.WebConnector.Models;
 using mr = ZenvoNor.WebConnector.Models.Responses;
 using ms = ZenvoNor.WebConnector.Models.Common;

@@ -1,0 +1,37 @@
+using System;
+
+using ZenvoNor;
+using ZenvoNor.Model;
+using ZenvoNor.ConfigurationManagement;
+
+namespace ZenvoNor.DataAccess
+{
+	/// <summary>パーツのデータアクセスクラスです。</summary>
+	public class Parts : DataAccessBase<Model.Parts, PartsCollection>
+	{
+		/// <summary>機器に接続された指定種別のパーツの一覧を取得します。</summary>
+		/// <param name="machine">機器情報を指定します。</param>
+		/// <param name="partsType">パーツの種別を指定します。</param>
+		/// <returns>パーツの一覧情報を返します。</returns>
+		/// <exception cref="System.ArgumentNullException">機器情報が指定されていません。</exception>
+		public static PartsCollection Enumerate(Model.Machine machine, PartsType partsType)
+		{
+			return TryInvoke(() =>
+			{
+				if (machine == null) { throw new ArgumentNullException("machine"); }
+				if (machine.Identifier == Guid.Empty) { throw new ArgumentException(string.Format(null, Resource.NOT_APPOINT_IDENTIFIER, "machine.Identifier")); }
+
+				var models = new PartsCollection();
+				using (var transaction = Cmdb.Default.GetTransaction())
+				{
+					var dao = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Parts>();
+					foreach (var parts in dao.Enumerate(machine, partsType))
+					{
+						models.Add(parts);
+					}
+				}
+				return models;
+			}) as PartsCollection;
+		}
+	}
+}
