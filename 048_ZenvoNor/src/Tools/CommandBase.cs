@@ -12,6 +12,7 @@ using System.Threading;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools

@@ -24,12 +24,12 @@ namespace ZenvoNor.Tests.DataAccess
             if (this.host != null) this.host.Dispose();
         }
 
-        private static Model.Machine NewMachine()
+        private static ZenvoNor.Model.Machine NewMachine()
         {
-            return new Model.Machine { Identifier = Guid.NewGuid() };
+            return new ZenvoNor.Model.Machine { Identifier = Guid.NewGuid() };
         }
 
-        private static Model.Reservation Read(Guid id)
+        private static ZenvoNor.Model.Reservation Read(Guid id)
         {
             using (var table = new Reservation(MappedFileMode.Client)) return table.Read(id);
         }
@@ -51,7 +51,7 @@ namespace ZenvoNor.Tests.DataAccess
         [Fact]
         public void AConflictOnOneModelReleasesTheOnesAlreadyTaken()
         {
-            Model.Machine free = NewMachine(), held = NewMachine();
+            ZenvoNor.Model.Machine free = NewMachine(), held = NewMachine();
             using (new ReserveResource(held))
             {
                 Assert.Throws<InvalidOperationException>(() => new ReserveResource(free, held));

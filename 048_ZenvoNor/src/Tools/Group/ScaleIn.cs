@@ -3,6 +3,7 @@ using System.Globalization;
 
 using ZenvoNor.Tools.Control;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.Group {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
 using ZenvoNor.Tools.Util;
 

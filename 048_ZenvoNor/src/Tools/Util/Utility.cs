@@ -8,6 +8,7 @@ namespace ZenvoNor.Tools.Util
     using System.Net.Sockets;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
     /// <summary>
