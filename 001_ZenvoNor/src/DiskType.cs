@@ -145,5 +145,7 @@ namespace ZenvoNor
         /// </summary>
         [EnumMember]
         META = 0x10000000,
+        // 008 Scenario (another version's DiskPartitionType): a partition shared between hosts, on a free bit
+        Shared = 0x80,
     }
 }

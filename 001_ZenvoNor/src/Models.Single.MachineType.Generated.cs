@@ -175,4 +175,6 @@ public enum MachineType
     ISStandbymonitorer = Reserved31 | Reserved26,
     Dpr = Reserved31 | Reserved27,
     DprAgent = Reserved31 | Reserved28,
+    // 008 Scenario: another version's kind
+    ResourceStock = Reserved31 | Reserved29,
 }

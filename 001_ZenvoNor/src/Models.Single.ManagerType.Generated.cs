@@ -196,4 +196,11 @@ public enum ManagerType
     ISStandbymonitorer = 410,
     DpManager = 411,
     DeduplicationClient = 412,
+    // 008 Scenario: another version's deployment servers
+    vmServer = 413,
+    ovServer = 414,
+    pcServer = 415,
+    imageServer = 416,
+    DeploymentServer = 417,
+    pxeServer = 418,
 }

@@ -367,6 +367,13 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         LocalStorage = 7,
+        // Another version's scopes (008 Scenario)
+        All = 807,
+        VMServer = 808,
+        PhysicalServer = 809,
+        SpareServer = 810,
+        SameDCServer = 811,
+        SharedDatastore = 812,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -464,6 +471,19 @@ namespace ZenvoNor {
         VMManager = 536870912,
         ThinServer = 1073741824,
         SPServer = -2147483648,
+        // Another version's type (008 Scenario), on a free bit
+        Node = 64,
+        // Another version's spellings (008 DeploymentUtl)
+        IsDPM = DeploymentManager,
+        IsBackup = Backup,
+        IsRestore = Restore,
+        IsDeployFiletOrScript = DeployFile,
+        OSScenario = IncludeOSImage,
+        UpdateApp = Update,
+        UpdateAppOnly = Application,
+        // Another version's spellings (008 DeploymentUtl)
+        BackupScenario = Backup,
+        RestoreScenario = Restore,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -479,6 +499,9 @@ namespace ZenvoNor {
         WaitExecution = 2,
         [EnumMemberAttribute()]
         Priority = 3,
+        // Another version's relations (008 Scenario)
+        Normal = 245,
+        Installed = 246,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -986,6 +1009,24 @@ namespace ZenvoNor {
         BackupAfter = 23,
         [EnumMemberAttribute()]
         RestoreAfter = 24,
+        // Another version's points (008 Scenario)
+        runAfterPublish = 525,
+        onServer = 526,
+        // Another version's spellings (008 DeploymentUtl): physical server = machine, logical server = server definition
+        OnPhysicalServerPre = PreOnlineMachine,
+        OnLogicalServerPre = PreOnlineServerDef,
+        OnGroup = OnlineGroup,
+        OnLogicalServerMain = DefaultOnlineServerDef,
+        OnLogicalServerPost = PostOnlineServerDef,
+        OnPhysicalServerPost = PostOnlineMachine,
+        OffPhysicalServerPre = PreOfflineMachine,
+        OffLogicalServerPre = PreOfflineServerDef,
+        OffGroup = OfflineGroup,
+        OffLogicalServerMain = DefaultOfflineServerDef,
+        OffLogicalServerPost = PostOfflineServerDef,
+        OffPhysicalServerPost = PostOfflineMachine,
+        Replace = OnlineAtReplace,
+        Assign = OnlineAtAssign,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

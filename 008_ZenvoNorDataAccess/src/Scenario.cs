@@ -18,7 +18,7 @@ namespace ZenvoNor.DataAccess
         /// <param name="manager">管理対象コンポーネントモデル</param>
         public static void Update(
             Model.Scenario scenario,
-            Manager manager)
+            Model.Manager manager)
         {
             TryInvoke(new ModifyCommand(
                 delegate()
@@ -85,7 +85,7 @@ namespace ZenvoNor.DataAccess
         /// <param name="scenarioPoint">ソフトウェア構成モデルの動作点</param>
         /// <returns>ソフトウェア構成項目列挙子</returns>
         public static ScenarioCollection Enumerate(
-            ServerGroup serverGroup,
+            Model.ServerGroup serverGroup,
             ScenarioPoint scenarioPoint)
         {
             return TryInvoke(new ModifyCommand(
@@ -138,7 +138,7 @@ namespace ZenvoNor.DataAccess
                         Dao.ServerGroup serverGroupDao = session.GetDao<Dao.ServerGroup>();
                         Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
 
-                        ServerGroup group = serverGroupDao.Read(groupId);
+                        Model.ServerGroup group = serverGroupDao.Read(groupId);
                         // A group id that resolves to nothing is reported as a null argument, the
                         // same as an empty id.
                         if (group == null) { throw new ArgumentNullException("groupId"); }
@@ -164,7 +164,7 @@ namespace ZenvoNor.DataAccess
         /// <param name="scenarioPoint">ソフトウェア構成モデルの動作点</param>
         /// <returns>ソフトウェア構成項目列挙子</returns>
         public static ScenarioCollection Enumerate(
-            ServerDefinition serverDefinition,
+            Model.ServerDefinition serverDefinition,
             ScenarioPoint scenarioPoint)
         {
             return TryInvoke(new ModifyCommand(
@@ -193,7 +193,7 @@ namespace ZenvoNor.DataAccess
                 })) as ScenarioCollection;
         }
 
-        private static string GetManagerName(Manager manager)
+        private static string GetManagerName(Model.Manager manager)
         {
             // Scenarios without an owning manager get an empty name.
             if (manager == null)
@@ -242,7 +242,7 @@ namespace ZenvoNor.DataAccess
                         Dao.ServerDefinition serverDefinitionDao = session.GetDao<Dao.ServerDefinition>();
                         Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
 
-                        ServerDefinition serverDefinition = serverDefinitionDao.Read(hostId);
+                        Model.ServerDefinition serverDefinition = serverDefinitionDao.Read(hostId);
                         if (serverDefinition == null) { throw new ArgumentNullException("hostId"); }
 
                         foreach (ScenarioPoint scenarioPoint in scenarioPointValues)
@@ -266,7 +266,7 @@ namespace ZenvoNor.DataAccess
         /// <param name="scenarioPoint">ソフトウェア構成モデルの動作点</param>
         /// <returns>ソフトウェア構成項目列挙子</returns>
         public static ScenarioCollection Enumerate(
-            Machine machine,
+            Model.Machine machine,
             ScenarioPoint scenarioPoint)
         {
             return TryInvoke(new ModifyCommand(
@@ -309,7 +309,7 @@ namespace ZenvoNor.DataAccess
                         Dao.Machine machineDao = session.GetDao<Dao.Machine>();
                         Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
 
-                        Machine machine = machineDao.Read(machineId);
+                        Model.Machine machine = machineDao.Read(machineId);
                         // An unknown machine raises ArgumentException here, not
                         // ArgumentNullException as in the sibling methods.
                         if (machine == null) { throw new ArgumentException("machineId"); }
@@ -356,7 +356,7 @@ namespace ZenvoNor.DataAccess
                         Dao.Manager managerDao = session.GetDao<Dao.Manager>();
                         Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
 
-                        Manager manager = managerDao.Read(managerId);
+                        Model.Manager manager = managerDao.Read(managerId);
                         if (manager == null) { throw new ArgumentNullException("managerId"); }
 
                         List<Model.Scenario> softwareRelationList = new List<Model.Scenario>();
@@ -399,8 +399,8 @@ namespace ZenvoNor.DataAccess
                         Dao.ScenarioImage scenarioImageDao = session.GetDao<Dao.ScenarioImage>();
 
                         // 対象の管理対象コンポーネントを決定する
-                        Manager manager = null;
-                        PhysicalGroup physicalGroup = null;
+                        Model.Manager manager = null;
+                        Model.PhysicalGroup physicalGroup = null;
                         ManagerCollection nodeManagerList = new ManagerCollection();
                         PhysicalGroupCollection physicalGroupList = new PhysicalGroupCollection();
 
@@ -458,9 +458,9 @@ namespace ZenvoNor.DataAccess
                         }
 
                         // 指定している条件で情報取得
-                        foreach (PhysicalGroup item in physicalGroupList)
+                        foreach (Model.PhysicalGroup item in physicalGroupList)
                         {
-                            foreach (Machine machine in machineDao.Enumerate(item))
+                            foreach (Model.Machine machine in machineDao.Enumerate(item))
                             {
                                 manager = managerDao.Find(machine);
                                 if (manager != null)
@@ -471,7 +471,7 @@ namespace ZenvoNor.DataAccess
                         }
 
                         List<Model.Scenario> scenarioList = new List<Model.Scenario>();
-                        foreach (Manager nodeManager in nodeManagerList)
+                        foreach (Model.Manager nodeManager in nodeManagerList)
                         {
                             foreach (Model.Scenario scenario in scenarioDao.Enumerate(nodeManager))
                             {
@@ -547,14 +547,14 @@ namespace ZenvoNor.DataAccess
 
                         Dao.ResourcePoolCompound resourcePoolCompoundDao = session.GetDao<Dao.ResourcePoolCompound>();
 
-                        ResourcePoolCompound resourcePool = resourcePoolCompoundDao.Read(resourcePoolId);
+                        Model.ResourcePoolCompound resourcePool = resourcePoolCompoundDao.Read(resourcePoolId);
                         if (resourcePool == null)
                         {
                             return softwareList.ToArray();
                         }
 
                         // ResourcePool -> ServerGroup
-                        ServerGroup group = serverGroupDao.GetOwnerGroup(resourcePool);
+                        Model.ServerGroup group = serverGroupDao.GetOwnerGroup(resourcePool);
                         if (group == null)
                         {
                             return softwareList.ToArray();
@@ -562,29 +562,29 @@ namespace ZenvoNor.DataAccess
                         LogWriter.DebugLogRaw(String.Format("Group {0}({1})", group.Name, group.Identifier));
 
                         // ServerGroup -> VMServer
-                        List<Machine> machineList = new List<Machine>(machineDao.EnumerateRunningAll(group));
+                        List<Model.Machine> machineList = new List<Model.Machine>(machineDao.EnumerateRunningAll(group));
 
-                        List<Manager> vmServerManagerList = new List<Manager>();
-                        Dictionary<Guid, DiskPartition> diskPartitionList = new Dictionary<Guid, DiskPartition>();
+                        List<Model.Manager> vmServerManagerList = new List<Model.Manager>();
+                        Dictionary<Guid, Model.DiskPartition> diskPartitionList = new Dictionary<Guid, Model.DiskPartition>();
 
-                        Dictionary<Guid, PhysicalGroup> physicalGroupList = new Dictionary<Guid, PhysicalGroup>();
-                        Dictionary<Guid, Machine> relatedMachineList = new Dictionary<Guid, Machine>();
-                        Dictionary<Guid, Manager> vmServerManagerSameDCList = new Dictionary<Guid, Manager>();
-                        Dictionary<Guid, Manager> virtualResourceList = new Dictionary<Guid, Manager>();
+                        Dictionary<Guid, Model.PhysicalGroup> physicalGroupList = new Dictionary<Guid, Model.PhysicalGroup>();
+                        Dictionary<Guid, Model.Machine> relatedMachineList = new Dictionary<Guid, Model.Machine>();
+                        Dictionary<Guid, Model.Manager> vmServerManagerSameDCList = new Dictionary<Guid, Model.Manager>();
+                        Dictionary<Guid, Model.Manager> virtualResourceList = new Dictionary<Guid, Model.Manager>();
 
-                        foreach (Machine machine in machineList)
+                        foreach (Model.Machine machine in machineList)
                         {
                             LogWriter.DebugLogRaw(String.Format("VMS Machine {0}({1})", machine.Name, machine.Identifier));
 
                             // VMServer -> Manager
-                            Manager manager = managerDao.Find(machine);
+                            Model.Manager manager = managerDao.Find(machine);
                             if (manager != null)
                             {
                                 vmServerManagerList.Add(manager);
                             }
 
                             // VMServer -> PhysicalGroup
-                            foreach (PhysicalGroup item in physicalGroupDao.Enumerate(machine))
+                            foreach (Model.PhysicalGroup item in physicalGroupDao.Enumerate(machine))
                             {
                                 if (item.Type == PhysicalGroupType.VMServerGroup)
                                 {
@@ -596,9 +596,9 @@ namespace ZenvoNor.DataAccess
                             }
 
                             // VMServer -> DiskPartition
-                            foreach (DiskPartition item in diskPartitionDao.Enumerate(machine))
+                            foreach (Model.DiskPartition item in diskPartitionDao.Enumerate(machine))
                             {
-                                if ((item.Type & DiskPartitionType.shared) == DiskPartitionType.shared)
+                                if ((item.Type & DiskType.Shared) == DiskType.Shared)
                                 {
                                     if (!diskPartitionList.ContainsKey(item.Identifier))
                                     {
@@ -610,10 +610,10 @@ namespace ZenvoNor.DataAccess
                             }
                         }
 
-                        foreach (PhysicalGroup physicalGroup in physicalGroupList.Values)
+                        foreach (Model.PhysicalGroup physicalGroup in physicalGroupList.Values)
                         {
                             // PhysicalGroup -> Manager
-                            foreach (Manager item in managerDao.Enumerate(physicalGroup))
+                            foreach (Model.Manager item in managerDao.Enumerate(physicalGroup))
                             {
                                 if (!virtualResourceList.ContainsKey(item.Identifier))
                                 {
@@ -622,7 +622,7 @@ namespace ZenvoNor.DataAccess
                             }
 
                             // PhysicalGroup -> PhysicalMachine
-                            foreach (Machine machine in machineDao.Enumerate(physicalGroup))
+                            foreach (Model.Machine machine in machineDao.Enumerate(physicalGroup))
                             {
                                 // Only resource-stock machines in the VM server groups are
                                 // considered as same-DC servers.
@@ -632,13 +632,13 @@ namespace ZenvoNor.DataAccess
                                 }
 
                                 // ServerGroup配下のVMServerと同じマシンは除外
-                                if (machineList.Exists(delegate(Machine exist) { return exist.Identifier == machine.Identifier; })) { continue; }
+                                if (machineList.Exists(delegate(Model.Machine exist) { return exist.Identifier == machine.Identifier; })) { continue; }
                                 if (relatedMachineList.ContainsKey(machine.Identifier)) { continue; }
 
                                 relatedMachineList.Add(machine.Identifier, machine);
 
                                 // VMServer -> Manager
-                                Manager manager = managerDao.Find(machine);
+                                Model.Manager manager = managerDao.Find(machine);
                                 if (manager != null)
                                 {
                                     // Add would throw if two different machines resolve to the
@@ -653,7 +653,7 @@ namespace ZenvoNor.DataAccess
 
                         // Manager -> Scenario
                         List<SoftwareDetail> allSoftwareDetailList = new List<SoftwareDetail>();
-                        foreach (Manager manager in virtualResourceList.Values)
+                        foreach (Model.Manager manager in virtualResourceList.Values)
                         {
                             LogWriter.DebugLogRaw(String.Format("Virtual Resource {0}({1})", manager.HostName, manager.Identifier));
 
@@ -683,7 +683,7 @@ namespace ZenvoNor.DataAccess
 
                                 // Scenarios owned by one of the group's own VM server managers are
                                 // kept whatever their scope.
-                                if (vmServerManagerList.Exists(delegate(Manager target) { return target.Identifier == detail.ManagerIdentifier; }))
+                                if (vmServerManagerList.Exists(delegate(Model.Manager target) { return target.Identifier == detail.ManagerIdentifier; }))
                                 {
                                     // VMサーバの管理対象コンポーネントと同じだったら返す
                                     return true;
@@ -692,7 +692,7 @@ namespace ZenvoNor.DataAccess
                                 if (detail.TargetScope == TargetScope.SameDCServer)
                                 {
                                     // 同DC内で共有のVMサーバ管理対象コンポーネントとの紐付きがあったら返す
-                                    foreach (Manager item in vmServerManagerSameDCList.Values)
+                                    foreach (Model.Manager item in vmServerManagerSameDCList.Values)
                                     {
                                         if (item.Identifier == detail.ManagerIdentifier)
                                         {
@@ -705,7 +705,7 @@ namespace ZenvoNor.DataAccess
                                 else if (detail.TargetScope == TargetScope.SharedDatastore)
                                 {
                                     // 同DC内で共有のデータストアとの紐付きがあったら返す
-                                    foreach (DiskPartition diskPartition in diskPartitionList.Values)
+                                    foreach (Model.DiskPartition diskPartition in diskPartitionList.Values)
                                     {
                                         // The datastore match is by name, ignoring case, against
                                         // the detail's location; identifiers are not compared.
@@ -733,7 +733,7 @@ namespace ZenvoNor.DataAccess
         /// <param name="machine"></param>
         /// <returns></returns>
         public static ScenarioCollection EnumerateByMasterMachine(
-            Machine machine)
+            Model.Machine machine)
         {
             return TryInvoke(new ModifyCommand(
                 delegate()
@@ -776,17 +776,17 @@ namespace ZenvoNor.DataAccess
             Dao.ScenarioRelation scenarioRelationDao = session.GetDao<Dao.ScenarioRelation>();
 
             // ScenarioImageのキャッシュ
-            Dictionary<Guid, ScenarioImage> scenarioImageCache = new Dictionary<Guid, ScenarioImage>();
+            Dictionary<Guid, Model.ScenarioImage> scenarioImageCache = new Dictionary<Guid, Model.ScenarioImage>();
             // All images are loaded once up front so each row resolves its image from memory
             // instead of issuing a read per row.
-            foreach (ScenarioImage scenarioImage in scenarioImageDao.Enumerate())
+            foreach (Model.ScenarioImage scenarioImage in scenarioImageDao.Enumerate())
             {
                 scenarioImageCache.Add(scenarioImage.Identifier, scenarioImage);
             }
             // Machineのキャッシュ
-            Dictionary<Guid, Machine> machineCache = new Dictionary<Guid, Machine>();
+            Dictionary<Guid, Model.Machine> machineCache = new Dictionary<Guid, Model.Machine>();
             // Managerのキャッシュ
-            Dictionary<Guid, Manager> managerCache = new Dictionary<Guid, Manager>();
+            Dictionary<Guid, Model.Manager> managerCache = new Dictionary<Guid, Model.Manager>();
             Dictionary<Guid, ScenarioRelation> scenarioRelationCache = new Dictionary<Guid, ScenarioRelation>();
             // targetIdがEmptyでなく、relationTypeがNormal場合はScenarioRelationのキャッシュ（Normal以外の場合は、ScenarioRelationは拡張情報を持たないため）
             if (targetId != Guid.Empty && relationType == ScenarioRelationType.Normal)
@@ -819,7 +819,7 @@ namespace ZenvoNor.DataAccess
             // with an empty id list.
             if (machineIdList.Count > 0)
             {
-                foreach (Machine machine in machineDao.Enumerate(machineIdList))
+                foreach (Model.Machine machine in machineDao.Enumerate(machineIdList))
                 {
                     machineCache.Add(machine.Identifier, machine);
                 }
@@ -827,7 +827,7 @@ namespace ZenvoNor.DataAccess
 
             foreach (Model.Scenario row in softwareList)
             {
-                foreach (Manager manager in managerDao.Enumerate(row))
+                foreach (Model.Manager manager in managerDao.Enumerate(row))
                 {
                     // Nodeタイプのソフトウェア構成では、サーバ系の管理対象コンポーネントは対象外
                     if ((row.Type & ScenarioType.Node) == ScenarioType.Node
@@ -916,7 +916,7 @@ namespace ZenvoNor.DataAccess
                     else
                     {
                         Dao.ScenarioImage scenarioImageDao2 = session.GetDao<Dao.ScenarioImage>();
-                        ScenarioImage item = scenarioImageDao2.Read(scenarioImageIdentifier);
+                        Model.ScenarioImage item = scenarioImageDao2.Read(scenarioImageIdentifier);
 
                         if (item != null)
                         {
@@ -940,7 +940,7 @@ namespace ZenvoNor.DataAccess
         /// <param name="manager">管理対象コンポーネントモデル</param>
         /// <returns>ソフトウェア構成項目列挙子</returns>
         public static ScenarioCollection Enumerate(
-            Manager manager)
+            Model.Manager manager)
         {
             return TryInvoke(new ModifyCommand(
                 delegate()
@@ -966,7 +966,7 @@ namespace ZenvoNor.DataAccess
         /// <param name="serverGroup">サーバグループモデル</param>
         /// <returns>ソフトウェア構成項目列挙子</returns>
         public static ScenarioCollection Enumerate(
-            ServerGroup serverGroup)
+            Model.ServerGroup serverGroup)
         {
             return TryInvoke(new ModifyCommand(
                 delegate()
@@ -994,7 +994,7 @@ namespace ZenvoNor.DataAccess
         /// <param name="serverDefinition">サーバ定義情報モデル</param>
         /// <returns>ソフトウェア構成項目列挙子</returns>
         public static ScenarioCollection Enumerate(
-            ServerDefinition serverDefinition)
+            Model.ServerDefinition serverDefinition)
         {
             return TryInvoke(new ModifyCommand(
                 delegate()
@@ -1020,7 +1020,7 @@ namespace ZenvoNor.DataAccess
         /// <param name="machine">マシンモデル</param>
         /// <returns>ソフトウェア構成項目列挙子</returns>
         public static ScenarioCollection Enumerate(
-            Machine machine)
+            Model.Machine machine)
         {
             return TryInvoke(new ModifyCommand(
                 delegate()
@@ -1157,7 +1157,7 @@ namespace ZenvoNor.DataAccess
         /// <returns>ソフトウェア構成項目モデルが登録されている場合、<c>true</c>が返されます。
         /// 登録されていない場合、<c>false</c>が返されます。</returns>
         public static bool IsRelated(
-            ServerGroup serverGroup)
+            Model.ServerGroup serverGroup)
         {
             // A null result from TryInvoke would throw on this unboxing to bool.
             return (bool)TryInvoke(new ModifyCommand(
@@ -1180,7 +1180,7 @@ namespace ZenvoNor.DataAccess
         /// <returns>ソフトウェア構成項目モデルが登録されている場合、<c>true</c>が返されます。
         /// 登録されていない場合、<c>false</c>が返されます。</returns>
         public static bool IsRelated(
-            ServerDefinition serverDefinition)
+            Model.ServerDefinition serverDefinition)
         {
             return (bool)TryInvoke(new ModifyCommand(
                 delegate()
@@ -1202,7 +1202,7 @@ namespace ZenvoNor.DataAccess
         /// <returns>ソフトウェア構成項目モデルが登録されている場合、<c>true</c>が返されます。
         /// 登録されていない場合、<c>false</c>が返されます。</returns>
         public static bool IsRelated(
-            Machine machine)
+            Model.Machine machine)
         {
             return (bool)TryInvoke(new ModifyCommand(
                 delegate()

@@ -488,6 +488,8 @@ namespace ZenvoNor {
         None = 12,
         // Another version's kind (008 Machine)
         VmImages = 317,
+        // Another version's kind (008 Scenario)
+        VMServerGroup = 318,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1066,6 +1068,8 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OptimizedPlacement = 28,
+        // Another version's spelling (008 DeploymentUtl)
+        ReplaceLogicalServer = Replace,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ResourcePoolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

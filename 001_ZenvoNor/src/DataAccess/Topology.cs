@@ -13,6 +13,23 @@ namespace ZenvoNor.DataAccess
 	[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.DataAccess", Name = "SoftwareDetail")]
 	public class SoftwareDetail : Model.Scenario
 	{
+		public SoftwareDetail()
+		{
+		}
+
+		/// <summary>
+		/// シナリオの値を写したソフトウェアの詳細情報を作成します。
+		/// </summary>
+		public SoftwareDetail(Model.Scenario scenario)
+		{
+			this.Copy<Model.Scenario>(scenario);
+		}
+
+		/// <summary>
+		/// 配布の種別です（サーバ側の処理でのみ使用します）。
+		/// </summary>
+		public AS_DEPLOY_KIND DeployKind { get; set; }
+
 		/// <summary>
 		/// カスタムプロファイルのオブジェクトです。
 		/// </summary>
@@ -61,7 +78,7 @@ namespace ZenvoNor.DataAccess
 		/// <summary>
 		/// ソフトウェアの配置先を示す値です。
 		/// </summary>
-		private ScenarioImage ScenarioImageField;
+		private Model.ScenarioImage ScenarioImageField;
 
 		/// <summary>
 		/// ソフトウェアポイントです。
@@ -216,7 +233,7 @@ namespace ZenvoNor.DataAccess
 		/// ソフトウェアの配置先を示す値です。
 		/// </summary>
 		[DataMember]
-		public ScenarioImage ScenarioImage
+		public Model.ScenarioImage ScenarioImage
 		{
 			get
 			{
