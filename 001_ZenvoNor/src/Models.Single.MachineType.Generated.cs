@@ -177,4 +177,7 @@ public enum MachineType
     DprAgent = Reserved31 | Reserved28,
     // 008 Scenario: another version's kind
     ResourceStock = Reserved31 | Reserved29,
+    // 008 Node: another version's names
+    Unset = None,
+    Machine = Reserved31 | Reserved30,
 }

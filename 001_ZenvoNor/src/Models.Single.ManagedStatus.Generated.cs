@@ -32,4 +32,6 @@ public enum ManagedStatus
     VirtualUnmanaged = 7,
     [EnumMember()]
     PhysicalMachine = 8,
+    // Another version's spelling (008 Node)
+    Supervise = Managed,
 }

@@ -203,4 +203,11 @@ public enum ManagerType
     imageServer = 416,
     DeploymentServer = 417,
     pxeServer = 418,
+    // 008 Node: another version's managers and spellings
+    XenServerManager = XenManager,
+    ScvmmManager = SCVMM,
+    TenantManager = 419,
+    PxeManager = 420,
+    NETAppManager = 421,
+    IPStarManager = 422,
 }

@@ -1437,6 +1437,8 @@ namespace ZenvoNor
         SANCableBundle = 194,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerCableBundle = 195,
+        // Another version's node (008 Node)
+        TenantManager = 611,
     }
 
     /// <summary>

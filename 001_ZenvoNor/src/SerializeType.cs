@@ -144,6 +144,8 @@ namespace ZenvoNor {
         RunningGroup = 42,
         [EnumMemberAttribute()]
         ServerGroup = 43,
+        // Another version's spelling (008 Node): not set
+        Unset = Unknown,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

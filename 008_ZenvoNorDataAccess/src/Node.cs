@@ -43,9 +43,9 @@ namespace ZenvoNor.DataAccess
                     BatchCollectorDao bcDao = transaction.GetDao<BatchCollectorDao>();
 
                     // 監視グループの上からの最初のノードを取得
-                    IEnumerable<PhysicalGroup> machineGroupTops = EnumerateMachineGroupTop(transaction);
+                    IEnumerable<Model.PhysicalGroup> machineGroupTops = EnumerateMachineGroupTop(transaction);
 
-                    foreach (PhysicalGroup machineGroupTop in machineGroupTops)
+                    foreach (Model.PhysicalGroup machineGroupTop in machineGroupTops)
                     {
                         items.Add(
                             new TreeNodeItem(Guid.Empty, machineGroupTop.Name, machineGroupTop.Identifier, machineGroupTop.Description, machineGroupTop.Type, bcDao.CollectSummaryPhysicalGroup(machineGroupTop))
@@ -124,16 +124,16 @@ namespace ZenvoNor.DataAccess
                                     item.MachineStatus = SummaryStatus.Error;
                                 }
 
-                                foreach (PhysicalGroup physicalGroup in physicalGroupDao.Enumerate(manager))//仮想化基盤管理対象物理グループ一覧のみを取得
+                                foreach (Model.PhysicalGroup physicalGroup in physicalGroupDao.Enumerate(manager))//仮想化基盤管理対象物理グループ一覧のみを取得
                                 {
                                     // The summary of each managed physical group is added into the
                                     // manager's summary, so the manager node totals all of its
                                     // groups.
                                     SumGroupMachineSummary(sumGroupSummary, batchCollectorDao.CollectSummaryPhysicalGroup(physicalGroup));
 
-                                    foreach (Machine machine in machineDao.Enumerate(physicalGroup))//仮想マシンのみを取得
+                                    foreach (Model.Machine machine in machineDao.Enumerate(physicalGroup))//仮想マシンのみを取得
                                     {
-                                        Manager vmsManager = null;
+                                        Model.Manager vmsManager = null;
                                         // Only virtual machines that have a managing manager are
                                         // checked. Machines for which Find returns null add
                                         // nothing to the count.
@@ -197,7 +197,7 @@ namespace ZenvoNor.DataAccess
             try
             {
                 ManagerDao managerDao = session.GetDao<ManagerDao>();
-                Manager manager = managerDao.Read(targetIdentifier);
+                Model.Manager manager = managerDao.Read(targetIdentifier);
 
                 if (manager != null)
                 {
@@ -206,7 +206,7 @@ namespace ZenvoNor.DataAccess
                     MachineDao machineDao = session.GetDao<MachineDao>();
                     // The manager's installed machine is read so its event policy can decide
                     // whether the disconnected state marks the node as Error.
-                    Machine machine = machineDao.Read(manager.InstalledMachineId);
+                    Model.Machine machine = machineDao.Read(manager.InstalledMachineId);
 
                     //マネージャのステータス設定（機密対応により追加）
                     SetConnectionStatusToTreeNode(manager, machine, node, null);
@@ -224,7 +224,7 @@ namespace ZenvoNor.DataAccess
             try
             {
                 ServerGroupDao sgDao = session.GetDao<ServerGroupDao>();
-                ServerGroup serverGroup = sgDao.Read(targetIdentifier);
+                Model.ServerGroup serverGroup = sgDao.Read(targetIdentifier);
 
                 if (serverGroup != null)
                 {
@@ -241,7 +241,7 @@ namespace ZenvoNor.DataAccess
             try
             {
                 PhysicalGroupDao pgDao = session.GetDao<PhysicalGroupDao>();
-                PhysicalGroup pg = pgDao.Read(targetIdentifier);
+                Model.PhysicalGroup pg = pgDao.Read(targetIdentifier);
 
                 if (pg != null)
                 {
@@ -260,7 +260,7 @@ namespace ZenvoNor.DataAccess
                 MachineDao mDao = session.GetDao<MachineDao>();
                 // Extended parameters are turned off before reading, so the read skips them.
                 mDao.ExtendedParameterFlag = false;
-                Machine m = mDao.Read(targetIdentifier);
+                Model.Machine m = mDao.Read(targetIdentifier);
 
                 if (m != null)
                 {
@@ -353,7 +353,7 @@ namespace ZenvoNor.DataAccess
                 // Extended parameters are turned off before any machine reads in this branch.
                 mDao.ExtendedParameterFlag = false;
 
-                PhysicalGroup pg = pgDao.Read(parentNode.Guid);
+                Model.PhysicalGroup pg = pgDao.Read(parentNode.Guid);
                 // A parent that was deleted between calls yields no children rather than an error.
                 if (pg == null)
                 {
@@ -364,10 +364,10 @@ namespace ZenvoNor.DataAccess
                 {
                     // 機器監視グループの場合はマシンを子供としてIdentifierをチェック
                     //　所属するマシンを子ノードとして取得
-                    foreach (Machine member in mDao.Enumerate(pg))
+                    foreach (Model.Machine member in mDao.Enumerate(pg))
                     {
                         TreeNodeItem child = new TreeNodeItem(parentNode.Guid, member.Name, member.Identifier, member.Description, member.Type, member.MachineSubType, member.SummaryStatus);
-                        Manager manager = null;
+                        Model.Manager manager = null;
                         // A machine that is itself a manager gets that manager's summary and
                         // connection status. An error found here is counted into parentNode's
                         // summary.
@@ -394,7 +394,7 @@ namespace ZenvoNor.DataAccess
                 else if (pg.Type.Equals(PhysicalGroupType.LanConnectGroup) || pg.Type.Equals(PhysicalGroupType.WANConnectGroup))
                 {
                     //　LAN/WAN接続監視グループの場合は次のLAN/WAN接続監視グループ、及びサーバグループが子ノードとなり得るのでチェックする
-                    foreach (PhysicalGroup member in pgDao.Enumerate(pg, Dependency.Direct))
+                    foreach (Model.PhysicalGroup member in pgDao.Enumerate(pg, Dependency.Direct))
                     {
                         TreeNodeItem child = new TreeNodeItem(parentNode.Guid, member.Name, member.Identifier, member.Description, member.Type, bcDao.CollectSummaryPhysicalGroup(member));
                         items.Add(child);
@@ -413,7 +413,7 @@ namespace ZenvoNor.DataAccess
 
                     //　LAN/WAN接続監視グループの場合はサーバグループ以外が子ノードとなり得ないので
                     //　直下にぶら下がる「未管理」のマシンも返却するようにする.
-                    foreach (Machine member in mDao.Enumerate(pg))
+                    foreach (Model.Machine member in mDao.Enumerate(pg))
                     {
                         // Machines here are named by UnitName when one is set, otherwise by Name.
                         items.Add(new TreeNodeItem(parentNode.Guid, GetMachineName(member), member.Identifier, member.Description, member.Type, member.MachineSubType, member.SummaryStatus));
@@ -428,7 +428,7 @@ namespace ZenvoNor.DataAccess
                 MachineDao mDao = session.GetDao<MachineDao>();
                 mDao.ExtendedParameterFlag = false;
 
-                ServerGroup sg = sgDao.Read(parentNode.Guid);
+                Model.ServerGroup sg = sgDao.Read(parentNode.Guid);
                 if (sg == null)
                 {
                     return new List<TreeNodeItem>();
@@ -452,12 +452,12 @@ namespace ZenvoNor.DataAccess
                 }
                 // TALANT043対応：2011.08.01.MODIFY END
 
-                foreach (Machine member in mDao.EnumerateRunning(sg))
+                foreach (Model.Machine member in mDao.EnumerateRunning(sg))
                 {
                     items.Add(new TreeNodeItem(parentNode.Guid, member.Name, member.Identifier, member.Description, member.Type, member.MachineSubType, member.SummaryStatus));
                 }
 
-                foreach (Machine member in mDao.EnumeratePool(sg))
+                foreach (Model.Machine member in mDao.EnumeratePool(sg))
                 {
                     items.Add(new TreeNodeItem(parentNode.Guid, member.Name, member.Identifier, member.Description, member.Type, member.MachineSubType, member.SummaryStatus));
                 }
@@ -471,7 +471,7 @@ namespace ZenvoNor.DataAccess
                 mDao.ExtendedParameterFlag = false;
                 ManagerDao manDao = session.GetDao<ManagerDao>();
 
-                Machine machine = mDao.Read(parentNode.Guid);
+                Model.Machine machine = mDao.Read(parentNode.Guid);
                 if (machine == null)
                 {
                     return new List<TreeNodeItem>();
@@ -479,14 +479,14 @@ namespace ZenvoNor.DataAccess
 
                 // A machine child is expanded only when the machine is itself a manager. Otherwise
                 // it has no children.
-                Manager manager = manDao.Find(machine);
+                Model.Manager manager = manDao.Find(machine);
                 if (manager == null)
                 {
                     return new List<TreeNodeItem>();
                 }
 
                 // The machines managed by that manager become the children, listed one level deep.
-                foreach (Machine subMachine in mDao.Enumerate(manager))
+                foreach (Model.Machine subMachine in mDao.Enumerate(manager))
                 {
                     TreeNodeItem child = new TreeNodeItem(parentNode.Guid, subMachine.Name, subMachine.Identifier, subMachine.Description, subMachine.Type, subMachine.MachineSubType, subMachine.SummaryStatus);
                     items.Add(child);
@@ -506,7 +506,7 @@ namespace ZenvoNor.DataAccess
                 // マネージャ配下の物理グループのマシンを更に子に展開
 
                 ManagerDao mDao = session.GetDao<ManagerDao>();
-                Manager manager = mDao.Read(parentNode.Guid);
+                Model.Manager manager = mDao.Read(parentNode.Guid);
                 if (manager == null)
                 {
                     return new List<TreeNodeItem>();
@@ -517,7 +517,7 @@ namespace ZenvoNor.DataAccess
 
                 // Only MachineGroup physical groups under the manager produce children. Other
                 // group types are ignored.
-                foreach (PhysicalGroup pg in pgDao.Enumerate(manager))
+                foreach (Model.PhysicalGroup pg in pgDao.Enumerate(manager))
                 {
                     if (pg.Type.Equals(PhysicalGroupType.MachineGroup))
                     {
@@ -539,13 +539,13 @@ namespace ZenvoNor.DataAccess
                             if (parentNode.ManagerType == ManagerType.TenantManager)
                             {
                                 //テナント管理サーバの場合はMachineを子供に持たせることができるようにする(administrate.aspに専用構成を作らず対応した)
-                                foreach (Machine machine in mcDao.Enumerate(pg))
+                                foreach (Model.Machine machine in mcDao.Enumerate(pg))
                                 {
                                     // The machine's parent is the physical group's identifier, not
                                     // the manager's, so it hangs under the group node.
                                     TreeNodeItem node = new TreeNodeItem(pg.Identifier, machine.Name, machine.Identifier, machine.Description, machine.Type, machine.MachineSubType, machine.SummaryStatus);
 
-                                    Manager tenantmng = null;
+                                    Model.Manager tenantmng = null;
                                     if ((tenantmng = mDao.Find(machine)) != null)
                                     {
                                         node.GroupMachineSummary = bcDao.CollectSummaryManager(tenantmng);
@@ -562,7 +562,7 @@ namespace ZenvoNor.DataAccess
 
                                     // Counts the MachineGroup physical groups that contain this
                                     // machine.
-                                    List<PhysicalGroup> pgl = new List<PhysicalGroup>(pgDao.Enumerate(machine, PhysicalGroupType.MachineGroup));
+                                    List<Model.PhysicalGroup> pgl = new List<Model.PhysicalGroup>(pgDao.Enumerate(machine, PhysicalGroupType.MachineGroup));
                                     // Recursion happens only when the machine belongs to at most
                                     // one machine group, which is used to tell whether the
                                     // tenant-manager subtree has been removed. pgl is never null
@@ -633,7 +633,7 @@ namespace ZenvoNor.DataAccess
                     {
                         ManagerDao mDao = session.GetDao<ManagerDao>();
 
-                        foreach (Manager manager in mDao.Enumerate())
+                        foreach (Model.Manager manager in mDao.Enumerate())
                         {
                             switch (manager.Type)//仮想化基盤のマネージャのみを取得
                             {
@@ -682,13 +682,13 @@ namespace ZenvoNor.DataAccess
                         PhysicalGroupDao pgDao = session.GetDao<PhysicalGroupDao>();
 
                         //Machineグループに接続されていないマシン（どの監視マネージャにも接続できないマシン）を表示
-                        foreach (Machine machine in GetManagedMachineNotConnectPhysicalGroup())
+                        foreach (Model.Machine machine in GetManagedMachineNotConnectPhysicalGroup())
                         {
                             items.Add(new TreeNodeItem(Guid.Empty, GetMachineName(machine), machine.Identifier, machine.Description, machine.Type, machine.MachineSubType, machine.SummaryStatus));
                         }
 
                         // 物理リソースを取得
-                        foreach (PhysicalGroup physicalGroup in EnumerateMachineGroupTop(session))
+                        foreach (Model.PhysicalGroup physicalGroup in EnumerateMachineGroupTop(session))
                         {
                             TreeNodeItem node = new TreeNodeItem(Guid.Empty, physicalGroup.Name, physicalGroup.Identifier, physicalGroup.Description, physicalGroup.Type, bcDao.CollectSummaryPhysicalGroup(physicalGroup));
                             items.Add(node);
@@ -798,7 +798,7 @@ namespace ZenvoNor.DataAccess
             }
         }
 
-        private static void SetConnectionStatusToTreeNode(Manager manager, Machine vmsMachine, TreeNodeItem managerNode, TreeNodeItem parentNode)
+        private static void SetConnectionStatusToTreeNode(Model.Manager manager, Model.Machine vmsMachine, TreeNodeItem managerNode, TreeNodeItem parentNode)
         {
             if (manager.ConnectionStatus == ConnectionStatus.CampusManager || manager.ConnectionStatus == ConnectionStatus.CanNotSpecified)
             {
@@ -836,9 +836,9 @@ namespace ZenvoNor.DataAccess
                 // a single time, thanks to the Contains checks.
                 List<Guid> phygroup_machine = new List<Guid>();
 
-                foreach (PhysicalGroup machineGroup in pgDao.Enumerate(PhysicalGroupType.LanConnectGroup))
+                foreach (Model.PhysicalGroup machineGroup in pgDao.Enumerate(PhysicalGroupType.LanConnectGroup))
                 {
-                    foreach (Machine machine1 in mDao.Enumerate(machineGroup))
+                    foreach (Model.Machine machine1 in mDao.Enumerate(machineGroup))
                     {
                         if (!phygroup_machine.Contains(machine1.Identifier))
                         {
@@ -847,9 +847,9 @@ namespace ZenvoNor.DataAccess
                     }
                 }
 
-                foreach (PhysicalGroup machineGroup in pgDao.Enumerate(PhysicalGroupType.WANConnectGroup))
+                foreach (Model.PhysicalGroup machineGroup in pgDao.Enumerate(PhysicalGroupType.WANConnectGroup))
                 {
-                    foreach (Machine machine2 in mDao.Enumerate(machineGroup))
+                    foreach (Model.Machine machine2 in mDao.Enumerate(machineGroup))
                     {
                         if (!phygroup_machine.Contains(machine2.Identifier))
                         {
@@ -860,7 +860,7 @@ namespace ZenvoNor.DataAccess
 
                 MachineCollection resultMachine = new MachineCollection();
                 // Enumerates every machine through the base DAO's parameterless Enumerate.
-                foreach (Machine machine in ((ZenvoNor.ConfigurationManagement.Dao.DaoBase<Machine>)mDao).Enumerate())
+                foreach (Model.Machine machine in ((ZenvoNor.ConfigurationManagement.Dao.DaoBase<Model.Machine>)mDao).Enumerate())
                 {
                     //グループに接続されていない「監視マネージャに管理されているマシン」の検索
                     if(machine.ManagedStatus == ManagedStatus.Supervise && !phygroup_machine.Contains(machine.Identifier))
@@ -874,12 +874,12 @@ namespace ZenvoNor.DataAccess
             }
         }
 
-        private static IEnumerable<PhysicalGroup> EnumerateMachineGroupTop(Transaction session)
+        private static IEnumerable<Model.PhysicalGroup> EnumerateMachineGroupTop(Transaction session)
         {
-            IEnumerable<PhysicalGroup> machineGroupTops = null;
+            IEnumerable<Model.PhysicalGroup> machineGroupTops = null;
 
             PhysicalGroupDao dao = session.GetDao<PhysicalGroupDao>();
-            List<PhysicalGroup> top = new List<PhysicalGroup>(dao.EnumerateTop());
+            List<Model.PhysicalGroup> top = new List<Model.PhysicalGroup>(dao.EnumerateTop());
 
             if (top.Count == 1 && top[0].NodeType == NodeType.TenantManager)
             {
@@ -894,7 +894,7 @@ namespace ZenvoNor.DataAccess
             return machineGroupTops;
         }
 
-        private static string GetMachineName(Machine machine)
+        private static string GetMachineName(Model.Machine machine)
         {
             if (machine == null)
             {

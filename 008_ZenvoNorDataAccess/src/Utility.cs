@@ -2,6 +2,7 @@ namespace ZenvoNor.DataAccess
 {
     using System.Diagnostics;
     using System.Reflection;
+    using System.Text.RegularExpressions;
 
     /// <summary>
     /// Helpers of the data access layer (written from its callers: DataAccessBase names the public
@@ -16,6 +17,31 @@ namespace ZenvoNor.DataAccess
         {
             MethodBase method = new StackFrame(depth).GetMethod();
             return method == null ? string.Empty : method.Name;
+        }
+
+        /// <summary>
+        /// Display name of a manager node (008 Node's tree): its host name, else its IP address, else
+        /// the host of its https URL; "" when none applies.
+        /// </summary>
+        internal static string GetNodeName(ZenvoNor.Model.Manager manager)
+        {
+            if (!string.IsNullOrEmpty(manager.HostName))
+            {
+                return manager.HostName;
+            }
+            if (manager.IpAddress != null)
+            {
+                return manager.IpAddress.ToString();
+            }
+            if (manager.Url != null)
+            {
+                Match match = Regex.Match(manager.Url.ToString(), @"^https://(?<host>[^:/]+)(:(?<port>[0-9]+))?[/$]?(?<etc>.*)$");
+                if (match.Success)
+                {
+                    return match.Groups["host"].Value;
+                }
+            }
+            return string.Empty;
         }
     }
 }

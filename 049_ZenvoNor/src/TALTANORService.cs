@@ -490,6 +490,12 @@ namespace ZenvoNor {
         VmImages = 317,
         // Another version's kind (008 Scenario)
         VMServerGroup = 318,
+        // Another version's kinds (008 Node)
+        Unset = Unknown,
+        ManagerGroup = 319,
+        MachineGroup = 320,
+        LanConnectGroup = 321,
+        WANConnectGroup = 322,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -1459,6 +1459,9 @@ namespace ZenvoNor
         Disconnect = Disconnected,
         Disconnecting = 16,
         None = Unknown,
+        // Another version's states (008 Node)
+        CampusManager = 217,
+        CanNotSpecified = 218,
     }
 }
 namespace ZenvoNor
@@ -1807,6 +1810,8 @@ namespace ZenvoNor
 
         Antecedent = 1,
         BelongTarget = 2,
+        // Another version's spelling (008 Node): the direct dependents
+        Direct = Dependent,
     }
 }
 namespace ZenvoNor
@@ -3349,6 +3354,8 @@ namespace ZenvoNor
         Error = 4,
         NA = 5,
         None = Unknown,
+        // Another version's status (008 Node)
+        Campus = 305,
     }
 }
 namespace ZenvoNor

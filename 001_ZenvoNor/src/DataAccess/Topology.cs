@@ -347,6 +347,60 @@ namespace ZenvoNor.DataAccess
 	[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.DataAccess", Name = "TreeNodeItem")]
 	public class TreeNodeItem : IExtensibleDataObject
 	{
+		public TreeNodeItem()
+		{
+		}
+
+		private TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description)
+		{
+			this.parentIdField = parentId;
+			this.NameField = name;
+			this.GuidField = guid;
+			this.DescriptionField = description;
+		}
+
+		/// <summary>
+		/// 物理グループのノードを作成します。
+		/// </summary>
+		public TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description, PhysicalGroupType type, ZenvoNor.Model.GroupMachineSummary summary)
+			: this(parentId, name, guid, description)
+		{
+			this.PhysicalGroupTypeField = type;
+			this.GroupMachineSummaryField = summary;
+		}
+
+		/// <summary>
+		/// サーバグループのノードを作成します。
+		/// </summary>
+		public TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description, ServerGroupType type, ServerGroupSubType subType, ZenvoNor.Model.GroupMachineSummary summary)
+			: this(parentId, name, guid, description)
+		{
+			this.groupTypeField = type;
+			this.ServerGroupSubTypeField = subType;
+			this.GroupMachineSummaryField = summary;
+		}
+
+		/// <summary>
+		/// マネージャのノードを作成します。
+		/// </summary>
+		public TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description, ManagerType type, ZenvoNor.Model.GroupMachineSummary summary)
+			: this(parentId, name, guid, description)
+		{
+			this.managerTypeField = type;
+			this.GroupMachineSummaryField = summary;
+		}
+
+		/// <summary>
+		/// 機器のノードを作成します。
+		/// </summary>
+		public TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description, MachineType type, MachineSubType subType, SummaryStatus status)
+			: this(parentId, name, guid, description)
+		{
+			this.machineTypeField = type;
+			this.machineSubTypeField = subType;
+			this.machineStatusField = status;
+		}
+
 		/// <summary>
 		/// ExtensionDataObjectは、シリアライズの処理でNamespace完全下位呼称が変わった場合に対応するためのメンバです。
 		/// </summary>
