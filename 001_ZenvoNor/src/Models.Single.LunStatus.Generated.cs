@@ -23,4 +23,9 @@ public enum LunStatus
     Dirty,
     [EnumMember()]
     Use = 4,
+    // 036 VM builders: Unused is another name of Clean; an RDM LUN that may not be deleted
+    [EnumMember()]
+    Unused = Clean,
+    [EnumMember()]
+    NotDeletable = 371,
 }

@@ -165,4 +165,29 @@ public enum MachineType
     Network = NETWORK_DEVICE,
     Storage = Reserved15,
     Normal = Reserved19,
+    // 036 VM builders: VM server / VM under other names; the hint of a machine known only by reference and the other kinds are combinations with the last bits that no other member has
+    [EnumMember()]
+    VMParent = VMServer,
+    [EnumMember()]
+    VMServerVM = VMServer,
+    [EnumMember()]
+    VMChild = VirtualMachine,
+    [EnumMember()]
+    AVM = VirtualMachine,
+    [EnumMember()]
+    VirtualServer = VirtualMachine,
+    [EnumMember()]
+    PhysicalServer = PHYSICAL_SERVER,
+    [EnumMember()]
+    LogicalServer = Logical,
+    [EnumMember()]
+    SubstinceHint = Reserved31 | Reserved30,
+    [EnumMember()]
+    CustomImage = PHYSICAL_SERVER | Logical,
+    [EnumMember()]
+    Relay = PHYSICAL_SERVER | Reserved31,
+    [EnumMember()]
+    Template = Logical | Reserved31,
+    [EnumMember()]
+    SupportsVMServerBuild = VMServer | Reserved31,
 }

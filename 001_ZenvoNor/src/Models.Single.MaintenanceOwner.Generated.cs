@@ -19,5 +19,8 @@ public enum MaintenanceOwner
     Self = 1,
 
     [EnumMember()]
-    VM = 2
+    VM = 2,
+    // 036 VM builders: maintenance set by a user
+    [EnumMember()]
+    User = 4,
 }

@@ -32,4 +32,11 @@ public enum ManagedStatus
     VirtualUnmanaged = 7,
     [EnumMember()]
     PhysicalMachine = 8,
+    // 036 VM builders: Manage and Unmanaged are other spellings; a template in use is Assigned
+    [EnumMember()]
+    Manage = Managed,
+    [EnumMember()]
+    Unmanaged = UnManaged,
+    [EnumMember()]
+    Assigned = 420,
 }

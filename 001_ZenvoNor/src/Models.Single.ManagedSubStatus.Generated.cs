@@ -144,4 +144,17 @@ public enum ManagedSubStatus
     StrangeVersion = Reserved14,
     [EnumMember()]
     Suspended = Reserved15,
+    // 036 VM builders: the lost and delete-pending marks under other names; a VM server being built takes Reserved27
+    [EnumMember()]
+    UnderControlLost = Lost,
+    [EnumMember()]
+    VMLost = Lost,
+    [EnumMember()]
+    UnderControlDeleteRequest = DeletePending,
+    [EnumMember()]
+    DeleteMark = DeletePending,
+    [EnumMember()]
+    InUse = DeletePending,
+    [EnumMember()]
+    VMServerSetup = Reserved27,
 }

@@ -184,4 +184,25 @@ public enum ManagerType
     LocalProvider = 63,
     [EnumMember()]
     PvMW = 64,
+    // 036 VM CmdbController: the VM managers and VM servers of another version (SCVMM 2012 and Hyper-V under other names)
+    [EnumMember()]
+    VirtualMachineManager2012 = SCVMM,
+    [EnumMember()]
+    HyperV = HyperVHost,
+    [EnumMember()]
+    SCVMMForAJA = 381,
+    [EnumMember()]
+    PVMManager2012 = 382,
+    [EnumMember()]
+    VirtualMachineManager2012UR3 = 383,
+    [EnumMember()]
+    VirtualMachineManager2012UR5 = 384,
+    [EnumMember()]
+    VirtualMachineManager2012UR3_10MB = 385,
+    [EnumMember()]
+    VirtualServerWindows = 386,
+    [EnumMember()]
+    HyperV2012UR3 = 387,
+    [EnumMember()]
+    VirtualServerWindows2012 = 388,
 }

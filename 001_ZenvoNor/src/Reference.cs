@@ -191,6 +191,8 @@ namespace ZenvoNor
         VirtualRouter = VRouter,
         // The KVM provider's name (028) of the virtual bridge.
         VIRTUAL_BRIDGE = Bridge,
+        // 036 VM builders: a VM server's switch of a third party
+        VM_SERVER_3RD_PARTY = 531,
     }
 
     /// <summary>
@@ -1499,6 +1501,10 @@ namespace ZenvoNor
         Other = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NotAvailable = 5,
+        // 036 VM builders: None and Enable are other names of Unknown and On; a failed OS
+        None = Unknown,
+        Enable = On,
+        Error = 151,
     }
 
     /// <summary>

@@ -144,6 +144,11 @@ namespace ZenvoNor {
         RunningGroup = 42,
         [EnumMemberAttribute()]
         ServerGroup = 43,
+        // 036 VM builders: a floating VM's pool group under another name; a VM server's group of that version
+        [EnumMember()]
+        FloatingPool = Pool,
+        [EnumMember()]
+        CaltetixVMServer14 = 643,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -459,6 +464,18 @@ namespace ZenvoNor {
         VMManager = 536870912,
         ThinServer = 1073741824,
         SPServer = -2147483648,
+        // 036 VM builders: the hardware-profile and differential (linked) clone under other names; a disk clone on the free bit 17
+        [EnumMember()]
+        HWProfileClone = HardwareProfileClone,
+        [EnumMember()]
+        DiffClone = LinkedClone,
+        [EnumMember()]
+        DiskClone = 131072,
+        // 036 VM builders: a template moved to its datastore (Glassy) and a scenario flag, on the free bits 6 and 15
+        [EnumMember()]
+        Glassy = 64,
+        [EnumMember()]
+        Scenario = 32768,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -560,6 +577,9 @@ namespace ZenvoNor {
         Bios = 4,
         // The KVM provider's name (028) of OperatingSystem.
         OS = OperatingSystem,
+        // 036 VM builders: another name of Unknown
+        [EnumMember()]
+        Undefined = Unknown,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1147,6 +1167,9 @@ namespace ZenvoNor {
 
         // 007 RunningStatus condition (another version's name)
         Normalized = Normal,
+        // 036 VM builders: a VM starting up
+        [EnumMember()]
+        Starting = 165,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

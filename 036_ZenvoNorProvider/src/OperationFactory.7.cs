@@ -6,6 +6,7 @@ using ZenvoNor.Model;
 
 using Machine = ZenvoNor.Model.Machine;
 using Manager = ZenvoNor.Model.Manager;
+using Scenario = ZenvoNor.Model.Scenario;
 using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
 using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
 

@@ -39,6 +39,12 @@ namespace ZenvoNor
                     this.file = new FileStream(mapPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
                     if (this.file.Length < MapSize) this.file.SetLength(MapSize);
                 }
+                else if (mode == MappedFileMode.CreateReadWrite)
+                {
+                    // 036's CMDB controller: read-write, creating the table when no host has yet.
+                    this.file = new FileStream(mapPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                    if (this.file.Length < MapSize) this.file.SetLength(MapSize);
+                }
                 else
                 {
                     this.file = new FileStream(mapPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
@@ -63,6 +69,43 @@ namespace ZenvoNor
                 accessor.Write(0, count + 1);
                 return true;
             });
+        }
+
+        /// <summary>Adds all the entries or none (036's CMDB controller): false when one identifier
+        /// is already reserved or the table has no room for them all.</summary>
+        public bool TryCreate(ZenvoNor.Model.Reservation[] reserves)
+        {
+            return Change(accessor =>
+            {
+                int count = accessor.ReadInt32(0);
+                if (count + reserves.Length > MaxRecords) return false;
+                foreach (ZenvoNor.Model.Reservation reserve in reserves)
+                {
+                    if (Find(accessor, count, reserve.Identifier) >= 0) return false;
+                }
+                foreach (ZenvoNor.Model.Reservation reserve in reserves)
+                {
+                    WriteRecord(accessor, count++, reserve.Identifier, reserve.Owner);
+                }
+                accessor.Write(0, count);
+                return true;
+            });
+        }
+
+        /// <summary>Every entry of the table (036's CMDB controller, 057).</summary>
+        public ZenvoNor.Model.Reservation[] Enumerate()
+        {
+            var list = new System.Collections.Generic.List<ZenvoNor.Model.Reservation>();
+            Change(accessor =>
+            {
+                int count = accessor.ReadInt32(0);
+                for (int i = 0; i < count; i++)
+                {
+                    list.Add(new ZenvoNor.Model.Reservation(ReadId(accessor, i), ReadOwner(accessor, i)));
+                }
+                return false;
+            });
+            return list.ToArray();
         }
 
         /// <summary>The entry reserved under the identifier, or null.</summary>

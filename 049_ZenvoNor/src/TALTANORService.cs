@@ -373,6 +373,9 @@ namespace ZenvoNor {
         Machine = 9,
         // The KVM provider's group of a machine's CPUs (028).
         CPU = 10,
+        // 036 VM builders: other names of CPU and of General (the group of a machine's own NICs and HBAs)
+        CpuGroup = CPU,
+        OwnHardware = General,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -418,6 +421,12 @@ namespace ZenvoNor {
         ND = Nic,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FC = Hba,
+        // 036 VM builders: other names of Processor, Hba (an FC HBA and its port) and Nic (a NIC, matched by its MAC address, and its port)
+        Cpu = Processor,
+        FibreChannelDevice = Hba,
+        FCPort = Hba,
+        MacAddress = Nic,
+        Port = Nic,
     }
     
     [System.Flags()]
@@ -484,6 +493,8 @@ namespace ZenvoNor {
         BladeChassis = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = 12,
+        // 036 VM builders: a machine's physical group, a kind of its own
+        Physical = 275,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -72,7 +72,9 @@ namespace ZenvoNor
     public enum MappedFileMode
     {
         Host = 1,
-        Client = 2
+        Client = 2,
+        // 036 VM CmdbController: opens the table read-write, creating it when no host has yet
+        CreateReadWrite = 123,
     }
 
     /// <summary>

@@ -1571,6 +1571,8 @@ namespace ZenvoNor
         IDE = Ide,
         SCSI = Scsi,
         virtio = 5,
+        // 036 VM builders: a local disk's controller
+        LocalDisk = 233,
     }
 }
 namespace ZenvoNor
@@ -1757,6 +1759,9 @@ namespace ZenvoNor
         DiskFile = VirtualDisk,
         FloppyFile = FloppyImage,
         IsoFile = IsoImage,
+        // 036 VM builders: other names of IsoImage and VirtualDisk
+        ImageFile = IsoImage,
+        VirtualDiskFile = VirtualDisk,
     }
 }
 namespace ZenvoNor
@@ -2266,6 +2271,14 @@ namespace ZenvoNor
         DIR = DataStore | Location,
         DEFAULT = Location | Shared,
         APPLICATION = Data | ExtendedDisk,
+        // 036 VM builders: APP is another name of APPLICATION; the other disk roles of a VM are combinations of the role bits that no other member has
+        APP = APPLICATION,
+        VM = SystemDisk | Location,
+        SNAPSHOT1 = System | Shared,
+        SNAPSHOT2 = SystemDisk | Shared,
+        SNAPSHOT3 = ExtendedDisk | Shared,
+        BOOT_SOURCE = SanBoot | SystemDisk,
+        OTHER = Data | Shared,
     }
 }
 namespace ZenvoNor
@@ -2316,6 +2329,8 @@ namespace ZenvoNor
         Device = 7,
         DEVICE = Device,
         PARTITION = 8,
+        // 036 VM builders: another name of Unknown
+        Undefined = Unknown,
     }
 }
 namespace ZenvoNor
@@ -3134,7 +3149,10 @@ namespace ZenvoNor
         /// <summary>
         /// A message for the caller of the API (another version's level).
         /// </summary>
-        API = 3
+        API = 3,
+        // 036 VM builders: Default is another name of Normal; a notice kept out of the history
+        Default = Normal,
+        HistoryLevelNone = 207,
     }
 }
 namespace ZenvoNor
@@ -3349,6 +3367,9 @@ namespace ZenvoNor
         Error = 4,
         NA = 5,
         None = Unknown,
+        // 036 VM builders: other names of On and NA
+        ProtectedByDefault = On,
+        Unprotectable = NA,
     }
 }
 namespace ZenvoNor
@@ -3551,6 +3572,8 @@ namespace ZenvoNor
         UNKNOWN = Unknown,
         ISO_9660 = Iso,
         DIR = 16,
+        // 036 VM builders: another name of Iso
+        ISOFS = Iso,
     }
 }
 namespace ZenvoNor
@@ -4207,7 +4230,9 @@ namespace ZenvoNor
 		/// <summary>
 		/// BMC OS死活監視。
 		/// </summary>
-		BmcAliveMonitoringState = 79
+		BmcAliveMonitoringState = 79,
+		// 036 VM CmdbController: a VM's status as its VM server reports it
+		SingleVM = 516,
 	}
 }
 namespace ZenvoNor
@@ -4256,6 +4281,8 @@ namespace ZenvoNor
         Normal = Ready,
         Error = Faulted,
         Warning = Degraded,
+        // 036 VM builders: a VM held for a server definition
+        Hold = 348,
     }
 }
 namespace ZenvoNor

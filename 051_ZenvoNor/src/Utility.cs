@@ -388,6 +388,15 @@ namespace ZenvoNor
 
             return uuidList;
         }
+
+        /// <summary>
+        /// True when the two UUIDs are the same under one of the readings of CreateUuidList
+        /// (036 VM builders, 026, 057).
+        /// </summary>
+        public static bool EqualsUuid(Guid uuid1, Guid uuid2)
+        {
+            return CreateUuidList(uuid1.ToByteArray()).Contains(uuid2);
+        }
         
         public static System.Numerics.BigInteger IPAddressToBigInteger(System.Net.IPAddress ip)
         {

@@ -26,5 +26,20 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 return new List<ZenvoNor.Model.ScenarioImage>( Utility.EnumerateModel<ZenvoNor.Model.ScenarioImage>( Adapter.ModelReader.ScenarioImage, command, ExtendedParameterFlag ? Session.GetDao<ExtendedParameter>() : null ) );
             } );
         }
+
+        /// <summary>
+        /// マシンに紐づくシナリオイメージを列挙します (036 VM builders: a replica VM's images,
+        /// through TBL_ScenarioImageRelation).
+        /// </summary>
+        public IEnumerable<ZenvoNor.Model.ScenarioImage> Enumerate( ZenvoNor.Model.Machine model )
+        {
+            return EnumerateModel( delegate()
+            {
+                Utility.ThrowNullException( Utility.GetMethodName(), model, "model" );
+                SqlCommand command = Utility.CreateCommand( Session, "SELECT si.* FROM TBL_ScenarioImage AS si INNER JOIN TBL_ScenarioImageRelation AS r ON r.ScenarioImageId = si.Identifier WHERE (r.MachineId = @MachineId)" );
+                command.Parameters.Add( "@MachineId", SqlDbType.UniqueIdentifier ).Value = model.Identifier;
+                return new List<ZenvoNor.Model.ScenarioImage>( Utility.EnumerateModel<ZenvoNor.Model.ScenarioImage>( Adapter.ModelReader.ScenarioImage, command, ExtendedParameterFlag ? Session.GetDao<ExtendedParameter>() : null ) );
+            } );
+        }
     }
 }

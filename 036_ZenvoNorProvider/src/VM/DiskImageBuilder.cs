@@ -149,7 +149,7 @@ namespace ZenvoNor.Provider.VM {
                 var newTag = new Tag();
                 newTag.Keyword = tag.Keyword;
                 newTag.ParentId = image.ElementId;
-                newTag.ParentType = ElementType.Disk;
+                newTag.ParentType = ElementType.DiskPartition;
                 newTags.Add(newTag);
             }
             if (newTags.Count > 0) {

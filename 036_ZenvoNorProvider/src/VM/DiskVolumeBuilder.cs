@@ -11,6 +11,7 @@ namespace ZenvoNor.Provider.VM
     using DiskPartition = ZenvoNor.Model.DiskPartition;
     using DiskVolume = ZenvoNor.Model.DiskVolume;
     using ZenvoNor;
+    using Resource = ZenvoNor.Provider.Resource;
     /// <summary>
     /// Keeps disk volume records and their single partition in step with a scan, under a disk
     /// controller. Instances hold caches keyed by volume identity, so one instance serves one
