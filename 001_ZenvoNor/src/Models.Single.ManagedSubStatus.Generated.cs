@@ -157,4 +157,7 @@ public enum ManagedSubStatus
     InUse = DeletePending,
     [EnumMember()]
     VMServerSetup = Reserved27,
+    // 008 HardwarePartsStatusSetting (another version's names, on free reserved bits)
+    HardwarePartsDegraded = Reserved23,
+    HardwarePartsFatal = Reserved24,
 }

@@ -184,6 +184,9 @@ namespace ZenvoNor {
         NoLicense_Limited = 6,
         EvaluationVersion = 7,
         VmServerOne = 9,
+        // Another version's sub types (008 ServerGroup)
+        Choice = 412,
+        Revision = 413,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -383,6 +386,8 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Normal = 2,
+        // Another version's mode (008 ServerGroup): scale-in off
+        None = 218,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -476,6 +481,21 @@ namespace ZenvoNor {
         Glassy = 64,
         [EnumMember()]
         Scenario = 32768,
+        // 036 OperationFactory: backup/restore and external (script) scenarios under other names and as combinations; a VM scenario is marked by VMScenario alone
+        [EnumMember()]
+        BackupMachine = Backup,
+        [EnumMember()]
+        RestoreMachine = Restore,
+        [EnumMember()]
+        BackupRestore = Backup | Restore,
+        [EnumMember()]
+        ExternalScenarioLocal = LocalScript,
+        [EnumMember()]
+        ExternalScenario = Script | LocalScript,
+        [EnumMember()]
+        Virtualization = VMScenario,
+        [EnumMember()]
+        Operating = VMScenario,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1140,6 +1160,17 @@ namespace ZenvoNor {
         ShutdownRequest = Reserved20,
         
         SensorAbsent = Reserved25,
+        // 036 OperationFactory: the mask below the four machine-type bits, and the machine types under other names (a DP server on the free type bit)
+        [EnumMember()]
+        FourBitLimitMask = FunctionMask | ComponentMask,
+        [EnumMember()]
+        Enable = None,
+        [EnumMember()]
+        TypeNormal = PhysicalMachine,
+        [EnumMember()]
+        TypeVirtual = VirtualMachine,
+        [EnumMember()]
+        TypeDp = Reserved31,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

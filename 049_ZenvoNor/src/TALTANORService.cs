@@ -427,6 +427,8 @@ namespace ZenvoNor {
         FCPort = Hba,
         MacAddress = Nic,
         Port = Nic,
+        // Another version's spelling (008 Machine)
+        HostBusAdapter = Hba,
     }
     
     [System.Flags()]
@@ -495,6 +497,8 @@ namespace ZenvoNor {
         None = 12,
         // 036 VM builders: a machine's physical group, a kind of its own
         Physical = 275,
+        // Another version's kind (008 Machine)
+        VmImages = 317,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

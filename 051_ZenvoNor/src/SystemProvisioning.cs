@@ -3820,7 +3820,15 @@ namespace ZenvoNor
         /// DIMM error(SMBIOS only).
         /// </summary>
 
-        Invalid = 6
+        Invalid = 6,
+
+        // Another version's states (008 HardwarePartsStatus/HardwarePartsStatusSetting).
+        None = 437,
+        Normal = 438,
+        Fail = 439,
+        Fatal = 440,
+        NotDefined = 441,
+        UtilityShutdown = 442
     }
 }
 namespace ZenvoNor
@@ -4233,6 +4241,10 @@ namespace ZenvoNor
 		BmcAliveMonitoringState = 79,
 		// 036 VM CmdbController: a VM's status as its VM server reports it
 		SingleVM = 516,
+
+		// Another version's names (008 HardwarePartsStatus, Machine).
+		None = 612,
+		VM = 613
 	}
 }
 namespace ZenvoNor
