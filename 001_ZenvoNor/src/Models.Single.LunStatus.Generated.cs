@@ -28,4 +28,9 @@ public enum LunStatus
     Unused = Clean,
     [EnumMember()]
     NotDeletable = 371,
+    // 036 ResourceUtility: a LUN in use under other names
+    [EnumMember()]
+    AssignedToVm = InUse,
+    [EnumMember()]
+    Attached = Use,
 }

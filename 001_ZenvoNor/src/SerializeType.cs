@@ -343,6 +343,17 @@ namespace ZenvoNor {
         Storage = 53,
         [EnumMemberAttribute()]
         VirtualCpu = Vcpu,
+        // 036 ResourceUtility: the datastore and LUN pools under other names; a CPU clock pool and a storage capacity of their own
+        [EnumMember()]
+        DATASTORE = DatastoreSize,
+        [EnumMember()]
+        StorageLimit = DatastoreSize,
+        [EnumMember()]
+        StorageLun = AllocationUnits,
+        [EnumMember()]
+        ProcessorClockGhz = 553,
+        [EnumMember()]
+        StorageCapacity = 554,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

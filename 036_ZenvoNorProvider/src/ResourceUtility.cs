@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using DiskPartitionType = ZenvoNor.DiskType;
 
 namespace ZenvoNor.Provider
 {
@@ -19,6 +20,14 @@ namespace ZenvoNor.Provider
         /// </summary>
         public const int MaxResourcePoolDepth = 256;
         #endregion
+
+        // The model holds a compound's pools in an array: a pool is added by a longer copy.
+        private static Model.ResourcePool[] Append(Model.ResourcePool[] pools, Model.ResourcePool pool)
+        {
+            var list = new List<Model.ResourcePool>(pools ?? new Model.ResourcePool[0]);
+            list.Add(pool);
+            return list.ToArray();
+        }
 
         #region resource pool
         /// <summary>
@@ -786,7 +795,7 @@ namespace ZenvoNor.Provider
                 // When storage consumption is not fetched, the summed Usage stands in for it.
                 ds.CurrentlyConsumed = rsConsumed != null ? rsConsumed.GetTaggedDatastore(tag) : used;
                 ds.Used = used;
-                rpc.ResourcePools.Add(ds);
+                rpc.ResourcePools = Append(rpc.ResourcePools, ds);
             }
 
             string unit;
@@ -799,7 +808,7 @@ namespace ZenvoNor.Provider
                 {
                     continue;
                 }
-                rpc.ResourcePools.Add(lun);
+                rpc.ResourcePools = Append(rpc.ResourcePools, lun);
             }
         }
 
@@ -845,7 +854,7 @@ namespace ZenvoNor.Provider
                     capacity += (double)lun.Size * ((double)lun.DesiredMax / 100);
                 }
                 ds.Capacity = (long)capacity;
-                rpc.ResourcePools.Add(ds);
+                rpc.ResourcePools = Append(rpc.ResourcePools, ds);
             }
 
             foreach (Model.ResourcePool lun in GetLunResourcePools(storages, lunSizeRange))
@@ -855,7 +864,7 @@ namespace ZenvoNor.Provider
                 {
                     continue;
                 }
-                rpc.ResourcePools.Add(lun);
+                rpc.ResourcePools = Append(rpc.ResourcePools, lun);
             }
         }
 

@@ -23,5 +23,8 @@ namespace ZenvoNor
         Fixed = 2,
         [EnumMember]
         Ratio = 3,
+        // 036 ResourceUtility: another name of VcpuSpeed (vCPUs counted by clock)
+        [EnumMember()]
+        Clock = VcpuSpeed,
     }
 }

@@ -580,6 +580,9 @@ namespace ZenvoNor
         Used = 2,
         Consumed = CurrentlyConsumed,
         Total = 3,
+        // 036 ResourceUtility: other names of Capacity and CurrentlyConsumed
+        CapacityLimit = Capacity,
+        ResourceValue = CurrentlyConsumed,
     }
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>

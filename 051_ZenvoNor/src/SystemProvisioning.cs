@@ -2279,6 +2279,8 @@ namespace ZenvoNor
         SNAPSHOT3 = ExtendedDisk | Shared,
         BOOT_SOURCE = SanBoot | SystemDisk,
         OTHER = Data | Shared,
+        // 036 ResourceUtility: another spelling of DataStore
+        Datastore = DataStore,
     }
 }
 namespace ZenvoNor
@@ -2331,6 +2333,8 @@ namespace ZenvoNor
         PARTITION = 8,
         // 036 VM builders: another name of Unknown
         Undefined = Unknown,
+        // 036 ResourceUtility: a virtual disk group
+        VdiskGroup = 208,
     }
 }
 namespace ZenvoNor
