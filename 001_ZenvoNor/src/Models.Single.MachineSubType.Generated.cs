@@ -156,4 +156,7 @@ public enum MachineSubType
     // reserved bits.
     HYPER_V_TYPE = Reserved24,
     KVM_TYPE = Reserved25,
+    // 036 OperationFactory: a DP server
+    [EnumMember()]
+    DPServer = Reserved28,
 }

@@ -165,6 +165,31 @@ public enum MachineType
     Network = NETWORK_DEVICE,
     Storage = Reserved15,
     Normal = Reserved19,
+    // 036 VM builders: VM server / VM under other names; the hint of a machine known only by reference and the other kinds are combinations with the last bits that no other member has
+    [EnumMember()]
+    VMParent = VMServer,
+    [EnumMember()]
+    VMServerVM = VMServer,
+    [EnumMember()]
+    VMChild = VirtualMachine,
+    [EnumMember()]
+    AVM = VirtualMachine,
+    [EnumMember()]
+    VirtualServer = VirtualMachine,
+    [EnumMember()]
+    PhysicalServer = PHYSICAL_SERVER,
+    [EnumMember()]
+    LogicalServer = Logical,
+    [EnumMember()]
+    SubstinceHint = Reserved31 | Reserved30,
+    [EnumMember()]
+    CustomImage = PHYSICAL_SERVER | Logical,
+    [EnumMember()]
+    Relay = PHYSICAL_SERVER | Reserved31,
+    [EnumMember()]
+    Template = Logical | Reserved31,
+    [EnumMember()]
+    SupportsVMServerBuild = VMServer | Reserved31,
     // 008 Machine.GetType: another version's spellings, and the roles a managed server plays (only listed, never stored as a machine's type), on the free bit Reserved31 and combinations with it
     Vmsvr = VMServer,
     Vm = VirtualMachine,
@@ -180,4 +205,7 @@ public enum MachineType
     // 008 Node: another version's names
     Unset = None,
     Machine = Reserved31 | Reserved30,
+    // 036 OperationFactory: another spelling of VirtualMachine
+    [EnumMember()]
+    VIRTUAL = VirtualMachine,
 }

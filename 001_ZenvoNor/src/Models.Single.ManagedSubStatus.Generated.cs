@@ -144,6 +144,19 @@ public enum ManagedSubStatus
     StrangeVersion = Reserved14,
     [EnumMember()]
     Suspended = Reserved15,
+    // 036 VM builders: the lost and delete-pending marks under other names; a VM server being built takes Reserved27
+    [EnumMember()]
+    UnderControlLost = Lost,
+    [EnumMember()]
+    VMLost = Lost,
+    [EnumMember()]
+    UnderControlDeleteRequest = DeletePending,
+    [EnumMember()]
+    DeleteMark = DeletePending,
+    [EnumMember()]
+    InUse = DeletePending,
+    [EnumMember()]
+    VMServerSetup = Reserved27,
     // 008 HardwarePartsStatusSetting (another version's names, on free reserved bits)
     HardwarePartsDegraded = Reserved23,
     HardwarePartsFatal = Reserved24,

@@ -1574,6 +1574,8 @@ namespace ZenvoNor
         IDE = Ide,
         SCSI = Scsi,
         virtio = 5,
+        // 036 VM builders: a local disk's controller
+        LocalDisk = 233,
     }
 }
 namespace ZenvoNor
@@ -1760,6 +1762,9 @@ namespace ZenvoNor
         DiskFile = VirtualDisk,
         FloppyFile = FloppyImage,
         IsoFile = IsoImage,
+        // 036 VM builders: other names of IsoImage and VirtualDisk
+        ImageFile = IsoImage,
+        VirtualDiskFile = VirtualDisk,
     }
 }
 namespace ZenvoNor
@@ -2271,6 +2276,16 @@ namespace ZenvoNor
         DIR = DataStore | Location,
         DEFAULT = Location | Shared,
         APPLICATION = Data | ExtendedDisk,
+        // 036 VM builders: APP is another name of APPLICATION; the other disk roles of a VM are combinations of the role bits that no other member has
+        APP = APPLICATION,
+        VM = SystemDisk | Location,
+        SNAPSHOT1 = System | Shared,
+        SNAPSHOT2 = SystemDisk | Shared,
+        SNAPSHOT3 = ExtendedDisk | Shared,
+        BOOT_SOURCE = SanBoot | SystemDisk,
+        OTHER = Data | Shared,
+        // 036 ResourceUtility: another spelling of DataStore
+        Datastore = DataStore,
     }
 }
 namespace ZenvoNor
@@ -2321,6 +2336,10 @@ namespace ZenvoNor
         Device = 7,
         DEVICE = Device,
         PARTITION = 8,
+        // 036 VM builders: another name of Unknown
+        Undefined = Unknown,
+        // 036 ResourceUtility: a virtual disk group
+        VdiskGroup = 208,
     }
 }
 namespace ZenvoNor
@@ -3139,7 +3158,10 @@ namespace ZenvoNor
         /// <summary>
         /// A message for the caller of the API (another version's level).
         /// </summary>
-        API = 3
+        API = 3,
+        // 036 VM builders: Default is another name of Normal; a notice kept out of the history
+        Default = Normal,
+        HistoryLevelNone = 207,
     }
 }
 namespace ZenvoNor
@@ -3356,6 +3378,9 @@ namespace ZenvoNor
         None = Unknown,
         // Another version's status (008 Node)
         Campus = 305,
+        // 036 VM builders: other names of On and NA
+        ProtectedByDefault = On,
+        Unprotectable = NA,
     }
 }
 namespace ZenvoNor
@@ -3558,6 +3583,8 @@ namespace ZenvoNor
         UNKNOWN = Unknown,
         ISO_9660 = Iso,
         DIR = 16,
+        // 036 VM builders: another name of Iso
+        ISOFS = Iso,
     }
 }
 namespace ZenvoNor
@@ -4223,6 +4250,8 @@ namespace ZenvoNor
 		/// BMC OS死活監視。
 		/// </summary>
 		BmcAliveMonitoringState = 79,
+		// 036 VM CmdbController: a VM's status as its VM server reports it
+		SingleVM = 516,
 
 		// Another version's names (008 HardwarePartsStatus, Machine).
 		None = 612,
@@ -4275,6 +4304,8 @@ namespace ZenvoNor
         Normal = Ready,
         Error = Faulted,
         Warning = Degraded,
+        // 036 VM builders: a VM held for a server definition
+        Hold = 348,
     }
 }
 namespace ZenvoNor
