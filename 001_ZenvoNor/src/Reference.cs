@@ -1753,5 +1753,9 @@ namespace ZenvoNor
         PowerControlModule = unchecked((int)0xC0400000),
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SigmaSystemCenter = unchecked((int)0xC0800000),
+        // 027 JobScheduler: a licence beyond the core edition; like the ones above, no key grants it.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NotCoreEdition = unchecked((int)0xC8000000),
     }
+
 }

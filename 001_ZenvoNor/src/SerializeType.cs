@@ -144,7 +144,11 @@ namespace ZenvoNor {
         RunningGroup = 42,
         [EnumMemberAttribute()]
         ServerGroup = 43,
+        // A group with virtual machines, another version's type (002 Escalation).
+        [EnumMemberAttribute()]
+        GroupWithVirtual = 483,
     }
+
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DataContractAttribute(Name="ServerGroupSubType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -9,6 +9,7 @@ using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ConfigurationManagement;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.Core
 {
@@ -444,7 +445,7 @@ namespace ZenvoNor.Core
                             sequenceCalled = true;
                             break;
 
-                        case PolicyActionType.CallInsideAction:
+                        case PolicyActionType.Escalation:
                             Job.Logger(DLevel.SYSTEM, string.Format("[{0}] --> Call escalation", this.jobId));
                             // メールやSnmpTrapの発砲
                             if (this.report != null)
@@ -490,7 +491,8 @@ namespace ZenvoNor.Core
                             }
                             break;
 
-                        case PolicyActionType.DummyOfActionSequence:
+                        case PolicyActionType.Dummy:
+
                             DoDummyAction();
                             break;
                     }
@@ -601,7 +603,7 @@ namespace ZenvoNor.Core
                     ManagementLog.CreateOperationTarget(eh, JobId,
                                    actionExecute.OperationTargetList(),
                                    registeredOperationTargetList,
-                                   StatusType.NONE);
+                                   StatusType.None);
                 }
             }
         }
@@ -659,7 +661,7 @@ namespace ZenvoNor.Core
 
             actionResult.ActionName     = this.action.Action;
             actionResult.ActionOrder    = this.action.Index;
-            actionResult.ActionStatus   = EventActionStatus.EXECUTE;
+            actionResult.ActionStatus   = EventActionStatus.InProcess;
             actionResult.Identifier     = Guid.Empty;
             actionResult.JobNumber      = this.jobId;
             actionResult.ProgressRate   = 0;
@@ -1123,7 +1125,7 @@ namespace ZenvoNor.Core
                         ManagementLog.CreateOperationTarget(eh, JobId,
                                        actionExecute.OperationTargetList(),
                                        registeredOperationTargetList,
-                                       StatusType.NONE);
+                                       StatusType.None);
                     }
                     catch (LockException)
                     {
@@ -1317,7 +1319,7 @@ namespace ZenvoNor.Core
                     ManagementLog.CreateOperationTarget(eh, childActionJobId,
                                                              machineOnlyList,
                                                              new Dictionary<Guid, OperationTarget>(),
-                                                             StatusType.NONE);
+                                                             StatusType.None);
                 }
             }
             catch (Exception ec)
@@ -1520,7 +1522,7 @@ namespace ZenvoNor.Core
                     ManagementLog.CreateOperationTarget(eh, JobId,
                                    actionExecute.OperationTargetList(),
                                    registeredOperationTargetList,
-                                   StatusType.NONE);
+                                   StatusType.None);
                 }
             }
 

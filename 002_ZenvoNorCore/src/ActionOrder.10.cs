@@ -21,7 +21,7 @@ namespace ZenvoNor.Core
             // The action name string must match the method name exactly, since it differs from the
             // "LedTurnOff" operation tag in the attributes. Index 0 is used because this order is
             // built and run alone, not as a step in a sequence.
-            var actionOrder = new ActionOrder(guid, 0, "LedTurnOffMachineAsPolicyAction", PolicyActionType.Config, null,
+            var actionOrder = new ActionOrder(guid, 0, "LedTurnOffMachineAsPolicyAction", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines)
                 );
 

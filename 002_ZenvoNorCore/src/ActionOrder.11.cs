@@ -37,7 +37,7 @@ namespace ZenvoNor.Core
             // actions apart. It must stay distinct from the other action names in this class.
             string action_type_name = "MoveMachine";
             // Every order in this class uses IndividualProcessingAction.
-            PolicyActionType type_name = PolicyActionType.IndividualProcessingAction;
+            PolicyActionType type_name = PolicyActionType.ActionSequence;
             // Always null for every order built in this class.
             string action_type = null;
             // Each entry pairs a position with a name. Positions 0 to 10 follow the same order as
@@ -135,7 +135,7 @@ namespace ZenvoNor.Core
             // This action name differs from the public method names and from the "Assign" tag in
             // the attributes. Keep it as it is when renaming methods.
             string action_type_name = "MoveMasterMachineToGroup";
-            PolicyActionType type_name = PolicyActionType.IndividualProcessingAction;
+            PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
             // The keys modelGroup, machine, serverDefinition and resourcePoolCompound are the
             // contract with MoveMasterMachineToGroupResult. Keep their order matched to the name
@@ -203,7 +203,7 @@ namespace ZenvoNor.Core
             Guid param_guid = guid;
             int param_index = index;
             string action_type_name = "PowerCycleMachine";
-            PolicyActionType type_name = PolicyActionType.IndividualProcessingAction;
+            PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
             // targetMachines and targetGroup are both stored as given, even if null. Nothing here
             // requires either one to be set.
@@ -260,7 +260,7 @@ namespace ZenvoNor.Core
             Guid param_guid = guid;
             int param_index = index;
             string action_type_name = "PowerOffMachine";
-            PolicyActionType type_name = PolicyActionType.IndividualProcessingAction;
+            PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
             // This layout is the same as the power-cycle and power-on orders. Only the action name
             // tells them apart.
@@ -313,7 +313,7 @@ namespace ZenvoNor.Core
             Guid param_guid = guid;
             int param_index = index;
             string action_type_name = "PowerOnMachine";
-            PolicyActionType type_name = PolicyActionType.IndividualProcessingAction;
+            PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
             // This layout is the same as the power-off order. A swapped action name would switch
             // the power direction without any compile error.
@@ -370,7 +370,7 @@ namespace ZenvoNor.Core
             Guid param_guid = guid;
             int param_index = index;
             string action_type_name = "PowerSaveVMserver";
-            PolicyActionType type_name = PolicyActionType.IndividualProcessingAction;
+            PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
             // A single-element array. The key "sourceMachine" must match PowerSaveVMserverResult.
             ActionParameter[] action_parameter = new ActionParameter[]
@@ -420,7 +420,7 @@ namespace ZenvoNor.Core
             Guid param_guid = guid;
             int param_index = index;
             string action_type_name = "PredictiveShutdownVMServer";
-            PolicyActionType type_name = PolicyActionType.IndividualProcessingAction;
+            PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
             // The key starts with a capital letter ("TargetMachine"), unlike most keys in this
             // class. The Result method must use the same spelling exactly.
@@ -477,7 +477,7 @@ namespace ZenvoNor.Core
             Guid param_guid = guid;
             int param_index = index;
             string action_type_name = "PredictiveStartupVMServer";
-            PolicyActionType type_name = PolicyActionType.IndividualProcessingAction;
+            PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
             // The key "TargetVMServerGroup" is capitalised like the parameter itself. It must stay
             // identical in PredictiveStartupVMServerResult.

@@ -21,7 +21,7 @@ namespace ZenvoNor.Core
         {
             // The immediate-run variants always use index 0, while the Order variants take the
             // queue position from the caller.
-            ActionOrder order = new ActionOrder(guid, 0, "ShutdownMachine", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "ShutdownMachine", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
                                          new ActionParameter(1, "targetGroup", ActionParameterType.Object, targetGroup),
@@ -42,7 +42,7 @@ namespace ZenvoNor.Core
         {
             // The action name string here must equal the one used by StartupAtScaleOut, so queued
             // and immediate runs resolve to the same action.
-            return new ActionOrder(guid, index, "StartupAtScaleOut", PolicyActionType.JobControl,
+            return new ActionOrder(guid, index, "StartupAtScaleOut", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup)
             });
@@ -61,7 +61,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja", "マシンを起動する", new string[] { "serverGroup" }, new string[] { "マシンが稼動しているグループ" }, new string[] { "TARGET" }, new string[] { "Machine", "PhysicalGroup", "VMSGroup", "VMGroup" }, "Startup")]
         public static Job StartupAtScaleOut(Guid guid, EventBase[] eventBase, bool isSync, ServerGroup serverGroup)
         {
-            ActionOrder order = new ActionOrder(guid, 0, "StartupAtScaleOut", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "StartupAtScaleOut", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup)
             });
@@ -75,7 +75,7 @@ namespace ZenvoNor.Core
         {
             // Index positions 0 to 2 must stay in the same order as the attribute's parameter name
             // list.
-            return new ActionOrder(guid, index, "StartupMachine", PolicyActionType.JobControl,                    new ActionParameter[]{
+            return new ActionOrder(guid, index, "StartupMachine", PolicyActionType.ActionSequence, null,                    new ActionParameter[]{
                                          new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
                                          new ActionParameter(1, "targetGroup", ActionParameterType.Object, targetGroup),
                                          new ActionParameter(2, "IsQuick", ActionParameterType.Bool, IsQuick)
@@ -104,7 +104,7 @@ namespace ZenvoNor.Core
         {
             // Keep this parameter list identical to StartupMachineOrder; the Result method reads
             // either one back by the same keys.
-            ActionOrder order = new ActionOrder(guid, 0, "StartupMachine", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "StartupMachine", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
                                          new ActionParameter(1, "targetGroup", ActionParameterType.Object, targetGroup),
@@ -119,7 +119,7 @@ namespace ZenvoNor.Core
         {
             // The action name "SuspendAtScaleIn" must match the immediate-run variant and the name
             // read by the executor.
-            return new ActionOrder(guid, index, "SuspendAtScaleIn", PolicyActionType.JobControl,
+            return new ActionOrder(guid, index, "SuspendAtScaleIn", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup)
             });
@@ -136,7 +136,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("en", "suspending the machine", new string[] { "serverGroup" }, new string[] { "The group in which the machine is running." }, new string[] { "TARGET" }, new string[] { "Machine", "PhysicalGroup", "VMSGroup", "VMGroup" }, "Suspend")]
         public static Job SuspendAtScaleIn(Guid guid, EventBase[] eventBase, bool isSync, ServerGroup serverGroup)
         {
-            ActionOrder order = new ActionOrder(guid, 0, "SuspendAtScaleIn", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "SuspendAtScaleIn", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup)
             });
@@ -148,7 +148,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja", "マシンをサスペンド状態にする", new string[] { "targetMachines", "targetGroup", "chkMinMachine" }, new string[] { "サスペンドするマシン", "マシンをサスペンドさせるグループ", "最低稼動台数チェック" }, new string[] { "TARGET", "", "" }, new string[] { "Machine", "PhysicalGroup", "VMSGroup", "VMGroup" }, "Suspend")]
         public static ActionOrder SuspendMachineOrder(Guid guid, int index, Machine[] targetMachines, ServerGroup targetGroup, Boolean chkMinMachine)
         {
-            return new ActionOrder(guid, index, "SuspendMachine", PolicyActionType.JobControl,
+            return new ActionOrder(guid, index, "SuspendMachine", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
                                          new ActionParameter(1, "targetGroup", ActionParameterType.Object, targetGroup),
@@ -175,7 +175,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja", "マシンをサスペンド状態にする", new string[] { "targetMachines", "targetGroup", "chkMinMachine" }, new string[] { "サスペンドするマシン", "マシンをサスペンドさせるグループ", "最低稼動台数チェック" }, new string[] { "TARGET", "", "" }, new string[] { "Machine", "PhysicalGroup", "VMSGroup", "VMGroup" }, "Suspend")]
         public static Job SuspendMachine(Guid guid, EventBase[] eventBase, bool isSync, Machine[] targetMachines, ServerGroup targetGroup, Boolean chkMinMachine)
         {
-            ActionOrder order = new ActionOrder(guid, 0, "SuspendMachine", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "SuspendMachine", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
                                          new ActionParameter(1, "targetGroup", ActionParameterType.Object, targetGroup),
@@ -191,7 +191,7 @@ namespace ZenvoNor.Core
             // Only three parameters are stored; the vmActiveMachines value read by
             // TakeOverMachineResult has to be added to the frame elsewhere before that method
             // runs.
-            return new ActionOrder(guid, index, "TakeOverMachine", PolicyActionType.JobControl,
+            return new ActionOrder(guid, index, "TakeOverMachine", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "sourceMachine", ActionParameterType.Object, sourceMachine)
                                          ,new ActionParameter(1, "destinationMachine", ActionParameterType.Object, destinationMachine),
@@ -231,7 +231,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja", "指定されたマシンを待機マシンと交換する", new string[] { "sourceMachine", "destinationMachine", "IsSafePowerOff" }, new string[] { "交換元のマシン", "交換先のマシン", "電源Offの前にシャットダウンする" }, new string[] { "TARGET", "", "" }, new string[] { "Physical" }, "Replace")]
         public static Job TakeOverMachine(Guid guid, EventBase[] eventBase, bool isSync, Machine sourceMachine, Machine destinationMachine, Boolean IsSafePowerOff)
         {
-            ActionOrder order = new ActionOrder(guid, 0, "TakeOverMachine", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "TakeOverMachine", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "sourceMachine", ActionParameterType.Object, sourceMachine)
                                          ,new ActionParameter(1, "destinationMachine", ActionParameterType.Object, destinationMachine),
@@ -250,7 +250,7 @@ namespace ZenvoNor.Core
         {
             // machine and reference are stored as plain objects; WaitForJobCompleteResult casts
             // them back, so the stored types must be Machine and JobReference.
-            return new ActionOrder(guid, index, "WaitForJobComplete", PolicyActionType.JobControl,
+            return new ActionOrder(guid, index, "WaitForJobComplete", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "machine", ActionParameterType.Object, machine)
                                          ,new ActionParameter(1, "reference", ActionParameterType.Object, reference)
@@ -269,7 +269,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja", "ジョブ完了待ち", new string[] { "machine", "reference" }, new string[] { "マシン", "ジョブ参照" }, new string[] { "", "" }, new string[] { "VMGroup" }, "Create")]
         public static Job WaitForJobComplete(Guid guid, EventBase[] eventBase, bool isSync, Machine machine, JobReference reference)
         {
-            ActionOrder order = new ActionOrder(guid, 0, "WaitForJobComplete", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "WaitForJobComplete", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "machine", ActionParameterType.Object, machine)
                                          , new ActionParameter(1, "reference", ActionParameterType.Object, reference)
@@ -288,7 +288,7 @@ namespace ZenvoNor.Core
 
             // ticket is stored with the String parameter type, while contents is stored as an
             // Object.
-            return new ActionOrder(guid, index, "AcquireTransferFile", PolicyActionType.JobControl,
+            return new ActionOrder(guid, index, "AcquireTransferFile", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                         new ActionParameter(0, "ticket", ActionParameterType.String, ticket)
                         ,new ActionParameter(1, "contents", ActionParameterType.Object, contents)
@@ -307,7 +307,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja-JP", "ファイル転送のための情報を取得する", new string[] { "ticket", "contents" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
         public static Job AcquireTransferFile(Guid guid, EventBase[] eventBase, bool isSync, String ticket, DirectoryContents contents)
         {
-            ActionOrder order = new ActionOrder(guid, 0, "AcquireTransferFile", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "AcquireTransferFile", PolicyActionType.ActionSequence, null,
 
                      new ActionParameter[]{
                         new ActionParameter(0, "ticket", ActionParameterType.String, ticket)
@@ -325,7 +325,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja-JP", "Datacenter追加", new string[] { "datacenter", "target_manager" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
         public static ActionOrder AddDataCenterOrder(Guid guid, int index, PhysicalGroup datacenter, Manager target_manager)
         {
-            return new ActionOrder(guid, index, "AddDataCenter", PolicyActionType.JobControl,
+            return new ActionOrder(guid, index, "AddDataCenter", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "datacenter", ActionParameterType.Object, datacenter),
                                          new ActionParameter(1, "target_manager", ActionParameterType.Object, target_manager)
@@ -347,7 +347,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja-JP", "Datacenter追加", new string[] { "datacenter", "target_manager" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
         public static Job AddDataCenter(Guid guid, EventBase[] eventBase, bool isSync, PhysicalGroup datacenter, Manager target_manager)
         {
-            ActionOrder order = new ActionOrder(guid, 0, "AddDataCenter", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "AddDataCenter", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "datacenter", ActionParameterType.Object, datacenter),
                                          new ActionParameter(1, "target_manager", ActionParameterType.Object, target_manager)
@@ -362,7 +362,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja-JP", "ディスクアレイの追加", new string[] { "manager", "diskArray" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
         public static ActionOrder AddDiskArrayOrder(Guid guid, int index, Manager manager, DiskArray diskArray)
         {
-            return new ActionOrder(guid, index, "AddDiskArray", PolicyActionType.JobControl,
+            return new ActionOrder(guid, index, "AddDiskArray", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "manager", ActionParameterType.Object, manager),
                                          new ActionParameter(1, "diskArray", ActionParameterType.Object, diskArray)
@@ -384,7 +384,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja-JP", "ディスクアレイの追加", new string[] { "manager", "diskArray" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
         public static Job AddDiskArray(Guid guid, EventBase[] eventBase, bool isSync, Manager manager, DiskArray diskArray)
         {
-            ActionOrder order = new ActionOrder(guid, 0, "AddDiskArray", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "AddDiskArray", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "manager", ActionParameterType.Object, manager),
                                          new ActionParameter(1, "diskArray", ActionParameterType.Object, diskArray)
@@ -399,7 +399,7 @@ namespace ZenvoNor.Core
         [DescriptionAttribute("ja-JP", "マネージャの登録", new string[] { "Manager" }, new string[] { }, new string[] { "None" }, new string[] { }, "None")]
         public static ActionOrder AddManagerOrder(Guid guid, int index, Manager Manager)
         {
-            return new ActionOrder(guid, index, "AddManager", PolicyActionType.JobControl,
+            return new ActionOrder(guid, index, "AddManager", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "Manager", ActionParameterType.Object, Manager)
             });
@@ -420,7 +420,7 @@ namespace ZenvoNor.Core
         {
             // As with the other immediate runs, index 0 is fixed and the job returned by Invoke
             // goes straight back to the caller.
-            ActionOrder order = new ActionOrder(guid, 0, "AddManager", PolicyActionType.JobControl,
+            ActionOrder order = new ActionOrder(guid, 0, "AddManager", PolicyActionType.ActionSequence, null,
                     new ActionParameter[]{
                                          new ActionParameter(0, "Manager", ActionParameterType.Object, Manager)
             });

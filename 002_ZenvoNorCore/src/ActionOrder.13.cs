@@ -38,7 +38,7 @@ namespace ZenvoNor.Core
             // Position numbers run 0, 1, 2 in the same order as the method's parameters. The
             // action name string must be spelled identically in the direct-run method below,
             // because both build the same order.
-            return new ActionOrder(guid, index, "AddVirtualMachineServer", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "AddVirtualMachineServer", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager),
                 new ActionParameter(1, "vmServerMachine", ActionParameterType.Object, vmServerMachine),
                 new ActionParameter(2, "datacenter", ActionParameterType.Object, datacenter)
@@ -89,7 +89,7 @@ namespace ZenvoNor.Core
         {
             // The direct-run form always uses index 0, since it builds a single order and does not
             // place it in a sequence of calls.
-            ActionOrder action =new ActionOrder(guid, 0, "AddVirtualMachineServer", PolicyActionType.Valid, null,
+            ActionOrder action =new ActionOrder(guid, 0, "AddVirtualMachineServer", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager),
                 new ActionParameter(1, "vmServerMachine", ActionParameterType.Object, vmServerMachine),
                 new ActionParameter(2, "datacenter", ActionParameterType.Object, datacenter)
@@ -119,7 +119,7 @@ namespace ZenvoNor.Core
         {
             // The node type is an enum, yet it is stored as Object, so it is boxed. Reading it
             // back must unbox to exactly NetworkNodeType, not to its underlying integer type.
-            return new ActionOrder(guid, index, "ConfigureVirtualTenantNetwork", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "ConfigureVirtualTenantNetwork", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "targetNodelist", ActionParameterType.Object, targetNodelist),
                 new ActionParameter(1, "type", ActionParameterType.Object, type),
                 new ActionParameter(2, "request", ActionParameterType.Object, request)
@@ -169,7 +169,7 @@ namespace ZenvoNor.Core
         {
             // This builds the same order as ConfigureVirtualTenantNetworkOrder but fixes the index
             // at 0 and runs it at once.
-            ActionOrder action= new ActionOrder(guid, 0, "ConfigureVirtualTenantNetwork", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "ConfigureVirtualTenantNetwork", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "targetNodelist", ActionParameterType.Object, targetNodelist),
                 new ActionParameter(1, "type", ActionParameterType.Object, type),
                 new ActionParameter(2, "request", ActionParameterType.Object, request)
@@ -197,7 +197,7 @@ namespace ZenvoNor.Core
         {
             // Only two positions, 0 and 1, are used here. Their names are the keys
             // ConfigureOverlayVlanSettingResult reads.
-            return new ActionOrder(guid, index, "ConfigureOverlayVlanSetting", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "ConfigureOverlayVlanSetting", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "vxlanscope", ActionParameterType.Object, vxlanscope),
                 new ActionParameter(1, "request", ActionParameterType.Object, request)
                 );
@@ -237,7 +237,7 @@ namespace ZenvoNor.Core
             VirtualNetworkScope vxlanscope, ProfileRequest request)
         {
             // Same name and argument layout as ConfigureOverlayVlanSettingOrder, with index 0.
-            ActionOrder action= new ActionOrder(guid, 0, "ConfigureOverlayVlanSetting", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "ConfigureOverlayVlanSetting", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "vxlanscope", ActionParameterType.Object, vxlanscope),
                 new ActionParameter(1, "request", ActionParameterType.Object, request)
                 );
@@ -266,7 +266,7 @@ namespace ZenvoNor.Core
         {
             // MaintenanceOwnerSet is tagged Bool while the other three are tagged Object. Keep
             // each tag in step with the cast used in SetMaintenanceStatusWrapperResult.
-            return new ActionOrder(guid, index, "SetMaintenanceStatusWrapper", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "SetMaintenanceStatusWrapper", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                 new ActionParameter(1, "MaintenanceOwner", ActionParameterType.Object, MaintenanceOwner),
                 new ActionParameter(2, "MaintenanceOwnerSet", ActionParameterType.Bool, MaintenanceOwnerSet),
@@ -320,7 +320,7 @@ namespace ZenvoNor.Core
             Machine Machine, MaintenanceOwner MaintenanceOwner, bool MaintenanceOwnerSet, DiskMoveOption DiskMoveOption)
         {
             // This mirrors SetMaintenanceStatusWrapperOrder exactly except for the fixed index 0.
-            ActionOrder action= new ActionOrder(guid, 0, "SetMaintenanceStatusWrapper", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "SetMaintenanceStatusWrapper", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                 new ActionParameter(1, "MaintenanceOwner", ActionParameterType.Object, MaintenanceOwner),
                 new ActionParameter(2, "MaintenanceOwnerSet", ActionParameterType.Bool, MaintenanceOwnerSet),
@@ -352,7 +352,7 @@ namespace ZenvoNor.Core
             // oldvalue and newValue are tagged String, and isUuid is tagged Bool. Null strings are
             // stored as they are, and the matching Result cast returns null for them without
             // throwing.
-            return new ActionOrder(guid, index, "UpdateMachine", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "UpdateMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                 new ActionParameter(1, "isUuid", ActionParameterType.Bool, isUuid),
                 new ActionParameter(2, "oldvalue", ActionParameterType.String, oldvalue),
@@ -403,7 +403,7 @@ namespace ZenvoNor.Core
             Machine Machine, bool isUuid, string oldvalue, string newValue)
         {
             // This is the same layout as UpdateMachineOrder, with index 0, run immediately.
-            ActionOrder action= new ActionOrder(guid, 0, "UpdateMachine", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "UpdateMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                 new ActionParameter(1, "isUuid", ActionParameterType.Bool, isUuid),
                 new ActionParameter(2, "oldvalue", ActionParameterType.String, oldvalue),
@@ -428,7 +428,7 @@ namespace ZenvoNor.Core
         {
             // Guids are value types, so storing them as Object boxes a copy; later changes to the
             // caller's variables do not reach the order.
-            return new ActionOrder(guid, index, "UpdateServerManager", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "UpdateServerManager", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "OLD_UUID", ActionParameterType.Object, OLD_UUID),
                 new ActionParameter(1, "NEW_UUID", ActionParameterType.Object, NEW_UUID)
                 );
@@ -465,7 +465,7 @@ namespace ZenvoNor.Core
             Guid OLD_UUID, Guid NEW_UUID)
         {
             // Same two arguments as UpdateServerManagerOrder, with index 0.
-            ActionOrder action= new ActionOrder(guid, 0, "UpdateServerManager", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "UpdateServerManager", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "OLD_UUID", ActionParameterType.Object, OLD_UUID),
                 new ActionParameter(1, "NEW_UUID", ActionParameterType.Object, NEW_UUID)
                 );
@@ -490,7 +490,7 @@ namespace ZenvoNor.Core
             string Target)
         {
             // A single String argument at position 0; a null Target is stored without any check.
-            return new ActionOrder(guid, index, "IndicationUnregisterFilter", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "IndicationUnregisterFilter", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "Target", ActionParameterType.String, Target)
                 );
         }
@@ -528,7 +528,7 @@ namespace ZenvoNor.Core
             string Target)
         {
             // This is the same as IndicationUnregisterFilterOrder but with index 0, run at once.
-            ActionOrder action= new ActionOrder(guid, 0, "IndicationUnregisterFilter", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "IndicationUnregisterFilter", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "Target", ActionParameterType.String, Target)
                 );
             // The result of Invoke is returned directly.
@@ -551,7 +551,7 @@ namespace ZenvoNor.Core
         {
             // An empty ActionParameter array is passed, so the order carries no arguments and
             // there is nothing to read back from its frame.
-            return new ActionOrder(guid, index, "IndicationRegisterFilter", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "IndicationRegisterFilter", PolicyActionType.ActionSequence, null,
                 new ActionParameter[] {
                 }
                 );
@@ -575,7 +575,7 @@ namespace ZenvoNor.Core
         {
             // The empty argument array matches IndicationRegisterFilterOrder; only the index
             // differs.
-            ActionOrder action= new ActionOrder(guid, 0, "IndicationRegisterFilter", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "IndicationRegisterFilter", PolicyActionType.ActionSequence, null,
                 new ActionParameter[] {
                 }
                 );
@@ -600,7 +600,7 @@ namespace ZenvoNor.Core
             StorageProfile storageProfile)
         {
             // storageProfile is stored by reference, so the order and the caller share one object.
-            return new ActionOrder(guid, index, "ModifyStoragePool", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "ModifyStoragePool", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile)
                 );
         }
@@ -637,7 +637,7 @@ namespace ZenvoNor.Core
             StorageProfile storageProfile)
         {
             // Same single argument as ModifyStoragePoolOrder, with index 0.
-            ActionOrder action= new ActionOrder(guid, 0, "ModifyStoragePool", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "ModifyStoragePool", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile)
                 );
             // The Job is returned from Invoke without checks.
@@ -663,7 +663,7 @@ namespace ZenvoNor.Core
         {
             // The machine goes at position 0 and the storage profile at position 1; the names are
             // the keys MountDatastoreResult reads.
-            return new ActionOrder(guid, index, "MountDatastore", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "MountDatastore", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "vmServerMachine", ActionParameterType.Object, vmServerMachine),
                 new ActionParameter(1, "datastoreinfo", ActionParameterType.Object, datastoreinfo)
                 );
@@ -703,7 +703,7 @@ namespace ZenvoNor.Core
             Machine vmServerMachine, StorageProfile datastoreinfo)
         {
             // Same layout as MountDatastoreOrder, with index 0.
-            ActionOrder action= new ActionOrder(guid, 0, "MountDatastore", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "MountDatastore", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "vmServerMachine", ActionParameterType.Object, vmServerMachine),
                 new ActionParameter(1, "datastoreinfo", ActionParameterType.Object, datastoreinfo)
                 );
@@ -730,7 +730,7 @@ namespace ZenvoNor.Core
         {
             // The unmount takes a DiskPartition, where the mount takes a StorageProfile. The casts
             // in UnmountDatastoreResult must follow this type.
-            return new ActionOrder(guid, index, "UnmountDatastore", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "UnmountDatastore", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "vmServerMachine", ActionParameterType.Object, vmServerMachine),
                 new ActionParameter(1, "datastore", ActionParameterType.Object, datastore)
                 );
@@ -771,7 +771,7 @@ namespace ZenvoNor.Core
             Machine vmServerMachine, DiskPartition datastore)
         {
             // Same layout as UnmountDatastoreOrder, with index 0.
-            ActionOrder action= new ActionOrder(guid, 0, "UnmountDatastore", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "UnmountDatastore", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "vmServerMachine", ActionParameterType.Object, vmServerMachine),
                 new ActionParameter(1, "datastore", ActionParameterType.Object, datastore)
                 );
@@ -797,7 +797,7 @@ namespace ZenvoNor.Core
         {
             // This uses the same key name, storageProfile, as ModifyStoragePool; the action name
             // string is what separates the two orders.
-            return new ActionOrder(guid, index, "BindDiskVolume", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "BindDiskVolume", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile)
                 );
         }
@@ -833,7 +833,7 @@ namespace ZenvoNor.Core
             StorageProfile storageProfile)
         {
             // Same single argument as BindDiskVolumeOrder, with index 0.
-            ActionOrder action= new ActionOrder(guid, 0, "BindDiskVolume", PolicyActionType.Valid, null,
+            ActionOrder action= new ActionOrder(guid, 0, "BindDiskVolume", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile)
                 );
             // The order runs immediately and returns its Job.
@@ -859,7 +859,7 @@ namespace ZenvoNor.Core
         {
             // customProfile sits at position 0 and osInfo at position 1; both are stored by
             // reference as Object.
-            return new ActionOrder(guid, index, "CheckCustomProfile", PolicyActionType.Valid, null,
+            return new ActionOrder(guid, index, "CheckCustomProfile", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "customProfile", ActionParameterType.Object, customProfile),
                 new ActionParameter(1, "osInfo", ActionParameterType.Object, osInfo)
                 );

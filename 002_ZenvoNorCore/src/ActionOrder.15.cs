@@ -30,7 +30,7 @@ namespace ZenvoNor.Core
             // positions 0..2 follow the order of the name array in the Description attribute, and
             // the Description attribute carries one "None" per parameter. Adding a parameter means
             // extending all three lists, plus the matching reader if there is one.
-            return new ActionOrder(guid, 0, "DeleteVSRSBind", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "DeleteVSRSBind", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "LoadBalancerGroup", ActionParameterType.Object, LoadBalancerGroup),
                     new ActionParameter(1, "ServerDefinition", ActionParameterType.Object, ServerDefinition),
@@ -54,7 +54,7 @@ namespace ZenvoNor.Core
             // index sets this action's place in the execution sequence; the Job variant below
             // fixes it at 0. Parameter positions 0 and 1 follow the order of the names in the
             // Description attribute.
-            return new ActionOrder(guid, index, "DisonnectDiskVolumeToMachine", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "DisonnectDiskVolumeToMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                     new ActionParameter(1, "MachineProfile", ActionParameterType.Object, MachineProfile)
@@ -96,7 +96,7 @@ namespace ZenvoNor.Core
             // index 0, and runs them immediately through Invoke. isSync chooses synchronous
             // execution, and eventBase passes on the triggering events, with eventBase[0] as the
             // top level.
-            return new ActionOrder(guid, 0, "DisonnectDiskVolumeToMachine", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "DisonnectDiskVolumeToMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                     new ActionParameter(1, "MachineProfile", ActionParameterType.Object, MachineProfile)
@@ -119,7 +119,7 @@ namespace ZenvoNor.Core
         {
             // ticket is tagged String, while the enum type and contents are tagged Object. The tag
             // must agree with the cast used in DownloadFileResult.
-            return new ActionOrder(guid, index, "DownloadFile", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "DownloadFile", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
                     new ActionParameter(1, "type", ActionParameterType.Object, type),
@@ -162,7 +162,7 @@ namespace ZenvoNor.Core
             // This is the immediate-run form of DownloadFileOrder, with index 0. The names and
             // positions must stay identical to the Order form, so that DownloadFileResult can read
             // either.
-            return new ActionOrder(guid, 0, "DownloadFile", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "DownloadFile", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
                     new ActionParameter(1, "type", ActionParameterType.Object, type),
@@ -187,7 +187,7 @@ namespace ZenvoNor.Core
         {
             // ticket comes last at position 3, tagged String. The remaining three are Objects, in
             // the order given in the Description attribute.
-            return new ActionOrder(guid, index, "ExportVirtualMachine", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "ExportVirtualMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "vm", ActionParameterType.Object, vm),
                     new ActionParameter(1, "format", ActionParameterType.Object, format),
@@ -233,7 +233,7 @@ namespace ZenvoNor.Core
         {
             // This is the immediate-run form of ExportVirtualMachineOrder. The parameter list must
             // stay in step with it, because both feed ExportVirtualMachineResult.
-            return new ActionOrder(guid, 0, "ExportVirtualMachine", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "ExportVirtualMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "vm", ActionParameterType.Object, vm),
                     new ActionParameter(1, "format", ActionParameterType.Object, format),
@@ -258,7 +258,7 @@ namespace ZenvoNor.Core
         {
             // The three entries keep the attribute's order: modelGroup 0, serverDefinition 1,
             // customProfile 2.
-            return new ActionOrder(guid, index, "GetCustomProfile", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "GetCustomProfile", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "modelGroup", ActionParameterType.Object, modelGroup),
                     new ActionParameter(1, "serverDefinition", ActionParameterType.Object, serverDefinition),
@@ -298,7 +298,7 @@ namespace ZenvoNor.Core
         {
             // This runs the profile fetch at once with index 0. Null modelGroup or
             // serverDefinition values are stored as they are.
-            return new ActionOrder(guid, 0, "GetCustomProfile", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "GetCustomProfile", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "modelGroup", ActionParameterType.Object, modelGroup),
                     new ActionParameter(1, "serverDefinition", ActionParameterType.Object, serverDefinition),
@@ -322,7 +322,7 @@ namespace ZenvoNor.Core
         {
             // This mirrors GetCustomProfileOrder, but the third entry is machineProfile, which
             // GetMachineProfileResult reads under that name.
-            return new ActionOrder(guid, index, "GetMachineProfile", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "GetMachineProfile", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "modelGroup", ActionParameterType.Object, modelGroup),
                     new ActionParameter(1, "serverDefinition", ActionParameterType.Object, serverDefinition),
@@ -361,7 +361,7 @@ namespace ZenvoNor.Core
         {
             // This is the immediate-run form, using the same three names and positions as
             // GetMachineProfileOrder.
-            return new ActionOrder(guid, 0, "GetMachineProfile", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "GetMachineProfile", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "modelGroup", ActionParameterType.Object, modelGroup),
                     new ActionParameter(1, "serverDefinition", ActionParameterType.Object, serverDefinition),
@@ -392,7 +392,7 @@ namespace ZenvoNor.Core
             // There are nine positions, 0..8, and only alternative_vmname is tagged String. vm and
             // instanceVM are both Machine, so swapping the two arguments compiles but passes the
             // wrong machine.
-            return new ActionOrder(guid, index, "ImportVirtualMachine", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "ImportVirtualMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "vm", ActionParameterType.Object, vm),
                     new ActionParameter(1, "vmServerManager", ActionParameterType.Object, vmServerManager),
@@ -458,7 +458,7 @@ namespace ZenvoNor.Core
         {
             // This is the immediate-run form of ImportVirtualMachineOrder. The list must match it
             // entry for entry, because ImportVirtualMachineResult reads by these names.
-            return new ActionOrder(guid, 0, "ImportVirtualMachine", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "ImportVirtualMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "vm", ActionParameterType.Object, vm),
                     new ActionParameter(1, "vmServerManager", ActionParameterType.Object, vmServerManager),
@@ -486,7 +486,7 @@ namespace ZenvoNor.Core
         public static ActionOrder NotifyGroupEditOrder(Guid guid, int index, string GroupPath, ServerGroup ServerGroup)
         {
             // GroupPath at position 0 is a String, and ServerGroup at position 1 is an Object.
-            return new ActionOrder(guid, index, "NotifyGroupEdit", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "NotifyGroupEdit", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "GroupPath", ActionParameterType.String, GroupPath),
                     new ActionParameter(1, "ServerGroup", ActionParameterType.Object, ServerGroup)
@@ -521,7 +521,7 @@ namespace ZenvoNor.Core
         {
             // This sends the group-edit notice at once with index 0, using the same two names as
             // NotifyGroupEditOrder.
-            return new ActionOrder(guid, 0, "NotifyGroupEdit", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "NotifyGroupEdit", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "GroupPath", ActionParameterType.String, GroupPath),
                     new ActionParameter(1, "ServerGroup", ActionParameterType.Object, ServerGroup)
@@ -541,7 +541,7 @@ namespace ZenvoNor.Core
         public static ActionOrder ClearSELRecordOrder(Guid guid, int index, Machine Machine)
         {
             // This action carries exactly one parameter, the target Machine, at position 0.
-            return new ActionOrder(guid, index, "ClearSELRecord", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "ClearSELRecord", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "Machine", ActionParameterType.Object, Machine)
                 });
@@ -572,7 +572,7 @@ namespace ZenvoNor.Core
         {
             // This is the immediate-run form of ClearSELRecordOrder, using the single "Machine"
             // entry.
-            return new ActionOrder(guid, 0, "ClearSELRecord", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "ClearSELRecord", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "Machine", ActionParameterType.Object, Machine)
                 }).Invoke(eventBase, isSync);
@@ -595,7 +595,7 @@ namespace ZenvoNor.Core
         {
             // vm, template, vmServer and datasotre take positions 0..3 in attribute order. All
             // four are passed as Objects.
-            return new ActionOrder(guid, index, "CloneVirtualMachine", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "CloneVirtualMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "vm", ActionParameterType.Object, vm),
                     new ActionParameter(1, "template", ActionParameterType.Object, template),
@@ -639,7 +639,7 @@ namespace ZenvoNor.Core
         {
             // This clones at once with index 0. The names must match CloneVirtualMachineOrder, so
             // that CloneVirtualMachineResult can read the result.
-            return new ActionOrder(guid, 0, "CloneVirtualMachine", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, 0, "CloneVirtualMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "vm", ActionParameterType.Object, vm),
                     new ActionParameter(1, "template", ActionParameterType.Object, template),
@@ -661,7 +661,7 @@ namespace ZenvoNor.Core
         {
             // The empty parameter array matches the empty name lists in the Description attribute.
             // The action needs no inputs, and there is no matching reader.
-            return new ActionOrder(guid, index, "CollectAll", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "CollectAll", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                 });
         }
@@ -676,7 +676,7 @@ namespace ZenvoNor.Core
         public static Job CollectAll(Guid guid, EventBase[] eventBase, bool isSync)
         {
             // The action is built with index 0 and no parameters, then invoked on the next step.
-            ActionOrder action = new ActionOrder(guid, 0, "CollectAll", PolicyActionType.拡張, null,
+            ActionOrder action = new ActionOrder(guid, 0, "CollectAll", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                 });
             // eventBase and isSync are forwarded unchanged. When isSync is true, execution is
@@ -701,7 +701,7 @@ namespace ZenvoNor.Core
             // Group, CollectTargetRequest and CollectPriority take positions 0..2. CollectPriority
             // is passed as an Object, so a reader would have to unbox it to exactly the
             // CollectPriority type.
-            return new ActionOrder(guid, index, "CollectGroup", PolicyActionType.拡張, null,
+            return new ActionOrder(guid, index, "CollectGroup", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]{
                     new ActionParameter(0, "Group", ActionParameterType.Object, Group),
                     new ActionParameter(1, "CollectTargetRequest", ActionParameterType.Object, CollectTargetRequest),

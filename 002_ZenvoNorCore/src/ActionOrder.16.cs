@@ -56,7 +56,7 @@ namespace ZenvoNor.Core
             // "CollectPriority" follow the name list in the DescriptionAttribute above.
             // CollectGroupResult reads the values back by these names, so renaming one here means
             // renaming it in all three places.
-            ActionOrder order = new ActionOrder(guid, 0, "CollectGroup", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "Group", ActionParameterType.Object, Group), new ActionParameter(1, "CollectTargetRequest", ActionParameterType.Object, CollectTargetRequest), new ActionParameter(2, "CollectPriority", ActionParameterType.Object, CollectPriority) });
+            ActionOrder order = new ActionOrder(guid, 0, "CollectGroup", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "Group", ActionParameterType.Object, Group), new ActionParameter(1, "CollectTargetRequest", ActionParameterType.Object, CollectTargetRequest), new ActionParameter(2, "CollectPriority", ActionParameterType.Object, CollectPriority) });
             // This direct form always uses index 0. A caller that needs another round-robin index
             // has to build the order itself, and no CollectGroupOrder is defined here to do that.
             return order.Invoke(eventBase, isSync);
@@ -72,7 +72,7 @@ namespace ZenvoNor.Core
         {
             // This job takes no parameters, so the parameter array is empty and no
             // CollectLoadBalancerResult is defined to read anything back.
-            return new ActionOrder(guid, index, "CollectLoadBalancer", PolicyActionType.After, null, new ActionParameter[] { });
+            return new ActionOrder(guid, index, "CollectLoadBalancer", PolicyActionType.ActionSequence, null, new ActionParameter[] { });
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace ZenvoNor.Core
         {
             // The order is the same as the one built by CollectLoadBalancerOrder, except that the
             // index is fixed at 0.
-            ActionOrder order = new ActionOrder(guid, 0, "CollectLoadBalancer", PolicyActionType.After, null, new ActionParameter[] { });
+            ActionOrder order = new ActionOrder(guid, 0, "CollectLoadBalancer", PolicyActionType.ActionSequence, null, new ActionParameter[] { });
             return order.Invoke(eventBase, isSync);
         }
 
@@ -111,7 +111,7 @@ namespace ZenvoNor.Core
         {
             // The name "Manager" is the key that CollectManagerResult looks up. It has to stay
             // identical in this method, in CollectManager and in the DescriptionAttribute list.
-            return new ActionOrder(guid, index, "CollectManager", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "Manager", ActionParameterType.Object, Manager) });
+            return new ActionOrder(guid, index, "CollectManager", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "Manager", ActionParameterType.Object, Manager) });
         }
         /// <summary>
         /// ジョブの結果をジョブの配列から取得し、out引数に格納する
@@ -150,7 +150,7 @@ namespace ZenvoNor.Core
         {
             // Index 0 is fixed here. Use CollectManagerOrder when the job needs a different index
             // within the same GUID.
-            ActionOrder order = new ActionOrder(guid, 0, "CollectManager", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "Manager", ActionParameterType.Object, Manager) });
+            ActionOrder order = new ActionOrder(guid, 0, "CollectManager", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "Manager", ActionParameterType.Object, Manager) });
             // Invoke receives isSync unchanged, so whether this call waits for the job to end
             // depends only on that flag.
             return order.Invoke(eventBase, isSync);
@@ -168,7 +168,7 @@ namespace ZenvoNor.Core
             // The name "scenarioType" starts with a lowercase letter, unlike "Manager" and
             // "Group". The Result method looks it up with the same spelling, so the case has to
             // match exactly.
-            return new ActionOrder(guid, index, "CollectScenario", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "scenarioType", ActionParameterType.Object, scenarioType) });
+            return new ActionOrder(guid, index, "CollectScenario", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "scenarioType", ActionParameterType.Object, scenarioType) });
         }
         /// <summary>
         /// ジョブの結果をジョブの配列から取得し、out引数に格納する
@@ -203,7 +203,7 @@ namespace ZenvoNor.Core
         {
             // The order is built the same way as in CollectScenarioOrder, with the index fixed at
             // 0.
-            ActionOrder order = new ActionOrder(guid, 0, "CollectScenario", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "scenarioType", ActionParameterType.Object, scenarioType) });
+            ActionOrder order = new ActionOrder(guid, 0, "CollectScenario", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "scenarioType", ActionParameterType.Object, scenarioType) });
             return order.Invoke(eventBase, isSync);
         }
 
@@ -216,7 +216,7 @@ namespace ZenvoNor.Core
         public static ActionOrder CollectStorageOrder(System.Guid guid, int index)
         {
             // No parameters are passed, so there is nothing for a Result method to restore.
-            return new ActionOrder(guid, index, "CollectStorage", PolicyActionType.After, null, new ActionParameter[] { });
+            return new ActionOrder(guid, index, "CollectStorage", PolicyActionType.ActionSequence, null, new ActionParameter[] { });
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace ZenvoNor.Core
         public static Job CollectStorage(System.Guid guid, EventBase[] eventBase, bool isSync)
         {
             // The index is fixed at 0. CollectStorageOrder accepts a caller-chosen index instead.
-            ActionOrder order = new ActionOrder(guid, 0, "CollectStorage", PolicyActionType.After, null, new ActionParameter[] { });
+            ActionOrder order = new ActionOrder(guid, 0, "CollectStorage", PolicyActionType.ActionSequence, null, new ActionParameter[] { });
             return order.Invoke(eventBase, isSync);
         }
 
@@ -252,7 +252,7 @@ namespace ZenvoNor.Core
         {
             // Like the other parameterless collection orders, this one passes an empty
             // ActionParameter array rather than null.
-            return new ActionOrder(guid, index, "CollectSwitch", PolicyActionType.After, null, new ActionParameter[] { });
+            return new ActionOrder(guid, index, "CollectSwitch", PolicyActionType.ActionSequence, null, new ActionParameter[] { });
         }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace ZenvoNor.Core
         public static Job CollectSwitch(System.Guid guid, EventBase[] eventBase, bool isSync)
         {
             // The index is fixed at 0. CollectSwitchOrder is the variant that takes an index.
-            ActionOrder order = new ActionOrder(guid, 0, "CollectSwitch", PolicyActionType.After, null, new ActionParameter[] { });
+            ActionOrder order = new ActionOrder(guid, 0, "CollectSwitch", PolicyActionType.ActionSequence, null, new ActionParameter[] { });
             return order.Invoke(eventBase, isSync);
         }
 
@@ -290,7 +290,7 @@ namespace ZenvoNor.Core
         {
             // The parameter name is "vmServerManager" and not "Manager", even though the type is
             // Manager. ConnectVirtualMachineServerResult reads it under this exact key.
-            return new ActionOrder(guid, index, "ConnectVirtualMachineServer", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager) });
+            return new ActionOrder(guid, index, "ConnectVirtualMachineServer", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager) });
         }
         /// <summary>
         /// ジョブの結果をジョブの配列から取得し、out引数に格納する
@@ -327,7 +327,7 @@ namespace ZenvoNor.Core
         {
             // This has to stay the same as ConnectVirtualMachineServerOrder, apart from the fixed
             // index 0, or the two forms would start different jobs for the same input.
-            ActionOrder order = new ActionOrder(guid, 0, "ConnectVirtualMachineServer", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager) });
+            ActionOrder order = new ActionOrder(guid, 0, "ConnectVirtualMachineServer", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager) });
             // The returned Job exposes Progress from 0 to 100, and Result is filled in when the
             // job finishes.
             return order.Invoke(eventBase, isSync);
@@ -355,7 +355,7 @@ namespace ZenvoNor.Core
             // DescriptionAttribute name list. Only alternative_vmname is tagged
             // ActionParameterType.String; the imageFiles array and all the other values are passed
             // as Object.
-            return new ActionOrder(guid, index, "CreateEmptyVirtualMachine", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "vm", ActionParameterType.Object, vm), new ActionParameter(1, "serverdefinition", ActionParameterType.Object, serverdefinition), new ActionParameter(2, "vmServerManager", ActionParameterType.Object, vmServerManager), new ActionParameter(3, "datastore", ActionParameterType.Object, datastore), new ActionParameter(4, "instanceVM", ActionParameterType.Object, instanceVM), new ActionParameter(5, "alternative_vmname", ActionParameterType.String, alternative_vmname), new ActionParameter(6, "serverGroup", ActionParameterType.Object, serverGroup), new ActionParameter(7, "machineProfile", ActionParameterType.Object, machineProfile), new ActionParameter(8, "osNameInfo", ActionParameterType.Object, osNameInfo), new ActionParameter(9, "imageFiles", ActionParameterType.Object, imageFiles) });
+            return new ActionOrder(guid, index, "CreateEmptyVirtualMachine", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "vm", ActionParameterType.Object, vm), new ActionParameter(1, "serverdefinition", ActionParameterType.Object, serverdefinition), new ActionParameter(2, "vmServerManager", ActionParameterType.Object, vmServerManager), new ActionParameter(3, "datastore", ActionParameterType.Object, datastore), new ActionParameter(4, "instanceVM", ActionParameterType.Object, instanceVM), new ActionParameter(5, "alternative_vmname", ActionParameterType.String, alternative_vmname), new ActionParameter(6, "serverGroup", ActionParameterType.Object, serverGroup), new ActionParameter(7, "machineProfile", ActionParameterType.Object, machineProfile), new ActionParameter(8, "osNameInfo", ActionParameterType.Object, osNameInfo), new ActionParameter(9, "imageFiles", ActionParameterType.Object, imageFiles) });
         }
         /// <summary>
         /// ジョブの結果をジョブの配列から取得し、out引数に格納する
@@ -423,7 +423,7 @@ namespace ZenvoNor.Core
         {
             // This list has to match CreateEmptyVirtualMachineOrder entry for entry, including the
             // String tag on position 5. Only the index, fixed at 0, differs.
-            ActionOrder order = new ActionOrder(guid, 0, "CreateEmptyVirtualMachine", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "vm", ActionParameterType.Object, vm), new ActionParameter(1, "serverdefinition", ActionParameterType.Object, serverdefinition), new ActionParameter(2, "vmServerManager", ActionParameterType.Object, vmServerManager), new ActionParameter(3, "datastore", ActionParameterType.Object, datastore), new ActionParameter(4, "instanceVM", ActionParameterType.Object, instanceVM), new ActionParameter(5, "alternative_vmname", ActionParameterType.String, alternative_vmname), new ActionParameter(6, "serverGroup", ActionParameterType.Object, serverGroup), new ActionParameter(7, "machineProfile", ActionParameterType.Object, machineProfile), new ActionParameter(8, "osNameInfo", ActionParameterType.Object, osNameInfo), new ActionParameter(9, "imageFiles", ActionParameterType.Object, imageFiles) });
+            ActionOrder order = new ActionOrder(guid, 0, "CreateEmptyVirtualMachine", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "vm", ActionParameterType.Object, vm), new ActionParameter(1, "serverdefinition", ActionParameterType.Object, serverdefinition), new ActionParameter(2, "vmServerManager", ActionParameterType.Object, vmServerManager), new ActionParameter(3, "datastore", ActionParameterType.Object, datastore), new ActionParameter(4, "instanceVM", ActionParameterType.Object, instanceVM), new ActionParameter(5, "alternative_vmname", ActionParameterType.String, alternative_vmname), new ActionParameter(6, "serverGroup", ActionParameterType.Object, serverGroup), new ActionParameter(7, "machineProfile", ActionParameterType.Object, machineProfile), new ActionParameter(8, "osNameInfo", ActionParameterType.Object, osNameInfo), new ActionParameter(9, "imageFiles", ActionParameterType.Object, imageFiles) });
             // The job is started with the same eventBase and isSync values that the caller
             // supplied.
             return order.Invoke(eventBase, isSync);
@@ -441,7 +441,7 @@ namespace ZenvoNor.Core
         {
             // networkDeviceId is a Guid, a value type, so ActionParameterType.Object boxes it.
             // CreateLoadBalancerGroupResult unboxes it back to System.Guid.
-            return new ActionOrder(guid, index, "CreateLoadBalancerGroup", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "networkDeviceId", ActionParameterType.Object, networkDeviceId), new ActionParameter(1, "loadBalancerGroup", ActionParameterType.Object, loadBalancerGroup) });
+            return new ActionOrder(guid, index, "CreateLoadBalancerGroup", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "networkDeviceId", ActionParameterType.Object, networkDeviceId), new ActionParameter(1, "loadBalancerGroup", ActionParameterType.Object, loadBalancerGroup) });
         }
         /// <summary>
         /// ジョブの結果をジョブの配列から取得し、out引数に格納する
@@ -483,7 +483,7 @@ namespace ZenvoNor.Core
         {
             // The index is fixed at 0. The Guid is boxed here in the same way as in
             // CreateLoadBalancerGroupOrder.
-            ActionOrder order = new ActionOrder(guid, 0, "CreateLoadBalancerGroup", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "networkDeviceId", ActionParameterType.Object, networkDeviceId), new ActionParameter(1, "loadBalancerGroup", ActionParameterType.Object, loadBalancerGroup) });
+            ActionOrder order = new ActionOrder(guid, 0, "CreateLoadBalancerGroup", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "networkDeviceId", ActionParameterType.Object, networkDeviceId), new ActionParameter(1, "loadBalancerGroup", ActionParameterType.Object, loadBalancerGroup) });
             return order.Invoke(eventBase, isSync);
         }
         
@@ -504,7 +504,7 @@ namespace ZenvoNor.Core
             // IsForce and IsOverWrite are tagged ActionParameterType.Bool, and the other four
             // values are tagged Object. The Protocols array goes in as a single parameter at
             // position 3.
-            return new ActionOrder(guid, index, "CreateMachineAccount", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Account", ActionParameterType.Object, Account), new ActionParameter(2, "TargetRange", ActionParameterType.Object, TargetRange), new ActionParameter(3, "Protocols", ActionParameterType.Object, Protocols), new ActionParameter(4, "IsForce", ActionParameterType.Bool, IsForce), new ActionParameter(5, "IsOverWrite", ActionParameterType.Bool, IsOverWrite) });
+            return new ActionOrder(guid, index, "CreateMachineAccount", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Account", ActionParameterType.Object, Account), new ActionParameter(2, "TargetRange", ActionParameterType.Object, TargetRange), new ActionParameter(3, "Protocols", ActionParameterType.Object, Protocols), new ActionParameter(4, "IsForce", ActionParameterType.Bool, IsForce), new ActionParameter(5, "IsOverWrite", ActionParameterType.Bool, IsOverWrite) });
         }
         /// <summary>
         /// ジョブの結果をジョブの配列から取得し、out引数に格納する
@@ -559,7 +559,7 @@ namespace ZenvoNor.Core
         {
             // Positions 0 through 5 and their Bool tags have to stay the same as in
             // CreateMachineAccountOrder. The index is fixed at 0.
-            ActionOrder order = new ActionOrder(guid, 0, "CreateMachineAccount", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Account", ActionParameterType.Object, Account), new ActionParameter(2, "TargetRange", ActionParameterType.Object, TargetRange), new ActionParameter(3, "Protocols", ActionParameterType.Object, Protocols), new ActionParameter(4, "IsForce", ActionParameterType.Bool, IsForce), new ActionParameter(5, "IsOverWrite", ActionParameterType.Bool, IsOverWrite) });
+            ActionOrder order = new ActionOrder(guid, 0, "CreateMachineAccount", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Account", ActionParameterType.Object, Account), new ActionParameter(2, "TargetRange", ActionParameterType.Object, TargetRange), new ActionParameter(3, "Protocols", ActionParameterType.Object, Protocols), new ActionParameter(4, "IsForce", ActionParameterType.Bool, IsForce), new ActionParameter(5, "IsOverWrite", ActionParameterType.Bool, IsOverWrite) });
             return order.Invoke(eventBase, isSync);
         }
 
@@ -576,7 +576,7 @@ namespace ZenvoNor.Core
         {
             // devicePortIdentifiers holds DevicePort objects despite its name. It is passed as one
             // Object parameter at position 2.
-            return new ActionOrder(guid, index, "CreateVLAN", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "networkDevice", ActionParameterType.Object, networkDevice), new ActionParameter(1, "deviceVlan", ActionParameterType.Object, deviceVlan), new ActionParameter(2, "devicePortIdentifiers", ActionParameterType.Object, devicePortIdentifiers) });
+            return new ActionOrder(guid, index, "CreateVLAN", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "networkDevice", ActionParameterType.Object, networkDevice), new ActionParameter(1, "deviceVlan", ActionParameterType.Object, deviceVlan), new ActionParameter(2, "devicePortIdentifiers", ActionParameterType.Object, devicePortIdentifiers) });
         }
         /// <summary>
         /// データを受け取ってオブジェクトを再構築する
@@ -618,7 +618,7 @@ namespace ZenvoNor.Core
         public static Job CreateVLAN(System.Guid guid, EventBase[] eventBase, bool isSync, NetworkDevice networkDevice, DeviceVlan deviceVlan, DevicePort[] devicePortIdentifiers)
         {
             // The index is fixed at 0. This has to stay consistent with CreateVLANOrder.
-            ActionOrder order = new ActionOrder(guid, 0, "CreateVLAN", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "networkDevice", ActionParameterType.Object, networkDevice), new ActionParameter(1, "deviceVlan", ActionParameterType.Object, deviceVlan), new ActionParameter(2, "devicePortIdentifiers", ActionParameterType.Object, devicePortIdentifiers) });
+            ActionOrder order = new ActionOrder(guid, 0, "CreateVLAN", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "networkDevice", ActionParameterType.Object, networkDevice), new ActionParameter(1, "deviceVlan", ActionParameterType.Object, deviceVlan), new ActionParameter(2, "devicePortIdentifiers", ActionParameterType.Object, devicePortIdentifiers) });
             return order.Invoke(eventBase, isSync);
         }
 
@@ -633,7 +633,7 @@ namespace ZenvoNor.Core
         {
             // The job name is "DeleteDataCenter", written with a capital C, and the parameter key
             // is "datacenter" in lowercase.
-            return new ActionOrder(guid, index, "DeleteDataCenter", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "datacenter", ActionParameterType.Object, datacenter) });
+            return new ActionOrder(guid, index, "DeleteDataCenter", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "datacenter", ActionParameterType.Object, datacenter) });
         }
         /// <summary>
         /// データを受け取ってオブジェクトを再構築する
@@ -671,7 +671,7 @@ namespace ZenvoNor.Core
         public static Job DeleteDataCenter(System.Guid guid, EventBase[] eventBase, bool isSync, PhysicalGroup datacenter)
         {
             // The index is fixed at 0. DeleteDataCenterOrder is the variant that takes an index.
-            ActionOrder order = new ActionOrder(guid, 0, "DeleteDataCenter", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "datacenter", ActionParameterType.Object, datacenter) });
+            ActionOrder order = new ActionOrder(guid, 0, "DeleteDataCenter", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "datacenter", ActionParameterType.Object, datacenter) });
             return order.Invoke(eventBase, isSync);
         }
 
@@ -686,7 +686,7 @@ namespace ZenvoNor.Core
         {
             // The single parameter "diskArray" sits at position 0, matching the name in the
             // DescriptionAttribute.
-            return new ActionOrder(guid, index, "DeleteDiskArray", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "diskArray", ActionParameterType.Object, diskArray) });
+            return new ActionOrder(guid, index, "DeleteDiskArray", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "diskArray", ActionParameterType.Object, diskArray) });
         }
         /// <summary>
         /// データを受け取ってオブジェクトを再構築する
@@ -723,7 +723,7 @@ namespace ZenvoNor.Core
         {
             // The index is fixed at 0. Otherwise this is the same order that DeleteDiskArrayOrder
             // builds.
-            ActionOrder order = new ActionOrder(guid, 0, "DeleteDiskArray", PolicyActionType.After, null, new ActionParameter[] { new ActionParameter(0, "diskArray", ActionParameterType.Object, diskArray) });
+            ActionOrder order = new ActionOrder(guid, 0, "DeleteDiskArray", PolicyActionType.ActionSequence, null, new ActionParameter[] { new ActionParameter(0, "diskArray", ActionParameterType.Object, diskArray) });
             return order.Invoke(eventBase, isSync);
         }
 

@@ -27,7 +27,7 @@ namespace ZenvoNor.Core
             return new ActionOrder( guid ,
                                    index ,
                                    "DeleteImage" ,
-                                   PolicyActionType.HighSpecialtyModeOperation ,
+                                   PolicyActionType.ActionSequence ,
                                    null ,
                                    new ActionParameter( 0 , "scenarioimage" , ActionParameterType.Object , scenarioimage ) );
         }
@@ -65,7 +65,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder( guid ,
                                          0 ,
                                          "DeleteImage" ,
-                                         PolicyActionType.HighSpecialtyModeOperation ,
+                                         PolicyActionType.ActionSequence ,
                                          null ,
                                          new ActionParameter( 0 , "scenarioimage" , ActionParameterType.Object , scenarioimage ) );
             // Whether this waits for completion is decided by isSync inside Invoke; the eventBase
@@ -92,7 +92,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "DeleteLoadBalancerGroup",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "networkDeviceId", ActionParameterType.Object, networkDeviceId),
                                    new ActionParameter( 1 , "loadBalancerGroup" , ActionParameterType.Object , loadBalancerGroup ) );
@@ -132,7 +132,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid,
                                         0,
                                         "DeleteLoadBalancerGroup",
-                                        PolicyActionType.HighSpecialtyModeOperation,
+                                        PolicyActionType.ActionSequence,
                                         null,
                                         new ActionParameter(0, "networkDeviceId", ActionParameterType.Object, networkDeviceId),
                                         new ActionParameter( 1 , "loadBalancerGroup" , ActionParameterType.Object , loadBalancerGroup ) );
@@ -160,7 +160,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "DeleteMachineAccount",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                                    new ActionParameter( 1 , "MachineAccountIds" , ActionParameterType.Object , MachineAccountIds ) );
@@ -201,7 +201,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid,
                                         0,
                                         "DeleteMachineAccount",
-                                        PolicyActionType.HighSpecialtyModeOperation,
+                                        PolicyActionType.ActionSequence,
                                         null,
                                         new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                                         new ActionParameter( 1 , "MachineAccountIds" , ActionParameterType.Object , MachineAccountIds ) );
@@ -226,7 +226,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "DeleteManager",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "Manager", ActionParameterType.Object, Manager));
         }
@@ -258,7 +258,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid, 
                                         0, 
                                         "DeleteManager", 
-                                        PolicyActionType.HighSpecialtyModeOperation, 
+                                        PolicyActionType.ActionSequence, 
                                         null,
                                         new ActionParameter(0, "Manager", ActionParameterType.Object, Manager));
             // Starts the job; the eventBase handlers receive its responses.
@@ -282,7 +282,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "DeleteTemplate",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "template", ActionParameterType.Object, template));
         }
@@ -314,7 +314,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid, 
                                         0, 
                                         "DeleteTemplate", 
-                                        PolicyActionType.HighSpecialtyModeOperation, 
+                                        PolicyActionType.ActionSequence, 
                                         null,
                                         new ActionParameter(0, "template", ActionParameterType.Object, template));
             // Starts the job; see DeleteImage for how isSync and eventBase are used.
@@ -339,7 +339,7 @@ namespace ZenvoNor.Core
             return new ActionOrder( guid ,
                                    index ,
                                    "DeleteVirtualMachineServer" ,
-                                   PolicyActionType.HighSpecialtyModeOperation ,
+                                   PolicyActionType.ActionSequence ,
                                    null ,
                                    new ActionParameter( 0 , "vmServerManager" , ActionParameterType.Object , vmServerManager ) ,
                                    new ActionParameter( 1 , "vmServerMachine" , ActionParameterType.Object , vmServerMachine ) );
@@ -378,7 +378,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid,
                                         0,
                                         "DeleteVirtualMachineServer",
-                                        PolicyActionType.HighSpecialtyModeOperation,
+                                        PolicyActionType.ActionSequence,
                                         null,
                                         new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager),
                                         new ActionParameter( 1 , "vmServerMachine" , ActionParameterType.Object , vmServerMachine ) );
@@ -404,7 +404,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "DeleteVLAN",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "networkDevice", ActionParameterType.Object, networkDevice),
                                    new ActionParameter( 1 , "deviceVlan" , ActionParameterType.Object , deviceVlan ) );
@@ -442,7 +442,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid,
                                         0,
                                         "DeleteVLAN",
-                                        PolicyActionType.HighSpecialtyModeOperation,
+                                        PolicyActionType.ActionSequence,
                                         null,
                                         new ActionParameter(0, "networkDevice", ActionParameterType.Object, networkDevice),
                                         new ActionParameter( 1 , "deviceVlan" , ActionParameterType.Object , deviceVlan ) );
@@ -469,7 +469,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "DeleteVLANBind",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "networkDevice", ActionParameterType.Object, networkDevice),
                                    new ActionParameter( 1 , "deviceVlan" , ActionParameterType.Object , deviceVlan ) );
@@ -506,7 +506,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid,
                                         0,
                                         "DeleteVLANBind",
-                                        PolicyActionType.HighSpecialtyModeOperation,
+                                        PolicyActionType.ActionSequence,
                                         null,
                                         new ActionParameter(0, "networkDevice", ActionParameterType.Object, networkDevice),
                                         new ActionParameter( 1 , "deviceVlan" , ActionParameterType.Object , deviceVlan ) );
@@ -530,7 +530,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "DisconnectVirtualMachineServer",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager));
         }
@@ -561,7 +561,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid, 
                                         0, 
                                         "DisconnectVirtualMachineServer", 
-                                        PolicyActionType.HighSpecialtyModeOperation, 
+                                        PolicyActionType.ActionSequence, 
                                         null,
                                         new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager));
             // Starts the job; see DeleteImage.
@@ -588,7 +588,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "ExecuteLocalScript",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "ServerGroup", ActionParameterType.Object, ServerGroup),
                                    new ActionParameter(1, "Machine", ActionParameterType.Object, Machine),
@@ -639,7 +639,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid,
                                         0,
                                         "ExecuteLocalScript",
-                                        PolicyActionType.HighSpecialtyModeOperation,
+                                        PolicyActionType.ActionSequence,
                                         null,
                                         new ActionParameter(0, "ServerGroup", ActionParameterType.Object, ServerGroup),
                                         new ActionParameter(1, "Machine", ActionParameterType.Object, Machine),
@@ -670,7 +670,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "InvestigateMachine",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                                    new ActionParameter(1, "TargetType", ActionParameterType.Object, TargetType),
@@ -725,7 +725,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid,
                                         0,
                                         "InvestigateMachine",
-                                        PolicyActionType.HighSpecialtyModeOperation,
+                                        PolicyActionType.ActionSequence,
                                         null,
                                         new ActionParameter(0, "Machine", ActionParameterType.Object, Machine),
                                         new ActionParameter(1, "TargetType", ActionParameterType.Object, TargetType),
@@ -755,7 +755,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "LedTurnOffMachine",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "Machines", ActionParameterType.Object, Machines),
                                    new ActionParameter(1, "Machine", ActionParameterType.Object, Machine),
@@ -802,7 +802,7 @@ namespace ZenvoNor.Core
             var order = new ActionOrder(guid,
                                         0,
                                         "LedTurnOffMachine",
-                                        PolicyActionType.HighSpecialtyModeOperation,
+                                        PolicyActionType.ActionSequence,
                                         null,
                                         new ActionParameter(0, "Machines", ActionParameterType.Object, Machines),
                                         new ActionParameter(1, "Machine", ActionParameterType.Object, Machine),
@@ -830,7 +830,7 @@ namespace ZenvoNor.Core
             return new ActionOrder(guid,
                                    index,
                                    "LedTurnOnMachine",
-                                   PolicyActionType.HighSpecialtyModeOperation,
+                                   PolicyActionType.ActionSequence,
                                    null,
                                    new ActionParameter(0, "Machines", ActionParameterType.Object, Machines),
                                    new ActionParameter(1, "Machine", ActionParameterType.Object, Machine),

@@ -22,7 +22,7 @@ namespace ZenvoNor.Core
             ActionOrder order = new ActionOrder(   guid,
                                                    0, 
                                                    "LedTurnOnMachine",
-                                                   PolicyActionType.Unattended, 
+                                                   PolicyActionType.ActionSequence, 
                                                    null,
                                                    new ActionParameter(0, "Machines", ActionParameterType.Object, Machines), 
                                                    new ActionParameter(1, "Machine", ActionParameterType.Object, Machine), 
@@ -44,7 +44,7 @@ namespace ZenvoNor.Core
         {
             // The index is passed through so the caller can position this order among several
             // queued ones. The immediate-run form below always uses 0.
-            return new ActionOrder(guid, index, "ModifyDiskArray", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "ModifyDiskArray", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "diskArray", ActionParameterType.Object, diskArray),
                         new ActionParameter(1, "updatePassword", ActionParameterType.Bool, updatePassword));
         }
@@ -81,7 +81,7 @@ namespace ZenvoNor.Core
         {
             // This builds the same action name and parameter set as ModifyDiskArrayOrder. The two
             // must stay in step so that ModifyDiskArrayResult can read either one back.
-            ActionOrder order = new ActionOrder(guid, 0, "ModifyDiskArray", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "ModifyDiskArray", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "diskArray", ActionParameterType.Object, diskArray),
                                         new ActionParameter(1, "updatePassword", ActionParameterType.Bool, updatePassword));
 
@@ -98,7 +98,7 @@ namespace ZenvoNor.Core
         {
             // The single parameter sits at index 0. Its name "storageProfile" is the key that
             // ModifyDiskVolumeResult reads.
-            return new ActionOrder(guid, index, "ModifyDiskVolume", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "ModifyDiskVolume", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile));
         }
 
@@ -126,7 +126,7 @@ namespace ZenvoNor.Core
         static public Job ModifyDiskVolume(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.StorageProfile storageProfile)
         {
             // Keep the action name and parameter name identical to ModifyDiskVolumeOrder.
-            ActionOrder order = new ActionOrder(guid, 0, "ModifyDiskVolume", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "ModifyDiskVolume", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile));
 
             return order.Invoke(eventBase, isSync);
@@ -142,7 +142,7 @@ namespace ZenvoNor.Core
         {
             // The Guid is boxed into an Object-typed parameter. ModifyLoadBalancerGroupResult
             // unboxes it with a direct Guid cast.
-            return new ActionOrder(guid, index, "ModifyLoadBalancerGroup", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "ModifyLoadBalancerGroup", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "networkDeviceId", ActionParameterType.Object, networkDeviceId),
                         new ActionParameter(1, "loadBalancerGroup", ActionParameterType.Object, loadBalancerGroup));
         }
@@ -178,7 +178,7 @@ namespace ZenvoNor.Core
         {
             // Parameter order and names must match ModifyLoadBalancerGroupOrder and the
             // DescriptionAttribute name list.
-            ActionOrder order = new ActionOrder(guid, 0, "ModifyLoadBalancerGroup", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "ModifyLoadBalancerGroup", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "networkDeviceId", ActionParameterType.Object, networkDeviceId),
                                         new ActionParameter(1, "loadBalancerGroup", ActionParameterType.Object, loadBalancerGroup));
 
@@ -195,7 +195,7 @@ namespace ZenvoNor.Core
         {
             // "UpdatePassword" is capitalised here, unlike the "updatePassword" used for disk
             // arrays. ModifyManagerResult must use the same spelling.
-            return new ActionOrder(guid, index, "ModifyManager", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "ModifyManager", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "Manager", ActionParameterType.Object, Manager),
                         new ActionParameter(1, "UpdatePassword", ActionParameterType.Bool, UpdatePassword));
         }
@@ -228,7 +228,7 @@ namespace ZenvoNor.Core
         {
             // Build the same name and parameters as ModifyManagerOrder so that both forms read
             // back the same way.
-            ActionOrder order = new ActionOrder(guid, 0, "ModifyManager", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "ModifyManager", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "Manager", ActionParameterType.Object, Manager),
                                         new ActionParameter(1, "UpdatePassword", ActionParameterType.Bool, UpdatePassword));
 
@@ -247,7 +247,7 @@ namespace ZenvoNor.Core
             // Three parameters, at indexes 0 to 2, in the same order as the DescriptionAttribute
             // names. Both snapshots are stored as separate entries, so targetSnapshot and
             // newSnapshot are not merged.
-            return new ActionOrder(guid, index, "ModifySnapshot", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "ModifySnapshot", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "vm", ActionParameterType.Object, vm),
                         new ActionParameter(1, "targetSnapshot", ActionParameterType.Object, targetSnapshot),
                         new ActionParameter(2, "newSnapshot", ActionParameterType.Object, newSnapshot));
@@ -283,7 +283,7 @@ namespace ZenvoNor.Core
         static public Job ModifySnapshot(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.Machine vm, ZenvoNor.Model.Snapshot targetSnapshot, ZenvoNor.Model.Snapshot newSnapshot)
         {
             // Keep the parameter order in step with ModifySnapshotOrder.
-            ActionOrder order = new ActionOrder(guid, 0, "ModifySnapshot", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "ModifySnapshot", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "vm", ActionParameterType.Object, vm),
                                         new ActionParameter(1, "targetSnapshot", ActionParameterType.Object, targetSnapshot),
                                         new ActionParameter(2, "newSnapshot", ActionParameterType.Object, newSnapshot));
@@ -303,7 +303,7 @@ namespace ZenvoNor.Core
         {
             // Four Object parameters at indexes 0 to 3. Any of them may be null as far as this
             // method goes, because nothing here checks them.
-            return new ActionOrder(guid, index, "ModifyVirtualSwitchVLAN", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "ModifyVirtualSwitchVLAN", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "NetworkDevice", ActionParameterType.Object, NetworkDevice),
                         new ActionParameter(1, "DeviceVlan", ActionParameterType.Object, DeviceVlan),
                         new ActionParameter(2, "PrivateVlan", ActionParameterType.Object, PrivateVlan),
@@ -344,7 +344,7 @@ namespace ZenvoNor.Core
         {
             // The parameter set must match ModifyVirtualSwitchVLANOrder so that
             // ModifyVirtualSwitchVLANResult can read either one.
-            ActionOrder order = new ActionOrder(guid, 0, "ModifyVirtualSwitchVLAN", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "ModifyVirtualSwitchVLAN", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "NetworkDevice", ActionParameterType.Object, NetworkDevice),
                                         new ActionParameter(1, "DeviceVlan", ActionParameterType.Object, DeviceVlan),
                                         new ActionParameter(2, "PrivateVlan", ActionParameterType.Object, PrivateVlan),
@@ -363,7 +363,7 @@ namespace ZenvoNor.Core
         {
             // GroupPath is stored as ActionParameterType.String, not Object. NotifyGroupMoveResult
             // casts it back to string.
-            return new ActionOrder(guid, index, "NotifyGroupMove", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "NotifyGroupMove", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "GroupPath", ActionParameterType.String, GroupPath),
                         new ActionParameter(1, "ServerGroup", ActionParameterType.Object, ServerGroup));
         }
@@ -395,7 +395,7 @@ namespace ZenvoNor.Core
         {
             // Matches NotifyGroupMoveOrder, with the same String and Object parameter types at
             // indexes 0 and 1.
-            ActionOrder order = new ActionOrder(guid, 0, "NotifyGroupMove", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "NotifyGroupMove", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "GroupPath", ActionParameterType.String, GroupPath),
                                         new ActionParameter(1, "ServerGroup", ActionParameterType.Object, ServerGroup));
 
@@ -412,7 +412,7 @@ namespace ZenvoNor.Core
         {
             // The key is lower-case "machine", while "ServerGroup" is capitalised.
             // NotifyMachineMoveResult relies on these exact spellings.
-            return new ActionOrder(guid, index, "NotifyMachineMove", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "NotifyMachineMove", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "machine", ActionParameterType.Object, machine),
                         new ActionParameter(1, "ServerGroup", ActionParameterType.Object, ServerGroup));
         }
@@ -442,7 +442,7 @@ namespace ZenvoNor.Core
         static public Job NotifyMachineMove(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.Machine machine, ZenvoNor.Model.ServerGroup ServerGroup)
         {
             // Keep in step with NotifyMachineMoveOrder.
-            ActionOrder order = new ActionOrder(guid, 0, "NotifyMachineMove", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "NotifyMachineMove", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "machine", ActionParameterType.Object, machine),
                                         new ActionParameter(1, "ServerGroup", ActionParameterType.Object, ServerGroup));
 
@@ -459,7 +459,7 @@ namespace ZenvoNor.Core
         {
             // datacenter is typed as a PhysicalGroup. MoveVirtualMachineServerResult casts it back
             // to that same type.
-            return new ActionOrder(guid, index, "MoveVirtualMachineServer", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "MoveVirtualMachineServer", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager),
                         new ActionParameter(1, "datacenter", ActionParameterType.Object, datacenter));
         }
@@ -489,7 +489,7 @@ namespace ZenvoNor.Core
         static public Job MoveVirtualMachineServer(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.Manager vmServerManager, ZenvoNor.Model.PhysicalGroup datacenter)
         {
             // Same name and parameters as MoveVirtualMachineServerOrder.
-            ActionOrder order = new ActionOrder(guid, 0, "MoveVirtualMachineServer", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "MoveVirtualMachineServer", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "vmServerManager", ActionParameterType.Object, vmServerManager),
                                         new ActionParameter(1, "datacenter", ActionParameterType.Object, datacenter));
 
@@ -504,7 +504,7 @@ namespace ZenvoNor.Core
         static public ActionOrder NotifyMachineLocationOrder(System.Guid guid, int index, System.String GroupPath)
         {
             // The only parameter is a string at index 0.
-            return new ActionOrder(guid, index, "NotifyMachineLocation", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "NotifyMachineLocation", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "GroupPath", ActionParameterType.String, GroupPath));
         }
 
@@ -530,7 +530,7 @@ namespace ZenvoNor.Core
         static public Job NotifyMachineLocation(System.Guid guid, EventBase[] eventBase, bool isSync, System.String GroupPath)
         {
             // Same as NotifyMachineLocationOrder, run at index 0.
-            ActionOrder order = new ActionOrder(guid, 0, "NotifyMachineLocation", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "NotifyMachineLocation", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "GroupPath", ActionParameterType.String, GroupPath));
 
             return order.Invoke(eventBase, isSync);
@@ -543,7 +543,7 @@ namespace ZenvoNor.Core
         static public ActionOrder NotifyMachineLocationAllOrder(System.Guid guid, int index)
         {
             // No parameters are passed, so there is no Result method to read any back.
-            return new ActionOrder(guid, index, "NotifyMachineLocationAll", ZenvoNor.PolicyActionType.Unattended, null
+            return new ActionOrder(guid, index, "NotifyMachineLocationAll", ZenvoNor.PolicyActionType.ActionSequence, null
                         );
         }
 
@@ -557,7 +557,7 @@ namespace ZenvoNor.Core
         static public Job NotifyMachineLocationAll(System.Guid guid, EventBase[] eventBase, bool isSync)
         {
             // Runs with no parameters. The target comes from guid alone.
-            ActionOrder order = new ActionOrder(guid, 0, "NotifyMachineLocationAll", ZenvoNor.PolicyActionType.Unattended, null
+            ActionOrder order = new ActionOrder(guid, 0, "NotifyMachineLocationAll", ZenvoNor.PolicyActionType.ActionSequence, null
                                         );
 
             return order.Invoke(eventBase, isSync);
@@ -572,7 +572,7 @@ namespace ZenvoNor.Core
         {
             // SourceMachine is the only parameter. RecoverFailoverResult reads it back by the same
             // name.
-            return new ActionOrder(guid, index, "RecoverFailover", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "RecoverFailover", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "SourceMachine", ActionParameterType.Object, SourceMachine));
         }
 
@@ -598,7 +598,7 @@ namespace ZenvoNor.Core
         static public Job RecoverFailover(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.Machine SourceMachine)
         {
             // Keep the name and parameter the same as RecoverFailoverOrder.
-            ActionOrder order = new ActionOrder(guid, 0, "RecoverFailover", ZenvoNor.PolicyActionType.Unattended, null,
+            ActionOrder order = new ActionOrder(guid, 0, "RecoverFailover", ZenvoNor.PolicyActionType.ActionSequence, null,
                                         new ActionParameter(0, "SourceMachine", ActionParameterType.Object, SourceMachine));
 
             return order.Invoke(eventBase, isSync);
@@ -611,7 +611,7 @@ namespace ZenvoNor.Core
         static public ActionOrder RefreshAllOrder(System.Guid guid, int index)
         {
             // No parameters are passed, so nothing needs to be read back.
-            return new ActionOrder(guid, index, "RefreshAll", ZenvoNor.PolicyActionType.Unattended, null
+            return new ActionOrder(guid, index, "RefreshAll", ZenvoNor.PolicyActionType.ActionSequence, null
                         );
         }
 
@@ -625,7 +625,7 @@ namespace ZenvoNor.Core
         static public Job RefreshAll(System.Guid guid, EventBase[] eventBase, bool isSync)
         {
             // A parameterless action, run at index 0.
-            ActionOrder order = new ActionOrder(guid, 0, "RefreshAll", ZenvoNor.PolicyActionType.Unattended, null
+            ActionOrder order = new ActionOrder(guid, 0, "RefreshAll", ZenvoNor.PolicyActionType.ActionSequence, null
                                         );
 
             return order.Invoke(eventBase, isSync);
@@ -640,7 +640,7 @@ namespace ZenvoNor.Core
         {
             // The key "DiskArray" is capitalised here, while the edit action uses "diskArray".
             // Each Result method must use its own spelling.
-            return new ActionOrder(guid, index, "RefreshDiskArray", ZenvoNor.PolicyActionType.Unattended, null,
+            return new ActionOrder(guid, index, "RefreshDiskArray", ZenvoNor.PolicyActionType.ActionSequence, null,
                         new ActionParameter(0, "DiskArray", ActionParameterType.Object, DiskArray));
         }
 

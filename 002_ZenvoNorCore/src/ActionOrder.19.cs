@@ -28,7 +28,7 @@ namespace ZenvoNor.Core
 		{
 			// The order runs at index 0 as a single action and goes straight to Invoke. The name
 			// "DiskArray" is the key any reader of the result would have to use.
-			return (new ActionOrder( guid,0,"RefreshDiskArray",PolicyActionType.Another,null,new ActionParameter(0,"DiskArray",ActionParameterType.Object,DiskArray))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"RefreshDiskArray",PolicyActionType.ActionSequence,null,new ActionParameter(0,"DiskArray",ActionParameterType.Object,DiskArray))).Invoke( eventBase, isSync);
 		}//RefreshDiskArray	
 		
 
@@ -64,7 +64,7 @@ namespace ZenvoNor.Core
 			// a larger sequence. The action name "RefreshMachine" is the same one the Job overload
 			// uses. The positions 0 to 4 follow the Description attribute's name list, and
 			// ReserveMachineRequest is the only parameter typed Bool rather than Object.
-			return (new ActionOrder( guid,index,"RefreshMachine",PolicyActionType.Another,null,new ActionParameter(0,"Machines",ActionParameterType.Object,Machines),new ActionParameter(1,"Machine",ActionParameterType.Object,Machine),new ActionParameter(2,"CollectTargetRequest",ActionParameterType.Object,CollectTargetRequest),new ActionParameter(3,"CollectPriority",ActionParameterType.Object,CollectPriority),new ActionParameter(4,"ReserveMachineRequest",ActionParameterType.Bool,ReserveMachineRequest)));
+			return (new ActionOrder( guid,index,"RefreshMachine",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machines",ActionParameterType.Object,Machines),new ActionParameter(1,"Machine",ActionParameterType.Object,Machine),new ActionParameter(2,"CollectTargetRequest",ActionParameterType.Object,CollectTargetRequest),new ActionParameter(3,"CollectPriority",ActionParameterType.Object,CollectPriority),new ActionParameter(4,"ReserveMachineRequest",ActionParameterType.Bool,ReserveMachineRequest)));
 		}//RefreshMachineOrder
 		/// <summary>
 		/// Reads back the five values by the same names the order stored them under, so a renamed
@@ -117,7 +117,7 @@ namespace ZenvoNor.Core
 			// Same parameters as RefreshMachineOrder, but with index fixed at 0, and the order is
 			// run at once through Invoke. isSync decides whether the call waits for the job.
 			// eventBase is passed through unchanged.
-			return (new ActionOrder( guid,0,"RefreshMachine",PolicyActionType.Another,null,new ActionParameter(0,"Machines",ActionParameterType.Object,Machines),new ActionParameter(1,"Machine",ActionParameterType.Object,Machine),new ActionParameter(2,"CollectTargetRequest",ActionParameterType.Object,CollectTargetRequest),new ActionParameter(3,"CollectPriority",ActionParameterType.Object,CollectPriority),new ActionParameter(4,"ReserveMachineRequest",ActionParameterType.Bool,ReserveMachineRequest))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"RefreshMachine",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machines",ActionParameterType.Object,Machines),new ActionParameter(1,"Machine",ActionParameterType.Object,Machine),new ActionParameter(2,"CollectTargetRequest",ActionParameterType.Object,CollectTargetRequest),new ActionParameter(3,"CollectPriority",ActionParameterType.Object,CollectPriority),new ActionParameter(4,"ReserveMachineRequest",ActionParameterType.Bool,ReserveMachineRequest))).Invoke( eventBase, isSync);
 		}//RefreshMachine	
 		
 
@@ -139,7 +139,7 @@ namespace ZenvoNor.Core
 		{
 			// Stores a single NetworkDevice under the key "NetworkDevice" for a later
 			// RefreshNetworkDeviceResult.
-			return (new ActionOrder( guid,index,"RefreshNetworkDevice",PolicyActionType.Another,null,new ActionParameter(0,"NetworkDevice",ActionParameterType.Object,NetworkDevice)));
+			return (new ActionOrder( guid,index,"RefreshNetworkDevice",PolicyActionType.ActionSequence,null,new ActionParameter(0,"NetworkDevice",ActionParameterType.Object,NetworkDevice)));
 		}//RefreshNetworkDeviceOrder
 		/// <summary>
 		/// Reads back the device the job has updated, which the header marks as both source and
@@ -167,7 +167,7 @@ namespace ZenvoNor.Core
 		)
 		{            
 			// Runs RefreshNetworkDevice at index 0.
-			return (new ActionOrder( guid,0,"RefreshNetworkDevice",PolicyActionType.Another,null,new ActionParameter(0,"NetworkDevice",ActionParameterType.Object,NetworkDevice))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"RefreshNetworkDevice",PolicyActionType.ActionSequence,null,new ActionParameter(0,"NetworkDevice",ActionParameterType.Object,NetworkDevice))).Invoke( eventBase, isSync);
 		}//RefreshNetworkDevice	
 		
 
@@ -193,7 +193,7 @@ namespace ZenvoNor.Core
 			// Stores the device, the VLAN and the port at positions 0 to 2, in the Description
 			// order. The header lists DevicePort as the updated object, and
 			// RegisterPortToVLANResult reads it back.
-			return (new ActionOrder( guid,index,"RegisterPortToVLAN",PolicyActionType.Another,null,new ActionParameter(0,"NetworkDevice",ActionParameterType.Object,NetworkDevice),new ActionParameter(1,"DeviceVlan",ActionParameterType.Object,DeviceVlan),new ActionParameter(2,"DevicePort",ActionParameterType.Object,DevicePort)));
+			return (new ActionOrder( guid,index,"RegisterPortToVLAN",PolicyActionType.ActionSequence,null,new ActionParameter(0,"NetworkDevice",ActionParameterType.Object,NetworkDevice),new ActionParameter(1,"DeviceVlan",ActionParameterType.Object,DeviceVlan),new ActionParameter(2,"DevicePort",ActionParameterType.Object,DevicePort)));
 		}//RegisterPortToVLANOrder
 		/// <summary>
 		/// Reads all three values back by name. DevicePort is the one the header marks as updated.
@@ -225,7 +225,7 @@ namespace ZenvoNor.Core
 		)
 		{            
 			// Runs RegisterPortToVLAN at index 0 with the same three parameters.
-			return (new ActionOrder( guid,0,"RegisterPortToVLAN",PolicyActionType.Another,null,new ActionParameter(0,"NetworkDevice",ActionParameterType.Object,NetworkDevice),new ActionParameter(1,"DeviceVlan",ActionParameterType.Object,DeviceVlan),new ActionParameter(2,"DevicePort",ActionParameterType.Object,DevicePort))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"RegisterPortToVLAN",PolicyActionType.ActionSequence,null,new ActionParameter(0,"NetworkDevice",ActionParameterType.Object,NetworkDevice),new ActionParameter(1,"DeviceVlan",ActionParameterType.Object,DeviceVlan),new ActionParameter(2,"DevicePort",ActionParameterType.Object,DevicePort))).Invoke( eventBase, isSync);
 		}//RegisterPortToVLAN	
 		
 
@@ -248,7 +248,7 @@ namespace ZenvoNor.Core
 		{
 			// Machine is put at position 0 and ServerGroup at position 1, the same layout
 			// SetDeviceVlanOrder uses under a different action name.
-			return (new ActionOrder( guid,index,"ReleaseDeviceVlan",PolicyActionType.Another,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine),new ActionParameter(1,"ServerGroup",ActionParameterType.Object,ServerGroup)));
+			return (new ActionOrder( guid,index,"ReleaseDeviceVlan",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine),new ActionParameter(1,"ServerGroup",ActionParameterType.Object,ServerGroup)));
 		}//ReleaseDeviceVlanOrder
 		/// <summary>
 		/// Both values are read back by the names used in ReleaseDeviceVlanOrder.
@@ -277,7 +277,7 @@ namespace ZenvoNor.Core
 		)
 		{            
 			// Runs ReleaseDeviceVlan at index 0.
-			return (new ActionOrder( guid,0,"ReleaseDeviceVlan",PolicyActionType.Another,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine),new ActionParameter(1,"ServerGroup",ActionParameterType.Object,ServerGroup))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"ReleaseDeviceVlan",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine),new ActionParameter(1,"ServerGroup",ActionParameterType.Object,ServerGroup))).Invoke( eventBase, isSync);
 		}//ReleaseDeviceVlan	
 		
 
@@ -309,7 +309,7 @@ namespace ZenvoNor.Core
 			// hba is put at position 0 and diskController at position 1. This matches the
 			// Description name list, not the header, which lists diskController first. The header
 			// names more objects as updated than are passed; only these two are stored.
-			return (new ActionOrder( guid,index,"ReleaseHba",PolicyActionType.Another,null,new ActionParameter(0,"hba",ActionParameterType.Object,hba),new ActionParameter(1,"diskController",ActionParameterType.Object,diskController)));
+			return (new ActionOrder( guid,index,"ReleaseHba",PolicyActionType.ActionSequence,null,new ActionParameter(0,"hba",ActionParameterType.Object,hba),new ActionParameter(1,"diskController",ActionParameterType.Object,diskController)));
 		}//ReleaseHbaOrder
 		/// <summary>
 		/// Reads hba and diskController back by the names stored in ReleaseHbaOrder.
@@ -348,7 +348,7 @@ namespace ZenvoNor.Core
 		)
 		{            
 			// Runs ReleaseHba at index 0 with the same two parameters as ReleaseHbaOrder.
-			return (new ActionOrder( guid,0,"ReleaseHba",PolicyActionType.Another,null,new ActionParameter(0,"hba",ActionParameterType.Object,hba),new ActionParameter(1,"diskController",ActionParameterType.Object,diskController))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"ReleaseHba",PolicyActionType.ActionSequence,null,new ActionParameter(0,"hba",ActionParameterType.Object,hba),new ActionParameter(1,"diskController",ActionParameterType.Object,diskController))).Invoke( eventBase, isSync);
 		}//ReleaseHba	
 		
 
@@ -372,7 +372,7 @@ namespace ZenvoNor.Core
 			// ticket is the only parameter in this file stored as ActionParameterType.String. The
 			// Result reader casts it back with (string), which lets a null ticket pass through as
 			// null.
-			return (new ActionOrder( guid,index,"RequestDownloadFile",PolicyActionType.Another,null,new ActionParameter(0,"ticket",ActionParameterType.String,ticket),new ActionParameter(1,"contents",ActionParameterType.Object,contents)));
+			return (new ActionOrder( guid,index,"RequestDownloadFile",PolicyActionType.ActionSequence,null,new ActionParameter(0,"ticket",ActionParameterType.String,ticket),new ActionParameter(1,"contents",ActionParameterType.Object,contents)));
 		}//RequestDownloadFileOrder
 		/// <summary>
 		/// Reads ticket and contents back by the names stored in RequestDownloadFileOrder.
@@ -406,7 +406,7 @@ namespace ZenvoNor.Core
 		{            
 			// Runs RequestDownloadFile at index 0, with ticket at position 0 and contents at
 			// position 1, as in the order builder.
-			return (new ActionOrder( guid,0,"RequestDownloadFile",PolicyActionType.Another,null,new ActionParameter(0,"ticket",ActionParameterType.String,ticket),new ActionParameter(1,"contents",ActionParameterType.Object,contents))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"RequestDownloadFile",PolicyActionType.ActionSequence,null,new ActionParameter(0,"ticket",ActionParameterType.String,ticket),new ActionParameter(1,"contents",ActionParameterType.Object,contents))).Invoke( eventBase, isSync);
 		}//RequestDownloadFile	
 		
 
@@ -432,7 +432,7 @@ namespace ZenvoNor.Core
 			// datastoreInfo is an array of StorageProfile, even though the header lists a single
 			// StorageProfile. The Result reader casts it back to the array type, so both sides
 			// must agree. isIgnoreNotSupported is stored as Bool so that it unboxes cleanly later.
-			return (new ActionOrder( guid,index,"ScanDatastore",PolicyActionType.Another,null,new ActionParameter(0,"vmServerMachine",ActionParameterType.Object,vmServerMachine),new ActionParameter(1,"isIgnoreNotSupported",ActionParameterType.Bool,isIgnoreNotSupported),new ActionParameter(2,"datastoreInfo",ActionParameterType.Object,datastoreInfo)));
+			return (new ActionOrder( guid,index,"ScanDatastore",PolicyActionType.ActionSequence,null,new ActionParameter(0,"vmServerMachine",ActionParameterType.Object,vmServerMachine),new ActionParameter(1,"isIgnoreNotSupported",ActionParameterType.Bool,isIgnoreNotSupported),new ActionParameter(2,"datastoreInfo",ActionParameterType.Object,datastoreInfo)));
 		}//ScanDatastoreOrder
 		/// <summary>
 		/// Reads back the three ScanDatastore values by name. Each cast must match the type stored
@@ -470,7 +470,7 @@ namespace ZenvoNor.Core
 		{            
 			// Runs ScanDatastore immediately at index 0, with the same three parameters and
 			// positions as ScanDatastoreOrder.
-			return (new ActionOrder( guid,0,"ScanDatastore",PolicyActionType.Another,null,new ActionParameter(0,"vmServerMachine",ActionParameterType.Object,vmServerMachine),new ActionParameter(1,"isIgnoreNotSupported",ActionParameterType.Bool,isIgnoreNotSupported),new ActionParameter(2,"datastoreInfo",ActionParameterType.Object,datastoreInfo))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"ScanDatastore",PolicyActionType.ActionSequence,null,new ActionParameter(0,"vmServerMachine",ActionParameterType.Object,vmServerMachine),new ActionParameter(1,"isIgnoreNotSupported",ActionParameterType.Bool,isIgnoreNotSupported),new ActionParameter(2,"datastoreInfo",ActionParameterType.Object,datastoreInfo))).Invoke( eventBase, isSync);
 		}//ScanDatastore	
 		
 
@@ -492,7 +492,7 @@ namespace ZenvoNor.Core
 		{
 			// The datacenter is both the source and the updated object, so SetDataCenterResult
 			// reads it back under the same key.
-			return (new ActionOrder( guid,index,"SetDataCenter",PolicyActionType.Another,null,new ActionParameter(0,"datacenter",ActionParameterType.Object,datacenter)));
+			return (new ActionOrder( guid,index,"SetDataCenter",PolicyActionType.ActionSequence,null,new ActionParameter(0,"datacenter",ActionParameterType.Object,datacenter)));
 		}//SetDataCenterOrder
 		/// <summary>
 		/// Casts the stored entry back to PhysicalGroup. Any other stored type makes the cast
@@ -520,7 +520,7 @@ namespace ZenvoNor.Core
 		)
 		{            
 			// Runs SetDataCenter at index 0.
-			return (new ActionOrder( guid,0,"SetDataCenter",PolicyActionType.Another,null,new ActionParameter(0,"datacenter",ActionParameterType.Object,datacenter))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"SetDataCenter",PolicyActionType.ActionSequence,null,new ActionParameter(0,"datacenter",ActionParameterType.Object,datacenter))).Invoke( eventBase, isSync);
 		}//SetDataCenter	
 		
 
@@ -542,7 +542,7 @@ namespace ZenvoNor.Core
 		{
 			// The status setters Degraded, Faulted and Ready share this single-Machine layout and
 			// differ only in the action name.
-			return (new ActionOrder( guid,index,"SetDegradedStatus",PolicyActionType.Another,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine)));
+			return (new ActionOrder( guid,index,"SetDegradedStatus",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine)));
 		}//SetDegradedStatusOrder
 		/// <summary>
 		/// Returns the Machine the job has updated under the key "Machine".
@@ -569,7 +569,7 @@ namespace ZenvoNor.Core
 		)
 		{            
 			// Runs SetDegradedStatus at index 0.
-			return (new ActionOrder( guid,0,"SetDegradedStatus",PolicyActionType.Another,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"SetDegradedStatus",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine))).Invoke( eventBase, isSync);
 		}//SetDegradedStatus	
 		
 
@@ -594,7 +594,7 @@ namespace ZenvoNor.Core
 		{
 			// Machine is put at position 0 and ServerGroup at position 1, following the
 			// Description order, though the header lists ServerGroup first.
-			return (new ActionOrder( guid,index,"SetDeviceVlan",PolicyActionType.Another,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine),new ActionParameter(1,"ServerGroup",ActionParameterType.Object,ServerGroup)));
+			return (new ActionOrder( guid,index,"SetDeviceVlan",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine),new ActionParameter(1,"ServerGroup",ActionParameterType.Object,ServerGroup)));
 		}//SetDeviceVlanOrder
 		/// <summary>
 		/// Reads both values back by name, so parameter order does not matter here.
@@ -625,7 +625,7 @@ namespace ZenvoNor.Core
 		)
 		{            
 			// Runs SetDeviceVlan at index 0 with the same layout as SetDeviceVlanOrder.
-			return (new ActionOrder( guid,0,"SetDeviceVlan",PolicyActionType.Another,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine),new ActionParameter(1,"ServerGroup",ActionParameterType.Object,ServerGroup))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"SetDeviceVlan",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine),new ActionParameter(1,"ServerGroup",ActionParameterType.Object,ServerGroup))).Invoke( eventBase, isSync);
 		}//SetDeviceVlan	
 		
 
@@ -647,7 +647,7 @@ namespace ZenvoNor.Core
 		{
 			// Same layout as SetDegradedStatusOrder, with only the action name "SetFaultedStatus"
 			// changed.
-			return (new ActionOrder( guid,index,"SetFaultedStatus",PolicyActionType.Another,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine)));
+			return (new ActionOrder( guid,index,"SetFaultedStatus",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine)));
 		}//SetFaultedStatusOrder
 		/// <summary>
 		/// Reads the updated Machine back by the key "Machine".
@@ -674,7 +674,7 @@ namespace ZenvoNor.Core
 		)
 		{            
 			// Runs SetFaultedStatus at index 0.
-			return (new ActionOrder( guid,0,"SetFaultedStatus",PolicyActionType.Another,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"SetFaultedStatus",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine))).Invoke( eventBase, isSync);
 		}//SetFaultedStatus	
 		
 
@@ -706,7 +706,7 @@ namespace ZenvoNor.Core
 			// This has the same parameter layout as ReleaseHbaOrder, and only the action name
 			// "SetHba" differs. A change to one layout should be mirrored in the other and in both
 			// Result readers.
-			return (new ActionOrder( guid,index,"SetHba",PolicyActionType.Another,null,new ActionParameter(0,"hba",ActionParameterType.Object,hba),new ActionParameter(1,"diskController",ActionParameterType.Object,diskController)));
+			return (new ActionOrder( guid,index,"SetHba",PolicyActionType.ActionSequence,null,new ActionParameter(0,"hba",ActionParameterType.Object,hba),new ActionParameter(1,"diskController",ActionParameterType.Object,diskController)));
 		}//SetHbaOrder
 		/// <summary>
 		/// Reads hba and diskController back by the names stored in SetHbaOrder.
@@ -744,7 +744,7 @@ namespace ZenvoNor.Core
 		)
 		{            
 			// Runs SetHba at index 0, with hba at position 0 and diskController at position 1.
-			return (new ActionOrder( guid,0,"SetHba",PolicyActionType.Another,null,new ActionParameter(0,"hba",ActionParameterType.Object,hba),new ActionParameter(1,"diskController",ActionParameterType.Object,diskController))).Invoke( eventBase, isSync);
+			return (new ActionOrder( guid,0,"SetHba",PolicyActionType.ActionSequence,null,new ActionParameter(0,"hba",ActionParameterType.Object,hba),new ActionParameter(1,"diskController",ActionParameterType.Object,diskController))).Invoke( eventBase, isSync);
 		}//SetHba	
 		
 
@@ -766,7 +766,7 @@ namespace ZenvoNor.Core
 		{
 			// This is the only attribute in this file whose fourth array holds "NoLock"; all the
 			// others leave it empty. Machine is the only parameter, at position 0.
-			return (new ActionOrder( guid,index,"SetReadyStatus",PolicyActionType.Another,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine)));
+			return (new ActionOrder( guid,index,"SetReadyStatus",PolicyActionType.ActionSequence,null,new ActionParameter(0,"Machine",ActionParameterType.Object,Machine)));
 		}//SetReadyStatusOrder
 	}//ActionOrder
 }

@@ -16,7 +16,7 @@ namespace ZenvoNor.Core
 		{
 			// The caller supplies the index, so this order can sit at any position among several
 			// actions under one guid.
-			return new ActionOrder(guid, index, "DumpMachine", PolicyActionType.ComputerService, null,
+			return new ActionOrder(guid, index, "DumpMachine", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
 				new ActionParameter(1, "targetGroup", ActionParameterType.Object, targetGroup)
 			);
@@ -46,7 +46,7 @@ namespace ZenvoNor.Core
 		{
 			// Same name and parameter layout as DumpMachineOrder, so DumpMachineResult reads jobs
 			// made by either path.
-			ActionOrder actionOrder = new ActionOrder(guid, 0, "DumpMachine", PolicyActionType.ComputerService, null,
+			ActionOrder actionOrder = new ActionOrder(guid, 0, "DumpMachine", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
 				new ActionParameter(1, "targetGroup", ActionParameterType.Object, targetGroup)
 			);

@@ -19,7 +19,7 @@ namespace ZenvoNor.Core
         {
             // The action name deliberately omits the "Order" suffix so it matches
             // LedTurnOnMachineAsPolicyAction, the method that runs the action.
-            return new ActionOrder(guid, index, "LedTurnOnMachineAsPolicyAction", PolicyActionType.Config, null,
+            return new ActionOrder(guid, index, "LedTurnOnMachineAsPolicyAction", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines)
                 );
         }
@@ -51,7 +51,7 @@ namespace ZenvoNor.Core
         {
             // Same name, type and parameter layout as LedTurnOnMachineAsPolicyActionOrder, but
             // with index 0 because this order runs on its own.
-            ActionOrder ao = new ActionOrder(guid, 0, "LedTurnOnMachineAsPolicyAction", PolicyActionType.Config, null,
+            ActionOrder ao = new ActionOrder(guid, 0, "LedTurnOnMachineAsPolicyAction", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines)
                 );
             // The Job is returned in both modes, so callers can track it when isSync is false.

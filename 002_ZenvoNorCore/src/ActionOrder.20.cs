@@ -27,7 +27,7 @@ namespace ZenvoNor.Core
         {
             // Index 0 is fixed because a job run at once is a single step. The Order factories
             // take an index instead so several orders can be placed in sequence.
-            return new ActionOrder(guid, 0, "SetReadyStatus", PolicyActionType.BackEnd, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "SetReadyStatus", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine)).Invoke(eventBase, isSync);
         }
         /// <summary>
         /// Each action has three members: an Order factory that builds an ActionOrder at a
@@ -40,7 +40,7 @@ namespace ZenvoNor.Core
         {
             // The order is only built here, not invoked; whoever holds it decides when it runs and
             // in what position given by index.
-            return new ActionOrder(guid, index, "SyncLDAPUser", PolicyActionType.BackEnd, null, new ActionParameter(0, "ldaploginuserinfo", ActionParameterType.Object, ldaploginuserinfo));
+            return new ActionOrder(guid, index, "SyncLDAPUser", PolicyActionType.ActionSequence, null, new ActionParameter(0, "ldaploginuserinfo", ActionParameterType.Object, ldaploginuserinfo));
         }
         public static void SyncLDAPUserResult(ActionFrame order, ref ZenvoNor.Model.SyncLDAPLoginUserInfo ldaploginuserinfo)
         {
@@ -52,7 +52,7 @@ namespace ZenvoNor.Core
         {
             // isSync is handed straight to Invoke along with the events; this method adds no
             // waiting or error handling of its own.
-            return new ActionOrder(guid, 0, "SyncLDAPUser", PolicyActionType.BackEnd, null, new ActionParameter(0, "ldaploginuserinfo", ActionParameterType.Object, ldaploginuserinfo)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "SyncLDAPUser", PolicyActionType.ActionSequence, null, new ActionParameter(0, "ldaploginuserinfo", ActionParameterType.Object, ldaploginuserinfo)).Invoke(eventBase, isSync);
         }
         /// <summary>
         /// ticket is the only parameter stored as ActionParameterType.String; contents is stored as
@@ -62,7 +62,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "ファイル転送のための情報を更新する", new string[] { "ticket" ,"contents"}, new string[] { }, new string[] {"None","None" }, new string[] { }, "None")]
         public static ActionOrder UpdateTransferFileOrder(System.Guid guid, int index, string ticket, ZenvoNor.Model.DirectoryContents contents)
         {
-            return new ActionOrder(guid, index, "UpdateTransferFile", PolicyActionType.BackEnd, null, new ActionParameter(0, "ticket", ActionParameterType.String, ticket), new ActionParameter(1, "contents", ActionParameterType.Object, contents));
+            return new ActionOrder(guid, index, "UpdateTransferFile", PolicyActionType.ActionSequence, null, new ActionParameter(0, "ticket", ActionParameterType.String, ticket), new ActionParameter(1, "contents", ActionParameterType.Object, contents));
         }
         public static void UpdateTransferFileResult(ActionFrame order, ref string ticket, ref ZenvoNor.Model.DirectoryContents contents)
         {
@@ -73,7 +73,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "ファイル転送のための情報を更新する", new string[] { "ticket","contents"}, new string[] { }, new string[] { "None","None"}, new string[] { }, "None")]
         public static Job UpdateTransferFile(System.Guid guid, EventBase[] eventBase, bool isSync, string ticket, ZenvoNor.Model.DirectoryContents contents)
         {
-            return new ActionOrder(guid, 0, "UpdateTransferFile", PolicyActionType.BackEnd, null, new ActionParameter(0, "ticket", ActionParameterType.String, ticket), new ActionParameter(1, "contents", ActionParameterType.Object, contents)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "UpdateTransferFile", PolicyActionType.ActionSequence, null, new ActionParameter(0, "ticket", ActionParameterType.String, ticket), new ActionParameter(1, "contents", ActionParameterType.Object, contents)).Invoke(eventBase, isSync);
         }
         /// <summary>
         /// contents and serverDefinitions are arrays stored as single Object parameters; an empty
@@ -82,7 +82,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "ファイルをアップロードする", new string[] { "ticket" ,"type","contents","uploadedcontents","serverDefinitions"}, new string[] { }, new string[] {"None","None","None","None","None" }, new string[] { }, "None")]
         public static ActionOrder UploadFileOrder(System.Guid guid, int index, string ticket, ZenvoNor.FileExtensionType type, ZenvoNor.Model.FileContents[] contents, ZenvoNor.Model.DirectoryContents uploadedcontents, ZenvoNor.Model.ServerDefinition[] serverDefinitions)
         {
-            return new ActionOrder(guid, index, "UploadFile", PolicyActionType.BackEnd, null, new ActionParameter(0, "ticket", ActionParameterType.String, ticket), new ActionParameter(1, "type", ActionParameterType.Object, type), new ActionParameter(2, "contents", ActionParameterType.Object, contents), new ActionParameter(3, "uploadedcontents", ActionParameterType.Object, uploadedcontents), new ActionParameter(4, "serverDefinitions", ActionParameterType.Object, serverDefinitions));
+            return new ActionOrder(guid, index, "UploadFile", PolicyActionType.ActionSequence, null, new ActionParameter(0, "ticket", ActionParameterType.String, ticket), new ActionParameter(1, "type", ActionParameterType.Object, type), new ActionParameter(2, "contents", ActionParameterType.Object, contents), new ActionParameter(3, "uploadedcontents", ActionParameterType.Object, uploadedcontents), new ActionParameter(4, "serverDefinitions", ActionParameterType.Object, serverDefinitions));
         }
         /// <summary>
         /// The Result readers take every value by ref and overwrite it from the frame, so whatever
@@ -104,12 +104,12 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "ファイルをアップロードする", new string[] { "ticket","type","contents","uploadedcontents","serverDefinitions" }, new string[] { }, new string[] { "None","None","None","None","None" }, new string[] { }, "None")]
         public static Job UploadFile(System.Guid guid, EventBase[] eventBase, bool isSync, string ticket, ZenvoNor.FileExtensionType type, ZenvoNor.Model.FileContents[] contents, ZenvoNor.Model.DirectoryContents uploadedcontents, ZenvoNor.Model.ServerDefinition[] serverDefinitions)
         {
-            return new ActionOrder(guid, 0, "UploadFile", PolicyActionType.BackEnd, null, new ActionParameter(0, "ticket", ActionParameterType.String, ticket), new ActionParameter(1, "type", ActionParameterType.Object, type), new ActionParameter(2, "contents", ActionParameterType.Object, contents), new ActionParameter(3, "uploadedcontents", ActionParameterType.Object, uploadedcontents), new ActionParameter(4, "serverDefinitions", ActionParameterType.Object, serverDefinitions)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "UploadFile", PolicyActionType.ActionSequence, null, new ActionParameter(0, "ticket", ActionParameterType.String, ticket), new ActionParameter(1, "type", ActionParameterType.Object, type), new ActionParameter(2, "contents", ActionParameterType.Object, contents), new ActionParameter(3, "uploadedcontents", ActionParameterType.Object, uploadedcontents), new ActionParameter(4, "serverDefinitions", ActionParameterType.Object, serverDefinitions)).Invoke(eventBase, isSync);
         }
         [Description("ja-JP", "VMS状態、センサー状態を基にした総合診断", new string[] { "Machine" ,"ActionType","InvestigateParameter","IsHWPartsStatusCheckOnly","IsPerfectHWPartsStatusCheck","Result"}, new string[] { }, new string[] {"None","None","None","None","None","None" }, new string[] { }, "None")]
         public static ActionOrder TotalInvestigationOrder(System.Guid guid, int index, ZenvoNor.Model.Machine Machine, ZenvoNor.InvestigateActionType ActionType, object[] InvestigateParameter, bool IsHWPartsStatusCheckOnly, bool IsPerfectHWPartsStatusCheck, bool Result)
         {
-            return new ActionOrder(guid, index, "TotalInvestigation", PolicyActionType.BackEnd, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "ActionType", ActionParameterType.Object, ActionType), new ActionParameter(2, "InvestigateParameter", ActionParameterType.Object, InvestigateParameter), new ActionParameter(3, "IsHWPartsStatusCheckOnly", ActionParameterType.Bool, IsHWPartsStatusCheckOnly), new ActionParameter(4, "IsPerfectHWPartsStatusCheck", ActionParameterType.Bool, IsPerfectHWPartsStatusCheck), new ActionParameter(5, "Result", ActionParameterType.Bool, Result));
+            return new ActionOrder(guid, index, "TotalInvestigation", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "ActionType", ActionParameterType.Object, ActionType), new ActionParameter(2, "InvestigateParameter", ActionParameterType.Object, InvestigateParameter), new ActionParameter(3, "IsHWPartsStatusCheckOnly", ActionParameterType.Bool, IsHWPartsStatusCheckOnly), new ActionParameter(4, "IsPerfectHWPartsStatusCheck", ActionParameterType.Bool, IsPerfectHWPartsStatusCheck), new ActionParameter(5, "Result", ActionParameterType.Bool, Result));
         }
         /// <summary>
         /// Result is passed in as an input parameter and read back out here like the others; the
@@ -132,7 +132,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "VMS状態、センサー状態を基にした総合診断", new string[] { "Machine" ,"ActionType","InvestigateParameter","IsHWPartsStatusCheckOnly","IsPerfectHWPartsStatusCheck","Result"}, new string[] { }, new string[] { "None","None","None","None","None","None" }, new string[] { }, "None")]
         public static Job TotalInvestigation(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.Machine Machine, ZenvoNor.InvestigateActionType ActionType, object[] InvestigateParameter, bool IsHWPartsStatusCheckOnly, bool IsPerfectHWPartsStatusCheck, bool Result)
         {
-            return new ActionOrder(guid, 0, "TotalInvestigation", PolicyActionType.BackEnd, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "ActionType", ActionParameterType.Object, ActionType), new ActionParameter(2, "InvestigateParameter", ActionParameterType.Object, InvestigateParameter), new ActionParameter(3, "IsHWPartsStatusCheckOnly", ActionParameterType.Bool, IsHWPartsStatusCheckOnly), new ActionParameter(4, "IsPerfectHWPartsStatusCheck", ActionParameterType.Bool, IsPerfectHWPartsStatusCheck), new ActionParameter(5, "Result", ActionParameterType.Bool, Result)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "TotalInvestigation", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "ActionType", ActionParameterType.Object, ActionType), new ActionParameter(2, "InvestigateParameter", ActionParameterType.Object, InvestigateParameter), new ActionParameter(3, "IsHWPartsStatusCheckOnly", ActionParameterType.Bool, IsHWPartsStatusCheckOnly), new ActionParameter(4, "IsPerfectHWPartsStatusCheck", ActionParameterType.Bool, IsPerfectHWPartsStatusCheck), new ActionParameter(5, "Result", ActionParameterType.Bool, Result)).Invoke(eventBase, isSync);
         }
         /// <summary>
         /// The storage profile is the only input; nothing here checks it for null before it is
@@ -141,7 +141,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "DiskVolumeの削除", new string[] { "storageProfile" }, new string[] { }, new string[] { "None" }, new string[] { }, "None")]
         public static ActionOrder UnbindDiskVolumeOrder(System.Guid guid, int index, ZenvoNor.Model.StorageProfile storageProfile)
         {
-            return new ActionOrder(guid, index, "UnbindDiskVolume", PolicyActionType.BackEnd, null, new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile));
+            return new ActionOrder(guid, index, "UnbindDiskVolume", PolicyActionType.ActionSequence, null, new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile));
         }
         public static void UnbindDiskVolumeResult(ActionFrame order, ref ZenvoNor.Model.StorageProfile storageProfile)
         {
@@ -151,7 +151,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "DiskVolumeの削除", new string[] { "storageProfile" }, new string[] { }, new string[] { "None" }, new string[] { }, "None")]
         public static Job UnbindDiskVolume(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.StorageProfile storageProfile)
         {
-            return new ActionOrder(guid, 0, "UnbindDiskVolume", PolicyActionType.BackEnd, null, new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "UnbindDiskVolume", PolicyActionType.ActionSequence, null, new ActionParameter(0, "storageProfile", ActionParameterType.Object, storageProfile)).Invoke(eventBase, isSync);
         }
         /// <summary>
         /// The three objects are stored at indexes 0, 1 and 2 in the order NetworkDevice,
@@ -160,7 +160,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "VLANからポートを解除", new string[] { "NetworkDevice" ,"DeviceVlan","DevicePort"}, new string[] { }, new string[] {"None","None","None" }, new string[] { }, "None")]
         public static ActionOrder UnregisterPortToVLANOrder(System.Guid guid, int index, ZenvoNor.Model.NetworkDevice NetworkDevice, ZenvoNor.Model.DeviceVlan DeviceVlan, ZenvoNor.Model.DevicePort DevicePort)
         {
-            return new ActionOrder(guid, index, "UnregisterPortToVLAN", PolicyActionType.BackEnd, null, new ActionParameter(0, "NetworkDevice", ActionParameterType.Object, NetworkDevice), new ActionParameter(1, "DeviceVlan", ActionParameterType.Object, DeviceVlan), new ActionParameter(2, "DevicePort", ActionParameterType.Object, DevicePort));
+            return new ActionOrder(guid, index, "UnregisterPortToVLAN", PolicyActionType.ActionSequence, null, new ActionParameter(0, "NetworkDevice", ActionParameterType.Object, NetworkDevice), new ActionParameter(1, "DeviceVlan", ActionParameterType.Object, DeviceVlan), new ActionParameter(2, "DevicePort", ActionParameterType.Object, DevicePort));
         }
         /// <summary>
         /// Each lookup uses a reference-type cast, so a null stored for any of the three comes back
@@ -176,7 +176,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "VLANからポートを解除", new string[] { "NetworkDevice" ,"DeviceVlan","DevicePort"}, new string[] { }, new string[] { "None","None","None" }, new string[] { }, "None")]
         public static Job UnregisterPortToVLAN(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.NetworkDevice NetworkDevice, ZenvoNor.Model.DeviceVlan DeviceVlan, ZenvoNor.Model.DevicePort DevicePort)
         {
-            return new ActionOrder(guid, 0, "UnregisterPortToVLAN", PolicyActionType.BackEnd, null, new ActionParameter(0, "NetworkDevice", ActionParameterType.Object, NetworkDevice), new ActionParameter(1, "DeviceVlan", ActionParameterType.Object, DeviceVlan), new ActionParameter(2, "DevicePort", ActionParameterType.Object, DevicePort)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "UnregisterPortToVLAN", PolicyActionType.ActionSequence, null, new ActionParameter(0, "NetworkDevice", ActionParameterType.Object, NetworkDevice), new ActionParameter(1, "DeviceVlan", ActionParameterType.Object, DeviceVlan), new ActionParameter(2, "DevicePort", ActionParameterType.Object, DevicePort)).Invoke(eventBase, isSync);
         }
         /// <summary>
         /// AccountId is passed as ActionParameterType.Object although it is a Guid, while IsForce
@@ -186,7 +186,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "アカウントの更新", new string[] { "Machine" ,"AccountId","Account","TargetRange","Protocols","IsForce"}, new string[] { }, new string[] {"None","None","None","None","None","None" }, new string[] { }, "None")]
         public static ActionOrder UpdateMachineAccountOrder(System.Guid guid, int index, ZenvoNor.Model.Machine Machine, System.Guid AccountId, ZenvoNor.Model.MachineAccount Account, ZenvoNor.TargetRange TargetRange, System.Collections.Generic.KeyValuePair<ZenvoNor.Model.Protocol,bool>[] Protocols, bool IsForce)
         {
-            return new ActionOrder(guid, index, "UpdateMachineAccount", PolicyActionType.BackEnd, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "AccountId", ActionParameterType.Object, AccountId), new ActionParameter(2, "Account", ActionParameterType.Object, Account), new ActionParameter(3, "TargetRange", ActionParameterType.Object, TargetRange), new ActionParameter(4, "Protocols", ActionParameterType.Object, Protocols), new ActionParameter(5, "IsForce", ActionParameterType.Bool, IsForce));
+            return new ActionOrder(guid, index, "UpdateMachineAccount", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "AccountId", ActionParameterType.Object, AccountId), new ActionParameter(2, "Account", ActionParameterType.Object, Account), new ActionParameter(3, "TargetRange", ActionParameterType.Object, TargetRange), new ActionParameter(4, "Protocols", ActionParameterType.Object, Protocols), new ActionParameter(5, "IsForce", ActionParameterType.Bool, IsForce));
         }
         /// <summary>
         /// AccountId is unboxed as System.Guid and IsForce as bool; both are value types, so a null
@@ -206,7 +206,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "アカウントの更新", new string[] { "Machine" ,"AccountId","Account","TargetRange","Protocols","IsForce"}, new string[] { }, new string[] { "None","None","None","None","None","None" }, new string[] { }, "None")]
         public static Job UpdateMachineAccount(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.Machine Machine, System.Guid AccountId, ZenvoNor.Model.MachineAccount Account, ZenvoNor.TargetRange TargetRange, System.Collections.Generic.KeyValuePair<ZenvoNor.Model.Protocol,bool>[] Protocols, bool IsForce)
         {
-            return new ActionOrder(guid, 0, "UpdateMachineAccount", PolicyActionType.BackEnd, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "AccountId", ActionParameterType.Object, AccountId), new ActionParameter(2, "Account", ActionParameterType.Object, Account), new ActionParameter(3, "TargetRange", ActionParameterType.Object, TargetRange), new ActionParameter(4, "Protocols", ActionParameterType.Object, Protocols), new ActionParameter(5, "IsForce", ActionParameterType.Bool, IsForce)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "UpdateMachineAccount", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "AccountId", ActionParameterType.Object, AccountId), new ActionParameter(2, "Account", ActionParameterType.Object, Account), new ActionParameter(3, "TargetRange", ActionParameterType.Object, TargetRange), new ActionParameter(4, "Protocols", ActionParameterType.Object, Protocols), new ActionParameter(5, "IsForce", ActionParameterType.Bool, IsForce)).Invoke(eventBase, isSync);
         }
         /// <summary>
         /// The action name "InvestigateTaget" is spelled this way in both the Order and the
@@ -216,7 +216,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "指定マシンの診断", new string[] { "Machine" ,"Investigate","PreProcess","PowerOff","shutdown_VM_on_VMS"}, new string[] { }, new string[] {"","","","","" }, new string[] { }, "None")]
         public static ActionOrder InvestigateTagetOrder(System.Guid guid, int index, ZenvoNor.Model.Machine Machine, bool Investigate, bool PreProcess, bool PowerOff, bool shutdown_VM_on_VMS)
         {
-            return new ActionOrder(guid, index, "InvestigateTaget", PolicyActionType.BackEnd, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Investigate", ActionParameterType.Bool, Investigate), new ActionParameter(2, "PreProcess", ActionParameterType.Bool, PreProcess), new ActionParameter(3, "PowerOff", ActionParameterType.Bool, PowerOff), new ActionParameter(4, "shutdown_VM_on_VMS", ActionParameterType.Bool, shutdown_VM_on_VMS));
+            return new ActionOrder(guid, index, "InvestigateTaget", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Investigate", ActionParameterType.Bool, Investigate), new ActionParameter(2, "PreProcess", ActionParameterType.Bool, PreProcess), new ActionParameter(3, "PowerOff", ActionParameterType.Bool, PowerOff), new ActionParameter(4, "shutdown_VM_on_VMS", ActionParameterType.Bool, shutdown_VM_on_VMS));
         }
         /// <summary>
         /// All four bool values are unboxed with a direct cast, so each must have been stored as a
@@ -234,7 +234,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "指定マシンの診断", new string[] { "Machine" ,"Investigate","PreProcess","PowerOff","shutdown_VM_on_VMS"}, new string[] { }, new string[] { "","","","","" }, new string[] { }, "None")]
         public static Job InvestigateTaget(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.Machine Machine, bool Investigate, bool PreProcess, bool PowerOff, bool shutdown_VM_on_VMS)
         {
-            return new ActionOrder(guid, 0, "InvestigateTaget", PolicyActionType.BackEnd, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Investigate", ActionParameterType.Bool, Investigate), new ActionParameter(2, "PreProcess", ActionParameterType.Bool, PreProcess), new ActionParameter(3, "PowerOff", ActionParameterType.Bool, PowerOff), new ActionParameter(4, "shutdown_VM_on_VMS", ActionParameterType.Bool, shutdown_VM_on_VMS)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "InvestigateTaget", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Investigate", ActionParameterType.Bool, Investigate), new ActionParameter(2, "PreProcess", ActionParameterType.Bool, PreProcess), new ActionParameter(3, "PowerOff", ActionParameterType.Bool, PowerOff), new ActionParameter(4, "shutdown_VM_on_VMS", ActionParameterType.Bool, shutdown_VM_on_VMS)).Invoke(eventBase, isSync);
         }
         /// <summary>
         /// The Description attribute lists parameter names in the same order as the ActionParameter
@@ -243,7 +243,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "DeploymentManagerにマシン登録", new string[] { "Machine" ,"Group","IsAlreadyPower","Manager","MachineType","MachineSubType"}, new string[] { }, new string[] {"None","None","None","None","None","None" }, new string[] { }, "None")]
         public static ActionOrder RegisterMachineByTypeOrder(System.Guid guid, int index, ZenvoNor.Model.Machine Machine, ZenvoNor.Model.ServerGroup Group, bool IsAlreadyPower, ZenvoNor.Model.Manager Manager, ZenvoNor.MachineType MachineType, ZenvoNor.MachineSubType MachineSubType)
         {
-            return new ActionOrder(guid, index, "RegisterMachineByType", PolicyActionType.BackEnd, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Group", ActionParameterType.Object, Group), new ActionParameter(2, "IsAlreadyPower", ActionParameterType.Bool, IsAlreadyPower), new ActionParameter(3, "Manager", ActionParameterType.Object, Manager), new ActionParameter(4, "MachineType", ActionParameterType.Object, MachineType), new ActionParameter(5, "MachineSubType", ActionParameterType.Object, MachineSubType));
+            return new ActionOrder(guid, index, "RegisterMachineByType", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Group", ActionParameterType.Object, Group), new ActionParameter(2, "IsAlreadyPower", ActionParameterType.Bool, IsAlreadyPower), new ActionParameter(3, "Manager", ActionParameterType.Object, Manager), new ActionParameter(4, "MachineType", ActionParameterType.Object, MachineType), new ActionParameter(5, "MachineSubType", ActionParameterType.Object, MachineSubType));
         }
         /// <summary>
         /// MachineType and MachineSubType are enums stored as objects, and IsAlreadyPower is a
@@ -262,7 +262,7 @@ namespace ZenvoNor.Core
         [Description("ja-JP", "DeploymentManagerにマシン登録", new string[] { "Machine" ,"Group","IsAlreadyPower","Manager","MachineType","MachineSubType"}, new string[] { }, new string[] { "None","None","None","None","None","None" }, new string[] { }, "None")]
         public static Job RegisterMachineByType(System.Guid guid, EventBase[] eventBase, bool isSync, ZenvoNor.Model.Machine Machine, ZenvoNor.Model.ServerGroup Group, bool IsAlreadyPower, ZenvoNor.Model.Manager Manager, ZenvoNor.MachineType MachineType, ZenvoNor.MachineSubType MachineSubType)
         {
-            return new ActionOrder(guid, 0, "RegisterMachineByType", PolicyActionType.BackEnd, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Group", ActionParameterType.Object, Group), new ActionParameter(2, "IsAlreadyPower", ActionParameterType.Bool, IsAlreadyPower), new ActionParameter(3, "Manager", ActionParameterType.Object, Manager), new ActionParameter(4, "MachineType", ActionParameterType.Object, MachineType), new ActionParameter(5, "MachineSubType", ActionParameterType.Object, MachineSubType)).Invoke(eventBase, isSync);
+            return new ActionOrder(guid, 0, "RegisterMachineByType", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Machine", ActionParameterType.Object, Machine), new ActionParameter(1, "Group", ActionParameterType.Object, Group), new ActionParameter(2, "IsAlreadyPower", ActionParameterType.Bool, IsAlreadyPower), new ActionParameter(3, "Manager", ActionParameterType.Object, Manager), new ActionParameter(4, "MachineType", ActionParameterType.Object, MachineType), new ActionParameter(5, "MachineSubType", ActionParameterType.Object, MachineSubType)).Invoke(eventBase, isSync);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace ZenvoNor.Core
             // that UnregisterMachineByTypeResult reads.
             return  new ActionOrder(guid, index,
                                     "UnregisterMachineByType",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -104,7 +104,7 @@ namespace ZenvoNor.Core
             // index.
             ActionOrder Action = new ActionOrder(guid, 0,
                                     "UnregisterMachineByType",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -140,7 +140,7 @@ namespace ZenvoNor.Core
             // There is a single Object parameter, read back under the key "targetMachine".
             return  new ActionOrder(guid, index,
                                     "DeleteLogicalMachine",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -182,7 +182,7 @@ namespace ZenvoNor.Core
             // queued.
             ActionOrder Action = new ActionOrder(guid, 0,
                                     "DeleteLogicalMachine",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -225,7 +225,7 @@ namespace ZenvoNor.Core
             // the same array types.
             return  new ActionOrder(guid, index,
                                     "ConfigureFirewallRule",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -288,7 +288,7 @@ namespace ZenvoNor.Core
             // fixed at 0.
             ActionOrder Action = new ActionOrder(guid, 0,
                                     "ConfigureFirewallRule",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -323,7 +323,7 @@ namespace ZenvoNor.Core
             // For the same reason there is no matching Result reader.
             return  new ActionOrder(guid, index,
                                     "CollectFirewall",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -348,7 +348,7 @@ namespace ZenvoNor.Core
             // The parameter array stays empty rather than null, matching CollectFirewallOrder.
             ActionOrder Action = new ActionOrder(guid, 0,
                                     "CollectFirewall",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -381,7 +381,7 @@ namespace ZenvoNor.Core
             // form and the immediate form.
             return  new ActionOrder(guid, index,
                                     "ApplyVirtualTenantNetwork",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -422,7 +422,7 @@ namespace ZenvoNor.Core
             // The processing index is fixed at 0 for immediate execution.
             ActionOrder Action = new ActionOrder(guid, 0,
                                     "ApplyVirtualTenantNetwork",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -461,7 +461,7 @@ namespace ZenvoNor.Core
             // string in ApplyHomePositionResult.
             return  new ActionOrder(guid, index,
                                     "ApplyHomePosition",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -516,7 +516,7 @@ namespace ZenvoNor.Core
             // 0.
             ActionOrder Action = new ActionOrder(guid, 0,
                                     "ApplyHomePosition",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -554,7 +554,7 @@ namespace ZenvoNor.Core
             // Description attribute.
             return  new ActionOrder(guid, index,
                                     "ApplyPlacementRestriction",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -601,7 +601,7 @@ namespace ZenvoNor.Core
             // The processing index is fixed at 0 because the action runs immediately.
             ActionOrder Action = new ActionOrder(guid, 0,
                                     "ApplyPlacementRestriction",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -667,7 +667,7 @@ namespace ZenvoNor.Core
             // indexes and names stop agreeing.
             return  new ActionOrder(guid, index,
                                     "MigrateVM",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -776,7 +776,7 @@ namespace ZenvoNor.Core
             // since neither is built from the other.
             ActionOrder Action = new ActionOrder(guid, 0,
                                     "MigrateVM",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -822,7 +822,7 @@ namespace ZenvoNor.Core
             // The positions 0 and 1 match the name order in the Description attribute.
             return  new ActionOrder(guid, index,
                                     "OptimizedBindDiskVolume",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -872,7 +872,7 @@ namespace ZenvoNor.Core
             // at 0.
             ActionOrder Action = new ActionOrder(guid, 0,
                                     "OptimizedBindDiskVolume",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {
@@ -941,7 +941,7 @@ namespace ZenvoNor.Core
             // InstanceVM are separate entries of the same type and must not be swapped.
             return  new ActionOrder(guid, index,
                                     "OptimizedCreateEmptyVM",
-                                    PolicyActionType.OutOfBand,
+                                    PolicyActionType.ActionSequence,
                                     null,
                                     new ActionParameter[]
                                     {

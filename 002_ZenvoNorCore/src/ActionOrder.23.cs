@@ -16,7 +16,7 @@ namespace ZenvoNor.Core {
         {
             // Index 0 is passed because a directly invoked action is a single order; the Order
             // variants take the position from the caller instead.
-            ActionOrder actionOrder = new ActionOrder(guid, 0, "OptimizedStartup", PolicyActionType.ACTION, null, new ActionParameter(0, "TargetMachines", ActionParameterType.Object, TargetMachines), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(2, "RequestOnly", ActionParameterType.Bool, RequestOnly), new ActionParameter(3, "IsQuick", ActionParameterType.Bool, IsQuick)); 
+            ActionOrder actionOrder = new ActionOrder(guid, 0, "OptimizedStartup", PolicyActionType.ActionSequence, null, new ActionParameter(0, "TargetMachines", ActionParameterType.Object, TargetMachines), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(2, "RequestOnly", ActionParameterType.Bool, RequestOnly), new ActionParameter(3, "IsQuick", ActionParameterType.Bool, IsQuick)); 
             return actionOrder.Invoke(eventBase, isSync);
         }
 
@@ -25,7 +25,7 @@ namespace ZenvoNor.Core {
         {
             // Builds the order without running it, so a caller can place it at a given index in a
             // sequence; the name string must equal the one used by OptimizedSuspend.
-            ActionOrder actionOrder = new ActionOrder(guid, index, "OptimizedSuspend", PolicyActionType.ACTION, null, new ActionParameter(0, "TargetMachines", ActionParameterType.Object, TargetMachines), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(2, "RequestOnly", ActionParameterType.Bool, RequestOnly)); 
+            ActionOrder actionOrder = new ActionOrder(guid, index, "OptimizedSuspend", PolicyActionType.ActionSequence, null, new ActionParameter(0, "TargetMachines", ActionParameterType.Object, TargetMachines), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(2, "RequestOnly", ActionParameterType.Bool, RequestOnly)); 
             return actionOrder;
         }
 
@@ -49,7 +49,7 @@ namespace ZenvoNor.Core {
         {
             // Uses the same action name and parameter layout as OptimizedSuspendOrder, so a frame
             // from either path can be read by OptimizedSuspendResult.
-            ActionOrder actionOrder = new ActionOrder(guid, 0, "OptimizedSuspend", PolicyActionType.ACTION, null, new ActionParameter(0, "TargetMachines", ActionParameterType.Object, TargetMachines), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(2, "RequestOnly", ActionParameterType.Bool, RequestOnly)); 
+            ActionOrder actionOrder = new ActionOrder(guid, 0, "OptimizedSuspend", PolicyActionType.ActionSequence, null, new ActionParameter(0, "TargetMachines", ActionParameterType.Object, TargetMachines), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(2, "RequestOnly", ActionParameterType.Bool, RequestOnly)); 
             return actionOrder.Invoke(eventBase, isSync);
         }
 
@@ -58,7 +58,7 @@ namespace ZenvoNor.Core {
         {
             // Parameter indices 0 and 1 give the position; the subindex string is the key that
             // PredictiveShutdownResult looks up.
-            ActionOrder actionOrder = new ActionOrder(guid, index, "PredictiveShutdown", PolicyActionType.ACTION, null, new ActionParameter(0, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(1, "IsSafe", ActionParameterType.Bool, IsSafe)); 
+            ActionOrder actionOrder = new ActionOrder(guid, index, "PredictiveShutdown", PolicyActionType.ActionSequence, null, new ActionParameter(0, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(1, "IsSafe", ActionParameterType.Bool, IsSafe)); 
             return actionOrder;
         }
 
@@ -76,14 +76,14 @@ namespace ZenvoNor.Core {
         [Description("ja-JP", "VMサーバの予兆停止", new string[] { "TargetMachine", "IsSafe" }, new string[] { }, new string[] { "", "" }, new string[] { }, "None")]
         public static Job PredictiveShutdown(Guid guid, EventBase[] eventBase, bool isSync, Machine TargetMachine, bool IsSafe)
         {
-            ActionOrder actionOrder = new ActionOrder(guid, 0, "PredictiveShutdown", PolicyActionType.ACTION, null, new ActionParameter(0, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(1, "IsSafe", ActionParameterType.Bool, IsSafe)); 
+            ActionOrder actionOrder = new ActionOrder(guid, 0, "PredictiveShutdown", PolicyActionType.ActionSequence, null, new ActionParameter(0, "TargetMachine", ActionParameterType.Object, TargetMachine), new ActionParameter(1, "IsSafe", ActionParameterType.Bool, IsSafe)); 
             return actionOrder.Invoke(eventBase, isSync);
         }
 
         [Description("ja-JP", "predictive startup", new string[] { "TargetModel", "TargetMachine" }, new string[] { }, new string[] { "", "" }, new string[] { }, "None")]
         public static ActionOrder PredictiveStartupOrder(Guid guid, int index, ServerGroup TargetModel, Machine TargetMachine)
         {
-            ActionOrder actionOrder = new ActionOrder(guid, index, "PredictiveStartup", PolicyActionType.ACTION, null, new ActionParameter(0, "TargetModel", ActionParameterType.Object, TargetModel), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine)); 
+            ActionOrder actionOrder = new ActionOrder(guid, index, "PredictiveStartup", PolicyActionType.ActionSequence, null, new ActionParameter(0, "TargetModel", ActionParameterType.Object, TargetModel), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine)); 
             return actionOrder;
         }
 
@@ -100,14 +100,14 @@ namespace ZenvoNor.Core {
         [Description("ja-JP", "predictive startup", new string[] { "TargetModel", "TargetMachine" }, new string[] { }, new string[] { "", "" }, new string[] { }, "None")]
         public static Job PredictiveStartup(Guid guid, EventBase[] eventBase, bool isSync, ServerGroup TargetModel, Machine TargetMachine)
         {
-            ActionOrder actionOrder = new ActionOrder(guid, 0, "PredictiveStartup", PolicyActionType.ACTION, null, new ActionParameter(0, "TargetModel", ActionParameterType.Object, TargetModel), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine)); 
+            ActionOrder actionOrder = new ActionOrder(guid, 0, "PredictiveStartup", PolicyActionType.ActionSequence, null, new ActionParameter(0, "TargetModel", ActionParameterType.Object, TargetModel), new ActionParameter(1, "TargetMachine", ActionParameterType.Object, TargetMachine)); 
             return actionOrder.Invoke(eventBase, isSync);
         }
 
         [Description("ja-JP", "提案の実行", new string[] { "Accepted" }, new string[] { }, new string[] { "" }, new string[] { }, "None")]
         public static ActionOrder AcceptRecommendationOrder(Guid guid, int index, String Accepted)
         {
-            ActionOrder actionOrder = new ActionOrder(guid, index, "AcceptRecommendation", PolicyActionType.ACTION, null, new ActionParameter(0, "Accepted", ActionParameterType.String, Accepted)); 
+            ActionOrder actionOrder = new ActionOrder(guid, index, "AcceptRecommendation", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Accepted", ActionParameterType.String, Accepted)); 
             return actionOrder;
         }
 
@@ -124,7 +124,7 @@ namespace ZenvoNor.Core {
         [Description("ja-JP", "提案の実行", new string[] { "Accepted" }, new string[] { }, new string[] { "" }, new string[] { }, "None")]
         public static Job AcceptRecommendation(Guid guid, EventBase[] eventBase, bool isSync, String Accepted)
         {
-            ActionOrder actionOrder = new ActionOrder(guid, 0, "AcceptRecommendation", PolicyActionType.ACTION, null, new ActionParameter(0, "Accepted", ActionParameterType.String, Accepted)); 
+            ActionOrder actionOrder = new ActionOrder(guid, 0, "AcceptRecommendation", PolicyActionType.ActionSequence, null, new ActionParameter(0, "Accepted", ActionParameterType.String, Accepted)); 
             return actionOrder.Invoke(eventBase, isSync);
         }
 
@@ -134,7 +134,7 @@ namespace ZenvoNor.Core {
             // There are thirteen parameters with positions 0 through 12. The index of each
             // ActionParameter must match its place in the attribute's name list, and each subindex
             // must match the key read in RecommendFailoverResult.
-            ActionOrder actionOrder = new ActionOrder(guid, index, "RecommendFailover", PolicyActionType.ACTION, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer), new ActionParameter(3, "DestinationVMServer", ActionParameterType.Object, DestinationVMServer), new ActionParameter(4, "DoMigrate", ActionParameterType.Bool, DoMigrate), new ActionParameter(5, "DoMove", ActionParameterType.Bool, DoMove), new ActionParameter(6, "DoFailover", ActionParameterType.Bool, DoFailover), new ActionParameter(7, "AllowScaleout", ActionParameterType.Bool, AllowScaleout), new ActionParameter(8, "MoveAllVM", ActionParameterType.Bool, MoveAllVM), new ActionParameter(9, "MigrateWithSuspend", ActionParameterType.Bool, MigrateWithSuspend), new ActionParameter(10, "MoveWithShutdown", ActionParameterType.Bool, MoveWithShutdown), new ActionParameter(11, "MoveOnlySystemDisk", ActionParameterType.Bool, MoveOnlySystemDisk), new ActionParameter(12, "DependentReboot", ActionParameterType.String, DependentReboot)); 
+            ActionOrder actionOrder = new ActionOrder(guid, index, "RecommendFailover", PolicyActionType.ActionSequence, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer), new ActionParameter(3, "DestinationVMServer", ActionParameterType.Object, DestinationVMServer), new ActionParameter(4, "DoMigrate", ActionParameterType.Bool, DoMigrate), new ActionParameter(5, "DoMove", ActionParameterType.Bool, DoMove), new ActionParameter(6, "DoFailover", ActionParameterType.Bool, DoFailover), new ActionParameter(7, "AllowScaleout", ActionParameterType.Bool, AllowScaleout), new ActionParameter(8, "MoveAllVM", ActionParameterType.Bool, MoveAllVM), new ActionParameter(9, "MigrateWithSuspend", ActionParameterType.Bool, MigrateWithSuspend), new ActionParameter(10, "MoveWithShutdown", ActionParameterType.Bool, MoveWithShutdown), new ActionParameter(11, "MoveOnlySystemDisk", ActionParameterType.Bool, MoveOnlySystemDisk), new ActionParameter(12, "DependentReboot", ActionParameterType.String, DependentReboot)); 
             return actionOrder;
         }
 
@@ -165,7 +165,7 @@ namespace ZenvoNor.Core {
         {
             // Same layout as RecommendFailoverOrder but run at index 0; an edit to one must be
             // repeated in the other and in the attribute.
-            ActionOrder actionOrder = new ActionOrder(guid, 0, "RecommendFailover", PolicyActionType.ACTION, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer), new ActionParameter(3, "DestinationVMServer", ActionParameterType.Object, DestinationVMServer), new ActionParameter(4, "DoMigrate", ActionParameterType.Bool, DoMigrate), new ActionParameter(5, "DoMove", ActionParameterType.Bool, DoMove), new ActionParameter(6, "DoFailover", ActionParameterType.Bool, DoFailover), new ActionParameter(7, "AllowScaleout", ActionParameterType.Bool, AllowScaleout), new ActionParameter(8, "MoveAllVM", ActionParameterType.Bool, MoveAllVM), new ActionParameter(9, "MigrateWithSuspend", ActionParameterType.Bool, MigrateWithSuspend), new ActionParameter(10, "MoveWithShutdown", ActionParameterType.Bool, MoveWithShutdown), new ActionParameter(11, "MoveOnlySystemDisk", ActionParameterType.Bool, MoveOnlySystemDisk), new ActionParameter(12, "DependentReboot", ActionParameterType.String, DependentReboot)); 
+            ActionOrder actionOrder = new ActionOrder(guid, 0, "RecommendFailover", PolicyActionType.ActionSequence, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer), new ActionParameter(3, "DestinationVMServer", ActionParameterType.Object, DestinationVMServer), new ActionParameter(4, "DoMigrate", ActionParameterType.Bool, DoMigrate), new ActionParameter(5, "DoMove", ActionParameterType.Bool, DoMove), new ActionParameter(6, "DoFailover", ActionParameterType.Bool, DoFailover), new ActionParameter(7, "AllowScaleout", ActionParameterType.Bool, AllowScaleout), new ActionParameter(8, "MoveAllVM", ActionParameterType.Bool, MoveAllVM), new ActionParameter(9, "MigrateWithSuspend", ActionParameterType.Bool, MigrateWithSuspend), new ActionParameter(10, "MoveWithShutdown", ActionParameterType.Bool, MoveWithShutdown), new ActionParameter(11, "MoveOnlySystemDisk", ActionParameterType.Bool, MoveOnlySystemDisk), new ActionParameter(12, "DependentReboot", ActionParameterType.String, DependentReboot)); 
             return actionOrder.Invoke(eventBase, isSync);
         }
 
@@ -173,7 +173,7 @@ namespace ZenvoNor.Core {
         public static ActionOrder RecommendLoadBalanceOrder(Guid guid, int index, Boolean AutoMode, String RecommendationID, Machine SourceVMServer, Boolean AllowScaleout)
         {
             // The four parameters must stay aligned with the keys in RecommendLoadBalanceResult.
-            ActionOrder actionOrder = new ActionOrder(guid, index, "RecommendLoadBalance", PolicyActionType.ACTION, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer), new ActionParameter(3, "AllowScaleout", ActionParameterType.Bool, AllowScaleout)); 
+            ActionOrder actionOrder = new ActionOrder(guid, index, "RecommendLoadBalance", PolicyActionType.ActionSequence, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer), new ActionParameter(3, "AllowScaleout", ActionParameterType.Bool, AllowScaleout)); 
             return actionOrder;
         }
 
@@ -192,7 +192,7 @@ namespace ZenvoNor.Core {
         [Description("ja-JP", "提案(ロードバランス)の作成", new string[] { "AutoMode", "RecommendationID", "SourceVMServer", "AllowScaleout" }, new string[] { }, new string[] { "", "", "", "" }, new string[] { }, "None")]
         public static Job RecommendLoadBalance(Guid guid, EventBase[] eventBase, bool isSync, Boolean AutoMode, String RecommendationID, Machine SourceVMServer, Boolean AllowScaleout)
         {
-            ActionOrder actionOrder = new ActionOrder(guid, 0, "RecommendLoadBalance", PolicyActionType.ACTION, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer), new ActionParameter(3, "AllowScaleout", ActionParameterType.Bool, AllowScaleout)); 
+            ActionOrder actionOrder = new ActionOrder(guid, 0, "RecommendLoadBalance", PolicyActionType.ActionSequence, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer), new ActionParameter(3, "AllowScaleout", ActionParameterType.Bool, AllowScaleout)); 
             return actionOrder.Invoke(eventBase, isSync);
         }
 
@@ -200,7 +200,7 @@ namespace ZenvoNor.Core {
         public static ActionOrder RecommendPowerSaveOrder(Guid guid, int index, Boolean AutoMode, String RecommendationID, Machine SourceVMServer)
         {
             // The three parameters must stay aligned with the keys in RecommendPowerSaveResult.
-            ActionOrder actionOrder = new ActionOrder(guid, index, "RecommendPowerSave", PolicyActionType.ACTION, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer)); 
+            ActionOrder actionOrder = new ActionOrder(guid, index, "RecommendPowerSave", PolicyActionType.ActionSequence, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer)); 
             return actionOrder;
         }
 
@@ -218,7 +218,7 @@ namespace ZenvoNor.Core {
         [Description("ja-JP", "提案(パワーセーブ)の作成", new string[] { "AutoMode", "RecommendationID", "SourceVMServer" }, new string[] { }, new string[] { "", "", "" }, new string[] { }, "None")]
         public static Job RecommendPowerSave(Guid guid, EventBase[] eventBase, bool isSync, Boolean AutoMode, String RecommendationID, Machine SourceVMServer)
         {
-            ActionOrder actionOrder = new ActionOrder(guid, 0, "RecommendPowerSave", PolicyActionType.ACTION, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer)); 
+            ActionOrder actionOrder = new ActionOrder(guid, 0, "RecommendPowerSave", PolicyActionType.ActionSequence, null, new ActionParameter(0, "AutoMode", ActionParameterType.Bool, AutoMode), new ActionParameter(1, "RecommendationID", ActionParameterType.String, RecommendationID), new ActionParameter(2, "SourceVMServer", ActionParameterType.Object, SourceVMServer)); 
             return actionOrder.Invoke(eventBase, isSync);
         }
 

@@ -19,7 +19,7 @@ namespace ZenvoNor.Core
 		{
 			// The ticket is stored as a String parameter while the rest are Object; the Result
 			// reader casts it straight back to string.
-			return new ActionOrder(guid, index, "ExportMachine", PolicyActionType.ComputerService, null,
+			return new ActionOrder(guid, index, "ExportMachine", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
 				new ActionParameter(1, "targetVm", ActionParameterType.Object, targetVm),
 				new ActionParameter(2, "format", ActionParameterType.Object, format),
@@ -56,7 +56,7 @@ namespace ZenvoNor.Core
 		{
 			// Built with index 0 and the same four parameters, in the same order, as
 			// ExportMachineOrder.
-			ActionOrder actionOrder = new ActionOrder(guid, 0, "ExportMachine", PolicyActionType.ComputerService, null,
+			ActionOrder actionOrder = new ActionOrder(guid, 0, "ExportMachine", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
 				new ActionParameter(1, "targetVm", ActionParameterType.Object, targetVm),
 				new ActionParameter(2, "format", ActionParameterType.Object, format),

@@ -21,7 +21,7 @@ namespace ZenvoNor.Core
             // The name "LoadBalanceVMServer" must match the method name, not the
             // "OptimizedPlacement" tag in the attributes. The index gives this order's position
             // within a larger sequence.
-            return new ActionOrder(guid, index, "LoadBalanceVMServer", PolicyActionType.Config, null,
+            return new ActionOrder(guid, index, "LoadBalanceVMServer", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "sourceMachine", ActionParameterType.Object, sourceMachine)
                 );
         }
@@ -52,7 +52,7 @@ namespace ZenvoNor.Core
         {
             // Builds the same order as LoadBalanceVMServerOrder, using index 0 because it runs
             // standalone.
-            ActionOrder ao = new ActionOrder(guid, 0, "LoadBalanceVMServer", PolicyActionType.Config, null,
+            ActionOrder ao = new ActionOrder(guid, 0, "LoadBalanceVMServer", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "sourceMachine", ActionParameterType.Object, sourceMachine)
                 );
 

@@ -35,7 +35,7 @@ namespace ZenvoNor.Core
             // name; the name is the key that CreateTemplateResult reads back, so the two methods
             // must use the same strings. All nine values are stored as Object, and null arguments
             // are passed through without a check here.
-            return new ActionOrder(guid, index, "CreateTemplate", ZenvoNor.PolicyActionType.Service,
+            return new ActionOrder(guid, index, "CreateTemplate", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // template
                 new ActionParameter(0, "template", ActionParameterType.Object, template),
@@ -111,7 +111,7 @@ namespace ZenvoNor.Core
         {
             // Builds the same order as CreateTemplateOrder but always with index 0, since it is
             // run alone as a job instead of being placed in a sequence.
-            ActionOrder order = new ActionOrder(guid, 0, "CreateTemplate", ZenvoNor.PolicyActionType.Service,
+            ActionOrder order = new ActionOrder(guid, 0, "CreateTemplate", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // template
                 new ActionParameter(0, "template", ActionParameterType.Object, template),
@@ -158,7 +158,7 @@ namespace ZenvoNor.Core
         {
             // IsDeleteDisk is stored as Bool, which DeleteManagedVirtualMachineResult unboxes, so
             // its type here and there must agree.
-            return new ActionOrder(guid, index, "DeleteManagedVirtualMachine", ZenvoNor.PolicyActionType.Service,
+            return new ActionOrder(guid, index, "DeleteManagedVirtualMachine", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // targetMachine
                 new ActionParameter(0, "targetMachine", ActionParameterType.Object, targetMachine),
@@ -199,7 +199,7 @@ namespace ZenvoNor.Core
         public static Job DeleteManagedVirtualMachine(Guid guid, EventBase[] eventBase, bool isSync, Machine targetMachine, bool IsDeleteDisk)
         {
             // Index 0 because this order is invoked on its own.
-            ActionOrder order = new ActionOrder(guid, 0, "DeleteManagedVirtualMachine", ZenvoNor.PolicyActionType.Service,
+            ActionOrder order = new ActionOrder(guid, 0, "DeleteManagedVirtualMachine", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // targetMachine
                 new ActionParameter(0, "targetMachine", ActionParameterType.Object, targetMachine),
@@ -230,7 +230,7 @@ namespace ZenvoNor.Core
         {
             // VM is the TARGET at index 0; SNAPSHOT is stored even when TARGETALL is set, so a
             // null snapshot may be passed through.
-            return new ActionOrder(guid, index, "DeleteSnapshot", ZenvoNor.PolicyActionType.Service,
+            return new ActionOrder(guid, index, "DeleteSnapshot", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // VM
                 new ActionParameter(0, "VM", ActionParameterType.Object, VM),
@@ -275,7 +275,7 @@ namespace ZenvoNor.Core
         public static Job DeleteSnapshot(Guid guid, EventBase[] eventBase, bool isSync, Machine VM, Snapshot SNAPSHOT, bool TARGETALL)
         {
             // Index 0 because this order is invoked on its own.
-            ActionOrder order = new ActionOrder(guid, 0, "DeleteSnapshot", ZenvoNor.PolicyActionType.Service,
+            ActionOrder order = new ActionOrder(guid, 0, "DeleteSnapshot", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // VM
                 new ActionParameter(0, "VM", ActionParameterType.Object, VM),
@@ -309,7 +309,7 @@ namespace ZenvoNor.Core
         {
             // The order of the three flags, IsDeleteDisk, chkMinMachine and powerFlag, fixes their
             // indices 2 to 4 and must match the attribute arrays.
-            return new ActionOrder(guid, index, "DeleteVirtualMachine", ZenvoNor.PolicyActionType.Service,
+            return new ActionOrder(guid, index, "DeleteVirtualMachine", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // targetServerGroup
                 new ActionParameter(0, "targetServerGroup", ActionParameterType.Object, targetServerGroup),
@@ -361,7 +361,7 @@ namespace ZenvoNor.Core
         public static Job DeleteVirtualMachine(Guid guid, EventBase[] eventBase, bool isSync, ServerGroup targetServerGroup, Machine targetMachine, bool IsDeleteDisk, bool chkMinMachine, bool powerFlag)
         {
             // Index 0 because this order is invoked on its own.
-            ActionOrder order = new ActionOrder(guid, 0, "DeleteVirtualMachine", ZenvoNor.PolicyActionType.Service,
+            ActionOrder order = new ActionOrder(guid, 0, "DeleteVirtualMachine", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // targetServerGroup
                 new ActionParameter(0, "targetServerGroup", ActionParameterType.Object, targetServerGroup),
@@ -397,7 +397,7 @@ namespace ZenvoNor.Core
         public static ActionOrder DistributeSoftwareToMachineOrder(Guid guid, int index, Machine targetMachine, bool option)
         {
             // targetMachine at index 0 is the TARGET marked in the attributes.
-            return new ActionOrder(guid, index, "DistributeSoftwareToMachine", ZenvoNor.PolicyActionType.Service,
+            return new ActionOrder(guid, index, "DistributeSoftwareToMachine", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // targetMachine
                 new ActionParameter(0, "targetMachine", ActionParameterType.Object, targetMachine),
@@ -435,7 +435,7 @@ namespace ZenvoNor.Core
         public static Job DistributeSoftwareToMachine(Guid guid, EventBase[] eventBase, bool isSync, Machine targetMachine, bool option)
         {
             // Index 0 because this order is invoked on its own.
-            ActionOrder order = new ActionOrder(guid, 0, "DistributeSoftwareToMachine", ZenvoNor.PolicyActionType.Service,
+            ActionOrder order = new ActionOrder(guid, 0, "DistributeSoftwareToMachine", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // targetMachine
                 new ActionParameter(0, "targetMachine", ActionParameterType.Object, targetMachine),
@@ -465,7 +465,7 @@ namespace ZenvoNor.Core
         public static ActionOrder DistributeSoftwareToMachinesInGroupOrder(Guid guid, int index, ServerGroup serverGroup, bool option, bool isSequential)
         {
             // serverGroup at index 0 is the TARGET marked in the attributes.
-            return new ActionOrder(guid, index, "DistributeSoftwareToMachinesInGroup", ZenvoNor.PolicyActionType.Service,
+            return new ActionOrder(guid, index, "DistributeSoftwareToMachinesInGroup", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // serverGroup
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
@@ -507,7 +507,7 @@ namespace ZenvoNor.Core
         public static Job DistributeSoftwareToMachinesInGroup(Guid guid, EventBase[] eventBase, bool isSync, ServerGroup serverGroup, bool option, bool isSequential)
         {
             // Index 0 because this order is invoked on its own.
-            ActionOrder order = new ActionOrder(guid, 0, "DistributeSoftwareToMachinesInGroup", ZenvoNor.PolicyActionType.Service,
+            ActionOrder order = new ActionOrder(guid, 0, "DistributeSoftwareToMachinesInGroup", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // serverGroup
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
@@ -540,7 +540,7 @@ namespace ZenvoNor.Core
         {
             // scenarioList is stored as Object, so an empty or null collection is passed on
             // without a check here.
-            return new ActionOrder(guid, index, "DistributeSoftwareToMachinesInGroupWithScenario", ZenvoNor.PolicyActionType.Service,
+            return new ActionOrder(guid, index, "DistributeSoftwareToMachinesInGroupWithScenario", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // serverGroup
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
@@ -582,7 +582,7 @@ namespace ZenvoNor.Core
         public static Job DistributeSoftwareToMachinesInGroupWithScenario(Guid guid, EventBase[] eventBase, bool isSync, ServerGroup serverGroup, ScenarioCollection scenarioList, bool isSequential)
         {
             // Index 0 because this order is invoked on its own.
-            ActionOrder order = new ActionOrder(guid, 0, "DistributeSoftwareToMachinesInGroupWithScenario", ZenvoNor.PolicyActionType.Service,
+            ActionOrder order = new ActionOrder(guid, 0, "DistributeSoftwareToMachinesInGroupWithScenario", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // serverGroup
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
@@ -616,7 +616,7 @@ namespace ZenvoNor.Core
         {
             // Builds the order for one machine with a scenario list; unlike the other actions in
             // this file, no Result or Job method is defined alongside it.
-            return new ActionOrder(guid, index, "DistributeSoftwareToMachineWithScenario", ZenvoNor.PolicyActionType.Service,
+            return new ActionOrder(guid, index, "DistributeSoftwareToMachineWithScenario", ZenvoNor.PolicyActionType.ActionSequence,
                 null,
                 // targetMachine
                 new ActionParameter(0, "targetMachine", ActionParameterType.Object, targetMachine),

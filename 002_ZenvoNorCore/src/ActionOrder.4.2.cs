@@ -22,7 +22,7 @@ namespace ZenvoNor.Core
             // The enum is stored boxed as an Object parameter, so it is unboxed by name in
             // ModifyRunningMachineResult. Parameter positions 0 and 1 follow the order of the
             // attribute's name array.
-            return new ActionOrder(guid, index, "ModifyRunningMachine", PolicyActionType.Config, null,
+            return new ActionOrder(guid, index, "ModifyRunningMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "targetMachine", ActionParameterType.Object, targetMachine),
                 new ActionParameter(1, "requiredModifyMachineType", ActionParameterType.Object, requiredModifyMachineType)
                 );
@@ -57,7 +57,7 @@ namespace ZenvoNor.Core
         {
             // Mirrors ModifyRunningMachineOrder with index 0, for a single immediate
             // reconfiguration.
-            ActionOrder ao = new ActionOrder(guid, 0, "ModifyRunningMachine", PolicyActionType.Config, null,
+            ActionOrder ao = new ActionOrder(guid, 0, "ModifyRunningMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "targetMachine", ActionParameterType.Object, targetMachine),
                 new ActionParameter(1, "requiredModifyMachineType", ActionParameterType.Object, requiredModifyMachineType)
                 );

@@ -18,7 +18,7 @@ namespace ZenvoNor.Core
 		{
 			// Eleven parameters in a fixed order; the positions 0 to 10 and the names must match
 			// both FailoverVMServer and FailoverVMServerResult.
-			return new ActionOrder(guid, index, "FailoverVMServer", PolicyActionType.ComputerService, null,
+			return new ActionOrder(guid, index, "FailoverVMServer", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "sourceMachine", ActionParameterType.Object, sourceMachine),
 				new ActionParameter(1, "destinationMachine", ActionParameterType.Object, destinationMachine),
 				new ActionParameter(2, "doMigrate", ActionParameterType.Bool, doMigrate),
@@ -84,7 +84,7 @@ namespace ZenvoNor.Core
 		{
 			// Mirrors FailoverVMServerOrder with index 0; any change to the parameter list must be
 			// made in all three methods.
-			ActionOrder actionOrder = new ActionOrder(guid, 0, "FailoverVMServer", PolicyActionType.ComputerService, null,
+			ActionOrder actionOrder = new ActionOrder(guid, 0, "FailoverVMServer", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "sourceMachine", ActionParameterType.Object, sourceMachine),
 				new ActionParameter(1, "destinationMachine", ActionParameterType.Object, destinationMachine),
 				new ActionParameter(2, "doMigrate", ActionParameterType.Bool, doMigrate),

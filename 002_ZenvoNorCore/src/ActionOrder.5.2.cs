@@ -37,7 +37,7 @@ namespace ZenvoNor.Core
             // changing both attributes, this method, MoveFromGroupToPool and
             // MoveFromGroupToPoolResult together. The four flags are stored as Bool, while the
             // enum is stored as Object.
-            return new ActionOrder(guid, index, "MoveFromGroupToPool", PolicyActionType.Config, null,
+            return new ActionOrder(guid, index, "MoveFromGroupToPool", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
                 new ActionParameter(1, "targetMachine", ActionParameterType.Object, targetMachine),
                 new ActionParameter(2, "chkMinMachine", ActionParameterType.Bool, chkMinMachine),
@@ -96,7 +96,7 @@ namespace ZenvoNor.Core
         {
             // This is the same parameter list as MoveFromGroupToPoolOrder, built with index 0 to
             // run directly. Both lists must stay identical.
-            ActionOrder ao = new ActionOrder(guid, 0, "MoveFromGroupToPool", PolicyActionType.Config, null,
+            ActionOrder ao = new ActionOrder(guid, 0, "MoveFromGroupToPool", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
                 new ActionParameter(1, "targetMachine", ActionParameterType.Object, targetMachine),
                 new ActionParameter(2, "chkMinMachine", ActionParameterType.Bool, chkMinMachine),

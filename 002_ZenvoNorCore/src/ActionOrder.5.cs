@@ -23,7 +23,7 @@ namespace ZenvoNor.Core
 		{
 			// targetVms is typed Manager here, while the group import action stores a Machine
 			// under the same name; the two Result readers cast to different types.
-			return new ActionOrder(guid, index, "ImportMachine", PolicyActionType.ComputerService, null,
+			return new ActionOrder(guid, index, "ImportMachine", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
 				new ActionParameter(1, "targetVm", ActionParameterType.Object, targetVm),
 				new ActionParameter(2, "targetVms", ActionParameterType.Object, targetVms),

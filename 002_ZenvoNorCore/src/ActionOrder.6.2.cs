@@ -27,7 +27,7 @@ namespace ZenvoNor.Core
         {
             // The "None" tag in the attributes differs from the action name here. Only the action
             // name string identifies what runs.
-            return new ActionOrder(guid, index, "MoveFromManagedToPool", PolicyActionType.Config, null,
+            return new ActionOrder(guid, index, "MoveFromManagedToPool", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
                 new ActionParameter(1, "targetMachine", ActionParameterType.Object, targetMachine)
                 );
@@ -67,7 +67,7 @@ namespace ZenvoNor.Core
         {
             // Mirrors MoveFromManagedToPoolOrder with index 0, and must keep the same names and
             // positions.
-            ActionOrder ao = new ActionOrder(guid, 0, "MoveFromManagedToPool", PolicyActionType.Config, null,
+            ActionOrder ao = new ActionOrder(guid, 0, "MoveFromManagedToPool", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
                 new ActionParameter(1, "targetMachine", ActionParameterType.Object, targetMachine)
                 );

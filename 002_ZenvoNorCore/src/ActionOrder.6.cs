@@ -23,7 +23,7 @@ namespace ZenvoNor.Core
 		public static ActionOrder ImportAndMoveMasterMachineToGroupOrder(Guid guid, int index, string ticket, ServerGroup modelGroup, Machine targetVm, ServerDefinition serverDefinition, Machine targetVms, DiskPartition targetDatastore, ResourcePoolCompound resourcePoolCompound, DirectoryContents files)
 		{
 			// Eight parameters; modelGroup is the one the descriptions mark as TARGET.
-			return new ActionOrder(guid, index, "ImportAndMoveMasterMachineToGroup", PolicyActionType.ComputerService, null,
+			return new ActionOrder(guid, index, "ImportAndMoveMasterMachineToGroup", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
 				new ActionParameter(1, "modelGroup", ActionParameterType.Object, modelGroup),
 				new ActionParameter(2, "targetVm", ActionParameterType.Object, targetVm),
@@ -74,7 +74,7 @@ namespace ZenvoNor.Core
 		{
 			// Same name, order and types as ImportAndMoveMasterMachineToGroupOrder, so either path
 			// yields orders the Result reader accepts.
-			ActionOrder actionOrder = new ActionOrder(guid, 0, "ImportAndMoveMasterMachineToGroup", PolicyActionType.ComputerService, null,
+			ActionOrder actionOrder = new ActionOrder(guid, 0, "ImportAndMoveMasterMachineToGroup", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
 				new ActionParameter(1, "modelGroup", ActionParameterType.Object, modelGroup),
 				new ActionParameter(2, "targetVm", ActionParameterType.Object, targetVm),

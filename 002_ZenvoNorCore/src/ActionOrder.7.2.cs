@@ -33,7 +33,7 @@ namespace ZenvoNor.Core
             // Six parameters in attribute order. chkMaxMachine and powerFlag are stored as Bool,
             // the rest as Object. MoveFromPoolToGroupResult reads them back by these exact names,
             // so all three methods and both attributes must change together.
-            return new ActionOrder(guid, index, "MoveFromPoolToGroup", PolicyActionType.Config, null,
+            return new ActionOrder(guid, index, "MoveFromPoolToGroup", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "targetMachineGroup", ActionParameterType.Object, targetMachineGroup),
                 new ActionParameter(1, "targetMachine", ActionParameterType.Object, targetMachine),
                 new ActionParameter(2, "targetMachineDefinition", ActionParameterType.Object, targetMachineDefinition),
@@ -86,7 +86,7 @@ namespace ZenvoNor.Core
         {
             // Same parameter list as MoveFromPoolToGroupOrder, with index 0 for a standalone run.
             // Keep the two lists identical.
-            ActionOrder ao = new ActionOrder(guid, 0, "MoveFromPoolToGroup", PolicyActionType.Config, null,
+            ActionOrder ao = new ActionOrder(guid, 0, "MoveFromPoolToGroup", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "targetMachineGroup", ActionParameterType.Object, targetMachineGroup),
                 new ActionParameter(1, "targetMachine", ActionParameterType.Object, targetMachine),
                 new ActionParameter(2, "targetMachineDefinition", ActionParameterType.Object, targetMachineDefinition),

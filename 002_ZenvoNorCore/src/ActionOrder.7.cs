@@ -19,7 +19,7 @@ namespace ZenvoNor.Core
 		{
 			// The fourth parameter is named folder, not files as in the machine export, and the
 			// Result reader uses that key.
-			return new ActionOrder(guid, index, "ExportTemplate", PolicyActionType.ComputerService, null,
+			return new ActionOrder(guid, index, "ExportTemplate", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
 				new ActionParameter(1, "template", ActionParameterType.Object, template),
 				new ActionParameter(2, "image", ActionParameterType.Object, image),
@@ -53,7 +53,7 @@ namespace ZenvoNor.Core
 		public static Job ExportTemplate(Guid guid, EventBase[] eventBase, bool isSync, string ticket, Scenario template, ScenarioImage image, DirectoryContents folder)
 		{
 			// Built with index 0 and the same four parameters as ExportTemplateOrder.
-			ActionOrder actionOrder = new ActionOrder(guid, 0, "ExportTemplate", PolicyActionType.ComputerService, null,
+			ActionOrder actionOrder = new ActionOrder(guid, 0, "ExportTemplate", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
 				new ActionParameter(1, "template", ActionParameterType.Object, template),
 				new ActionParameter(2, "image", ActionParameterType.Object, image),

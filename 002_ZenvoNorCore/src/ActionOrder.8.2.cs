@@ -28,7 +28,7 @@ namespace ZenvoNor.Core
         {
             // The parameter key here is "machine", not "targetMachine" as in the other move
             // orders. MoveFromPoolToManagedResult depends on this key.
-            return new ActionOrder(guid, index, "MoveFromPoolToManaged", PolicyActionType.Config, null,
+            return new ActionOrder(guid, index, "MoveFromPoolToManaged", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
                 new ActionParameter(1, "machine", ActionParameterType.Object, machine)
                 );
@@ -66,7 +66,7 @@ namespace ZenvoNor.Core
         public static Job MoveFromPoolToManaged(Guid guid, EventBase[] eventBase, bool isSync, ServerGroup serverGroup, Machine machine)
         {
             // Mirrors MoveFromPoolToManagedOrder with index 0, keeping the "machine" key.
-            ActionOrder ao = new ActionOrder(guid, 0, "MoveFromPoolToManaged", PolicyActionType.Config, null,
+            ActionOrder ao = new ActionOrder(guid, 0, "MoveFromPoolToManaged", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup),
                 new ActionParameter(1, "machine", ActionParameterType.Object, machine)
                 );

@@ -29,7 +29,7 @@ namespace ZenvoNor.Core
 		{
 			// Index 0 marks this as the first action of a standalone order; the action name string
 			// is what ties it to the Result reader above.
-			ActionOrder actionOrder = new ActionOrder(guid, 0, "DistributeSoftwareToMachineWithScenario", PolicyActionType.ComputerService, null,
+			ActionOrder actionOrder = new ActionOrder(guid, 0, "DistributeSoftwareToMachineWithScenario", PolicyActionType.ActionSequence, null,
 				new ActionParameter(0, "targetMachine", ActionParameterType.Object, targetMachine),
 				new ActionParameter(1, "scenarioList", ActionParameterType.Object, scenarioList)
 			);

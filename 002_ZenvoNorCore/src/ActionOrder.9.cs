@@ -51,7 +51,7 @@ namespace ZenvoNor.Core
             // Index 0 is fixed because this order is invoked at once as a single action. Invoke
             // runs it as a job, waiting or not according to isSync.
             return new ActionOrder(guid, 0,
-            "ImportMachine", PolicyActionType.JOB,
+            "ImportMachine", PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
             new ActionParameter(1, "targetVm", ActionParameterType.Object, targetVm),
@@ -108,7 +108,7 @@ namespace ZenvoNor.Core
             // in the attributes' first array follow the same order, so keep all of them aligned
             // when adding or reordering a parameter.
             return new ActionOrder(guid, 0,
-            "ImportMachineToGroup", PolicyActionType.JOB,
+            "ImportMachineToGroup", PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
             new ActionParameter(1, "serverGroup", ActionParameterType.Object, serverGroup),
@@ -167,7 +167,7 @@ namespace ZenvoNor.Core
             // they run. The action name must stay identical to the Job variant so both resolve to
             // one action.
             return new ActionOrder(guid, index,
-            "ImportMachineToGroup", PolicyActionType.JOB,
+            "ImportMachineToGroup", PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
             new ActionParameter(1, "serverGroup", ActionParameterType.Object, serverGroup),
@@ -261,7 +261,7 @@ namespace ZenvoNor.Core
             // ImportTemplateResult. The isDefaultImage and force flags are stored as Bool so that
             // the Result method can unbox them.
             return new ActionOrder(guid, 0,
-            "ImportTemplate", PolicyActionType.JOB,
+            "ImportTemplate", PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
             new ActionParameter(1, "template", ActionParameterType.Object, template),
@@ -323,7 +323,7 @@ namespace ZenvoNor.Core
             // sequence of orders. Its action name and parameters must match the Job variant
             // exactly.
             return new ActionOrder(guid, index,
-            "ImportTemplate", PolicyActionType.JOB,
+            "ImportTemplate", PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "ticket", ActionParameterType.String, ticket),
             new ActionParameter(1, "template", ActionParameterType.Object, template),
@@ -394,7 +394,7 @@ namespace ZenvoNor.Core
             // match InvestigateAndPowerOffResult. They keep the capitalised spelling of the method
             // parameters.
             return new ActionOrder(guid, index, "InvestigateAndPowerOff",
-            PolicyActionType.JOB,
+            PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "machine", ActionParameterType.Object, machine),
             new ActionParameter(1, "Investigate", ActionParameterType.Bool, Investigate),
@@ -439,7 +439,7 @@ namespace ZenvoNor.Core
             // Index 0 with an immediate Invoke; otherwise this is identical to
             // InvestigateAndPowerOffOrder.
             return new ActionOrder(guid, 0, "InvestigateAndPowerOff",
-            PolicyActionType.JOB,
+            PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "machine", ActionParameterType.Object, machine),
             new ActionParameter(1, "Investigate", ActionParameterType.Bool, Investigate),
@@ -480,7 +480,7 @@ namespace ZenvoNor.Core
             // is stored as Object as well, with no copy made here, so the order refers to the
             // caller's array.
             return new ActionOrder(guid, index, "InvestigateMachineAndSetFaulted",
-            PolicyActionType.JOB,
+            PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "machine", ActionParameterType.Object, machine),
             new ActionParameter(1, "investigateType", ActionParameterType.Object, investigateType),
@@ -529,7 +529,7 @@ namespace ZenvoNor.Core
             // Same parameters and action name as InvestigateMachineAndSetFaultedOrder, run at once
             // with index 0.
             return new ActionOrder(guid, 0, "InvestigateMachineAndSetFaulted",
-            PolicyActionType.JOB,
+            PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "machine", ActionParameterType.Object, machine),
             new ActionParameter(1, "investigateType", ActionParameterType.Object, investigateType),
@@ -573,7 +573,7 @@ namespace ZenvoNor.Core
             // The action type is stored boxed as Object and must be read back as
             // InvestigateActionType. The two check flags are stored as Bool at positions 3 and 4.
             return new ActionOrder(guid, index, "InvestigateMachineAndSetReady",
-            PolicyActionType.JOB,
+            PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "machine", ActionParameterType.Object, machine),
             new ActionParameter(1, "actionType", ActionParameterType.Object, actionType),
@@ -625,7 +625,7 @@ namespace ZenvoNor.Core
             // Index 0 with an immediate Invoke; otherwise this mirrors
             // InvestigateMachineAndSetReadyOrder.
             return new ActionOrder(guid, 0, "InvestigateMachineAndSetReady",
-            PolicyActionType.JOB,
+            PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "machine", ActionParameterType.Object, machine),
             new ActionParameter(1, "actionType", ActionParameterType.Object, actionType),
@@ -664,7 +664,7 @@ namespace ZenvoNor.Core
             // parameter per machine. The action name here differs from the method name, which
             // drops the Order suffix.
             return new ActionOrder(guid, index, "LedTurnOffMachineAsPolicyAction",
-            PolicyActionType.JOB,
+            PolicyActionType.ActionSequence,
             null,
             new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines));
         }

@@ -75,7 +75,7 @@ namespace ZenvoNor.Core
             set { conditionLabel = value; }
         }
 
-        public ActionOrder(Guid resource, int index, string action, PolicyActionType type, string condition, ActionParameter[] parameters)
+        public ActionOrder(Guid resource, int index, string action, PolicyActionType type, string condition, params ActionParameter[] parameters)
         {
             this.resourceId = resource;
             this.index = index;
@@ -103,7 +103,7 @@ namespace ZenvoNor.Core
         /// does no lookup. An order rebuilt from stored values therefore keeps its text even if the
         /// attributes change.
         /// </summary>
-        public ActionOrder(Guid resource, int index, string action, PolicyActionType type, string description, string condition, string conditionLabel, ActionParameter[] parameters)
+        public ActionOrder(Guid resource, int index, string action, PolicyActionType type, string description, string condition, string conditionLabel, params ActionParameter[] parameters)
         {
             this.resourceId = resource;
             this.index = index;
@@ -151,11 +151,12 @@ namespace ZenvoNor.Core
                 {
                     DescriptionAttribute descriptionAttribute = attributes[i] as DescriptionAttribute;
                     // Attributes with no constraint array never match any constraint.
-                    if (descriptionAttribute.Constraints != null)
+                    if (descriptionAttribute.ActionSequenceConstraintList != null)
                     {
-                        for (int j = 0; j < descriptionAttribute.Constraints.Length; j++)
+                        for (int j = 0; j < descriptionAttribute.ActionSequenceConstraintList.Count; j++)
                         {
-                            if (descriptionAttribute.Constraints[j] == type)
+                            if (descriptionAttribute.ActionSequenceConstraintList[j] == type)
+
                             {
                                 yield return new KeyValuePair<string, DescriptionAttribute>(method.Name, descriptionAttribute);
                                 // The break leaves only the constraint loop. Each attribute is
@@ -625,7 +626,7 @@ namespace ZenvoNor.Core
             // action string must equal the public method name, because the constructor resolves
             // its description by reflection on that name. The parameter names must equal the keys
             // read back in AcpiShutdownMachineResult.
-            return new ActionOrder(guid, index, "AcpiShutdownMachine", PolicyActionType.SingleMachine, null, new ActionParameter[] {
+            return new ActionOrder(guid, index, "AcpiShutdownMachine", PolicyActionType.ActionSequence, null, new ActionParameter[] {
                 new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
                 new ActionParameter(1, "targetGroup", ActionParameterType.Object, targetGroup) });
         }
@@ -647,7 +648,7 @@ namespace ZenvoNor.Core
         {
             // Order index 0 is used because the order runs alone in its own Job rather than as a
             // step in a sequence.
-            return new ActionOrder(guid, 0, "AcpiShutdownMachine", PolicyActionType.SingleMachine, null, new ActionParameter[] {
+            return new ActionOrder(guid, 0, "AcpiShutdownMachine", PolicyActionType.ActionSequence, null, new ActionParameter[] {
                 new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
                 new ActionParameter(1, "targetGroup", ActionParameterType.Object, targetGroup) }).Invoke(eventBase, isSync);
         }
@@ -662,7 +663,7 @@ namespace ZenvoNor.Core
             // Both parameters carry the "TARGET" usage and the "VMS" constraint in the attributes.
             // The names and positions here must stay aligned with those attribute arrays and with
             // ApplyOptimizedPlacementRuleResult.
-            return new ActionOrder(guid, index, "ApplyOptimizedPlacementRule", PolicyActionType.SingleMachine, null, new ActionParameter[] {
+            return new ActionOrder(guid, index, "ApplyOptimizedPlacementRule", PolicyActionType.ActionSequence, null, new ActionParameter[] {
                 new ActionParameter(0, "TargetVMServerGroup", ActionParameterType.Object, TargetVMServerGroup),
                 new ActionParameter(1, "TargetVMServer", ActionParameterType.Object, TargetVMServer) });
         }
@@ -683,7 +684,7 @@ namespace ZenvoNor.Core
         {
             // Builds the same parameters as ApplyOptimizedPlacementRuleOrder but runs them at once
             // through Invoke. A change to one parameter list must be made in both.
-            return new ActionOrder(guid, 0, "ApplyOptimizedPlacementRule", PolicyActionType.SingleMachine, null, new ActionParameter[] {
+            return new ActionOrder(guid, 0, "ApplyOptimizedPlacementRule", PolicyActionType.ActionSequence, null, new ActionParameter[] {
                 new ActionParameter(0, "TargetVMServerGroup", ActionParameterType.Object, TargetVMServerGroup),
                 new ActionParameter(1, "TargetVMServer", ActionParameterType.Object, TargetVMServer) }).Invoke(eventBase, isSync);
         }
@@ -699,7 +700,7 @@ namespace ZenvoNor.Core
             // Keyword is stored as a String parameter while the group and host are stored as
             // objects. ApplyVMPositionResult casts each one back by that type. Positions 0 to 2
             // follow the order of the names in the attributes.
-            return new ActionOrder(guid, index, "ApplyVMPosition", PolicyActionType.SingleMachine, null, new ActionParameter[] {
+            return new ActionOrder(guid, index, "ApplyVMPosition", PolicyActionType.ActionSequence, null, new ActionParameter[] {
                 new ActionParameter(0, "TargetGroup", ActionParameterType.Object, TargetGroup),
                 new ActionParameter(1, "TargetHost", ActionParameterType.Object, TargetHost),
                 new ActionParameter(2, "Keyword", ActionParameterType.String, Keyword) });
@@ -722,7 +723,7 @@ namespace ZenvoNor.Core
         {
             // Must mirror ApplyVMPositionOrder in names, positions and types so that the Result
             // method reads the same frame either way.
-            return new ActionOrder(guid, 0, "ApplyVMPosition", PolicyActionType.SingleMachine, null, new ActionParameter[] {
+            return new ActionOrder(guid, 0, "ApplyVMPosition", PolicyActionType.ActionSequence, null, new ActionParameter[] {
                 new ActionParameter(0, "TargetGroup", ActionParameterType.Object, TargetGroup),
                 new ActionParameter(1, "TargetHost", ActionParameterType.Object, TargetHost),
                 new ActionParameter(2, "Keyword", ActionParameterType.String, Keyword) }).Invoke(eventBase, isSync);

@@ -28,7 +28,7 @@ namespace ZenvoNor.Core
             // The action name string and the parameter key "serverGroup" must match what
             // ScaleOutResult reads back; renaming either side makes the lookup throw
             // KeyNotFoundException instead of failing at compile time.
-            return new ActionOrder(guid, index, "ScaleOut", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "ScaleOut", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup)
@@ -84,7 +84,7 @@ namespace ZenvoNor.Core
         {
             // Same layout as ScaleOut but with action name "ScaleIn"; the name, not the parameter
             // set, selects which handler runs, so the two must not be swapped.
-            return new ActionOrder(guid, index, "ScaleIn", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "ScaleIn", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup)
@@ -136,7 +136,7 @@ namespace ZenvoNor.Core
             // The action name "ShutdownAtScaleIn" differs from the plain "ShutdownMachine" action,
             // which takes explicit machines and a minimum-count flag; this one carries only the
             // group.
-            return new ActionOrder(guid, index, "ShutdownAtScaleIn", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "ShutdownAtScaleIn", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "serverGroup", ActionParameterType.Object, serverGroup)
@@ -189,7 +189,7 @@ namespace ZenvoNor.Core
             // Parameter indexes 0, 1, 2 follow the order of the names in the Description
             // attributes; a new parameter needs a new index, a new name in both language
             // attributes, and a matching read in RebootMachineResult.
-            return new ActionOrder(guid, index, "RebootMachine", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "RebootMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
@@ -246,7 +246,7 @@ namespace ZenvoNor.Core
         {
             // Unlike RebootMachine there is no quick flag; the result method reads exactly these
             // two keys.
-            return new ActionOrder(guid, index, "ResetMachine", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "ResetMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
@@ -297,7 +297,7 @@ namespace ZenvoNor.Core
         {
             // chkMinMachine is stored as a Bool parameter, and the result method unboxes it with a
             // bool cast; storing any other type makes that cast throw.
-            return new ActionOrder(guid, index, "ShutdownMachine", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "ShutdownMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines),
@@ -337,7 +337,7 @@ namespace ZenvoNor.Core
             // The enum value type is stored as ActionParameterType.Object, boxed; it must be read
             // back with the same ReconstructRequestType cast, since unboxing to a different enum
             // type throws InvalidCastException.
-            return new ActionOrder(guid, index, "ReconstructVirtualMachine", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "ReconstructVirtualMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "vm", ActionParameterType.Object, vm),
@@ -393,7 +393,7 @@ namespace ZenvoNor.Core
             // The upper-case keys "TARGET_VM" and "MACHINEPROFILE" are looked up case-sensitively
             // by SetVirtualMachineResult, so they must keep this exact spelling in both places and
             // in the Description attributes.
-            return new ActionOrder(guid, index, "SetVirtualMachine", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "SetVirtualMachine", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "TARGET_VM", ActionParameterType.Object, TARGET_VM),
@@ -444,7 +444,7 @@ namespace ZenvoNor.Core
         {
             // Keys "VM" and "SNAPSHOT" are upper case and case-sensitive; they must match
             // RevertSnapshotResult and the Description attributes.
-            return new ActionOrder(guid, index, "RevertSnapshot", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "RevertSnapshot", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "VM", ActionParameterType.Object, VM),
@@ -497,7 +497,7 @@ namespace ZenvoNor.Core
             // machinestatusmode and diskmoveoption are enums boxed as Object;
             // SetMaintenanceStatusResult unboxes them with their exact enum types, so the stored
             // values must not be converted to integers.
-            return new ActionOrder(guid, index, "SetMaintenanceStatus", PolicyActionType.LocalPolicy, null,
+            return new ActionOrder(guid, index, "SetMaintenanceStatus", PolicyActionType.ActionSequence, null,
                 new ActionParameter[]
                     {
                         new ActionParameter(0, "machine", ActionParameterType.Object, machine),

@@ -36,8 +36,10 @@ namespace ZenvoNor.Core
             PhysicalGroup,
             VMGroup,
             Group,
-            NoLock
+            NoLock,
+            ALL
         }
+
 
         #region	Private Member
 

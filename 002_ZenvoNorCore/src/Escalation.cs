@@ -5,6 +5,10 @@ using System.Diagnostics;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServiceProfile = ZenvoNor.Model.ServiceProfile;
 
 namespace ZenvoNor.Core
 {

@@ -182,7 +182,8 @@ namespace ZenvoNor.Core
         /// Copies the events and wraps each requested action in an ActionFrame; either argument
         /// being null throws ArgumentNullException.
         /// </summary>
-        public Job(EventBase[] resources, ActionOrder[] requestActions)
+        public Job(EventBase[] resources, params ActionOrder[] requestActions)
+
         {
             if (resources == null)
             {

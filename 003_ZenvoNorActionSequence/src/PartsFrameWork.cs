@@ -8,6 +8,7 @@ using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.ActionSequence.Xsd;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence
 {
@@ -849,7 +850,7 @@ namespace ZenvoNor.ActionSequence
                 // 実行ステータスを更新する。
                 DataAccessBase<Model.Machine, Model.MachineCollection>.Update(machine);
 
-                var mechineLogEvent = new MachineLogTargetEventArgs(machine, StatusType.Saved);
+                var mechineLogEvent = new MachineLogTargetEventArgs(machine, StatusType.ExecuteStatus);
                 this.CreateDescriptionLogTarget(this, mechineLogEvent);
 
                 // The server record is optional; a machine with no definition only has its own
@@ -859,7 +860,7 @@ namespace ZenvoNor.ActionSequence
                 {
                     if (status == ExecuteStatus.Running)
                     {
-                        serverDefinition.RequestStatus = RequestStatus.Running;
+                        serverDefinition.RequestStatus = RequestStatus.Processing;
 
                         // The request type is taken from the job stored in the logical call
                         // context under "Job", and left as is when none is set there.

@@ -49,6 +49,33 @@ namespace ZenvoNor.DataAccess
             this.eventHistory = eventHistory;
         }
 
+        /// <summary>Report of a job: its event history is the one the CMDB keeps under the job's number, if any.</summary>
+        public ReportMessage(string jobId)
+        {
+            this.JobId = jobId;
+            if (string.IsNullOrEmpty(jobId)) return;
+            using (ZenvoNor.ConfigurationManagement.Transaction tran = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                foreach (ZenvoNor.Model.EventHistory history in tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().EnumerateByJobNumber(jobId))
+                {
+                    this.eventHistory = history;
+                    break;
+                }
+            }
+        }
+
+        /// <summary>Report of a policy's escalation: the policy, the group and the resource manager head the event lines.</summary>
+        public ReportMessage(string policyName, string groupName, string resourceManagerName)
+        {
+            this.PolicyName = policyName;
+            this.GroupName = groupName;
+            this.ResourceManagerName = resourceManagerName;
+        }
+
+        public string PolicyName { get; set; }
+        public string GroupName { get; set; }
+        public string ResourceManagerName { get; set; }
+
         public string JobId { get; set; }
         public string ActionSummary { get; set; }
         public string ActionDescription { get; set; }
@@ -68,7 +95,11 @@ namespace ZenvoNor.DataAccess
             get
             {
                 List<string> lines = new List<string>();
+                if (!string.IsNullOrEmpty(this.PolicyName)) lines.Add("Policy: " + this.PolicyName);
+                if (!string.IsNullOrEmpty(this.GroupName)) lines.Add("Group: " + this.GroupName);
+                if (!string.IsNullOrEmpty(this.ResourceManagerName)) lines.Add("ResourceManager: " + this.ResourceManagerName);
                 if (this.eventHistory != null)
+
                 {
                     lines.Add("EventNumber: " + this.eventHistory.EventNumber);
                     lines.Add("Event: " + this.eventHistory.Message);

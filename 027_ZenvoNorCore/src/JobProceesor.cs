@@ -177,7 +177,7 @@ namespace ZenvoNor.Core
 
 
                             // 失敗・警告状態はリセットするアクション
-                            if (af_depend.Action.Type == PolicyActionType.Command)
+                            if (af_depend.Action.Type == PolicyActionType.Dummy)
                             {
                                 switch (af_depend.Action.Action)
                                 {
@@ -418,7 +418,7 @@ namespace ZenvoNor.Core
                 dtStartTime = DateTime.UtcNow;
 
                 // 失敗・警告状態はリセットするアクション
-                if (af.Action.Type == PolicyActionType.Command)
+                if (af.Action.Type == PolicyActionType.Dummy)
                 {
                     switch (af.Action.Action)
                     {
@@ -515,7 +515,7 @@ namespace ZenvoNor.Core
                 else
                 {
                     // 失敗・警告状態はリセットするアクション
-                    if (af.Action.Type == PolicyActionType.Command)
+                    if (af.Action.Type == PolicyActionType.Dummy)
                     {
                         switch (af.Action.Action)
                         {

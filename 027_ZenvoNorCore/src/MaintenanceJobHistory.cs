@@ -95,7 +95,7 @@ namespace ZenvoNor.Core {
             if( actionList != null ) {
                 foreach( var action in actionList ) {
                     // この EventHistry に紐づくJOBで、進行中のものを
-                    if( action.ActionStatus == EventActionStatus.Run
+                    if( action.ActionStatus == EventActionStatus.InProcess
                         && action.JobNumber != evt.JobNumber ) {
 
                         // 失敗にする

@@ -28,8 +28,16 @@ namespace ZenvoNor.DataAccess
             return string.Format(CultureInfo.InvariantCulture, "{0}-{1:yyyyMMddHHmmss}-{2:D4}", type.ToString().Substring(0, 1), DateTime.UtcNow, sequence);
         }
 
-        /// <summary>Number of the job that handles the event.</summary>
-        public static string AssignJobId(EventBase evt)
+        /// <summary>Levels of the notices that end an action with a warning or an error.</summary>
+        public enum EventNoticeError
+        {
+            ERROR = EventHistoryLevel.ERROR,
+            WARN = EventHistoryLevel.WARN,
+            CONFIRM_WARN = EventHistoryLevel.CONFIRM_WARN
+        }
+
+        /// <summary>Number of the job that handles the event (Job hands its first event as an object).</summary>
+        public static string AssignJobId(object evt)
         {
             int sequence = Interlocked.Increment(ref jobSequence) % 100000;
             return string.Format(CultureInfo.InvariantCulture, "{0:yyyyMMddHHmmss}-{1:D5}", DateTime.UtcNow, sequence);
@@ -77,10 +85,133 @@ namespace ZenvoNor.DataAccess
             Put(level, null, jobId, string.Format(CultureInfo.InvariantCulture, "Job start (actions: {0})", actionCount));
         }
 
+        public static void JobStartLog(EventHistoryLevel level, string jobId, int actionCount, string additional)
+        {
+            Put(level, null, jobId, string.Format(CultureInfo.InvariantCulture, "Job start (actions: {0}){1}", actionCount, additional));
+        }
+
         public static void JobCompleteLog(EventHistoryLevel level, string jobId)
         {
             Put(level, null, jobId, "Job complete");
         }
+
+        public static void JobWarningLog(EventHistoryLevel level, string jobId)
+        {
+            Put(level, null, jobId, "Job complete with warnings");
+        }
+
+        public static void JobFailedLog(EventHistoryLevel level, string jobId, string message)
+        {
+            Put(level, null, jobId, "Job failed: " + message);
+        }
+
+        public static void JobLog(EventHistoryLevel level, string jobId, string message)
+        {
+            Put(level, null, jobId, message);
+        }
+
+        /// <summary>The event histories whose job started and did not finish yet.</summary>
+        public static List<EventHistory> EnumerateRunningJob()
+        {
+            List<EventHistory> running = new List<EventHistory>();
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                foreach (EventHistory history in tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().EnumerateJob())
+                {
+                    if ((history.JobStatus & EventHistorySituation.Started) != 0 && (history.JobStatus & EventHistorySituation.Finished) == 0)
+                    {
+                        running.Add(history);
+                    }
+                }
+            }
+            return running;
+        }
+
+        /// <summary>The actions kept under the event history.</summary>
+        public static List<EventAction> EnumerateEventAction(EventHistory eventHistory)
+        {
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                return new List<EventAction>(tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventAction>().Enumerate(eventHistory));
+            }
+        }
+
+        /// <summary>Marks a kept action failed with the message, and logs it.</summary>
+        public static void CleanupActionLog(EventAction action, string message)
+        {
+            action.ActionStatus = EventActionStatus.Failure;
+            action.EndDate = DateTime.UtcNow;
+            action.UpdateDate = action.EndDate;
+            action.Information = message;
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventAction>().Update(action);
+                tran.Commit();
+            }
+            Put(EventHistoryLevel.Warning, action.EventNumber, action.JobNumber, "Action failed: " + message);
+        }
+
+        public static void ActionCancelLog(EventHistoryLevel level, string jobId)
+
+        {
+            Put(level, null, jobId, "Action canceled");
+        }
+
+        public static void ActionWarningLog(EventHistoryLevel level, string jobId)
+        {
+            Put(level, null, jobId, "Action complete with warnings");
+        }
+
+        public static void ActionSkipLog(EventHistoryLevel level, string jobId, int index, string description)
+        {
+            Put(level, null, jobId, string.Format(CultureInfo.InvariantCulture, "Action skipped: [{0}] {1}", index, description));
+        }
+
+        public static void ActionExceptionLog(EventHistoryLevel level, string jobId, Exception exception)
+        {
+            Put(level, null, jobId, "Action failed: " + (exception == null ? string.Empty : exception.GetType().Name + ": " + exception.Message));
+        }
+
+        public static void ActionProgressLog(string jobId, int progress)
+        {
+            Put(EventHistoryLevel.DEBUG, null, jobId, string.Format(CultureInfo.InvariantCulture, "Action progress ({0}%)", progress));
+        }
+
+        public static void ActionLogUpdateSummary(EventHistoryLevel level, string jobId, string summary)
+        {
+            Put(level, null, jobId, "Action summary: " + summary);
+        }
+
+        /// <summary>
+        /// Keeps in the CMDB, under the event history and the job, one operation target for each
+        /// target that registered doesn't hold yet, and adds it to registered.
+        /// </summary>
+        public static void CreateOperationTarget(EventHistory eventHistory, string jobId, List<ModelBase> targets, Dictionary<Guid, OperationTarget> registered, StatusType changedStatusType)
+        {
+            if (targets == null || targets.Count == 0) return;
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                ZenvoNor.ConfigurationManagement.Dao.OperationTarget dao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.OperationTarget>();
+                foreach (ModelBase target in targets)
+                {
+                    if (target == null || registered.ContainsKey(target.ElementId)) continue;
+                    ElementType type;
+                    if (!Enum.TryParse(target.GetType().Name, out type)) type = ElementType.Unknown;
+                    OperationTarget operationTarget = new OperationTarget();
+                    operationTarget.Identifier = Guid.NewGuid();
+                    operationTarget.EventNumber = eventHistory == null ? null : eventHistory.EventNumber;
+                    operationTarget.JobNumber = jobId;
+                    operationTarget.TargetId = target.ElementId;
+                    operationTarget.TargetInformation = target.ToString();
+                    operationTarget.TargetType = type;
+                    operationTarget.ChangedStatusType = changedStatusType;
+                    dao.Create(operationTarget);
+                    registered[target.ElementId] = operationTarget;
+                }
+                tran.Commit();
+            }
+        }
+
 
         /// <summary>Keeps the event action in the CMDB and logs its start.</summary>
         public static void ActionStartLog(EventHistoryLevel level, string jobId, EventAction action)

@@ -516,7 +516,28 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SERIAL_ALWAYS = 8,
+
+        // Conditions of another version that the job processor (027 JobProceesor) reads.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 351,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Pending = 352,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Parallel = 353,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitCompletedOrFail = 354,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ContinuedOnError = 355,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitSuspend = 356,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitCompletedAfterRelease = 357,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReleaseJobID = 358,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReleaseForFail = 359,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1062,7 +1083,12 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OptimizedPlacement = 28,
+
+        // Request of another version: a job whose action states no request (002 Job.RequestStatus).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Busy = 457,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ResourcePoolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -19,7 +19,14 @@ namespace ZenvoNor
             this.progressPercentage = progressPercentage;
         }
 
+        /// <summary>A message at the normal level, with no progress (003 PartsFrameWork's form).</summary>
+        public MessageEventArgs(string message)
+            : this(message, EventHistoryLevel.Normal, 0)
+        {
+        }
+
         public string Message { get { return message; } }
+
 
         public EventHistoryLevel Level { get { return level; } }
 

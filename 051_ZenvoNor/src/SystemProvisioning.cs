@@ -3134,8 +3134,29 @@ namespace ZenvoNor
         /// <summary>
         /// A message for the caller of the API (another version's level).
         /// </summary>
-        API = 3
+        API = 3,
+        // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
+        // level take its value.
+        ERROR = Error,
+        WARN = Warning,
+        DETAIL = Detail,
+        CONFIRM_WARN = 411,
+        INFO = 412,
+        Info = INFO,
+        INFORMATION = INFO,
+        Information = INFO,
+        INFORMATIONAL = INFO,
+        情報 = INFO,
+        DEBUG = 413,
+        Notice = 414,
+        Skip = 415,
+        EventHistory = 416,
+        NotApplicable = 417,
+        Failed = 418,
+        InfomationOnly = 419,
+        INFORMATIONAL2 = 420
     }
+
 }
 namespace ZenvoNor
 {
@@ -3170,8 +3191,11 @@ namespace ZenvoNor
         SystemServiceEvent = 3,
 
         // Machine events (SNMP traps, PETs) of the trap receiver (046).
-        MACHINE_NUMBER = 4
+        MACHINE_NUMBER = 4,
+        // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
+        Job = 431
     }
+
 }
 namespace ZenvoNor
 {

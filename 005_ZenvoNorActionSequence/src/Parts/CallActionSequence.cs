@@ -73,15 +73,16 @@ namespace ZenvoNor.ActionSequence.Parts
             {
                 // Each value is paired with the parameter name at the same position in the
                 // method's declared list. The length check above keeps index in range.
-                actionParametersList.Add(new ActionParameter(index, attribute.ParameterNameList[index], ActionParameterType.OutTo, param));
+                actionParametersList.Add(new ActionParameter(index, attribute.ParameterNameList[index], ActionParameterType.Object, param));
                 index++;
             }
 
             // アクションオーダーの作成
             ActionOrder ao = new ActionOrder(Guid.Empty, (int)0,
                                                 methodNamae,
-                                                (int)PolicyActionType.Active,
-                                                PolicyActionCondition.IfFalse.ToString(),
+                                                PolicyActionType.ActionSequence,
+                                                PolicyActionCondition.None.ToString(),
+
                                                 actionParametersList.ToArray()
                                                 );
 
@@ -111,7 +112,7 @@ namespace ZenvoNor.ActionSequence.Parts
             frame.DescriptionWithLevelChangedFromCallActionSequence += DescriptionWithLevelChanged;
 
             // パーツ内でjobを開始する
-            job.DoJob(Job.ExecutionMode.Lock);
+            job.DoJob(Job.ExecutionMode.Return1stStageResult);
 
             // 指定された動作が例外だった場合
             if (frame.HappenedException != null)

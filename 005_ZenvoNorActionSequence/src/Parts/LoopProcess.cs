@@ -116,7 +116,7 @@ namespace ZenvoNor.ActionSequence.Parts
             int i = 0;
             foreach (object item in paramlist)
             {
-                param2.Add(new ActionParameter(i, param.ParameterNameList[i], ActionParameterType.Input, item));
+                param2.Add(new ActionParameter(i, param.ParameterNameList[i], ActionParameterType.Object, item));
                 i++;
             }
 
@@ -160,12 +160,13 @@ namespace ZenvoNor.ActionSequence.Parts
                             // param2 is replaced slot by slot rather than edited in place.
                             // ToArray() below takes a snapshot per round, so earlier ActionOrders
                             // keep their own values.
-                            param2[item] = new ActionParameter(item, param.ParameterNameList[item], ActionParameterType.Input, paramArray[index]);
+                            param2[item] = new ActionParameter(item, param.ParameterNameList[item], ActionParameterType.Object, paramArray[index]);
                         }
                     }
                 }
 
-                ActionOrder actionOrder = new ActionOrder(Guid.Empty, index, asname, PolicyActionType.MachineCheckPoint, PolicyActionCondition.Asynchronous.ToString(), param2.ToArray());
+                ActionOrder actionOrder = new ActionOrder(Guid.Empty, index, asname, PolicyActionType.ActionSequence, PolicyActionCondition.Parallel.ToString()
+, param2.ToArray());
                 actionOrderList.Add(actionOrder);
             }
 
@@ -247,7 +248,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             try
             {
-                this.job.DoJob(Job.ExecutionMode.ActionSequenceDefinitionMode);
+                this.job.DoJob(Job.ExecutionMode.Return1stStageResult);
             }
             catch
             {

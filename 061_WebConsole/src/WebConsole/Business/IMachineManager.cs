@@ -6,6 +6,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using Machine = ZenvoNor.Model.Machine;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServiceProfile = ZenvoNor.Model.ServiceProfile;
 using ZenvoNor.DataAccess;
 using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 

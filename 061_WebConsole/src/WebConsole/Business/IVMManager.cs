@@ -16,6 +16,7 @@ using Spring;
 using Spring.Context;
 using WebConsole.Web.Util;
 using Scenario = ZenvoNor.Model.Scenario;
+using ServiceProfile = ZenvoNor.Model.ServiceProfile;
  
 namespace WebConsole.Business
 {
