@@ -3162,7 +3162,28 @@ namespace ZenvoNor
         // 036 VM builders: Default is another name of Normal; a notice kept out of the history
         Default = Normal,
         HistoryLevelNone = 207,
+        // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
+        // level take its value.
+        ERROR = Error,
+        WARN = Warning,
+        DETAIL = Detail,
+        CONFIRM_WARN = 411,
+        INFO = 412,
+        Info = INFO,
+        INFORMATION = INFO,
+        Information = INFO,
+        INFORMATIONAL = INFO,
+        情報 = INFO,
+        DEBUG = 413,
+        Notice = 414,
+        Skip = 415,
+        EventHistory = 416,
+        NotApplicable = 417,
+        Failed = 418,
+        InfomationOnly = 419,
+        INFORMATIONAL2 = 420
     }
+
 }
 namespace ZenvoNor
 {
@@ -3197,8 +3218,11 @@ namespace ZenvoNor
         SystemServiceEvent = 3,
 
         // Machine events (SNMP traps, PETs) of the trap receiver (046).
-        MACHINE_NUMBER = 4
+        MACHINE_NUMBER = 4,
+        // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
+        Job = 431
     }
+
 }
 namespace ZenvoNor
 {
