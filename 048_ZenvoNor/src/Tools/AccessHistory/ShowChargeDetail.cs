@@ -10,6 +10,8 @@ using System.Runtime.Serialization;
 
 namespace ZenvoNor.Tools.AccessHistory
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("changehistory show",
         Help = "COMMANDshowChargeDetail",  Description = "TargetShowChargeDetail")]
     internal class ShowChargeDetail : CommandBase

@@ -1,12 +1,11 @@
 namespace ZenvoNor.Tools.Control
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     using System;
     using System.Globalization;
 
     using Util;
-    using Util.Log;
 
-    using Resource = ZenvoNor.Tools.Control.Resource;
 
     /// <summary>
     /// マネージャ生成コマンドクラスです。

@@ -3,11 +3,12 @@ using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Control.Properties;
 using ZenvoNor.UniversalConnector;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Tools.Control
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 
     /// <summary>
     /// Change password management object's password

@@ -3,12 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using Resource = ZenvoNor.Tools.CommandResource.ControlCommandResource;
 using ZenvoNor.DataAccess;
 using System.Globalization;
 
 namespace ZenvoNor.Tools.Control
 {
+    using Manager = ZenvoNor.Model.Manager;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// CollectコマンドytウX
     /// </summary>

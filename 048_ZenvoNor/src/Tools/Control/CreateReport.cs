@@ -6,6 +6,7 @@ using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Control {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// マシンイベント情報集計API呼び出しコマンド
 	/// </summary>

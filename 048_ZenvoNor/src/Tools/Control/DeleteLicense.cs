@@ -1,7 +1,6 @@
 using System;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using Resource = ZenvoNor.Tools.CommandResource.ControlCommandResource;
 using System.Globalization;
 
 namespace ZenvoNor.Tools.Control

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Control.Properties;
 using System.Collections.Generic;
 
 namespace ZenvoNor.Tools.Control

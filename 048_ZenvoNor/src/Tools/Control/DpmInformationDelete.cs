@@ -9,6 +9,7 @@ using ZenvoNor.Tools.Conversion;
 
 namespace ZenvoNor.Tools.Control
 {
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     /// Delete DPM Information.
     /// </summary>

@@ -3,14 +3,15 @@ using System.Globalization;
 using System.Net;
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using ZenvoNor.Web.Client;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Manuallabor;
 using ZenvoNor.DataAccess;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
 
 namespace ZenvoNor.Tools.Control
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Register hardware.
     /// </summary>

@@ -5,10 +5,10 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.Tools.Control.Properties;
 
 namespace ZenvoNor.Tools.Control
 {
+    using CustomObject = ZenvoNor.Model.CustomObject;
     /// <summary>
     /// [update-object] command operation implementation class
     /// </summary>

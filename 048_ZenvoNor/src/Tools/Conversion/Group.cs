@@ -7,6 +7,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Conversion
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     internal class Group : IParameterConversion
     {
         #region IParameterConversion Members

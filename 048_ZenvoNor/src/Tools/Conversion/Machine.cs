@@ -9,6 +9,7 @@ using Model = ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Conversion
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     internal class Machine : IParameterConversion
     {
         #region IParameterConversion Member

@@ -8,6 +8,7 @@ using Model = ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Conversion
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     internal class Manager : IParameterConversion
     {
         public object[] GetData(string[] parameters, string[] managerTypes, Guid identifier)

@@ -8,6 +8,7 @@ using Model = ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Conversion
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     internal class Path : IParameterConversion
     {
         public object[] GetData(string[] parameters, string[] inDefaultViewType, Guid identifier)

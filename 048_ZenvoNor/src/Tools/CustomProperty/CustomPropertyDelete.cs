@@ -6,6 +6,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.CustomProperty
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command(
         "customproperty delete",
         Help = "COMMANDCustomPropertyDelete",

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.DataAccess;
-using ZenvoNor.ManagerProxy;
 using ZenvoNor.Model;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Dependency
 {

@@ -1,16 +1,15 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using ZenvoNor.Management;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Tools.Event;
 using System.Globalization;
 using ZenvoNor.UniversalConnector;
 using System.ServiceModel;
-using ZenvoNor.Tools.Resources.Properties;
 
 namespace ZenvoNor.Tools.Event
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [CommandAttribute("showlog", Alias = "show log")]
     [CommandAttribute("lslog", Alias = "show log")]
     [CommandAttribute("ls log", Alias = "show log")]

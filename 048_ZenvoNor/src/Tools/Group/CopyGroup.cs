@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.ServiceModel;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Event;
-using ZenvoNor.ManagerProxy;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Group

@@ -8,10 +8,11 @@ using System.Text.RegularExpressions;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Util.Enum;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     ///<summary>This creates group.</summary>
     [Command("create group", Help = "COMMANDCreateGroup", Description = "TargetCreateGroup")]
     [Command("creategroup", Alias = "create group")]

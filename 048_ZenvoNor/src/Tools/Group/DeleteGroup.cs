@@ -5,10 +5,10 @@ using System.ServiceModel;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Type;
 
 namespace ZenvoNor.Tools.Group
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
   [Command("delete group", Help = "COMMANDDeleteGroup", Description = "TargetDeleteGroup")]
   [CommandAttribute("deletegroup", Alias = "delete group")]
   [CommandAttribute("del group", Alias = "delete group")]

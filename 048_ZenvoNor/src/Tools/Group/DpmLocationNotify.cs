@@ -8,6 +8,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Group {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/*
 	 * @file		DpmLocationNotify.cs
 	 * @brief		サーバ位置情報再取得通知ツール

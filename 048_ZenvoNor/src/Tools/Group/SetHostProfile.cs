@@ -7,11 +7,10 @@ using ZenvoNor.Tools;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Attribute;
-using ZenvoNor.Tools.AccessProxy;
 
 namespace ZenvoNor.Tools.Group
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [ConcealLog(Original = true)]
     [Command("sethostprofile", Alias = "set hostprofile")]
     [Command("set hprofile", Alias = "set hostprofile")]

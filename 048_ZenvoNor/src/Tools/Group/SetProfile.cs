@@ -8,6 +8,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Group
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// [[[KeywordToken name="setprofile"]]]
 	/// 物理サーバグループ、物理サーバ、論理サーバグループ、論理サーバにプロファイル情報を設定する

@@ -4,11 +4,17 @@ using System.Globalization;
 using System.Reflection;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Process;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Group
 {
+    using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+    using Manager = ZenvoNor.Model.Manager;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Policy = ZenvoNor.Model.Policy;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// グループ情報を表示するクラス。
 	/// Class to display group information. 

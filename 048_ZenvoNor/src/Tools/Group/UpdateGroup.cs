@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Net;
 using System.Resources;
 
-using Caltetix.ProvisioningSolution.ApplicationLayerHelper;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Tools;
@@ -18,6 +17,8 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Command to update group's configuration
     /// </summary>

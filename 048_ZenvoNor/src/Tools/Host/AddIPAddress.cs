@@ -7,9 +7,11 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 using System.Collections.Generic;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Host
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 
     /// <summary>
     /// Add IP Address Command.

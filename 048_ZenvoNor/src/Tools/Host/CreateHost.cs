@@ -10,6 +10,8 @@ using System.Net.Sockets;
 
 namespace ZenvoNor.Tools.Host
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Create host command.
     /// Commannd Format:createhost GroupPath hostName <Option> 

@@ -6,6 +6,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Host
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     
     /// <summary>  
     /// CreateLogicalMachineProfile

@@ -7,6 +7,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Host
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Delete host(s) command.
     /// Command Format:deletehost [Svr Grp path/]HostName1 [HostName2][Option]

@@ -6,6 +6,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Host
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Delete IP address class
     /// </summary>

@@ -6,6 +6,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Host
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("logicalmachine show-account",
         Help = "COMMANDShowLogicalMachineAccount",
         Description = "TargetShowLogicalMachineAccount")]

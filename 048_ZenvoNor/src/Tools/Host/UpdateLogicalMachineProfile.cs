@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace ZenvoNor.Tools.Host
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Takes a group path, a host and an optional profile name, then any of -m, -uuid, -mac and
     /// -wwn.

@@ -6,6 +6,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Image
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Command Class
     /// </summary>

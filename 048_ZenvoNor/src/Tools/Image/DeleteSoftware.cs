@@ -6,6 +6,8 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Image
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// All four names reach this class; only the one with a Description shows in the help table.
     /// </summary>

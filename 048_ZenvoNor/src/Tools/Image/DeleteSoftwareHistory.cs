@@ -4,12 +4,12 @@ using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.RuleUtil;
 using ZenvoNor.Tools;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Image
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Command registered as "delete history", with "deletehistory" as an alias; it takes either
     /// -all on its own or -path, with -host optional.

@@ -4,12 +4,14 @@ using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.RuleUtil;
 using ZenvoNor.Tools;
 using ZenvoNor.Tools.Util;
+using Scenario = ZenvoNor.Model.Scenario;
 
 namespace ZenvoNor.Tools.Image
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Command registered as "deploy software", with "deploysoftware" as an alias; the first
     /// positional argument is a group path and any further ones are host names inside that group.

@@ -1,6 +1,5 @@
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.RuleUtil;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.UniversalConnector;
 

@@ -6,13 +6,15 @@ using System.Linq;
 using System.Net;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Exception;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Data;
 using ZenvoNor.UniversalConnector;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Exposes the "assign machine" command under several spellings; every alias resolves to the
     /// same class, and at least the group path must be given.

@@ -2,13 +2,12 @@ using System;
 using System.Globalization;
 
 using ZenvoNor.Model;
-using ZenvoNor.Data;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Exception;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Assigns a logical machine to a physical one using a profile. Each side is named either by
     /// UUID or by name, and -profile is mandatory. The 6 to 7 parameter bounds fit three

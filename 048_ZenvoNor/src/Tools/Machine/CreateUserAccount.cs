@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Model;
-using Resource = ZenvoNor.Tools.CommandResource.ControlCommandResource;
 using System.Globalization;
 
 namespace ZenvoNor.Tools.Machine

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using ZenvoNor.Tools.Controls.View;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// machine backup command
     /// * @COMMAND_LINE@ machine backup resourcegroup-path

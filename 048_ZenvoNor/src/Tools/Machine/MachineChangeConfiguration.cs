@@ -8,6 +8,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// Machine change-configuration command.
     /// </summary>

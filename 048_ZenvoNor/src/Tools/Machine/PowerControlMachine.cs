@@ -9,6 +9,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// PowerControlMachine command.
     /// </summary>

@@ -8,6 +8,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Registers machines into the resource group given as the first argument; remaining arguments
     /// are machine names, and "/" alone with -n selects every unplaced resource.

@@ -4,11 +4,12 @@ using System.Globalization;
 
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Remote.EvAccessor;
 using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("release machine",
 	Help="COMMANDReleaseMachine",
 	Description="TargetReleaseMachine")]

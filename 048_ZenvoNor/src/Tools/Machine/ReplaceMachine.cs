@@ -2,10 +2,10 @@ using System;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Events;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     [Command("replace machine", Help = "COMMANDReplaceMachine", Description = "TargetReplaceMachine")]
     [CommandConstants(MinParamNumber = 2, MaxParamNumber = 4,Options = new string[] { "-pool", "-shared" })]
     class ReplaceMachine : CommandBase

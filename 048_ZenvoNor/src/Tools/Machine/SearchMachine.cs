@@ -5,6 +5,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// 対象のマシンを検索します
     /// </summary>

@@ -9,6 +9,8 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// マシンの状態を変更します
     /// </summary>

@@ -10,6 +10,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     #region ShowMachine
     /// <summary>
     /// ShowMachineCommand

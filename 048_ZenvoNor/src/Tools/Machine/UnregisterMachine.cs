@@ -5,14 +5,12 @@ using System.Globalization;
 using System.Web;
 
 using ZenvoNor.DataAccess;
-using ZenvoNor.Monitoring;
-using ZenvoNor.Initializer.MachineInitializer;
 using ZenvoNor.Model;
-using ZenvoNor.WS;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Unregister Machine
     /// </summary>

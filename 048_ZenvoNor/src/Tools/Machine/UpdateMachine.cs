@@ -1,5 +1,7 @@
 namespace ZenvoNor.Tools.Machine
 {
+    using DevicePort = ZenvoNor.Model.DevicePort;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

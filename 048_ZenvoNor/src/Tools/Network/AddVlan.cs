@@ -6,6 +6,9 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Network
 {
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// サーバグループに対して、NICにネットワークをセットするメソッドを持つクラスです。
     /// </summary>

@@ -7,6 +7,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Network
 {
+    using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// サーバグループに対して、ロードバランサをデリートするメソッドを持つクラスです。
     /// </summary>

@@ -1,4 +1,5 @@
 namespace ZenvoNor.Tools.Network {
+    using Manager = ZenvoNor.Model.Manager;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -6,6 +7,7 @@ namespace ZenvoNor.Tools.Network {
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     using ZenvoNor.Tools.Util;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
     /// <summary>
     /// テナントネットワーク削除コマンドクラス。

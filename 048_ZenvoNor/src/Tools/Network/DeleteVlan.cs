@@ -7,6 +7,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Network
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// サーバグループのNICのネットワークを外すメソッドを持つクラスです。
     /// </summary>

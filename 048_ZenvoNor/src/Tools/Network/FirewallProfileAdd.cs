@@ -3,7 +3,6 @@ namespace ZenvoNor.Tools.Network {
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Globalization;
-    using ZenvoNor.Connector.IaaSGw.Json;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     using ZenvoNor.Tools.Util;

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Globalization;
 using ZenvoNor.Model;
+using SystemProvisioning = ZenvoNor;
 
 namespace ZenvoNor.Tools.Network
 {

@@ -6,10 +6,10 @@ using System.Net.Sockets;
 
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using Caltetix.LIB.ManagementCommand;
 
 namespace ZenvoNor.Tools.Network
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("network add-addresspool", Help = "COMMANDNetworkAddAddresspool", Description = "TargetNetworkAddAddresspool")]
     [CommandConstants(MinParamNumber = 3, MaxParamNumber = 14, Options = new string[] { "-manage", "-public", "-subnetmask", "-prefixlength", "-gateway" })]
     class NetworkAddAddresspool : CommandBase

@@ -4,7 +4,6 @@ using System.Linq;
 
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Model.Constants;
 
 namespace ZenvoNor.Tools.Network
 {

@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using Caltetix.LIB.ManagementCommand;
 
 namespace ZenvoNor.Tools.Network
 {

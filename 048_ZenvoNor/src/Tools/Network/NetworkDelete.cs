@@ -4,7 +4,6 @@ namespace ZenvoNor.Tools.Network
     using System.Globalization;
     using ZenvoNor.Model;
     using ZenvoNor.Tools.Util;
-    using ZenvoNor.Web.Client;
 
     /// <summary>
     /// network delete コマンドの処理です。

@@ -1,6 +1,5 @@
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using Caltetix.LIB.ManagementCommand;
 
 namespace ZenvoNor.Tools.Network
 {

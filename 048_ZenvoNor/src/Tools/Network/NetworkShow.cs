@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Constants;
 
 namespace ZenvoNor.Tools.Network
 {

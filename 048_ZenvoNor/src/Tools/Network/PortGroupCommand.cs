@@ -6,6 +6,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Network
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Shared parameter checks for port group commands. Subclasses fill the string fields first;
     /// ParseParams then resolves them to a tree node, a switch, VLAN IDs and an existing or new
@@ -14,6 +15,15 @@ namespace ZenvoNor.Tools.Network
     internal class PortGroupCommand : CommandBase
     {
         #region Field
+
+        /// <summary>
+        /// Option names that the port group commands list in their CommandConstants.
+        /// </summary>
+        protected const string OPTION_PRIVATE = "-private";
+        protected const string OPTION_BANDCONTROL = "-bandcontrol";
+        protected const string OPTION_VERTICAL = "-vertical";
+        protected const string OPTION_VXLAN = "-vxlan";
+        protected const string OPTION_VLAN = "-vlan";
 
         /// <summary>
         /// Vlan type none.

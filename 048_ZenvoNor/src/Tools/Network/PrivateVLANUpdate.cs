@@ -1,7 +1,6 @@
 using System;
 using ZenvoNor.Tools.Network;
 using ZenvoNor.Model;
-using ZenvoNor.Interface;
 using ZenvoNor.Tools.Util;
 using System.Globalization;
 

@@ -6,7 +6,6 @@ namespace ZenvoNor.Tools.Network
     using System.Linq;
     using ZenvoNor.Model;
     using ZenvoNor.Tools.Util;
-    using ZenvoNor.Web.Client;
 
     /// <summary>
     /// vlan delete コマンドクラス

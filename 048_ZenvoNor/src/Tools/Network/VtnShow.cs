@@ -5,7 +5,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Network;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
-using ZenvoNor.Interface;
 using System.Globalization;
 
 namespace ZenvoNor.Tools.Network

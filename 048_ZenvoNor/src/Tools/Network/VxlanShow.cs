@@ -5,11 +5,13 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Network;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
-using ZenvoNor.Interface;
 using System.Globalization;
+using Manager = ZenvoNor.Model.Manager;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
 namespace ZenvoNor.Tools.Network
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     ///  taltanor show vxlan
     /// </summary>

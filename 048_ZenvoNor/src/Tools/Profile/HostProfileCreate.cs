@@ -7,6 +7,7 @@ using System.Globalization;
 using ZenvoNor.Tools.Util;
 namespace ZenvoNor.Tools.Profile
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("create hprofile", Alias = "hostprofile create")]
     [Command("create hostprofile", Alias = "hostprofile create")]
     [Command("hostprofile create", Help = "COMMANDHostProfileCreate", Description = "TargetHostProfileCreate")]

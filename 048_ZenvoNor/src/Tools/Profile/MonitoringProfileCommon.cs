@@ -17,7 +17,7 @@ namespace ZenvoNor.Tools.Profile
 		/// Maps a collection interval in seconds to its display text, e.g. 3600 is one hour and
 		/// 86400 is one day.
 		/// </summary>
-		public static Dictionary<int, string> showInterval = new Dictionary<int, string> { { 60, Resources.Resource.CollectInterval1 }, { 300, Resources.Resource.CollectInterval2 }, { 1800, Resources.Resource.CollectInterval3 }, { 3600, Resources.Resource.CollectInterval4 }, { 14400, Resources.Resource.CollectInterval5 }, { 86400, Resources.Resource.CollectInterval6 }, { 604800, Resources.Resource.CollectInterval7 }, { 2592000, Resources.Resource.CollectInterval8 } };
+		public static Dictionary<int, string> showInterval = new Dictionary<int, string> { { 60, Resource.CollectInterval1 }, { 300, Resource.CollectInterval2 }, { 1800, Resource.CollectInterval3 }, { 3600, Resource.CollectInterval4 }, { 14400, Resource.CollectInterval5 }, { 86400, Resource.CollectInterval6 }, { 604800, Resource.CollectInterval7 }, { 2592000, Resource.CollectInterval8 } };
 
 		/// <summary>
 		/// Metric ids that force a host to be accessed directly. A profile holding any of them

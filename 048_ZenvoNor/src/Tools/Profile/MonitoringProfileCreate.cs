@@ -8,6 +8,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Profile
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Creates one monitoring profile from a single profile-name argument; performance metrics come
     /// from -perfinfo, then -source, then -report, and the first entry for a name wins.

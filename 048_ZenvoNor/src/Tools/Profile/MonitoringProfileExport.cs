@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor.Tools;
-using ZenvoNor.Tools.PackageSettingIO;
 
 namespace ZenvoNor.Tools.Profile
 {
@@ -29,19 +28,19 @@ namespace ZenvoNor.Tools.Profile
 			// come from -file.
 			if(CommandParams.Length < 1)
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotOmissible, "OutputFolder");
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotOmissible, "OutputFolder");
 				return false;
 			}
 			if(CommandParams.Length > 1)
 			{
-				ParameterCheckErrorString = Resources.Resource.ParameterNumberError;
+				ParameterCheckErrorString = Resource.ParameterNumberError;
 				return false;
 			}
 
 			String inputFolder = String.Empty;
 			if (string.IsNullOrEmpty(CommandParams[0]))
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "Parameter", CommandParams[0]);
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "Parameter", CommandParams[0]);
 					return false;
 			}
 
@@ -50,7 +49,7 @@ namespace ZenvoNor.Tools.Profile
 			inputFolder = System.IO.Path.GetFullPath(CommandParams[0]);
 			if (!System.IO.Directory.Exists(inputFolder))
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotFound, "Parameter", CommandParams[0]);
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotFound, "Parameter", CommandParams[0]);
 				return false;
 			}
 
@@ -58,7 +57,7 @@ namespace ZenvoNor.Tools.Profile
 			{
 				if (OptionParamTable[KEY_FILE].Length == 0)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.OptionError, KEY_FILE);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.OptionError, KEY_FILE);
 					return false;
 				}
 				// A -file value is taken relative to the output folder. A rooted value replaces
@@ -78,7 +77,7 @@ namespace ZenvoNor.Tools.Profile
 			// An existing file is never overwritten; the command fails instead.
 			if(System.IO.File.Exists(FileName))
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.FileExist, FileName);
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.FileExist, FileName);
 				return false;
 			}
 			return true;

@@ -1,6 +1,5 @@
 using System;
 using ZenvoNor.Tools;
-using ZenvoNor.Tools.PackageSettingIO;
 
 namespace ZenvoNor.Tools.Profile
 {
@@ -26,18 +25,18 @@ namespace ZenvoNor.Tools.Profile
 
 			if (CommandParams.Length < 1)
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotOmissible, "FileName");
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotOmissible, "FileName");
 				return false;
 			}
 			if (CommandParams.Length > 1)
 			{
-				ParameterCheckErrorString = Resources.Resource.ParameterNumberError;
+				ParameterCheckErrorString = Resource.ParameterNumberError;
 				return false;
 			}
 
 			if (string.IsNullOrEmpty(CommandParams[0]))
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "Parameter", CommandParams[0]);
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "Parameter", CommandParams[0]);
 				return false;
 			}
 			// Kept as a full path, so the name passed to the service does not depend on the
@@ -45,7 +44,7 @@ namespace ZenvoNor.Tools.Profile
 			FileName = System.IO.Path.GetFullPath(CommandParams[0]);
 			if (!System.IO.File.Exists(FileName))
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotFound, "Parameter", CommandParams[0]);
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotFound, "Parameter", CommandParams[0]);
 				return false;
 			}
 
@@ -55,7 +54,7 @@ namespace ZenvoNor.Tools.Profile
 				// -overwrite is a flag. Any value given after it is refused rather than ignored.
 				if (OptionParamTable[KEY_OVERWRITE].Length >= 1)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifiedTwoOrMore, KEY_OVERWRITE);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifiedTwoOrMore, KEY_OVERWRITE);
 					return false;
 				}
 				Overwrite = true;
@@ -79,11 +78,11 @@ namespace ZenvoNor.Tools.Profile
                 string resultMessage = string.Join(", ", message);
                 if (Overwrite)
                 {
-                    System.Console.WriteLine(Resources.Resource.MonitoringProfileOverwrite, resultMessage);
+                    System.Console.WriteLine(Resource.MonitoringProfileOverwrite, resultMessage);
                 }
                 else
                 {
-                    System.Console.WriteLine(Resources.Resource.MonitoringProfileSkip, resultMessage);
+                    System.Console.WriteLine(Resource.MonitoringProfileSkip, resultMessage);
                 }
             }
 			Logger.CompleteMessage();

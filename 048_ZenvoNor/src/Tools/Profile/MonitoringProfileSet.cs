@@ -4,9 +4,11 @@ using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools;
 using ZenvoNor.Tools.Util;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Profile
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// Implement the monitoringprofile set command.
 	/// Usage : monitoringprofile set
@@ -37,7 +39,7 @@ namespace ZenvoNor.Tools.Profile
 			Logger.StartMessage();    
 			if (CommandParams.Length < 1)
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotOmissible, "Path");
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotOmissible, "Path");
 				return false;
 			}
 
@@ -50,7 +52,7 @@ namespace ZenvoNor.Tools.Profile
 				string path = Utility.GetFullPath(CommandParams[0].Replace('/', '\\'), ViewType.GroupView, out type);
 				if (ViewType.GroupView != type || string.IsNullOrEmpty(path))
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.InvalidValueError, "Path", CommandParams[0]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.InvalidValueError, "Path", CommandParams[0]);
 					return false;
 				}
 				group = Utility.GetGroupFromPath(path);
@@ -61,13 +63,13 @@ namespace ZenvoNor.Tools.Profile
 			// leaves group null.
 			if (group == null)
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.ValueUnKnown, "Path", CommandParams[0]);
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.ValueUnKnown, "Path", CommandParams[0]);
 				return false;
 			}
 			// Category groups cannot hold a monitoring profile.
 			if (group.Type == ServerGroupType.Category)
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.TypeError, "GroupType", "Category");
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.TypeError, "GroupType", "Category");
 				return false;
 			}
 			// -host narrows the target to one host inside the group. GetHost sets the error text
@@ -85,25 +87,25 @@ namespace ZenvoNor.Tools.Profile
 			// any -disable rule.
 			if (OptionParamTable.ContainsKey("-delete") && OptionParamTable.ContainsKey("-disable"))
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifyWith, "-delete", "-disable");
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifyWith, "-delete", "-disable");
 				return false;
 			}
 			if (OptionParamTable.ContainsKey("-delete") && CommandParams.Length > 1)
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifyWith, "-delete", "ProfileName");
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifyWith, "-delete", "ProfileName");
 				return false;
 			}
 			// Without -host, -delete must be the only option. The count is above 1 because -delete
 			// itself is a key.
 			if (OptionParamTable.ContainsKey("-delete") && !OptionParamTable.ContainsKey("-host") && OptionParamTable.Keys.Count > 1)
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifyWith, "-delete", GetKeyList(OptionParamTable, "-delete"));
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifyWith, "-delete", GetKeyList(OptionParamTable, "-delete"));
 				return false;
 			}
 			// -delete takes no value. Any words after it show up as its values.
 			if (OptionParamTable.ContainsKey("-delete") && OptionParamTable["-delete"].Length >= 1)
 			{
-				ParameterCheckErrorString = Resources.Resource.ParameterNumberError;
+				ParameterCheckErrorString = Resource.ParameterNumberError;
 				return false;
 			}
 			// Delete resends the group's own profile with TakeOverFlag set. Nothing else is
@@ -117,12 +119,12 @@ namespace ZenvoNor.Tools.Profile
 
 			if (OptionParamTable.ContainsKey("-disable") && CommandParams.Length > 1)
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifyWith, "-disable", "ProfileName");
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifyWith, "-disable", "ProfileName");
 				return false;
 			}
 			if (OptionParamTable.ContainsKey("-disable") && OptionParamTable["-disable"].Length >= 1)
 			{
-				ParameterCheckErrorString = Resources.Resource.ParameterNumberError;
+				ParameterCheckErrorString = Resource.ParameterNumberError;
 				return false;
 			}
 
@@ -148,12 +150,12 @@ namespace ZenvoNor.Tools.Profile
 			{
 				if (CommandParams.Length < 2)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotOmissible, "ProfileName");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotOmissible, "ProfileName");
 					return false;
 				}
 				if (CommandParams.Length >= 3)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.FormatError, "ProfileName", CommandParams[2]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.FormatError, "ProfileName", CommandParams[2]);
 					return false;
 				}
 				foreach (MonitoringProfile p in Context.Instance.Proxy.EnumerateAvailableMonitoringProfile(group.Identifier, ElementType.ServerGroup))
@@ -170,7 +172,7 @@ namespace ZenvoNor.Tools.Profile
 			// profile. CommandParams[1] therefore exists.
 			if (profile == null)
 			{
-				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "ProfileName", CommandParams[1]);
+				ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "ProfileName", CommandParams[1]);
 				return false;
 			}
 
@@ -185,23 +187,23 @@ namespace ZenvoNor.Tools.Profile
 				// -ip and -host conflict. Each applies the option to a different target.
 				if (host != null)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifyWith2, "Host", IP_Address);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifyWith2, "Host", IP_Address);
 					return false;
 				}
 				if (OptionParamTable["-ip"].Length <= 0)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotOmissible2, "-ip", IP_Address);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotOmissible2, "-ip", IP_Address);
 					return false;
 				}
 				if (OptionParamTable["-ip"].Length != 1)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifiedTwoOrMore, "-ip");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifiedTwoOrMore, "-ip");
 					return false;
 				}
 				System.Net.IPAddress ip;
 				if (!Utility.IsIPAddress(OptionParamTable["-ip"][0], out ip))
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "-ip", OptionParamTable["-ip"][0]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "-ip", OptionParamTable["-ip"][0]);
 					return false;
 				}
 				profile.ExtendedParameters["SysmonPerfManagerName"] = OptionParamTable["-ip"][0];
@@ -216,29 +218,29 @@ namespace ZenvoNor.Tools.Profile
 			{
 				if (host != null)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifyWith2, "Host", "PortNumber");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifyWith2, "Host", "PortNumber");
 					return false;
 				}
 				if (OptionParamTable["-port"].Length <= 0)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotOmissible2, "-port", "PortNumber");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotOmissible2, "-port", "PortNumber");
 					return false;
 				}
 				if (OptionParamTable["-port"].Length != 1)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifiedTwoOrMore, "-port");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifiedTwoOrMore, "-port");
 					return false;
 				}
 				int port = 0;
 				if (!int.TryParse(OptionParamTable["-port"][0], out port))
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "-port", OptionParamTable["-port"][0]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "-port", OptionParamTable["-port"][0]);
 					return false;
 				}
 				// Valid TCP port range is 1 to 65535.
 				if (port <= 0 || port > 65535)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "-port", OptionParamTable["-port"][0]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "-port", OptionParamTable["-port"][0]);
 					return false;
 				}
 				profile.ExtendedParameters["SysmonPerfPortNo"] = OptionParamTable["-port"][0];
@@ -255,23 +257,23 @@ namespace ZenvoNor.Tools.Profile
 			{
 				if (OptionParamTable["-account"].Length <= 0)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotOmissible2, "-account", "Account");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotOmissible2, "-account", "Account");
 					return false;
 				}
 				if (OptionParamTable["-account"].Length != 1)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifiedTwoOrMore, "-account");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifiedTwoOrMore, "-account");
 					return false;
 				}
 				if (string.IsNullOrEmpty(OptionParamTable["-account"][0].Trim()))
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "-account", OptionParamTable["-account"][0]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "-account", OptionParamTable["-account"][0]);
 					return false;
 				}
 				// Account names are limited to 255 characters.
 				if (OptionParamTable["-account"][0].Length <= 0 || OptionParamTable["-account"][0].Length > 255)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "-account", OptionParamTable["-account"][0]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "-account", OptionParamTable["-account"][0]);
 					return false;
 				}
 				profile.ExtendedParameters["SysmonPerfAccountName"] = OptionParamTable["-account"][0];
@@ -280,7 +282,7 @@ namespace ZenvoNor.Tools.Profile
 			{
 				if (isNotOmissibleAccount)
 				{
-					ParameterCheckErrorString = Resources.Resource.HostNeedsAccessDirectly + Environment.NewLine + Resources.Resource.NotOmissibleAccountAndPassword;
+					ParameterCheckErrorString = Resource.HostNeedsAccessDirectly + Environment.NewLine + Resource.NotOmissibleAccountAndPassword;
 					return false;
 				}
 
@@ -293,34 +295,34 @@ namespace ZenvoNor.Tools.Profile
 			{
 				if (OptionParamTable["-p"].Length <= 0)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotOmissible2, "-p", "Password");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotOmissible2, "-p", "Password");
 					return false;
 				}
 				if (OptionParamTable["-p"].Length != 1)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotSpecifiedTwoOrMore, "-p");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotSpecifiedTwoOrMore, "-p");
 					return false;
 				}
 
 				if(string.IsNullOrEmpty(OptionParamTable["-p"][0]))
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "-p", OptionParamTable["-p"][0]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "-p", OptionParamTable["-p"][0]);
 					return false;
 				}
 				if (string.IsNullOrEmpty(OptionParamTable["-p"][0].Trim()))
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "-p", OptionParamTable["-p"][0]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "-p", OptionParamTable["-p"][0]);
 					return false;
 				}
 				if (OptionParamTable["-p"][0].Length <= 0 || OptionParamTable["-p"][0].Length > MAXPASSWDLENGTH)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.IllegalValueError, "-p", OptionParamTable["-p"][0]);
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.IllegalValueError, "-p", OptionParamTable["-p"][0]);
 					return false;
 				}
 				// A password is refused when no account accompanies it.
 				if (overwrite)
 				{
-					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.Resource.NotOmissible2, "-p", "-account");
+					ParameterCheckErrorString = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.NotOmissible2, "-p", "-account");
 					return false;
 				}
 
@@ -333,7 +335,7 @@ namespace ZenvoNor.Tools.Profile
 				// access.
 				if (isNotOmissibleAccount)
 				{
-					ParameterCheckErrorString = Resources.Resource.HostNeedsAccessDirectly + Environment.NewLine + Resources.Resource.NotOmissibleAccountAndPassword;
+					ParameterCheckErrorString = Resource.HostNeedsAccessDirectly + Environment.NewLine + Resource.NotOmissibleAccountAndPassword;
 					return false;
 				}
 

@@ -3,11 +3,12 @@ using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using CfgMgtAPILib;
 using System.Globalization;
 
 namespace ZenvoNor.Tools.Profile
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// コマンドクラス（監視プロファイル参照）。
     /// </summary>

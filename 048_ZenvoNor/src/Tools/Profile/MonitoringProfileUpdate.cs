@@ -7,6 +7,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Profile
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// コマンドクラス（監視プロファイル更新）
     /// </summary>

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using ZenvoNor.Tools.Cmdlet;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.UniversalConnector;
-using ZenvoNor.Service;
 using ZenvoNor.Model;
-using ZenvoNor.Logging;
 using ZenvoNor.Tools;
 using System.IO;
 using System.Globalization;

@@ -6,9 +6,13 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Tools.Util;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     ///  Class that implements the addstorage command.
     /// </summary>

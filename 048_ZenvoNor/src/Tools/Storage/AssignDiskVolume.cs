@@ -8,6 +8,11 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using Machine = ZenvoNor.Model.Machine;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// Command that connects disk volumes of one disk array to a single machine, or to every
 	/// running machine in a server group. ParseParams fills the fields below from the command line,

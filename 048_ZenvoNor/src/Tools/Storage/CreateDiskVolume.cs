@@ -4,10 +4,10 @@ using System.Globalization;
 
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using Caltetix.ZenvoNor.Tools.Storage;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Creates a disk volume.
     /// </summary>

@@ -2,10 +2,10 @@ using System;
 using System.Globalization;
 
 using ZenvoNor.Tools.Util;
-using Caltetix.ZenvoNor.Tools.Storage;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Deletes a disk volume.
     /// </summary>

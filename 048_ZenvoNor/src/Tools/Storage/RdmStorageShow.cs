@@ -5,7 +5,6 @@ using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using Caltetix.ZenvoNor.Tools.Storage;
 
 namespace ZenvoNor.Tools.Storage
 {

@@ -6,12 +6,15 @@ using ZenvoNor.Tools.Util;
 using ZenvoNor.DataAccess;
 using System.Globalization;
 
-using Constants = ZenvoNor.Tools.Storage.Resource;
 
-using ZenvoNor.Tools.Util.Message;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Constants = ZenvoNor.Tools.Resource;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	#region ReleaseDiskVolumeクラス
 
 	/// <summary>

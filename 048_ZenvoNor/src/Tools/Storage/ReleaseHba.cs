@@ -3,10 +3,11 @@ using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 using System.Globalization;
 
-using Constants = ZenvoNor.Tools.Storage.Resource;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Constants = ZenvoNor.Tools.Resource;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	#region ReleaseHbaクラス
 
     /// <summary>

@@ -2,19 +2,14 @@ using System;
 using System.Data.SqlTypes;
 using System.Globalization;
 using System.ServiceModel;
-using ZenvoNor.Client;
 using ZenvoNor.Model;
-using ZenvoNor.Client.Util;
-using ZenvoNor.Client.Common;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Common;
-using ZenvoNor.Tools.License;
-using EnvironmentSettings=ZenvoNor.Client.Util.EnvironmentSettings;
 using DiskControllerModel=ZenvoNor.Model.DiskController;
 using DiskArrayModel=ZenvoNor.Model.DiskArray;
 using ZenvoNor.UniversalConnector;
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Registers a host bus adapter on a named controller of a named disk array. Three positionals
     /// are required in the order disk array, controller, WWPN; -wwnn and -serialno each take
@@ -42,7 +37,7 @@ namespace ZenvoNor.Tools.Storage
                 this.ParameterCheckErrorString =
                     string.Format(
                     CultureInfo.CurrentCulture,
-                    Properties.Resource.ParameterNumberError);
+                    Resource.ParameterNumberError);
                 return false;
             }
 
@@ -53,7 +48,7 @@ namespace ZenvoNor.Tools.Storage
                     this.ParameterCheckErrorString =
                         string.Format(
                         CultureInfo.CurrentCulture,
-                        Properties.Resource.NotOmissible,"Parameter");
+                        Resource.NotOmissible,"Parameter");
                     return false;
                 }
             }
@@ -71,7 +66,7 @@ namespace ZenvoNor.Tools.Storage
                 {
                     this.ParameterCheckErrorString = string.Format(
                         CultureInfo.CurrentCulture,
-  						Properties.Resource.ParameterNumberError);
+  						Resource.ParameterNumberError);
                     return false;
                 }
                 if (string.IsNullOrEmpty(this.OptionParamTable[option][0]))
@@ -79,7 +74,7 @@ namespace ZenvoNor.Tools.Storage
                     this.ParameterCheckErrorString =
                         string.Format(
                         CultureInfo.CurrentCulture,
-                        Properties.Resource.OptionError,option);
+                        Resource.OptionError,option);
                     return false;
                 }
 
@@ -96,7 +91,7 @@ namespace ZenvoNor.Tools.Storage
                         this.ParameterCheckErrorString =
                             string.Format(
                             CultureInfo.CurrentCulture,
-  							Properties.Resource.OptionNoExistError, option);
+  							Resource.OptionNoExistError, option);
                         return false;
                 }
             }
@@ -126,7 +121,7 @@ namespace ZenvoNor.Tools.Storage
                             throw new ArgumentException(
                                 string.Format(
                                     CultureInfo.CurrentCulture,
-                                    Properties.Resource.DuplicateHit));
+                                    Resource.DuplicateHit));
                         }
                         diskArray = getDiskArray;
                     }
@@ -138,7 +133,7 @@ namespace ZenvoNor.Tools.Storage
                 throw new ArgumentException(
                 string.Format(
                     CultureInfo.CurrentCulture,
-                    Properties.Resource.NotFound3, diskarray));
+                    Resource.NotFound3, diskarray));
             }
 
             // Unlike the array lookup, a repeated controller name is not rejected; the last match
@@ -156,7 +151,7 @@ namespace ZenvoNor.Tools.Storage
                 throw new ArgumentException(
                 string.Format(
                     CultureInfo.CurrentCulture,
-                    Properties.Resource.NotFound3, diskcontroller));
+                    Resource.NotFound3, diskcontroller));
             }
 
             Parts parts = new Parts();

@@ -3,15 +3,8 @@ using System.Data.SqlTypes;
 using System.Globalization;
 using System.Linq;
 using System.ServiceModel;
-using ZenvoNor.Client;
 using ZenvoNor.Model;
-using ZenvoNor.Client.Util;
-using ZenvoNor.Client.Common;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Common;
-using ZenvoNor.Tools.License;
-using EnvironmentSettings=ZenvoNor.Client.Util.EnvironmentSettings;
-using UniversalFile = ZenvoNor.Tools.Storage.UniversalFile;
 using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Storage
@@ -58,7 +51,7 @@ namespace ZenvoNor.Tools.Storage
 				{
 					this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.InvalidValueError, vmsKey, string.Join(" ", this.OptionParamTable[vmsKey]));
+						Resource.InvalidValueError, vmsKey, string.Join(" ", this.OptionParamTable[vmsKey]));
 					return false;
 				}
 				vmsName = this.OptionParamTable[vmsKey][0];
@@ -67,7 +60,7 @@ namespace ZenvoNor.Tools.Storage
 			{
 				this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.NotOmissible, vmsKey);
+						Resource.NotOmissible, vmsKey);
 				return false;
 			}
 			
@@ -77,7 +70,7 @@ namespace ZenvoNor.Tools.Storage
 				{
 					this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.InvalidValueError, datastoreKey, string.Join(" ", this.OptionParamTable[datastoreKey]));
+						Resource.InvalidValueError, datastoreKey, string.Join(" ", this.OptionParamTable[datastoreKey]));
 					return false;
 				} 
 				datastoreName = this.OptionParamTable[datastoreKey][0];
@@ -86,7 +79,7 @@ namespace ZenvoNor.Tools.Storage
 			{
 				this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.NotOmissible, datastoreKey);
+						Resource.NotOmissible, datastoreKey);
 				return false;
 			}
 
@@ -98,7 +91,7 @@ namespace ZenvoNor.Tools.Storage
 				{
 					this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.InvalidValueError, pathKey, string.Join(" ", this.OptionParamTable[pathKey]));
+						Resource.InvalidValueError, pathKey, string.Join(" ", this.OptionParamTable[pathKey]));
 					return false;
 				}
 				else if (this.OptionParamTable[pathKey].Length == 1)
@@ -113,7 +106,7 @@ namespace ZenvoNor.Tools.Storage
 				{
 					this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.InvalidValueError, typeKey, string.Join(" ", this.OptionParamTable[typeKey]));
+						Resource.InvalidValueError, typeKey, string.Join(" ", this.OptionParamTable[typeKey]));
 					return false;
 				}
 				else if (this.OptionParamTable[typeKey].Length == 1)
@@ -128,7 +121,7 @@ namespace ZenvoNor.Tools.Storage
 					{
 						this.ParameterCheckErrorString = string.Format(
 							CultureInfo.CurrentCulture,
-							Properties.Resource.IllegalValueError, typeKey, this.OptionParamTable[typeKey][0]);
+							Resource.IllegalValueError, typeKey, this.OptionParamTable[typeKey][0]);
 						return false;
 					}
 				}
@@ -141,14 +134,14 @@ namespace ZenvoNor.Tools.Storage
 				{
 					this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.InvalidValueError, sizeKey, string.Join(" ", this.OptionParamTable[sizeKey]));
+						Resource.InvalidValueError, sizeKey, string.Join(" ", this.OptionParamTable[sizeKey]));
 					return false;
 				}
 				else if (this.OptionParamTable[sizeKey].Length == 1 && !GetSizeValue(this.OptionParamTable[sizeKey][0], out size))
 				{ 
 					this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.IllegalValueError, sizeKey, this.OptionParamTable[sizeKey][0]);
+						Resource.IllegalValueError, sizeKey, this.OptionParamTable[sizeKey][0]);
 					return false;
 				}
 			}
@@ -168,7 +161,7 @@ namespace ZenvoNor.Tools.Storage
 				{
 					this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.InvalidValueError, indexKey, string.Join(" ", this.OptionParamTable[indexKey]));
+						Resource.InvalidValueError, indexKey, string.Join(" ", this.OptionParamTable[indexKey]));
 					return false;
 				}
 
@@ -180,7 +173,7 @@ namespace ZenvoNor.Tools.Storage
 					{
 						this.ParameterCheckErrorString = string.Format(
 							CultureInfo.CurrentCulture,
-							Properties.Resource.IllegalValueError, VERSTART, temp[1]);
+							Resource.IllegalValueError, VERSTART, temp[1]);
 						return false;
 					}
 					if (temp.Length == 2 && temp[0].ToLower() == COUNT)
@@ -190,7 +183,7 @@ namespace ZenvoNor.Tools.Storage
 						{
 							this.ParameterCheckErrorString = string.Format(
 								CultureInfo.CurrentCulture,
-								Properties.Resource.IllegalValueError, "-count", temp[1]);
+								Resource.IllegalValueError, "-count", temp[1]);
 							return false;
 						}
 					}
@@ -200,7 +193,7 @@ namespace ZenvoNor.Tools.Storage
 				{
 					this.ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.NotOmissible2, indexKey, COUNT);
+						Resource.NotOmissible2, indexKey, COUNT);
 					return false;
 				}
 
@@ -227,7 +220,7 @@ namespace ZenvoNor.Tools.Storage
 			{
 				ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.NotFound, vmsKey, OptionParamTable[vmsKey][0]);
+						Resource.NotFound, vmsKey, OptionParamTable[vmsKey][0]);
 					throw new ArgumentException(ParameterCheckErrorString);
 			}
 
@@ -246,7 +239,7 @@ namespace ZenvoNor.Tools.Storage
 			{
 				ParameterCheckErrorString = string.Format(
 						CultureInfo.CurrentCulture,
-						Properties.Resource.NotFound, datastoreKey, datastoreName);
+						Resource.NotFound, datastoreKey, datastoreName);
 					throw new ArgumentException(ParameterCheckErrorString);
 			}
 

@@ -4,18 +4,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.ServiceModel;
-using DiskArray = ZenvoNor.Tools.Storage.DiskArray;
-using LogicalDisk = ZenvoNor.Tools.Storage.LogicalDisk;
-using ZenvoNor.Client;
 using ZenvoNor.Model;
-using ZenvoNor.Client.Util;
-using ZenvoNor.Client.Common;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.Common;
-using ZenvoNor.Tools.License;
 using DiskControllerModel=ZenvoNor.Model.DiskController;
-using EnvironmentSettings = ZenvoNor.Client.Util.EnvironmentSettings;
-using Port=ZenvoNor.Tools.Storage.Port;
 
 namespace ZenvoNor.Tools.Storage
 {
@@ -37,7 +28,7 @@ namespace ZenvoNor.Tools.Storage
             {
                 this.ParameterCheckErrorString = string.Format(
                     this.culture,
-                    Properties.Resource.OptionNoExistError, this.CommandParams[0]);
+                    Resource.OptionNoExistError, this.CommandParams[0]);
                 return false;
             }
 
@@ -48,7 +39,7 @@ namespace ZenvoNor.Tools.Storage
                 {
                     this.ParameterCheckErrorString = string.Format(
                     this.culture,
-                    Properties.Resource.ParameterNumberError);
+                    Resource.ParameterNumberError);
                     return false;
                 }
                 // Any value other than showMode_CSV selects the vertical layout below.

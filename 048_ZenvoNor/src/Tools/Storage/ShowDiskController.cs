@@ -7,6 +7,10 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskController = ZenvoNor.Model.DiskController;
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// 記憶装置上のコントローラに付随した利用パス情報を表示する
     /// </summary>

@@ -6,6 +6,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// ディスクボリュームの情報を表示する
     /// </summary>

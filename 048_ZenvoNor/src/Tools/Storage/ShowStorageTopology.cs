@@ -8,6 +8,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	[CommandConstants(MinParamNumber = 1,
 						MaxParamNumber = 6,
 						Options = new string[] { "-poolid", "-num", "-name", "-serialno", "-all" }

@@ -5,6 +5,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// UpdateDiskArray
     /// </summary> 

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 using System.Globalization;
-using ZenvoNor.Tools.Service;
-using ZenvoNor.Tools.CommandManagement;
-using ZenvoNor.Tools.Response;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Allows you to change the attributes of a disk volume.
     /// </summary>

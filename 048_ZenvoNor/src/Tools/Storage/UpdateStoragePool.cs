@@ -4,16 +4,13 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Globalization;
 using System.Resources;
-using ZenvoNor.Bundle;
-using ZenvoNor.Controller;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Proxy.Service;
-using ZenvoNor.ResourceControl;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Updates a disk array's storage pool: its tags, and its IOPS guide, limit and reservation
     /// settings. The IOPS settings are only accepted on arrays that report the IOPS capability and

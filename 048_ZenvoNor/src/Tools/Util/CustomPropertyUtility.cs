@@ -9,6 +9,7 @@ using System.Collections;
 
 namespace ZenvoNor.Tools.Util
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using CustomProperty = ZenvoNor.Model.CustomProperty;
 
     /// <summary>

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
 namespace ZenvoNor.Tools.Util
 {

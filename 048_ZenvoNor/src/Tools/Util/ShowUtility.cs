@@ -11,10 +11,20 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Util
 {
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
+    using DevicePort = ZenvoNor.Model.DevicePort;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Storage = ZenvoNor.Model.Storage;
     using Machine = ZenvoNor.Model.Machine;
     using CustomObject = ZenvoNor.Model.CustomObject;
     using Policy = ZenvoNor.Model.Policy;
     using Network = ZenvoNor.Model.Network;
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
     /// <summary>
     /// SSC表示情報 NOTE：FormatListで表示・出力名が指定されているので修正するときFormatListも修正する事

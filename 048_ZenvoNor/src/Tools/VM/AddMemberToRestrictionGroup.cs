@@ -1,5 +1,6 @@
 namespace ZenvoNor.Tools.VM
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     #region Using directives
 
     using System;

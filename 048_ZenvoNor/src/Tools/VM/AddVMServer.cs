@@ -1,5 +1,6 @@
 namespace ZenvoNor.Tools.VM
 {
+    using Manager = ZenvoNor.Model.Manager;
     #region Using directives
 
     using System;

@@ -1,5 +1,6 @@
 namespace ZenvoNor.Tools.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
     #region Using directives
 
     using System;

@@ -4,11 +4,12 @@ using System.Collections.Generic;
 
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Dto;
 using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
     /// <summary>
     /// create datastore
     /// </summary>

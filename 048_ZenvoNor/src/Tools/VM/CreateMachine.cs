@@ -6,15 +6,15 @@ using System.IO;
 using System.Net;
 using System.Security.Principal;
 using System.Text.RegularExpressions;
-using ZenvoNor.InstallAgent;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.VM.Util;
 using ZenvoNor.UniversalConnector;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// VM作成コマンド
     /// vm.cmd create machine ":" [-count [count]] [-host [host]] [-vms [vms name]] [-datastore [datastore name]] [-vmname [vm name]] [-installmanually [-osname [os name or code]][-iso[iso file]...]]

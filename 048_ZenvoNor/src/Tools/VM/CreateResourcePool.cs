@@ -5,9 +5,11 @@ using System.Text.RegularExpressions;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Resource Pool を作成するクラスです。
     /// </summary>

@@ -6,6 +6,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// スナップショットを作成するクラスです。
     /// </summary>

@@ -9,6 +9,8 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Manager = ZenvoNor.Model.Manager;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [CommandConstants(
         MinParamNumber = 4,
         PollingInterval = 5000,

@@ -12,6 +12,11 @@ using ZenvoNor.Tools.Group;
 using ZenvoNor.Tools.Util;
 namespace ZenvoNor.Tools.VM
 {
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
+    using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Registered under both "create vm" and "vm create"; option values are read from
     /// OptionParamTable, and any positional parameter is rejected in ParseParams.

@@ -4,6 +4,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("delete datastore", Help = "COMMANDDeleteDatastore", Description = "TargetDeleteDatastore")]
     [CommandConstants(Options = new string[] { "-nonunmount" }, MinParamNumber = 2, MaxParamNumber = 3)]
     class DeleteDatastore : CommandBase

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Extension;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Tools.Util;
@@ -13,6 +12,8 @@ using System.Xml.Serialization;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// delete machine コマンド操作クラス
     /// </summary>

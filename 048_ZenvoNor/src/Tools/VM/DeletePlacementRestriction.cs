@@ -4,9 +4,11 @@ using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     // [Description]
     // 1. vmop delete-rule
     //   Delete placement restrictions

@@ -7,6 +7,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// [Description]
     /// 1.snapshot delete

@@ -7,6 +7,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// [Description]
     /// 1. delete vmserver

@@ -5,13 +5,12 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.EventLogHandler;
 using ZenvoNor;
-using ZenvoNor.CommonUtility;
-using Caltetix.ProvisioningSetupInfo;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     [Command(
         "evacuate host",
         Help = "COMMANDEvacuateHost",

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Cmdlet;
 using ZenvoNor.Tools.Util;
 using System.IO;
 using ZenvoNor.UniversalConnector;
@@ -10,6 +9,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Scenario = ZenvoNor.Model.Scenario;
     [CommandAttribute("export template", Help = "COMMANDExportTemplate", Description = "TargetExportTemplate")]
     [CommandAttribute("template export", Alias = "export template")]
     [CommandConstants(MinParamNumber = 1, MaxParamNumber = 7, Options = new string[] { "-vmserver", "-image", "-path" })]

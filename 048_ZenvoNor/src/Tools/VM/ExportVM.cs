@@ -8,6 +8,7 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>Export VMコマンド操作クラス</summary>
     [CommandConstants(
         MinParamNumber = 2,

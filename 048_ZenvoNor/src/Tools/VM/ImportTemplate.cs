@@ -3,7 +3,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using ZenvoNor.DataAccess;
-using ZenvoNor.GuiContracts;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.UniversalConnector;
@@ -11,6 +10,9 @@ using System.Collections.Generic;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Scenario = ZenvoNor.Model.Scenario;
+    using Utility = ZenvoNor.Tools.Util.Utility;
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     /// Template名/ImageName/Default画像/MasterVM/仮想ネットワークを指定してTemplateをImportします。
     /// </summary>

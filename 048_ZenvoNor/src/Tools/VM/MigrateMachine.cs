@@ -1,15 +1,16 @@
 using System;
 
 using ZenvoNor.Model;
-using ZenvoNor.ConstantsLibrary;
 using ZenvoNor.Tools.Util;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 
-using ZenvoNor.Tools.Validate;
 
 namespace ZenvoNor.Tools.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Live-migrates a virtual machine to another host. Unlike move machine, it sends isMigrate
     /// true and takes no datastore option. It adds -q for a quick migration.

@@ -8,6 +8,8 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// マシンにISOファイルをマウントするためのコマンドクラス
     /// </summary>

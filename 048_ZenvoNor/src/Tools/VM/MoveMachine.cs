@@ -1,14 +1,15 @@
 using System;
 
 using ZenvoNor.Model;
-using ZenvoNor.ConstantsLibrary;
 using ZenvoNor.Tools.Util;
 using System.Globalization;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Tools.Validate;
 
 namespace ZenvoNor.Tools.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Moves a virtual machine to another host, optionally onto a named datastore on that host.
     /// Lookup and datastore resolution match migrate machine; this command sends isMove true and

@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// ユーティリティクラス
 	/// </summary>

@@ -9,6 +9,9 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// 再構成を行うクラスです。
 	/// </summary>

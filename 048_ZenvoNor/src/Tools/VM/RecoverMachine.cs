@@ -7,6 +7,7 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	[CommandConstantsAttribute(MinParamNumber = 1, MaxParamNumber = 1, PollingInterval = 3000)]
 	[Command("recover machine", Help = "COMMANDRecoverMachine", Description = "TargetRecoverMachine")]
 	[Command("recovermachine", Alias = "recover machine")]

@@ -7,6 +7,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// OperationGroupに配置された制約条件からメンバーを削除するコマンドクラス
     /// </summary>

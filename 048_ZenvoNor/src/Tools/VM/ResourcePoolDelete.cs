@@ -4,6 +4,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// resourcepool deleteを処理するクラス
     /// </summary>

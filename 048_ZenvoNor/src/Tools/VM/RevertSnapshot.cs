@@ -4,6 +4,7 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// RevertSnapshotを処理するクラス
     /// </summary>

@@ -5,6 +5,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// SetHomePositionを処理するクラス
     /// </summary>

@@ -6,9 +6,11 @@ using ZenvoNor.Tools.Util;
 using ZenvoNor.DataAccess;
 
 using System.Text.RegularExpressions;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
 	/// SetPlacementRestrictionAPIを呼び出し、VM配置規約を設定する。
     /// </summary>

@@ -9,6 +9,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
     /// <summary>
     /// set-monitor-settingコマンド
     /// リソースプールにリソースのしきい値を設定する

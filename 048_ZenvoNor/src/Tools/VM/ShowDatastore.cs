@@ -4,10 +4,12 @@ using System.Globalization;
 using System.Linq;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Conf;
 using ZenvoNor.Tools.Util;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
 
 namespace ZenvoNor.Tools.VM {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// ShowDatastoreクラス
     /// </summary>

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using ZenvoNor.Tools.Conf;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// 起動位置を確認を行います
     /// </summary>

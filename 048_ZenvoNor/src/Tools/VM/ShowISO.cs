@@ -5,8 +5,7 @@ using System.IO;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.VmStore;
-using ZenvoNor.Tools.Exceptions;
+using DatastoreFile = ZenvoNor.Model.DatastoreFile;
 
 namespace ZenvoNor.Tools.VM
 {

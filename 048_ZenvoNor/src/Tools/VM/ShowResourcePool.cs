@@ -9,6 +9,7 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// Show Resource pool Command Class
 	/// </summary>

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.Tools.VM
 {

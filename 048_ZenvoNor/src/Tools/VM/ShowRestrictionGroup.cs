@@ -8,6 +8,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     #region -Method ShowRestrictionGroup-
 
     /// <summary>

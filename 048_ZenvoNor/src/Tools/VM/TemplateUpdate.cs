@@ -5,10 +5,11 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 using System.Globalization;
-using ZenvoNor.Tools.VMManager;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     #region -Method TemplateUpdate-
     /// <summary>
     /// Template update methods of this class.

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using ZenvoNor.Tools.AutomationUtil;
 using ZenvoNor.Model;
 using System.Globalization;
 using ZenvoNor.Tools.Util;
@@ -8,6 +7,8 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     #region -Method UnmountDatastore-
     /// <summary>Command to unmount datastore.</summary>
     [Command("unmount datastore", Help = "COMMANDUnmountDatastore", Description = "TargetUnmountDatastore")]

@@ -8,6 +8,9 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Updates the capacity, warning threshold and tags of one datastore found by name, either
     /// under the server or datacenter given by -path or across every VM server.

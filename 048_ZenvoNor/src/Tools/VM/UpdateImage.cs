@@ -8,6 +8,7 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
     /// <summary>
     /// イメージ情報を更新するコマンドクラスです。
     /// </summary>

@@ -5,16 +5,13 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using System.Transactions;
 using System.Xml.Serialization;
-using ZenvoNor.Proxy.Service;
 using System.Resources;
-using ZenvoNor.MNGConnector;
-using ZenvoNor.Bundle;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Controller;
-using ZenvoNor.ResourceControl;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// Renames a VM snapshot and/or changes its description. At least one of -newname or
 	/// -description is required.

@@ -3,15 +3,12 @@ using System.Xml.Serialization;
 using System.Resources;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Bundle;
-using ZenvoNor.Controller;
-using ZenvoNor.Proxy.Service;
-using ZenvoNor.ResourceControl;
 using ZenvoNor.Tools.Util;
-using CommandLineInterface.DiskArray;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// Sets a VM server's capacity to a whole number from 1 to 100000. Both the server name and
 	/// -capacity are required.

@@ -8,6 +8,11 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM
 {
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
+    using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Command support.
     /// </summary>
