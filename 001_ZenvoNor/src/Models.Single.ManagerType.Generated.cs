@@ -184,4 +184,6 @@ public enum ManagerType
     LocalProvider = 63,
     [EnumMember()]
     PvMW = 64,
+    // Another version's name of Unknown (no manager type), read as default(ManagerType).
+    None = Unknown,
 }

@@ -252,7 +252,7 @@ namespace ZenvoNor.Tools.Control
                                 this.account = this.OptionParamTable[key][0];
                                 // Account, name, port and url go to the debug log, but this method
                                 // never logs the password.
-                                this.Logger.DebugLogging("Account : " + this.account);
+                                Logger.DebugLogging("Account : " + this.account);
                             }
 
                             break;
@@ -276,7 +276,7 @@ namespace ZenvoNor.Tools.Control
                                 // ホスト名
                                 this.hostName = this.OptionParamTable[key][0];
 
-                                this.Logger.DebugLogging("Name : " + this.hostName);
+                                Logger.DebugLogging("Name : " + this.hostName);
                             }
 
                             break;
@@ -304,7 +304,7 @@ namespace ZenvoNor.Tools.Control
                                     }
 
                                 // ポート番号
-                                this.Logger.DebugLogging("PortNumber : " + this.port);
+                                Logger.DebugLogging("PortNumber : " + this.port);
                             }
 
                             break;
@@ -318,7 +318,7 @@ namespace ZenvoNor.Tools.Control
                                 // URL
                                 this.url = this.OptionParamTable[key][0].ToLower();
 
-                                this.Logger.DebugLogging("Url : " + this.url);
+                                Logger.DebugLogging("Url : " + this.url);
                             }
 
                             break;
@@ -352,7 +352,7 @@ namespace ZenvoNor.Tools.Control
             {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
                      // The license summary is fetched once, before the type is resolved, and each
                      // Create method checks it. An unknown type therefore still costs one service
@@ -458,7 +458,7 @@ namespace ZenvoNor.Tools.Control
             Context.Instance.Proxy.CreateManager(entity, entity.Identifier);
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             // Nothing is printed on success. Failures surface as exceptions from the Create
             // methods or from the service call.
@@ -477,7 +477,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // Every bit of OptionLicenses.VirtualMachine must be set, and a partial overlap counts
             // as unlicensed.
@@ -492,7 +492,7 @@ namespace ZenvoNor.Tools.Control
                     Type = this.managerType
                 };
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -509,7 +509,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.Base) != OptionLicenses.Base)
             {
@@ -537,7 +537,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -556,7 +556,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.VirtualMachine) != OptionLicenses.VirtualMachine)
             {
@@ -601,7 +601,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -617,7 +617,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.VirtualMachine) != OptionLicenses.VirtualMachine)
             {
@@ -645,7 +645,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -658,7 +658,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.Base) != OptionLicenses.Base)
             {
@@ -688,7 +688,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -701,7 +701,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.Base) != OptionLicenses.Base)
             {
@@ -734,7 +734,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -747,7 +747,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // PFC and vCNS are gated on the Enterprise edition rather than on an option license.
             if ((this.license.Edition & EditionLicense.Enterprise) != EditionLicense.Enterprise)
@@ -781,7 +781,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -798,7 +798,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.Base) != OptionLicenses.Base)
                 {
@@ -843,7 +843,7 @@ namespace ZenvoNor.Tools.Control
 				}
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -860,7 +860,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // This uses the same Enterprise edition gate as PFC.
             if ((this.license.Edition & EditionLicense.Enterprise) != EditionLicense.Enterprise)
@@ -894,7 +894,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }

@@ -134,7 +134,7 @@ namespace ZenvoNor.Tools.Control {
 		}
 
 		protected override string Invoke() {
-			this.Logger.StartMessage();
+			Logger.StartMessage();
 
 			// An API account can only be created once an Administrators account that is not an API
 			// user exists.
@@ -146,7 +146,7 @@ namespace ZenvoNor.Tools.Control {
 			Role role = this.GetAdministratorRole();
 			Context.Instance.Proxy.CreateUserAccount(account, role.Identifier);
 
-			this.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 

@@ -66,7 +66,7 @@ namespace ZenvoNor.Tools.Control {
 		}
 
 		protected override string Invoke() {
-			this.Logger.StartMessage();
+			Logger.StartMessage();
 
 			UniversalConnectorServerClient proxy = Context.Instance.Proxy;
 			if (this.showMode) {
@@ -84,7 +84,7 @@ namespace ZenvoNor.Tools.Control {
 			targets.Add(manager.Identifier, this.refreshMode);
 			proxy.UpdateRefreshAllTarget(targets);
 
-			this.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 

@@ -116,7 +116,7 @@ namespace ZenvoNor.Tools.CustomProperty
 
 		protected override string Invoke()
 		{
-			this.Logger.StartMessage();
+			Logger.StartMessage();
 
 			ZenvoNor.Model.CustomProperty prop;
 			List<ZenvoNor.Model.CustomProperty> props = CustomPropertyUtility.GetCustomProperty(this.type, this.target, this.hostName, this.vmsPath, this.uuid, out prop);
@@ -136,7 +136,7 @@ namespace ZenvoNor.Tools.CustomProperty
 				ShowUtility.ShowCSVFormatData(dispDict, headers);
 			}
 
-			this.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 
 			return null;
 		}

@@ -45,7 +45,7 @@ namespace ZenvoNor.Tools.Dependency
 
 		protected override string Invoke()
 		{
-			base.Logger.StartMessage();
+			Logger.StartMessage();
 
 			DependencySetting dependencySetting = base.GetDependencySetting(this.dependencyName);
 			ServerDefinition source = GetServerDefinitionByFullPath(this.sourceName);
@@ -55,9 +55,9 @@ namespace ZenvoNor.Tools.Dependency
 			dependency.DependencySettingId = dependencySetting.Identifier;
 			dependency.SourceId = source.Identifier;
 			dependency.DestinationId = destination.Identifier;
-			base.Context.Instance.Proxy.CreateServerDependency(new ServerDependency[1] { dependency });
+			Context.Instance.Proxy.CreateServerDependency(new ServerDependency[1] { dependency });
 
-			base.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 
@@ -80,7 +80,7 @@ namespace ZenvoNor.Tools.Dependency
 			
 			// グループに属するサーバ群を取得
 			List<ServerDefinition> definitionList =
-				this.Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(grp.Identifier);
+				Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(grp.Identifier);
 
 			// 指定したサーバを検索
 			ServerDefinition host = definitionList.Find(delegate(ServerDefinition target)
@@ -136,7 +136,7 @@ namespace ZenvoNor.Tools.Dependency
 			// Any lookup failure is reported as a not-found argument error naming the path, and
 			// the original exception is dropped.
 			try {
-				grp = this.Context.Instance.Proxy.QueryGroupByPath(ViewType.GroupView, groupPath);
+				grp = Context.Instance.Proxy.QueryGroupByPath(ViewType.GroupView, groupPath);
 			} catch {
 				throw new ArgumentException(String.Format(CultureInfo.CurrentCulture, Resource.NotFound, "GroupPath", groupPath));
 			}

@@ -26,7 +26,7 @@ namespace ZenvoNor.Tools.Dependency
 
 		protected override string Invoke()
 		{
-			base.Logger.StartMessage();
+			Logger.StartMessage();
 
 			// A new rule set starts enabled for every operation, with auto and weak dependency
 			// switched off for all of them.
@@ -36,9 +36,9 @@ namespace ZenvoNor.Tools.Dependency
 			setting.AutoDependency = DependencyOperationType.None;
 			setting.WeakDependency = DependencyOperationType.None;
 
-			base.Context.Instance.Proxy.CreateDependencySetting(setting);
+			Context.Instance.Proxy.CreateDependencySetting(setting);
 
-			base.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 	}

@@ -39,12 +39,12 @@ namespace ZenvoNor.Tools.Dependency
 
 		protected override string Invoke()
 		{
-			base.Logger.StartMessage();
+			Logger.StartMessage();
 
 			DependencySetting dependencySetting = base.GetDependencySetting(this.dependencyName);
 
 			List<ServerDependency> dependencyList = new List<ServerDependency>(
-				base.Context.Instance.Proxy.EnumerateServerDependency(dependencySetting.Identifier));
+				Context.Instance.Proxy.EnumerateServerDependency(dependencySetting.Identifier));
 
 			// An empty rule set returns without an error and without the completion log message.
 			if (dependencyList.Count <= 0)
@@ -65,9 +65,9 @@ namespace ZenvoNor.Tools.Dependency
 				throw new ArgumentException(String.Format(CultureInfo.CurrentCulture, Resource.NoMoreData));
 			}
 
-			base.Context.Instance.Proxy.DeleteServerDependency(new Guid[1] { server.Identifier });
+			Context.Instance.Proxy.DeleteServerDependency(new Guid[1] { server.Identifier });
 
-			base.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 	}

@@ -25,14 +25,14 @@ namespace ZenvoNor.Tools.Dependency
 
 		protected override string Invoke()
 		{
-			base.Logger.StartMessage();
+			Logger.StartMessage();
 
 			// Even with a name given, deletion goes through GetDependencySetting, so an unknown
 			// name raises not-found before any delete call is made.
 			DependencySetting dependencySetting = base.GetDependencySetting(this.dependencyName);
-			base.Context.Instance.Proxy.DeleteDependencySetting(new Guid[1] { dependencySetting.Identifier });
+			Context.Instance.Proxy.DeleteDependencySetting(new Guid[1] { dependencySetting.Identifier });
 
-			base.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 	}

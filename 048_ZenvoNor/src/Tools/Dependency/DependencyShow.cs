@@ -38,12 +38,12 @@ namespace ZenvoNor.Tools.Dependency
 
 		protected override string Invoke()
 		{
-			base.Logger.StartMessage();
+			Logger.StartMessage();
 
 			DependencySetting dependencySetting = base.GetDependencySetting(this.dependencyName);
 
 			List<ServerDependency> dependencyList = new List<ServerDependency>(
-				base.Context.Instance.Proxy.EnumerateServerDependency(dependencySetting.Identifier));
+				Context.Instance.Proxy.EnumerateServerDependency(dependencySetting.Identifier));
 
 			ShowUtility.ShowFormatHeader(this.headerList);
 
@@ -57,7 +57,7 @@ namespace ZenvoNor.Tools.Dependency
 				ShowUtility.ShowCSVFormatData(result, this.headerList);
 			}
 
-			base.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 	}

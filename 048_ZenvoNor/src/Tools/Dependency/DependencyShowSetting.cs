@@ -32,10 +32,10 @@ namespace ZenvoNor.Tools.Dependency
 
 		protected override string Invoke()
 		{
-			base.Logger.StartMessage();
+			Logger.StartMessage();
 
 			List<DependencySetting> settings = new List<DependencySetting>(
-				base.Context.Instance.Proxy.EnumerateDependencySetting());
+				Context.Instance.Proxy.EnumerateDependencySetting());
 
 			ShowUtility.ShowFormatHeader(this.headerList);
 
@@ -50,7 +50,7 @@ namespace ZenvoNor.Tools.Dependency
 				ShowUtility.ShowCSVFormatData(result, this.headerList);
 			}
 
-			base.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 

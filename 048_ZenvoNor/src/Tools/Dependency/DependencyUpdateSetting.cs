@@ -123,7 +123,7 @@ namespace ZenvoNor.Tools.Dependency
 
 		protected override string Invoke()
 		{
-			base.Logger.StartMessage();
+			Logger.StartMessage();
 
 			DependencySetting dependencySetting = base.GetDependencySetting(this.dependencyName);
 			
@@ -146,9 +146,9 @@ namespace ZenvoNor.Tools.Dependency
 				dependencySetting.WeakDependency = this.GetNewFlagValue(this.weak, dependencySetting.WeakDependency);
 			}
 
-			base.Context.Instance.Proxy.UpdateDependencySetting(dependencySetting);
+			Context.Instance.Proxy.UpdateDependencySetting(dependencySetting);
 
-			base.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 

@@ -78,7 +78,7 @@ namespace ZenvoNor.Tools.Network
         /// <returns>コンソール出力に書き出す値</returns>
         protected override string Invoke()
         {
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if (string.IsNullOrEmpty(firewallProfileName))
             {
@@ -103,7 +103,7 @@ namespace ZenvoNor.Tools.Network
                 ShowFirewallProfileInfo(new FirewallProfile[] { showProfile }, true);
             }
 
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
             return null;
         }
 

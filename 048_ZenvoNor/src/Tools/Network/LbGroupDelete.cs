@@ -48,7 +48,7 @@ namespace ZenvoNor.Tools.Network
 
         protected override string Invoke()
         {
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // LB を特定する
             NetworkDevice targetLoadBalancer = this.GetTargetLoadBalancer();
@@ -74,7 +74,7 @@ namespace ZenvoNor.Tools.Network
                 targetLbGroupIdList.ToArray(),
                 targetLoadBalancer.Identifier);
 
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return null;
         }

@@ -166,7 +166,7 @@ namespace ZenvoNor.Tools.Network
         /// <returns>コンソール出力に書き出す値</returns>
         protected override string Invoke()
         {
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // Each lookup below throws before any change is made, so a failed name leaves the
             // server setting untouched.
@@ -241,7 +241,7 @@ namespace ZenvoNor.Tools.Network
             // ネットワーク設定の更新
             Context.Instance.Proxy.UpdateNetworkSetting(networkSetting, tagId);
 
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
             return null;
         }
 

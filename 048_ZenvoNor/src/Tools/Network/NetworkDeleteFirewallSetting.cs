@@ -133,7 +133,7 @@ namespace ZenvoNor.Tools.Network
         /// <returns>コンソール出力に書き出す値</returns>
         protected override string Invoke()
         {
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // ネットワーク設定の取得
             NetworkSetting networkSetting = NetworkUtility.GetNetworkSetting(networkName);
@@ -163,7 +163,7 @@ namespace ZenvoNor.Tools.Network
                                                 networkSetting,
                                                 Context.Instance.Proxy.GetTagByNetworkId(networkSetting.Network.Identifier));
 
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
             return null;
         }
 

@@ -28,7 +28,7 @@ namespace ZenvoNor.Tools.Storage
 
         protected override bool ParseParams(string[] args)
         {
-            base.Logger.StartMessage();
+            Logger.StartMessage();
 
             // The positional count is checked here even though CommandConstants declares a range,
             // because options are counted in that range and only the three positionals are valid.
@@ -95,7 +95,7 @@ namespace ZenvoNor.Tools.Storage
                         return false;
                 }
             }
-            base.Logger.CompleteMessage();
+            Logger.CompleteMessage();
             return true;
         }
 

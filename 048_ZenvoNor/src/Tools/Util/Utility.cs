@@ -3,12 +3,15 @@
 namespace ZenvoNor.Tools.Util
 {
     using System;
+    using System.Collections.Generic;
     using System.Globalization;
     using System.Net;
     using System.Net.Sockets;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using Manager = ZenvoNor.Model.Manager;
 
     /// <summary>
     /// Helpers of the command-line shell.
@@ -180,5 +183,393 @@ namespace ZenvoNor.Tools.Util
 
             return found;
         }
+
+        /// <summary>
+        /// Sets a switch option's flag; a switch given twice is an error.
+        /// </summary>
+        /// <param name="flag">Flag of the switch.</param>
+        /// <param name="option">Switch as written.</param>
+        /// <exception cref="ArgumentException">The switch was already given.</exception>
+        internal static void CheckFlg(ref bool flag, string option)
+        {
+            if (flag)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.OptionDuplicateError, option));
+            }
+
+            flag = true;
+        }
+
+        /// <summary>
+        /// Writes a parameter to the debug log and hands it back.
+        /// </summary>
+        /// <param name="label">Parameter name.</param>
+        /// <param name="value">Parameter value.</param>
+        /// <returns>The value.</returns>
+        internal static string Logging(string label, string value)
+        {
+            Logger.DebugLogging(label + " : " + value);
+            return value;
+        }
+
+        /// <summary>
+        /// Joins the values of an option that the command line split at blanks next to a separator
+        /// ("a=1," "b=2" gives "a=1,b=2"); values not joined by a separator stay apart.
+        /// </summary>
+        /// <param name="values">Option values.</param>
+        /// <param name="separator">Separator.</param>
+        /// <returns>Joined values.</returns>
+        internal static string[] GetJoinedStringArrayByComma(string[] values, char separator)
+        {
+            List<string> joined = new List<string>();
+            foreach (string value in values)
+            {
+                int last = joined.Count - 1;
+                if (last >= 0 && (joined[last].EndsWith(separator.ToString(), StringComparison.Ordinal) || value.StartsWith(separator.ToString(), StringComparison.Ordinal)))
+                {
+                    joined[last] += value;
+                }
+                else
+                {
+                    joined.Add(value);
+                }
+            }
+
+            return joined.ToArray();
+        }
+
+        /// <summary>
+        /// Follows a path ('\\' between the levels, letter case ignored) down a view's tree.
+        /// Hosts and machines stand in the tree as child nodes of their groups, so a path may end
+        /// at one of them.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Path.</param>
+        /// <param name="matchCount">Number of levels found.</param>
+        /// <param name="containHost">true: the path names a host or machine.</param>
+        /// <returns>The node the whole path leads to; null when a level is missing.</returns>
+        internal static TreeNodeItem GetTargetTreeNodeItem(ViewType viewType, string path, out int matchCount, bool containHost = false)
+        {
+            matchCount = 0;
+            TreeNodeItem node = null;
+            string[] names = (path ?? string.Empty).Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+            if (names.Length == 0)
+            {
+                return null;
+            }
+
+            TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateTreeNodeItemTop(viewType);
+            foreach (string name in names)
+            {
+                if (node != null)
+                {
+                    nodes = Context.Instance.Proxy.EnumerateChildTreeNodeItem(viewType, node.Guid);
+                }
+
+                node = null;
+                foreach (TreeNodeItem item in nodes ?? new TreeNodeItem[0])
+                {
+                    if (item != null && string.Equals(item.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        node = item;
+                        break;
+                    }
+                }
+
+                if (node == null)
+                {
+                    return null;
+                }
+
+                matchCount++;
+            }
+
+            return node;
+        }
+
+        /// <summary>
+        /// Searches a node by its path, or by its name in the whole view when no '\\' is given
+        /// (letter case ignored).
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Path or name.</param>
+        /// <param name="hitCount">Number of nodes found.</param>
+        /// <param name="containHost">true: the path names a host or machine.</param>
+        /// <returns>The first node found; null when none.</returns>
+        internal static TreeNodeItem SearchTargetTreeNodeItem(ViewType viewType, string path, out int hitCount, bool containHost = false)
+        {
+            hitCount = 0;
+            if (string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
+
+            if (path.IndexOf('\\') >= 0)
+            {
+                int levels;
+                TreeNodeItem node = GetTargetTreeNodeItem(viewType, path, out levels, containHost);
+                hitCount = node == null ? 0 : 1;
+                return node;
+            }
+
+            TreeNodeItem found = null;
+            List<Guid> ids = new List<Guid>();
+            foreach (TreeNodeItem item in Context.Instance.Proxy.EnumerateTreeNodeItemAll(viewType) ?? new TreeNodeItem[0])
+            {
+                if (item != null && string.Equals(item.Name, path, StringComparison.CurrentCultureIgnoreCase) && !ids.Contains(item.Guid))
+                {
+                    ids.Add(item.Guid);
+                    if (found == null)
+                    {
+                        found = item;
+                    }
+                }
+            }
+
+            hitCount = ids.Count;
+            return found;
+        }
+
+        /// <summary>
+        /// Reads a view given before a path ("group:a\\b"): the view's name with or without
+        /// "View", letter case ignored.
+        /// </summary>
+        /// <param name="fullPath">Path with its view.</param>
+        /// <param name="viewType">The view; GroupView when none is given.</param>
+        /// <returns>The path without its view.</returns>
+        internal static string GetFullPath(string fullPath, out ViewType viewType)
+        {
+            viewType = ViewType.GroupView;
+            string[] parts = fullPath.Split(new char[] { ':' }, 2);
+            if (parts.Length < 2)
+            {
+                return fullPath;
+            }
+
+            string name = parts[0].Trim();
+            if (!name.EndsWith("View", StringComparison.OrdinalIgnoreCase))
+            {
+                name += "View";
+            }
+
+            if (!Enum.TryParse(name, true, out viewType) || !Enum.IsDefined(typeof(ViewType), viewType))
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.InvalidValueError, "Path", fullPath));
+            }
+
+            return parts[1];
+        }
+
+        /// <summary>
+        /// Reads a path (a view may stand before it, else the given one) and finds it in its view.
+        /// </summary>
+        /// <param name="path">Path.</param>
+        /// <param name="defaultViewType">View of a path written without one.</param>
+        /// <param name="viewType">The path's view.</param>
+        /// <returns>The path as the tree names it ('\\' between the levels); null when not found.</returns>
+        internal static string GetFullPath(string path, ViewType defaultViewType, out ViewType viewType)
+        {
+            viewType = defaultViewType;
+            string plain = path.IndexOf(':') >= 0 ? GetFullPath(path, out viewType) : path;
+
+            List<string> names = new List<string>();
+            TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateTreeNodeItemTop(viewType);
+            TreeNodeItem node = null;
+            foreach (string name in plain.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (node != null)
+                {
+                    nodes = Context.Instance.Proxy.EnumerateChildTreeNodeItem(viewType, node.Guid);
+                }
+
+                node = null;
+                foreach (TreeNodeItem item in nodes ?? new TreeNodeItem[0])
+                {
+                    if (item != null && string.Equals(item.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        node = item;
+                        break;
+                    }
+                }
+
+                if (node == null)
+                {
+                    return null;
+                }
+
+                names.Add(node.Name);
+            }
+
+            return names.Count == 0 ? null : string.Join("\\", names.ToArray());
+        }
+
+        /// <summary>
+        /// Checks that a path names a node of a view.
+        /// </summary>
+        /// <param name="path">Path ('\\' between the levels).</param>
+        /// <param name="viewType">View.</param>
+        /// <returns>The path.</returns>
+        /// <exception cref="ArgumentException">The view has no such path.</exception>
+        internal static string CheckView(string path, ViewType viewType)
+        {
+            int levels;
+            if (GetTargetTreeNodeItem(viewType, path, out levels) == null)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.NotFound, "Path", path));
+            }
+
+            return path;
+        }
+
+        /// <summary>
+        /// Gets a group of a view by its path.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Group path ('\\' between the levels).</param>
+        /// <returns>The group; null when not found.</returns>
+        internal static ServerGroup GetServerGroup(ViewType viewType, string path)
+        {
+            return Context.Instance.Proxy.QueryGroupByPath(viewType, path);
+        }
+
+        /// <summary>
+        /// Gets a group of the group view by its path.
+        /// </summary>
+        /// <param name="path">Group path ('\\' between the levels).</param>
+        /// <returns>The group; null when not found.</returns>
+        internal static ServerGroup GetGroupFromPath(string path)
+        {
+            return GetServerGroup(ViewType.GroupView, path);
+        }
+
+        /// <summary>
+        /// Searches a group of the group view by its path.
+        /// </summary>
+        /// <param name="path">Group path ('\\' between the levels).</param>
+        /// <returns>The group; null when not found.</returns>
+        internal static ServerGroup SearchGroup(string path)
+        {
+            return GetServerGroup(ViewType.GroupView, path);
+        }
+
+        /// <summary>
+        /// Gets the identifier of a machine node by its path or name.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Path or name.</param>
+        /// <param name="hitCount">Number of nodes found.</param>
+        /// <returns>The first node's identifier; Guid.Empty when none.</returns>
+        internal static Guid GetMachineId(ViewType viewType, string path, out int hitCount)
+        {
+            TreeNodeItem node = SearchTargetTreeNodeItem(viewType, path, out hitCount, true);
+            return node == null ? Guid.Empty : node.Guid;
+        }
+
+        /// <summary>
+        /// Gets the identifier of a virtual machine server of the virtual view by its path or name.
+        /// </summary>
+        /// <param name="vmsName">Path or name.</param>
+        /// <param name="hitCount">Number of servers found.</param>
+        /// <returns>The first server's identifier; Guid.Empty when none.</returns>
+        internal static Guid GetVMServerIdByVmsName(string vmsName, out int hitCount)
+        {
+            hitCount = 0;
+            Guid found = Guid.Empty;
+            if (!string.IsNullOrEmpty(vmsName) && vmsName.IndexOf('\\') >= 0)
+            {
+                int levels;
+                TreeNodeItem node = GetTargetTreeNodeItem(ViewType.VirtualView, vmsName, out levels, true);
+                if (node != null && (node.MachineType & MachineType.VMServer) == MachineType.VMServer)
+                {
+                    hitCount = 1;
+                    found = node.Guid;
+                }
+
+                return found;
+            }
+
+            List<Guid> ids = new List<Guid>();
+            foreach (TreeNodeItem item in Context.Instance.Proxy.EnumerateTreeNodeItemAll(ViewType.VirtualView) ?? new TreeNodeItem[0])
+            {
+                if (item != null && (item.MachineType & MachineType.VMServer) == MachineType.VMServer
+                    && string.Equals(item.Name, vmsName, StringComparison.CurrentCultureIgnoreCase) && !ids.Contains(item.Guid))
+                {
+                    ids.Add(item.Guid);
+                }
+            }
+
+            hitCount = ids.Count;
+            return ids.Count == 0 ? Guid.Empty : ids[0];
+        }
+
+        /// <summary>
+        /// Searches a machine by its UUID or its name (see SearchMachine) and reads it.
+        /// </summary>
+        /// <param name="key">UUID or name.</param>
+        /// <param name="viewType">View whose tree holds the machine.</param>
+        /// <param name="isUuid">true: key is the machine's UUID.</param>
+        /// <returns>The machine.</returns>
+        /// <exception cref="ArgumentException">No machine, or more than one, matches.</exception>
+        internal static Machine SearchMachineModel(string key, ViewType viewType, bool isUuid)
+        {
+            return Context.Instance.Proxy.QueryMachine(SearchMachine(key, viewType, isUuid));
+        }
+
+        /// <summary>
+        /// Gets the manager type of a disk array from the array's type name.
+        /// </summary>
+        /// <param name="diskArray">Disk array.</param>
+        /// <returns>Manager type; None for an unknown type.</returns>
+        internal static ManagerType GetStorageTypeByDiskArry(DiskArray diskArray)
+        {
+            if (diskArray == null || string.IsNullOrEmpty(diskArray.Type))
+            {
+                return ManagerType.None;
+            }
+
+            switch (diskArray.Type.ToUpperInvariant())
+            {
+                case "CLARIX":
+                case "CLARIION":
+                    return ManagerType.Clarix;
+                case "SYMMETRIX":
+                    return ManagerType.Symmetrix;
+                case "ISTORAGE":
+                case "SELDATOR":
+                    return ManagerType.SeldaTor;
+                case "NETAPPSTORAGE":
+                    return ManagerType.NetAppStorage;
+                case "SMI-S":
+                    return ManagerType.SmisService;
+                default:
+                    return ManagerType.None;
+            }
+        }
+
+        /// <summary>
+        /// Gets the name a manager is shown by: its host name, else its IP address, else its URL.
+        /// </summary>
+        /// <param name="manager">Manager.</param>
+        /// <returns>Name; empty when the manager has none of them.</returns>
+        internal static string GetManagerName(Manager manager)
+        {
+            if (manager == null)
+            {
+                return string.Empty;
+            }
+
+            if (!string.IsNullOrEmpty(manager.HostName))
+            {
+                return manager.HostName;
+            }
+
+            if (manager.IpAddress != null)
+            {
+                return manager.IpAddress.ToString();
+            }
+
+            return manager.Url == null ? string.Empty : manager.Url.ToString();
+        }
+
     }
 }

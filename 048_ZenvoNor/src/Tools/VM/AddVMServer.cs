@@ -96,16 +96,16 @@ namespace ZenvoNor.Tools.VM
                         this.account = OptionParamTable[key][0];
                         // Account, name, url and port are written to the debug log, but the
                         // password is not; ConcealLog also hides "-p".
-                        this.Logger.DebugLogging("Account : " + this.account);
+                        Logger.DebugLogging("Account : " + this.account);
                         break;
 
                     case "-name":
                         this.hostName = OptionParamTable[key][0];
-                        this.Logger.DebugLogging("Name : " + this.hostName);
+                        Logger.DebugLogging("Name : " + this.hostName);
                         break;
                     case "-url":
                         this.url = OptionParamTable[key][0];
-                        this.Logger.DebugLogging("url : " + this.url);
+                        Logger.DebugLogging("url : " + this.url);
                         break;
 
                     case "-port":
@@ -117,7 +117,7 @@ namespace ZenvoNor.Tools.VM
                             ParameterCheckErrorString = String.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "-port", OptionParamTable[key][0]);
                             return false;
                         }
-                        this.Logger.DebugLogging("PortNumber : " + this.port);
+                        Logger.DebugLogging("PortNumber : " + this.port);
                         break;
                     default:
                         break;

@@ -111,7 +111,7 @@ namespace ZenvoNor.Tools.VM
                 {
                     if ((dp.Type & DiskType.DataStore) == DiskType.DataStore && !string.IsNullOrEmpty(dp.Name))
                     {
-                        this.Logger.DebugLogging("Datastore Name : " + dp.Name);
+                        Logger.DebugLogging("Datastore Name : " + dp.Name);
                         // Unlike AddImage, this match uses culture-aware case-insensitive
                         // comparison.
                         if (dp.Name.Equals(this.datastoreName, StringComparison.CurrentCultureIgnoreCase) == true)

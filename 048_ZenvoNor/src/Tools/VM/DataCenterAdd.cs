@@ -47,7 +47,7 @@ namespace ZenvoNor.Tools.VM
 
             // Logger start and complete calls bracket the method; early returns skip
             // CompleteMessage.
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // Check the minumum command parameters
             if (this.CommandParams.Length != 2)
@@ -68,7 +68,7 @@ namespace ZenvoNor.Tools.VM
                 }
             }
 
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
             return true;
         }
 
@@ -78,7 +78,7 @@ namespace ZenvoNor.Tools.VM
         /// <returns>Command execution error character string</returns>
         protected override string Invoke()
         {
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // Create the PhysicalGroup.
             string virtualManagerName = this.CommandParams[PARAM_VIRTUALMANAGER];
@@ -102,7 +102,7 @@ namespace ZenvoNor.Tools.VM
 
             // Completion is logged before the server call, so a failure in CreateDataCenter still
             // shows as complete.
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             Context.Instance.Proxy.CreateDataCenter(dataCenter, virtualManager.Identifier);
 

@@ -100,11 +100,11 @@ namespace ZenvoNor.Tools.VM
 				ServerGroup poolServerGroup = null;
 
 				// check existence target pool-name
-				foreach (KeyValuePair<ResourcePoolCompound, ServerGroup> pool in this.Context.Instance.Proxy.GetResourcePoolByName(this.targetPoolName))
+				foreach (KeyValuePair<ResourcePoolCompound, ServerGroup> pool in Context.Instance.Proxy.GetResourcePoolByName(this.targetPoolName))
 				{
 					// Several pools may share a name. The first one whose summary can be read
 					// becomes the target.
-					ResourcePoolSummary rpSummary = this.Context.Instance.Proxy.GetResourcePoolSummary(pool.Key.Identifier, true);
+					ResourcePoolSummary rpSummary = Context.Instance.Proxy.GetResourcePoolSummary(pool.Key.Identifier, true);
 
 					if (rpSummary != null)
 					{
@@ -129,7 +129,7 @@ namespace ZenvoNor.Tools.VM
 				// get parent pool
 				if (targetPool.ParentId != Guid.Empty)
 				{
-					foreach (KeyValuePair<ResourcePoolCompound, ServerGroup> pool in this.Context.Instance.Proxy.GetResourcePool(targetPool.ParentId))
+					foreach (KeyValuePair<ResourcePoolCompound, ServerGroup> pool in Context.Instance.Proxy.GetResourcePool(targetPool.ParentId))
 					{
 						// Only the first entry returned for the parent id is used.
 						parentPool = pool.Key;
@@ -138,7 +138,7 @@ namespace ZenvoNor.Tools.VM
 				}
 
 				// set sub pool
-				foreach (KeyValuePair<ResourcePoolCompound, ServerGroup> pool in this.Context.Instance.Proxy.EnumerateSubResourcePool(this.targetPool.Identifier))
+				foreach (KeyValuePair<ResourcePoolCompound, ServerGroup> pool in Context.Instance.Proxy.EnumerateSubResourcePool(this.targetPool.Identifier))
 				{
 					var subPools = new Dictionary<ResourcePoolCompound, ServerGroup>();
 					subPools[pool.Key] = pool.Value;
@@ -151,7 +151,7 @@ namespace ZenvoNor.Tools.VM
 			}
 
 			// set data of all resource pool
-			foreach (var serverGroup in this.Context.Instance.Proxy.EnumerateGroup())
+			foreach (var serverGroup in Context.Instance.Proxy.EnumerateGroup())
 			{
 				// Only general server groups whose model type is a VM server carry a resource pool
 				// worth listing.
@@ -167,7 +167,7 @@ namespace ZenvoNor.Tools.VM
 
 				// Groups without a summary or pool compound are skipped rather than failing the
 				// whole list.
-				var rpSummary = this.Context.Instance.Proxy.GetResourcePoolSummary(serverGroup.Identifier, false);
+				var rpSummary = Context.Instance.Proxy.GetResourcePoolSummary(serverGroup.Identifier, false);
 
 				if (rpSummary == null)
 				{
@@ -214,7 +214,7 @@ namespace ZenvoNor.Tools.VM
 				return;
 			}
 
-			foreach (KeyValuePair<ResourcePoolCompound, ServerGroup> pool in this.Context.Instance.Proxy.EnumerateSubResourcePool(parent.Identifier))
+			foreach (KeyValuePair<ResourcePoolCompound, ServerGroup> pool in Context.Instance.Proxy.EnumerateSubResourcePool(parent.Identifier))
 			{
 				var subPools = new Dictionary<ResourcePoolCompound, ServerGroup>();
 				subPools[pool.Key] = pool.Value;
