@@ -17,4 +17,6 @@ public enum IpVersionType
     IPv6,
     [EnumMember()]
     None = -1,
+    // Another version's spellings (the shell's ShowUtility).
+    Ipv4 = IPv4,
 }

@@ -156,4 +156,15 @@ public enum MachineSubType
     // reserved bits.
     HYPER_V_TYPE = Reserved24,
     KVM_TYPE = Reserved25,
+    // Another version's spellings (the shell's ShowUtility).
+    MasterVM = Master,
+    MasterReplicaVM = MasterReplica,
+    EdgeReplicaVM = EdgeCacheReplica,
+    FullVM = FullClone,
+    DiffVM = DiffClone,
+    CloneVM = DiskClone,
+    HWClone = HWProfileClone,
+    TaltanorApplianceVM = TaltanorApp,
+    VCenterApplianceVM = VCenterApp,
+    RescueAgentApplianceVM = RescueApp,
 }

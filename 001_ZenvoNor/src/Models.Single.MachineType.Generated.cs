@@ -165,4 +165,8 @@ public enum MachineType
     Network = NETWORK_DEVICE,
     Storage = Reserved15,
     Normal = Reserved19,
+    // Another version's spellings (the shell's ShowUtility).
+    VMWare = VMware,
+    Hyperv = HyperV,
+    LostVM = LostVirtualMachine,
 }

@@ -144,4 +144,7 @@ public enum ManagedSubStatus
     StrangeVersion = Reserved14,
     [EnumMember()]
     Suspended = Reserved15,
+    // Another version's spellings (the shell's ShowUtility).
+    ESM = Esm,
+    DPM = Dpm,
 }

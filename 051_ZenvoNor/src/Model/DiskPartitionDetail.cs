@@ -174,6 +174,32 @@ namespace ZenvoNor.Model
             }
             return false;
         }
+
+        // The list searches that the shell (048) calls on the model's collections.
+        public T Find(Predicate<T> match)
+        {
+            foreach (T item in Items)
+            {
+                if (match(item))
+                {
+                    return item;
+                }
+            }
+            return default(T);
+        }
+
+        public System.Collections.Generic.List<T> FindAll(Predicate<T> match)
+        {
+            System.Collections.Generic.List<T> found = new System.Collections.Generic.List<T>();
+            foreach (T item in Items)
+            {
+                if (match(item))
+                {
+                    found.Add(item);
+                }
+            }
+            return found;
+        }
     }
 
     /// <summary>

@@ -83,17 +83,17 @@ namespace ZenvoNor.Tools.Machine
                 // or -role.
                 if(OptionParamTable["-norole"].Length != 0)
                 {
-                    ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, ZenvoNor.Tools.CommandResource.ControlCommandResource.InvalidValueError, "-norole", OptionParamTable["-norole"][0]);
+                    ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "-norole", OptionParamTable["-norole"][0]);
                     return false;
                 }                    
                 if (OptionParamTable.ContainsKey("-permission"))
                 {
-                    ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, ZenvoNor.Tools.CommandResource.ControlCommandResource.NotSpecifyWith, "-norole", "-permission");
+                    ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotSpecifyWith, "-norole", "-permission");
                     return false;
                 }
                 if (OptionParamTable.ContainsKey("-role"))
                 {
-                    ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, ZenvoNor.Tools.CommandResource.ControlCommandResource.NotSpecifyWith, "-norole", "-role");
+                    ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotSpecifyWith, "-norole", "-role");
                     return false;
                 }
                 isNoRole = true;

@@ -67,7 +67,7 @@ namespace ZenvoNor.Tools.Machine
                     return false;
                 }
 
-                this.strShowMode = ShowUtility.showMode_Virtical;
+                this.strShowMode = ShowUtility.showMode_Vertical;
             }
 
             Logger.CompleteMessage();

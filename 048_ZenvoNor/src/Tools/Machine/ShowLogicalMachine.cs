@@ -4,6 +4,7 @@ namespace ZenvoNor.Tools.Machine {
     using System.Globalization;
     using ZenvoNor.Model;
     using ZenvoNor.Tools.Util;
+    using ViewType = ZenvoNor.DataAccess.ViewType;
 
     [CommandAttribute("logicalmachine show", Help = "COMMANDShowLogicalMachine", Description = "TargetShowLogicalMachine")]
     [CommandAttribute("lm show", Alias = "logicalmachine show")]

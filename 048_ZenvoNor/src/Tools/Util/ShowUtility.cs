@@ -25,6 +25,7 @@ namespace ZenvoNor.Tools.Util
     using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
     using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using IpVersion = ZenvoNor.IpVersionType;
 
     /// <summary>
     /// SSC表示情報 NOTE：FormatListで表示・出力名が指定されているので修正するときFormatListも修正する事
@@ -99,6 +100,7 @@ namespace ZenvoNor.Tools.Util
 
         //macine
         public static readonly string showMode_CSV = "CSV";
+        public static readonly string showMode_Vertical = "Vertical";
         public static readonly string csvMode_VMServer = "VMServer";
         public static readonly string csvMode_VM = "VirtualMachine";
         public static readonly string csvMode_Performance = "Performance";
@@ -1482,7 +1484,7 @@ namespace ZenvoNor.Tools.Util
         /// </summary>
         /// <param name="storageProfile"></param>
         /// <returns></returns>
-        internal static StorageProfile GetSyetmDiskType(StorageProfile[] storageProfile)
+        internal static StorageProfile GetSyetmDiskType(IEnumerable<StorageProfile> storageProfile)
         {
             foreach (StorageProfile profile in storageProfile)
             {

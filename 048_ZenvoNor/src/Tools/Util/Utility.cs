@@ -128,7 +128,7 @@ namespace ZenvoNor.Tools.Util
         /// </summary>
         /// <param name="value">Text.</param>
         /// <returns>true: a UUID.</returns>
-        internal static bool IsUUID(string value)
+        internal static bool IsUUID(this string value)
         {
             Guid uuid;
             return Guid.TryParse(value, out uuid);
@@ -346,17 +346,7 @@ namespace ZenvoNor.Tools.Util
                 return fullPath;
             }
 
-            string name = parts[0].Trim();
-            if (!name.EndsWith("View", StringComparison.OrdinalIgnoreCase))
-            {
-                name += "View";
-            }
-
-            if (!Enum.TryParse(name, true, out viewType) || !Enum.IsDefined(typeof(ViewType), viewType))
-            {
-                throw new ArgumentException(EditErrorMessage(Resource.InvalidValueError, "Path", fullPath));
-            }
-
+            viewType = GetViewType(parts[0]);
             return parts[1];
         }
 
@@ -569,6 +559,256 @@ namespace ZenvoNor.Tools.Util
             }
 
             return manager.Url == null ? string.Empty : manager.Url.ToString();
+        }
+
+        /// <summary>
+        /// Highest NIC number of a machine.
+        /// </summary>
+        internal const int MaxNICNumber = 10;
+
+        /// <summary>
+        /// Tells whether a parameter is a path (it has '\\' or '/' between levels).
+        /// </summary>
+        /// <param name="value">Parameter.</param>
+        /// <returns>true: a path.</returns>
+        internal static bool IsPath(string value)
+        {
+            return !string.IsNullOrEmpty(value) && value.IndexOfAny(new char[] { '\\', '/' }) >= 0;
+        }
+
+        /// <summary>
+        /// Reads a view's name: the ViewType name with or without "View", letter case ignored
+        /// ("group", "GroupView").
+        /// </summary>
+        /// <param name="name">Name.</param>
+        /// <returns>The view.</returns>
+        /// <exception cref="ArgumentException">No such view.</exception>
+        internal static ViewType GetViewType(string name)
+        {
+            string text = (name ?? string.Empty).Trim();
+            if (!text.EndsWith("View", StringComparison.OrdinalIgnoreCase))
+            {
+                text += "View";
+            }
+
+            ViewType viewType;
+            if (!Enum.TryParse(text, true, out viewType) || !Enum.IsDefined(typeof(ViewType), viewType))
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.InvalidValueError, "View", name));
+            }
+
+            return viewType;
+        }
+
+        /// <summary>
+        /// Gets the name a view is written with before a path (the inverse of GetViewType).
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <returns>Name, lower case.</returns>
+        internal static string GetViewTypeString(ViewType viewType)
+        {
+            string name = viewType.ToString();
+            return name.Substring(0, name.Length - "View".Length).ToLower(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Checks that a string is a MAC address: six pairs of hex digits divided by ':' or '-'.
+        /// </summary>
+        /// <param name="value">Text.</param>
+        /// <returns>true: a MAC address.</returns>
+        internal static bool IsMACAddress(string value)
+        {
+            return value != null && System.Text.RegularExpressions.Regex.IsMatch(value, "^[0-9A-Fa-f]{2}([:-])[0-9A-Fa-f]{2}(\\1[0-9A-Fa-f]{2}){4}$");
+        }
+
+        /// <summary>
+        /// Reads an option's count value (args[index]) within its range.
+        /// </summary>
+        /// <param name="args">Arguments.</param>
+        /// <param name="index">Index of the value.</param>
+        /// <param name="count">The count read.</param>
+        /// <param name="min">Lowest count.</param>
+        /// <param name="max">Highest count.</param>
+        /// <returns>false: the value is missing, no number or out of range.</returns>
+        internal static bool GetCount(string[] args, int index, ref int count, int min = 0, int max = int.MaxValue)
+        {
+            int value;
+            if (index >= args.Length || !int.TryParse(args[index], NumberStyles.Integer, CultureInfo.InvariantCulture, out value) || value < min || value > max)
+            {
+                return false;
+            }
+
+            count = value;
+            return true;
+        }
+
+        /// <summary>
+        /// Reads a NIC number (1 to MaxNICNumber).
+        /// </summary>
+        /// <param name="value">NIC number text.</param>
+        /// <param name="nicNumber">NIC number.</param>
+        /// <exception cref="ArgumentException">No NIC number.</exception>
+        internal static void CheckNicNumber(string value, out int nicNumber)
+        {
+            if (!int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out nicNumber) || nicNumber < 1 || nicNumber > MaxNICNumber)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.IllegalValueError, "NicNumber", value));
+            }
+        }
+
+        /// <summary>
+        /// Builds the path of a group from its parents ('\\' between the levels).
+        /// </summary>
+        /// <param name="groupId">Group.</param>
+        /// <param name="groups">All groups.</param>
+        /// <returns>Path; empty when the group is not among them.</returns>
+        internal static string GetGroupPath(Guid groupId, IEnumerable<ServerGroup> groups)
+        {
+            Dictionary<Guid, ServerGroup> byId = new Dictionary<Guid, ServerGroup>();
+            foreach (ServerGroup group in groups)
+            {
+                byId[group.Identifier] = group;
+            }
+
+            List<string> names = new List<string>();
+            ServerGroup current;
+            while (byId.TryGetValue(groupId, out current) && names.Count <= byId.Count)
+            {
+                names.Insert(0, current.Name);
+                groupId = current.ParentGroupId;
+            }
+
+            return string.Join("\\", names.ToArray());
+        }
+
+        /// <summary>
+        /// Searches a node by its name among the children of a node (letter case ignored).
+        /// </summary>
+        /// <param name="name">Name.</param>
+        /// <param name="parentId">Parent node; Guid.Empty: the top nodes.</param>
+        /// <param name="items">All nodes of the view.</param>
+        /// <param name="matchCount">Number of nodes found.</param>
+        /// <param name="node">First node found; null when none.</param>
+        /// <returns>The node's identifier; Guid.Empty when none.</returns>
+        internal static Guid SearchNode(string name, Guid parentId, TreeNodeItem[] items, out int matchCount, out TreeNodeItem node)
+        {
+            HashSet<Guid> ids = new HashSet<Guid>();
+            foreach (TreeNodeItem item in items)
+            {
+                ids.Add(item.Guid);
+            }
+
+            matchCount = 0;
+            node = null;
+            foreach (TreeNodeItem item in items)
+            {
+                bool child = parentId == Guid.Empty ? !ids.Contains(item.ParentId) : item.ParentId == parentId;
+                if (child && string.Equals(item.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    matchCount++;
+                    if (node == null)
+                    {
+                        node = item;
+                    }
+                }
+            }
+
+            return node == null ? Guid.Empty : node.Guid;
+        }
+
+        /// <summary>
+        /// Finds the machine of the given name (exact match).
+        /// </summary>
+        /// <param name="machines">Machines.</param>
+        /// <param name="name">Name.</param>
+        /// <returns>The machine; null when none has the name.</returns>
+        internal static MachineDetail FindMachineDetail(IEnumerable<MachineDetail> machines, string name)
+        {
+            foreach (MachineDetail machine in machines)
+            {
+                if (machine.Machine != null && machine.Machine.Name == name)
+                {
+                    return machine;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Reads a manager type given on the command line or as a disk array's type: its name
+        /// there, or the ManagerType name, letter case ignored.
+        /// </summary>
+        /// <param name="name">Type name.</param>
+        /// <returns>Manager type; None for an unknown name.</returns>
+        internal static ManagerType IsManagerType(string name)
+        {
+            switch ((name ?? string.Empty).ToLowerInvariant())
+            {
+                case "dpm":
+                    return ManagerType.DpmWinLinux;
+                case "vc":
+                case "vcenter":
+                    return ManagerType.VirtualCenter;
+                case "xen":
+                    return ManagerType.XenManager;
+                case "esxi":
+                    return ManagerType.StandaloneEsxManager;
+                case "hyper-v":
+                    return ManagerType.HyperVManager;
+                case "hyper-v-cluster":
+                    return ManagerType.HyperVCluster;
+                case "kvm":
+                    return ManagerType.KvmManager;
+                case "nvp":
+                    return ManagerType.NetvisorPro;
+                case "lb":
+                case "slb":
+                    return ManagerType.SoftwareLoadBalancer;
+                case "pfc":
+                    return ManagerType.ProgrammableFlowController;
+                case "istorage":
+                case "seldator":
+                    return ManagerType.SeldaTor;
+                case "clariion":
+                case "clarix":
+                    return ManagerType.Clarix;
+                case "netapp":
+                    return ManagerType.NetAppStorage;
+                case "smi-s":
+                    return ManagerType.SmisService;
+            }
+
+            ManagerType type;
+            if (Enum.TryParse(name, true, out type) && Enum.IsDefined(typeof(ManagerType), type))
+            {
+                return type;
+            }
+
+            return ManagerType.None;
+        }
+
+        /// <summary>
+        /// Gets the path of a machine in a view.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="machineId">Machine.</param>
+        /// <returns>Path; empty when the machine is not in the view.</returns>
+        internal static string GetViewPath(ViewType viewType, Guid machineId)
+        {
+            Dictionary<ViewType, string> paths = Context.Instance.Proxy.GetMachineViewPath(machineId);
+            string path;
+            return paths != null && paths.TryGetValue(viewType, out path) && path != null ? path : string.Empty;
+        }
+
+        /// <summary>
+        /// Gets the text a scenario point is shown with (its name).
+        /// </summary>
+        /// <param name="point">Scenario point.</param>
+        /// <returns>Text.</returns>
+        internal static string GetScenarioPointString(ScenarioPoint point)
+        {
+            return point.ToString();
         }
 
     }

@@ -10,6 +10,7 @@ namespace ZenvoNor.Tools.VM
     using ZenvoNor.Model;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Tools.Util;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 
     #endregion
 
