@@ -175,6 +175,18 @@ namespace ZenvoNor.Model
             return false;
         }
 
+        // The shell (048) takes the model's collections as lists and arrays, as the service
+        // reference's version of the model handed them.
+        public static implicit operator System.Collections.Generic.List<T>(ModelCollection<T> collection)
+        {
+            return collection == null ? null : new System.Collections.Generic.List<T>(collection);
+        }
+
+        public static implicit operator T[](ModelCollection<T> collection)
+        {
+            return collection == null ? null : collection.ToArray();
+        }
+
         // The list searches that the shell (048) calls on the model's collections.
         public T Find(Predicate<T> match)
         {

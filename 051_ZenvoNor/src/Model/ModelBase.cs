@@ -44,7 +44,7 @@ namespace ZenvoNor.Model
                 }
                 return m_dicExtPara;
             }
-            private set
+            set
             {
                 m_dicExtPara = value;
             }

@@ -1085,7 +1085,7 @@ namespace ZenvoNor.Tools.AccessHistory
                 if (elm.MachineProfile.NetworkProfiles != null && (machineProfileScope & MachineProfileScope.Network) == MachineProfileScope.Network) {
                     editString = string.Format(
                                     "      NetworkProfiles count = {0}",
-                                    elm.MachineProfile.NetworkProfiles.Length.ToString());
+                                    elm.MachineProfile.NetworkProfiles.Count.ToString());
                     縦.Add(editString);
                     int ヒドー = 0;
 
@@ -1170,7 +1170,7 @@ namespace ZenvoNor.Tools.AccessHistory
                             縦.Add(editString);
                         }
                         ヒドー++;
-                        if (ヒドー > elm.MachineProfile.NetworkProfiles.Length) {
+                        if (ヒドー > elm.MachineProfile.NetworkProfiles.Count) {
                             break;
                         }
                     }
@@ -1180,7 +1180,7 @@ namespace ZenvoNor.Tools.AccessHistory
                 if (elm.MachineProfile.StorageProfiles != null && (machineProfileScope & MachineProfileScope.Storage) == MachineProfileScope.Storage) {
                     editString = string.Format(
                                     "      StorageProfiles count = {0}",
-                                    elm.MachineProfile.StorageProfiles.Length.ToString());
+                                    elm.MachineProfile.StorageProfiles.Count.ToString());
                     縦.Add(editString);
 
                     foreach (StorageProfile item in
@@ -1691,8 +1691,8 @@ namespace ZenvoNor.Tools.AccessHistory
                     if (item.MachineProfile != null && item.MachineProfile.DeviceProfiles != null) {
                         // The widest array over all rows sets the column count. With one row of 2
                         // devices and another of 3, indices 0 to 2 are emitted for every row.
-                        if (deviceProfilesMaxLengthOfHistory < item.MachineProfile.DeviceProfiles.Length) {
-                            deviceProfilesMaxLengthOfHistory = item.MachineProfile.DeviceProfiles.Length;
+                        if (deviceProfilesMaxLengthOfHistory < item.MachineProfile.DeviceProfiles.Count) {
+                            deviceProfilesMaxLengthOfHistory = item.MachineProfile.DeviceProfiles.Count;
                         }
                         // Once every member is flagged, the per-element scan is skipped. The
                         // maximum length is still measured for every row.
@@ -1857,8 +1857,8 @@ namespace ZenvoNor.Tools.AccessHistory
                 foreach (ZenvoNor.Model.MachineAccessHistoryDetail item in List) {
                     if (item.MachineProfile != null && item.MachineProfile.NetworkProfiles != null) {
                         // 配列数の計測
-                        if (networkProfilesMaxLengthOfHistory < item.MachineProfile.NetworkProfiles.Length) {
-                            networkProfilesMaxLengthOfHistory = item.MachineProfile.NetworkProfiles.Length;
+                        if (networkProfilesMaxLengthOfHistory < item.MachineProfile.NetworkProfiles.Count) {
+                            networkProfilesMaxLengthOfHistory = item.MachineProfile.NetworkProfiles.Count;
                         }
                         if (networkProfileUsedMember.ContainsValue(false)) {
                             foreach (NetworkProfile elm in item.MachineProfile.NetworkProfiles) {
@@ -2016,8 +2016,8 @@ namespace ZenvoNor.Tools.AccessHistory
                     if (item.MachineProfile != null && item.MachineProfile.StorageProfiles != null) {
                         // The widest storage array over all rows sets how many StorageProfile[i]
                         // column groups appear.
-                        if (storageProfilesMaxLengthOfHistory < item.MachineProfile.StorageProfiles.Length) {
-                            storageProfilesMaxLengthOfHistory = item.MachineProfile.StorageProfiles.Length;
+                        if (storageProfilesMaxLengthOfHistory < item.MachineProfile.StorageProfiles.Count) {
+                            storageProfilesMaxLengthOfHistory = item.MachineProfile.StorageProfiles.Count;
                         }
                         if (storageProfileUsedMember.ContainsValue(false)) {
                             foreach (StorageProfile elm in item.MachineProfile.StorageProfiles) {

@@ -349,12 +349,12 @@ namespace ZenvoNor.Tools.Group
                 osSetting = sameType ? null : osSetting;
                 osDefinition = sameType ? null : publicProfile.OsCustomDefinition;
                 organizedDefinition = sameType ? null : publicProfile.OrganizedDefinition;
-                if (!sameType && publicProfile.NetworkCustomDefinitions != null && publicProfile.NetworkCustomDefinitions.Length > 0)
+                if (!sameType && publicProfile.NetworkCustomDefinitions != null && publicProfile.NetworkCustomDefinitions.Count > 0)
                 {
                     networkDefinitions = new List<NetworkCustomDefinition>();
                     networkDefinitions.AddRange(publicProfile.NetworkCustomDefinitions);
                 }
-                if (!sameType && publicProfile.FirstLogonCommands != null && publicProfile.FirstLogonCommands.Length > 0)
+                if (!sameType && publicProfile.FirstLogonCommands != null && publicProfile.FirstLogonCommands.Count > 0)
                 {
                     commandList = new List<FirstLogonCommand>();
                     commandList.AddRange(publicProfile.FirstLogonCommands);
@@ -364,7 +364,7 @@ namespace ZenvoNor.Tools.Group
 
                 //osType違いアカウント新規…
 
-                if (!sameType && publicProfile.AccountProfiles != null && publicProfile.AccountProfiles.Length > 0)
+                if (!sameType && publicProfile.AccountProfiles != null && publicProfile.AccountProfiles.Count > 0)
                 {
                     localAccounts = new List<AccountProfile>();
                     localAccounts.AddRange(publicProfile.AccountProfiles);

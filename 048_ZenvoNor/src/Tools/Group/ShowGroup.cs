@@ -564,7 +564,7 @@ namespace ZenvoNor.Tools.Group
 			{
 				// A VLAN entry is printed only when it has exactly one VLAN definition. Entries
 				// with none or several are skipped.
-				if (item.VlanDefinitions.Length == 1)
+				if (item.VlanDefinitions.Count == 1)
 				{
 					Console.WriteLine("[VLAN]");
 					Console.WriteLine(" VLAN Name           : " + item.Network.Name);
@@ -639,7 +639,7 @@ namespace ZenvoNor.Tools.Group
 				}
 			}
 			List<NetworkCustomDefinition> nameServerList = new List<NetworkCustomDefinition>();
-			if (profile.NetworkCustomDefinitions != null && profile.NetworkCustomDefinitions.Length > 0)
+			if (profile.NetworkCustomDefinitions != null && profile.NetworkCustomDefinitions.Count > 0)
 			{
 				foreach (NetworkCustomDefinition networkCustomDefinition in profile.NetworkCustomDefinitions)
 				{

@@ -314,7 +314,7 @@ namespace ZenvoNor.Tools.Network
                 }
                 // A direct VLAN is expected to carry exactly one definition; any other count is
                 // skipped, not matched.
-                if (n.VlanDefinitions.Length != 1)
+                if (n.VlanDefinitions.Count != 1)
                 {
                     continue;
                 }

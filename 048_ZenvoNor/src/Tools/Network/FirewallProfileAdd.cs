@@ -140,13 +140,13 @@ namespace ZenvoNor.Tools.Network {
 
             // Appends when there are no rules, no -order, or an order beyond the current count.
             // For example, with 3 rules and -order 9, the new rule gets number 4.
-            if (profile.PacketFilteringProfiles.Length == 0 || this.OrderNumber == 0 || this.OrderNumber > profile.PacketFilteringProfiles.Length) {
-                target.Number = profile.PacketFilteringProfiles.Length + 1;
+            if (profile.PacketFilteringProfiles.Count == 0 || this.OrderNumber == 0 || this.OrderNumber > profile.PacketFilteringProfiles.Count) {
+                target.Number = profile.PacketFilteringProfiles.Count + 1;
             } else {
                 // Shifts every rule at or after the requested slot up by one before inserting. For
                 // example, with rules 1,2,3 and -order 2, they become 1,3,4 and the new rule takes
                 // 2.
-                for (int i = 0; i < profile.PacketFilteringProfiles.Length; i++) {
+                for (int i = 0; i < profile.PacketFilteringProfiles.Count; i++) {
                     if (profile.PacketFilteringProfiles[i].Number >= this.OrderNumber) {
                         profile.PacketFilteringProfiles[i].Number++;
                     }

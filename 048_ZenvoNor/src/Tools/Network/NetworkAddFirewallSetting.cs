@@ -220,7 +220,7 @@ namespace ZenvoNor.Tools.Network
 
             // NAT can only be requested when no firewall setting exists yet or the existing one
             // already has it on; turning NAT on for an existing setting without it is refused.
-            if (isNat && networkSetting.FirewallSettings.Length > 0 && !networkSetting.FirewallSettings[0].AddressTranslationFlag)
+            if (isNat && networkSetting.FirewallSettings.Count > 0 && !networkSetting.FirewallSettings[0].AddressTranslationFlag)
             {
                 throw new ArgumentException(string.Format(
                                                            CultureInfo.CurrentCulture,
@@ -254,7 +254,7 @@ namespace ZenvoNor.Tools.Network
         {
             // Only the first FirewallSetting entry is ever examined; an entry with an empty
             // FirewallName counts as unassigned.
-            if (networkSetting.FirewallSettings.Length <= 0
+            if (networkSetting.FirewallSettings.Count <= 0
                 || string.IsNullOrEmpty(networkSetting.FirewallSettings[0].FirewallName))
             {
                 // ファイアーウォール未登録の場合
@@ -318,7 +318,7 @@ namespace ZenvoNor.Tools.Network
         private void SetFirewallSetting(NetworkSetting networkSetting, NetworkDevice firewall, FirewallProfile profile)
         {
             // ファイアーウォール未登録の場合は、新規に作成する処理。
-            if (networkSetting.FirewallSettings.Length <= 0)
+            if (networkSetting.FirewallSettings.Count <= 0)
             {
                 // ファイアーウォール割り当て情報新規作成
                 networkSetting.FirewallSettings = new FirewallSetting[] { new FirewallSetting() };
@@ -391,7 +391,7 @@ namespace ZenvoNor.Tools.Network
             // Index 0 is safe because SetFirewallSetting always leaves one entry.
             Logger.DebugLogging(string.Format(" firewall name = {0}", networkSetting.FirewallSettings[0].FirewallName));
             Logger.DebugLogging(string.Format(" nat flag = {0}", networkSetting.FirewallSettings[0].AddressTranslationFlag));
-            Logger.DebugLogging(string.Format(" profile count = {0}", networkSetting.FirewallSettings[0].FirewallProfiles == null ? 0 : networkSetting.FirewallSettings[0].FirewallProfiles.Length));
+            Logger.DebugLogging(string.Format(" profile count = {0}", networkSetting.FirewallSettings[0].FirewallProfiles == null ? 0 : networkSetting.FirewallSettings[0].FirewallProfiles.Count));
             foreach (FirewallProfile profile in networkSetting.FirewallSettings[0].FirewallProfiles)
             {
                 // A Number of 0 or less is logged as "new", marking a profile not yet numbered.

@@ -93,7 +93,7 @@ namespace ZenvoNor.Tools.Network
         {
             // Only one router per network is allowed. A second add throws and leaves the setting
             // unsaved.
-            if (NetworkSetting.RouterDefinitions.Length > 0)
+            if (NetworkSetting.RouterDefinitions.Count > 0)
             {
                 throw new System.InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Resource.AlreadyRegistered2, NetworkSetting.RouterDefinitions[0].Name, ROUTERNAME, RouterDef.Name));
             }

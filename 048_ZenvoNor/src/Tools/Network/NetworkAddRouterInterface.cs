@@ -54,7 +54,7 @@ namespace ZenvoNor.Tools.Network
 
             // When the network has no router yet, the name given here becomes the new router's
             // name in SetRouterInterface.
-            if ((NetworkSetting.RouterDefinitions.Length > 0) &&
+            if ((NetworkSetting.RouterDefinitions.Count > 0) &&
                 (!NetworkSetting.RouterDefinitions[0].Name.Equals(this.CommandParams[1], StringComparison.CurrentCultureIgnoreCase)))
             {
                 ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotFound, ROUTERNAME, this.CommandParams[1]);
@@ -127,7 +127,7 @@ namespace ZenvoNor.Tools.Network
         #region private methods
         private void SetRouterInterface(){
             // Create a router definition when the network has none yet.
-            if (NetworkSetting.RouterDefinitions.Length < 1)
+            if (NetworkSetting.RouterDefinitions.Count < 1)
             {
                 // Creating a router implicitly switches the network to ProgrammableFlow, the same
                 // as NetworkAddRouter does.

@@ -50,7 +50,7 @@ namespace ZenvoNor.Tools.Network
 
             // A network holds at most one router, at index 0. When none exists yet, any name is
             // accepted, and the router is created under that name in SetRouterRouting.
-            if ((NetworkSetting.RouterDefinitions.Length > 0) &&
+            if ((NetworkSetting.RouterDefinitions.Count > 0) &&
                 (!NetworkSetting.RouterDefinitions[0].Name.Equals(this.CommandParams[1], StringComparison.CurrentCultureIgnoreCase)))
             {
                 ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotFound, ROUTERNAME, this.CommandParams[1]);
@@ -124,7 +124,7 @@ namespace ZenvoNor.Tools.Network
         #region private methods
         private void SetRouterRouting(){
             // Create a router definition when the network has none yet.
-            if (NetworkSetting.RouterDefinitions.Length < 1)
+            if (NetworkSetting.RouterDefinitions.Count < 1)
             {
                 // Creating a router also switches the network to ProgrammableFlow virtualization,
                 // the same as in NetworkAddRouter.

@@ -389,7 +389,7 @@ namespace ZenvoNor.Tools.Network
 
             // A network with no address pool gets one default pool: a /24 mask, no gateway and no
             // ranges. An existing pool is left untouched.
-            if (networkSetting.IpAddressPools == null || networkSetting.IpAddressPools.Length <= 0)
+            if (networkSetting.IpAddressPools == null || networkSetting.IpAddressPools.Count <= 0)
             {
                 var defIp = new IpAddressPool();
                 defIp.SubnetMask = System.Net.IPAddress.Parse("255.255.255.0");

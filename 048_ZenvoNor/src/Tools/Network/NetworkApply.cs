@@ -178,7 +178,7 @@ namespace ZenvoNor.Tools.Network
         {
 
             //FireWallを持っていない場合はスキップ
-            if (network.FirewallSettings.Length <= 0
+            if (network.FirewallSettings.Count <= 0
                 || network.FirewallSettings[0].FirewallDeviceId == Guid.Empty)
             {
 

@@ -96,7 +96,7 @@ namespace ZenvoNor.Tools.Network
         {
             // A network with no pools reports the same not-found message as a range that is
             // missing.
-            if (network.IpAddressPools.Length < 1)
+            if (network.IpAddressPools.Count < 1)
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound2, RANGENAME, this.rangeName, network.Network.Name));
             }

@@ -147,7 +147,7 @@ namespace ZenvoNor.Tools.Network
                                                            networkName));
             }
             // ファイアーウォール登録の存在チェック
-            if (networkSetting.FirewallSettings.Length <= 0)
+            if (networkSetting.FirewallSettings.Count <= 0)
             {
                 throw new ArgumentException(string.Format(
                                                            CultureInfo.CurrentCulture,

@@ -56,7 +56,7 @@ namespace ZenvoNor.Tools.Network
             NetworkSetting.RouterDefinitions = null;
 
             //仮想ブリッジ定義が存在しない場合
-            if (NetworkSetting.VirtualTenantNetworkSetting == null || NetworkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.Length < 1)
+            if (NetworkSetting.VirtualTenantNetworkSetting == null || NetworkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.Count < 1)
             {
                 //ネットワーク仮想化情報の削除
                 NetworkSetting.Network.NetworkVirtualizationType = NetworkVirtualizationType.None;

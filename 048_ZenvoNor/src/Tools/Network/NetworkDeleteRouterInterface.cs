@@ -36,7 +36,7 @@ namespace ZenvoNor.Tools.Network
             }
 
             // The network must already have a router, and its name must match case-insensitively.
-            if ((NetworkSetting.RouterDefinitions.Length < 1) ||
+            if ((NetworkSetting.RouterDefinitions.Count < 1) ||
                 (!NetworkSetting.RouterDefinitions[0].Name.Equals(this.CommandParams[1], StringComparison.CurrentCultureIgnoreCase)))
             {
                 ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotFound, ROUTERNAME, this.CommandParams[1]);

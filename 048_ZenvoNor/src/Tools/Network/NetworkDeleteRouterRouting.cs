@@ -39,7 +39,7 @@ namespace ZenvoNor.Tools.Network
 
             // Unlike the add command, a missing router is an error here, because there is nothing
             // to delete from.
-            if ((NetworkSetting.RouterDefinitions.Length < 1) ||
+            if ((NetworkSetting.RouterDefinitions.Count < 1) ||
                 (!NetworkSetting.RouterDefinitions[0].Name.Equals(this.CommandParams[1], StringComparison.CurrentCultureIgnoreCase)))
             {
                 ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotFound, ROUTERNAME, this.CommandParams[1]);

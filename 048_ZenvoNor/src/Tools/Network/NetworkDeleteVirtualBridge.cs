@@ -95,8 +95,8 @@ namespace ZenvoNor.Tools.Network
             netSet.VirtualTenantNetworkSetting.VirtualBridgeDefinitions = GetTargetDeletedVirtualBridgeDefinitionList(netSet);
 
             //削除対象ブリッジが存在しなくなったら、VTNを削除する
-            if (netSet.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.Length < 1
-                    && netSet.RouterDefinitions.Length < 1)
+            if (netSet.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.Count < 1
+                    && netSet.RouterDefinitions.Count < 1)
             {
 
                 //VAAアップグレード版のみ、xmlMode_VirtualTenantNetworkSettingは、readonlyではなくしたため、
@@ -129,7 +129,7 @@ namespace ZenvoNor.Tools.Network
         {
 
             //VirtualBridgeDefinitionが存在しない
-            if (network.VirtualTenantNetworkSetting.VirtualBridgeDefinitions == null || network.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.Length < 1)
+            if (network.VirtualTenantNetworkSetting.VirtualBridgeDefinitions == null || network.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.Count < 1)
             {
                 //指定された{0}[{1}]がネットワーク[{2}]に存在しません
                 throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture,

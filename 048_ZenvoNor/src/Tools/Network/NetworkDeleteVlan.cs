@@ -158,7 +158,7 @@ namespace ZenvoNor.Tools.Network
         {
             // A null or empty definition list reports the same message as a definition that is not
             // found.
-            if (network.VlanDefinitions == null || network.VlanDefinitions.Length < 1)
+            if (network.VlanDefinitions == null || network.VlanDefinitions.Count < 1)
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound2, VLANNAME, vlanDef.Name, network.Network.Name));
             }

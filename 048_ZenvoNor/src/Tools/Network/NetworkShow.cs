@@ -345,7 +345,7 @@ namespace ZenvoNor.Tools.Network
             }
 
             //パケットフィルターを持っていない場合、ありえない
-            if (profile.PacketFilteringProfiles == null || profile.PacketFilteringProfiles.Length <= 0)
+            if (profile.PacketFilteringProfiles == null || profile.PacketFilteringProfiles.Count <= 0)
             {
 
                 // A direct profile without packet filtering has nothing to show, so null tells the

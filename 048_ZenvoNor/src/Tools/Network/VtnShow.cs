@@ -163,9 +163,9 @@ namespace ZenvoNor.Tools.Network
             //各リストのサイズを取得する
             foreach (VirtualBridgeInfo info in bridgeInfo)
             {
-                if (maxInterface < info.InterfaceList.Length)
+                if (maxInterface < info.InterfaceList.Count)
                 {
-                    maxInterface = info.InterfaceList.Length;
+                    maxInterface = info.InterfaceList.Count;
                 }
             }
 
@@ -211,14 +211,14 @@ namespace ZenvoNor.Tools.Network
             //各リストのサイズを取得する
             foreach (VirtualRouterInfo info in routerInfo)
             {
-                if (maxInterface < info.InterfaceList.Length)
+                if (maxInterface < info.InterfaceList.Count)
                 {
-                    maxInterface = info.InterfaceList.Length;
+                    maxInterface = info.InterfaceList.Count;
                 }
                 
-                if (maxRoute < info.RoutingList.Length)
+                if (maxRoute < info.RoutingList.Count)
                 {
-                    maxRoute = info.RoutingList.Length;
+                    maxRoute = info.RoutingList.Count;
                 }
             }
 
@@ -267,9 +267,9 @@ namespace ZenvoNor.Tools.Network
             //各リストのサイズを取得する
             foreach (VirtualExternalInfo info in externalInfo)
             {
-                if (maxInterface < info.InterfaceList.Length)
+                if (maxInterface < info.InterfaceList.Count)
                 {
-                    maxInterface = info.InterfaceList.Length;
+                    maxInterface = info.InterfaceList.Count;
                 }
             }
 

@@ -448,9 +448,9 @@ namespace ZenvoNor.Tools.SmartGroup
                 outData.AppendLine(rowData);
 
                 //JoinType(OR/AND)に紐づく条件を出力
-                if (condition.ConditionList != null && condition.ConditionList.Length > 0)
+                if (condition.ConditionList != null && condition.ConditionList.Count > 0)
                 {
-                    for (int i = 0; i < condition.ConditionList.Length; i++)
+                    for (int i = 0; i < condition.ConditionList.Count; i++)
                     {
                         //これを繰り返す
                         showSmartGroupCondition(condition.ConditionList[i], nestIndex + 1, outData);

@@ -622,6 +622,25 @@ namespace ZenvoNor.Tools.Util
         }
 
         /// <summary>
+        /// Reads an option's count value (args[index]).
+        /// </summary>
+        /// <param name="args">Arguments.</param>
+        /// <param name="index">Index of the value.</param>
+        /// <param name="count">The count read.</param>
+        /// <returns>false: the value is missing or no number.</returns>
+        internal static bool GetCount(string[] args, int index, ref ulong count)
+        {
+            ulong value;
+            if (index >= args.Length || !ulong.TryParse(args[index], NumberStyles.None, CultureInfo.InvariantCulture, out value))
+            {
+                return false;
+            }
+
+            count = value;
+            return true;
+        }
+
+        /// <summary>
         /// Reads an option's count value (args[index]) within its range.
         /// </summary>
         /// <param name="args">Arguments.</param>
@@ -630,15 +649,15 @@ namespace ZenvoNor.Tools.Util
         /// <param name="min">Lowest count.</param>
         /// <param name="max">Highest count.</param>
         /// <returns>false: the value is missing, no number or out of range.</returns>
-        internal static bool GetCount(string[] args, int index, ref int count, int min = 0, int max = int.MaxValue)
+        internal static bool GetCount(string[] args, int index, ref uint count, uint min, uint max)
         {
-            int value;
-            if (index >= args.Length || !int.TryParse(args[index], NumberStyles.Integer, CultureInfo.InvariantCulture, out value) || value < min || value > max)
+            ulong value = 0;
+            if (!GetCount(args, index, ref value) || value < min || value > max)
             {
                 return false;
             }
 
-            count = value;
+            count = (uint)value;
             return true;
         }
 

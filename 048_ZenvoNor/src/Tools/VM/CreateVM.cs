@@ -234,7 +234,7 @@ namespace ZenvoNor.Tools.VM
         {
             List<StorageProfile> newStorageProfileList = new List<StorageProfile>();
 
-            if (this.profile.StorageProfiles.Length > 0)
+            if (this.profile.StorageProfiles.Count > 0)
             {
                 newStorageProfileList.AddRange(this.profile.StorageProfiles);
             }

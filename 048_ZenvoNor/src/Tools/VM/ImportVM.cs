@@ -223,13 +223,13 @@ namespace ZenvoNor.Tools.VM
                         // The array is grown by one slot, keeping existing entries in place. A
                         // profile with 2 storage entries becomes 3, with the new system disk at
                         // index 2.
-                        tmpProfile.StorageProfiles = new StorageProfile[mProfile.StorageProfiles.Length + 1];
-                        Array.Copy( mProfile.StorageProfiles, tmpProfile.StorageProfiles, mProfile.StorageProfiles.Length );
+                        tmpProfile.StorageProfiles = new StorageProfile[mProfile.StorageProfiles.Count + 1];
+                        Array.Copy( mProfile.StorageProfiles, tmpProfile.StorageProfiles, mProfile.StorageProfiles.Count );
                         mProfile.StorageProfiles = tmpProfile.StorageProfiles;
-                        mProfile.StorageProfiles[mProfile.StorageProfiles.Length - 1] = new StorageProfile();
-                        mProfile.StorageProfiles[mProfile.StorageProfiles.Length - 1].Type = StorageType.SystemDisk;
-                        mProfile.StorageProfiles[mProfile.StorageProfiles.Length - 1].DiskType |= DiskType.SystemDisk;
-                        mProfile.StorageProfiles[mProfile.StorageProfiles.Length - 1].Location = dataStoreName;
+                        mProfile.StorageProfiles[mProfile.StorageProfiles.Count - 1] = new StorageProfile();
+                        mProfile.StorageProfiles[mProfile.StorageProfiles.Count - 1].Type = StorageType.SystemDisk;
+                        mProfile.StorageProfiles[mProfile.StorageProfiles.Count - 1].DiskType |= DiskType.SystemDisk;
+                        mProfile.StorageProfiles[mProfile.StorageProfiles.Count - 1].Location = dataStoreName;
 
                     }
                 }

@@ -400,7 +400,7 @@ namespace ZenvoNor.Tools.VM
             // the merge is expected to leave its message in ParameterCheckErrorString.
             if (virtualMachineId != Guid.Empty && policies != null)
             {
-                if (profile.NetworkProfiles == null || profile.NetworkProfiles.Length == 0)
+                if (profile.NetworkProfiles == null || profile.NetworkProfiles.Count == 0)
                 {
                     profile.NetworkProfiles = proxy.GetMachineProfile(ElementType.Machine,
                         virtualMachineId, Guid.Empty).NetworkProfiles;
@@ -2386,7 +2386,7 @@ namespace ZenvoNor.Tools.VM
                     }
                 }
 
-                if (profile.NetworkProfiles != null && profile.NetworkProfiles.Length > 0)
+                if (profile.NetworkProfiles != null && profile.NetworkProfiles.Count > 0)
                 {
                     foreach (NetworkProfile network in profile.NetworkProfiles)
                     {
