@@ -169,4 +169,10 @@ public enum MachineType
     VMWare = VMware,
     Hyperv = HyperV,
     LostVM = LostVirtualMachine,
+    // Other versions' names of None (no machine type) and of Logical (the shell).
+    Unspecified = None,
+    Undefined = None,
+    NULL = None,
+    General = None,
+    LogicalServer = Logical,
 }

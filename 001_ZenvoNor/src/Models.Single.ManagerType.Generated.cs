@@ -186,4 +186,6 @@ public enum ManagerType
     PvMW = 64,
     // Another version's name of Unknown (no manager type), read as default(ManagerType).
     None = Unknown,
+    // Another version's name of Unknown (the shell).
+    Unspecified = Unknown,
 }

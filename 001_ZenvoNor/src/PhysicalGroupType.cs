@@ -28,5 +28,7 @@ namespace ZenvoNor
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SmartGroup = 6,
+        // Another version's name of Unknown (the shell).
+        Unspecified = Unknown,
     }
 }

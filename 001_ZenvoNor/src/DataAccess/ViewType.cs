@@ -18,6 +18,8 @@ namespace ZenvoNor.DataAccess
         ControlView = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PortalView = 5,
+        // No view (the shell's datastore commands start from it).
+        None = -1,
     }
 
 #pragma warning restore 1591

@@ -335,6 +335,15 @@ namespace ZenvoNor.Tools
         }
 
         /// <summary>
+        /// メッセージを出力する (no verbose message)
+        /// </summary>
+        /// <param name="message">final message</param>
+        internal static void ConsoleWriteLine(string message)
+        {
+            ConsoleWriteLine(message, null);
+        }
+
+        /// <summary>
         /// メッセージを出力する
         /// </summary>
         /// <param name="message">final message</param>

@@ -96,7 +96,7 @@ namespace ZenvoNor.Tools.Cmdb
                         if (i >= args.Length)
                         {
                             ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture,
-                                                                         ZenvoNor.Tools.Cmdb.Resource.InvalidValueError,
+                                                                         Resource.InvalidValueError,
                                                                          "recoverymodel",
                                                                          "<simple | full>");
                             return false;
@@ -113,7 +113,7 @@ namespace ZenvoNor.Tools.Cmdb
                               && this.recovery.ToLower() != "full")
                         {
                             ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture,
-                                                                         ZenvoNor.Tools.Cmdb.Resource.InvalidValueError,
+                                                                         Resource.InvalidValueError,
                                                                          "recoverymodel",
                                                                          args[i].ToString());
                             return false;
@@ -125,7 +125,7 @@ namespace ZenvoNor.Tools.Cmdb
                         if (i >= args.Length)
                         {
                             ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture,
-                                                                         ZenvoNor.Tools.Cmdb.Resource.InvalidValueError,
+                                                                         Resource.InvalidValueError,
                                                                          "average",
                                                                          "");
                             return false;
@@ -137,7 +137,7 @@ namespace ZenvoNor.Tools.Cmdb
                         if (!Int32.TryParse(args[i].ToString(), out this.average) || this.average < 0 || this.average > 99)
                         {
                             ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture,
-                                                                         ZenvoNor.Tools.Cmdb.Resource.InvalidValueError,
+                                                                         Resource.InvalidValueError,
                                                                          "average",
                                                                          args[i].ToString());
                             return false;
@@ -184,7 +184,7 @@ namespace ZenvoNor.Tools.Cmdb
                 DatabaseSize currentDataBaseSize = ConfigurationManagement.Cmdb.Default.GetDatabaseSize();
                 // The temp database size is always fetched, even when it is only printed in "-all"
                 // mode.
-                DatabaseSize tempDataBaseSize = ConfigurationManagement.Cmdb.Default.GetDatabaseSize(DatabaseName.Temp);
+                DatabaseSize tempDataBaseSize = ConfigurationManagement.Cmdb.Default.GetDatabaseSize(DatabaseName.Tempdb);
                 ShowCmdbProperty(currentDataBaseSize, tempDataBaseSize, RecoveryModel, displayAll);
 
                 // すべて表示

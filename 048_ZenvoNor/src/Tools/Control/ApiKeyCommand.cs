@@ -47,7 +47,7 @@ namespace ZenvoNor.Tools.Control {
 		/// </summary>
 		protected bool HasNormalAdminAccount() {
 			foreach (UserAccount user in this.EnumerateUserAccount()) {
-				if (!this.IsApiUser(user) && user.Authority == ZenvoNor.Model.UserAccountType.Administrators) {
+				if (!this.IsApiUser(user) && user.Authority == ZenvoNor.UserAccountType.Administrators) {
 					return true;
 				}
 			}
@@ -60,7 +60,7 @@ namespace ZenvoNor.Tools.Control {
 		/// </summary>
 		protected Role GetAdministratorRole() {
 			foreach (Role role in Context.Instance.Proxy.EnumerateInitRole("en")) {
-				if ((role.RoleType & ZenvoNor.Model.RoleType.Administrator) == ZenvoNor.Model.RoleType.Administrator) {
+				if ((role.RoleType & ZenvoNor.RoleType.Administrator) == ZenvoNor.RoleType.Administrator) {
 					return role;
 				}
 			}

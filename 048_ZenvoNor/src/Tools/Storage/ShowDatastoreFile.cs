@@ -359,7 +359,7 @@ namespace ZenvoNor.Tools.Storage
 			// case-insensitive.
 			foreach (ZenvoNor.Model.Machine machine in Context.Instance.Proxy.EnumerateMachine())
 			{
-				if ((machine.Type & ZenvoNor.Model.MachineType.VMServer) == ZenvoNor.Model.MachineType.VMServer)
+				if ((machine.Type & ZenvoNor.MachineType.VMServer) == ZenvoNor.MachineType.VMServer)
 				{
 					if (machine.Name.ToLower() == OptionParamTable[vmsKey][0].ToLower())
 					{

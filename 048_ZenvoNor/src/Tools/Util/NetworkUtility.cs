@@ -202,14 +202,14 @@ namespace ZenvoNor.Tools.Util
             // Container nodes are reported as not found rather than as a type error.
             if (node == null || node.ServerGroupSubType == ServerGroupSubType.Container)
             {
-                throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, ZenvoNor.Tools.Util.Resource.NotFound, "GroupName", groupPath));
+                throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "GroupName", groupPath));
             }
 
             // ネットワーク設定対象か判定
             if (!CanSettingNetwork(node))
             {
                 throw new ArgumentException(string.Format(
-                    CultureInfo.CurrentCulture, ZenvoNor.Tools.Util.Resource.TypeError, "Type", node.GroupType));
+                    CultureInfo.CurrentCulture, Resource.TypeError, "Type", node.GroupType));
             }
 
             return node;
@@ -241,7 +241,7 @@ namespace ZenvoNor.Tools.Util
             if (parentGroup == null)
             {
                 throw new ArgumentException(string.Format(
-                    CultureInfo.CurrentCulture, ZenvoNor.Tools.Util.Resource.NotFound, "GroupName", groupPath));
+                    CultureInfo.CurrentCulture, Resource.NotFound, "GroupName", groupPath));
             }
 
             // 対象がグループ以外の場合、それ以外の処理はスキップ
@@ -260,7 +260,7 @@ namespace ZenvoNor.Tools.Util
                 }
 
                 throw new ArgumentException(string.Format(
-                    CultureInfo.CurrentCulture, ZenvoNor.Tools.Util.Resource.TypeError, childGroup.Name, childGroup.Type));
+                    CultureInfo.CurrentCulture, Resource.TypeError, childGroup.Name, childGroup.Type));
             }
 
             return parentGroup;

@@ -830,5 +830,194 @@ namespace ZenvoNor.Tools.Util
             return point.ToString();
         }
 
+        /// <summary>
+        /// Gets the default model of a general group: its first child group that is a model
+        /// (physical, virtual machine or virtual machine server).
+        /// </summary>
+        /// <param name="group">Group.</param>
+        /// <returns>The model; null when the group has none.</returns>
+        internal static ServerGroup GetDefaultModel(ServerGroup group)
+        {
+            if (group == null)
+            {
+                return null;
+            }
+
+            foreach (ServerGroup child in Context.Instance.Proxy.EnumerateGroup())
+            {
+                if (child.ParentGroupId == group.Identifier
+                    && (child.Type == ServerGroupType.Physical || child.Type == ServerGroupType.VM || child.Type == ServerGroupType.VMServer))
+                {
+                    return child;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Gets the default model of the general group of a path.
+        /// </summary>
+        /// <param name="groupPath">Group path ('\\' between the levels).</param>
+        /// <returns>The model; null when the group or its model is missing.</returns>
+        internal static ServerGroup GetDefaultModel(string groupPath)
+        {
+            return GetDefaultModel(GetGroupFromPath(groupPath));
+        }
+
+        /// <summary>
+        /// Gets the machine type of a group: that of its default model for a general group.
+        /// </summary>
+        /// <param name="group">Group.</param>
+        /// <returns>Type; Unknown for a general group without a model.</returns>
+        internal static ServerGroupType GetModelType(ServerGroup group)
+        {
+            if (group.Type != ServerGroupType.General)
+            {
+                return group.Type;
+            }
+
+            ServerGroup model = GetDefaultModel(group);
+            return model == null ? ServerGroupType.Unknown : model.Type;
+        }
+
+        /// <summary>
+        /// Reads an option's IP address value (args[index]).
+        /// </summary>
+        /// <param name="args">Arguments.</param>
+        /// <param name="index">Index of the value.</param>
+        /// <param name="ipAddress">The address read.</param>
+        /// <returns>false: the value is missing or no address.</returns>
+        internal static bool GetIPAddress(string[] args, int index, ref IPAddress ipAddress)
+        {
+            IPAddress value;
+            if (index >= args.Length || !IsIPAddress(args[index], out value))
+            {
+                return false;
+            }
+
+            ipAddress = value;
+            return true;
+        }
+
+        /// <summary>
+        /// Reads an IPv4 or IPv6 address.
+        /// </summary>
+        /// <param name="value">Text.</param>
+        /// <param name="ipAddress">The address.</param>
+        /// <returns>true: an address.</returns>
+        internal static bool IsIPAddress(string value, out IPAddress ipAddress)
+        {
+            ipAddress = null;
+            return !string.IsNullOrEmpty(value) && IPAddress.TryParse(value, out ipAddress)
+                && (ipAddress.AddressFamily == AddressFamily.InterNetwork || ipAddress.AddressFamily == AddressFamily.InterNetworkV6);
+        }
+
+        /// <summary>
+        /// Compares two addresses of one family as numbers.
+        /// </summary>
+        /// <param name="x">First address.</param>
+        /// <param name="y">Second address.</param>
+        /// <returns>Less than 0, 0 or more than 0 as x is lower than, equal to or higher than y.</returns>
+        internal static int CompareIPAddress(IPAddress x, IPAddress y)
+        {
+            byte[] a = x.GetAddressBytes();
+            byte[] b = y.GetAddressBytes();
+            if (a.Length != b.Length)
+            {
+                return a.Length.CompareTo(b.Length);
+            }
+
+            for (int i = 0; i < a.Length; i++)
+            {
+                if (a[i] != b[i])
+                {
+                    return a[i].CompareTo(b[i]);
+                }
+            }
+
+            return 0;
+        }
+
+        /// <summary>
+        /// Tells whether a text holds a control character.
+        /// </summary>
+        /// <param name="value">Text.</param>
+        /// <returns>true: it holds one.</returns>
+        internal static bool CheckControlChar(string value)
+        {
+            foreach (char c in value ?? string.Empty)
+            {
+                if (char.IsControl(c))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Compares a machine name given on the command line with a machine's name.
+        /// </summary>
+        /// <param name="name">Name given.</param>
+        /// <param name="machineName">Machine's name.</param>
+        /// <param name="exactMatch">true: the whole name; false: a part of it.</param>
+        /// <param name="comparison">Comparison.</param>
+        /// <returns>true: the names match.</returns>
+        internal static bool EqualsMachine(string name, string machineName, bool exactMatch, StringComparison comparison)
+        {
+            if (name == null || machineName == null)
+            {
+                return false;
+            }
+
+            return exactMatch ? string.Equals(name, machineName, comparison) : machineName.IndexOf(name, comparison) >= 0;
+        }
+
+        /// <summary>
+        /// Searches a machine node by its name among the children of a node (letter case ignored).
+        /// </summary>
+        /// <param name="name">Machine name.</param>
+        /// <param name="parentId">Parent node; Guid.Empty: the top nodes.</param>
+        /// <param name="items">All nodes of the view.</param>
+        /// <param name="matchCount">Number of machine nodes found.</param>
+        /// <param name="node">First machine node found; null when none.</param>
+        /// <returns>The node's identifier; Guid.Empty when none.</returns>
+        internal static Guid SearchMachineNode(string name, Guid parentId, TreeNodeItem[] items, out int matchCount, out TreeNodeItem node)
+        {
+            List<TreeNodeItem> machines = new List<TreeNodeItem>();
+            foreach (TreeNodeItem item in items)
+            {
+                if (item.MachineType != MachineType.None)
+                {
+                    machines.Add(item);
+                }
+            }
+
+            HashSet<Guid> ids = new HashSet<Guid>();
+            foreach (TreeNodeItem item in items)
+            {
+                ids.Add(item.Guid);
+            }
+
+            matchCount = 0;
+            node = null;
+            foreach (TreeNodeItem item in machines)
+            {
+                bool child = parentId == Guid.Empty ? !ids.Contains(item.ParentId) : item.ParentId == parentId;
+                if (child && string.Equals(item.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    matchCount++;
+                    if (node == null)
+                    {
+                        node = item;
+                    }
+                }
+            }
+
+            return node == null ? Guid.Empty : node.Guid;
+        }
+
     }
 }

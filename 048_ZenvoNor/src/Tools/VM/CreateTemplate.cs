@@ -388,26 +388,26 @@ namespace ZenvoNor.Tools.VM
 
         protected override string Invoke()
         {
-            ZenvoNor.DataAccess.Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Template Name : {0}, Cost : {1}, Type : {2}",
+            Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Template Name : {0}, Cost : {1}, Type : {2}",
                 this.template.Name, this.template.Cost.ToString(), this.template.Type.ToString()));
             if (customProfile != null && customProfile.OsCustomSetting != null)
             {
-                ZenvoNor.DataAccess.Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * OperatingSystemType : {0}, OSNameCode : {1}",
+                Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * OperatingSystemType : {0}, OSNameCode : {1}",
                     customProfile.OsCustomSetting.OperatingSystemType.ToString(), customProfile.OsCustomSetting.OperatingSystemNameCode.ToString()));
                 if (customProfile.OrganizedDefinition != null)
                 {
-                    ZenvoNor.DataAccess.Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * OrganizedDefinition : Owner : {0}, Organization : {1}, TimezoneCustomCode : {2}, ProductId : {3}, LicenseMode : {4}, MaxConnection : {5}",
+                    Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * OrganizedDefinition : Owner : {0}, Organization : {1}, TimezoneCustomCode : {2}, ProductId : {3}, LicenseMode : {4}, MaxConnection : {5}",
                         customProfile.OrganizedDefinition.Owner, customProfile.OrganizedDefinition.Organization, customProfile.OrganizedDefinition.TimezoneCustomCode,
                         customProfile.OrganizedDefinition.ProductId, customProfile.OrganizedDefinition.LicenseMode.ToString(), customProfile.OrganizedDefinition.MaxConnection.ToString()));
                 }
             }
-            ZenvoNor.DataAccess.Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * VM Server Manager Identifier : {0}", this.managerIdentifier));
-            ZenvoNor.DataAccess.Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * DiskPartition Identifier : {0}", this.diskPartitionIdentifier));
-            ZenvoNor.DataAccess.Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Snapshot Name : {0}", snapshotName));
+            Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * VM Server Manager Identifier : {0}", this.managerIdentifier));
+            Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * DiskPartition Identifier : {0}", this.diskPartitionIdentifier));
+            Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Snapshot Name : {0}", snapshotName));
             // The password itself is never logged; only a mask shows whether one was given.
-            ZenvoNor.DataAccess.Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Master VM Password : {0}", String.IsNullOrEmpty(masterVMPassword) ? String.Empty : "********"));
-            ZenvoNor.DataAccess.Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Scenario Image Name : {0}", scenarioImageName));
-            ZenvoNor.DataAccess.Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Fixed Replica Flag : {0}", isFixedReplica));
+            Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Master VM Password : {0}", String.IsNullOrEmpty(masterVMPassword) ? String.Empty : "********"));
+            Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Scenario Image Name : {0}", scenarioImageName));
+            Logger.DebugLogging(String.Format(CultureInfo.CurrentCulture, " * Fixed Replica Flag : {0}", isFixedReplica));
 
             // The Guids are Guid.Empty for HW profile clone, since SetVMServer and SetLocation
             // never run for that type.

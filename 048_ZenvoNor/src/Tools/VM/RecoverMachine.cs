@@ -44,7 +44,7 @@ namespace ZenvoNor.Tools.VM
 			{
 				throw new ArgumentException(String.Format(CultureInfo.CurrentCulture, Resource.SameMachineNameExist, this.CommandParams[0]));
 			}
-			else if ((vmNode.MachineType & ZenvoNor.Model.MachineType.VMServer) == 0)
+			else if ((vmNode.MachineType & ZenvoNor.MachineType.VMServer) == 0)
 			{
 				throw new ArgumentException(String.Format(CultureInfo.CurrentCulture, Resource.NotFound, "SourceName", this.CommandParams[0]));
 			}
