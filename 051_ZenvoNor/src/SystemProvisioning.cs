@@ -3393,6 +3393,8 @@ namespace ZenvoNor
         Normal = 6,
         Starting = 7,
         StartupError = 8,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 }
 namespace ZenvoNor

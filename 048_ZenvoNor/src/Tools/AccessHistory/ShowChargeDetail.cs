@@ -1629,7 +1629,7 @@ namespace ZenvoNor.Tools.AccessHistory
             }
         }
 
-        private Dictionary<string, string> getDeviceProfilesInfo(DeviceProfile[] items)
+        private Dictionary<string, string> getDeviceProfilesInfo(IList<DeviceProfile> items)
         {
             Dictionary<string, string> infos = new Dictionary<string, string>();
             if (items == null) {
@@ -1639,7 +1639,7 @@ namespace ZenvoNor.Tools.AccessHistory
             // The count reports the real array length, but at most deviceProfileLength (10)
             // entries are expanded. With 12 devices the count shows 12 and indices 0 to 9 are
             // written.
-            infos.Add("DeviceProfiles count", items.Length.ToString());
+            infos.Add("DeviceProfiles count", items.Count.ToString());
             int i = 0;
             foreach (DeviceProfile elm in items) {
                 infos.Add("DeviceProfile[" + i.ToString() + "] Name", elm.Name);
@@ -1785,7 +1785,7 @@ namespace ZenvoNor.Tools.AccessHistory
             }
         }
 
-        private Dictionary<string, string> getNetworkProfilesInfo(NetworkProfile[] items)
+        private Dictionary<string, string> getNetworkProfilesInfo(IList<NetworkProfile> items)
         {
             Dictionary<string, string> infos = new Dictionary<string, string>();
             if (items == null) {
@@ -1796,7 +1796,7 @@ namespace ZenvoNor.Tools.AccessHistory
             // The count reports the full array length, but at most networkProfilesLength entries
             // are expanded. Some keys written here, such as IpAddress and TeamingType, have no
             // header column.
-            infos.Add("NetworkProfiles count", items.Length.ToString());
+            infos.Add("NetworkProfiles count", items.Count.ToString());
             foreach (NetworkProfile elm in items) {
                 infos.Add("NetworkProfile[" + i.ToString() + "] Name", ShowUtility.GetCommonTypeString(elm.Name));
                 infos.Add("NetworkProfile[" + i.ToString() + "] ActiveState", ShowUtility.GetCommonTypeString(elm.ActiveState));
@@ -1954,7 +1954,7 @@ namespace ZenvoNor.Tools.AccessHistory
             }
         }
 
-        private Dictionary<string, string> getStorageProfilesInfo(StorageProfile[] items)
+        private Dictionary<string, string> getStorageProfilesInfo(IList<StorageProfile> items)
         {
             Dictionary<string, string> infos = new Dictionary<string, string>();
             if (items == null) {
@@ -1964,7 +1964,7 @@ namespace ZenvoNor.Tools.AccessHistory
             int i = 0;
             // At most storageProfileLength (5) disks are expanded, while the count still shows the
             // real total.
-            infos.Add("StorageProfiles count", items.Length.ToString());
+            infos.Add("StorageProfiles count", items.Count.ToString());
             foreach (StorageProfile elm in items) {
                 infos.Add("StorageProfile[" + i.ToString() + "] Name", ShowUtility.GetCommonTypeString(elm.Name));
                 infos.Add("StorageProfile[" + i.ToString() + "] Address", ShowUtility.GetCommonTypeString(elm.Address));

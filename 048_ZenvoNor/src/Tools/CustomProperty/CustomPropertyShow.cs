@@ -7,6 +7,7 @@ using ZenvoNor.Tools.Util;
 namespace ZenvoNor.Tools.CustomProperty
 {
     using Utility = ZenvoNor.Tools.Util.Utility;
+    using ViewType = ZenvoNor.DataAccess.ViewType;
 	[Command("ls customproperty", Alias = "customproperty show")]
 	[Command("customproperty show", Help = "COMMANDCustomPropertyShow", Description = "TargetCustomPropertyShow")]
 	[Command("show customproperty", Alias = "customproperty show")]

@@ -112,7 +112,7 @@ namespace ZenvoNor.Tools.Network
         /// <param name="profileList">ファイアーウォールプロファイルリスト</param>
         /// <param name="outputDetail">パケットフィルタリングルール情報表示有無</param>
         /// </summary>
-        private void ShowFirewallProfileInfo(FirewallProfile[] profileList, bool outputDetail)
+        private void ShowFirewallProfileInfo(IList<FirewallProfile> profileList, bool outputDetail)
         {
             // ヘッダ行取得
             IList<string> outputHeaders = ShowUtility.GetFormatHeader(null, ElementType.FirewallProfile, null);
@@ -137,7 +137,7 @@ namespace ZenvoNor.Tools.Network
                                         (this.isVerticalFormat ? string.Empty : "CSV"),
                                         outputValues,
                                         outputHeaders,
-                                        (profileList.Length == 1 ? collectionName : string.Format("{0}-{1}", collectionName, ++count)));
+                                        (profileList.Count == 1 ? collectionName : string.Format("{0}-{1}", collectionName, ++count)));
 
                     // ファイアーウォールプロファイル情報の表示
                     if (outputDetail)
@@ -152,7 +152,7 @@ namespace ZenvoNor.Tools.Network
         /// パケットフィルタリングルール情報を表示する関数です。
         /// <param name="ruleList">パケットフィルタリングルールリスト</param>
         /// </summary>
-        private void ShowPacketFilteringProfileInfo(PacketFilteringProfile[] ruleList)
+        private void ShowPacketFilteringProfileInfo(IList<PacketFilteringProfile> ruleList)
         {
             // ヘッダ行取得
             IList<string> outputHeaders = ShowUtility.GetFormatHeader(null, ElementType.PacketFilteringProfile, null);
@@ -165,7 +165,7 @@ namespace ZenvoNor.Tools.Network
             }
 
             // Null and empty rule lists are treated alike and print no rows.
-            if (ruleList == null || ruleList.Length <= 0)
+            if (ruleList == null || ruleList.Count <= 0)
             {
                 return;
             }

@@ -162,7 +162,7 @@ namespace ZenvoNor.Tools.Network
         /// <summary>
         /// VLAN情報を表示します。
         /// </summary>
-        private void ShowVlanDefinitionInfo(VlanDefinition[] vlanDefinitions)
+        private void ShowVlanDefinitionInfo(IList<VlanDefinition> vlanDefinitions)
         {
             List<string> header = ShowUtility.GetFormatHeader(null, ElementType.VlanDefinition);
             // The section header is printed even when the list is empty, so each section still
@@ -172,7 +172,7 @@ namespace ZenvoNor.Tools.Network
                 ShowUtility.ShowFormatHeader(header);
             }
 
-            if (vlanDefinitions == null || vlanDefinitions.Length <= 0)
+            if (vlanDefinitions == null || vlanDefinitions.Count <= 0)
             {
                 return;
             }
@@ -195,7 +195,7 @@ namespace ZenvoNor.Tools.Network
         /// <summary>
         /// IPアドレスプール情報を表示します。
         /// </summary>
-        private void ShowAddressPoolInfo(IpAddressPool[] ipPoolList)
+        private void ShowAddressPoolInfo(IList<IpAddressPool> ipPoolList)
         {
             List<string> header = ShowUtility.GetFormatHeader(null, ElementType.IpAddressPool);
             if (!isVerticalFormat)
@@ -204,7 +204,7 @@ namespace ZenvoNor.Tools.Network
             }
 
             // Unlike the other sections, a null pool array is not checked here and would throw.
-            if (ipPoolList.Length < 1)
+            if (ipPoolList.Count < 1)
             {
                 return;
             }
@@ -234,7 +234,7 @@ namespace ZenvoNor.Tools.Network
         /// <summary>
         /// Firewall情報を表示します。
         /// </summary>
-        private void ShowFirewallSettingInfo(FirewallSetting[] firewallSettings)
+        private void ShowFirewallSettingInfo(IList<FirewallSetting> firewallSettings)
         {
             List<string> header = ShowUtility.GetFormatHeader(null, ElementType.FirewallSetting);
             if (!isVerticalFormat)
@@ -242,7 +242,7 @@ namespace ZenvoNor.Tools.Network
                 ShowUtility.ShowFormatHeader(header);
             }
 
-            if (firewallSettings == null || firewallSettings.Length < 1)
+            if (firewallSettings == null || firewallSettings.Count < 1)
             {
                 return;
 
@@ -267,7 +267,7 @@ namespace ZenvoNor.Tools.Network
         /// <summary>
         /// Firewall情報を表示します。
         /// </summary>
-        private void ShowFirewallProfileInfo(FirewallProfile[] profiles)
+        private void ShowFirewallProfileInfo(IList<FirewallProfile> profiles)
         {
             const ElementType target = ElementType.FirewallProfile;
 
@@ -282,7 +282,7 @@ namespace ZenvoNor.Tools.Network
                 ShowUtility.ShowFormatHeader(header);
             }
 
-            if (profiles == null || profiles.Length < 1)
+            if (profiles == null || profiles.Count < 1)
             {
                 return;
 

@@ -155,7 +155,7 @@ namespace ZenvoNor.Tools.Network
 
         // Makes one interface column per slot up to the largest interface count, e.g. lists of 2
         // and 3 give Interface-1 through Interface-3. An empty input gives no extra columns.
-        private List<string> CreateBridgeInfoHeader(VirtualBridgeInfo[] bridgeInfo)
+        private List<string> CreateBridgeInfoHeader(IList<VirtualBridgeInfo> bridgeInfo)
         {
 
             int maxInterface = 0;
@@ -202,7 +202,7 @@ namespace ZenvoNor.Tools.Network
 
         // Interface and route maxima are worked out separately, e.g. (2 interfaces, 1 route) and
         // (1, 4) give 2 interface columns and 4 routing columns.
-        private List<string> CreateRouterDetailHeader(VirtualRouterInfo[] routerInfo)
+        private List<string> CreateRouterDetailHeader(IList<VirtualRouterInfo> routerInfo)
         {
 
             int maxInterface = 0;
@@ -259,7 +259,7 @@ namespace ZenvoNor.Tools.Network
 
         // Same rule as for bridges: there is one interface column for each slot of the widest
         // external entry.
-        private List<string> CreateExternalDetailHeader(VirtualExternalInfo[] externalInfo)
+        private List<string> CreateExternalDetailHeader(IList<VirtualExternalInfo> externalInfo)
         {
 
             int maxInterface = 0;

@@ -129,7 +129,7 @@ namespace ZenvoNor.Tools.Util
         /// <param name="name">名称</param>
         /// <param name="nodeList">カスタムオブジェクトノードリスト</param>
         /// <returns></returns>
-        internal static Guid GetCustomObjectNodeId(string name, CustomObjectNode[] nodeList)
+        internal static Guid GetCustomObjectNodeId(string name, IList<CustomObjectNode> nodeList)
         {
             Guid uuid = Guid.Empty;
             // Depth-first search: a node's own path is tested before its children, and the first
@@ -271,7 +271,7 @@ namespace ZenvoNor.Tools.Util
         /// <param name="keyword">名称</param>
         /// <param name="nodeList">カスタムオブジェクトノードリスト</param>
         /// <returns></returns>
-        private static IEnumerable<Guid> GetTargetId(string keyword, CustomObjectNode[] nodeList)
+        private static IEnumerable<Guid> GetTargetId(string keyword, IList<CustomObjectNode> nodeList)
         {
             // A null Nodes array ends the walk at a leaf without yielding anything.
             if (nodeList == null)

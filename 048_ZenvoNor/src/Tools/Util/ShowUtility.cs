@@ -2083,7 +2083,7 @@ namespace ZenvoNor.Tools.Util
         /// <param name="info">情報</param>
         /// <param name="headerList">出力するフィールドリスト</param>
         /// <param name="sectionName">アイテム表示区分</param>
-        public static void ShowData(string mode, Dictionary<string, string> info, List<string> headerList, string sectionName)
+        public static void ShowData(string mode, IDictionary<string, string> info, IList<string> headerList, string sectionName)
         {
             if (mode == showMode_CSV)
             {
@@ -2098,7 +2098,7 @@ namespace ZenvoNor.Tools.Util
         /// Format情報を表示する
         /// </summary>
         /// <param name="format"></param>
-        public static void ShowFormatHeader(List<string> format)
+        public static void ShowFormatHeader(IList<string> format)
         {
             int cnt = 0;
             // The "#" prefix is written even for an empty format, but the line break is not. An
@@ -2127,7 +2127,7 @@ namespace ZenvoNor.Tools.Util
         /// </summary>
         /// <param name="machineInfo"></param>
         /// <param name="showList"></param>
-        public static void ShowCSVFormatData(Dictionary<string, string> machineInfo, List<string> showList)
+        public static void ShowCSVFormatData(IDictionary<string, string> machineInfo, IList<string> showList)
         {
             if (showList == null || showList.Count == 0)
             {
@@ -2175,7 +2175,7 @@ namespace ZenvoNor.Tools.Util
         /// <param name="showList"></param>
         /// <param name="sectionName"></param>
         /// <returns></returns>
-        public static void ShowKeyValue(Dictionary<string, string> info, List<string> showList, string sectionName, List<string> allList = null)
+        public static void ShowKeyValue(IDictionary<string, string> info, IList<string> showList, string sectionName, IList<string> allList = null)
         {
             if (!string.IsNullOrEmpty(sectionName))
             {
@@ -2189,7 +2189,7 @@ namespace ZenvoNor.Tools.Util
             int maxLength = 0;
             // When allList is given, the column width comes from it rather than from showList.
             // Sections that each show only part of a larger key set can then share one alignment.
-            List<string> target = allList == null ? showList : allList;
+            IList<string> target = allList == null ? showList : allList;
             foreach (string key in target)
             {
                 if (key.Length > maxLength)
