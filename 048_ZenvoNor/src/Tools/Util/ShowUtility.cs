@@ -1825,7 +1825,7 @@ namespace ZenvoNor.Tools.Util
         /// <param name="elementType">要素種別</param>
         /// <param name="mode">オプションオプション</param>
         /// <returns>表示項目</returns>
-        public static List<string> GetFormatHeader(string[] formatList, ElementType elementType, List<string>mode)
+        public static List<string> GetFormatHeader(string[] formatList, ElementType elementType, List<string>mode = null)
         {
             // An explicit user format always wins over the mode flags. Mode is only consulted when
             // no format is given.

@@ -1019,5 +1019,179 @@ namespace ZenvoNor.Tools.Util
             return node == null ? Guid.Empty : node.Guid;
         }
 
+        /// <summary>
+        /// Gets the machines of paths of a view: a machine node gives its machine, another node
+        /// the machines below it.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="paths">Paths ('\\' or '/' between the levels).</param>
+        /// <param name="notFoundList">Paths not found.</param>
+        /// <returns>Machine identifiers, each once.</returns>
+        internal static List<Guid> GetMachineListFromPath(ViewType viewType, List<string> paths, out List<string> notFoundList)
+        {
+            List<Guid> ids = new List<Guid>();
+            notFoundList = new List<string>();
+            TreeNodeItem[] all = null;
+            foreach (string path in paths)
+            {
+                int levels;
+                TreeNodeItem node = GetTargetTreeNodeItem(viewType, path.Replace('/', '\\'), out levels, true);
+                if (node == null)
+                {
+                    notFoundList.Add(path);
+                    continue;
+                }
+
+                if (node.MachineType != MachineType.None)
+                {
+                    if (!ids.Contains(node.Guid))
+                    {
+                        ids.Add(node.Guid);
+                    }
+
+                    continue;
+                }
+
+                all = all ?? Context.Instance.Proxy.EnumerateTreeNodeItemAll(viewType) ?? new TreeNodeItem[0];
+                List<Guid> parents = new List<Guid> { node.Guid };
+                for (int i = 0; i < parents.Count; i++)
+                {
+                    foreach (TreeNodeItem item in all)
+                    {
+                        if (item.ParentId == parents[i] && !parents.Contains(item.Guid))
+                        {
+                            parents.Add(item.Guid);
+                            if (item.MachineType != MachineType.None && !ids.Contains(item.Guid))
+                            {
+                                ids.Add(item.Guid);
+                            }
+                        }
+                    }
+                }
+            }
+
+            return ids;
+        }
+
+        /// <summary>
+        /// Gets the machines of names (letter case ignored).
+        /// </summary>
+        /// <param name="names">Machine names.</param>
+        /// <param name="notFoundList">Names no machine has.</param>
+        /// <returns>Machine identifiers.</returns>
+        internal static List<Guid> GetMachineListFromName(List<string> names, out List<string> notFoundList)
+        {
+            List<Guid> ids = new List<Guid>();
+            notFoundList = new List<string>();
+            Machine[] machines = Context.Instance.Proxy.EnumerateMachine().ToArray();
+            foreach (string name in names)
+            {
+                bool found = false;
+                foreach (Machine machine in machines)
+                {
+                    if (string.Equals(machine.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        found = true;
+                        if (!ids.Contains(machine.Identifier))
+                        {
+                            ids.Add(machine.Identifier);
+                        }
+                    }
+                }
+
+                if (!found)
+                {
+                    notFoundList.Add(name);
+                }
+            }
+
+            return ids;
+        }
+
+        /// <summary>
+        /// Gets the machines of UUIDs.
+        /// </summary>
+        /// <param name="uuids">UUIDs.</param>
+        /// <param name="formatErrorList">Values that are no UUID.</param>
+        /// <param name="notFoundList">UUIDs no machine has.</param>
+        /// <returns>Machine identifiers.</returns>
+        internal static List<Guid> GetMachineListFromUuid(List<string> uuids, out List<string> formatErrorList, out List<string> notFoundList)
+        {
+            List<Guid> ids = new List<Guid>();
+            formatErrorList = new List<string>();
+            notFoundList = new List<string>();
+            Machine[] machines = Context.Instance.Proxy.EnumerateMachine().ToArray();
+            foreach (string value in uuids)
+            {
+                Guid uuid;
+                if (!Guid.TryParse(value, out uuid))
+                {
+                    formatErrorList.Add(value);
+                    continue;
+                }
+
+                Machine machine = Array.Find(machines, m => m.Uuid == uuid);
+                if (machine == null)
+                {
+                    notFoundList.Add(value);
+                }
+                else if (!ids.Contains(machine.Identifier))
+                {
+                    ids.Add(machine.Identifier);
+                }
+            }
+
+            return ids;
+        }
+
+        /// <summary>
+        /// Gets the machines of primary MAC addresses (':' or '-' between the pairs, letter case
+        /// ignored).
+        /// </summary>
+        /// <param name="macs">MAC addresses.</param>
+        /// <param name="formatErrorList">Values that are no MAC address.</param>
+        /// <param name="notFoundList">Addresses no machine has.</param>
+        /// <returns>Machine identifiers.</returns>
+        internal static List<Guid> GetMachineListFromMac(List<string> macs, out List<string> formatErrorList, out List<string> notFoundList)
+        {
+            List<Guid> ids = new List<Guid>();
+            formatErrorList = new List<string>();
+            notFoundList = new List<string>();
+            Dictionary<string, Guid> byMac = null;
+            foreach (string value in macs)
+            {
+                if (!IsMACAddress(value))
+                {
+                    formatErrorList.Add(value);
+                    continue;
+                }
+
+                if (byMac == null)
+                {
+                    byMac = new Dictionary<string, Guid>();
+                    foreach (Machine machine in Context.Instance.Proxy.EnumerateMachine())
+                    {
+                        string mac = Context.Instance.Proxy.GetMachinePrimaryMacAddress(machine.Identifier);
+                        if (!string.IsNullOrEmpty(mac))
+                        {
+                            byMac[mac.Replace('-', ':').ToUpperInvariant()] = machine.Identifier;
+                        }
+                    }
+                }
+
+                Guid id;
+                if (!byMac.TryGetValue(value.Replace('-', ':').ToUpperInvariant(), out id))
+                {
+                    notFoundList.Add(value);
+                }
+                else if (!ids.Contains(id))
+                {
+                    ids.Add(id);
+                }
+            }
+
+            return ids;
+        }
+
     }
 }
