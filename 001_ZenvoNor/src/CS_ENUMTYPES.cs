@@ -53,6 +53,8 @@ namespace ZenvoNor
         Reject = 3,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NOT_FILTER = 4,
+        // Another version's name of None (the shell).
+        NotConfigured = None,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserAccountType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -191,6 +191,8 @@ namespace ZenvoNor
         VirtualRouter = VRouter,
         // The KVM provider's name (028) of the virtual bridge.
         VIRTUAL_BRIDGE = Bridge,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 
     /// <summary>

@@ -1184,6 +1184,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VMS = 2,
+        // Another version's names (the shell).
+        VirtualMachine = VM,
+        Server = VMS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

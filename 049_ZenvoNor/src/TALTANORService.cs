@@ -942,6 +942,8 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MULTI_PROTOCOL = 6,
+        // Another version's name of Unknown (the shell).
+        NotConfigured = Unknown,
     }
     
     [System.Flags()]

@@ -2041,7 +2041,7 @@ namespace ZenvoNor.Tools.AccessHistory
                                 if (!storageProfileUsedMember["Size"] && elm.Size > -1) {
                                     storageProfileUsedMember["Size"] = true;
                                 }
-                                if (!storageProfileUsedMember["Type"] && elm.Type != DiskType.None) {
+                                if (!storageProfileUsedMember["Type"] && elm.Type != StorageType.None) {
                                     storageProfileUsedMember["Type"] = true;
                                 }
                                 if (!storageProfileUsedMember["Usage"] && elm.Usage > -1) {

@@ -1193,5 +1193,76 @@ namespace ZenvoNor.Tools.Util
             return ids;
         }
 
+        /// <summary>
+        /// Tells whether a group type is a model (physical, virtual machine or virtual machine
+        /// server).
+        /// </summary>
+        /// <param name="type">Group type.</param>
+        /// <returns>true: a model.</returns>
+        internal static bool IsModel(ServerGroupType type)
+        {
+            return type == ServerGroupType.Physical || type == ServerGroupType.VM || type == ServerGroupType.VMServer;
+        }
+
+        /// <summary>
+        /// Writes a switch as "on" or "off".
+        /// </summary>
+        /// <param name="value">Switch.</param>
+        /// <returns>"on" or "off".</returns>
+        internal static string ConvertToOnOrOff(bool value)
+        {
+            return value ? "on" : "off";
+        }
+
+        /// <summary>
+        /// Reads a network device type given on the command line: the NetworkDeviceType name,
+        /// letter case ignored.
+        /// </summary>
+        /// <param name="name">Type name.</param>
+        /// <returns>Device type; None when the name is no network device type.</returns>
+        internal static NetworkDeviceType GetNetworkDeviceType(string name)
+        {
+            NetworkDeviceType type;
+            if (string.IsNullOrEmpty(name) || char.IsDigit(name[0]) || !Enum.TryParse(name, true, out type) || !Enum.IsDefined(typeof(NetworkDeviceType), type))
+            {
+                return NetworkDeviceType.None;
+            }
+
+            return type;
+        }
+
+        /// <summary>
+        /// Searches the nodes of a path, or of a name in the whole view when no '\\' is given.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Path or name.</param>
+        /// <param name="containHost">true: the path names a host or machine.</param>
+        /// <returns>Identifiers of the nodes found; null when none.</returns>
+        internal static Guid[] SearchTreeNodeIds(ViewType viewType, string path, bool containHost)
+        {
+            List<Guid> ids = new List<Guid>();
+            if (!string.IsNullOrEmpty(path) && path.IndexOf('\\') >= 0)
+            {
+                int levels;
+                TreeNodeItem node = GetTargetTreeNodeItem(viewType, path, out levels, containHost);
+                if (node != null)
+                {
+                    ids.Add(node.Guid);
+                }
+            }
+            else
+            {
+                foreach (TreeNodeItem item in Context.Instance.Proxy.EnumerateTreeNodeItemAll(viewType) ?? new TreeNodeItem[0])
+                {
+                    if (item != null && string.Equals(item.Name, path, StringComparison.CurrentCultureIgnoreCase) && !ids.Contains(item.Guid))
+                    {
+                        ids.Add(item.Guid);
+                    }
+                }
+            }
+
+            return ids.Count == 0 ? null : ids.ToArray();
+        }
+
     }
 }
