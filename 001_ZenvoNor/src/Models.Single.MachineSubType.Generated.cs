@@ -159,4 +159,15 @@ public enum MachineSubType
     // 036 OperationFactory: a DP server
     [EnumMember()]
     DPServer = Reserved28,
+    // Another version's spellings (the shell's ShowUtility).
+    MasterVM = Master,
+    MasterReplicaVM = MasterReplica,
+    EdgeReplicaVM = EdgeCacheReplica,
+    FullVM = FullClone,
+    DiffVM = DiffClone,
+    CloneVM = DiskClone,
+    HWClone = HWProfileClone,
+    TaltanorApplianceVM = TaltanorApp,
+    VCenterApplianceVM = VCenterApp,
+    RescueAgentApplianceVM = RescueApp,
 }

@@ -208,4 +208,13 @@ public enum MachineType
     // 036 OperationFactory: another spelling of VirtualMachine
     [EnumMember()]
     VIRTUAL = VirtualMachine,
+    // Another version's spellings (the shell's ShowUtility).
+    VMWare = VMware,
+    Hyperv = HyperV,
+    LostVM = LostVirtualMachine,
+    // Other versions' names of None (no machine type) and of Logical (the shell).
+    Unspecified = None,
+    Undefined = None,
+    NULL = None,
+    General = None,
 }

@@ -160,4 +160,7 @@ public enum ManagedSubStatus
     // 008 HardwarePartsStatusSetting (another version's names, on free reserved bits)
     HardwarePartsDegraded = Reserved23,
     HardwarePartsFatal = Reserved24,
+    // Another version's spellings (the shell's ShowUtility).
+    ESM = Esm,
+    DPM = Dpm,
 }

@@ -288,4 +288,8 @@ public enum ManagerType
     IESMPROEX = 473,
     [EnumMember()]
     DPMAgentLess = 474,
+    // Another version's name of Unknown (no manager type), read as default(ManagerType).
+    None = Unknown,
+    // Another version's name of Unknown (the shell).
+    Unspecified = Unknown,
 }

@@ -193,6 +193,8 @@ namespace ZenvoNor
         VIRTUAL_BRIDGE = Bridge,
         // 036 VM builders: a VM server's switch of a third party
         VM_SERVER_3RD_PARTY = 531,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 
     /// <summary>

@@ -507,6 +507,8 @@ namespace ZenvoNor {
         MachineGroup = 320,
         LanConnectGroup = 321,
         WANConnectGroup = 322,
+        // Another version's name of Unknown (the shell).
+        Unspecified = Unknown,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -984,6 +986,8 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MULTI_PROTOCOL = 6,
+        // Another version's name of Unknown (the shell).
+        NotConfigured = Unknown,
     }
     
     [System.Flags()]

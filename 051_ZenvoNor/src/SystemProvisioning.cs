@@ -1961,6 +1961,8 @@ namespace ZenvoNor
 		/// </summary>
 
 		HostFileMapping = 5,
+		// Another version's name of Unknown (the shell).
+		None = Unknown,
 	}
 }
 namespace ZenvoNor
@@ -3449,6 +3451,8 @@ namespace ZenvoNor
         Normal = 6,
         Starting = 7,
         StartupError = 8,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 }
 namespace ZenvoNor

@@ -6,6 +6,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.CustomProperty
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
+    using ViewType = ZenvoNor.DataAccess.ViewType;
 	[Command("ls customproperty", Alias = "customproperty show")]
 	[Command("customproperty show", Help = "COMMANDCustomPropertyShow", Description = "TargetCustomPropertyShow")]
 	[Command("show customproperty", Alias = "customproperty show")]
@@ -115,7 +117,7 @@ namespace ZenvoNor.Tools.CustomProperty
 
 		protected override string Invoke()
 		{
-			this.Logger.StartMessage();
+			Logger.StartMessage();
 
 			ZenvoNor.Model.CustomProperty prop;
 			List<ZenvoNor.Model.CustomProperty> props = CustomPropertyUtility.GetCustomProperty(this.type, this.target, this.hostName, this.vmsPath, this.uuid, out prop);
@@ -135,7 +137,7 @@ namespace ZenvoNor.Tools.CustomProperty
 				ShowUtility.ShowCSVFormatData(dispDict, headers);
 			}
 
-			this.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 
 			return null;
 		}
