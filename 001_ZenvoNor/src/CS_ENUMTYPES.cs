@@ -128,6 +128,8 @@ namespace ZenvoNor
         // The KVM provider's kinds (028): a bridge without VLAN configuration and a tagged VLAN bridge.
         WithoutVlanConfig = 10,
         TagVlan = 11,
+        // Other versions' names used by the providers (021/033/045/054).
+        Access = 284,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

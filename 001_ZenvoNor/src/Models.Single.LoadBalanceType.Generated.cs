@@ -27,5 +27,10 @@ public enum LoadBalanceType
     [EnumMember()]
     WeightLeastConnection = 5,
     None = Unknown,
-    WRR = Weight
+    WRR = Weight,
+    // Other versions' names used by the providers (021/033/045/054).
+    RR = RoundRobin,
+    LC = LeastConnection,
+    Weighted = Weight,
+    CpuLoad = 386,
 }

@@ -32,4 +32,6 @@ public enum ManagedStatus
     VirtualUnmanaged = 7,
     [EnumMember()]
     PhysicalMachine = 8,
+    // Other versions' names used by the providers (021/033/045/054).
+    Create = 291,
 }

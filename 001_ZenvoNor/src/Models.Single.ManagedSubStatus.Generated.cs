@@ -144,4 +144,10 @@ public enum ManagedSubStatus
     StrangeVersion = Reserved14,
     [EnumMember()]
     Suspended = Reserved15,
+    // Other versions' names used by the providers (021/045); new flags take free reserved bits.
+    Deleting_Pending_Flag = DeletePending,
+    NORMAL_MANAGED = Managed,
+    Normal = None,
+    ConfigurationDifferences = Reserved23,
+    Create = Reserved24,
 }

@@ -184,4 +184,13 @@ public enum ManagerType
     LocalProvider = 63,
     [EnumMember()]
     PvMW = 64,
+    // Other versions' names used by the providers (021/033/045/054).
+    PFC = ProgrammableFlowController,
+    PhysicalFabricConfigurator = ProgrammableFlowController,
+    VCNS = VCloudNetworkAndSecurity,
+    LUMIX_CENTER = VCloudNetworkAndSecurity,
+    VirtualElement = VCloudNetworkAndSecurity,
+    VCenter = VirtualCenter,
+    VIRTUAL_CENTER = VirtualCenter,
+    SlbSsh = SoftwareLoadBalancer,
 }

@@ -191,6 +191,10 @@ namespace ZenvoNor
         VirtualRouter = VRouter,
         // The KVM provider's name (028) of the virtual bridge.
         VIRTUAL_BRIDGE = Bridge,
+        // Other versions' names used by the providers (021/033/045/054).
+        LB = LoadBalancer,
+        PhysicalFirewall = Firewall,
+        PFSWITCH = 377,
     }
 
     /// <summary>
@@ -229,6 +233,10 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Interface = 4,
+        // Other versions' names used by the providers (021/033/045/054).
+        VirtualTenantNetwork = TenantNetwork,
+        VirtualBridge = Switch,
+        VirtualRouter = Router,
     }
 
     /// <summary>

@@ -538,6 +538,17 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         SCH_SH = 9,
+        // Other versions' names used by the providers (021/033/045/054).
+        SourceIpAddress = SingleIp,
+        UrlPath = Url,
+        HttpContent = ClientType,
+        Off = NoSetting,
+        Http = 312,
+        PcpSao = 313,
+        Port = 314,
+        Source = 315,
+        UpDataPreserve = 316,
+        UpDataPreserveVlan = 317,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -484,6 +484,8 @@ namespace ZenvoNor {
         BladeChassis = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = 12,
+        // Other versions' names used by the providers (021/033/045/054).
+        DATA_CENTER = Datacenter,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -778,6 +780,11 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Destroy = 12,
+        // Other versions' names used by the providers (021/033/045/054).
+        ADD = Add,
+        Delete = Remove,
+        DELETE = Remove,
+        Make = Create,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

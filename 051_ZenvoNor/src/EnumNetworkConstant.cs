@@ -95,7 +95,12 @@ namespace ZenvoNor
         SinglePort = Single,
         MultiList = Multi,
         AllPort = All,
-        RANGE = Range
+        RANGE = Range,
+        // Other versions' names used by the providers (021/033/045/054).
+        PortList = Multi,
+        RangePortNumber = Range,
+        AllPortNumber = All,
+        OneOne = Single,
     }
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
     /// <summary>

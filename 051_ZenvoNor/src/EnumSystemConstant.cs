@@ -72,7 +72,12 @@ namespace ZenvoNor
     public enum MappedFileMode
     {
         Host = 1,
-        Client = 2
+        Client = 2,
+        // Other versions' names used by the providers (021/033/045/054). (every mode but Host opens the table as a client)
+        Shared = 401,
+        Writable = 402,
+        READ_WRITE = 403,
+        Provider = 404,
     }
 
     /// <summary>

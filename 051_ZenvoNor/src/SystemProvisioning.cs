@@ -562,7 +562,9 @@ namespace ZenvoNor
         IMode = 2,
         // Other versions' names of the members above.
         Pc = PC,
-        IModel = IMode
+        IModel = IMode,
+        // Other versions' names used by the providers (021/033/045/054).
+        Text = 611,
     }
 }
 namespace ZenvoNor
@@ -1459,6 +1461,11 @@ namespace ZenvoNor
         Disconnect = Disconnected,
         Disconnecting = 16,
         None = Unknown,
+        // Other versions' names used by the providers (021/033/045/054).
+        Success = Connected,
+        Enabled = Connected,
+        Disabled = Disconnected,
+        ClamorInvalid = 433,
     }
 }
 namespace ZenvoNor
@@ -3134,7 +3141,14 @@ namespace ZenvoNor
         /// <summary>
         /// A message for the caller of the API (another version's level).
         /// </summary>
-        API = 3
+        API = 3,
+        // Other versions' names used by the providers (021/033/045/054).
+        ERROR = Error,
+        WARNING = Warning,
+        Critical = 517,
+        Severe = 518,
+        Failure = 519,
+        ALL = 520,
     }
 }
 namespace ZenvoNor
@@ -3646,7 +3660,11 @@ namespace ZenvoNor
         Nat = 2,
         // Other versions' names of the members above.
         Route = Mat,
-        Masq = Nat
+        Masq = Nat,
+        // Other versions' names used by the providers (021/033/045/054).
+        Masquerade = Nat,
+        Routing = Mat,
+        TunnelMode = 347,
     }
 }
 namespace ZenvoNor
@@ -3715,6 +3733,15 @@ namespace ZenvoNor
         /// No type set yet (a controller before its device type is known).
         /// </summary>
         Invalid = 0x80,
+        // Other versions' names used by the providers (021/033/045/054). (new bits 0x100-0x800)
+        InterSecVMLB = InterSecVmlb,
+        SoftwareLoadBalancer = 0x100,
+        SLB = SoftwareLoadBalancer,
+        NoLimitedLicense = 0x200,
+        TrialLicense = 0x400,
+        SLBInteropID = NoLimitedLicense,
+        SLBInteropKEY = TrialLicense,
+        Firewall = 0x800,
     }
 }
 namespace ZenvoNor

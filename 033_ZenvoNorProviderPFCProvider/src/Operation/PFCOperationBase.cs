@@ -124,7 +124,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
                 // the WebApiException is not passed on as the inner exception, unlike the other
                 // two paths.
                 ThrowOperationException(ProviderUtility.GetMethodName(),
-                    string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorOperation, this.operationName, XmlTextReader.ReadWebApiErrorMessage(wae.ErrorCode)));
+                    string.Format(CultureInfo.CurrentCulture, Resources.ErrorOperation, this.operationName, XmlTextReader.ReadWebApiErrorMessage(wae.ErrorCode)));
             }
             catch (ConnectionException ce)
             {
@@ -132,7 +132,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
                 // raised; the order matters because the Throw helpers never return.
                 ChangeConnectionStatus(ConnectionStatus.ClamorInvalid);
                 ThrowConnectionException(ProviderUtility.GetMethodName(),
-                    string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorConnectionSubsystem, Manager.HostName), ce);
+                    string.Format(CultureInfo.CurrentCulture, Resources.ErrorConnectionSubsystem, Manager.HostName), ce);
             }
             catch (Exception ex)
             {
@@ -140,7 +140,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
                 // exceptions raised by MainOperation and by request building, and wraps each of
                 // them as an OperationException.
                 ThrowOperationException(ProviderUtility.GetMethodName(),
-                    string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorOperation, this.operationName, ex.Message), ex);
+                    string.Format(CultureInfo.CurrentCulture, Resources.ErrorOperation, this.operationName, ex.Message), ex);
             }
 
             // These lines run only on success, because every catch branch throws; a failed
@@ -203,7 +203,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
         {
             if (Manager == null)
                 ThrowArgumentException(ProviderUtility.GetMethodName(),
-                    string.Format(Properties.Resources.ErrorArgumentException, "Manager"));
+                    string.Format(Resources.ErrorArgumentException, "Manager"));
         }
         #endregion
 
@@ -235,7 +235,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
             // spaces, is rejected here with a FormatException before anything is sent.
             if (!Uri.TryCreate(uri, UriKind.Absolute, out SendUri))
             {
-                throw new FormatException(string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorIllegalUri, uri));
+                throw new FormatException(string.Format(CultureInfo.CurrentCulture, Resources.ErrorIllegalUri, uri));
             }
             return new RequestData(manager.UserId, manager.Password, type, SendUri)
             {
@@ -250,7 +250,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
                 string.IsNullOrEmpty(request.SendUri.ToString()))
             {
                 throw new ArgumentException(string.Format(
-                    Properties.Resources.ErrorArgumentException, Properties.Resources.SendURI));
+                    Resources.ErrorArgumentException, Resources.SendURI));
             }
 
             // Only POST requires a body; PUT and DELETE may be sent with an empty body, as Commit
@@ -260,7 +260,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
                 if (string.IsNullOrEmpty(request.BodyMessage))
                 {
                     throw new ArgumentException(string.Format(
-                        Properties.Resources.ErrorArgumentException, Properties.Resources.RequestBody));
+                        Resources.ErrorArgumentException, Resources.RequestBody));
                 }
             }
         }
@@ -818,12 +818,12 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
             if (CmdbUtility.ReserveModel(targetId, OWNER))
             {
                 Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO,
-                               string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceReserveSuccess, targetName, targetId));
+                               string.Format(CultureInfo.CurrentCulture, Resources.TraceReserveSuccess, targetName, targetId));
                 return true;
             }
             Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.WARN,
-                           string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceReserveFailed, targetName, targetId));
-            NotifyMessage(string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceReserveFailed, targetName, targetId));
+                           string.Format(CultureInfo.CurrentCulture, Resources.TraceReserveFailed, targetName, targetId));
+            NotifyMessage(string.Format(CultureInfo.CurrentCulture, Resources.TraceReserveFailed, targetName, targetId));
             return false;
         }
 
@@ -836,12 +836,12 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
             // Unlike reserving, unreserving an empty id is an error.
             if (targetId == Guid.Empty)
             {
-                throw new ArgumentException(Properties.Resources.ErrorNotFoundParameter);
+                throw new ArgumentException(Resources.ErrorNotFoundParameter);
             }
 
             CmdbUtility.UnreserveModel(targetId, OWNER);
             Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO,
-                           string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceUnreserve, targetId));
+                           string.Format(CultureInfo.CurrentCulture, Resources.TraceUnreserve, targetId));
         }
         #endregion
 
@@ -854,7 +854,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
         protected void SetProgressPercentage(string method, int percentage)
         {
             Logger.DebugLog(method, DLevel.PARAM,
-                           string.Format(CultureInfo.CurrentCulture, Properties.Resources.ProgressRate, percentage));
+                           string.Format(CultureInfo.CurrentCulture, Resources.ProgressRate, percentage));
             base.ProgressPercentage = percentage;
         }
 
@@ -988,7 +988,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
                 if (manager == null)
                 {
                     Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.WARN,
-                                    string.Format(CultureInfo.CurrentCulture, Properties.Resources.WarningNotFoundModelFromDatabase, "Manager"));
+                                    string.Format(CultureInfo.CurrentCulture, Resources.WarningNotFoundModelFromDatabase, "Manager"));
                     return;
                 }
 
@@ -1097,7 +1097,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
                     {
                         // 見つからなかった場合はエラーを通知し、処理を終了する
                         ThrowOperationException(ProviderUtility.GetMethodName(),
-                            string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorNotFoundAccessPoint, portProfile.ConnectedDevice));
+                            string.Format(CultureInfo.CurrentCulture, Resources.ErrorNotFoundAccessPoint, portProfile.ConnectedDevice));
                     }
                     // 接続先アクセスポイントに仮想リンクのインタフェースとして追加したものを生成する
                     DevicePort bridgePort = ConvertToBridgeInterface(virtualRouter);

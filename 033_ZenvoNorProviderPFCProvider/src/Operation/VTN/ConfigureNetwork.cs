@@ -129,7 +129,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             // This is a request to the controller and takes effect at the later Commit in
             // MainOperation.
             this.RemoveBridge(pfcVtnInfo.VirtualTenantNetwork, pfcBridgeInfo.Bridge);
-            this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+            Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                 CultureInfo.CurrentCulture, Resources.UsualDeleteBridge, pfcBridgeInfo.Bridge.Name,
                 pfcVtnInfo.VirtualTenantNetwork.Name));
         }
@@ -207,7 +207,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             }
 
             this.RemoveRouter(pfcVtnInfo.VirtualTenantNetwork, pfcVrtInfo.Router);
-            this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+            Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                 CultureInfo.CurrentCulture, Resources.UsualDeleteRouter, pfcVrtInfo.Router.Name,
                 pfcVtnInfo.VirtualTenantNetwork.Name));
         }
@@ -282,7 +282,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             // here removes them one by one.
             this.RemoveVTN(pfcVtnInfo.VirtualTenantNetwork);
 
-            this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+            Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                 CultureInfo.CurrentCulture, Resources.UsualDeleteVtn, pfcVtnInfo.VirtualTenantNetwork.Name, base.Manager.HostName));
         }
 
@@ -476,12 +476,12 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
         {
             if (pfcVtnInfo.VirtualTenantNetwork != null)
             {
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                     CultureInfo.CurrentCulture, Resources.TraceSkipCreatePfcData, pfcVtnInfo.VirtualTenantNetwork.Name));
                 return;
             }
             this.CreateVTN(vtnInfo.VirtualTenantNetwork);
-            this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+            Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                 CultureInfo.CurrentCulture, Resources.UsualCreateVtn, vtnInfo.VirtualTenantNetwork.Name, base.Manager.HostName));
             // The created VTN is recorded here so that pfcVtnInfo now reflects what was just sent.
             pfcVtnInfo.VirtualTenantNetwork = vtnInfo.VirtualTenantNetwork;
@@ -499,7 +499,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             if (pfcBridgeInfo == null)
             {
                 this.CreateBridge(vtn, bridgeInfo.Bridge);
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                     CultureInfo.CurrentCulture, Resources.UsualCreateBridge, bridgeInfo.Bridge.Name, vtn.Name));
                 // A new bridge has an empty info object, so every VLAN and interface in the
                 // request is created for it.
@@ -508,7 +508,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             }
             else
             {
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                     CultureInfo.CurrentCulture, Resources.TraceSkipCreatePfcData, bridgeInfo.Bridge.Name));
             }
 
@@ -532,7 +532,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             DeviceVlan pfcVlan = pfcBirdgeInfo.FindVlan(vlan.VlanId, vlan.ExternalId);
             if (pfcVlan != null)
             {
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                      CultureInfo.CurrentCulture, Resources.TraceSkipCreatePfcData, vlan.Name));
                 return;
             }
@@ -542,7 +542,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             // than thrown, so the remaining profiles still run.
             if (pfcBirdgeInfo.VlanList.Count > 1)
             {
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.ERROR, Resources.ErrorExtensionVlanNotSupported);
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.ERROR, Resources.ErrorExtensionVlanNotSupported);
                 this.NotifyMessage(EventHistoryLevel.Error, Resources.ErrorExtensionVlanNotSupported);
                 return;
             }
@@ -553,7 +553,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
                 if (!string.IsNullOrEmpty(pfcBirdgeInfo.VlanList[0].ExternalId))
                 {
                     // VLAN-IDを変更する場合はデフォルトのVLANが拡張可能であることが前提
-                    this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.ERROR, Resources.ErrorExtensionVlanNotSupported);
+                    Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.ERROR, Resources.ErrorExtensionVlanNotSupported);
                     this.NotifyMessage(EventHistoryLevel.Error, Resources.ErrorExtensionVlanNotSupported);
                     return;
                 }
@@ -564,14 +564,14 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
                 {
                     // VlanをBridgeにつける場合、デフォルトVlanについているかを判定
                     this.UpdateVlanToBridge(vtn, bridge, vlan, pfcBirdgeInfo.VlanList[0]);
-                    this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                    Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                         CultureInfo.CurrentCulture, Resources.UsualSetVlan, bridge.Name, vlan.VlanId));
                 }
             }
             else
             {
                 this.SetVlanToBridge(vtn, bridge, vlan);
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                     CultureInfo.CurrentCulture, Resources.UsualSetVlan, bridge.Name, vlan.VlanId));
             }
         }
@@ -598,12 +598,12 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             DevicePort pfcPort = pfcBirdgeInfo.FindInterface(port.Name);
             if (pfcPort != null)
             {
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                        CultureInfo.CurrentCulture, Resources.TraceSkipCreatePfcData, port.Name));
                 return;
             }
             this.CreateBridgeInterface(vtn, bridge, port);
-            this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+            Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                 CultureInfo.CurrentCulture, Resources.UsualCreateBridgeInterface, port.Name, bridge.Name));
         }
 
@@ -619,7 +619,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             if (pfcRouterInfo == null)
             {
                 this.CreateRouter(vtn, routerInfo.Router);
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                     CultureInfo.CurrentCulture, Resources.UsualCreateRouter, routerInfo.Router.Name, vtn.Name));
                 // Same as for bridges: a new router starts with an empty info object, so all of
                 // its interfaces and routes are created.
@@ -628,7 +628,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             }
             else
             {
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                     CultureInfo.CurrentCulture, Resources.TraceSkipCreatePfcData, routerInfo.Router.Name));
             }
 
@@ -652,14 +652,14 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             if (pfcPort == null)
             {
                 this.CreateRouterInterface(vtn, router, port);
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                     CultureInfo.CurrentCulture, Resources.UsualCreateRouterInterface, port.Name, router.Name));
                 pfcPort = new DevicePort();
                 pfcPort.Name = port.Name;
             }
             else
             {
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                     CultureInfo.CurrentCulture, Resources.TraceSkipCreatePfcData, port.Name));
             }
 
@@ -688,7 +688,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             if (pfcRouting == null)
             {
                 this.CreateRouting(vtn, router, routing);
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO,
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO,
                     string.Format(
                         CultureInfo.CurrentCulture, Resources.UsualCreateRouterRouting, routing.DestinationAddress,
                         routing.RoutingGateway, router.Name));
@@ -732,12 +732,12 @@ namespace ZenvoNor.Provider.PFCProvider.Operation.VTN
             VirtualLink pfcLink = pfcVtnInfo.FindVirtualLink(link);
             if (pfcLink != null)
             {
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                     CultureInfo.CurrentCulture, Resources.TraceSkipCreatePfcData, pfcLink.Name));
                 return;
             }
             this.CreateVirtualLink(vtn, link);
-            this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
+            Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.INFO, string.Format(
                 CultureInfo.CurrentCulture, Resources.UsualCreateVirtualLink, link.Name, vtn.Name));
         }
     }

@@ -50,8 +50,8 @@ namespace ZenvoNor.Provider.VCNSProvider.Adapter
             webRequest.Proxy = null;
             // Timeout limits getting the request stream and the response. ReadWriteTimeout limits
             // each stream read or write. Both are in milliseconds.
-            webRequest.Timeout = VCNSProvider.Properties.Settings.Default.REST_TIMEOUT;
-            webRequest.ReadWriteTimeout = VCNSProvider.Properties.Settings.Default.REST_TIMEOUT;
+            webRequest.Timeout = Properties.Settings.Default.REST_TIMEOUT;
+            webRequest.ReadWriteTimeout = Properties.Settings.Default.REST_TIMEOUT;
         }
 
         protected void DeleteHttpRequest()

@@ -25,7 +25,7 @@ namespace ZenvoNor.Provider.VCNSProvider.Operation.SubSystem
         {
             // The start trace names the manager being removed, so the log shows which record the
             // operation targets.
-            this.Logger.StartLog(ProviderUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.TraceStartOperation, this.OperationName, ModelStringBuilder.GetManager(this.Manager)));
+            Logger.StartLog(ProviderUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.TraceStartOperation, this.OperationName, ModelStringBuilder.GetManager(this.Manager)));
             base.LoggingStart();
         }
 
@@ -35,7 +35,7 @@ namespace ZenvoNor.Provider.VCNSProvider.Operation.SubSystem
         protected override void LoggingEnd()
         {
             base.LoggingEnd();
-            this.Logger.EndLog(ProviderUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.TraceEndOperation, this.OperationName), this.Stopwatch.Elapsed);
+            Logger.EndLog(ProviderUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.TraceEndOperation, this.OperationName), this.Stopwatch.Elapsed);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace ZenvoNor.Provider.VCNSProvider.Operation.SubSystem
                 transaction.Commit();
             }
 
-            this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.DEBUG3, string.Format(Resources.TraceDataDeleteDB, ModelStringBuilder.GetManager(this.Manager)));
+            Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.DEBUG3, string.Format(Resources.TraceDataDeleteDB, ModelStringBuilder.GetManager(this.Manager)));
         }
     }
 }

@@ -72,7 +72,7 @@ namespace ZenvoNor.Provider.VCNSProvider.Operation.VXLAN
         /// </summary>
         protected override void LoggingStart()
         {
-            this.Logger.StartLog(ProviderUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.TraceStartOperation, this.OperationName, string.Empty));
+            Logger.StartLog(ProviderUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.TraceStartOperation, this.OperationName, string.Empty));
             base.LoggingStart();
         }
 
@@ -82,7 +82,7 @@ namespace ZenvoNor.Provider.VCNSProvider.Operation.VXLAN
         protected override void LoggingEnd()
         {
             base.LoggingEnd();
-            this.Logger.EndLog(ProviderUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.TraceEndOperation, this.OperationName), this.Stopwatch.Elapsed);
+            Logger.EndLog(ProviderUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.TraceEndOperation, this.OperationName), this.Stopwatch.Elapsed);
         }
 
         /// <summary>
@@ -231,7 +231,7 @@ namespace ZenvoNor.Provider.VCNSProvider.Operation.VXLAN
             // written; repeating an ADD is idempotent.
             if (existTarget != null)
             {
-                this.Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.DEBUG3, string.Format(CultureInfo.CurrentCulture, Resources.TraceSkipCreateVcnsData, ModelStringBuilder.GetOverlayVlanSetting(existTarget)));
+                Logger.DebugLog(ProviderUtility.GetMethodName(), DLevel.DEBUG3, string.Format(CultureInfo.CurrentCulture, Resources.TraceSkipCreateVcnsData, ModelStringBuilder.GetOverlayVlanSetting(existTarget)));
                 return;
             }
 
