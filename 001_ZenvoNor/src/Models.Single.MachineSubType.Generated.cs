@@ -156,4 +156,6 @@ public enum MachineSubType
     // reserved bits.
     HYPER_V_TYPE = Reserved24,
     KVM_TYPE = Reserved25,
+    // Other versions' names used by the ESMPRO provider (026).
+    EsmPro = ESM,
 }

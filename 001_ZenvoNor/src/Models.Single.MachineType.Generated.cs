@@ -165,4 +165,10 @@ public enum MachineType
     Network = NETWORK_DEVICE,
     Storage = Reserved15,
     Normal = Reserved19,
+    // Other versions' names used by the ESMPRO provider (026). Server: the physical kinds; the virtual masks: the virtual kinds (bits 16-18) and the hypervisors (bits 20-23); the management modules share the last free bit.
+    Server = Unitary | Blade | Partition | RackMount,
+    VirtualPrimaryMask = VirtualMachine | LostVirtualMachine | VMServer,
+    VirtualSecondaryMask = VMware | Xen | HyperV | Kvm,
+    ManagementBlade = Reserved31,
+    ManagementController = ManagementBlade,
 }

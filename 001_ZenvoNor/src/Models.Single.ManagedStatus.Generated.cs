@@ -34,4 +34,7 @@ public enum ManagedStatus
     PhysicalMachine = 8,
     // Other versions' names used by the providers (021/033/045/054).
     Create = 291,
+    // Other versions' names used by the ESMPRO provider (026).
+    Exist = 292,
+    NotExist = 293,
 }

@@ -150,4 +150,8 @@ public enum ManagedSubStatus
     Normal = None,
     ConfigurationDifferences = Reserved23,
     Create = Reserved24,
+    // Other versions' names used by the ESMPRO provider (026).
+    EsmPro = Esm,
+    Provider = Reserved25,
+    SomeInformation = Reserved26,
 }

@@ -1507,6 +1507,8 @@ namespace ZenvoNor
         Other = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NotAvailable = 5,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
     }
 
     /// <summary>

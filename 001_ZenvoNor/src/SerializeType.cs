@@ -1158,6 +1158,8 @@ namespace ZenvoNor {
 
         // 007 RunningStatus condition (another version's name)
         Normalized = Normal,
+        // Other versions' names used by the ESMPRO provider (026).
+        Registered = 358,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

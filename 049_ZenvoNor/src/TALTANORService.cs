@@ -373,6 +373,8 @@ namespace ZenvoNor {
         Machine = 9,
         // The KVM provider's group of a machine's CPUs (028).
         CPU = 10,
+        // Other versions' names used by the ESMPRO provider (026).
+        Physical = 358,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -418,6 +420,9 @@ namespace ZenvoNor {
         ND = Nic,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FC = Hba,
+        // Other versions' names used by the ESMPRO provider (026).
+        Cpu = Processor,
+        Hdd = 358,
     }
     
     [System.Flags()]
@@ -705,6 +710,8 @@ namespace ZenvoNor {
         PowerOn = PoweredOn,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stand_by = 4,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -78,6 +78,8 @@ namespace ZenvoNor
         Writable = 402,
         READ_WRITE = 403,
         Provider = 404,
+        // Other versions' names used by the ESMPRO provider (026).
+        Create = 405,
     }
 
     /// <summary>

@@ -680,7 +680,12 @@ namespace ZenvoNor
         /// All is a single separate bit (0x10000), not the union of the bits above. AllSets and
         /// MachineAllSets both equal 0x7F. Testing for All does not imply any other collection bit.
         /// </summary>
-        All = 0x10000
+        All = 0x10000,
+        // Other versions' names used by the ESMPRO provider (026).
+        AllTargets = AllSets,
+        Basic = MachineBasicSets,
+        Server = MachineStaticBasic,
+        Operation = MachineDynamicBasic,
     }
 }
 namespace ZenvoNor

@@ -43,6 +43,15 @@ namespace ZenvoNor.InformationCollect
         }
 
         /// <summary>
+        /// True when the two UUIDs name the same machine, in any of the byte orders that
+        /// ZenvoNor.Utility.CreateUuidList reads a UUID in.
+        /// </summary>
+        public static bool EqualsUuid(Guid uuid, Guid other)
+        {
+            return ZenvoNor.Utility.CreateUuidList(uuid.ToByteArray()).Contains(other);
+        }
+
+        /// <summary>
         /// Judge the Target Type that should be map all target.
         /// </summary>
         /// <param name="t"></param>

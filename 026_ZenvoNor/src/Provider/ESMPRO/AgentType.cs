@@ -17,6 +17,12 @@ namespace ZenvoNor.Provider.ESMPRO
         /// <summary>
         /// Agents that are neither Standard nor still Unknown.
         /// </summary>
-        Other
+        Other,
+        // Other versions' names used by the ESMPRO provider (026).
+        None = Unknown,
+        agent = Standard,
+        agentless = 3,
+        ESMPRO_M = 4,
+        ESMPRO_S = 5,
     }
 }

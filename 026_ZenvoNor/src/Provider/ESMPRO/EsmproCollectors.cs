@@ -5,6 +5,7 @@ namespace ZenvoNor.Provider.ESMPRO {
 	using ZenvoNor.ConfigurationManagement;
 	using Dao = ZenvoNor.ConfigurationManagement.Dao;
 	using ZenvoNor.InformationCollect;
+	using Utility = ZenvoNor.InformationCollect.Utility;
 	using System.Reflection;
 	using ZenvoNor.Model;
 

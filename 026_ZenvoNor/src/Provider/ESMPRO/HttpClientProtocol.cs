@@ -113,7 +113,7 @@ namespace ZenvoNor.Provider.ESMPRO
 
             try
             {
-                byte[] bytes = Encoding.UTF8.GetBytes(requestData.BodyMessage);
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(requestData.BodyMessage);
                 // ContentLength must be the UTF-8 byte count, not the character count; "あ" is 1
                 // character but 3 bytes. It must be set before GetRequestStream.
                 this.webRequest.ContentLength = bytes.Length;
