@@ -204,7 +204,7 @@ public enum MachineType
     ResourceStock = Reserved31 | Reserved29,
     // 008 Node: another version's names
     Unset = None,
-    Machine = Reserved31 | Reserved30,
+    Machine = Reserved31 | Reserved30 | Reserved29,
     // 036 OperationFactory: another spelling of VirtualMachine
     [EnumMember()]
     VIRTUAL = VirtualMachine,
@@ -217,4 +217,10 @@ public enum MachineType
     Undefined = None,
     NULL = None,
     General = None,
+    // Other versions' names used by the ESMPRO provider (026). Server: the physical kinds; the virtual masks: the virtual kinds (bits 16-18) and the hypervisors (bits 20-23); the management modules share the last free bit.
+    Server = Unitary | Blade | Partition | RackMount,
+    VirtualPrimaryMask = VirtualMachine | LostVirtualMachine | VMServer,
+    VirtualSecondaryMask = VMware | Xen | HyperV | Kvm,
+    ManagementBlade = Reserved31,
+    ManagementController = ManagementBlade,
 }

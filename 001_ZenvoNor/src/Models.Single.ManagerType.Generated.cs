@@ -292,4 +292,13 @@ public enum ManagerType
     None = Unknown,
     // Another version's name of Unknown (the shell).
     Unspecified = Unknown,
+    // Other versions' names used by the providers (021/033/045/054).
+    PFC = ProgrammableFlowController,
+    PhysicalFabricConfigurator = ProgrammableFlowController,
+    VCNS = VCloudNetworkAndSecurity,
+    LUMIX_CENTER = VCloudNetworkAndSecurity,
+    VirtualElement = VCloudNetworkAndSecurity,
+    VCenter = VirtualCenter,
+    VIRTUAL_CENTER = VirtualCenter,
+    SlbSsh = SoftwareLoadBalancer,
 }

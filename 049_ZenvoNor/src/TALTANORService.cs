@@ -376,6 +376,8 @@ namespace ZenvoNor {
         // 036 VM builders: other names of CPU and of General (the group of a machine's own NICs and HBAs)
         CpuGroup = CPU,
         OwnHardware = General,
+        // Other versions' names used by the ESMPRO provider (026).
+        Physical = 358,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -429,6 +431,8 @@ namespace ZenvoNor {
         Port = Nic,
         // Another version's spelling (008 Machine)
         HostBusAdapter = Hba,
+        // Other versions' names used by the ESMPRO provider (026).
+        Hdd = 358,
     }
     
     [System.Flags()]
@@ -509,6 +513,8 @@ namespace ZenvoNor {
         WANConnectGroup = 322,
         // Another version's name of Unknown (the shell).
         Unspecified = Unknown,
+        // Other versions' names used by the providers (021/033/045/054).
+        DATA_CENTER = Datacenter,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -749,6 +755,8 @@ namespace ZenvoNor {
         PowerOn = PoweredOn,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stand_by = 4,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -824,6 +832,11 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Destroy = 12,
+        // Other versions' names used by the providers (021/033/045/054).
+        ADD = Add,
+        Delete = Remove,
+        DELETE = Remove,
+        Make = Create,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
