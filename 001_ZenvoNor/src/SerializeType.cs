@@ -40,6 +40,8 @@ namespace ZenvoNor {
         Resource = 512,
         [EnumMemberAttribute()]
         System = 1024,
+        [EnumMemberAttribute()]
+        ServerOperator = 2048,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

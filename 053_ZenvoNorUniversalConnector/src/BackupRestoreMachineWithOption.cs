@@ -66,7 +66,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return Model.ElementType.MachinesType;
+                return ElementType.MachinesType;
             }
         }
 

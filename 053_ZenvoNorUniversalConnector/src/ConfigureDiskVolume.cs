@@ -4,6 +4,8 @@ using System.Linq;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using MachineProfile = ZenvoNor.Model.MachineProfile;
+    using StorageProfile = ZenvoNor.Model.StorageProfile;
     using System.Globalization;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;

@@ -23,6 +23,7 @@ using NetworkDeviceDao = ZenvoNor.ConfigurationManagement.Dao.NetworkDevice;
 using TagDao = ZenvoNor.ConfigurationManagement.Dao.Tag;
 
 namespace ZenvoNor.UniversalConnector {
+    using Manager = ZenvoNor.Model.Manager;
     internal class GetJobList : OperationContract<Dictionary<string, JobInfo[]>> {
 
         private string jobId;

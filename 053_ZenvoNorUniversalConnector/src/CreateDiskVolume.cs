@@ -4,6 +4,7 @@ using System.Linq;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using StorageProfile = ZenvoNor.Model.StorageProfile;
     using System.Collections.Generic;
     using System.Globalization;
     using ZenvoNor.ConfigurationManagement;

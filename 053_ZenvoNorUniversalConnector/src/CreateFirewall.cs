@@ -8,6 +8,7 @@ using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     /// <summary>
     /// ファイアウォールの情報を登録するクラス。
     /// </summary>

@@ -1,5 +1,6 @@
 namespace ZenvoNor.UniversalConnector
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     #region "using"
 
     using System;

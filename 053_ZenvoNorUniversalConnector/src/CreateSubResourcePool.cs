@@ -10,6 +10,7 @@ using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoo
 
 namespace ZenvoNor.UniversalConnector
 {
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 	/// <summary>
 	/// Operator-only operation that creates a sub-pool under an existing parent pool and assigns it
 	/// to a group, writing an event on success.

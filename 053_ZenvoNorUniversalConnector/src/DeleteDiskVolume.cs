@@ -8,6 +8,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
     /// <summary>
     /// ディスクボリューム削除.
     /// 本クラスは、UniversalConnectorサーバが受け付けたディスクボリューム削除処理を行います.

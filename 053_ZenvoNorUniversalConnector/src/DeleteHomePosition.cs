@@ -8,6 +8,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// delete home position
     /// </summary>

@@ -7,6 +7,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
     /// <summary>
     /// データストア接続解除.
     /// 本クラスは、UniversalConnectorサーバが受け付けたデータストア接続解除処理を行います.

@@ -69,9 +69,9 @@ namespace ZenvoNor.UniversalConnector
 		/// <summary>
 		/// <see cref="JobOperation{T}.Authority"/>を参照してください。
 		/// </summary>
-		protected override Model.UserAccountType Authority
+		protected override UserAccountType Authority
 		{
-			get { return Model.UserAccountType.Administrator; }
+			get { return UserAccountType.Administrator; }
 		}
 		/// <summary>
 		/// <see cref="JobOperation{T}.CheckRolePermission"/>を参照してください。

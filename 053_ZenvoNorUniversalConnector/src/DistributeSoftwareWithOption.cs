@@ -71,7 +71,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return Model.ElementType.MachinesType;
+                return ElementType.MachinesType;
             }
         }
         /// <summary>

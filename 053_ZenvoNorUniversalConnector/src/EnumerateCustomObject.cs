@@ -6,6 +6,7 @@ using ZenvoNor.Core;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using CustomObject = ZenvoNor.Model.CustomObject;
     /// <summary>
     /// Lists custom objects with read-only authority; IsAll picks between the full enumeration and
     /// the XML-based one.

@@ -7,6 +7,7 @@ using ZenvoNor.Provider;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using DatastoreFile = ZenvoNor.Model.DatastoreFile;
     /// <summary>
     /// VMServer管轄下Datastore上のDatastoreFile一覧取得.
     /// </summary>

@@ -10,6 +10,7 @@ using System.Globalization;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using EventHistory = ZenvoNor.Model.EventHistory;
 	/// <summary>
 	/// ジョブを一覧するクラスです。
 	/// </summary>

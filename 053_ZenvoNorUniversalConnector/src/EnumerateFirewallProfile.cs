@@ -14,7 +14,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         protected override UserAccountType Authority
         {
-            get { return Model.UserAccountType.TenantAdministrator; }
+            get { return UserAccountType.TenantAdministrator; }
         }
 
         /// <summary>

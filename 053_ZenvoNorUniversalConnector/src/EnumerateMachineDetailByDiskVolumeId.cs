@@ -7,6 +7,8 @@ using System.Linq;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using MachineDetail = ZenvoNor.Model.MachineDetail;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// <para>Implements the behavior of Enumerating Machine Details from the Specified DiskVolumeId.</para>
     /// </summary>

@@ -6,6 +6,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using MachineDetail = ZenvoNor.Model.MachineDetail;
     /// <summary>
     /// 機器詳細情報リストを取得する
     /// <para>

@@ -9,6 +9,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using MachineDetail = ZenvoNor.Model.MachineDetail;
 	/// <summary>
 	/// 機器詳細情報リストを取得する
 	/// </summary>

@@ -8,6 +8,8 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 namespace ZenvoNor.UniversalConnector
 {
+    using MachineDetail = ZenvoNor.Model.MachineDetail;
+    using SmartGroupCondition = ZenvoNor.Model.SmartGroupCondition;
 	/// <summary>  
 	/// 指定したスマート検索条件と稼働状況、機器タイプ条件に合致した機器の機器詳細情報リストを取得する  
 	/// </summary> 

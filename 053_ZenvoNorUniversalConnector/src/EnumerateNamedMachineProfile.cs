@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using MachineProfile = ZenvoNor.Model.MachineProfile;
     /// <summary>
     /// <para>Implements the behavior of Enumerating Named Machine Profiles.</para>
     /// </summary>

@@ -7,6 +7,7 @@ using System.Linq;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Parts = ZenvoNor.Model.Parts;
     /// <summary>
     /// This class implements the behavior of the Enumerating the Partses by the Specified Machineid.
     /// </summary>

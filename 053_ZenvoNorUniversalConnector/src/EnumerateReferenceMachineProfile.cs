@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using MachineProfileSetting = ZenvoNor.Model.MachineProfileSetting;
     /// <summary>
     /// <para>Implements the behavior of Enumerating Reference Machine Profiles.</para>
     /// </summary>

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using MachineProfileSetting = ZenvoNor.Model.MachineProfileSetting;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// Gets referencing machine profiles of a given specification.
     /// </summary>

@@ -8,6 +8,7 @@ using System.Linq;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using MachineDetail = ZenvoNor.Model.MachineDetail;
     /// <summary>
     /// <para>Implements the behavior of Enumerating ReplicaMachine Details from the Specified ScenarioImageId.</para>
     /// </summary>

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// Gets server definitions in the specified restriction group.
     /// </summary>

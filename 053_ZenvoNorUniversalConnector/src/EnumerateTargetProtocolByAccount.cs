@@ -9,6 +9,7 @@ using ZenvoNor.Provider;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Machine = ZenvoNor.Model.Machine;
 	/// <summary>
 	/// プロトコルを列挙するスクリプトクラス(Machine エンティティ指定)をアカウント優先で取得する。
 	/// </summary>

@@ -352,7 +352,7 @@ namespace ZenvoNor.UniversalConnector
 		/// <param name="eventData">イベントデータ。</param>
 		/// <returns>作成したHost情報のリスト。</returns>
 		public static List<Model.ServerDefinition> CreateHostInfo(Guid groupId, Model.ServerDefinition host, int hostCount,
-			Model.IpAddressDefinition ipAddressDefinition, string tag, Model.ServiceProfile serviceProfile, Common.Providers.UniversalConnectorEvent eventData)
+			Model.IpAddressDefinition ipAddressDefinition, string tag, Model.ServiceProfile serviceProfile, UniversalConnectorEvent eventData)
 		{
 			// Supplement must run before the create call, so that an IPv6 address gets its version
 			// and prefix set before validation.

@@ -349,7 +349,7 @@ namespace ZenvoNor.UniversalConnector
  
         protected override UserAccountType Authority
         {
-            get { return Model.UserAccountType.GlobalAdministrator | Model.UserAccountType.SystemAdministrator; }
+            get { return UserAccountType.GlobalAdministrator | UserAccountType.SystemAdministrator; }
         }
 
         protected override bool CheckRolePermission
@@ -371,7 +371,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override ElementType TargetResourceType
         {
-            get { return Model.ElementType.SERVER_GROUP; }
+            get { return ElementType.SERVER_GROUP; }
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement.Condition;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     /// <summary>
     /// SmartGroup設定情報からスマートグループをインポートするコマンドクラスです。
     /// </summary>

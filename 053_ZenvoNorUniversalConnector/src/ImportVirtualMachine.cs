@@ -174,7 +174,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override UserAccountType Authority
         {
-            get { return Model.UserAccountType.GlobalAdministrator | Model.UserAccountType.SystemAdministrator; }
+            get { return UserAccountType.GlobalAdministrator | UserAccountType.SystemAdministrator; }
         }
 
         protected override bool CheckRolePermission
@@ -196,7 +196,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override ElementType TargetResourceType
         {
-            get { return Model.ElementType.NETWORK_MACHINE; }
+            get { return ElementType.NETWORK_MACHINE; }
         }
 
         /// <summary>

@@ -10,6 +10,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using DevicePort = ZenvoNor.Model.DevicePort;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     internal class NetworkUtility
     {
         /// <summary>

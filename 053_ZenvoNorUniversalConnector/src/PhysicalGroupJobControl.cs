@@ -6,6 +6,7 @@ using System;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     /// <summary>
     /// Group variant of MultiActionJobControl. The key models are PhysicalGroups read by id.
     /// </summary>

@@ -13,6 +13,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     /// <summary>Machine sign-up action to refer to class</summary>
     internal class RegisterMachine : JobOperation<string>
     {

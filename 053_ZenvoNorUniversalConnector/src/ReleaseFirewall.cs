@@ -9,6 +9,7 @@ using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     /// <summary>
     /// ファイアウォールの情報を削除するクラス。
     /// </summary>

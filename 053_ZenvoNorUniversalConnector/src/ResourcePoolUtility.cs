@@ -12,6 +12,7 @@ using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
     /// <summary>
     /// リソース集約オブジェクトのユーティリティサービスのを提供します。
     /// </summary>

@@ -20,6 +20,8 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Manager = ZenvoNor.Model.Manager;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 	internal class RoleUtility
 	{
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using DataAccess;
 using ZenvoNor.ConfigurationManagement;
 
 namespace ZenvoNor.UniversalConnector

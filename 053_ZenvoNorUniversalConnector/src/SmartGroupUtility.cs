@@ -11,6 +11,7 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector {
+    using SmartGroupCondition = ZenvoNor.Model.SmartGroupCondition;
     /// <summary>
     /// スマートグループ操作ユーティリティクラスです。
     /// </summary>

@@ -7,6 +7,7 @@ using System.Globalization;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
     [System.SerializableAttribute()]

@@ -1,5 +1,6 @@
 namespace ZenvoNor.UniversalConnector
 {
+    using Machine = ZenvoNor.Model.Machine;
     using System;
     using System.Collections.ObjectModel;
     using System.Threading;

@@ -17,6 +17,8 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using CustomObject = ZenvoNor.Model.CustomObject;
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
     /// <summary>
     /// サーバ処理クラス
     /// </summary>

@@ -16,6 +16,7 @@ using System.IO;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     /// <summary>
     /// UniversalConnectr Server
     /// </summary>

@@ -15,6 +15,8 @@ using System.IO.Pipes;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Manager = ZenvoNor.Model.Manager;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable
     {
         #region Manager class

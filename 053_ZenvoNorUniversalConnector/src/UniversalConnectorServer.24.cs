@@ -24,6 +24,7 @@ using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinitio
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     partial class UniversalConnectorServer
     {
         #region For GroupTree And ResourceTree Action

@@ -14,6 +14,8 @@ using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace ZenvoNor.UniversalConnector {
+    using DevicePort = ZenvoNor.Model.DevicePort;
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
     /// <summary>ユニバーサルコネクター サーバーサービスクラスです。</summary>
     public partial class UniversalConnectorServer {
         /// <summary>指定したネットワークデバイスの情報をコレクションで返します。</summary>

@@ -1,5 +1,7 @@
 namespace ZenvoNor.UniversalConnector
 {
+    using DevicePort = ZenvoNor.Model.DevicePort;
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

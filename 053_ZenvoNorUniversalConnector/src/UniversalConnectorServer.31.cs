@@ -14,6 +14,8 @@ using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 	/// <summary>
 	/// The Class of universal connector Server. 
 	/// </summary>

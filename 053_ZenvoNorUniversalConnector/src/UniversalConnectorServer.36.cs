@@ -1,4 +1,5 @@
 namespace ZenvoNor.UniversalConnector {
+    using BackupRestoreOptionDetail = ZenvoNor.Model.BackupRestoreOptionDetail;
     #region using
 
     using System;

@@ -11,6 +11,10 @@ using System.ServiceModel.Description;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
     /// <summary>
     /// UniversalConnectorのAPI定義クラスです。
     /// </summary>

@@ -16,6 +16,7 @@ using System.Text;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
     /// <summary>
     /// System Provisioning web service
     /// </summary>

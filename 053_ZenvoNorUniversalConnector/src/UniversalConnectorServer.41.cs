@@ -263,6 +263,32 @@ namespace ZenvoNor.UniversalConnector
 		[AttributeUsage(AttributeTargets.Method, AllowMultiple = false)]
 		public class RoleEffectiveAttribute : Attribute
 		{
+			/// <summary>ロールの確認方法</summary>
+			public RoleCheckMethod RoleCheckMethod { get; set; }
+			/// <summary>対象Element IDを渡す引数の位置</summary>
+			public int ElementIdParameter { get; set; }
+			/// <summary>実行を許可するロール種別</summary>
+			public RoleType[] PermittedRoleType { get; set; }
+			/// <summary>ロールの適用範囲</summary>
+			public RoleScopeAppliance Scope { get; set; }
+		}
+
+		/// <summary>
+		/// RoleEffective属性のロール確認方法
+		/// </summary>
+		public enum RoleCheckMethod
+		{
+			/// <summary>対象Elementのロールで確認する</summary>
+			Primary,
+		}
+
+		/// <summary>
+		/// RoleEffective属性のロール適用範囲
+		/// </summary>
+		public enum RoleScopeAppliance
+		{
+			/// <summary>サーバ機器</summary>
+			Server,
 		}
 
 		/// <summary>

@@ -12,6 +12,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     /// <summary>
     /// This class is exported by Universal Connector.
     /// </summary>

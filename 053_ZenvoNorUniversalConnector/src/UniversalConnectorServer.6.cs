@@ -22,6 +22,7 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable
     {
         private string DeleteDataCenter( PhysicalGroup dataCenter )

@@ -32,6 +32,8 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable
     {
         /// <summary>

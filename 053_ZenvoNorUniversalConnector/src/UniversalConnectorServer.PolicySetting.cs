@@ -15,6 +15,7 @@ using PolicyDataAccess = ZenvoNor.DataAccess.Policy;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PolicySetting = ZenvoNor.Model.PolicySetting;
     /// <summary>
     /// ポリシーの管理を行うクラスです。
     /// </summary>

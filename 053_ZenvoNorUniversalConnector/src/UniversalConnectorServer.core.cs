@@ -20,6 +20,11 @@ using ZenvoNor.Provider;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using EventActionParameter = ZenvoNor.Model.EventActionParameter;
+    using EventHistory = ZenvoNor.Model.EventHistory;
+    using IpAddressDefinition = ZenvoNor.Model.IpAddressDefinition;
+    using Manager = ZenvoNor.Model.Manager;
+    using PlacementRestriction = ZenvoNor.Model.PlacementRestriction;
     /// <summary>
     /// This class implements the interface of IUniversalConnectorService
     /// for consigned operation of the task to a management server.

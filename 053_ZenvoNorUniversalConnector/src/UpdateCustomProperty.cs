@@ -11,6 +11,7 @@ using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
     /// <summary>
     /// Replaces the whole set of local custom properties of one server group, server definition or
     /// machine with the given list. The list must be non-empty, and every entry must carry the same

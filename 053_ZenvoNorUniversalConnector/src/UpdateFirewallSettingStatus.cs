@@ -10,6 +10,7 @@ using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     /// <summary>
     /// ファイアウォールの情報を更新するクラス。(要ジョブコントロール)
     /// </summary>

@@ -57,9 +57,9 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// 対象のリソースの種類を取得します。
         /// </summary>
-        protected override Model.ElementType TargetResourceType
+        protected override ElementType TargetResourceType
         {
-            get { return ZenvoNor.Model.ElementType.ComputerSystemProfile; }
+            get { return ElementType.ComputerSystemProfile; }
         }
 
         /// <summary>

@@ -26,9 +26,9 @@ namespace ZenvoNor.UniversalConnector
 		/// <summary>
 		/// 実行ユーザの区分
 		/// </summary>
-		protected override Core.UserAccountType Authority
+		protected override UserAccountType Authority
 		{
-			get { return Core.UserAccountType.MgrUserAuth; }
+			get { return UserAccountType.MgrUserAuth; }
 		}
 
 		/// <summary>

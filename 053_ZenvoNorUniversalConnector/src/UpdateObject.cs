@@ -8,6 +8,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using CustomObject = ZenvoNor.Model.CustomObject;
     /// <summary>
     /// API操作(UpdateObject)
     /// </summary>
@@ -52,9 +53,9 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// 操作に必要な権限
         /// </summary>
-        protected override ZenvoNor.Model.UserAccountType Authority
+        protected override UserAccountType Authority
         {
-            get { return ZenvoNor.Model.UserAccountType.Middle; }
+            get { return UserAccountType.Middle; }
         }
 
 

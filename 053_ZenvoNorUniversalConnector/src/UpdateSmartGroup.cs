@@ -7,6 +7,7 @@ using System.Globalization;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 	/// <summary>
 	/// スマートグループ更新処理のクラスです。
 	/// </summary>

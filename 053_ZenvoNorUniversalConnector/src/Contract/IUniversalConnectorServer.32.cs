@@ -21,6 +21,18 @@ using ViewType = ZenvoNor.DataAccess.ViewType;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using CustomProfile = ZenvoNor.Model.CustomProfile;
+    using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+    using LunSetting = ZenvoNor.Model.LunSetting;
+    using MachineDetail = ZenvoNor.Model.MachineDetail;
+    using NetworkProfile = ZenvoNor.Model.NetworkProfile;
+    using Privilege = ZenvoNor.Model.Privilege;
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+    using Role = ZenvoNor.Model.Role;
+    using RoleRelation = ZenvoNor.Model.RoleRelation;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using ServiceProfile = ZenvoNor.Model.ServiceProfile;
+    using UserAccount = ZenvoNor.Model.UserAccount;
     partial interface IUniversalConnectorServer
     {
         [OperationContract]

@@ -18,6 +18,7 @@ using PolicyDataAccess = ZenvoNor.DataAccess.Policy;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using PolicySetting = ZenvoNor.Model.PolicySetting;
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
