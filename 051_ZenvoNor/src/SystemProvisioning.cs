@@ -3170,7 +3170,9 @@ namespace ZenvoNor
         SystemServiceEvent = 3,
 
         // Machine events (SNMP traps, PETs) of the trap receiver (046).
-        MACHINE_NUMBER = 4
+        MACHINE_NUMBER = 4,
+        // Provider events that the universal connector (053) numbers for its operations.
+        ProviderEvent = 437
     }
 }
 namespace ZenvoNor

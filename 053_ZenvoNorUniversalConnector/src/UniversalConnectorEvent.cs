@@ -120,7 +120,7 @@ namespace ZenvoNor.UniversalConnector
             // The event number comes from the provider-event sequence, so each call to this method
             // takes a new number.
             this.running = true;
-            this.id = ManagementLog.AssignEventNumber(SVM.EventHistoryNumberType.ProviderEvent);
+            this.id = ManagementLog.AssignEventNumber(EventHistoryNumberType.ProviderEvent);
             this.startTime = DateTime.UtcNow;
         }
 
@@ -239,7 +239,7 @@ namespace ZenvoNor.UniversalConnector
                 eve.TargetIPAddress = ipaddress;
             }
 
-            ManagementLog.Create(eve, this, SVM.EventHistoryLevel.Normal);
+            ManagementLog.Create(eve, this, EventHistoryLevel.Normal);
 
             this.eventHistory = eve;
             return eve;
@@ -256,7 +256,7 @@ namespace ZenvoNor.UniversalConnector
             // nothing otherwise.
             if (this.eventHistory != null)
             {
-                ManagementLog.UpdateEventHistoryFin(eventHistory.EventNumber, Model.EventHistoryLevel.Normal, "End of Event");
+                ManagementLog.UpdateEventHistoryFin(eventHistory.EventNumber, EventHistoryLevel.Normal, "End of Event");
             }
         }
 
