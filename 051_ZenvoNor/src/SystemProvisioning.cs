@@ -3240,7 +3240,9 @@ namespace ZenvoNor
         // Machine events (SNMP traps, PETs) of the trap receiver (046).
         MACHINE_NUMBER = 4,
         // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
-        Job = 431
+        Job = 431,
+        // Provider events that the universal connector (053) numbers for its operations.
+        ProviderEvent = 437
     }
 
 }
