@@ -53,6 +53,8 @@ namespace ZenvoNor
         Reject = 3,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NOT_FILTER = 4,
+        // Another version's name of None (the shell).
+        NotConfigured = None,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserAccountType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -87,6 +89,9 @@ namespace ZenvoNor
         Reference = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = Unknown,
+        // Another version's spellings (008 Role)
+        SystemAdmin = Administrators,
+        Operator = Operators,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -128,6 +133,8 @@ namespace ZenvoNor
         // The KVM provider's kinds (028): a bridge without VLAN configuration and a tagged VLAN bridge.
         WithoutVlanConfig = 10,
         TagVlan = 11,
+        // Other versions' names used by the providers (021/033/045/054).
+        Access = 284,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -23,6 +23,16 @@ public enum LunStatus
     Dirty,
     [EnumMember()]
     Use = 4,
+    // 036 VM builders: Unused is another name of Clean; an RDM LUN that may not be deleted
+    [EnumMember()]
+    Unused = Clean,
+    [EnumMember()]
+    NotDeletable = 371,
+    // 036 ResourceUtility: a LUN in use under other names
+    [EnumMember()]
+    AssignedToVm = InUse,
+    [EnumMember()]
+    Attached = Use,
     // 030 placement: another spelling of Clean
     Free = Clean,
 }

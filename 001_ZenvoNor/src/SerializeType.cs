@@ -40,6 +40,8 @@ namespace ZenvoNor {
         Resource = 512,
         [EnumMemberAttribute()]
         System = 1024,
+        [EnumMemberAttribute()]
+        ServerOperator = 2048,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -144,6 +146,16 @@ namespace ZenvoNor {
         RunningGroup = 42,
         [EnumMemberAttribute()]
         ServerGroup = 43,
+        // Another version's spelling (008 Node): not set
+        Unset = Unknown,
+        // 036 VM builders: a floating VM's pool group under another name; a VM server's group of that version
+        [EnumMember()]
+        FloatingPool = Pool,
+        [EnumMember()]
+        CaltetixVMServer14 = 643,
+        // A group with virtual machines, another version's type (002 Escalation).
+        [EnumMemberAttribute()]
+        GroupWithVirtual = 483,
         // 030 placement: other spellings of VMServer, Category and Pool; groups of that version
         VMS = VMServer,
         VmsGroup = VMServer,
@@ -154,6 +166,7 @@ namespace ZenvoNor {
         OperationTemplate = 743,
         CpuCompatibilityGroup = 744,
     }
+
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DataContractAttribute(Name="ServerGroupSubType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -188,6 +201,9 @@ namespace ZenvoNor {
         NoLicense_Limited = 6,
         EvaluationVersion = 7,
         VmServerOne = 9,
+        // Another version's sub types (008 ServerGroup)
+        Choice = 412,
+        Revision = 413,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -344,8 +360,18 @@ namespace ZenvoNor {
         Storage = 53,
         [EnumMemberAttribute()]
         VirtualCpu = Vcpu,
-        [EnumMemberAttribute()]
+        // 036 ResourceUtility: the datastore and LUN pools under other names; a CPU clock pool and a storage capacity of their own
+        [EnumMember()]
         DATASTORE = DatastoreSize,
+        [EnumMember()]
+        StorageLimit = DatastoreSize,
+        [EnumMember()]
+        StorageLun = AllocationUnits,
+        [EnumMember()]
+        ProcessorClockGhz = 553,
+        [EnumMember()]
+        StorageCapacity = 554,
+        [EnumMemberAttribute()]
         // 030 placement: other spellings of Processor, VirtualMachine and EthernetAdapter
         Cpu = Processor,
         VM = VirtualMachine,
@@ -379,6 +405,13 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         LocalStorage = 7,
+        // Another version's scopes (008 Scenario)
+        All = 807,
+        VMServer = 808,
+        PhysicalServer = 809,
+        SpareServer = 810,
+        SameDCServer = 811,
+        SharedDatastore = 812,
         // 030 placement: other spellings of the scopes
         InSameManager = Manager,
         InSameDatacenter = DataCenter,
@@ -399,6 +432,8 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Normal = 2,
+        // Another version's mode (008 ServerGroup): scale-in off
+        None = 218,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -480,6 +515,46 @@ namespace ZenvoNor {
         VMManager = 536870912,
         ThinServer = 1073741824,
         SPServer = -2147483648,
+        // Another version's type (008 Scenario), on a free bit
+        Node = 64,
+        // Another version's spellings (008 DeploymentUtl)
+        IsDPM = DeploymentManager,
+        IsBackup = Backup,
+        IsRestore = Restore,
+        IsDeployFiletOrScript = DeployFile,
+        OSScenario = IncludeOSImage,
+        UpdateApp = Update,
+        UpdateAppOnly = Application,
+        // Another version's spellings (008 DeploymentUtl)
+        BackupScenario = Backup,
+        RestoreScenario = Restore,
+        // 036 VM builders: the hardware-profile and differential (linked) clone under other names; a disk clone on the free bit 17
+        [EnumMember()]
+        HWProfileClone = HardwareProfileClone,
+        [EnumMember()]
+        DiffClone = LinkedClone,
+        [EnumMember()]
+        DiskClone = 131072,
+        // 036 VM builders: a template moved to its datastore (Glassy) and a scenario flag, on the free bits 6 and 15
+        [EnumMember()]
+        Glassy = 64,
+        [EnumMember()]
+        Scenario = 32768,
+        // 036 OperationFactory: backup/restore and external (script) scenarios under other names and as combinations; a VM scenario is marked by VMScenario alone
+        [EnumMember()]
+        BackupMachine = Backup,
+        [EnumMember()]
+        RestoreMachine = Restore,
+        [EnumMember()]
+        BackupRestore = Backup | Restore,
+        [EnumMember()]
+        ExternalScenarioLocal = LocalScript,
+        [EnumMember()]
+        ExternalScenario = Script | LocalScript,
+        [EnumMember()]
+        Virtualization = VMScenario,
+        [EnumMember()]
+        Operating = VMScenario,
         // 030 placement: VirtualMachine is VMScenario; a manager's scenario on the free bit 27
         VirtualMachine = VMScenario,
         Manager = 134217728,
@@ -499,6 +574,9 @@ namespace ZenvoNor {
         WaitExecution = 2,
         [EnumMemberAttribute()]
         Priority = 3,
+        // Another version's relations (008 Scenario)
+        Normal = 245,
+        Installed = 246,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -563,6 +641,17 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         SCH_SH = 9,
+        // Other versions' names used by the providers (021/033/045/054).
+        SourceIpAddress = SingleIp,
+        UrlPath = Url,
+        HttpContent = ClientType,
+        Off = NoSetting,
+        Http = 312,
+        PcpSao = 313,
+        Port = 314,
+        Source = 315,
+        UpDataPreserve = 316,
+        UpDataPreserveVlan = 317,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -585,6 +674,9 @@ namespace ZenvoNor {
         Bios = 4,
         // The KVM provider's name (028) of OperatingSystem.
         OS = OperatingSystem,
+        // 036 VM builders: another name of Unknown
+        [EnumMember()]
+        Undefined = Unknown,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1008,6 +1100,24 @@ namespace ZenvoNor {
         BackupAfter = 23,
         [EnumMemberAttribute()]
         RestoreAfter = 24,
+        // Another version's points (008 Scenario)
+        runAfterPublish = 525,
+        onServer = 526,
+        // Another version's spellings (008 DeploymentUtl): physical server = machine, logical server = server definition
+        OnPhysicalServerPre = PreOnlineMachine,
+        OnLogicalServerPre = PreOnlineServerDef,
+        OnGroup = OnlineGroup,
+        OnLogicalServerMain = DefaultOnlineServerDef,
+        OnLogicalServerPost = PostOnlineServerDef,
+        OnPhysicalServerPost = PostOnlineMachine,
+        OffPhysicalServerPre = PreOfflineMachine,
+        OffLogicalServerPre = PreOfflineServerDef,
+        OffGroup = OfflineGroup,
+        OffLogicalServerMain = DefaultOfflineServerDef,
+        OffLogicalServerPost = PostOfflineServerDef,
+        OffPhysicalServerPost = PostOfflineMachine,
+        Replace = OnlineAtReplace,
+        Assign = OnlineAtAssign,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1147,6 +1257,17 @@ namespace ZenvoNor {
         ShutdownRequest = Reserved20,
         
         SensorAbsent = Reserved25,
+        // 036 OperationFactory: the mask below the four machine-type bits, and the machine types under other names (a DP server on the free type bit)
+        [EnumMember()]
+        FourBitLimitMask = FunctionMask | ComponentMask,
+        [EnumMember()]
+        Enable = None,
+        [EnumMember()]
+        TypeNormal = PhysicalMachine,
+        [EnumMember()]
+        TypeVirtual = VirtualMachine,
+        [EnumMember()]
+        TypeDp = Reserved31,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1174,6 +1295,11 @@ namespace ZenvoNor {
 
         // 007 RunningStatus condition (another version's name)
         Normalized = Normal,
+        // 036 VM builders: a VM starting up
+        [EnumMember()]
+        Starting = 165,
+        // Other versions' names used by the ESMPRO provider (026).
+        Registered = 358,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1223,6 +1349,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VMS = 2,
+        // Another version's names (the shell).
+        VirtualMachine = VM,
+        Server = VMS,
         // 030 placement: a rule group of any kind, and an independent group
         ANY = 303,
         Independent = 304,

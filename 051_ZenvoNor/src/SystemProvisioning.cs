@@ -562,7 +562,9 @@ namespace ZenvoNor
         IMode = 2,
         // Other versions' names of the members above.
         Pc = PC,
-        IModel = IMode
+        IModel = IMode,
+        // Other versions' names used by the providers (021/033/045/054).
+        Text = 611,
     }
 }
 namespace ZenvoNor
@@ -678,7 +680,12 @@ namespace ZenvoNor
         /// All is a single separate bit (0x10000), not the union of the bits above. AllSets and
         /// MachineAllSets both equal 0x7F. Testing for All does not imply any other collection bit.
         /// </summary>
-        All = 0x10000
+        All = 0x10000,
+        // Other versions' names used by the ESMPRO provider (026).
+        AllTargets = AllSets,
+        Basic = MachineBasicSets,
+        Server = MachineStaticBasic,
+        Operation = MachineDynamicBasic,
     }
 }
 namespace ZenvoNor
@@ -1459,6 +1466,14 @@ namespace ZenvoNor
         Disconnect = Disconnected,
         Disconnecting = 16,
         None = Unknown,
+        // Another version's states (008 Node)
+        CampusManager = 217,
+        CanNotSpecified = 218,
+        // Other versions' names used by the providers (021/033/045/054).
+        Success = Connected,
+        Enabled = Connected,
+        Disabled = Disconnected,
+        ClamorInvalid = 433,
     }
 }
 namespace ZenvoNor
@@ -1571,6 +1586,8 @@ namespace ZenvoNor
         IDE = Ide,
         SCSI = Scsi,
         virtio = 5,
+        // 036 VM builders: a local disk's controller
+        LocalDisk = 233,
     }
 }
 namespace ZenvoNor
@@ -1757,6 +1774,9 @@ namespace ZenvoNor
         DiskFile = VirtualDisk,
         FloppyFile = FloppyImage,
         IsoFile = IsoImage,
+        // 036 VM builders: other names of IsoImage and VirtualDisk
+        ImageFile = IsoImage,
+        VirtualDiskFile = VirtualDisk,
     }
 }
 namespace ZenvoNor
@@ -1807,6 +1827,8 @@ namespace ZenvoNor
 
         Antecedent = 1,
         BelongTarget = 2,
+        // Another version's spelling (008 Node): the direct dependents
+        Direct = Dependent,
     }
 }
 namespace ZenvoNor
@@ -1957,6 +1979,8 @@ namespace ZenvoNor
 		/// </summary>
 
 		HostFileMapping = 5,
+		// Another version's name of Unknown (the shell).
+		None = Unknown,
 	}
 }
 namespace ZenvoNor
@@ -2272,8 +2296,17 @@ namespace ZenvoNor
         DIR = DataStore | Location,
         DEFAULT = Location | Shared,
         APPLICATION = Data | ExtendedDisk,
-        // 030 placement: other spellings of DataStore and SystemDisk
+        // 036 VM builders: APP is another name of APPLICATION; the other disk roles of a VM are combinations of the role bits that no other member has
+        APP = APPLICATION,
+        VM = SystemDisk | Location,
+        SNAPSHOT1 = System | Shared,
+        SNAPSHOT2 = SystemDisk | Shared,
+        SNAPSHOT3 = ExtendedDisk | Shared,
+        BOOT_SOURCE = SanBoot | SystemDisk,
+        OTHER = Data | Shared,
+        // 036 ResourceUtility: another spelling of DataStore
         Datastore = DataStore,
+        // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
     }
@@ -2326,6 +2359,10 @@ namespace ZenvoNor
         Device = 7,
         DEVICE = Device,
         PARTITION = 8,
+        // 036 VM builders: another name of Unknown
+        Undefined = Unknown,
+        // 036 ResourceUtility: a virtual disk group
+        VdiskGroup = 208,
     }
 }
 namespace ZenvoNor
@@ -3145,19 +3182,44 @@ namespace ZenvoNor
         /// A message for the caller of the API (another version's level).
         /// </summary>
         API = 3,
-        // 030 placement, 032 PartBase: other spellings of Normal (information), Warning, Fatal and Detail
-        Info = Normal,
-        Information = Normal,
-        INFORMATION = Normal,
-        Informational = Normal,
-        info = Normal,
-        情報 = Normal,
-        Warn = Warning,
+        // 036 VM builders: Default is another name of Normal; a notice kept out of the history
+        Default = Normal,
+        HistoryLevelNone = 207,
+        // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
+        // level take its value.
+        ERROR = Error,
+        WARN = Warning,
+        DETAIL = Detail,
+        CONFIRM_WARN = 411,
+        INFO = 412,
+        Info = INFO,
+        INFORMATION = INFO,
+        Information = INFO,
+        INFORMATIONAL = INFO,
+        情報 = INFO,
+        DEBUG = 413,
+        Notice = 414,
+        Skip = 415,
+        EventHistory = 416,
+        NotApplicable = 417,
+        Failed = 418,
+        InfomationOnly = 419,
+        INFORMATIONAL2 = 420,
+        // Other versions' names used by the providers (021/033/045/054).
         WARNING = Warning,
+        Critical = 517,
+        Severe = 518,
+        Failure = 519,
+        ALL = 520,
+        // 030 placement: other spellings of INFO, Warning and DEBUG; None is a notice kept out of the history
+        Informational = INFO,
+        info = INFO,
+        Warn = Warning,
         warning = Warning,
-        Critical = Fatal,
-        Debug = Detail,
+        Debug = DEBUG,
+        None = HistoryLevelNone,
     }
+
 }
 namespace ZenvoNor
 {
@@ -3192,8 +3254,13 @@ namespace ZenvoNor
         SystemServiceEvent = 3,
 
         // Machine events (SNMP traps, PETs) of the trap receiver (046).
-        MACHINE_NUMBER = 4
+        MACHINE_NUMBER = 4,
+        // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
+        Job = 431,
+        // Provider events that the universal connector (053) numbers for its operations.
+        ProviderEvent = 437
     }
+
 }
 namespace ZenvoNor
 {
@@ -3371,6 +3438,11 @@ namespace ZenvoNor
         Error = 4,
         NA = 5,
         None = Unknown,
+        // Another version's status (008 Node)
+        Campus = 305,
+        // 036 VM builders: other names of On and NA
+        ProtectedByDefault = On,
+        Unprotectable = NA,
     }
 }
 namespace ZenvoNor
@@ -3415,6 +3487,8 @@ namespace ZenvoNor
         Normal = 6,
         Starting = 7,
         StartupError = 8,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -3573,6 +3647,8 @@ namespace ZenvoNor
         UNKNOWN = Unknown,
         ISO_9660 = Iso,
         DIR = 16,
+        // 036 VM builders: another name of Iso
+        ISOFS = Iso,
     }
 }
 namespace ZenvoNor
@@ -3668,7 +3744,11 @@ namespace ZenvoNor
         Nat = 2,
         // Other versions' names of the members above.
         Route = Mat,
-        Masq = Nat
+        Masq = Nat,
+        // Other versions' names used by the providers (021/033/045/054).
+        Masquerade = Nat,
+        Routing = Mat,
+        TunnelMode = 347,
     }
 }
 namespace ZenvoNor
@@ -3737,6 +3817,15 @@ namespace ZenvoNor
         /// No type set yet (a controller before its device type is known).
         /// </summary>
         Invalid = 0x80,
+        // Other versions' names used by the providers (021/033/045/054). (new bits 0x100-0x800)
+        InterSecVMLB = InterSecVmlb,
+        SoftwareLoadBalancer = 0x100,
+        SLB = SoftwareLoadBalancer,
+        NoLimitedLicense = 0x200,
+        TrialLicense = 0x400,
+        SLBInteropID = NoLimitedLicense,
+        SLBInteropKEY = TrialLicense,
+        Firewall = 0x800,
     }
 }
 namespace ZenvoNor
@@ -3819,7 +3908,15 @@ namespace ZenvoNor
         /// DIMM error(SMBIOS only).
         /// </summary>
 
-        Invalid = 6
+        Invalid = 6,
+
+        // Another version's states (008 HardwarePartsStatus/HardwarePartsStatusSetting).
+        None = 437,
+        Normal = 438,
+        Fail = 439,
+        Fatal = 440,
+        NotDefined = 441,
+        UtilityShutdown = 442
     }
 }
 namespace ZenvoNor
@@ -4229,7 +4326,13 @@ namespace ZenvoNor
 		/// <summary>
 		/// BMC OS死活監視。
 		/// </summary>
-		BmcAliveMonitoringState = 79
+		BmcAliveMonitoringState = 79,
+		// 036 VM CmdbController: a VM's status as its VM server reports it
+		SingleVM = 516,
+
+		// Another version's names (008 HardwarePartsStatus, Machine).
+		None = 612,
+		VM = 613
 	}
 }
 namespace ZenvoNor
@@ -4278,6 +4381,8 @@ namespace ZenvoNor
         Normal = Ready,
         Error = Faulted,
         Warning = Degraded,
+        // 036 VM builders: a VM held for a server definition
+        Hold = 348,
         // 030 placement: other spellings of Ready, Faulted and Fatal
         OK = Ready,
         Fault = Faulted,

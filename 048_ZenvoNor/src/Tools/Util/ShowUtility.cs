@@ -11,10 +11,21 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Util
 {
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
+    using DevicePort = ZenvoNor.Model.DevicePort;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Storage = ZenvoNor.Model.Storage;
     using Machine = ZenvoNor.Model.Machine;
     using CustomObject = ZenvoNor.Model.CustomObject;
     using Policy = ZenvoNor.Model.Policy;
     using Network = ZenvoNor.Model.Network;
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using IpVersion = ZenvoNor.IpVersionType;
 
     /// <summary>
     /// SSC表示情報 NOTE：FormatListで表示・出力名が指定されているので修正するときFormatListも修正する事
@@ -89,6 +100,7 @@ namespace ZenvoNor.Tools.Util
 
         //macine
         public static readonly string showMode_CSV = "CSV";
+        public static readonly string showMode_Vertical = "Vertical";
         public static readonly string csvMode_VMServer = "VMServer";
         public static readonly string csvMode_VM = "VirtualMachine";
         public static readonly string csvMode_Performance = "Performance";
@@ -1472,7 +1484,7 @@ namespace ZenvoNor.Tools.Util
         /// </summary>
         /// <param name="storageProfile"></param>
         /// <returns></returns>
-        internal static StorageProfile GetSyetmDiskType(StorageProfile[] storageProfile)
+        internal static StorageProfile GetSyetmDiskType(IEnumerable<StorageProfile> storageProfile)
         {
             foreach (StorageProfile profile in storageProfile)
             {
@@ -1813,7 +1825,7 @@ namespace ZenvoNor.Tools.Util
         /// <param name="elementType">要素種別</param>
         /// <param name="mode">オプションオプション</param>
         /// <returns>表示項目</returns>
-        public static List<string> GetFormatHeader(string[] formatList, ElementType elementType, List<string>mode)
+        public static List<string> GetFormatHeader(string[] formatList, ElementType elementType, List<string>mode = null)
         {
             // An explicit user format always wins over the mode flags. Mode is only consulted when
             // no format is given.
@@ -2071,7 +2083,7 @@ namespace ZenvoNor.Tools.Util
         /// <param name="info">情報</param>
         /// <param name="headerList">出力するフィールドリスト</param>
         /// <param name="sectionName">アイテム表示区分</param>
-        public static void ShowData(string mode, Dictionary<string, string> info, List<string> headerList, string sectionName)
+        public static void ShowData(string mode, IDictionary<string, string> info, IList<string> headerList, string sectionName)
         {
             if (mode == showMode_CSV)
             {
@@ -2086,7 +2098,7 @@ namespace ZenvoNor.Tools.Util
         /// Format情報を表示する
         /// </summary>
         /// <param name="format"></param>
-        public static void ShowFormatHeader(List<string> format)
+        public static void ShowFormatHeader(IList<string> format)
         {
             int cnt = 0;
             // The "#" prefix is written even for an empty format, but the line break is not. An
@@ -2115,7 +2127,7 @@ namespace ZenvoNor.Tools.Util
         /// </summary>
         /// <param name="machineInfo"></param>
         /// <param name="showList"></param>
-        public static void ShowCSVFormatData(Dictionary<string, string> machineInfo, List<string> showList)
+        public static void ShowCSVFormatData(IDictionary<string, string> machineInfo, IList<string> showList)
         {
             if (showList == null || showList.Count == 0)
             {
@@ -2163,7 +2175,7 @@ namespace ZenvoNor.Tools.Util
         /// <param name="showList"></param>
         /// <param name="sectionName"></param>
         /// <returns></returns>
-        public static void ShowKeyValue(Dictionary<string, string> info, List<string> showList, string sectionName, List<string> allList = null)
+        public static void ShowKeyValue(IDictionary<string, string> info, IList<string> showList, string sectionName, IList<string> allList = null)
         {
             if (!string.IsNullOrEmpty(sectionName))
             {
@@ -2177,7 +2189,7 @@ namespace ZenvoNor.Tools.Util
             int maxLength = 0;
             // When allList is given, the column width comes from it rather than from showList.
             // Sections that each show only part of a larger key set can then share one alignment.
-            List<string> target = allList == null ? showList : allList;
+            IList<string> target = allList == null ? showList : allList;
             foreach (string key in target)
             {
                 if (key.Length > maxLength)
