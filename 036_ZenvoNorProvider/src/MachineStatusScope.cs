@@ -12,5 +12,12 @@ namespace ZenvoNor.Provider
         Power = 1 << 0,
         Performance = 1 << 1,
         All = Power | Performance,
+        // 030 placement: the VMs of the hosts, and which machines a placement reads (bits of their own)
+        Vm = 1 << 2,
+        Active = 1 << 3,
+        ActiveAddStarting = 1 << 4,
+        Current = 1 << 5,
+        BeforeMaintenance = 1 << 6,
+        UnplacedActionTarget = 1 << 7,
     }
 }

@@ -146,12 +146,12 @@ namespace ZenvoNor.OptimalPlacement {
     }
 
     /// <summary>
-    /// A machine counts as reserved when this job cannot take the ChangeState lock on it.
+    /// A machine counts as reserved when this job cannot take the status-operation (Action) lock on it.
     /// </summary>
     protected virtual bool CheckReserved() {
       return
         !ASLockManager.GetInstance().CanLock(ThreadLocal.JobId, this.machine.Identifier,
-         ASLockManager.LockAction.ChangeState);
+         ASLockManager.LockAction.Action);
     }
 
     public bool IsNotReserved { get => !IsReserved; }
@@ -318,12 +318,12 @@ namespace ZenvoNor.OptimalPlacement {
     }
 
     /// <summary>
-    /// Hosts are checked with the HostState lock instead of ChangeState.
+    /// Hosts are checked the same way, with the status-operation (Action) lock.
     /// </summary>
     protected override bool CheckReserved() {
       return
         !ASLockManager.GetInstance().CanLock(ThreadLocal.JobId, this.Machine.Identifier,
-         ASLockManager.LockAction.HostState);
+         ASLockManager.LockAction.Action);
     }
 
     internal override void Set(MachineStatus that) {
