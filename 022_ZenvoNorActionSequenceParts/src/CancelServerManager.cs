@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Net;
 using System.Runtime.Remoting.Messaging;
+using IpAddressDefinition = ZenvoNor.Model.IpAddressDefinition;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

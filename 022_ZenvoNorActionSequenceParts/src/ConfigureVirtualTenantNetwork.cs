@@ -5,8 +5,6 @@ using System.Linq;
 
 using ZenvoNor.ActionSequence;
 using static ZenvoNor.ActionSequence.ASLockManager;
-using ZenvoNor.ActionSequence.NawService;
-using ZenvoNor.ActionSequence.NawUtility;
 using ZenvoNor.Provider;
 using ZenvoNor.Model;
 

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Unit;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.ConfigurationManagement.Dao.Base.Attribute;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Dao.Base.Attribute;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.Base.DataAccess.Transaction;
 using ZenvoNor.Model;
-using ZenvoNor.ConfigurationManagement.Unit;
 using ZenvoNor.Provider;
 
 namespace ZenvoNor.ActionSequence.Parts

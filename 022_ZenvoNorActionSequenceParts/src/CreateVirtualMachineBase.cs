@@ -8,9 +8,10 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.ProviderCommon;
 
 using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

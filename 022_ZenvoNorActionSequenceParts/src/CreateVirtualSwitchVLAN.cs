@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using ZenvoNor;
-using ZenvoNor.ASExtension.Parts;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 

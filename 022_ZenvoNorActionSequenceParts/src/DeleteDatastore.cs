@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor;
-using ZenvoNor.ASExtension.Parts;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using static ZenvoNor.ActionSequence.ASLockManager;
-using ZenvoNor.ActionSequence.PartsModel;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Stdlib;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -4,7 +4,6 @@ using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Stdlib;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Automation;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -11,8 +11,8 @@ namespace ZenvoNor.ActionSequence.Parts
     /// <para>該当する優先情報がない場合、サーバ群構成情報よりマシンプロフィールを取得し返却します。</para>
     /// </locale>
     /// </summary>
-    [ZenvoNor.AccessibleAttribute]
-    public class GetMachineProfile : ZenvoNor.ActionSequence.PartBase
+    [Accessible]
+    public class GetMachineProfile : ZenvoNor.ActionSequence.Parts.PartBase
     {
         /// <summary>
         /// <locale name="ja-JP">サーバ群構成情報を格納する引数名を表します。</locale>

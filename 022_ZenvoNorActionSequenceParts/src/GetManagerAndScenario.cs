@@ -5,10 +5,11 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Diagnostics;
 using aslm = ZenvoNor.ActionSequence.ASLockManager;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Scenario = ZenvoNor.Model.Scenario;
+using Manager = ZenvoNor.Model.Manager;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.ActionSequence.Parts.Common;
 using ZenvoNor.InformationCollect;
 using ZenvoNor.Model;
-using ZenvoNor.Model.SearchConditions;
 using ZenvoNor;
 
 namespace ZenvoNor.ActionSequence.Parts

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Query;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Query;
 
 namespace ZenvoNor.ActionSequence.Parts
 {   

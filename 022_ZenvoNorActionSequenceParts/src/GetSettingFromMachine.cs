@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Query;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Query;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

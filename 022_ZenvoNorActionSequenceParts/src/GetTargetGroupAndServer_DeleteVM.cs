@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
-using ZenvoNor.DataTransport;
 using ZenvoNor.Model;
 using ZenvoNor.ActionSequence;
 using static ZenvoNor.ActionSequence.ASLockManager;

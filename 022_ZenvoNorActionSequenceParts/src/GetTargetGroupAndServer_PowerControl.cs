@@ -7,7 +7,6 @@ using ZenvoNor.ActionSequence;
 using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.DataTransport;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

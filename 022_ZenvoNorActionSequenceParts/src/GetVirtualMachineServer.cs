@@ -12,7 +12,7 @@ namespace ZenvoNor.ActionSequence.Parts
     /// <para>指定された情報によって、戻り値が異なり、添付情報を参照します。</para>
     /// </locale>
     /// </summary>
-    public class GetVirtualMachineServer : ZenvoNor.ActionSequence.PartBase
+    public class GetVirtualMachineServer : ZenvoNor.ActionSequence.Parts.PartBase
     {
         /// <summary>
         /// <locale name="ja-JP">管理サーバ情報を格納する引数名を表します。</locale>

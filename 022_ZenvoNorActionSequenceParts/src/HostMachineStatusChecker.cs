@@ -1,4 +1,3 @@
-using ZenvoNor.ActionSequence.Parts.Properties;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ActionSequence.Parts

@@ -6,7 +6,6 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM;
-using ZenvoNor.Provider.VMware;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using DL = ZenvoNor.DataAccess.Datastore;
 using M = ZenvoNor.Model;

@@ -23,7 +23,7 @@ namespace ZenvoNor.ActionSequence.Parts
     /// <para>仮想サーバ作成成功後、MasterManager上に情報を登録します。</para>
     /// </locale>
     /// </summary>
-    [ZenvoNor.AccessibleAttribute]
+    [Accessible]
     public class ImportVirtualMachine : ZenvoNor.ActionSequence.Parts.CreateVirtualMachineBase
     {
         /// <summary>

@@ -2,9 +2,11 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
-using ZenvoNor.ActionSequence.Common;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

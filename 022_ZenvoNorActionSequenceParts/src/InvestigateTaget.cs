@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using static ZenvoNor.ActionSequence.ASLockManager;
-using ZenvoNor.InstanceManager;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Model.SearchConditions;
 using ZenvoNor;
 
 namespace ZenvoNor.ActionSequence.Parts

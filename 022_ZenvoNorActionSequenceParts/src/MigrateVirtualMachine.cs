@@ -10,6 +10,8 @@ using ZenvoNor.Provider;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
+using Manager = ZenvoNor.Model.Manager;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
 
 
 namespace ZenvoNor.ActionSequence.Parts

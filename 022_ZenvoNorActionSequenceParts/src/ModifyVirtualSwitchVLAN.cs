@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Provider;
 using ZenvoNor.Model;
-using ZenvoNor.Ivy;
 using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.EventInformation;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using ZenvoNor.Model;
 using static ZenvoNor.ActionSequence.ASLockManager;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ASPServerProvisioning;
 
 
 namespace ZenvoNor.ActionSequence.Parts

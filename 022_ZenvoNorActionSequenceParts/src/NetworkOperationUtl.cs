@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Observe;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.Provider;

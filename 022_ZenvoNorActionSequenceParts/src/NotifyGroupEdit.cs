@@ -16,7 +16,7 @@ namespace ZenvoNor.ActionSequence.Parts
     /// サーバ群に隔離プール先が含まれる場合の、サーバ群変更を通知を送信する部品です。
     /// </summary>
     [AccessibleAttribute]
-    internal class NotifyGroupEdit : ZenvoNor.ActionSequence.PartBase
+    internal class NotifyGroupEdit : ZenvoNor.ActionSequence.Parts.PartBase
     {
         #region const
 

@@ -4,6 +4,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using Microsoft.Win32;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

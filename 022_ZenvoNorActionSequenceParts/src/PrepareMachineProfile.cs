@@ -5,6 +5,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using MachineProfileDao = ZenvoNor.ConfigurationManagement.Dao.MachineProfile;
 using DiskPartitionDao = ZenvoNor.ConfigurationManagement.Dao.DiskPartition;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -6,7 +6,6 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;
 using Model = ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.AL;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

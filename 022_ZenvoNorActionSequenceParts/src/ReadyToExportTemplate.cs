@@ -5,11 +5,9 @@ using ZenvoNor;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Utilities;
 using ZenvoNor.Manifest;
 using static ZenvoNor.ActionSequence.ASLockManager;
 using System.IO;
-using ZenvoNor.ActionSequence.Provisioning;
 namespace ZenvoNor.ActionSequence.Parts
 {
     /// <summary>

@@ -8,7 +8,6 @@ using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Manifest;
 using ZenvoNor.Model;
-using ZenvoNor.Utilities;
 using static ZenvoNor.ActionSequence.ASLockManager;
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor;
-using ZenvoNor.ActionSequence.AutoProcedureGeneration;
-using ZenvoNor.ActionSequence.AutoProcedureGeneration.Attribute;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;

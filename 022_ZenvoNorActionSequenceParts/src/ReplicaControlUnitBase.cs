@@ -2,9 +2,7 @@ using System;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
-using ZenvoNor.Stdlib;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.ActionSequence.PartsModel;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -3,6 +3,7 @@ using ZenvoNor;
 using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

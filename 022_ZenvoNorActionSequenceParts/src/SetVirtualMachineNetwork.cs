@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Caltetix.Dosa.AdvancedSetting;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;
@@ -10,6 +9,9 @@ using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using System.Globalization;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using NetworkProfile = ZenvoNor.Model.NetworkProfile;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

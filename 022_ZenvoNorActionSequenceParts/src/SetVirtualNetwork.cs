@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
-using Caltetix.Dosa.AdvancedSetting;
-using Caltetix.Dosa.Ovf;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Logging;
 using ZenvoNor.Model;
 using ZenvoNor.Ovf;
 using ZenvoNor.Provider;
-using ZenvoNor.Resources;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using NetworkSetting = ZenvoNor.Model.NetworkSetting;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -6,7 +6,6 @@ using ZenvoNor;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
-using ZenvoNor.Model.DataContract;
 using ZenvoNor.Provider;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Resource = ZenvoNor.ActionSequence.Resource;

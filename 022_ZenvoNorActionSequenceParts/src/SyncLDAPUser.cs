@@ -6,8 +6,6 @@ using ZenvoNor;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.Model;
-using ZenvoNor.Logging;
-using ZenvoNor.Resources;
 using ZenvoNor.InformationCollect;
 
 

@@ -1,5 +1,4 @@
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.API;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;

@@ -6,12 +6,10 @@ using System.Xml.Xsl;
 using System.Globalization;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
-using ZenvoNor.Configuration;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using Model = ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Extension;
 using Microsoft.Win32;
 using System.Threading;
 

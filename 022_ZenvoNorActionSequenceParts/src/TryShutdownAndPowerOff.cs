@@ -6,7 +6,6 @@ using ZenvoNor;
 using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;
-using ZenvoNor.Logging;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 

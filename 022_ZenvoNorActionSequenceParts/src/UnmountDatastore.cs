@@ -5,7 +5,6 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Value;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

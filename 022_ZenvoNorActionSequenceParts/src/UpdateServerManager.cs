@@ -8,6 +8,8 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using System.Net;
 using ZenvoNor.Provider;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
+using IpAddressDefinition = ZenvoNor.Model.IpAddressDefinition;
 
   [ Accessible ]
   public class UpdateServerManager : PartBase {

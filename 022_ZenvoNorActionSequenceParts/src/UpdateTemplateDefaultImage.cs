@@ -1,4 +1,3 @@
-using ZenvoNor.ActionSequence.AutoProcedureGeneration;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using System;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Model;
-using ZenvoNor.Model.SearchConditions;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using static ZenvoNor.ActionSequence.ASLockManager;
-using ZenvoNor.ActionSequence.AutoProcedureGeneration;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Provider;
@@ -10,6 +9,8 @@ using ZenvoNor.DataAccess;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
