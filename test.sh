@@ -2,6 +2,8 @@
 # Builds every project of the tree and runs the tests under Mono; ends with 'N passed, N failed'.
 set -euo pipefail
 cd "$(dirname "$0")"
+# a lock the caller holds (flock) is not handed on to the servers and build nodes started below
+for fd in /proc/$$/fd/*; do fd=${fd##*/}; if [ "$fd" -gt 2 ] && [ "$fd" -lt 255 ]; then eval "exec $fd>&-"; fi; done
 export MONO_IOMAP=all
 dotnet build ZenvoNor.slnx -nologo -v q -clp:NoSummary
 bash stubs/TdsServer/setup.sh   # PostgreSQL, the SQL Server stand-in and the CMDB registry values
