@@ -169,10 +169,11 @@ public enum MachineType
     VMWare = VMware,
     Hyperv = HyperV,
     LostVM = LostVirtualMachine,
-    // Other versions' names of None (no machine type) and of Logical (the shell).
+    // Other versions' names of None (no machine type, or a machine of no particular kind) and of Logical (the shell).
     Unspecified = None,
     Undefined = None,
     NULL = None,
     General = None,
+    Machine = None,
     LogicalServer = Logical,
 }

@@ -32,4 +32,6 @@ public enum ManagedStatus
     VirtualUnmanaged = 7,
     [EnumMember()]
     PhysicalMachine = 8,
+    // Another version's name of Unknown: the shell's show machine filter for every status.
+    All = Unknown,
 }

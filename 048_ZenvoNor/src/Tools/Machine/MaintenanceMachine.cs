@@ -242,7 +242,7 @@ namespace ZenvoNor.Tools.Machine
 
             List<SmartGroupCondition> list = new List<SmartGroupCondition>();
             list.Add(sgcMechineName);
-            sgcWrap.ConditionList = list.ToArray();
+            sgcWrap.ConditionList = list;
 
 
             MachineDetail[] machines = Context.Instance.Proxy.EnumerateMachineDetailBySmartSearchAndManagedStatus

@@ -1264,5 +1264,29 @@ namespace ZenvoNor.Tools.Util
             return ids.Count == 0 ? null : ids.ToArray();
         }
 
+        /// <summary>
+        /// Gets the datastore and LUN profiles of virtual machine servers, by server name.
+        /// </summary>
+        /// <param name="vmsIds">Virtual machine servers.</param>
+        /// <returns>Server name to its storage profiles.</returns>
+        internal static Dictionary<string, List<StorageProfile>> EnumerateStorageProfile(List<Guid> vmsIds)
+        {
+            Dictionary<string, List<StorageProfile>> result = new Dictionary<string, List<StorageProfile>>();
+            Dictionary<Guid, StorageProfile[]> profiles = Context.Instance.Proxy.EnumerateDatastoreProfile(vmsIds.ToArray());
+            foreach (Guid vmsId in vmsIds)
+            {
+                string name = Context.Instance.Proxy.GetVMServerNameByMachineId(vmsId);
+                if (string.IsNullOrEmpty(name))
+                {
+                    name = vmsId.ToString();
+                }
+
+                StorageProfile[] list;
+                result[name] = new List<StorageProfile>(profiles != null && profiles.TryGetValue(vmsId, out list) && list != null ? list : new StorageProfile[0]);
+            }
+
+            return result;
+        }
+
     }
 }
