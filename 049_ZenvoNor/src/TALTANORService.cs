@@ -1079,5 +1079,7 @@ namespace ZenvoNor {
         Dedicated = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Tenant = 2,
+        // Another version's name of the shared (public) pool (the shell's profile create).
+        ResourcePool = Shared,
     }
 }

@@ -1288,5 +1288,82 @@ namespace ZenvoNor.Tools.Util
             return result;
         }
 
+        /// <summary>
+        /// Counts the IPv4 addresses from an address up to the last host address of its subnet.
+        /// </summary>
+        /// <param name="ipAddress">First address.</param>
+        /// <param name="netMask">Net mask.</param>
+        /// <param name="hostCount">Number of host addresses from ipAddress on.</param>
+        /// <returns>false: no net mask, or the address is the subnet's network or broadcast address.</returns>
+        internal static bool GetHostCount(IPAddress ipAddress, IPAddress netMask, ref uint hostCount)
+        {
+            if (ipAddress == null || netMask == null || ipAddress.AddressFamily != AddressFamily.InterNetwork || !IsNetmask(netMask.ToString()))
+            {
+                return false;
+            }
+
+            uint ip = ToUInt32(ipAddress);
+            uint mask = ToUInt32(netMask);
+            uint network = ip & mask;
+            uint broadcast = network | ~mask;
+            if (ip == network || ip == broadcast)
+            {
+                return false;
+            }
+
+            hostCount = broadcast - ip;
+            return true;
+        }
+
+        /// <summary>
+        /// Steps an address on to the next one.
+        /// </summary>
+        /// <param name="ipAddress">Address, replaced by the next one.</param>
+        /// <param name="netMask">Net mask of the subnet.</param>
+        internal static void GetNextIPAddress(ref IPAddress ipAddress, IPAddress netMask)
+        {
+            byte[] bytes = ipAddress.GetAddressBytes();
+            for (int i = bytes.Length - 1; i >= 0; i--)
+            {
+                if (++bytes[i] != 0)
+                {
+                    break;
+                }
+            }
+
+            ipAddress = new IPAddress(bytes);
+        }
+
+        /// <summary>
+        /// Splits a name into its text and its trailing number ("host09": "host", 9, 2 digits).
+        /// </summary>
+        /// <param name="name">Name.</param>
+        /// <param name="baseName">Text before the number.</param>
+        /// <param name="numberLength">Digits of the number; 1 when there is none.</param>
+        /// <returns>The number; 0 when there is none.</returns>
+        internal static decimal SplitNameAndNumber(string name, out string baseName, out int numberLength)
+        {
+            int start = name.Length;
+            while (start > 0 && char.IsDigit(name[start - 1]))
+            {
+                start--;
+            }
+
+            baseName = name.Substring(0, start);
+            numberLength = Math.Max(1, name.Length - start);
+            return start == name.Length ? 0 : decimal.Parse(name.Substring(start), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Reads an IPv4 address as a number.
+        /// </summary>
+        /// <param name="address">Address.</param>
+        /// <returns>Number.</returns>
+        private static uint ToUInt32(IPAddress address)
+        {
+            byte[] b = address.GetAddressBytes();
+            return ((uint)b[0] << 24) | ((uint)b[1] << 16) | ((uint)b[2] << 8) | b[3];
+        }
+
     }
 }
