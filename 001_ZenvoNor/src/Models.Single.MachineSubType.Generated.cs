@@ -156,6 +156,9 @@ public enum MachineSubType
     // reserved bits.
     HYPER_V_TYPE = Reserved24,
     KVM_TYPE = Reserved25,
+    // 036 OperationFactory: a DP server
+    [EnumMember()]
+    DPServer = Reserved28,
     // Another version's spellings (the shell's ShowUtility).
     MasterVM = Master,
     MasterReplicaVM = MasterReplica,
@@ -167,4 +170,6 @@ public enum MachineSubType
     TaltanorApplianceVM = TaltanorApp,
     VCenterApplianceVM = VCenterApp,
     RescueAgentApplianceVM = RescueApp,
+    // Other versions' names used by the ESMPRO provider (026).
+    EsmPro = ESM,
 }

@@ -144,7 +144,33 @@ public enum ManagedSubStatus
     StrangeVersion = Reserved14,
     [EnumMember()]
     Suspended = Reserved15,
+    // 036 VM builders: the lost and delete-pending marks under other names; a VM server being built takes Reserved27
+    [EnumMember()]
+    UnderControlLost = Lost,
+    [EnumMember()]
+    VMLost = Lost,
+    [EnumMember()]
+    UnderControlDeleteRequest = DeletePending,
+    [EnumMember()]
+    DeleteMark = DeletePending,
+    [EnumMember()]
+    InUse = DeletePending,
+    [EnumMember()]
+    VMServerSetup = Reserved27,
+    // 008 HardwarePartsStatusSetting (another version's names, on free reserved bits)
+    HardwarePartsDegraded = Reserved23,
+    HardwarePartsFatal = Reserved24,
     // Another version's spellings (the shell's ShowUtility).
     ESM = Esm,
     DPM = Dpm,
+    // Other versions' names used by the providers (021/045); new flags take free reserved bits.
+    Deleting_Pending_Flag = DeletePending,
+    NORMAL_MANAGED = Managed,
+    Normal = None,
+    ConfigurationDifferences = Reserved28,
+    Create = Reserved29,
+    // Other versions' names used by the ESMPRO provider (026).
+    EsmPro = Esm,
+    Provider = Reserved30,
+    SomeInformation = Reserved31,
 }

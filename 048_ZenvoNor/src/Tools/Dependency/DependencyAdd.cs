@@ -7,6 +7,7 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Dependency
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
 	[Command("dependency add", Help = "COMMANDDependencyAdd", Description = "TargetDependencyAdd")]
 	[Command("add dependency", Alias = "dependency add")]
 	[Command("set dependency", Alias = "dependency add")]

@@ -10,6 +10,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Utility = ZenvoNor.Tools.Util.Utility;
     [ConcealLog(Original = true)]
     [Command("sethostprofile", Alias = "set hostprofile")]

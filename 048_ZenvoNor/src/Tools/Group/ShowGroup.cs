@@ -8,6 +8,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
     using Manager = ZenvoNor.Model.Manager;
     using NetworkDevice = ZenvoNor.Model.NetworkDevice;

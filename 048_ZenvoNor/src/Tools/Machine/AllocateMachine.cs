@@ -12,6 +12,7 @@ using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using DiskPartition = ZenvoNor.Model.DiskPartition;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;

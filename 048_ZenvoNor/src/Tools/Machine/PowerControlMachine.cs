@@ -9,6 +9,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// PowerControlMachine command.

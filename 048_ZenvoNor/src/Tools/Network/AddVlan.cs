@@ -6,6 +6,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Network
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using DeviceVlan = ZenvoNor.Model.DeviceVlan;
     using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     using Utility = ZenvoNor.Tools.Util.Utility;

@@ -10,6 +10,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Constants = ZenvoNor.Tools.Resource;
     using DiskArray = ZenvoNor.Model.DiskArray;
     using DiskVolume = ZenvoNor.Model.DiskVolume;

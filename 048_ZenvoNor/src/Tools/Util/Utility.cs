@@ -2,6 +2,7 @@
 // (CommandBase and the commands), with the members that the built files call.
 namespace ZenvoNor.Tools.Util
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -9,6 +10,7 @@ namespace ZenvoNor.Tools.Util
     using System.Net.Sockets;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using DiskArray = ZenvoNor.Model.DiskArray;
     using Manager = ZenvoNor.Model.Manager;
