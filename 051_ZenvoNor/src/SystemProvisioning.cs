@@ -565,6 +565,8 @@ namespace ZenvoNor
         IModel = IMode,
         // Other versions' names used by the providers (021/033/045/054).
         Text = 611,
+        // Another version's name of None (the shell's lb group create).
+        Unknown = None,
     }
 }
 namespace ZenvoNor

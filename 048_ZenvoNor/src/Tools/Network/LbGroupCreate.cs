@@ -112,8 +112,8 @@ namespace ZenvoNor.Tools.Network
             LbGroup.VirtualIpAddress = virtualIpAddress;
 
             // プロトコル
-            Model.ProtocolType virtualProtocol;
-            if (!Enum.TryParse<Model.ProtocolType>(CommandParams[3], true, out virtualProtocol))
+            ProtocolType virtualProtocol;
+            if (!Enum.TryParse<ProtocolType>(CommandParams[3], true, out virtualProtocol))
             {
                 ParameterCheckErrorString = String.Format(
                     CultureInfo.CurrentCulture,
@@ -442,8 +442,8 @@ namespace ZenvoNor.Tools.Network
                     return false;
                 }
 
-                Model.ClientContentType type;
-                if (!Enum.TryParse<Model.ClientContentType>(OptionParamTable[OPTION_CLIENTTYPE][0], true, out type))
+                ClientContentType type;
+                if (!Enum.TryParse<ClientContentType>(OptionParamTable[OPTION_CLIENTTYPE][0], true, out type))
                 {
                     ParameterCheckErrorString = String.Format(
                         CultureInfo.CurrentCulture,
@@ -733,7 +733,7 @@ namespace ZenvoNor.Tools.Network
             SystemProvisioning.Model.NetworkDevice ret = null;
             foreach (Model.NetworkDevice device in Context.Instance.Proxy.EnumerateNetworkDevice())
             {
-                if ((device.Type == Model.NetworkDeviceType.LoadBalancer) &&
+                if ((device.Type == NetworkDeviceType.LoadBalancer) &&
                     String.Equals(device.Name, LbName, StringComparison.CurrentCultureIgnoreCase))
                 {
                     ret = device;
@@ -789,7 +789,7 @@ namespace ZenvoNor.Tools.Network
                     }
                     break;
                 case SessionType.ClientType :
-                    if (LbGroup.ClientContentType == Model.ClientContentType.Unknown)
+                    if (LbGroup.ClientContentType == ClientContentType.Unknown)
                     {
                         //送信元機器の種類の場合、-clienttypeは必須
                         ParameterCheckErrorString = String.Format(
@@ -824,12 +824,12 @@ namespace ZenvoNor.Tools.Network
         {
             // FunctionType is tested as flags, and the InterSec flag takes precedence over the
             // LinuxVirtualServer flag. Any device with neither flag is checked by the SLB rules.
-            if ((lb.FunctionType & Model.FunctionType.InterSecVmlb) == Model.FunctionType.InterSecVmlb)
+            if ((lb.FunctionType & FunctionType.InterSecVmlb) == FunctionType.InterSecVmlb)
             {
                 //InterSecの場合のチェック
                 CheckIllegalParameterForInterSec();
             }
-            else if ((lb.FunctionType & Model.FunctionType.LinuxVirtualServer) == Model.FunctionType.LinuxVirtualServer)
+            else if ((lb.FunctionType & FunctionType.LinuxVirtualServer) == FunctionType.LinuxVirtualServer)
             {
                 //Linux仮想サーバの場合のチェック
                 CheckIllegalParameterForLvs();
@@ -980,7 +980,7 @@ namespace ZenvoNor.Tools.Network
         {
             // The defaults are skipped only when FunctionType is exactly LoadBalance, an equality
             // test, not a flag test.
-            if (lb.FunctionType == Model.FunctionType.LoadBalance)
+            if (lb.FunctionType == FunctionType.LoadBalance)
             {
                 return;
             }
