@@ -51,5 +51,18 @@ namespace ZenvoNor.Tests.Shell
             Assert.Contains("Usage: ssc encrypt-string <text>", output);
             Assert.Contains("Exit code: 1", output);
         }
+
+        // maintenance cmdb works on the CMDB without the connector, so its own checks run here:
+        // the recovery model is simple or full, the defragment average lies within 0-99.
+        [Fact]
+        public void MaintenanceCmdbRejectsAnUnknownRecoveryModelAndAnAverageOutOfRange()
+        {
+            string output;
+            Assert.Equal(1, Run("maintenance cmdb -recoverymodel bulk", out output));
+            Assert.Contains("The value of recoverymodel is invalid: \"bulk\".", output);
+
+            Assert.Equal(1, Run("maintenance cmdb -defrag 100", out output));
+            Assert.Contains("The value of average is invalid: \"100\".", output);
+        }
     }
 }
