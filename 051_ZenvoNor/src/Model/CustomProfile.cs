@@ -125,7 +125,7 @@ namespace ZenvoNor.Model
 				}
 				return this.m_NetworkCustomDefinitions; 
 			} 
-			set { 
+			private set { 
 				this.m_NetworkCustomDefinitions = value; 
 			} 
 		}
@@ -144,7 +144,7 @@ namespace ZenvoNor.Model
 				}
 				return this.m_FirstLogonCommands;
 			} 
-			set {
+			private set {
 				this.m_FirstLogonCommands = value;
 			} 
 		}
@@ -162,7 +162,7 @@ namespace ZenvoNor.Model
 			{
 			    // Identifier and ProfileName are stored on OsCustomSetting rather than in their
 			    // own fields. Reading gives Guid.Empty or null when there is no setting, and the
-			    // setters create one on demand, so deserialising either member can create
+			    // private setters create one on demand, so deserialising either member can create
 			    // an OsCustomSetting.
 			    if (this.m_OsCustomSetting == null) return System.Guid.Empty;
 				return this.m_OsCustomSetting.Identifier;
@@ -188,7 +188,7 @@ namespace ZenvoNor.Model
 			    if (this.m_OsCustomSetting == null) return null;
 				return this.m_OsCustomSetting.ProfileName;
 			}
-			set
+			private set
 			{
                 if (this.m_OsCustomSetting == null) this.m_OsCustomSetting = new OsCustomSetting();
 				this.m_OsCustomSetting.ProfileName = value;
@@ -313,7 +313,7 @@ namespace ZenvoNor.Model
                 }
                 return this.m_OsServiceProfiles;
             }
-            set
+            private set
             {
                 this.m_OsServiceProfiles = value;
             }

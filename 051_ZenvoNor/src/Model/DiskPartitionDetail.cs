@@ -174,44 +174,6 @@ namespace ZenvoNor.Model
             }
             return false;
         }
-
-        // The shell (048) takes the model's collections as lists and arrays, as the service
-        // reference's version of the model handed them.
-        public static implicit operator System.Collections.Generic.List<T>(ModelCollection<T> collection)
-        {
-            return collection == null ? null : new System.Collections.Generic.List<T>(collection);
-        }
-
-        public static implicit operator T[](ModelCollection<T> collection)
-        {
-            return collection == null ? null : collection.ToArray();
-        }
-
-        // The list searches that the shell (048) calls on the model's collections.
-        public T Find(Predicate<T> match)
-        {
-            foreach (T item in Items)
-            {
-                if (match(item))
-                {
-                    return item;
-                }
-            }
-            return default(T);
-        }
-
-        public System.Collections.Generic.List<T> FindAll(Predicate<T> match)
-        {
-            System.Collections.Generic.List<T> found = new System.Collections.Generic.List<T>();
-            foreach (T item in Items)
-            {
-                if (match(item))
-                {
-                    found.Add(item);
-                }
-            }
-            return found;
-        }
     }
 
     /// <summary>

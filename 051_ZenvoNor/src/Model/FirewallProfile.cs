@@ -132,7 +132,7 @@ namespace ZenvoNor.Model
             }
             // Private, so callers add to the returned list instead of replacing it. The serializer
             // can still assign it when reading.
-            set
+            private set
             {
                 m_PacketFilteringProfiles = value;
             }

@@ -100,7 +100,7 @@ namespace ZenvoNor.Model
             get
             {
                 // Replacing null with an empty list covers both an absent list after
-                // deserialization and a null assigned through the setter. Callers get a
+                // deserialization and a null assigned through the private setter. Callers get a
                 // list without checking.
                 if (m_FirewallProfiles == null)
                 {
@@ -108,9 +108,10 @@ namespace ZenvoNor.Model
                 }
                 return m_FirewallProfiles;
             }
-            // The setter lets the serializer (and the shell) assign the list. Adding or removing
-            // profiles goes through the list, not a setter, so it never reaches AddDiff.
-            set
+            // The private setter lets the serializer assign the deserialized list while callers
+            // can only change its contents. Adding or removing profiles goes through the list, not
+            // a setter, so it never reaches AddDiff.
+            private set
             {
                 m_FirewallProfiles = value;
             }

@@ -70,7 +70,7 @@ namespace ZenvoNor.Model
 			}
 			// The setter is private so the serializer can still assign the list, while callers
 			// must add to the list they get back.
-			set
+			private set
 			{
 				m_NetworkProfiles = value;
 			}
@@ -88,7 +88,7 @@ namespace ZenvoNor.Model
 					m_StorageProfiles = new List<StorageProfile>();
 				return m_StorageProfiles;
 			}
-			set
+			private set
 			{
 				m_StorageProfiles = value;
 			}
@@ -153,7 +153,7 @@ namespace ZenvoNor.Model
 						return null;
 					return m_ComputerSystemProfile.ProfileName;
 			}
-			set {
+			private set {
 				if (m_ComputerSystemProfile != null)
 					m_ComputerSystemProfile.ProfileName = value;
 			}

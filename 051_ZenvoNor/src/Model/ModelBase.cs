@@ -44,7 +44,7 @@ namespace ZenvoNor.Model
                 }
                 return m_dicExtPara;
             }
-            set
+            private set
             {
                 m_dicExtPara = value;
             }

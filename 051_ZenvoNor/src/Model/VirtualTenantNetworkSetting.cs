@@ -127,7 +127,7 @@ namespace ZenvoNor.Model
             }
             // Private, so callers add to the list instead of replacing it. The serializer can
             // still assign it. Items added do not get VirtualTenantNetworkDefinitionId set.
-            set
+            private set
             {
                 m_VirtualBridgeDefinitions = value;
             }

@@ -728,7 +728,7 @@ namespace ZenvoNor.Tools.AccessHistory
             }
 
             //グループが見つかったら、それにぶら下がるマシンを探す。
-            List<Machine> machines = Context.Instance.Proxy.EnumerateRunningMachineByServerGroupId(モ木.Guid);
+            List<Machine> machines = Context.Instance.Proxy.EnumerateRunningMachineByServerGroupId(モ木.Guid).ToList();
             if (machines == null || machines.Count < 1) {
                 return idList;
             }

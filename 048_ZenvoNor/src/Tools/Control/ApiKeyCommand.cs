@@ -33,7 +33,7 @@ namespace ZenvoNor.Tools.Control {
 		}
 
 		protected List<UserAccount> EnumerateUserAccount() {
-			return Context.Instance.Proxy.EnumerateUserAccount();
+			return Context.Instance.Proxy.EnumerateUserAccount().ToList();
 		}
 
 		protected bool IsApiUser(UserAccount user) {
@@ -161,7 +161,7 @@ namespace ZenvoNor.Tools.Control {
 			// Gets a random password that is never shown to the user. Access is through the API
 			// keys.
 			account.Password = this.GenerateRandomString();
-			account.ExtendedParameters = this.GenerateApiKey();
+			account.ExtendedParameters.SetItems(this.GenerateApiKey());
 
 			return account;
 		}

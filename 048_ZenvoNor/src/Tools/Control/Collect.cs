@@ -317,7 +317,7 @@ namespace ZenvoNor.Tools.Control
             string nameList = string.Join(" ", names);
             UniversalConnectorServerClient proxy = Context.Instance.Proxy;
             List<MachineDetail> resultList = new List<MachineDetail>();
-            List<MachineDetail> tempList = proxy.Search(nameList, false);
+            List<MachineDetail> tempList = proxy.Search(nameList, false).ToList();
 
             if (tempList.Count == 0)
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound3, nameList));
@@ -357,7 +357,7 @@ namespace ZenvoNor.Tools.Control
             foreach (string k in uuids)
             {
                 // One search per uuid, and the first hit is taken without further checking.
-                List<MachineDetail> tempList2 = proxy.Search(k, false);
+                List<MachineDetail> tempList2 = proxy.Search(k, false).ToList();
                 if (tempList2.Count == 0)
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound3, string.Empty));
                 resultList.Add(tempList2[0]);

@@ -154,7 +154,7 @@ namespace ZenvoNor.Tools.Control
             user.Password = GenerateRandomString(); // Set random string to avoid error when administrator user.
             // The key pair in the extended parameters is regenerated on every update, so the old
             // access key stops matching.
-            user.ExtendedParameters = this.UpdateApiKey(user.ExtendedParameters);
+            user.ExtendedParameters.SetItems(this.UpdateApiKey(user.ExtendedParameters));
 
             return user;
         }

@@ -190,7 +190,7 @@ namespace ZenvoNor.Tools.CustomProperty
                 // otherwise the existing list is sent unchanged.
                 if (propertyList.Count == 0)
                 {
-                    baseProperty.ExtendedParameters = new Dictionary<string,string>();
+                    baseProperty.ExtendedParameters.Clear();
                     baseProperty.ExtendedParameters["Construction"] = "Add";
                     propertyList.Add(baseProperty);
                 }

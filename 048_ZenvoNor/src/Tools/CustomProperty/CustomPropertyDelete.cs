@@ -200,7 +200,7 @@ namespace ZenvoNor.Tools.CustomProperty
                 baseProperty.Value = null;
                 if (isConstruction)
                 {
-                    baseProperty.ExtendedParameters = new Dictionary<string, string>();
+                    baseProperty.ExtendedParameters.Clear();
                     baseProperty.ExtendedParameters["Construction"] = "Delete";
                 }
                 propertyList.Clear();

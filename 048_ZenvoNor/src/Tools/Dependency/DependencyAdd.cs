@@ -81,7 +81,7 @@ namespace ZenvoNor.Tools.Dependency
 			
 			// グループに属するサーバ群を取得
 			List<ServerDefinition> definitionList =
-				Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(grp.Identifier);
+				Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(grp.Identifier).ToList();
 
 			// 指定したサーバを検索
 			ServerDefinition host = definitionList.Find(delegate(ServerDefinition target)

@@ -810,7 +810,7 @@ namespace ZenvoNor.Tools.Group
 		/// <param name="subGroup">サブグループ<para />Sub group</param>
 		private static void ShowVirtualNetworkProperty(ServerGroup subGroup)
 		{
-			VirtualNetworkDefinition[] virutalNetworkDefs = Context.Instance.Proxy.GetVirtualNetworkDefinition(subGroup.Identifier);
+			VirtualNetworkDefinition[] virutalNetworkDefs = Context.Instance.Proxy.GetVirtualNetworkDefinition(subGroup.Identifier).ToArray();
 			foreach (VirtualNetworkDefinition virutalNetwork in virutalNetworkDefs)
 			{
 				Console.WriteLine("  NicIndex           : " + virutalNetwork.NicIndex);

@@ -111,8 +111,8 @@ namespace ZenvoNor.Tools.Host
                 force = true;
             }
 
-            // The profile and its computer system profile share a single ProfileName.
-            profile.ProfileName = compSysProfile.ProfileName;
+            // The profile and its computer system profile share a single ProfileName (the model
+            // reads the profile's name from its computer system profile).
             profile.ComputerSystemProfile = compSysProfile;
 
             return true;

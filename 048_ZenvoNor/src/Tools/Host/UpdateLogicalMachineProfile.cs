@@ -200,9 +200,10 @@ namespace ZenvoNor.Tools.Host
             // The profile is built here, during parsing, so Invoke only has to look up the host
             // and send it.
             machineProfile = new MachineProfile();
-            machineProfile.ProfileName = profileName;
 
+            // The model keeps the profile's name on its computer system profile.
             ComputerSystemProfile computerSystemProfile = new ComputerSystemProfile();
+            computerSystemProfile.ProfileName = profileName;
             computerSystemProfile.Uuid = uuid;
             computerSystemProfile.ProfileName = profileName;
             // The -m value goes into the computer system's Name; it is null when -m is absent.
@@ -219,7 +220,7 @@ namespace ZenvoNor.Tools.Host
                 // MAC addresses are sent with colons, e.g. 00-11-22-33-44-55 becomes
                 // 00:11:22:33:44:55.
                 networkProfile.Address = macStr[1].Replace("-", ":");
-                machineProfile.NetworkProfiles = new NetworkProfile[] { networkProfile };
+                machineProfile.NetworkProfiles.SetItems(new NetworkProfile[] { networkProfile });
             }
 
             // StorageProfile
@@ -249,7 +250,7 @@ namespace ZenvoNor.Tools.Host
                     storageProfile.ExtendedAddress = wwnStr[2];
                 }
 
-                machineProfile.StorageProfiles = new StorageProfile[] { storageProfile };
+                machineProfile.StorageProfiles.SetItems(new StorageProfile[] { storageProfile });
             }
             return true;
         }

@@ -98,7 +98,7 @@ namespace ZenvoNor.Tools.Machine
                     this.strKeyword));
             }
 
-            List<MachineDetail> machineDetailList = machineDetailCollection;
+            List<MachineDetail> machineDetailList = machineDetailCollection.ToList();
 
             // 画面表示
             this.ShowMachineDetail(machineDetailList);

@@ -270,7 +270,7 @@ namespace ZenvoNor.Tools.Network
                 vlanDefinition.Type = VlanType.Port;
                 vlanDefinition.PrimaryId = dv.VlanId;
                 vlanDefinition.SwitchType = networkDevice.Type;
-                network.VlanDefinitions = new VlanDefinition[] { vlanDefinition };
+                network.VlanDefinitions.SetItems(new VlanDefinition[] { vlanDefinition });
             }
 
             if (network == null)

@@ -158,7 +158,7 @@ namespace ZenvoNor.Tools.Network {
             // on Number, not on array position.
             List<PacketFilteringProfile> profileList = new List<PacketFilteringProfile>(profile.PacketFilteringProfiles);
             profileList.Add(target);
-            profile.PacketFilteringProfiles = profileList.ToArray();
+            profile.PacketFilteringProfiles.SetItems(profileList.ToArray());
             
             // Firewallプロファイルの更新
             Context.Instance.Proxy.UpdateFirewallProfile(profile);

@@ -82,7 +82,7 @@ namespace ZenvoNor.Tools.Network
         private NetworkDevice GetTargetLoadBalancer()
         {
             NetworkDevice targetLoadBalancer = null;
-            NetworkDevice[] ndList = Context.Instance.Proxy.EnumerateNetworkDevice();
+            NetworkDevice[] ndList = Context.Instance.Proxy.EnumerateNetworkDevice().ToArray();
             foreach (NetworkDevice nd in ndList)
             {
                 // Only load-balancer devices are considered, and the first case-insensitive name
@@ -106,7 +106,7 @@ namespace ZenvoNor.Tools.Network
         {
             List<Guid> targetLbGList = new List<Guid>();
             LoadBalancerGroup[] lbgList = Context.Instance.Proxy.EnumerateLoadBalancerGroupByLoadBalancerId(
-                lb.Identifier);
+                lb.Identifier).ToArray();
             foreach (LoadBalancerGroup lbg in lbgList)
             {
                 // LbGroup指定が無い場合は判定はしない（LB配下のLBグループを全て取得）

@@ -382,7 +382,7 @@ namespace ZenvoNor.Tools.Network
                         pool.Gateway = ipaddressPool.Gateway;
                     }
                     SetIpAddressRange(pool);
-                    networkSetting.IpAddressPools = pools.ToArray();
+                    networkSetting.IpAddressPools.SetItems(pools.ToArray());
                     return;
                 }
             }
@@ -390,7 +390,7 @@ namespace ZenvoNor.Tools.Network
             // IPアドレスプール情報が存在しなかった場合
             ipaddressPool.IpAddressRanges = new IpAddressRange[] { ipaddressRange };
             pools.Add(ipaddressPool);
-            networkSetting.IpAddressPools = pools.ToArray();
+            networkSetting.IpAddressPools.SetItems(pools.ToArray());
         }
 
         private void SetIpAddressRange(IpAddressPool pool)

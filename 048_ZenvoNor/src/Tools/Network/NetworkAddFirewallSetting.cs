@@ -321,11 +321,11 @@ namespace ZenvoNor.Tools.Network
             if (networkSetting.FirewallSettings.Count <= 0)
             {
                 // ファイアーウォール割り当て情報新規作成
-                networkSetting.FirewallSettings = new FirewallSetting[] { new FirewallSetting() };
+                networkSetting.FirewallSettings.SetItems(new FirewallSetting[] { new FirewallSetting() });
                 networkSetting.FirewallSettings[0].NetworkId = networkSetting.Network.Identifier;
                 // An empty array rather than null, so later code can copy and enumerate the
                 // profile list.
-                networkSetting.FirewallSettings[0].FirewallProfiles = new FirewallProfile[] { };
+                networkSetting.FirewallSettings[0].FirewallProfiles.SetItems(new FirewallProfile[] { });
             }
 
             if (firewall != null)
@@ -376,7 +376,7 @@ namespace ZenvoNor.Tools.Network
                 list.Insert(orderNumber - 1, profile);
             }
 
-            networkSetting.FirewallSettings[0].FirewallProfiles = list.ToArray();
+            networkSetting.FirewallSettings[0].FirewallProfiles.SetItems(list.ToArray());
         }
 
         /// <summary>

@@ -98,7 +98,7 @@ namespace ZenvoNor.Tools.Network
                 throw new System.InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Resource.AlreadyRegistered2, NetworkSetting.RouterDefinitions[0].Name, ROUTERNAME, RouterDef.Name));
             }
 
-            NetworkSetting.RouterDefinitions = new RouterDefinition[]{RouterDef};
+            NetworkSetting.RouterDefinitions.SetItems(new RouterDefinition[]{RouterDef});
         }
         #endregion
 

@@ -135,7 +135,7 @@ namespace ZenvoNor.Tools.Network
                 RouterDefinition router = new RouterDefinition();
                 router.Name = RouterName;
                 router.InterfaceList = new NetworkProfile[0];
-                NetworkSetting.RouterDefinitions = new RouterDefinition[] { router };
+                NetworkSetting.RouterDefinitions.SetItems(new RouterDefinition[] { router });
             }
 
             // Interface names are not checked for duplicates, so adding the same name twice

@@ -132,7 +132,7 @@ namespace ZenvoNor.Tools.Network
                 RouterDefinition router = new RouterDefinition();
                 router.Name = RouterName;
                 router.RoutingList = new RoutingDefinition[0];
-                NetworkSetting.RouterDefinitions = new RouterDefinition[]{router};
+                NetworkSetting.RouterDefinitions.SetItems(new RouterDefinition[]{router});
             }
 
             // RoutingList is an array, so it is copied to a list, extended and written back. A

@@ -131,7 +131,7 @@ namespace ZenvoNor.Tools.Network
 
             // The pending bridge is held in a one-element array and merged into the network in
             // Invoke.
-            vtn.VirtualBridgeDefinitions = new VirtualBridgeDefinition[1] { vbd };
+            vtn.VirtualBridgeDefinitions.SetItems(new VirtualBridgeDefinition[1] { vbd });
 
             #endregion
 
@@ -256,7 +256,7 @@ namespace ZenvoNor.Tools.Network
         private void SetControllerValue()
         {
             //コントローラが存在していないならエラー
-            List<Manager> controllerList = Context.Instance.Proxy.EnumerateManagerByType(ManagerType.ProgrammableFlowController);
+            List<Manager> controllerList = Context.Instance.Proxy.EnumerateManagerByType(ManagerType.ProgrammableFlowController).ToList();
 
             // With no ProgrammableFlow controller registered the command cannot run at all, even
             // when one was named.
@@ -346,7 +346,7 @@ namespace ZenvoNor.Tools.Network
 
             tmpVBDList.Add(newVbr);
 
-            networkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions = tmpVBDList.ToArray();
+            networkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.SetItems(tmpVBDList.ToArray());
         }
 
         #endregion

@@ -385,7 +385,7 @@ namespace ZenvoNor.Tools.Network
             // The definition is appended without checking for an existing entry of the same name
             // on this network.
             list.Add(newDef);
-            networkSetting.VlanDefinitions = list.ToArray();
+            networkSetting.VlanDefinitions.SetItems(list.ToArray());
 
             // A network with no address pool gets one default pool: a /24 mask, no gateway and no
             // ranges. An existing pool is left untouched.
@@ -395,7 +395,7 @@ namespace ZenvoNor.Tools.Network
                 defIp.SubnetMask = System.Net.IPAddress.Parse("255.255.255.0");
                 defIp.Gateway = null;
                 defIp.IpAddressRanges = new IpAddressRange[0];
-                networkSetting.IpAddressPools = new IpAddressPool[] { defIp };
+                networkSetting.IpAddressPools.SetItems(new IpAddressPool[] { defIp });
             }
 
             // The tag is fetched while parsing and passed back unchanged on update.

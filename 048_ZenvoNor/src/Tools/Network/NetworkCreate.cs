@@ -162,12 +162,12 @@ namespace ZenvoNor.Tools.Network
             networkSetting = new NetworkSetting();
             networkSetting.Network = network;
             // An empty VLAN list is sent rather than null.
-            networkSetting.VlanDefinitions = new VlanDefinition[0];
+            networkSetting.VlanDefinitions.SetItems(new VlanDefinition[0]);
             var addressPool = new IpAddressPool();
             addressPool.SubnetMask = IPAddress.Parse("255.255.255.0");
             addressPool.Gateway = null;
             addressPool.IpAddressRanges = new IpAddressRange[0];
-            networkSetting.IpAddressPools = new IpAddressPool[] { addressPool };
+            networkSetting.IpAddressPools.SetItems(new IpAddressPool[] { addressPool });
             return true;
         }
 

@@ -183,7 +183,7 @@ namespace ZenvoNor.Tools.Network
                 if (orderNumber == 0)
                 {
                     // The empty array also drops the firewall, the NAT flag and all profiles.
-                    networkSetting.FirewallSettings = new List<FirewallSetting>().ToArray();
+                    networkSetting.FirewallSettings.SetItems(new List<FirewallSetting>().ToArray());
                     return;
                 }
 
@@ -216,7 +216,7 @@ namespace ZenvoNor.Tools.Network
                 list.Remove(target);
             }
 
-            networkSetting.FirewallSettings[0].FirewallProfiles = list.ToArray();
+            networkSetting.FirewallSettings[0].FirewallProfiles.SetItems(list.ToArray());
         }
     }
 }

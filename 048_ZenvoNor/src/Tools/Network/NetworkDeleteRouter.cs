@@ -53,7 +53,7 @@ namespace ZenvoNor.Tools.Network
             Logger.StartMessage();
 
             //ルータ定義削除
-            NetworkSetting.RouterDefinitions = null;
+            NetworkSetting.RouterDefinitions.SetItems(null);
 
             //仮想ブリッジ定義が存在しない場合
             if (NetworkSetting.VirtualTenantNetworkSetting == null || NetworkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.Count < 1)

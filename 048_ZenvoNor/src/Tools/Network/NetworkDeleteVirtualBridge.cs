@@ -92,7 +92,7 @@ namespace ZenvoNor.Tools.Network
             }
 
             //削除対象を除いたVirtualBridgeDefinition配列を取得
-            netSet.VirtualTenantNetworkSetting.VirtualBridgeDefinitions = GetTargetDeletedVirtualBridgeDefinitionList(netSet);
+            netSet.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.SetItems(GetTargetDeletedVirtualBridgeDefinitionList(netSet));
 
             //削除対象ブリッジが存在しなくなったら、VTNを削除する
             if (netSet.VirtualTenantNetworkSetting.VirtualBridgeDefinitions.Count < 1

@@ -139,7 +139,7 @@ namespace ZenvoNor.Tools.Network
             }
 
             // 削除対象のVlan作成
-            network.VlanDefinitions = this.GetTargetDeletedVlanDefinitionList(this.vlanDefinition, network);
+            network.VlanDefinitions.SetItems(this.GetTargetDeletedVlanDefinitionList(this.vlanDefinition, network));
 
             Context.Instance.Proxy.UpdateNetworkSetting(network, Context.Instance.Proxy.GetTagByNetworkId(network.Network.Identifier));
 

@@ -331,7 +331,7 @@ namespace ZenvoNor.Tools.Network
             // Tagged ports are collected before untagged ones, so output order and duplicate
             // checks follow that sequence.
             List<DevicePort> list = new List<DevicePort>();
-            List<DevicePort> cmdbList = Context.Instance.Proxy.EnumerateDevicePortBySwitchId(switchId);
+            List<DevicePort> cmdbList = Context.Instance.Proxy.EnumerateDevicePortBySwitchId(switchId).ToList();
 
             this.GetTargetDevicePortData(ref list, cmdbList, true);
             this.GetTargetDevicePortData(ref list, cmdbList, false);

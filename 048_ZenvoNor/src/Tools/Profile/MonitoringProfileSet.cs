@@ -138,7 +138,7 @@ namespace ZenvoNor.Tools.Profile
 				profile.TakeOverFlag = false;
 				profile.Name = "";
 				profile.Description = "";
-				profile.ExtendedParameters = new Dictionary<string, string>();
+				profile.ExtendedParameters.Clear();
 				profile.ExtendedParameters.Add("SysmonPerfManagerName", String.Empty);
 				profile.ExtendedParameters.Add("SysmonPerfPortNo", String.Empty);
 				profile.ExtendedParameters.Add("SysmonPerfAccountName", String.Empty);

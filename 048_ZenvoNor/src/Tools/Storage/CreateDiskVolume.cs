@@ -714,7 +714,7 @@ namespace ZenvoNor.Tools.Storage
             // Extended Parameters
             if (this.snapshot != -1 || isShared != null || createByTag || this.isSetIOPS)
             {
-                profile.ExtendedParameters = new Dictionary<string, string>();
+                profile.ExtendedParameters.Clear();
             }
 
             if (this.snapshot != -1)

@@ -480,7 +480,7 @@ namespace ZenvoNor.Tools.Storage
 							profile.RemoteHostName = "";
 							profile.Location = "";
 							profile.TargetGuid = diskArray.Identifier;
-							profile.ExtendedParameters = new Dictionary<string, string>();
+							profile.ExtendedParameters.Clear();
 							profile.ExtendedParameters["DiskArrayName"] = diskArray.Name;
 
 							profiles.Add(profile);
@@ -503,7 +503,7 @@ namespace ZenvoNor.Tools.Storage
 								profile.Address = addr.Key;
 								profile.ExtendedAddress = addr.Value;
 								profile.TargetGuid = diskArray.Identifier;
-								profile.ExtendedParameters = new Dictionary<string, string>();
+								profile.ExtendedParameters.Clear();
 								profile.ExtendedParameters["DiskArrayName"] = diskArray.Name;
 
 								profiles.Add(profile);
@@ -528,11 +528,11 @@ namespace ZenvoNor.Tools.Storage
 					var machineProfile = new MachineProfile();
 					machineProfile.ComputerSystemProfile = new ComputerSystemProfile();
 					machineProfile.ComputerSystemProfile.Name = definition == null ? null : definition.HostName;
-					machineProfile.ComputerSystemProfile.ExtendedParameters = new Dictionary<string, string>();
+					machineProfile.ComputerSystemProfile.ExtendedParameters.Clear();
 					machineProfile.ComputerSystemProfile.ExtendedParameters["TargetID"] = serverMachine.Identifier.ToString();
 					machineProfile.ComputerSystemProfile.ExtendedParameters["MachineName"] = serverMachine.Name;
 
-					machineProfile.StorageProfiles = profiles.ToArray();
+					machineProfile.StorageProfiles.SetItems(profiles.ToArray());
 
 					// Each profile got its own ExtendedParameters dictionary above, so Add cannot
 					// hit an existing key.

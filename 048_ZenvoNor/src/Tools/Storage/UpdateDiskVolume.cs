@@ -612,7 +612,7 @@ namespace ZenvoNor.Tools.Storage
                 )
             {
                 StorageProfile profile = new StorageProfile();
-                profile.ExtendedParameters = new Dictionary<string, string>();
+                profile.ExtendedParameters.Clear();
                 // The old name and size go with the request, since profile.Name and profile.Size
                 // may carry the new values.
                 profile.ExtendedParameters.Add("OldVolumeName", volume.Name);

@@ -449,7 +449,7 @@ namespace ZenvoNor.Tools.Storage
                 var profile = new StorageProfile();
                 // Only the keys for options actually given are added. Settings that were left out
                 // are absent rather than sent as 0 or false.
-                profile.ExtendedParameters = new Dictionary<string, string>();
+                profile.ExtendedParameters.Clear();
 
                 profile.TargetGuid = data.Identifier;
                 profile.PoolId = poolInfo.PoolId;

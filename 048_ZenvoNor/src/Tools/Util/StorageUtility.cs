@@ -52,7 +52,7 @@ namespace ZenvoNor.Tools.Util
             if (string.IsNullOrEmpty(diskArrayName)) return ret;
 
             duplicate = 0;
-            DiskArray[] diskarrays = Context.Instance.Proxy.EnumerateDiskArray();
+            DiskArray[] diskarrays = Context.Instance.Proxy.EnumerateDiskArray().ToArray();
             foreach (DiskArray diskArray in diskarrays)
             {
                 if (diskArray.Name.ToLower() != diskArrayName.ToLower()) continue;

@@ -75,7 +75,7 @@ namespace ZenvoNor.Tools.VM
                         string.Format(CultureInfo.CurrentCulture, Resource.DuplicateSpecify, "VmsName", this.vmsName));
             }
             
-            DiskPartition[] dpList = Context.Instance.Proxy.EnumerateDiskPartitionByMachineId(vmsID);
+            DiskPartition[] dpList = Context.Instance.Proxy.EnumerateDiskPartitionByMachineId(vmsID).ToArray();
 
             // Only named datastore partitions are matched, ignoring case, and the first match
             // wins.
