@@ -28,7 +28,5 @@ namespace ZenvoNor
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SmartGroup = 6,
-        // Another version's name of Unknown (the shell).
-        Unspecified = Unknown,
     }
 }

@@ -838,8 +838,6 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Abort = 3,
-        // Another version's name of Unknown (the shell).
-        None = Unknown,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
