@@ -1367,5 +1367,70 @@ using Machine = ZenvoNor.Model.Machine;
             return ((uint)b[0] << 24) | ((uint)b[1] << 16) | ((uint)b[2] << 8) | b[3];
         }
 
+        /// <summary>
+        /// Reads the -point value of software set on a group: online or offline.
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <returns>Scenario point.</returns>
+        /// <exception cref="ArgumentException">No point of a group.</exception>
+        internal static ScenarioPoint GetScenarioPointGroup(string point)
+        {
+            return GetScenarioPoint(point, new string[] { "Online", "Offline" }, "Group", null);
+        }
+
+        /// <summary>
+        /// Reads the -point value of software set on a host: preonline, online, postonline,
+        /// preoffline, offline or postoffline.
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <returns>Scenario point.</returns>
+        /// <exception cref="ArgumentException">No point of a host.</exception>
+        internal static ScenarioPoint GetScenarioPointHost(string point)
+        {
+            return GetScenarioPoint(point, new string[] { "PreOnline", "PostOnline", "PreOffline", "PostOffline" }, "ServerDef", "Default");
+        }
+
+        /// <summary>
+        /// Reads the -point value of software set on a machine: preonline, postonline,
+        /// preoffline or postoffline.
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <returns>Scenario point.</returns>
+        /// <exception cref="ArgumentException">No point of a machine.</exception>
+        internal static ScenarioPoint GetScenarioPointMachine(string point)
+        {
+            return GetScenarioPoint(point, new string[] { "PreOnline", "PostOnline", "PreOffline", "PostOffline" }, "Machine", null);
+        }
+
+        /// <summary>
+        /// Reads a -point value as the ScenarioPoint named by the value and the target's kind
+        /// ("preonline" on a host: PreOnlineServerDef; "online" on a host: DefaultOnlineServerDef).
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <param name="names">Points of the kind.</param>
+        /// <param name="kind">Kind (the ScenarioPoint suffix).</param>
+        /// <param name="defaultPrefix">Prefix of the kind's plain online/offline points; null when it has none.</param>
+        /// <returns>Scenario point.</returns>
+        private static ScenarioPoint GetScenarioPoint(string point, string[] names, string kind, string defaultPrefix)
+        {
+            List<string> candidates = new List<string>(names);
+            if (defaultPrefix != null)
+            {
+                candidates.Add("Online");
+                candidates.Add("Offline");
+            }
+
+            foreach (string name in candidates)
+            {
+                if (string.Equals(name, point, StringComparison.OrdinalIgnoreCase))
+                {
+                    string prefix = defaultPrefix != null && (name == "Online" || name == "Offline") ? defaultPrefix : string.Empty;
+                    return (ScenarioPoint)Enum.Parse(typeof(ScenarioPoint), prefix + name + kind);
+                }
+            }
+
+            throw new ArgumentException(EditErrorMessage(Resource.InvalidValueError, "-point", point));
+        }
+
     }
 }
