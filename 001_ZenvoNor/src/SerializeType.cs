@@ -156,6 +156,8 @@ namespace ZenvoNor {
         // A group with virtual machines, another version's type (002 Escalation).
         [EnumMemberAttribute()]
         GroupWithVirtual = 483,
+        // Another version's name of the group type of a host's node: host nodes come back with Unknown (the shell).
+        ServerDefinition = Unknown,
     }
 
     
