@@ -1432,5 +1432,31 @@ using Machine = ZenvoNor.Model.Machine;
             throw new ArgumentException(EditErrorMessage(Resource.InvalidValueError, "-point", point));
         }
 
+        /// <summary>
+        /// Reads an OS name given on the command line as its code: a number is the code itself;
+        /// a name is looked up among the connector's OS names of the type (letter case ignored).
+        /// </summary>
+        /// <param name="osNameOrCode">OS name or code.</param>
+        /// <param name="type">Operating system type of the names.</param>
+        /// <returns>The code; -1 when no OS has the name.</returns>
+        internal static int GetOsNameCode(string osNameOrCode, OperatingSystemType type)
+        {
+            int code;
+            if (int.TryParse(osNameOrCode, NumberStyles.Integer, CultureInfo.InvariantCulture, out code))
+            {
+                return code;
+            }
+
+            foreach (OsNameInformation info in Context.Instance.Proxy.EnumerateOsNameInformation(type) ?? new OsNameInformation[0])
+            {
+                if (string.Equals(info.OsName, osNameOrCode, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    return info.OsNameCode;
+                }
+            }
+
+            return -1;
+        }
+
     }
 }
