@@ -1458,5 +1458,17 @@ using Machine = ZenvoNor.Model.Machine;
             return -1;
         }
 
+        /// <summary>
+        /// Gets the tenant of a group given on the command line by its path: the tenant ID the
+        /// group carries.
+        /// </summary>
+        /// <param name="groupPath">Group path ('/' or '\\' between the levels).</param>
+        /// <returns>Tenant ID; null when no such group, empty when the group has no tenant.</returns>
+        internal static string GetTenantId(string groupPath)
+        {
+            ServerGroup group = GetGroupFromPath((groupPath ?? string.Empty).Replace('/', '\\'));
+            return group == null ? null : group.TenantId;
+        }
+
     }
 }
