@@ -32,6 +32,8 @@ public enum ManagedStatus
     VirtualUnmanaged = 7,
     [EnumMember()]
     PhysicalMachine = 8,
+    // Another version's name of Unknown: the shell's show machine filter for every status.
+    All = Unknown,
     // Another version's spelling (008 Node)
     Supervise = Managed,
     // 036 VM builders: Manage and Unmanaged are other spellings; a template in use is Assigned

@@ -8,6 +8,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Machine = ZenvoNor.Model.Machine;
     using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>

@@ -7,6 +7,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Host
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

@@ -5,6 +5,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     [Command("replace machine", Help = "COMMANDReplaceMachine", Description = "TargetReplaceMachine")]
     [CommandConstants(MinParamNumber = 2, MaxParamNumber = 4,Options = new string[] { "-pool", "-shared" })]

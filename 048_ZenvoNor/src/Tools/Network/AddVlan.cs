@@ -6,6 +6,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Network
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using DeviceVlan = ZenvoNor.Model.DeviceVlan;
     using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     using Utility = ZenvoNor.Tools.Util.Utility;
@@ -269,7 +270,7 @@ namespace ZenvoNor.Tools.Network
                 vlanDefinition.Type = VlanType.Port;
                 vlanDefinition.PrimaryId = dv.VlanId;
                 vlanDefinition.SwitchType = networkDevice.Type;
-                network.VlanDefinitions = new VlanDefinition[] { vlanDefinition };
+                network.VlanDefinitions.SetItems(new VlanDefinition[] { vlanDefinition });
             }
 
             if (network == null)

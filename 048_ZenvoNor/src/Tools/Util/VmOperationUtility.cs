@@ -3,6 +3,7 @@
 // and evacuate commands), with the members that they call.
 namespace ZenvoNor.Tools.Util
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

@@ -9,6 +9,7 @@ using ZenvoNor;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Machine = ZenvoNor.Model.Machine;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     [Command(
