@@ -6,6 +6,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Image
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

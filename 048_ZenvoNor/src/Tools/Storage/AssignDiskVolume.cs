@@ -8,6 +8,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Parts = ZenvoNor.Model.Parts;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using DiskArray = ZenvoNor.Model.DiskArray;
     using DiskVolume = ZenvoNor.Model.DiskVolume;
     using Machine = ZenvoNor.Model.Machine;

@@ -12,6 +12,7 @@ using System.Xml.Serialization;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Machine = ZenvoNor.Model.Machine;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
