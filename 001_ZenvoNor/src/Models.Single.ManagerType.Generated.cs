@@ -301,4 +301,8 @@ public enum ManagerType
     VCenter = VirtualCenter,
     VIRTUAL_CENTER = VirtualCenter,
     SlbSsh = SoftwareLoadBalancer,
+    // 030 placement: a VM server's own hypervisor, host OS and node manager of that version
+    Hypervisor = 781,
+    HostOS = 782,
+    VmServerNodeManager = 783,
 }

@@ -378,6 +378,12 @@ namespace ZenvoNor {
         Cpu = Processor,
         VM = VirtualMachine,
         Nic = EthernetAdapter,
+        // 030 resource pool monitor: physical vCPUs, the capacity of a computer system, the default and
+        // the logical pool of that version
+        PhysicalVCpu = 655,
+        ComputerSystemCapacity = 656,
+        Default = 657,
+        LogicalPool = 658,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

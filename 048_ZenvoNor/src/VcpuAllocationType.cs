@@ -26,5 +26,8 @@ namespace ZenvoNor
         // 036 ResourceUtility: another name of VcpuSpeed (vCPUs counted by clock)
         [EnumMember()]
         Clock = VcpuSpeed,
+        // 030 resource pool monitor: another name of Fixed, and the automatic allocation of that version
+        FixedAllocation = Fixed,
+        Auto = 437,
     }
 }

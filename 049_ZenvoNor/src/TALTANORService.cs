@@ -844,6 +844,8 @@ namespace ZenvoNor {
         Delete = Remove,
         DELETE = Remove,
         Make = Create,
+        // 030 placement: a storage profile that must be met
+        Require = 412,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

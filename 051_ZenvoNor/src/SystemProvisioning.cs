@@ -3104,7 +3104,9 @@ namespace ZenvoNor
         BmcTargetUp = 39,
 
         // Operation log entries of the trap receiver (046).
-        HARDWARE = 40
+        HARDWARE = 40,
+        // 030 placement: a resource pool's warning event
+        Warning = 461,
     }
 }
 namespace ZenvoNor
@@ -3220,6 +3222,8 @@ namespace ZenvoNor
         warning = Warning,
         Debug = DEBUG,
         None = HistoryLevelNone,
+        // 030 placement: the level of a notice given without one
+        Invalid = 621,
     }
 
 }
@@ -4392,6 +4396,8 @@ namespace ZenvoNor
         Broken = Faulted,
         FaultFreeze = Fatal,
         NotAvailable = NA,
+        // 030 placement: a machine under maintenance
+        Maintenance = 647,
     }
 }
 namespace ZenvoNor

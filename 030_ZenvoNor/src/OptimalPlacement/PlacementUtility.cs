@@ -136,8 +136,8 @@ namespace ZenvoNor.OptimalPlacement
         // RAWは最適配置技能がない。
         private static bool IsRaw(StorageProfile sp)
         {
-            // Any disk type with the Parent flag set counts as RAW, whatever other flags it has.
-            return ((sp.DiskType & DiskType.Parent) == DiskType.Parent);
+            // Any disk type with the Raw flag set counts as RAW, whatever other flags it has.
+            return ((sp.DiskType & DiskType.Raw) == DiskType.Raw);
         }
     }
 }
