@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
+using ZenvoNor.Core;
 using ZenvoNor.Model;
 
 #endregion
