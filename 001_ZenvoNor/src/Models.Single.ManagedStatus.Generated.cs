@@ -34,4 +34,11 @@ public enum ManagedStatus
     PhysicalMachine = 8,
     // Another version's spelling (008 Node)
     Supervise = Managed,
+    // 036 VM builders: Manage and Unmanaged are other spellings; a template in use is Assigned
+    [EnumMember()]
+    Manage = Managed,
+    [EnumMember()]
+    Unmanaged = UnManaged,
+    [EnumMember()]
+    Assigned = 420,
 }

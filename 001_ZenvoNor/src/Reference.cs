@@ -191,6 +191,10 @@ namespace ZenvoNor
         VirtualRouter = VRouter,
         // The KVM provider's name (028) of the virtual bridge.
         VIRTUAL_BRIDGE = Bridge,
+        // 036 VM builders: a VM server's switch of a third party
+        VM_SERVER_3RD_PARTY = 531,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 
     /// <summary>
@@ -1501,6 +1505,10 @@ namespace ZenvoNor
         Other = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NotAvailable = 5,
+        // 036 VM builders: None and Enable are other names of Unknown and On; a failed OS
+        None = Unknown,
+        Enable = On,
+        Error = 151,
     }
 
     /// <summary>
@@ -1755,5 +1763,9 @@ namespace ZenvoNor
         PowerControlModule = unchecked((int)0xC0400000),
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SigmaSystemCenter = unchecked((int)0xC0800000),
+        // 027 JobScheduler: a licence beyond the core edition; like the ones above, no key grants it.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NotCoreEdition = unchecked((int)0xC8000000),
     }
+
 }

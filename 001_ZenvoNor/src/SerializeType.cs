@@ -146,7 +146,16 @@ namespace ZenvoNor {
         ServerGroup = 43,
         // Another version's spelling (008 Node): not set
         Unset = Unknown,
+        // 036 VM builders: a floating VM's pool group under another name; a VM server's group of that version
+        [EnumMember()]
+        FloatingPool = Pool,
+        [EnumMember()]
+        CaltetixVMServer14 = 643,
+        // A group with virtual machines, another version's type (002 Escalation).
+        [EnumMemberAttribute()]
+        GroupWithVirtual = 483,
     }
+
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DataContractAttribute(Name="ServerGroupSubType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -340,6 +349,17 @@ namespace ZenvoNor {
         Storage = 53,
         [EnumMemberAttribute()]
         VirtualCpu = Vcpu,
+        // 036 ResourceUtility: the datastore and LUN pools under other names; a CPU clock pool and a storage capacity of their own
+        [EnumMember()]
+        DATASTORE = DatastoreSize,
+        [EnumMember()]
+        StorageLimit = DatastoreSize,
+        [EnumMember()]
+        StorageLun = AllocationUnits,
+        [EnumMember()]
+        ProcessorClockGhz = 553,
+        [EnumMember()]
+        StorageCapacity = 554,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -486,6 +506,33 @@ namespace ZenvoNor {
         // Another version's spellings (008 DeploymentUtl)
         BackupScenario = Backup,
         RestoreScenario = Restore,
+        // 036 VM builders: the hardware-profile and differential (linked) clone under other names; a disk clone on the free bit 17
+        [EnumMember()]
+        HWProfileClone = HardwareProfileClone,
+        [EnumMember()]
+        DiffClone = LinkedClone,
+        [EnumMember()]
+        DiskClone = 131072,
+        // 036 VM builders: a template moved to its datastore (Glassy) and a scenario flag, on the free bits 6 and 15
+        [EnumMember()]
+        Glassy = 64,
+        [EnumMember()]
+        Scenario = 32768,
+        // 036 OperationFactory: backup/restore and external (script) scenarios under other names and as combinations; a VM scenario is marked by VMScenario alone
+        [EnumMember()]
+        BackupMachine = Backup,
+        [EnumMember()]
+        RestoreMachine = Restore,
+        [EnumMember()]
+        BackupRestore = Backup | Restore,
+        [EnumMember()]
+        ExternalScenarioLocal = LocalScript,
+        [EnumMember()]
+        ExternalScenario = Script | LocalScript,
+        [EnumMember()]
+        Virtualization = VMScenario,
+        [EnumMember()]
+        Operating = VMScenario,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -590,6 +637,9 @@ namespace ZenvoNor {
         Bios = 4,
         // The KVM provider's name (028) of OperatingSystem.
         OS = OperatingSystem,
+        // 036 VM builders: another name of Unknown
+        [EnumMember()]
+        Undefined = Unknown,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1168,6 +1218,17 @@ namespace ZenvoNor {
         ShutdownRequest = Reserved20,
         
         SensorAbsent = Reserved25,
+        // 036 OperationFactory: the mask below the four machine-type bits, and the machine types under other names (a DP server on the free type bit)
+        [EnumMember()]
+        FourBitLimitMask = FunctionMask | ComponentMask,
+        [EnumMember()]
+        Enable = None,
+        [EnumMember()]
+        TypeNormal = PhysicalMachine,
+        [EnumMember()]
+        TypeVirtual = VirtualMachine,
+        [EnumMember()]
+        TypeDp = Reserved31,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1195,6 +1256,9 @@ namespace ZenvoNor {
 
         // 007 RunningStatus condition (another version's name)
         Normalized = Normal,
+        // 036 VM builders: a VM starting up
+        [EnumMember()]
+        Starting = 165,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1232,6 +1296,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VMS = 2,
+        // Another version's names (the shell).
+        VirtualMachine = VM,
+        Server = VMS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

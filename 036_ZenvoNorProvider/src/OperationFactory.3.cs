@@ -789,7 +789,7 @@ namespace ZenvoNor.Provider
                     //VM
                     machineType = TALTANORSupportFeatures.TypeVirtual;
                 }
-                else if ((mac.MachineSubType & MachineSubtype.DPServer) == MachineSubtype.DPServer)
+                else if ((mac.MachineSubType & MachineSubType.DPServer) == MachineSubType.DPServer)
                 {
                     //DP server
                     machineType = TALTANORSupportFeatures.TypeDp;

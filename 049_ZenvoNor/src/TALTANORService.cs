@@ -373,6 +373,9 @@ namespace ZenvoNor {
         Machine = 9,
         // The KVM provider's group of a machine's CPUs (028).
         CPU = 10,
+        // 036 VM builders: other names of CPU and of General (the group of a machine's own NICs and HBAs)
+        CpuGroup = CPU,
+        OwnHardware = General,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -418,6 +421,12 @@ namespace ZenvoNor {
         ND = Nic,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FC = Hba,
+        // 036 VM builders: other names of Processor, Hba (an FC HBA and its port) and Nic (a NIC, matched by its MAC address, and its port)
+        Cpu = Processor,
+        FibreChannelDevice = Hba,
+        FCPort = Hba,
+        MacAddress = Nic,
+        Port = Nic,
         // Another version's spelling (008 Machine)
         HostBusAdapter = Hba,
     }
@@ -486,6 +495,8 @@ namespace ZenvoNor {
         BladeChassis = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = 12,
+        // 036 VM builders: a machine's physical group, a kind of its own
+        Physical = 275,
         // Another version's kind (008 Machine)
         VmImages = 317,
         // Another version's kind (008 Scenario)
@@ -496,6 +507,8 @@ namespace ZenvoNor {
         MachineGroup = 320,
         LanConnectGroup = 321,
         WANConnectGroup = 322,
+        // Another version's name of Unknown (the shell).
+        Unspecified = Unknown,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -528,7 +541,28 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SERIAL_ALWAYS = 8,
+
+        // Conditions of another version that the job processor (027 JobProceesor) reads.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 351,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Pending = 352,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Parallel = 353,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitCompletedOrFail = 354,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ContinuedOnError = 355,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitSuspend = 356,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitCompletedAfterRelease = 357,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReleaseJobID = 358,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReleaseForFail = 359,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -952,6 +986,8 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MULTI_PROTOCOL = 6,
+        // Another version's name of Unknown (the shell).
+        NotConfigured = Unknown,
     }
     
     [System.Flags()]
@@ -1076,7 +1112,12 @@ namespace ZenvoNor {
         OptimizedPlacement = 28,
         // Another version's spelling (008 DeploymentUtl)
         ReplaceLogicalServer = Replace,
+
+        // Request of another version: a job whose action states no request (002 Job.RequestStatus).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Busy = 457,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ResourcePoolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

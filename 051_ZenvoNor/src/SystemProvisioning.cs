@@ -1574,6 +1574,8 @@ namespace ZenvoNor
         IDE = Ide,
         SCSI = Scsi,
         virtio = 5,
+        // 036 VM builders: a local disk's controller
+        LocalDisk = 233,
     }
 }
 namespace ZenvoNor
@@ -1760,6 +1762,9 @@ namespace ZenvoNor
         DiskFile = VirtualDisk,
         FloppyFile = FloppyImage,
         IsoFile = IsoImage,
+        // 036 VM builders: other names of IsoImage and VirtualDisk
+        ImageFile = IsoImage,
+        VirtualDiskFile = VirtualDisk,
     }
 }
 namespace ZenvoNor
@@ -1956,6 +1961,8 @@ namespace ZenvoNor
 		/// </summary>
 
 		HostFileMapping = 5,
+		// Another version's name of Unknown (the shell).
+		None = Unknown,
 	}
 }
 namespace ZenvoNor
@@ -2271,6 +2278,16 @@ namespace ZenvoNor
         DIR = DataStore | Location,
         DEFAULT = Location | Shared,
         APPLICATION = Data | ExtendedDisk,
+        // 036 VM builders: APP is another name of APPLICATION; the other disk roles of a VM are combinations of the role bits that no other member has
+        APP = APPLICATION,
+        VM = SystemDisk | Location,
+        SNAPSHOT1 = System | Shared,
+        SNAPSHOT2 = SystemDisk | Shared,
+        SNAPSHOT3 = ExtendedDisk | Shared,
+        BOOT_SOURCE = SanBoot | SystemDisk,
+        OTHER = Data | Shared,
+        // 036 ResourceUtility: another spelling of DataStore
+        Datastore = DataStore,
     }
 }
 namespace ZenvoNor
@@ -2321,6 +2338,10 @@ namespace ZenvoNor
         Device = 7,
         DEVICE = Device,
         PARTITION = 8,
+        // 036 VM builders: another name of Unknown
+        Undefined = Unknown,
+        // 036 ResourceUtility: a virtual disk group
+        VdiskGroup = 208,
     }
 }
 namespace ZenvoNor
@@ -3139,8 +3160,32 @@ namespace ZenvoNor
         /// <summary>
         /// A message for the caller of the API (another version's level).
         /// </summary>
-        API = 3
+        API = 3,
+        // 036 VM builders: Default is another name of Normal; a notice kept out of the history
+        Default = Normal,
+        HistoryLevelNone = 207,
+        // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
+        // level take its value.
+        ERROR = Error,
+        WARN = Warning,
+        DETAIL = Detail,
+        CONFIRM_WARN = 411,
+        INFO = 412,
+        Info = INFO,
+        INFORMATION = INFO,
+        Information = INFO,
+        INFORMATIONAL = INFO,
+        情報 = INFO,
+        DEBUG = 413,
+        Notice = 414,
+        Skip = 415,
+        EventHistory = 416,
+        NotApplicable = 417,
+        Failed = 418,
+        InfomationOnly = 419,
+        INFORMATIONAL2 = 420
     }
+
 }
 namespace ZenvoNor
 {
@@ -3175,8 +3220,11 @@ namespace ZenvoNor
         SystemServiceEvent = 3,
 
         // Machine events (SNMP traps, PETs) of the trap receiver (046).
-        MACHINE_NUMBER = 4
+        MACHINE_NUMBER = 4,
+        // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
+        Job = 431
     }
+
 }
 namespace ZenvoNor
 {
@@ -3356,6 +3404,9 @@ namespace ZenvoNor
         None = Unknown,
         // Another version's status (008 Node)
         Campus = 305,
+        // 036 VM builders: other names of On and NA
+        ProtectedByDefault = On,
+        Unprotectable = NA,
     }
 }
 namespace ZenvoNor
@@ -3400,6 +3451,8 @@ namespace ZenvoNor
         Normal = 6,
         Starting = 7,
         StartupError = 8,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -3558,6 +3611,8 @@ namespace ZenvoNor
         UNKNOWN = Unknown,
         ISO_9660 = Iso,
         DIR = 16,
+        // 036 VM builders: another name of Iso
+        ISOFS = Iso,
     }
 }
 namespace ZenvoNor
@@ -4223,6 +4278,8 @@ namespace ZenvoNor
 		/// BMC OS死活監視。
 		/// </summary>
 		BmcAliveMonitoringState = 79,
+		// 036 VM CmdbController: a VM's status as its VM server reports it
+		SingleVM = 516,
 
 		// Another version's names (008 HardwarePartsStatus, Machine).
 		None = 612,
@@ -4275,6 +4332,8 @@ namespace ZenvoNor
         Normal = Ready,
         Error = Faulted,
         Warning = Degraded,
+        // 036 VM builders: a VM held for a server definition
+        Hold = 348,
     }
 }
 namespace ZenvoNor

@@ -7,6 +7,7 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	[CommandConstantsAttribute(MinParamNumber = 1, MaxParamNumber = 1, PollingInterval = 3000)]
 	[Command("recover machine", Help = "COMMANDRecoverMachine", Description = "TargetRecoverMachine")]
 	[Command("recovermachine", Alias = "recover machine")]
@@ -43,7 +44,7 @@ namespace ZenvoNor.Tools.VM
 			{
 				throw new ArgumentException(String.Format(CultureInfo.CurrentCulture, Resource.SameMachineNameExist, this.CommandParams[0]));
 			}
-			else if ((vmNode.MachineType & ZenvoNor.Model.MachineType.VMServer) == 0)
+			else if ((vmNode.MachineType & ZenvoNor.MachineType.VMServer) == 0)
 			{
 				throw new ArgumentException(String.Format(CultureInfo.CurrentCulture, Resource.NotFound, "SourceName", this.CommandParams[0]));
 			}
