@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Dependency

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.ServiceModel;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.Tools.Group
 {

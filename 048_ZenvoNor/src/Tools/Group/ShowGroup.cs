@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Reflection;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Group

@@ -5,6 +5,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 using System.Net.Sockets;
 

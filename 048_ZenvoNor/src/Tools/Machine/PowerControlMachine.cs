@@ -5,6 +5,7 @@ using System.ServiceModel;
 
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.Tools.Machine
 {

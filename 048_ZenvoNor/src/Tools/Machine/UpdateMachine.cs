@@ -9,6 +9,8 @@ namespace ZenvoNor.Tools.Machine
 
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using Parts = ZenvoNor.Model.Parts;
     using ZenvoNor.Tools.Util;
 
     /// <summary>

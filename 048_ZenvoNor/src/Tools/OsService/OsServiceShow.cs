@@ -2,6 +2,7 @@ namespace ZenvoNor.Tools.OsService
 {
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
     using ZenvoNor.Tools;
     using ZenvoNor.Tools.Util;
     using System;

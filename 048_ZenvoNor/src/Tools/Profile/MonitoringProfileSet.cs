@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools;
 using ZenvoNor.Tools.Util;

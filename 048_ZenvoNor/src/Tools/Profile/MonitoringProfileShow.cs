@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 using System.Globalization;
 

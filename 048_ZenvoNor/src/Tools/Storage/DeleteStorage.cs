@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Tools.Util;
 using DiskArray = ZenvoNor.Model.DiskArray;

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
 namespace ZenvoNor.Tools.Util

@@ -8,6 +8,7 @@ namespace ZenvoNor.Tools.VM
 
     using ZenvoNor;
     using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Tools.Util;
     using Utility = ZenvoNor.Tools.Util.Utility;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
+using Parts = ZenvoNor.Model.Parts;
 using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM

@@ -4,6 +4,7 @@ using System.Net;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Tools.Util;
 using System.Collections;

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools;
 using ZenvoNor.Tools.Util;
 using ZenvoNor;
