@@ -1259,6 +1259,8 @@ namespace ZenvoNor {
         // 036 VM builders: a VM starting up
         [EnumMember()]
         Starting = 165,
+        // Another version's spelling (041 CustomObjectManagement)
+        RUNNING = Running,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

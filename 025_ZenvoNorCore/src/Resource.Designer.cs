@@ -6,11 +6,14 @@ namespace ZenvoNor.Core {
     // または Visual Studio のようなツールを使って自動生成されました。
     // メンバーを追加または削除するには、.ResX ファイルを編集して、/str オプションと共に
     // ResGen を実行し直すか、または VS プロジェクトをビルドし直します。
+#if DUPLICATE_CoreResource // the class attributes and shared members stand in 038_ZenvoNor/src/Core/Resource.Designer.cs
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Resource {
+#endif
+    internal partial class Resource {
         
+#if DUPLICATE_CoreResource // the class attributes and shared members stand in 038_ZenvoNor/src/Core/Resource.Designer.cs
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
@@ -46,6 +49,7 @@ namespace ZenvoNor.Core {
                 resourceCulture = value;
             }
         }
+#endif
         
         /// <summary>
         ///   Events要素に不備があります。

@@ -2,10 +2,13 @@ namespace ZenvoNor.Core {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
+#if DUPLICATE_CoreResource // the class attributes and shared members stand in 038_ZenvoNor/src/Core/Resource.Designer.cs
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    internal class Resource {
+#endif
+    internal partial class Resource {
         
+#if DUPLICATE_CoreResource // the class attributes and shared members stand in 038_ZenvoNor/src/Core/Resource.Designer.cs
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
@@ -41,6 +44,7 @@ namespace ZenvoNor.Core {
                 resourceCulture = value;
             }
         }
+#endif
         
         /// <summary>
         ///   Looks up a localized string similar to Failed to update custom object for using..

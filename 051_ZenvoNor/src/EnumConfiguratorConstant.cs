@@ -73,5 +73,9 @@ namespace ZenvoNor
         Chassis = 47,
         VirtualFolder = 48,
         LparGroup = 49,
+        // Another version's spellings (041 CustomObjectManagement)
+        Unknown = None,
+        Ups = UPS,
+        Emcard = EMCard,
     };
 }

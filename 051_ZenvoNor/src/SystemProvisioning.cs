@@ -4334,6 +4334,11 @@ namespace ZenvoNor
         Warning = Degraded,
         // 036 VM builders: a VM held for a server definition
         Hold = 348,
+        // Another version's spellings (041 CustomObjectManagement)
+        NORMAL = Normal,
+        WARNING = Warning,
+        FATAL = Fatal,
+        UNKNOWN = Unknown,
     }
 }
 namespace ZenvoNor

@@ -1,5 +1,6 @@
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using StoragePool = ZenvoNor.Model.StoragePool;
 using DevicePort = ZenvoNor.Model.DevicePort;
 using DeviceVlan = ZenvoNor.Model.DeviceVlan;
 using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Resources;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using StoragePool = ZenvoNor.Model.StoragePool;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Storage
