@@ -153,7 +153,7 @@ namespace ZenvoNor.Core
                 }
                 memStream.Position = 0;
                 string rawData = "";
-                using (StreamReader reader = new StreamReader(memStream, Encoding.UTF8))
+                using (StreamReader reader = new StreamReader(memStream, System.Text.Encoding.UTF8))
                 {
                     rawData = reader.ReadToEnd();
                 }

@@ -47,7 +47,7 @@ namespace ZenvoNor.Core {
       }
       XmlSerializer serializer = new XmlSerializer(typeof(WBEM.INSTANCE));
       if (targetProp is WBEM.PROPERTY) {
-        WBEM.INSTANCE wkInstance = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(targetProp._Value))) as WBEM.INSTANCE;
+        WBEM.INSTANCE wkInstance = serializer.Deserialize(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(targetProp._Value))) as WBEM.INSTANCE;
         if (wkInstance == null) {
           return "";
         }

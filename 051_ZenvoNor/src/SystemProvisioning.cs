@@ -3081,7 +3081,9 @@ namespace ZenvoNor
         BmcTargetUp = 39,
 
         // Operation log entries of the trap receiver (046).
-        HARDWARE = 40
+        HARDWARE = 40,
+        // Another version's category (025 XmlSerializers)
+        Detail = 337,
     }
 }
 namespace ZenvoNor
@@ -3222,7 +3224,9 @@ namespace ZenvoNor
         // Machine events (SNMP traps, PETs) of the trap receiver (046).
         MACHINE_NUMBER = 4,
         // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
-        Job = 431
+        Job = 431,
+        // Another version's type (025 IndicationUtility): an indication's notice
+        NotifyEvHs = 688,
     }
 
 }

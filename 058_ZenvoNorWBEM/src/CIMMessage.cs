@@ -19,6 +19,8 @@ namespace ZenvoNor.WBEM
     {
         [XmlElement("SIMPLEREQ", typeof(SIMPLEREQ))]
         [XmlElement("SIMPLERSP", typeof(SIMPLERSP))]
+        [XmlElement("SIMPLEEXPREQ", typeof(SIMPLEEXPREQ))]
+        [XmlElement("SIMPLEEXPRSP", typeof(SIMPLEEXPRSP))]
         public object Item;
 
         [XmlAttribute()]
