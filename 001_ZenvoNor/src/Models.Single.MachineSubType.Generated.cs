@@ -170,4 +170,6 @@ public enum MachineSubType
     TaltanorApplianceVM = TaltanorApp,
     VCenterApplianceVM = VCenterApp,
     RescueAgentApplianceVM = RescueApp,
+    // Other versions' names used by the ESMPRO provider (026).
+    EsmPro = ESM,
 }

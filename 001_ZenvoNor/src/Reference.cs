@@ -195,6 +195,10 @@ namespace ZenvoNor
         VM_SERVER_3RD_PARTY = 531,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // Other versions' names used by the providers (021/033/045/054).
+        LB = LoadBalancer,
+        PhysicalFirewall = Firewall,
+        PFSWITCH = 377,
     }
 
     /// <summary>
@@ -233,6 +237,10 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Interface = 4,
+        // Other versions' names used by the providers (021/033/045/054).
+        VirtualTenantNetwork = TenantNetwork,
+        VirtualBridge = Switch,
+        VirtualRouter = Router,
     }
 
     /// <summary>
@@ -1509,6 +1517,8 @@ namespace ZenvoNor
         None = Unknown,
         Enable = On,
         Error = 151,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
     }
 
     /// <summary>

@@ -40,6 +40,8 @@ namespace ZenvoNor {
         Resource = 512,
         [EnumMemberAttribute()]
         System = 1024,
+        [EnumMemberAttribute()]
+        ServerOperator = 2048,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -615,6 +617,17 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         SCH_SH = 9,
+        // Other versions' names used by the providers (021/033/045/054).
+        SourceIpAddress = SingleIp,
+        UrlPath = Url,
+        HttpContent = ClientType,
+        Off = NoSetting,
+        Http = 312,
+        PcpSao = 313,
+        Port = 314,
+        Source = 315,
+        UpDataPreserve = 316,
+        UpDataPreserveVlan = 317,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1259,6 +1272,8 @@ namespace ZenvoNor {
         // 036 VM builders: a VM starting up
         [EnumMember()]
         Starting = 165,
+        // Other versions' names used by the ESMPRO provider (026).
+        Registered = 358,
         // Another version's spelling (041 CustomObjectManagement)
         RUNNING = Running,
     }

@@ -562,7 +562,9 @@ namespace ZenvoNor
         IMode = 2,
         // Other versions' names of the members above.
         Pc = PC,
-        IModel = IMode
+        IModel = IMode,
+        // Other versions' names used by the providers (021/033/045/054).
+        Text = 611,
     }
 }
 namespace ZenvoNor
@@ -678,7 +680,12 @@ namespace ZenvoNor
         /// All is a single separate bit (0x10000), not the union of the bits above. AllSets and
         /// MachineAllSets both equal 0x7F. Testing for All does not imply any other collection bit.
         /// </summary>
-        All = 0x10000
+        All = 0x10000,
+        // Other versions' names used by the ESMPRO provider (026).
+        AllTargets = AllSets,
+        Basic = MachineBasicSets,
+        Server = MachineStaticBasic,
+        Operation = MachineDynamicBasic,
     }
 }
 namespace ZenvoNor
@@ -1462,6 +1469,11 @@ namespace ZenvoNor
         // Another version's states (008 Node)
         CampusManager = 217,
         CanNotSpecified = 218,
+        // Other versions' names used by the providers (021/033/045/054).
+        Success = Connected,
+        Enabled = Connected,
+        Disabled = Disconnected,
+        ClamorInvalid = 433,
     }
 }
 namespace ZenvoNor
@@ -3185,7 +3197,13 @@ namespace ZenvoNor
         NotApplicable = 417,
         Failed = 418,
         InfomationOnly = 419,
-        INFORMATIONAL2 = 420
+        INFORMATIONAL2 = 420,
+        // Other versions' names used by the providers (021/033/045/054).
+        WARNING = Warning,
+        Critical = 517,
+        Severe = 518,
+        Failure = 519,
+        ALL = 520,
     }
 
 }
@@ -3225,6 +3243,8 @@ namespace ZenvoNor
         MACHINE_NUMBER = 4,
         // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
         Job = 431,
+        // Provider events that the universal connector (053) numbers for its operations.
+        ProviderEvent = 437,
         // Another version's type (025 IndicationUtility): an indication's notice
         NotifyEvHs = 688,
     }
@@ -3712,7 +3732,11 @@ namespace ZenvoNor
         Nat = 2,
         // Other versions' names of the members above.
         Route = Mat,
-        Masq = Nat
+        Masq = Nat,
+        // Other versions' names used by the providers (021/033/045/054).
+        Masquerade = Nat,
+        Routing = Mat,
+        TunnelMode = 347,
     }
 }
 namespace ZenvoNor
@@ -3781,6 +3805,15 @@ namespace ZenvoNor
         /// No type set yet (a controller before its device type is known).
         /// </summary>
         Invalid = 0x80,
+        // Other versions' names used by the providers (021/033/045/054). (new bits 0x100-0x800)
+        InterSecVMLB = InterSecVmlb,
+        SoftwareLoadBalancer = 0x100,
+        SLB = SoftwareLoadBalancer,
+        NoLimitedLicense = 0x200,
+        TrialLicense = 0x400,
+        SLBInteropID = NoLimitedLicense,
+        SLBInteropKEY = TrialLicense,
+        Firewall = 0x800,
     }
 }
 namespace ZenvoNor
