@@ -9,6 +9,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
     using Manager = ZenvoNor.Model.Manager;
     using NetworkDevice = ZenvoNor.Model.NetworkDevice;
@@ -810,7 +811,7 @@ namespace ZenvoNor.Tools.Group
 		/// <param name="subGroup">サブグループ<para />Sub group</param>
 		private static void ShowVirtualNetworkProperty(ServerGroup subGroup)
 		{
-			VirtualNetworkDefinition[] virutalNetworkDefs = Context.Instance.Proxy.GetVirtualNetworkDefinition(subGroup.Identifier);
+			VirtualNetworkDefinition[] virutalNetworkDefs = Context.Instance.Proxy.GetVirtualNetworkDefinition(subGroup.Identifier).ToArray();
 			foreach (VirtualNetworkDefinition virutalNetwork in virutalNetworkDefs)
 			{
 				Console.WriteLine("  NicIndex           : " + virutalNetwork.NicIndex);

@@ -6,6 +6,7 @@ using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     [Command("replace machine", Help = "COMMANDReplaceMachine", Description = "TargetReplaceMachine")]
     [CommandConstants(MinParamNumber = 2, MaxParamNumber = 4,Options = new string[] { "-pool", "-shared" })]

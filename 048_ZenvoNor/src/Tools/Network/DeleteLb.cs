@@ -8,6 +8,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Network
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

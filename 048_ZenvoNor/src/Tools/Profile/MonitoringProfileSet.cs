@@ -9,6 +9,7 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Profile
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// Implement the monitoringprofile set command.
@@ -138,7 +139,7 @@ namespace ZenvoNor.Tools.Profile
 				profile.TakeOverFlag = false;
 				profile.Name = "";
 				profile.Description = "";
-				profile.ExtendedParameters = new Dictionary<string, string>();
+				profile.ExtendedParameters.Clear();
 				profile.ExtendedParameters.Add("SysmonPerfManagerName", String.Empty);
 				profile.ExtendedParameters.Add("SysmonPerfPortNo", String.Empty);
 				profile.ExtendedParameters.Add("SysmonPerfAccountName", String.Empty);

@@ -9,6 +9,7 @@ using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
 namespace ZenvoNor.Tools.Util
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// NetworkUtility を実装する。
     /// </summary>

@@ -1,5 +1,6 @@
 namespace ZenvoNor.Tools.VM
 {
+    using Machine = ZenvoNor.Model.Machine;
     using DiskPartition = ZenvoNor.Model.DiskPartition;
     #region Using directives
 

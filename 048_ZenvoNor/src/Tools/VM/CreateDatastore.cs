@@ -9,6 +9,7 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Parts = ZenvoNor.Model.Parts;
     using Utility = ZenvoNor.Tools.Util.Utility;
     using CustomProperty = ZenvoNor.Model.CustomProperty;
     /// <summary>
