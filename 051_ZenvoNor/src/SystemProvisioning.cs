@@ -3105,6 +3105,8 @@ namespace ZenvoNor
 
         // Operation log entries of the trap receiver (046).
         HARDWARE = 40,
+        // Another version's category (025 XmlSerializers)
+        Detail = 337,
         // 030 placement: a resource pool's warning event
         Warning = 461,
     }
@@ -3264,7 +3266,9 @@ namespace ZenvoNor
         // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
         Job = 431,
         // Provider events that the universal connector (053) numbers for its operations.
-        ProviderEvent = 437
+        ProviderEvent = 437,
+        // Another version's type (025 IndicationUtility): an indication's notice
+        NotifyEvHs = 688,
     }
 
 }
@@ -4389,6 +4393,11 @@ namespace ZenvoNor
         Warning = Degraded,
         // 036 VM builders: a VM held for a server definition
         Hold = 348,
+        // Another version's spellings (041 CustomObjectManagement)
+        NORMAL = Normal,
+        WARNING = Warning,
+        FATAL = Fatal,
+        UNKNOWN = Unknown,
         // 030 placement: other spellings of Ready, Faulted and Fatal
         OK = Ready,
         Fault = Faulted,
