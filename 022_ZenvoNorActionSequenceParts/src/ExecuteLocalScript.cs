@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ZenvoNor.PlugInUtility;
 using ZenvoNor.Provider;
 
 namespace ZenvoNor.ActionSequence.Parts

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using ZenvoNor.Db;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor;
