@@ -10,5 +10,13 @@ namespace ZenvoNor.ActionSequence.Parts
         public AccessibleAttribute()
         {
         }
+
+        /// <summary>Constructor</summary>
+        public AccessibleAttribute(bool accessible)
+        {
+            Accessible = accessible;
+        }
+
+        public bool Accessible { get; private set; }
     }
 }
