@@ -378,6 +378,11 @@ namespace ZenvoNor
         Management = 8388608,
         // The KVM provider's bridge networks and port groups (028), on a free bit.
         Normal = 64,
+        // Port group kinds of the virtual network parts (022 ModifyVirtualNetwork), on free bits 24-27.
+        IsLeaf = 0x01000000,
+        IsSwitching = 0x02000000,
+        IsRouting = 0x04000000,
+        IsUplink = 0x08000000,
     }
 
     /// <summary>

@@ -6,7 +6,6 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.ActionSequence;
 using static ZenvoNor.ActionSequence.ASLockManager;
-using ZenvoNor.ActionSequence.ASLockManager.Dao;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

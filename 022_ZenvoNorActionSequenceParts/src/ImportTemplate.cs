@@ -7,7 +7,6 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using DL = ZenvoNor.DataAccess.Datastore;
 using M = ZenvoNor.Model;
 using MG = ZenvoNor.DataAccess.Manager;
 using MH = ZenvoNor.DataAccess.Machine;

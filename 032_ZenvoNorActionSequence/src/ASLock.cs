@@ -38,7 +38,50 @@ namespace ZenvoNor.ActionSequence
             Read,			// 閲覧中
             Occupy,		// 占有中
             Establish,	// 設定中
-            Nothing = 99	// 排他なし
+            Nothing = 99,	// 排他なし
+            // Other versions' spellings of the actions above: the lock tables are indexed by the
+            // action's value, so each spelling takes the value of the action it names.
+            READ = Read,
+            ReadLock = Read,
+            Reference = Read,
+            ReferToVerification = Read,
+            ACCESS = Read,
+            Use = Read,
+            UseSearch = Read,
+            Write = Update,
+            WRITE = Update,
+            write = Update,
+            WriteLock = Update,
+            UpdateWrite = Update,
+            UPDATE = Update,
+            Modify = Update,
+            Change = Update,
+            ReadWrite = Update,
+            ReadAndUpdate = Update,
+            ReadWriteTogether = Update,
+            ADD_OR_UPD = Update,
+            UpdateTarget = Update,
+            LOOSE_UPDATE = Update,
+            UpdateWithCheckStatus = Update,
+            WriteWithCheckStatus = Update,
+            UseChange = Update,
+            DELETE = Delete,
+            DeleteLock = Delete,
+            DELETE_CHILD = Delete,
+            ADD = Add,
+            CREATE_LOGSVR = Create,
+            Control = Action,
+            ChangeState = Action,
+            ChangeMachineState = Action,
+            UpdateStatus = Action,
+            StartMachine = Action,
+            OPERATION = Action,
+            OperationTarget = Action,
+            Lock = Occupy,
+            Exclusive = Occupy,
+            Exclusion = Occupy,
+            Configure = Establish,
+            NotUse = Nothing,
         };
 
         public enum LockReturn
