@@ -110,7 +110,7 @@ namespace ZenvoNor.UniversalConnector
                 }
             }
 
-            this.InformationLog(EventHistoryLevel.NORMAL, ActionLog.GetMessageWithTarget(
+            this.InformationLog(EventHistoryLevel.Normal, ActionLog.GetMessageWithTarget(
                 EventData.EventHistory, Resource.TargetMonitorProfile,
                  ActionLog.GetTargets(logNameList), Resource.ActionCopy));
             return retList;

@@ -116,7 +116,7 @@ namespace ZenvoNor.UniversalConnector
                         // set; for any other type the BMC default list stays empty.
                         if ((machine.Type & MachineType.HostBmc) == 0)
                         {
-                            var ipmiProtocol = new Protocol(AccountProtocolType.Ipmi);
+                            var ipmiProtocol = new Protocol(AccountProtocolType.IPMI);
                             using (var transaction = Cmdb.Default.GetTransaction())
                             {
                                 var dao = transaction.GetDao<ConfigurationManagement.Dao.GeneralParameter>();

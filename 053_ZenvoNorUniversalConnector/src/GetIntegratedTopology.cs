@@ -112,25 +112,25 @@ namespace ZenvoNor.UniversalConnector
                     // parent and no name, which SetOperationMachineTopology and
                     // SetOperationGroupTopology treat as "all groups".
                     return GetIntegratedOperationGroupTopology(Guid.Empty);
-                case IntegratedTopologyNodeType.CATEGORY:
+                case IntegratedTopologyNodeType.Category:
                 case IntegratedTopologyNodeType.GROUP:
-                case IntegratedTopologyNodeType.MODEL:
+                case IntegratedTopologyNodeType.Model:
                     return GetIntegratedOperationGroupTopology(TargetId);
-                case IntegratedTopologyNodeType.VIRTUAL_MACHINE:
+                case IntegratedTopologyNodeType.VirtualMachine:
                     return GetIntegratedVirtualMachineTopology(TargetId);
-                case IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER:
+                case IntegratedTopologyNodeType.VirtualMachineServer:
                     return GetIntegratedVirtualMachineServerTopology(TargetId);
-                case IntegratedTopologyNodeType.PHYSICAL_MACHINE:
+                case IntegratedTopologyNodeType.PhysicalMachine:
                     return GetIntegratedPhysicalMachineTopology(TargetId);
                 case IntegratedTopologyNodeType.STORAGE_VOLUME:
                     return GetIntegratedDiskVolumeTopology(TargetId);
                 case IntegratedTopologyNodeType.STORAGE_ARRAY_MACHINE:
                     return GetIntegratedDiskArrayTopology(TargetId);
-                case IntegratedTopologyNodeType.CUSTOM_OBJECT:
+                case IntegratedTopologyNodeType.CustomObject:
                     return GetIntegratedCustomObjectTopology(TargetId);
-                case IntegratedTopologyNodeType.NETWORK_DEVICE:
+                case IntegratedTopologyNodeType.NetworkDevice:
                     return GetIntegratedPhysicalSwitchTopology(TargetId);
-                case IntegratedTopologyNodeType.STORAGE_POOL:
+                case IntegratedTopologyNodeType.StoragePool:
                     return GetIntegratedStoragePoolTopology(TargetId);
                 default:
                     throw new NotSupportedException();
@@ -276,7 +276,7 @@ namespace ZenvoNor.UniversalConnector
                         string.Format("Not found the storage pool. ID={0}", poolId));
                 }
 
-                SubjectiveNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.STORAGE_POOL);
+                SubjectiveNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.StoragePool);
                 ConvertToIntegratedTopologyNode(pool, ref SubjectiveNode);
 
                 List<StorageTopology> storageTopology = StorageTopology.FindAll(
@@ -316,7 +316,7 @@ namespace ZenvoNor.UniversalConnector
 
                 List<StorageTopology> storageTopology = StorageTopology.FindAll(
                     topology => object.Equals(topology.VolumeIdentifier, volume.Identifier) && 
-                                topology.VolumeManagedStatus == ManagedStatus.MANAGED);
+                                topology.VolumeManagedStatus == ManagedStatus.Managed);
                 SetStorageTopology(storageTopology);
                 SetDependencyTopology(session, ObjectDirection.IN);
                 SetCustomObjectTopologyDetail(session);
@@ -560,7 +560,7 @@ namespace ZenvoNor.UniversalConnector
         private void SetPhysicalMachine(Machine machine)
         {
             IntegratedTopologyNode node =
-                new IntegratedTopologyNode(IntegratedTopologyNodeType.PHYSICAL_MACHINE);
+                new IntegratedTopologyNode(IntegratedTopologyNodeType.PhysicalMachine);
             ConvertToIntegratedTopologyNode(machine, ref node);
             node.IsAttention = true;
 
@@ -635,7 +635,7 @@ namespace ZenvoNor.UniversalConnector
 
                 List<NetworkTopology> networkTopology = NetworkTopology.FindAll(
                     topology => object.Equals(topology.PhysicalSwitchId, device.Identifier) &&
-                                topology.PhysicalSwitchManagedStatus == ManagedStatus.MANAGED);
+                                topology.PhysicalSwitchManagedStatus == ManagedStatus.Managed);
                 SetNetworkTopology(networkTopology);
                 SetDependencyTopology(session, ObjectDirection.IN);
                 SetCustomObjectTopologyDetail(session);
@@ -656,7 +656,7 @@ namespace ZenvoNor.UniversalConnector
         private void SetNetworkDevice(NetworkDevice device)
         {
             IntegratedTopologyNode node =
-                new IntegratedTopologyNode(IntegratedTopologyNodeType.NETWORK_DEVICE);
+                new IntegratedTopologyNode(IntegratedTopologyNodeType.NetworkDevice);
             ConvertToIntegratedTopologyNode(device, ref node);
 
             SubjectiveNode = node;
@@ -708,7 +708,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         private void SetServerAndChildMachine(Transaction session,  Machine vms)
         {
-            IntegratedTopologyNode vmsNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER);
+            IntegratedTopologyNode vmsNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.VirtualMachineServer);
             ConvertToIntegratedTopologyNode(vms, ref vmsNode);
             vmsNode.IsAttention = true;
 
@@ -726,7 +726,7 @@ namespace ZenvoNor.UniversalConnector
                 return;
             }
 
-            IntegratedTopologyNode linkedNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER);
+            IntegratedTopologyNode linkedNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.VirtualMachineServer);
             // The copy becomes the subject and carries the VM children. The uncopied node stays in
             // the other two lists without children.
             linkedNode.Copy(vmsNode);
@@ -735,9 +735,9 @@ namespace ZenvoNor.UniversalConnector
             foreach (Machine machine in machineDao.Enumerate(dao))
             {
                 // Only managed VMs are shown under the server.
-                if (machine.ManagedStatus == ManagedStatus.MANAGED)
+                if (machine.ManagedStatus == ManagedStatus.Managed)
                 {
-                    IntegratedTopologyNode node = new IntegratedTopologyNode(IntegratedTopologyNodeType.VIRTUAL_MACHINE);
+                    IntegratedTopologyNode node = new IntegratedTopologyNode(IntegratedTopologyNodeType.VirtualMachine);
                     ConvertToIntegratedTopologyNode(machine, ref node);
                     // マシン一覧から指定したVMはデフォルトで「Attental」を有効にしていない
 
@@ -764,7 +764,7 @@ namespace ZenvoNor.UniversalConnector
             }
 
             List<IntegratedTopologyNode> vmNodeList = TopologyList.FindAllNode(
-                IntegratedTopologyNodeType.VIRTUAL_MACHINE);
+                IntegratedTopologyNodeType.VirtualMachine);
             if (vmNodeList.Count == 0)
             {
                 return;
@@ -824,7 +824,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         private void SetVmAndParentServer(Transaction session, Machine vm)
         {
-            IntegratedTopologyNode vmNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.VIRTUAL_MACHINE);
+            IntegratedTopologyNode vmNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.VirtualMachine);
             ConvertToIntegratedTopologyNode(vm, ref vmNode);
             // マシン一覧から指定したVMはデフォルトで「Attental」を有効にしていない
 
@@ -839,7 +839,7 @@ namespace ZenvoNor.UniversalConnector
             }
 
             IntegratedTopologyNode serverMachineNode = new IntegratedTopologyNode(
-                IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER);
+                IntegratedTopologyNodeType.VirtualMachineServer);
             ConvertToIntegratedTopologyNode(vmServer, ref serverMachineNode);
             serverMachineNode.ChildNodeAdd(vmNode);
 
@@ -866,7 +866,7 @@ namespace ZenvoNor.UniversalConnector
                 return;
             }
 
-            IntegratedTopologyNode vmNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.VIRTUAL_MACHINE);
+            IntegratedTopologyNode vmNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.VirtualMachine);
             ConvertToIntegratedTopologyNode(vm, ref vmNode);
 
             Dao.Machine machineDao = session.GetDao<Dao.Machine>();
@@ -879,7 +879,7 @@ namespace ZenvoNor.UniversalConnector
             }
 
             IntegratedTopologyNode serverMachineNode = new IntegratedTopologyNode(
-                IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER);
+                IntegratedTopologyNodeType.VirtualMachineServer);
             ConvertToIntegratedTopologyNode(vmServer, ref serverMachineNode);
             serverMachineNode.ChildNodeAdd(vmNode);
 
@@ -1014,7 +1014,7 @@ namespace ZenvoNor.UniversalConnector
                 // contributes no pool.
                 if (array != null && pool == null && !Guid.Empty.Equals(topology.PoolIdentifier))
                 {
-                    pool = new IntegratedTopologyNode(IntegratedTopologyNodeType.STORAGE_POOL);
+                    pool = new IntegratedTopologyNode(IntegratedTopologyNodeType.StoragePool);
                     pool.Identifier = topology.PoolIdentifier;
                     if (string.IsNullOrEmpty(topology.PoolName))
                     {
@@ -1030,7 +1030,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // The array and pool from an unmanaged volume's row are kept. Only the volume and
                 // everything below it are dropped.
-                if (topology.VolumeManagedStatus != ManagedStatus.MANAGED)
+                if (topology.VolumeManagedStatus != ManagedStatus.Managed)
                 {
                     // 管理対象外の場合、Volumeを追加し無いようにする
                     continue;
@@ -1047,7 +1047,7 @@ namespace ZenvoNor.UniversalConnector
                     poolOrArray.ChildNodeAdd(volume);
                 }
 
-                if (topology.MachineManagedStatus == ManagedStatus.MANAGED)
+                if (topology.MachineManagedStatus == ManagedStatus.Managed)
                 {
                     // VolumeからMachine（Server or VMServer）までのパスは切らない
                     server = frontList.FindNode(topology.MachineIdentifier);
@@ -1064,7 +1064,7 @@ namespace ZenvoNor.UniversalConnector
                     // SourceResourceList.
                     TopologyList.NodeLinkAdd(volume, server); // 「Volume」⇒「VirtualMachineServer」
 
-                    if (topology.VmManagedStatus == ManagedStatus.MANAGED) // 仮想サーバの場合
+                    if (topology.VmManagedStatus == ManagedStatus.Managed) // 仮想サーバの場合
                     {
                         // VirtualMachineServerからVirtual Machineまでのパスは切らない
                         vm = frontList.FindNode(topology.VmIdentifier);
@@ -1105,7 +1105,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // A listed managed volume keeps all its rows, so every machine attached to it is
                 // shown.
-                if (topology.VolumeManagedStatus == ManagedStatus.MANAGED &&
+                if (topology.VolumeManagedStatus == ManagedStatus.Managed &&
                     TopologyList.ExistNode(topology.VolumeIdentifier))
                 {
                     // Volume が一覧にあれば、接続先を制限しない
@@ -1118,21 +1118,21 @@ namespace ZenvoNor.UniversalConnector
             {
                 // An unmanaged volume ends the path, so nothing beyond it is worth showing on the
                 // OUT side.
-                if (topology.VolumeManagedStatus != ManagedStatus.MANAGED)
+                if (topology.VolumeManagedStatus != ManagedStatus.Managed)
                 {
                     // VolumeはMANAGEDでないと、Volume以降の存在意味がない
                     return false;
                 }
 
                 IntegratedTopologyNode machineNode = SourceResourceList.FindNode(topology.MachineIdentifier);
-                if (topology.MachineManagedStatus == ManagedStatus.MANAGED &&
+                if (topology.MachineManagedStatus == ManagedStatus.Managed &&
                     machineNode != null && machineNode.IsAttention)
                 {
                     // 物理サーバが監視対象の場合
                     return true;
                 }
                 // A listed VM is enough even when its host is not an attention node.
-                if (topology.VmManagedStatus == ManagedStatus.MANAGED &&
+                if (topology.VmManagedStatus == ManagedStatus.Managed &&
                     SourceResourceList.ExistNode(topology.VmIdentifier))
                 {
                     // VMが一覧にあれば、物理サーバが対象でなくても
@@ -1159,13 +1159,13 @@ namespace ZenvoNor.UniversalConnector
                 switchNode = frontList.FindNode(topology.PhysicalSwitchId);
                 if (switchNode == null && !Guid.Empty.Equals(topology.PhysicalSwitchId))
                 {
-                    switchNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.NETWORK_DEVICE);
+                    switchNode = new IntegratedTopologyNode(IntegratedTopologyNodeType.NetworkDevice);
                     switchNode.Identifier = topology.PhysicalSwitchId;
                     switchNode.Name = topology.PhysicalSwitchName;
                     frontList.NodeAdd(switchNode);
                 }
 
-                if (topology.MachineManagedStatus == ManagedStatus.MANAGED)
+                if (topology.MachineManagedStatus == ManagedStatus.Managed)
                 {
                     server = frontList.FindNode(topology.MachineId);
                     if (addNewMachineNode && server == null && !Guid.Empty.Equals(topology.MachineId))
@@ -1178,7 +1178,7 @@ namespace ZenvoNor.UniversalConnector
                     }
                     TopologyList.NodeLinkAdd(switchNode, server); // 「NetworkDevice」⇒「PhysicalMachine」
 
-                    if (topology.VmManagedStatus == ManagedStatus.MANAGED) // 仮想サーバの場合
+                    if (topology.VmManagedStatus == ManagedStatus.Managed) // 仮想サーバの場合
                     {
                         // PhysicalMachine（Server）からVirtual Machineまでのパスは切らない
                         vms = frontList.FindNode(topology.VmId);
@@ -1207,7 +1207,7 @@ namespace ZenvoNor.UniversalConnector
             if (direction == ObjectDirection.IN)
             {
                 // A listed managed switch keeps all its rows, for the same reason as volumes.
-                if (topology.PhysicalSwitchManagedStatus == ManagedStatus.MANAGED &&
+                if (topology.PhysicalSwitchManagedStatus == ManagedStatus.Managed &&
                     TopologyList.ExistNode(topology.PhysicalSwitchId))
                 {
                     // 物理スイッチが一覧にあれば、接続先を制限しない
@@ -1218,20 +1218,20 @@ namespace ZenvoNor.UniversalConnector
 
             if (direction == ObjectDirection.OUT)
             {
-                if (topology.PhysicalSwitchManagedStatus != ManagedStatus.MANAGED)
+                if (topology.PhysicalSwitchManagedStatus != ManagedStatus.Managed)
                 {
                     // 物理スイッチは監視対象でないと、物理スイッチ以降の存在意味がない
                     return false;
                 }
 
                 IntegratedTopologyNode machineNode = SourceResourceList.FindNode(topology.MachineId);
-                if (topology.MachineManagedStatus == ManagedStatus.MANAGED &&
+                if (topology.MachineManagedStatus == ManagedStatus.Managed &&
                     machineNode != null && machineNode.IsAttention)
                 {
                     // 物理サーバが監視対象の場合
                     return true;
                 }
-                if (topology.VmManagedStatus == ManagedStatus.MANAGED &&
+                if (topology.VmManagedStatus == ManagedStatus.Managed &&
                     SourceResourceList.ExistNode(topology.VmId))
                 {
                     // VMが一覧にあれば、物理サーバが対象でなくても
@@ -1318,13 +1318,13 @@ namespace ZenvoNor.UniversalConnector
                         // then reach it.
                         if (direction == ObjectDirection.IN)
                         {
-                            if (sourceNode.TopologyNodeType == IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER ||
-                                sourceNode.TopologyNodeType == IntegratedTopologyNodeType.PHYSICAL_MACHINE)
+                            if (sourceNode.TopologyNodeType == IntegratedTopologyNodeType.VirtualMachineServer ||
+                                sourceNode.TopologyNodeType == IntegratedTopologyNodeType.PhysicalMachine)
                             {
                                 // 物理サーバ、仮想サーバを監視対象に
                                 sourceNode.IsAttention = true;
 
-                                if (sourceNode.TopologyNodeType == IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER)
+                                if (sourceNode.TopologyNodeType == IntegratedTopologyNodeType.VirtualMachineServer)
                                 {
                                     SetServerAndChildMachine(session, ref sourceNode);
                                 }
@@ -1344,8 +1344,8 @@ namespace ZenvoNor.UniversalConnector
 
                         if (direction == ObjectDirection.OUT)
                         {
-                            if (destinationNode.TopologyNodeType == IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER ||
-                                destinationNode.TopologyNodeType == IntegratedTopologyNodeType.PHYSICAL_MACHINE)
+                            if (destinationNode.TopologyNodeType == IntegratedTopologyNodeType.VirtualMachineServer ||
+                                destinationNode.TopologyNodeType == IntegratedTopologyNodeType.PhysicalMachine)
                             {
                                 // 物理サーバ、仮想サーバを監視対象に
                                 destinationNode.IsAttention = true;
@@ -1497,7 +1497,7 @@ namespace ZenvoNor.UniversalConnector
                             IntegratedTopologyNode vmServerAndVmNode = null;
                             // A VM is never added on its own. It is wrapped under its VM server
                             // node, and the relation is dropped when no server is found.
-                            if (relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VIRTUAL_MACHINE)
+                            if (relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VirtualMachine)
                             {
                                 // VMを紐付けた場合、仮想サーバとその傘下のVMを設定する
                                 vmServerAndVmNode = GetVmserverAndVmNode(session, relatedNode, relation.Bound);
@@ -1515,13 +1515,13 @@ namespace ZenvoNor.UniversalConnector
                                 // become attention nodes, so later storage and network passes
                                 // expand their connections.
                                 if (relatedNode.TopologyNodeType == IntegratedTopologyNodeType.STORAGE_ARRAY_MACHINE ||
-                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER ||
-                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.PHYSICAL_MACHINE)
+                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VirtualMachineServer ||
+                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.PhysicalMachine)
                                 {
                                     // 監視対象にする
                                     relatedNode.IsAttention = true;
 
-                                    if (relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER)
+                                    if (relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VirtualMachineServer)
                                     {
                                         // 仮想サーバ、傘下のVMを監視対象にする
                                         SetServerAndChildMachine(session, ref relatedNode);
@@ -1538,8 +1538,8 @@ namespace ZenvoNor.UniversalConnector
                             else if (relation.Bound == ObjectDirection.OUT)
                             {
                                 if (relatedNode.TopologyNodeType == IntegratedTopologyNodeType.STORAGE_ARRAY_MACHINE ||
-                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER ||
-                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.PHYSICAL_MACHINE)
+                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VirtualMachineServer ||
+                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.PhysicalMachine)
                                 {
                                     // 監視対象にする
                                     relatedNode.IsAttention = true;
@@ -1553,13 +1553,13 @@ namespace ZenvoNor.UniversalConnector
                             else if (relation.Bound == ObjectDirection.IN_OUT)
                             {
                                 if (relatedNode.TopologyNodeType == IntegratedTopologyNodeType.STORAGE_ARRAY_MACHINE ||
-                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER ||
-                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.PHYSICAL_MACHINE)
+                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VirtualMachineServer ||
+                                    relatedNode.TopologyNodeType == IntegratedTopologyNodeType.PhysicalMachine)
                                 {
                                     // 監視対象にする
                                     relatedNode.IsAttention = true;
 
-                                    if (relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER)
+                                    if (relatedNode.TopologyNodeType == IntegratedTopologyNodeType.VirtualMachineServer)
                                     {
                                         // 仮想サーバ、傘下のVMを監視対象にする
                                         SetServerAndChildMachine(session, ref relatedNode);
@@ -1768,9 +1768,9 @@ namespace ZenvoNor.UniversalConnector
         private void SetMachineData(Transaction session)
         {
             List<IntegratedTopologyNode> nodeList = TopologyList.FindAllNode(
-                IntegratedTopologyNodeType.PHYSICAL_MACHINE,
-                IntegratedTopologyNodeType.VIRTUAL_MACHINE,
-                IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER);
+                IntegratedTopologyNodeType.PhysicalMachine,
+                IntegratedTopologyNodeType.VirtualMachine,
+                IntegratedTopologyNodeType.VirtualMachineServer);
             if (nodeList.Count == 0)
             {
                 // 物理サーバ、仮想サーバ、VMはない
@@ -1811,7 +1811,7 @@ namespace ZenvoNor.UniversalConnector
                 TopologyList : SourceResourceList;
 
             // Only VMs are wrapped. Any other node type is returned unchanged.
-            if (machineNode.TopologyNodeType != IntegratedTopologyNodeType.VIRTUAL_MACHINE)
+            if (machineNode.TopologyNodeType != IntegratedTopologyNodeType.VirtualMachine)
             {
                 return machineNode;
             }
@@ -1834,7 +1834,7 @@ namespace ZenvoNor.UniversalConnector
             if (vmServerNode == null)
             {
                 vmServerNode = new IntegratedTopologyNode(
-                    IntegratedTopologyNodeType.VIRTUAL_MACHINE_SERVER);
+                    IntegratedTopologyNodeType.VirtualMachineServer);
                 ConvertToIntegratedTopologyNode(vmServer, ref vmServerNode);
             }
 
@@ -1866,10 +1866,10 @@ namespace ZenvoNor.UniversalConnector
 
             foreach (Machine machine in machineDao.Enumerate(manager))
             {
-                if (machine.ManagedStatus == ManagedStatus.MANAGED)
+                if (machine.ManagedStatus == ManagedStatus.Managed)
                 {
                     IntegratedTopologyNode node = new IntegratedTopologyNode(
-                        IntegratedTopologyNodeType.VIRTUAL_MACHINE);
+                        IntegratedTopologyNodeType.VirtualMachine);
                     ConvertToIntegratedTopologyNode(machine, ref node);
                     vmsNode.ChildNodeAdd(node);
                 }
@@ -1981,7 +1981,7 @@ namespace ZenvoNor.UniversalConnector
         private void SetStoragePoolData(Transaction session)
         {
             List<IntegratedTopologyNode> nodeList = TopologyList.FindAllNode(
-                IntegratedTopologyNodeType.STORAGE_POOL);
+                IntegratedTopologyNodeType.StoragePool);
             if (nodeList.Count == 0)
             {
                 // ストレージプール情報はない
@@ -2029,7 +2029,7 @@ namespace ZenvoNor.UniversalConnector
             // Amplifier and filtering devices are refreshed from the network device table along
             // with switches.
             List<IntegratedTopologyNode> nodeList = TopologyList.FindAllNode(
-                IntegratedTopologyNodeType.NETWORK_DEVICE,
+                IntegratedTopologyNodeType.NetworkDevice,
                 IntegratedTopologyNodeType.AMPLIFIER_DEVICE,
                 IntegratedTopologyNodeType.FILTERING_DEVICE);
             if (nodeList.Count == 0)

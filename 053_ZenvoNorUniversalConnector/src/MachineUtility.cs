@@ -358,7 +358,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Only an unmanaged machine that is running is checked; every other state returns with
             // no licence check.
-            if (machine.ManagedStatus != ManagedStatus.Unmanaged ||
+            if (machine.ManagedStatus != ManagedStatus.UnManaged ||
                 machine.RunningStatus != RunningStatus.Running)
             {
                 return;

@@ -2114,7 +2114,7 @@ namespace ZenvoNor.UniversalConnector
                         && !ManagerUtility.IsVMServerManager(tempManager)
                         && tempManager.Type != ManagerType.Node
                         // 上記三つ条件で外れないとは思うが念のため
-                        && tempManager.Type != ManagerType.VmManager
+                        && tempManager.Type != ManagerType.VMManager
                         && tempManager.Type != ManagerType.VmManagerUnreigister)
                     {
                         nonUserAuthorityCheckManagerList.Add(tempManager);

@@ -691,7 +691,7 @@ namespace ZenvoNor.UniversalConnector
 
             if (diskArray.Type.ToUpper().Equals("CLARIX") || diskArray.Type.ToUpper().Equals("CLARIION"))
             {
-                return ManagerType.ClariX;
+                return ManagerType.Clarix;
             }
             else if (diskArray.Type.ToUpper().Equals("SYMMETRIX"))
             {
@@ -1388,7 +1388,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // Lookup rules differ from GetDiskVolumeLogString: Symmetrix passes true to
                 // ReadByName and SMI-S falls into the default name lookup.
-                if (managerType == ManagerType.StorageServer || managerType == ManagerType.ClariX)
+                if (managerType == ManagerType.StorageServer || managerType == ManagerType.Clarix)
                 {
                     diskVolume = diskVolumeDao.ReadByNumber(diskArray.Identifier, storageProfile.Number);
                 }

@@ -110,10 +110,10 @@ namespace ZenvoNor.UniversalConnector
 
                 // Hca maps to the Hba kind.
                 case NodeType.Hca:
-                    return IntegratedTopologyNodeType.Hba;
+                    return IntegratedTopologyNodeType.HBA;
 
                 case NodeType.Nic:
-                    return IntegratedTopologyNodeType.Nic;
+                    return IntegratedTopologyNodeType.NIC;
 
                 case NodeType.StorageArray:
                     return IntegratedTopologyNodeType.Storage;

@@ -717,7 +717,7 @@ namespace ZenvoNor.UniversalConnector
             // for the machines that qualified.
             if (!String.IsNullOrEmpty(this.noOperationMachine))
             {
-                DataAccess.ManagementLog.InformationLog(EventData.ID, EventHistoryLevel.ERROR, string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionNotAction, noOperationMachine));
+                DataAccess.ManagementLog.InformationLog(EventData.ID, EventHistoryLevel.Error, string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionNotAction, noOperationMachine));
             }
             OutputInformationLog();
 

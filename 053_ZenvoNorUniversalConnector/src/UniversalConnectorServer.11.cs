@@ -68,7 +68,7 @@ namespace ZenvoNor.UniversalConnector
                     // parsed address is then split into IPv6 and IPv4.
                     if (!IPAddress.TryParse(machineAccount.Hostname, out ip))
                     {
-                        machineAccount.HostnameType = HostnameType.Hostname;
+                        machineAccount.HostnameType = HostnameType.HostName;
                     }
                     else if (ip.AddressFamily.ToString() == AddressFamily.InterNetworkV6.ToString())
                     {

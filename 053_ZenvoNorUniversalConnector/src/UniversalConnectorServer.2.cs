@@ -318,7 +318,7 @@ namespace ZenvoNor.UniversalConnector
                         // warning entry.
                         ManagementLog.InformationLog(
                             eventInfo.ID,
-                            EventHistoryLevel.WARNING,
+                            EventHistoryLevel.Warning,
                             String.Format(CultureInfo.CurrentCulture,
                             Resource.ExecuteExceptionCannotActInRole,
                             String.Join(",", autonomyRoleNotEnoughMachineName.ToArray())));

@@ -299,7 +299,7 @@ namespace ZenvoNor.UniversalConnector
 
                         // An unmanaged machine returns with only the virtual path, if it had one;
                         // the resource and group views are filled only for managed machines.
-                        if (targetMachine.ManagedStatus != ManagedStatus.MANAGED)
+                        if (targetMachine.ManagedStatus != ManagedStatus.Managed)
                         {
                             return paths;
                         }

@@ -113,7 +113,7 @@ namespace ZenvoNor.UniversalConnector
             // same thread that registered it; logging happens only after the lock is released and
             // the move is committed.
             UniversalConnectorEvent theEvent = UniversalConnectorServer.activeEventList[Thread.CurrentThread.ManagedThreadId];
-            ManagementLog.InformationLog(theEvent.ID, EventHistoryLevel.NORMAL, ActionLog.GetMessageWithTarget(theEvent.EventHistory, ActionLog.GetGroupTypeString(target), target.Name, Resource.ActionMove));
+            ManagementLog.InformationLog(theEvent.ID, EventHistoryLevel.Normal, ActionLog.GetMessageWithTarget(theEvent.EventHistory, ActionLog.GetGroupTypeString(target), target.Name, Resource.ActionMove));
             
             // Moving a group onto itself still updates and logs, but the deployment system is
             // notified only when the target and destination differ.
@@ -273,11 +273,11 @@ namespace ZenvoNor.UniversalConnector
                 UniversalConnectorEvent theEvent = UniversalConnectorServer.activeEventList[Thread.CurrentThread.ManagedThreadId];
                 if (targetMachine != null)
                 {
-                    ManagementLog.InformationLog(theEvent.ID, EventHistoryLevel.NORMAL, ActionLog.GetMessageWithTarget(theEvent.EventHistory, Resource.TargetMachine, targetMachine.Name, Resource.ActionMove));
+                    ManagementLog.InformationLog(theEvent.ID, EventHistoryLevel.Normal, ActionLog.GetMessageWithTarget(theEvent.EventHistory, Resource.TargetMachine, targetMachine.Name, Resource.ActionMove));
                 }
                 else if (targetPhysicalGroup != null)
                 {
-                    ManagementLog.InformationLog(theEvent.ID, EventHistoryLevel.NORMAL, ActionLog.GetMessageWithTarget(theEvent.EventHistory, ActionLog.GetGroupTypeString(targetPhysicalGroup), targetPhysicalGroup.Name, Resource.ActionMove));
+                    ManagementLog.InformationLog(theEvent.ID, EventHistoryLevel.Normal, ActionLog.GetMessageWithTarget(theEvent.EventHistory, ActionLog.GetGroupTypeString(targetPhysicalGroup), targetPhysicalGroup.Name, Resource.ActionMove));
                 }
             }
         }
@@ -423,7 +423,7 @@ namespace ZenvoNor.UniversalConnector
 
             {
                 UniversalConnectorEvent theEvent = UniversalConnectorServer.activeEventList[Thread.CurrentThread.ManagedThreadId];
-                ManagementLog.InformationLog(theEvent.ID, EventHistoryLevel.NORMAL, ActionLog.GetMessageWithTarget(theEvent.EventHistory, Resource.TargetMachine, ActionLog.GetTargets(targetNameList), Resource.ActionMove));
+                ManagementLog.InformationLog(theEvent.ID, EventHistoryLevel.Normal, ActionLog.GetMessageWithTarget(theEvent.EventHistory, Resource.TargetMachine, ActionLog.GetTargets(targetNameList), Resource.ActionMove));
             }
         }
 

@@ -90,7 +90,7 @@ namespace ZenvoNor.UniversalConnector
                                     fullPath));
                             // The event message may be missing. A null EventHistory is logged as
                             // an empty string, followed by the group path.
-                            ManagementLog.InformationLog(ev.ID, EventHistoryLevel.NORMAL,
+                            ManagementLog.InformationLog(ev.ID, EventHistoryLevel.Normal,
                                 string.Format(CultureInfo.CurrentCulture,
                                 "{0} ({1})", ev.EventHistory != null ? ev.EventHistory.Message : "", fullPath));
                             // Scale-in works on the whole group and passes no machine list.
@@ -127,7 +127,7 @@ namespace ZenvoNor.UniversalConnector
                                 ModifyMachineType.MACHINE | ModifyMachineType.PHYSICAL : ModifyMachineType.MACHINE;
 
                             // VDSLの場合は削除操作を行う
-                            if ((machines[0].Type & MachineType.VIRTUAL) == MachineType.VIRTUAL
+                            if ((machines[0].Type & MachineType.Virtual) == MachineType.Virtual
                             && isForceRelease != false)
                             {
                                 // A virtual machine with forced release is deleted, not moved. At
@@ -150,7 +150,7 @@ namespace ZenvoNor.UniversalConnector
                                 Logger.DebugLogging(DLevel.INFO,
                                     string.Format(CultureInfo.CurrentCulture,
                                         "ActionOrder.MoveFromGroupToPool: Group is {0}", fullPath));
-                                ManagementLog.InformationLog(ev.ID, EventHistoryLevel.NORMAL,
+                                ManagementLog.InformationLog(ev.ID, EventHistoryLevel.Normal,
                                     string.Format(CultureInfo.CurrentCulture,
                                     "{0} ({1})", ev.EventHistory != null ? ev.EventHistory.Message : "", fullPath));
                                 // A non-virtual machine, or one without forced release, is
@@ -203,7 +203,7 @@ namespace ZenvoNor.UniversalConnector
 
                             // VDSLの場合は削除操作を行う
                             ActionOrder actionOrder;
-                            if ((machine.Type & MachineType.VIRTUAL) == MachineType.VIRTUAL
+                            if ((machine.Type & MachineType.Virtual) == MachineType.Virtual
                             && isForceRelease != false)
                             {
                                 // This is the same rule as for the whole group: forced release of
@@ -246,7 +246,7 @@ namespace ZenvoNor.UniversalConnector
 
                         // Only one management log entry is written for all the machines, without a
                         // group path. The per-machine detail is in each order description.
-                        ManagementLog.InformationLog(ev.ID, EventHistoryLevel.NORMAL,
+                        ManagementLog.InformationLog(ev.ID, EventHistoryLevel.Normal,
                             string.Format(CultureInfo.CurrentCulture,
                             "{0}", ev.EventHistory != null ? ev.EventHistory.Message : ""));
 
@@ -326,7 +326,7 @@ namespace ZenvoNor.UniversalConnector
 
                         // A virtual machine cannot take part in a role hand-over, whether as
                         // source or as destination.
-                        if ((sourceServer.Type & MachineType.VIRTUAL) == MachineType.VIRTUAL)
+                        if ((sourceServer.Type & MachineType.Virtual) == MachineType.Virtual)
                         {
                             throw new ExecuteException(Resource.ExecuteExceptionNotUsed);
                         }
@@ -342,7 +342,7 @@ namespace ZenvoNor.UniversalConnector
                                 throw new ArgumentException(Resource.ArgumentExceptionMessageServerNotFound);
                             }
 
-                            if ((destinationServer.Type & MachineType.VIRTUAL) == MachineType.VIRTUAL)
+                            if ((destinationServer.Type & MachineType.Virtual) == MachineType.Virtual)
                             {
                                 throw new ExecuteException(Resource.ExecuteExceptionNotUsed);
                             }
@@ -365,7 +365,7 @@ namespace ZenvoNor.UniversalConnector
                             "ActionOrder.TakeOverMachine: DestinationMachine is {0}", 
                                 destinationServer==null?"":destinationServer.Name));
 
-                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.NORMAL,
+                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.Normal,
                         string.Format(CultureInfo.CurrentCulture,
                         "{0} ({1})", ev.EventHistory != null ? ev.EventHistory.Message : "", sourceServer.Name));
 
@@ -544,7 +544,7 @@ namespace ZenvoNor.UniversalConnector
                         string.Format(CultureInfo.CurrentCulture,
                             "ActionOrder.ChangeServerGroup: {0}", message));
 
-                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.NORMAL,
+                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.Normal,
                         string.Format(CultureInfo.CurrentCulture,
                         "{0} ({1})", ev.EventHistory != null ? ev.EventHistory.Message : "", message));
 
@@ -618,7 +618,7 @@ namespace ZenvoNor.UniversalConnector
                         string.Format(CultureInfo.CurrentCulture,
                             "ActionOrder.DistributeSoftwareToMachine: {0}", message));
 
-                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.NORMAL,
+                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.Normal,
                         string.Format(CultureInfo.CurrentCulture,
                         "{0} ({1})", ev.EventHistory != null ? ev.EventHistory.Message : "", message));
 
@@ -684,7 +684,7 @@ namespace ZenvoNor.UniversalConnector
                         string.Format(CultureInfo.CurrentCulture,
                             "ActionOrder.DistributeSoftwareToMachinesInGroup: {0}", message));
 
-                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.NORMAL,
+                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.Normal,
                         string.Format(CultureInfo.CurrentCulture,
                         "{0} ({1})", ev.EventHistory != null ? ev.EventHistory.Message : "", message));
 
@@ -769,7 +769,7 @@ namespace ZenvoNor.UniversalConnector
                         string.Format(CultureInfo.CurrentCulture,
                             "ActionOrder.DistributeSoftwareToMachinesInGroupWithScenario: {0}", message));
 
-                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.NORMAL,
+                    ManagementLog.InformationLog(ev.ID, EventHistoryLevel.Normal,
                         string.Format(CultureInfo.CurrentCulture,
                         "{0} ({1})", ev.EventHistory != null ? ev.EventHistory.Message : "", message));
 

@@ -148,7 +148,7 @@ namespace ZenvoNor.UniversalConnector {
 				if ((template.Type & ScenarioDetailType.imageCreate) == ScenarioDetailType.imageCreate)
 				{
 					// スナップショットの設定ありの場合
-					if ((machineVM.Type & MachineType.physical) != MachineType.physical && string.IsNullOrEmpty(snapshotName))
+					if ((machineVM.Type & MachineType.Physical) != MachineType.Physical && string.IsNullOrEmpty(snapshotName))
 					{
 						throw new ArgumentNullException("snapshotName");
 					}

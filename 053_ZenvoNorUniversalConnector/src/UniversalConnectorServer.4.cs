@@ -136,9 +136,9 @@ namespace ZenvoNor.UniversalConnector {
                         }
                     }
 
-                    ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.NORMAL, string.Format(CultureInfo.CurrentCulture, "{0}", universalConnectorEvent.EventHistory != null ? universalConnectorEvent.EventHistory.Message : ""));
+                    ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.Normal, string.Format(CultureInfo.CurrentCulture, "{0}", universalConnectorEvent.EventHistory != null ? universalConnectorEvent.EventHistory.Message : ""));
                     if (deniedList != null && deniedList.Count > 0) {
-                        ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.ERROR, string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionCannotActInRole, string.Join(",", deniedList.ToArray())));
+                        ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.Error, string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionCannotActInRole, string.Join(",", deniedList.ToArray())));
                     }
 
                     // When every listed machine was denied, an empty job is still created and run
@@ -196,7 +196,7 @@ namespace ZenvoNor.UniversalConnector {
 
                     Logger.DebugLogging(DLevel.TRACE, string.Format(CultureInfo.CurrentCulture, "ActionOrder.FailOverVMServer: {0}", message));
 
-                    ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.NORMAL, string.Format(CultureInfo.CurrentCulture, "{0} ({1})", universalConnectorEvent.EventHistory != null ? universalConnectorEvent.EventHistory.Message : "", message));
+                    ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.Normal, string.Format(CultureInfo.CurrentCulture, "{0} ({1})", universalConnectorEvent.EventHistory != null ? universalConnectorEvent.EventHistory.Message : "", message));
                     // The two literal false values and the trailing "0" are passed as given;
                     // autoPowerOn and ignorePlacementRule are not forwarded on this failover path.
                     job = ActionOrder.FailoverVMServer(Guid.Empty,
@@ -252,7 +252,7 @@ namespace ZenvoNor.UniversalConnector {
 
                 string message = string.Format(CultureInfo.CurrentCulture, "SourceVMServer is {0}", machine.Name);
                 Logger.DebugLogging(DLevel.TRACE, string.Format(CultureInfo.CurrentCulture, "ActionOrder.RecoverFailover: {0}", message));
-                ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.NORMAL, string.Format(CultureInfo.CurrentCulture, "{0} ({1})", universalConnectorEvent.EventHistory != null ? universalConnectorEvent.EventHistory.Message : "", message));
+                ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.Normal, string.Format(CultureInfo.CurrentCulture, "{0} ({1})", universalConnectorEvent.EventHistory != null ? universalConnectorEvent.EventHistory.Message : "", message));
 
                 Job job = ActionOrder.RecoverFailover(Guid.Empty,
                                                       eventHistories,
@@ -412,7 +412,7 @@ namespace ZenvoNor.UniversalConnector {
                 // actually updated.
                 if (executedMachineList.Count > 0) {
                     string message = string.Format(CultureInfo.CurrentCulture, Resource.SetMaintenanceMode, universalConnectorEvent.EventHistory != null ? universalConnectorEvent.EventHistory.TargetInformation : "", string.Join(",", executedMachineList.ToArray()), maintenanceStatus.ToString());
-                    ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.NORMAL, message);
+                    ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.Normal, message);
 
                     // EventLog用
                     ReportMessage msg = new ReportMessage(universalConnectorEvent.EventHistory);
@@ -438,7 +438,7 @@ namespace ZenvoNor.UniversalConnector {
                 }
 
                 if (deniedMachineList != null && deniedMachineList.Count > 0) {
-                    ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.ERROR, string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionCannotActInRole, string.Join(",", deniedMachineList.ToArray())));
+                    ManagementLog.InformationLog(universalConnectorEvent.ID, EventHistoryLevel.Error, string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionCannotActInRole, string.Join(",", deniedMachineList.ToArray())));
                 }
 
                 if (universalConnectorEvent.EventHistory != null) ManagementLog.CreateOperationTarget(universalConnectorEvent.EventHistory, new List<ModelBase>(outOperationTargetList.Values), StatusType.Normal);

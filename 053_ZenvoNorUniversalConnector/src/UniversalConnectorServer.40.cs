@@ -807,7 +807,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     foreach (ZenvoNor.Model.Manager manager in ZenvoNor.DataAccess.Manager.Enumerate(dataCenter))
                     {
-                        if (manager.Type == ManagerType.VMwareVCenter)
+                        if (manager.Type == ManagerType.VMWAREVCENTER)
                         {
                             hasVCenterManager = true;
                         }

@@ -71,7 +71,7 @@ namespace ZenvoNor.UniversalConnector
 
             // ログ出力
             ManagementLog.InformationLog( e.ID,
-                                          EventHistoryLevel.DETAIL,
+                                          EventHistoryLevel.Detail,
                                           string.Format( CultureInfo.CurrentCulture,
                                                        "{0} ({1})",
                                                        e.EventHistory != null ? e.EventHistory.Message : "",
@@ -124,7 +124,7 @@ namespace ZenvoNor.UniversalConnector
 
             // ログ出力
             ManagementLog.InformationLog( e.ID,
-                                          EventHistoryLevel.DETAIL,
+                                          EventHistoryLevel.Detail,
                                           string.Format( CultureInfo.CurrentCulture,
                                                        "{0} ({1})",
                                                        e.EventHistory != null ? e.EventHistory.Message : "",
@@ -155,7 +155,7 @@ namespace ZenvoNor.UniversalConnector
                 EventBase[] listeners = new EventBase[] { e };
                 Logger.DebugLogging( DLevel.MAIN_INFO, "ActionOrder.CollectAll" );
                 ManagementLog.InformationLog( e.ID,
-                                              EventHistoryLevel.DETAIL,
+                                              EventHistoryLevel.Detail,
                                               string.Format( CultureInfo.CurrentCulture,
                                                              "{0}",
                                                               e.EventHistory != null ? e.EventHistory.Message : "" ) );
@@ -231,7 +231,7 @@ namespace ZenvoNor.UniversalConnector
                     managerIndex++;
                 }
                 ManagementLog.InformationLog( e.ID,
-                                              EventHistoryLevel.DETAIL,
+                                              EventHistoryLevel.Detail,
                                               string.Format( CultureInfo.CurrentCulture,
                                                              "{0}",
                                                               e.EventHistory != null ? e.EventHistory.Message : "" ) );
@@ -258,7 +258,7 @@ namespace ZenvoNor.UniversalConnector
                 EventBase[] listeners = new EventBase[] { e };
                 Logger.DebugLogging( DLevel.MAIN_INFO, "ActionOrder.CollectLoadBalancer" );
                 ManagementLog.InformationLog( e.ID,
-                                              EventHistoryLevel.DETAIL,
+                                              EventHistoryLevel.Detail,
                                               string.Format( CultureInfo.CurrentCulture,
                                                              "{0}",
                                                               e.EventHistory != null ? e.EventHistory.Message : "" ) );
@@ -278,7 +278,7 @@ namespace ZenvoNor.UniversalConnector
                 EventBase[] listeners = new EventBase[] { e };
                 Logger.DebugLogging( DLevel.MAIN_INFO, "ActionOrder.CollectStorage" );
                 DataAccess.ManagementLog.InformationLog( e.ID,
-                                              EventHistoryLevel.DETAIL,
+                                              EventHistoryLevel.Detail,
                                               string.Format( CultureInfo.CurrentCulture,
                                                              "{0}",
                                                               e.EventHistory != null ? e.EventHistory.Message : "" ) );
@@ -298,7 +298,7 @@ namespace ZenvoNor.UniversalConnector
                 EventBase[] listeners = new EventBase[] { e };
                 Logger.DebugLogging( DLevel.MAIN_INFO, "ActionOrder.CollectSwitch" );
                 DataAccess.ManagementLog.InformationLog( e.ID,
-                                              EventHistoryLevel.DETAIL,
+                                              EventHistoryLevel.Detail,
                                               string.Format( CultureInfo.CurrentCulture,
                                                              "{0}",
                                                               e.EventHistory != null ? e.EventHistory.Message : "" ) );
@@ -325,7 +325,7 @@ namespace ZenvoNor.UniversalConnector
                 EventBase[] listeners = new EventBase[] { e };
                 Logger.DebugLogging( DLevel.MAIN_INFO, "ActionOrder.CollectSoftware" );
                 DataAccess.ManagementLog.InformationLog( e.ID,
-                                              EventHistoryLevel.DETAIL,
+                                              EventHistoryLevel.Detail,
                                               string.Format( CultureInfo.CurrentCulture,
                                                              "{0}",
                                                               e.EventHistory != null ? e.EventHistory.Message : "" ) );
@@ -389,7 +389,7 @@ namespace ZenvoNor.UniversalConnector
 
                             Logger.DebugLogging( DLevel.MAIN_WARNING, "CancelJob: JobID is " + job.JobId );
                             DataAccess.ManagementLog.InformationLog( e.ID,
-                                                                    EventHistoryLevel.DETAIL,
+                                                                    EventHistoryLevel.Detail,
                                                                     string.Format( CultureInfo.CurrentCulture, Resource.CancelJob ,
                                                                     user, job.JobId ) );
                             jobListener.CancelJob( job );

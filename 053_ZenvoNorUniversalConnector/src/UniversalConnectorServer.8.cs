@@ -125,7 +125,7 @@ namespace ZenvoNor.UniversalConnector
 					string title = string.Format(CultureInfo.CurrentCulture,
 						"Move Machine count is {0}, Group is {1}", orderList.Count.ToString(), serverGroupPath);
 					Logger.DebugLogging(DLevel.INFO, string.Format(CultureInfo.CurrentCulture, "ActionOrder.MoveFromGroupToPoolOrder: {0}", title));
-					ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+					ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 						string.Format(CultureInfo.CurrentCulture, "{0}", curEvent.EventHistory != null ? curEvent.EventHistory.Message: ""));
 
 					// Unlike the named-machine branch, this path builds the job itself from the
@@ -162,7 +162,7 @@ namespace ZenvoNor.UniversalConnector
 					string title = string.Format(CultureInfo.CurrentCulture,
 						"Machine is {0}, Group is {1}", machineName, serverGroupPath);
 					Logger.DebugLogging(DLevel.INFO, string.Format(CultureInfo.CurrentCulture, "ActionOrder.MoveFromGroupToPool: {0}", title));
-					ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+					ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 						string.Format(CultureInfo.CurrentCulture, "{0} ({1})"
 							, curEvent.EventHistory != null ? curEvent.EventHistory.Message : ""
 							, title));
@@ -278,7 +278,7 @@ namespace ZenvoNor.UniversalConnector
 				Dictionary<string, string> logMachineList = new Dictionary<string, string>();
 				machines = GetMachineList(serverGroupPath, machineNameList, logMachineList);
 
-				ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+				ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 						string.Format(CultureInfo.CurrentCulture, "{0}", curEvent.EventHistory != null ? curEvent.EventHistory.Message : ""));
 				// The collection is copied into an array because the ActionOrder power calls take
 				// Machine[]. An empty group leads to a job over zero machines.
@@ -329,7 +329,7 @@ namespace ZenvoNor.UniversalConnector
 				// machine check
 				machines = GetMachineList(serverGroupPath, machineNameList, logMachineList);
 
-				ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+				ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 						string.Format(CultureInfo.CurrentCulture, "{0}", curEvent.EventHistory != null ? curEvent.EventHistory.Message : ""));
 				ZenvoNor.Model.Machine[] ms = new ZenvoNor.Model.Machine[machines.Count];
 				machines.CopyTo(ms, 0);
@@ -378,7 +378,7 @@ namespace ZenvoNor.UniversalConnector
 				Dictionary<string, string> logMachineList = new Dictionary<string, string>();
 				machines = GetMachineList(serverGroupPath, machineNameList, logMachineList);
 
-				ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+				ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 						string.Format(CultureInfo.CurrentCulture, "{0}", curEvent.EventHistory != null ? curEvent.EventHistory.Message : ""));
 				ZenvoNor.Model.Machine[] ms = new ZenvoNor.Model.Machine[machines.Count];
 				machines.CopyTo(ms, 0);
@@ -472,7 +472,7 @@ namespace ZenvoNor.UniversalConnector
 						string title = string.Format(CultureInfo.CurrentCulture,
 							"Group is {0}, Software is {1}, isSequential is {2}", sg.Name, software, isSequential.ToString());
 						Logger.DebugLogging(DLevel.INFO, string.Format(CultureInfo.CurrentCulture, "ActionOrder.DistributeSoftwareToMachinesInGroupWithScenario: {0}", title));
-						ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+						ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 							string.Format(CultureInfo.CurrentCulture, "{0} ({1})"
 							, curEvent.EventHistory != null ? curEvent.EventHistory.Message : ""
 							, title));
@@ -488,7 +488,7 @@ namespace ZenvoNor.UniversalConnector
 						string title = string.Format(CultureInfo.CurrentCulture,
 							"Group is {0}, Option is {1}, isSequential is {2}", sg.Name, isCompulsion.ToString(), isSequential.ToString());
 						Logger.DebugLogging(DLevel.INFO, string.Format(CultureInfo.CurrentCulture, "ActionOrder.DistributeSoftwareToMachinesInGroup: {0}", title));
-						ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+						ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 							string.Format(CultureInfo.CurrentCulture, "{0} ({1})"
 							, curEvent.EventHistory != null ? curEvent.EventHistory.Message : ""
 							, title));
@@ -606,7 +606,7 @@ namespace ZenvoNor.UniversalConnector
 					string title = string.Format(CultureInfo.CurrentCulture, 
 						"Machine is {0}, Software is {1}", machine.Name, software);
 					Logger.DebugLogging(DLevel.INFO, string.Format(CultureInfo.CurrentCulture, "ActionOrder.DistributeSoftwareToMachineWithScenario: {0}", title));
-					ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+					ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 						string.Format(CultureInfo.CurrentCulture, "{0} ({1})"
 						, curEvent.EventHistory != null ? curEvent.EventHistory.Message : ""
 						, title));
@@ -617,7 +617,7 @@ namespace ZenvoNor.UniversalConnector
 					string title = string.Format(CultureInfo.CurrentCulture, "Machine is {0}, Option is {1}",
 						machine.Name, isCompulsion.ToString());
 					Logger.DebugLogging(DLevel.INFO, string.Format(CultureInfo.CurrentCulture, "ActionOrder.DistributeSoftwareToMachine: {0}", title));
-					ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+					ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 						string.Format(CultureInfo.CurrentCulture, "{0} ({1})"
 						, curEvent.EventHistory != null ? curEvent.EventHistory.Message : ""
 						, title));
@@ -686,7 +686,7 @@ namespace ZenvoNor.UniversalConnector
 						// Orders are numbered from 0 in the order of the collection, and the
 						// machine's name and the new state go into each description.
 						ActionOrder maintenance = ActionOrder.SetMaintenanceStatusOrder(Guid.Empty, i,
-							m, 0, owners, DiskMoveOption.NONE);
+							m, 0, owners, DiskMoveOption.None);
 						maintenance.Description += string.Format(CultureInfo.CurrentCulture,
 							" ({0})", title);
 						orderList.Add(maintenance);
@@ -706,11 +706,11 @@ namespace ZenvoNor.UniversalConnector
 						"Machine is {0}, MaintenanceStatus is {1}", machine.Name, status ? "On" : "Off");
 					Logger.DebugLogging(DLevel.INFO, string.Format(CultureInfo.CurrentCulture, "ActionOrder.SetMaintenanceStatus: {0}", title));
 					job = ActionOrder.SetMaintenanceStatus(Guid.Empty, events, false, machine,
-						0, owners, DiskMoveOption.NONE);
+						0, owners, DiskMoveOption.None);
 					Logger.DebugLogging(DLevel.INFO, "Machine Name : " + machine.Name);
 				}
 				// The event message is logged once for both branches, after the job has been made.
-				ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.NORMAL,
+				ManagementLog.InformationLog(curEvent.ID, EventHistoryLevel.Normal,
 						string.Format(CultureInfo.CurrentCulture, "{0}", curEvent.EventHistory != null ? curEvent.EventHistory.Message : ""));
 
 				Logger.DebugLogging(DLevel.INFO, "JobId : " + job.JobId);

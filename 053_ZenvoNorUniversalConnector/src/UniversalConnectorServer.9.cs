@@ -119,7 +119,7 @@ namespace ZenvoNor.UniversalConnector
 
 				// ソフトウェア配布情報ログ　入力
 				Logger.DebugLogging(DLevel.WRITELOG, string.Format(CultureInfo.CurrentCulture, "ActionOrder.DistributeSoftwareToMachineWithScenario: {0}", Log));
-				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.NORMAL,
+				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.Normal,
 					string.Format(CultureInfo.CurrentCulture, "{0} ({1})", (UCEvent.EventHistory != null) ? UCEvent.EventHistory.Message : "", Log));
 
 				// Job の作成
@@ -358,7 +358,7 @@ namespace ZenvoNor.UniversalConnector
 
 				// 仮想マシン新規作成情報ログ　入力
 				Logger.DebugLogging(DLevel.WRITELOG, string.Format(CultureInfo.CurrentCulture, "ActionOrder.CreateMachineToGroup: {0}", Log));
-				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.NORMAL,
+				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.Normal,
 					string.Format(CultureInfo.CurrentCulture, "{0} ({1})",
 						(UCEvent.EventHistory != null) ? UCEvent.EventHistory.Message : "", Log));
 
@@ -636,7 +636,7 @@ namespace ZenvoNor.UniversalConnector
 
 				// 仮想マシン移動　情報ログ　入力
 				Logger.DebugLogging(DLevel.WRITELOG, string.Format(CultureInfo.CurrentCulture, "ActionOrder.MoveMasterMachineToGroup: {0}", Log));
-				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.NORMAL,
+				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.Normal,
 					string.Format(CultureInfo.CurrentCulture, "{0} ({1})",
 						(UCEvent.EventHistory != null) ? UCEvent.EventHistory.Message : "", Log));
 
@@ -710,7 +710,7 @@ namespace ZenvoNor.UniversalConnector
 
 				// 仮想マシン削除 情報ログ　入力
 				Logger.DebugLogging(DLevel.WRITELOG, string.Format(CultureInfo.CurrentCulture, "ActionOrder.DeleteVirtualMachine: {0}", Log));
-				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.NORMAL,
+				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.Normal,
 					string.Format(CultureInfo.CurrentCulture, "{0} ({1})",
 						(UCEvent.EventHistory != null) ? UCEvent.EventHistory.Message : "", Log));
 
@@ -849,7 +849,7 @@ namespace ZenvoNor.UniversalConnector
 
 				// 物理マシン移動 情報ログ　入力
 				Logger.DebugLogging(DLevel.WRITELOG, string.Format(CultureInfo.CurrentCulture, "ActionOrder.MoveFromGroupToManaged: {0}", Log));
-				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.NORMAL,
+				ManagementLog.InformationLog(UCEvent.ID, EventHistoryLevel.Normal,
 					string.Format(CultureInfo.CurrentCulture, "{0} ({1})",
 						(UCEvent.EventHistory != null) ? UCEvent.EventHistory.Message : "", Log));
 

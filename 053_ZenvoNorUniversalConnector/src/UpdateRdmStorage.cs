@@ -61,7 +61,7 @@ namespace ZenvoNor.UniversalConnector {
                 }
                 // DiskType can only be None or LUN, and LunStatus can only be Use or NotUse. The
                 // combination of these two values chooses which update branch runs below.
-                if (updateDiskType != DiskType.None && updateDiskType != DiskType.LUN) {
+                if (updateDiskType != DiskType.None && updateDiskType != DiskType.Lun) {
                     throw new ArgumentException(string.Format(Culture
                         , Resource.ArgumentExceptionMessageSpecifyNotUsed, "DiskType"));
                 }
@@ -239,7 +239,7 @@ namespace ZenvoNor.UniversalConnector {
                                 // only LUN partitions are affected, and Use is applied only to
                                 // partitions that are currently Available.
                                 if (updateLunStatus != LunStatus.NotUse) {
-                                    if ((dpart.Type & DiskType.LUN) != DiskType.LUN
+                                    if ((dpart.Type & DiskType.Lun) != DiskType.Lun
                                             || (updateLunStatus == LunStatus.Use && dpart.LunStatus != LunStatus.Available)) {
                                         continue;
                                     }
@@ -249,17 +249,17 @@ namespace ZenvoNor.UniversalConnector {
                                     // With NotUse, the disk type is switched instead. Partitions
                                     // already of the requested type are skipped, and so are InUse
                                     // partitions when the LUN flag is being cleared.
-                                    if ((updateDiskType == DiskType.LUN && (dpart.Type & DiskType.LUN) == DiskType.LUN)
-                                        || (updateDiskType == DiskType.None && (dpart.Type & DiskType.LUN) != DiskType.LUN)
+                                    if ((updateDiskType == DiskType.Lun && (dpart.Type & DiskType.Lun) == DiskType.Lun)
+                                        || (updateDiskType == DiskType.None && (dpart.Type & DiskType.Lun) != DiskType.Lun)
                                             || (updateDiskType == DiskType.None && dpart.LunStatus == LunStatus.InUse)) {
                                         continue;
                                     }
-                                    if (updateDiskType == DiskType.LUN) {
-                                        dpart.Type |= DiskType.LUN;
+                                    if (updateDiskType == DiskType.Lun) {
+                                        dpart.Type |= DiskType.Lun;
                                         dpart.LunStatus = LunStatus.Use;
                                     }
                                     else {
-                                        dpart.Type &= ~DiskType.LUN;
+                                        dpart.Type &= ~DiskType.Lun;
                                         dpart.LunStatus = LunStatus.NotUse;
                                     }
                                 }
