@@ -87,6 +87,11 @@ namespace ZenvoNor
         Reference = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = Unknown,
+        // 053 Authority: the read-only role and requests without a signed-in user.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Viewer = 523,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Anonymous = 524,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

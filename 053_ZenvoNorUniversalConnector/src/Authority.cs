@@ -62,13 +62,13 @@ namespace ZenvoNor.UniversalConnector
             // admits the higher ones.
             switch (this.authority)
             {
-                case UserAccountType.Administrator:
-                    check = (authority == UserAccountType.Administrator);
+                case UserAccountType.Administrators:
+                    check = (authority == UserAccountType.Administrators);
                     break;
 
-                case UserAccountType.Operator:
-                    check = (authority == UserAccountType.Administrator) ||
-                            (authority == UserAccountType.Operator);
+                case UserAccountType.Operators:
+                    check = (authority == UserAccountType.Administrators) ||
+                            (authority == UserAccountType.Operators);
                     break;
 
                 case UserAccountType.Viewer:

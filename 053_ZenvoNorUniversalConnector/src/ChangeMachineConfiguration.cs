@@ -94,7 +94,7 @@ namespace ZenvoNor.UniversalConnector
 		{
 			get
 			{
-				return UserAccountType.Administrator;
+				return UserAccountType.Administrators;
 			}
 		}
 

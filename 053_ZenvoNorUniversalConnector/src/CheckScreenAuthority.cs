@@ -20,7 +20,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 

@@ -20,7 +20,7 @@ namespace ZenvoNor.UniversalConnector {
         /// <summary>
         /// オペレーションを実行するために必要な権限を返す。
         /// </summary>
-        protected override UserAccountType Authority { get { return UserAccountType.Operator; } }
+        protected override UserAccountType Authority { get { return UserAccountType.Operators; } }
 
         /// <summary>ハードウェアステータスを取得するかのフラグ</summary>
         private bool isFlagForHWStutas; 

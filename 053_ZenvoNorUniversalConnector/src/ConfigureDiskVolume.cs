@@ -59,7 +59,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 
@@ -361,7 +361,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 

@@ -32,7 +32,7 @@ namespace ZenvoNor.UniversalConnector {
         /// </summary>
         protected override UserAccountType Authority {
             get {
-                return UserAccountType.Operator;
+                return UserAccountType.Operators;
             }
         }
         /// <summary>
@@ -450,7 +450,7 @@ namespace ZenvoNor.UniversalConnector {
         /// </summary>
         protected override UserAccountType Authority {
             get {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 
@@ -518,7 +518,7 @@ namespace ZenvoNor.UniversalConnector {
         /// </summary>
         protected override UserAccountType Authority {
             get {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 
@@ -800,7 +800,7 @@ namespace ZenvoNor.UniversalConnector {
         /// </summary>
         protected override UserAccountType Authority {
             get {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 

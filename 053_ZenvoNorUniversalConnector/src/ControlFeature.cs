@@ -18,7 +18,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Operator level is required because this operation writes to the configuration
             // database; the other operations here only read and need Monitor.
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         #region private field

@@ -22,7 +22,7 @@ namespace ZenvoNor.UniversalConnector
 
 		protected override UserAccountType Authority
 		{
-			get { return UserAccountType.Administrator; }
+			get { return UserAccountType.Administrators; }
 		}
 
 		internal ConvertToMachineProfileFromFile(FileContents[] fileContents, FileExtensionType type)

@@ -19,7 +19,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// 操作権限
         /// </summary>
-        protected override UserAccountType Authority { get { return UserAccountType.Administrator; } }
+        protected override UserAccountType Authority { get { return UserAccountType.Administrators; } }
 
         /// <summary>
         /// 操作ログ用のイベントを行うか

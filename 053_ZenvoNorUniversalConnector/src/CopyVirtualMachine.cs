@@ -50,7 +50,7 @@ namespace ZenvoNor.UniversalConnector
 		/// </summary>
 		protected override UserAccountType Authority
 		{
-			get { return UserAccountType.Operator; }
+			get { return UserAccountType.Operators; }
 		}
 
 		#endregion

@@ -42,7 +42,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 
@@ -196,7 +196,7 @@ namespace ZenvoNor.UniversalConnector
             // A missing logged-on user is always rejected; a non-administrator is rejected only
             // when the role carries the View flag.
             if (currentUser == null
-                || (currentUser.Authority != UserAccountType.Administrator
+                || (currentUser.Authority != UserAccountType.Administrators
                     && (this.role.RoleType & RoleType.View) == RoleType.View))
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionDoOnlyAdministrator));

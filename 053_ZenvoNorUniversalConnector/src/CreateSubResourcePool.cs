@@ -19,7 +19,7 @@ namespace ZenvoNor.UniversalConnector
 	{
 		private const string parentIdParamkey = "ParentId";
 		private const string rpcParamKey = "SubResourcePoolCompound";
-		protected override UserAccountType Authority { get { return UserAccountType.Operator; }}
+		protected override UserAccountType Authority { get { return UserAccountType.Operators; }}
 		protected override bool UseEvent { get { return true; } }
 
 		private ResourcePoolCompound rpcNew;

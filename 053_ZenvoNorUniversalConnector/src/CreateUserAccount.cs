@@ -37,7 +37,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace ZenvoNor.UniversalConnector
                     {
                         // A parent is recorded only for authorities outside the three listed; with
                         // no logged-on user, ParentId is left as it is.
-                        if (user.Authority != UserAccountType.Administrator
+                        if (user.Authority != UserAccountType.Administrators
                             && user.Authority != UserAccountType.User
                             && user.Authority != UserAccountType.OrdinaryUser)
                         {

@@ -33,7 +33,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 
@@ -232,7 +232,7 @@ namespace ZenvoNor.UniversalConnector
 
             // This relies on user.Authority having already been set from the merged role type in
             // CreateUser.
-            if (user.Authority == UserAccountType.Administrator
+            if (user.Authority == UserAccountType.Administrators
                 || user.Authority == UserAccountType.User
                 || user.Authority == UserAccountType.OrdinaryUser)
             {

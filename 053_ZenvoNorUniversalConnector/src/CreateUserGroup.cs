@@ -31,7 +31,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 

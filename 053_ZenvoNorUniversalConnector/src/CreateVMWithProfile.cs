@@ -54,7 +54,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         protected override bool CheckRolePermission

@@ -24,7 +24,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace ZenvoNor.UniversalConnector
                 // The final true argument makes this call enforce the check, unlike the false used
                 // in DeleteRunningVirtualMachines, which returns the allowed ids instead.
                 RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3),
-                    new List<Guid> { checkGroupId }, ElementType.ServerGroup, UserAccountType.Operator, true);
+                    new List<Guid> { checkGroupId }, ElementType.ServerGroup, UserAccountType.Operators, true);
 
                 // vms
                 if (machineVmsIdentifier != Guid.Empty)

@@ -54,7 +54,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>        
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         protected override String Name

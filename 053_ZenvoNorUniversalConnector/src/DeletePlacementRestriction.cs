@@ -16,7 +16,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         protected sealed override bool UseEvent

@@ -9,7 +9,7 @@ namespace ZenvoNor.UniversalConnector
     {
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         private string groupIdParamKey = "groupId";

@@ -17,7 +17,7 @@ namespace ZenvoNor.UniversalConnector
 	{
 		private const string rpcIdKey = "ResourcePoolCompoundIdList";
 
-		protected override UserAccountType Authority { get { return UserAccountType.Operator; } }
+		protected override UserAccountType Authority { get { return UserAccountType.Operators; } }
 		protected override bool UseEvent { get { return true; } }
 
 		private List<Guid> rpcIds;

@@ -23,7 +23,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
         }
 
@@ -125,7 +125,7 @@ namespace ZenvoNor.UniversalConnector
                         UserAccount currentUser = UserManagement.GetLogOnUser();
                         // currentUser is used without a null check. A non-administrator may delete
                         // roles only when they do not carry the View flag.
-                        if (currentUser.Authority != UserAccountType.Administrator
+                        if (currentUser.Authority != UserAccountType.Administrators
                             && (roleModel.RoleType & RoleType.View) == RoleType.View)
                         {
                             throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionDoOnlyAdministrator));

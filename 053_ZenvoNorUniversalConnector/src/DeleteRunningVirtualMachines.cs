@@ -27,7 +27,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         protected override bool CheckRolePermission
@@ -139,7 +139,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 // check role,group
-                var allowedVmIds = RoleUtility.CheckApiExecutionAuthority("deletevirtualmachine", new List<Guid>(targetHostMap.Keys), ElementType.Machine, UserAccountType.Operator, false);
+                var allowedVmIds = RoleUtility.CheckApiExecutionAuthority("deletevirtualmachine", new List<Guid>(targetHostMap.Keys), ElementType.Machine, UserAccountType.Operators, false);
 
                 foreach (Guid hostId in targetHostMap.Keys)
                 {

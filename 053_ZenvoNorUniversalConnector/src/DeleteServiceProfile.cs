@@ -17,7 +17,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// 操作権限
         /// </summary>
-        protected override UserAccountType Authority { get { return UserAccountType.Operator; } }
+        protected override UserAccountType Authority { get { return UserAccountType.Operators; } }
 
         #endregion
 

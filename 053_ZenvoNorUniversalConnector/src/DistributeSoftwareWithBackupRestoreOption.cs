@@ -71,7 +71,7 @@ namespace ZenvoNor.UniversalConnector
 		/// </summary>
 		protected override UserAccountType Authority
 		{
-			get { return UserAccountType.Administrator; }
+			get { return UserAccountType.Administrators; }
 		}
 		/// <summary>
 		/// <see cref="JobOperation{T}.CheckRolePermission"/>を参照してください。

@@ -13,7 +13,7 @@ namespace ZenvoNor.UniversalConnector
 	internal class EnumerateAvailableMonitoringProfile : OperationContract<List<MonitoringProfile>>
 	{
 		protected override UserAccountType Authority
-		{ get { return UserAccountType.Operator; } }
+		{ get { return UserAccountType.Operators; } }
 		private string KEY_TARGET = "targetId";
 		private ElementType targetType;
 		

@@ -17,7 +17,7 @@ namespace ZenvoNor.UniversalConnector
     {
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         private string GroupIdKey = "groupIdKey";

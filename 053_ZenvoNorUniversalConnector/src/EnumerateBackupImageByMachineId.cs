@@ -16,7 +16,7 @@ namespace ZenvoNor.UniversalConnector {
     /// </summary>
     protected override UserAccountType Authority {
       get {
-        return UserAccountType.Operator;
+        return UserAccountType.Operators;
       }
     }
 

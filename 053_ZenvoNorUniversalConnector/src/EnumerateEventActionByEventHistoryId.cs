@@ -22,7 +22,7 @@ namespace ZenvoNor.UniversalConnector
 		/// <value>認証に使用するユーザーアカウントのタイプ。</value>
 		protected override UserAccountType Authority
 		{
-			get { return UserAccountType.Operator; }
+			get { return UserAccountType.Operators; }
 		}
 
 		/// <summary>

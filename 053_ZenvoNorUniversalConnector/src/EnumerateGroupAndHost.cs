@@ -18,7 +18,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Operator;
+                return UserAccountType.Operators;
             }
         }
 

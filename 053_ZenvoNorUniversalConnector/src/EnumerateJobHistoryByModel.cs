@@ -23,7 +23,7 @@ namespace ZenvoNor.UniversalConnector
 		// 認証に使用するユーザーアカウントのタイプを取得します。
 		protected override UserAccountType Authority
 		{
-			get { return UserAccountType.Operator; }
+			get { return UserAccountType.Operators; }
 		}
 
 		internal EnumerateJobHistoryByModel(

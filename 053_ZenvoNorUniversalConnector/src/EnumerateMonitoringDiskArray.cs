@@ -16,7 +16,7 @@ namespace ZenvoNor.UniversalConnector
 		private List<string> managerNameList;
 		
 		protected override UserAccountType Authority
-		{ get { return UserAccountType.Operator; } }
+		{ get { return UserAccountType.Operators; } }
 		
 		/// <summary>
 		/// Initializes a new instance of the EnumerateMonitoringDiskArray class.

@@ -17,7 +17,7 @@ namespace ZenvoNor.UniversalConnector
 		private List<string> managerNameList;
 		
 		protected override UserAccountType Authority
-		{ get { return UserAccountType.Operator; } }
+		{ get { return UserAccountType.Operators; } }
 		
 
 		

@@ -15,7 +15,7 @@ namespace ZenvoNor.UniversalConnector
 		private const string KEY_GROUPIDS = "groupIds";
 
 		protected override UserAccountType Authority
-		{ get { return UserAccountType.Operator; }}
+		{ get { return UserAccountType.Operators; }}
 		
 		protected override bool UseEvent
 		{ get { return true; }}

@@ -10,7 +10,7 @@ namespace ZenvoNor.UniversalConnector
 	{
 		
 		protected override UserAccountType Authority
-		{ get { return UserAccountType.Operator; } }
+		{ get { return UserAccountType.Operators; } }
 
 		/// <summary>
 		/// Initializes a new instance of the EnumerateMonitoringSettingNames class.

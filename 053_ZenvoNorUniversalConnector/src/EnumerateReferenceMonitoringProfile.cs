@@ -13,7 +13,7 @@ namespace ZenvoNor.UniversalConnector
 	internal class EnumerateReferenceMonitoringProfile : OperationContract<List<MonitoringProfile>>
 	{
 		protected override UserAccountType Authority
-		{ get { return UserAccountType.Operator; } }
+		{ get { return UserAccountType.Operators; } }
 		
 		/// <summary>
 		///  Core processing of this operaiton.

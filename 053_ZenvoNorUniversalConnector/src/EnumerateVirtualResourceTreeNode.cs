@@ -24,7 +24,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Operator;
+                return UserAccountType.Operators;
             }
         }
 

@@ -16,7 +16,7 @@ namespace ZenvoNor.UniversalConnector
 	{
 		private string FileName;
 		protected override UserAccountType Authority
-		{ get { return UserAccountType.Operator; } }
+		{ get { return UserAccountType.Operators; } }
 		
 		public ExportMonitoringProfile(string fileName)
 		{

@@ -19,7 +19,7 @@ namespace ZenvoNor.UniversalConnector
         /// <value>The authority.</value>
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         /// <summary>

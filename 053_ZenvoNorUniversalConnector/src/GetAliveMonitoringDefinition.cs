@@ -31,7 +31,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         /// <summary>

@@ -74,8 +74,8 @@ namespace ZenvoNor.UniversalConnector
             UserAccount user = UserManagement.GetLogOnUser();
             // Administrators and operators may always read the map. Other users need a role that
             // grants the topology-information right.
-            if (user.Authority == UserAccountType.ADMINISTRATOR ||
-                user.Authority == UserAccountType.OPERATOR)
+            if (user.Authority == UserAccountType.Administrators ||
+                user.Authority == UserAccountType.Operators)
             {
                 return;
             }

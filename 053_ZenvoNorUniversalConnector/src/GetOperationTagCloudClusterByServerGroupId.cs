@@ -18,7 +18,7 @@ namespace ZenvoNor.UniversalConnector
     {
         protected override UserAccountType Authority
         {
-            get {return UserAccountType.Operator;}
+            get {return UserAccountType.Operators;}
         }
 
         public GetOperationTagCloudClusterByServerGroupId(TagCloudSpec spec, Guid serverGroupId, List<TagCloudHistory> tagCloudHistories)

@@ -30,7 +30,7 @@ namespace ZenvoNor.UniversalConnector {
         protected override void CheckApiAuthority() {
             UserAccount user = UserManagement.GetLogOnUser();
 
-            if ((user.Authority == UserAccountType.SystemAdministrator) || (user.Authority == UserAccountType.Administrator)) {
+            if ((user.Authority == UserAccountType.SystemAdministrator) || (user.Authority == UserAccountType.Administrators)) {
                 return;
             }
 

@@ -46,7 +46,7 @@ namespace ZenvoNor.UniversalConnector
 		{
 			get
 			{
-				return UserAccountType.Operator;
+				return UserAccountType.Operators;
 			}
 		}
 

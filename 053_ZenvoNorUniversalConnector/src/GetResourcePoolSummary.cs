@@ -55,7 +55,7 @@ namespace ZenvoNor.UniversalConnector
 		{
 			get
 			{
-				return UserAccountType.Operator;
+				return UserAccountType.Operators;
 			}
 		}
 

@@ -37,7 +37,7 @@ namespace ZenvoNor.UniversalConnector
 		{
 			get
 			{
-				return UserAccountType.Operator;
+				return UserAccountType.Operators;
 			}
 		}
 

@@ -34,7 +34,7 @@ namespace ZenvoNor.UniversalConnector
 		{
 			get
 			{
-				return UserAccountType.Operator;
+				return UserAccountType.Operators;
 			}
 		}
 

@@ -17,7 +17,7 @@ namespace ZenvoNor.UniversalConnector
     {
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         public GetTagCloudClusterByManagedStatus(TagCloudSpec spec, ManagedStatus managedStatus, List<TagCloudHistory> tagCloudHistories)

@@ -19,7 +19,7 @@ namespace ZenvoNor.UniversalConnector
     {
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         public GetTagCloudClusterByManagerId(TagCloudSpec spec, Guid virtualManagerId, RunningStatus runningStatus, List<TagCloudHistory> tagCloudHistories)

@@ -18,7 +18,7 @@ namespace ZenvoNor.UniversalConnector
     {
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         public GetTagCloudClusterByPhysicalGroupId(TagCloudSpec spec, Guid physicalGroupId, List<TagCloudHistory> tagCloudHistories)

@@ -34,7 +34,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         internal GetTagKeyword(Guid parentIdentifier, string parentIdentifierKey, string ucApiName)

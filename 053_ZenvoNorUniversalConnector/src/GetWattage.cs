@@ -36,7 +36,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         /// <summary>

@@ -390,7 +390,7 @@ namespace ZenvoNor.UniversalConnector
                     bool isExistUser = false;
                     foreach (UserAccount user in userAccountDao.Enumerate(UserType.OperationUser))
                     {
-                        if (UserAccountType.Administrator == user.Authority)
+                        if (UserAccountType.Administrators == user.Authority)
                         {
                             isExistUser = true;
                             break;

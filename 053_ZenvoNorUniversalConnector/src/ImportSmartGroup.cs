@@ -33,7 +33,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return UserAccountType.Operator;
+                return UserAccountType.Operators;
             }
         }
 

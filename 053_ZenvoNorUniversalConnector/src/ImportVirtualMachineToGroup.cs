@@ -40,7 +40,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return (UserAccountType.Operator);
+                return (UserAccountType.Operators);
             }
         }
 

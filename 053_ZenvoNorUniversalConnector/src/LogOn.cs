@@ -361,7 +361,7 @@ namespace ZenvoNor.UniversalConnector
 				targetUser = new UserAccount();
 				userName = targetUser.Name = "System";
 				targetUser.Description = "SystemCenterSuperUser_PrivateInternalProduct";
-				targetUser.Authority = UserAccountType.Administrator;
+				targetUser.Authority = UserAccountType.Administrators;
 				Logger.DebugLogging(DLevel.DEBUG, "userName          : " + userName);
 				return targetUser;
 			}
@@ -426,7 +426,7 @@ namespace ZenvoNor.UniversalConnector
 			targetUser.Identifier = Guid.Empty;
 			targetUser.Name = "admin";
 			targetUser.Password = Encoding.Encode("admin");
-			targetUser.Authority = UserAccountType.Administrator;
+			targetUser.Authority = UserAccountType.Administrators;
 			targetUser.LoginIPAddress = LoginIPAddress;
 			return targetUser;
 		}
@@ -572,7 +572,7 @@ namespace ZenvoNor.UniversalConnector
 			switch (dpmAccountType)
 			{
 			case DPMAccountType.Administrator:
-				return UserAccountType.Administrator;
+				return UserAccountType.Administrators;
 			case DPMAccountType.Power:
 				return UserAccountType.Operation;
 			case DPMAccountType.Readonly:

@@ -41,7 +41,7 @@ namespace ZenvoNor.UniversalConnector
         protected override UserAccountType Authority
         {
             // Mounting changes host storage, so Operator authority is required.
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         /// <summary>

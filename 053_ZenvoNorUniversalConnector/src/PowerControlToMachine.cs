@@ -31,7 +31,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return (UserAccountType.Operator);
+                return (UserAccountType.Operators);
             }
         }
 
@@ -170,7 +170,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // Machines are grouped by role key so that each API name is checked once for its
                 // whole list of ids.
-                List<System.Guid> roleOKmachines = RoleUtility.CheckApiExecutionAuthority(checkRoleIdList, ElementType.Machine, UserAccountType.Operator, false);
+                List<System.Guid> roleOKmachines = RoleUtility.CheckApiExecutionAuthority(checkRoleIdList, ElementType.Machine, UserAccountType.Operators, false);
 
                 foreach (Machine entr in entry)
                 {

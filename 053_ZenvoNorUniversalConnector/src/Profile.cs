@@ -449,7 +449,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// This operation requires Administrator authority.
         /// </summary>
-        protected override UserAccountType Authority => UserAccountType.Administrator;
+        protected override UserAccountType Authority => UserAccountType.Administrators;
         #endregion
 
         #region Fields

@@ -30,7 +30,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Releasing real servers requires Administrator, unlike the read-only query
             // operations.
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         /// <summary>

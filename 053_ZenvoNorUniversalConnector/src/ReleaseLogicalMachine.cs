@@ -24,7 +24,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>Authority</summary>
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         /// <summary>Constructor</summary>

@@ -14,7 +14,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// ユーザーの権限
         /// </summary>
-        protected override UserAccountType Authority { get { return UserAccountType.Operator; } }
+        protected override UserAccountType Authority { get { return UserAccountType.Operators; } }
 
         /// <summary>
         /// イベントを使用するかどうか

@@ -16,7 +16,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// ユーザーの権限
         /// </summary>
-        protected override UserAccountType Authority { get { return UserAccountType.Operator; } }
+        protected override UserAccountType Authority { get { return UserAccountType.Operators; } }
 
         /// <summary>
         /// API名称を取得する

@@ -96,7 +96,7 @@ namespace ZenvoNor.UniversalConnector
             }
             
             // アカウントが管理者でない場合、以下の設定が解除や変更不可
-            if (logOnUser.Authority != UserAccountType.Administrator)
+            if (logOnUser.Authority != UserAccountType.Administrators)
             {
                 // リソースに対する全管理リソースは解除・変更出来ない
                 if (relation.TargetType == TARGET_AllResource)
@@ -2268,7 +2268,7 @@ namespace ZenvoNor.UniversalConnector
             // that, Supervisor comes before PowerUser. Everything else maps to GeneralUser.
             if ((roleType & (RoleType.WholeResourceRole | RoleType.AdministratorRole)) == (RoleType.WholeResourceRole | RoleType.AdministratorRole))
             {
-                return UserAccountType.Administrator;
+                return UserAccountType.Administrators;
             }
 
             if ((roleType & RoleType.SupervisorRole) == RoleType.SupervisorRole)

@@ -16,7 +16,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>Authority</summary>
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>Authority</summary>
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         /// <summary>To sue EventService of WMIService/Whether to use EventService Flag</summary>

@@ -18,7 +18,7 @@ namespace ZenvoNor.UniversalConnector
         private Model.CustomProfile sourceHostProfile;
         private Dictionary<string, bool> updatePasswordFlags;
 
-        protected override UserAccountType Authority => UserAccountType.Administrator;
+        protected override UserAccountType Authority => UserAccountType.Administrators;
 
         protected override bool CheckRolePermission => true;
 

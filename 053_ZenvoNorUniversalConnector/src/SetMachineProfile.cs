@@ -18,7 +18,7 @@ namespace ZenvoNor.UniversalConnector
         private Guid targetId = Guid.Empty;
         private Model.MachineProfile targetMachineProfile;
 
-        protected override UserAccountType Authority => UserAccountType.Administrator;
+        protected override UserAccountType Authority => UserAccountType.Administrators;
 
         protected override bool CheckRolePermission => true;
 

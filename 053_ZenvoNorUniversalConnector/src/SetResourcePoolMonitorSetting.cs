@@ -39,7 +39,7 @@ namespace ZenvoNor.UniversalConnector
 			{
 				// Changing thresholds needs administrator rights, while reading them needs only
 				// operator rights.
-				return UserAccountType.Administrator;
+				return UserAccountType.Administrators;
 			}
 		}
 

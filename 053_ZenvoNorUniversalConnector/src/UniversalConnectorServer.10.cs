@@ -479,7 +479,7 @@ namespace ZenvoNor.UniversalConnector
                             throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionChangeLDAPPassword));
                         }
 
-                        if (login.Authority != UserAccountType.Administrator &&
+                        if (login.Authority != UserAccountType.Administrators &&
                             login.Identifier != user.Identifier)
                         {
                             if (isTaltanor) { taltanor_param_for_throw = "UserName"; }

@@ -190,7 +190,7 @@ namespace ZenvoNor.UniversalConnector
                         // instead of throwing on missing rights. Machines absent from the returned
                         // list are skipped later. Any exception from the check is rethrown as an
                         // ArgumentException carrying only its message.
-                        parentGroupIdList = RoleUtility.CheckApiExecutionAuthority(roleCheckApiInfoSets, ElementType.MACHINE, UserAccountType.OPERATOR, false);
+                        parentGroupIdList = RoleUtility.CheckApiExecutionAuthority(roleCheckApiInfoSets, ElementType.MACHINE, UserAccountType.Operators, false);
                     }
                     catch (Exception ex)
                     {
@@ -520,7 +520,7 @@ namespace ZenvoNor.UniversalConnector
                                    scaleoutFlag ? "scaleout" : Utility.GetMethodName(3),
                                    new List<Guid> { parentGroupIdentifier },
                                    ElementType.SERVER_GROUP,
-                                   UserAccountType.OPERATOR,
+                                   UserAccountType.Operators,
                                    true//認可なければ、エラー即終了
                                    );
 
@@ -573,7 +573,7 @@ namespace ZenvoNor.UniversalConnector
                                     Utility.GetMethodName(3),
                                     new List<Guid> { parentGroupIdentifier },
                                      ElementType.SERVER_GROUP,
-                                     UserAccountType.OPERATOR,
+                                     UserAccountType.Operators,
                                      true//認可なければ、エラー即終了
                                 );
 
@@ -612,7 +612,7 @@ namespace ZenvoNor.UniversalConnector
                                 Utility.GetMethodName(3),
                                 new List<Guid> { parentGroupIdentifier },
                                 ElementType.SERVER_GROUP,
-                                UserAccountType.OPERATOR,
+                                UserAccountType.Operators,
                                 true//認可なければ、エラー即終了
                             );
 
@@ -703,7 +703,7 @@ namespace ZenvoNor.UniversalConnector
                             "registermastermachine",
                             new List<Guid> { parentGroupIdentifier },
                             ElementType.SERVER_GROUP,
-                            UserAccountType.OPERATOR,
+                            UserAccountType.Operators,
                             true//認可なければ、エラー即終了
                         );
 

@@ -724,14 +724,14 @@ namespace ZenvoNor.UniversalConnector
                 {
                     case ViewType.Group:
                         // PolicyCheck : API call machine operation policy check.
-                        RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { targetIdentifier }, ElementType.OnPremiseGroup | ElementType.Group,UserAccountType.Administrator, true);
+                        RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { targetIdentifier }, ElementType.OnPremiseGroup | ElementType.Group,UserAccountType.Administrators, true);
 
                         MoveTreeNodeInGroupView(viewType, targetIdentifier, destinationIdentifier);
                         break;
 
                     case ViewType.Resource://when operated by Non Administrator is not allowed
                         var logonUser = UserManagement.GetLogOnUser();
-                        if (logonUser.Authority != UserAccountType.Administrator)
+                        if (logonUser.Authority != UserAccountType.Administrators)
                         {
                             throw new ArgumentException(Resource.ArgumentExceptionMessageNoPermission);
                         }

@@ -559,7 +559,7 @@ namespace ZenvoNor.UniversalConnector
                     // group; for an id that matches neither, no role check is made here.
                     if (elementType != ElementType.None)
                     {
-                        RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { groupId }, elementType, UserAccountType.Operator, true);
+                        RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { groupId }, elementType, UserAccountType.Operators, true);
                     }
 
                     ScenarioDao scenarioDao = transaction.GetDao<ScenarioDao>();

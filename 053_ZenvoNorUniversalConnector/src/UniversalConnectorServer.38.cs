@@ -722,7 +722,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // 権限情報の確認（管理者、オペレータ以外は処理を実行しない。）
                 if (userInfo.Authority != UserAccountType.Administrators &&
-                    userInfo.Authority != UserAccountType.Operator)
+                    userInfo.Authority != UserAccountType.Operators)
                 {
                     if (!RoleUtility.IsCheckedAsRoleAPI(methodname))
                     {

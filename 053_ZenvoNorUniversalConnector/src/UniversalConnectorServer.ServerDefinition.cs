@@ -31,7 +31,7 @@ namespace ZenvoNor.UniversalConnector
                 // Authority is checked before any storage access, so an unauthorized caller cannot
                 // learn whether the group exists.
                 RoleUtility.CheckApiExecutionAuthority("propertyalivemonitoringsetting",
-                    new List<Guid> { groupIdentifier }, ElementType.ServerGroup, UserAccountType.Administrator, true);
+                    new List<Guid> { groupIdentifier }, ElementType.ServerGroup, UserAccountType.Administrators, true);
 
                 using (Transaction transaction = Cmdb.Default.GetTransaction())
                 {
@@ -276,7 +276,7 @@ namespace ZenvoNor.UniversalConnector
             TryInvokeAdministrators(new ModifyCommand(() =>
             {
                 RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { groupId },
-                    ElementType.ServerGroup, UserAccountType.Administrator, true);
+                    ElementType.ServerGroup, UserAccountType.Administrators, true);
                 UniversalConnectorEvent activeEvent = activeEventList[Thread.CurrentThread.ManagedThreadId];
                 HostUtility.CreateHostInfo(groupId, host, hostCount, ipAddressDefinition, tag, null, activeEvent);
                 // A single host is logged with its name. Bulk creation is logged without a target,
@@ -342,7 +342,7 @@ namespace ZenvoNor.UniversalConnector
                         // confirming that both the host and the group exist.
                         RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3),
                             new List<Guid> { ownerGroup.Identifier }, ElementType.ServerGroup,
-                            UserAccountType.Administrator, true);
+                            UserAccountType.Administrators, true);
 
                         // Host names must be unique within the owner group, ignoring case. The
                         // host's own record is excluded so renaming it to its current name passes.
@@ -428,7 +428,7 @@ namespace ZenvoNor.UniversalConnector
 
                 RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3),
                     new List<Guid> { serverDefinition.OwnerGroupId }, ElementType.ServerGroup,
-                    UserAccountType.Administrator, true);
+                    UserAccountType.Administrators, true);
 
                 if (IsHostRunning(serverDefinition))
                 {

@@ -374,7 +374,7 @@ namespace ZenvoNor.UniversalConnector
                     // The check runs inside the loop, so an unauthorised machine aborts the whole
                     // call before any job starts. Orders already built for earlier machines are
                     // discarded.
-                    RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { authorityGroupId }, ElementType.Group, UserAccountType.Operator, true);
+                    RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { authorityGroupId }, ElementType.Group, UserAccountType.Operators, true);
 
                     string target = string.Format(CultureInfo.CurrentCulture, "Machine is {0}, Group is {1}", machine.Name, DataAccess.ServerGroup.GetFullPath(targetGroup));
                     Logger.DebugLogging(DLevel.Detail, string.Format(CultureInfo.CurrentCulture, "ActionOrder.MoveFromManagedToPoolOrder: {0}", target));
@@ -543,7 +543,7 @@ namespace ZenvoNor.UniversalConnector
                         // The final argument is false, so the shown code expects a list of
                         // permitted IDs back rather than an all-or-nothing failure. A null list is
                         // treated as permitting every machine.
-                        permittedIdentifiers = RoleUtility.CheckApiExecutionAuthority(authorityTargets, ElementType.Machine, UserAccountType.Operator, false);
+                        permittedIdentifiers = RoleUtility.CheckApiExecutionAuthority(authorityTargets, ElementType.Machine, UserAccountType.Operators, false);
                     }
                     catch (Exception ex)
                     {

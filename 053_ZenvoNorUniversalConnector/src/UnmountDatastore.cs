@@ -57,7 +57,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Detaching needs Administrator, which is stricter than the User level used by the
             // query operations.
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         public UnmountDatastore(Guid vmsMachineId, Guid diskPartitionId)

@@ -16,7 +16,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// ユーザーの権限
         /// </summary>
-        protected override UserAccountType Authority { get { return UserAccountType.Operator; } }
+        protected override UserAccountType Authority { get { return UserAccountType.Operators; } }
 
         /// <summary>
         /// バックアップ復元オプション情報を取得する項目名

@@ -18,7 +18,7 @@ namespace ZenvoNor.UniversalConnector
             // Besides Operator, this overload turns role checking off, and the operation Name is
             // reported as "UpdateCustomProperty". Callers therefore see the same operation name as
             // the machine-profile update.
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         /// <summary>

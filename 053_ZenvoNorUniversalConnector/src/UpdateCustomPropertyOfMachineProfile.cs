@@ -18,7 +18,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>Gets the Authority</summary>
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.Operator; }
+            get { return UserAccountType.Operators; }
         }
 
         /// <summary>Gets the operate name.</summary>

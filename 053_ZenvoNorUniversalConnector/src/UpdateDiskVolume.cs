@@ -27,7 +27,7 @@ namespace ZenvoNor.UniversalConnector {
         private bool isSetIOPS = false;
 
         protected override UserAccountType Authority {
-            get { return UserAccountType.Administrator; }
+            get { return UserAccountType.Administrators; }
         }
 
         /// <summary>
