@@ -191,6 +191,14 @@ namespace ZenvoNor
         VirtualRouter = VRouter,
         // The KVM provider's name (028) of the virtual bridge.
         VIRTUAL_BRIDGE = Bridge,
+        // 036 VM builders: a VM server's switch of a third party
+        VM_SERVER_3RD_PARTY = 531,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
+        // Other versions' names used by the providers (021/033/045/054).
+        LB = LoadBalancer,
+        PhysicalFirewall = Firewall,
+        PFSWITCH = 377,
     }
 
     /// <summary>
@@ -229,6 +237,10 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Interface = 4,
+        // Other versions' names used by the providers (021/033/045/054).
+        VirtualTenantNetwork = TenantNetwork,
+        VirtualBridge = Switch,
+        VirtualRouter = Router,
     }
 
     /// <summary>
@@ -1437,6 +1449,8 @@ namespace ZenvoNor
         SANCableBundle = 194,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerCableBundle = 195,
+        // Another version's node (008 Node)
+        TenantManager = 611,
     }
 
     /// <summary>
@@ -1499,6 +1513,12 @@ namespace ZenvoNor
         Other = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NotAvailable = 5,
+        // 036 VM builders: None and Enable are other names of Unknown and On; a failed OS
+        None = Unknown,
+        Enable = On,
+        Error = 151,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
     }
 
     /// <summary>
@@ -1753,5 +1773,9 @@ namespace ZenvoNor
         PowerControlModule = unchecked((int)0xC0400000),
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SigmaSystemCenter = unchecked((int)0xC0800000),
+        // 027 JobScheduler: a licence beyond the core edition; like the ones above, no key grants it.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NotCoreEdition = unchecked((int)0xC8000000),
     }
+
 }

@@ -373,6 +373,11 @@ namespace ZenvoNor {
         Machine = 9,
         // The KVM provider's group of a machine's CPUs (028).
         CPU = 10,
+        // 036 VM builders: other names of CPU and of General (the group of a machine's own NICs and HBAs)
+        CpuGroup = CPU,
+        OwnHardware = General,
+        // Other versions' names used by the ESMPRO provider (026).
+        Physical = 358,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -418,6 +423,16 @@ namespace ZenvoNor {
         ND = Nic,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FC = Hba,
+        // 036 VM builders: other names of Processor, Hba (an FC HBA and its port) and Nic (a NIC, matched by its MAC address, and its port)
+        Cpu = Processor,
+        FibreChannelDevice = Hba,
+        FCPort = Hba,
+        MacAddress = Nic,
+        Port = Nic,
+        // Another version's spelling (008 Machine)
+        HostBusAdapter = Hba,
+        // Other versions' names used by the ESMPRO provider (026).
+        Hdd = 358,
     }
     
     [System.Flags()]
@@ -484,6 +499,22 @@ namespace ZenvoNor {
         BladeChassis = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = 12,
+        // 036 VM builders: a machine's physical group, a kind of its own
+        Physical = 275,
+        // Another version's kind (008 Machine)
+        VmImages = 317,
+        // Another version's kind (008 Scenario)
+        VMServerGroup = 318,
+        // Another version's kinds (008 Node)
+        Unset = Unknown,
+        ManagerGroup = 319,
+        MachineGroup = 320,
+        LanConnectGroup = 321,
+        WANConnectGroup = 322,
+        // Another version's name of Unknown (the shell).
+        Unspecified = Unknown,
+        // Other versions' names used by the providers (021/033/045/054).
+        DATA_CENTER = Datacenter,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -516,7 +547,28 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SERIAL_ALWAYS = 8,
+
+        // Conditions of another version that the job processor (027 JobProceesor) reads.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 351,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Pending = 352,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Parallel = 353,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitCompletedOrFail = 354,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ContinuedOnError = 355,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitSuspend = 356,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitCompletedAfterRelease = 357,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReleaseJobID = 358,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReleaseForFail = 359,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -703,6 +755,8 @@ namespace ZenvoNor {
         PowerOn = PoweredOn,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stand_by = 4,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -778,6 +832,11 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Destroy = 12,
+        // Other versions' names used by the providers (021/033/045/054).
+        ADD = Add,
+        Delete = Remove,
+        DELETE = Remove,
+        Make = Create,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -940,6 +999,8 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MULTI_PROTOCOL = 6,
+        // Another version's name of Unknown (the shell).
+        NotConfigured = Unknown,
     }
     
     [System.Flags()]
@@ -1062,7 +1123,14 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OptimizedPlacement = 28,
+        // Another version's spelling (008 DeploymentUtl)
+        ReplaceLogicalServer = Replace,
+
+        // Request of another version: a job whose action states no request (002 Job.RequestStatus).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Busy = 457,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ResourcePoolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -1,12 +1,11 @@
 namespace ZenvoNor.Tools.Control
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     using System;
     using System.Globalization;
 
     using Util;
-    using Util.Log;
 
-    using Resource = ZenvoNor.Tools.Control.Resource;
 
     /// <summary>
     /// マネージャ生成コマンドクラスです。
@@ -253,7 +252,7 @@ namespace ZenvoNor.Tools.Control
                                 this.account = this.OptionParamTable[key][0];
                                 // Account, name, port and url go to the debug log, but this method
                                 // never logs the password.
-                                this.Logger.DebugLogging("Account : " + this.account);
+                                Logger.DebugLogging("Account : " + this.account);
                             }
 
                             break;
@@ -277,7 +276,7 @@ namespace ZenvoNor.Tools.Control
                                 // ホスト名
                                 this.hostName = this.OptionParamTable[key][0];
 
-                                this.Logger.DebugLogging("Name : " + this.hostName);
+                                Logger.DebugLogging("Name : " + this.hostName);
                             }
 
                             break;
@@ -305,7 +304,7 @@ namespace ZenvoNor.Tools.Control
                                     }
 
                                 // ポート番号
-                                this.Logger.DebugLogging("PortNumber : " + this.port);
+                                Logger.DebugLogging("PortNumber : " + this.port);
                             }
 
                             break;
@@ -319,7 +318,7 @@ namespace ZenvoNor.Tools.Control
                                 // URL
                                 this.url = this.OptionParamTable[key][0].ToLower();
 
-                                this.Logger.DebugLogging("Url : " + this.url);
+                                Logger.DebugLogging("Url : " + this.url);
                             }
 
                             break;
@@ -353,7 +352,7 @@ namespace ZenvoNor.Tools.Control
             {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
                      // The license summary is fetched once, before the type is resolved, and each
                      // Create method checks it. An unknown type therefore still costs one service
@@ -459,7 +458,7 @@ namespace ZenvoNor.Tools.Control
             Context.Instance.Proxy.CreateManager(entity, entity.Identifier);
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             // Nothing is printed on success. Failures surface as exceptions from the Create
             // methods or from the service call.
@@ -478,7 +477,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // Every bit of OptionLicenses.VirtualMachine must be set, and a partial overlap counts
             // as unlicensed.
@@ -493,7 +492,7 @@ namespace ZenvoNor.Tools.Control
                     Type = this.managerType
                 };
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -510,7 +509,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.Base) != OptionLicenses.Base)
             {
@@ -538,7 +537,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -557,7 +556,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.VirtualMachine) != OptionLicenses.VirtualMachine)
             {
@@ -602,7 +601,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -618,7 +617,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.VirtualMachine) != OptionLicenses.VirtualMachine)
             {
@@ -646,7 +645,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -659,7 +658,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.Base) != OptionLicenses.Base)
             {
@@ -689,7 +688,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -702,7 +701,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.Base) != OptionLicenses.Base)
             {
@@ -735,7 +734,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -748,7 +747,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // PFC and vCNS are gated on the Enterprise edition rather than on an option license.
             if ((this.license.Edition & EditionLicense.Enterprise) != EditionLicense.Enterprise)
@@ -782,7 +781,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -799,7 +798,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             if ((this.license.Option & OptionLicenses.Base) != OptionLicenses.Base)
                 {
@@ -844,7 +843,7 @@ namespace ZenvoNor.Tools.Control
 				}
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
@@ -861,7 +860,7 @@ namespace ZenvoNor.Tools.Control
         {
 
             // 開始ログ出力
-            this.Logger.StartMessage();
+            Logger.StartMessage();
 
             // This uses the same Enterprise edition gate as PFC.
             if ((this.license.Edition & EditionLicense.Enterprise) != EditionLicense.Enterprise)
@@ -895,7 +894,7 @@ namespace ZenvoNor.Tools.Control
             entity.Type = this.managerType;
 
             // 終了ログ出力
-            this.Logger.CompleteMessage();
+            Logger.CompleteMessage();
 
             return entity;
         }
