@@ -223,4 +223,9 @@ public enum MachineType
     VirtualSecondaryMask = VMware | Xen | HyperV | Kvm,
     ManagementBlade = Reserved31,
     ManagementController = ManagementBlade,
+    // 053 MachineUtility: another version's roles of a managed server, on combinations of the free bits that no other member has
+    PhysicalVmManagedServer = Reserved31 | Reserved24 | Reserved25 | Reserved26,
+    ServicePocessorVMServer = Reserved31 | Reserved24 | Reserved27,
+    ServicePocessorManager = Reserved31 | Reserved24 | Reserved28,
+    HardwareErrorStatus = Reserved31 | Reserved24 | Reserved29,
 }

@@ -301,4 +301,9 @@ public enum ManagerType
     VCenter = VirtualCenter,
     VIRTUAL_CENTER = VirtualCenter,
     SlbSsh = SoftwareLoadBalancer,
+    // 053 MachineUtility: another version's storage managers
+    Storage = 1101,
+    DxBelderenCli = 1102,
+    ThinCli = 1103,
+    TofuEwComplete = 1104,
 }

@@ -156,6 +156,11 @@ namespace ZenvoNor {
         // A group with virtual machines, another version's type (002 Escalation).
         [EnumMemberAttribute()]
         GroupWithVirtual = 483,
+        // 053 MachineUtility: another version's group kinds
+        [EnumMemberAttribute()]
+        Composite = 851,
+        [EnumMemberAttribute()]
+        Host = 852,
     }
 
     
@@ -195,6 +200,8 @@ namespace ZenvoNor {
         // Another version's sub types (008 ServerGroup)
         Choice = 412,
         Revision = 413,
+        // 053 ResourcePoolUtility: another version's kind, the groups under measurement
+        MeasureArrt = 961,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -398,6 +405,8 @@ namespace ZenvoNor {
         SpareServer = 810,
         SameDCServer = 811,
         SharedDatastore = 812,
+        // 053 MachineUtility: another version's scope
+        Plural = 1013,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1092,6 +1101,13 @@ namespace ZenvoNor {
         OffPhysicalServerPost = PostOfflineMachine,
         Replace = OnlineAtReplace,
         Assign = OnlineAtAssign,
+        // 053 MachineUtility: another version's operation points
+        Create = 731,
+        Configuration = 732,
+        Deploy = 733,
+        Move = 734,
+        Clone = 735,
+        Decommission = 736,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

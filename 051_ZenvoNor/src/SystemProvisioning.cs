@@ -1474,6 +1474,9 @@ namespace ZenvoNor
         Enabled = Connected,
         Disabled = Disconnected,
         ClamorInvalid = 433,
+        // 053 MachineUtility: another version's manager states
+        Connectable = 651,
+        PartsError = 652,
     }
 }
 namespace ZenvoNor
@@ -4367,6 +4370,8 @@ namespace ZenvoNor
         Warning = Degraded,
         // 036 VM builders: a VM held for a server definition
         Hold = 348,
+        // 053 MachineUtility: another version's status
+        Problem = 611,
     }
 }
 namespace ZenvoNor

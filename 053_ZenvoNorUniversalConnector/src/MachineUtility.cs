@@ -532,8 +532,8 @@ namespace ZenvoNor.UniversalConnector
                 }
             }
 
-            List<Scenario> scenarios = new List<Scenario>();
-            Scenario scenario = new Scenario();
+            List<Model.Scenario> scenarios = new List<Model.Scenario>();
+            Model.Scenario scenario = new Model.Scenario();
 
             // For each operation the search tries the host's server definition, then the group,
             // then (for non-composite groups) the parent group, and stops at the first source
@@ -545,9 +545,9 @@ namespace ZenvoNor.UniversalConnector
                 // reaches Enumerate as whatever Read returns.
                 if (hostId != Guid.Empty)
                 {
-                    foreach (Scenario selectedScenario in scenarioDao.Enumerate(sdDao.Read(hostId), opr))
+                    foreach (Model.Scenario selectedScenario in scenarioDao.Enumerate(sdDao.Read(hostId), opr))
                     {
-                        if ((selectedScenario.Type & ScenarioType.VM) == ScenarioType.VM)
+                        if ((selectedScenario.Type & ScenarioType.VMScenario) == ScenarioType.VMScenario)
                         {
                             scenarios.Add(selectedScenario);
                         }
@@ -559,9 +559,9 @@ namespace ZenvoNor.UniversalConnector
                     }
                 }
 
-                foreach (Scenario selectedScenario in scenarioDao.Enumerate(parentGroup, opr))
+                foreach (Model.Scenario selectedScenario in scenarioDao.Enumerate(parentGroup, opr))
                 {
-                    if ((selectedScenario.Type & ScenarioType.VM) == ScenarioType.VM)
+                    if ((selectedScenario.Type & ScenarioType.VMScenario) == ScenarioType.VMScenario)
                     {
                         scenarios.Add(selectedScenario);
                     }
@@ -574,9 +574,9 @@ namespace ZenvoNor.UniversalConnector
 
                 if (parentGroup.Type != ServerGroupType.Composite)
                 {
-                    foreach (Scenario selectedScenario in scenarioDao.Enumerate(sgDao.Read(parentGroup.ParentGroupId), opr))
+                    foreach (Model.Scenario selectedScenario in scenarioDao.Enumerate(sgDao.Read(parentGroup.ParentGroupId), opr))
                     {
-                        if ((selectedScenario.Type & ScenarioType.VM) == ScenarioType.VM)
+                        if ((selectedScenario.Type & ScenarioType.VMScenario) == ScenarioType.VMScenario)
                         {
                             scenarios.Add(selectedScenario);
                         }
@@ -627,7 +627,7 @@ namespace ZenvoNor.UniversalConnector
             // Only the first physical group of type VMServer containing the machine is used.
             foreach (PhysicalGroup physicalGroup in pgDao.Enumerate(targetVmsMachine))
             {
-                if (physicalGroup.Type == PhysicalGroupType.VMServer)
+                if (physicalGroup.Type == PhysicalGroupType.VMServerGroup)
                 {
                     targetVmsPhysicalGroup = physicalGroup;
                     break;
@@ -996,13 +996,13 @@ namespace ZenvoNor.UniversalConnector
                 return false;
             }
 
-            if(machine.PowerStatus != ZenvoNor.Model.PowerStatus.PowerOn)
+            if(machine.PowerStatus != PowerStatus.PowerOn)
             {
                 return false;
             }
 
-            if (manager.ConnectionStatus == ZenvoNor.Model.ConnectionStatus.Connectable ||
-                manager.ConnectionStatus == ZenvoNor.Model.ConnectionStatus.PartsError)
+            if (manager.ConnectionStatus == ConnectionStatus.Connectable ||
+                manager.ConnectionStatus == ConnectionStatus.PartsError)
             {
                 return true;
             }

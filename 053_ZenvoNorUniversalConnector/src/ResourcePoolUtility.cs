@@ -13,6 +13,9 @@ using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
 namespace ZenvoNor.UniversalConnector
 {
     using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using Machine = ZenvoNor.Model.Machine;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// リソース集約オブジェクトのユーティリティサービスのを提供します。
     /// </summary>
@@ -28,10 +31,10 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         private static readonly ResourceType[] resourceTypeList = new ResourceType[]
         {
-            ResourceType.Cpu,
+            ResourceType.ProcessorClockGhz,
             ResourceType.VirtualCpu,
-            ResourceType.CpuCore,
-            ResourceType.MegaOctet,
+            ResourceType.Processor,
+            ResourceType.Memory,
             ResourceType.Storage,
             ResourceType.VirtualMachine
         };
@@ -93,12 +96,12 @@ namespace ZenvoNor.UniversalConnector
                     Resource.ArgumentExceptionMessageSpecifyNotFound, "ParentResourcePool"));
             }
 
-            ResourcePoolSummary rps = ResourceUtility.GetSubResourcePoolSummary(rpc, session);
+            Provider.ResourcePoolSummary rps = ResourceUtility.GetSubResourcePoolSummary(rpc, session);
             // The summary is computed once and passed into the overload that takes a summary, so
             // the child's pools and consumption are read only once.
             ResourceSet max = GetSubResourcePoolMaxCapacity(session, rps, parent);
 
-            foreach (ResourcePool rp in rpc.ResourcePools)
+            foreach (Model.ResourcePool rp in rpc.ResourcePools)
             {
                 // Only MaxConsumableResource is overwritten here. Capacity and the consumed values
                 // keep whatever the summary step stored for the child.
@@ -116,7 +119,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Roots and sub pools use the same dispatch rule as RetrieveResourcePoolSummary, and
             // the maximum here is simply that pool's Remaining.
-            ResourcePoolSummary rps =
+            Provider.ResourcePoolSummary rps =
                 rpc.ParentId == Guid.Empty ?
                     ResourceUtility.GetRootResourcePoolSummary(rpc, false, session) :
                     ResourceUtility.GetSubResourcePoolSummary(rpc, session);
@@ -142,10 +145,10 @@ namespace ZenvoNor.UniversalConnector
         /// <param name="rps">リソース集約オブジェクトのリソースプールの情報</param>
         /// <param name="parent">親リソース集約オブジェクト</param>
         /// <returns>リソースセット</returns>
-        public static ResourceSet GetSubResourcePoolMaxCapacity(Transaction session, ResourcePoolSummary rps, ResourcePoolCompound parent)
+        public static ResourceSet GetSubResourcePoolMaxCapacity(Transaction session, Provider.ResourcePoolSummary rps, ResourcePoolCompound parent)
         {
             // 親リソースプールのサマリ
-            ResourcePoolSummary rootRps =
+            Provider.ResourcePoolSummary rootRps =
                 parent.ParentId == Guid.Empty ?
                     ResourceUtility.GetRootResourcePoolSummary(parent, false, session) :
                     ResourceUtility.GetSubResourcePoolSummary(parent, session);
@@ -155,9 +158,9 @@ namespace ZenvoNor.UniversalConnector
             ResourceSet consumable = rootRps.Remaining;
 
             // 子リソースの capacity, consumed の大きい方を加算する
-            foreach (ResourcePool rp in parent.ResourcePools)
+            foreach (Model.ResourcePool rp in parent.ResourcePools)
             {
-                ResourcePool childRp = rps.GetResourcePool(rp);
+                Model.ResourcePool childRp = rps.GetResourcePool(rp);
                 long chiledCapacity;
                 if (childRp == null)
                     chiledCapacity = 0;
@@ -203,7 +206,7 @@ namespace ZenvoNor.UniversalConnector
 
             // Only dedicated pools change their assignment here. For any other type the current
             // top-most assigned group is returned and nothing is written.
-            if (rpc.ResourcePoolType != ResourcePoolType.MySystemSpecific)
+            if (rpc.ResourcePoolType != ResourcePoolType.Dedicated)
             {
                 return GetAssignedGroup(session, rpc);
             }
@@ -430,7 +433,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Only dedicated pools carry the assignment rule, and the walk does not descend below
             // a pool of another type.
-            if (rpc.ResourcePoolType != ResourcePoolType.MySystemSpecific)
+            if (rpc.ResourcePoolType != ResourcePoolType.Dedicated)
             {
                 return;
             }
@@ -510,7 +513,7 @@ namespace ZenvoNor.UniversalConnector
             // that has an assigned group, or null once the chain ends.
             for (int i = 0; i < RecursionLimit; ++i)
             {
-                if (rpc.ResourcePoolType != ResourcePoolType.MySystemSpecific)
+                if (rpc.ResourcePoolType != ResourcePoolType.Dedicated)
                 {
                     return null;
                 }
@@ -679,7 +682,7 @@ namespace ZenvoNor.UniversalConnector
                 ServerGroup host = null;
                 foreach (ServerGroup child in sgDao.Enumerate(parentSG))
                 {
-                    if (child.Type == ServerGroupType.VirtualMachineServerGroup)
+                    if (child.Type == ServerGroupType.VmServerModel)
                     {
                         host = child;
                         break;
@@ -765,9 +768,9 @@ namespace ZenvoNor.UniversalConnector
                 return;
             }
 
-            Dictionary<ResourceType, ResourcePool> resourcePools = new Dictionary<ResourceType, ResourcePool>();
+            Dictionary<ResourceType, Model.ResourcePool> resourcePools = new Dictionary<ResourceType, Model.ResourcePool>();
 
-            foreach (ResourcePool resourcePool in resourcePoolCompound.ResourcePools)
+            foreach (Model.ResourcePool resourcePool in resourcePoolCompound.ResourcePools)
             {
                 // For a duplicate resource kind, the first pool in the list is kept and later ones
                 // are dropped when the list is rebuilt.
@@ -781,7 +784,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 if (!resourcePools.ContainsKey(resourceType))
                 {
-                    ResourcePool newResourcePool = new ResourcePool();
+                    Model.ResourcePool newResourcePool = new Model.ResourcePool();
                     newResourcePool.Type = resourceType;
                     newResourcePool.Capacity = 0;
                     newResourcePool.Reserved = 0;
@@ -795,12 +798,13 @@ namespace ZenvoNor.UniversalConnector
 
             // The list is rebuilt from the dictionary. Dictionary enumeration order is not
             // guaranteed, so the order of the pools may change.
-            resourcePoolCompound.ResourcePools.Clear();
+            List<Model.ResourcePool> pools = new List<Model.ResourcePool>();
 
-            foreach (ResourcePool rp in resourcePools.Values)
+            foreach (Model.ResourcePool rp in resourcePools.Values)
             {
-                resourcePoolCompound.ResourcePools.Add(rp);
+                pools.Add(rp);
             }
+            resourcePoolCompound.ResourcePools = pools.ToArray();
         }
         /// <summary>
         /// リソースプールの操作情報を記録する（DEBUG向け）
@@ -823,7 +827,7 @@ namespace ZenvoNor.UniversalConnector
                     DLevel.Execute,
                     string.Format(
                     CultureInfo.CurrentCulture,
-                    "User : {0}, Operation : {1}, ResourcePool : {2}, ID : {3}, Type : {4}",
+                    "User : {0}, Operation : {1}, Model.ResourcePool : {2}, ID : {3}, Type : {4}",
                     string.IsNullOrEmpty(logOnUser.Name) ? "" : logOnUser.Name,
                     string.IsNullOrEmpty(operation) ? "" : operation,
                     string.IsNullOrEmpty(resourcePoolCompound.Name) ? "" : resourcePoolCompound.Name,
@@ -941,7 +945,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 throw new ArgumentException(string.Format(
                     CultureInfo.CurrentCulture,
-                    Resource.ArgumentExceptionMessageSpecifyNotFound, "ResourcePool"));
+                    Resource.ArgumentExceptionMessageSpecifyNotFound, "Model.ResourcePool"));
             }
 
             HashSet<Guid> assignedIds = GetIdSet(assignedResourcePools);
@@ -1005,7 +1009,7 @@ namespace ZenvoNor.UniversalConnector
             }
 
             // The hierarchy rules below apply only when the new pool is dedicated.
-            if (newRc.ResourcePoolType != ResourcePoolType.MySystemSpecific)
+            if (newRc.ResourcePoolType != ResourcePoolType.Dedicated)
             {
                 return;
             }
@@ -1038,7 +1042,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         private static bool IsVMServerOrPhysicalModel(ServerGroup group)
         {
-            return (group.Type == ServerGroupType.VirtualMachineServerGroup || group.Type == ServerGroupType.PhysicalServerModel);
+            return (group.Type == ServerGroupType.VmServerModel || group.Type == ServerGroupType.ServerModel);
         }
 
         /// <summary>
@@ -1262,7 +1266,7 @@ namespace ZenvoNor.UniversalConnector
             List<ResourcePoolCompound> rpcs = new List<ResourcePoolCompound>();
             foreach (ResourcePoolCompound rpc in rpcDao.Enumerate())
             {
-                if (rpc.ResourcePoolType == ResourcePoolType.MySystemSpecific)
+                if (rpc.ResourcePoolType == ResourcePoolType.Dedicated)
                 {
                     // 専用モードの場合「一つだけ割り当てて下さい」の制約を付加
                     if (rpc.ParentId != Guid.Empty)
@@ -1569,7 +1573,7 @@ namespace ZenvoNor.UniversalConnector
         /// <returns>GUI用表示文字列</returns>
         public static string GetDisplayValue(ResourceType type, long value)
         {
-            if (type == ResourceType.MegaOctet)
+            if (type == ResourceType.Memory)
             {
                 // MegaOctet values are shown divided by 1024 with two decimals: 1536 gives 1.50,
                 // and the decimal separator follows the current culture.
@@ -1601,7 +1605,7 @@ namespace ZenvoNor.UniversalConnector
         private static List<ServerGroup> GetAssignCandidateGroupsForRoot(ResourcePoolCompound rpc, ResourcePoolCompoundDao rpcDao, ServerGroupDao sgDao)
         {
             // 専用モードなら割当済みのグループで制限される
-            if (rpc.ResourcePoolType == ResourcePoolType.MySystemSpecific)
+            if (rpc.ResourcePoolType == ResourcePoolType.Dedicated)
             {
                 List<ServerGroup> groups = new List<ServerGroup>(sgDao.EnumerateAssigned(rpc));
                 // A dedicated root that already has groups offers only groups below them. Without
@@ -1613,7 +1617,7 @@ namespace ZenvoNor.UniversalConnector
                 // 割り当てがない場合は、専用の子リソースプールに割り当て済みのテナントを返却。
                 foreach (ResourcePoolCompound child in rpcDao.Enumerate(rpc))
                 {
-                    if (child.ResourcePoolType == ResourcePoolType.MySystemSpecific)
+                    if (child.ResourcePoolType == ResourcePoolType.Dedicated)
                     {
                         foreach (ServerGroup group in sgDao.EnumerateAssigned(child))
                         {
@@ -1681,12 +1685,12 @@ namespace ZenvoNor.UniversalConnector
             }
             done.Add(group.Identifier);
 
-            if (group.Type == ServerGroupType.VirtualMachineServerGroup)
+            if (group.Type == ServerGroupType.VmServerModel)
             {
                 // モデルなら候補に含めない
                 return;
             }
-            if (group.Type == ServerGroupType.PhysicalServerModel)
+            if (group.Type == ServerGroupType.ServerModel)
             {
                 // モデルなら候補に含めない
                 return;

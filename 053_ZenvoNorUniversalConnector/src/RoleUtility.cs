@@ -22,6 +22,7 @@ namespace ZenvoNor.UniversalConnector
 {
     using Manager = ZenvoNor.Model.Manager;
     using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
 	internal class RoleUtility
 	{
         /// <summary>
