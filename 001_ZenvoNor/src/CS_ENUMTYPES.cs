@@ -97,6 +97,20 @@ namespace ZenvoNor
         Viewer = 523,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Anonymous = 524,
+        // 053 RoleUtility: the authorities another version derives from roles, and the one not yet derived
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Supervisor = 525,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerUser = 526,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GeneralUser = 527,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Undecided = 528,
+        // 053 UserManagement: another version's authorities
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SuperUser = 529,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SSCSSPReadWrite = 530,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

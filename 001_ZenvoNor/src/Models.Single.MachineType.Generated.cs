@@ -228,4 +228,6 @@ public enum MachineType
     ServicePocessorVMServer = Reserved31 | Reserved24 | Reserved27,
     ServicePocessorManager = Reserved31 | Reserved24 | Reserved28,
     HardwareErrorStatus = Reserved31 | Reserved24 | Reserved29,
+    // 053 RoleUtility: the machine of a VM server manager, on a free-bit combination
+    VirtualMachineServerManager = Reserved31 | Reserved24 | Reserved30,
 }

@@ -306,4 +306,7 @@ public enum ManagerType
     DxBelderenCli = 1102,
     ThinCli = 1103,
     TofuEwComplete = 1104,
+    // 053 RoleUtility: another version's manager kinds
+    Node = 1105,
+    VmManagerUnreigister = 1106,
 }

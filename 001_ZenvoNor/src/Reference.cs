@@ -1451,6 +1451,8 @@ namespace ZenvoNor
         ServerCableBundle = 195,
         // Another version's node (008 Node)
         TenantManager = 611,
+        // 053 RoleUtility: another version's tree root
+        Root = 1203,
     }
 
     /// <summary>

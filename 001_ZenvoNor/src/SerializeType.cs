@@ -42,6 +42,13 @@ namespace ZenvoNor {
         System = 1024,
         [EnumMemberAttribute()]
         ServerOperator = 2048,
+        // 053 RoleUtility: another version's roles, on the free bits 12-14
+        [EnumMemberAttribute()]
+        SupervisorRole = 4096,
+        [EnumMemberAttribute()]
+        PowerUserRole = 8192,
+        [EnumMemberAttribute()]
+        GeneralRole = 16384,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -161,6 +168,11 @@ namespace ZenvoNor {
         Composite = 851,
         [EnumMemberAttribute()]
         Host = 852,
+        // 053 RoleUtility: another version's category and resource groups
+        [EnumMemberAttribute()]
+        ServerType = 853,
+        [EnumMemberAttribute()]
+        ResourceType = 854,
     }
 
     

@@ -515,6 +515,9 @@ namespace ZenvoNor {
         Unspecified = Unknown,
         // Other versions' names used by the providers (021/033/045/054).
         DATA_CENTER = Datacenter,
+        // 053 RoleUtility: another version's resource groups
+        ManualType = 711,
+        SubSystemType = 712,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -23,6 +23,8 @@ namespace ZenvoNor.UniversalConnector
     using Manager = ZenvoNor.Model.Manager;
     using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
     using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using Machine = ZenvoNor.Model.Machine;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 	internal class RoleUtility
 	{
         /// <summary>
@@ -71,15 +73,15 @@ namespace ZenvoNor.UniversalConnector
         public static bool IsSystemRole(RoleType roleType)
         {
             // Any one of the three flags makes the role a system role.
-            if ((roleType & RoleType.WholeResourceRole) == RoleType.WholeResourceRole)
+            if ((roleType & RoleType.ForAll) == RoleType.ForAll)
             {
                 return true;
             }
-            if ((roleType & RoleType.NoAccessRole) == RoleType.NoAccessRole)
+            if ((roleType & RoleType.NoAuthority) == RoleType.NoAuthority)
             {
                 return true;
             }
-            if ((roleType & RoleType.ViewRole) == RoleType.ViewRole)
+            if ((roleType & RoleType.Observer) == RoleType.Observer)
             {
                 return true;
             }
@@ -194,13 +196,13 @@ namespace ZenvoNor.UniversalConnector
                 Model.Role role = roleDao.Read(relation.RoleId);
 
                 // WholeResourceRole is tested first, so a role with both flags becomes TARGET_All.
-                if ((role.RoleType & RoleType.WholeResourceRole) == RoleType.WholeResourceRole)
+                if ((role.RoleType & RoleType.ForAll) == RoleType.ForAll)
                 {
                     relation.TargetType = TARGET_All;
                     resourceName = Resource.AllResourceAndSystem;
                     return;
                 }
-                if ((role.RoleType & RoleType.ResourceRole) == RoleType.ResourceRole)
+                if ((role.RoleType & RoleType.ForResource) == RoleType.ForResource)
                 {
                     relation.TargetType = TARGET_AllResource;
                     resourceName = Resource.AllResource;
@@ -227,7 +229,7 @@ namespace ZenvoNor.UniversalConnector
                 // 物理グループ
                 if ((physicalGroup = physicalGroupDao.Read(relation.TargetResourceId)) != null)
                 {
-                    if (physicalGroup.Type == PhysicalGroupType.PhysicalType)
+                    if (physicalGroup.Type == PhysicalGroupType.Physical)
                     {
                         relation.TargetType = TARGET_DataCenter;
                     }
@@ -235,7 +237,7 @@ namespace ZenvoNor.UniversalConnector
                     {
                         relation.TargetType = TARGET_ResourceGroup;
                     }
-                    else if (physicalGroup.Type == PhysicalGroupType.SmartType)
+                    else if (physicalGroup.Type == PhysicalGroupType.SmartGroup)
                     {
                         relation.TargetType = TARGET_SmartGroup;
                     }
@@ -280,13 +282,13 @@ namespace ZenvoNor.UniversalConnector
         {
             // Unknown target types map to Undecided. A VMS machine maps to Manager, and
             // GetResourceName then falls back to the machine table.
-            ElementType type = ElementType.Undecided;
+            ElementType type = ElementType.Unknown;
             switch (targetType)
             {
                 case TARGET_All:
                 case TARGET_System:
                 case TARGET_AllResource:
-                    return ElementType.Undecided;
+                    return ElementType.Unknown;
                 case TARGET_Category:
                 case TARGET_Group:
                     return ElementType.ServerGroup;
@@ -383,7 +385,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 return false;
             }
-            if ((role.RoleType & RoleType.NoAccessRole) == RoleType.NoAccessRole)
+            if ((role.RoleType & RoleType.NoAuthority) == RoleType.NoAuthority)
             {
                 return false;
             }
@@ -871,13 +873,13 @@ namespace ZenvoNor.UniversalConnector
         private static bool IsAdministrators(Model.Role role)
         {
             // リソース管理者権限
-            if ((role.RoleType & RoleType.AdministratorRole) == RoleType.AdministratorRole)
+            if ((role.RoleType & RoleType.Administrator) == RoleType.Administrator)
             {
                 return true;
             }
             // 画面表示用リソース管理者権限
-            if ((role.RoleType & RoleType.AdministratorRole) == RoleType.AdministratorRole
-                && (role.RoleType & RoleType.ViewRole) == RoleType.ViewRole)
+            if ((role.RoleType & RoleType.Administrator) == RoleType.Administrator
+                && (role.RoleType & RoleType.Observer) == RoleType.Observer)
             {
                 return true;
             }
@@ -1002,7 +1004,7 @@ namespace ZenvoNor.UniversalConnector
 
             // An Undecided type is resolved from the database. Guid.Empty and the system id stay
             // Undecided, and then no case matches and null is returned.
-            if (resourceId != Guid.Empty && resourceId != TARGET_SYSTEM_ID && type == ElementType.Undecided)
+            if (resourceId != Guid.Empty && resourceId != TARGET_SYSTEM_ID && type == ElementType.Unknown)
             {
                 type = GetElementTypeByResourceId(session, machineDao, managerDao, groupDao, physicalDao, hostDao, resourceId);
             }
@@ -1021,7 +1023,7 @@ namespace ZenvoNor.UniversalConnector
                     Guid noAccessRoleId = new Guid();
                     foreach (Model.Role tempRole in roleDao.Enumerate())
                     {
-                        if ((tempRole.RoleType & RoleType.NoAccessRole) == RoleType.NoAccessRole)
+                        if ((tempRole.RoleType & RoleType.NoAuthority) == RoleType.NoAuthority)
                         {
                             noAccessRoleId = tempRole.Identifier;
                             break;
@@ -1080,7 +1082,7 @@ namespace ZenvoNor.UniversalConnector
             // The element type is taken from the first id only, so resourceList has to hold one
             // kind of element. A null list with type Undecided gives an empty result.
             if (resourceList != null && resourceList.Count > 0
-                && resourceList[0] != TARGET_SYSTEM_ID && type == ElementType.Undecided)
+                && resourceList[0] != TARGET_SYSTEM_ID && type == ElementType.Unknown)
             {
                 type = GetElementTypeByResourceId(session, machineDao, managerDao, groupDao, physicalDao, hostDao, resourceList[0]);
             }
@@ -1099,7 +1101,7 @@ namespace ZenvoNor.UniversalConnector
                     Guid noAccessRoleId = new Guid();
                     foreach (Model.Role tempRole in roleDao.Enumerate())
                     {
-                        if ((tempRole.RoleType & RoleType.NoAccessRole) == RoleType.NoAccessRole)
+                        if ((tempRole.RoleType & RoleType.NoAuthority) == RoleType.NoAuthority)
                         {
                             noAccessRoleId = tempRole.Identifier;
                             break;
@@ -1344,7 +1346,7 @@ namespace ZenvoNor.UniversalConnector
         {
             Dictionary<Guid, RoleRelation> result = new Dictionary<Guid, RoleRelation>();
 
-            List<PhysicalGroup> list = new List<PhysicalGroup>(physicalDao.Enumerate(PhysicalGroupType.PhysicalType));
+            List<PhysicalGroup> list = new List<PhysicalGroup>(physicalDao.Enumerate(PhysicalGroupType.Physical));
             foreach (PhysicalGroup dataCenter in list)
             {
                 // The data-center relation is recorded whether or not it is inheritable.
@@ -1675,7 +1677,7 @@ namespace ZenvoNor.UniversalConnector
             List<Guid> allMachineList = new List<Guid>();
 
             // 先行でDataCenterの判定を行う
-            foreach (PhysicalGroup dc in physicalDao.Enumerate(subsystem, PhysicalGroupType.PhysicalType))
+            foreach (PhysicalGroup dc in physicalDao.Enumerate(subsystem, PhysicalGroupType.Physical))
             {
                 if (relations.ContainsKey(dc.Identifier) && relations[dc.Identifier].RoleId != noAccessRoleId)
                 {
@@ -1709,7 +1711,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 foreach (KeyValuePair<Guid, RoleRelation> tempPair in relations)
                 {
-                    alivableRelationList.AddRange(GetAvailableRoleRelationList(session, machineId, ZenvoNor.UniversalConnector.ElementType.Machine, new Dictionary<Guid, List<RoleRelation>> { { machineId, new List<RoleRelation> { tempPair.Value } } }));
+                    alivableRelationList.AddRange(GetAvailableRoleRelationList(session, machineId, ElementType.Machine, new Dictionary<Guid, List<RoleRelation>> { { machineId, new List<RoleRelation> { tempPair.Value } } }));
                 }
             }
 
@@ -1812,7 +1814,7 @@ namespace ZenvoNor.UniversalConnector
         /// <returns></returns>
         public static ElementType GetElementTypeByResourceId(Guid resourceId)
         {
-            ElementType type = ElementType.Undecided;
+            ElementType type = ElementType.Unknown;
 
             // Sessionの作成
             using (ZenvoNor.ConfigurationManagement.Transaction session = Cmdb.Default.GetTransaction())
@@ -1842,7 +1844,7 @@ namespace ZenvoNor.UniversalConnector
         /// <returns></returns>
         private static ElementType GetElementTypeByResourceId(Transaction session, Dao.Machine machineDao, Dao.Manager managerDao, Dao.ServerGroup groupDao, Dao.PhysicalGroup physicalDao, Dao.ServerDefinition hostDao, Guid targetResourceId)
         {
-            ElementType type = ElementType.Undecided;
+            ElementType type = ElementType.Unknown;
 
             if (groupDao == null)
             {
@@ -2059,7 +2061,7 @@ namespace ZenvoNor.UniversalConnector
                 // 物理グループ用
                 PhysicalGroup returnPhysicalGroup = apiReturnValue as PhysicalGroup;
                 // Data-center physical groups are always returned unfiltered.
-                if (returnPhysicalGroup != null && returnPhysicalGroup.Type == PhysicalGroupType.PhysicalType)
+                if (returnPhysicalGroup != null && returnPhysicalGroup.Type == PhysicalGroupType.Physical)
                 {
                     return apiReturnValue;
                 }
@@ -2250,7 +2252,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 Model.Role role = roleDao.Read(relation.RoleId);
-                if (role != null && (role.RoleType & RoleType.NoAccessRole) == RoleType.NoAccessRole)
+                if (role != null && (role.RoleType & RoleType.NoAuthority) == RoleType.NoAuthority)
                 {
                     return true;
                 }
@@ -2267,7 +2269,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Both WholeResourceRole and AdministratorRole are needed for Administrator. After
             // that, Supervisor comes before PowerUser. Everything else maps to GeneralUser.
-            if ((roleType & (RoleType.WholeResourceRole | RoleType.AdministratorRole)) == (RoleType.WholeResourceRole | RoleType.AdministratorRole))
+            if ((roleType & (RoleType.ForAll | RoleType.Administrator)) == (RoleType.ForAll | RoleType.Administrator))
             {
                 return UserAccountType.Administrators;
             }
@@ -2282,7 +2284,7 @@ namespace ZenvoNor.UniversalConnector
                 return UserAccountType.PowerUser;
             }
 
-            if ((roleType & RoleType.SystemRelatedRole) == RoleType.SystemRelatedRole)
+            if ((roleType & RoleType.ForSystem) == RoleType.ForSystem)
             {
                 return UserAccountType.GeneralUser;
             }
@@ -2465,12 +2467,12 @@ namespace ZenvoNor.UniversalConnector
             result.IsTakeOverRole = isTakeOverRole;
 
             // ターゲットの設定
-            if ((role.RoleType & RoleType.SystemRelatedRole) == RoleType.SystemRelatedRole)
+            if ((role.RoleType & RoleType.ForSystem) == RoleType.ForSystem)
             {
                 result.TargetResourceId = TARGET_SYSTEM_ID;
                 result.TargetType = TARGET_System;
             }
-            else if ((role.RoleType & RoleType.ResourceRole) == RoleType.ResourceRole)
+            else if ((role.RoleType & RoleType.ForResource) == RoleType.ForResource)
             {
                 result.TargetType = TARGET_AllResource;
             }
@@ -2548,7 +2550,7 @@ namespace ZenvoNor.UniversalConnector
                 // Offers only roles the user does not hold yet, and never whole-resource roles.
                 // The Find call drops duplicate ids from Enumerate.
                 if (!idList.Contains(tempRole.Identifier)
-                    && (tempRole.RoleType & RoleType.WholeResourceRole) != RoleType.WholeResourceRole
+                    && (tempRole.RoleType & RoleType.ForAll) != RoleType.ForAll
                     && availableRoleList.Find(availableRole => availableRole.Identifier == tempRole.Identifier) == null)
                 {
                     availableRoleList.Add(tempRole);
@@ -2816,12 +2818,12 @@ namespace ZenvoNor.UniversalConnector
             
             // SystemRelatedRole is checked before WholeResourceRole. Only the system branch sets
             // LocationId.
-            if ((role.RoleType & RoleType.SystemRelatedRole) == RoleType.SystemRelatedRole)
+            if ((role.RoleType & RoleType.ForSystem) == RoleType.ForSystem)
             {
                 roleSetting.LocationId = TARGET_SYSTEM_ID;
                 roleSetting.Location = string.Format(CultureInfo.CurrentCulture, Resource.System);
             }
-            else if ((role.RoleType & RoleType.WholeResourceRole) == RoleType.WholeResourceRole)
+            else if ((role.RoleType & RoleType.ForAll) == RoleType.ForAll)
             {
                 roleSetting.Location = string.Format(CultureInfo.CurrentCulture, Resource.AllResourceAndSystem);
             }
@@ -2854,12 +2856,12 @@ namespace ZenvoNor.UniversalConnector
             roleSetting.User = userAccount;
             roleSetting.Role = role;
 
-            if ((role.RoleType & RoleType.SystemRelatedRole) == RoleType.SystemRelatedRole)
+            if ((role.RoleType & RoleType.ForSystem) == RoleType.ForSystem)
             {
                 roleSetting.LocationId = TARGET_SYSTEM_ID;
                 roleSetting.Location = string.Format(CultureInfo.CurrentCulture, Resource.System);
             }
-            else if ((role.RoleType & RoleType.WholeResourceRole) == RoleType.WholeResourceRole)
+            else if ((role.RoleType & RoleType.ForAll) == RoleType.ForAll)
             {
                 roleSetting.Location = string.Format(CultureInfo.CurrentCulture, Resource.AllResourceAndSystem);
             }
@@ -2991,7 +2993,7 @@ namespace ZenvoNor.UniversalConnector
                 foreach (Guid id in roleIds)
                 {
                     Model.Role r = roleDao.Read(id);
-                    if (r != null && (r.RoleType & RoleType.WholeResourceRole) == RoleType.WholeResourceRole)
+                    if (r != null && (r.RoleType & RoleType.ForAll) == RoleType.ForAll)
                     {
                         allCount++;
                     }
@@ -3044,7 +3046,7 @@ namespace ZenvoNor.UniversalConnector
             roleSetting.IsTakeOver = roleRelation.IsTakeOverRole;
             roleSetting.Location = location;
             // NoAccess settings keep the default LocationType.
-            if ((role.RoleType & RoleType.NoAccessRole) != RoleType.NoAccessRole)
+            if ((role.RoleType & RoleType.NoAuthority) != RoleType.NoAuthority)
             {
                 roleSetting.LocationType = type;
             }
@@ -3068,11 +3070,11 @@ namespace ZenvoNor.UniversalConnector
                 // ResourceRole is tested before WholeResourceRole here, while
                 // SetTargetTypeToRelation tests WholeResourceRole first. A role with both flags
                 // therefore shows as AllResource here.
-                if ((roleType & RoleType.ResourceRole) == RoleType.ResourceRole)
+                if ((roleType & RoleType.ForResource) == RoleType.ForResource)
                 {
                     return string.Format(CultureInfo.CurrentCulture, Resource.AllResource);
                 }
-                else if ((roleType & RoleType.WholeResourceRole) == RoleType.WholeResourceRole)
+                else if ((roleType & RoleType.ForAll) == RoleType.ForAll)
                 {
                     return string.Format(CultureInfo.CurrentCulture, Resource.AllResourceAndSystem);
                 }
@@ -3144,23 +3146,23 @@ namespace ZenvoNor.UniversalConnector
                     PhysicalGroup physicalGroup = pDao.Read(resourceId);
                     if (physicalGroup != null)
                     {
-                        if (physicalGroup.Type == PhysicalGroupType.PhysicalType)
+                        if (physicalGroup.Type == PhysicalGroupType.Physical)
                         {
-                           result = ZenvoNor.DataAccess.ViewType.Monitor;
+                           result = ZenvoNor.DataAccess.ViewType.MonitoringView;
                         }
                         else
                         {
-                            result = ZenvoNor.DataAccess.ViewType.Portal;
+                            result = ZenvoNor.DataAccess.ViewType.PortalView;
                         }
                     }
                     break;
                 // リソース
                 case ElementType.Manager:
-                    result = ZenvoNor.DataAccess.ViewType.Monitor;
+                    result = ZenvoNor.DataAccess.ViewType.MonitoringView;
                     break;
                 // サーバグループ
                 case ElementType.ServerGroup:
-                    result = ZenvoNor.DataAccess.ViewType.Resource;
+                    result = ZenvoNor.DataAccess.ViewType.ResourceView;
                     break;
             }
 
@@ -3184,12 +3186,12 @@ namespace ZenvoNor.UniversalConnector
             GetRoleCultureInfo(new List<Model.Role>() { role }, culture);
 
             roleSetting.Role = role;
-            if ((role.RoleType & RoleType.SystemRelatedRole) == RoleType.SystemRelatedRole)
+            if ((role.RoleType & RoleType.ForSystem) == RoleType.ForSystem)
             {
                 roleSetting.LocationId = TARGET_SYSTEM_ID;
                 roleSetting.Location = string.Format(CultureInfo.CurrentCulture, Resource.System);
             }
-            else if ((role.RoleType & RoleType.WholeResourceRole) == RoleType.WholeResourceRole)
+            else if ((role.RoleType & RoleType.ForAll) == RoleType.ForAll)
             {
                 roleSetting.Location = string.Format(CultureInfo.CurrentCulture, Resource.AllResourceAndSystem);
             }

@@ -301,6 +301,11 @@ namespace ZenvoNor.UniversalConnector
 		#endregion // Attribute Class
 
 		/// <summary>
+		/// TryInvokeAdministrators/TryInvokeOperators が実行する処理
+		/// </summary>
+		protected delegate object ModifyCommand();
+
+		/// <summary>
 		/// マシンアカウント情報登録
 		/// </summary>
 		/// <param name="machineAccount">登録対象となるマシンアカウント情報</param>

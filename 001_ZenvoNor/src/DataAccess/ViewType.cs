@@ -20,6 +20,8 @@ namespace ZenvoNor.DataAccess
         PortalView = 5,
         // No view (the shell's datastore commands start from it).
         None = -1,
+        // 053 RoleUtility: another version's operations view
+        Operations = 412,
     }
 
 #pragma warning restore 1591
