@@ -212,7 +212,7 @@ public enum MachineType
     VMWare = VMware,
     Hyperv = HyperV,
     LostVM = LostVirtualMachine,
-    // Other versions' names of None (no machine type) and of Logical (the shell).
+    // Other versions' names of None (no machine type) (the shell).
     Unspecified = None,
     Undefined = None,
     NULL = None,

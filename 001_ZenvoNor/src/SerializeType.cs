@@ -163,6 +163,8 @@ namespace ZenvoNor {
         // A group with virtual machines, another version's type (002 Escalation).
         [EnumMemberAttribute()]
         GroupWithVirtual = 483,
+        // Another version's name of the group type of a host's node: host nodes come back with Unknown (the shell).
+        ServerDefinition = Unknown,
         // 053 MachineUtility: another version's group kinds
         [EnumMemberAttribute()]
         Composite = 851,

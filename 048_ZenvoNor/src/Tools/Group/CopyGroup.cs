@@ -6,6 +6,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
 	/// <summary>
 	/// This class carries no Command attribute here, so it has no command name of its own in this
 	/// file.

@@ -10,6 +10,7 @@ using System.Net.Sockets;
 
 namespace ZenvoNor.Tools.Host
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

@@ -10,6 +10,7 @@ using Scenario = ZenvoNor.Model.Scenario;
 
 namespace ZenvoNor.Tools.Image
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

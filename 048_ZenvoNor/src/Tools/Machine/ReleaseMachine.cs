@@ -8,6 +8,7 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("release machine",

@@ -7,6 +7,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Profile
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

@@ -9,6 +9,7 @@ using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Resource Pool を作成するクラスです。
