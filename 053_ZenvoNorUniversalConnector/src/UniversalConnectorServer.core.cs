@@ -25,6 +25,16 @@ namespace ZenvoNor.UniversalConnector
     using IpAddressDefinition = ZenvoNor.Model.IpAddressDefinition;
     using Manager = ZenvoNor.Model.Manager;
     using PlacementRestriction = ZenvoNor.Model.PlacementRestriction;
+    using Machine = ZenvoNor.Model.Machine;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
+    using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
+    using PhysicalGroupDao = ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup;
+    using PlacementRestrictionDao = ZenvoNor.ConfigurationManagement.Dao.PlacementRestriction;
+    using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
+    using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
     /// <summary>
     /// This class implements the interface of IUniversalConnectorService
     /// for consigned operation of the task to a management server.
@@ -650,7 +660,7 @@ namespace ZenvoNor.UniversalConnector
                     {
                         Logger.ExceptionLogging(exception);
                     }
-                    Logger.DebugLogging(ZenvoNor.Common.Log.DLevel.TRACE
+                    Logger.DebugLogging(DLevel.TRACE
                                 , "LogMessage : " + log);
                     return log; 
                 }
@@ -733,7 +743,7 @@ namespace ZenvoNor.UniversalConnector
                         Logger.ExceptionLogging(exception);
                     }
 
-                    Logger.DebugLogging(ZenvoNor.Common.Log.DLevel.TRACE
+                    Logger.DebugLogging(DLevel.TRACE
                                 , "Guid : " + guid);
                     return guid;
                 }
