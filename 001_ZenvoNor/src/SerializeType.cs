@@ -1304,6 +1304,8 @@ namespace ZenvoNor {
         Starting = 165,
         // Other versions' names used by the ESMPRO provider (026).
         Registered = 358,
+        // Another version's spelling (041 CustomObjectManagement)
+        RUNNING = Running,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
