@@ -305,4 +305,12 @@ public enum ManagerType
     Hypervisor = 781,
     HostOS = 782,
     VmServerNodeManager = 783,
+    // 053 MachineUtility: another version's storage managers
+    Storage = 1101,
+    DxBelderenCli = 1102,
+    ThinCli = 1103,
+    TofuEwComplete = 1104,
+    // 053 RoleUtility: another version's manager kinds
+    Node = 1105,
+    VmManagerUnreigister = 1106,
 }

@@ -42,6 +42,13 @@ namespace ZenvoNor {
         System = 1024,
         [EnumMemberAttribute()]
         ServerOperator = 2048,
+        // 053 RoleUtility: another version's roles, on the free bits 12-14
+        [EnumMemberAttribute()]
+        SupervisorRole = 4096,
+        [EnumMemberAttribute()]
+        PowerUserRole = 8192,
+        [EnumMemberAttribute()]
+        GeneralRole = 16384,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -167,6 +174,16 @@ namespace ZenvoNor {
         VMTemplate = 742,
         OperationTemplate = 743,
         CpuCompatibilityGroup = 744,
+        // 053 MachineUtility: another version's group kinds
+        [EnumMemberAttribute()]
+        Composite = 851,
+        [EnumMemberAttribute()]
+        Host = 852,
+        // 053 RoleUtility: another version's category and resource groups
+        [EnumMemberAttribute()]
+        ServerType = 853,
+        [EnumMemberAttribute()]
+        ResourceType = 854,
     }
 
     
@@ -206,6 +223,8 @@ namespace ZenvoNor {
         // Another version's sub types (008 ServerGroup)
         Choice = 412,
         Revision = 413,
+        // 053 ResourcePoolUtility: another version's kind, the groups under measurement
+        MeasureArrt = 961,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -426,6 +445,8 @@ namespace ZenvoNor {
         OnlySameHost = Host,
         OnlyHostsHaveSameStoarge = SharedStorage,
         OnlySameStorage = LocalStorage,
+        // 053 MachineUtility: another version's scope
+        Plural = 1013,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1126,6 +1147,13 @@ namespace ZenvoNor {
         OffPhysicalServerPost = PostOfflineMachine,
         Replace = OnlineAtReplace,
         Assign = OnlineAtAssign,
+        // 053 MachineUtility: another version's operation points
+        Create = 731,
+        Configuration = 732,
+        Deploy = 733,
+        Move = 734,
+        Clone = 735,
+        Decommission = 736,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -519,6 +519,9 @@ namespace ZenvoNor {
         DATA_CENTER = Datacenter,
         // 030 placement: a virtual physical group
         Virtual = 413,
+        // 053 RoleUtility: another version's resource groups
+        ManualType = 711,
+        SubSystemType = 712,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

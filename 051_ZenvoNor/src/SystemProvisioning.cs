@@ -1476,6 +1476,9 @@ namespace ZenvoNor
         Enabled = Connected,
         Disabled = Disconnected,
         ClamorInvalid = 433,
+        // 053 MachineUtility: another version's manager states
+        Connectable = 651,
+        PartsError = 652,
     }
 }
 namespace ZenvoNor
@@ -4407,6 +4410,8 @@ namespace ZenvoNor
         NotAvailable = NA,
         // 030 placement: a machine under maintenance
         Maintenance = 647,
+        // 053 MachineUtility: another version's status
+        Problem = 611,
     }
 }
 namespace ZenvoNor
