@@ -89,7 +89,7 @@ namespace ZenvoNor.ActionSequence
 		{
 			get
 			{
-				return this.GetType().Assembly.GetName().Name;
+				return "aswm";
 			}
 		}
 

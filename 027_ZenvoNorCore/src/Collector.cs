@@ -9,6 +9,12 @@ namespace ZenvoNor.Core
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Core;
+    using EventAction = ZenvoNor.Model.EventAction;
+    using EventHistory = ZenvoNor.Model.EventHistory;
+    using GeneralParameter = ZenvoNor.Model.GeneralParameter;
+    using Machine = ZenvoNor.Model.Machine;
+    using OperationTarget = ZenvoNor.Model.OperationTarget;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
     /// <summary>
     /// Background thread that runs the startup collect, cleans up machines and host requests left
@@ -220,7 +226,7 @@ namespace ZenvoNor.Core
             {
                 using (Transaction transaction = Cmdb.Default.GetTransaction())
                 {
-                    var auto = transaction.GetDao<GeneralParameter>();
+                    var auto = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.GeneralParameter>();
                     var generalParameter = auto.Read("PollingAvailable");
                     if (generalParameter.Value != "1")
                     {
@@ -251,7 +257,7 @@ namespace ZenvoNor.Core
             {
                 using (Transaction transaction = Cmdb.Default.GetTransaction())
                 {
-                    var auto = transaction.GetDao<GeneralParameter>();
+                    var auto = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.GeneralParameter>();
                     foreach (GeneralParameter param in auto.Enumerate())
                     {
                         if (string.Equals(param.ParameterKey, "Startup_Collect_Mode", StringComparison.OrdinalIgnoreCase))
@@ -308,7 +314,7 @@ namespace ZenvoNor.Core
 
                 JobListener.Logger(DLevel.INFO, "------Start CorrectAll: machine loop ------");
 
-                foreach (Machine machine in Machine.Enumerate())
+                foreach (Machine machine in ZenvoNor.DataAccess.Machine.Enumerate())
                 {
                     try
                     {
@@ -317,20 +323,20 @@ namespace ZenvoNor.Core
                         using (var a = new ReserveResource(new ModelBase[] { machine }))
                         using (Transaction transaction = Cmdb.Default.GetTransaction())
                         {
-                            var machineDao = transaction.GetDao<Machine>();
+                            var machineDao = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
                             var machineModel = machineDao.Read(machine.Identifier);
                             // Only INPROC machines are reset. Any other status leaves the machine
                             // and its host definition untouched.
-                            if (machineModel.ExecuteStatus != ExecuteStatus.INPROC)
+                            if (machineModel.ExecuteStatus != ExecuteStatus.InProcess)
                             {
                                 continue;
                             }
 
-                            machineModel.ExecuteStatus = ExecuteStatus.NONE;
+                            machineModel.ExecuteStatus = ExecuteStatus.Unknown;
                             machineDao.Update(machineModel);
                             var message = String.Format(CultureInfo.CurrentCulture, "Clean up machine status ({0})", machineModel.Name);
 
-                            var serverDefDao = transaction.GetDao<ServerDefinition>();
+                            var serverDefDao = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>();
                             // as a rule there are no values.
                             var serverDefModel = serverDefDao.Read(machineModel);
                             // Guid.Empty is treated as no host definition for this machine.
@@ -351,7 +357,7 @@ namespace ZenvoNor.Core
                                 id,
                                 new System.Collections.Generic.List<ModelBase>(new ModelBase[] { machineModel }),
                                 new System.Collections.Generic.Dictionary<Guid, OperationTarget>(),
-                                StatusType.FAILURE
+                                StatusType.ExecuteStatus
                                 );
                         }
                     }
@@ -363,7 +369,7 @@ namespace ZenvoNor.Core
                         }
 
                         JobListener.LoggerOfException(bex);
-                        var exmessage = PvmEventLog.OutputEventLogAndGetMessage(actid, PvmEventLog.EventLogID.COLLECTOR_CORRECT_FAILED, machine.Name);
+                        var exmessage = PvmEventLog.OutputEventLogAndGetMessage(actid, PvmEventLog.EventLogID.CorrectAllError, machine.Name);
                         exmessage = exmessage + " Exception:" + bex.Message;
                         JobListener.Logger(DLevel.WARN, exmessage);
                         ManagementLog.ActionFailureStatusLog(EventHistoryLevel.DETAIL, actid, exmessage);
@@ -372,14 +378,14 @@ namespace ZenvoNor.Core
 
                 JobListener.Logger(DLevel.INFO, "------Start CorrectAll: host loop ------");
 
-                foreach (ServerDefinition serverDefinition in ServerDefinition.Enumerate())
+                foreach (ServerDefinition serverDefinition in ZenvoNor.DataAccess.ServerDefinition.Enumerate())
                 {
                     try
                     {
                         using (var a = new ReserveResource(new ModelBase[] { serverDefinition }))
                         using (Transaction transaction = Cmdb.Default.GetTransaction())
                         {
-                            var serverDefDao = transaction.GetDao<ServerDefinition>();
+                            var serverDefDao = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>();
                             // as a rule there are no values.
                             var serverDefModel = serverDefDao.Read(serverDefinition.Identifier);
                             if (serverDefModel == null)
@@ -409,7 +415,7 @@ namespace ZenvoNor.Core
                         }
 
                         JobListener.LoggerOfException(bex);
-                        var exmessage = PvmEventLog.OutputEventLogAndGetMessage(actid, PvmEventLog.EventLogID.COLLECTOR_CORRECT_FAILED, serverDefinition.HostName);
+                        var exmessage = PvmEventLog.OutputEventLogAndGetMessage(actid, PvmEventLog.EventLogID.CorrectAllError, serverDefinition.HostName);
                         exmessage = exmessage + " (host) Exception:" + bex.Message;
                         JobListener.Logger(DLevel.WARN, exmessage);
                         ManagementLog.ActionFailureStatusLog(EventHistoryLevel.DETAIL, actid, exmessage);

@@ -24,8 +24,9 @@ namespace ZenvoNor.Core
 
         public string Name
         {
-            get { return GetType().Assembly.GetName().Name; }
+            get { return "JobManager"; }
         }
+
 
         public Version Version
         {

@@ -7,6 +7,7 @@ using Microsoft.Win32;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
+using Policy = ZenvoNor.DataAccess.Policy;
 
 namespace ZenvoNor.Core
 {

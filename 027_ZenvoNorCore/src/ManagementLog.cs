@@ -105,12 +105,62 @@ namespace ZenvoNor.DataAccess
             Put(level, null, jobId, "Job failed: " + message);
         }
 
-        public static void JobLog(EventHistoryLevel level, string jobId, string message)
+        /// <summary>Logs a message of the job and returns the event history kept under the job, or null.</summary>
+        public static EventHistory JobLog(EventHistoryLevel level, string jobId, string message)
         {
-            Put(level, null, jobId, message);
+            EventHistory history = null;
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                foreach (EventHistory found in tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().EnumerateByJobNumber(jobId))
+                {
+                    history = found;
+                    break;
+                }
+            }
+            Put(level, history == null ? null : history.EventNumber, jobId, message);
+            return history;
+        }
+
+
+        /// <summary>
+        /// Deletes the event histories beyond the newest eventMax (the CMDB's EnumerateBeyond) and
+        /// returns how many it deleted. The log lines are kept: their table offers no order to
+        /// cut logMax at.
+        /// </summary>
+        public static int MaintenanceHistory(int logMax, int eventMax)
+        {
+            int deleted = 0;
+            using (Transaction tran = Cmdb.Maintenance.GetTransaction())
+            {
+                ZenvoNor.ConfigurationManagement.Dao.EventHistory dao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>();
+                foreach (EventHistory history in new List<EventHistory>(dao.EnumerateBeyond(eventMax)))
+                {
+                    dao.Delete(history);
+                    deleted++;
+                }
+                tran.Commit();
+            }
+            return deleted;
+        }
+
+        /// <summary>Logs a warning for each history setting that the general parameters lack.</summary>
+        public static void CheckGeneralParameter()
+        {
+            using (Transaction tran = Cmdb.Maintenance.GetTransaction())
+            {
+                ZenvoNor.ConfigurationManagement.Dao.GeneralParameter dao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.GeneralParameter>();
+                foreach (string key in new string[] { "ULogSize", "ULogDay", "EventHistorySize", "EventHistoryDay" })
+                {
+                    if (dao.Read(key) == null)
+                    {
+                        Put(EventHistoryLevel.Warning, null, null, "General parameter not set: " + key);
+                    }
+                }
+            }
         }
 
         /// <summary>The event histories whose job started and did not finish yet.</summary>
+
         public static List<EventHistory> EnumerateRunningJob()
         {
             List<EventHistory> running = new List<EventHistory>();

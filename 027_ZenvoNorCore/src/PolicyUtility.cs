@@ -12,6 +12,8 @@ using ZenvoNor.Model;
 using System.Resources;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using PolicyAction = ZenvoNor.Model.PolicyAction;
+using PolicyParameters = ZenvoNor.Model.PolicyParameters;
 
 namespace ZenvoNor.Core
 {

@@ -580,7 +580,12 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         InFixTime = 3,
+
+        // No composition set, another version's value (027 PolicyUtility).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UNDEFINED = 376,
     }
+
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyParametersType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -991,7 +996,19 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Aborted = 64,
+
+        // Request states of another version (027 Collector's clean-up of hosts), free bits.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EDITING = 4096,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLEARING = 8192,
+        // Install states of another version (005 LoopProcess), free bits.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Waiting = 16384,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoOperation = 32768,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="RequestType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1087,7 +1104,11 @@ namespace ZenvoNor {
         // Request of another version: a job whose action states no request (002 Job.RequestStatus).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Busy = 457,
+        // A suspended and resumed provisioning job, another version's request (005 LoopProcess).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Provision = 458,
     }
+
 
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ResourcePoolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

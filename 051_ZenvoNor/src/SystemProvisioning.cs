@@ -1987,7 +1987,11 @@ namespace ZenvoNor
         ChangeRecoveryModel = 5,
         ChangeTransactionLog = 6,
         OccurrenceIndexFragmentation = 7,
+        // Warning kinds of another version (027 MaintenanceCmdb writes them to the OS event log).
+        Data = 512,
+        Log = 513,
     }
+
 }
 namespace ZenvoNor
 {
@@ -3055,7 +3059,15 @@ namespace ZenvoNor
         BmcTargetUp = 39,
 
         // Operation log entries of the trap receiver (046).
-        HARDWARE = 40
+        HARDWARE = 40,
+        // Categories of the event settings of another version (027 PolicyUtility).
+        UNDEFINED = 641,
+        SYSTEM_MONITOR = 642,
+        ALIVE_MONITOR = 643,
+        STATUS_MONITOR = 644,
+        LAYER_MONITOR = 645,
+        ETC = 646,
+        EVENT_HISTORY = 647
     }
 }
 namespace ZenvoNor
@@ -3290,8 +3302,16 @@ namespace ZenvoNor
         SnmpTrap = VendorSpecificSNMPTrap,
         TrapEvent = VendorSpecificSNMPTrap,
         Reserved_Size8 = VendorSpecificSNMPTrap,
-        Pet = 1 << 11
+        Pet = 1 << 11,
+        // Event history providers of another version (027 PolicyUtility), free bits.
+        ALIVEMONITOR = 1 << 20,
+        SNMPTRAP = 1 << 21,
+        WINDOWSEVENTLOG = 1 << 22,
+        VMWARE = 1 << 23,
+        ESMPRO_ESXI = 1 << 24,
+        HYPERVISOR = 1 << 25
     }
+
 }
 namespace ZenvoNor
 {
@@ -3417,7 +3437,10 @@ namespace ZenvoNor
         Normal = 6,
         Starting = 7,
         StartupError = 8,
+        // Another version's state: an install by a loop of sequences failed (005 LoopProcess).
+        InstallFailed = 267,
     }
+
 }
 namespace ZenvoNor
 {

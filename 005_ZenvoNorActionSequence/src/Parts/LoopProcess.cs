@@ -614,7 +614,7 @@ namespace ZenvoNor.ActionSequence.Parts
         /// <param name="machine"></param>
         private void WriteOperationTargetLog(ZenvoNor.Model.Machine machine)
         {
-            MachineLogTargetEventArgs e = new MachineLogTargetEventArgs(machine, StatusType.Install);
+            MachineLogTargetEventArgs e = new MachineLogTargetEventArgs(machine, StatusType.ExecuteStatus);
             CreateDescriptionLogTarget(this, e);
         }
 	}
