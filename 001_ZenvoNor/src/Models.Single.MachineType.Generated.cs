@@ -165,4 +165,56 @@ public enum MachineType
     Network = NETWORK_DEVICE,
     Storage = Reserved15,
     Normal = Reserved19,
+    // 036 VM builders: VM server / VM under other names; the hint of a machine known only by reference and the other kinds are combinations with the last bits that no other member has
+    [EnumMember()]
+    VMParent = VMServer,
+    [EnumMember()]
+    VMServerVM = VMServer,
+    [EnumMember()]
+    VMChild = VirtualMachine,
+    [EnumMember()]
+    AVM = VirtualMachine,
+    [EnumMember()]
+    VirtualServer = VirtualMachine,
+    [EnumMember()]
+    PhysicalServer = PHYSICAL_SERVER,
+    [EnumMember()]
+    LogicalServer = Logical,
+    [EnumMember()]
+    SubstinceHint = Reserved31 | Reserved30,
+    [EnumMember()]
+    CustomImage = PHYSICAL_SERVER | Logical,
+    [EnumMember()]
+    Relay = PHYSICAL_SERVER | Reserved31,
+    [EnumMember()]
+    Template = Logical | Reserved31,
+    [EnumMember()]
+    SupportsVMServerBuild = VMServer | Reserved31,
+    // 008 Machine.GetType: another version's spellings, and the roles a managed server plays (only listed, never stored as a machine's type), on the free bit Reserved31 and combinations with it
+    Vmsvr = VMServer,
+    Vm = VirtualMachine,
+    Camp = Reserved31,
+    BladeCamp = Camp | Blade,
+    Mirror = Reserved31 | Reserved24,
+    IscsiBoot = Reserved31 | Reserved25,
+    ISStandbymonitorer = Reserved31 | Reserved26,
+    Dpr = Reserved31 | Reserved27,
+    DprAgent = Reserved31 | Reserved28,
+    // 008 Scenario: another version's kind
+    ResourceStock = Reserved31 | Reserved29,
+    // 008 Node: another version's names
+    Unset = None,
+    Machine = Reserved31 | Reserved30,
+    // 036 OperationFactory: another spelling of VirtualMachine
+    [EnumMember()]
+    VIRTUAL = VirtualMachine,
+    // Another version's spellings (the shell's ShowUtility).
+    VMWare = VMware,
+    Hyperv = HyperV,
+    LostVM = LostVirtualMachine,
+    // Other versions' names of None (no machine type) and of Logical (the shell).
+    Unspecified = None,
+    Undefined = None,
+    NULL = None,
+    General = None,
 }

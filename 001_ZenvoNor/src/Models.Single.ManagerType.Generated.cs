@@ -184,4 +184,112 @@ public enum ManagerType
     LocalProvider = 63,
     [EnumMember()]
     PvMW = 64,
+    // 036 VM CmdbController: the VM managers and VM servers of another version (SCVMM 2012 and Hyper-V under other names)
+    [EnumMember()]
+    VirtualMachineManager2012 = SCVMM,
+    [EnumMember()]
+    HyperV = HyperVHost,
+    [EnumMember()]
+    SCVMMForAJA = 381,
+    [EnumMember()]
+    PVMManager2012 = 382,
+    [EnumMember()]
+    VirtualMachineManager2012UR3 = 383,
+    [EnumMember()]
+    VirtualMachineManager2012UR5 = 384,
+    [EnumMember()]
+    VirtualMachineManager2012UR3_10MB = 385,
+    [EnumMember()]
+    VirtualServerWindows = 386,
+    [EnumMember()]
+    HyperV2012UR3 = 387,
+    [EnumMember()]
+    VirtualServerWindows2012 = 388,
+    // 008 Machine: another version's managers
+    Camp = 402,
+    InfoMgr = 403,
+    ResourcePoolOperation = 404,
+    ResourcePoolGrouping = 405,
+    VirtualMgr = 406,
+    Mirror = 407,
+    IscsiBootOperation = 408,
+    IscsiBootAgent = 409,
+    ISStandbymonitorer = 410,
+    DpManager = 411,
+    DeduplicationClient = 412,
+    // 008 Scenario: another version's deployment servers
+    vmServer = 413,
+    ovServer = 414,
+    pcServer = 415,
+    imageServer = 416,
+    DeploymentServer = 417,
+    pxeServer = 418,
+    // 008 Node: another version's managers and spellings
+    XenServerManager = XenManager,
+    ScvmmManager = SCVMM,
+    TenantManager = 419,
+    PxeManager = 420,
+    NETAppManager = 421,
+    IPStarManager = 422,
+    // 036 OperationFactory: the managers of another version's priority tables (vCenter, Hyper-V, DPM and the local provider under other names)
+    [EnumMember()]
+    vCenter = VirtualCenter,
+    [EnumMember()]
+    Hyper_V = HyperVHost,
+    [EnumMember()]
+    DPM = DpmWinLinux,
+    [EnumMember()]
+    Local = LocalProvider,
+    [EnumMember()]
+    VMware = 451,
+    [EnumMember()]
+    SapporoVM = 452,
+    [EnumMember()]
+    BrowserVM = 453,
+    [EnumMember()]
+    vCenterLdap = 454,
+    [EnumMember()]
+    SCVMMLdap = 455,
+    [EnumMember()]
+    Hyper_V_Ldap = 456,
+    [EnumMember()]
+    SapporoVM_Ldap = 457,
+    [EnumMember()]
+    BladeEnclosure = 458,
+    [EnumMember()]
+    TALTANOR = 459,
+    [EnumMember()]
+    EsmPro = 460,
+    [EnumMember()]
+    BrowserBMC = 461,
+    [EnumMember()]
+    BrowserIMM = 462,
+    [EnumMember()]
+    EsmPro_v3_2_0_000 = 463,
+    [EnumMember()]
+    IVMManager = 464,
+    [EnumMember()]
+    IVMService = 465,
+    [EnumMember()]
+    IVMManagerOVM = 466,
+    [EnumMember()]
+    IVMManagerEx = 467,
+    [EnumMember()]
+    ELCMService = 468,
+    [EnumMember()]
+    IVMManagerEd = 469,
+    [EnumMember()]
+    IESMPROXYSY = 470,
+    [EnumMember()]
+    IESMPROXY = 471,
+    [EnumMember()]
+    IESMPRO = 472,
+    [EnumMember()]
+    IESMPROEX = 473,
+    [EnumMember()]
+    DPMAgentLess = 474,
+    // Another version's name of Unknown (no manager type), read as default(ManagerType).
+    None = Unknown,
+    // Another version's name of Unknown (the shell).
+    Unspecified = Unknown,
 }

@@ -191,6 +191,10 @@ namespace ZenvoNor
         VirtualRouter = VRouter,
         // The KVM provider's name (028) of the virtual bridge.
         VIRTUAL_BRIDGE = Bridge,
+        // 036 VM builders: a VM server's switch of a third party
+        VM_SERVER_3RD_PARTY = 531,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 
     /// <summary>
@@ -1437,6 +1441,8 @@ namespace ZenvoNor
         SANCableBundle = 194,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerCableBundle = 195,
+        // Another version's node (008 Node)
+        TenantManager = 611,
     }
 
     /// <summary>
@@ -1499,6 +1505,10 @@ namespace ZenvoNor
         Other = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NotAvailable = 5,
+        // 036 VM builders: None and Enable are other names of Unknown and On; a failed OS
+        None = Unknown,
+        Enable = On,
+        Error = 151,
     }
 
     /// <summary>

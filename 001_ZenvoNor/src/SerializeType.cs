@@ -144,6 +144,13 @@ namespace ZenvoNor {
         RunningGroup = 42,
         [EnumMemberAttribute()]
         ServerGroup = 43,
+        // Another version's spelling (008 Node): not set
+        Unset = Unknown,
+        // 036 VM builders: a floating VM's pool group under another name; a VM server's group of that version
+        [EnumMember()]
+        FloatingPool = Pool,
+        [EnumMember()]
+        CaltetixVMServer14 = 643,
         // A group with virtual machines, another version's type (002 Escalation).
         [EnumMemberAttribute()]
         GroupWithVirtual = 483,
@@ -183,6 +190,9 @@ namespace ZenvoNor {
         NoLicense_Limited = 6,
         EvaluationVersion = 7,
         VmServerOne = 9,
+        // Another version's sub types (008 ServerGroup)
+        Choice = 412,
+        Revision = 413,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -339,6 +349,17 @@ namespace ZenvoNor {
         Storage = 53,
         [EnumMemberAttribute()]
         VirtualCpu = Vcpu,
+        // 036 ResourceUtility: the datastore and LUN pools under other names; a CPU clock pool and a storage capacity of their own
+        [EnumMember()]
+        DATASTORE = DatastoreSize,
+        [EnumMember()]
+        StorageLimit = DatastoreSize,
+        [EnumMember()]
+        StorageLun = AllocationUnits,
+        [EnumMember()]
+        ProcessorClockGhz = 553,
+        [EnumMember()]
+        StorageCapacity = 554,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -368,6 +389,13 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         LocalStorage = 7,
+        // Another version's scopes (008 Scenario)
+        All = 807,
+        VMServer = 808,
+        PhysicalServer = 809,
+        SpareServer = 810,
+        SameDCServer = 811,
+        SharedDatastore = 812,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -382,6 +410,8 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Normal = 2,
+        // Another version's mode (008 ServerGroup): scale-in off
+        None = 218,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -463,6 +493,46 @@ namespace ZenvoNor {
         VMManager = 536870912,
         ThinServer = 1073741824,
         SPServer = -2147483648,
+        // Another version's type (008 Scenario), on a free bit
+        Node = 64,
+        // Another version's spellings (008 DeploymentUtl)
+        IsDPM = DeploymentManager,
+        IsBackup = Backup,
+        IsRestore = Restore,
+        IsDeployFiletOrScript = DeployFile,
+        OSScenario = IncludeOSImage,
+        UpdateApp = Update,
+        UpdateAppOnly = Application,
+        // Another version's spellings (008 DeploymentUtl)
+        BackupScenario = Backup,
+        RestoreScenario = Restore,
+        // 036 VM builders: the hardware-profile and differential (linked) clone under other names; a disk clone on the free bit 17
+        [EnumMember()]
+        HWProfileClone = HardwareProfileClone,
+        [EnumMember()]
+        DiffClone = LinkedClone,
+        [EnumMember()]
+        DiskClone = 131072,
+        // 036 VM builders: a template moved to its datastore (Glassy) and a scenario flag, on the free bits 6 and 15
+        [EnumMember()]
+        Glassy = 64,
+        [EnumMember()]
+        Scenario = 32768,
+        // 036 OperationFactory: backup/restore and external (script) scenarios under other names and as combinations; a VM scenario is marked by VMScenario alone
+        [EnumMember()]
+        BackupMachine = Backup,
+        [EnumMember()]
+        RestoreMachine = Restore,
+        [EnumMember()]
+        BackupRestore = Backup | Restore,
+        [EnumMember()]
+        ExternalScenarioLocal = LocalScript,
+        [EnumMember()]
+        ExternalScenario = Script | LocalScript,
+        [EnumMember()]
+        Virtualization = VMScenario,
+        [EnumMember()]
+        Operating = VMScenario,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -478,6 +548,9 @@ namespace ZenvoNor {
         WaitExecution = 2,
         [EnumMemberAttribute()]
         Priority = 3,
+        // Another version's relations (008 Scenario)
+        Normal = 245,
+        Installed = 246,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -564,6 +637,9 @@ namespace ZenvoNor {
         Bios = 4,
         // The KVM provider's name (028) of OperatingSystem.
         OS = OperatingSystem,
+        // 036 VM builders: another name of Unknown
+        [EnumMember()]
+        Undefined = Unknown,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -985,6 +1061,24 @@ namespace ZenvoNor {
         BackupAfter = 23,
         [EnumMemberAttribute()]
         RestoreAfter = 24,
+        // Another version's points (008 Scenario)
+        runAfterPublish = 525,
+        onServer = 526,
+        // Another version's spellings (008 DeploymentUtl): physical server = machine, logical server = server definition
+        OnPhysicalServerPre = PreOnlineMachine,
+        OnLogicalServerPre = PreOnlineServerDef,
+        OnGroup = OnlineGroup,
+        OnLogicalServerMain = DefaultOnlineServerDef,
+        OnLogicalServerPost = PostOnlineServerDef,
+        OnPhysicalServerPost = PostOnlineMachine,
+        OffPhysicalServerPre = PreOfflineMachine,
+        OffLogicalServerPre = PreOfflineServerDef,
+        OffGroup = OfflineGroup,
+        OffLogicalServerMain = DefaultOfflineServerDef,
+        OffLogicalServerPost = PostOfflineServerDef,
+        OffPhysicalServerPost = PostOfflineMachine,
+        Replace = OnlineAtReplace,
+        Assign = OnlineAtAssign,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1124,6 +1218,17 @@ namespace ZenvoNor {
         ShutdownRequest = Reserved20,
         
         SensorAbsent = Reserved25,
+        // 036 OperationFactory: the mask below the four machine-type bits, and the machine types under other names (a DP server on the free type bit)
+        [EnumMember()]
+        FourBitLimitMask = FunctionMask | ComponentMask,
+        [EnumMember()]
+        Enable = None,
+        [EnumMember()]
+        TypeNormal = PhysicalMachine,
+        [EnumMember()]
+        TypeVirtual = VirtualMachine,
+        [EnumMember()]
+        TypeDp = Reserved31,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1151,6 +1256,9 @@ namespace ZenvoNor {
 
         // 007 RunningStatus condition (another version's name)
         Normalized = Normal,
+        // 036 VM builders: a VM starting up
+        [EnumMember()]
+        Starting = 165,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1188,6 +1296,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VMS = 2,
+        // Another version's names (the shell).
+        VirtualMachine = VM,
+        Server = VMS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

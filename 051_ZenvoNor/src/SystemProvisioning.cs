@@ -1459,6 +1459,9 @@ namespace ZenvoNor
         Disconnect = Disconnected,
         Disconnecting = 16,
         None = Unknown,
+        // Another version's states (008 Node)
+        CampusManager = 217,
+        CanNotSpecified = 218,
     }
 }
 namespace ZenvoNor
@@ -1571,6 +1574,8 @@ namespace ZenvoNor
         IDE = Ide,
         SCSI = Scsi,
         virtio = 5,
+        // 036 VM builders: a local disk's controller
+        LocalDisk = 233,
     }
 }
 namespace ZenvoNor
@@ -1757,6 +1762,9 @@ namespace ZenvoNor
         DiskFile = VirtualDisk,
         FloppyFile = FloppyImage,
         IsoFile = IsoImage,
+        // 036 VM builders: other names of IsoImage and VirtualDisk
+        ImageFile = IsoImage,
+        VirtualDiskFile = VirtualDisk,
     }
 }
 namespace ZenvoNor
@@ -1807,6 +1815,8 @@ namespace ZenvoNor
 
         Antecedent = 1,
         BelongTarget = 2,
+        // Another version's spelling (008 Node): the direct dependents
+        Direct = Dependent,
     }
 }
 namespace ZenvoNor
@@ -1951,6 +1961,8 @@ namespace ZenvoNor
 		/// </summary>
 
 		HostFileMapping = 5,
+		// Another version's name of Unknown (the shell).
+		None = Unknown,
 	}
 }
 namespace ZenvoNor
@@ -2270,6 +2282,16 @@ namespace ZenvoNor
         DIR = DataStore | Location,
         DEFAULT = Location | Shared,
         APPLICATION = Data | ExtendedDisk,
+        // 036 VM builders: APP is another name of APPLICATION; the other disk roles of a VM are combinations of the role bits that no other member has
+        APP = APPLICATION,
+        VM = SystemDisk | Location,
+        SNAPSHOT1 = System | Shared,
+        SNAPSHOT2 = SystemDisk | Shared,
+        SNAPSHOT3 = ExtendedDisk | Shared,
+        BOOT_SOURCE = SanBoot | SystemDisk,
+        OTHER = Data | Shared,
+        // 036 ResourceUtility: another spelling of DataStore
+        Datastore = DataStore,
     }
 }
 namespace ZenvoNor
@@ -2320,6 +2342,10 @@ namespace ZenvoNor
         Device = 7,
         DEVICE = Device,
         PARTITION = 8,
+        // 036 VM builders: another name of Unknown
+        Undefined = Unknown,
+        // 036 ResourceUtility: a virtual disk group
+        VdiskGroup = 208,
     }
 }
 namespace ZenvoNor
@@ -3147,6 +3173,9 @@ namespace ZenvoNor
         /// A message for the caller of the API (another version's level).
         /// </summary>
         API = 3,
+        // 036 VM builders: Default is another name of Normal; a notice kept out of the history
+        Default = Normal,
+        HistoryLevelNone = 207,
         // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
         // level take its value.
         ERROR = Error,
@@ -3393,6 +3422,11 @@ namespace ZenvoNor
         Error = 4,
         NA = 5,
         None = Unknown,
+        // Another version's status (008 Node)
+        Campus = 305,
+        // 036 VM builders: other names of On and NA
+        ProtectedByDefault = On,
+        Unprotectable = NA,
     }
 }
 namespace ZenvoNor
@@ -3439,6 +3473,8 @@ namespace ZenvoNor
         StartupError = 8,
         // Another version's state: an install by a loop of sequences failed (005 LoopProcess).
         InstallFailed = 267,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 
 }
@@ -3598,6 +3634,8 @@ namespace ZenvoNor
         UNKNOWN = Unknown,
         ISO_9660 = Iso,
         DIR = 16,
+        // 036 VM builders: another name of Iso
+        ISOFS = Iso,
     }
 }
 namespace ZenvoNor
@@ -3844,7 +3882,15 @@ namespace ZenvoNor
         /// DIMM error(SMBIOS only).
         /// </summary>
 
-        Invalid = 6
+        Invalid = 6,
+
+        // Another version's states (008 HardwarePartsStatus/HardwarePartsStatusSetting).
+        None = 437,
+        Normal = 438,
+        Fail = 439,
+        Fatal = 440,
+        NotDefined = 441,
+        UtilityShutdown = 442
     }
 }
 namespace ZenvoNor
@@ -4254,7 +4300,13 @@ namespace ZenvoNor
 		/// <summary>
 		/// BMC OS死活監視。
 		/// </summary>
-		BmcAliveMonitoringState = 79
+		BmcAliveMonitoringState = 79,
+		// 036 VM CmdbController: a VM's status as its VM server reports it
+		SingleVM = 516,
+
+		// Another version's names (008 HardwarePartsStatus, Machine).
+		None = 612,
+		VM = 613
 	}
 }
 namespace ZenvoNor
@@ -4303,6 +4355,8 @@ namespace ZenvoNor
         Normal = Ready,
         Error = Faulted,
         Warning = Degraded,
+        // 036 VM builders: a VM held for a server definition
+        Hold = 348,
     }
 }
 namespace ZenvoNor

@@ -1,5 +1,6 @@
 namespace ZenvoNor.Tools.VM
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
     #region Using directives
 
     using System;
@@ -9,6 +10,7 @@ namespace ZenvoNor.Tools.VM
     using ZenvoNor.Model;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Tools.Util;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 
     #endregion
 
@@ -110,7 +112,7 @@ namespace ZenvoNor.Tools.VM
                 {
                     if ((dp.Type & DiskType.DataStore) == DiskType.DataStore && !string.IsNullOrEmpty(dp.Name))
                     {
-                        this.Logger.DebugLogging("Datastore Name : " + dp.Name);
+                        Logger.DebugLogging("Datastore Name : " + dp.Name);
                         // Unlike AddImage, this match uses culture-aware case-insensitive
                         // comparison.
                         if (dp.Name.Equals(this.datastoreName, StringComparison.CurrentCultureIgnoreCase) == true)
