@@ -74,6 +74,29 @@ namespace ZenvoNor.DataAccess
             Put(level, eventNumber, null, message);
         }
 
+        /// <summary>Keeps the event history of a received indication (025's operation log).</summary>
+        public static void Create(EventHistory eventHistory, IndicationData data)
+        {
+            Create(eventHistory, (EventBase)null, EventHistoryLevel.Normal);
+        }
+
+        /// <summary>The actions kept under the job's event history that belong to the job (its number or a child number).</summary>
+        public static EventActionCollection EnumerateActionOfJob(string jobId)
+        {
+            EventActionCollection actions = new EventActionCollection();
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                foreach (EventHistory history in tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().EnumerateByJobNumber(jobId))
+                {
+                    foreach (EventAction action in tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventAction>().Enumerate(history))
+                    {
+                        if (action.JobNumber != null && action.JobNumber.StartsWith(jobId, StringComparison.Ordinal)) actions.Add(action);
+                    }
+                }
+            }
+            return actions;
+        }
+
         /// <summary>Keeps the event history of a received trap (046's operation log).</summary>
         public static void Create(EventHistory eventHistory, SNMPTrap trap, EventHistoryLevel level)
         {
@@ -236,7 +259,14 @@ namespace ZenvoNor.DataAccess
         /// Keeps in the CMDB, under the event history and the job, one operation target for each
         /// target that registered doesn't hold yet, and adds it to registered.
         /// </summary>
+        /// <summary>Operation targets of the event history's own job (053's form).</summary>
+        public static void CreateOperationTarget(EventHistory eventHistory, List<ModelBase> targets, StatusType changedStatusType)
+        {
+            CreateOperationTarget(eventHistory, eventHistory == null ? null : eventHistory.JobNumber, targets, new Dictionary<Guid, OperationTarget>(), changedStatusType);
+        }
+
         public static void CreateOperationTarget(EventHistory eventHistory, string jobId, List<ModelBase> targets, Dictionary<Guid, OperationTarget> registered, StatusType changedStatusType)
+
         {
             if (targets == null || targets.Count == 0) return;
             using (Transaction tran = Cmdb.Default.GetTransaction())
