@@ -154,6 +154,12 @@ namespace ZenvoNor {
         // A group with virtual machines, another version's type (002 Escalation).
         [EnumMemberAttribute()]
         GroupWithVirtual = 483,
+        // A cluster and its template group, another version's types (042 PreprocessResourceEvent).
+        [EnumMemberAttribute()]
+        CLUSTER = 484,
+        [EnumMemberAttribute()]
+        CLUSTERTEMPLATE = 485,
+
     }
 
     

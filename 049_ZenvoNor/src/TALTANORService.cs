@@ -509,7 +509,11 @@ namespace ZenvoNor {
         WANConnectGroup = 322,
         // Another version's name of Unknown (the shell).
         Unspecified = Unknown,
+        // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VM = 847,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
