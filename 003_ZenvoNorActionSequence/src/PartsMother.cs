@@ -63,9 +63,18 @@ namespace ZenvoNor.ActionSequence
                     }
                     foreach (Type type in types)
                     {
-                        if (type == null || type.IsAbstract || !typeof(PartBase).IsAssignableFrom(type)) continue;
+                        try
+                        {
+                            if (type == null || type.IsAbstract || !typeof(PartBase).IsAssignableFrom(type)) continue;
+                        }
+                        catch (TypeLoadException)
+                        {
+                            // A type whose fields this runtime can't load (WPF under Mono) is no part.
+                            continue;
+                        }
                         this.parts[type.Name] = type;
                     }
+
                 }
             }
         }
