@@ -184,6 +184,12 @@ namespace ZenvoNor {
         ServerType = 853,
         [EnumMemberAttribute()]
         ResourceType = 854,
+        // A cluster and its template group, another version's types (042 PreprocessResourceEvent).
+        [EnumMemberAttribute()]
+        CLUSTER = 484,
+        [EnumMemberAttribute()]
+        CLUSTERTEMPLATE = 485,
+
     }
 
     
