@@ -171,4 +171,6 @@ public enum MachineType
     VirtualSecondaryMask = VMware | Xen | HyperV | Kvm,
     ManagementBlade = Reserved31,
     ManagementController = ManagementBlade,
+    // Other versions' names used by the storage providers (050). Hosts that share virtual disks are the VM servers.
+    HostSharingVirtualDisk = VMServer,
 }

@@ -154,4 +154,7 @@ public enum ManagedSubStatus
     EsmPro = Esm,
     Provider = Reserved25,
     SomeInformation = Reserved26,
+    // Other versions' names used by the storage providers (050).
+    PendingDelete = DeletePending,
+    Master = Reserved27,
 }

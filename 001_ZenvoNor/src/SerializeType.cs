@@ -769,6 +769,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         ThinProvisioning = 4,
+        // Other versions' names used by the storage providers (050). (new bit 0x8)
+        Iops = IOPS,
+        DiskArrayIopsCollector = 8,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

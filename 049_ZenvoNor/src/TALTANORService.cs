@@ -423,6 +423,9 @@ namespace ZenvoNor {
         // Other versions' names used by the ESMPRO provider (026).
         Cpu = Processor,
         Hdd = 358,
+        // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
+        IoAdapter = Hba,
+        Adapter = Hba,
     }
     
     [System.Flags()]

@@ -2328,6 +2328,8 @@ namespace ZenvoNor
         Device = 7,
         DEVICE = Device,
         PARTITION = 8,
+        // Other versions' names used by the storage providers (050).
+        RawDevice = Rdm,
     }
 }
 namespace ZenvoNor
@@ -3154,6 +3156,9 @@ namespace ZenvoNor
         Severe = 518,
         Failure = 519,
         ALL = 520,
+        // Other versions' names used by the storage providers (050).
+        INFORMATIONAL = Normal,
+        Warn_S = Warning,
     }
 }
 namespace ZenvoNor

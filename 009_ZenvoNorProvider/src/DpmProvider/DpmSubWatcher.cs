@@ -7,6 +7,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using System.Linq;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.DpmProvider
 {

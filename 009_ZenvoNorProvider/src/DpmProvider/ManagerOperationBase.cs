@@ -6,6 +6,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.DpmProvider
 {

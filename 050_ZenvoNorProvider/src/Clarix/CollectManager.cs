@@ -7,6 +7,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using System.Runtime.Remoting.Messaging;
 using System.Reflection;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.Clarix
 {

@@ -3,6 +3,7 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using System.Reflection;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.Clarix
 {

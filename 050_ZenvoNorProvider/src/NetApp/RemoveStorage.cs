@@ -9,6 +9,8 @@ namespace ZenvoNor.Provider.NetApp
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Model;
+    using MachineProfile = ZenvoNor.Model.MachineProfile;
+    using Manager = ZenvoNor.Model.Manager;
 
     /// <summary>
     /// Removal action of the storage.

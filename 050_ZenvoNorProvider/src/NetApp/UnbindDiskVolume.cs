@@ -9,6 +9,8 @@ namespace ZenvoNor.Provider.NetApp
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Model;
+    using Manager = ZenvoNor.Model.Manager;
+    using StorageProfile = ZenvoNor.Model.StorageProfile;
 
     #region UnbindDiskVolume
 

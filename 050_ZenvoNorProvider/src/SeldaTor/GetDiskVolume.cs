@@ -8,6 +8,8 @@ using System.Reflection;
 using System.Threading;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
+using Manager = ZenvoNor.Model.Manager;
+using StorageProfile = ZenvoNor.Model.StorageProfile;
 
 
 namespace ZenvoNor.Provider.SeldaTor

@@ -9,6 +9,8 @@ using System.Threading;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
 using StoragePool = ZenvoNor.Model.StoragePool;
+using Manager = ZenvoNor.Model.Manager;
+using StorageProfile = ZenvoNor.Model.StorageProfile;
 
 namespace ZenvoNor.Provider.SeldaTor
 {

@@ -10,6 +10,8 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Provider.SeldaTor.Wrapper;
 using ZenvoNor.Provider.SeldaTor;
 using ZenvoNor.Provider.Properties;
+using Manager = ZenvoNor.Model.Manager;
+using StorageProfile = ZenvoNor.Model.StorageProfile;
 
 namespace ZenvoNor.Provider.SeldaTor
 {

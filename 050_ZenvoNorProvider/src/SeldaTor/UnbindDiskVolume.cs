@@ -6,6 +6,8 @@ using ZenvoNor.Model;
 using System.Collections.Generic;
 using System.Reflection;
 using ZenvoNor.Provider.Properties;
+using Manager = ZenvoNor.Model.Manager;
+using StorageProfile = ZenvoNor.Model.StorageProfile;
 
 namespace ZenvoNor.Provider.SeldaTor
 {

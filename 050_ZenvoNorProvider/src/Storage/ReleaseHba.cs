@@ -85,7 +85,7 @@ namespace ZenvoNor.Provider.Storage
                     foreach (var machine in machines)
                     {
                         // ラック搭載型筐体はチェックしない
-                        if ((machine.Type & Machine.MachineTypeAttribute.Rc) == Machine.MachineTypeAttribute.Rc)
+                        if ((machine.Type & MachineType.RackMount) == MachineType.RackMount)
                         {
                             continue;
                         }

@@ -6,6 +6,10 @@ namespace ZenvoNor.Provider.Storage
     using ZenvoNor.Model;
     using System;
     using System.Threading;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using StoragePool = ZenvoNor.Model.StoragePool;
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
  
     /// <summary>
     /// Implements set IOPS setting to disk volume.
@@ -107,9 +111,9 @@ namespace ZenvoNor.Provider.Storage
                     // the update action at the end.
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        DiskArray diskArrayDao = session.GetDao<DiskArray>();
-                        DiskVolume volDao = session.GetDao<DiskVolume>();
-                        StoragePool poolDao = session.GetDao<StoragePool>();
+                        Dao.DiskArray diskArrayDao = session.GetDao<Dao.DiskArray>();
+                        Dao.DiskVolume volDao = session.GetDao<Dao.DiskVolume>();
+                        Dao.StoragePool poolDao = session.GetDao<Dao.StoragePool>();
                         DiskArray array = diskArrayDao.Read(this.storageProfile.TargetGuid);
                         // The volume is looked up by array and volume number, and the pool is then
                         // found from that volume, so a missing volume also leaves the pool null.

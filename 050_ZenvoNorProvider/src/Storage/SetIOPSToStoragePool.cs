@@ -6,6 +6,9 @@ namespace ZenvoNor.Provider.Storage
     using ZenvoNor.Model;
     using System;
     using System.Threading;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using StoragePool = ZenvoNor.Model.StoragePool;
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
     /// <summary>
     /// Implements set IOPS setting to storage pool.
@@ -107,8 +110,8 @@ namespace ZenvoNor.Provider.Storage
                     // when some value changed.
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        DiskArray diskArrayDao = session.GetDao<DiskArray>();
-                        StoragePool poolDao = session.GetDao<StoragePool>();                        
+                        Dao.DiskArray diskArrayDao = session.GetDao<Dao.DiskArray>();
+                        Dao.StoragePool poolDao = session.GetDao<Dao.StoragePool>();                        
                         DiskArray array = diskArrayDao.Read(this.storageProfile.TargetGuid);
                         // The pool identifier comes from ValidateParameter; without a
                         // StoragePoolIdentifier parameter it stays Guid.Empty, and the read can
