@@ -156,6 +156,20 @@ public enum MachineSubType
     // reserved bits.
     HYPER_V_TYPE = Reserved24,
     KVM_TYPE = Reserved25,
+    // 036 OperationFactory: a DP server
+    [EnumMember()]
+    DPServer = Reserved28,
+    // Another version's spellings (the shell's ShowUtility).
+    MasterVM = Master,
+    MasterReplicaVM = MasterReplica,
+    EdgeReplicaVM = EdgeCacheReplica,
+    FullVM = FullClone,
+    DiffVM = DiffClone,
+    CloneVM = DiskClone,
+    HWClone = HWProfileClone,
+    TaltanorApplianceVM = TaltanorApp,
+    VCenterApplianceVM = VCenterApp,
+    RescueAgentApplianceVM = RescueApp,
     // Other versions' names used by the ESMPRO provider (026).
     EsmPro = ESM,
 }

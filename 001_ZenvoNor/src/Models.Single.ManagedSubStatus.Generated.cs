@@ -144,17 +144,36 @@ public enum ManagedSubStatus
     StrangeVersion = Reserved14,
     [EnumMember()]
     Suspended = Reserved15,
+    // 036 VM builders: the lost and delete-pending marks under other names; a VM server being built takes Reserved27
+    [EnumMember()]
+    UnderControlLost = Lost,
+    [EnumMember()]
+    VMLost = Lost,
+    [EnumMember()]
+    UnderControlDeleteRequest = DeletePending,
+    [EnumMember()]
+    DeleteMark = DeletePending,
+    [EnumMember()]
+    InUse = DeletePending,
+    [EnumMember()]
+    VMServerSetup = Reserved27,
+    // 008 HardwarePartsStatusSetting (another version's names, on free reserved bits)
+    HardwarePartsDegraded = Reserved23,
+    HardwarePartsFatal = Reserved24,
+    // Another version's spellings (the shell's ShowUtility).
+    ESM = Esm,
+    DPM = Dpm,
     // Other versions' names used by the providers (021/045); new flags take free reserved bits.
     Deleting_Pending_Flag = DeletePending,
     NORMAL_MANAGED = Managed,
     Normal = None,
-    ConfigurationDifferences = Reserved23,
-    Create = Reserved24,
+    ConfigurationDifferences = Reserved28,
+    Create = Reserved29,
     // Other versions' names used by the ESMPRO provider (026).
     EsmPro = Esm,
-    Provider = Reserved25,
-    SomeInformation = Reserved26,
-    // Other versions' names used by the storage providers (050).
+    Provider = Reserved30,
+    SomeInformation = Reserved31,
+    // Other versions' names used by the storage providers (050): every bit is taken, so the master mark is the Storage bit that SetHba clears.
     PendingDelete = DeletePending,
-    Master = Reserved27,
+    Master = Storage,
 }

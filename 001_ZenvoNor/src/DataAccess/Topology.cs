@@ -11,8 +11,25 @@ namespace ZenvoNor.DataAccess
 	[System.Diagnostics.DebuggerStepThrough()]
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
 	[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.DataAccess", Name = "SoftwareDetail")]
-	public class SoftwareDetail : Scenario
+	public class SoftwareDetail : Model.Scenario
 	{
+		public SoftwareDetail()
+		{
+		}
+
+		/// <summary>
+		/// シナリオの値を写したソフトウェアの詳細情報を作成します。
+		/// </summary>
+		public SoftwareDetail(Model.Scenario scenario)
+		{
+			this.Copy<Model.Scenario>(scenario);
+		}
+
+		/// <summary>
+		/// 配布の種別です（サーバ側の処理でのみ使用します）。
+		/// </summary>
+		public AS_DEPLOY_KIND DeployKind { get; set; }
+
 		/// <summary>
 		/// カスタムプロファイルのオブジェクトです。
 		/// </summary>
@@ -61,7 +78,7 @@ namespace ZenvoNor.DataAccess
 		/// <summary>
 		/// ソフトウェアの配置先を示す値です。
 		/// </summary>
-		private ScenarioImage ScenarioImageField;
+		private Model.ScenarioImage ScenarioImageField;
 
 		/// <summary>
 		/// ソフトウェアポイントです。
@@ -216,7 +233,7 @@ namespace ZenvoNor.DataAccess
 		/// ソフトウェアの配置先を示す値です。
 		/// </summary>
 		[DataMember]
-		public ScenarioImage ScenarioImage
+		public Model.ScenarioImage ScenarioImage
 		{
 			get
 			{
@@ -330,6 +347,60 @@ namespace ZenvoNor.DataAccess
 	[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.DataAccess", Name = "TreeNodeItem")]
 	public class TreeNodeItem : IExtensibleDataObject
 	{
+		public TreeNodeItem()
+		{
+		}
+
+		private TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description)
+		{
+			this.parentIdField = parentId;
+			this.NameField = name;
+			this.GuidField = guid;
+			this.DescriptionField = description;
+		}
+
+		/// <summary>
+		/// 物理グループのノードを作成します。
+		/// </summary>
+		public TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description, PhysicalGroupType type, ZenvoNor.Model.GroupMachineSummary summary)
+			: this(parentId, name, guid, description)
+		{
+			this.PhysicalGroupTypeField = type;
+			this.GroupMachineSummaryField = summary;
+		}
+
+		/// <summary>
+		/// サーバグループのノードを作成します。
+		/// </summary>
+		public TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description, ServerGroupType type, ServerGroupSubType subType, ZenvoNor.Model.GroupMachineSummary summary)
+			: this(parentId, name, guid, description)
+		{
+			this.groupTypeField = type;
+			this.ServerGroupSubTypeField = subType;
+			this.GroupMachineSummaryField = summary;
+		}
+
+		/// <summary>
+		/// マネージャのノードを作成します。
+		/// </summary>
+		public TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description, ManagerType type, ZenvoNor.Model.GroupMachineSummary summary)
+			: this(parentId, name, guid, description)
+		{
+			this.managerTypeField = type;
+			this.GroupMachineSummaryField = summary;
+		}
+
+		/// <summary>
+		/// 機器のノードを作成します。
+		/// </summary>
+		public TreeNodeItem(System.Guid parentId, string name, System.Guid guid, string description, MachineType type, MachineSubType subType, SummaryStatus status)
+			: this(parentId, name, guid, description)
+		{
+			this.machineTypeField = type;
+			this.machineSubTypeField = subType;
+			this.machineStatusField = status;
+		}
+
 		/// <summary>
 		/// ExtensionDataObjectは、シリアライズの処理でNamespace完全下位呼称が変わった場合に対応するためのメンバです。
 		/// </summary>
@@ -625,6 +696,7 @@ namespace ZenvoNor.DataAccess
 		}
 	}
 
+#if DUPLICATE_HardwarePartsStatus // duplicate of 008_ZenvoNorDataAccess/src/HardwarePartsStatus.cs
 	/// <summary>
 	/// ハードウェア部品の詳細の状態を表すデータ契約です。
 	/// </summary>
@@ -839,4 +911,5 @@ namespace ZenvoNor.DataAccess
 			}
 		}
 	}
+#endif
 }

@@ -4,11 +4,17 @@ using System.Globalization;
 using System.Reflection;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Process;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Group
 {
+    using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+    using Manager = ZenvoNor.Model.Manager;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Policy = ZenvoNor.Model.Policy;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	/// <summary>
 	/// グループ情報を表示するクラス。
 	/// Class to display group information. 
@@ -558,7 +564,7 @@ namespace ZenvoNor.Tools.Group
 			{
 				// A VLAN entry is printed only when it has exactly one VLAN definition. Entries
 				// with none or several are skipped.
-				if (item.VlanDefinitions.Length == 1)
+				if (item.VlanDefinitions.Count == 1)
 				{
 					Console.WriteLine("[VLAN]");
 					Console.WriteLine(" VLAN Name           : " + item.Network.Name);
@@ -633,7 +639,7 @@ namespace ZenvoNor.Tools.Group
 				}
 			}
 			List<NetworkCustomDefinition> nameServerList = new List<NetworkCustomDefinition>();
-			if (profile.NetworkCustomDefinitions != null && profile.NetworkCustomDefinitions.Length > 0)
+			if (profile.NetworkCustomDefinitions != null && profile.NetworkCustomDefinitions.Count > 0)
 			{
 				foreach (NetworkCustomDefinition networkCustomDefinition in profile.NetworkCustomDefinitions)
 				{
