@@ -135,6 +135,10 @@ namespace ZenvoNor
         TagVlan = 11,
         // Other versions' names used by the providers (021/033/045/054).
         Access = 284,
+        // Other versions' names used by the network providers (029).
+        VLAN = Vlan,
+        TaggedVlan = TagVlan,
+        General = 285,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -33,4 +33,6 @@ public enum LoadBalanceType
     LC = LeastConnection,
     Weighted = Weight,
     CpuLoad = 386,
+    // Other versions' names used by the network providers (029).
+    WeightedRoundRobin = Weight,
 }

@@ -172,4 +172,6 @@ public enum MachineSubType
     RescueAgentApplianceVM = RescueApp,
     // Other versions' names used by the ESMPRO provider (026).
     EsmPro = ESM,
+    // Other versions' names used by the network providers (029).
+    VirtualMachine = Reserved19,
 }

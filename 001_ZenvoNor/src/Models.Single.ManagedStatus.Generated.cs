@@ -46,4 +46,12 @@ public enum ManagedStatus
     // Other versions' names used by the ESMPRO provider (026).
     Exist = 292,
     NotExist = 293,
+    // Other versions' names used by the network providers (029).
+    Normal = Managed,
+    Monitored = Managed,
+    Adaptive = 294,
+    Change = 295,
+    Instructed = 296,
+    Reserve = 297,
+    Transition = 298,
 }

@@ -176,4 +176,7 @@ public enum ManagedSubStatus
     // Other versions' names used by the storage providers (050): every bit is taken, so the master mark is the Storage bit that SetHba clears.
     PendingDelete = DeletePending,
     Master = Storage,
+    // Other versions' names used by the network providers (029). Every bit is taken: new marks are pairs of high reserved bits.
+    Instructed = Reserved23 | Reserved28,
+    MaintenanceRegister = Reserved23 | Reserved29,
 }

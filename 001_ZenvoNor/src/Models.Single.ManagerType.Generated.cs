@@ -301,4 +301,7 @@ public enum ManagerType
     VCenter = VirtualCenter,
     VIRTUAL_CENTER = VirtualCenter,
     SlbSsh = SoftwareLoadBalancer,
+    // Other versions' names used by the network providers (029).
+    NetworkSwitchBlade = SwitchBlade,
+    Switch = SwitchBlade,
 }

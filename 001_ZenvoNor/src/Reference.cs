@@ -199,6 +199,8 @@ namespace ZenvoNor
         LB = LoadBalancer,
         PhysicalFirewall = Firewall,
         PFSWITCH = 377,
+        // Other versions' names used by the network providers (029).
+        SWITCH = Switch,
     }
 
     /// <summary>

@@ -723,6 +723,13 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VirtualFabricInterface = 8,
+        // Other versions' names used by the network providers (029).
+        CPU = Cpu,
+        LAN = Lan,
+        MANAGEMENT = Management,
+        UNKNOWN = Unknown,
+        Managed = 361,
+        NIC = 362,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -840,6 +847,9 @@ namespace ZenvoNor {
         Delete = Remove,
         DELETE = Remove,
         Make = Create,
+        // Other versions' names used by the network providers (029).
+        CreateNew = Create,
+        UpdateOrCreateNew = 613,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -952,6 +962,9 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Promiscuous = 262144,
+        // Other versions' names used by the network providers (029). (new bits 0x80, 0x100)
+        CnCOSS_SWB_VLAN = 128,
+        TNAS_VLAN = 256,
     }
 
     [System.Flags()]

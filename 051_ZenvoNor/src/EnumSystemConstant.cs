@@ -82,6 +82,9 @@ namespace ZenvoNor
         Provider = 404,
         // Other versions' names used by the ESMPRO provider (026).
         Create = 405,
+        // Other versions' names used by the network providers (029).
+        ReadOnly = 406,
+        Write = 407,
     }
 
     /// <summary>

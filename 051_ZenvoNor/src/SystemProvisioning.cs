@@ -503,6 +503,9 @@ namespace ZenvoNor
         Error = 4,
 
         BindTagVlan = 5,
+        // Other versions' names used by the network providers (029). An established binding.
+        Alive = Binding,
+        Usual = Binding,
     }
 }
 namespace ZenvoNor
@@ -1474,6 +1477,9 @@ namespace ZenvoNor
         Enabled = Connected,
         Disabled = Disconnected,
         ClamorInvalid = 433,
+        // Other versions' names used by the network providers (029).
+        CONNECTED = Connected,
+        FAIL = Error,
     }
 }
 namespace ZenvoNor
@@ -3814,6 +3820,8 @@ namespace ZenvoNor
         SLBInteropID = NoLimitedLicense,
         SLBInteropKEY = TrialLicense,
         Firewall = 0x800,
+        // Other versions' names used by the network providers (029).
+        LAYER_2 = Vlan,
     }
 }
 namespace ZenvoNor

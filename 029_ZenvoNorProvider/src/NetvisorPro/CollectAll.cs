@@ -3,8 +3,6 @@ using System.Globalization;
 using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.NetvisorPro.SERVICEMGRService;
-using ZenvoNor.Provider.NetvisorPro.SWITCHMGRService;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Provider.NetworkProvider;
 

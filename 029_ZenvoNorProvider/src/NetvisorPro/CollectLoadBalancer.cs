@@ -5,8 +5,6 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Provider.NetworkProvider;
-using ZenvoNor.Provider.NetvisorPro.SERVICEMGRService;
-using ZenvoNor.Provider.NetvisorPro.SWITCHMGRService;
 using System.Threading;
 
 namespace ZenvoNor.Provider.NetvisorPro

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.NetworkProvider;
-using ZenvoNor.Provider.NetvisorPro.SERVICEMGRService;
-using ZenvoNor.Provider.NetvisorPro.SWITCHMGRService;
 using ZenvoNor.ConfigurationManagement;
 
 namespace ZenvoNor.Provider.NetvisorPro

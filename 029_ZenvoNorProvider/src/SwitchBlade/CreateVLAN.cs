@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 
-using DeviceAccess.SwitchBlade;
 
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.NetworkProvider;
 using ZenvoNor.ConfigurationManagement;
-using Resources = ZenvoNor.Provider.SwitchBlade.Properties.Resources;
 
 namespace ZenvoNor.Provider.SwitchBlade
 {

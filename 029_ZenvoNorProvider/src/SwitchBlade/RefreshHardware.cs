@@ -8,9 +8,6 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider.NetworkProvider;
 using ZenvoNor.ConfigurationManagement;
 
-using DeviceAccess;
-using DeviceAccess.SwitchBlade;
-using Resources = ZenvoNor.Provider.SwitchBlade.Properties.Resources;
 using DaoManager = ZenvoNor.ConfigurationManagement.Dao.Manager;
 using DaoNetworkDevice = ZenvoNor.ConfigurationManagement.Dao.NetworkDevice;
 using DaoDevicePort = ZenvoNor.ConfigurationManagement.Dao.DevicePort;

@@ -5,9 +5,6 @@ using System.Reflection;
 using ZenvoNor;
 using ZenvoNor.Model;
 
-using DeviceAccess;
-using DeviceAccess.SwitchBlade;
-using Resources = ZenvoNor.Provider.SwitchBlade.Properties.Resources;
 
 namespace ZenvoNor.Provider.SwitchBlade
 {
