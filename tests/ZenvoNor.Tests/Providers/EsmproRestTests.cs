@@ -102,19 +102,21 @@ namespace ZenvoNor.Tests.Providers
                 "{\"macAddress\":\"00-11-22-33-44-55\",\"adapterType\":2,\"manufacturer\":\"Intel\"}," +
                 "{\"macAddress\":\"00-11-22-33-44-66\",\"adapterType\":1,\"manufacturer\":\"Microsoft\"}," +
                 "{\"macAddress\":\"0011.2233.4477\",\"adapterType\":2,\"manufacturer\":\"Intel\"}]}");
-            var rest = new EsmproServerRest();
+            // Disposing logs the session out (a finalizer would send it at unload otherwise).
+            using (var rest = new EsmproServerRest())
+            {
+                Assert.True(rest.IsConnect(false));
+                Assert.True(rest.GetServerInfo(Server()));
 
-            Assert.True(rest.IsConnect(false));
-            Assert.True(rest.GetServerInfo(Server()));
-
-            Assert.Equal(1, rest.CpuSocketCount);
-            Assert.Equal("Linux", rest.osName);
-            Assert.Equal(AgentType.agent, rest.EsmAgentType);
-            var parts = new List<Parts>(rest.partsList);
-            Assert.Equal(2400, parts.Find(p => p.Type == PartsType.Processor).Spec);
-            Assert.Equal(16384, parts.Find(p => p.Type == PartsType.Memory).Spec);
-            // The team NIC of Microsoft, the second copy and the address that is no EUI-48 are left out.
-            Assert.Equal(new[] { "00-11-22-33-44-55" }, parts.FindAll(p => p.Type == PartsType.NIC).ConvertAll(p => p.Address).ToArray());
+                Assert.Equal(1, rest.CpuSocketCount);
+                Assert.Equal("Linux", rest.osName);
+                Assert.Equal(AgentType.agent, rest.EsmAgentType);
+                var parts = new List<Parts>(rest.partsList);
+                Assert.Equal(2400, parts.Find(p => p.Type == PartsType.Processor).Spec);
+                Assert.Equal(16384, parts.Find(p => p.Type == PartsType.Memory).Spec);
+                // The team NIC of Microsoft, the second copy and the address that is no EUI-48 are left out.
+                Assert.Equal(new[] { "00-11-22-33-44-55" }, parts.FindAll(p => p.Type == PartsType.NIC).ConvertAll(p => p.Address).ToArray());
+            }
         }
 
         [Fact]
@@ -124,13 +126,15 @@ namespace ZenvoNor.Tests.Providers
             Answer("GET /esmpro/api/sm", "{\"smName\":\"sm\",\"smVersion\":\"6.0\"}");
             Answer("GET /esmpro/api/components", "{\"components\":[{\"guid\":\"" + Guid.NewGuid() + "\"}]}");
             this.failures["GET /esmpro/api/components/server/server-status/" + this.uuid] = 403;
-            var rest = new EsmproServerRest();
-            Assert.True(rest.IsConnect(false));
+            using (var rest = new EsmproServerRest())
+            {
+                Assert.True(rest.IsConnect(false));
 
-            Assert.False(rest.GetServerInfo(Server()));
-            Assert.Null(rest.partsList);
-            // The API's error answer stands for the status.
-            Assert.Equal(403, rest.ServerStatus(Server()));
+                Assert.False(rest.GetServerInfo(Server()));
+                Assert.Null(rest.partsList);
+                // The API's error answer stands for the status.
+                Assert.Equal(403, rest.ServerStatus(Server()));
+            }
         }
     }
 }
