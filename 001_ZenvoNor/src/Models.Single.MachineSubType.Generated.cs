@@ -174,4 +174,6 @@ public enum MachineSubType
     EsmPro = ESM,
     // Other versions' names used by the network providers (029).
     VirtualMachine = Reserved19,
+    // 030 placement: another spelling of FaultTolerantMachine
+    FaultTolerant = FaultTolerantMachine,
 }

@@ -304,4 +304,8 @@ public enum ManagerType
     // Other versions' names used by the network providers (029).
     NetworkSwitchBlade = SwitchBlade,
     Switch = SwitchBlade,
+    // 030 placement: a VM server's own hypervisor, host OS and node manager of that version
+    Hypervisor = 781,
+    HostOS = 782,
+    VmServerNodeManager = 783,
 }

@@ -10,6 +10,9 @@ using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using System.Globalization;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using NetworkProfile = ZenvoNor.Model.NetworkProfile;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

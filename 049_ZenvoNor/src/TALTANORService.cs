@@ -378,6 +378,8 @@ namespace ZenvoNor {
         OwnHardware = General,
         // Other versions' names used by the ESMPRO provider (026).
         Physical = 358,
+        // 030 placement: another spelling of CPU
+        Cpu = CPU,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -518,6 +520,8 @@ namespace ZenvoNor {
         Unspecified = Unknown,
         // Other versions' names used by the providers (021/033/045/054).
         DATA_CENTER = Datacenter,
+        // 030 placement: a virtual physical group
+        Virtual = 413,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -767,6 +771,9 @@ namespace ZenvoNor {
         Stand_by = 4,
         // Other versions' names used by the ESMPRO provider (026).
         NotApplicable = 436,
+        // 030 placement: another spelling of Off
+        PoweredOff = Off,
+        Operating = On,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -850,6 +857,8 @@ namespace ZenvoNor {
         // Other versions' names used by the network providers (029).
         CreateNew = Create,
         UpdateOrCreateNew = 613,
+        // 030 placement: a storage profile that must be met
+        Require = 412,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1159,5 +1168,7 @@ namespace ZenvoNor {
         Dedicated = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Tenant = 2,
+        // Another version's name of the shared (public) pool (the shell's profile create).
+        ResourcePool = Shared,
     }
 }

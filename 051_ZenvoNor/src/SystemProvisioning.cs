@@ -568,6 +568,8 @@ namespace ZenvoNor
         IModel = IMode,
         // Other versions' names used by the providers (021/033/045/054).
         Text = 611,
+        // Another version's name of None (the shell's lb group create).
+        Unknown = None,
     }
 }
 namespace ZenvoNor
@@ -1887,7 +1889,13 @@ namespace ZenvoNor
         /// OpenManager にて依存関係の機能をサポート対象外としています。
         /// </summary>
 
-        All = Startup + Shutdown + Reboot + Evacuate
+        All = Startup + Shutdown + Reboot + Evacuate,
+        // 030 placement: Start is another spelling of Startup; migration and failover dependencies take
+        // the free bits 4, 5 and 6
+        Start = Startup,
+        Migrate = 0x10,
+        Failover = 0x20,
+        FailoverStartup = 0x40,
     }
 }
 namespace ZenvoNor
@@ -2306,6 +2314,9 @@ namespace ZenvoNor
         OTHER = Data | Shared,
         // 036 ResourceUtility: another spelling of DataStore
         Datastore = DataStore,
+        // 030 placement: other spellings of DataStore and SystemDisk
+        OperatingSystem = SystemDisk,
+        OSDisk = SystemDisk,
     }
 }
 namespace ZenvoNor
@@ -3101,7 +3112,11 @@ namespace ZenvoNor
         BmcTargetUp = 39,
 
         // Operation log entries of the trap receiver (046).
-        HARDWARE = 40
+        HARDWARE = 40,
+        // Another version's category (025 XmlSerializers)
+        Detail = 337,
+        // 030 placement: a resource pool's warning event
+        Warning = 461,
     }
 }
 namespace ZenvoNor
@@ -3212,6 +3227,15 @@ namespace ZenvoNor
         ALL = 520,
         // Other versions' names used by the storage providers (050).
         Warn_S = Warning,
+        // 030 placement: other spellings of INFO, Warning and DEBUG; None is a notice kept out of the history
+        Informational = INFO,
+        info = INFO,
+        Warn = Warning,
+        warning = Warning,
+        Debug = DEBUG,
+        None = HistoryLevelNone,
+        // 030 placement: the level of a notice given without one
+        Invalid = 621,
     }
 
 }
@@ -3252,7 +3276,9 @@ namespace ZenvoNor
         // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
         Job = 431,
         // Provider events that the universal connector (053) numbers for its operations.
-        ProviderEvent = 437
+        ProviderEvent = 437,
+        // Another version's type (025 IndicationUtility): an indication's notice
+        NotifyEvHs = 688,
     }
 
 }
@@ -4379,6 +4405,20 @@ namespace ZenvoNor
         Warning = Degraded,
         // 036 VM builders: a VM held for a server definition
         Hold = 348,
+        // Another version's spellings (041 CustomObjectManagement)
+        NORMAL = Normal,
+        WARNING = Warning,
+        FATAL = Fatal,
+        UNKNOWN = Unknown,
+        // 030 placement: other spellings of Ready, Faulted and Fatal
+        OK = Ready,
+        Fault = Faulted,
+        Failure = Faulted,
+        Broken = Faulted,
+        FaultFreeze = Fatal,
+        NotAvailable = NA,
+        // 030 placement: a machine under maintenance
+        Maintenance = 647,
     }
 }
 namespace ZenvoNor

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Dependency
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
 	[Command("dependency add", Help = "COMMANDDependencyAdd", Description = "TargetDependencyAdd")]
 	[Command("add dependency", Alias = "dependency add")]
 	[Command("set dependency", Alias = "dependency add")]
@@ -80,7 +82,7 @@ namespace ZenvoNor.Tools.Dependency
 			
 			// グループに属するサーバ群を取得
 			List<ServerDefinition> definitionList =
-				Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(grp.Identifier);
+				Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(grp.Identifier).ToList();
 
 			// 指定したサーバを検索
 			ServerDefinition host = definitionList.Find(delegate(ServerDefinition target)

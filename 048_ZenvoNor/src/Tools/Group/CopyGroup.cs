@@ -3,9 +3,11 @@ using System.Globalization;
 using System.ServiceModel;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
 	/// <summary>
 	/// This class carries no Command attribute here, so it has no command name of its own in this
 	/// file.

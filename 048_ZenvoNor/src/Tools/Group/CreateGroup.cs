@@ -11,6 +11,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
     using Utility = ZenvoNor.Tools.Util.Utility;
     ///<summary>This creates group.</summary>

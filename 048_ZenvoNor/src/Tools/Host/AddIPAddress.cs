@@ -11,6 +11,7 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Host
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Utility = ZenvoNor.Tools.Util.Utility;
 
     /// <summary>

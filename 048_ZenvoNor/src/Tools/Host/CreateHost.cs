@@ -5,11 +5,13 @@ using System.Net;
 using System.Text.RegularExpressions;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 using System.Net.Sockets;
 
 namespace ZenvoNor.Tools.Host
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Host
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Tools;
 using ZenvoNor.Tools.Util;
@@ -10,6 +11,7 @@ using Scenario = ZenvoNor.Model.Scenario;
 
 namespace ZenvoNor.Tools.Image
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

@@ -5,10 +5,12 @@ using System.ServiceModel;
 
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// PowerControlMachine command.

@@ -1,5 +1,7 @@
 namespace ZenvoNor.Tools.Machine
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Parts = ZenvoNor.Model.Parts;
     using DevicePort = ZenvoNor.Model.DevicePort;
     using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     using System;

@@ -2,10 +2,12 @@ using System;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Network
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using DeviceVlan = ZenvoNor.Model.DeviceVlan;
     using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     using Utility = ZenvoNor.Tools.Util.Utility;
@@ -269,7 +271,7 @@ namespace ZenvoNor.Tools.Network
                 vlanDefinition.Type = VlanType.Port;
                 vlanDefinition.PrimaryId = dv.VlanId;
                 vlanDefinition.SwitchType = networkDevice.Type;
-                network.VlanDefinitions = new VlanDefinition[] { vlanDefinition };
+                network.VlanDefinitions.SetItems(new VlanDefinition[] { vlanDefinition });
             }
 
             if (network == null)

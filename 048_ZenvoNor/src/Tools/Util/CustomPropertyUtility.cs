@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.DataAccess;
 using System.Globalization;
 using System.Collections;
 
 namespace ZenvoNor.Tools.Util
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using CustomProperty = ZenvoNor.Model.CustomProperty;
 

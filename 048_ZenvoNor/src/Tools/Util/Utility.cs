@@ -2,6 +2,7 @@
 // (CommandBase and the commands), with the members that the built files call.
 namespace ZenvoNor.Tools.Util
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -1263,6 +1264,210 @@ using Machine = ZenvoNor.Model.Machine;
             }
 
             return ids.Count == 0 ? null : ids.ToArray();
+        }
+
+        /// <summary>
+        /// Gets the datastore and LUN profiles of virtual machine servers, by server name.
+        /// </summary>
+        /// <param name="vmsIds">Virtual machine servers.</param>
+        /// <returns>Server name to its storage profiles.</returns>
+        internal static Dictionary<string, List<StorageProfile>> EnumerateStorageProfile(List<Guid> vmsIds)
+        {
+            Dictionary<string, List<StorageProfile>> result = new Dictionary<string, List<StorageProfile>>();
+            Dictionary<Guid, StorageProfile[]> profiles = Context.Instance.Proxy.EnumerateDatastoreProfile(vmsIds.ToArray());
+            foreach (Guid vmsId in vmsIds)
+            {
+                string name = Context.Instance.Proxy.GetVMServerNameByMachineId(vmsId);
+                if (string.IsNullOrEmpty(name))
+                {
+                    name = vmsId.ToString();
+                }
+
+                StorageProfile[] list;
+                result[name] = new List<StorageProfile>(profiles != null && profiles.TryGetValue(vmsId, out list) && list != null ? list : new StorageProfile[0]);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Counts the IPv4 addresses from an address up to the last host address of its subnet.
+        /// </summary>
+        /// <param name="ipAddress">First address.</param>
+        /// <param name="netMask">Net mask.</param>
+        /// <param name="hostCount">Number of host addresses from ipAddress on.</param>
+        /// <returns>false: no net mask, or the address is the subnet's network or broadcast address.</returns>
+        internal static bool GetHostCount(IPAddress ipAddress, IPAddress netMask, ref uint hostCount)
+        {
+            if (ipAddress == null || netMask == null || ipAddress.AddressFamily != AddressFamily.InterNetwork || !IsNetmask(netMask.ToString()))
+            {
+                return false;
+            }
+
+            uint ip = ToUInt32(ipAddress);
+            uint mask = ToUInt32(netMask);
+            uint network = ip & mask;
+            uint broadcast = network | ~mask;
+            if (ip == network || ip == broadcast)
+            {
+                return false;
+            }
+
+            hostCount = broadcast - ip;
+            return true;
+        }
+
+        /// <summary>
+        /// Steps an address on to the next one.
+        /// </summary>
+        /// <param name="ipAddress">Address, replaced by the next one.</param>
+        /// <param name="netMask">Net mask of the subnet.</param>
+        internal static void GetNextIPAddress(ref IPAddress ipAddress, IPAddress netMask)
+        {
+            byte[] bytes = ipAddress.GetAddressBytes();
+            for (int i = bytes.Length - 1; i >= 0; i--)
+            {
+                if (++bytes[i] != 0)
+                {
+                    break;
+                }
+            }
+
+            ipAddress = new IPAddress(bytes);
+        }
+
+        /// <summary>
+        /// Splits a name into its text and its trailing number ("host09": "host", 9, 2 digits).
+        /// </summary>
+        /// <param name="name">Name.</param>
+        /// <param name="baseName">Text before the number.</param>
+        /// <param name="numberLength">Digits of the number; 1 when there is none.</param>
+        /// <returns>The number; 0 when there is none.</returns>
+        internal static decimal SplitNameAndNumber(string name, out string baseName, out int numberLength)
+        {
+            int start = name.Length;
+            while (start > 0 && char.IsDigit(name[start - 1]))
+            {
+                start--;
+            }
+
+            baseName = name.Substring(0, start);
+            numberLength = Math.Max(1, name.Length - start);
+            return start == name.Length ? 0 : decimal.Parse(name.Substring(start), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Reads an IPv4 address as a number.
+        /// </summary>
+        /// <param name="address">Address.</param>
+        /// <returns>Number.</returns>
+        private static uint ToUInt32(IPAddress address)
+        {
+            byte[] b = address.GetAddressBytes();
+            return ((uint)b[0] << 24) | ((uint)b[1] << 16) | ((uint)b[2] << 8) | b[3];
+        }
+
+        /// <summary>
+        /// Reads the -point value of software set on a group: online or offline.
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <returns>Scenario point.</returns>
+        /// <exception cref="ArgumentException">No point of a group.</exception>
+        internal static ScenarioPoint GetScenarioPointGroup(string point)
+        {
+            return GetScenarioPoint(point, new string[] { "Online", "Offline" }, "Group", null);
+        }
+
+        /// <summary>
+        /// Reads the -point value of software set on a host: preonline, online, postonline,
+        /// preoffline, offline or postoffline.
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <returns>Scenario point.</returns>
+        /// <exception cref="ArgumentException">No point of a host.</exception>
+        internal static ScenarioPoint GetScenarioPointHost(string point)
+        {
+            return GetScenarioPoint(point, new string[] { "PreOnline", "PostOnline", "PreOffline", "PostOffline" }, "ServerDef", "Default");
+        }
+
+        /// <summary>
+        /// Reads the -point value of software set on a machine: preonline, postonline,
+        /// preoffline or postoffline.
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <returns>Scenario point.</returns>
+        /// <exception cref="ArgumentException">No point of a machine.</exception>
+        internal static ScenarioPoint GetScenarioPointMachine(string point)
+        {
+            return GetScenarioPoint(point, new string[] { "PreOnline", "PostOnline", "PreOffline", "PostOffline" }, "Machine", null);
+        }
+
+        /// <summary>
+        /// Reads a -point value as the ScenarioPoint named by the value and the target's kind
+        /// ("preonline" on a host: PreOnlineServerDef; "online" on a host: DefaultOnlineServerDef).
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <param name="names">Points of the kind.</param>
+        /// <param name="kind">Kind (the ScenarioPoint suffix).</param>
+        /// <param name="defaultPrefix">Prefix of the kind's plain online/offline points; null when it has none.</param>
+        /// <returns>Scenario point.</returns>
+        private static ScenarioPoint GetScenarioPoint(string point, string[] names, string kind, string defaultPrefix)
+        {
+            List<string> candidates = new List<string>(names);
+            if (defaultPrefix != null)
+            {
+                candidates.Add("Online");
+                candidates.Add("Offline");
+            }
+
+            foreach (string name in candidates)
+            {
+                if (string.Equals(name, point, StringComparison.OrdinalIgnoreCase))
+                {
+                    string prefix = defaultPrefix != null && (name == "Online" || name == "Offline") ? defaultPrefix : string.Empty;
+                    return (ScenarioPoint)Enum.Parse(typeof(ScenarioPoint), prefix + name + kind);
+                }
+            }
+
+            throw new ArgumentException(EditErrorMessage(Resource.InvalidValueError, "-point", point));
+        }
+
+        /// <summary>
+        /// Reads an OS name given on the command line as its code: a number is the code itself;
+        /// a name is looked up among the connector's OS names of the type (letter case ignored).
+        /// </summary>
+        /// <param name="osNameOrCode">OS name or code.</param>
+        /// <param name="type">Operating system type of the names.</param>
+        /// <returns>The code; -1 when no OS has the name.</returns>
+        internal static int GetOsNameCode(string osNameOrCode, OperatingSystemType type)
+        {
+            int code;
+            if (int.TryParse(osNameOrCode, NumberStyles.Integer, CultureInfo.InvariantCulture, out code))
+            {
+                return code;
+            }
+
+            foreach (OsNameInformation info in Context.Instance.Proxy.EnumerateOsNameInformation(type) ?? new OsNameInformation[0])
+            {
+                if (string.Equals(info.OsName, osNameOrCode, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    return info.OsNameCode;
+                }
+            }
+
+            return -1;
+        }
+
+        /// <summary>
+        /// Gets the tenant of a group given on the command line by its path: the tenant ID the
+        /// group carries.
+        /// </summary>
+        /// <param name="groupPath">Group path ('/' or '\\' between the levels).</param>
+        /// <returns>Tenant ID; null when no such group, empty when the group has no tenant.</returns>
+        internal static string GetTenantId(string groupPath)
+        {
+            ServerGroup group = GetGroupFromPath((groupPath ?? string.Empty).Replace('/', '\\'));
+            return group == null ? null : group.TenantId;
         }
 
     }

@@ -4,10 +4,12 @@ using System.Collections.Generic;
 
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
+using Parts = ZenvoNor.Model.Parts;
 using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Parts = ZenvoNor.Model.Parts;
     using Utility = ZenvoNor.Tools.Util.Utility;
     using CustomProperty = ZenvoNor.Model.CustomProperty;
     /// <summary>
