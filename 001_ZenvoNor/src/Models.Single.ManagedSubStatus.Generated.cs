@@ -173,9 +173,9 @@ public enum ManagedSubStatus
     EsmPro = Esm,
     Provider = Reserved30,
     SomeInformation = Reserved31,
-    // Other versions' names used by the storage providers (050): every bit is taken, so the master mark is the Storage bit that SetHba clears.
+    // Other versions' names used by the storage providers (050): every bit is taken, so the master mark is a pair of high reserved bits.
     PendingDelete = DeletePending,
-    Master = Storage,
+    Master = Reserved28 | Reserved29,
     // Other versions' names used by the network providers (029). Every bit is taken: new marks are pairs of high reserved bits.
     Instructed = Reserved23 | Reserved28,
     MaintenanceRegister = Reserved23 | Reserved29,
