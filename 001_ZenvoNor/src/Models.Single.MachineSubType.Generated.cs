@@ -172,6 +172,8 @@ public enum MachineSubType
     RescueAgentApplianceVM = RescueApp,
     // Other versions' names used by the ESMPRO provider (026).
     EsmPro = ESM,
+    // Other versions' names used by the network providers (029).
+    VirtualMachine = Reserved19,
     // 030 placement: another spelling of FaultTolerantMachine
     FaultTolerant = FaultTolerantMachine,
 }

@@ -230,4 +230,6 @@ public enum MachineType
     HardwareErrorStatus = Reserved31 | Reserved24 | Reserved29,
     // 053 RoleUtility: the machine of a VM server manager, on a free-bit combination
     VirtualMachineServerManager = Reserved31 | Reserved24 | Reserved30,
+    // Other versions' names used by the storage providers (050). Hosts that share virtual disks are the VM servers.
+    HostSharingVirtualDisk = VMServer,
 }

@@ -301,6 +301,9 @@ public enum ManagerType
     VCenter = VirtualCenter,
     VIRTUAL_CENTER = VirtualCenter,
     SlbSsh = SoftwareLoadBalancer,
+    // Other versions' names used by the network providers (029).
+    NetworkSwitchBlade = SwitchBlade,
+    Switch = SwitchBlade,
     // 030 placement: a VM server's own hypervisor, host OS and node manager of that version
     Hypervisor = 781,
     HostOS = 782,

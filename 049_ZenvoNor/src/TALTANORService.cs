@@ -435,6 +435,9 @@ namespace ZenvoNor {
         HostBusAdapter = Hba,
         // Other versions' names used by the ESMPRO provider (026).
         Hdd = 358,
+        // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
+        IoAdapter = Hba,
+        Adapter = Hba,
     }
     
     [System.Flags()]
@@ -736,6 +739,13 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VirtualFabricInterface = 8,
+        // Other versions' names used by the network providers (029).
+        CPU = Cpu,
+        LAN = Lan,
+        MANAGEMENT = Management,
+        UNKNOWN = Unknown,
+        Managed = 361,
+        NIC = 362,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -856,6 +866,9 @@ namespace ZenvoNor {
         Delete = Remove,
         DELETE = Remove,
         Make = Create,
+        // Other versions' names used by the network providers (029).
+        CreateNew = Create,
+        UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
     }
@@ -970,6 +983,9 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Promiscuous = 262144,
+        // Other versions' names used by the network providers (029). (new bits 0x80, 0x100)
+        CnCOSS_SWB_VLAN = 128,
+        TNAS_VLAN = 256,
     }
 
     [System.Flags()]

@@ -503,6 +503,9 @@ namespace ZenvoNor
         Error = 4,
 
         BindTagVlan = 5,
+        // Other versions' names used by the network providers (029). An established binding.
+        Alive = Binding,
+        Usual = Binding,
     }
 }
 namespace ZenvoNor
@@ -1479,6 +1482,9 @@ namespace ZenvoNor
         // 053 MachineUtility: another version's manager states
         Connectable = 651,
         PartsError = 652,
+        // Other versions' names used by the network providers (029).
+        CONNECTED = Connected,
+        FAIL = Error,
     }
 }
 namespace ZenvoNor
@@ -2368,6 +2374,8 @@ namespace ZenvoNor
         Device = 7,
         DEVICE = Device,
         PARTITION = 8,
+        // Other versions' names used by the storage providers (050).
+        RawDevice = Rdm,
         // 036 VM builders: another name of Unknown
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
@@ -3232,6 +3240,8 @@ namespace ZenvoNor
         Severe = 518,
         Failure = 519,
         ALL = 520,
+        // Other versions' names used by the storage providers (050).
+        Warn_S = Warning,
         // 030 placement: other spellings of INFO, Warning and DEBUG; None is a notice kept out of the history
         Informational = INFO,
         info = INFO,
@@ -3862,6 +3872,8 @@ namespace ZenvoNor
         SLBInteropID = NoLimitedLicense,
         SLBInteropKEY = TrialLicense,
         Firewall = 0x800,
+        // Other versions' names used by the network providers (029).
+        LAYER_2 = Vlan,
     }
 }
 namespace ZenvoNor
