@@ -159,4 +159,31 @@ public enum MachineSubType
     // 036 OperationFactory: a DP server
     [EnumMember()]
     DPServer = Reserved28,
+    // 028 KVM provider: other spellings of the clone and replica kinds; snapshots, logical volumes and recycled VMs on free reserved bits
+    [EnumMember()]
+    NONE = Unknown,
+    [EnumMember()]
+    DELTA = KVM_DELTA,
+    [EnumMember()]
+    DeltaReplica = KVM_DELTA,
+    [EnumMember()]
+    DIFFERENTIAL = DiffClone,
+    [EnumMember()]
+    TemplateDifference = DiffClone,
+    [EnumMember()]
+    TemplateDisk = DiskClone,
+    [EnumMember()]
+    EDGE_CACHE_REPLICA = EdgeCacheReplica,
+    [EnumMember()]
+    FROZEN_REPLICA = MasterReplica,
+    [EnumMember()]
+    Replica = ReplicaVM,
+    [EnumMember()]
+    Snapshot = Reserved19,
+    [EnumMember()]
+    SnapshotMaster = Reserved26,
+    [EnumMember()]
+    LogicalVolume = Reserved29,
+    [EnumMember()]
+    Recycled = Reserved30,
 }

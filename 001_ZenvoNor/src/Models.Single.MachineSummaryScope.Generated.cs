@@ -37,5 +37,12 @@ public enum MachineSummaryScope
     Standard = 19,
 
     [EnumMember()]
-    All = 63
+    All = 63,
+    // 028 KVM provider: other names of MachineBasic, MachineResource and IPAddress
+    [EnumMember()]
+    Basic = MachineBasic,
+    [EnumMember()]
+    Processors = MachineResource,
+    [EnumMember()]
+    NetworkInfo = IPAddress,
 }

@@ -39,4 +39,13 @@ public enum ManagedStatus
     Unmanaged = UnManaged,
     [EnumMember()]
     Assigned = 420,
+    // 028 KVM provider: Unmanage and Running respell UnManaged and Managed; a partly managed VM server and a standby datacenter
+    [EnumMember()]
+    Unmanage = UnManaged,
+    [EnumMember()]
+    Running = Managed,
+    [EnumMember()]
+    Partial = 421,
+    [EnumMember()]
+    StandBy = 422,
 }

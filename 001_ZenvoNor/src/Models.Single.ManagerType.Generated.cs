@@ -274,4 +274,13 @@ public enum ManagerType
     IESMPROEX = 473,
     [EnumMember()]
     DPMAgentLess = 474,
+    // 028 KVM provider: Kvm and KVM_PROVIDER respell KvmManager; a compute resource and a VM server datacenter
+    [EnumMember()]
+    Kvm = KvmManager,
+    [EnumMember()]
+    KVM_PROVIDER = KvmManager,
+    [EnumMember()]
+    ComputeResource = 475,
+    [EnumMember()]
+    VmsDatacenter = 476,
 }

@@ -193,6 +193,8 @@ namespace ZenvoNor
         VIRTUAL_BRIDGE = Bridge,
         // 036 VM builders: a VM server's switch of a third party
         VM_SERVER_3RD_PARTY = 531,
+        // 028 KVM provider: a physical switch
+        Physical = 532,
     }
 
     /// <summary>
@@ -368,6 +370,13 @@ namespace ZenvoNor
         Management = 8388608,
         // The KVM provider's bridge networks and port groups (028), on a free bit.
         Normal = 64,
+        // 028 KVM provider: Adapter and Ethernet respell NetworkAdapter, Root the virtual switch; a public network and a VLAN link on free bits
+        Adapter = NetworkAdapter,
+        Ethernet = NetworkAdapter,
+        Root = VirtualSwitch,
+        Public = 2048,
+        PUBLIC = Public,
+        VlanLink = 128,
     }
 
     /// <summary>
@@ -1505,6 +1514,9 @@ namespace ZenvoNor
         None = Unknown,
         Enable = On,
         Error = 151,
+        // 028 KVM provider: Recognize is another name of On; an OS not ready yet
+        Recognize = On,
+        NotReady = 152,
     }
 
     /// <summary>
@@ -1564,6 +1576,10 @@ namespace ZenvoNor
         Unknown = 256,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VMware = 512,
+        // 028 KVM provider: WINDOWS and WINDOWS_GENEREIC respell WindowsServer and WindowsClient; Windows 2008 64-bit on a free bit
+        WINDOWS = WindowsServer,
+        WINDOWS_GENEREIC = WindowsClient,
+        WINDOWS2008_64 = 1024,
     }
 
     /// <summary>

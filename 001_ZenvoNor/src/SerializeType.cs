@@ -354,6 +354,11 @@ namespace ZenvoNor {
         ProcessorClockGhz = 553,
         [EnumMember()]
         StorageCapacity = 554,
+        // 028 KVM provider: other spellings of CdDrive and DvdDrive
+        [EnumMember()]
+        CDDrive = CdDrive,
+        [EnumMember()]
+        DVDDrive = DvdDrive,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -383,6 +388,11 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         LocalStorage = 7,
+        // 028 KVM provider: a template that no host may take, or only its actual one
+        [EnumMember()]
+        Disallowed = 207,
+        [EnumMember()]
+        ActualOnly = 208,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -507,6 +517,11 @@ namespace ZenvoNor {
         Virtualization = VMScenario,
         [EnumMember()]
         Operating = VMScenario,
+        // 028 KVM provider: a delta clone is the linked (differential) clone; a KVM linked clone is a combination that no other member has
+        [EnumMember()]
+        System_DeltaClone = LinkedClone,
+        [EnumMember()]
+        System_KvmLinkedClone = HardwareProfileClone | Executable,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -765,6 +780,19 @@ namespace ZenvoNor {
         // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
         System = SystemDisk,
         Expanded = ExtendedDisk,
+        // 028 KVM provider: other names of OpticalDrive, ExtendedDisk, Disk and SystemDisk; an NFS store
+        [EnumMember()]
+        CDRom = OpticalDrive,
+        [EnumMember()]
+        CompactDisk = OpticalDrive,
+        [EnumMember()]
+        Extended = ExtendedDisk,
+        [EnumMember()]
+        HardDisk = Disk,
+        [EnumMember()]
+        SYSTEM = SystemDisk,
+        [EnumMember()]
+        NFS = 309,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -953,6 +981,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         UseBelongingDataStore = 1,
+        // 028 KVM provider: a template kept equal to its source, on a free bit
+        [EnumMember()]
+        Equal = 2,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

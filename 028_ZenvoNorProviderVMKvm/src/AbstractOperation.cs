@@ -3,6 +3,8 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 

@@ -101,7 +101,7 @@ namespace ZenvoNor.Provider.VM.Kvm
 				{
 					// 実機情報収集
 					KvmOperation.TraceAll.Log("Lock Host Start.");
-					Machine machine = ConfigurationManagement.Dao.DaoUtility.FindById<Machine, ConfigurationManagement.Dao.Machine>(Manager.InstalledMachineId);
+					Machine machine = DaoUtility.FindById<Machine, ConfigurationManagement.Dao.Machine>(Manager.InstalledMachineId);
 					VMServerMachineStructure veMachine = KvmHostMachine.Convert(Manager, con, machine, true);
 					ProgressPercentage = 50;
 					// CMDB更新

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Model;
+using DiskPartitionType = ZenvoNor.DiskType;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 using System.Threading;
 
@@ -144,7 +145,7 @@ namespace ZenvoNor.Provider.VM.Kvm
                                 // Partitions that have both the AttachedToDriver and
                                 // AttachedOnDemand bits are skipped, so they are neither deleted
                                 // nor removed from the CMDB.
-                                if ((d.FileSystem & ((int)(DiskPartitionType.AttachedToDriver | DiskPartitionType.AttachedOnDemand))) != ((int)(DiskPartitionType.AttachedToDriver | DiskPartitionType.AttachedOnDemand)))
+                                if (((int)d.FileSystem & ((int)(DiskPartitionType.AttachedToDriver | DiskPartitionType.AttachedOnDemand))) != ((int)(DiskPartitionType.AttachedToDriver | DiskPartitionType.AttachedOnDemand)))
                                 {
 									// パーティションの情報
 

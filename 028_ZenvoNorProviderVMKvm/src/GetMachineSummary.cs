@@ -8,6 +8,7 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 namespace ZenvoNor.Provider.VM.Kvm {
     using Logger = ZenvoNor.Provider.VM.Kvm.Libvirt.Logger;
+    using Storage = ZenvoNor.Model.Storage;
 
  public class GetMachineSummary : KvmPerformanceOperation, IGetMachineSummary {
   #region private members
@@ -115,7 +116,7 @@ namespace ZenvoNor.Provider.VM.Kvm {
     }
     if (item.PhysicalCpu != null) {
      Logger.TraceAll.Log("---PhysicalCpu---");
-     Processor pcpu = item.PhysicalCpu;
+     PhysicalProcessor pcpu = item.PhysicalCpu;
     }
     if (item.VirtualCpu != null) {
      Logger.TraceAll.Log("---VirtualCpu---");

@@ -3,6 +3,8 @@ using System;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM.Kvm.Libvirt;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {

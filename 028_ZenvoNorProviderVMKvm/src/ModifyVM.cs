@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using ZenvoNor.Model;
+using SystemProvisioning = ZenvoNor;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {

@@ -1,6 +1,7 @@
 using System;
 using ZenvoNor;
 using ZenvoNor.Model;
+using ZenvoNor.Provider.VM.Kvm.Libvirt;
 
 namespace ZenvoNor.Provider.VM.Kvm
 {

@@ -23,6 +23,12 @@ namespace ZenvoNor.Provider
         private readonly Manager manager;
         private readonly bool cancelSupported;
         private readonly object stateLock = new object();
+
+        /// <summary>
+        /// The providers' operations (028, 057, 062) hold this lock over steps that a cancel must
+        /// not cut; <see cref="Cancel"/> aborts the worker only while holding it.
+        /// </summary>
+        protected readonly object CancelLock = new object();
         private readonly ManualResetEvent completedEvent = new ManualResetEvent(false);
 
         private int priority;
@@ -177,7 +183,10 @@ namespace ZenvoNor.Provider
             }
             else if (thread != null && thread.IsAlive)
             {
-                thread.Abort();
+                lock (this.CancelLock)
+                {
+                    thread.Abort();
+                }
             }
         }
 

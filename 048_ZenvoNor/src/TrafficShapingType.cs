@@ -33,6 +33,11 @@ namespace ZenvoNor
         /// configures it in the PREROUTING chain).
         /// </summary>
         [EnumMember]
-        Plus = 4
+        Plus = 4,
+        // 028 KVM provider: other names of In and Out
+        [EnumMember()]
+        Inbound = In,
+        [EnumMember()]
+        Outbound = Out,
     }
 }

@@ -429,6 +429,8 @@ namespace ZenvoNor {
         Port = Nic,
         // Another version's spelling (008 Machine)
         HostBusAdapter = Hba,
+        // 028 KVM provider: another name of Nic
+        NetworkAdapter = Nic,
     }
     
     [System.Flags()]
@@ -499,6 +501,8 @@ namespace ZenvoNor {
         Physical = 275,
         // Another version's kind (008 Machine)
         VmImages = 317,
+        // 028 KVM provider: a datacenter of a client
+        Physical_client = 276,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -718,6 +722,13 @@ namespace ZenvoNor {
         PowerOn = PoweredOn,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stand_by = 4,
+        // 028 KVM provider: other spellings of On, Off and Suspend; a pending power state
+        on = On,
+        suspended = Suspend,
+        PowerSuspended = Suspend,
+        PoweredOff = Off,
+        POWER_OFF = Off,
+        PENDING = 305,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -793,6 +804,9 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Destroy = 12,
+        // 028 KVM provider: other names of Create and Remove
+        CREATE = Create,
+        Delete = Remove,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

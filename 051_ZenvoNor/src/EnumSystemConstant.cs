@@ -63,7 +63,11 @@ namespace ZenvoNor
         OS = 0x04,
         Disk = 0x08,
         Sensor = 0x10,
-        All = Manager | OS | Disk | Sensor
+        All = Manager | OS | Disk | Sensor,
+        // 028 KVM provider: the power states asked for, on free bits
+        PowerDesiredToPowerOn = 0x20,
+        PowerDesiredToPowerOff = 0x40,
+        PowerDesiredToReset = 0x80,
     }
 
     /// <summary>

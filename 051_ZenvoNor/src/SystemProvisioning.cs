@@ -220,6 +220,8 @@ namespace ZenvoNor
 
         ServiceState = 5,
 
+        // 028 KVM provider: another name of OperatingSystemState
+        OsStop = OperatingSystemState,
     }
 }
 namespace ZenvoNor
@@ -290,6 +292,8 @@ namespace ZenvoNor
         OSState = 0x0004,
 
         VirtualMachine = 8,
+        // 028 KVM provider: a VM server, on a free bit
+        VMServer = 16,
     }
 }
 namespace ZenvoNor
@@ -455,6 +459,10 @@ namespace ZenvoNor
         Enable = 2,
 
         User = 3,
+        // 028 KVM provider: the bandwidth, burst and QoS controls of a NIC
+        Bandwidth = 403,
+        Burst = 404,
+        Qos = 405,
     }
 }
 namespace ZenvoNor
@@ -678,7 +686,11 @@ namespace ZenvoNor
         /// All is a single separate bit (0x10000), not the union of the bits above. AllSets and
         /// MachineAllSets both equal 0x7F. Testing for All does not imply any other collection bit.
         /// </summary>
-        All = 0x10000
+        All = 0x10000,
+        // 028 KVM provider: status and system are other names of the dynamic and static basics; a machine's VMs on a free bit
+        Status = MachineDynamicBasic,
+        System = MachineStaticBasic,
+        MachineVms = 0x80,
     }
 }
 namespace ZenvoNor
@@ -1459,6 +1471,8 @@ namespace ZenvoNor
         Disconnect = Disconnected,
         Disconnecting = 16,
         None = Unknown,
+        // 028 KVM provider: another name of Disconnected
+        NotConnected = Disconnected,
     }
 }
 namespace ZenvoNor
@@ -1529,6 +1543,8 @@ namespace ZenvoNor
 
         VMwareWebMks = 9,
 
+        // 028 KVM provider: another name of KvmRfb
+        KVM = KvmRfb,
     }
 }
 namespace ZenvoNor
@@ -1573,6 +1589,12 @@ namespace ZenvoNor
         virtio = 5,
         // 036 VM builders: a local disk's controller
         LocalDisk = 233,
+        // 028 KVM provider: an unset controller follows the system disk (Default); Virtio/VirtIBlk respell virtio, VirtScsi/VirtioScsi the SCSI bus
+        Default = Unknown,
+        Virtio = virtio,
+        VirtIBlk = virtio,
+        VirtScsi = Scsi,
+        VirtioScsi = Scsi,
     }
 }
 namespace ZenvoNor
@@ -1612,8 +1634,10 @@ namespace ZenvoNor
         /// VmwareGuestDemandの値を表します。
         /// </summary>
 
-        GuestDemand = 4
+        GuestDemand = 4,
 
+        // 028 KVM provider: the host's total
+        Host = Total,
     }
 }
 namespace ZenvoNor
@@ -2057,7 +2081,9 @@ namespace ZenvoNor
         /// <summary>
         /// Highest current value. The next new status would be 5.
         /// </summary>
-        PathFailure = 4
+        PathFailure = 4,
+        // 028 KVM provider: another name of Available
+        Normal = Available,
     }
 }
 namespace ZenvoNor
@@ -2281,6 +2307,20 @@ namespace ZenvoNor
         OTHER = Data | Shared,
         // 036 ResourceUtility: another spelling of DataStore
         Datastore = DataStore,
+        // 028 KVM provider: THICK_PROVISIONING, Storage_pool respell Thick and DataStore; the clone and replica roles of a disk are combinations that no other member has, ReplicaMask their union
+        THICK_PROVISIONING = Thick,
+        Storage_pool = DataStore,
+        LinkedClone = Differencing | Location,
+        FullClone = Thick | Location,
+        MasterReplica = Differencing | Lun,
+        CommonReplica = Differencing | Shared,
+        GoldenMaster = Thick | Lun,
+        ProvisioningOverlay = Differencing | System,
+        ReplicaMask = LinkedClone | FullClone | MasterReplica | CommonReplica | GoldenMaster,
+        Virtual = Vmdk | Vhd,
+        // 028 KVM provider: a partition attached to a driver or on demand, combinations with the last bit that no other member has
+        AttachedToDriver = SanBoot | Location,
+        AttachedOnDemand = SanBoot | Shared,
     }
 }
 namespace ZenvoNor
@@ -3157,6 +3197,11 @@ namespace ZenvoNor
         // 036 VM builders: Default is another name of Normal; a notice kept out of the history
         Default = Normal,
         HistoryLevelNone = 207,
+        // 028 KVM provider: Info, Information and WARNING respell Normal and Warning; a notice written only as an entry
+        Info = Normal,
+        Information = Normal,
+        WARNING = Warning,
+        EntryOnly = 208,
     }
 }
 namespace ZenvoNor
@@ -3578,6 +3623,8 @@ namespace ZenvoNor
         DIR = 16,
         // 036 VM builders: another name of Iso
         ISOFS = Iso,
+        // 028 KVM provider: another spelling of Nfs
+        nfs = Nfs,
     }
 }
 namespace ZenvoNor
@@ -3832,7 +3879,11 @@ namespace ZenvoNor
         Fail = 439,
         Fatal = 440,
         NotDefined = 441,
-        UtilityShutdown = 442
+        UtilityShutdown = 442,
+        // 028 KVM provider: other names of NotDefined, Degraded and Faulted
+        Undefined = NotDefined,
+        Warn = Degraded,
+        Error = Faulted,
     }
 }
 namespace ZenvoNor
@@ -4248,7 +4299,9 @@ namespace ZenvoNor
 
 		// Another version's names (008 HardwarePartsStatus, Machine).
 		None = 612,
-		VM = 613
+		VM = 613,
+		// 028 KVM provider: another name of OSStatus
+		OS = OSStatus,
 	}
 }
 namespace ZenvoNor

@@ -36,6 +36,9 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 
 		internal long TotalIops { get; set; }
 
+		/// <summary>True for a CD or DVD drive (device='cdrom').</summary>
+		internal bool IsOptical() { return DeviceType == "cdrom"; }
+
 		internal bool IsSystem { get; set; }
 
 		/// <summary>The image and its backing chain, top image first (filled by Update).</summary>
@@ -191,11 +194,23 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 		/// <summary>Listen address; null when none is given.</summary>
 		internal IPAddress Listen { get; private set; }
 
+		/// <summary>True when libvirt picks the port (autoport='yes').</summary>
+		internal bool AutoPort { get; private set; }
+
+		/// <summary>Keyboard map; null when none is given.</summary>
+		internal string Keymap { get; private set; }
+
+		/// <summary>Console password (passwd); null when none is set.</summary>
+		internal string Password { get; private set; }
+
 		internal LibvirtVGraphic(XElement graphic)
 		{
 			Type = ParseStringAttribute(graphic, XML_ATTRIBUTE_TYPE);
 			Port = ParseIntAttribute(graphic, "port");
 			Listen = ParseIpAddressAttribute(graphic, "listen");
+			AutoPort = ParseStringAttribute(graphic, "autoport") == "yes";
+			Keymap = ParseStringAttribute(graphic, "keymap");
+			Password = ParseStringAttribute(graphic, "passwd");
 		}
 	}
 
