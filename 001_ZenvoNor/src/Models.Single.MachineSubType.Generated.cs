@@ -186,4 +186,17 @@ public enum MachineSubType
     LogicalVolume = Reserved29,
     [EnumMember()]
     Recycled = Reserved30,
+    // Another version's spellings (the shell's ShowUtility).
+    MasterVM = Master,
+    MasterReplicaVM = MasterReplica,
+    EdgeReplicaVM = EdgeCacheReplica,
+    FullVM = FullClone,
+    DiffVM = DiffClone,
+    CloneVM = DiskClone,
+    HWClone = HWProfileClone,
+    TaltanorApplianceVM = TaltanorApp,
+    VCenterApplianceVM = VCenterApp,
+    RescueAgentApplianceVM = RescueApp,
+    // Other versions' names used by the ESMPRO provider (026).
+    EsmPro = ESM,
 }

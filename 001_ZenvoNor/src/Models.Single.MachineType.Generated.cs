@@ -200,7 +200,27 @@ public enum MachineType
     ISStandbymonitorer = Reserved31 | Reserved26,
     Dpr = Reserved31 | Reserved27,
     DprAgent = Reserved31 | Reserved28,
+    // 008 Scenario: another version's kind
+    ResourceStock = Reserved31 | Reserved29,
+    // 008 Node: another version's names
+    Unset = None,
+    Machine = Reserved31 | Reserved30 | Reserved29,
     // 036 OperationFactory: another spelling of VirtualMachine
     [EnumMember()]
     VIRTUAL = VirtualMachine,
+    // Another version's spellings (the shell's ShowUtility).
+    VMWare = VMware,
+    Hyperv = HyperV,
+    LostVM = LostVirtualMachine,
+    // Other versions' names of None (no machine type) and of Logical (the shell).
+    Unspecified = None,
+    Undefined = None,
+    NULL = None,
+    General = None,
+    // Other versions' names used by the ESMPRO provider (026). Server: the physical kinds; the virtual masks: the virtual kinds (bits 16-18) and the hypervisors (bits 20-23); the management modules share the last free bit.
+    Server = Unitary | Blade | Partition | RackMount,
+    VirtualPrimaryMask = VirtualMachine | LostVirtualMachine | VMServer,
+    VirtualSecondaryMask = VMware | Xen | HyperV | Kvm,
+    ManagementBlade = Reserved31,
+    ManagementController = ManagementBlade,
 }

@@ -217,6 +217,20 @@ public enum ManagerType
     ISStandbymonitorer = 410,
     DpManager = 411,
     DeduplicationClient = 412,
+    // 008 Scenario: another version's deployment servers
+    vmServer = 413,
+    ovServer = 414,
+    pcServer = 415,
+    imageServer = 416,
+    DeploymentServer = 417,
+    pxeServer = 418,
+    // 008 Node: another version's managers and spellings
+    XenServerManager = XenManager,
+    ScvmmManager = SCVMM,
+    TenantManager = 419,
+    PxeManager = 420,
+    NETAppManager = 421,
+    IPStarManager = 422,
     // 036 OperationFactory: the managers of another version's priority tables (vCenter, Hyper-V, DPM and the local provider under other names)
     [EnumMember()]
     vCenter = VirtualCenter,
@@ -283,4 +297,17 @@ public enum ManagerType
     ComputeResource = 475,
     [EnumMember()]
     VmsDatacenter = 476,
+    // Another version's name of Unknown (no manager type), read as default(ManagerType).
+    None = Unknown,
+    // Another version's name of Unknown (the shell).
+    Unspecified = Unknown,
+    // Other versions' names used by the providers (021/033/045/054).
+    PFC = ProgrammableFlowController,
+    PhysicalFabricConfigurator = ProgrammableFlowController,
+    VCNS = VCloudNetworkAndSecurity,
+    LUMIX_CENTER = VCloudNetworkAndSecurity,
+    VirtualElement = VCloudNetworkAndSecurity,
+    VCenter = VirtualCenter,
+    VIRTUAL_CENTER = VirtualCenter,
+    SlbSsh = SoftwareLoadBalancer,
 }

@@ -195,6 +195,12 @@ namespace ZenvoNor
         VM_SERVER_3RD_PARTY = 531,
         // 028 KVM provider: a physical switch
         Physical = 532,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
+        // Other versions' names used by the providers (021/033/045/054).
+        LB = LoadBalancer,
+        PhysicalFirewall = Firewall,
+        PFSWITCH = 377,
     }
 
     /// <summary>
@@ -233,6 +239,10 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Interface = 4,
+        // Other versions' names used by the providers (021/033/045/054).
+        VirtualTenantNetwork = TenantNetwork,
+        VirtualBridge = Switch,
+        VirtualRouter = Router,
     }
 
     /// <summary>
@@ -1448,6 +1458,8 @@ namespace ZenvoNor
         SANCableBundle = 194,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerCableBundle = 195,
+        // Another version's node (008 Node)
+        TenantManager = 611,
     }
 
     /// <summary>
@@ -1517,6 +1529,8 @@ namespace ZenvoNor
         // 028 KVM provider: Recognize is another name of On; an OS not ready yet
         Recognize = On,
         NotReady = 152,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
     }
 
     /// <summary>
@@ -1775,5 +1789,9 @@ namespace ZenvoNor
         PowerControlModule = unchecked((int)0xC0400000),
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SigmaSystemCenter = unchecked((int)0xC0800000),
+        // 027 JobScheduler: a licence beyond the core edition; like the ones above, no key grants it.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NotCoreEdition = unchecked((int)0xC8000000),
     }
+
 }

@@ -40,6 +40,8 @@ namespace ZenvoNor {
         Resource = 512,
         [EnumMemberAttribute()]
         System = 1024,
+        [EnumMemberAttribute()]
+        ServerOperator = 2048,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -144,12 +146,18 @@ namespace ZenvoNor {
         RunningGroup = 42,
         [EnumMemberAttribute()]
         ServerGroup = 43,
+        // Another version's spelling (008 Node): not set
+        Unset = Unknown,
         // 036 VM builders: a floating VM's pool group under another name; a VM server's group of that version
         [EnumMember()]
         FloatingPool = Pool,
         [EnumMember()]
         CaltetixVMServer14 = 643,
+        // A group with virtual machines, another version's type (002 Escalation).
+        [EnumMemberAttribute()]
+        GroupWithVirtual = 483,
     }
+
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [DataContractAttribute(Name="ServerGroupSubType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -393,6 +401,13 @@ namespace ZenvoNor {
         Disallowed = 207,
         [EnumMember()]
         ActualOnly = 208,
+        // Another version's scopes (008 Scenario)
+        All = 807,
+        VMServer = 808,
+        PhysicalServer = 809,
+        SpareServer = 810,
+        SameDCServer = 811,
+        SharedDatastore = 812,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -490,6 +505,19 @@ namespace ZenvoNor {
         VMManager = 536870912,
         ThinServer = 1073741824,
         SPServer = -2147483648,
+        // Another version's type (008 Scenario), on a free bit
+        Node = 64,
+        // Another version's spellings (008 DeploymentUtl)
+        IsDPM = DeploymentManager,
+        IsBackup = Backup,
+        IsRestore = Restore,
+        IsDeployFiletOrScript = DeployFile,
+        OSScenario = IncludeOSImage,
+        UpdateApp = Update,
+        UpdateAppOnly = Application,
+        // Another version's spellings (008 DeploymentUtl)
+        BackupScenario = Backup,
+        RestoreScenario = Restore,
         // 036 VM builders: the hardware-profile and differential (linked) clone under other names; a disk clone on the free bit 17
         [EnumMember()]
         HWProfileClone = HardwareProfileClone,
@@ -537,6 +565,9 @@ namespace ZenvoNor {
         WaitExecution = 2,
         [EnumMemberAttribute()]
         Priority = 3,
+        // Another version's relations (008 Scenario)
+        Normal = 245,
+        Installed = 246,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -601,6 +632,17 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         SCH_SH = 9,
+        // Other versions' names used by the providers (021/033/045/054).
+        SourceIpAddress = SingleIp,
+        UrlPath = Url,
+        HttpContent = ClientType,
+        Off = NoSetting,
+        Http = 312,
+        PcpSao = 313,
+        Port = 314,
+        Source = 315,
+        UpDataPreserve = 316,
+        UpDataPreserveVlan = 317,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1063,6 +1105,24 @@ namespace ZenvoNor {
         BackupAfter = 23,
         [EnumMemberAttribute()]
         RestoreAfter = 24,
+        // Another version's points (008 Scenario)
+        runAfterPublish = 525,
+        onServer = 526,
+        // Another version's spellings (008 DeploymentUtl): physical server = machine, logical server = server definition
+        OnPhysicalServerPre = PreOnlineMachine,
+        OnLogicalServerPre = PreOnlineServerDef,
+        OnGroup = OnlineGroup,
+        OnLogicalServerMain = DefaultOnlineServerDef,
+        OnLogicalServerPost = PostOnlineServerDef,
+        OnPhysicalServerPost = PostOnlineMachine,
+        OffPhysicalServerPre = PreOfflineMachine,
+        OffLogicalServerPre = PreOfflineServerDef,
+        OffGroup = OfflineGroup,
+        OffLogicalServerMain = DefaultOfflineServerDef,
+        OffLogicalServerPost = PostOfflineServerDef,
+        OffPhysicalServerPost = PostOfflineMachine,
+        Replace = OnlineAtReplace,
+        Assign = OnlineAtAssign,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1243,6 +1303,8 @@ namespace ZenvoNor {
         // 036 VM builders: a VM starting up
         [EnumMember()]
         Starting = 165,
+        // Other versions' names used by the ESMPRO provider (026).
+        Registered = 358,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1280,6 +1342,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VMS = 2,
+        // Another version's names (the shell).
+        VirtualMachine = VM,
+        Server = VMS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

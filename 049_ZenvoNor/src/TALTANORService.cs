@@ -376,6 +376,8 @@ namespace ZenvoNor {
         // 036 VM builders: other names of CPU and of General (the group of a machine's own NICs and HBAs)
         CpuGroup = CPU,
         OwnHardware = General,
+        // Other versions' names used by the ESMPRO provider (026).
+        Physical = 358,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -431,6 +433,8 @@ namespace ZenvoNor {
         HostBusAdapter = Hba,
         // 028 KVM provider: another name of Nic
         NetworkAdapter = Nic,
+        // Other versions' names used by the ESMPRO provider (026).
+        Hdd = 358,
     }
     
     [System.Flags()]
@@ -503,6 +507,18 @@ namespace ZenvoNor {
         VmImages = 317,
         // 028 KVM provider: a datacenter of a client
         Physical_client = 276,
+        // Another version's kind (008 Scenario)
+        VMServerGroup = 318,
+        // Another version's kinds (008 Node)
+        Unset = Unknown,
+        ManagerGroup = 319,
+        MachineGroup = 320,
+        LanConnectGroup = 321,
+        WANConnectGroup = 322,
+        // Another version's name of Unknown (the shell).
+        Unspecified = Unknown,
+        // Other versions' names used by the providers (021/033/045/054).
+        DATA_CENTER = Datacenter,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -535,7 +551,28 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SERIAL_ALWAYS = 8,
+
+        // Conditions of another version that the job processor (027 JobProceesor) reads.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 351,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Pending = 352,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Parallel = 353,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitCompletedOrFail = 354,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ContinuedOnError = 355,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitSuspend = 356,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WaitCompletedAfterRelease = 357,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReleaseJobID = 358,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReleaseForFail = 359,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -729,6 +766,8 @@ namespace ZenvoNor {
         PoweredOff = Off,
         POWER_OFF = Off,
         PENDING = 305,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -806,7 +845,11 @@ namespace ZenvoNor {
         Destroy = 12,
         // 028 KVM provider: other names of Create and Remove
         CREATE = Create,
+        // Other versions' names used by the providers (021/033/045/054).
+        ADD = Add,
         Delete = Remove,
+        DELETE = Remove,
+        Make = Create,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -969,6 +1012,8 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MULTI_PROTOCOL = 6,
+        // Another version's name of Unknown (the shell).
+        NotConfigured = Unknown,
     }
     
     [System.Flags()]
@@ -1091,7 +1136,14 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OptimizedPlacement = 28,
+        // Another version's spelling (008 DeploymentUtl)
+        ReplaceLogicalServer = Replace,
+
+        // Request of another version: a job whose action states no request (002 Job.RequestStatus).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Busy = 457,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ResourcePoolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

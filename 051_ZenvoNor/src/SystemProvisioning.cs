@@ -570,7 +570,9 @@ namespace ZenvoNor
         IMode = 2,
         // Other versions' names of the members above.
         Pc = PC,
-        IModel = IMode
+        IModel = IMode,
+        // Other versions' names used by the providers (021/033/045/054).
+        Text = 611,
     }
 }
 namespace ZenvoNor
@@ -691,6 +693,11 @@ namespace ZenvoNor
         Status = MachineDynamicBasic,
         System = MachineStaticBasic,
         MachineVms = 0x80,
+        // Other versions' names used by the ESMPRO provider (026).
+        AllTargets = AllSets,
+        Basic = MachineBasicSets,
+        Server = MachineStaticBasic,
+        Operation = MachineDynamicBasic,
     }
 }
 namespace ZenvoNor
@@ -1473,6 +1480,14 @@ namespace ZenvoNor
         None = Unknown,
         // 028 KVM provider: another name of Disconnected
         NotConnected = Disconnected,
+        // Another version's states (008 Node)
+        CampusManager = 217,
+        CanNotSpecified = 218,
+        // Other versions' names used by the providers (021/033/045/054).
+        Success = Connected,
+        Enabled = Connected,
+        Disabled = Disconnected,
+        ClamorInvalid = 433,
     }
 }
 namespace ZenvoNor
@@ -1836,6 +1851,8 @@ namespace ZenvoNor
 
         Antecedent = 1,
         BelongTarget = 2,
+        // Another version's spelling (008 Node): the direct dependents
+        Direct = Dependent,
     }
 }
 namespace ZenvoNor
@@ -1980,6 +1997,8 @@ namespace ZenvoNor
 		/// </summary>
 
 		HostFileMapping = 5,
+		// Another version's name of Unknown (the shell).
+		None = Unknown,
 	}
 }
 namespace ZenvoNor
@@ -3198,11 +3217,35 @@ namespace ZenvoNor
         Default = Normal,
         HistoryLevelNone = 207,
         // 028 KVM provider: Info, Information and WARNING respell Normal and Warning; a notice written only as an entry
-        Info = Normal,
-        Information = Normal,
-        WARNING = Warning,
         EntryOnly = 208,
+        // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
+        // level take its value.
+        ERROR = Error,
+        WARN = Warning,
+        DETAIL = Detail,
+        CONFIRM_WARN = 411,
+        INFO = 412,
+        Info = INFO,
+        INFORMATION = INFO,
+        Information = INFO,
+        INFORMATIONAL = INFO,
+        情報 = INFO,
+        DEBUG = 413,
+        Notice = 414,
+        Skip = 415,
+        EventHistory = 416,
+        NotApplicable = 417,
+        Failed = 418,
+        InfomationOnly = 419,
+        INFORMATIONAL2 = 420,
+        // Other versions' names used by the providers (021/033/045/054).
+        WARNING = Warning,
+        Critical = 517,
+        Severe = 518,
+        Failure = 519,
+        ALL = 520,
     }
+
 }
 namespace ZenvoNor
 {
@@ -3237,8 +3280,13 @@ namespace ZenvoNor
         SystemServiceEvent = 3,
 
         // Machine events (SNMP traps, PETs) of the trap receiver (046).
-        MACHINE_NUMBER = 4
+        MACHINE_NUMBER = 4,
+        // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
+        Job = 431,
+        // Provider events that the universal connector (053) numbers for its operations.
+        ProviderEvent = 437
     }
+
 }
 namespace ZenvoNor
 {
@@ -3416,6 +3464,8 @@ namespace ZenvoNor
         Error = 4,
         NA = 5,
         None = Unknown,
+        // Another version's status (008 Node)
+        Campus = 305,
         // 036 VM builders: other names of On and NA
         ProtectedByDefault = On,
         Unprotectable = NA,
@@ -3463,6 +3513,8 @@ namespace ZenvoNor
         Normal = 6,
         Starting = 7,
         StartupError = 8,
+        // Another version's name of Unknown (the shell).
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -3720,7 +3772,11 @@ namespace ZenvoNor
         Nat = 2,
         // Other versions' names of the members above.
         Route = Mat,
-        Masq = Nat
+        Masq = Nat,
+        // Other versions' names used by the providers (021/033/045/054).
+        Masquerade = Nat,
+        Routing = Mat,
+        TunnelMode = 347,
     }
 }
 namespace ZenvoNor
@@ -3789,6 +3845,15 @@ namespace ZenvoNor
         /// No type set yet (a controller before its device type is known).
         /// </summary>
         Invalid = 0x80,
+        // Other versions' names used by the providers (021/033/045/054). (new bits 0x100-0x800)
+        InterSecVMLB = InterSecVmlb,
+        SoftwareLoadBalancer = 0x100,
+        SLB = SoftwareLoadBalancer,
+        NoLimitedLicense = 0x200,
+        TrialLicense = 0x400,
+        SLBInteropID = NoLimitedLicense,
+        SLBInteropKEY = TrialLicense,
+        Firewall = 0x800,
     }
 }
 namespace ZenvoNor

@@ -5,6 +5,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// 対象のマシンを検索します
     /// </summary>
@@ -66,7 +67,7 @@ namespace ZenvoNor.Tools.Machine
                     return false;
                 }
 
-                this.strShowMode = ShowUtility.showMode_Virtical;
+                this.strShowMode = ShowUtility.showMode_Vertical;
             }
 
             Logger.CompleteMessage();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Constants;
 
 namespace ZenvoNor.Tools.Network
 {
@@ -163,7 +162,7 @@ namespace ZenvoNor.Tools.Network
         /// <summary>
         /// VLAN情報を表示します。
         /// </summary>
-        private void ShowVlanDefinitionInfo(VlanDefinition[] vlanDefinitions)
+        private void ShowVlanDefinitionInfo(IList<VlanDefinition> vlanDefinitions)
         {
             List<string> header = ShowUtility.GetFormatHeader(null, ElementType.VlanDefinition);
             // The section header is printed even when the list is empty, so each section still
@@ -173,7 +172,7 @@ namespace ZenvoNor.Tools.Network
                 ShowUtility.ShowFormatHeader(header);
             }
 
-            if (vlanDefinitions == null || vlanDefinitions.Length <= 0)
+            if (vlanDefinitions == null || vlanDefinitions.Count <= 0)
             {
                 return;
             }
@@ -196,7 +195,7 @@ namespace ZenvoNor.Tools.Network
         /// <summary>
         /// IPアドレスプール情報を表示します。
         /// </summary>
-        private void ShowAddressPoolInfo(IpAddressPool[] ipPoolList)
+        private void ShowAddressPoolInfo(IList<IpAddressPool> ipPoolList)
         {
             List<string> header = ShowUtility.GetFormatHeader(null, ElementType.IpAddressPool);
             if (!isVerticalFormat)
@@ -205,7 +204,7 @@ namespace ZenvoNor.Tools.Network
             }
 
             // Unlike the other sections, a null pool array is not checked here and would throw.
-            if (ipPoolList.Length < 1)
+            if (ipPoolList.Count < 1)
             {
                 return;
             }
@@ -235,7 +234,7 @@ namespace ZenvoNor.Tools.Network
         /// <summary>
         /// Firewall情報を表示します。
         /// </summary>
-        private void ShowFirewallSettingInfo(FirewallSetting[] firewallSettings)
+        private void ShowFirewallSettingInfo(IList<FirewallSetting> firewallSettings)
         {
             List<string> header = ShowUtility.GetFormatHeader(null, ElementType.FirewallSetting);
             if (!isVerticalFormat)
@@ -243,7 +242,7 @@ namespace ZenvoNor.Tools.Network
                 ShowUtility.ShowFormatHeader(header);
             }
 
-            if (firewallSettings == null || firewallSettings.Length < 1)
+            if (firewallSettings == null || firewallSettings.Count < 1)
             {
                 return;
 
@@ -268,7 +267,7 @@ namespace ZenvoNor.Tools.Network
         /// <summary>
         /// Firewall情報を表示します。
         /// </summary>
-        private void ShowFirewallProfileInfo(FirewallProfile[] profiles)
+        private void ShowFirewallProfileInfo(IList<FirewallProfile> profiles)
         {
             const ElementType target = ElementType.FirewallProfile;
 
@@ -283,7 +282,7 @@ namespace ZenvoNor.Tools.Network
                 ShowUtility.ShowFormatHeader(header);
             }
 
-            if (profiles == null || profiles.Length < 1)
+            if (profiles == null || profiles.Count < 1)
             {
                 return;
 
@@ -346,7 +345,7 @@ namespace ZenvoNor.Tools.Network
             }
 
             //パケットフィルターを持っていない場合、ありえない
-            if (profile.PacketFilteringProfiles == null || profile.PacketFilteringProfiles.Length <= 0)
+            if (profile.PacketFilteringProfiles == null || profile.PacketFilteringProfiles.Count <= 0)
             {
 
                 // A direct profile without packet filtering has nothing to show, so null tells the

@@ -7,6 +7,7 @@ using ZenvoNor.Model;
 using Machine = ZenvoNor.Model.Machine;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using Parts = ZenvoNor.Model.Parts;
+using ServiceProfile = ZenvoNor.Model.ServiceProfile;
 using ZenvoNor.DataAccess;
 using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 
