@@ -29,7 +29,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ManagerTableAdapters {
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             AddParameter(command, "@InstalledMachineId", SqlDbType.UniqueIdentifier, model.InstalledMachineId);
-            AddParameter(command, "@Url", SqlDbType.NVarChar, model.Url);
+            AddParameter(command, "@Url", SqlDbType.NVarChar, model.Url == null ? null : model.Url.ToString());
             AddParameter(command, "@HostName", SqlDbType.NVarChar, model.HostName);
             AddParameter(command, "@IpAddress", SqlDbType.NVarChar, model.IpAddress);
             AddParameter(command, "@NetMask", SqlDbType.NVarChar, model.NetMask);
@@ -50,7 +50,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ManagerTableAdapters {
             SqlCommand command = CreateCommand("UPDATE [TBL_Manager] SET [Type] = @Type, [InstalledMachineId] = @InstalledMachineId, [Url] = @Url, [HostName] = @HostName, [IpAddress] = @IpAddress, [NetMask] = @NetMask, [PortNo] = @PortNo, [UserId] = @UserId, [Password] = @Password, [ProductName] = @ProductName, [Version] = @Version, [Description] = @Description, [ManagedStatus] = @ManagedStatus, [SubstanceFlag] = @SubstanceFlag, [ConnectionStatus] = @ConnectionStatus, [RefreshAllTarget] = @RefreshAllTarget WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             AddParameter(command, "@InstalledMachineId", SqlDbType.UniqueIdentifier, model.InstalledMachineId);
-            AddParameter(command, "@Url", SqlDbType.NVarChar, model.Url);
+            AddParameter(command, "@Url", SqlDbType.NVarChar, model.Url == null ? null : model.Url.ToString());
             AddParameter(command, "@HostName", SqlDbType.NVarChar, model.HostName);
             AddParameter(command, "@IpAddress", SqlDbType.NVarChar, model.IpAddress);
             AddParameter(command, "@NetMask", SqlDbType.NVarChar, model.NetMask);
