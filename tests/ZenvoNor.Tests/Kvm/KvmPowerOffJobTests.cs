@@ -69,28 +69,25 @@ namespace ZenvoNor.Tests.Kvm
 
     // The power-off job as the service runs it: the KVM provider's factory makes it for a VM the
     // CMDB relates to its KVM host manager; the job finds the host in the CMDB, connects to it
-    // through the manager's URL, powers the domain off and writes the new state to the CMDB.
-    public class KvmPowerOffJobTests : IClassFixture<LibvirtDaemon>
+    // through the manager's URL, reads the domain's state, powers it off and writes the new state
+    // to the CMDB. libvirt keeps the test driver's state while a connection to it is open, so each
+    // test holds one. A suspended domain is refused (libvirt's paused state reads as Suspend).
+    public class KvmPowerOffJobTests : IClassFixture<LibvirtDaemon>, IDisposable
     {
         private static readonly Guid TestDomainUuid = new Guid("6695eb01-f6a4-8304-79aa-97f2502e193f");
-        private readonly LibvirtDaemon host;
+        private readonly VirConnectPtr conn;
+        private readonly M.Manager manager = new M.Manager();
+        private readonly M.Machine vm = new M.Machine();
 
         public KvmPowerOffJobTests(LibvirtDaemon host)
         {
-            this.host = host;
-        }
-
-        [Fact]
-        public void PowerOffStopsTheDomainAndRecordsItInTheCmdb()
-        {
+            conn = LibvirtWrapperBase.virConnectOpen(System.Text.Encoding.UTF8.GetBytes(host.Url.AbsoluteUri + "\0"));
+            Assert.False(conn.IsInvalid);
             ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
-            var manager = new M.Manager();
             manager.Identifier = Guid.NewGuid();
             manager.Type = ManagerType.VMServer;
             manager.HostName = "127.0.0.1";
             manager.Url = host.Url;
-            var vm = new M.Machine();
-            vm.Identifier = Guid.NewGuid();
             vm.Name = "test";
             vm.Uuid = TestDomainUuid;
             vm.Type = MachineType.VM | MachineType.KvmVirtualMachine;
@@ -102,39 +99,68 @@ namespace ZenvoNor.Tests.Kvm
                 tx.GetDao<Dao.Machine>().Connect(manager, vm, vm.Uuid.ToString());
                 tx.Commit();
             }
-            // libvirt keeps the test driver's state while a connection to it is open.
-            VirConnectPtr conn = LibvirtWrapperBase.virConnectOpen(System.Text.Encoding.UTF8.GetBytes(host.Url.AbsoluteUri + "\0"));
-            try
-            {
-                Assert.Equal(VirDomainState.VIR_DOMAIN_RUNNING, DomainState(conn, "test"));
-                IPowerOff job = new KvmProvider().PowerOff(manager, vm);
-                job.Invoke();
+        }
 
-                Assert.Null(job.Exception);
-                Assert.Equal(VirDomainState.VIR_DOMAIN_SHUTOFF, DomainState(conn, "test"));
-                using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
-                {
-                    M.Machine stored = tx.GetDao<Dao.Machine>().Read(vm.Identifier);
-                    Assert.Equal(PowerStatus.Off, stored.PowerStatus);
-                    Assert.Equal(OperatingSystemStatus.Off, stored.OperatingSystemStatus);
-                }
-            }
-            finally
+        [Fact]
+        public void PowerOffStopsTheDomainAndRecordsItInTheCmdb()
+        {
+            Assert.Equal(VirDomainState.VIR_DOMAIN_RUNNING, DomainState());
+
+            IPowerOff job = new KvmProvider().PowerOff(manager, vm);
+            job.Invoke();
+
+            Assert.Null(job.Exception);
+            Assert.Equal(VirDomainState.VIR_DOMAIN_SHUTOFF, DomainState());
+            M.Machine stored = Stored();
+            Assert.Equal(PowerStatus.Off, stored.PowerStatus);
+            Assert.Equal(OperatingSystemStatus.Off, stored.OperatingSystemStatus);
+        }
+
+        [Fact]
+        public void PowerOffRefusesASuspendedDomainAndLeavesItAndTheCmdbAsTheyAre()
+        {
+            Assert.Equal(0, LibvirtWrapperBase.virDomainSuspend(Domain()));
+
+            IPowerOff job = new KvmProvider().PowerOff(manager, vm);
+            job.Invoke();
+
+            Assert.IsType<InvalidStateException>(job.Exception);
+            Assert.Equal(VirDomainState.VIR_DOMAIN_PAUSED, DomainState());
+            Assert.Equal(PowerStatus.On, Stored().PowerStatus);
+        }
+
+        public void Dispose()
+        {
+            // The provider keeps its connection to the host, so the domain is put back running.
+            VirDomainState state = DomainState();
+            if (state == VirDomainState.VIR_DOMAIN_PAUSED) LibvirtWrapperBase.virDomainResume(Domain());
+            if (state == VirDomainState.VIR_DOMAIN_SHUTOFF) LibvirtWrapperBase.virDomainCreate(Domain());
+            LibvirtWrapperBase.virConnectClose(conn);
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
-                LibvirtWrapperBase.virConnectClose(conn);
-                using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
-                {
-                    tx.GetDao<Dao.ManagerRelation>().DeleteRelated(vm.Identifier);
-                    tx.GetDao<Dao.Machine>().Delete(vm);
-                    tx.GetDao<Dao.Manager>().Delete(manager);
-                    tx.Commit();
-                }
+                tx.GetDao<Dao.ManagerRelation>().DeleteRelated(vm.Identifier);
+                tx.GetDao<Dao.Machine>().Delete(vm);
+                tx.GetDao<Dao.Manager>().Delete(manager);
+                tx.Commit();
             }
         }
 
-        private static VirDomainState DomainState(VirConnectPtr conn, string name)
+        private M.Machine Stored()
         {
-            VirDomainPtr dom = LibvirtWrapperBase.virDomainLookupByName(conn, System.Text.Encoding.UTF8.GetBytes(name + "\0"));
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                return tx.GetDao<Dao.Machine>().Read(vm.Identifier);
+            }
+        }
+
+        private VirDomainPtr Domain()
+        {
+            return LibvirtWrapperBase.virDomainLookupByName(conn, System.Text.Encoding.UTF8.GetBytes("test\0"));
+        }
+
+        private VirDomainState DomainState()
+        {
+            VirDomainPtr dom = Domain();
             var info = new VirDomainInfo();
             Assert.Equal(0, LibvirtWrapperBase.virDomainGetInfo(dom, info));
             dom.Free();
