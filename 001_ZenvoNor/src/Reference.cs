@@ -1526,11 +1526,13 @@ namespace ZenvoNor
         None = Unknown,
         Enable = On,
         Error = 151,
-        // 028 KVM provider: Recognize is another name of On; an OS not ready yet
+        // 028 KVM provider: Recognize is another name of On (NotReady, below, of Off)
         Recognize = On,
-        NotReady = 152,
         // Other versions' names used by the ESMPRO provider (026).
         NotApplicable = 436,
+        // 030 placement: the OS of a machine being shut down, another spelling of Off
+        NotReady = Off,
+        Operating = On,
     }
 
     /// <summary>

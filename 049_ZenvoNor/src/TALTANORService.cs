@@ -763,11 +763,13 @@ namespace ZenvoNor {
         on = On,
         suspended = Suspend,
         PowerSuspended = Suspend,
-        PoweredOff = Off,
         POWER_OFF = Off,
         PENDING = 305,
         // Other versions' names used by the ESMPRO provider (026).
         NotApplicable = 436,
+        // 030 placement: another spelling of Off
+        PoweredOff = Off,
+        Operating = On,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
