@@ -3216,7 +3216,7 @@ namespace ZenvoNor
         // 036 VM builders: Default is another name of Normal; a notice kept out of the history
         Default = Normal,
         HistoryLevelNone = 207,
-        // 028 KVM provider: Info, Information and WARNING respell Normal and Warning; a notice written only as an entry
+        // 028 KVM provider: a notice written only as an entry (its Info, Information and WARNING are the spellings below)
         EntryOnly = 208,
         // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
         // level take its value.
