@@ -7,6 +7,7 @@ using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
 	/// <summary>
 	/// This class carries no Command attribute here, so it has no command name of its own in this
 	/// file.
