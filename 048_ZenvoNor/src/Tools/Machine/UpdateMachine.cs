@@ -11,8 +11,6 @@ namespace ZenvoNor.Tools.Machine
 
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-using Machine = ZenvoNor.Model.Machine;
-using Parts = ZenvoNor.Model.Parts;
     using ZenvoNor.Tools.Util;
 
     /// <summary>

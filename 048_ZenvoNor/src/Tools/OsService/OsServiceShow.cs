@@ -3,7 +3,6 @@ namespace ZenvoNor.Tools.OsService
     using Machine = ZenvoNor.Model.Machine;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-using Machine = ZenvoNor.Model.Machine;
     using ZenvoNor.Tools;
     using ZenvoNor.Tools.Util;
     using System;

@@ -10,7 +10,6 @@ namespace ZenvoNor.Tools.Util
     using System.Net.Sockets;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-using ServerGroup = ZenvoNor.Model.ServerGroup;
 using Machine = ZenvoNor.Model.Machine;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using DiskArray = ZenvoNor.Model.DiskArray;

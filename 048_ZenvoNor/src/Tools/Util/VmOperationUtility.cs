@@ -9,7 +9,6 @@ namespace ZenvoNor.Tools.Util
     using System.Globalization;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 

@@ -9,7 +9,6 @@ namespace ZenvoNor.Tools.VM
 
     using ZenvoNor;
     using ZenvoNor.Model;
-using Machine = ZenvoNor.Model.Machine;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Tools.Util;
     using Utility = ZenvoNor.Tools.Util.Utility;
