@@ -527,11 +527,12 @@ namespace ZenvoNor {
         DiffClone = LinkedClone,
         [EnumMember()]
         DiskClone = 131072,
-        // 036 VM builders: a template moved to its datastore (Glassy) and a scenario flag, on the free bits 6 and 15
+        // 036 VM builders: a template moved to its datastore (Glassy), on the free bit 15; Scenario
+        // (what a normal template is not) is another name of VMScenario
         [EnumMember()]
-        Glassy = 64,
+        Glassy = 32768,
         [EnumMember()]
-        Scenario = 32768,
+        Scenario = VMScenario,
         // 036 OperationFactory: backup/restore and external (script) scenarios under other names and as combinations; a VM scenario is marked by VMScenario alone
         [EnumMember()]
         BackupMachine = Backup,
