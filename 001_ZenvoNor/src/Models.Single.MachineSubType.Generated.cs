@@ -199,4 +199,6 @@ public enum MachineSubType
     RescueAgentApplianceVM = RescueApp,
     // Other versions' names used by the ESMPRO provider (026).
     EsmPro = ESM,
+    // 030 placement: another spelling of FaultTolerantMachine
+    FaultTolerant = FaultTolerantMachine,
 }

@@ -45,4 +45,7 @@ public enum MachineSummaryScope
     Processors = MachineResource,
     [EnumMember()]
     NetworkInfo = IPAddress,
+    // 030 placement: other spellings of QuickStatsStandard and Storage
+    QuickStats = QuickStatsStandard,
+    Storages = Storage,
 }

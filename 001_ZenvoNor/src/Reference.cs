@@ -1637,6 +1637,13 @@ namespace ZenvoNor
         AutoStartup = 65536,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Invalid = 131072,
+        // 030 placement: other spellings of KeepReserved and Opened; continuous, spare and emergency
+        // hosts on the free bits 3, 4 and 5
+        ReserveKept = KeepReserved,
+        Unsealed = Opened,
+        Continuous = 8,
+        Spare = 16,
+        Emergency = 32,
     }
 
     /// <summary>

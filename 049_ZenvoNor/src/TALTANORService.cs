@@ -378,6 +378,8 @@ namespace ZenvoNor {
         OwnHardware = General,
         // Other versions' names used by the ESMPRO provider (026).
         Physical = 358,
+        // 030 placement: another spelling of CPU
+        Cpu = CPU,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -519,6 +521,8 @@ namespace ZenvoNor {
         Unspecified = Unknown,
         // Other versions' names used by the providers (021/033/045/054).
         DATA_CENTER = Datacenter,
+        // 030 placement: a virtual physical group
+        Virtual = 413,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -852,6 +856,8 @@ namespace ZenvoNor {
         Delete = Remove,
         DELETE = Remove,
         Make = Create,
+        // 030 placement: a storage profile that must be met
+        Require = 412,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -1907,7 +1907,13 @@ namespace ZenvoNor
         /// OpenManager にて依存関係の機能をサポート対象外としています。
         /// </summary>
 
-        All = Startup + Shutdown + Reboot + Evacuate
+        All = Startup + Shutdown + Reboot + Evacuate,
+        // 030 placement: Start is another spelling of Startup; migration and failover dependencies take
+        // the free bits 4, 5 and 6
+        Start = Startup,
+        Migrate = 0x10,
+        Failover = 0x20,
+        FailoverStartup = 0x40,
     }
 }
 namespace ZenvoNor
@@ -2342,6 +2348,9 @@ namespace ZenvoNor
         // 028 KVM provider: a partition attached to a driver or on demand, combinations with the last bit that no other member has
         AttachedToDriver = SanBoot | Location,
         AttachedOnDemand = SanBoot | Shared,
+        // 030 placement: other spellings of DataStore and SystemDisk
+        OperatingSystem = SystemDisk,
+        OSDisk = SystemDisk,
     }
 }
 namespace ZenvoNor
@@ -3135,7 +3144,11 @@ namespace ZenvoNor
         BmcTargetUp = 39,
 
         // Operation log entries of the trap receiver (046).
-        HARDWARE = 40
+        HARDWARE = 40,
+        // Another version's category (025 XmlSerializers)
+        Detail = 337,
+        // 030 placement: a resource pool's warning event
+        Warning = 461,
     }
 }
 namespace ZenvoNor
@@ -3246,6 +3259,15 @@ namespace ZenvoNor
         Severe = 518,
         Failure = 519,
         ALL = 520,
+        // 030 placement: other spellings of INFO, Warning and DEBUG; None is a notice kept out of the history
+        Informational = INFO,
+        info = INFO,
+        Warn = Warning,
+        warning = Warning,
+        Debug = DEBUG,
+        None = HistoryLevelNone,
+        // 030 placement: the level of a notice given without one
+        Invalid = 621,
     }
 
 }
@@ -3286,7 +3308,9 @@ namespace ZenvoNor
         // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
         Job = 431,
         // Provider events that the universal connector (053) numbers for its operations.
-        ProviderEvent = 437
+        ProviderEvent = 437,
+        // Another version's type (025 IndicationUtility): an indication's notice
+        NotifyEvHs = 688,
     }
 
 }
@@ -4419,6 +4443,20 @@ namespace ZenvoNor
         Warning = Degraded,
         // 036 VM builders: a VM held for a server definition
         Hold = 348,
+        // Another version's spellings (041 CustomObjectManagement)
+        NORMAL = Normal,
+        WARNING = Warning,
+        FATAL = Fatal,
+        UNKNOWN = Unknown,
+        // 030 placement: other spellings of Ready, Faulted and Fatal
+        OK = Ready,
+        Fault = Faulted,
+        Failure = Faulted,
+        Broken = Faulted,
+        FaultFreeze = Fatal,
+        NotAvailable = NA,
+        // 030 placement: a machine under maintenance
+        Maintenance = 647,
     }
 }
 namespace ZenvoNor
