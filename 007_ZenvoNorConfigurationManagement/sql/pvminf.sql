@@ -22,14 +22,18 @@ CREATE TABLE TBL_AccessControl (
     DestinationService text,
     DestinationEtherType integer,
     Established boolean,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_AccessLink (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     DeviceVlanId uuid,
     Target text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_AccountProfile (
@@ -39,7 +43,9 @@ CREATE TABLE TBL_AccountProfile (
     Password text,
     GroupNames text,
     RoleType integer,
-    Builtin boolean
+    Builtin boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Acl (
@@ -47,14 +53,18 @@ CREATE TABLE TBL_Acl (
     Name text,
     Number integer,
     Type integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_AclRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     AclId uuid,
     TargetId uuid,
-    Bound integer
+    Bound integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_AddressTranslationRule (
@@ -62,7 +72,9 @@ CREATE TABLE TBL_AddressTranslationRule (
     NetworkId uuid,
     Number integer,
     PrivateIpAddress text,
-    PublicIpAddress text
+    PublicIpAddress text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_BackupRestoreOptionDetail (
@@ -71,7 +83,9 @@ CREATE TABLE TBL_BackupRestoreOptionDetail (
     SoftWareId uuid,
     ScenarioPoint integer,
     BackupImageId uuid,
-    BackupDescription text
+    BackupDescription text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ComputerSystemProfile (
@@ -85,12 +99,16 @@ CREATE TABLE TBL_ComputerSystemProfile (
     NamedFlag boolean,
     ResourcePoolType integer,
     TenantId text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ComputerSystemProfileRelation (
     ComputerSystemProfileId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_CustomObject (
@@ -108,7 +126,9 @@ CREATE TABLE TBL_CustomObject (
     EventPolicyStatus integer,
     DeviceId uuid,
     Entry timestamp,
-    EntryName text
+    EntryName text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_CustomObjectNode (
@@ -116,7 +136,9 @@ CREATE TABLE TBL_CustomObjectNode (
     ParentId uuid,
     Name text,
     path text,
-    HardwareStatus integer
+    HardwareStatus integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_CustomObjectParam (
@@ -125,13 +147,17 @@ CREATE TABLE TBL_CustomObjectParam (
     ParameterKey text,
     ParameterValue text,
     ParameterStruct text,
-    path text
+    path text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_CustomObjectRelation (
     TargetId uuid,
     TargetType integer,
-    ObjectId uuid
+    ObjectId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_CustomProperty (
@@ -141,11 +167,15 @@ CREATE TABLE TBL_CustomProperty (
     Name text,
     Value text,
     Type integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DatabaseVersion (
-    Version integer
+    Version integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DatastoreFile (
@@ -160,7 +190,9 @@ CREATE TABLE TBL_DatastoreFile (
     Description text,
     RelatedName text,
     SnapshotFlag boolean,
-    VirtualDiskType integer
+    VirtualDiskType integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DatastoreSetting (
@@ -169,7 +201,9 @@ CREATE TABLE TBL_DatastoreSetting (
     Name text,
     Priority integer,
     CandidateFlag boolean,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DependencySetting (
@@ -177,7 +211,9 @@ CREATE TABLE TBL_DependencySetting (
     Name text,
     Enabled integer,
     AutoDependency integer,
-    WeakDependency integer
+    WeakDependency integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DeployFilePermission (
@@ -191,7 +227,9 @@ CREATE TABLE TBL_DeployFilePermission (
     OperatingSystemType integer,
     UserName text,
     FilePermission integer,
-    DirectoryPermission integer
+    DirectoryPermission integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DeployHistory (
@@ -223,7 +261,9 @@ CREATE TABLE TBL_DeployHistory (
     GenerationNumber integer,
     ServerDefinitionId uuid,
     Priority integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DeployImageRelation (
@@ -231,7 +271,9 @@ CREATE TABLE TBL_DeployImageRelation (
     TargetId uuid,
     ScenarioPoint integer,
     Priority integer,
-    ExclusiveKey text
+    ExclusiveKey text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DevicePort (
@@ -250,7 +292,9 @@ CREATE TABLE TBL_DevicePort (
     ManagedSubStatus integer,
     Netmask text,
     PermanentAddress text,
-    HardwareStatus integer
+    HardwareStatus integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DeviceRouting (
@@ -260,7 +304,9 @@ CREATE TABLE TBL_DeviceRouting (
     DestinationMask text,
     RoutingGateway text,
     Metric integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DeviceVlan (
@@ -276,12 +322,16 @@ CREATE TABLE TBL_DeviceVlan (
     ManagedSubStatus integer,
     SecondaryId integer,
     PortGroupType integer,
-    ExternalId text
+    ExternalId text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DeviceVlanRelation (
     DeviceVlanId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DiskArray (
@@ -301,7 +351,9 @@ CREATE TABLE TBL_DiskArray (
     UsesCapability integer,
     Manufacturer text,
     SummaryStatus integer,
-    OperationalStatus integer
+    OperationalStatus integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DiskController (
@@ -316,12 +368,16 @@ CREATE TABLE TBL_DiskController (
     Description text,
     BusNumber integer,
     Type integer,
-    Uuid uuid
+    Uuid uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DiskControllerRelation (
     DiskControllerId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DiskPartition (
@@ -343,12 +399,16 @@ CREATE TABLE TBL_DiskPartition (
     DefaultDirectory text,
     IsoAvailable boolean,
     VmAvailable boolean,
-    RemoteHostName text
+    RemoteHostName text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DiskPartitionRelation (
     DiskPartitionId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DiskVolume (
@@ -386,7 +446,9 @@ CREATE TABLE TBL_DiskVolume (
 CREATE TABLE TBL_DiskVolumeRelation (
     DiskVolumeId uuid,
     TargetId uuid,
-    Lun integer
+    Lun integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_DomainDefinition (
@@ -397,7 +459,9 @@ CREATE TABLE TBL_DomainDefinition (
     Account text,
     Password text,
     Suffix text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Duplicate (
@@ -410,7 +474,9 @@ CREATE TABLE TBL_Duplicate (
     LicenseMode integer,
     MaxConnection integer,
     TimezoneCustomCode text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_EventAction (
@@ -433,7 +499,9 @@ CREATE TABLE TBL_EventAction (
     JobNumber text,
     JobIndexNumber integer,
     JobSubIndexNumber integer,
-    RoleKey text
+    RoleKey text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_EventActionParameter (
@@ -441,7 +509,9 @@ CREATE TABLE TBL_EventActionParameter (
     EventActionId uuid,
     ParameterOrder integer,
     ParameterType text,
-    Information text
+    Information text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_EventHistory (
@@ -483,14 +553,18 @@ CREATE TABLE TBL_EventHistory (
 CREATE TABLE TBL_ExtendedParameter (
     TargetId uuid,
     PropertyName text,
-    PropertyValue text
+    PropertyValue text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_FirewallProfile (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     Name text,
     DirectFlag boolean,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_FirewallSetting (
@@ -498,28 +572,36 @@ CREATE TABLE TBL_FirewallSetting (
     NetworkId uuid,
     EnableFlag boolean,
     FirewallName text,
-    AddressTranslationFlag boolean
+    AddressTranslationFlag boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_FirewallSettingRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     FirewallSettingId uuid,
     TargetId uuid,
-    RuleNumber integer
+    RuleNumber integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_GeneralParameter (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     ParameterKey text,
     Value text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_GroupRelation (
     TargetId uuid,
     GroupId uuid,
     NicNumber integer,
-    TagType integer
+    TagType integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_HardwarePartsStatus (
@@ -527,7 +609,9 @@ CREATE TABLE TBL_HardwarePartsStatus (
     TargetId uuid,
     HardwarePartsName text,
     Status text,
-    UpdateDate timestamp
+    UpdateDate timestamp,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_HardwarePartsStatusHistory (
@@ -536,7 +620,9 @@ CREATE TABLE TBL_HardwarePartsStatusHistory (
     Status text,
     EventNumber text,
     Message text,
-    UpdateDate timestamp
+    UpdateDate timestamp,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_InstalledSoftware (
@@ -545,7 +631,9 @@ CREATE TABLE TBL_InstalledSoftware (
     Type integer,
     Name text,
     Version text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_IpAddressDefinition (
@@ -562,16 +650,22 @@ CREATE TABLE TBL_IpAddressDefinition (
     Description text,
     AutoAssignFlag boolean,
     IpAddressPoolId uuid,
-    SubnetPrefixLength integer
+    SubnetPrefixLength integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_IpAddressPool (
     NetworkId uuid,
-    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid()
+    Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_License (
-    Key text PRIMARY KEY
+    Key text PRIMARY KEY,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_LinkAggregation (
@@ -579,13 +673,17 @@ CREATE TABLE TBL_LinkAggregation (
     Name text,
     IpAddress text,
     MacAddress text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_LinkAggregationRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     LinkAggregationId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_LoadBalancerGroup (
@@ -615,29 +713,39 @@ CREATE TABLE TBL_LoadBalancerGroup (
     ClientIpAddressTo text,
     ClientUrl text,
     ClientContentType integer,
-    MaxConnectionCount integer
+    MaxConnectionCount integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_LoadBalancerGroupRelation (
     TargetId uuid,
-    LoadBalancerGroupId uuid
+    LoadBalancerGroupId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_LogicalDeviceInfo (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     ParentId uuid,
-    Name text
+    Name text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_LogicalDiskRelation (
     DiskIndex integer,
     DiskPartitionId uuid,
-    ParentId uuid
+    ParentId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_LogicalMachineRelation (
     PhysicalMachineId uuid,
-    LogicalMachineId uuid
+    LogicalMachineId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Machine (
@@ -743,7 +851,9 @@ CREATE TABLE TBL_MachineAccount (
     Hostname text,
     HostnameType integer,
     Enable boolean,
-    UrlAccess boolean
+    UrlAccess boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_MachineConfiguration (
@@ -751,12 +861,16 @@ CREATE TABLE TBL_MachineConfiguration (
     Name text,
     Type integer,
     Data text,
-    MachineId uuid
+    MachineId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_MachineRelation (
     TargetId uuid,
-    MachineId uuid
+    MachineId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_MachineSettings (
@@ -767,7 +881,9 @@ CREATE TABLE TBL_MachineSettings (
     Administrator text,
     Department text,
     ManufacturerId integer,
-    ProductId integer
+    ProductId integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ManagementLogHistory (
@@ -787,7 +903,9 @@ CREATE TABLE TBL_ManagementLogHistory (
     RoleKey text,
     CertificationNumber text,
     Message text,
-    TargetIPAddress text
+    TargetIPAddress text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Manager (
@@ -807,18 +925,24 @@ CREATE TABLE TBL_Manager (
     ManagedStatus integer,
     SubstanceFlag boolean,
     ConnectionStatus integer,
-    RefreshAllTarget boolean
+    RefreshAllTarget boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ManagerRelation (
     ManagerId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_MediaVersion (
     TALTANOR text,
     VPCC text,
-    Revision text
+    Revision text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_MonitoringProfile (
@@ -829,7 +953,9 @@ CREATE TABLE TBL_MonitoringProfile (
     Name text,
     Description text,
     ResourcePoolType integer,
-    TenantId text
+    TenantId text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_MonitoringThreshold (
@@ -843,7 +969,9 @@ CREATE TABLE TBL_MonitoringThreshold (
     ExceededEventId text,
     RecoveryEventId text,
     ConsecutivePeriod integer,
-    Renotify boolean
+    Renotify boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_NameServerDefinition (
@@ -854,7 +982,9 @@ CREATE TABLE TBL_NameServerDefinition (
     PrimaryIpAddress text,
     SecondaryIpAddress text,
     TertiaryIpAddress text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Network (
@@ -864,7 +994,9 @@ CREATE TABLE TBL_Network (
     Description text,
     ResourcePoolType integer,
     TenantId text,
-    NetworkVirtualizationType integer
+    NetworkVirtualizationType integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_NetworkCustomDefinition (
@@ -901,12 +1033,16 @@ CREATE TABLE TBL_NetworkDevice (
     ParentId uuid,
     Netmask text,
     SummaryStatus integer,
-    HardwareStatus integer
+    HardwareStatus integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_NetworkDeviceRelation (
     TargetId uuid,
-    NetworkDeviceId uuid
+    NetworkDeviceId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_NetworkProfile (
@@ -921,7 +1057,9 @@ CREATE TABLE TBL_NetworkProfile (
     TeamingType integer,
     ActiveState boolean,
     Description text,
-    Netmask text
+    Netmask text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_NicTeaming (
@@ -929,13 +1067,17 @@ CREATE TABLE TBL_NicTeaming (
     PartsId uuid,
     Software integer,
     Type integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_NicTeamingRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     VirtualNicId uuid,
-    RealNicId uuid
+    RealNicId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_OperationTarget (
@@ -947,7 +1089,9 @@ CREATE TABLE TBL_OperationTarget (
     TargetType integer,
     ExecuteStatus integer,
     HardwareStatus integer,
-    ChangedStatusType integer
+    ChangedStatusType integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_OsCustomDefinition (
@@ -957,7 +1101,9 @@ CREATE TABLE TBL_OsCustomDefinition (
     NetworkName text,
     DomainAccount text,
     DomainPassword text,
-    DomainSuffix text
+    DomainSuffix text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_OsCustomSetting (
@@ -969,12 +1115,16 @@ CREATE TABLE TBL_OsCustomSetting (
     TenantId text,
     OperatingSystemType integer,
     OperatingSystemNameCode integer,
-    AnsFilePath text
+    AnsFilePath text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_OsCustomSettingRelation (
     TargetId uuid,
-    OsCustomSettingId uuid
+    OsCustomSettingId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_OsServiceProfile (
@@ -991,7 +1141,9 @@ CREATE TABLE TBL_OsServiceSetting (
     Name text,
     DisplayName text,
     StartupType integer,
-    WaitForStartup boolean
+    WaitForStartup boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_OverlayVlanSetting (
@@ -1001,7 +1153,9 @@ CREATE TABLE TBL_OverlayVlanSetting (
     Type integer,
     Description text,
     ExtendId bigint,
-    MulticastAddress text
+    MulticastAddress text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PacketFilteringProfile (
@@ -1014,7 +1168,9 @@ CREATE TABLE TBL_PacketFilteringProfile (
     SourcePort integer,
     DestinationIpAddress text,
     DestinationPort integer,
-    Handling integer
+    Handling integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PacketFilteringRule (
@@ -1027,7 +1183,9 @@ CREATE TABLE TBL_PacketFilteringRule (
     SourcePort integer,
     DestinationIpAddress text,
     DestinationPort integer,
-    Handling integer
+    Handling integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Parts (
@@ -1071,12 +1229,16 @@ CREATE TABLE TBL_PartsGroup (
     CpuSockets integer,
     CpuThreads integer,
     CpuCores integer,
-    LogicalCpus integer
+    LogicalCpus integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PartsGroupRelation (
     TargetId uuid,
-    PartsGroupId uuid
+    PartsGroupId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PhysicalGroup (
@@ -1099,7 +1261,9 @@ CREATE TABLE TBL_PhysicalGroup (
 
 CREATE TABLE TBL_PhysicalGroupRelation (
     TargetId uuid,
-    PhysicalGroupId uuid
+    PhysicalGroupId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PlacementRestriction (
@@ -1109,7 +1273,9 @@ CREATE TABLE TBL_PlacementRestriction (
     TargetId uuid,
     Type integer,
     Flag integer,
-    Priority integer
+    Priority integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Policy (
@@ -1117,7 +1283,9 @@ CREATE TABLE TBL_Policy (
     Name text,
     RoleGroupId uuid,
     Type integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PolicyAction (
@@ -1128,7 +1296,9 @@ CREATE TABLE TBL_PolicyAction (
     ActionIndex integer,
     Condition text,
     Description text,
-    ConditionLabel text
+    ConditionLabel text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PolicyParameters (
@@ -1138,14 +1308,18 @@ CREATE TABLE TBL_PolicyParameters (
     SubIndex integer,
     Type integer,
     Parameter text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PolicyRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     PolicyId uuid,
     TargetId uuid,
-    OrderNumber integer
+    OrderNumber integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PolicySetting (
@@ -1155,17 +1329,23 @@ CREATE TABLE TBL_PolicySetting (
     PolicyId uuid,
     ActionOrderDescription text,
     Description text,
-    InvalidFlag boolean
+    InvalidFlag boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PoolMachineRelation (
     MachineId uuid,
-    ServerGroupId uuid
+    ServerGroupId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PortRelation (
     PortId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PrivateVlan (
@@ -1174,7 +1354,9 @@ CREATE TABLE TBL_PrivateVlan (
     Name text,
     PrivateType integer,
     PrimaryId integer,
-    SecondaryId integer
+    SecondaryId integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Privilege (
@@ -1183,13 +1365,17 @@ CREATE TABLE TBL_Privilege (
     Name text,
     Keyword text,
     Description text,
-    OrderNo integer
+    OrderNo integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_PrivilegeRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     PrivilegeId uuid,
-    RoleId uuid
+    RoleId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Protocol (
@@ -1206,7 +1392,9 @@ CREATE TABLE TBL_Protocol (
     Secure boolean,
     AuthType integer,
     Encryption integer,
-    MonitoringEnable boolean
+    MonitoringEnable boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ResourceAllocationBase (
@@ -1221,17 +1409,23 @@ CREATE TABLE TBL_ResourceAllocationBase (
     Weight integer,
     "limit" integer,
     Reservation integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ResourceAssignmentRelation (
     OwnerId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ResourceConsumptionRelation (
     TargetId uuid,
-    ResourcePoolId uuid
+    ResourcePoolId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ResourcePool (
@@ -1245,7 +1439,9 @@ CREATE TABLE TBL_ResourcePool (
     Reserved bigint,
     Used bigint,
     Excluded boolean,
-    AllocationCondition text
+    AllocationCondition text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ResourcePoolCompound (
@@ -1255,19 +1451,25 @@ CREATE TABLE TBL_ResourcePoolCompound (
     Description text,
     ResourcePoolType integer,
     OverCommit boolean,
-    OwnerId uuid
+    OwnerId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ResourcePoolRelation (
     GroupId uuid,
-    ResourceId uuid
+    ResourceId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ResourcePoolSetting (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     ResourcePoolCompoundId uuid,
     Type integer,
-    VcpuAllocationValue integer
+    VcpuAllocationValue integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_RestrictionGroup (
@@ -1275,20 +1477,26 @@ CREATE TABLE TBL_RestrictionGroup (
     Name text,
     ParentGroupId uuid,
     Type integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_RestrictionGroupRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     RestrictionGroupId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Role (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     Name text,
     RoleType integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_RoleRelation (
@@ -1297,14 +1505,18 @@ CREATE TABLE TBL_RoleRelation (
     RoleId uuid,
     TargetResourceId uuid,
     TargetType text,
-    UserAccountId uuid
+    UserAccountId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_RouterDefinition (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     ParentId uuid,
     Name text,
-    DefaultGateway text
+    DefaultGateway text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_RoutingDefinition (
@@ -1314,13 +1526,17 @@ CREATE TABLE TBL_RoutingDefinition (
     DestinationAddress text,
     Netmask text,
     NextHopAddress text,
-    Metric integer
+    Metric integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_RoutingRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     DeviceRoutingId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Scenario (
@@ -1342,7 +1558,9 @@ CREATE TABLE TBL_Scenario (
     ManagedSubStatus integer,
     ResourcePoolType integer,
     TenantId text,
-    UniversalIdentifier uuid
+    UniversalIdentifier uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ScenarioImage (
@@ -1364,12 +1582,16 @@ CREATE TABLE TBL_ScenarioImage (
     MasterMachinePassword text,
     VmMode boolean,
     UniversalIdentifier uuid,
-    BackupImageType integer
+    BackupImageType integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ScenarioImageRelation (
     MachineId uuid,
-    ScenarioImageId uuid
+    ScenarioImageId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ScenarioRelation (
@@ -1377,7 +1599,9 @@ CREATE TABLE TBL_ScenarioRelation (
     TargetId uuid,
     ScenarioId uuid,
     ScenarioPoint integer,
-    Type integer
+    Type integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Sensor (
@@ -1409,14 +1633,18 @@ CREATE TABLE TBL_Sensor (
     UpperNonrecoverable text,
     UpperNonrecoverableRearm text,
     LowerNonrecoverable text,
-    LowerNonrecoverableRearm text
+    LowerNonrecoverableRearm text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_SensorGroup (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     MachineId uuid,
     SensorTypeValue integer,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ServerDefinition (
@@ -1448,7 +1676,9 @@ CREATE TABLE TBL_ServerDependency (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     DependencySettingId uuid,
     SourceId uuid,
-    DestinationId uuid
+    DestinationId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ServerGroup (
@@ -1493,7 +1723,9 @@ CREATE TABLE TBL_ServiceProfile (
     Owner text,
     Actor text,
     DemandUserId uuid,
-    DemandDate timestamp
+    DemandDate timestamp,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_SmartGroupCondition (
@@ -1503,7 +1735,9 @@ CREATE TABLE TBL_SmartGroupCondition (
     JoinType integer,
     TargetType integer,
     FormulaType integer,
-    FormulaValue text
+    FormulaValue text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_StoragePool (
@@ -1527,7 +1761,9 @@ CREATE TABLE TBL_StoragePool (
     ReservationControlThreshold integer,
     LimitDefault bigint,
     ReservationDefault bigint,
-    HardwareStatus integer
+    HardwareStatus integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_StorageProfile (
@@ -1555,14 +1791,18 @@ CREATE TABLE TBL_StorageProfile (
     BusNumber integer,
     ControllerType integer,
     ControllerId uuid,
-    CapabilityType integer
+    CapabilityType integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_Tag (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     ParentId uuid,
     ParentType integer,
-    Keyword text
+    Keyword text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_TrafficShapingPolicy (
@@ -1571,7 +1811,9 @@ CREATE TABLE TBL_TrafficShapingPolicy (
     Type integer,
     AverageBandwidth bigint,
     PeakBandwidth bigint,
-    BurstSize bigint
+    BurstSize bigint,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_UserAccount (
@@ -1590,13 +1832,17 @@ CREATE TABLE TBL_UserAccount (
     Type integer,
     InvalidLoginAttempts integer,
     DisabledType integer,
-    LoginIPAddress text
+    LoginIPAddress text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_UserAccountRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     UserGroupId uuid,
-    TargetId uuid
+    TargetId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_VirtualBridgeDefinition (
@@ -1604,7 +1850,9 @@ CREATE TABLE TBL_VirtualBridgeDefinition (
     VirtualTenantNetworkDefinitionId uuid,
     Name text,
     MappingMode integer,
-    VlanId integer
+    VlanId integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_VirtualNetworkDefinition (
@@ -1612,25 +1860,33 @@ CREATE TABLE TBL_VirtualNetworkDefinition (
     ParentId uuid,
     NicIndex integer,
     VirtualNetworkName text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_VirtualNetworkScope (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     Name text,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_VirtualTenantNetwork (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
-    Name text
+    Name text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_VirtualTenantNetworkSetting (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     NetworkId uuid,
     ControllerName text,
-    VirtualTenantNetworkName text
+    VirtualTenantNetworkName text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_VlanDefinition (
@@ -1643,7 +1899,9 @@ CREATE TABLE TBL_VlanDefinition (
     SecondaryId integer,
     PortGroupType integer,
     SwitchName text,
-    SwitchType integer
+    SwitchType integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_VlanGroup (
@@ -1651,7 +1909,9 @@ CREATE TABLE TBL_VlanGroup (
     Name text,
     NicNumber integer,
     Description text,
-    TagType boolean
+    TagType boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_VolumeGroup (
@@ -1661,12 +1921,16 @@ CREATE TABLE TBL_VolumeGroup (
     RaidType integer,
     ProductName text,
     SharedFlag boolean,
-    Description text
+    Description text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_VolumeGroupRelation (
     TargetId uuid,
-    VolumeGroupId uuid
+    VolumeGroupId uuid,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_AliveMonitoringDefinition (
@@ -1675,7 +1939,9 @@ CREATE TABLE TBL_AliveMonitoringDefinition (
     DisplayEnable boolean,
     TargetId uuid,
     MonitoringTargetType integer,
-    MonitoringPort text
+    MonitoringPort text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_FirstLogonCommand (
@@ -1683,14 +1949,18 @@ CREATE TABLE TBL_FirstLogonCommand (
     SourceName text,
     ParentId uuid,
     OrderNumber integer,
-    CommandLine text
+    CommandLine text,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_IpAddressRange (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     IpAddressPoolId uuid,
     Name text,
-    Type integer
+    Type integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_MonitoringSetting (
@@ -1699,14 +1969,18 @@ CREATE TABLE TBL_MonitoringSetting (
     Name text,
     MetricId integer,
     Interval integer,
-    Enabled boolean
+    Enabled boolean,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_NotSupportedFeature (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     MachineName text,
     ParentId uuid,
-    NotSupportValue integer
+    NotSupportValue integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_OrganizedDefinition (
@@ -1719,7 +1993,9 @@ CREATE TABLE TBL_OrganizedDefinition (
     TimezoneCustomCode text,
     ProductId text,
     LicenseMode integer,
-    MaxConnection integer
+    MaxConnection integer,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 CREATE TABLE TBL_ScenarioAccessHistory (
@@ -1727,7 +2003,9 @@ CREATE TABLE TBL_ScenarioAccessHistory (
     ScenarioId uuid,
     Entry timestamp,
     Modify timestamp,
-    Deploy timestamp
+    Deploy timestamp,
+    ThreadId text,
+    LastUpdateDate timestamp
 );
 
 -- The licence counters' views (Dao/License.cs), in their plainest working form over the tables
