@@ -1748,3 +1748,17 @@ CREATE VIEW VIEW_NetworkDeviceWithLicense AS
 -- No column of this schema marks a running VM as licence-free: none is listed.
 CREATE VIEW VIEW_RunningVMWithoutLicense AS
     SELECT Identifier FROM TBL_Machine WHERE false;
+
+-- The state counts of the group tree (Dao/BatchCollector.cs, Dao/Machine.cs GetGroupSummary): one row
+-- per target and machine SummaryStatus with the number of its machines. A target is a server group
+-- (its pooled machines and the machines running on its definitions), a server definition (its running
+-- machine), a physical group (its member machines) or a manager (the machines it manages).
+CREATE VIEW VIEW_GroupMachineSummary AS
+    SELECT t.TargetId, m.SummaryStatus, CAST(COUNT(*) AS integer) AS MachineNumber
+    FROM (SELECT ServerGroupId AS TargetId, MachineId FROM TBL_PoolMachineRelation
+          UNION ALL SELECT RunningGroupId, MachineId FROM TBL_ServerDefinition
+          UNION ALL SELECT Identifier, MachineId FROM TBL_ServerDefinition
+          UNION ALL SELECT PhysicalGroupId, TargetId FROM TBL_PhysicalGroupRelation
+          UNION ALL SELECT ManagerId, TargetId FROM TBL_ManagerRelation) AS t
+    INNER JOIN TBL_Machine AS m ON m.Identifier = t.MachineId
+    GROUP BY t.TargetId, m.SummaryStatus;

@@ -46,6 +46,7 @@ namespace TdsServer
             }
             output.Append(Code(tsql.Substring(last)));
             string sql = output.ToString();
+            sql = Recursive(sql);
 
             // SELECT TOP n ... becomes SELECT ... LIMIT n at the end of the statement.
             Match top = Regex.Match(sql, @"\bSELECT(\s+DISTINCT)?\s+TOP\s*\(?\s*(\d+|@\w+)\s*\)?", I);
@@ -65,6 +66,36 @@ namespace TdsServer
             return sql;
         }
 
+        /// <summary>
+        /// A statement's WITH list whose CTEs name themselves in their own body (T-SQL's recursive CTE)
+        /// becomes PostgreSQL's WITH RECURSIVE; a WITH list without such a CTE stays as it is.
+        /// </summary>
+        private static string Recursive(string sql)
+        {
+            Match with = Regex.Match(sql, @"(?:^|;)\s*(WITH)\s+(?!RECURSIVE\b)", I);
+            if (!with.Success)
+            {
+                return sql;
+            }
+            int at = with.Index + with.Length;
+            Regex cte = new Regex(@"\G\s*,?\s*(\w+)\s*(?:\([^()]*\)\s*)?AS\s*\(", RegexOptions.IgnoreCase);
+            for (Match m = cte.Match(sql, at); m.Success; m = cte.Match(sql, at))
+            {
+                int depth = 1, end = m.Index + m.Length;
+                for (; end < sql.Length && depth > 0; end++)
+                {
+                    depth += sql[end] == '(' ? 1 : sql[end] == ')' ? -1 : 0;
+                }
+                string body = sql.Substring(m.Index + m.Length, end - m.Index - m.Length);
+                if (Regex.IsMatch(body, @"(?<![\w""@.])" + Regex.Escape(m.Groups[1].Value) + @"(?![\w""])", RegexOptions.IgnoreCase))
+                {
+                    return sql.Insert(with.Groups[1].Index + with.Groups[1].Length, " RECURSIVE");
+                }
+                at = end;
+            }
+            return sql;
+        }
+
         private static string Code(string s)
         {
             // Session settings that PostgreSQL has no use for.
@@ -73,7 +104,6 @@ namespace TdsServer
             s = Regex.Replace(s, @"\[dbo\]\.|\bdbo\.", "", I);
             s = Regex.Replace(s, @"\[([^\]]+)\]", m => Regex.IsMatch(m.Groups[1].Value, @"^\w+$") && !Reserved(m.Groups[1].Value) ? m.Groups[1].Value : "\"" + m.Groups[1].Value.ToLowerInvariant() + "\"");
             s = Regex.Replace(s, @"(?<![\w""@.])(LIMIT|OFFSET|ANALY[SZ]E|ARRAY|BOTH|LEADING|TRAILING|PLACING|LATERAL|RETURNING|VARIADIC|WINDOW|ONLY|DO)(?![\w""])", m => "\"" + m.Value.ToLowerInvariant() + "\"", I);
-            s = Regex.Replace(s, @"^(\s*)WITH\s+(\w+)\s*\(", "$1WITH RECURSIVE $2(", I);
             s = Regex.Replace(s, @"\bCOLLATE\s+\w+", "", I);
             s = Regex.Replace(s, @"\b0x([0-9A-Fa-f]{32})\b", m => "'" + new Guid(Hex(m.Groups[1].Value)).ToString() + "'::uuid");
             s = Regex.Replace(s, @"\b0x([0-9A-Fa-f]*)\b", "'\\x$1'::bytea");

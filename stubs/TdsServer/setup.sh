@@ -37,7 +37,9 @@ fi
 if ! (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
   setsid nohup mono "$exe" --port 1433 --pg "Host=127.0.0.1;Port=5432" \
     --schema "$schema" >/tmp/TdsServer.log 2>&1 &
-  echo $! >/tmp/TdsServer.pid
+  pid=$!
   for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 0.5; done
+  # Only the stand-in that holds the port is recorded (one started beside another exits at once).
+  if ss -Hltnp 'sport = :1433' | grep -q "pid=$pid,"; then echo $pid >/tmp/TdsServer.pid; fi
 fi
 mono "$exe" --registry 127.0.0.1 SQLEXPRESS "$user" "$password"

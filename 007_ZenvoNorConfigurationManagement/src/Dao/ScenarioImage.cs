@@ -41,5 +41,21 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 return new List<ZenvoNor.Model.ScenarioImage>( Utility.EnumerateModel<ZenvoNor.Model.ScenarioImage>( Adapter.ModelReader.ScenarioImage, command, ExtendedParameterFlag ? Session.GetDao<ExtendedParameter>() : null ) );
             } );
         }
+
+        /// <summary>
+        /// マシンにフェーズで適用済みのシナリオイメージを列挙します (008 ScenarioImage.EnumerateInstalled:
+        /// the images deployed to the machine at that point, through TBL_DeployImageRelation).
+        /// </summary>
+        public IEnumerable<ZenvoNor.Model.ScenarioImage> EnumerateInstalled( ZenvoNor.Model.Machine model, ScenarioPoint point )
+        {
+            return EnumerateModel( delegate()
+            {
+                Utility.ThrowNullException( Utility.GetMethodName(), model, "model" );
+                SqlCommand command = Utility.CreateCommand( Session, "SELECT DISTINCT si.* FROM TBL_ScenarioImage AS si INNER JOIN TBL_DeployImageRelation AS dir ON dir.ScenarioImageId = si.Identifier WHERE (dir.TargetId = @TargetId) AND (dir.ScenarioPoint = @ScenarioPoint)" );
+                command.Parameters.Add( "@TargetId", SqlDbType.UniqueIdentifier ).Value = model.Identifier;
+                command.Parameters.Add( "@ScenarioPoint", SqlDbType.Int ).Value = (int)point;
+                return new List<ZenvoNor.Model.ScenarioImage>( Utility.EnumerateModel<ZenvoNor.Model.ScenarioImage>( Adapter.ModelReader.ScenarioImage, command, ExtendedParameterFlag ? Session.GetDao<ExtendedParameter>() : null ) );
+            } );
+        }
     }
 }

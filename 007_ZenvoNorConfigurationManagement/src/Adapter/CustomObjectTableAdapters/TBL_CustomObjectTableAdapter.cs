@@ -32,7 +32,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectTableAdapters {
             AddParameter(command, "@ProductName", SqlDbType.NVarChar, model.ProductName);
             AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
-            AddParameter(command, "@IPAddress", SqlDbType.NVarChar, model.IPAddress);
+            AddParameter(command, "@IPAddress", SqlDbType.NVarChar, model.IPAddress == null ? null : model.IPAddress.ToString());
             AddParameter(command, "@ManagedStatus", SqlDbType.Int, model.ManagedStatus);
             AddParameter(command, "@MaintenanceStatus", SqlDbType.Int, model.MaintenanceStatus);
             AddParameter(command, "@SummaryStatus", SqlDbType.Int, model.SummaryStatus);
@@ -51,7 +51,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectTableAdapters {
             AddParameter(command, "@ProductName", SqlDbType.NVarChar, model.ProductName);
             AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
-            AddParameter(command, "@IPAddress", SqlDbType.NVarChar, model.IPAddress);
+            AddParameter(command, "@IPAddress", SqlDbType.NVarChar, model.IPAddress == null ? null : model.IPAddress.ToString());
             AddParameter(command, "@ManagedStatus", SqlDbType.Int, model.ManagedStatus);
             AddParameter(command, "@MaintenanceStatus", SqlDbType.Int, model.MaintenanceStatus);
             AddParameter(command, "@SummaryStatus", SqlDbType.Int, model.SummaryStatus);
