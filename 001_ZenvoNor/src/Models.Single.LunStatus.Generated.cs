@@ -33,4 +33,6 @@ public enum LunStatus
     AssignedToVm = InUse,
     [EnumMember()]
     Attached = Use,
+    // 030 placement: another spelling of Clean
+    Free = Clean,
 }

@@ -1883,7 +1883,13 @@ namespace ZenvoNor
         /// OpenManager にて依存関係の機能をサポート対象外としています。
         /// </summary>
 
-        All = Startup + Shutdown + Reboot + Evacuate
+        All = Startup + Shutdown + Reboot + Evacuate,
+        // 030 placement: Start is another spelling of Startup; migration and failover dependencies take
+        // the free bits 4, 5 and 6
+        Start = Startup,
+        Migrate = 0x10,
+        Failover = 0x20,
+        FailoverStartup = 0x40,
     }
 }
 namespace ZenvoNor
@@ -2302,6 +2308,9 @@ namespace ZenvoNor
         OTHER = Data | Shared,
         // 036 ResourceUtility: another spelling of DataStore
         Datastore = DataStore,
+        // 030 placement: other spellings of DataStore and SystemDisk
+        OperatingSystem = SystemDisk,
+        OSDisk = SystemDisk,
     }
 }
 namespace ZenvoNor
@@ -3098,6 +3107,8 @@ namespace ZenvoNor
         HARDWARE = 40,
         // Another version's category (025 XmlSerializers)
         Detail = 337,
+        // 030 placement: a resource pool's warning event
+        Warning = 461,
     }
 }
 namespace ZenvoNor
@@ -3206,6 +3217,15 @@ namespace ZenvoNor
         Severe = 518,
         Failure = 519,
         ALL = 520,
+        // 030 placement: other spellings of INFO, Warning and DEBUG; None is a notice kept out of the history
+        Informational = INFO,
+        info = INFO,
+        Warn = Warning,
+        warning = Warning,
+        Debug = DEBUG,
+        None = HistoryLevelNone,
+        // 030 placement: the level of a notice given without one
+        Invalid = 621,
     }
 
 }
@@ -4378,6 +4398,15 @@ namespace ZenvoNor
         WARNING = Warning,
         FATAL = Fatal,
         UNKNOWN = Unknown,
+        // 030 placement: other spellings of Ready, Faulted and Fatal
+        OK = Ready,
+        Fault = Faulted,
+        Failure = Faulted,
+        Broken = Faulted,
+        FaultFreeze = Fatal,
+        NotAvailable = NA,
+        // 030 placement: a machine under maintenance
+        Maintenance = 647,
     }
 }
 namespace ZenvoNor
