@@ -6,6 +6,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Image
 {
+    using Scenario = ZenvoNor.Model.Scenario;
     using Machine = ZenvoNor.Model.Machine;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

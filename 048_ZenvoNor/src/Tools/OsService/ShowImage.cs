@@ -7,6 +7,8 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.OsService
 {
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
+    using Scenario = ZenvoNor.Model.Scenario;
     /// <summary>
     /// イメージ表示コマンド
     /// </summary>

@@ -10,6 +10,7 @@ using System.Collections;
 
 namespace ZenvoNor.Tools.Util
 {
+    using Scenario = ZenvoNor.Model.Scenario;
     using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using CustomProperty = ZenvoNor.Model.CustomProperty;

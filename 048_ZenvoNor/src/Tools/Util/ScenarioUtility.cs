@@ -4,6 +4,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 namespace ZenvoNor.Tools.Util
 {
+    using Scenario = ZenvoNor.Model.Scenario;
     internal static class ScenarioUtility
     {
         /// <summary>

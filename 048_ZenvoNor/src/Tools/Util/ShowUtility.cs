@@ -11,6 +11,7 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Util
 {
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
     using CustomProperty = ZenvoNor.Model.CustomProperty;
     using DevicePort = ZenvoNor.Model.DevicePort;
     using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;

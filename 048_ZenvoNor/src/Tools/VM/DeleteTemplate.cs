@@ -7,6 +7,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Scenario = ZenvoNor.Model.Scenario;
     // [Description]
     // 1. delete template
     //   Deletes templates.

@@ -8,6 +8,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
     using Machine = ZenvoNor.Model.Machine;
     using Utility = ZenvoNor.Tools.Util.Utility;
     #region -Method TemplateUpdate-

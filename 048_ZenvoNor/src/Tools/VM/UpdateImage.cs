@@ -8,6 +8,8 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Scenario = ZenvoNor.Model.Scenario;
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
     using DiskPartition = ZenvoNor.Model.DiskPartition;
     /// <summary>
     /// イメージ情報を更新するコマンドクラスです。
