@@ -159,6 +159,33 @@ public enum MachineSubType
     // 036 OperationFactory: a DP server
     [EnumMember()]
     DPServer = Reserved28,
+    // 028 KVM provider: other spellings of the clone and replica kinds; snapshots, logical volumes and recycled VMs on free reserved bits
+    [EnumMember()]
+    NONE = Unknown,
+    [EnumMember()]
+    DELTA = KVM_DELTA,
+    [EnumMember()]
+    DeltaReplica = KVM_DELTA,
+    [EnumMember()]
+    DIFFERENTIAL = DiffClone,
+    [EnumMember()]
+    TemplateDifference = DiffClone,
+    [EnumMember()]
+    TemplateDisk = DiskClone,
+    [EnumMember()]
+    EDGE_CACHE_REPLICA = EdgeCacheReplica,
+    [EnumMember()]
+    FROZEN_REPLICA = MasterReplica,
+    [EnumMember()]
+    Replica = ReplicaVM,
+    [EnumMember()]
+    Snapshot = Reserved19,
+    [EnumMember()]
+    SnapshotMaster = Reserved26,
+    [EnumMember()]
+    LogicalVolume = Reserved29,
+    [EnumMember()]
+    Recycled = Reserved30,
     // Another version's spellings (the shell's ShowUtility).
     MasterVM = Master,
     MasterReplicaVM = MasterReplica,
@@ -172,6 +199,8 @@ public enum MachineSubType
     RescueAgentApplianceVM = RescueApp,
     // Other versions' names used by the ESMPRO provider (026).
     EsmPro = ESM,
+    // Other versions' names used by the network providers (029).
+    VirtualMachine = Reserved19,
     // 030 placement: another spelling of FaultTolerantMachine
     FaultTolerant = FaultTolerantMachine,
 }

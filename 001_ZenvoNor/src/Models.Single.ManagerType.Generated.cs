@@ -288,6 +288,15 @@ public enum ManagerType
     IESMPROEX = 473,
     [EnumMember()]
     DPMAgentLess = 474,
+    // 028 KVM provider: Kvm and KVM_PROVIDER respell KvmManager; a compute resource and a VM server datacenter
+    [EnumMember()]
+    Kvm = KvmManager,
+    [EnumMember()]
+    KVM_PROVIDER = KvmManager,
+    [EnumMember()]
+    ComputeResource = 475,
+    [EnumMember()]
+    VmsDatacenter = 476,
     // Another version's name of Unknown (no manager type), read as default(ManagerType).
     None = Unknown,
     // Another version's name of Unknown (the shell).
@@ -301,8 +310,19 @@ public enum ManagerType
     VCenter = VirtualCenter,
     VIRTUAL_CENTER = VirtualCenter,
     SlbSsh = SoftwareLoadBalancer,
+    // Other versions' names used by the network providers (029).
+    NetworkSwitchBlade = SwitchBlade,
+    Switch = SwitchBlade,
     // 030 placement: a VM server's own hypervisor, host OS and node manager of that version
     Hypervisor = 781,
     HostOS = 782,
     VmServerNodeManager = 783,
+    // 053 MachineUtility: another version's storage managers
+    Storage = 1101,
+    DxBelderenCli = 1102,
+    ThinCli = 1103,
+    TofuEwComplete = 1104,
+    // 053 RoleUtility: another version's manager kinds
+    Node = 1105,
+    VmManagerUnreigister = 1106,
 }

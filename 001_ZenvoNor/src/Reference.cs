@@ -193,12 +193,16 @@ namespace ZenvoNor
         VIRTUAL_BRIDGE = Bridge,
         // 036 VM builders: a VM server's switch of a third party
         VM_SERVER_3RD_PARTY = 531,
+        // 028 KVM provider: a physical switch
+        Physical = 532,
         // Another version's name of Unknown (the shell).
         None = Unknown,
         // Other versions' names used by the providers (021/033/045/054).
         LB = LoadBalancer,
         PhysicalFirewall = Firewall,
         PFSWITCH = 377,
+        // Other versions' names used by the network providers (029).
+        SWITCH = Switch,
     }
 
     /// <summary>
@@ -383,6 +387,13 @@ namespace ZenvoNor
         IsSwitching = 0x02000000,
         IsRouting = 0x04000000,
         IsUplink = 0x08000000,
+        // 028 KVM provider: Adapter and Ethernet respell NetworkAdapter, Root the virtual switch; a public network and a VLAN link on free bits
+        Adapter = NetworkAdapter,
+        Ethernet = NetworkAdapter,
+        Root = VirtualSwitch,
+        Public = 2048,
+        PUBLIC = Public,
+        VlanLink = 128,
     }
 
     /// <summary>
@@ -1456,6 +1467,8 @@ namespace ZenvoNor
         ServerCableBundle = 195,
         // Another version's node (008 Node)
         TenantManager = 611,
+        // 053 RoleUtility: another version's tree root
+        Root = 1203,
     }
 
     /// <summary>
@@ -1522,6 +1535,8 @@ namespace ZenvoNor
         None = Unknown,
         Enable = On,
         Error = 151,
+        // 028 KVM provider: Recognize is another name of On (NotReady, below, of Off)
+        Recognize = On,
         // Other versions' names used by the ESMPRO provider (026).
         NotApplicable = 436,
         // 030 placement: the OS of a machine being shut down, another spelling of Off
@@ -1586,6 +1601,10 @@ namespace ZenvoNor
         Unknown = 256,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VMware = 512,
+        // 028 KVM provider: WINDOWS and WINDOWS_GENEREIC respell WindowsServer and WindowsClient; Windows 2008 64-bit on a free bit
+        WINDOWS = WindowsServer,
+        WINDOWS_GENEREIC = WindowsClient,
+        WINDOWS2008_64 = 1024,
     }
 
     /// <summary>

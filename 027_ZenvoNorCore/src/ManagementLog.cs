@@ -74,6 +74,29 @@ namespace ZenvoNor.DataAccess
             Put(level, eventNumber, null, message);
         }
 
+        /// <summary>Keeps the event history of a received indication (025's operation log).</summary>
+        public static void Create(EventHistory eventHistory, IndicationData data)
+        {
+            Create(eventHistory, (EventBase)null, EventHistoryLevel.Normal);
+        }
+
+        /// <summary>The actions kept under the job's event history that belong to the job (its number or a child number).</summary>
+        public static EventActionCollection EnumerateActionOfJob(string jobId)
+        {
+            EventActionCollection actions = new EventActionCollection();
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                foreach (EventHistory history in tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().EnumerateByJobNumber(jobId))
+                {
+                    foreach (EventAction action in tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventAction>().Enumerate(history))
+                    {
+                        if (action.JobNumber != null && action.JobNumber.StartsWith(jobId, StringComparison.Ordinal)) actions.Add(action);
+                    }
+                }
+            }
+            return actions;
+        }
+
         /// <summary>Keeps the event history of a received trap (046's operation log).</summary>
         public static void Create(EventHistory eventHistory, SNMPTrap trap, EventHistoryLevel level)
         {
@@ -105,12 +128,62 @@ namespace ZenvoNor.DataAccess
             Put(level, null, jobId, "Job failed: " + message);
         }
 
-        public static void JobLog(EventHistoryLevel level, string jobId, string message)
+        /// <summary>Logs a message of the job and returns the event history kept under the job, or null.</summary>
+        public static EventHistory JobLog(EventHistoryLevel level, string jobId, string message)
         {
-            Put(level, null, jobId, message);
+            EventHistory history = null;
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                foreach (EventHistory found in tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().EnumerateByJobNumber(jobId))
+                {
+                    history = found;
+                    break;
+                }
+            }
+            Put(level, history == null ? null : history.EventNumber, jobId, message);
+            return history;
+        }
+
+
+        /// <summary>
+        /// Deletes the event histories beyond the newest eventMax (the CMDB's EnumerateBeyond) and
+        /// returns how many it deleted. The log lines are kept: their table offers no order to
+        /// cut logMax at.
+        /// </summary>
+        public static int MaintenanceHistory(int logMax, int eventMax)
+        {
+            int deleted = 0;
+            using (Transaction tran = Cmdb.Maintenance.GetTransaction())
+            {
+                ZenvoNor.ConfigurationManagement.Dao.EventHistory dao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>();
+                foreach (EventHistory history in new List<EventHistory>(dao.EnumerateBeyond(eventMax)))
+                {
+                    dao.Delete(history);
+                    deleted++;
+                }
+                tran.Commit();
+            }
+            return deleted;
+        }
+
+        /// <summary>Logs a warning for each history setting that the general parameters lack.</summary>
+        public static void CheckGeneralParameter()
+        {
+            using (Transaction tran = Cmdb.Maintenance.GetTransaction())
+            {
+                ZenvoNor.ConfigurationManagement.Dao.GeneralParameter dao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.GeneralParameter>();
+                foreach (string key in new string[] { "ULogSize", "ULogDay", "EventHistorySize", "EventHistoryDay" })
+                {
+                    if (dao.Read(key) == null)
+                    {
+                        Put(EventHistoryLevel.Warning, null, null, "General parameter not set: " + key);
+                    }
+                }
+            }
         }
 
         /// <summary>The event histories whose job started and did not finish yet.</summary>
+
         public static List<EventHistory> EnumerateRunningJob()
         {
             List<EventHistory> running = new List<EventHistory>();
@@ -186,7 +259,14 @@ namespace ZenvoNor.DataAccess
         /// Keeps in the CMDB, under the event history and the job, one operation target for each
         /// target that registered doesn't hold yet, and adds it to registered.
         /// </summary>
+        /// <summary>Operation targets of the event history's own job (053's form).</summary>
+        public static void CreateOperationTarget(EventHistory eventHistory, List<ModelBase> targets, StatusType changedStatusType)
+        {
+            CreateOperationTarget(eventHistory, eventHistory == null ? null : eventHistory.JobNumber, targets, new Dictionary<Guid, OperationTarget>(), changedStatusType);
+        }
+
         public static void CreateOperationTarget(EventHistory eventHistory, string jobId, List<ModelBase> targets, Dictionary<Guid, OperationTarget> registered, StatusType changedStatusType)
+
         {
             if (targets == null || targets.Count == 0) return;
             using (Transaction tran = Cmdb.Default.GetTransaction())

@@ -220,6 +220,8 @@ namespace ZenvoNor
 
         ServiceState = 5,
 
+        // 028 KVM provider: another name of OperatingSystemState
+        OsStop = OperatingSystemState,
     }
 }
 namespace ZenvoNor
@@ -290,6 +292,8 @@ namespace ZenvoNor
         OSState = 0x0004,
 
         VirtualMachine = 8,
+        // 028 KVM provider: a VM server, on a free bit
+        VMServer = 16,
     }
 }
 namespace ZenvoNor
@@ -455,6 +459,10 @@ namespace ZenvoNor
         Enable = 2,
 
         User = 3,
+        // 028 KVM provider: the bandwidth, burst and QoS controls of a NIC
+        Bandwidth = 403,
+        Burst = 404,
+        Qos = 405,
     }
 }
 namespace ZenvoNor
@@ -503,6 +511,9 @@ namespace ZenvoNor
         Error = 4,
 
         BindTagVlan = 5,
+        // Other versions' names used by the network providers (029). An established binding.
+        Alive = Binding,
+        Usual = Binding,
     }
 }
 namespace ZenvoNor
@@ -683,6 +694,10 @@ namespace ZenvoNor
         /// MachineAllSets both equal 0x7F. Testing for All does not imply any other collection bit.
         /// </summary>
         All = 0x10000,
+        // 028 KVM provider: status and system are other names of the dynamic and static basics; a machine's VMs on a free bit
+        Status = MachineDynamicBasic,
+        System = MachineStaticBasic,
+        MachineVms = 0x80,
         // Other versions' names used by the ESMPRO provider (026).
         AllTargets = AllSets,
         Basic = MachineBasicSets,
@@ -1468,6 +1483,8 @@ namespace ZenvoNor
         Disconnect = Disconnected,
         Disconnecting = 16,
         None = Unknown,
+        // 028 KVM provider: another name of Disconnected
+        NotConnected = Disconnected,
         // Another version's states (008 Node)
         CampusManager = 217,
         CanNotSpecified = 218,
@@ -1476,6 +1493,12 @@ namespace ZenvoNor
         Enabled = Connected,
         Disabled = Disconnected,
         ClamorInvalid = 433,
+        // 053 MachineUtility: another version's manager states
+        Connectable = 651,
+        PartsError = 652,
+        // Other versions' names used by the network providers (029).
+        CONNECTED = Connected,
+        FAIL = Error,
     }
 }
 namespace ZenvoNor
@@ -1546,6 +1569,8 @@ namespace ZenvoNor
 
         VMwareWebMks = 9,
 
+        // 028 KVM provider: another name of KvmRfb
+        KVM = KvmRfb,
     }
 }
 namespace ZenvoNor
@@ -1590,6 +1615,12 @@ namespace ZenvoNor
         virtio = 5,
         // 036 VM builders: a local disk's controller
         LocalDisk = 233,
+        // 028 KVM provider: an unset controller follows the system disk (Default); Virtio/VirtIBlk respell virtio, VirtScsi/VirtioScsi the SCSI bus
+        Default = Unknown,
+        Virtio = virtio,
+        VirtIBlk = virtio,
+        VirtScsi = Scsi,
+        VirtioScsi = Scsi,
     }
 }
 namespace ZenvoNor
@@ -1629,8 +1660,10 @@ namespace ZenvoNor
         /// VmwareGuestDemandの値を表します。
         /// </summary>
 
-        GuestDemand = 4
+        GuestDemand = 4,
 
+        // 028 KVM provider: the host's total
+        Host = Total,
     }
 }
 namespace ZenvoNor
@@ -2019,7 +2052,11 @@ namespace ZenvoNor
         ChangeRecoveryModel = 5,
         ChangeTransactionLog = 6,
         OccurrenceIndexFragmentation = 7,
+        // Warning kinds of another version (027 MaintenanceCmdb writes them to the OS event log).
+        Data = 512,
+        Log = 513,
     }
+
 }
 namespace ZenvoNor
 {
@@ -2084,7 +2121,9 @@ namespace ZenvoNor
         /// <summary>
         /// Highest current value. The next new status would be 5.
         /// </summary>
-        PathFailure = 4
+        PathFailure = 4,
+        // 028 KVM provider: another name of Available
+        Normal = Available,
     }
 }
 namespace ZenvoNor
@@ -2308,6 +2347,20 @@ namespace ZenvoNor
         OTHER = Data | Shared,
         // 036 ResourceUtility: another spelling of DataStore
         Datastore = DataStore,
+        // 028 KVM provider: THICK_PROVISIONING, Storage_pool respell Thick and DataStore; the clone and replica roles of a disk are combinations that no other member has, ReplicaMask their union
+        THICK_PROVISIONING = Thick,
+        Storage_pool = DataStore,
+        LinkedClone = Differencing | Location,
+        FullClone = Thick | Location,
+        MasterReplica = Differencing | Lun,
+        CommonReplica = Differencing | Shared,
+        GoldenMaster = Thick | Lun,
+        ProvisioningOverlay = Differencing | System,
+        ReplicaMask = LinkedClone | FullClone | MasterReplica | CommonReplica | GoldenMaster,
+        Virtual = Vmdk | Vhd,
+        // 028 KVM provider: a partition attached to a driver or on demand, combinations with the last bit that no other member has
+        AttachedToDriver = SanBoot | Location,
+        AttachedOnDemand = SanBoot | Shared,
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
@@ -2361,6 +2414,8 @@ namespace ZenvoNor
         Device = 7,
         DEVICE = Device,
         PARTITION = 8,
+        // Other versions' names used by the storage providers (050).
+        RawDevice = Rdm,
         // 036 VM builders: another name of Unknown
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
@@ -3109,6 +3164,14 @@ namespace ZenvoNor
         Detail = 337,
         // 030 placement: a resource pool's warning event
         Warning = 461,
+        // Categories of the event settings of another version (027 PolicyUtility).
+        UNDEFINED = 641,
+        SYSTEM_MONITOR = 642,
+        ALIVE_MONITOR = 643,
+        STATUS_MONITOR = 644,
+        LAYER_MONITOR = 645,
+        ETC = 646,
+        EVENT_HISTORY = 647,
     }
 }
 namespace ZenvoNor
@@ -3191,6 +3254,8 @@ namespace ZenvoNor
         // 036 VM builders: Default is another name of Normal; a notice kept out of the history
         Default = Normal,
         HistoryLevelNone = 207,
+        // 028 KVM provider: a notice written only as an entry (its Info, Information and WARNING are the spellings below)
+        EntryOnly = 208,
         // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
         // level take its value.
         ERROR = Error,
@@ -3217,6 +3282,8 @@ namespace ZenvoNor
         Severe = 518,
         Failure = 519,
         ALL = 520,
+        // Other versions' names used by the storage providers (050).
+        Warn_S = Warning,
         // 030 placement: other spellings of INFO, Warning and DEBUG; None is a notice kept out of the history
         Informational = INFO,
         info = INFO,
@@ -3365,8 +3432,16 @@ namespace ZenvoNor
         SnmpTrap = VendorSpecificSNMPTrap,
         TrapEvent = VendorSpecificSNMPTrap,
         Reserved_Size8 = VendorSpecificSNMPTrap,
-        Pet = 1 << 11
+        Pet = 1 << 11,
+        // Event history providers of another version (027 PolicyUtility), free bits.
+        ALIVEMONITOR = 1 << 20,
+        SNMPTRAP = 1 << 21,
+        WINDOWSEVENTLOG = 1 << 22,
+        VMWARE = 1 << 23,
+        ESMPRO_ESXI = 1 << 24,
+        HYPERVISOR = 1 << 25
     }
+
 }
 namespace ZenvoNor
 {
@@ -3497,9 +3572,12 @@ namespace ZenvoNor
         Normal = 6,
         Starting = 7,
         StartupError = 8,
+        // Another version's state: an install by a loop of sequences failed (005 LoopProcess).
+        InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
     }
+
 }
 namespace ZenvoNor
 {
@@ -3659,6 +3737,8 @@ namespace ZenvoNor
         DIR = 16,
         // 036 VM builders: another name of Iso
         ISOFS = Iso,
+        // 028 KVM provider: another spelling of Nfs
+        nfs = Nfs,
     }
 }
 namespace ZenvoNor
@@ -3836,6 +3916,8 @@ namespace ZenvoNor
         SLBInteropID = NoLimitedLicense,
         SLBInteropKEY = TrialLicense,
         Firewall = 0x800,
+        // Other versions' names used by the network providers (029).
+        LAYER_2 = Vlan,
     }
 }
 namespace ZenvoNor
@@ -3926,7 +4008,11 @@ namespace ZenvoNor
         Fail = 439,
         Fatal = 440,
         NotDefined = 441,
-        UtilityShutdown = 442
+        UtilityShutdown = 442,
+        // 028 KVM provider: other names of NotDefined, Degraded and Faulted
+        Undefined = NotDefined,
+        Warn = Degraded,
+        Error = Faulted,
     }
 }
 namespace ZenvoNor
@@ -4342,7 +4428,9 @@ namespace ZenvoNor
 
 		// Another version's names (008 HardwarePartsStatus, Machine).
 		None = 612,
-		VM = 613
+		VM = 613,
+		// 028 KVM provider: another name of OSStatus
+		OS = OSStatus,
 	}
 }
 namespace ZenvoNor
@@ -4407,6 +4495,8 @@ namespace ZenvoNor
         NotAvailable = NA,
         // 030 placement: a machine under maintenance
         Maintenance = 647,
+        // 053 MachineUtility: another version's status
+        Problem = 611,
     }
 }
 namespace ZenvoNor
