@@ -1776,6 +1776,11 @@ namespace ZenvoNor
         // 027 JobScheduler: a licence beyond the core edition; like the ones above, no key grants it.
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NotCoreEdition = unchecked((int)0xC8000000),
+        // 057 VMware events: another name of VirtualMachine.
+        VirtualMachineManagement = VirtualMachine,
+        // 024 Hyper-V cluster provider: a new licence; like the ones above, no key grants it.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PerformanceManagement = unchecked((int)0xC2000000),
     }
 
 }

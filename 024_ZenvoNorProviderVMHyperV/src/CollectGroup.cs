@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using ZenvoNor.Model;
+using Manager = ZenvoNor.Model.Manager;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Provider;
 

@@ -5,6 +5,7 @@ using System.Management;
 using ZenvoNor;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Manager = ZenvoNor.Model.Manager;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.HyperV;
 

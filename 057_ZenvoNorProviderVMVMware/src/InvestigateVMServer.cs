@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using VimApi;
 
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
 using ZenvoNor.ConfigurationManagement.Dao;
 
 

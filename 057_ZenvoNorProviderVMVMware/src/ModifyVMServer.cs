@@ -1,5 +1,7 @@
 using System;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Provider.VM.VMware;
 

@@ -1,6 +1,8 @@
 using System;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
 using XenAPI;
 
 namespace ZenvoNor.Provider.VM.Xen

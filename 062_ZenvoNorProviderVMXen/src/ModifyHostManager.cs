@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.VM.Xen
 {

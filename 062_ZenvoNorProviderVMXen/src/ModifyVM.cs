@@ -5,6 +5,10 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor;
 using ZenvoNor.Provider;
 using ZenvoNor.Model;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
+using Manager = ZenvoNor.Model.Manager;
+using NetworkProfile = ZenvoNor.Model.NetworkProfile;
+using StorageProfile = ZenvoNor.Model.StorageProfile;
 
 
 namespace ZenvoNor.Provider.VM.Xen

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Manager = ZenvoNor.Model.Manager;
 using XenAPI;
 
 namespace ZenvoNor.Provider.VM.Xen

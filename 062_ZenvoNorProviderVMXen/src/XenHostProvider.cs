@@ -1,6 +1,7 @@
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.VM.Xen
 {

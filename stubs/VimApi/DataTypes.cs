@@ -282,6 +282,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VmfsDatastoreOption))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VmfsDatastoreSpec))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VsanHostConfigInfo))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(HostConfigInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VsanHostConfigInfoStorageInfo))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VsanHostDecommissionMode))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VsanHostDiskMapping))]
@@ -3083,6 +3084,14 @@ namespace VimApi {
         public ManagedObjectReference host { get; set; }
         [System.Xml.Serialization.XmlElementAttribute("compatibility")]
         public string[] compatibility { get; set; }
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
+    public partial class HostConfigInfo : DynamicData {
+        public ManagedObjectReference host { get; set; }
+        public AboutInfo product { get; set; }
+        public HostNetworkInfo network { get; set; }
+        public HostStorageDeviceInfo storageDevice { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
