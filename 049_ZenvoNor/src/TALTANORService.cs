@@ -378,6 +378,8 @@ namespace ZenvoNor {
         OwnHardware = General,
         // Other versions' names used by the ESMPRO provider (026).
         Physical = 358,
+        // 030 placement: another spelling of CPU
+        Cpu = CPU,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -431,8 +433,13 @@ namespace ZenvoNor {
         Port = Nic,
         // Another version's spelling (008 Machine)
         HostBusAdapter = Hba,
+        // 028 KVM provider: another name of Nic
+        NetworkAdapter = Nic,
         // Other versions' names used by the ESMPRO provider (026).
         Hdd = 358,
+        // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
+        IoAdapter = Hba,
+        Adapter = Hba,
     }
     
     [System.Flags()]
@@ -503,6 +510,8 @@ namespace ZenvoNor {
         Physical = 275,
         // Another version's kind (008 Machine)
         VmImages = 317,
+        // 028 KVM provider: a datacenter of a client
+        Physical_client = 276,
         // Another version's kind (008 Scenario)
         VMServerGroup = 318,
         // Another version's kinds (008 Node)
@@ -515,7 +524,16 @@ namespace ZenvoNor {
         Unspecified = Unknown,
         // Other versions' names used by the providers (021/033/045/054).
         DATA_CENTER = Datacenter,
+        // 030 placement: a virtual physical group
+        Virtual = 413,
+        // 053 RoleUtility: another version's resource groups
+        ManualType = 711,
+        SubSystemType = 712,
+        // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VM = 847,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyActionCondition", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -611,7 +629,12 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         InFixTime = 3,
+
+        // No composition set, another version's value (027 PolicyUtility).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UNDEFINED = 376,
     }
+
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyParametersType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -720,6 +743,13 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VirtualFabricInterface = 8,
+        // Other versions' names used by the network providers (029).
+        CPU = Cpu,
+        LAN = Lan,
+        MANAGEMENT = Management,
+        UNKNOWN = Unknown,
+        Managed = 361,
+        NIC = 362,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -755,8 +785,17 @@ namespace ZenvoNor {
         PowerOn = PoweredOn,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stand_by = 4,
+        // 028 KVM provider: other spellings of On, Off and Suspend; a pending power state
+        on = On,
+        suspended = Suspend,
+        PowerSuspended = Suspend,
+        POWER_OFF = Off,
+        PENDING = 305,
         // Other versions' names used by the ESMPRO provider (026).
         NotApplicable = 436,
+        // 030 placement: another spelling of Off
+        PoweredOff = Off,
+        Operating = On,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -832,11 +871,18 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Destroy = 12,
+        // 028 KVM provider: other names of Create and Remove
+        CREATE = Create,
         // Other versions' names used by the providers (021/033/045/054).
         ADD = Add,
         Delete = Remove,
         DELETE = Remove,
         Make = Create,
+        // Other versions' names used by the network providers (029).
+        CreateNew = Create,
+        UpdateOrCreateNew = 613,
+        // 030 placement: a storage profile that must be met
+        Require = 412,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -949,6 +995,9 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Promiscuous = 262144,
+        // Other versions' names used by the network providers (029). (new bits 0x80, 0x100)
+        CnCOSS_SWB_VLAN = 128,
+        TNAS_VLAN = 256,
     }
 
     [System.Flags()]
@@ -1031,7 +1080,19 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Aborted = 64,
+
+        // Request states of another version (027 Collector's clean-up of hosts), free bits.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EDITING = 4096,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLEARING = 8192,
+        // Install states of another version (005 LoopProcess), free bits.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Waiting = 16384,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoOperation = 32768,
     }
+
     
     [System.Runtime.Serialization.DataContractAttribute(Name="RequestType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1129,7 +1190,11 @@ namespace ZenvoNor {
         // Request of another version: a job whose action states no request (002 Job.RequestStatus).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Busy = 457,
+        // A suspended and resumed provisioning job, another version's request (005 LoopProcess).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Provision = 458,
     }
+
 
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ResourcePoolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -220,6 +220,8 @@ namespace ZenvoNor
 
         ServiceState = 5,
 
+        // 028 KVM provider: another name of OperatingSystemState
+        OsStop = OperatingSystemState,
     }
 }
 namespace ZenvoNor
@@ -290,6 +292,8 @@ namespace ZenvoNor
         OSState = 0x0004,
 
         VirtualMachine = 8,
+        // 028 KVM provider: a VM server, on a free bit
+        VMServer = 16,
     }
 }
 namespace ZenvoNor
@@ -455,6 +459,10 @@ namespace ZenvoNor
         Enable = 2,
 
         User = 3,
+        // 028 KVM provider: the bandwidth, burst and QoS controls of a NIC
+        Bandwidth = 403,
+        Burst = 404,
+        Qos = 405,
     }
 }
 namespace ZenvoNor
@@ -503,6 +511,9 @@ namespace ZenvoNor
         Error = 4,
 
         BindTagVlan = 5,
+        // Other versions' names used by the network providers (029). An established binding.
+        Alive = Binding,
+        Usual = Binding,
     }
 }
 namespace ZenvoNor
@@ -683,6 +694,10 @@ namespace ZenvoNor
         /// MachineAllSets both equal 0x7F. Testing for All does not imply any other collection bit.
         /// </summary>
         All = 0x10000,
+        // 028 KVM provider: status and system are other names of the dynamic and static basics; a machine's VMs on a free bit
+        Status = MachineDynamicBasic,
+        System = MachineStaticBasic,
+        MachineVms = 0x80,
         // Other versions' names used by the ESMPRO provider (026).
         AllTargets = AllSets,
         Basic = MachineBasicSets,
@@ -1468,6 +1483,8 @@ namespace ZenvoNor
         Disconnect = Disconnected,
         Disconnecting = 16,
         None = Unknown,
+        // 028 KVM provider: another name of Disconnected
+        NotConnected = Disconnected,
         // Another version's states (008 Node)
         CampusManager = 217,
         CanNotSpecified = 218,
@@ -1476,6 +1493,12 @@ namespace ZenvoNor
         Enabled = Connected,
         Disabled = Disconnected,
         ClamorInvalid = 433,
+        // 053 MachineUtility: another version's manager states
+        Connectable = 651,
+        PartsError = 652,
+        // Other versions' names used by the network providers (029).
+        CONNECTED = Connected,
+        FAIL = Error,
     }
 }
 namespace ZenvoNor
@@ -1546,6 +1569,8 @@ namespace ZenvoNor
 
         VMwareWebMks = 9,
 
+        // 028 KVM provider: another name of KvmRfb
+        KVM = KvmRfb,
     }
 }
 namespace ZenvoNor
@@ -1590,6 +1615,12 @@ namespace ZenvoNor
         virtio = 5,
         // 036 VM builders: a local disk's controller
         LocalDisk = 233,
+        // 028 KVM provider: an unset controller follows the system disk (Default); Virtio/VirtIBlk respell virtio, VirtScsi/VirtioScsi the SCSI bus
+        Default = Unknown,
+        Virtio = virtio,
+        VirtIBlk = virtio,
+        VirtScsi = Scsi,
+        VirtioScsi = Scsi,
     }
 }
 namespace ZenvoNor
@@ -1629,8 +1660,10 @@ namespace ZenvoNor
         /// VmwareGuestDemandの値を表します。
         /// </summary>
 
-        GuestDemand = 4
+        GuestDemand = 4,
 
+        // 028 KVM provider: the host's total
+        Host = Total,
     }
 }
 namespace ZenvoNor
@@ -1883,7 +1916,13 @@ namespace ZenvoNor
         /// OpenManager にて依存関係の機能をサポート対象外としています。
         /// </summary>
 
-        All = Startup + Shutdown + Reboot + Evacuate
+        All = Startup + Shutdown + Reboot + Evacuate,
+        // 030 placement: Start is another spelling of Startup; migration and failover dependencies take
+        // the free bits 4, 5 and 6
+        Start = Startup,
+        Migrate = 0x10,
+        Failover = 0x20,
+        FailoverStartup = 0x40,
     }
 }
 namespace ZenvoNor
@@ -2013,7 +2052,11 @@ namespace ZenvoNor
         ChangeRecoveryModel = 5,
         ChangeTransactionLog = 6,
         OccurrenceIndexFragmentation = 7,
+        // Warning kinds of another version (027 MaintenanceCmdb writes them to the OS event log).
+        Data = 512,
+        Log = 513,
     }
+
 }
 namespace ZenvoNor
 {
@@ -2078,7 +2121,9 @@ namespace ZenvoNor
         /// <summary>
         /// Highest current value. The next new status would be 5.
         /// </summary>
-        PathFailure = 4
+        PathFailure = 4,
+        // 028 KVM provider: another name of Available
+        Normal = Available,
     }
 }
 namespace ZenvoNor
@@ -2302,6 +2347,23 @@ namespace ZenvoNor
         OTHER = Data | Shared,
         // 036 ResourceUtility: another spelling of DataStore
         Datastore = DataStore,
+        // 028 KVM provider: THICK_PROVISIONING, Storage_pool respell Thick and DataStore; the clone and replica roles of a disk are combinations that no other member has, ReplicaMask their union
+        THICK_PROVISIONING = Thick,
+        Storage_pool = DataStore,
+        LinkedClone = Differencing | Location,
+        FullClone = Thick | Location,
+        MasterReplica = Differencing | Lun,
+        CommonReplica = Differencing | Shared,
+        GoldenMaster = Thick | Lun,
+        ProvisioningOverlay = Differencing | System,
+        ReplicaMask = LinkedClone | FullClone | MasterReplica | CommonReplica | GoldenMaster,
+        Virtual = Vmdk | Vhd,
+        // 028 KVM provider: a partition attached to a driver or on demand, combinations with the last bit that no other member has
+        AttachedToDriver = SanBoot | Location,
+        AttachedOnDemand = SanBoot | Shared,
+        // 030 placement: other spellings of DataStore and SystemDisk
+        OperatingSystem = SystemDisk,
+        OSDisk = SystemDisk,
     }
 }
 namespace ZenvoNor
@@ -2352,6 +2414,8 @@ namespace ZenvoNor
         Device = 7,
         DEVICE = Device,
         PARTITION = 8,
+        // Other versions' names used by the storage providers (050).
+        RawDevice = Rdm,
         // 036 VM builders: another name of Unknown
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
@@ -3095,7 +3159,19 @@ namespace ZenvoNor
         BmcTargetUp = 39,
 
         // Operation log entries of the trap receiver (046).
-        HARDWARE = 40
+        HARDWARE = 40,
+        // Another version's category (025 XmlSerializers)
+        Detail = 337,
+        // 030 placement: a resource pool's warning event
+        Warning = 461,
+        // Categories of the event settings of another version (027 PolicyUtility).
+        UNDEFINED = 641,
+        SYSTEM_MONITOR = 642,
+        ALIVE_MONITOR = 643,
+        STATUS_MONITOR = 644,
+        LAYER_MONITOR = 645,
+        ETC = 646,
+        EVENT_HISTORY = 647,
     }
 }
 namespace ZenvoNor
@@ -3178,6 +3254,8 @@ namespace ZenvoNor
         // 036 VM builders: Default is another name of Normal; a notice kept out of the history
         Default = Normal,
         HistoryLevelNone = 207,
+        // 028 KVM provider: a notice written only as an entry (its Info, Information and WARNING are the spellings below)
+        EntryOnly = 208,
         // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
         // level take its value.
         ERROR = Error,
@@ -3204,6 +3282,17 @@ namespace ZenvoNor
         Severe = 518,
         Failure = 519,
         ALL = 520,
+        // Other versions' names used by the storage providers (050).
+        Warn_S = Warning,
+        // 030 placement: other spellings of INFO, Warning and DEBUG; None is a notice kept out of the history
+        Informational = INFO,
+        info = INFO,
+        Warn = Warning,
+        warning = Warning,
+        Debug = DEBUG,
+        None = HistoryLevelNone,
+        // 030 placement: the level of a notice given without one
+        Invalid = 621,
     }
 
 }
@@ -3244,7 +3333,9 @@ namespace ZenvoNor
         // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
         Job = 431,
         // Provider events that the universal connector (053) numbers for its operations.
-        ProviderEvent = 437
+        ProviderEvent = 437,
+        // Another version's type (025 IndicationUtility): an indication's notice
+        NotifyEvHs = 688,
     }
 
 }
@@ -3341,8 +3432,16 @@ namespace ZenvoNor
         SnmpTrap = VendorSpecificSNMPTrap,
         TrapEvent = VendorSpecificSNMPTrap,
         Reserved_Size8 = VendorSpecificSNMPTrap,
-        Pet = 1 << 11
+        Pet = 1 << 11,
+        // Event history providers of another version (027 PolicyUtility), free bits.
+        ALIVEMONITOR = 1 << 20,
+        SNMPTRAP = 1 << 21,
+        WINDOWSEVENTLOG = 1 << 22,
+        VMWARE = 1 << 23,
+        ESMPRO_ESXI = 1 << 24,
+        HYPERVISOR = 1 << 25
     }
+
 }
 namespace ZenvoNor
 {
@@ -3473,9 +3572,12 @@ namespace ZenvoNor
         Normal = 6,
         Starting = 7,
         StartupError = 8,
+        // Another version's state: an install by a loop of sequences failed (005 LoopProcess).
+        InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
     }
+
 }
 namespace ZenvoNor
 {
@@ -3635,6 +3737,8 @@ namespace ZenvoNor
         DIR = 16,
         // 036 VM builders: another name of Iso
         ISOFS = Iso,
+        // 028 KVM provider: another spelling of Nfs
+        nfs = Nfs,
     }
 }
 namespace ZenvoNor
@@ -3812,6 +3916,8 @@ namespace ZenvoNor
         SLBInteropID = NoLimitedLicense,
         SLBInteropKEY = TrialLicense,
         Firewall = 0x800,
+        // Other versions' names used by the network providers (029).
+        LAYER_2 = Vlan,
     }
 }
 namespace ZenvoNor
@@ -3902,7 +4008,11 @@ namespace ZenvoNor
         Fail = 439,
         Fatal = 440,
         NotDefined = 441,
-        UtilityShutdown = 442
+        UtilityShutdown = 442,
+        // 028 KVM provider: other names of NotDefined, Degraded and Faulted
+        Undefined = NotDefined,
+        Warn = Degraded,
+        Error = Faulted,
     }
 }
 namespace ZenvoNor
@@ -4318,7 +4428,9 @@ namespace ZenvoNor
 
 		// Another version's names (008 HardwarePartsStatus, Machine).
 		None = 612,
-		VM = 613
+		VM = 613,
+		// 028 KVM provider: another name of OSStatus
+		OS = OSStatus,
 	}
 }
 namespace ZenvoNor
@@ -4369,6 +4481,22 @@ namespace ZenvoNor
         Warning = Degraded,
         // 036 VM builders: a VM held for a server definition
         Hold = 348,
+        // Another version's spellings (041 CustomObjectManagement)
+        NORMAL = Normal,
+        WARNING = Warning,
+        FATAL = Fatal,
+        UNKNOWN = Unknown,
+        // 030 placement: other spellings of Ready, Faulted and Fatal
+        OK = Ready,
+        Fault = Faulted,
+        Failure = Faulted,
+        Broken = Faulted,
+        FaultFreeze = Fatal,
+        NotAvailable = NA,
+        // 030 placement: a machine under maintenance
+        Maintenance = 647,
+        // 053 MachineUtility: another version's status
+        Problem = 611,
     }
 }
 namespace ZenvoNor
