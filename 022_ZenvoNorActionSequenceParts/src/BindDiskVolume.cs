@@ -7,6 +7,7 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.ActionSequence.Parts;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using StorageProfile = ZenvoNor.Model.StorageProfile;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -5,6 +5,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
+using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -6,6 +6,7 @@ namespace ZenvoNor.ActionSequence.Parts
     using static ZenvoNor.ActionSequence.ASLockManager;
     using ZenvoNor.Model;
     using ZenvoNor.Provider;
+    using Resource = ZenvoNor.ActionSequence.Resource;
 
     /// <summary>
     /// 複製イメージを削除する

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Net;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
 #endregion
 
 

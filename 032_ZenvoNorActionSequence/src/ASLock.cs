@@ -82,6 +82,10 @@ namespace ZenvoNor.ActionSequence
             Exclusion = Occupy,
             Configure = Establish,
             NotUse = Nothing,
+            UpdateChild = Update,
+            DeleteInsert = Update,
+            Export = Read,
+            Reserve = Occupy,
         };
 
         public enum LockReturn
