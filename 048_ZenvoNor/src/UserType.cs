@@ -21,5 +21,7 @@ namespace ZenvoNor
         Group = 1,
         // Another version's spelling (008 Role): a person's account
         Human = User,
+        // Another version's member (053 UserManagement): no type given, every account
+        NotSpecified = 2,
     }
 }

@@ -85,6 +85,8 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         ReadOnly = 406,
         Write = 407,
+        // Another version's spelling (053 OperationContract): opens the table read-write, creating it when absent
+        GlobalOpenOrCreate = CreateReadWrite,
     }
 
     /// <summary>

@@ -3132,6 +3132,8 @@ namespace ZenvoNor
         LAYER_MONITOR = 645,
         ETC = 646,
         EVENT_HISTORY = 647,
+        // 053 UniversalConnectorHost: the edited category of an event catalog entry of another version
+        SoftwareFailure = 1163,
     }
 }
 namespace ZenvoNor

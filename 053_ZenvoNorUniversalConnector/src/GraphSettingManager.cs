@@ -388,7 +388,7 @@ namespace ZenvoNor.UniversalConnector
 
                     // 管理者が存在する場合は、ユーザー指定のない個別設定を削除の対象にする
                     bool isExistUser = false;
-                    foreach (UserAccount user in userAccountDao.Enumerate(UserType.OperationUser))
+                    foreach (UserAccount user in userAccountDao.Enumerate(UserType.User))
                     {
                         if (UserAccountType.Administrators == user.Authority)
                         {
@@ -462,7 +462,7 @@ namespace ZenvoNor.UniversalConnector
         {
             switch (elementType)
             {
-                case ElementType.User:
+                case ElementType.UserAccount:
                     //ユーザー情報が削除された場合のグラフ設定情報の削除処理呼び出し
                     DeleteGraphSettingByDeleteUser();
                     break;

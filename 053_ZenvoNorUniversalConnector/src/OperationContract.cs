@@ -435,7 +435,7 @@ namespace ZenvoNor.UniversalConnector
                 token.Add(lockInfo);
             }
 
-            using (ZenvoNor.UniversalConnector.Reservation lockCmd = new ZenvoNor.UniversalConnector.Reservation(MappedFileMode.GlobalOpenOrCreate))
+            using (ZenvoNor.Reservation lockCmd = new ZenvoNor.Reservation(MappedFileMode.GlobalOpenOrCreate))
             {
                 // The reservation is attempted for the whole set at once through a globally named
                 // mapped file, so it is visible across processes; failure throws and leaves
@@ -463,7 +463,7 @@ namespace ZenvoNor.UniversalConnector
                 return;
             }
 
-            using (ZenvoNor.UniversalConnector.Reservation lockCmd = new ZenvoNor.UniversalConnector.Reservation(MappedFileMode.GlobalOpenOrCreate))
+            using (ZenvoNor.Reservation lockCmd = new ZenvoNor.Reservation(MappedFileMode.GlobalOpenOrCreate))
             {
                 lockCmd.Delete(reserved);
             }

@@ -257,7 +257,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // ログオンユーザー情報取得
                 //ユーザー全検索
-                List<UserAccount> allUserList = new List<UserAccount>(userDao.Enumerate(Model.UserType.NotSpecified));
+                List<UserAccount> allUserList = new List<UserAccount>(userDao.Enumerate(UserType.NotSpecified));
                 //ログオンユーザの配下のユーザを取得
                 List<UserAccount> childUserList = new List<UserAccount>();
                 UserManagement.GetChildUser(allUserList, childUserList, logOnUser);
