@@ -9,6 +9,7 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using System.Web;
 using log4net;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 public partial class Operating_Action_AddVMSGroupAction : TALTANORPage
 {

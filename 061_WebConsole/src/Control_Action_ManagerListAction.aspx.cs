@@ -12,6 +12,7 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using log4net;
 using WebConsole.Business;
+using Manager = ZenvoNor.Model.Manager;
 
 public partial class Control_Action_ManagerListAction : TALTANORPage
 {

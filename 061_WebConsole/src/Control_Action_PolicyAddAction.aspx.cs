@@ -16,6 +16,7 @@ using WebConsole.Web.Util;
 using WebConsole.Business;
 using System.Collections.Concurrent;
 using log4net;
+using Policy = ZenvoNor.Model.Policy;
 
 public partial class Control_Action_PolicyAddAction : TALTANORPage
 {

@@ -8,6 +8,7 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using System.Collections.Generic;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
 public partial class Virtual_Action_DataCenterDetailAction : TALTANORPage
 {

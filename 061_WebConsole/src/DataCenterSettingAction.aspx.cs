@@ -8,6 +8,8 @@ using WebConsole.Business;
 using ZenvoNor.DataAccess;
 using WebConsole.Web.Util;
 using WebConsole.Perspective.Common;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using Manager = ZenvoNor.Model.Manager;
 /// <summary>
 /// For screen DataCenterSettingAction
 /// </summary>

@@ -20,6 +20,7 @@ using WebConsole. Business;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
 
 public partial class Virtual_Action_DatastoreSettingAction : TALTANORPage {
     /// <summary>

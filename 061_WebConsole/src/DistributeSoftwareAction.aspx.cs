@@ -11,6 +11,7 @@ using WebConsole.Web.Util;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
 
 /// <summary>
 /// ユニバーサルコネクタからソフトウェア配布画面の処理

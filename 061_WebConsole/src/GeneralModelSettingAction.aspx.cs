@@ -18,6 +18,12 @@ using ZenvoNor.UniversalConnector;
 using ZenvoNor.DataAccess;
 using Spring.Context;
 using Resources;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using Manager = ZenvoNor.Model.Manager;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using Policy = ZenvoNor.Model.Policy;
 
 public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
 {

@@ -21,6 +21,13 @@ using ZenvoNor.DataAccess;
 using Spring.Objects.Factory;
 using Spring.Context;
 using log4net;
+using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+using CustomProperty = ZenvoNor.Model.CustomProperty;
+using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using Policy = ZenvoNor.Model.Policy;
 
 public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
 {

@@ -18,6 +18,10 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.DataAccess;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using CustomProperty = ZenvoNor.Model.CustomProperty;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
 
 
 public partial class Operating_Action_HostSettingAction : TALTANORPage

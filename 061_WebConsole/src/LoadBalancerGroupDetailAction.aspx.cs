@@ -13,6 +13,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Web;
 using WebConsole.Web;
+using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 
 public partial class Resource_Network_Action_LoadBalancerGroupDetailAction : TALTANORPage

@@ -11,6 +11,8 @@ using ZenvoNor.Model;
 using WebConsole.Serialize;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
 /// <summary>
 /// 物理稼働情報(Resource)サイトのマシン詳細情報の操作を司どるハンドラ

@@ -14,6 +14,7 @@ using WebConsole.Web;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 /// <summary>
 /// AJAX endpoint for the machine detail panel. The "action" request value selects one operation,

@@ -12,6 +12,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using Resources;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 public partial class Operating_Action_MachineDetailTabAction_MachineDetailGeneral : TALTANORPage
 {

@@ -9,6 +9,7 @@ using ZenvoNor.DataAccess;
 using WebConsole.Serialize;
 using WebConsole.Business;
 using WebConsole.Web.Util;
+using DeviceVlan = ZenvoNor.Model.DeviceVlan;
 
 public partial class Operating_Action_CategoryTabAction_CategoryResourcePoolAction : TALTANORPage
 {

@@ -11,6 +11,8 @@ using WebConsole.Web.Util;
 using WebConsole.Perspective.Resource;
 using ZenvoNor.Model;
 using ZenvoNor;
+using PolicyParameters = ZenvoNor.Model.PolicyParameters;
+using Policy = ZenvoNor.Model.Policy;
 
 public partial class Control_Action_PolicyActionDetailAction : TALTANORPage  {
     private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(Control_Action_PolicyActionDetailAction).Name);

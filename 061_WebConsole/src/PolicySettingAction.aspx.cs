@@ -10,6 +10,7 @@ using WebConsole.Business;
 using WebConsole.Perspective.Resource;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using Policy = ZenvoNor.Model.Policy;
 
 public class Control_Action_PolicySettingAction : TALTANORPage
 {

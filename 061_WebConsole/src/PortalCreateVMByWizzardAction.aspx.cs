@@ -13,6 +13,8 @@ using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState
 {

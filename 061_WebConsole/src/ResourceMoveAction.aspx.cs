@@ -10,6 +10,7 @@ using System.Web;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
 public partial class Resource_Machine_Action_ResourceMoveAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState {
 

@@ -14,6 +14,7 @@ using WebConsole.Web.Util;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 public partial class Operating_Action_SelectedDistributeSoftwareMethodAction : TALTANORPage
 {

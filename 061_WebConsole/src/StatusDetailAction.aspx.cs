@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using System.Web;
 using ZenvoNor;
 using ZenvoNor.Model;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using HardwarePartsStatus = ZenvoNor.Model.HardwarePartsStatus;
 
 
 /// <summary>

@@ -8,6 +8,8 @@ using WebConsole.Business;
 using ZenvoNor.Model;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 public partial class Virtual_Action_VMDetailAction : TALTANORPage
 {

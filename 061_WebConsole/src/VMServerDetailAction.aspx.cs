@@ -10,6 +10,11 @@ using WebConsole.Web.Util;
 using System.Web.Configuration;
 using ZenvoNor;
 using WebConsole.Business;
+using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using Manager = ZenvoNor.Model.Manager;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 public partial class Virtual_Action_VMServerDetailAction :TALTANORPage
 {

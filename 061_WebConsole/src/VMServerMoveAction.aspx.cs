@@ -12,6 +12,8 @@ using WebConsole.Business;
 using ZenvoNor.DataAccess;
 using WebConsole.Perspective.Common;
 using WebConsole.Web.Util;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using Manager = ZenvoNor.Model.Manager;
 /// <summary>
 /// For screen VMServerMoveAction
 /// </summary>

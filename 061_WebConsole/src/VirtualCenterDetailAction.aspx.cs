@@ -15,6 +15,7 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using ZenvoNor;
 using WebConsole.Web.Util;
+using Manager = ZenvoNor.Model.Manager;
 
 public partial class Virtual_Action_VirtualCenterDetailAction : TALTANORPage
 {

@@ -19,6 +19,9 @@ using ZenvoNor.DataAccess;
 using log4net;
 using Resources;
 using Scenario = ZenvoNor.Model.Scenario;
+using DevicePort = ZenvoNor.Model.DevicePort;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using CustomProperty = ZenvoNor.Model.CustomProperty;
 
 
 public partial class Resource_Machine_MachinePropertySettingAction : TALTANORPage

@@ -23,6 +23,8 @@ using Resources;
 using log4net;
 
 using ASP;
+using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
 
 public partial class Virtual_Action_CreateVMbyTemplateAction : TALTANORPage, IRequiresSessionState
 {

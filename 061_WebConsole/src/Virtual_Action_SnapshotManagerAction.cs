@@ -9,6 +9,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using WebConsole.Web.Util;
 using Resources;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 
 

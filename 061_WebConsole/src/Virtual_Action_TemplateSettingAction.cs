@@ -13,6 +13,8 @@ using WebConsole.Serialize;
 using WebConsole.Plugins;
 using System.Web;
 using System.Web.SessionState;
+using CustomProperty = ZenvoNor.Model.CustomProperty;
+using License = ZenvoNor.Model.License;
 
 public class Virtual_Action_TemplateSettingAction : TALTANORPage, IRequiresSessionState
 {

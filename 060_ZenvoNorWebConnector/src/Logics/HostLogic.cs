@@ -19,6 +19,7 @@ using ZenvoNor.DataAccess;
 using imcdb = ZenvoNor.ConfigurationManagement.Dao;
 using HostDesignator = ZenvoNor.WebConnector.Models.HostDesignator;
 using MachineProfile = ZenvoNor.Model.MachineProfile;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.WebConnector.Logics
 {

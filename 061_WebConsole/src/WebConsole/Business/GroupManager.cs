@@ -8,6 +8,12 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+using Policy = ZenvoNor.Model.Policy;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace WebConsole.Business
 {

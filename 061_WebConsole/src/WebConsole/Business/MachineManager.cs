@@ -7,6 +7,9 @@ using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web.Util;
 using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
+using CustomProperty = ZenvoNor.Model.CustomProperty;
+using Manager = ZenvoNor.Model.Manager;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace WebConsole.Business {
     /// <summary>

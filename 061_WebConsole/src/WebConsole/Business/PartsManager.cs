@@ -143,11 +143,11 @@ namespace WebConsole.Business
             try
             {
                 //HBAの一覧を取得し、location順にソートする
-                List<Parts> partsList = EnumeratePartsByMachineIdAndType(machineId, PartsType.Hba);
+                List<Parts> partsList = new List<Parts>(EnumeratePartsByMachineIdAndType(machineId, PartsType.Hba));
                 parts = partsList.ToArray();
                 // Sorts by Location, with false passed as the third argument; this is a different
                 // sort helper from the numeric one used for NICs.
-                WebConsole.Web.Util.TALTANORUtility.Sort<Parts>(parts, "Location", false);
+                WebConsole.Web.Util.TALTANORUtility.Sort(parts, "Location", false);
             }
             catch (System.ServiceModel.FaultException ex)
             {

@@ -5,6 +5,8 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web.Util;
+using Policy = ZenvoNor.Model.Policy;
+using PolicySetting = ZenvoNor.Model.PolicySetting;
 
 namespace WebConsole.Business
 {

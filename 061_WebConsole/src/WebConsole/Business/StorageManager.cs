@@ -7,6 +7,11 @@ namespace WebConsole.Business
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     using WebConsole.Web.Util;
+using DevicePort = ZenvoNor.Model.DevicePort;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskController = ZenvoNor.Model.DiskController;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
 
     /// <summary>
     /// Class of storage resource management.

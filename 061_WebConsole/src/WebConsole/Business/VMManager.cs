@@ -7,6 +7,13 @@ using WebConsole.Web.Util;
 using System.ServiceModel;
 using ZenvoNor.DataAccess;
 using Scenario = ZenvoNor.Model.Scenario;
+using CustomProperty = ZenvoNor.Model.CustomProperty;
+using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+using Manager = ZenvoNor.Model.Manager;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
 
 namespace WebConsole.Business
 {

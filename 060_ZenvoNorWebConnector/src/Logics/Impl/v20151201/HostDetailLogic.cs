@@ -11,6 +11,7 @@ using ZenvoNor.WebConnector.Models.Responses.v20110902;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20151201
 {

@@ -47,7 +47,7 @@ namespace WebConsole.Web.Util
                 {
                     profileInfoTable.Add("isreferrence", true);
                 }
-                profileInfoTable.Add("nicinfo", initNICListTable(profile.NetworkCustomDefinitions, osType));
+                profileInfoTable.Add("nicinfo", initNICListTable(new List<NetworkCustomDefinition>(profile.NetworkCustomDefinitions).ToArray(), osType));
                 profileInfoTable.Add("profileid", TALTANORUtility.GuidToString(profile.Identifier));
             }
             else
@@ -97,9 +97,9 @@ namespace WebConsole.Web.Util
                 ossetting.Add("source", GetDefinationSourceText(profile.OsCustomDefinition.Source));
                 ossetting.Add("OSName", initOSNameByType(profile.OsCustomSetting.OperatingSystemType, profile.OsCustomSetting.OperatingSystemNameCode));
 
-                if (profile.AccountProfiles != null && profile.AccountProfiles.Length > 0)
+                if (profile.AccountProfiles != null && profile.AccountProfiles.Count > 0)
                 {
-                    ossetting.Add("localaccountsettingtable", initLocalAccountSettingTable(profile.AccountProfiles, false));
+                    ossetting.Add("localaccountsettingtable", initLocalAccountSettingTable(new List<AccountProfile>(profile.AccountProfiles).ToArray(), false));
                 }
                 else
                 {
@@ -633,12 +633,12 @@ namespace WebConsole.Web.Util
         {
             Hashtable extendinfo = new Hashtable();
             string commandlist = "";
-            if (null != profile && profile.FirstLogonCommands != null && profile.FirstLogonCommands.Length > 0)
+            if (null != profile && profile.FirstLogonCommands != null && profile.FirstLogonCommands.Count > 0)
             {
                 extendinfo.Add("source", GetDefinationSourceText(profile.FirstLogonCommands[0].Source));
-                for (int i = 0; i < profile.FirstLogonCommands.Length; i++)
+                for (int i = 0; i < profile.FirstLogonCommands.Count; i++)
                 {
-                    if (i == profile.FirstLogonCommands.Length - 1)
+                    if (i == profile.FirstLogonCommands.Count - 1)
                     {
                         commandlist += profile.FirstLogonCommands[i].CommandLine;
                     }
@@ -671,12 +671,12 @@ namespace WebConsole.Web.Util
             Hashtable serviceinfo = new Hashtable();
 
             string servicelist = "";
-            if (null != profile && profile.OsServiceProfiles != null && profile.OsServiceProfiles.Length > 0)
+            if (null != profile && profile.OsServiceProfiles != null && profile.OsServiceProfiles.Count > 0)
             {
                 serviceinfo.Add("source", GetDefinationSourceText(profile.OsServiceProfiles[0].Source));
-                for (int i = 0; i < profile.OsServiceProfiles.Length; i++)
+                for (int i = 0; i < profile.OsServiceProfiles.Count; i++)
                 {
-                    if (i == profile.OsServiceProfiles.Length - 1)
+                    if (i == profile.OsServiceProfiles.Count - 1)
                     {
                         servicelist += profile.OsServiceProfiles[i].Name;
                     }
@@ -1187,7 +1187,7 @@ namespace WebConsole.Web.Util
             }
             else
             {
-                profile.ProfileName = "";
+                profile.OsCustomSetting.ProfileName = "";
                 profile.OsCustomSetting = new OsCustomSetting();
             }
             OperatingSystemType osType
@@ -1299,7 +1299,7 @@ namespace WebConsole.Web.Util
                 //ローカルアカウントの設定応答
                 profile.AccountProfiles = 
                     SetAccountInformation(
-                    profile.AccountProfiles,GetProfileSourceEnum(System.Web.HttpContext.Current.Request["hostprofilesource"]));
+                    new List<AccountProfile>(profile.AccountProfiles).ToArray(),GetProfileSourceEnum(System.Web.HttpContext.Current.Request["hostprofilesource"]));
             }
             else
             {
@@ -1437,16 +1437,17 @@ namespace WebConsole.Web.Util
                 }
                 if (resultDefs.Count > 0)
                 {
-                    profile.NetworkCustomDefinitions = resultDefs.ToArray();
+                    profile.NetworkCustomDefinitions.Clear();
+                    foreach (var item in resultDefs) profile.NetworkCustomDefinitions.Add(item);
                 }
                 else
                 {
-                    profile.NetworkCustomDefinitions = null;
+                    profile.NetworkCustomDefinitions.Clear();
                 }
             }
             else
             {
-                profile.NetworkCustomDefinitions = null;
+                profile.NetworkCustomDefinitions.Clear();
             }
         }
 
@@ -1619,11 +1620,12 @@ namespace WebConsole.Web.Util
             {
                 List<FirstLogonCommand> commandlist = null;
                 commandlist = GetCommandList();
-                profile.FirstLogonCommands = commandlist.ToArray();
+                profile.FirstLogonCommands.Clear();
+                    foreach (var item in commandlist) profile.FirstLogonCommands.Add(item);
             }
             else
             {
-                profile.FirstLogonCommands = null;
+                profile.FirstLogonCommands.Clear();
             }
         }
 
@@ -1664,11 +1666,12 @@ namespace WebConsole.Web.Util
             {
                 List<OsServiceProfile> servicelist = null;
                 servicelist = GetServiceList();
-                profile.OsServiceProfiles = servicelist.ToArray();
+                profile.OsServiceProfiles.Clear();
+                    foreach (var item in servicelist) profile.OsServiceProfiles.Add(item);
             }
             else
             {
-                profile.OsServiceProfiles = null;
+                profile.OsServiceProfiles.Clear();
             }
         }
 

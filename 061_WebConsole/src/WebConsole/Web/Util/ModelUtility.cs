@@ -324,7 +324,7 @@ namespace WebConsole.Web.Util
                 int index = 0;
                 foreach (string policyId in policyIds)
                 {
-                    menu.Add(PolicyCreateCombox(index, policyIds, policyCollection));
+                    menu.Add(PolicyCreateCombox(index, policyIds, new List<Policy>(policyCollection)));
                     index++;
                 }
             }
@@ -332,7 +332,7 @@ namespace WebConsole.Web.Util
             {
                 // With no policies assigned, one empty dropdown is still produced so the page
                 // always has at least one.
-                menu.Add(PolicyCreateCombox(0, policyIds, policyCollection));
+                menu.Add(PolicyCreateCombox(0, policyIds, new List<Policy>(policyCollection)));
             }
             return menu.ToArray();
         }

@@ -55,9 +55,9 @@ namespace WebConsole.Web.Util
                 // A tagged row shows the image with an empty alt; an untagged row shows empty text
                 // with the tag message as alt, so sorting groups by that alt text.
                 case (int)Util.TALTANORConstants.DisplayServerConfiguration.Column.Tag:
-                    string image = WebConsole.Web.Resources.Images.Img_Tag_True;
+                    string image = Resources.Images.Img_Tag_True;
                     cell = settingInfo.Tag ? WebConsole.Serialize.TALTANORTableCell.CreateImageCell(image, "") : WebConsole.Serialize.TALTANORTableCell.CreateTextCell("");
-                    cell.alt = settingInfo.Tag ? "" : WebConsole.Web.Resources.Messages.Text_TagSet;
+                    cell.alt = settingInfo.Tag ? "" : Resources.Messages.Text_TagSet;
                     cell.SetSortValue(cell.alt);
                     break;
                     

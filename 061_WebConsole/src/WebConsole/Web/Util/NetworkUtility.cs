@@ -314,7 +314,7 @@ namespace WebConsole.Web.Util
             LoadBalancerGroupCollection lbCollection = new LoadBalancerGroupCollection();
             INetworkDeviceManager manager = (INetworkDeviceManager)TALTANORUtility.GetManagerByType(typeof(INetworkDeviceManager).Name);
             lbCollection = manager.EnumerateLoadBalancerGroupByLoadBalancerId(loadBalancerId);
-            return lbCollection;
+            return new List<LoadBalancerGroup>(lbCollection);
         }
 
         /// <summary>
@@ -328,7 +328,7 @@ namespace WebConsole.Web.Util
             return manager.QueryLoadBalancerGroup(lbGroupId);
         }
 
-        public static string GetVlans(ZenvoNor.Model.VlanDefinition[] vlanDefinition)
+        public static string GetVlans(IList<ZenvoNor.Model.VlanDefinition> vlanDefinition)
         {
             string vlanNames = string.Empty;            
             if (vlanDefinition != null)
@@ -741,7 +741,7 @@ namespace WebConsole.Web.Util
                 // have no VLAN definition, they are dropped without a row.
                 if (networkSetting.Network.DirectFlag)
                 {
-                    if (networkSetting.VlanDefinitions != null && networkSetting.VlanDefinitions.Length > 0)
+                    if (networkSetting.VlanDefinitions != null && networkSetting.VlanDefinitions.Count > 0)
                     {
                         VlanDefinition vlanDef = networkSetting.VlanDefinitions[0];
                         //tagType+vlanname+primaryid+switchname+switchtype+vlantype
@@ -777,7 +777,7 @@ namespace WebConsole.Web.Util
 
                     aKeyValue += TALTANORUtility.GuidToString(networkSetting.Network.Identifier).ToUpper();
                     aKeyValue += networkSetting.Network.Name.ToUpper();
-                    if (networkSetting.VlanDefinitions != null && networkSetting.VlanDefinitions.Length > 0
+                    if (networkSetting.VlanDefinitions != null && networkSetting.VlanDefinitions.Count > 0
                         && networkSetting.VlanDefinitions[0].SwitchName != null)
                     {
                         aKeyValue += networkSetting.VlanDefinitions[0].SwitchName.ToUpper();
@@ -807,7 +807,7 @@ namespace WebConsole.Web.Util
                         settingInfo.SetNicNumber(networkSetting.NicNumber);
 
                         // If the network speccifies a physical switch
-                        if (networkSetting.VlanDefinitions != null && networkSetting.VlanDefinitions.Length > 0)
+                        if (networkSetting.VlanDefinitions != null && networkSetting.VlanDefinitions.Count > 0)
                         {
                             settingInfo.SwitchName = GetSwitchName(networkSetting.VlanDefinitions);
                         }
@@ -822,7 +822,7 @@ namespace WebConsole.Web.Util
                         // The link switches to the network perspective node and opens the detail
                         // view of this network. Merged settings link only to the first network
                         // that was seen.
-                        string nodeId = TreeNodeIdUtility.GetNodeIdByType((int)PerspectiveType.Network);
+                        string nodeId = TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeNetworkDeviceRoot);
                         settingInfo.NetworkLink = "javascript:changePerspectiveAndOpenDetailView('Resource','" + nodeId + "', openNetworkDetailView, true, {id:'" + networkSetting.Network.Identifier.ToString("N") + "', parentId:'" + nodeId + "'})";
                         settingInfoDic.Add(aKeyValue, settingInfo);
                     }
@@ -858,7 +858,7 @@ namespace WebConsole.Web.Util
         /// occurrence and the original order. For example, "sw1", "SW1", "sw2" gives "sw1,sw2".
         /// Entries that are null or have no switch name are skipped.
         /// </summary>
-        private static string GetSwitchName(VlanDefinition[] vlans)
+        private static string GetSwitchName(IList<VlanDefinition> vlans)
         {
             string switchName = "";
             List<string> names = new List<string>();
@@ -1095,7 +1095,7 @@ namespace WebConsole.Web.Util
             if (networkSetting != null && networkSetting.VirtualTenantNetworkSetting != null
                 && networkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions != null)
             {
-                aTableModel.SetObjects(networkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions, GetVBridgeRowId(networkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions));
+                aTableModel.SetObjects(new List<VirtualBridgeDefinition>(networkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions).ToArray(), GetVBridgeRowId(new List<VirtualBridgeDefinition>(networkSetting.VirtualTenantNetworkSetting.VirtualBridgeDefinitions).ToArray()));
             }
             tableView = TALTANORUtility.CreateTALTANORTableView(aTableModel);
             

@@ -8,6 +8,7 @@ using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
 using ZenvoNor.DataAccess;
 using WebConsole.Perspective.Resource;
+using Policy = ZenvoNor.Model.Policy;
 
 namespace WebConsole.Web.Util
 {

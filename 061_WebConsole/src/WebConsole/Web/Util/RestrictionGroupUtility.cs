@@ -182,7 +182,7 @@ namespace WebConsole.Web.Util
         /// <returns></returns>
         private static bool ModelIsVM(Guid groupId)
         {
-            List<ServerGroup> childGroups = groupManager.EnumerateSubGroup(groupId);
+            List<ServerGroup> childGroups = new List<ServerGroup>(groupManager.EnumerateSubGroup(groupId));
             if (childGroups.Count == 0)
             {
                 return false;
@@ -1442,7 +1442,7 @@ namespace WebConsole.Web.Util
             // setExtendedParameters never indexes a null dictionary.
             if (group.ExtendedParameters == null)
             {
-                group.ExtendedParameters = new Dictionary<string, string>();
+                group.ExtendedParameters.Clear();
             }
 
             // Each setting is written only when the form posted it; a field missing from the

@@ -98,16 +98,16 @@ namespace WebConsole.Web.Util
         {
             
             List<TALTANORConditionResult> conditions = new List<TALTANORConditionResult>();
-            SmartGroupCondition[] conds = condition.ConditionList;
+            SmartGroupCondition[] conds = condition.ConditionList.ToArray();
             if (conds != null && conds.Length > 0)
             {
                 for (int i = 0; i < conds.Length; i++)
                 {
                     TALTANORConditionResult cond = new TALTANORConditionResult();
 
-                    if (conds[i].ConditionList != null && conds[i].ConditionList.Length > 0)
+                    if (conds[i].ConditionList != null && conds[i].ConditionList.Count > 0)
                     {
-                        SmartGroupCondition[] innerConds = conds[i].ConditionList;
+                        SmartGroupCondition[] innerConds = conds[i].ConditionList.ToArray();
                          
                         // A nested group takes target and formula from its first entry only, since
                         // AddNestedCondition gives all entries of one group the same target and
@@ -244,7 +244,7 @@ namespace WebConsole.Web.Util
 
             condList.Add(nestedCond);
 
-            parentCondition.ConditionList = condList.ToArray();
+            parentCondition.ConditionList = condList;
         }
 
         /// <summary>

@@ -350,7 +350,7 @@ namespace WebConsole.Web.Util
                                 retVal.SetSortValue(roleSetting.Location);
                                 retVal.displayValue = roleSetting.LocationId.ToString("N");
 
-                                if (roleSetting.LocationId != Guid.Empty && roleSetting.LocationType != ElementType.None)
+                                if (roleSetting.LocationId != Guid.Empty && roleSetting.LocationType != ElementType.Unknown)
                                 {
                                     String perspectiveName = string.Empty;
                                     String elementType = string.Empty;
@@ -478,7 +478,7 @@ namespace WebConsole.Web.Util
                             retVal = TALTANORTableCell.CreateTextCell(roleSetting.Location);
                             retVal.SetSortValue(roleSetting.Location);
                             retVal.displayValue = roleSetting.LocationId.ToString("N");
-                            if(roleSetting.LocationId != Guid.Empty && roleSetting.LocationType != ElementType.None)
+                            if(roleSetting.LocationId != Guid.Empty && roleSetting.LocationType != ElementType.Unknown)
                             {
                                 String perspectiveName = string.Empty;
                                 String elementType = string.Empty;
