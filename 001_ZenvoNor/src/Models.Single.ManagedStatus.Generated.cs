@@ -32,4 +32,20 @@ public enum ManagedStatus
     VirtualUnmanaged = 7,
     [EnumMember()]
     PhysicalMachine = 8,
+    // Another version's name of Unknown: the shell's show machine filter for every status.
+    All = Unknown,
+    // Another version's spelling (008 Node)
+    Supervise = Managed,
+    // 036 VM builders: Manage and Unmanaged are other spellings; a template in use is Assigned
+    [EnumMember()]
+    Manage = Managed,
+    [EnumMember()]
+    Unmanaged = UnManaged,
+    [EnumMember()]
+    Assigned = 420,
+    // Other versions' names used by the providers (021/033/045/054).
+    Create = 291,
+    // Other versions' names used by the ESMPRO provider (026).
+    Exist = 292,
+    NotExist = 293,
 }

@@ -72,7 +72,16 @@ namespace ZenvoNor
     public enum MappedFileMode
     {
         Host = 1,
-        Client = 2
+        Client = 2,
+        // 036 VM CmdbController: opens the table read-write, creating it when no host has yet
+        CreateReadWrite = 123,
+        // Other versions' names used by the providers (021/033/045/054). (every mode but Host opens the table as a client)
+        Shared = 401,
+        Writable = 402,
+        READ_WRITE = 403,
+        Provider = 404,
+        // Other versions' names used by the ESMPRO provider (026).
+        Create = 405,
     }
 
     /// <summary>

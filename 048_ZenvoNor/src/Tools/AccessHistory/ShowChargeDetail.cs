@@ -10,6 +10,8 @@ using System.Runtime.Serialization;
 
 namespace ZenvoNor.Tools.AccessHistory
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("changehistory show",
         Help = "COMMANDshowChargeDetail",  Description = "TargetShowChargeDetail")]
     internal class ShowChargeDetail : CommandBase
@@ -726,7 +728,7 @@ namespace ZenvoNor.Tools.AccessHistory
             }
 
             //グループが見つかったら、それにぶら下がるマシンを探す。
-            List<Machine> machines = Context.Instance.Proxy.EnumerateRunningMachineByServerGroupId(モ木.Guid);
+            List<Machine> machines = Context.Instance.Proxy.EnumerateRunningMachineByServerGroupId(モ木.Guid).ToList();
             if (machines == null || machines.Count < 1) {
                 return idList;
             }
@@ -1083,7 +1085,7 @@ namespace ZenvoNor.Tools.AccessHistory
                 if (elm.MachineProfile.NetworkProfiles != null && (machineProfileScope & MachineProfileScope.Network) == MachineProfileScope.Network) {
                     editString = string.Format(
                                     "      NetworkProfiles count = {0}",
-                                    elm.MachineProfile.NetworkProfiles.Length.ToString());
+                                    elm.MachineProfile.NetworkProfiles.Count.ToString());
                     縦.Add(editString);
                     int ヒドー = 0;
 
@@ -1168,7 +1170,7 @@ namespace ZenvoNor.Tools.AccessHistory
                             縦.Add(editString);
                         }
                         ヒドー++;
-                        if (ヒドー > elm.MachineProfile.NetworkProfiles.Length) {
+                        if (ヒドー > elm.MachineProfile.NetworkProfiles.Count) {
                             break;
                         }
                     }
@@ -1178,7 +1180,7 @@ namespace ZenvoNor.Tools.AccessHistory
                 if (elm.MachineProfile.StorageProfiles != null && (machineProfileScope & MachineProfileScope.Storage) == MachineProfileScope.Storage) {
                     editString = string.Format(
                                     "      StorageProfiles count = {0}",
-                                    elm.MachineProfile.StorageProfiles.Length.ToString());
+                                    elm.MachineProfile.StorageProfiles.Count.ToString());
                     縦.Add(editString);
 
                     foreach (StorageProfile item in
@@ -1627,7 +1629,7 @@ namespace ZenvoNor.Tools.AccessHistory
             }
         }
 
-        private Dictionary<string, string> getDeviceProfilesInfo(DeviceProfile[] items)
+        private Dictionary<string, string> getDeviceProfilesInfo(IList<DeviceProfile> items)
         {
             Dictionary<string, string> infos = new Dictionary<string, string>();
             if (items == null) {
@@ -1637,7 +1639,7 @@ namespace ZenvoNor.Tools.AccessHistory
             // The count reports the real array length, but at most deviceProfileLength (10)
             // entries are expanded. With 12 devices the count shows 12 and indices 0 to 9 are
             // written.
-            infos.Add("DeviceProfiles count", items.Length.ToString());
+            infos.Add("DeviceProfiles count", items.Count.ToString());
             int i = 0;
             foreach (DeviceProfile elm in items) {
                 infos.Add("DeviceProfile[" + i.ToString() + "] Name", elm.Name);
@@ -1689,8 +1691,8 @@ namespace ZenvoNor.Tools.AccessHistory
                     if (item.MachineProfile != null && item.MachineProfile.DeviceProfiles != null) {
                         // The widest array over all rows sets the column count. With one row of 2
                         // devices and another of 3, indices 0 to 2 are emitted for every row.
-                        if (deviceProfilesMaxLengthOfHistory < item.MachineProfile.DeviceProfiles.Length) {
-                            deviceProfilesMaxLengthOfHistory = item.MachineProfile.DeviceProfiles.Length;
+                        if (deviceProfilesMaxLengthOfHistory < item.MachineProfile.DeviceProfiles.Count) {
+                            deviceProfilesMaxLengthOfHistory = item.MachineProfile.DeviceProfiles.Count;
                         }
                         // Once every member is flagged, the per-element scan is skipped. The
                         // maximum length is still measured for every row.
@@ -1783,7 +1785,7 @@ namespace ZenvoNor.Tools.AccessHistory
             }
         }
 
-        private Dictionary<string, string> getNetworkProfilesInfo(NetworkProfile[] items)
+        private Dictionary<string, string> getNetworkProfilesInfo(IList<NetworkProfile> items)
         {
             Dictionary<string, string> infos = new Dictionary<string, string>();
             if (items == null) {
@@ -1794,7 +1796,7 @@ namespace ZenvoNor.Tools.AccessHistory
             // The count reports the full array length, but at most networkProfilesLength entries
             // are expanded. Some keys written here, such as IpAddress and TeamingType, have no
             // header column.
-            infos.Add("NetworkProfiles count", items.Length.ToString());
+            infos.Add("NetworkProfiles count", items.Count.ToString());
             foreach (NetworkProfile elm in items) {
                 infos.Add("NetworkProfile[" + i.ToString() + "] Name", ShowUtility.GetCommonTypeString(elm.Name));
                 infos.Add("NetworkProfile[" + i.ToString() + "] ActiveState", ShowUtility.GetCommonTypeString(elm.ActiveState));
@@ -1855,8 +1857,8 @@ namespace ZenvoNor.Tools.AccessHistory
                 foreach (ZenvoNor.Model.MachineAccessHistoryDetail item in List) {
                     if (item.MachineProfile != null && item.MachineProfile.NetworkProfiles != null) {
                         // 配列数の計測
-                        if (networkProfilesMaxLengthOfHistory < item.MachineProfile.NetworkProfiles.Length) {
-                            networkProfilesMaxLengthOfHistory = item.MachineProfile.NetworkProfiles.Length;
+                        if (networkProfilesMaxLengthOfHistory < item.MachineProfile.NetworkProfiles.Count) {
+                            networkProfilesMaxLengthOfHistory = item.MachineProfile.NetworkProfiles.Count;
                         }
                         if (networkProfileUsedMember.ContainsValue(false)) {
                             foreach (NetworkProfile elm in item.MachineProfile.NetworkProfiles) {
@@ -1952,7 +1954,7 @@ namespace ZenvoNor.Tools.AccessHistory
             }
         }
 
-        private Dictionary<string, string> getStorageProfilesInfo(StorageProfile[] items)
+        private Dictionary<string, string> getStorageProfilesInfo(IList<StorageProfile> items)
         {
             Dictionary<string, string> infos = new Dictionary<string, string>();
             if (items == null) {
@@ -1962,7 +1964,7 @@ namespace ZenvoNor.Tools.AccessHistory
             int i = 0;
             // At most storageProfileLength (5) disks are expanded, while the count still shows the
             // real total.
-            infos.Add("StorageProfiles count", items.Length.ToString());
+            infos.Add("StorageProfiles count", items.Count.ToString());
             foreach (StorageProfile elm in items) {
                 infos.Add("StorageProfile[" + i.ToString() + "] Name", ShowUtility.GetCommonTypeString(elm.Name));
                 infos.Add("StorageProfile[" + i.ToString() + "] Address", ShowUtility.GetCommonTypeString(elm.Address));
@@ -2014,8 +2016,8 @@ namespace ZenvoNor.Tools.AccessHistory
                     if (item.MachineProfile != null && item.MachineProfile.StorageProfiles != null) {
                         // The widest storage array over all rows sets how many StorageProfile[i]
                         // column groups appear.
-                        if (storageProfilesMaxLengthOfHistory < item.MachineProfile.StorageProfiles.Length) {
-                            storageProfilesMaxLengthOfHistory = item.MachineProfile.StorageProfiles.Length;
+                        if (storageProfilesMaxLengthOfHistory < item.MachineProfile.StorageProfiles.Count) {
+                            storageProfilesMaxLengthOfHistory = item.MachineProfile.StorageProfiles.Count;
                         }
                         if (storageProfileUsedMember.ContainsValue(false)) {
                             foreach (StorageProfile elm in item.MachineProfile.StorageProfiles) {
@@ -2039,7 +2041,7 @@ namespace ZenvoNor.Tools.AccessHistory
                                 if (!storageProfileUsedMember["Size"] && elm.Size > -1) {
                                     storageProfileUsedMember["Size"] = true;
                                 }
-                                if (!storageProfileUsedMember["Type"] && elm.Type != DiskType.None) {
+                                if (!storageProfileUsedMember["Type"] && elm.Type != StorageType.None) {
                                     storageProfileUsedMember["Type"] = true;
                                 }
                                 if (!storageProfileUsedMember["Usage"] && elm.Usage > -1) {

@@ -33,7 +33,7 @@ namespace ZenvoNor.Tools.Control {
 		}
 
 		protected List<UserAccount> EnumerateUserAccount() {
-			return Context.Instance.Proxy.EnumerateUserAccount();
+			return Context.Instance.Proxy.EnumerateUserAccount().ToList();
 		}
 
 		protected bool IsApiUser(UserAccount user) {
@@ -47,7 +47,7 @@ namespace ZenvoNor.Tools.Control {
 		/// </summary>
 		protected bool HasNormalAdminAccount() {
 			foreach (UserAccount user in this.EnumerateUserAccount()) {
-				if (!this.IsApiUser(user) && user.Authority == ZenvoNor.Model.UserAccountType.Administrators) {
+				if (!this.IsApiUser(user) && user.Authority == ZenvoNor.UserAccountType.Administrators) {
 					return true;
 				}
 			}
@@ -60,7 +60,7 @@ namespace ZenvoNor.Tools.Control {
 		/// </summary>
 		protected Role GetAdministratorRole() {
 			foreach (Role role in Context.Instance.Proxy.EnumerateInitRole("en")) {
-				if ((role.RoleType & ZenvoNor.Model.RoleType.Administrator) == ZenvoNor.Model.RoleType.Administrator) {
+				if ((role.RoleType & ZenvoNor.RoleType.Administrator) == ZenvoNor.RoleType.Administrator) {
 					return role;
 				}
 			}
@@ -134,7 +134,7 @@ namespace ZenvoNor.Tools.Control {
 		}
 
 		protected override string Invoke() {
-			this.Logger.StartMessage();
+			Logger.StartMessage();
 
 			// An API account can only be created once an Administrators account that is not an API
 			// user exists.
@@ -146,7 +146,7 @@ namespace ZenvoNor.Tools.Control {
 			Role role = this.GetAdministratorRole();
 			Context.Instance.Proxy.CreateUserAccount(account, role.Identifier);
 
-			this.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 
@@ -161,7 +161,7 @@ namespace ZenvoNor.Tools.Control {
 			// Gets a random password that is never shown to the user. Access is through the API
 			// keys.
 			account.Password = this.GenerateRandomString();
-			account.ExtendedParameters = this.GenerateApiKey();
+			account.ExtendedParameters.SetItems(this.GenerateApiKey());
 
 			return account;
 		}

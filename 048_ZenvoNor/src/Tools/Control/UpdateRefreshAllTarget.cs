@@ -1,4 +1,5 @@
 namespace ZenvoNor.Tools.Control {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	using System;
 	using System.Collections.Generic;
 	using System.Globalization;
@@ -66,7 +67,7 @@ namespace ZenvoNor.Tools.Control {
 		}
 
 		protected override string Invoke() {
-			this.Logger.StartMessage();
+			Logger.StartMessage();
 
 			UniversalConnectorServerClient proxy = Context.Instance.Proxy;
 			if (this.showMode) {
@@ -84,7 +85,7 @@ namespace ZenvoNor.Tools.Control {
 			targets.Add(manager.Identifier, this.refreshMode);
 			proxy.UpdateRefreshAllTarget(targets);
 
-			this.Logger.CompleteMessage();
+			Logger.CompleteMessage();
 			return null;
 		}
 

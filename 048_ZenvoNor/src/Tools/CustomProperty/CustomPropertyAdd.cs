@@ -6,6 +6,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.CustomProperty
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command(
         "add customproperty",
         Alias = "customproperty add"
@@ -189,7 +190,7 @@ namespace ZenvoNor.Tools.CustomProperty
                 // otherwise the existing list is sent unchanged.
                 if (propertyList.Count == 0)
                 {
-                    baseProperty.ExtendedParameters = new Dictionary<string,string>();
+                    baseProperty.ExtendedParameters.Clear();
                     baseProperty.ExtendedParameters["Construction"] = "Add";
                     propertyList.Add(baseProperty);
                 }

@@ -6,6 +6,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.CustomProperty
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command(
         "customproperty delete",
         Help = "COMMANDCustomPropertyDelete",
@@ -199,7 +200,7 @@ namespace ZenvoNor.Tools.CustomProperty
                 baseProperty.Value = null;
                 if (isConstruction)
                 {
-                    baseProperty.ExtendedParameters = new Dictionary<string, string>();
+                    baseProperty.ExtendedParameters.Clear();
                     baseProperty.ExtendedParameters["Construction"] = "Delete";
                 }
                 propertyList.Clear();

@@ -2,12 +2,11 @@ using System;
 using System.Globalization;
 using System.ServiceModel;
 using ZenvoNor.DataAccess;
-using ZenvoNor.Event;
-using ZenvoNor.ManagerProxy;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
 	/// <summary>
 	/// This class carries no Command attribute here, so it has no command name of its own in this
 	/// file.

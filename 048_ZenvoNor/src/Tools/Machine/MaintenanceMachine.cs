@@ -9,6 +9,7 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// MaintenanceMachine command.
     /// </summary>
@@ -241,7 +242,7 @@ namespace ZenvoNor.Tools.Machine
 
             List<SmartGroupCondition> list = new List<SmartGroupCondition>();
             list.Add(sgcMechineName);
-            sgcWrap.ConditionList = list.ToArray();
+            sgcWrap.ConditionList = list;
 
 
             MachineDetail[] machines = Context.Instance.Proxy.EnumerateMachineDetailBySmartSearchAndManagedStatus

@@ -6,10 +6,10 @@ using System.Net.Sockets;
 
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using Caltetix.LIB.ManagementCommand;
 
 namespace ZenvoNor.Tools.Network
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("network add-addresspool", Help = "COMMANDNetworkAddAddresspool", Description = "TargetNetworkAddAddresspool")]
     [CommandConstants(MinParamNumber = 3, MaxParamNumber = 14, Options = new string[] { "-manage", "-public", "-subnetmask", "-prefixlength", "-gateway" })]
     class NetworkAddAddresspool : CommandBase
@@ -382,7 +382,7 @@ namespace ZenvoNor.Tools.Network
                         pool.Gateway = ipaddressPool.Gateway;
                     }
                     SetIpAddressRange(pool);
-                    networkSetting.IpAddressPools = pools.ToArray();
+                    networkSetting.IpAddressPools.SetItems(pools.ToArray());
                     return;
                 }
             }
@@ -390,7 +390,7 @@ namespace ZenvoNor.Tools.Network
             // IPアドレスプール情報が存在しなかった場合
             ipaddressPool.IpAddressRanges = new IpAddressRange[] { ipaddressRange };
             pools.Add(ipaddressPool);
-            networkSetting.IpAddressPools = pools.ToArray();
+            networkSetting.IpAddressPools.SetItems(pools.ToArray());
         }
 
         private void SetIpAddressRange(IpAddressPool pool)

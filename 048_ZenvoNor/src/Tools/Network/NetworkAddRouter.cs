@@ -93,12 +93,12 @@ namespace ZenvoNor.Tools.Network
         {
             // Only one router per network is allowed. A second add throws and leaves the setting
             // unsaved.
-            if (NetworkSetting.RouterDefinitions.Length > 0)
+            if (NetworkSetting.RouterDefinitions.Count > 0)
             {
                 throw new System.InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Resource.AlreadyRegistered2, NetworkSetting.RouterDefinitions[0].Name, ROUTERNAME, RouterDef.Name));
             }
 
-            NetworkSetting.RouterDefinitions = new RouterDefinition[]{RouterDef};
+            NetworkSetting.RouterDefinitions.SetItems(new RouterDefinition[]{RouterDef});
         }
         #endregion
 

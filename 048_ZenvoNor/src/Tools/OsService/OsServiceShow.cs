@@ -1,5 +1,6 @@
 namespace ZenvoNor.Tools.OsService
 {
+    using Machine = ZenvoNor.Model.Machine;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     using ZenvoNor.Tools;

@@ -4,10 +4,10 @@ using System.Globalization;
 
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
-using Caltetix.ZenvoNor.Tools.Storage;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Creates a disk volume.
     /// </summary>
@@ -714,7 +714,7 @@ namespace ZenvoNor.Tools.Storage
             // Extended Parameters
             if (this.snapshot != -1 || isShared != null || createByTag || this.isSetIOPS)
             {
-                profile.ExtendedParameters = new Dictionary<string, string>();
+                profile.ExtendedParameters.Clear();
             }
 
             if (this.snapshot != -1)

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 using System.Globalization;
-using ZenvoNor.Tools.Service;
-using ZenvoNor.Tools.CommandManagement;
-using ZenvoNor.Tools.Response;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Allows you to change the attributes of a disk volume.
     /// </summary>
@@ -614,7 +612,7 @@ namespace ZenvoNor.Tools.Storage
                 )
             {
                 StorageProfile profile = new StorageProfile();
-                profile.ExtendedParameters = new Dictionary<string, string>();
+                profile.ExtendedParameters.Clear();
                 // The old name and size go with the request, since profile.Name and profile.Size
                 // may carry the new values.
                 profile.ExtendedParameters.Add("OldVolumeName", volume.Name);

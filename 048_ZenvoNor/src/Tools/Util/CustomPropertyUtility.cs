@@ -9,6 +9,8 @@ using System.Collections;
 
 namespace ZenvoNor.Tools.Util
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using CustomProperty = ZenvoNor.Model.CustomProperty;
 
     /// <summary>

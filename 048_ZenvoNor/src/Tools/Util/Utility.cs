@@ -2,13 +2,18 @@
 // (CommandBase and the commands), with the members that the built files call.
 namespace ZenvoNor.Tools.Util
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using System;
+    using System.Collections.Generic;
     using System.Globalization;
     using System.Net;
     using System.Net.Sockets;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using Manager = ZenvoNor.Model.Manager;
 
     /// <summary>
     /// Helpers of the command-line shell.
@@ -125,7 +130,7 @@ namespace ZenvoNor.Tools.Util
         /// </summary>
         /// <param name="value">Text.</param>
         /// <returns>true: a UUID.</returns>
-        internal static bool IsUUID(string value)
+        internal static bool IsUUID(this string value)
         {
             Guid uuid;
             return Guid.TryParse(value, out uuid);
@@ -180,5 +185,1290 @@ namespace ZenvoNor.Tools.Util
 
             return found;
         }
+
+        /// <summary>
+        /// Sets a switch option's flag; a switch given twice is an error.
+        /// </summary>
+        /// <param name="flag">Flag of the switch.</param>
+        /// <param name="option">Switch as written.</param>
+        /// <exception cref="ArgumentException">The switch was already given.</exception>
+        internal static void CheckFlg(ref bool flag, string option)
+        {
+            if (flag)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.OptionDuplicateError, option));
+            }
+
+            flag = true;
+        }
+
+        /// <summary>
+        /// Writes a parameter to the debug log and hands it back.
+        /// </summary>
+        /// <param name="label">Parameter name.</param>
+        /// <param name="value">Parameter value.</param>
+        /// <returns>The value.</returns>
+        internal static string Logging(string label, string value)
+        {
+            Logger.DebugLogging(label + " : " + value);
+            return value;
+        }
+
+        /// <summary>
+        /// Joins the values of an option that the command line split at blanks next to a separator
+        /// ("a=1," "b=2" gives "a=1,b=2"); values not joined by a separator stay apart.
+        /// </summary>
+        /// <param name="values">Option values.</param>
+        /// <param name="separator">Separator.</param>
+        /// <returns>Joined values.</returns>
+        internal static string[] GetJoinedStringArrayByComma(string[] values, char separator)
+        {
+            List<string> joined = new List<string>();
+            foreach (string value in values)
+            {
+                int last = joined.Count - 1;
+                if (last >= 0 && (joined[last].EndsWith(separator.ToString(), StringComparison.Ordinal) || value.StartsWith(separator.ToString(), StringComparison.Ordinal)))
+                {
+                    joined[last] += value;
+                }
+                else
+                {
+                    joined.Add(value);
+                }
+            }
+
+            return joined.ToArray();
+        }
+
+        /// <summary>
+        /// Follows a path ('\\' between the levels, letter case ignored) down a view's tree.
+        /// Hosts and machines stand in the tree as child nodes of their groups, so a path may end
+        /// at one of them.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Path.</param>
+        /// <param name="matchCount">Number of levels found.</param>
+        /// <param name="containHost">true: the path names a host or machine.</param>
+        /// <returns>The node the whole path leads to; null when a level is missing.</returns>
+        internal static TreeNodeItem GetTargetTreeNodeItem(ViewType viewType, string path, out int matchCount, bool containHost = false)
+        {
+            matchCount = 0;
+            TreeNodeItem node = null;
+            string[] names = (path ?? string.Empty).Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+            if (names.Length == 0)
+            {
+                return null;
+            }
+
+            TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateTreeNodeItemTop(viewType);
+            foreach (string name in names)
+            {
+                if (node != null)
+                {
+                    nodes = Context.Instance.Proxy.EnumerateChildTreeNodeItem(viewType, node.Guid);
+                }
+
+                node = null;
+                foreach (TreeNodeItem item in nodes ?? new TreeNodeItem[0])
+                {
+                    if (item != null && string.Equals(item.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        node = item;
+                        break;
+                    }
+                }
+
+                if (node == null)
+                {
+                    return null;
+                }
+
+                matchCount++;
+            }
+
+            return node;
+        }
+
+        /// <summary>
+        /// Searches a node by its path, or by its name in the whole view when no '\\' is given
+        /// (letter case ignored).
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Path or name.</param>
+        /// <param name="hitCount">Number of nodes found.</param>
+        /// <param name="containHost">true: the path names a host or machine.</param>
+        /// <returns>The first node found; null when none.</returns>
+        internal static TreeNodeItem SearchTargetTreeNodeItem(ViewType viewType, string path, out int hitCount, bool containHost = false)
+        {
+            hitCount = 0;
+            if (string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
+
+            if (path.IndexOf('\\') >= 0)
+            {
+                int levels;
+                TreeNodeItem node = GetTargetTreeNodeItem(viewType, path, out levels, containHost);
+                hitCount = node == null ? 0 : 1;
+                return node;
+            }
+
+            TreeNodeItem found = null;
+            List<Guid> ids = new List<Guid>();
+            foreach (TreeNodeItem item in Context.Instance.Proxy.EnumerateTreeNodeItemAll(viewType) ?? new TreeNodeItem[0])
+            {
+                if (item != null && string.Equals(item.Name, path, StringComparison.CurrentCultureIgnoreCase) && !ids.Contains(item.Guid))
+                {
+                    ids.Add(item.Guid);
+                    if (found == null)
+                    {
+                        found = item;
+                    }
+                }
+            }
+
+            hitCount = ids.Count;
+            return found;
+        }
+
+        /// <summary>
+        /// Reads a view given before a path ("group:a\\b"): the view's name with or without
+        /// "View", letter case ignored.
+        /// </summary>
+        /// <param name="fullPath">Path with its view.</param>
+        /// <param name="viewType">The view; GroupView when none is given.</param>
+        /// <returns>The path without its view.</returns>
+        internal static string GetFullPath(string fullPath, out ViewType viewType)
+        {
+            viewType = ViewType.GroupView;
+            string[] parts = fullPath.Split(new char[] { ':' }, 2);
+            if (parts.Length < 2)
+            {
+                return fullPath;
+            }
+
+            viewType = GetViewType(parts[0]);
+            return parts[1];
+        }
+
+        /// <summary>
+        /// Reads a path (a view may stand before it, else the given one) and finds it in its view.
+        /// </summary>
+        /// <param name="path">Path.</param>
+        /// <param name="defaultViewType">View of a path written without one.</param>
+        /// <param name="viewType">The path's view.</param>
+        /// <returns>The path as the tree names it ('\\' between the levels); null when not found.</returns>
+        internal static string GetFullPath(string path, ViewType defaultViewType, out ViewType viewType)
+        {
+            viewType = defaultViewType;
+            string plain = path.IndexOf(':') >= 0 ? GetFullPath(path, out viewType) : path;
+
+            List<string> names = new List<string>();
+            TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateTreeNodeItemTop(viewType);
+            TreeNodeItem node = null;
+            foreach (string name in plain.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (node != null)
+                {
+                    nodes = Context.Instance.Proxy.EnumerateChildTreeNodeItem(viewType, node.Guid);
+                }
+
+                node = null;
+                foreach (TreeNodeItem item in nodes ?? new TreeNodeItem[0])
+                {
+                    if (item != null && string.Equals(item.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        node = item;
+                        break;
+                    }
+                }
+
+                if (node == null)
+                {
+                    return null;
+                }
+
+                names.Add(node.Name);
+            }
+
+            return names.Count == 0 ? null : string.Join("\\", names.ToArray());
+        }
+
+        /// <summary>
+        /// Checks that a path names a node of a view.
+        /// </summary>
+        /// <param name="path">Path ('\\' between the levels).</param>
+        /// <param name="viewType">View.</param>
+        /// <returns>The path.</returns>
+        /// <exception cref="ArgumentException">The view has no such path.</exception>
+        internal static string CheckView(string path, ViewType viewType)
+        {
+            int levels;
+            if (GetTargetTreeNodeItem(viewType, path, out levels) == null)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.NotFound, "Path", path));
+            }
+
+            return path;
+        }
+
+        /// <summary>
+        /// Gets a group of a view by its path.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Group path ('\\' between the levels).</param>
+        /// <returns>The group; null when not found.</returns>
+        internal static ServerGroup GetServerGroup(ViewType viewType, string path)
+        {
+            return Context.Instance.Proxy.QueryGroupByPath(viewType, path);
+        }
+
+        /// <summary>
+        /// Gets a group of the group view by its path.
+        /// </summary>
+        /// <param name="path">Group path ('\\' between the levels).</param>
+        /// <returns>The group; null when not found.</returns>
+        internal static ServerGroup GetGroupFromPath(string path)
+        {
+            return GetServerGroup(ViewType.GroupView, path);
+        }
+
+        /// <summary>
+        /// Searches a group of the group view by its path.
+        /// </summary>
+        /// <param name="path">Group path ('\\' between the levels).</param>
+        /// <returns>The group; null when not found.</returns>
+        internal static ServerGroup SearchGroup(string path)
+        {
+            return GetServerGroup(ViewType.GroupView, path);
+        }
+
+        /// <summary>
+        /// Gets the identifier of a machine node by its path or name.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Path or name.</param>
+        /// <param name="hitCount">Number of nodes found.</param>
+        /// <returns>The first node's identifier; Guid.Empty when none.</returns>
+        internal static Guid GetMachineId(ViewType viewType, string path, out int hitCount)
+        {
+            TreeNodeItem node = SearchTargetTreeNodeItem(viewType, path, out hitCount, true);
+            return node == null ? Guid.Empty : node.Guid;
+        }
+
+        /// <summary>
+        /// Gets the identifier of a virtual machine server of the virtual view by its path or name.
+        /// </summary>
+        /// <param name="vmsName">Path or name.</param>
+        /// <param name="hitCount">Number of servers found.</param>
+        /// <returns>The first server's identifier; Guid.Empty when none.</returns>
+        internal static Guid GetVMServerIdByVmsName(string vmsName, out int hitCount)
+        {
+            hitCount = 0;
+            Guid found = Guid.Empty;
+            if (!string.IsNullOrEmpty(vmsName) && vmsName.IndexOf('\\') >= 0)
+            {
+                int levels;
+                TreeNodeItem node = GetTargetTreeNodeItem(ViewType.VirtualView, vmsName, out levels, true);
+                if (node != null && (node.MachineType & MachineType.VMServer) == MachineType.VMServer)
+                {
+                    hitCount = 1;
+                    found = node.Guid;
+                }
+
+                return found;
+            }
+
+            List<Guid> ids = new List<Guid>();
+            foreach (TreeNodeItem item in Context.Instance.Proxy.EnumerateTreeNodeItemAll(ViewType.VirtualView) ?? new TreeNodeItem[0])
+            {
+                if (item != null && (item.MachineType & MachineType.VMServer) == MachineType.VMServer
+                    && string.Equals(item.Name, vmsName, StringComparison.CurrentCultureIgnoreCase) && !ids.Contains(item.Guid))
+                {
+                    ids.Add(item.Guid);
+                }
+            }
+
+            hitCount = ids.Count;
+            return ids.Count == 0 ? Guid.Empty : ids[0];
+        }
+
+        /// <summary>
+        /// Searches a machine by its UUID or its name (see SearchMachine) and reads it.
+        /// </summary>
+        /// <param name="key">UUID or name.</param>
+        /// <param name="viewType">View whose tree holds the machine.</param>
+        /// <param name="isUuid">true: key is the machine's UUID.</param>
+        /// <returns>The machine.</returns>
+        /// <exception cref="ArgumentException">No machine, or more than one, matches.</exception>
+        internal static Machine SearchMachineModel(string key, ViewType viewType, bool isUuid)
+        {
+            return Context.Instance.Proxy.QueryMachine(SearchMachine(key, viewType, isUuid));
+        }
+
+        /// <summary>
+        /// Gets the manager type of a disk array from the array's type name.
+        /// </summary>
+        /// <param name="diskArray">Disk array.</param>
+        /// <returns>Manager type; None for an unknown type.</returns>
+        internal static ManagerType GetStorageTypeByDiskArry(DiskArray diskArray)
+        {
+            if (diskArray == null || string.IsNullOrEmpty(diskArray.Type))
+            {
+                return ManagerType.None;
+            }
+
+            switch (diskArray.Type.ToUpperInvariant())
+            {
+                case "CLARIX":
+                case "CLARIION":
+                    return ManagerType.Clarix;
+                case "SYMMETRIX":
+                    return ManagerType.Symmetrix;
+                case "ISTORAGE":
+                case "SELDATOR":
+                    return ManagerType.SeldaTor;
+                case "NETAPPSTORAGE":
+                    return ManagerType.NetAppStorage;
+                case "SMI-S":
+                    return ManagerType.SmisService;
+                default:
+                    return ManagerType.None;
+            }
+        }
+
+        /// <summary>
+        /// Gets the name a manager is shown by: its host name, else its IP address, else its URL.
+        /// </summary>
+        /// <param name="manager">Manager.</param>
+        /// <returns>Name; empty when the manager has none of them.</returns>
+        internal static string GetManagerName(Manager manager)
+        {
+            if (manager == null)
+            {
+                return string.Empty;
+            }
+
+            if (!string.IsNullOrEmpty(manager.HostName))
+            {
+                return manager.HostName;
+            }
+
+            if (manager.IpAddress != null)
+            {
+                return manager.IpAddress.ToString();
+            }
+
+            return manager.Url == null ? string.Empty : manager.Url.ToString();
+        }
+
+        /// <summary>
+        /// Highest NIC number of a machine.
+        /// </summary>
+        internal const int MaxNICNumber = 10;
+
+        /// <summary>
+        /// Tells whether a parameter is a path (it has '\\' or '/' between levels).
+        /// </summary>
+        /// <param name="value">Parameter.</param>
+        /// <returns>true: a path.</returns>
+        internal static bool IsPath(string value)
+        {
+            return !string.IsNullOrEmpty(value) && value.IndexOfAny(new char[] { '\\', '/' }) >= 0;
+        }
+
+        /// <summary>
+        /// Reads a view's name: the ViewType name with or without "View", letter case ignored
+        /// ("group", "GroupView").
+        /// </summary>
+        /// <param name="name">Name.</param>
+        /// <returns>The view.</returns>
+        /// <exception cref="ArgumentException">No such view.</exception>
+        internal static ViewType GetViewType(string name)
+        {
+            string text = (name ?? string.Empty).Trim();
+            if (!text.EndsWith("View", StringComparison.OrdinalIgnoreCase))
+            {
+                text += "View";
+            }
+
+            ViewType viewType;
+            if (!Enum.TryParse(text, true, out viewType) || !Enum.IsDefined(typeof(ViewType), viewType))
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.InvalidValueError, "View", name));
+            }
+
+            return viewType;
+        }
+
+        /// <summary>
+        /// Gets the name a view is written with before a path (the inverse of GetViewType).
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <returns>Name, lower case.</returns>
+        internal static string GetViewTypeString(ViewType viewType)
+        {
+            string name = viewType.ToString();
+            return name.Substring(0, name.Length - "View".Length).ToLower(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Checks that a string is a MAC address: six pairs of hex digits divided by ':' or '-'.
+        /// </summary>
+        /// <param name="value">Text.</param>
+        /// <returns>true: a MAC address.</returns>
+        internal static bool IsMACAddress(string value)
+        {
+            return value != null && System.Text.RegularExpressions.Regex.IsMatch(value, "^[0-9A-Fa-f]{2}([:-])[0-9A-Fa-f]{2}(\\1[0-9A-Fa-f]{2}){4}$");
+        }
+
+        /// <summary>
+        /// Reads an option's count value (args[index]).
+        /// </summary>
+        /// <param name="args">Arguments.</param>
+        /// <param name="index">Index of the value.</param>
+        /// <param name="count">The count read.</param>
+        /// <returns>false: the value is missing or no number.</returns>
+        internal static bool GetCount(string[] args, int index, ref ulong count)
+        {
+            ulong value;
+            if (index >= args.Length || !ulong.TryParse(args[index], NumberStyles.None, CultureInfo.InvariantCulture, out value))
+            {
+                return false;
+            }
+
+            count = value;
+            return true;
+        }
+
+        /// <summary>
+        /// Reads an option's count value (args[index]) within its range.
+        /// </summary>
+        /// <param name="args">Arguments.</param>
+        /// <param name="index">Index of the value.</param>
+        /// <param name="count">The count read.</param>
+        /// <param name="min">Lowest count.</param>
+        /// <param name="max">Highest count.</param>
+        /// <returns>false: the value is missing, no number or out of range.</returns>
+        internal static bool GetCount(string[] args, int index, ref uint count, uint min, uint max)
+        {
+            ulong value = 0;
+            if (!GetCount(args, index, ref value) || value < min || value > max)
+            {
+                return false;
+            }
+
+            count = (uint)value;
+            return true;
+        }
+
+        /// <summary>
+        /// Reads a NIC number (1 to MaxNICNumber).
+        /// </summary>
+        /// <param name="value">NIC number text.</param>
+        /// <param name="nicNumber">NIC number.</param>
+        /// <exception cref="ArgumentException">No NIC number.</exception>
+        internal static void CheckNicNumber(string value, out int nicNumber)
+        {
+            if (!int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out nicNumber) || nicNumber < 1 || nicNumber > MaxNICNumber)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.IllegalValueError, "NicNumber", value));
+            }
+        }
+
+        /// <summary>
+        /// Builds the path of a group from its parents ('\\' between the levels).
+        /// </summary>
+        /// <param name="groupId">Group.</param>
+        /// <param name="groups">All groups.</param>
+        /// <returns>Path; empty when the group is not among them.</returns>
+        internal static string GetGroupPath(Guid groupId, IEnumerable<ServerGroup> groups)
+        {
+            Dictionary<Guid, ServerGroup> byId = new Dictionary<Guid, ServerGroup>();
+            foreach (ServerGroup group in groups)
+            {
+                byId[group.Identifier] = group;
+            }
+
+            List<string> names = new List<string>();
+            ServerGroup current;
+            while (byId.TryGetValue(groupId, out current) && names.Count <= byId.Count)
+            {
+                names.Insert(0, current.Name);
+                groupId = current.ParentGroupId;
+            }
+
+            return string.Join("\\", names.ToArray());
+        }
+
+        /// <summary>
+        /// Searches a node by its name among the children of a node (letter case ignored).
+        /// </summary>
+        /// <param name="name">Name.</param>
+        /// <param name="parentId">Parent node; Guid.Empty: the top nodes.</param>
+        /// <param name="items">All nodes of the view.</param>
+        /// <param name="matchCount">Number of nodes found.</param>
+        /// <param name="node">First node found; null when none.</param>
+        /// <returns>The node's identifier; Guid.Empty when none.</returns>
+        internal static Guid SearchNode(string name, Guid parentId, TreeNodeItem[] items, out int matchCount, out TreeNodeItem node)
+        {
+            HashSet<Guid> ids = new HashSet<Guid>();
+            foreach (TreeNodeItem item in items)
+            {
+                ids.Add(item.Guid);
+            }
+
+            matchCount = 0;
+            node = null;
+            foreach (TreeNodeItem item in items)
+            {
+                bool child = parentId == Guid.Empty ? !ids.Contains(item.ParentId) : item.ParentId == parentId;
+                if (child && string.Equals(item.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    matchCount++;
+                    if (node == null)
+                    {
+                        node = item;
+                    }
+                }
+            }
+
+            return node == null ? Guid.Empty : node.Guid;
+        }
+
+        /// <summary>
+        /// Finds the machine of the given name (exact match).
+        /// </summary>
+        /// <param name="machines">Machines.</param>
+        /// <param name="name">Name.</param>
+        /// <returns>The machine; null when none has the name.</returns>
+        internal static MachineDetail FindMachineDetail(IEnumerable<MachineDetail> machines, string name)
+        {
+            foreach (MachineDetail machine in machines)
+            {
+                if (machine.Machine != null && machine.Machine.Name == name)
+                {
+                    return machine;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Reads a manager type given on the command line or as a disk array's type: its name
+        /// there, or the ManagerType name, letter case ignored.
+        /// </summary>
+        /// <param name="name">Type name.</param>
+        /// <returns>Manager type; None for an unknown name.</returns>
+        internal static ManagerType IsManagerType(string name)
+        {
+            switch ((name ?? string.Empty).ToLowerInvariant())
+            {
+                case "dpm":
+                    return ManagerType.DpmWinLinux;
+                case "vc":
+                case "vcenter":
+                    return ManagerType.VirtualCenter;
+                case "xen":
+                    return ManagerType.XenManager;
+                case "esxi":
+                    return ManagerType.StandaloneEsxManager;
+                case "hyper-v":
+                    return ManagerType.HyperVManager;
+                case "hyper-v-cluster":
+                    return ManagerType.HyperVCluster;
+                case "kvm":
+                    return ManagerType.KvmManager;
+                case "nvp":
+                    return ManagerType.NetvisorPro;
+                case "lb":
+                case "slb":
+                    return ManagerType.SoftwareLoadBalancer;
+                case "pfc":
+                    return ManagerType.ProgrammableFlowController;
+                case "istorage":
+                case "seldator":
+                    return ManagerType.SeldaTor;
+                case "clariion":
+                case "clarix":
+                    return ManagerType.Clarix;
+                case "netapp":
+                    return ManagerType.NetAppStorage;
+                case "smi-s":
+                    return ManagerType.SmisService;
+            }
+
+            ManagerType type;
+            if (Enum.TryParse(name, true, out type) && Enum.IsDefined(typeof(ManagerType), type))
+            {
+                return type;
+            }
+
+            return ManagerType.None;
+        }
+
+        /// <summary>
+        /// Gets the path of a machine in a view.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="machineId">Machine.</param>
+        /// <returns>Path; empty when the machine is not in the view.</returns>
+        internal static string GetViewPath(ViewType viewType, Guid machineId)
+        {
+            Dictionary<ViewType, string> paths = Context.Instance.Proxy.GetMachineViewPath(machineId);
+            string path;
+            return paths != null && paths.TryGetValue(viewType, out path) && path != null ? path : string.Empty;
+        }
+
+        /// <summary>
+        /// Gets the text a scenario point is shown with (its name).
+        /// </summary>
+        /// <param name="point">Scenario point.</param>
+        /// <returns>Text.</returns>
+        internal static string GetScenarioPointString(ScenarioPoint point)
+        {
+            return point.ToString();
+        }
+
+        /// <summary>
+        /// Gets the default model of a general group: its first child group that is a model
+        /// (physical, virtual machine or virtual machine server).
+        /// </summary>
+        /// <param name="group">Group.</param>
+        /// <returns>The model; null when the group has none.</returns>
+        internal static ServerGroup GetDefaultModel(ServerGroup group)
+        {
+            if (group == null)
+            {
+                return null;
+            }
+
+            foreach (ServerGroup child in Context.Instance.Proxy.EnumerateGroup())
+            {
+                if (child.ParentGroupId == group.Identifier
+                    && (child.Type == ServerGroupType.Physical || child.Type == ServerGroupType.VM || child.Type == ServerGroupType.VMServer))
+                {
+                    return child;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Gets the default model of the general group of a path.
+        /// </summary>
+        /// <param name="groupPath">Group path ('\\' between the levels).</param>
+        /// <returns>The model; null when the group or its model is missing.</returns>
+        internal static ServerGroup GetDefaultModel(string groupPath)
+        {
+            return GetDefaultModel(GetGroupFromPath(groupPath));
+        }
+
+        /// <summary>
+        /// Gets the machine type of a group: that of its default model for a general group.
+        /// </summary>
+        /// <param name="group">Group.</param>
+        /// <returns>Type; Unknown for a general group without a model.</returns>
+        internal static ServerGroupType GetModelType(ServerGroup group)
+        {
+            if (group.Type != ServerGroupType.General)
+            {
+                return group.Type;
+            }
+
+            ServerGroup model = GetDefaultModel(group);
+            return model == null ? ServerGroupType.Unknown : model.Type;
+        }
+
+        /// <summary>
+        /// Reads an option's IP address value (args[index]).
+        /// </summary>
+        /// <param name="args">Arguments.</param>
+        /// <param name="index">Index of the value.</param>
+        /// <param name="ipAddress">The address read.</param>
+        /// <returns>false: the value is missing or no address.</returns>
+        internal static bool GetIPAddress(string[] args, int index, ref IPAddress ipAddress)
+        {
+            IPAddress value;
+            if (index >= args.Length || !IsIPAddress(args[index], out value))
+            {
+                return false;
+            }
+
+            ipAddress = value;
+            return true;
+        }
+
+        /// <summary>
+        /// Reads an IPv4 or IPv6 address.
+        /// </summary>
+        /// <param name="value">Text.</param>
+        /// <param name="ipAddress">The address.</param>
+        /// <returns>true: an address.</returns>
+        internal static bool IsIPAddress(string value, out IPAddress ipAddress)
+        {
+            ipAddress = null;
+            return !string.IsNullOrEmpty(value) && IPAddress.TryParse(value, out ipAddress)
+                && (ipAddress.AddressFamily == AddressFamily.InterNetwork || ipAddress.AddressFamily == AddressFamily.InterNetworkV6);
+        }
+
+        /// <summary>
+        /// Compares two addresses of one family as numbers.
+        /// </summary>
+        /// <param name="x">First address.</param>
+        /// <param name="y">Second address.</param>
+        /// <returns>Less than 0, 0 or more than 0 as x is lower than, equal to or higher than y.</returns>
+        internal static int CompareIPAddress(IPAddress x, IPAddress y)
+        {
+            byte[] a = x.GetAddressBytes();
+            byte[] b = y.GetAddressBytes();
+            if (a.Length != b.Length)
+            {
+                return a.Length.CompareTo(b.Length);
+            }
+
+            for (int i = 0; i < a.Length; i++)
+            {
+                if (a[i] != b[i])
+                {
+                    return a[i].CompareTo(b[i]);
+                }
+            }
+
+            return 0;
+        }
+
+        /// <summary>
+        /// Tells whether a text holds a control character.
+        /// </summary>
+        /// <param name="value">Text.</param>
+        /// <returns>true: it holds one.</returns>
+        internal static bool CheckControlChar(string value)
+        {
+            foreach (char c in value ?? string.Empty)
+            {
+                if (char.IsControl(c))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Compares a machine name given on the command line with a machine's name.
+        /// </summary>
+        /// <param name="name">Name given.</param>
+        /// <param name="machineName">Machine's name.</param>
+        /// <param name="exactMatch">true: the whole name; false: a part of it.</param>
+        /// <param name="comparison">Comparison.</param>
+        /// <returns>true: the names match.</returns>
+        internal static bool EqualsMachine(string name, string machineName, bool exactMatch, StringComparison comparison)
+        {
+            if (name == null || machineName == null)
+            {
+                return false;
+            }
+
+            return exactMatch ? string.Equals(name, machineName, comparison) : machineName.IndexOf(name, comparison) >= 0;
+        }
+
+        /// <summary>
+        /// Searches a machine node by its name among the children of a node (letter case ignored).
+        /// </summary>
+        /// <param name="name">Machine name.</param>
+        /// <param name="parentId">Parent node; Guid.Empty: the top nodes.</param>
+        /// <param name="items">All nodes of the view.</param>
+        /// <param name="matchCount">Number of machine nodes found.</param>
+        /// <param name="node">First machine node found; null when none.</param>
+        /// <returns>The node's identifier; Guid.Empty when none.</returns>
+        internal static Guid SearchMachineNode(string name, Guid parentId, TreeNodeItem[] items, out int matchCount, out TreeNodeItem node)
+        {
+            List<TreeNodeItem> machines = new List<TreeNodeItem>();
+            foreach (TreeNodeItem item in items)
+            {
+                if (item.MachineType != MachineType.None)
+                {
+                    machines.Add(item);
+                }
+            }
+
+            HashSet<Guid> ids = new HashSet<Guid>();
+            foreach (TreeNodeItem item in items)
+            {
+                ids.Add(item.Guid);
+            }
+
+            matchCount = 0;
+            node = null;
+            foreach (TreeNodeItem item in machines)
+            {
+                bool child = parentId == Guid.Empty ? !ids.Contains(item.ParentId) : item.ParentId == parentId;
+                if (child && string.Equals(item.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    matchCount++;
+                    if (node == null)
+                    {
+                        node = item;
+                    }
+                }
+            }
+
+            return node == null ? Guid.Empty : node.Guid;
+        }
+
+        /// <summary>
+        /// Gets the machines of paths of a view: a machine node gives its machine, another node
+        /// the machines below it.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="paths">Paths ('\\' or '/' between the levels).</param>
+        /// <param name="notFoundList">Paths not found.</param>
+        /// <returns>Machine identifiers, each once.</returns>
+        internal static List<Guid> GetMachineListFromPath(ViewType viewType, List<string> paths, out List<string> notFoundList)
+        {
+            List<Guid> ids = new List<Guid>();
+            notFoundList = new List<string>();
+            TreeNodeItem[] all = null;
+            foreach (string path in paths)
+            {
+                int levels;
+                TreeNodeItem node = GetTargetTreeNodeItem(viewType, path.Replace('/', '\\'), out levels, true);
+                if (node == null)
+                {
+                    notFoundList.Add(path);
+                    continue;
+                }
+
+                if (node.MachineType != MachineType.None)
+                {
+                    if (!ids.Contains(node.Guid))
+                    {
+                        ids.Add(node.Guid);
+                    }
+
+                    continue;
+                }
+
+                all = all ?? Context.Instance.Proxy.EnumerateTreeNodeItemAll(viewType) ?? new TreeNodeItem[0];
+                List<Guid> parents = new List<Guid> { node.Guid };
+                for (int i = 0; i < parents.Count; i++)
+                {
+                    foreach (TreeNodeItem item in all)
+                    {
+                        if (item.ParentId == parents[i] && !parents.Contains(item.Guid))
+                        {
+                            parents.Add(item.Guid);
+                            if (item.MachineType != MachineType.None && !ids.Contains(item.Guid))
+                            {
+                                ids.Add(item.Guid);
+                            }
+                        }
+                    }
+                }
+            }
+
+            return ids;
+        }
+
+        /// <summary>
+        /// Gets the machines of names (letter case ignored).
+        /// </summary>
+        /// <param name="names">Machine names.</param>
+        /// <param name="notFoundList">Names no machine has.</param>
+        /// <returns>Machine identifiers.</returns>
+        internal static List<Guid> GetMachineListFromName(List<string> names, out List<string> notFoundList)
+        {
+            List<Guid> ids = new List<Guid>();
+            notFoundList = new List<string>();
+            Machine[] machines = Context.Instance.Proxy.EnumerateMachine().ToArray();
+            foreach (string name in names)
+            {
+                bool found = false;
+                foreach (Machine machine in machines)
+                {
+                    if (string.Equals(machine.Name, name, StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        found = true;
+                        if (!ids.Contains(machine.Identifier))
+                        {
+                            ids.Add(machine.Identifier);
+                        }
+                    }
+                }
+
+                if (!found)
+                {
+                    notFoundList.Add(name);
+                }
+            }
+
+            return ids;
+        }
+
+        /// <summary>
+        /// Gets the machines of UUIDs.
+        /// </summary>
+        /// <param name="uuids">UUIDs.</param>
+        /// <param name="formatErrorList">Values that are no UUID.</param>
+        /// <param name="notFoundList">UUIDs no machine has.</param>
+        /// <returns>Machine identifiers.</returns>
+        internal static List<Guid> GetMachineListFromUuid(List<string> uuids, out List<string> formatErrorList, out List<string> notFoundList)
+        {
+            List<Guid> ids = new List<Guid>();
+            formatErrorList = new List<string>();
+            notFoundList = new List<string>();
+            Machine[] machines = Context.Instance.Proxy.EnumerateMachine().ToArray();
+            foreach (string value in uuids)
+            {
+                Guid uuid;
+                if (!Guid.TryParse(value, out uuid))
+                {
+                    formatErrorList.Add(value);
+                    continue;
+                }
+
+                Machine machine = Array.Find(machines, m => m.Uuid == uuid);
+                if (machine == null)
+                {
+                    notFoundList.Add(value);
+                }
+                else if (!ids.Contains(machine.Identifier))
+                {
+                    ids.Add(machine.Identifier);
+                }
+            }
+
+            return ids;
+        }
+
+        /// <summary>
+        /// Gets the machines of primary MAC addresses (':' or '-' between the pairs, letter case
+        /// ignored).
+        /// </summary>
+        /// <param name="macs">MAC addresses.</param>
+        /// <param name="formatErrorList">Values that are no MAC address.</param>
+        /// <param name="notFoundList">Addresses no machine has.</param>
+        /// <returns>Machine identifiers.</returns>
+        internal static List<Guid> GetMachineListFromMac(List<string> macs, out List<string> formatErrorList, out List<string> notFoundList)
+        {
+            List<Guid> ids = new List<Guid>();
+            formatErrorList = new List<string>();
+            notFoundList = new List<string>();
+            Dictionary<string, Guid> byMac = null;
+            foreach (string value in macs)
+            {
+                if (!IsMACAddress(value))
+                {
+                    formatErrorList.Add(value);
+                    continue;
+                }
+
+                if (byMac == null)
+                {
+                    byMac = new Dictionary<string, Guid>();
+                    foreach (Machine machine in Context.Instance.Proxy.EnumerateMachine())
+                    {
+                        string mac = Context.Instance.Proxy.GetMachinePrimaryMacAddress(machine.Identifier);
+                        if (!string.IsNullOrEmpty(mac))
+                        {
+                            byMac[mac.Replace('-', ':').ToUpperInvariant()] = machine.Identifier;
+                        }
+                    }
+                }
+
+                Guid id;
+                if (!byMac.TryGetValue(value.Replace('-', ':').ToUpperInvariant(), out id))
+                {
+                    notFoundList.Add(value);
+                }
+                else if (!ids.Contains(id))
+                {
+                    ids.Add(id);
+                }
+            }
+
+            return ids;
+        }
+
+        /// <summary>
+        /// Tells whether a group type is a model (physical, virtual machine or virtual machine
+        /// server).
+        /// </summary>
+        /// <param name="type">Group type.</param>
+        /// <returns>true: a model.</returns>
+        internal static bool IsModel(ServerGroupType type)
+        {
+            return type == ServerGroupType.Physical || type == ServerGroupType.VM || type == ServerGroupType.VMServer;
+        }
+
+        /// <summary>
+        /// Writes a switch as "on" or "off".
+        /// </summary>
+        /// <param name="value">Switch.</param>
+        /// <returns>"on" or "off".</returns>
+        internal static string ConvertToOnOrOff(bool value)
+        {
+            return value ? "on" : "off";
+        }
+
+        /// <summary>
+        /// Reads a network device type given on the command line: the NetworkDeviceType name,
+        /// letter case ignored.
+        /// </summary>
+        /// <param name="name">Type name.</param>
+        /// <returns>Device type; None when the name is no network device type.</returns>
+        internal static NetworkDeviceType GetNetworkDeviceType(string name)
+        {
+            NetworkDeviceType type;
+            if (string.IsNullOrEmpty(name) || char.IsDigit(name[0]) || !Enum.TryParse(name, true, out type) || !Enum.IsDefined(typeof(NetworkDeviceType), type))
+            {
+                return NetworkDeviceType.None;
+            }
+
+            return type;
+        }
+
+        /// <summary>
+        /// Searches the nodes of a path, or of a name in the whole view when no '\\' is given.
+        /// </summary>
+        /// <param name="viewType">View.</param>
+        /// <param name="path">Path or name.</param>
+        /// <param name="containHost">true: the path names a host or machine.</param>
+        /// <returns>Identifiers of the nodes found; null when none.</returns>
+        internal static Guid[] SearchTreeNodeIds(ViewType viewType, string path, bool containHost)
+        {
+            List<Guid> ids = new List<Guid>();
+            if (!string.IsNullOrEmpty(path) && path.IndexOf('\\') >= 0)
+            {
+                int levels;
+                TreeNodeItem node = GetTargetTreeNodeItem(viewType, path, out levels, containHost);
+                if (node != null)
+                {
+                    ids.Add(node.Guid);
+                }
+            }
+            else
+            {
+                foreach (TreeNodeItem item in Context.Instance.Proxy.EnumerateTreeNodeItemAll(viewType) ?? new TreeNodeItem[0])
+                {
+                    if (item != null && string.Equals(item.Name, path, StringComparison.CurrentCultureIgnoreCase) && !ids.Contains(item.Guid))
+                    {
+                        ids.Add(item.Guid);
+                    }
+                }
+            }
+
+            return ids.Count == 0 ? null : ids.ToArray();
+        }
+
+        /// <summary>
+        /// Gets the datastore and LUN profiles of virtual machine servers, by server name.
+        /// </summary>
+        /// <param name="vmsIds">Virtual machine servers.</param>
+        /// <returns>Server name to its storage profiles.</returns>
+        internal static Dictionary<string, List<StorageProfile>> EnumerateStorageProfile(List<Guid> vmsIds)
+        {
+            Dictionary<string, List<StorageProfile>> result = new Dictionary<string, List<StorageProfile>>();
+            Dictionary<Guid, StorageProfile[]> profiles = Context.Instance.Proxy.EnumerateDatastoreProfile(vmsIds.ToArray());
+            foreach (Guid vmsId in vmsIds)
+            {
+                string name = Context.Instance.Proxy.GetVMServerNameByMachineId(vmsId);
+                if (string.IsNullOrEmpty(name))
+                {
+                    name = vmsId.ToString();
+                }
+
+                StorageProfile[] list;
+                result[name] = new List<StorageProfile>(profiles != null && profiles.TryGetValue(vmsId, out list) && list != null ? list : new StorageProfile[0]);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Counts the IPv4 addresses from an address up to the last host address of its subnet.
+        /// </summary>
+        /// <param name="ipAddress">First address.</param>
+        /// <param name="netMask">Net mask.</param>
+        /// <param name="hostCount">Number of host addresses from ipAddress on.</param>
+        /// <returns>false: no net mask, or the address is the subnet's network or broadcast address.</returns>
+        internal static bool GetHostCount(IPAddress ipAddress, IPAddress netMask, ref uint hostCount)
+        {
+            if (ipAddress == null || netMask == null || ipAddress.AddressFamily != AddressFamily.InterNetwork || !IsNetmask(netMask.ToString()))
+            {
+                return false;
+            }
+
+            uint ip = ToUInt32(ipAddress);
+            uint mask = ToUInt32(netMask);
+            uint network = ip & mask;
+            uint broadcast = network | ~mask;
+            if (ip == network || ip == broadcast)
+            {
+                return false;
+            }
+
+            hostCount = broadcast - ip;
+            return true;
+        }
+
+        /// <summary>
+        /// Steps an address on to the next one.
+        /// </summary>
+        /// <param name="ipAddress">Address, replaced by the next one.</param>
+        /// <param name="netMask">Net mask of the subnet.</param>
+        internal static void GetNextIPAddress(ref IPAddress ipAddress, IPAddress netMask)
+        {
+            byte[] bytes = ipAddress.GetAddressBytes();
+            for (int i = bytes.Length - 1; i >= 0; i--)
+            {
+                if (++bytes[i] != 0)
+                {
+                    break;
+                }
+            }
+
+            ipAddress = new IPAddress(bytes);
+        }
+
+        /// <summary>
+        /// Splits a name into its text and its trailing number ("host09": "host", 9, 2 digits).
+        /// </summary>
+        /// <param name="name">Name.</param>
+        /// <param name="baseName">Text before the number.</param>
+        /// <param name="numberLength">Digits of the number; 1 when there is none.</param>
+        /// <returns>The number; 0 when there is none.</returns>
+        internal static decimal SplitNameAndNumber(string name, out string baseName, out int numberLength)
+        {
+            int start = name.Length;
+            while (start > 0 && char.IsDigit(name[start - 1]))
+            {
+                start--;
+            }
+
+            baseName = name.Substring(0, start);
+            numberLength = Math.Max(1, name.Length - start);
+            return start == name.Length ? 0 : decimal.Parse(name.Substring(start), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Reads an IPv4 address as a number.
+        /// </summary>
+        /// <param name="address">Address.</param>
+        /// <returns>Number.</returns>
+        private static uint ToUInt32(IPAddress address)
+        {
+            byte[] b = address.GetAddressBytes();
+            return ((uint)b[0] << 24) | ((uint)b[1] << 16) | ((uint)b[2] << 8) | b[3];
+        }
+
+        /// <summary>
+        /// Reads the -point value of software set on a group: online or offline.
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <returns>Scenario point.</returns>
+        /// <exception cref="ArgumentException">No point of a group.</exception>
+        internal static ScenarioPoint GetScenarioPointGroup(string point)
+        {
+            return GetScenarioPoint(point, new string[] { "Online", "Offline" }, "Group", null);
+        }
+
+        /// <summary>
+        /// Reads the -point value of software set on a host: preonline, online, postonline,
+        /// preoffline, offline or postoffline.
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <returns>Scenario point.</returns>
+        /// <exception cref="ArgumentException">No point of a host.</exception>
+        internal static ScenarioPoint GetScenarioPointHost(string point)
+        {
+            return GetScenarioPoint(point, new string[] { "PreOnline", "PostOnline", "PreOffline", "PostOffline" }, "ServerDef", "Default");
+        }
+
+        /// <summary>
+        /// Reads the -point value of software set on a machine: preonline, postonline,
+        /// preoffline or postoffline.
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <returns>Scenario point.</returns>
+        /// <exception cref="ArgumentException">No point of a machine.</exception>
+        internal static ScenarioPoint GetScenarioPointMachine(string point)
+        {
+            return GetScenarioPoint(point, new string[] { "PreOnline", "PostOnline", "PreOffline", "PostOffline" }, "Machine", null);
+        }
+
+        /// <summary>
+        /// Reads a -point value as the ScenarioPoint named by the value and the target's kind
+        /// ("preonline" on a host: PreOnlineServerDef; "online" on a host: DefaultOnlineServerDef).
+        /// </summary>
+        /// <param name="point">Value given.</param>
+        /// <param name="names">Points of the kind.</param>
+        /// <param name="kind">Kind (the ScenarioPoint suffix).</param>
+        /// <param name="defaultPrefix">Prefix of the kind's plain online/offline points; null when it has none.</param>
+        /// <returns>Scenario point.</returns>
+        private static ScenarioPoint GetScenarioPoint(string point, string[] names, string kind, string defaultPrefix)
+        {
+            List<string> candidates = new List<string>(names);
+            if (defaultPrefix != null)
+            {
+                candidates.Add("Online");
+                candidates.Add("Offline");
+            }
+
+            foreach (string name in candidates)
+            {
+                if (string.Equals(name, point, StringComparison.OrdinalIgnoreCase))
+                {
+                    string prefix = defaultPrefix != null && (name == "Online" || name == "Offline") ? defaultPrefix : string.Empty;
+                    return (ScenarioPoint)Enum.Parse(typeof(ScenarioPoint), prefix + name + kind);
+                }
+            }
+
+            throw new ArgumentException(EditErrorMessage(Resource.InvalidValueError, "-point", point));
+        }
+
+        /// <summary>
+        /// Reads an OS name given on the command line as its code: a number is the code itself;
+        /// a name is looked up among the connector's OS names of the type (letter case ignored).
+        /// </summary>
+        /// <param name="osNameOrCode">OS name or code.</param>
+        /// <param name="type">Operating system type of the names.</param>
+        /// <returns>The code; -1 when no OS has the name.</returns>
+        internal static int GetOsNameCode(string osNameOrCode, OperatingSystemType type)
+        {
+            int code;
+            if (int.TryParse(osNameOrCode, NumberStyles.Integer, CultureInfo.InvariantCulture, out code))
+            {
+                return code;
+            }
+
+            foreach (OsNameInformation info in Context.Instance.Proxy.EnumerateOsNameInformation(type) ?? new OsNameInformation[0])
+            {
+                if (string.Equals(info.OsName, osNameOrCode, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    return info.OsNameCode;
+                }
+            }
+
+            return -1;
+        }
+
+        /// <summary>
+        /// Gets the tenant of a group given on the command line by its path: the tenant ID the
+        /// group carries.
+        /// </summary>
+        /// <param name="groupPath">Group path ('/' or '\\' between the levels).</param>
+        /// <returns>Tenant ID; null when no such group, empty when the group has no tenant.</returns>
+        internal static string GetTenantId(string groupPath)
+        {
+            ServerGroup group = GetGroupFromPath((groupPath ?? string.Empty).Replace('/', '\\'));
+            return group == null ? null : group.TenantId;
+        }
+
     }
 }

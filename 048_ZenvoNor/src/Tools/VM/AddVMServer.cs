@@ -1,5 +1,6 @@
 namespace ZenvoNor.Tools.VM
 {
+    using Manager = ZenvoNor.Model.Manager;
     #region Using directives
 
     using System;
@@ -9,6 +10,7 @@ namespace ZenvoNor.Tools.VM
     using ZenvoNor.Model;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Tools.Util;
+    using Utility = ZenvoNor.Tools.Util.Utility;
 
     #endregion
 
@@ -95,16 +97,16 @@ namespace ZenvoNor.Tools.VM
                         this.account = OptionParamTable[key][0];
                         // Account, name, url and port are written to the debug log, but the
                         // password is not; ConcealLog also hides "-p".
-                        this.Logger.DebugLogging("Account : " + this.account);
+                        Logger.DebugLogging("Account : " + this.account);
                         break;
 
                     case "-name":
                         this.hostName = OptionParamTable[key][0];
-                        this.Logger.DebugLogging("Name : " + this.hostName);
+                        Logger.DebugLogging("Name : " + this.hostName);
                         break;
                     case "-url":
                         this.url = OptionParamTable[key][0];
-                        this.Logger.DebugLogging("url : " + this.url);
+                        Logger.DebugLogging("url : " + this.url);
                         break;
 
                     case "-port":
@@ -116,7 +118,7 @@ namespace ZenvoNor.Tools.VM
                             ParameterCheckErrorString = String.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "-port", OptionParamTable[key][0]);
                             return false;
                         }
-                        this.Logger.DebugLogging("PortNumber : " + this.port);
+                        Logger.DebugLogging("PortNumber : " + this.port);
                         break;
                     default:
                         break;

@@ -5,9 +5,12 @@ using System.Text.RegularExpressions;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// Resource Pool を作成するクラスです。
     /// </summary>

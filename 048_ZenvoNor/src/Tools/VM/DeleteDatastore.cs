@@ -4,6 +4,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("delete datastore", Help = "COMMANDDeleteDatastore", Description = "TargetDeleteDatastore")]
     [CommandConstants(Options = new string[] { "-nonunmount" }, MinParamNumber = 2, MaxParamNumber = 3)]
     class DeleteDatastore : CommandBase
@@ -74,7 +75,7 @@ namespace ZenvoNor.Tools.VM
                         string.Format(CultureInfo.CurrentCulture, Resource.DuplicateSpecify, "VmsName", this.vmsName));
             }
             
-            DiskPartition[] dpList = Context.Instance.Proxy.EnumerateDiskPartitionByMachineId(vmsID);
+            DiskPartition[] dpList = Context.Instance.Proxy.EnumerateDiskPartitionByMachineId(vmsID).ToArray();
 
             // Only named datastore partitions are matched, ignoring case, and the first match
             // wins.

@@ -6,6 +6,8 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// ScanDatastoreを処理するクラス
     /// </summary>
