@@ -17,6 +17,7 @@ using WebConsole.Business;
 
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using Role = ZenvoNor.Model.Role;
 
 /// <summary>
 /// Serves the role add and edit screen. Each request adds its results to serializerData, and

@@ -10,6 +10,7 @@ using WebConsole.Web.Util;
 using System.Web;
 using log4net;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 public partial class Operating_Action_AddVMSGroupAction : TALTANORPage
 {

@@ -10,6 +10,7 @@ using WebConsole.Plugins;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
 
 public partial class Virtual_Action_CreateImageAction : TALTANORPage
 {

@@ -12,6 +12,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
+using Machine = ZenvoNor.Model.Machine;
 
 /// <summary>
 /// ユニバーサルコネクタからソフトウェア配布画面の処理

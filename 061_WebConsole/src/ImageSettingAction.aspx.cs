@@ -12,6 +12,7 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Plugins;
+using Machine = ZenvoNor.Model.Machine;
 
 public partial class Virtual_Action_ImageSettingAction : TALTANORPage, IRequiresSessionState
 {

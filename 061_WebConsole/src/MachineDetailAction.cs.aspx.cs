@@ -15,6 +15,8 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 /// <summary>
 /// AJAX endpoint for the machine detail panel. The "action" request value selects one operation,

@@ -13,6 +13,9 @@ using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using Resources;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServiceProfile = ZenvoNor.Model.ServiceProfile;
 
 public partial class Operating_Action_MachineDetailTabAction_MachineDetailGeneral : TALTANORPage
 {

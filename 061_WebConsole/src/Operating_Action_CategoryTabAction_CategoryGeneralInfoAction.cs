@@ -10,6 +10,7 @@ using WebConsole.Serialize;
 using WebConsole.Business;
 using WebConsole.Web.Util;
 using log4net;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 
 /// <summary>

@@ -8,6 +8,7 @@ using ZenvoNor.DataAccess;
 using WebConsole.Serialize;
 using WebConsole.Business;
 using WebConsole.Web.Util;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 
 public partial class Operating_Action_CategoryTabAction_CategoryIntegratedTopologyAction : TALTANORPage

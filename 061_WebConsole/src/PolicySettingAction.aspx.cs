@@ -11,6 +11,7 @@ using WebConsole.Perspective.Resource;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using Policy = ZenvoNor.Model.Policy;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 public class Control_Action_PolicySettingAction : TALTANORPage
 {

@@ -15,6 +15,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
 
 public partial class Operating_Action_SelectedDistributeSoftwareMethodAction : TALTANORPage
 {

@@ -10,6 +10,8 @@ using ZenvoNor.Model;
 using WebConsole.Web.Util;
 using Resources;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 
 

@@ -1,7 +1,7 @@
 // Stand-in for Spring.NET (Spring.Core): an object container read from a Spring "objects" XML file.
 // Holds only what 061 WebConsole calls: IApplicationContext/IObjectFactory.GetObject and
 // GetObjectsOfType (an unknown name throws NoSuchObjectDefinitionException), and XmlApplicationContext reading <object id type singleton> elements with
-// <property name value|ref> and <constructor-arg value|ref> children.
+// <property name value|ref> (or holding a <dictionary> of <entry key value|value-ref>) and <constructor-arg value|ref> children.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -169,6 +169,17 @@ namespace Spring.Context.Support
                 if (p == null)
                 {
                     throw new ObjectsException(type.FullName + " has no property " + e.GetAttribute("name"));
+                }
+                XmlElement dictionary = e["dictionary"];
+                if (dictionary != null)
+                {
+                    // <dictionary><entry key value|value-ref/></dictionary> fills the dictionary the property holds.
+                    IDictionary entries = (IDictionary)p.GetValue(obj, null);
+                    foreach (XmlElement entry in dictionary.GetElementsByTagName("entry"))
+                    {
+                        entries[entry.GetAttribute("key")] = entry.HasAttribute("value-ref") ? GetObject(entry.GetAttribute("value-ref")) : entry.GetAttribute("value");
+                    }
+                    continue;
                 }
                 p.SetValue(obj, Value(e, p.PropertyType), null);
             }

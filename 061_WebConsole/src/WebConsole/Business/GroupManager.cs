@@ -14,6 +14,8 @@ using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
 using Policy = ZenvoNor.Model.Policy;
 using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace WebConsole.Business
 {

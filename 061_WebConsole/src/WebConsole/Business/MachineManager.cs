@@ -10,6 +10,9 @@ using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 using CustomProperty = ZenvoNor.Model.CustomProperty;
 using Manager = ZenvoNor.Model.Manager;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using Parts = ZenvoNor.Model.Parts;
+using ServiceProfile = ZenvoNor.Model.ServiceProfile;
 
 namespace WebConsole.Business {
     /// <summary>

@@ -6,6 +6,8 @@ using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.DataAccess;
 using ZenvoNor;
+using Role = ZenvoNor.Model.Role;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace WebConsole.Business
 {

@@ -18,6 +18,8 @@ using IpVersion = ZenvoNor.IpVersionType;
 using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 using Manager = ZenvoNor.Model.Manager;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace WebConsole.Web.Util
 {

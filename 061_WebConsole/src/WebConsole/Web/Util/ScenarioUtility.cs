@@ -16,6 +16,7 @@ using WebConsole.Web;
 using Resources;
 using Message = Resources.Messages;
 using Scenario = ZenvoNor.Model.Scenario;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 namespace WebConsole.Web.Util
 {
     public class ScenarioUtility

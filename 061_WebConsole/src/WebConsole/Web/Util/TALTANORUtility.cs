@@ -19,6 +19,7 @@ using System.Web.UI;
 using ZenvoNor;
 using ZenvoNor.Model;
 using System.Reflection;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace WebConsole.Web.Util
 {
