@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Common_TableAction_TableMultiPageAction" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Operation_Action_CategoryDetailAction" %>

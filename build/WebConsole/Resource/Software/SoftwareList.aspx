@@ -1,0 +1,9 @@
+<%@ Page Language="C#" Inherits="Resource_Software_SoftwareList" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>WebConsole</title></head>
+<body>
+<form id="form1" runat="server">
+</form>
+</body>
+</html>
