@@ -1519,6 +1519,9 @@ namespace ZenvoNor
         Error = 151,
         // Other versions' names used by the ESMPRO provider (026).
         NotApplicable = 436,
+        // 030 placement: the OS of a machine being shut down, another spelling of Off
+        NotReady = Off,
+        Operating = On,
     }
 
     /// <summary>
@@ -1619,6 +1622,13 @@ namespace ZenvoNor
         AutoStartup = 65536,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Invalid = 131072,
+        // 030 placement: other spellings of KeepReserved and Opened; continuous, spare and emergency
+        // hosts on the free bits 3, 4 and 5
+        ReserveKept = KeepReserved,
+        Unsealed = Opened,
+        Continuous = 8,
+        Spare = 16,
+        Emergency = 32,
     }
 
     /// <summary>

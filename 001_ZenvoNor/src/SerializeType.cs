@@ -158,6 +158,15 @@ namespace ZenvoNor {
         GroupWithVirtual = 483,
         // Another version's name of the group type of a host's node: host nodes come back with Unknown (the shell).
         ServerDefinition = Unknown,
+        // 030 placement: other spellings of VMServer, Category and Pool; groups of that version
+        VMS = VMServer,
+        VmsGroup = VMServer,
+        GROUP = Category,
+        VMPool = Pool,
+        Global = 741,
+        VMTemplate = 742,
+        OperationTemplate = 743,
+        CpuCompatibilityGroup = 744,
     }
 
     
@@ -364,6 +373,17 @@ namespace ZenvoNor {
         ProcessorClockGhz = 553,
         [EnumMember()]
         StorageCapacity = 554,
+        [EnumMemberAttribute()]
+        // 030 placement: other spellings of Processor, VirtualMachine and EthernetAdapter
+        Cpu = Processor,
+        VM = VirtualMachine,
+        Nic = EthernetAdapter,
+        // 030 resource pool monitor: physical vCPUs, the capacity of a computer system, the default and
+        // the logical pool of that version
+        PhysicalVCpu = 655,
+        ComputerSystemCapacity = 656,
+        Default = 657,
+        LogicalPool = 658,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -400,6 +420,12 @@ namespace ZenvoNor {
         SpareServer = 810,
         SameDCServer = 811,
         SharedDatastore = 812,
+        // 030 placement: other spellings of the scopes
+        InSameManager = Manager,
+        InSameDatacenter = DataCenter,
+        OnlySameHost = Host,
+        OnlyHostsHaveSameStoarge = SharedStorage,
+        OnlySameStorage = LocalStorage,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -537,6 +563,10 @@ namespace ZenvoNor {
         Virtualization = VMScenario,
         [EnumMember()]
         Operating = VMScenario,
+        // 030 placement: VirtualMachine is VMScenario; a manager's scenario on the free bit 27
+        VirtualMachine = VMScenario,
+        Manager = 134217728,
+        VM = VMScenario,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -809,6 +839,8 @@ namespace ZenvoNor {
         // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
         System = SystemDisk,
         Expanded = ExtendedDisk,
+        // 030 placement: another spelling of SystemDisk
+        Primary = SystemDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1276,6 +1308,8 @@ namespace ZenvoNor {
         Starting = 165,
         // Other versions' names used by the ESMPRO provider (026).
         Registered = 358,
+        // Another version's spelling (041 CustomObjectManagement)
+        RUNNING = Running,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1299,6 +1333,18 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Hold = 5,
+        // 030 placement: other spellings of the types; the slot, single, group and different-disk rules
+        // of physical placement
+        PIN = Pinned,
+        Pin = Pinned,
+        Refuse = Refused,
+        EQ = Equal,
+        NE = NotEqual,
+        HOLD = Hold,
+        SLOT = 405,
+        Single = 406,
+        Group = 407,
+        DifferentDisk = 408,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1316,6 +1362,9 @@ namespace ZenvoNor {
         // Another version's names (the shell).
         VirtualMachine = VM,
         Server = VMS,
+        // 030 placement: a rule group of any kind, and an independent group
+        ANY = 303,
+        Independent = 304,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1340,5 +1389,20 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         SourceIsGroup = 33554432,
+        // 030 placement: other spellings of the flags; a dependency rule and a rule on a physical
+        // location that does not exist yet take the free bits 3 and 4
+        NONE = None,
+        FORCE = Force,
+        Hard = Force,
+        WEAK = Weak,
+        IGNORE = Ignore,
+        TARGET_GROUP = TargetIsGroup,
+        Target = TargetIsGroup,
+        SOURCE_GROUP = SourceIsGroup,
+        Source = SourceIsGroup,
+        SourceTarget = SourceIsGroup | TargetIsGroup,
+        Dependency = 8,
+        NonExistentPhysicalLocation = 16,
+        FullMask = Force | Weak | Ignore | Dependency | NonExistentPhysicalLocation | TargetIsGroup | SourceIsGroup,
     }
 }
