@@ -12,6 +12,7 @@ using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskController = ZenvoNor.Model.DiskController;
 using DiskPartition = ZenvoNor.Model.DiskPartition;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
+using StoragePool = ZenvoNor.Model.StoragePool;
 
     /// <summary>
     /// Class of storage resource management.

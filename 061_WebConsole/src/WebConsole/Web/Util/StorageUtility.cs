@@ -16,6 +16,7 @@ using DiskVolume = ZenvoNor.Model.DiskVolume;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using LogicalDiskRelation = ZenvoNor.Model.LogicalDiskRelation;
 using DiskPartition = ZenvoNor.Model.DiskPartition;
+using StoragePool = ZenvoNor.Model.StoragePool;
 
 namespace WebConsole.Web.Util
 {

@@ -20,6 +20,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using System.Reflection;
 using Machine = ZenvoNor.Model.Machine;
+using StoragePool = ZenvoNor.Model.StoragePool;
 
 namespace WebConsole.Web.Util
 {
