@@ -24,6 +24,7 @@ using Manager = ZenvoNor.Model.Manager;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 using Policy = ZenvoNor.Model.Policy;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
 {

@@ -15,6 +15,7 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor.DataAccess;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 public partial class Operating_Action_GroupMoveAction : TALTANORPage
 {

@@ -28,6 +28,7 @@ using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 using Policy = ZenvoNor.Model.Policy;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
 {

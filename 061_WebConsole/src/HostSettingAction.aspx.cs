@@ -22,6 +22,7 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using CustomProperty = ZenvoNor.Model.CustomProperty;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 
 public partial class Operating_Action_HostSettingAction : TALTANORPage

@@ -9,6 +9,7 @@ using System.Web.UI.WebControls;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
+using ManagerUtility = WebConsole.Web.Util.ManagerUtility;
 
 public partial class Resource_MachineAccountSetting_Action : TALTANORPage, System.Web.SessionState.IRequiresSessionState  
 {

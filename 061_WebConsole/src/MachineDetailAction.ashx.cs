@@ -13,6 +13,8 @@ using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 /// <summary>
 /// 物理稼働情報(Resource)サイトのマシン詳細情報の操作を司どるハンドラ

@@ -15,6 +15,8 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using DatastoreFile = ZenvoNor.Model.DatastoreFile;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServiceProfile = ZenvoNor.Model.ServiceProfile;
 
 public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState
 {

@@ -260,7 +260,7 @@ public partial class Resource_Machine_IpmiInformation_Action_SelLogFrameAction :
             // The error JSON is sent as text/html in UTF-8 and the response is ended, so no
             // further page output is added after it.
             HttpContext.Current.Response.ContentType = "text/html";
-            HttpContext.Current.Response.ContentEncoding = Encoding.UTF8;
+            HttpContext.Current.Response.ContentEncoding = System.Text.Encoding.UTF8;
             HttpContext.Current.Response.Write(jsonException);
             HttpContext.Current.Response.End();
         }

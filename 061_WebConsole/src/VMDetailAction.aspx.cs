@@ -10,6 +10,8 @@ using ZenvoNor;
 using ZenvoNor.DataAccess;
 using DiskPartition = ZenvoNor.Model.DiskPartition;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using Parts = ZenvoNor.Model.Parts;
 
 public partial class Virtual_Action_VMDetailAction : TALTANORPage
 {

@@ -15,6 +15,8 @@ using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 using DiskPartition = ZenvoNor.Model.DiskPartition;
 using Manager = ZenvoNor.Model.Manager;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using ManagerUtility = WebConsole.Web.Util.ManagerUtility;
 
 public partial class Virtual_Action_VMServerDetailAction :TALTANORPage
 {

@@ -22,6 +22,9 @@ using Scenario = ZenvoNor.Model.Scenario;
 using DevicePort = ZenvoNor.Model.DevicePort;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 using CustomProperty = ZenvoNor.Model.CustomProperty;
+using Parts = ZenvoNor.Model.Parts;
+using Machine = ZenvoNor.Model.Machine;
+using ManagerUtility = WebConsole.Web.Util.ManagerUtility;
 
 
 public partial class Resource_Machine_MachinePropertySettingAction : TALTANORPage

@@ -25,6 +25,7 @@ using log4net;
 using ASP;
 using DeviceVlan = ZenvoNor.Model.DeviceVlan;
 using DiskPartition = ZenvoNor.Model.DiskPartition;
+using Machine = ZenvoNor.Model.Machine;
 
 public partial class Virtual_Action_CreateVMbyTemplateAction : TALTANORPage, IRequiresSessionState
 {

@@ -15,6 +15,7 @@ using System.Web;
 using System.Web.SessionState;
 using CustomProperty = ZenvoNor.Model.CustomProperty;
 using License = ZenvoNor.Model.License;
+using Machine = ZenvoNor.Model.Machine;
 
 public class Virtual_Action_TemplateSettingAction : TALTANORPage, IRequiresSessionState
 {

@@ -14,6 +14,9 @@ using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using DeviceVlan = ZenvoNor.Model.DeviceVlan;
 using DiskPartition = ZenvoNor.Model.DiskPartition;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServiceProfile = ZenvoNor.Model.ServiceProfile;
 
 namespace WebConsole.Business
 {
