@@ -9,6 +9,7 @@ using WebConsole.Web.Util;
 using ZenvoNor.Model;
 using ZenvoNor;
 using log4net;
+using System.Linq;
 
 public partial class Resource_Profile_Action_AddMonitorProfileAction : TALTANORPage
 {
@@ -534,8 +535,8 @@ public partial class Resource_Profile_Action_AddMonitorProfileAction : TALTANORP
         }
         serializerData.Add("profileName", monitoringProfile.Name);
         serializerData.Add("profileDescription", monitoringProfile.Description);
-        serializerData.Add("monitoringList",CreateMonitorSettings(monitoringProfile.MonitoringSettings));
-        serializerData.Add("thresholdList",CreateMonitorThresholdListTable(monitoringProfile.MonitoringSettings));
+        serializerData.Add("monitoringList",CreateMonitorSettings(monitoringProfile.MonitoringSettings?.ToArray()));
+        serializerData.Add("thresholdList",CreateMonitorThresholdListTable(monitoringProfile.MonitoringSettings?.ToArray()));
     }
 
     TALTANORTableView CreateMonitorSettings(MonitoringSetting[] monitoringSetting)
@@ -569,7 +570,7 @@ public partial class Resource_Profile_Action_AddMonitorProfileAction : TALTANORP
         {
             foreach (MonitoringSetting monitorSetting in monitoringSettings)
             {
-                TALTANORTableView tableView = InitMonitorThresholdSettingList(monitorSetting.MonitoringThresholds);
+                TALTANORTableView tableView = InitMonitorThresholdSettingList(monitorSetting.MonitoringThresholds?.ToArray());
                 // Settings are keyed by Identifier, so two settings with the same Identifier make
                 // Dictionary.Add throw.
                 taltanorTableViewList.Add(monitorSetting.Identifier.ToString("N"), tableView);

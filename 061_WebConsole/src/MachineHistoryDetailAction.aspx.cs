@@ -36,8 +36,8 @@ public partial class Operating_Action_GroupTabAction_MachineHistoryDetailAction 
         {
             InitCpuInfoTable(serializerData, getData.MachineProfile.CpuProfile);
             InitMemoryInfoTable(serializerData, getData.MachineProfile.MemoryProfile);
-            serializerData.Add("network", initNetWorkInfoTable(getData.MachineProfile.NetworkProfiles));
-            serializerData.Add("disk", initDiskInfoTable(getData.MachineProfile.StorageProfiles));
+            serializerData.Add("network", initNetWorkInfoTable(getData.MachineProfile.NetworkProfiles?.ToArray()));
+            serializerData.Add("disk", initDiskInfoTable(getData.MachineProfile.StorageProfiles?.ToArray()));
         }
         else 
         {

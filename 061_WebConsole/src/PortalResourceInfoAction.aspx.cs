@@ -453,10 +453,10 @@ public partial class Portal_Action_PortalMainPageTabAction_PortalResourceInfoAct
             TALTANORTableCell cell = null;
 
             if (machineProfile != null && machineProfile.StorageProfiles != null
-                && machineProfile.StorageProfiles.Length > 0)
+                && machineProfile.StorageProfiles.Count > 0)
             {
-                cell = TALTANORTableCell.CreateTextCell(GetDisksize(machineProfile.StorageProfiles));
-                cell.title = GetDisksize(machineProfile.StorageProfiles);
+                cell = TALTANORTableCell.CreateTextCell(GetDisksize(machineProfile.StorageProfiles?.ToArray()));
+                cell.title = GetDisksize(machineProfile.StorageProfiles?.ToArray());
                 cell.css = "right";
                 // The disk column sorts on the Size of the first storage entry only, not on the
                 // total that the cell shows.

@@ -17,6 +17,7 @@ using ZenvoNor.DataAccess;
 using WebConsole.Plugins;
 using System.Web.SessionState;
 using Image = WebConsole.Web.Util.Image;
+using System.Linq;
 
 public partial class Resource_Software_TemplateDetailAction : TALTANORPage, IRequiresSessionState
 {
@@ -399,7 +400,7 @@ public partial class Resource_Software_TemplateDetailAction : TALTANORPage, IReq
 
                 // When no disk has the SystemDisk type, getSystemDisk returns a default
                 // StorageProfile, and its default field values are shown.
-                StorageProfile systemDisk = getSystemDisk(machineProfile.StorageProfiles);
+                StorageProfile systemDisk = getSystemDisk(machineProfile.StorageProfiles?.ToArray());
                 string diskTypeName = StorageUtility.GetDiskTypeMessagesByDiskType(systemDisk.DiskType);
                 diskType = TALTANORTableRow.CreatTextRow(Resources.Messages.Text_DiskType, diskTypeName);
                 string diskSizeText;

@@ -5,6 +5,7 @@ using WebConsole.Serialize;
 using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Web.Util;
+using System.Linq;
 /// <summary>
 /// For screen VXLANScopeDetailAction
 /// </summary>
@@ -151,7 +152,7 @@ public partial class Virtual_Action_VXLANScopeDetailAction : System.Web.UI.Page
                 serializerdData.Add("nodepath", TALTANORUtility.GetNodepath(Request["parentId"], netWorkScope != null ? netWorkScope.Name : "", "javascript:void(0);"));
                 serializerdData.Add("VXLANScopeBasictableData", this.InitBaseTable(netWorkScope));
                 serializerdData.Add("id", Request["id"]);
-                this.InitVXLANTable(serializerdData, netWorkScope != null ? netWorkScope.VxlanList : null);
+                this.InitVXLANTable(serializerdData, netWorkScope != null ? netWorkScope.VxlanList?.ToArray() : null);
             }
             else if (action.Equals("addVXLAN"))
             {
@@ -175,7 +176,7 @@ public partial class Virtual_Action_VXLANScopeDetailAction : System.Web.UI.Page
                 // The scope is queried again after the change so the table shows the server's
                 // current state.
                 netWorkScope = virtualManager.QueryVirtualNetworkScope(TALTANORUtility.StringToGuid(Request["id"]));
-                this.UpdateVXLANTableForAddDelete(serializerdData, netWorkScope != null ? netWorkScope.VxlanList : null, Request["vxlanpagesize"]);
+                this.UpdateVXLANTableForAddDelete(serializerdData, netWorkScope != null ? netWorkScope.VxlanList?.ToArray() : null, Request["vxlanpagesize"]);
             }
             else if (action.Equals("deleteVXLAN"))
             {
@@ -193,7 +194,7 @@ public partial class Virtual_Action_VXLANScopeDetailAction : System.Web.UI.Page
                 }
 
                 netWorkScope = virtualManager.QueryVirtualNetworkScope(TALTANORUtility.StringToGuid(Request["id"]));
-                this.UpdateVXLANTableForAddDelete(serializerdData, netWorkScope != null ? netWorkScope.VxlanList : null, Request["vxlanpagesize"]);
+                this.UpdateVXLANTableForAddDelete(serializerdData, netWorkScope != null ? netWorkScope.VxlanList?.ToArray() : null, Request["vxlanpagesize"]);
             }
         }
 

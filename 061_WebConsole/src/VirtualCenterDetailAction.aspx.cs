@@ -401,18 +401,18 @@ public partial class Virtual_Action_VirtualCenterDetailAction : TALTANORPage
                     string datacentername = "";
                     if (virnetscope.DatacenterList!=null)
                     {
-                        TALTANORTableCell[] cells = new TALTANORTableCell[virnetscope.DatacenterList.Length];
-                        for (int i = 0; i < virnetscope.DatacenterList.Length; i++)
+                        TALTANORTableCell[] cells = new TALTANORTableCell[virnetscope.DatacenterList.Count];
+                        for (int i = 0; i < virnetscope.DatacenterList.Count; i++)
                         {
                             // Every data center name except the last gets a trailing comma. For
                             // example, A, B, C show as "A," "B," "C".
-                            if (virnetscope.DatacenterList.Length == 1)
+                            if (virnetscope.DatacenterList.Count == 1)
                             {
                                 datacentername = virnetscope.DatacenterList[i].Name;
                             }
                             else
                             {
-                                if (i != (virnetscope.DatacenterList.Length-1))
+                                if (i != (virnetscope.DatacenterList.Count-1))
                                 {
                                     datacentername = virnetscope.DatacenterList[i].Name + ",";
                                 }
