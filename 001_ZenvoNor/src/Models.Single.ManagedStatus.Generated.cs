@@ -43,9 +43,26 @@ public enum ManagedStatus
     Unmanaged = UnManaged,
     [EnumMember()]
     Assigned = 420,
+    // 028 KVM provider: Unmanage and Running respell UnManaged and Managed; a partly managed VM server and a standby datacenter
+    [EnumMember()]
+    Unmanage = UnManaged,
+    [EnumMember()]
+    Running = Managed,
+    [EnumMember()]
+    Partial = 421,
+    [EnumMember()]
+    StandBy = 422,
     // Other versions' names used by the providers (021/033/045/054).
     Create = 291,
     // Other versions' names used by the ESMPRO provider (026).
     Exist = 292,
     NotExist = 293,
+    // Other versions' names used by the network providers (029).
+    Normal = Managed,
+    Monitored = Managed,
+    Adaptive = 294,
+    Change = 295,
+    Instructed = 296,
+    Reserve = 297,
+    Transition = 298,
 }

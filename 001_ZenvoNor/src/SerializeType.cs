@@ -42,6 +42,13 @@ namespace ZenvoNor {
         System = 1024,
         [EnumMemberAttribute()]
         ServerOperator = 2048,
+        // 053 RoleUtility: another version's roles, on the free bits 12-14
+        [EnumMemberAttribute()]
+        SupervisorRole = 4096,
+        [EnumMemberAttribute()]
+        PowerUserRole = 8192,
+        [EnumMemberAttribute()]
+        GeneralRole = 16384,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -167,6 +174,22 @@ namespace ZenvoNor {
         VMTemplate = 742,
         OperationTemplate = 743,
         CpuCompatibilityGroup = 744,
+        // 053 MachineUtility: another version's group kinds
+        [EnumMemberAttribute()]
+        Composite = 851,
+        [EnumMemberAttribute()]
+        Host = 852,
+        // 053 RoleUtility: another version's category and resource groups
+        [EnumMemberAttribute()]
+        ServerType = 853,
+        [EnumMemberAttribute()]
+        ResourceType = 854,
+        // A cluster and its template group, another version's types (042 PreprocessResourceEvent).
+        [EnumMemberAttribute()]
+        CLUSTER = 484,
+        [EnumMemberAttribute()]
+        CLUSTERTEMPLATE = 485,
+
     }
 
     
@@ -206,6 +229,8 @@ namespace ZenvoNor {
         // Another version's sub types (008 ServerGroup)
         Choice = 412,
         Revision = 413,
+        // 053 ResourcePoolUtility: another version's kind, the groups under measurement
+        MeasureArrt = 961,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -373,6 +398,11 @@ namespace ZenvoNor {
         ProcessorClockGhz = 553,
         [EnumMember()]
         StorageCapacity = 554,
+        // 028 KVM provider: other spellings of CdDrive and DvdDrive
+        [EnumMember()]
+        CDDrive = CdDrive,
+        [EnumMember()]
+        DVDDrive = DvdDrive,
         [EnumMemberAttribute()]
         // 030 placement: other spellings of Processor, VirtualMachine and EthernetAdapter
         Cpu = Processor,
@@ -413,6 +443,11 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         LocalStorage = 7,
+        // 028 KVM provider: a template that no host may take, or only its actual one
+        [EnumMember()]
+        Disallowed = 207,
+        [EnumMember()]
+        ActualOnly = 208,
         // Another version's scopes (008 Scenario)
         All = 807,
         VMServer = 808,
@@ -426,6 +461,8 @@ namespace ZenvoNor {
         OnlySameHost = Host,
         OnlyHostsHaveSameStoarge = SharedStorage,
         OnlySameStorage = LocalStorage,
+        // 053 MachineUtility: another version's scope
+        Plural = 1013,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -543,11 +580,12 @@ namespace ZenvoNor {
         DiffClone = LinkedClone,
         [EnumMember()]
         DiskClone = 131072,
-        // 036 VM builders: a template moved to its datastore (Glassy) and a scenario flag, on the free bits 6 and 15
+        // 036 VM builders: a template moved to its datastore (Glassy), on the free bit 15; Scenario
+        // (what a normal template is not) is another name of VMScenario
         [EnumMember()]
-        Glassy = 64,
+        Glassy = 32768,
         [EnumMember()]
-        Scenario = 32768,
+        Scenario = VMScenario,
         // 036 OperationFactory: backup/restore and external (script) scenarios under other names and as combinations; a VM scenario is marked by VMScenario alone
         [EnumMember()]
         BackupMachine = Backup,
@@ -563,6 +601,11 @@ namespace ZenvoNor {
         Virtualization = VMScenario,
         [EnumMember()]
         Operating = VMScenario,
+        // 028 KVM provider: a delta clone is the linked (differential) clone; a KVM linked clone is a combination that no other member has
+        [EnumMember()]
+        System_DeltaClone = LinkedClone,
+        [EnumMember()]
+        System_KvmLinkedClone = HardwareProfileClone | Executable,
         // 030 placement: VirtualMachine is VMScenario; a manager's scenario on the free bit 27
         VirtualMachine = VMScenario,
         Manager = 134217728,
@@ -839,6 +882,19 @@ namespace ZenvoNor {
         // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
         System = SystemDisk,
         Expanded = ExtendedDisk,
+        // 028 KVM provider: other names of OpticalDrive, ExtendedDisk, Disk and SystemDisk; an NFS store
+        [EnumMember()]
+        CDRom = OpticalDrive,
+        [EnumMember()]
+        CompactDisk = OpticalDrive,
+        [EnumMember()]
+        Extended = ExtendedDisk,
+        [EnumMember()]
+        HardDisk = Disk,
+        [EnumMember()]
+        SYSTEM = SystemDisk,
+        [EnumMember()]
+        NFS = 309,
         // 030 placement: another spelling of SystemDisk
         Primary = SystemDisk,
     }
@@ -885,6 +941,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         ThinProvisioning = 4,
+        // Other versions' names used by the storage providers (050). (new bit 0x8)
+        Iops = IOPS,
+        DiskArrayIopsCollector = 8,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1029,6 +1088,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         UseBelongingDataStore = 1,
+        // 028 KVM provider: a template kept equal to its source, on a free bit
+        [EnumMember()]
+        Equal = 2,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1126,6 +1188,13 @@ namespace ZenvoNor {
         OffPhysicalServerPost = PostOfflineMachine,
         Replace = OnlineAtReplace,
         Assign = OnlineAtAssign,
+        // 053 MachineUtility: another version's operation points
+        Create = 731,
+        Configuration = 732,
+        Deploy = 733,
+        Move = 734,
+        Clone = 735,
+        Decommission = 736,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
