@@ -11,6 +11,7 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using ZenvoNor.DataAccess;
 using Machine = ZenvoNor.Model.Machine;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 public partial class Virtual_Action_CreateImageAction : TALTANORPage
 {

@@ -10,6 +10,7 @@ using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 public partial class Virtual_Action_DeleteImageAction : TALTANORPage
 {

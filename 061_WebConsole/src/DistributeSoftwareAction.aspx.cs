@@ -13,6 +13,7 @@ using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
 using Machine = ZenvoNor.Model.Machine;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 /// <summary>
 /// ユニバーサルコネクタからソフトウェア配布画面の処理

@@ -13,6 +13,7 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Plugins;
 using Machine = ZenvoNor.Model.Machine;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 public partial class Virtual_Action_ImageSettingAction : TALTANORPage, IRequiresSessionState
 {

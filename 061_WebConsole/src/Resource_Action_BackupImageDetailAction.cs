@@ -12,6 +12,7 @@ using WebConsole.Serialize;
 using WebConsole.Business;
 using WebConsole.Web.Util;
 using System.Collections;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 
 /// <summary>

@@ -8,6 +8,7 @@ using WebConsole.Web.Util;
 using System.Web;
 using ZenvoNor;
 using log4net;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 public partial class Resource_Software_Action_ScenarioSettingAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState
 {

@@ -18,6 +18,8 @@ using WebConsole.Plugins;
 using System.Web.SessionState;
 using Image = WebConsole.Web.Util.Image;
 using System.Linq;
+using Scenario = ZenvoNor.Model.Scenario;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 public partial class Resource_Software_TemplateDetailAction : TALTANORPage, IRequiresSessionState
 {

@@ -8,6 +8,7 @@ using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 using Scenario = ZenvoNor.Model.Scenario;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 namespace WebConsole.Business {
     /// <summary>

@@ -17,6 +17,7 @@ using Resources;
 using Message = Resources.Messages;
 using Scenario = ZenvoNor.Model.Scenario;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 namespace WebConsole.Web.Util
 {
     public class ScenarioUtility
