@@ -9,6 +9,8 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using System.Web;
 using log4net;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 public partial class Operating_Action_AddVMSGroupAction : TALTANORPage
 {

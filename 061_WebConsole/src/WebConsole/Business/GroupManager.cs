@@ -8,6 +8,14 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+using Policy = ZenvoNor.Model.Policy;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace WebConsole.Business
 {
