@@ -433,6 +433,8 @@ namespace ZenvoNor {
         Port = Nic,
         // Another version's spelling (008 Machine)
         HostBusAdapter = Hba,
+        // 028 KVM provider: another name of Nic
+        NetworkAdapter = Nic,
         // Other versions' names used by the ESMPRO provider (026).
         Hdd = 358,
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
@@ -508,6 +510,8 @@ namespace ZenvoNor {
         Physical = 275,
         // Another version's kind (008 Machine)
         VmImages = 317,
+        // 028 KVM provider: a datacenter of a client
+        Physical_client = 276,
         // Another version's kind (008 Scenario)
         VMServerGroup = 318,
         // Another version's kinds (008 Node)
@@ -781,6 +785,12 @@ namespace ZenvoNor {
         PowerOn = PoweredOn,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stand_by = 4,
+        // 028 KVM provider: other spellings of On, Off and Suspend; a pending power state
+        on = On,
+        suspended = Suspend,
+        PowerSuspended = Suspend,
+        POWER_OFF = Off,
+        PENDING = 305,
         // Other versions' names used by the ESMPRO provider (026).
         NotApplicable = 436,
         // 030 placement: another spelling of Off
@@ -861,6 +871,8 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Destroy = 12,
+        // 028 KVM provider: other names of Create and Remove
+        CREATE = Create,
         // Other versions' names used by the providers (021/033/045/054).
         ADD = Add,
         Delete = Remove,

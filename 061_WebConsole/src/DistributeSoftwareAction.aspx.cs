@@ -11,6 +11,9 @@ using WebConsole.Web.Util;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using Machine = ZenvoNor.Model.Machine;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 /// <summary>
 /// ユニバーサルコネクタからソフトウェア配布画面の処理

@@ -12,6 +12,8 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Plugins;
+using Machine = ZenvoNor.Model.Machine;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 public partial class Virtual_Action_ImageSettingAction : TALTANORPage, IRequiresSessionState
 {

@@ -10,6 +10,8 @@ using WebConsole.Business;
 using WebConsole.Perspective.Resource;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using Policy = ZenvoNor.Model.Policy;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 public class Control_Action_PolicySettingAction : TALTANORPage
 {

@@ -9,6 +9,9 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using WebConsole.Web.Util;
 using Resources;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 
 

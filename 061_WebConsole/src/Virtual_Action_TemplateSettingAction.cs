@@ -13,6 +13,9 @@ using WebConsole.Serialize;
 using WebConsole.Plugins;
 using System.Web;
 using System.Web.SessionState;
+using CustomProperty = ZenvoNor.Model.CustomProperty;
+using License = ZenvoNor.Model.License;
+using Machine = ZenvoNor.Model.Machine;
 
 public class Virtual_Action_TemplateSettingAction : TALTANORPage, IRequiresSessionState
 {
