@@ -170,4 +170,8 @@ public enum MachineSubType
     TaltanorApplianceVM = TaltanorApp,
     VCenterApplianceVM = VCenterApp,
     RescueAgentApplianceVM = RescueApp,
+    // Other versions' names used by the ESMPRO provider (026).
+    EsmPro = ESM,
+    // 030 placement: another spelling of FaultTolerantMachine
+    FaultTolerant = FaultTolerantMachine,
 }

@@ -163,4 +163,14 @@ public enum ManagedSubStatus
     // Another version's spellings (the shell's ShowUtility).
     ESM = Esm,
     DPM = Dpm,
+    // Other versions' names used by the providers (021/045); new flags take free reserved bits.
+    Deleting_Pending_Flag = DeletePending,
+    NORMAL_MANAGED = Managed,
+    Normal = None,
+    ConfigurationDifferences = Reserved28,
+    Create = Reserved29,
+    // Other versions' names used by the ESMPRO provider (026).
+    EsmPro = Esm,
+    Provider = Reserved30,
+    SomeInformation = Reserved31,
 }

@@ -292,4 +292,17 @@ public enum ManagerType
     None = Unknown,
     // Another version's name of Unknown (the shell).
     Unspecified = Unknown,
+    // Other versions' names used by the providers (021/033/045/054).
+    PFC = ProgrammableFlowController,
+    PhysicalFabricConfigurator = ProgrammableFlowController,
+    VCNS = VCloudNetworkAndSecurity,
+    LUMIX_CENTER = VCloudNetworkAndSecurity,
+    VirtualElement = VCloudNetworkAndSecurity,
+    VCenter = VirtualCenter,
+    VIRTUAL_CENTER = VirtualCenter,
+    SlbSsh = SoftwareLoadBalancer,
+    // 030 placement: a VM server's own hypervisor, host OS and node manager of that version
+    Hypervisor = 781,
+    HostOS = 782,
+    VmServerNodeManager = 783,
 }

@@ -195,6 +195,10 @@ namespace ZenvoNor
         VM_SERVER_3RD_PARTY = 531,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // Other versions' names used by the providers (021/033/045/054).
+        LB = LoadBalancer,
+        PhysicalFirewall = Firewall,
+        PFSWITCH = 377,
     }
 
     /// <summary>
@@ -233,6 +237,10 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Interface = 4,
+        // Other versions' names used by the providers (021/033/045/054).
+        VirtualTenantNetwork = TenantNetwork,
+        VirtualBridge = Switch,
+        VirtualRouter = Router,
     }
 
     /// <summary>
@@ -1509,6 +1517,11 @@ namespace ZenvoNor
         None = Unknown,
         Enable = On,
         Error = 151,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
+        // 030 placement: the OS of a machine being shut down, another spelling of Off
+        NotReady = Off,
+        Operating = On,
     }
 
     /// <summary>
@@ -1609,6 +1622,13 @@ namespace ZenvoNor
         AutoStartup = 65536,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Invalid = 131072,
+        // 030 placement: other spellings of KeepReserved and Opened; continuous, spare and emergency
+        // hosts on the free bits 3, 4 and 5
+        ReserveKept = KeepReserved,
+        Unsealed = Opened,
+        Continuous = 8,
+        Spare = 16,
+        Emergency = 32,
     }
 
     /// <summary>

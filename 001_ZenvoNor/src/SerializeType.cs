@@ -40,6 +40,8 @@ namespace ZenvoNor {
         Resource = 512,
         [EnumMemberAttribute()]
         System = 1024,
+        [EnumMemberAttribute()]
+        ServerOperator = 2048,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -154,12 +156,26 @@ namespace ZenvoNor {
         // A group with virtual machines, another version's type (002 Escalation).
         [EnumMemberAttribute()]
         GroupWithVirtual = 483,
+<<<<<<< HEAD
         // A cluster and its template group, another version's types (042 PreprocessResourceEvent).
         [EnumMemberAttribute()]
         CLUSTER = 484,
         [EnumMemberAttribute()]
         CLUSTERTEMPLATE = 485,
 
+=======
+        // Another version's name of the group type of a host's node: host nodes come back with Unknown (the shell).
+        ServerDefinition = Unknown,
+        // 030 placement: other spellings of VMServer, Category and Pool; groups of that version
+        VMS = VMServer,
+        VmsGroup = VMServer,
+        GROUP = Category,
+        VMPool = Pool,
+        Global = 741,
+        VMTemplate = 742,
+        OperationTemplate = 743,
+        CpuCompatibilityGroup = 744,
+>>>>>>> main
     }
 
     
@@ -366,6 +382,17 @@ namespace ZenvoNor {
         ProcessorClockGhz = 553,
         [EnumMember()]
         StorageCapacity = 554,
+        [EnumMemberAttribute()]
+        // 030 placement: other spellings of Processor, VirtualMachine and EthernetAdapter
+        Cpu = Processor,
+        VM = VirtualMachine,
+        Nic = EthernetAdapter,
+        // 030 resource pool monitor: physical vCPUs, the capacity of a computer system, the default and
+        // the logical pool of that version
+        PhysicalVCpu = 655,
+        ComputerSystemCapacity = 656,
+        Default = 657,
+        LogicalPool = 658,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -402,6 +429,12 @@ namespace ZenvoNor {
         SpareServer = 810,
         SameDCServer = 811,
         SharedDatastore = 812,
+        // 030 placement: other spellings of the scopes
+        InSameManager = Manager,
+        InSameDatacenter = DataCenter,
+        OnlySameHost = Host,
+        OnlyHostsHaveSameStoarge = SharedStorage,
+        OnlySameStorage = LocalStorage,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -539,6 +572,10 @@ namespace ZenvoNor {
         Virtualization = VMScenario,
         [EnumMember()]
         Operating = VMScenario,
+        // 030 placement: VirtualMachine is VMScenario; a manager's scenario on the free bit 27
+        VirtualMachine = VMScenario,
+        Manager = 134217728,
+        VM = VMScenario,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -621,6 +658,17 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         SCH_SH = 9,
+        // Other versions' names used by the providers (021/033/045/054).
+        SourceIpAddress = SingleIp,
+        UrlPath = Url,
+        HttpContent = ClientType,
+        Off = NoSetting,
+        Http = 312,
+        PcpSao = 313,
+        Port = 314,
+        Source = 315,
+        UpDataPreserve = 316,
+        UpDataPreserveVlan = 317,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -800,6 +848,8 @@ namespace ZenvoNor {
         // Other spellings of SystemDisk and ExtendedDisk (031's OVF import).
         System = SystemDisk,
         Expanded = ExtendedDisk,
+        // 030 placement: another spelling of SystemDisk
+        Primary = SystemDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1265,6 +1315,10 @@ namespace ZenvoNor {
         // 036 VM builders: a VM starting up
         [EnumMember()]
         Starting = 165,
+        // Other versions' names used by the ESMPRO provider (026).
+        Registered = 358,
+        // Another version's spelling (041 CustomObjectManagement)
+        RUNNING = Running,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1288,6 +1342,18 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Hold = 5,
+        // 030 placement: other spellings of the types; the slot, single, group and different-disk rules
+        // of physical placement
+        PIN = Pinned,
+        Pin = Pinned,
+        Refuse = Refused,
+        EQ = Equal,
+        NE = NotEqual,
+        HOLD = Hold,
+        SLOT = 405,
+        Single = 406,
+        Group = 407,
+        DifferentDisk = 408,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1305,6 +1371,9 @@ namespace ZenvoNor {
         // Another version's names (the shell).
         VirtualMachine = VM,
         Server = VMS,
+        // 030 placement: a rule group of any kind, and an independent group
+        ANY = 303,
+        Independent = 304,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1329,5 +1398,20 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         SourceIsGroup = 33554432,
+        // 030 placement: other spellings of the flags; a dependency rule and a rule on a physical
+        // location that does not exist yet take the free bits 3 and 4
+        NONE = None,
+        FORCE = Force,
+        Hard = Force,
+        WEAK = Weak,
+        IGNORE = Ignore,
+        TARGET_GROUP = TargetIsGroup,
+        Target = TargetIsGroup,
+        SOURCE_GROUP = SourceIsGroup,
+        Source = SourceIsGroup,
+        SourceTarget = SourceIsGroup | TargetIsGroup,
+        Dependency = 8,
+        NonExistentPhysicalLocation = 16,
+        FullMask = Force | Weak | Ignore | Dependency | NonExistentPhysicalLocation | TargetIsGroup | SourceIsGroup,
     }
 }

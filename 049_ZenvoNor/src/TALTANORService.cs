@@ -376,6 +376,10 @@ namespace ZenvoNor {
         // 036 VM builders: other names of CPU and of General (the group of a machine's own NICs and HBAs)
         CpuGroup = CPU,
         OwnHardware = General,
+        // Other versions' names used by the ESMPRO provider (026).
+        Physical = 358,
+        // 030 placement: another spelling of CPU
+        Cpu = CPU,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -429,6 +433,8 @@ namespace ZenvoNor {
         Port = Nic,
         // Another version's spelling (008 Machine)
         HostBusAdapter = Hba,
+        // Other versions' names used by the ESMPRO provider (026).
+        Hdd = 358,
     }
     
     [System.Flags()]
@@ -509,9 +515,16 @@ namespace ZenvoNor {
         WANConnectGroup = 322,
         // Another version's name of Unknown (the shell).
         Unspecified = Unknown,
+<<<<<<< HEAD
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
+=======
+        // Other versions' names used by the providers (021/033/045/054).
+        DATA_CENTER = Datacenter,
+        // 030 placement: a virtual physical group
+        Virtual = 413,
+>>>>>>> main
     }
 
     
@@ -758,6 +771,11 @@ namespace ZenvoNor {
         PowerOn = PoweredOn,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stand_by = 4,
+        // Other versions' names used by the ESMPRO provider (026).
+        NotApplicable = 436,
+        // 030 placement: another spelling of Off
+        PoweredOff = Off,
+        Operating = On,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -833,6 +851,13 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Destroy = 12,
+        // Other versions' names used by the providers (021/033/045/054).
+        ADD = Add,
+        Delete = Remove,
+        DELETE = Remove,
+        Make = Create,
+        // 030 placement: a storage profile that must be met
+        Require = 412,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1155,5 +1180,7 @@ namespace ZenvoNor {
         Dedicated = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Tenant = 2,
+        // Another version's name of the shared (public) pool (the shell's profile create).
+        ResourcePool = Shared,
     }
 }

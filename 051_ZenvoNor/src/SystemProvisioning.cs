@@ -562,7 +562,11 @@ namespace ZenvoNor
         IMode = 2,
         // Other versions' names of the members above.
         Pc = PC,
-        IModel = IMode
+        IModel = IMode,
+        // Other versions' names used by the providers (021/033/045/054).
+        Text = 611,
+        // Another version's name of None (the shell's lb group create).
+        Unknown = None,
     }
 }
 namespace ZenvoNor
@@ -678,7 +682,12 @@ namespace ZenvoNor
         /// All is a single separate bit (0x10000), not the union of the bits above. AllSets and
         /// MachineAllSets both equal 0x7F. Testing for All does not imply any other collection bit.
         /// </summary>
-        All = 0x10000
+        All = 0x10000,
+        // Other versions' names used by the ESMPRO provider (026).
+        AllTargets = AllSets,
+        Basic = MachineBasicSets,
+        Server = MachineStaticBasic,
+        Operation = MachineDynamicBasic,
     }
 }
 namespace ZenvoNor
@@ -1462,6 +1471,11 @@ namespace ZenvoNor
         // Another version's states (008 Node)
         CampusManager = 217,
         CanNotSpecified = 218,
+        // Other versions' names used by the providers (021/033/045/054).
+        Success = Connected,
+        Enabled = Connected,
+        Disabled = Disconnected,
+        ClamorInvalid = 433,
     }
 }
 namespace ZenvoNor
@@ -1869,7 +1883,13 @@ namespace ZenvoNor
         /// OpenManager にて依存関係の機能をサポート対象外としています。
         /// </summary>
 
-        All = Startup + Shutdown + Reboot + Evacuate
+        All = Startup + Shutdown + Reboot + Evacuate,
+        // 030 placement: Start is another spelling of Startup; migration and failover dependencies take
+        // the free bits 4, 5 and 6
+        Start = Startup,
+        Migrate = 0x10,
+        Failover = 0x20,
+        FailoverStartup = 0x40,
     }
 }
 namespace ZenvoNor
@@ -2292,6 +2312,9 @@ namespace ZenvoNor
         OTHER = Data | Shared,
         // 036 ResourceUtility: another spelling of DataStore
         Datastore = DataStore,
+        // 030 placement: other spellings of DataStore and SystemDisk
+        OperatingSystem = SystemDisk,
+        OSDisk = SystemDisk,
     }
 }
 namespace ZenvoNor
@@ -3086,6 +3109,7 @@ namespace ZenvoNor
 
         // Operation log entries of the trap receiver (046).
         HARDWARE = 40,
+<<<<<<< HEAD
         // Categories of the event settings of another version (027 PolicyUtility).
         UNDEFINED = 641,
         SYSTEM_MONITOR = 642,
@@ -3094,6 +3118,12 @@ namespace ZenvoNor
         LAYER_MONITOR = 645,
         ETC = 646,
         EVENT_HISTORY = 647
+=======
+        // Another version's category (025 XmlSerializers)
+        Detail = 337,
+        // 030 placement: a resource pool's warning event
+        Warning = 461,
+>>>>>>> main
     }
 }
 namespace ZenvoNor
@@ -3195,7 +3225,22 @@ namespace ZenvoNor
         NotApplicable = 417,
         Failed = 418,
         InfomationOnly = 419,
-        INFORMATIONAL2 = 420
+        INFORMATIONAL2 = 420,
+        // Other versions' names used by the providers (021/033/045/054).
+        WARNING = Warning,
+        Critical = 517,
+        Severe = 518,
+        Failure = 519,
+        ALL = 520,
+        // 030 placement: other spellings of INFO, Warning and DEBUG; None is a notice kept out of the history
+        Informational = INFO,
+        info = INFO,
+        Warn = Warning,
+        warning = Warning,
+        Debug = DEBUG,
+        None = HistoryLevelNone,
+        // 030 placement: the level of a notice given without one
+        Invalid = 621,
     }
 
 }
@@ -3234,7 +3279,11 @@ namespace ZenvoNor
         // Machine events (SNMP traps, PETs) of the trap receiver (046).
         MACHINE_NUMBER = 4,
         // Events of the job scheduler's workers (027 ScheduleEvent), another version's type.
-        Job = 431
+        Job = 431,
+        // Provider events that the universal connector (053) numbers for its operations.
+        ProviderEvent = 437,
+        // Another version's type (025 IndicationUtility): an indication's notice
+        NotifyEvHs = 688,
     }
 
 }
@@ -3731,7 +3780,11 @@ namespace ZenvoNor
         Nat = 2,
         // Other versions' names of the members above.
         Route = Mat,
-        Masq = Nat
+        Masq = Nat,
+        // Other versions' names used by the providers (021/033/045/054).
+        Masquerade = Nat,
+        Routing = Mat,
+        TunnelMode = 347,
     }
 }
 namespace ZenvoNor
@@ -3800,6 +3853,15 @@ namespace ZenvoNor
         /// No type set yet (a controller before its device type is known).
         /// </summary>
         Invalid = 0x80,
+        // Other versions' names used by the providers (021/033/045/054). (new bits 0x100-0x800)
+        InterSecVMLB = InterSecVmlb,
+        SoftwareLoadBalancer = 0x100,
+        SLB = SoftwareLoadBalancer,
+        NoLimitedLicense = 0x200,
+        TrialLicense = 0x400,
+        SLBInteropID = NoLimitedLicense,
+        SLBInteropKEY = TrialLicense,
+        Firewall = 0x800,
     }
 }
 namespace ZenvoNor
@@ -4357,6 +4419,20 @@ namespace ZenvoNor
         Warning = Degraded,
         // 036 VM builders: a VM held for a server definition
         Hold = 348,
+        // Another version's spellings (041 CustomObjectManagement)
+        NORMAL = Normal,
+        WARNING = Warning,
+        FATAL = Fatal,
+        UNKNOWN = Unknown,
+        // 030 placement: other spellings of Ready, Faulted and Fatal
+        OK = Ready,
+        Fault = Faulted,
+        Failure = Faulted,
+        Broken = Faulted,
+        FaultFreeze = Fatal,
+        NotAvailable = NA,
+        // 030 placement: a machine under maintenance
+        Maintenance = 647,
     }
 }
 namespace ZenvoNor

@@ -1,4 +1,5 @@
 namespace ZenvoNor.Tools.Control {
+    using Utility = ZenvoNor.Tools.Util.Utility;
 	using System;
 	using System.Collections.Generic;
 	using System.Globalization;

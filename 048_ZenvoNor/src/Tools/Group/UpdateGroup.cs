@@ -17,6 +17,7 @@ using ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.Tools.Group
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.Machine
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using Utility = ZenvoNor.Tools.Util.Utility;
     [Command("release machine",

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Network
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     /// サーバグループのNICのネットワークを外すメソッドを持つクラスです。

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Tools.Util;
 using DiskArray = ZenvoNor.Model.DiskArray;
@@ -11,6 +12,7 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
     ///  Class that implements the deletestorage command.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.DataAccess;
 using System.Globalization;
@@ -10,6 +11,7 @@ using System.Globalization;
 
 namespace ZenvoNor.Tools.Storage
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Constants = ZenvoNor.Tools.Resource;
     using DiskArray = ZenvoNor.Model.DiskArray;
     using DiskVolume = ZenvoNor.Model.DiskVolume;
@@ -479,7 +481,7 @@ namespace ZenvoNor.Tools.Storage
 							profile.RemoteHostName = "";
 							profile.Location = "";
 							profile.TargetGuid = diskArray.Identifier;
-							profile.ExtendedParameters = new Dictionary<string, string>();
+							profile.ExtendedParameters.Clear();
 							profile.ExtendedParameters["DiskArrayName"] = diskArray.Name;
 
 							profiles.Add(profile);
@@ -502,7 +504,7 @@ namespace ZenvoNor.Tools.Storage
 								profile.Address = addr.Key;
 								profile.ExtendedAddress = addr.Value;
 								profile.TargetGuid = diskArray.Identifier;
-								profile.ExtendedParameters = new Dictionary<string, string>();
+								profile.ExtendedParameters.Clear();
 								profile.ExtendedParameters["DiskArrayName"] = diskArray.Name;
 
 								profiles.Add(profile);
@@ -527,11 +529,11 @@ namespace ZenvoNor.Tools.Storage
 					var machineProfile = new MachineProfile();
 					machineProfile.ComputerSystemProfile = new ComputerSystemProfile();
 					machineProfile.ComputerSystemProfile.Name = definition == null ? null : definition.HostName;
-					machineProfile.ComputerSystemProfile.ExtendedParameters = new Dictionary<string, string>();
+					machineProfile.ComputerSystemProfile.ExtendedParameters.Clear();
 					machineProfile.ComputerSystemProfile.ExtendedParameters["TargetID"] = serverMachine.Identifier.ToString();
 					machineProfile.ComputerSystemProfile.ExtendedParameters["MachineName"] = serverMachine.Name;
 
-					machineProfile.StorageProfiles = profiles.ToArray();
+					machineProfile.StorageProfiles.SetItems(profiles.ToArray());
 
 					// Each profile got its own ExtendedParameters dictionary above, so Add cannot
 					// hit an existing key.

@@ -4,10 +4,12 @@ using System.Globalization;
 using System.Linq;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
 namespace ZenvoNor.Tools.Util
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// NetworkUtility を実装する。
     /// </summary>

@@ -4,6 +4,7 @@ using System.Net;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Tools.Util;
 using System.Collections;
@@ -12,6 +13,7 @@ using System.Xml.Serialization;
 
 namespace ZenvoNor.Tools.VM
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Machine = ZenvoNor.Model.Machine;
     using Utility = ZenvoNor.Tools.Util.Utility;
     /// <summary>
