@@ -156,14 +156,11 @@ namespace ZenvoNor {
         // A group with virtual machines, another version's type (002 Escalation).
         [EnumMemberAttribute()]
         GroupWithVirtual = 483,
-<<<<<<< HEAD
         // A cluster and its template group, another version's types (042 PreprocessResourceEvent).
         [EnumMemberAttribute()]
         CLUSTER = 484,
         [EnumMemberAttribute()]
         CLUSTERTEMPLATE = 485,
-
-=======
         // Another version's name of the group type of a host's node: host nodes come back with Unknown (the shell).
         ServerDefinition = Unknown,
         // 030 placement: other spellings of VMServer, Category and Pool; groups of that version
@@ -175,7 +172,6 @@ namespace ZenvoNor {
         VMTemplate = 742,
         OperationTemplate = 743,
         CpuCompatibilityGroup = 744,
->>>>>>> main
     }
 
     

@@ -515,16 +515,13 @@ namespace ZenvoNor {
         WANConnectGroup = 322,
         // Another version's name of Unknown (the shell).
         Unspecified = Unknown,
-<<<<<<< HEAD
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
-=======
         // Other versions' names used by the providers (021/033/045/054).
         DATA_CENTER = Datacenter,
         // 030 placement: a virtual physical group
         Virtual = 413,
->>>>>>> main
     }
 
     

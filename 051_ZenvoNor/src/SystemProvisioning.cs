@@ -3109,7 +3109,6 @@ namespace ZenvoNor
 
         // Operation log entries of the trap receiver (046).
         HARDWARE = 40,
-<<<<<<< HEAD
         // Categories of the event settings of another version (027 PolicyUtility).
         UNDEFINED = 641,
         SYSTEM_MONITOR = 642,
@@ -3117,13 +3116,11 @@ namespace ZenvoNor
         STATUS_MONITOR = 644,
         LAYER_MONITOR = 645,
         ETC = 646,
-        EVENT_HISTORY = 647
-=======
+        EVENT_HISTORY = 647,
         // Another version's category (025 XmlSerializers)
         Detail = 337,
         // 030 placement: a resource pool's warning event
         Warning = 461,
->>>>>>> main
     }
 }
 namespace ZenvoNor
