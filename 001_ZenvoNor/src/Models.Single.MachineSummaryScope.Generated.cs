@@ -38,6 +38,13 @@ public enum MachineSummaryScope
 
     [EnumMember()]
     All = 63,
+    // 028 KVM provider: other names of MachineBasic, MachineResource and IPAddress
+    [EnumMember()]
+    Basic = MachineBasic,
+    [EnumMember()]
+    Processors = MachineResource,
+    [EnumMember()]
+    NetworkInfo = IPAddress,
     // 030 placement: other spellings of QuickStatsStandard and Storage
     QuickStats = QuickStatsStandard,
     Storages = Storage,

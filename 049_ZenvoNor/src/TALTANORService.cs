@@ -433,8 +433,13 @@ namespace ZenvoNor {
         Port = Nic,
         // Another version's spelling (008 Machine)
         HostBusAdapter = Hba,
+        // 028 KVM provider: another name of Nic
+        NetworkAdapter = Nic,
         // Other versions' names used by the ESMPRO provider (026).
         Hdd = 358,
+        // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
+        IoAdapter = Hba,
+        Adapter = Hba,
     }
     
     [System.Flags()]
@@ -505,6 +510,8 @@ namespace ZenvoNor {
         Physical = 275,
         // Another version's kind (008 Machine)
         VmImages = 317,
+        // 028 KVM provider: a datacenter of a client
+        Physical_client = 276,
         // Another version's kind (008 Scenario)
         VMServerGroup = 318,
         // Another version's kinds (008 Node)
@@ -515,13 +522,16 @@ namespace ZenvoNor {
         WANConnectGroup = 322,
         // Another version's name of Unknown (the shell).
         Unspecified = Unknown,
-        // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        VM = 847,
         // Other versions' names used by the providers (021/033/045/054).
         DATA_CENTER = Datacenter,
         // 030 placement: a virtual physical group
         Virtual = 413,
+        // 053 RoleUtility: another version's resource groups
+        ManualType = 711,
+        SubSystemType = 712,
+        // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VM = 847,
     }
 
     
@@ -733,6 +743,13 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VirtualFabricInterface = 8,
+        // Other versions' names used by the network providers (029).
+        CPU = Cpu,
+        LAN = Lan,
+        MANAGEMENT = Management,
+        UNKNOWN = Unknown,
+        Managed = 361,
+        NIC = 362,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -768,6 +785,12 @@ namespace ZenvoNor {
         PowerOn = PoweredOn,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stand_by = 4,
+        // 028 KVM provider: other spellings of On, Off and Suspend; a pending power state
+        on = On,
+        suspended = Suspend,
+        PowerSuspended = Suspend,
+        POWER_OFF = Off,
+        PENDING = 305,
         // Other versions' names used by the ESMPRO provider (026).
         NotApplicable = 436,
         // 030 placement: another spelling of Off
@@ -848,11 +871,16 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Destroy = 12,
+        // 028 KVM provider: other names of Create and Remove
+        CREATE = Create,
         // Other versions' names used by the providers (021/033/045/054).
         ADD = Add,
         Delete = Remove,
         DELETE = Remove,
         Make = Create,
+        // Other versions' names used by the network providers (029).
+        CreateNew = Create,
+        UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
     }
@@ -967,6 +995,9 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Promiscuous = 262144,
+        // Other versions' names used by the network providers (029). (new bits 0x80, 0x100)
+        CnCOSS_SWB_VLAN = 128,
+        TNAS_VLAN = 256,
     }
 
     [System.Flags()]
