@@ -175,23 +175,6 @@ namespace ZenvoNor.Core
         /// <summary>ログオブジェクト</summary>
         private static DebugLog logger;
 
-        /// <summary>
-        /// The assembly's types that this runtime can load: under Mono the library's WPF types
-        /// fail to load, and the listener search only needs the others.
-        /// </summary>
-        private static IEnumerable<Type> LoadableTypes(Assembly assm)
-        {
-            try
-            {
-                return assm.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                return e.Types.Where(t => t != null);
-            }
-        }
-
-
         private Escalation report;
 
 
@@ -341,7 +324,7 @@ namespace ZenvoNor.Core
 
             //  IJobListenerを検索。一つも見つからなければ何もしない。
             bool found = false;
-            foreach (var typ in LoadableTypes(assm))
+            foreach (var typ in assm.GetTypes())
             {
                 foreach (var typinf in typ.GetInterfaces())
                 {
@@ -407,7 +390,7 @@ namespace ZenvoNor.Core
 
             //  IJobListenerを検索。一つも見つからなければ何もしない。
             bool found = false;
-            foreach (var typ in LoadableTypes(assm))
+            foreach (var typ in assm.GetTypes())
             {
                 foreach (var typinf in typ.GetInterfaces())
                 {
@@ -583,7 +566,7 @@ namespace ZenvoNor.Core
 
             //  IJobListenerを検索。一つも見つからなければ何もしない。
             bool found = false;
-            foreach (var typ in LoadableTypes(assm))
+            foreach (var typ in assm.GetTypes())
             {
                 foreach (var typinf in typ.GetInterfaces())
                 {

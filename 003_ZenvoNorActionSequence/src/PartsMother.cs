@@ -63,18 +63,9 @@ namespace ZenvoNor.ActionSequence
                     }
                     foreach (Type type in types)
                     {
-                        try
-                        {
-                            if (type == null || type.IsAbstract || !typeof(PartBase).IsAssignableFrom(type)) continue;
-                        }
-                        catch (TypeLoadException)
-                        {
-                            // A type whose fields this runtime can't load (WPF under Mono) is no part.
-                            continue;
-                        }
+                        if (type == null || type.IsAbstract || !typeof(PartBase).IsAssignableFrom(type)) continue;
                         this.parts[type.Name] = type;
                     }
-
                 }
             }
         }

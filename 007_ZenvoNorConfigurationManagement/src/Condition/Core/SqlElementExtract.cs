@@ -619,21 +619,10 @@ namespace ZenvoNor.ConfigurationManagement.Condition.Core
                     // Only public types are searched; dynamic assemblies, whose
                     // GetExportedTypes throws, are passed over.
                     if (asm.IsDynamic) continue;
-                    Type[] types;
-                    try
-                    {
-                        types = asm.GetExportedTypes();
-                    }
-                    catch (System.Reflection.ReflectionTypeLoadException e)
-                    {
-                        // Under Mono the library's WPF types fail to load; the others are searched.
-                        types = e.Types;
-                    }
+                    Type[] types = asm.GetExportedTypes();
                     foreach (Type t in types)
                     {
-                        if (t == null) continue;
                         if (t.FullName.Equals(typeName))
-
                         {
                             _typeCash.Add(typeName, t);
                             return t;
