@@ -10,6 +10,8 @@ using WebConsole.Plugins;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 public partial class Virtual_Action_CreateImageAction : TALTANORPage
 {

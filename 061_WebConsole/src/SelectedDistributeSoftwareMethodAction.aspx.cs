@@ -14,6 +14,8 @@ using WebConsole.Web.Util;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
 
 public partial class Operating_Action_SelectedDistributeSoftwareMethodAction : TALTANORPage
 {

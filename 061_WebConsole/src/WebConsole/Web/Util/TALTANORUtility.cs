@@ -19,6 +19,8 @@ using System.Web.UI;
 using ZenvoNor;
 using ZenvoNor.Model;
 using System.Reflection;
+using Machine = ZenvoNor.Model.Machine;
+using StoragePool = ZenvoNor.Model.StoragePool;
 
 namespace WebConsole.Web.Util
 {
