@@ -189,6 +189,9 @@ namespace ZenvoNor {
         CLUSTER = 484,
         [EnumMemberAttribute()]
         CLUSTERTEMPLATE = 485,
+        // 035 alive monitoring: other names of Physical and VMServer
+        PhysicalServer = Physical,
+        ManagementServer = VMServer,
 
     }
 

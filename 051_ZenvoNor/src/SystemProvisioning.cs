@@ -222,6 +222,14 @@ namespace ZenvoNor
 
         // 028 KVM provider: another name of OperatingSystemState
         OsStop = OperatingSystemState,
+        // 035 alive monitoring: other names of the causes
+        PingFailed = PingState,
+        PingMonitorDead = PingState,
+        PortConnectFailed = PortConnectivity,
+        PortMonitorDead = PortConnectivity,
+        PowerOff = PowerState,
+        OperatingSystemOff = OperatingSystemState,
+        ServiceNonResponce = ServiceState,
     }
 }
 namespace ZenvoNor
@@ -249,6 +257,10 @@ namespace ZenvoNor
         /// </summary>
 
         Alive = 2,
+        // 035 alive monitoring: other names of the statuses
+        FinishedDead = Dead,
+        FinishedAlive = Alive,
+        Undefined = Unknown,
 
     }
 }
@@ -294,6 +306,10 @@ namespace ZenvoNor
         VirtualMachine = 8,
         // 028 KVM provider: a VM server, on a free bit
         VMServer = 16,
+        // 035 alive monitoring: another name of PortConnect and of VMServer; Node, the machines of the network check, on a free bit
+        Port = PortConnect,
+        HyperVisor = VMServer,
+        Node = 32,
     }
 }
 namespace ZenvoNor
@@ -3293,6 +3309,9 @@ namespace ZenvoNor
         None = HistoryLevelNone,
         // 030 placement: the level of a notice given without one
         Invalid = 621,
+        // 035 alive monitoring: another spelling of Normal; Result, the level an operation's record is opened with
+        NORMAL = Normal,
+        Result = 734,
     }
 
 }
@@ -3336,6 +3355,8 @@ namespace ZenvoNor
         ProviderEvent = 437,
         // Another version's type (025 IndicationUtility): an indication's notice
         NotifyEvHs = 688,
+        // 035 alive monitoring: an operation's record
+        Operation = 947,
     }
 
 }
@@ -3440,6 +3461,10 @@ namespace ZenvoNor
         VMWARE = 1 << 23,
         ESMPRO_ESXI = 1 << 24,
         HYPERVISOR = 1 << 25
+        ,
+        // 035 alive monitoring providers, free bits
+        AliveMonitorProvider = 1 << 26,
+        PeriodicalAliveMonitor = 1 << 27,
     }
 
 }
@@ -3528,6 +3553,8 @@ namespace ZenvoNor
         // 036 VM builders: other names of On and NA
         ProtectedByDefault = On,
         Unprotectable = NA,
+        // 035 alive monitoring: another name of On
+        Enable = On,
     }
 }
 namespace ZenvoNor
@@ -4013,6 +4040,12 @@ namespace ZenvoNor
         Undefined = NotDefined,
         Warn = Degraded,
         Error = Faulted,
+        // 035 alive monitoring: ping/port answers and the alive monitoring state of another version
+        STATE_UNKNOWN = Unknown,
+        Alive = 733,
+        Unalive = 734,
+        STATE_VALID = 735,
+        STATE_INVALID = 736,
     }
 }
 namespace ZenvoNor
@@ -4431,6 +4464,9 @@ namespace ZenvoNor
 		VM = 613,
 		// 028 KVM provider: another name of OSStatus
 		OS = OSStatus,
+		// 035 alive monitoring: other names of PingState and AliveMonitoringState
+		PingAlive = PingState,
+		HardwarePartsStatus = AliveMonitoringState,
 	}
 }
 namespace ZenvoNor

@@ -320,5 +320,8 @@ namespace ZenvoNor.Core
         SecurityIssue = 10,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServiceUnavailable = 11,
+        // 035 alive monitoring: other names of FatalOrNonRecoverable and Information
+        Fatal = FatalOrNonRecoverable,
+        Info = Information,
     }
 }

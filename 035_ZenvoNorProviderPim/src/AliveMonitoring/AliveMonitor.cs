@@ -4,6 +4,9 @@ using System.Linq;
 using System.Net;
 using System.IO;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
@@ -405,7 +408,7 @@ namespace ZenvoNor.Provider.Pim.AliveMonitoring
             eventHistory.Resulted = 1;
             eventHistory.Severity = 1;
             eventHistory.Message = "[" + EventHistoryProviderIdType.AliveMonitorProvider.ToString() + "]";
-            ManagementLog.Create(eventHistory, eventBase, EventHistoryLevel.Result);
+            ManagementLog.Create(eventHistory, eventBase as ZenvoNor.Core.EventBase, EventHistoryLevel.Result);
             ManagementLog.UpdateEventHistoryFin(eventHistory.EventNumber, level, message);
         }
     }

@@ -8,12 +8,17 @@ using Microsoft.Win32;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Provider.Pim.Properties;
 using ZenvoNor.Provider.Pim.Event;
 
 namespace ZenvoNor.Provider.Pim.AliveMonitoring
 {
+    using Resources = ZenvoNor.Provider.Pim.Properties.Resources;
     /// <summary>
     /// 定期生存監視タスクを実行するクラスです。
     /// </summary>

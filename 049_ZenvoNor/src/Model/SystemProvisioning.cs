@@ -823,6 +823,24 @@ namespace ZenvoNor.Model {
                 this.PortMinThreadsField = value;
             }
         }
+
+        // 035 alive monitoring: the TCP connect time (seconds) after which a port check counts as
+        // blocked, and the most monitoring operations run at once
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int PortBlockBorder { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int MaxParallelOperations { get; set; }
+
+        /// <summary>
+        /// 035 alive monitoring: the settings as one "name=value,..." line for the log.
+        /// </summary>
+        public string ToCsv() {
+            return string.Format("EnableAliveMonitor={0},EnablePingMonitor={1},EnablePortMonitor={2},EnableVmsMonitor={3},MonitoringInterval={4},MonitoringPhysical={5},MonitoringVMServer={6},MonitoringVM={7},PingTimeout={8},PingRetry={9},PingSendInterval={10},PortMinThreads={11},PortMaxThreads={12},PortConnectRetry={13},PortConnectTimeout={14},PortBlockBorder={15},MaxParallelOperations={16}",
+                this.EnableAliveMonitor, this.EnablePingMonitor, this.EnablePortMonitor, this.EnableVmsMonitor, this.MonitoringInterval,
+                this.MonitoringPhysical, this.MonitoringVMServer, this.MonitoringVM, this.PingTimeout, this.PingRetry, this.PingSendInterval,
+                this.PortMinThreads, this.PortMaxThreads, this.PortConnectRetry, this.PortConnectTimeout, this.PortBlockBorder, this.MaxParallelOperations);
+        }
     }
 }
 namespace ZenvoNor.Model {
