@@ -8,6 +8,10 @@ using WebConsole.Business;
 using ZenvoNor.Model;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using Parts = ZenvoNor.Model.Parts;
 
 public partial class Virtual_Action_VMDetailAction : TALTANORPage
 {

@@ -10,6 +10,13 @@ using WebConsole.Web.Util;
 using System.Web.Configuration;
 using ZenvoNor;
 using WebConsole.Business;
+using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using Manager = ZenvoNor.Model.Manager;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using ManagerUtility = WebConsole.Web.Util.ManagerUtility;
 
 public partial class Virtual_Action_VMServerDetailAction :TALTANORPage
 {
