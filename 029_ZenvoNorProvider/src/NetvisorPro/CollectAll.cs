@@ -33,7 +33,7 @@ namespace ZenvoNor.Provider.NetvisorPro
         protected override void Worker()
         {
             NetvisorProProviderLog.StartLog(NetworkUtility.GetMethodName(),
-                string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceCollectAll, Properties.Resources.Start),
+                string.Format(CultureInfo.CurrentCulture, Resources.TraceCollectAll, Resources.Start),
                 ref ProcessTime);
             // Stays at 100 when no manager is registered; the loop then never runs and progress
             // jumps straight to 100.
@@ -69,7 +69,7 @@ namespace ZenvoNor.Provider.NetvisorPro
             }
             SetProgressPercentage(NetworkUtility.GetMethodName(), 100);
             NetvisorProProviderLog.EndLog(NetworkUtility.GetMethodName(),
-                string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceCollectAll, Properties.Resources.End),
+                string.Format(CultureInfo.CurrentCulture, Resources.TraceCollectAll, Resources.End),
                 ProcessTime);
         }
 

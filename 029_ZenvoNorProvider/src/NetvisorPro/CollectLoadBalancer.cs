@@ -64,7 +64,7 @@ namespace ZenvoNor.Provider.NetvisorPro
         private void collectLoadBalancerData()
         {
             NetvisorProProviderLog.StartLog(NetworkUtility.GetMethodName(),
-                string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceCollectLoadBalancer, Properties.Resources.Start),
+                string.Format(CultureInfo.CurrentCulture, Resources.TraceCollectLoadBalancer, Resources.Start),
                 ref ProcessTime);
             int managerPercentage = 100;
             List<Manager> managerList = null;
@@ -92,7 +92,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     NetvisorProProviderLog.NetDebugLog(
                         NetworkUtility.GetMethodName(),
                         DLevel.FatalError,
-                        string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorManagerInternally, getManagerString(manager), collect.Exception.Message));
+                        string.Format(CultureInfo.CurrentCulture, Resources.ErrorManagerInternally, getManagerString(manager), collect.Exception.Message));
                 }
                 else
                 {
@@ -106,7 +106,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                         NetvisorProProviderLog.NetDebugLog(
                             NetworkUtility.GetMethodName(),
                             DLevel.FatalError,
-                            string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorManagerInternally, getManagerString(manager), groupCollect.Exception.Message));
+                            string.Format(CultureInfo.CurrentCulture, Resources.ErrorManagerInternally, getManagerString(manager), groupCollect.Exception.Message));
                     }
                     // Progress moves only on this branch, so a manager whose load balancer step
                     // failed adds nothing and the final set to 100 covers the gap.
@@ -115,7 +115,7 @@ namespace ZenvoNor.Provider.NetvisorPro
             }
             SetProgressPercentage(NetworkUtility.GetMethodName(), 100);
             NetvisorProProviderLog.EndLog(NetworkUtility.GetMethodName(),
-                string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceCollectLoadBalancer, Properties.Resources.End),
+                string.Format(CultureInfo.CurrentCulture, Resources.TraceCollectLoadBalancer, Resources.End),
                 ProcessTime);
         }
         #endregion

@@ -100,7 +100,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                         NetvisorProProviderLog.NetDebugLog(
                             NetworkUtility.GetMethodName(),
                             DLevel.FatalError,
-                            string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorNotReserve, typeof(NetworkDevice).Name, NetworkOperationBase.getDeviceString(device)));
+                            string.Format(CultureInfo.CurrentCulture, Resources.ErrorNotReserve, typeof(NetworkDevice).Name, NetworkOperationBase.getDeviceString(device)));
                         continue;
                     }
                     List<LoadBalancerGroup> groups = null;
@@ -208,7 +208,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                         NetvisorProProviderLog.NetDebugLog(
                             NetworkUtility.GetMethodName(),
                             DLevel.FatalError,
-                            string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorNotReserve, typeof(NetworkDevice).Name, NetworkOperationBase.getDeviceString(device)));
+                            string.Format(CultureInfo.CurrentCulture, Resources.ErrorNotReserve, typeof(NetworkDevice).Name, NetworkOperationBase.getDeviceString(device)));
                         continue;
                     }
                     List<LoadBalancerGroup> groups = null;

@@ -62,7 +62,7 @@ namespace ZenvoNor.Provider.NetvisorPro
         private void collectManagerData()
         {
             NetvisorProProviderLog.StartLog(NetworkUtility.GetMethodName(),
-                string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceCollectManager, Properties.Resources.Start, getManagerString(Manager)),
+                string.Format(CultureInfo.CurrentCulture, Resources.TraceCollectManager, Resources.Start, getManagerString(Manager)),
                 ref ProcessTime);
             // One protocol is held for all four steps and released in finally even when a step
             // throws.
@@ -123,7 +123,7 @@ namespace ZenvoNor.Provider.NetvisorPro
 
                 SetProgressPercentage(NetworkUtility.GetMethodName(), 100);
                 NetvisorProProviderLog.EndLog(NetworkUtility.GetMethodName(),
-                    string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceCollectManager, Properties.Resources.End, getManagerString(Manager)),
+                    string.Format(CultureInfo.CurrentCulture, Resources.TraceCollectManager, Resources.End, getManagerString(Manager)),
                     ProcessTime);
             }
             finally

@@ -65,7 +65,7 @@ namespace ZenvoNor.Provider.NetvisorPro
         private void collectSwitchData()
         {
             NetvisorProProviderLog.StartLog(NetworkUtility.GetMethodName(),
-                string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceCollectSwitch, Properties.Resources.Start),
+                string.Format(CultureInfo.CurrentCulture, Resources.TraceCollectSwitch, Resources.Start),
                 ref ProcessTime);
             int managerPercentage = 100;
             List<Manager> managerList = null;
@@ -93,7 +93,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     NetvisorProProviderLog.NetDebugLog(
                         NetworkUtility.GetMethodName(),
                         DLevel.FatalError,
-                        string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorManagerInternally, getManagerString(manager), collect.Exception.Message));
+                        string.Format(CultureInfo.CurrentCulture, Resources.ErrorManagerInternally, getManagerString(manager), collect.Exception.Message));
                 }
                 else
                 {
@@ -107,7 +107,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                         NetvisorProProviderLog.NetDebugLog(
                             NetworkUtility.GetMethodName(),
                             DLevel.FatalError,
-                            string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorManagerInternally, getManagerString(manager), vlanCollect.Exception.Message));
+                            string.Format(CultureInfo.CurrentCulture, Resources.ErrorManagerInternally, getManagerString(manager), vlanCollect.Exception.Message));
                     }
                     // Only managers whose switch step succeeded advance progress; the final call
                     // to 100 covers the rest.
@@ -116,7 +116,7 @@ namespace ZenvoNor.Provider.NetvisorPro
             }
             SetProgressPercentage(NetworkUtility.GetMethodName(), 100);
             NetvisorProProviderLog.EndLog(NetworkUtility.GetMethodName(),
-                string.Format(CultureInfo.CurrentCulture, Properties.Resources.TraceCollectSwitch, Properties.Resources.End),
+                string.Format(CultureInfo.CurrentCulture, Resources.TraceCollectSwitch, Resources.End),
                 ProcessTime);
         }
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using SystemProvisioning = ZenvoNor;
 using System.Collections.Generic;
 using System.Globalization;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using SystemProvisioning = ZenvoNor;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;

@@ -824,7 +824,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         vlans.Add(convertVlan(instance));
                     }
                 }
@@ -974,7 +974,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         vlanBinds.Add(convertVlanBind(instance));
                     }
                 }
@@ -1095,7 +1095,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         virtualServers.Add(convertVirtualServer(instance));
                     }
                 }
@@ -1203,7 +1203,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         virtualServerPorts.Add(convertVirtualServerPort(instance));
                     }
                 }
@@ -1346,7 +1346,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         realServer.Add(convertRealServer(instance));
                     }
                 }
@@ -1438,7 +1438,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         realServerPorts.Add(convertRealServerPort(instance));
                     }
                 }
@@ -1572,7 +1572,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         vsRsBinds.Add(convertVsRsBind(instance));
                     }
                 }
@@ -1691,7 +1691,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         computerSystems.Add(convertComputerSystem(instance));
                     }
                 }
@@ -1803,7 +1803,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         lANEndPoints.Add(convertLANEndPoint(instance));
                     }
                 }
@@ -1876,7 +1876,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                     }
                     else if (objs[i] is VALUEOBJECTWITHPATH)
                     {
-                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i]).INSTANCE;
+                        INSTANCE instance = ((VALUEOBJECTWITHPATH)objs[i])._Instance;
                         apiversions.Add(convertAPIVersion(instance));
                     }
                 }
