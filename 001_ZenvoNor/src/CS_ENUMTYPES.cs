@@ -111,6 +111,9 @@ namespace ZenvoNor
         SuperUser = 529,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SSCSSPReadWrite = 530,
+        // 053 UniversalConnectorServer: another version's authority of a user who may run an operation
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EXECUTE_USER = 531,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -232,4 +232,6 @@ public enum MachineType
     VirtualMachineServerManager = Reserved31 | Reserved24 | Reserved30,
     // Other versions' names used by the storage providers (050). Hosts that share virtual disks are the VM servers.
     HostSharingVirtualDisk = VMServer,
+    // 053 UniversalConnectorServer: another version's host (the machine a server definition stands on), on a free-bit combination
+    Host = Reserved31 | Reserved25 | Reserved27,
 }

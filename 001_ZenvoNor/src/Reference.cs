@@ -93,6 +93,9 @@ namespace ZenvoNor
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VirtualTenantNetwork = 256,
+        // 053 UniversalConnectorServer: another version's release of a machine to its pool, on the free bit 9
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Release = 512,
     }
 
     /// <summary>
@@ -1600,6 +1603,8 @@ namespace ZenvoNor
         WINDOWS = WindowsServer,
         WINDOWS_GENEREIC = WindowsClient,
         WINDOWS2008_64 = 1024,
+        // 053 UniversalConnectorServer: every OS type (the names of all OSes), a combination no member has
+        All = WindowsServer | Linux | Hpux | WindowsClient | WindowsIpf | LinuxIpf | ESXi | VMware | WINDOWS2008_64,
     }
 
     /// <summary>

@@ -189,6 +189,18 @@ namespace ZenvoNor {
         CLUSTER = 484,
         [EnumMemberAttribute()]
         CLUSTERTEMPLATE = 485,
+        // 053 UniversalConnectorServer: other spellings of the model groups; another version's tenant, OVF/definition-format model and placement (Specify) groups
+        PhysicalModel = ServerModel,
+        VirtualMachineModel = VmModel,
+        VirtualMachineServerModel = VmServerModel,
+        [EnumMemberAttribute()]
+        Tenant = 1187,
+        [EnumMemberAttribute()]
+        OvfModel = 1188,
+        [EnumMemberAttribute()]
+        ModelDefinitionFormat = 1189,
+        [EnumMemberAttribute()]
+        Specify = 1190,
 
     }
 
@@ -610,6 +622,11 @@ namespace ZenvoNor {
         VirtualMachine = VMScenario,
         Manager = 134217728,
         VM = VMScenario,
+        // 053 ActionLog: another version's service, user (application), image-file and file scenarios, on combinations that no member has
+        Service = DeploymentManager | Install,
+        User = DeploymentManager | Update,
+        ImageFile = DeploymentManager | BackupImage,
+        File = DeploymentManager | DeployFile,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -831,6 +848,9 @@ namespace ZenvoNor {
         UnManaged = 2048,
         [EnumMemberAttribute()]
         Unmanaged = UnManaged,
+        // 053 UniversalConnectorServer: another spelling of Execute; every status (a search of all machines), a combination no member has
+        Executing = Execute,
+        All = Normal | Error | Warning | Maintenance | Execute | Pool | Discovered | Critical | Failure | NA | NotRunning | UnManaged,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -585,6 +585,9 @@ namespace ZenvoNor {
         ReleaseJobID = 358,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ReleaseForFail = 359,
+        // 053 UniversalConnectorServer: another version's condition of the VM server connect orders
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Synchronization = 768,
     }
 
     

@@ -2851,6 +2851,8 @@ namespace ZenvoNor
 		ServerDependencyInfo = 130,
 
         BackupRestoreOptionDetail = 131,
+        // 053 UniversalConnectorServer: another version's name of no element (an authority check on the system itself); an alias of Unknown, so GetValues loops skip it
+        DISABLE = Unknown,
     }
 }
 namespace ZenvoNor

@@ -374,7 +374,7 @@ namespace ZenvoNor.UniversalConnector
                     // The check runs inside the loop, so an unauthorised machine aborts the whole
                     // call before any job starts. Orders already built for earlier machines are
                     // discarded.
-                    RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { authorityGroupId }, ElementType.Group, UserAccountType.Operators, true);
+                    RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { authorityGroupId }, ElementType.ServerGroup, UserAccountType.Operators, true);
 
                     string target = string.Format(CultureInfo.CurrentCulture, "Machine is {0}, Group is {1}", machine.Name, DataAccess.ServerGroup.GetFullPath(targetGroup));
                     Logger.DebugLogging(DLevel.Detail, string.Format(CultureInfo.CurrentCulture, "ActionOrder.MoveFromManagedToPoolOrder: {0}", target));

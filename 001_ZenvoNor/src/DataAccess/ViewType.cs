@@ -22,6 +22,10 @@ namespace ZenvoNor.DataAccess
         None = -1,
         // 053 RoleUtility: another version's operations view
         Operations = 412,
+        // 053 UniversalConnectorServer: other spellings of the resource (physical group), group and virtual views
+        PhysicalGroup = ResourceView,
+        Group = GroupView,
+        Virtual = VirtualView,
     }
 
 #pragma warning restore 1591
