@@ -114,6 +114,13 @@ namespace ZenvoNor
         // 053 UniversalConnectorServer: another version's authority of a user who may run an operation
         [System.Runtime.Serialization.EnumMemberAttribute()]
         EXECUTE_USER = 531,
+        // 053 UniversalConnector: another version's authorities of the system's own, maintenance and operation-management operations
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        System = 532,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Maintenance = 533,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationManagement = 534,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -65,4 +65,6 @@ public enum ManagedStatus
     Instructed = 296,
     Reserve = 297,
     Transition = 298,
+    // 053 UniversalConnector: another spelling of Managed (the machines in operation)
+    Operational = Managed,
 }

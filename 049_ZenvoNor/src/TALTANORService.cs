@@ -588,6 +588,9 @@ namespace ZenvoNor {
         // 053 UniversalConnectorServer: another version's condition of the VM server connect orders
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Synchronization = 768,
+        // 053 UniversalConnector: another version's condition of the backup/restore orders
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Restore = 769,
     }
 
     

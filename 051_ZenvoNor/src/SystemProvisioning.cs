@@ -3297,6 +3297,8 @@ namespace ZenvoNor
         None = HistoryLevelNone,
         // 030 placement: the level of a notice given without one
         Invalid = 621,
+        // 053 UniversalConnector: another spelling of Notice
+        NOTICE = Notice,
     }
 
 }

@@ -496,6 +496,14 @@ namespace ZenvoNor.UniversalConnector
         }
 
         /// <summary>
+        /// API実行時の権限判定 (the form without the flag throws when the authority is missing; 053's server pieces call it)
+        /// </summary>
+        public static List<Guid> CheckApiExecutionAuthority(string keyword, List<Guid> targetResourceIdList, ElementType targetType, UserAccountType apiAuthority)
+        {
+            return CheckApiExecutionAuthority(keyword, targetResourceIdList, targetType, apiAuthority, true);
+        }
+
+        /// <summary>
         /// API実行時の権限判定
         /// </summary>
         /// <param name="keyword"></param>

@@ -641,7 +641,7 @@ namespace ZenvoNor.UniversalConnector
                         continue;
                     }
                     ScenarioCollection newScenarios = new ScenarioCollection();
-                    foreach (Scenario originalScenario in scenario.Scenarios)
+                    foreach (Model.Scenario originalScenario in scenario.Scenarios)
                     {
                         // Extended parameters are applied only when the setting names a source.
                         // They are set on the scenario objects returned by the DAO.

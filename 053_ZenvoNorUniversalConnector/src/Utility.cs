@@ -77,6 +77,15 @@ namespace ZenvoNor.UniversalConnector
         }
 
         /// <summary>
+        /// 文字列が正規表現 pattern に一致するか判定します (callers pass either the characters that may not
+        /// stand in the value, or the whole form the value must have).
+        /// </summary>
+        internal static bool IsFreeString(string value, string pattern)
+        {
+            return Regex.IsMatch(value, pattern);
+        }
+
+        /// <summary>
         /// 文字列がUUIDであるか判定します。
         /// </summary>
         internal static bool IsUuid(string value, out Guid uuid)
