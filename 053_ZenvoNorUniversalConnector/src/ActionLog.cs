@@ -19,6 +19,19 @@ namespace ZenvoNor.UniversalConnector
         private const int MAX_TARGETNAME = 20;
 
         /// <summary>
+        /// Action types of another version's callers (UniversalConnectorServer.41): the add and edit actions of the resource strings.
+        /// </summary>
+        internal static string Add
+        {
+            get { return Resource.ActionAdd; }
+        }
+
+        internal static string Edit
+        {
+            get { return Resource.ActionEdit; }
+        }
+
+        /// <summary>
         /// Create log character string to output with the target resource name.
         /// </summary>
         /// <param name="eventHistory">Event history</param>
