@@ -2867,6 +2867,8 @@ namespace ZenvoNor
 		ServerDependencyInfo = 130,
 
         BackupRestoreOptionDetail = 131,
+        // 053 UniversalConnectorServer: another version's name of no element (an authority check on the system itself); an alias of Unknown, so GetValues loops skip it
+        DISABLE = Unknown,
     }
 }
 namespace ZenvoNor
@@ -3314,6 +3316,8 @@ namespace ZenvoNor
         // 035 alive monitoring: another spelling of Normal; Result, the level an operation's record is opened with
         NORMAL = Normal,
         Result = 734,
+        // 053 UniversalConnector: another spelling of Notice
+        NOTICE = Notice,
     }
 
 }
