@@ -127,6 +127,12 @@ namespace ZenvoNor
             Remove(i => i.Item1 == reserve.Identifier && i.Item2 == reserve.Owner);
         }
 
+        /// <summary>Removes each entry of the array that its owner holds, in one pass.</summary>
+        public void Delete(ZenvoNor.Model.Reservation[] reserves)
+        {
+            Remove(i => Array.Exists(reserves, r => r.Identifier == i.Item1 && r.Owner == i.Item2));
+        }
+
         /// <summary>Removes every entry of the owner.</summary>
         public void DeleteAll(string owner)
         {
