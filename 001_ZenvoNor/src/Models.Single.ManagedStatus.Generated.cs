@@ -67,4 +67,6 @@ public enum ManagedStatus
     Transition = 298,
     // 053 UniversalConnector: another spelling of Managed (the machines in operation)
     Operational = Managed,
+    // 050 NetApp provider: a volume the product created (bound) itself
+    Auto = 981,
 }

@@ -179,4 +179,7 @@ public enum ManagedSubStatus
     // Other versions' names used by the network providers (029). Every bit is taken: new marks are pairs of high reserved bits.
     Instructed = Reserved23 | Reserved28,
     MaintenanceRegister = Reserved23 | Reserved29,
+    // 050 NetApp provider: Unused is no mark; Error marks a volume gone from the array (Lost)
+    Unused = None,
+    Error = Lost,
 }

@@ -325,4 +325,8 @@ public enum ManagerType
     // 053 RoleUtility: another version's manager kinds
     Node = 1105,
     VmManagerUnreigister = 1106,
+    // 050 NetApp provider: other spellings of NetAppStorage
+    NetApp = NetAppStorage,
+    NETAPP = NetAppStorage,
+    OntapStorage = NetAppStorage,
 }

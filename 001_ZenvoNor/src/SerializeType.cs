@@ -987,6 +987,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Hybrid = 4,
+        
+        // 050 NetApp provider: an aggregate, a pool of its own kind
+        [EnumMemberAttribute()]
+        SINGLE = 587,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -1515,6 +1515,8 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         CONNECTED = Connected,
         FAIL = Error,
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
     }
 }
 namespace ZenvoNor
@@ -2380,6 +2382,8 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
     }
 }
 namespace ZenvoNor
@@ -2436,6 +2440,8 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
         VdiskGroup = 208,
+        // 050 NetApp provider: another spelling of Volume
+        Normal = Volume,
     }
 }
 namespace ZenvoNor
@@ -3318,6 +3324,8 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // 050 NetApp provider: a notice kept out of the history (debug log only)
+        DEBUG_ONLY = HistoryLevelNone,
     }
 
 }
@@ -4539,6 +4547,9 @@ namespace ZenvoNor
         Maintenance = 647,
         // 053 MachineUtility: another version's status
         Problem = 611,
+        // 050 NetApp provider: other spellings of Ready and Fatal
+        ENABLE = Ready,
+        Critical = Fatal,
     }
 }
 namespace ZenvoNor

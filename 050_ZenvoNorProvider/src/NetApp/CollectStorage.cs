@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading;
 using ZenvoNor;
-using Storage = ZenvoNor.Model;
+using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.NetApp
 {
+    using Storage = ZenvoNor.Model;
+
     /// <summary>
     /// Collect installed storage information. 
     /// </summary>
@@ -46,7 +48,7 @@ namespace ZenvoNor.Provider.NetApp
             try
             {
                 NetAppProviderLog.DebugLog(Name, 
-                    SystemProvisioning.DLevel.INFO, 
+                    DLevel.INFO, 
                     string.Format(Resources.TraceCollectStorage, Resources.Start));
 
                 // The whole collection runs under the shared provider lock. Other operations that
@@ -55,7 +57,7 @@ namespace ZenvoNor.Provider.NetApp
                 lock (NetAppProvider.OpeLockObj)
                 {
                     NetAppProviderLog.DebugLog(Name,
-                        SystemProvisioning.DLevel.INFO,
+                        DLevel.INFO,
                         string.Format(">>>> Get the lock, and began '{0}'.", Name));
 
                     Storage.Manager manager = null;
@@ -74,7 +76,7 @@ namespace ZenvoNor.Provider.NetApp
                     if (manager == null)
                     {
                         NetAppProviderLog.DebugLog(Name,
-                            SystemProvisioning.DLevel.INFO,
+                            DLevel.INFO,
                             string.Format(Resources.TraceCollectStorage, Resources.End));
                         return;
                     }
@@ -168,7 +170,7 @@ namespace ZenvoNor.Provider.NetApp
                                 diskArray.OperationalStatus = HardwareStatus.Normal;
                                 disks.Update(diskArray);
                                 NetAppProviderLog.DebugLog(Name,
-                                    SystemProvisioning.DLevel.DEBUG,
+                                    DLevel.DEBUG,
                                     string.Format("//// Array of collection target. [Name:{0}, SerialNumber:{1}, ManagedStatus:{2}]",
                                     diskArray.Name, diskArray.SerialNumber, diskArray.ManagedStatus));
 
@@ -181,7 +183,7 @@ namespace ZenvoNor.Provider.NetApp
                                 catch (Exception e)
                                 {
                                     NetAppProviderLog.DebugLog(Name,
-                                        SystemProvisioning.DLevel.INFO,
+                                        DLevel.INFO,
                                         string.Format("StoragePool read failed [{0}].", diskArray.Name), e);
                                 }
 
@@ -219,7 +221,7 @@ namespace ZenvoNor.Provider.NetApp
                                         {
                                             pools.Delete(sPool);
                                             NetAppProviderLog.DebugLog(Name,
-                                                SystemProvisioning.DLevel.INFO,
+                                                DLevel.INFO,
                                                 string.Format("StoragePool which does not exist in diskarray is deleted[{0}].", sPool.Name));
                                         }
                                     }
@@ -289,7 +291,7 @@ namespace ZenvoNor.Provider.NetApp
                                             sTags[vol] = poolTag;
 
                                             NetAppProviderLog.DebugLog(Name,
-                                                SystemProvisioning.DLevel.INFO,
+                                                DLevel.INFO,
                                                 string.Format("DiskVolume which does not exist in CMDB is added[{0}].", vol.Name));
                                         }
                                         else
@@ -297,14 +299,14 @@ namespace ZenvoNor.Provider.NetApp
                                             if (dVol.Name != volume.Name )
                                             {
                                                 NetAppProviderLog.DebugLog(Name,
-                                                    SystemProvisioning.DLevel.INFO,
+                                                    DLevel.INFO,
                                                     string.Format("name of the same Uuid[{0}] DiskVolume changed[{1}]->[{2}].",
                                                                     dVol.UniqueId, dVol.Name, volume.Name));
                                             }
                                             if (!dVol.UniqueId.Equals(volume.Uuid))
                                             {
                                                 NetAppProviderLog.DebugLog(Name,
-                                                    SystemProvisioning.DLevel.INFO,
+                                                    DLevel.INFO,
                                                     string.Format("Uuid of the same name[{0}] DiskVolume changed[{1}]->[{2}].",
                                                                     dVol.Name, dVol.UniqueId, volume.Uuid));
                                             }
@@ -321,7 +323,7 @@ namespace ZenvoNor.Provider.NetApp
                                             {
                                                 dVol.ManagedSubStatus = dVol.ManagedSubStatus ^ ManagedSubStatus.Error;
                                                 NetAppProviderLog.DebugLog(Name,
-                                                    SystemProvisioning.DLevel.INFO,
+                                                    DLevel.INFO,
                                                     string.Format(Resources.TraceChangeManagedDiskVolume, dVol.Name));
                                             }
 
@@ -338,7 +340,7 @@ namespace ZenvoNor.Provider.NetApp
                                                 {
                                                     dVol.StoragePoolId = Guid.Empty;
                                                     NetAppProviderLog.DebugLog(Name,
-                                                        SystemProvisioning.DLevel.INFO,
+                                                        DLevel.INFO,
                                                         string.Format("Parent storagepool is not found [{0}].", dVol.Name));
                                                 }
                                             }
@@ -369,7 +371,7 @@ namespace ZenvoNor.Provider.NetApp
                                             //When the volume does not exist, it deletes.
                                             volumes.Delete(volume);
                                             NetAppProviderLog.DebugLog(Name,
-                                                SystemProvisioning.DLevel.INFO,
+                                                DLevel.INFO,
                                                 string.Format("DiskVolume which does not exist in diskarray is deleted[{0}].", volume.Name));
                                         }
                                     }
@@ -403,7 +405,7 @@ namespace ZenvoNor.Provider.NetApp
 
                                         controllers.Create(nDc);
                                         NetAppProviderLog.DebugLog(Name,
-                                            SystemProvisioning.DLevel.INFO,
+                                            DLevel.INFO,
                                             string.Format("Controller which does not exist in CMDB is added[{0}].", controller.Name));
 
                                         foreach (string exportVolName in controller.ExportPathVolume.Keys)
@@ -413,7 +415,7 @@ namespace ZenvoNor.Provider.NetApp
                                                 //Connect the controller and the volume.
                                                 volumes.Connect(nDc, dvNames[exportVolName], -1);
                                                 NetAppProviderLog.DebugLog(Name,
-                                                    SystemProvisioning.DLevel.INFO,
+                                                    DLevel.INFO,
                                                     string.Format("Controller and Volume are connected[{0}-{1}].", nDc.Name, dvNames[exportVolName].Name));
                                             }
                                         }
@@ -430,7 +432,7 @@ namespace ZenvoNor.Provider.NetApp
                                                 //The discovery of the not connected volume, it connects.
                                                 volumes.Connect(dc, dvNames[exportVolName], -1);
                                                 NetAppProviderLog.DebugLog(Name,
-                                                    SystemProvisioning.DLevel.INFO,
+                                                    DLevel.INFO,
                                                     string.Format("Controller and Volume are connected[{0}-{1}].", dc.Name, dvNames[exportVolName].Name));
                                             }
                                         }
@@ -442,7 +444,7 @@ namespace ZenvoNor.Provider.NetApp
                                             {
                                                 volumes.Disconnect(dc, new DiskVolumeCollection { vol });
                                                 NetAppProviderLog.DebugLog(Name,
-                                                    SystemProvisioning.DLevel.INFO,
+                                                    DLevel.INFO,
                                                     string.Format("The relation of Controller and Volume is disconnected[{0}-{1}].", dc.Name, vol.Name));
                                             }
                                         }
@@ -483,7 +485,7 @@ namespace ZenvoNor.Provider.NetApp
                                     {
                                         controllers.Delete(controller);
                                         NetAppProviderLog.DebugLog(Name,
-                                            SystemProvisioning.DLevel.INFO,
+                                            DLevel.INFO,
                                             string.Format("Controller which does not exist in diskarray is deleted[{0}].", controller.Name));
                                     }
                                 }
@@ -577,7 +579,7 @@ namespace ZenvoNor.Provider.NetApp
                                                             {
                                                                 parts.Connect(conMod, (new PartsCollection { partsMod }));
                                                                 NetAppProviderLog.DebugLog(Name,
-                                                                    SystemProvisioning.DLevel.INFO,
+                                                                    DLevel.INFO,
                                                                     string.Format(
                                         "The machine and Controller corresponding to ServerDefinition under operation are connected[{0}-{1}-{2}].",
                                                                         machineMod.Name, partsMod.Address, conMod.Name));
@@ -590,14 +592,14 @@ namespace ZenvoNor.Provider.NetApp
                                                             break;
                                                         }
                                                         NetAppProviderLog.DebugLog(Name,
-                                                            SystemProvisioning.DLevel.DEBUG,
+                                                            DLevel.DEBUG,
                                                             string.Format(
                                                             "NIC with Location which should set up IP specified as ServerDefinition did not exist[{0}].",
                                                                 conMod.Name));
                                                         break;
                                                     }
                                                     NetAppProviderLog.DebugLog(Name,
-                                                        SystemProvisioning.DLevel.DEBUG,
+                                                        DLevel.DEBUG,
                                                                 string.Format(
                                         "The machine connected with ServerDefinition under operation did not exist[{0}]. ",
                                                                 conMod.Name));
@@ -657,7 +659,7 @@ namespace ZenvoNor.Provider.NetApp
                                                         {
                                                             parts.Connect(conMod, (new PartsCollection { partsWithHostName }));
                                                             NetAppProviderLog.DebugLog(Name,
-                                                                SystemProvisioning.DLevel.INFO,
+                                                                DLevel.INFO,
                                                                 string.Format(
                                                     "The machine and Controller corresponding to ServerDefinition under operation are connected[{0}-{1}-{2}].",
                                                                     machineWithHostName.Name, partsWithHostName.Address, conMod.Name));
@@ -730,13 +732,13 @@ namespace ZenvoNor.Provider.NetApp
                     }
                 }
                 NetAppProviderLog.DebugLog(Name,
-                    SystemProvisioning.DLevel.INFO,
+                    DLevel.INFO,
                     string.Format(Resources.TraceCollectStorage, Resources.End));
             }
             catch (ThreadAbortException e)
             {
                 NetAppProviderLog.DebugLog(Name,
-                    SystemProvisioning.DLevel.INFO,
+                    DLevel.INFO,
                     string.Format(Resources.TraceOperationCanceled, Name));
                 OperationCompleted(true);
             }

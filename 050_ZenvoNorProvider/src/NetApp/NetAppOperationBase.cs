@@ -18,7 +18,7 @@ namespace ZenvoNor.Provider.NetApp
         {
         }
 
-        public Exception ParseException(String methodname, Exception e)
+        public static Exception ParseException(String methodname, Exception e)
         {
             Exception ex = null;
 

@@ -39,7 +39,7 @@ namespace ZenvoNor.Provider.NetApp
         /// </summary>
         public static void DebugLog(string methodName, DLevel level, string msg)
         {
-            DebugLog(methodName, level, msg, null);
+            DebugLog(methodName, level, msg, (string[])null);
         }
 
         /// <summary>
@@ -63,6 +63,14 @@ namespace ZenvoNor.Provider.NetApp
                 }
                 catch { /*エラーは回避*/ }
             }
+        }
+
+        /// <summary>
+        /// メッセージと例外の内容をデバッグログに出力します。
+        /// </summary>
+        public static void DebugLog(string methodName, DLevel level, string msg, Exception e)
+        {
+            DebugLog(methodName, level, e == null ? msg : msg + Environment.NewLine + e.ToString(), (string[])null);
         }
 
         /// <summary>

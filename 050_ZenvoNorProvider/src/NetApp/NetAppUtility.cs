@@ -14,6 +14,33 @@ namespace ZenvoNor.Provider.NetApp
     internal static partial class NetAppUtility
     {
         /// <summary>
+        /// Aggregate の名前・容量・使用量を CMDB のストレージプールに書きます。プールがなければ
+        /// ディスクアレイのプールとして登録し、書いたプールを返します。
+        /// </summary>
+        internal static StoragePool UpdateAggregate(ConfigurationManagement.Dao.StoragePool dao, StoragePool pool, Aggregate aggregate, Guid diskArrayId)
+        {
+            bool create = (pool == null);
+            if (create)
+            {
+                pool = new StoragePool();
+                pool.DiskArrayId = diskArrayId;
+                pool.PoolId = aggregate.Uuid;
+            }
+            pool.Name = aggregate.Name;
+            pool.Size = aggregate.Size;
+            pool.Usage = aggregate.Usage;
+            if (create)
+            {
+                dao.Create(pool);
+            }
+            else
+            {
+                dao.Update(pool);
+            }
+            return pool;
+        }
+
+        /// <summary>
         /// ONTAPI のバイト数（文字列）を MB に変換します。空なら 0。
         /// </summary>
         internal static int B2M(string bytes)

@@ -11,6 +11,17 @@ namespace ZenvoNor.Provider.NetApp
     using ZenvoNor.Model;
     using MachineProfile = ZenvoNor.Model.MachineProfile;
     using Manager = ZenvoNor.Model.Manager;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskController = ZenvoNor.Model.DiskController;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using Machine = ZenvoNor.Model.Machine;
+    using Parts = ZenvoNor.Model.Parts;
+    using StorageProfile = ZenvoNor.Model.StorageProfile;
+    using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;
+    using DiskControllerDao = ZenvoNor.ConfigurationManagement.Dao.DiskController;
+    using DiskVolumeDao = ZenvoNor.ConfigurationManagement.Dao.DiskVolume;
+    using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
+    using PartsDao = ZenvoNor.ConfigurationManagement.Dao.Parts;
 
     /// <summary>
     /// Removal action of the storage.

@@ -11,6 +11,12 @@ namespace ZenvoNor.Provider.NetApp
     using ZenvoNor.Model;
     using Manager = ZenvoNor.Model.Manager;
     using StorageProfile = ZenvoNor.Model.StorageProfile;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using StoragePool = ZenvoNor.Model.StoragePool;
+    using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;
+    using DiskVolumeDao = ZenvoNor.ConfigurationManagement.Dao.DiskVolume;
+    using StoragePoolDao = ZenvoNor.ConfigurationManagement.Dao.StoragePool;
 
     #region UnbindDiskVolume
 

@@ -11,6 +11,8 @@ using DiskVolumeDao = ZenvoNor.ConfigurationManagement.Dao.DiskVolume;
 
 namespace ZenvoNor.Provider.Symmetrix
 {
+#if DUPLICATE_IAddStorage
+    // duplicate of 036_ZenvoNorProvider/src/IAddStorage.cs
     /// <summary>
     /// ディスクアレイ構成に追加するOperationのインターフェースです。
     /// </summary>
@@ -21,6 +23,7 @@ namespace ZenvoNor.Provider.Symmetrix
         /// </summary>
         MachineProfile MachineProfile { get; }
     }
+#endif
 
     /// <summary>
     /// ディスクアレイ構成に追加するOperationクラスです。

@@ -6,12 +6,15 @@ using System.Reflection;
 
 namespace ZenvoNor.Provider.Symmetrix
 {
+#if DUPLICATE_ICollectAll
+    // duplicate of 036_ZenvoNorProvider/src/ICollectAll.cs
     /// <summary>
     /// ディスクアレイ情報と状態の収集をするOperationのインターフェースです。
     /// </summary>
     public interface ICollectAll : IOperation
     {
     }
+#endif
 
     /// <summary>
     /// ディスクアレイ情報と状態の収集を行うOperationクラスです。

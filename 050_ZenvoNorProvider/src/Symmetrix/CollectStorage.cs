@@ -9,12 +9,15 @@ using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
 
 namespace ZenvoNor.Provider.Symmetrix
 {
+#if DUPLICATE_ICollectStorage
+    // duplicate of 036_ZenvoNorProvider/src/ICollectStorage.cs
     /// <summary>
     /// ストレージイベント情報と状態の収集をするOperationのインターフェースです。
     /// </summary>
     public interface ICollectStorage : IOperation
     {
     }
+#endif
 
     /// <summary>
     /// ディスクアレイイベント情報と状態の収集を行うOperationクラスです。

@@ -6,6 +6,8 @@ using System.Reflection;
 
 namespace ZenvoNor.Provider.Symmetrix
 {
+#if DUPLICATE_IConfigureStorage
+    // duplicate of 036_ZenvoNorProvider/src/IConfigureStorage.cs
     /// <summary>
     /// ストレージ構成を編集するOperationのインターフェースです。
     /// </summary>
@@ -16,6 +18,7 @@ namespace ZenvoNor.Provider.Symmetrix
         /// </summary>
         MachineProfile MachineProfile { get; }
     }
+#endif
 
     /// <summary>
     /// ストレージ構成を編集するOperationクラスです。
