@@ -329,4 +329,7 @@ public enum ManagerType
     NetApp = NetAppStorage,
     NETAPP = NetAppStorage,
     OntapStorage = NetAppStorage,
+    // 050 Symmetrix provider: its manager (EM, the SYMCLI host) under other names
+    EM = Symmetrix,
+    SYMMETRIX = Symmetrix,
 }

@@ -1517,6 +1517,11 @@ namespace ZenvoNor
         FAIL = Error,
         // 050 NetApp provider: another spelling of Unknown
         UNKNOWN = Unknown,
+        // 050 Symmetrix provider: the state after a SYMCLI call (OK and COMPLETE: answered; FAILED and COMMUNICATION_ERROR: failed)
+        OK = Connected,
+        COMPLETE = Connected,
+        FAILED = Error,
+        COMMUNICATION_ERROR = Error,
     }
 }
 namespace ZenvoNor

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 
 #pragma warning disable 0618
