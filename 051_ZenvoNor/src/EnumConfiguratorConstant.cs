@@ -58,7 +58,8 @@ namespace ZenvoNor
         OtherDevice = 40,
         RouterLnbt = 41,
         Server = 42,
-        StorageDevice = 43,
+        // 007 DiskArray: the custom topology object of a disk array (GetDeviceCustomObjectData reads it as DiskArray)
+        StorageDevice = DiskArray,
         Switch = 44,
         ChatsBoard = 37,
         FCCableBundle = 38,
