@@ -407,7 +407,8 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FiberChannelCard = 7,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        INTEGRATED_STORAGE = 8,
+        // 007 DiskController: the parts that carry disk controller links are the HBAs (050 SetHba creates and links them as Hba)
+        INTEGRATED_STORAGE = Hba,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NETWORK = 9,
         [System.Runtime.Serialization.EnumMemberAttribute()]
