@@ -69,4 +69,6 @@ public enum ManagedStatus
     Operational = Managed,
     // 050 NetApp provider: a volume the product created (bound) itself
     Auto = 981,
+    // 050 SeldaTor provider: another spelling of Managed
+    MANAGED = Managed,
 }

@@ -182,4 +182,6 @@ public enum ManagedSubStatus
     // 050 NetApp provider: Unused is no mark; Error marks a volume gone from the array (Lost)
     Unused = None,
     Error = Lost,
+    // 050 SeldaTor provider: an available volume carries no mark
+    AVAILABLE = None,
 }

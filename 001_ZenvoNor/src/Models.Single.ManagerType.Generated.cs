@@ -332,4 +332,10 @@ public enum ManagerType
     // 050 Symmetrix provider: its manager (EM, the SYMCLI host) under other names
     EM = Symmetrix,
     SYMMETRIX = Symmetrix,
+    // 050 SeldaTor provider: its storage manager under other names (Hs | Nas is the same type); the M700 BELDEREN manager is a manager of its own
+    SeldaTorIStorageManager = SeldaTor,
+    Caltetix = SeldaTor,
+    Hs = SeldaTor,
+    Nas = SeldaTor,
+    SeldaTorM700BELDEREN = 1237,
 }

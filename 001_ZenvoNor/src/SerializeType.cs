@@ -967,6 +967,11 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
         DiskArrayIopsCollector = 8,
+        // 050 SeldaTor provider: its names of the IOPS (QoS, performance guarantee) capability
+        StorageQoS = IOPS,
+        IopsPerformance = IOPS,
+        QOS = IOPS,
+        PerformanceGuarantee = IOPS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -991,6 +996,12 @@ namespace ZenvoNor {
         // 050 NetApp provider: an aggregate, a pool of its own kind
         [EnumMemberAttribute()]
         SINGLE = 587,
+        
+        // 050 SeldaTor and SMI-S providers: THIN_PROVISIONING is Thin; a pool that is not thin
+        [EnumMemberAttribute()]
+        THIN_PROVISIONING = Thin,
+        [EnumMemberAttribute()]
+        Thick = 588,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -893,6 +893,9 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 050 SeldaTor provider: a storage profile to assign (Add) or to release (Remove)
+        ELEMENTABLE = Add,
+        UNELEMENTABLE = Remove,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

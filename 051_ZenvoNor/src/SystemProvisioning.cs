@@ -1522,6 +1522,14 @@ namespace ZenvoNor
         COMPLETE = Connected,
         FAILED = Error,
         COMMUNICATION_ERROR = Error,
+        // 050 SeldaTor provider: Ok, CONNECT answered; Ng, COMM_ERR failed; a busy manager, one that restarts (Suspend) and one to register again are states of their own
+        Ok = Connected,
+        CONNECT = Connected,
+        Ng = Error,
+        COMM_ERR = Error,
+        BUSY = 871,
+        Suspend = 872,
+        NeedToBeReregistered = 873,
     }
 }
 namespace ZenvoNor
@@ -2389,6 +2397,19 @@ namespace ZenvoNor
         OSDisk = SystemDisk,
         // 050 NetApp provider: another spelling of Unknown
         UNKNOWN = Unknown,
+        // 050 SeldaTor provider: NONE and TYPE_UNDEF are no type; the LD attributes of another version take, as no bit is left,
+        // combinations of the platform-type bits (LX, WN, WG, NX, META, FIXED_DISK) that no other member has, the masks their unions; the multipath option is Vvol | Vsan
+        NONE = None,
+        TYPE_UNDEF = None,
+        BOOT = LX | WN,
+        SWAP = LX | WG,
+        CONF = WN | WG,
+        VOLUME_TYPE_MASK = LX | WN | WG,
+        FC_RAID5 = NX | META,
+        FC_RAID6 = NX | FIXED_DISK,
+        FC_RAID10 = META | FIXED_DISK,
+        ValidMask = VOLUME_TYPE_MASK | NX | META | FIXED_DISK,
+        MultiPathOption = Vvol | Vsan,
     }
 }
 namespace ZenvoNor
@@ -2447,6 +2468,8 @@ namespace ZenvoNor
         VdiskGroup = 208,
         // 050 NetApp provider: another spelling of Volume
         Normal = Volume,
+        // 050 SeldaTor provider: its volumes are logical disks (LDs)
+        DASD = Ld,
     }
 }
 namespace ZenvoNor
@@ -3331,6 +3354,8 @@ namespace ZenvoNor
         NOTICE = Notice,
         // 050 NetApp provider: a notice kept out of the history (debug log only)
         DEBUG_ONLY = HistoryLevelNone,
+        // 050 SeldaTor provider: another spelling of Notice
+        Notify = Notice,
     }
 
 }

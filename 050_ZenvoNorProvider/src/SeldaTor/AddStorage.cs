@@ -353,7 +353,7 @@ namespace ZenvoNor.Provider.SeldaTor
                                 finally
                                 {
                                     diskArray.ReleaseApiInfo();
-                                    SeldaTorProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.TRACE_IF, ZenvoNor.Provider.Properties.Resources.TraceBELDERENLockRelease);
+                                    SeldaTorProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.TRACE_IF, ZenvoNor.Provider.Resources.TraceBELDERENLockRelease);
                                 }
                             }
                         }

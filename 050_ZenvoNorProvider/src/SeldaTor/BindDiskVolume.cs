@@ -11,6 +11,8 @@ using Cmdb = ZenvoNor.ConfigurationManagement.Cmdb;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Tag = ZenvoNor.Model.Tag;
 
+using DiskArrayCapabilityType = ZenvoNor.StorageCapability;
+
 namespace ZenvoNor.Provider.SeldaTor
 {
     /// <summary>
@@ -454,7 +456,7 @@ namespace ZenvoNor.Provider.SeldaTor
                             tagDao.Delete(diskVolume.Identifier);
                             if (storagePoolCmdb != null && !String.IsNullOrEmpty(storagePoolCmdb.Tag))
                             {
-                                IEnumerable<Tag> tags = Tag.CreateFromKeywords(storagePoolCmdb.Tag, diskVolume.Identifier, ElementType.STORAGEPOOL);
+                                IEnumerable<Tag> tags = Tag.CreateFromKeywords(storagePoolCmdb.Tag, diskVolume.Identifier, ElementType.StoragePool);
                                 foreach (Tag tag in tags)
                                 {
                                     tagDao.Create(tag);

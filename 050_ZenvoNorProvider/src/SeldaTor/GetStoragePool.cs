@@ -12,6 +12,8 @@ using StoragePool = ZenvoNor.Model.StoragePool;
 using Manager = ZenvoNor.Model.Manager;
 using StorageProfile = ZenvoNor.Model.StorageProfile;
 
+using Capability = ZenvoNor.StorageCapability;
+
 namespace ZenvoNor.Provider.SeldaTor
 {
     /// <summary>

@@ -55,7 +55,7 @@ namespace ZenvoNor.Provider.SeldaTor
             SeldaTorProviderIBError ib = new SeldaTorProviderIBError();
 
             // This transaction only reads the disk array and is disposed without a commit.
-            using (Transaction transaction = SystemProvisioning.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            using (Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
                 var diskArrayDao = transaction.GetDao<Dao.DiskArray>();
      
@@ -70,7 +70,7 @@ namespace ZenvoNor.Provider.SeldaTor
             lock (SeldaTorProviderMutex.collect)
             { 
 
-            using (Transaction sqliteTran = SystemProvisioning.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            using (Transaction sqliteTran = ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
                 var diskControllerDao = sqliteTran.GetDao<Dao.DiskController>();
 

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 
+using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.Clarix;
+
+using CapabilityType = ZenvoNor.StorageCapability;
 
 namespace ZenvoNor.Provider.SeldaTor
 {
@@ -36,7 +39,7 @@ namespace ZenvoNor.Provider.SeldaTor
 		/// </summary>
 		private static Action<string, DLevel, string, Exception> SeldaTorProviderDebugLog = delegate(string name, DLevel lvl, string msg, Exception e)
 		{
-			ZenvoNor.Provider.Storage.SeldaTorProviderLog.DebugLog(name, lvl, msg, e);
+			SeldaTorProviderLog.DebugLog(name, lvl, msg, e);
 		};
 
 		private bool IsSupportedIOPS(StorageProfile profile)

@@ -9,6 +9,8 @@ using ZenvoNor.Provider.Properties;
 using Manager = ZenvoNor.Model.Manager;
 using StorageProfile = ZenvoNor.Model.StorageProfile;
 
+using EachStorageCapabilityType = ZenvoNor.StorageCapability;
+
 namespace ZenvoNor.Provider.SeldaTor
 {
     /// <summary>
