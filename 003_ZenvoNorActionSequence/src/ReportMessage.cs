@@ -76,6 +76,9 @@ namespace ZenvoNor.DataAccess
         public string GroupName { get; set; }
         public string ResourceManagerName { get; set; }
 
+        /// <summary>Entry type of the event log entry the report goes with.</summary>
+        public System.Diagnostics.EventLogEntryType ReportType { get; set; }
+
         public string JobId { get; set; }
         public string ActionSummary { get; set; }
         public string ActionDescription { get; set; }

@@ -62,6 +62,21 @@ namespace ZenvoNor.DataAccess
             Put(level, eventHistory.EventNumber, eventHistory.JobNumber, eventHistory.Message);
         }
 
+        /// <summary>The event histories of a target accepted at or after checkTime (UTC).</summary>
+        public static EventHistoryCollection EnumerateEventHistory(Guid targetId, DateTime checkTime)
+        {
+            EventHistoryCollection histories = new EventHistoryCollection();
+            DateTime now = DateTime.UtcNow;
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                foreach (EventHistory history in tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().EnumerateByAcceptDate(now > checkTime ? now - checkTime : TimeSpan.Zero))
+                {
+                    if (history.TargetId == targetId && history.AcceptDate >= checkTime) histories.Add(history);
+                }
+            }
+            return histories;
+        }
+
         /// <summary>Logs the final message of an event history that Create kept.</summary>
         public static void UpdateEventHistoryFin(string eventNumber, EventHistoryLevel level, string message)
         {

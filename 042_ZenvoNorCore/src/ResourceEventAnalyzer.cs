@@ -554,7 +554,7 @@ namespace ZenvoNor.Core
                                 return;
                             } break;
 
-                        case EventPolicyStatus.Partical:
+                        case EventPolicyStatus.Partial:
                             if (checkPartial(this.resourceEvents[0]))
                             { 
                                 this.setNoActionMessage(Resource.TargetPartial);
@@ -590,7 +590,7 @@ namespace ZenvoNor.Core
                                         return;
                                     }
                                     break;
-                                case EventPolicyStatus.Partical:
+                                case EventPolicyStatus.Partial:
                                     if (checkPartial(this.resourceEvents[0]))
                                     {
                                         // 結果的にPartical？と判定し終了となった場合 
@@ -788,7 +788,7 @@ namespace ZenvoNor.Core
         {
             ASLockManager asLock = ASLockManager.GetInstance();
             // true only when the lock check returns Success. Any other result counts as in use.
-            if (asLock.LockCheck(null, id) == ASLockManager.LockReturn.Success)
+            if (asLock.LockCheck(null, id) == ASLockManager.LockReturn.Exec)
             {
                 return true;
             }
@@ -869,7 +869,7 @@ namespace ZenvoNor.Core
         /// </summary>
         /// <param name="id">ポリシーを取得するカスタムオブジェクトのGUIDです。</param>
         /// <returns>ポリシーが設定されているカスタムオブジェクトモデル</returns>
-        private static CustomObject GuidToCustomObject(Guid id)
+        private static Model.CustomObject GuidToCustomObject(Guid id)
         {
             try
             {
@@ -909,7 +909,7 @@ namespace ZenvoNor.Core
         {
             // A machine not in Operation uses only the configured BMC monitoring policy. An empty
             // or missing setting, or a name with no policy, gives null.
-            if (machine.RunningStatus != RunningStatus.Operation)
+            if (machine.RunningStatus != RunningStatus.Running)
             {
                 // 稼働中でない場合、BMC監視状態イベントに設定されているポリシーを取得し、取得しているポリシーリストに追加する
 
@@ -1215,7 +1215,7 @@ namespace ZenvoNor.Core
                                 if (!isDummyThreadSleep ||
                                     compoundEventInfo.compoundEvents.Count != 1)
                                 {
-                                    if (compoundEventInfo.compositType == PolicyEventCompositType.Or)
+                                    if (compoundEventInfo.compositType == PolicyEventCompositType.WITHOUT)
                                     {
                                         // 除外イベントの検出を行うために複数回のsleepを行うための条件
                                         stepSleep = true;
@@ -1418,7 +1418,7 @@ namespace ZenvoNor.Core
                                 // 除外イベントがあるかどうか
                                 switch (compoundEventInfo.compositType)
                                 {
-                                    case PolicyEventCompositType.Or:
+                                    case PolicyEventCompositType.WITHOUT:
 
                                         // 除外イベントを調べる
                                         if (this.checkWithoutEvents(this.resourceEvents[0], compoundEventInfo, histories2))
@@ -1428,8 +1428,8 @@ namespace ZenvoNor.Core
 
                                         break;
                                     
-                                    case PolicyEventCompositType.And:
-                                    case PolicyEventCompositType.Count:
+                                    case PolicyEventCompositType.COMPOUND:
+                                    case PolicyEventCompositType.InFixTime:
                                         // 発生数を調査して処置対象かを判定する
                                         // 発生した数を調べる
                                         int counter = 0;
@@ -1474,7 +1474,7 @@ namespace ZenvoNor.Core
                                                     "Only {0} specified events were generated. so, the policy will not be executed.",
                                                     counter.ToString()));
 
-                                            if (compoundEventInfo.compositType == PolicyEventCompositType.And){
+                                            if (compoundEventInfo.compositType == PolicyEventCompositType.COMPOUND){
                                                 continue;
                                             }
 
@@ -1524,7 +1524,7 @@ namespace ZenvoNor.Core
                                     order.PolicyAction.Description));
 
                             // 操作履歴のポリシー名用に設定しておく
-                            if (order.PolicyAction.Type == PolicyActionType.Report)
+                            if (order.PolicyAction.Type == PolicyActionType.Escalation)
                             {
                                   // Only the first policy that supplies a Report action names it.
                                   // Later Report actions in the same run reuse that name.
@@ -1645,7 +1645,7 @@ namespace ZenvoNor.Core
         private bool checkWithoutEvents(ResourceEvent resourceEvent, DataAccess.Policy.CompoundEventsInfo compoundEventInfo, EventHistory[] happenedEvents)
         {
             // Exclusion applies only to Or settings. Other types never cancel here.
-            if (compoundEventInfo.compositType != PolicyEventCompositType.Or)
+            if (compoundEventInfo.compositType != PolicyEventCompositType.WITHOUT)
             {
                 // ORの場合のみ実行する
                 return false;
@@ -1684,7 +1684,7 @@ namespace ZenvoNor.Core
         /// </summary>
         private void setRelatedMachineForCustomObject()
         {
-            CustomObject nodeObject = null;
+            Model.CustomObject nodeObject = null;
             Machine nodeMachine = null;
             nodeObject = GuidToCustomObject(this.resourceEvents[0].Target.Guid);
             // Without a custom object for the target, the event is left unchanged.
@@ -1734,7 +1734,7 @@ namespace ZenvoNor.Core
             List<ActionParameter> actionParams = new List<ActionParameter>();
             DescriptionAttribute attribute = null;
             // 特別な処理の場合
-            if (order.PolicyAction.Type == PolicyActionType.Report)
+            if (order.PolicyAction.Type == PolicyActionType.Escalation)
             {
                 // PolicyNameを取得するのConstにしてある
                 actionParams.Add(
@@ -1811,7 +1811,7 @@ namespace ZenvoNor.Core
 
                 return actionParams;
             }
-            else if (order.PolicyAction.Type == PolicyActionType.Action)
+            else if (order.PolicyAction.Type == PolicyActionType.ActionSequence)
             {
                 try
                 {
@@ -1938,7 +1938,7 @@ namespace ZenvoNor.Core
                         {
                             boolParam = true;
                         }
-                        actionParams.Add(new ActionParameter(op.ParameterIndex, strName, ActionParameterType.Boolean, boolParam));
+                        actionParams.Add(new ActionParameter(op.ParameterIndex, strName, ActionParameterType.Bool, boolParam));
 
                         break;
 
@@ -1954,21 +1954,21 @@ namespace ZenvoNor.Core
                         switch ((ZenvoNor.DataAccess.Policy.PolicyParametersTypeString)Enum.Parse(typeof(ZenvoNor.DataAccess.Policy.PolicyParametersTypeString), op.Parameter))
                         {
                             // 操作対象のマシンを返すの場合
-                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.Machine:
+                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.ResourceMachine:
                                 // These read the machine through the possibly replaced
                                 // Target.Guid. A missing machine leaves the value null.
                                 tempParam = DataAccess.Machine.Read(this.resourceEvents[0].Target.Guid);
                                 break;
 
                             // 操作対象のマシンを配列で設定する
-                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.RelatedMachine:
+                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.ResourceMachineArray:
                                 List<Machine> RelatedMachineList = new List<Machine>();
                                 RelatedMachineList.Add(DataAccess.Machine.Read(this.resourceEvents[0].Target.Guid));
                                 tempParam = RelatedMachineList.ToArray();
                                 break;
 
                             // 操作対象のマシンのサーバ定義を返すの場合
-                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.ServerDefinition:
+                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.ResourceHost:
                                 mm = DataAccess.Machine.Read(this.resourceEvents[0].Target.Guid);
                                 if (mm == null)
                                 {
@@ -1978,7 +1978,7 @@ namespace ZenvoNor.Core
                                 break;
 
                             //操作対象のマシンのサーバ定義を配列で返すの場合
-                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.ServerDefinitionList:
+                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.ResourceHostArray:
                                 List<ServerDefinition> templist = new List<ServerDefinition>();
                                 mm = DataAccess.Machine.Read(this.resourceEvents[0].Target.Guid);
                                 if (mm == null)
@@ -2002,7 +2002,7 @@ namespace ZenvoNor.Core
                                 break;
 
                             //操作対象の機器が所属する運用グループを返すの場合 "RunningGroup":
-                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.RunningGroup:
+                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.GroupOfResourceMachine:
                                 mm = DataAccess.Machine.Read(this.resourceEvents[0].Target.Guid);
                                 if (mm == null)
                                 {
@@ -2012,7 +2012,7 @@ namespace ZenvoNor.Core
                                 break;
 
                             //操作対象の機器のマネージャを返すの場合 "Manager":
-                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.Manager:
+                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.ManagerOfResourceMachine:
                                 mm = DataAccess.Machine.Read(this.resourceEvents[0].Target.Guid);
                                 if (mm == null)
                                 {
@@ -2021,7 +2021,7 @@ namespace ZenvoNor.Core
                                 tempParam = DataAccess.Manager.Find(mm);
                                 break;
 
-                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.Investigate:
+                            case ZenvoNor.DataAccess.Policy.PolicyParametersTypeString.InvestigateParameter:
                                 // 調査事象の場合、パラメータ解決が終わるまで設定できないので
                                 // ポリシー処理に渡されたResorceEventのパラメータを
                                 // 使用して、Int値が解決されてから文字列の調査用文字列設定してから
@@ -2071,7 +2071,7 @@ namespace ZenvoNor.Core
                         actionParams.Add(new ActionParameter(op.ParameterIndex, strName, ActionParameterType.String, op.Parameter));
                         break;
 
-                    case PolicyParametersType.Enumeration:
+                    case PolicyParametersType.Enum:
                         try
                         {
                             // 設定されているパラメータから namespace miscに.で繋がさっているEnum名(ex.ZenvoNor.InvestigateTargetType.NotUsed）
@@ -2114,7 +2114,7 @@ namespace ZenvoNor.Core
                         actionParams.Add(new ActionParameter(op.ParameterIndex, strName, ActionParameterType.Object, tempParam));
                         break;
 
-                    case PolicyParametersType.Extended:
+                    case PolicyParametersType.FromEvent:
                         // Extended values come from the event's own policy arguments for this
                         // action and index.
                         tempParam = resourceEvents[0].Policy.FindArgument(order.PolicyAction.Action, op.ParameterIndex);

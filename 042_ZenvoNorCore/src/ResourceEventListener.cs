@@ -73,7 +73,7 @@ namespace ZenvoNor.Core
 		/// </summary>
 		public string Name
 		{
-			get { return GetType().Assembly.GetName().Name; }
+			get { return "ResourceEventListener"; }
 		}
 
 		/// <summary>
@@ -481,7 +481,7 @@ namespace ZenvoNor.Core
 		/// <summary>
 		/// Rebuilds both lists from "EventMonitor_" keys, matched ignoring case. The key remainder
 		/// is either a ProviderId or "ProviderId:EventId". The value is parsed case-sensitively,
-		/// and Invalid means enabled.
+		/// and Enable means enabled.
 		/// </summary>
 		private void makeListOfDisableMonitorProviders()
 		{
@@ -511,7 +511,7 @@ namespace ZenvoNor.Core
 							if (!string.IsNullOrEmpty(eventKey))
 							{
 								// 右辺が適正値か
-								DisableEventType disableEventType = DisableEventType.Invalid;
+								DisableEventType disableEventType = DisableEventType.Enable;
 								try
 								{
 									disableEventType = (DisableEventType)Enum.Parse(typeof(DisableEventType), eachSetting.Value);
@@ -528,7 +528,7 @@ namespace ZenvoNor.Core
 								{
 									// Duplicate keys are ignored, so each key appears once in a
 									// list.
-									case DisableEventType.DisableCompletely:
+									case DisableEventType.Disable:
 										if (disableMonitorProviders.Contains(eventKey))
 										{
 											continue;
@@ -536,7 +536,7 @@ namespace ZenvoNor.Core
 										disableMonitorProviders.Add(eventKey);
 										Logger(DLevel.INFO, " Disable monitor ProviderEvent : " + eventKey);
 										break;
-									case DisableEventType.EventLogOnly:
+									case DisableEventType.OnlyRecordingLog:
 										if (onlyEventLoggingProviders.Contains(eventKey))
 										{
 											continue;
@@ -544,7 +544,7 @@ namespace ZenvoNor.Core
 										onlyEventLoggingProviders.Add(eventKey);
 										Logger(DLevel.INFO, " Only event logging ProviderEvent : " + eventKey);
 										break;
-									case DisableEventType.Invalid:
+									case DisableEventType.Enable:
 										effectiveParameters++;
 										Logger(DLevel.TRACE, " Enable ProviderEvent : " + eventKey);
 										break;
@@ -570,7 +570,7 @@ namespace ZenvoNor.Core
 
 		/// <summary>
 		/// Same as the monitor list but for "EventLogRecord_" keys. Here the value is parsed
-		/// ignoring case, and only DisableCompletely has an effect.
+		/// ignoring case, and only Disable has an effect.
 		/// </summary>
 		private void makeListOfDisableEventLogRecord()
 		{
@@ -594,7 +594,7 @@ namespace ZenvoNor.Core
 						if (!string.IsNullOrEmpty(eventKey))
 						{
 							// 右辺が適正値か
-							DisableEventType disableEventType = DisableEventType.Invalid;
+							DisableEventType disableEventType = DisableEventType.Enable;
 							if (!Enum.TryParse<DisableEventType>(eachSetting.Value, true, out disableEventType))
 							{
 								Logger(DLevel.WARN, string.Format("This DisableEventType is illegal. ({0} / {1})", eventKey, eachSetting.Value));
@@ -605,7 +605,7 @@ namespace ZenvoNor.Core
 							// 取得した値で処理を分ける
 							switch (disableEventType)
 							{
-								case DisableEventType.DisableCompletely:
+								case DisableEventType.Disable:
 									if (disableRecordEventLog.Contains(eventKey))
 									{
 										continue;
@@ -613,7 +613,7 @@ namespace ZenvoNor.Core
 									disableRecordEventLog.Add(eventKey);
 									Logger(DLevel.INFO, " Disable Record EventLog : " + eventKey);
 									break;
-								case DisableEventType.Invalid:
+								case DisableEventType.Enable:
 									effectiveParameters++;
 									Logger(DLevel.TRACE, " Enable EventLog : " + eventKey);
 									break;
@@ -1553,7 +1553,7 @@ namespace ZenvoNor.Core
 			targetGuid = Guid.Empty;
 			targetUuid = Guid.Empty;
 			eh = null;
-			ElementType targetType = ElementType.None;
+			ElementType targetType = ElementType.Unknown;
 
 			#region Get targetGuid
 			try
@@ -1605,7 +1605,7 @@ namespace ZenvoNor.Core
 			}
 			else if (targetGuid != Guid.Empty && isMachineEvent(item))
 			{
-				targetType = ElementType.System;
+				targetType = ElementType.Machine;
 			}
 			#region save:bool
 			bool eventNoProps = false;
@@ -1729,7 +1729,7 @@ namespace ZenvoNor.Core
 		}
 
 		/// <summary>
-		/// TargetModel's ElementId wins, and its type sets DiskPool or StoragePool. Otherwise
+		/// TargetModel's ElementId wins, and its type sets DiskVolume or StoragePool. Otherwise
 		/// DeviceId is returned if set, else the custom object's Identifier.
 		/// </summary>
 		private static Guid getTargetDeviceGuid(ResourceEvent resourceEvent, Model.CustomObject co, ref ElementType targetType)
@@ -1738,7 +1738,7 @@ namespace ZenvoNor.Core
 			{
 				if (resourceEvent.TargetDevice.TargetModel.GetType() == typeof(Model.DiskVolume))
 				{
-					targetType = ElementType.DiskPool;
+					targetType = ElementType.DiskVolume;
 				}
 				else if ( resourceEvent.TargetDevice.TargetModel.GetType() == typeof(Model.StoragePool) )
 				{
@@ -1750,7 +1750,7 @@ namespace ZenvoNor.Core
 			{	// targetモデル情報がなくデバイスGUIDが分かっている。
 				if (co.SrcDiskArray != null)
 				{
-					targetType = ElementType.Storage;
+					targetType = ElementType.DiskArray;
 				}
 				else if (co.SrcNetworkDevice != null)
 				{
@@ -1759,7 +1759,7 @@ namespace ZenvoNor.Core
 			}
 			else
 				{
-				targetType = ElementType.Other;
+				targetType = ElementType.CustomObject;
 			}
 			if (co.DeviceId != Guid.Empty) 
 				{

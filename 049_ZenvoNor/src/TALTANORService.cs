@@ -668,6 +668,8 @@ namespace ZenvoNor {
         FromEvent = 6,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Boolean = Bool,
+        // Another version's type (042 ResourceEventAnalyzer): the parameter names a model of the event's target
+        Modelobject = 437,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

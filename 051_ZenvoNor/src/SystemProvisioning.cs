@@ -3192,6 +3192,9 @@ namespace ZenvoNor
         EVENT_HISTORY = 647,
         // 053 UniversalConnectorHost: the edited category of an event catalog entry of another version
         SoftwareFailure = 1163,
+        // Another version's categories of configuration changes (042 ResourceEventAnalyzer)
+        Configuration = 1517,
+        Configuration_bmc = 1518,
     }
 }
 namespace ZenvoNor

@@ -971,6 +971,13 @@ namespace ZenvoNor.Model {
                 this.BmcMonitoringThreadsField = value;
             }
         }
+
+        /// <summary>
+        /// Name of the setting a property stands for (its general parameter's key): the property's name.
+        /// </summary>
+        public static string GetName<T>(System.Linq.Expressions.Expression<System.Func<T>> property) {
+            return ((System.Linq.Expressions.MemberExpression)property.Body).Member.Name;
+        }
     }
 }
 namespace ZenvoNor.UniversalConnector {
