@@ -278,7 +278,7 @@ namespace ZenvoNor.DataAccess
 		/// <summary>
 		/// ポリシーパラメタコレクションです。
 		/// </summary>
-		private ZenvoNor.Model.PolicyParametersCollection parametersField;
+		private ZenvoNor.Model.PolicyParametersCollection parametersField = new ZenvoNor.Model.PolicyParametersCollection();
 
 		/// <summary>
 		/// ポリシーエンティティです。
