@@ -1,6 +1,8 @@
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
+using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
+using ZenvoNor.WebConnector.Base.ModelExtensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -211,6 +213,115 @@ namespace ZenvoNor.WebConnector.Logics
                 lun.Group = string.Concat('/', obj.TenantName);
             }
             return lun;
+        }
+
+        /// <summary>
+        /// データストアのパス ("[name] path" 、KVMのユーザーストレージでは "/name/path") からデータストア名を取り出す。
+        /// Returns null when the path has neither form.
+        /// </summary>
+        public string GetDatastoreName(Machine vms, string datastorePath)
+        {
+            if (datastorePath.IsBlank())
+            {
+                return null;
+            }
+            var m = DatastorePathRegex.Match(datastorePath);
+            if (!m.Success)
+            {
+                m = DatastorePathRegexKvm.Match(datastorePath);
+            }
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        public NSCv20121020.LUNDetails EnumerateLUNs(
+            Machine vms)
+        {
+            var details =
+                from   s
+                in     Client.EnumerateLunSetting(vms.Identifier)
+                orderby s.Name
+                select this.ConvertLunSetting<NSCv20121020.LUNDetail>(s);
+            return details.ToCollection<NSCv20121020.LUNDetails, NSCv20121020.LUNDetail>();
+        }
+
+        public IEnumerable<Machine> EnumerateVM(
+            DiskPartition datastore)
+        {
+            var map = Client.EnumerateVirtualMachineByDiskPartitionId(new[] { datastore.Identifier });
+            MachineDetail[] details;
+            if (map == null || !map.TryGetValue(datastore.Identifier, out details) || details == null)
+            {
+                return new Machine[0];
+            }
+            return details.Select(e => e.Machine).ToList();
+        }
+
+        /// <summary>
+        /// The datastore of that name.
+        /// </summary>
+        public DiskPartition GetDatastore(string datastore)
+        {
+            using (var session = Cmdb.Default.GetTransaction())
+            {
+                var r = session.GetDao<ConfigurationManagement.Dao.DiskPartition>().Enumerate()
+                    .FirstOrDefault(e => e.Name == datastore && e.VmAvailable);
+                if (r == null)
+                {
+                    throw new HttpDatastoreNotFoundException(datastore);
+                }
+                return r;
+            }
+        }
+
+        /// <summary>
+        /// The datastore of that name among the VM server's datastores.
+        /// </summary>
+        public DiskPartition GetDatastore(Machine vms, string datastore)
+        {
+            var r = this.EnumerateDatastoreDetailByVMS(vms).Select(e => e.Datastore).FirstOrDefault(e => e != null && e.Name == datastore);
+            if (r == null)
+            {
+                throw new HttpDatastoreNotFoundException(datastore);
+            }
+            return r;
+        }
+
+        internal IEnumerable<DatastoreDetail> EnumerateDatastoreDetailByVMS(
+            Machine vms)
+        {
+            return Client.EnumerateDatastoreDetailByVMServerMachineId(vms.Identifier) ?? new DatastoreDetail[0];
+        }
+
+        /// <summary>
+        /// The tags of the disk volume behind the datastore of that name (null when none).
+        /// </summary>
+        internal NSCb.StringCollection GetDatastoreTagsByDiskPartitionName(string name)
+        {
+            using (var session = Cmdb.Default.GetTransaction())
+            {
+                var partition = session.GetDao<ConfigurationManagement.Dao.DiskPartition>().Enumerate()
+                    .FirstOrDefault(e => e.Name == name);
+                if (partition == null || partition.DiskVolumeId == Guid.Empty)
+                {
+                    return null;
+                }
+                var dao = session.GetDao<ConfigurationManagement.Dao.DiskVolume>();
+                var volume = dao.Read(partition.DiskVolumeId);
+                return volume == null ? null : dao.AppendTagToModel(volume).Tag.ToTagCollection();
+            }
+        }
+
+        /// <summary>
+        /// The tags of the disk volume with that unique id (null when none).
+        /// </summary>
+        internal NSCb.StringCollection GetDatastoreTagsByDiskVolumeUniqueId(string uniqueId)
+        {
+            using (var session = Cmdb.Default.GetTransaction())
+            {
+                var dao = session.GetDao<ConfigurationManagement.Dao.DiskVolume>();
+                var volume = dao.ReadOfStorageVolumeByUniqueId(uniqueId);
+                return volume == null ? null : dao.AppendTagToModel(volume).Tag.ToTagCollection();
+            }
         }
 
         public IEnumerable<HostModels> EnumerateVMDetail(

@@ -365,6 +365,22 @@ namespace ZenvoNor.WebConnector.Logics {
 			}
 		}
 		
+		public ServerGroup GetServerGroup(Transaction session, Guid groupId) {
+			var group = session.GetDao<ConfigurationManagement.Dao.ServerGroup>().Read(groupId);
+			if (group == null) {
+				throw new HttpGroupNotFoundException(groupId.ToString());
+			}
+			return group.ToUcModel();
+		}
+		
+		internal ServerGroup GetGroup(Transaction session, Guid groupId, params ServerGroupType[] expectedGroupTypes) {
+			var group = GetServerGroup(session, groupId);
+			if (!expectedGroupTypes.Contains(group.Type)) {
+				throw new HttpGroupNotFoundException(GetGroupFullPath(session, groupId), group.Type, group.SubType);
+			}
+			return group;
+		}
+		
 		public ServerGroup GetVMGroup(string groupPath) {
 			var r = GetGroup(groupPath);
 			ValidateVMModelGroup(groupPath, r);
@@ -391,6 +407,23 @@ namespace ZenvoNor.WebConnector.Logics {
 			using (var tr = Cmdb.Default.GetTransaction()) {
 				return GetRootGroupByGroupFullPath(tr, groupPath); 
 			}
+		}
+		
+		public ServerGroup GetRootGroupByGroupFullPath(Transaction session, string groupPath) {
+			// The root group is the first segment of the path.
+			var root = (groupPath ?? string.Empty).MapSlashToBackSlash().Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault();
+			var group = root == null ? null : ZenvoNor.DataAccess.ServerGroup.GetGroupFromPath(root, session);
+			if (group == null) {
+				throw new HttpGroupNotFoundException(groupPath);
+			}
+			return group.ToUcModel();
+		}
+		
+		public string GetGroupFullPathByTenantId(Transaction session, string tenantId) {
+			// A tenant is a root category carrying the tenant id.
+			var tenant = session.GetDao<ConfigurationManagement.Dao.ServerGroup>().EnumerateTop()
+				.FirstOrDefault(e => e.Type == ServerGroupType.Category && e.TenantId == tenantId);
+			return tenant == null ? null : GetGroupFullPath(session, tenant.Identifier);
 		}
 		
 		public void UpdateGroup(ServerGroup currentGroup, string groupPath, Models.Requests.v20160708.UpdateOrCreateGroup req, ZenvoNor.WebConnector.Base.ApiVersion ver) {

@@ -20,6 +20,9 @@ using imcdb = ZenvoNor.ConfigurationManagement.Dao;
 using HostDesignator = ZenvoNor.WebConnector.Models.HostDesignator;
 using MachineProfile = ZenvoNor.Model.MachineProfile;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using Scenario = ZenvoNor.Model.Scenario;
 
 namespace ZenvoNor.WebConnector.Logics
 {
@@ -177,6 +180,96 @@ namespace ZenvoNor.WebConnector.Logics
 			throw new HttpInvalidArgumentException(string.Format("Virtual view path not supported: {0}", hostDesignators.Join(", ")));
 		}
 
+		internal void BuildSearchConditionByMachineUuid(List<TargetCondition> conds, List<Guid> machineUuids)
+		{
+			var cond = new TargetCondition(ConditionJoinType.Or);
+			foreach (var uuid in machineUuids)
+			{
+				cond.AddGuid(ConditionTargetType.MachineUuid, ConditionFormulaType.Equal, uuid);
+			}
+			conds.Add(cond);
+		}
+
+		internal void BuildSearchConditionByMachineId(List<TargetCondition> conds, List<Guid> machineIds)
+		{
+			var cond = new TargetCondition(ConditionJoinType.Or);
+			foreach (var id in machineIds)
+			{
+				cond.AddGuid(ConditionTargetType.Machine_MachineId, ConditionFormulaType.Equal, id);
+			}
+			conds.Add(cond);
+		}
+
+		/// <summary>
+		/// Machines found by the conditions, each with the host definition it is assigned to (if any).
+		/// </summary>
+		internal IEnumerable<HostModels> SearchHostDetailByCondition(List<TargetCondition> conds)
+		{
+			var r = new List<HostModels>();
+			var hostsByGroup = new Dictionary<Guid, Dictionary<ServerDefinition, MachineDetail>>();
+			foreach (var cond in conds)
+			{
+				foreach (var md in Client.EnumerateMachineDetailBySmartSearchAndMachineType(cond, MachineType.None, null) ?? new MachineDetail[0])
+				{
+					ServerDefinition host = null;
+					if (md.ServerGroupId.IsNotEmpty())
+					{
+						Dictionary<ServerDefinition, MachineDetail> hosts;
+						if (!hostsByGroup.TryGetValue(md.ServerGroupId, out hosts))
+						{
+							hosts = hostsByGroup[md.ServerGroupId] = Client.EnumerateHostDetailByGroupId(md.ServerGroupId);
+						}
+						host = hosts.Where(e => e.Value != null && e.Value.Machine != null && e.Value.Machine.Identifier == md.Machine.Identifier)
+							.Select(e => e.Key).FirstOrDefault();
+					}
+					r.Add(new HostModels(host, md.Machine));
+				}
+			}
+			return r;
+		}
+
+		public Dictionary<HostDesignator, HostModels> SearchHostDetailByHostDesignator(IEnumerable<HostDesignator> hostDesignators)
+		{
+			var r = new Dictionary<HostDesignator, HostModels>();
+
+			BuildSearchConditionByVirtualViewPath(new List<TargetCondition>(), hostDesignators);
+
+			// Machine UUIDs: searched by condition.
+			var conds = new List<TargetCondition>();
+			BuildSearchConditionByMachineUuid(conds, hostDesignators);
+			if (conds.IsNotEmpty())
+			{
+				var found = SearchHostDetailByCondition(conds);
+				foreach (var d in hostDesignators.Where(e => e.Type == HostDesignatorType.MachineUuid))
+				{
+					var hm = found.FirstOrDefault(e => e.MachineUuid == d.MachineUuid);
+					if (hm != null) r[d] = hm;
+				}
+			}
+
+			// Full paths: the host of that name in its group.
+			var groupLogic = this.LogicFactory.Get<IGroupLogic>();
+			foreach (var g in hostDesignators.Where(e => e.Type == HostDesignatorType.FullPath).GroupBy(e => e.GroupPath))
+			{
+				ServerGroup group;
+				try
+				{
+					group = groupLogic.GetServerGroup(g.Key);
+				}
+				catch (HttpGroupNotFoundException)
+				{
+					continue;
+				}
+				var hosts = Client.EnumerateHostDetailByGroupId(group.Identifier);
+				foreach (var d in g)
+				{
+					var host = hosts.FirstOrDefault(e => e.Key.HostName == d.HostName);
+					if (host.Key != null) r[d] = new HostModels(host);
+				}
+			}
+			return r;
+		}
+
 		public Guid[] EnumerateHostIdByHostDesignator(IEnumerable<string> hosts)
 		{
 			return EnumerateHostDetailByHostDesignator(hosts, true).Select(e => e.HostId).ToArray();
@@ -218,6 +311,90 @@ namespace ZenvoNor.WebConnector.Logics
 		{
 			// This returns null when the machine yields no host detail.
 			return EnumerateHostDetail(new[] { machine }).FirstOrDefault();
+		}
+
+		public IEnumerable<HostModels> EnumerateHostDetail(IEnumerable<Machine> machines)
+		{
+			var conds = new List<TargetCondition>();
+			BuildSearchConditionByMachineId(conds, machines);
+			if (conds.IsEmpty())
+			{
+				return new HostModels[0];
+			}
+			return SearchHostDetailByCondition(conds);
+		}
+
+		public HostModels GetHostDetail(Transaction session, Guid hostId)
+		{
+			var host = session.GetDao<imcdb.ServerDefinition>().Read(hostId);
+			if (host == null)
+			{
+				throw new HttpHostNotFoundException(hostId.ToString());
+			}
+			var detail = Client.EnumerateHostDetailByGroupId(host.OwnerGroupId).FirstOrDefault(e => e.Key.Identifier == hostId);
+			return detail.Key != null ? new HostModels(detail) : new HostModels(host, null);
+		}
+
+		/// <summary>
+		/// NIC number (1 based, in the order of the machine's NIC parts) to MAC address.
+		/// </summary>
+		public Dictionary<int, string> GetMacAddress(Machine machine)
+		{
+			var r = new Dictionary<int, string>();
+			var nics = Client.EnumeratePartsByMachineIdAndType(machine.Identifier, PartsType.Nic) ?? new PartsCollection();
+			int number = 1;
+			foreach (var nic in nics)
+			{
+				r[number++] = nic.Address;
+			}
+			return r;
+		}
+
+		public MachineProfile GetMachineProfile(ServerDefinition host)
+		{
+			using (var tran = Cmdb.Default.GetTransaction())
+			{
+				var dao = tran.GetDao<imcdb.MachineProfile>();
+				dao.ExtendedParameterFlag = false;
+
+				var group = tran.GetDao<imcdb.ServerGroup>().GetOwner(host);
+				var r = dao.GetMachineProfile(host.ToCmdbModel(), group).ToUcModel();
+				if (r == null)
+				{
+					r = new MachineProfile()
+					{
+						ComputerSystemProfile = new ComputerSystemProfile()
+						{
+							SourceName = host.HostName,
+							Source = ProfileSource.Host,
+						},
+					};
+				}
+				return r;
+			}
+		}
+
+		public MachineSettings GetMachineSettings(Machine machine)
+		{
+			return Client.GetMachineSettingsByMachineId(machine.Identifier);
+		}
+
+		/// <summary>
+		/// The machine's CPU count: the quantity of its processor parts (0 when unknown).
+		/// </summary>
+		internal int GetCpuCount(Machine machine)
+		{
+			var parts = Client.EnumeratePartsByMachineIdAndType(machine.Identifier, PartsType.Processor);
+			return parts == null ? 0 : parts.Sum(e => Math.Max(e.Quantity, 1));
+		}
+
+		/// <summary>
+		/// The machine's memory size: the sum of its memory parts' size (0 when unknown).
+		/// </summary>
+		internal int GetMemorySize(Machine machine)
+		{
+			var parts = Client.EnumeratePartsByMachineIdAndType(machine.Identifier, PartsType.Memory);
+			return parts == null ? 0 : parts.Sum(e => e.Spec);
 		}
 
 		public string GetHostStatus(Machine machine)

@@ -13,6 +13,8 @@ namespace ZenvoNor.WebConnector.Logics
 	public interface IDatastoreLogic : ILogic
 	{
 		string GetDatastoreName(ZenvoNor.Model.Machine vms, string datastorePath);
+		ZenvoNor.Model.DiskPartition GetDatastore(string datastore);
+		ZenvoNor.Model.DiskPartition GetDatastore(ZenvoNor.Model.Machine vms, string datastore);
 		string GetDatastoreFullPath(m.HostModels vms, string vmsVirtualViewPath, ZenvoNor.Model.Machine vm);
 		string GetDatastoreFullPath(string vmsVirtualViewPath, string datastoreName);
 		m.Base.StringCollection GetDatastoreTags(ZenvoNor.Model.StorageProfile profile);

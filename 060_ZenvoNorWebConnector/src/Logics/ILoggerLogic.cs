@@ -9,5 +9,6 @@ namespace ZenvoNor.WebConnector.Logics
 	{
 		void DumpJobDetail(ZenvoNor.WebConnector.Models.Responses.v20110902.JobDetail jobDetail);
 		void LogSoftwares(m.Common.v20151201.DeploySoftwareSettings softwares);
+		void OutputLog(string operation, ZenvoNor.Model.Manager manager);
 	}
 }

@@ -12,6 +12,8 @@ namespace ZenvoNor.WebConnector.Logics
 	public interface IManagerLogic : ILogic
 	{
 		Manager GetDpmManager(Machine machine);
+		Manager GetDpmManager(string name);
+		Machine GetVMServerByManagerName(string managerName);
 		Manager GetVMServerManagerByVMServer(Machine vms);
 		Manager FindManager(ZenvoNor.WebConnector.Models.ManagerDesignator managerDesignator);
 		Manager FindManager(Guid id);

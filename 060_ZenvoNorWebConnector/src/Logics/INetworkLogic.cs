@@ -361,6 +361,7 @@ namespace ZenvoNor.WebConnector.Logics
         /// Returns the store-side Scenario; the three-argument overload returns a response model.
         /// </summary>
         Scenario GetTemplate(String templateName);
+        Scenario GetSoftwareInternal(SoftwareDesignator softwareDesignator);
         /// <summary>
         /// Links the host definition to the given scenarios.
         /// </summary>
@@ -444,6 +445,7 @@ namespace ZenvoNor.WebConnector.Logics
     public interface IVmsLogic : ILogic
     {
         Machine GetVMServer(String hostSystem);
+        Machine GetVMServer(Machine vm);
 
         ZenvoNor.WebConnector.Models.Responses.v20121020.HostSystemDetail GetHostSystem(String hostSystem);
         ZenvoNor.WebConnector.Models.Responses.v20131013.HostSystemDetail GetHostSystem2(String hostSystem);

@@ -119,5 +119,16 @@ namespace ZenvoNor.WebConnector.Logics
                 }
             }
         }
+
+        /// <summary>
+        /// Logs the manager sent to the connector under the operation's name; the password is
+        /// shown only as given or not.
+        /// </summary>
+        public void OutputLog(string operation, ZenvoNor.Model.Manager manager)
+        {
+            Logger.Info("{0}: Type = {1}, HostName = {2}, IPAddress = {3}, Port = {4}, URL = {5}, Account = {6}, Password = {7}",
+                operation, manager.Type, manager.HostName, manager.IpAddress, manager.PortNo, manager.Url, manager.UserId,
+                manager.Password.IsBlank() ? "" : "*****");
+        }
     }
 }

@@ -22,7 +22,7 @@ namespace ZenvoNor.WebConnector.Logics {
 		}
 
 		public Manager GetVMServerManagerByVMServer(ZenvoNor.ConfigurationManagement.Transaction session, Machine vms) {
-			return GetVMServerManagerByVMServer(session, vms.ToCmdbModel()).ToUcModel();
+			return session.GetDao<ConfigurationManagement.Dao.Manager>().GetVMServer(vms.ToCmdbModel()).ToUcModel();
 		}
 
 		public Manager FindManager(ManagerDesignator managerDesignator) {
@@ -44,6 +44,72 @@ namespace ZenvoNor.WebConnector.Logics {
 				return IsSlaveManager(session, manager.ToCmdbModel());
 			}
 		}
+
+		/// <summary>
+		/// A manager found by id, by URL, or by type with host name (or address) and port; null when none.
+		/// </summary>
+		internal Manager FindManager(Transaction session, ManagerDesignator managerDesignator) {
+			var dao = session.GetDao<ConfigurationManagement.Dao.Manager>();
+			if (managerDesignator.Id.IsNotEmpty()) {
+				return FindManager(session, managerDesignator.Id);
+			}
+			if (managerDesignator.Url != null) {
+				return dao.Find(managerDesignator.Url);
+			}
+			var host = managerDesignator.HostName.IsNotBlank() ? managerDesignator.HostName : managerDesignator.IPAddress.SafeToString();
+			return dao.Enumerate(managerDesignator.Type).FirstOrDefault(e =>
+				(string.Equals(e.HostName, host, StringComparison.OrdinalIgnoreCase) || e.IpAddress.SafeToString() == host) &&
+				(managerDesignator.Port == 0 || e.PortNo == managerDesignator.Port));
+		}
+
+		internal Manager FindManager(Transaction session, Guid id) {
+			return session.GetDao<ConfigurationManagement.Dao.Manager>().Read(id);
+		}
+
+		/// <summary>
+		/// A manager that is managed under another manager (it stands in that manager's list).
+		/// </summary>
+		internal bool IsSlaveManager(Transaction session, Manager manager) {
+			var dao = session.GetDao<ConfigurationManagement.Dao.Manager>();
+			return dao.Enumerate().Any(e => e.Identifier != manager.Identifier && dao.Enumerate(e).Any(c => c.Identifier == manager.Identifier));
+		}
+
+		/// <summary>
+		/// The machine that a VM server manager of that name (host name or address) runs on.
+		/// </summary>
+		public Machine GetVMServerByManagerName(string managerName) {
+			using (var session = Cmdb.Default.GetTransaction()) {
+				var manager = session.GetDao<ConfigurationManagement.Dao.Manager>().Enumerate()
+					.FirstOrDefault(e => e.InstalledMachineId.IsNotEmpty() &&
+						(string.Equals(e.HostName, managerName, StringComparison.OrdinalIgnoreCase) || e.IpAddress.SafeToString() == managerName));
+				var machine = manager == null ? null : session.GetDao<ConfigurationManagement.Dao.Machine>().Read(manager.InstalledMachineId);
+				if (machine == null || !machine.IsVMServer()) {
+					throw new HttpHostNotFoundException(managerName);
+				}
+				return machine;
+			}
+		}
+
+		public Manager GetDpmManager(Machine machine) {
+			using (var session = Cmdb.Default.GetTransaction()) {
+				var dao = session.GetDao<ConfigurationManagement.Dao.Manager>();
+				return dao.Enumerate(machine, ManagerType.DpmWinLinux).FirstOrDefault();
+			}
+		}
+
+		/// <summary>
+		/// The deployment manager of that host name or address.
+		/// </summary>
+		public Manager GetDpmManager(string name) {
+			using (var session = Cmdb.Default.GetTransaction()) {
+				var manager = session.GetDao<ConfigurationManagement.Dao.Manager>().Enumerate(ManagerType.DpmWinLinux)
+					.FirstOrDefault(e => string.Equals(e.HostName, name, StringComparison.OrdinalIgnoreCase) || e.IpAddress.SafeToString() == name);
+				if (manager == null) {
+					throw new HttpInvalidArgumentException(string.Format("Deployment manager not found: {0}", name));
+				}
+				return manager;
+			}
+		}
 	}
 	////////////////////////////////////////////////////////////////////////////////
 	// Monitoring
@@ -57,6 +123,18 @@ namespace ZenvoNor.WebConnector.Logics {
 			using (var session = Cmdb.Default.GetTransaction()) {
 				return GetMonitoringProfile(session, group.ToCmdbModel());
 			}
+		}
+
+		public MonitoringProfile GetMonitoringProfileByGroupId(Guid groupId) {
+			return Client.GetMonitoringProfile(ElementType.ServerGroup, groupId);
+		}
+
+		internal MonitoringProfile GetMonitoringProfile(Transaction session, ServerGroup group) {
+			return session.GetDao<ConfigurationManagement.Dao.MonitoringProfile>().Read(group);
+		}
+
+		internal MonitoringProfile[] EnumerateReferenceMonitoringProfile() {
+			return Client.EnumerateReferenceMonitoringProfile() ?? new MonitoringProfile[0];
 		}
 
 		public string GetMonitoringIntervalString(MonitoringProfile monitoringProfile) {

@@ -705,6 +705,64 @@ namespace ZenvoNor.WebConnector.Logics
         }
 
 
+        /// <summary>
+        /// The switch of that name among the devices of the switch type's kinds; null when none.
+        /// </summary>
+        internal NetworkDevice FindSwitch(string switchName, WebSwitchType switchType)
+        {
+            var types = switchType.ToNetworkDeviceTypes();
+            return (Client.EnumerateNetworkDevice() ?? new NetworkDeviceCollection())
+                .FirstOrDefault(e => e.Name == switchName && types.Contains(e.Type));
+        }
+
+        /// <summary>
+        /// The switch of that name that the VM server sees (its virtual switches, the distributed
+        /// switches of its datacenter), or a physical switch; null when none.
+        /// </summary>
+        internal NetworkDevice FindSwitch(Machine vms, string switchName, WebSwitchType switchType)
+        {
+            if (switchType == WebSwitchType.PhysicalSwitch)
+            {
+                return FindSwitch(switchName, switchType);
+            }
+            var types = switchType.ToNetworkDeviceTypes();
+            var sw = (Client.EnumerateVirtualSwitchByVMServerId(vms.Identifier) ?? new NetworkDevice[0])
+                .FirstOrDefault(e => e.Name == switchName && types.Contains(e.Type));
+            if (sw == null && switchType == WebSwitchType.DistributedVirtualSwitch)
+            {
+                sw = FindSwitch(switchName, switchType);
+            }
+            return sw;
+        }
+
+        public DeviceVlan FindPortGroup(NetworkDevice sw, string portGroupName)
+        {
+            return (Client.EnumerateVLANBySwitchId(sw.Identifier) ?? new DeviceVlanCollection())
+                .FirstOrDefault(e => e.Name == portGroupName);
+        }
+
+        public Models.Common.v20121020.VirtualSwitchDetails EnumerateVirtualSwitches(Machine vms)
+        {
+            var r = new Models.Common.v20121020.VirtualSwitchDetails();
+            foreach (var sw in (Client.EnumerateVirtualSwitchByVMServerId(vms.Identifier) ?? new NetworkDevice[0]).OrderBy(e => e.Name))
+            {
+                // The switch's NICs are the VM server's NIC parts connected to its ports.
+                var nics = new Models.Common.v20121020.NICs();
+                foreach (var port in Client.EnumeratePortDetailByNetworkDeviceId(sw.Identifier) ?? new PortDetail[0])
+                {
+                    if (port.Parts == null || port.Parts.Type != PartsType.Nic) continue;
+                    nics.Add(new Models.Common.v20121020.NIC { Address = port.Parts.Address, Adapter = port.Parts.Name });
+                }
+                r.Add(new Models.Common.v20121020.VirtualSwitchDetail
+                {
+                    Name = sw.Name,
+                    Type = sw.Type.ToWebSwitchType().ToString(),
+                    NICs = nics,
+                });
+            }
+            return r;
+        }
+
         public DeviceVlan GetPortGroup(NetworkDevice sw, string portGroupName)
         {
             var pg = FindPortGroup(sw, portGroupName);

@@ -1439,6 +1439,83 @@ namespace ZenvoNor.WebConnector.Logics
         }
         #endregion
 
+        /// <summary>
+        /// OS名の一覧 (the connector's OS names of each OS type), read once per instance.
+        /// </summary>
+        private List<OsNameInformation> osNames;
+
+        internal IEnumerable<OsNameInformation> EnumerateOsNameInformation()
+        {
+            if (osNames == null)
+            {
+                var list = new List<OsNameInformation>();
+                foreach (OperatingSystemType type in Enum.GetValues(typeof(OperatingSystemType)))
+                {
+                    if (type == OperatingSystemType.None) continue;
+                    foreach (var info in Client.EnumerateOsNameInformation(type) ?? new OsNameInformation[0])
+                    {
+                        if (!list.Any(e => e.OsNameCode == info.OsNameCode)) list.Add(info);
+                    }
+                }
+                osNames = list;
+            }
+            return osNames;
+        }
+
+        internal OperatingSystemType GetTemplateOsType(Model.Scenario template)
+        {
+            var profile = this.LogicFactory.Get<ISoftwareLogic>().GetHostProfile(template);
+            return profile == null || profile.OsCustomSetting == null ? OperatingSystemType.None : profile.OsCustomSetting.OperatingSystemType;
+        }
+
+        public String GetOsName(int osNameCode)
+        {
+            var info = EnumerateOsNameInformation().FirstOrDefault(e => e.OsNameCode == osNameCode);
+            return info == null ? null : info.OsName;
+        }
+
+        /// <summary>
+        /// The OS of that name; with an expected OS type (not None) the name must be one of that type.
+        /// </summary>
+        public OsNameInformation GetOsNameInfo(string osName, OperatingSystemType expectedOsType)
+        {
+            var info = EnumerateOsNameInformation().FirstOrDefault(e =>
+                string.Equals(e.OsName, osName, StringComparison.OrdinalIgnoreCase) &&
+                (expectedOsType == OperatingSystemType.None || e.OsType == expectedOsType));
+            if (info == null)
+            {
+                throw new HttpInvalidArgumentException(string.Format("Invalid OS name: {0} (OS type: {1})", osName, expectedOsType));
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// The OS of the request's host profile: its OS name (of its OS type when given), else its
+        /// OS type, else the template's, else the group's OS type.
+        /// </summary>
+        public OsNameInformation GetOsNameInfo(Models.Common.v20141225.HostProfile req, Model.Scenario template, Model.ServerGroup group)
+        {
+            var osType = OperatingSystemType.None;
+            if (req != null && req.OSType.IsNotBlank())
+            {
+                osType = (OperatingSystemType)req.OSType.ToEnum<WebOSType>("HostProfile.OSType");
+            }
+            else if (template != null && GetTemplateOsType(template) != OperatingSystemType.None)
+            {
+                osType = GetTemplateOsType(template);
+            }
+            else if (group != null)
+            {
+                osType = group.OperatingSystemType;
+            }
+
+            if (req != null && req.OSName.IsNotBlank())
+            {
+                return GetOsNameInfo(req.OSName, osType);
+            }
+            return new OsNameInformation() { OsType = osType };
+        }
+
         public Model.CustomProfile CreateTemplateProfileFromWebModel(Models.Common.v20121020.TemplateHostProfile hostProfile)
         {
             if (hostProfile == null)

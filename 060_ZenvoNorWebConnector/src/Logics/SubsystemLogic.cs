@@ -1,6 +1,8 @@
 #region
 
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
@@ -276,6 +278,74 @@ namespace ZenvoNor.WebConnector.Logics
                             throw new HttpArgumentNullException("Account");
                         break;
                 }
+        }
+
+        /// <summary>
+        /// Registers a new subsystem; one already registered under the same designation conflicts.
+        /// </summary>
+        public string AddSubsystem(AddSubsystem req)
+        {
+            ILoggerLogic logger = LogicFactory.Get<ILoggerLogic>();
+            IManagerLogic managerLogic = LogicFactory.Get<IManagerLogic>();
+            var managerDesignator = new ManagerDesignator(req);
+            if (managerLogic.FindManager(managerDesignator) != null)
+                throw new HttpSubsystemConflictException(managerDesignator);
+
+            var r = new Manager();
+            SetManager(r, req, managerDesignator);
+            logger.OutputLog("AddManager", r.ToCmdbModel());
+            return Client.CreateManager(r, Guid.Empty);
+        }
+
+        /// <summary>
+        /// The subsystems of the designated type (every type when none is given), by type and name.
+        /// </summary>
+        internal T EnumerateSubsystemInternal<T, E>(ManagerDesignator managerDesignator, Impl.v20160708.SubsystemLogic conv)
+            where T : List<E>, new()
+            where E : Subsystem
+        {
+            using (var trans = Cmdb.Default.GetTransaction())
+            {
+                var managers = trans.GetDao<ConfigurationManagement.Dao.Manager>().Enumerate()
+                    .Where(e => managerDesignator.Type == default(ManagerType) || e.Type == managerDesignator.Type)
+                    .Where(e => Enum.IsDefined(typeof(WebSubsystemType), (int)e.Type))
+                    .OrderBy(e => e.Type).ThenBy(e => e.HostName);
+                var r = new T();
+                r.AddRange(managers.Select(e => (E)(object)conv.CreateSubsystemFromCmdbModel(trans, e)));
+                return r;
+            }
+        }
+
+        internal Manager GetSubsystemInternal(Transaction trans, ManagerDesignator managerDesignator)
+        {
+            var managerLogic = (ManagerLogic)LogicFactory.Get<IManagerLogic>();
+            var r = managerLogic.FindManager(trans, managerDesignator);
+            if (r == null)
+                throw new HttpSubsystemNotFoundException(managerDesignator);
+            return r;
+        }
+
+        /// <summary>
+        /// A VM server subsystem goes with its VM server.
+        /// </summary>
+        private string DeleteVMServer(ManagerDesignator managerDesignator, DeleteSubsystem req)
+        {
+            using (var trans = Cmdb.Default.GetTransaction())
+            {
+                var manager = GetSubsystemInternal(trans, managerDesignator);
+                if (manager.InstalledMachineId.IsEmpty())
+                    return Client.DeleteManager(manager.Identifier);
+                return Client.DeleteVMServers(new[] { manager.InstalledMachineId });
+            }
+        }
+
+        private string DeleteManager(ManagerDesignator managerDesignator, DeleteSubsystem req)
+        {
+            using (var trans = Cmdb.Default.GetTransaction())
+            {
+                var manager = GetSubsystemInternal(trans, managerDesignator);
+                return Client.DeleteManager(manager.Identifier);
+            }
         }
 
         public string DeleteSubsystem(DeleteSubsystem req)

@@ -1,3 +1,4 @@
+using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using System.ServiceModel;
@@ -98,6 +99,69 @@ namespace ZenvoNor.WebConnector.Logics
 			// segment.
 			return string.Format("virtual:/{0}/{1}", GetManagerNameInternal(vmgr),
 				datacenter.Name.IsBlank() ? "Default Name" : datacenter.Name);
+		}
+
+		/// <summary>
+		/// The path of the manager's (first) datacenter; with none, the manager's own level.
+		/// </summary>
+		public string GetDatacenterVirtualViewPath(Transaction session, Manager manager)
+		{
+			var dc = session.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().Enumerate(manager)
+				.FirstOrDefault(e => e.Type == PhysicalGroupType.Datacenter);
+			if (dc == null)
+			{
+				return string.Format("virtual:/{0}", GetManagerNameInternal(manager));
+			}
+			return GetDatacenterVirtualViewPath(session, dc);
+		}
+
+		/// <summary>
+		/// The VM server named by a virtual view path "virtual:/manager/datacenter/server".
+		/// </summary>
+		public Machine GetVMServerByVirtualViewPath(Transaction session, HostDesignator virtualViewPath)
+		{
+			var managerDao = session.GetDao<ConfigurationManagement.Dao.Manager>();
+			var groupDao = session.GetDao<ConfigurationManagement.Dao.PhysicalGroup>();
+			var machineDao = session.GetDao<ConfigurationManagement.Dao.Machine>();
+			var relations = CmdbCache.Of<Cache.PhysicalGroupRelation>().GetList(session);
+
+			foreach (var manager in managerDao.Enumerate().Where(e => GetManagerNameInternal(e) == virtualViewPath.VirtualManagerName))
+			{
+				foreach (var dc in groupDao.Enumerate(manager).Where(e => e.Type == PhysicalGroupType.Datacenter &&
+					(e.Name.IsBlank() ? "Default Name" : e.Name) == virtualViewPath.DatacenterName))
+				{
+					foreach (var relation in relations.Where(e => e.PhysicalGroupId == dc.Identifier))
+					{
+						var machine = machineDao.Read(relation.TargetId);
+						if (machine != null && machine.IsVMServer() && machine.Name == virtualViewPath.VMServerName)
+						{
+							return machine;
+						}
+					}
+				}
+			}
+			throw new HttpHostNotFoundException(virtualViewPath.Designator);
+		}
+
+		/// <summary>
+		/// The VM server that holds the VM.
+		/// </summary>
+		private Machine GetVMServer(Transaction session, Machine vm)
+		{
+			var detail = Client.GetVMServerMachineByVMMachineId(vm.Identifier);
+			if (detail == null || detail.Machine == null)
+			{
+				throw new HttpHostNotFoundException(vm.Name);
+			}
+			return detail.Machine;
+		}
+
+		/// <summary>
+		/// The virtual manager that manages the datacenter (null when none).
+		/// </summary>
+		private Manager GetVirtualManager(Transaction session, PhysicalGroup datacenter)
+		{
+			return session.GetDao<ConfigurationManagement.Dao.Manager>().Enumerate(datacenter).FirstOrDefault();
 		}
 
 		/// <summary>

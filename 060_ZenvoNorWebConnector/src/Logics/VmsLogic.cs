@@ -2,6 +2,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
+using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Logics.Impl.v20121020;
 using ZenvoNor.WebConnector.Logics.Impl.v20131013;
 using ZenvoNor.WebConnector.Logics.Impl.v20140410;
@@ -37,6 +38,19 @@ namespace ZenvoNor.WebConnector.Logics
 
 			var managerLogic = this.LogicFactory.Get<IManagerLogic>();
 			return managerLogic.GetVMServerByManagerName(hostSystem).ToUcModel();
+		}
+
+		/// <summary>
+		/// The VM server that holds the VM.
+		/// </summary>
+		public Machine GetVMServer(Machine vm)
+		{
+			var detail = Client.GetVMServerMachineByVMMachineId(vm.Identifier);
+			if (detail == null || detail.Machine == null)
+			{
+				throw new HttpHostNotFoundException(vm.Name);
+			}
+			return detail.Machine;
 		}
 
 		/// <summary>
@@ -112,6 +126,35 @@ namespace ZenvoNor.WebConnector.Logics
 				.Select(e => conv.CreateHostSystemDetailFromCmdbModel(e))
 				.Cast<E>()
 				.ToCollection<T>();
+		}
+
+		/// <summary>
+		/// Every VM server in the CMDB with its host (if assigned).
+		/// </summary>
+		internal IEnumerable<HostModels> SearchVMServers()
+		{
+			var logic = this.LogicFactory.Get<IHostLogic>();
+			using (var session = Cmdb.Default.GetTransaction())
+			{
+				var machines = session.GetDao<ConfigurationManagement.Dao.Machine>().Enumerate().Where(e => e.IsVMServer()).ToList();
+				return logic.EnumerateHostDetail(machines);
+			}
+		}
+
+		public IEnumerable<Machine> EnumerateVM(Machine vms)
+		{
+			return (Client.EnumerateMachineDetailByVMServerMachineId(vms.Identifier) ?? new MachineDetailCollection())
+				.Select(e => e.Machine).ToList();
+		}
+
+		public HostSystemSimples EnumerateHostSystemSimples(Model.ResourcePoolCompound pool)
+		{
+			var logic = this.LogicFactory.Get<IHostLogic>();
+			var machines = Client.EnumerateVMServerByGroupInfo(Guid.Empty, Guid.Empty, pool.Identifier) ?? new MachineCollection();
+			return logic.EnumerateHostDetail(machines)
+				.OrderBy(e => e.Machine.Name)
+				.Select(e => ConvertVMServerSimple(e))
+				.ToCollection<HostSystemSimples>();
 		}
 
 		internal HostSystemSimple ConvertVMServerSimple(HostModels vms)

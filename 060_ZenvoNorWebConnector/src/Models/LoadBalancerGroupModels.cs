@@ -10,5 +10,10 @@ namespace ZenvoNor.WebConnector.Models {
       /// ロードバランサグループ
       /// </summary>
       public LoadBalancerGroup LoadBalancerGroup { get; set; }
+
+      /// <summary>
+      /// ロードバランサ (the group's device, which creating, updating and deleting the group name)
+      /// </summary>
+      public NetworkDevice LoadBalancer { get; set; }
    }
 }

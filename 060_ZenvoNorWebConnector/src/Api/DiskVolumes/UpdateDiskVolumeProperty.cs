@@ -28,5 +28,18 @@ namespace ZenvoNor.WebConnector.Api.DiskVolumes
             SerialNumber = serialNumber;
             Request = req;
         }
-    }
+
+        /// <summary>
+        /// The request carries no property to change, so the disk volume is returned as it stands.
+        /// </summary>
+        internal override DiskVolume InvokeImpl()
+        {
+            if (Request == null)
+            {
+                throw new HttpBadRequestException("Missing request body.");
+            }
+            var logic = LogicFactory.Get<IStorageLogic>();
+            return logic.GetDiskVolume2(DiskArray, SerialNumber, DiskVolume);
+        }
+}
 }

@@ -1,5 +1,6 @@
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
+using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Models.Requests.v20151201;
 

@@ -54,7 +54,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 			//3. Create the port group
 			var vlan = new Model.DeviceVlan
 			{
-				PortGroupType = Model.NetworkType.VirtualPortGroup | Model.NetworkType.VirtualMachine,
+				PortGroupType = NetworkType.VirtualPortGroup | NetworkType.VirtualMachine,
 				Name = this.Request.Name,
 			};
 			// The VLAN id is set through the switch logic because its handling depends on the

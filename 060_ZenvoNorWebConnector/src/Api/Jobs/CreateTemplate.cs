@@ -138,7 +138,41 @@ namespace ZenvoNor.WebConnector.Api.Jobs
             if (templateType == ScenarioType.Template) { return false; }
             return Request.EnableVMMode;
         }
-    }
+
+        protected override string ExecuteJob()
+        {
+            if (Request == null)
+            {
+                throw new HttpBadRequestException("Missing request body.");
+            }
+            CreateTemplateValidator.Validate(Request);
+
+            var templateType = GetTemplateType();
+            var hostLogic = LogicFactory.Get<IHostLogic>();
+            var masterVM = hostLogic.GetVMByHostDesignator(Request.MasterVM).Machine;
+            var vms = GetVMServer(masterVM);
+            var managerLogic = LogicFactory.Get<IManagerLogic>();
+            var manager = managerLogic.GetVMServerManagerByVMServer(vms);
+            var datastoreId = Guid.Empty;
+            if (Request.Datastore.IsNotBlank())
+            {
+                datastoreId = LogicFactory.Get<IDatastoreLogic>().GetDatastore(vms, Request.Datastore).Identifier;
+            }
+
+            var template = new Scenario
+            {
+                Name = Request.Name,
+                Type = templateType,
+                Cost = Request.Cost,
+            };
+            Logger.Info("Template = {0} ({1}), MasterVM = {2}, VMServer = {3}", template.Name, templateType, masterVM.Name, vms.Name);
+
+            return Client.CreateTemplate(template, GetProfile(templateType), masterVM,
+                manager == null ? Guid.Empty : manager.Identifier, datastoreId,
+                GetSnapshot(templateType, masterVM, vms), GetImage(templateType),
+                GetFixedReplica(templateType), GetEnableVMMode(templateType), null);
+        }
+}
 
     /// <summary>
     /// テンプレートを作成する操作を表す。

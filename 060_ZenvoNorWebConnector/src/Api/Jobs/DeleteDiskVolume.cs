@@ -1,3 +1,6 @@
+using System.Linq;
+using ZenvoNor.Model;
+using ZenvoNor.WebConnector.Models.Validator;
 using ZenvoNor.WebConnector.Api.DiskVolumes;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
@@ -21,5 +24,22 @@ namespace ZenvoNor.WebConnector.Api.Jobs
                 Request.Names.RemoveEmpty();
             }
         }
-    }
+
+        protected override string ExecuteJob()
+        {
+            if (Request == null)
+            {
+                throw new HttpBadRequestException("Missing request body.");
+            }
+            DeleteDiskVolumeValidator.Validate(Request);
+
+            var array = DiskVolumeTargets.GetDiskArray(Client, Request.DiskArray, Request.SerialNumber);
+            var volumes = DiskVolumeTargets.GetDiskVolumes(Client, array, Request.SerialNumber, Request.Names, Request.Numbers);
+            foreach (var v in volumes)
+            {
+                Logger.Info("Delete DiskVolume: {0} ({1}) on {2}", v.Name, v.Number, array.Name);
+            }
+            return Client.DeleteDiskVolume(array.Identifier, volumes.Select(e => e.Identifier).ToArray());
+        }
+}
 }

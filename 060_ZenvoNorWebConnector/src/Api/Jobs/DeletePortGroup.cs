@@ -48,7 +48,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 			var existed = networkLogic.GetPortGroup(sw, this.Request.Name);
 			// Any type flag besides VirtualPortGroup marks a group this service must not delete,
 			// such as one created for virtual machines.
-			if ((existed.PortGroupType & (~Model.NetworkType.VirtualPortGroup)) > 0)
+			if ((existed.PortGroupType & (~NetworkType.VirtualPortGroup)) > 0)
 			{
 				throw new HttpPortGroupReadOnlyException("delete", sw.Name, sw.Type, this.Request.Name);
 			}

@@ -28,5 +28,19 @@ namespace ZenvoNor.WebConnector.Api.Jobs
         {
             Request = req;
         }
-    }
+
+        protected override string ExecuteJob()
+        {
+            if (Request == null)
+            {
+                throw new HttpBadRequestException("Missing request body.");
+            }
+            BaseValidator.ValidateNotBlank(Request.Name, "Name");
+            Logger.Info("Template = {0}, Image = {1}, HostSystem = {2}", Request.Name, Request.Image, Request.HostSystem);
+
+            var softwareLogic = LogicFactory.Get<ISoftwareLogic>();
+            var template = softwareLogic.GetTemplate(Request.Name);
+            return Client.DeleteTemplate(new[] { template.Identifier });
+        }
+}
 }

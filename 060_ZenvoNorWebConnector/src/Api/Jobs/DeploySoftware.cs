@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.UniversalConnector;
@@ -103,6 +104,36 @@ namespace ZenvoNor.WebConnector.Api.Jobs
                 CreateScenarioAndOptions(), CreateInformation());
 
             return jobId;
+        }
+
+        /// <summary>
+        /// The requested softwares with their package options (an option given for a package turns
+        /// that package's command option on).
+        /// </summary>
+        Dictionary<Guid, SoftwareCommandOptionDetail> CreateScenarioAndOptions()
+        {
+            var logic = LogicFactory.Get<ISoftwareLogic>();
+            var softwares = Request.Softwares.AsSafeEnumerable().Select(sw => logic.GetSoftwareInternal(new SoftwareDesignator(sw.Name, sw.DeploymentManager))).ToList();
+            var dic = Client.EnumerateOptionBySoftwareIds(softwares.Select(e => e.Identifier).ToArray());
+            foreach (var pair in softwares.Zip(Request.Softwares, (scenario, sw) => new { scenario, sw }))
+            {
+                SoftwareCommandOptionDetail detail;
+                if (!dic.TryGetValue(pair.scenario.Identifier, out detail))
+                {
+                    detail = dic[pair.scenario.Identifier] = new SoftwareCommandOptionDetail { SoftwareImageDetailList = new SoftwareImageDetail[0] };
+                }
+                foreach (var opt in pair.sw.PackageOptions.AsSafeEnumerable())
+                {
+                    var image = detail.SoftwareImageDetailList.AsSafeEnumerable().FirstOrDefault(e => e.Name == opt.Package);
+                    if (image == null)
+                    {
+                        throw new HttpSoftwarePackageNotFoundException(opt.Package);
+                    }
+                    image.EnabledCommandOption = true;
+                    image.CommandOption = opt.Option;
+                }
+            }
+            return dic;
         }
 
         /// <summary>

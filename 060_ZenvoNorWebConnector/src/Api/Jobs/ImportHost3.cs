@@ -16,7 +16,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 	[SupportedVersion(ApiVersion.v20151201, ApiVersion.v20160708)]
 	class ImportHost3 : ImportHost2
 	{
-		public ImportHost3(ImportHost req)
+		public ImportHost3(Models.Requests.v20151201.ImportHost req)
 			: base(req)
 		{ }
 

@@ -183,6 +183,37 @@ namespace ZenvoNor.WebConnector.Api.Jobs
             return "/SET " + CreateIPAddressBasicOption(machine, req, osType);
         }
 
+        /// <summary>
+        /// The NIC (by its MAC address), the address and mask, and the gateway, DNS and (Windows)
+        /// WINS servers when given.
+        /// </summary>
+        private string CreateIPAddressBasicOption(Machine machine, IPAddress req, OperatingSystemType osType)
+        {
+            var macs = LogicFactory.Get<IHostLogic>().GetMacAddress(machine);
+            string mac;
+            if (!macs.TryGetValue(req.NicNumber, out mac) || mac.IsBlank())
+            {
+                throw new HttpInvalidArgumentException(string.Format("NIC not found: IPAddress.NicNumber={0}", req.NicNumber));
+            }
+            var list = new List<string>();
+            list.Add(string.Format("/MAC {0}", mac));
+            list.Add(string.Format("/IP {0}", req.IPAddressMember.ToIPAddress("IPAddress.IPAddress", null)));
+            list.Add(string.Format("/MASK {0}", req.SubnetMask.ToIPAddress("IPAddress.SubnetMask", null)));
+            if (req.DefaultGateway.IsNotBlank())
+            {
+                list.Add(string.Format("/GW {0}", req.DefaultGateway.ToIPAddress("IPAddress.DefaultGateway", null)));
+            }
+            if (req.PrimaryDNS.IsNotBlank())
+            {
+                list.Add(string.Format("/DNS {0}", req.PrimaryDNS.ToIPAddress("IPAddress.PrimaryDNS", null)));
+            }
+            if (req.PrimaryWINS.IsNotBlank() && osType.IsWindowsFamily())
+            {
+                list.Add(string.Format("/WINS {0}", req.PrimaryWINS.ToIPAddress("IPAddress.PrimaryWINS", null)));
+            }
+            return list.Join(" ");
+        }
+
         private string CreateIPAddressDeleteOption(IPAddress req, OperatingSystemType osType)
         {
             var list = new List<string>();

@@ -42,7 +42,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 			var existed = networkLogic.GetPortGroup(sw, this.Request.Name);
 			// Any type flag besides VirtualPortGroup makes the group read-only here, so only plain
 			// virtual port groups can have their VLAN id changed.
-			if ((existed.PortGroupType & (~Model.NetworkType.VirtualPortGroup)) > 0)
+			if ((existed.PortGroupType & (~NetworkType.VirtualPortGroup)) > 0)
 			{
 				throw new HttpPortGroupReadOnlyException("update", sw.Name, sw.Type, this.Request.Name);
 			}

@@ -58,5 +58,18 @@ namespace ZenvoNor.WebConnector.Api.StoragePools
         }
 
         #endregion Constructor
-    }
+
+        /// <summary>
+        /// The request carries no property to change, so the storage pool is returned as it stands.
+        /// </summary>
+        internal override Res1.StoragePool InvokeImpl()
+        {
+            if (Request == null)
+            {
+                throw new HttpBadRequestException("Missing request body.");
+            }
+            var logic = LogicFactory.Get<IStorageLogic>();
+            return logic.GetStoragePool(DiskArray, SerialNumber, StoragePool);
+        }
+}
 }

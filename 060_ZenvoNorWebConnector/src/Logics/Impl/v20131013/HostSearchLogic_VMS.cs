@@ -5,6 +5,8 @@ using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Models.Common.v20131013;
 using ZenvoNor.WebConnector.Models.Responses.v20131013;
 
+using HostDesignator = ZenvoNor.WebConnector.Models.Common.v20131013.HostDesignator;
+
 namespace ZenvoNor.WebConnector.Logics.Impl.v20131013
 {
 	/// <summary>

@@ -1,5 +1,7 @@
+using System.Linq;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using Manager = ZenvoNor.Model.Manager;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Common.v20110902;
@@ -12,5 +14,29 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20160708
 	/// </summary>
 	internal class SubsystemLogic : LogicBase, ILogic
 	{
+		/// <summary>
+		/// The subsystem as the API shows it (no password).
+		/// </summary>
+		internal Subsystem CreateSubsystemFromCmdbModel(ZenvoNor.ConfigurationManagement.Transaction trans, Manager manager)
+		{
+			var managerLogic = this.LogicFactory.Get<IManagerLogic>();
+			var parent = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Enumerate()
+				.FirstOrDefault(e => e.Identifier != manager.Identifier && trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Enumerate(e).Any(c => c.Identifier == manager.Identifier));
+			return new Subsystem
+			{
+				Id = manager.Identifier.ToString(),
+				Type = ((WebSubsystemType)manager.Type).ToString(),
+				HostName = manager.HostName,
+				IPAddress = manager.IpAddress.SafeToString(),
+				Port = manager.PortNo,
+				URL = manager.Url.SafeToString(),
+				Account = manager.UserId,
+				ProductName = manager.ProductName,
+				ProductVersion = manager.Version,
+				ConnectionStatus = manager.ConnectionStatus.ToString(),
+				Slave = parent != null,
+				ParentId = parent == null ? null : parent.Identifier.ToString(),
+			};
+		}
 	}
 }
