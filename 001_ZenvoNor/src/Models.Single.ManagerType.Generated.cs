@@ -301,6 +301,13 @@ public enum ManagerType
     None = Unknown,
     // Another version's name of Unknown (the shell).
     Unspecified = Unknown,
+    // 022 StartupWatcher: a misspelling of Unknown
+    Unkown = Unknown,
+    // 022 power control: another version's managers (HP-UX VSE; the out-of-band, monitoring and virtual machine managers whose OS status is a fallback)
+    HpVSE = 1237,
+    LightsOut = 1238,
+    MonitoringManager = 1239,
+    VirtualMachine = 1240,
     // Other versions' names used by the providers (021/033/045/054).
     PFC = ProgrammableFlowController,
     PhysicalFabricConfigurator = ProgrammableFlowController,

@@ -1545,6 +1545,12 @@ namespace ZenvoNor
         // 030 placement: the OS of a machine being shut down, another spelling of Off
         NotReady = Off,
         Operating = On,
+        // 022 power control units and parts: other spellings of On and Off
+        ON = On,
+        ACTIVE = On,
+        Active = On,
+        NotActive = Off,
+        INACTIVE = Off,
     }
 
     /// <summary>

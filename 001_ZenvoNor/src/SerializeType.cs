@@ -1218,6 +1218,9 @@ namespace ZenvoNor {
         Move = 734,
         Clone = 735,
         Decommission = 736,
+        // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
+        AfterOsOn = 1181,
+        RebootComplete = 1182,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

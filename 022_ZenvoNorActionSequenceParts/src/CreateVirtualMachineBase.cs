@@ -12,6 +12,8 @@ using ZenvoNor.Model;
 using Machine = ZenvoNor.Model.Machine;
 using Manager = ZenvoNor.Model.Manager;
 using DiskPartition = ZenvoNor.Model.DiskPartition;
+using Scenario = ZenvoNor.Model.Scenario;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -12,6 +12,7 @@ using Machine = ZenvoNor.Model.Machine;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using Scenario = ZenvoNor.Model.Scenario;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 using Manager = ZenvoNor.Model.Manager;
 using GTGS_DEF = ZenvoNor.ActionSequence.Parts.GetTargetGroupAndServerDef;
 

@@ -7,6 +7,7 @@ using ZenvoNor.ConfigurationManagement;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using Machine = ZenvoNor.Model.Machine;
+using Scenario = ZenvoNor.Model.Scenario;
 
 namespace ZenvoNor.ActionSequence.Parts
 {

@@ -431,7 +431,7 @@ namespace ZenvoNor.ActionSequence.Parts
             {
                 return base.Progress;
             }
-            protected set
+            protected internal set
             {
                 // Progress only ever moves forward. A call with a smaller value leaves the current
                 // value in place, so a later step that reports a lower figure cannot move the bar

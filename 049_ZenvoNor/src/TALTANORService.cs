@@ -802,6 +802,8 @@ namespace ZenvoNor {
         // 030 placement: another spelling of Off
         PoweredOff = Off,
         Operating = On,
+        // 022 power control units: another spelling of Suspend
+        SUSPEND = Suspend,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -38,7 +38,13 @@ namespace ZenvoNor
         //! 部分完了、最終 
         Partial,
         //! 完了、最終 
-        Complete
+        Complete,
+        // 026 CollectResultManager / 022 parts: another version's results of a collection
+        Succeeded = 612,
+        Success = Succeeded,
+        Warned = 613,
+        Failed = 614,
+        PermissionDenied = 615,
     }
 
     /// <summary>

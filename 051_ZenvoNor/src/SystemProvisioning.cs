@@ -626,7 +626,9 @@ namespace ZenvoNor
         /// 低い
         /// </summary>
 
-        Low
+        Low,
+        // 022 MachineAccountControlBase: another version's priority
+        FastFirst = 457,
     }
 }
 namespace ZenvoNor
@@ -3561,6 +3563,12 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
+        PowerOn = 671,
+        PowerOff = 672,
+        Stayed = 673,
+        Leaving = 674,
+        ResumeSynchronize = 675,
     }
 }
 namespace ZenvoNor

@@ -269,7 +269,7 @@ namespace ZenvoNor.InformationCollect
                     {
                         this.DebugLogger.OutputDebugLogForTrace
                             (DLevel.WARN, logMsgOfFailedUpdateSomeDivisionsForSingleTarget
-                            , Utility.GetOperationNameString(singleOperation)
+                            , Utility.GetOperationNameString(operation)
                             , collectTargetFailed.ToString()
                             , singleOperation.Machine.Name);
                     }
@@ -297,7 +297,7 @@ namespace ZenvoNor.InformationCollect
                         {
                             this.DebugLogger.OutputDebugLogForTrace
                             (DLevel.WARN, logMsgOfFailedUpdateSomeDivisionsForMultiTarget
-                            , Utility.GetOperationNameString(multiOperation)
+                            , Utility.GetOperationNameString(operation)
                             , collectTargetFailed.ToString()
                             , Utility.GetMachineNamesForLog(completedMachines.ToArray())
                             , completedMachines.Count.ToString());
@@ -333,7 +333,7 @@ namespace ZenvoNor.InformationCollect
                         {
                             this.DebugLogger.OutputDebugLogForTrace
                             (DLevel.WARN, logMsgOfFailedUpdateSomeDivisionsForMultiTarget
-                            , Utility.GetOperationNameString(multiOperation)
+                            , Utility.GetOperationNameString(operation)
                             , collectTargetRequest.ToString()
                             , Utility.GetMachineNamesForLog(informationCollectIncompletedMachines.ToArray())
                             , informationCollectIncompletedMachines.Count.ToString());
