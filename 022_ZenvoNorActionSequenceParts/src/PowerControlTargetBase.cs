@@ -30,7 +30,6 @@ namespace ZenvoNor.ActionSequence.Parts
             ParamKeyList.Add(new KeyValuePair<string, Type>(keyTargetMachines, typeof(Machine[])));
             ParamKeyList.Add(new KeyValuePair<string, Type>(keyTargetMachine, typeof(Machine)));
             ParamKeyList.Add(new KeyValuePair<string, Type>(keyRequestOnly, typeof(bool)));
-            ParamKeyList.Add(new KeyValuePair<string, Type>(keyIsPermissive, typeof(bool)));
         }
 
         /// <summary>The unit that powers one machine.</summary>
@@ -39,6 +38,8 @@ namespace ZenvoNor.ActionSequence.Parts
         /// <summary>The operation's name in messages.</summary>
         protected abstract string PowerControlType { get; }
 
+        // The sequence hands a part its parameters by the position of its keys; IsPermissive is
+        // no key of these parts, and is read when a caller sets it.
         protected bool IsQuick() { return GetFlag(keyIsQuick); }
         protected bool IsSafe() { return GetFlag(keyIsSafe); }
         protected bool IsPermissive() { return GetFlag(keyIsPermissive); }
