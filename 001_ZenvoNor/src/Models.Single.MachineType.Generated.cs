@@ -234,4 +234,14 @@ public enum MachineType
     HostSharingVirtualDisk = VMServer,
     // 053 UniversalConnectorServer: another version's host (the machine a server definition stands on), on a free-bit combination
     Host = Reserved31 | Reserved25 | Reserved27,
+    // 022 parts: other versions' spellings of VMServer, VirtualMachine, RackMount and LostVirtualMachine
+    VM_SERVER = VMServer,
+    VMHost = VMServer,
+    VirtualMachineServer = VMServer,
+    Vms = VMServer,
+    VIRTUAL_MACHINE = VirtualMachine,
+    VMachine = VirtualMachine,
+    VMGuest = VirtualMachine,
+    Rackmount = RackMount,
+    lostVMachine = LostVirtualMachine,
 }

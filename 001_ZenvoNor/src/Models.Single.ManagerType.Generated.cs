@@ -308,6 +308,16 @@ public enum ManagerType
     LightsOut = 1238,
     MonitoringManager = 1239,
     VirtualMachine = 1240,
+    // 022 parts: other versions' spellings of the hypervisor managers
+    HYPERV_MANAGER = HyperVManager,
+    XENSERVER_MANAGER = XenManager,
+    XEN_MANAGER = XenManager,
+    VCENTER = VirtualCenter,
+    VMwareVCenter = VirtualCenter,
+    ESXi = Esx,
+    VmServer = VMServer,
+    VMS = VMServer,
+    Vms = VMServer,
     // Other versions' names used by the providers (021/033/045/054).
     PFC = ProgrammableFlowController,
     PhysicalFabricConfigurator = ProgrammableFlowController,

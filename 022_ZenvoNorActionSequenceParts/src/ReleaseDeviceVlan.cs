@@ -94,7 +94,7 @@ namespace ZenvoNor.ActionSequence.Parts
 			// when there is nothing to release.
 			foreach (String warningMessage in this.warningMessageList)
 			{
-				StatusDescriptionWithLevel(this, new MessageEventArgs(warningMessage, EventHistoryLevel.Warning));
+				StatusDescriptionWithLevel(this, new MessageEventArgs(warningMessage, EventHistoryLevel.Warning, Progress));
 			}
 
 			if (this.operationParameterList.Count == 0)

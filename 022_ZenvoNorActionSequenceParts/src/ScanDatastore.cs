@@ -73,7 +73,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             // A machine without the VMSERVER flag cannot hold datastores; it is logged as an error
             // even when the step is then skipped.
-            if ((vmServerMachine.Type & M.Machine.MachineType.VMSERVER) != M.Machine.MachineType.VMSERVER)
+            if ((vmServerMachine.Type & MachineType.VMServer) != MachineType.VMServer)
             {
                 Logger(DLevel.ERROR, "Machine({0}) is not vmserver.", vmServerMachine.Name);
 

@@ -3617,6 +3617,14 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
+        Inprocess = InProcess,
+        RUNNING = InProcess,
+        PROCESSING = InProcess,
+        Processing = InProcess,
+        COMPLETED = Completed,
+        ABORT = Abort,
+        FAILED = Failed,
     }
 
 }
