@@ -626,7 +626,9 @@ namespace ZenvoNor
         /// 低い
         /// </summary>
 
-        Low
+        Low,
+        // 022 MachineAccountControlBase: another version's priority
+        FastFirst = 457,
     }
 }
 namespace ZenvoNor
@@ -3564,6 +3566,12 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
+        PowerOn = 671,
+        PowerOff = 672,
+        Stayed = 673,
+        Leaving = 674,
+        ResumeSynchronize = 675,
     }
 }
 namespace ZenvoNor
@@ -3612,6 +3620,14 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
+        Inprocess = InProcess,
+        RUNNING = InProcess,
+        PROCESSING = InProcess,
+        Processing = InProcess,
+        COMPLETED = Completed,
+        ABORT = Abort,
+        FAILED = Failed,
     }
 
 }
