@@ -204,6 +204,8 @@ namespace ZenvoNor {
         ModelDefinitionFormat = 1189,
         [EnumMemberAttribute()]
         Specify = 1190,
+        // 040 ReportManager: another spelling of the physical machine model group
+        PM = Physical,
 
     }
 
@@ -246,6 +248,8 @@ namespace ZenvoNor {
         Revision = 413,
         // 053 ResourcePoolUtility: another version's kind, the groups under measurement
         MeasureArrt = 961,
+        // 040 ReportManager: another version's top category holding virtual machine groups
+        VMGroup = 1523,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -429,6 +433,9 @@ namespace ZenvoNor {
         ComputerSystemCapacity = 656,
         Default = 657,
         LogicalPool = 658,
+        // 040 ReportManager: other spellings of the datastore size and the vCPU count pools
+        Datastore = DatastoreSize,
+        CpuCount = Vcpu,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -967,6 +974,8 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
         DiskArrayIopsCollector = 8,
+        // 040 ReportManager: another version's name of the IOPS (quality of service) capability
+        QualityOfService = IOPS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

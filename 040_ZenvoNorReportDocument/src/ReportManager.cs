@@ -383,7 +383,7 @@ namespace ZenvoNor.ReportDocument
         /// <param name="definitionFile">レポート定義ファイルの ID、もしくはファイルパス。</param>
         /// <param name="type">対象のサーバ（サーバグループ）種別。</param>
         /// <returns>ZenvoNor.Model パッケージで定義される性能情報 ID のコレクション。</returns>
-        public HashSet<string> GetRequiredPerformanceIndicators(string definitionFile, Model.ServerGroupType type)
+        public HashSet<string> GetRequiredPerformanceIndicators(string definitionFile, ServerGroupType type)
         {
             // Holds the temporary copy currently in use so that the finally block can delete it if
             // an exception interrupts the loop.
@@ -436,9 +436,9 @@ namespace ZenvoNor.ReportDocument
                         // Indicators from every definition are merged. Target types other than
                         // VMServer, VM and PM add nothing.
                         indicators.UnionWith(
-                            type == Model.ServerGroupType.VMServer ? GetRequiredPerfIndicatorsVMServer(doc) :
-                            type == Model.ServerGroupType.VM ? GetRequiredPerfIndicatorsVM(doc) :
-                            type == Model.ServerGroupType.PM ? GetRequiredPerfIndicatorsPM(doc) :
+                            type == ServerGroupType.VMServer ? GetRequiredPerfIndicatorsVMServer(doc) :
+                            type == ServerGroupType.VM ? GetRequiredPerfIndicatorsVM(doc) :
+                            type == ServerGroupType.PM ? GetRequiredPerfIndicatorsPM(doc) :
                             new HashSet<string>());
                     }
 
@@ -496,16 +496,16 @@ namespace ZenvoNor.ReportDocument
         {
             switch (group.Type)
             {
-                case Model.ServerGroupType.Unknown:
-                case Model.ServerGroupType.PM:
-                case Model.ServerGroupType.VM:
-                case Model.ServerGroupType.VMServer:
+                case ServerGroupType.Unknown:
+                case ServerGroupType.PM:
+                case ServerGroupType.VM:
+                case ServerGroupType.VMServer:
                     return ReportType.Unknown;
             }
 
-            if (group.Type == Model.ServerGroupType.Category && group.ParentGroupId == Guid.Empty)
+            if (group.Type == ServerGroupType.Category && group.ParentGroupId == Guid.Empty)
             {
-                if (group.SubType == Model.ServerGroupSubType.VMGroup)
+                if (group.SubType == ServerGroupSubType.VMGroup)
                 {
                     return ReportType.VMGroup;
                 }
@@ -515,7 +515,7 @@ namespace ZenvoNor.ReportDocument
             using (var session = Cmdb.Default.GetTransaction())
             {
                 var dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerGroup>();
-                if (group.Type == Model.ServerGroupType.Category)
+                if (group.Type == ServerGroupType.Category)
                 {
                     // A nested category whose top group cannot be read gives Unknown, which then
                     // matches no definition.
@@ -524,16 +524,16 @@ namespace ZenvoNor.ReportDocument
                     {
                         return ReportType.Unknown;
                     }
-                    return topGroup.SubType == Model.ServerGroupSubType.VMGroup ? ReportType.VMGroup : ReportType.Category;
+                    return topGroup.SubType == ServerGroupSubType.VMGroup ? ReportType.VMGroup : ReportType.Category;
                 }
 
                 // Returns on the first child, so the type of that one child decides the report
                 // type for the whole group. A group with no children falls through to Unknown.
                 foreach (var child in dao.Enumerate(group))
                 {
-                    return child.Type == Model.ServerGroupType.VMServer ? ReportType.VMServerGroup :
-                           child.Type == Model.ServerGroupType.VM ? ReportType.VMGroup :
-                           child.Type == Model.ServerGroupType.PM ? ReportType.PMGroup :
+                    return child.Type == ServerGroupType.VMServer ? ReportType.VMServerGroup :
+                           child.Type == ServerGroupType.VM ? ReportType.VMGroup :
+                           child.Type == ServerGroupType.PM ? ReportType.PMGroup :
                            ReportType.Unknown;
                 }
             }
@@ -1983,7 +1983,7 @@ namespace ZenvoNor.ReportDocument
                 dic[md.Machine.Identifier] = md;
             }
 
-            foreach (var ope in ZenvoNor.Provider.OperationFactory.GetMachineSummary(machines, Model.MachineSummaryScope.QuickStats | Model.MachineSummaryScope.Storages))
+            foreach (var ope in ZenvoNor.Provider.OperationFactory.GetMachineSummary(machines, MachineSummaryScope.QuickStats | MachineSummaryScope.Storages))
             {
                 Logger.Verbose("getms: manager={0}", ope.Manager == null ? "-" : ope.Manager.HostName);
 
@@ -2283,7 +2283,7 @@ namespace ZenvoNor.ReportDocument
             var ds = session.GetDao<InstalledSoftware>();
             foreach (var iso in ds.Enumerate(md.Machine))
             {
-                if (iso.Type == Model.SoftwareType.OperatingSystem)
+                if (iso.Type == SoftwareType.OperatingSystem)
                 {
                     rowData.Add(CellData.New(ColumnKey.OSName, iso.Name));
                     rowData.Add(CellData.New(ColumnKey.OSVersion, iso.Version));
@@ -2542,7 +2542,7 @@ namespace ZenvoNor.ReportDocument
             var eventHistoryDao = session.GetDao<EventHistory>();
             // Only the 10 newest events are scanned. If none of them carries a job number, no
             // last-job columns are written.
-            var events = eventHistoryDao.Enumerate(md.Machine.Identifier, Model.ElementType.MachineChildren, Guid.Empty, Model.SortOrder.Descending, 10);
+            var events = eventHistoryDao.Enumerate(md.Machine.Identifier, ElementType.Machine, Guid.Empty, SortOrder.Descending, 10);
             foreach (var e in events)
             {
                 if (string.IsNullOrEmpty(e.JobNumber))
@@ -2557,7 +2557,7 @@ namespace ZenvoNor.ReportDocument
             }
 
             var managementLogHistoryDao = session.GetDao<ManagementLogHistory>();
-            var logs = managementLogHistoryDao.Enumerate(md.Machine.Identifier, Model.ElementType.MachineChildren, Guid.Empty, Model.SortOrder.Descending, 1);
+            var logs = managementLogHistoryDao.Enumerate(md.Machine.Identifier, ElementType.Machine, Guid.Empty, SortOrder.Descending, 1);
             foreach (var log in logs)
             {
                 rowData.Add(CellData.New(ColumnKey.LastLogTime, log.EntryDate));
@@ -2593,7 +2593,7 @@ namespace ZenvoNor.ReportDocument
                 rowData.Add(CellData.New(ColumnKey.LastUpTime, tmpLastUpTime.Value));
 
                 // サーバが「運用中」状態の場合
-                if (md.Machine.PowerStatus == Model.PowerStatus.Running)
+                if (md.Machine.PowerStatus == PowerStatus.Running)
                 {
                     // 稼働時間（分）：レポート作成日時から稼働開始時刻を差し引いた分
                     var uptime = createTime - tmpLastUpTime.Value;
@@ -2619,7 +2619,7 @@ namespace ZenvoNor.ReportDocument
 
                 // サーバが「停止」または「ハイバネート」状態の場合
                 // 物理マシンの場合は停止状態のみになります。
-                if (md.Machine.PowerStatus == Model.PowerStatus.Stop || md.Machine.PowerStatus == Model.PowerStatus.Suspended)
+                if (md.Machine.PowerStatus == PowerStatus.Stop || md.Machine.PowerStatus == PowerStatus.Suspended)
                 {
                     // ダウン時間（分）：レポート作成日時から取得した停止開始時刻を差し引いた分
                     var downtime = createTime - tmpLateDownTime.Value;
@@ -2775,7 +2775,7 @@ namespace ZenvoNor.ReportDocument
 
                 // Reservation and limit columns appear only when the array actually uses the QoS
                 // capability.
-                if ((sd.DiskArray.UsesCapability & Model.DiskArrayCapability.QualityOfService) == Model.DiskArrayCapability.QualityOfService)
+                if ((sd.DiskArray.UsesCapability & StorageCapability.QualityOfService) == StorageCapability.QualityOfService)
                 {
                     if (sd.DiskVolume.Reservation >= 0)
                     {
@@ -2869,10 +2869,10 @@ namespace ZenvoNor.ReportDocument
             using (var session = Cmdb.Default.GetTransaction())
             {
                 var machineDao = session.GetDao<Machine>();
-                var machines = machineDao.Enumerate(dp, Model.DiskType.VMDataStore);
+                var machines = machineDao.Enumerate(dp, DiskType.VMDataStore);
                 foreach (var machine in machines)
                 {
-                    if (machine.RunningStatus == Model.RunningStatus.Running)
+                    if (machine.RunningStatus == RunningStatus.Running)
                     {
                         num++;
                     }
@@ -2913,14 +2913,14 @@ namespace ZenvoNor.ReportDocument
             var targetNames = new Dictionary<string, string>(); // ジョブ番号やイベント番号からその対象の名称を取得するキャッシュ
 
             // EndTime is passed before StartTime, matching the descending sort order.
-            foreach (var eh in eventHistoryDao.EnumerateByAcceptDate(srcData.EndTime, srcData.StartTime, Model.SortOrder.Descending))
+            foreach (var eh in eventHistoryDao.EnumerateByAcceptDate(srcData.EndTime, srcData.StartTime, SortOrder.Descending))
             {
-                if (eh.EventType == Model.EventHistoryNumberType.EventNumber)
+                if (eh.EventType == EventHistoryNumberType.EventNumber)
                 {
                     AddRowDataEventHistory(eventTable, eh, srcData, targetNames, session);
                     continue;
                 }
-                if (eh.EventType == Model.EventHistoryNumberType.JobNumber && !string.IsNullOrEmpty(eh.JobNumber))
+                if (eh.EventType == EventHistoryNumberType.JobNumber && !string.IsNullOrEmpty(eh.JobNumber))
                 {
                     AddRowDataJobHistory(jobTable, eh, srcData, targetNames, session);
                     continue;
@@ -2931,7 +2931,7 @@ namespace ZenvoNor.ReportDocument
 
             // The log query passes the Info level together with the same period as the event
             // query.
-            foreach (var ml in managementLogHistoryDao.Enumerate(Model.EventHistoryLevel.Info, srcData.EndTime, srcData.StartTime, Model.SortOrder.Descending))
+            foreach (var ml in managementLogHistoryDao.Enumerate(EventHistoryLevel.Info, srcData.EndTime, srcData.StartTime, SortOrder.Descending))
             {
                 AddRowDataLogHistory(logTable, ml, srcData, targetNames, session);
             }
@@ -2978,9 +2978,9 @@ namespace ZenvoNor.ReportDocument
             }
 
             // An end time is written only for finished states. Running jobs leave it empty.
-            if (eh.JobStatus == Model.EventHistorySituation.Success ||
-                eh.JobStatus == Model.EventHistorySituation.Canceled ||
-                eh.JobStatus == Model.EventHistorySituation.Failed)
+            if (eh.JobStatus == EventHistorySituation.Success ||
+                eh.JobStatus == EventHistorySituation.Canceled ||
+                eh.JobStatus == EventHistorySituation.Failed)
             {
                 rowData.Add(CellData.New(ColumnKey.EndTime, eh.JobUpdateDate));
             }
@@ -3018,11 +3018,11 @@ namespace ZenvoNor.ReportDocument
             rowData.Add(CellData.New(ColumnKey.Message, ea.Summary));
             rowData.Add(CellData.New(ColumnKey.TargetName, targetName));
 
-            if (ea.ActionStatus == Model.EventActionStatus.Success ||
-                ea.ActionStatus == Model.EventActionStatus.Failed ||
-                ea.ActionStatus == Model.EventActionStatus.Invalid ||
-                ea.ActionStatus == Model.EventActionStatus.Skipped ||
-                ea.ActionStatus == Model.EventActionStatus.Canceled)
+            if (ea.ActionStatus == EventActionStatus.Success ||
+                ea.ActionStatus == EventActionStatus.Failed ||
+                ea.ActionStatus == EventActionStatus.Invalid ||
+                ea.ActionStatus == EventActionStatus.Skipped ||
+                ea.ActionStatus == EventActionStatus.Canceled)
             {
                 rowData.Add(CellData.New(ColumnKey.EndTime, ea.EndDate));
             }
@@ -3093,7 +3093,7 @@ namespace ZenvoNor.ReportDocument
                 {
                     // Enum.GetName returns null for a number outside the enum, and then no level
                     // cell is written.
-                    var logLevelName = Enum.GetName(typeof(Model.EventHistoryLevel), (Model.EventHistoryLevel)logLevel);
+                    var logLevelName = Enum.GetName(typeof(EventHistoryLevel), (EventHistoryLevel)logLevel);
                     if (!string.IsNullOrEmpty(logLevelName))
                     {
                         rowData.Add(CellData.New(ColumnKey.LogLevel, logLevelName));
@@ -3302,7 +3302,7 @@ namespace ZenvoNor.ReportDocument
                     {
                         time = cell;
                     }
-                    if (cell.Type == CellDataType.NumericValue)
+                    if (cell.Type == CellDataType.Number)
                     {
                         total += cell.NumericValue;
                     }

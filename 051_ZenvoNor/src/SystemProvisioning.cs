@@ -2380,6 +2380,8 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 040 ReportManager: another spelling of DataStore
+        VMDataStore = DataStore,
     }
 }
 namespace ZenvoNor
@@ -3073,6 +3075,11 @@ namespace ZenvoNor
         Suspended = 8,
 
         Normal = 9,
+        // 040 ReportManager: other spellings of Failure and Cancel; invalid and skipped actions of another version
+        Failed = Failure,
+        Canceled = Cancel,
+        Invalid = 436,
+        Skipped = 437,
     }
 }
 namespace ZenvoNor
@@ -3363,6 +3370,9 @@ namespace ZenvoNor
         NotifyEvHs = 688,
         // 035 alive monitoring: an operation's record
         Operation = 947,
+        // 040 ReportManager: the histories numbered by an event (resource events) and by a job (connector operations)
+        EventNumber = ResourceEvent,
+        JobNumber = UniversalConnectorEvent,
     }
 
 }
@@ -3517,7 +3527,10 @@ namespace ZenvoNor
         /// Specifies error iteration.
         /// </summary>
 
-        Failed = 1 << 4
+        Failed = 1 << 4,
+        // 040 ReportManager: another spelling of Completed; a canceled job (new bit 0x20)
+        Success = Completed,
+        Canceled = 1 << 5,
     }
 }
 namespace ZenvoNor
