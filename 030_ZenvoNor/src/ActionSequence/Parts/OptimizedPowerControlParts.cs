@@ -5,7 +5,6 @@ using ZenvoNor.Model;
 using ZenvoNor.OptimalPlacement;
 using ZenvoNor.Provider;
 using Resource = ZenvoNor.ActionSequence.Resource;
-using Trace = OptimalPlacementParts.Trace;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
