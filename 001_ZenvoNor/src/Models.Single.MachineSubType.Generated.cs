@@ -203,4 +203,6 @@ public enum MachineSubType
     VirtualMachine = Reserved19,
     // 030 placement: another spelling of FaultTolerantMachine
     FaultTolerant = FaultTolerantMachine,
+        // 030 placement: another spelling of TaltanorApp
+        TALTANOR_TYPE = TaltanorApp,
 }

@@ -234,4 +234,7 @@ public enum MachineType
     HostSharingVirtualDisk = VMServer,
     // 053 UniversalConnectorServer: another version's host (the machine a server definition stands on), on a free-bit combination
     Host = Reserved31 | Reserved25 | Reserved27,
+        // 030 placement: other spellings of VMServer
+        VM_SERVER = VMServer,
+        VMServerPM = VMServer,
 }

@@ -31,4 +31,8 @@ public enum MaintenanceStatus
     NotMaintenance = Off,
     // 030 placement: maintenance reserved for a machine
     Reserved = 406,
+        // 030 placement: another spelling of On
+        IN_MAINTENANCE = On,
+        // 030 placement: operations inhibited (another version)
+        Inhibition = 813,
 }

@@ -67,4 +67,6 @@ public enum ManagedStatus
     Transition = 298,
     // 053 UniversalConnector: another spelling of Managed (the machines in operation)
     Operational = Managed,
+        // 030 placement: another spelling of Managed
+        Online = Managed,
 }

@@ -179,4 +179,6 @@ public enum ManagedSubStatus
     // Other versions' names used by the network providers (029). Every bit is taken: new marks are pairs of high reserved bits.
     Instructed = Reserved23 | Reserved28,
     MaintenanceRegister = Reserved23 | Reserved29,
+        // 030 placement: another spelling of RestrainedVmPowerOn
+        RestrainedVMPowerON = RestrainedVmPowerOn,
 }

@@ -1545,6 +1545,9 @@ namespace ZenvoNor
         // 030 placement: the OS of a machine being shut down, another spelling of Off
         NotReady = Off,
         Operating = On,
+        // 030 placement: other spellings of On
+        Active = On,
+        OperatingSystemActive = On,
     }
 
     /// <summary>
@@ -1658,6 +1661,8 @@ namespace ZenvoNor
         Continuous = 8,
         Spare = 16,
         Emergency = 32,
+        // 030 placement: a VM that starts with its host (another spelling of AutoStartup)
+        OptimizedPlacementTarget = AutoStartup,
     }
 
     /// <summary>

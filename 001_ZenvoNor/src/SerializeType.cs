@@ -207,6 +207,11 @@ namespace ZenvoNor {
         // 040 ReportManager: another spelling of the physical machine model group
         PM = Physical,
 
+        // 030 placement: other spellings of the VM and VM server groups and of the unset type; the guest OS group of another version
+        VmGroup = VM,
+        VmsManager = VMServer,
+        Unassigned = Unknown,
+        VmGuestOSGroup = 1457,
     }
 
     
@@ -485,6 +490,13 @@ namespace ZenvoNor {
         OnlySameStorage = LocalStorage,
         // 053 MachineUtility: another version's scope
         Plural = 1013,
+        // 030 placement: other spellings of DataCenter and Host
+        Datacenter = DataCenter,
+        VmHost = Host,
+        // 030 placement: other spellings of the manager scope; the cluster scope of another version
+        Vms = Manager,
+        VmsGroup = Manager,
+        Cluster = 1391,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -637,6 +649,9 @@ namespace ZenvoNor {
         User = DeploymentManager | Update,
         ImageFile = DeploymentManager | BackupImage,
         File = DeploymentManager | DeployFile,
+        // 030 placement: other spellings of the VM scenario and of the hardware profile clone (the VM tools query template)
+        Vm = VMScenario,
+        VmToolsQuery = HardwareProfileClone,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

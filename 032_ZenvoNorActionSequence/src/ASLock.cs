@@ -86,6 +86,9 @@ namespace ZenvoNor.ActionSequence
             DeleteInsert = Update,
             Export = Read,
             Reserve = Occupy,
+            // 030 placement: the failover lock on a host (a status operation) and the lock a reconstruction takes on its VM (an update)
+            FAILOVER = Action,
+            ChangeFirstVersion = Update,
         };
 
         public enum LockReturn
@@ -93,7 +96,9 @@ namespace ZenvoNor.ActionSequence
             Exec,
             Error,
             Wait,
-            Pending
+            Pending,
+            // 030 placement: the answer for a resource no lock holds (LockCheck gives Exec then)
+            NOT_EXIST = Exec,
         };
 
         /// <summary>

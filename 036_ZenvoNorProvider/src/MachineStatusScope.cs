@@ -19,5 +19,8 @@ namespace ZenvoNor.Provider
         Current = 1 << 5,
         BeforeMaintenance = 1 << 6,
         UnplacedActionTarget = 1 << 7,
+        // 030 power control: the power status alone, and the status with the resource usage
+        Normal = Power,
+        Request = All,
     }
 }

@@ -804,6 +804,9 @@ namespace ZenvoNor {
         Operating = On,
         // 040 ReportManager: another spelling of Off
         Stop = Off,
+        // 030 placement: other spellings of On and Off
+        Active = On,
+        Inactive = Off,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -891,6 +894,8 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 030 placement: another spelling of Create
+        Created = Create,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -504,6 +504,11 @@ namespace ZenvoNor
         Unknown = 0,
         MaximumFreeCapacity,
         JustFitFreeCapacity,
+        // 030 placement: other spellings of the just-fit algorithm and of the unset value
+        SmallestUsed = JustFitFreeCapacity,
+        Undefined = Unknown,
+        // 030 placement: the algorithm set in the CMDB (another version)
+        AskCMDB = 417,
     }
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>

@@ -3325,6 +3325,10 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // 030 placement: other spellings of the ordinary (Normal) and detail levels
+        Common = Normal,
+        Success = Normal,
+        CommonItem = Detail,
     }
 
 }
@@ -3622,6 +3626,8 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 030 placement: another spelling of Abort
+        AbortSequence = Abort,
     }
 
 }
@@ -4552,6 +4558,9 @@ namespace ZenvoNor
         Maintenance = 647,
         // 053 MachineUtility: another version's status
         Problem = 611,
+        // 030 placement: a threshold status (another spelling of Degraded); a blocked machine of another version
+        Threshold = Degraded,
+        Blocked = 1163,
     }
 }
 namespace ZenvoNor

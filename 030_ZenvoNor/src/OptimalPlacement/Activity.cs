@@ -220,6 +220,26 @@ namespace ZenvoNor.OptimalPlacement
             AddPredecessor(preceding, false, anyResult);
         }
 
+        /// <summary>Runs this step only when the given one did not succeed (a retry); after a success it is skipped.</summary>
+        public void ScheduleAfterFailure(Activity preceding)
+        {
+            if (preceding == null || preceding == this) return;
+            lock (dependencyLock)
+            {
+                if (predecessors.Contains(preceding)) return;
+                predecessors.Add(preceding);
+                remaining = predecessors.Count;
+            }
+            preceding.OnEnd += delegate(Activity finished)
+            {
+                if (finished.Result == ActivityResult.success)
+                {
+                    lock (dependencyLock) { blocked = true; }
+                }
+                OnPredecessorEnd(finished, false, true);
+            };
+        }
+
         private void AddPredecessor(Activity preceding, bool strict, bool anyResult)
         {
             if (preceding == null || preceding == this) return;

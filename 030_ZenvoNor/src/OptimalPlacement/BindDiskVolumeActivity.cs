@@ -176,7 +176,7 @@ namespace ZenvoNor.OptimalPlacement {
                 // The profile TargetGuid logged here may already hold the chosen array if the
                 // failure came after it was set.
                 EngineLogger.Error.Log(string.Format("Automatic selection of a storage pool by the tag was failed.{0}", string.Format("[Tag({0})] [ArrayId({1})]", tag, storageProfile.TargetGuid)));
-                NotifyMessage(ZenvoNor.Model.EventHistoryLevel.Warning, string.Format(Resource.BindDiskVolume_AutoSelectStoragePool_Failed, tag));
+                NotifyMessage(EventHistoryLevel.Warning, string.Format(Resource.BindDiskVolume_AutoSelectStoragePool_Failed, tag));
                 // The original exception is rethrown after logging and notifying, so the job still
                 // fails with the real cause.
                 throw;
@@ -193,7 +193,7 @@ namespace ZenvoNor.OptimalPlacement {
                     msg = Resource.BindDiskVolume_AutoSelectStoragePool_Tag;
                 }
                 // Pools without a name are reported by their PoolId instead.
-                NotifyMessage(ZenvoNor.Model.EventHistoryLevel.Normal, string.Format(msg, tarStoragePool.DiskArrayName, string.IsNullOrEmpty(tarStoragePool.Name) ? tarStoragePool.PoolId : tarStoragePool.Name, tag));
+                NotifyMessage(EventHistoryLevel.Normal, string.Format(msg, tarStoragePool.DiskArrayName, string.IsNullOrEmpty(tarStoragePool.Name) ? tarStoragePool.PoolId : tarStoragePool.Name, tag));
             }
         }
         /// <summary>
@@ -226,7 +226,7 @@ namespace ZenvoNor.OptimalPlacement {
                 foreach (DiskArray diskArray in tempArrayList) {
                     // Under the IOPS filter an array must have the IOPS capability bit, and a pool
                     // must have either limit or reservation enabled.
-                    if (iopsLimit && (diskArray.UsesCapability & ZenvoNor.Model.UsesCapability.IOPS) != ZenvoNor.Model.UsesCapability.IOPS) {
+                    if (iopsLimit && (diskArray.UsesCapability & StorageCapability.IOPS) != StorageCapability.IOPS) {
                         EngineLogger.Trace1.Log(string.Format("IOPS Capability is off.(array={0})", diskArray.Name));
                         continue;
                     }
@@ -322,7 +322,7 @@ namespace ZenvoNor.OptimalPlacement {
                 bool iopsLimit = storageProfile.ExtendedParameters.ContainsKey("IOPS") && storageProfile.ExtendedParameters["IOPS"] == "CREATE";
 
                 foreach (DiskArray diskArray in tempArrayList) {
-                    if (iopsLimit && (diskArray.UsesCapability & ZenvoNor.Model.UsesCapability.IOPS) != ZenvoNor.Model.UsesCapability.IOPS) {
+                    if (iopsLimit && (diskArray.UsesCapability & StorageCapability.IOPS) != StorageCapability.IOPS) {
                         EngineLogger.Trace1.Log(string.Format("IOPS Capability is off.(array={0})", diskArray.Name));
                         continue;
                     }

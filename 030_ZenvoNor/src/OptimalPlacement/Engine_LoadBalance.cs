@@ -39,7 +39,16 @@ namespace ZenvoNor.OptimalPlacement
             set { maxMigrations = value; }
         }
 
-        #endregion IEngine_LoadBalance の実装
+        #endregion IEngine_LoadBalance の実装        /// <summary>
+        /// When no VM can be moved and scale-out is allowed, the running group is scaled out.
+        /// </summary>
+        private void ScheduleScaleout(Workflow workflow)
+        {
+            if (!AllowScaleout || RunningGroup == null) return;
+            workflow.Schedule(ActivityMaker.ScaleOut(RunningGroup));
+        }
+
+
 
         #region コンストラクタ
 

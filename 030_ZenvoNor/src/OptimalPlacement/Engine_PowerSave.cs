@@ -246,6 +246,28 @@ namespace ZenvoNor.OptimalPlacement
             return vmPerf.IsActive || vmPerf.IsReserved;
         }
 
+        /// <summary>
+        /// Active hosts, spare hosts aside, on which no VM runs or is reserved.
+        /// </summary>
+        private int NumEmptyHosts
+        {
+            get
+            {
+                return Strategy.AllHost(hostPerf => hostPerf.IsActive && !HostManager.IsSpareHost(hostPerf.Machine)
+                    && !hostPerf.Children.Exists(IsVMRunningOrReserved)).Count;
+            }
+        }
+
+        /// <summary>
+        /// A plan without the source's shutdown holds only while no VM it moves goes to a host
+        /// that another job has reserved meanwhile.
+        /// </summary>
+        private bool ValidateWorkflowWithoutShutdown(Workflow workflow)
+        {
+            if (workflow == null) return false;
+            return Strategy.SelectedVM().TrueForAll(vmPerf => vmPerf.IsNotMoved || vmPerf.SimulatedParent.IsNotReserved);
+        }
+
         #endregion private メソッド
     }
 }

@@ -925,6 +925,16 @@ namespace ZenvoNor.OptimalPlacement
         #endregion
 
         #region Utility
+        /// <summary>
+        /// Finds the targets left on the source host: any (maintenance included) is a loose
+        /// remainder; one out of maintenance that no placement restriction holds is a strict one.
+        /// </summary>
+        private void DetectRemainMachines(out bool haveLooseNotMoved, out bool haveStrictNotMoved)
+        {
+            haveLooseNotMoved = GetNotMovedTargets(true).Count > 0;
+            haveStrictNotMoved = GetNotMovedTargets(false).Exists(vmPerf => !RestrictionManager.IsRestricted((Machine)vmPerf));
+        }
+
         private List<VirtualMachinePerformance> GetNotMovedTargets(bool includeMaintenance)
         {
             return SourceHost == null ? new List<VirtualMachinePerformance>() :

@@ -105,6 +105,8 @@ namespace ZenvoNor.OptimalPlacement
 		cancel=3,
 		/// <summary>実行されなかった（先行アクティビティが成功しなかった）</summary>
 		none=4,
+        // the result of an activity skipped because a preceding one did not succeed
+        skipped = none,
 	}
 	
 	/// <summary>省電力の結果を表す列挙型</summary>

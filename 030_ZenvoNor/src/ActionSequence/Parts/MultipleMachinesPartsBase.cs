@@ -113,6 +113,29 @@ namespace ZenvoNor.ActionSequence.Parts
             NotifyMachineProgressChanged(args);
         }
 
+        /// <summary>Passes on a machine's completion told by an activity or engine.</summary>
+        protected void PassMachineCompleted(object sender, MachineActionEventArgs args)
+        {
+            NotifyMachineCompleted(args);
+        }
+
+        /// <summary>
+        /// The machine this management service runs on: its server definition's host name (else
+        /// its name) is this computer's name.
+        /// </summary>
+        protected bool IsManagementServer(Machine machine)
+        {
+            if (machine == null) return false;
+            string hostName = machine.Name;
+            using (var tran = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                ServerDefinition sd = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>().Read(machine);
+                if (sd != null && !string.IsNullOrEmpty(sd.HostName)) hostName = sd.HostName;
+            }
+            return string.Equals(hostName, System.Net.Dns.GetHostName(), StringComparison.OrdinalIgnoreCase)
+                || string.Equals(hostName, Environment.MachineName, StringComparison.OrdinalIgnoreCase);
+        }
+
         /// <summary>Passes on the machine events of an inner part or activity as this part's own.</summary>
         protected void RelayMachineEvents(IMultipleMachinesParts inner)
         {
@@ -198,6 +221,11 @@ namespace ZenvoNor.ActionSequence.Parts
             public bool Contains(Guid machineId)
             {
                 return single.Any(m => m.Identifier == machineId) || vmSets.Any(s => s.Contains(machineId));
+            }
+
+            public bool Contains(Machine machine)
+            {
+                return Contains(machine.Identifier);
             }
         }
 

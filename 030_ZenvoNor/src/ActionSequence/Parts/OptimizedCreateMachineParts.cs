@@ -462,7 +462,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
         bool IsNetworkAdapter(NetworkProfile profile)
         {
-            return (profile.Type & NetworkProfile.NetworkProfileType.Network) == NetworkProfile.NetworkProfileType.Network;
+            return (profile.Type & NetworkType.NetworkAdapter) == NetworkType.NetworkAdapter;
         }
         
         string GetNGNetworkName(Machine host)

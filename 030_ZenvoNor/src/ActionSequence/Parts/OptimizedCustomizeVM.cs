@@ -86,7 +86,7 @@ namespace ZenvoNor.ActionSequence.Parts {
         }
 
         private bool IsVM(Machine machine) {
-            return ScenarioType.Vm == (machine.Type & ScenarioType.Vm);
+            return MachineType.VirtualMachine == (machine.Type & MachineType.VirtualMachine);
         }
 
         private bool UseVMProfile(ServerGroup model, ServerDefinition vm) {

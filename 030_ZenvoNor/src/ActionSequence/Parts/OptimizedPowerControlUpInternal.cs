@@ -5,6 +5,8 @@ namespace ZenvoNor.ActionSequence.Parts
     using Model;
     using OptimalPlacement;
     using Provider;
+    // ZenvoNor.Provider.Resource would hide this part's resources otherwise.
+    using Resource = ZenvoNor.ActionSequence.Resource;
 
     public abstract class OptimizedPowerControlUpInternal<TDependencyManager> : OptimizedPowerControlInternal<TDependencyManager> where TDependencyManager : DependencyManager, new()
     {

@@ -125,7 +125,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 return null;
             }
             var wf = new Workflow();
-            wf.Schedule(ActivityMaker.ReconstructVM(TargetVM, requestType, force, VMProfile, WarningMessages));
+            wf.Schedule(ActivityMaker.ReconstructVM(TargetVM, requestType, force, VMProfile, WarningMessages, null, null));
             return wf;
         }
 

@@ -348,7 +348,7 @@ namespace ZenvoNor.ActionSequence.Parts
 		CheckSpareHost()
 		{
 			//対象の物理OSが予備系フラグがON
-			if (((int)SourceHost.OptimizedPlacementFlag & (int)ResourcePlacementFlag.SpareMachine) == (int)ResourcePlacementFlag.SpareMachine)
+			if (((int)SourceHost.OptimizedPlacementFlag & (int)OptimizedPlacementFlag.Spare) == (int)OptimizedPlacementFlag.Spare)
 			{
 				state |= RecommendationState.Spare;
 				IsExecutable = false;
