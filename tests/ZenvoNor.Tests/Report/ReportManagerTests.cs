@@ -84,5 +84,23 @@ namespace ZenvoNor.Tests.Report
                 Assert.Equal(PowerStatus.On.ToString(), strings[int.Parse(cells[1].CellValue.Text)]);
             }
         }
+
+        [Fact]
+        public void ADefinitionForAnotherKindOfTargetIsRefusedAndLeavesNoReport()
+        {
+            string template = WriteTemplate();
+            string definition = Path.Combine(dir, "vmserver.xml");
+            File.WriteAllText(definition,
+                "<report id=\"vms\" type=\"VMServer\" culture=\"en\" template=\"" + template + "\">" +
+                "<tables><table key=\"PMList\" /></tables></report>");
+            string output = Path.Combine(dir, "pm-report.xlsx");
+            var machine = new M.Machine { Identifier = Guid.NewGuid(), Name = "pm-x", Type = MachineType.Unitary };
+
+            var ex = Assert.Throws<ReportDocumentException>(() =>
+                new ReportManager().CreateReportFile(machine, definition, output, DateTime.UtcNow.AddDays(-1), TimeSpan.FromDays(1), TimeSpan.FromHours(1)));
+
+            Assert.Contains(definition, ex.Message);
+            Assert.False(File.Exists(output));
+        }
     }
 }
