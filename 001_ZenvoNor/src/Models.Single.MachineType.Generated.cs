@@ -244,4 +244,6 @@ public enum MachineType
     VMGuest = VirtualMachine,
     Rackmount = RackMount,
     lostVMachine = LostVirtualMachine,
+    // 030 placement: another spelling of VMServer (VM_SERVER stands above)
+    VMServerPM = VMServer,
 }

@@ -1551,6 +1551,8 @@ namespace ZenvoNor
         Active = On,
         NotActive = Off,
         INACTIVE = Off,
+        // 030 placement: another spelling of On (Active stands above)
+        OperatingSystemActive = On,
     }
 
     /// <summary>
@@ -1664,6 +1666,8 @@ namespace ZenvoNor
         Continuous = 8,
         Spare = 16,
         Emergency = 32,
+        // 030 placement: a VM that starts with its host (another spelling of AutoStartup)
+        OptimizedPlacementTarget = AutoStartup,
     }
 
     /// <summary>

@@ -204,7 +204,14 @@ namespace ZenvoNor {
         ModelDefinitionFormat = 1189,
         [EnumMemberAttribute()]
         Specify = 1190,
+        // 040 ReportManager: another spelling of the physical machine model group
+        PM = Physical,
 
+        // 030 placement: other spellings of the VM and VM server groups and of the unset type; the guest OS group of another version
+        VmGroup = VM,
+        VmsManager = VMServer,
+        Unassigned = Unknown,
+        VmGuestOSGroup = 1457,
     }
 
     
@@ -246,6 +253,8 @@ namespace ZenvoNor {
         Revision = 413,
         // 053 ResourcePoolUtility: another version's kind, the groups under measurement
         MeasureArrt = 961,
+        // 040 ReportManager: another version's top category holding virtual machine groups
+        VMGroup = 1523,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -429,6 +438,9 @@ namespace ZenvoNor {
         ComputerSystemCapacity = 656,
         Default = 657,
         LogicalPool = 658,
+        // 040 ReportManager: other spellings of the datastore size and the vCPU count pools
+        Datastore = DatastoreSize,
+        CpuCount = Vcpu,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -478,6 +490,13 @@ namespace ZenvoNor {
         OnlySameStorage = LocalStorage,
         // 053 MachineUtility: another version's scope
         Plural = 1013,
+        // 030 placement: other spellings of DataCenter and Host
+        Datacenter = DataCenter,
+        VmHost = Host,
+        // 030 placement: other spellings of the manager scope; the cluster scope of another version
+        Vms = Manager,
+        VmsGroup = Manager,
+        Cluster = 1391,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -630,6 +649,9 @@ namespace ZenvoNor {
         User = DeploymentManager | Update,
         ImageFile = DeploymentManager | BackupImage,
         File = DeploymentManager | DeployFile,
+        // 030 placement: other spellings of the VM scenario and of the hardware profile clone (the VM tools query template)
+        Vm = VMScenario,
+        VmToolsQuery = HardwareProfileClone,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -967,6 +989,8 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
         DiskArrayIopsCollector = 8,
+        // 040 ReportManager: another version's name of the IOPS (quality of service) capability
+        QualityOfService = IOPS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -2382,6 +2382,8 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 040 ReportManager: another spelling of DataStore
+        VMDataStore = DataStore,
     }
 }
 namespace ZenvoNor
@@ -3075,6 +3077,11 @@ namespace ZenvoNor
         Suspended = 8,
 
         Normal = 9,
+        // 040 ReportManager: other spellings of Failure and Cancel; invalid and skipped actions of another version
+        Failed = Failure,
+        Canceled = Cancel,
+        Invalid = 436,
+        Skipped = 437,
     }
 }
 namespace ZenvoNor
@@ -3323,6 +3330,10 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // 030 placement: other spellings of the ordinary (Normal) and detail levels
+        Common = Normal,
+        Success = Normal,
+        CommonItem = Detail,
     }
 
 }
@@ -3368,6 +3379,9 @@ namespace ZenvoNor
         NotifyEvHs = 688,
         // 035 alive monitoring: an operation's record
         Operation = 947,
+        // 040 ReportManager: the histories numbered by an event (resource events) and by a job (connector operations)
+        EventNumber = ResourceEvent,
+        JobNumber = UniversalConnectorEvent,
     }
 
 }
@@ -3522,7 +3536,10 @@ namespace ZenvoNor
         /// Specifies error iteration.
         /// </summary>
 
-        Failed = 1 << 4
+        Failed = 1 << 4,
+        // 040 ReportManager: another spelling of Completed; a canceled job (new bit 0x20)
+        Success = Completed,
+        Canceled = 1 << 5,
     }
 }
 namespace ZenvoNor
@@ -3628,6 +3645,8 @@ namespace ZenvoNor
         COMPLETED = Completed,
         ABORT = Abort,
         FAILED = Failed,
+        // 030 placement: another spelling of Abort
+        AbortSequence = Abort,
     }
 
 }
@@ -4558,6 +4577,9 @@ namespace ZenvoNor
         Maintenance = 647,
         // 053 MachineUtility: another version's status
         Problem = 611,
+        // 030 placement: a threshold status (another spelling of Degraded); a blocked machine of another version
+        Threshold = Degraded,
+        Blocked = 1163,
     }
 }
 namespace ZenvoNor
