@@ -69,4 +69,6 @@ public enum ManagedStatus
     Operational = Managed,
         // 030 placement: another spelling of Managed
         Online = Managed,
+    // 050 NetApp provider: a volume the product created (bound) itself
+    Auto = 981,
 }

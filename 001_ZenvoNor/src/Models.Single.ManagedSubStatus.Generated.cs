@@ -181,4 +181,7 @@ public enum ManagedSubStatus
     MaintenanceRegister = Reserved23 | Reserved29,
         // 030 placement: another spelling of RestrainedVmPowerOn
         RestrainedVMPowerON = RestrainedVmPowerOn,
+    // 050 NetApp provider: Unused is no mark; Error marks a volume gone from the array (Lost)
+    Unused = None,
+    Error = Lost,
 }

@@ -1517,6 +1517,13 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         CONNECTED = Connected,
         FAIL = Error,
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
+        // 050 Symmetrix provider: the state after a SYMCLI call (OK and COMPLETE: answered; FAILED and COMMUNICATION_ERROR: failed)
+        OK = Connected,
+        COMPLETE = Connected,
+        FAILED = Error,
+        COMMUNICATION_ERROR = Error,
     }
 }
 namespace ZenvoNor
@@ -2384,6 +2391,8 @@ namespace ZenvoNor
         OSDisk = SystemDisk,
         // 040 ReportManager: another spelling of DataStore
         VMDataStore = DataStore,
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
     }
 }
 namespace ZenvoNor
@@ -2440,6 +2449,8 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
         VdiskGroup = 208,
+        // 050 NetApp provider: another spelling of Volume
+        Normal = Volume,
     }
 }
 namespace ZenvoNor
@@ -3334,6 +3345,8 @@ namespace ZenvoNor
         Common = Normal,
         Success = Normal,
         CommonItem = Detail,
+        // 050 NetApp provider: a notice kept out of the history (debug log only)
+        DEBUG_ONLY = HistoryLevelNone,
     }
 
 }
@@ -4580,6 +4593,9 @@ namespace ZenvoNor
         // 030 placement: a threshold status (another spelling of Degraded); a blocked machine of another version
         Threshold = Degraded,
         Blocked = 1163,
+        // 050 NetApp provider: other spellings of Ready and Fatal
+        ENABLE = Ready,
+        Critical = Fatal,
     }
 }
 namespace ZenvoNor
