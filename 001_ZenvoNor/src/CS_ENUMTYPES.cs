@@ -168,6 +168,19 @@ namespace ZenvoNor
         VLAN = Vlan,
         TaggedVlan = TagVlan,
         General = 285,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Client = 670,
+        Disable = None,
+        ExplicitTag = TagVlan,
+        PortGroup = Port,
+        PrivateExplicitTag = 671,
+        PrivateVlan = Private,
+        Tagged = TagVlan,
+        Untagged = 672,
+        UplinkNativeVlan = 673,
+        UplinkNormalVlan = 674,
+        Xen_NotUsed = None,
+        Xen_Tagged = TagVlan,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -35,4 +35,6 @@ public enum LunStatus
     Attached = Use,
     // 030 placement: another spelling of Clean
     Free = Clean,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+    Unoccupied = 968,
 }

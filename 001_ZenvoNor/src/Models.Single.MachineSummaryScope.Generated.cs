@@ -48,4 +48,9 @@ public enum MachineSummaryScope
     // 030 placement: other spellings of QuickStatsStandard and Storage
     QuickStats = QuickStatsStandard,
     Storages = Storage,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+    IPAddresses = 64,
+    Nothing = 128,
+    ProcessorQuantityUsage = 256,
+    StorageUsage = 512,
 }

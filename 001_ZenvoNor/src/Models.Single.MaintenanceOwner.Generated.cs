@@ -23,4 +23,7 @@ public enum MaintenanceOwner
     // 036 VM builders: maintenance set by a user
     [EnumMember()]
     User = 4,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+    Esxi = 8,
+    ProviderUser = 16,
 }

@@ -120,6 +120,8 @@ namespace ZenvoNor
         None = -1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IpCustomSetting = 4,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        FixedNS = 246,
     }
 
     /// <summary>
@@ -206,6 +208,15 @@ namespace ZenvoNor
         PFSWITCH = 377,
         // Other versions' names used by the network providers (029).
         SWITCH = Switch,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        DISTRIBUTED_VIRTUAL_SWITCH = DistributedVirtualSwitch,
+        Distributed_Virtual_Switch_based_on_Port_Group = 1210,
+        DvSwitch = 1211,
+        Hardware = 1212,
+        Network = 1213,
+        VIRTUAL_SWITCH = VirtualSwitch,
+        VMNetworkAdapter = 1214,
+        Virtual = 1215,
     }
 
     /// <summary>
@@ -397,6 +408,32 @@ namespace ZenvoNor
         Public = 2048,
         PUBLIC = Public,
         VlanLink = 128,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        Access = 4096,
+        BRIDGE = VirtualSwitch,
+        DISTRIBUTED_VIRTUAL_SWITCH = DistributedVirtualSwitch,
+        EXTERNAL = PhysicalNic,
+        Group = 8192,
+        PHYSICAL = PhysicalNic,
+        Physical = PhysicalNic,
+        Physical_Nic = PhysicalNic,
+        SC_MANAGEMENT = ServiceConsole,
+        STANDARD_VIRTUAL_SWITCH = VirtualSwitch,
+        TeamingUplink = Uplink,
+        UPLINK = Uplink,
+        UntaggedPortGroup = 16384,
+        VIRTUAL_MACHINE = VirtualMachine,
+        VIRTUAL_PORT_GROUP = VirtualPortGroup,
+        VLAN = Vlan,
+        VM_KERNEL = VMKernel,
+        VMotion = VMKernel,
+        Virtual = VirtualNic,
+        VirtualNetwork = VirtualPortGroup,
+        VmKernel = VMKernel,
+        eth = NetworkAdapter,
+        portProfile = VirtualPortGroup,
+        vMotion = VMKernel,
+        vNIC = VirtualNic,
     }
 
     /// <summary>
@@ -1545,6 +1582,38 @@ namespace ZenvoNor
         // 030 placement: the OS of a machine being shut down, another spelling of Off
         NotReady = Off,
         Operating = On,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        AVAILABLE = Running,
+        Active = Running,
+        Alive = Running,
+        Available = Running,
+        Disable = Off,
+        Down = Stopped,
+        Inactive = Stopped,
+        NORMAL = Running,
+        NOT_RESPONDING = NotAvailable,
+        NoAgent = 681,
+        NoSupport = NotApplicable,
+        Normal = Running,
+        NotRequired = 682,
+        NotResponding = NotAvailable,
+        NotRunning = Stopped,
+        OPERATING = Operating,
+        Offline = Stopped,
+        Ok = Running,
+        OsOn = On,
+        PowerOn = On,
+        Runnning = Running,
+        Shutdown = Stopped,
+        Started = Running,
+        Stop = Stopped,
+        Transition = 683,
+        Unavailable = Stopped,
+        Up = Running,
+        Yes = Running,
+        running = Running,
+        unconfigured = 684,
+        unknown = Unknown,
     }
 
     /// <summary>
@@ -1610,6 +1679,19 @@ namespace ZenvoNor
         WINDOWS2008_64 = 1024,
         // 053 UniversalConnectorServer: every OS type (the names of all OSes), a combination no member has
         All = WindowsServer | Linux | Hpux | WindowsClient | WindowsIpf | LinuxIpf | ESXi | VMware | WINDOWS2008_64,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        LinuxOrUnix = Linux,
+        NotDefine = NotSpecified,
+        Other = Unknown,
+        Red = Linux,
+        RedHatEL = Linux,
+        SUSE = Linux,
+        Suse = Linux,
+        W2003 = WindowsServer,
+        W2008 = WindowsServer,
+        Win7 = WindowsClient,
+        Windows = WINDOWS,
+        WindowsNT = WindowsServer,
     }
 
     /// <summary>

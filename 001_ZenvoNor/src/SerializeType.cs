@@ -429,6 +429,9 @@ namespace ZenvoNor {
         ComputerSystemCapacity = 656,
         Default = 657,
         LogicalPool = 658,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        DISK_VOLUME = 1538,
+        VmServer = 1539,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -478,6 +481,16 @@ namespace ZenvoNor {
         OnlySameStorage = LocalStorage,
         // 053 MachineUtility: another version's scope
         Plural = 1013,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        AllScopes = 1643,
+        ClusterVolume = 1644,
+        External = 1645,
+        Node = 1646,
+        System = 1647,
+        Template = 1648,
+        VirtualDisk = 1649,
+        VirtualDiskForUsable = 1650,
+        VirtualMachine = 1651,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -630,6 +643,19 @@ namespace ZenvoNor {
         User = DeploymentManager | Update,
         ImageFile = DeploymentManager | BackupImage,
         File = DeploymentManager | DeployFile,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+        Apply = DeploymentManager | Template,
+        ClusterConfig = DeploymentManager | Script,
+        CreatingVM = VMScenario,
+        DEPLOY_FILE = DeployFile,
+        DIFF_CLONE_MACHINE = DiffClone,
+        Deploy = DeploymentManager | LocalScript,
+        GENERATION_2 = DeploymentManager | Node,
+        MasterVM = DeploymentManager | IncludeOSImage,
+        Server = DeploymentManager | HW,
+        UsableDiskCloning = DiskClone,
+        Work = DeploymentManager | Application,
+        XenVirtualMachine = VMScenario,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -665,6 +691,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         DelayedAuto = 3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Automatic = 543,
+        AutomaticDelayStart = 544,
+        Disable = 545,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -748,6 +778,11 @@ namespace ZenvoNor {
         // 036 VM builders: another name of Unknown
         [EnumMember()]
         Undefined = Unknown,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        MachineStatic = 477,
+        Module = 478,
+        OperationSystem = 479,
+        OsType = 480,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -775,6 +810,11 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Kvm = 8388608,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        InVirtualPlatform = 1,
+        RecoveryPoint = 4,
+        VM = 8,
+        XenVirtualMachine = 16,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -920,6 +960,24 @@ namespace ZenvoNor {
         NFS = 309,
         // 030 placement: another spelling of SystemDisk
         Primary = SystemDisk,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CDDVD = OpticalDrive,
+        CdRom = OpticalDrive,
+        CdromDevice = OpticalDrive,
+        DiskDevice = Disk,
+        EXTEND_DISK = ExtendedDisk,
+        Extend = 998,
+        Isohybrid = 999,
+        Local = 1000,
+        OPTICAL_DRIVE = OpticalDrive,
+        Persistent = 1001,
+        SAN = 1002,
+        SYSTEM_DISK = SystemDisk,
+        Shared = 1003,
+        Virtual = Disk,
+        VirtualDisk = Disk,
+        vm_System = SystemDisk,
+        vm_User = ExtendedDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1114,6 +1172,11 @@ namespace ZenvoNor {
         // 028 KVM provider: a template kept equal to its source, on a free bit
         [EnumMember()]
         Equal = 2,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        ChangeToManagedAndReference = 4,
+        Default = 8,
+        Managed = 16,
+        None = 32,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1402,6 +1465,9 @@ namespace ZenvoNor {
         Registered = 358,
         // Another version's spelling (041 CustomObjectManagement)
         RUNNING = Running,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ACTIVE = 1061,
+        Avaliable = 1062,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

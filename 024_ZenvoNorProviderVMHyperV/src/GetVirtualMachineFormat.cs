@@ -1,5 +1,4 @@
 using ZenvoNor.Model;
-using Formatter = ZenvoNor.Provider.VM.IVirtualMachineFormatter;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {

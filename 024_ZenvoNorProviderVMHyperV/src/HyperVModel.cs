@@ -45,6 +45,8 @@ namespace ZenvoNor.Provider.VM.HyperV {
 		NoDirectIO = 1,
 		NoAccess = 2,
 		Maintenance = 4,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        NO_FAULT = 334,
 	}
 
 	// value of QuorumTypeValue in QuorumInformation
@@ -109,6 +111,8 @@ namespace ZenvoNor.Provider.VM.HyperV {
 		Move = 3,
 		Canceled = 4,
 		Failure = 5,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Success = 736,
 	}
 	/// <summary>
 	/// The failure codes do not fit in an int, which is why the underlying type is uint.
@@ -159,6 +163,8 @@ namespace ZenvoNor.Provider.VM.HyperV {
 		Maximum = 2,
 		Increment = 3,
 		Unkonwn = 10,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        DefaultValue = 637,
 	}
 
 	internal enum VHDType : ushort {

@@ -19,5 +19,9 @@ namespace ZenvoNor.Provider
         Current = 1 << 5,
         BeforeMaintenance = 1 << 6,
         UnplacedActionTarget = 1 << 7,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        Hardware = 256,
+        OperatingSystemStatus = 512,
+        Software = 1024,
     }
 }

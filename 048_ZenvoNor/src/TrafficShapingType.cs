@@ -39,5 +39,12 @@ namespace ZenvoNor
         Inbound = In,
         [EnumMember()]
         Outbound = Out,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Both = In|Out,
+        EgressTraffic = Out,
+        IN = In,
+        IngressTraffic = In,
+        NONE = None,
+        OUT = Out,
     }
 }

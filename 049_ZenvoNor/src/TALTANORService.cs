@@ -380,6 +380,9 @@ namespace ZenvoNor {
         Physical = 358,
         // 030 placement: another spelling of CPU
         Cpu = CPU,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Basic = 600,
+        Simple = 601,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -440,6 +443,12 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
         IoAdapter = Hba,
         Adapter = Hba,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Interface = 847,
+        Net = 848,
+        PhysicalNic = 849,
+        Storage = 850,
+        VIRTUAL_MACHINE = 851,
     }
     
     [System.Flags()]
@@ -532,6 +541,11 @@ namespace ZenvoNor {
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        BasicDatacenter = 1516,
+        ComputeServerCluster = 1517,
+        DATACENTER = Datacenter,
+        DataCenter = Datacenter,
     }
 
     
@@ -756,6 +770,8 @@ namespace ZenvoNor {
         UNKNOWN = Unknown,
         Managed = 361,
         NIC = 362,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Ethernet = 620,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -802,6 +818,25 @@ namespace ZenvoNor {
         // 030 placement: another spelling of Off
         PoweredOff = Off,
         Operating = On,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ACPI_power_state_S0_working = On,
+        ACPI_power_state_S5_G2__soft_off = Off,
+        FINE = On,
+        NoSupport = NotApplicable,
+        Normal = On,
+        NotAvailable = NotApplicable,
+        POWER_ON = On,
+        Power_On = On,
+        Poweroff = Off,
+        Poweron = On,
+        STOP = Off,
+        SWITCH_OFF = Off,
+        Start = On,
+        Stop = Off,
+        Stopped = Off,
+        off = Off,
+        poweredOn = On,
+        suspend = Suspend,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -833,6 +868,8 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Promiscuous = 3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        None = 539,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileRequest", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -889,6 +926,41 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        AddBackup = 1236,
+        All = 1237,
+        Change = Modify,
+        Creation = Create,
+        Default = None,
+        Disabled = 1238,
+        Disconnection = Disconnect,
+        External = 1239,
+        ExternalDual = 1240,
+        ExternalNetworkBackup = 1241,
+        InternalNetworkBackup = 1242,
+        MODIFY = Modify,
+        NOT_Use = 1243,
+        Neoptune_Frozen_Replica = 1244,
+        NoOperation = None,
+        Not_Request = None,
+        Nothing = None,
+        REGIST = Add,
+        ReRegist = 1245,
+        Recover = 1246,
+        RemoveByBackup = 1247,
+        Specify = 1248,
+        TRY_CREATE = Create,
+        TRY_UPDATE = 1249,
+        TRY_UPDATE_OR_CREATE = 1250,
+        Take_Over = 1251,
+        UNREGIST = Remove,
+        Unchanged = None,
+        Unknown = None,
+        Update = Modify,
+        UpdateAlways = 1252,
+        UpdateFileName = 1253,
+        UseOriginal = 1254,
+        UseTheSame = 1255,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1004,6 +1076,15 @@ namespace ZenvoNor {
         // Other versions' names used by the network providers (029). (new bits 0x80, 0x100)
         CnCOSS_SWB_VLAN = 128,
         TNAS_VLAN = 256,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        NONE = None,
+        PORT = Port,
+        PRIVATE = Private,
+        PRIVATE_ALL = 512,
+        PRIVATE_COMMUNITY = 1024,
+        PRIVATE_ISOLATED = 2048,
+        PRIVATE_PROMISCUOUS = 4096,
+        TRUNK = Trunk,
     }
 
     [System.Flags()]

@@ -68,6 +68,27 @@ namespace ZenvoNor
         PowerDesiredToPowerOn = 0x20,
         PowerDesiredToPowerOff = 0x40,
         PowerDesiredToReset = 0x80,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        BackupLAN = 1,
+        Datastore = Disk,
+        DiskReadWriteAccess = Disk,
+        Hardware = Sensor,
+        HostBootFailed = 256,
+        HostBootHang = 512,
+        HostShutdownFailed = 1024,
+        HostShutdownHang = 2048,
+        Hostagent = 4096,
+        HostagentPort = 8192,
+        MgmtLAN = 16384,
+        OSService = 32768,
+        OperatingSystem = OS,
+        OsStatus = OS,
+        ServiceLAN = 65536,
+        Software = 131072,
+        Storage = Disk,
+        VM = 262144,
+        VMSDisk = Disk,
+        VMSOS = OS,
     }
 
     /// <summary>
@@ -91,6 +112,10 @@ namespace ZenvoNor
         Write = 407,
         // Another version's spelling (053 OperationContract): opens the table read-write, creating it when absent
         GlobalOpenOrCreate = CreateReadWrite,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        MRS = 1170,
+        Read = 1171,
+        System = 1172,
     }
 
     /// <summary>

@@ -113,7 +113,12 @@ namespace ZenvoNor
         /// </summary>
 
         OsAuth = 16,
-
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Api = 159,
+        GuestOperation = 160,
+        VMWare = 161,
+        WMI = 162,
+        Windows = 163,
     }
 }
 namespace ZenvoNor
@@ -230,6 +235,11 @@ namespace ZenvoNor
         PowerOff = PowerState,
         OperatingSystemOff = OperatingSystemState,
         ServiceNonResponce = ServiceState,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        NoResponse = 708,
+        PowerDead = 709,
+        ResourceShortage = 710,
+        TimeOut = 711,
     }
 }
 namespace ZenvoNor
@@ -261,7 +271,10 @@ namespace ZenvoNor
         FinishedDead = Dead,
         FinishedAlive = Alive,
         Undefined = Unknown,
-
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Complete = 721,
+        InComplete = 722,
+        UnKnown = Unknown,
     }
 }
 namespace ZenvoNor
@@ -310,6 +323,8 @@ namespace ZenvoNor
         Port = PortConnect,
         HyperVisor = VMServer,
         Node = 32,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        VMServerAgent = 64,
     }
 }
 namespace ZenvoNor
@@ -479,6 +494,12 @@ namespace ZenvoNor
         Bandwidth = 403,
         Burst = 404,
         Qos = 405,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Check = 524,
+        Disabled = 525,
+        Invalid = 526,
+        NotCheck = 527,
+        ParentSetting = 528,
     }
 }
 namespace ZenvoNor
@@ -719,6 +740,20 @@ namespace ZenvoNor
         Basic = MachineBasicSets,
         Server = MachineStaticBasic,
         Operation = MachineDynamicBasic,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        Datastore = 256,
+        MachineAffinity = 512,
+        MachineDatastoreInformation = 1024,
+        MachineGroupInformation = 2048,
+        MachineHardwareInformation = 4096,
+        MachineIdentifier = 8192,
+        MachineOsInformation = 16384,
+        MachinePower = 32768,
+        MachineReference = 131072,
+        VLANNetwork = 262144,
+        VM = 524288,
+        VMConfiguration = 1048576,
+        VMServer = 2097152,
     }
 }
 namespace ZenvoNor
@@ -1434,6 +1469,13 @@ namespace ZenvoNor
 
         BMC = 8,
         Host = 9,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Agent = 635,
+        Gui = 636,
+        HyperV_SSNChange = 637,
+        Management = 638,
+        Manual = 639,
+        SelfEntered = 640,
     }
 }
 namespace ZenvoNor
@@ -1515,6 +1557,49 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         CONNECTED = Connected,
         FAIL = Error,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        AVAILABLE = Connected,
+        AccessDenied = 1080,
+        AccountError = 1081,
+        AccountRequired = 1082,
+        BadUserName = 1083,
+        CertificationError = 1084,
+        ConnectionError = 1085,
+        DISCONNECTED = Disconnected,
+        DISCONNECT_ABNORMALY = 1086,
+        Degraded = 1087,
+        Disconnection = Disconnected,
+        Established = Connected,
+        Fail = Error,
+        Failed = Error,
+        Maintenance = MaintenanceMode,
+        ManageFailed = 1088,
+        ManagerError = 1089,
+        NG = Error,
+        NOT_CONNECTED = NotConnected,
+        NOT_MANAGEABLE = NotManaged,
+        NOT_RESPONDING = NotResponding,
+        Named = 1090,
+        NetworkError = 1091,
+        NotConfigured = 1092,
+        NotFound = 1093,
+        OK = Connected,
+        Ok = Connected,
+        On = Connected,
+        OperationalError = 1094,
+        Provider = 1095,
+        Running = Connected,
+        Stop = Disconnected,
+        Stopping = 1096,
+        Succeeded = Connected,
+        UNAVAILABLE = 1097,
+        UNKNOWN = Unknown,
+        Unconnected = Disconnected,
+        UnknownError = 1098,
+        UserAuthError = 1099,
+        VirtualMachineNotRunningError = 1100,
+        Warning = 1101,
+        available = Connected,
     }
 }
 namespace ZenvoNor
@@ -1587,6 +1672,12 @@ namespace ZenvoNor
 
         // 028 KVM provider: another name of KvmRfb
         KVM = KvmRfb,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Gui_Windows_Terminal_Service = 597,
+        Native = 598,
+        VMRC = 599,
+        VNC = 600,
+        VNCSSL = 601,
     }
 }
 namespace ZenvoNor
@@ -1637,6 +1728,26 @@ namespace ZenvoNor
         VirtIBlk = virtio,
         VirtScsi = Scsi,
         VirtioScsi = Scsi,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        All = 630,
+        Automatic = 631,
+        FirstClass = 632,
+        None = Unknown,
+        NotApplicable = 634,
+        PCI = Pci,
+        SAS = 635,
+        SATA = Sata,
+        Serial = 636,
+        TALTANOR = 637,
+        Virtual = 638,
+        ide = Ide,
+        none = Unknown,
+        pci = Pci,
+        sata = Sata,
+        scsi = Scsi,
+        virtualIDEController = Ide,
+        virtualSATAController = Sata,
+        virtualSCSIController = Scsi,
     }
 }
 namespace ZenvoNor
@@ -1680,6 +1791,11 @@ namespace ZenvoNor
 
         // 028 KVM provider: the host's total
         Host = Total,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        HostCpuDemand = 551,
+        HostCpuRequest = 552,
+        VM = 553,
+        VMHost = 554,
     }
 }
 namespace ZenvoNor
@@ -1737,6 +1853,12 @@ namespace ZenvoNor
 		Reserved8 = 128,
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        Custom = 256,
+        Machine = 512,
+        MachineStatic = 1024,
+        SystemData = 2048,
+        Text = 4096,
 	}
 }
 namespace ZenvoNor
@@ -1828,6 +1950,22 @@ namespace ZenvoNor
         // 036 VM builders: other names of IsoImage and VirtualDisk
         ImageFile = IsoImage,
         VirtualDiskFile = VirtualDisk,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        DIFFERENCING_VHD = 767,
+        DIR = Directory,
+        DatastoreFile = File,
+        Disk = VmDisk,
+        ISO = IsoFile,
+        Log = VmLog,
+        Machine = VmConfig,
+        Nvram = VmNvram,
+        OTHER = 768,
+        Snapshot = VmSnapshot,
+        Template = TemplateConfig,
+        VHD = VirtualDisk,
+        VMCX = VmConfig,
+        VM_SAVED_STATE = 769,
+        Virtualdisk = VirtualDisk,
     }
 }
 namespace ZenvoNor
@@ -1984,7 +2122,12 @@ namespace ZenvoNor
         /// Deploy to target machine and execute it (the web console's deploy-and-execute setting).
         /// </summary>
 
-        DeployAndExecute = 5
+        DeployAndExecute = 5,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Configure = 492,
+        Execute = 493,
+        Executive = 494,
+        Transfer = 495,
     }
 }
 namespace ZenvoNor
@@ -2140,6 +2283,21 @@ namespace ZenvoNor
         PathFailure = 4,
         // 028 KVM provider: another name of Available
         Normal = Available,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ACCESS_AVAILABLE = Available,
+        ACCESS_NG = NotAvailable,
+        AVAILABLE = Available,
+        ConnectOnly = 124,
+        Deny = 125,
+        Error = 126,
+        NG = NotAvailable,
+        NORMAL = Normal,
+        OK = Available,
+        Success = Available,
+        UNAVAILABLE = NotAvailable,
+        UNKNOWN = Unknown,
+        WARN_SHARED_RESOURCE_NOT_AVAILABLE = SharedResourceNotAvailable,
+        WRITE_ERROR = 127,
     }
 }
 namespace ZenvoNor
@@ -2172,7 +2330,11 @@ namespace ZenvoNor
         /// 他のデータストアに必要なデータのみ移行。
         /// </summary>
 
-        EnsureAccessibility
+        EnsureAccessibility,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        MoveAllOrFail = 856,
+        MoveData = 857,
+        MoveNothing = 858,
     }
 }
 namespace ZenvoNor
@@ -2380,6 +2542,70 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 057 VMware provider (VirtualDiskObject): vSphere's spellings of the members above; the shell (048) writes
+        // "persistent" as Independent_RW and "nonpersistent" as Independent_RO; a disk at unit 0 boots, another disk there makes this one an extended disk
+        none = None,
+        vmdk = Vmdk,
+        rdm = Rdm,
+        physicalMode = Raw_Physical,
+        virtualMode = Raw_Virtual,
+        childDisk = Differencing,
+        thinDisk = Thin,
+        thickDisk = Thick,
+        independent_persistent = Independent_RW,
+        independent_nonpersistent = Independent_RO,
+        boot = SystemDisk,
+        firstDisk = ExtendedDisk,
+        virtualVolumes = Vvol,
+        vsan = Vsan,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+        BasicDisk = Vmdk | Raw,
+        Boot = boot,
+        COS = Vmdk | Lvm,
+        Child = Differencing,
+        Common = Shared,
+        DataDisk = ExtendedDisk,
+        Delta = Differencing,
+        DeltaDisk = Differencing,
+        DestTypeMask = Vmdk | Qcow,
+        DiskTypeMask = Vmdk | Qcow2,
+        Dummy = Vmdk | RawFile,
+        Dynamic = Thin,
+        ExclusionPhysicalDisk = Raw_Physical,
+        ExclusionVirtualDisk = Raw_Virtual,
+        FileStore = DataStore,
+        Fixed = Thick,
+        HostDevice = Raw_Physical,
+        Independent = Independent_RW|Independent_RO,
+        Lazyzeroed = Thick,
+        Linear = Vmdk | Location,
+        Local = Vmdk | DataStore,
+        LogicalDisk = Lun,
+        NoManage = Vmdk | Rdm,
+        OSType = SystemDisk,
+        PassThroughDisk = Raw_Physical,
+        PhysicalDrive = Raw_Physical,
+        PhysicalDriveIndependentPersistentReadOnly = Raw_Physical|Independent_RO,
+        PhysicalDriveIndependentPersistentReadWrite = Raw_Physical|Independent_RW,
+        PhysicalDriveIndependentPersistentVirtual = Raw_Virtual|Independent_RW,
+        PreAllocated = Thick,
+        PrimaryPartition = Vmdk | Lun,
+        RDH = Vmdk | Shared,
+        RDH_NOT_PASS_THROUGH = Vmdk | Thin,
+        RDH_PASS_THROUGH = Vmdk | Thick,
+        RDM = Rdm,
+        RawDeviceMapping = Rdm,
+        RdmPhysical = Raw_Physical,
+        SR = DataStore,
+        SYSTEM_DISK = SystemDisk,
+        SharedPhysicalDisk = Raw_Physical|Shared,
+        ThinProvision = Thin,
+        VMDiskFile = Vhd,
+        VMFS = DataStore,
+        VMwareRdm = Rdm,
+        VSAN = Vsan,
+        VVOL = Vvol,
+        VirtualDisk = Virtual,
     }
 }
 namespace ZenvoNor
@@ -2436,6 +2662,17 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
         VdiskGroup = 208,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Disk = 477,
+        Local = 478,
+        LogicalUnit = 479,
+        Physical = 480,
+        Physical_CDDrive = 481,
+        RawDisk = 482,
+        VMDK = 483,
+        Virtual = 484,
+        XenDiskVolume = 485,
+        XenVirtualMachine = 486,
     }
 }
 namespace ZenvoNor
@@ -3192,6 +3429,17 @@ namespace ZenvoNor
         EVENT_HISTORY = 647,
         // 053 UniversalConnectorHost: the edited category of an event catalog entry of another version
         SoftwareFailure = 1163,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CSVAbundant = 1881,
+        CSVScarce = 1882,
+        NWDown = 1883,
+        NWUp = 1884,
+        NodeDown = 1885,
+        NodeUp = 1886,
+        None = 1887,
+        VMFail = 1888,
+        VMOnline = 1889,
+        WARNING = Warning,
     }
 }
 namespace ZenvoNor
@@ -3318,6 +3566,18 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ALWAYS = 1215,
+        Always = ALWAYS,
+        DetailWarning = 1216,
+        Exception = 1217,
+        IGNORABLE = 1218,
+        Low = 1219,
+        Serious = 1220,
+        SkippedButWarned = 1221,
+        SystemProvider = 1222,
+        Unknown = 1223,
+        Unspecified = 1224,
     }
 
 }
@@ -3561,6 +3821,21 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Effected = On,
+        Executing = 792,
+        Idle = 793,
+        Ineffect = Off,
+        MANAGED = On,
+        MaintenanceMode = 794,
+        NotRequired = NA,
+        PoweringOff = 795,
+        StopedForMigrate = 796,
+        UNMANAGED = Off,
+        Undefined = Unknown,
+        Valid = On,
+        registered = On,
+        unregisterED = Off,
     }
 }
 namespace ZenvoNor
@@ -3655,7 +3930,14 @@ namespace ZenvoNor
 		/// <summary>
 		/// Specifies Hyper-V Vhd Format.
 		/// </summary>
-		Vhd = 3
+		Vhd = 3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ESXi = 510,
+        OVA = Ova,
+        OVF = Ovf,
+        Others = 511,
+        VMMachineDefaultVHD = 512,
+        mesvm = 513,
 	}
 }
 namespace ZenvoNor
@@ -3772,6 +4054,25 @@ namespace ZenvoNor
         ISOFS = Iso,
         // 028 KVM provider: another spelling of Nfs
         nfs = Nfs,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Auto = 227,
+        Cifs_unspecified = Cifs,
+        CommonInternetFileSystem = Cifs,
+        ISOFileFileSystem = Iso,
+        IsofsUdfCd = Iso,
+        Local = 228,
+        NFS = Nfs,
+        NFS41 = 229,
+        NTFS = Ntfs,
+        Swap = 230,
+        Undefined = Unknown,
+        VMDiskFileSystem = Vhd,
+        VMFS = Datastore,
+        VSAN = Vsan,
+        VVOL = Vvol,
+        VmfsRaw = Raw,
+        XenLocalVolume = 231,
+        XenSharedVolume = 232,
     }
 }
 namespace ZenvoNor
@@ -3951,6 +4252,8 @@ namespace ZenvoNor
         Firewall = 0x800,
         // Other versions' names used by the network providers (029).
         LAYER_2 = Vlan,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        Client = 4096,
     }
 }
 namespace ZenvoNor
@@ -4052,6 +4355,22 @@ namespace ZenvoNor
         Unalive = 734,
         STATE_VALID = 735,
         STATE_INVALID = 736,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CompletelyUnknown = 1507,
+        FailPrediction = 1508,
+        Failed = Fail,
+        HardwarePartsStateIdle = 1509,
+        HardwarePartsStateUnknown = Unknown,
+        NG = Error,
+        NORMAL = Normal,
+        Null = None,
+        OK = Normal,
+        UNKNOWN = Unknown,
+        WARNING = Warn,
+        error = Error,
+        normal = Normal,
+        others = 1510,
+        unknown = Unknown,
     }
 }
 namespace ZenvoNor
@@ -4473,6 +4792,20 @@ namespace ZenvoNor
 		// 035 alive monitoring: other names of PingState and AliveMonitoringState
 		PingAlive = PingState,
 		HardwarePartsStatus = AliveMonitoringState,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        DiskAccessStatus = 1455,
+        HardwarePartsStatusNameHardwarePartsCPU = 1456,
+        HardwarePartsStatusNameHardwarePartsEnvironment = 1457,
+        HardwarePartsStatusNameHardwarePartsMemory = 1458,
+        NON = Other,
+        Null = Other,
+        OsResponse = 1459,
+        SERVER_CONNECTION = 1460,
+        SERVER_CPU_USAGE = 1461,
+        SERVER_MEMORY_USAGE = 1462,
+        Unknown = Other,
+        VMSDisk = 1463,
+        VMSOS = 1464,
 	}
 }
 namespace ZenvoNor
@@ -4539,6 +4872,9 @@ namespace ZenvoNor
         Maintenance = 647,
         // 053 MachineUtility: another version's status
         Problem = 611,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        None = 1346,
+        Other = 1347,
     }
 }
 namespace ZenvoNor

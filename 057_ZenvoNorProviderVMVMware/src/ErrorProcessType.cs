@@ -20,5 +20,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// ワーニングメッセージ管理データに登録し、ステートを変更しFAILEDとする。
         /// </summary>
         Exception,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        NoOperation = 631,
     }
 }

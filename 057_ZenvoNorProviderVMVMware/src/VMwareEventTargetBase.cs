@@ -1,6 +1,7 @@
 using System;
 using ZenvoNor.Core;
 using VimApi;
+using Event = VimApi.Event;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

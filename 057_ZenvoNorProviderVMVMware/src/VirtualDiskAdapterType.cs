@@ -24,5 +24,8 @@ namespace ZenvoNor.Provider.VM.VMware
         /// LSIコントローラに接続して使用する
         /// </summary>
         lsiLogic,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        adapter_empty = 328,
+        none = 329,
     }
 }

@@ -61,5 +61,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// Deltaディスク。
         /// </summary>
         delta,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        diskType_empty = 356,
     }
 }

@@ -66,7 +66,7 @@ namespace ZenvoNor.Provider.VM.Xen
                 throw new NotSupportedException(Resources.XEN_LOG_HOST_IS_NOT_SUPPORT);
             }
 
-            XenProvider.GetPowerStatus powerStatusOperation = new GetPowerStatus(Manager, SourceVM);
+            GetPowerStatus powerStatusOperation = new GetPowerStatus(Manager, SourceVM);
             powerStatusOperation.Invoke();
 
             // The source must be powered off; any other state, unknown included, is refused.

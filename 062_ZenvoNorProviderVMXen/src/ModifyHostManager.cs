@@ -3,6 +3,7 @@ using System.Net;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using Manager = ZenvoNor.Model.Manager;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.Provider.VM.Xen
 {

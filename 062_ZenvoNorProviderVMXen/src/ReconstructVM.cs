@@ -1,4 +1,6 @@
 using ZenvoNor.Model;
+using SolutionTemplateType = ZenvoNor.ScenarioType;
+using MachineOperationBase = ZenvoNor.Provider.VM.Xen.XenOperation;
 
 namespace ZenvoNor.Provider.VM.Xen
 {

@@ -181,7 +181,7 @@ namespace ZenvoNor.Provider.VM.Xen
 				XenOperation.Debug.Log("start LockMachine by RevertVM is in lock.");
 
                 //キャンセルされた場合ロックを抜ける.
-                if (this.IsCanceled)
+                if (this.Canceled)
                 {
                     return;
                 }

@@ -150,7 +150,7 @@ namespace ZenvoNor.Provider.VM.Xen
         /// <summary>
         /// release session.
         /// </summary>
-        public void ReleaseSession(Model.Manager manager, Session session)
+        public void ReleaseSession(Model.Manager manager, Session session = null)
         {
             Trace.Log("start.");
 

@@ -671,6 +671,29 @@ namespace ZenvoNor.Provider.VM.Xen
             return api;
         }
 
+        /// <summary>
+        /// Reads the record through the type's own get_record call. An API failure is logged and
+        /// returns null, as getReference does.
+        /// </summary>
+        private static TXenObject getRecord<TXenObject>(Session session, XenRef<TXenObject> reference)
+            where TXenObject : XenObject
+        {
+            var getter = typeof(TXenObject).GetMethod("get_record", new[] { typeof(Session), typeof(string) });
+            if (getter == null)
+            {
+                throw new ArgumentException("Unsupported Type.");
+            }
+            try
+            {
+                return (TXenObject)getter.Invoke(null, new object[] { session, reference.opaque_ref });
+            }
+            catch (System.Reflection.TargetInvocationException e) when (e.InnerException is XenAPI.Failure)
+            {
+                Logger.Error.Log(XenApiUtilities.CreateErrorMessage((XenAPI.Failure)e.InnerException));
+                return null;
+            }
+        }
+
         internal static List<XenRef<TXenObject>> GetAll<TXenObject>(Session session)
             where TXenObject : XenObject
         {

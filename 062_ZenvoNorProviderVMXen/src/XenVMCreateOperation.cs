@@ -5,6 +5,7 @@ using System.Threading;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using XenAPI;
+using NetworkTypeEnum = ZenvoNor.NetworkType;
 
 namespace ZenvoNor.Provider.VM.Xen
 {

@@ -8,6 +8,13 @@ namespace ZenvoNor.Provider.VM.Xen
     /// </summary>
     public abstract class XenVMMoveOperation:XenMachineOperation
     {
+        // Progress steps that the move operations report.
+        protected const int PERCENTAGE_10 = 10;
+        protected const int PERCENTAGE_20 = 20;
+        protected const int PERCENTAGE_50 = 50;
+        protected const int PERCENTAGE_80 = 80;
+        protected const int PERCENTAGE_90 = 90;
+        protected const int PERCENTAGE_100 = 100;
         /// <summary>
         /// VM
         /// </summary>

@@ -22,6 +22,9 @@ namespace ZenvoNor.Core
         ModelChange = 7,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SecurityAlert = 8,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Alert = 484,
+        NetworkStorage = 485,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "Resulted", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Core")]
@@ -290,6 +293,9 @@ namespace ZenvoNor.Core
         ProceduralError = 129,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UnexpectedInformation = 130,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        NotResult = 411,
+        Unsolved = 412,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "Severity", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Core")]

@@ -8,5 +8,8 @@ namespace ZenvoNor.CustomizationIdentity
     {
         PerSeat,
         PerServer,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        perServer = PerServer,
+        personalOrPreviousRelease = 800,
     };
 }
