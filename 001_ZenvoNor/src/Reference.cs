@@ -434,6 +434,8 @@ namespace ZenvoNor
         portProfile = VirtualPortGroup,
         vMotion = VMKernel,
         vNIC = VirtualNic,
+        // 062 Xen: another spelling of Public
+        PublicLan = Public,
     }
 
     /// <summary>

@@ -656,6 +656,8 @@ namespace ZenvoNor {
         UsableDiskCloning = DiskClone,
         Work = DeploymentManager | Application,
         XenVirtualMachine = VMScenario,
+        // 062 Xen: a template that clones the VM's disk images (VDIs)
+        VDI_CLONE = DiskClone,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -483,6 +483,12 @@ namespace ZenvoNor.Provider.VM.Xen {
             }
         }
         
+        internal static string START_CREATE_REPLICA_VM {
+            get {
+                return ResourceManager.GetString("START_CREATE_REPLICA_VM", resourceCulture);
+            }
+        }
+        
         internal static string SessionSurvivalTime {
             get {
                 return ResourceManager.GetString("SessionSurvivalTime", resourceCulture);
