@@ -246,4 +246,22 @@ public enum MachineType
     lostVMachine = LostVirtualMachine,
     // 030 placement: another spelling of VMServer (VM_SERVER stands above)
     VMServerPM = VMServer,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+    Hyperv_AdminOS = VMServer|HyperV,
+    Hyperv_VM = VirtualMachine|HyperV,
+    LOGICAL = Logical,
+    NonPersistentVM = Unitary | Blade,
+    NormalUser = Unitary | Partition,
+    UsageHost = Unitary | RackMount,
+    VIRTUAL_MACHINE_SERVER = VMServer,
+    VMHostOfVMApplianceModel = Unitary | Reserved4,
+    VMServerMachine = VMServer,
+    VM_VMWARE_ESX = VMServer|VMware,
+    VMsManaged = Unitary | Reserved5,
+    VMwareVirtualMachine = VirtualMachine|VMware,
+    XenHost = VMServer|Xen,
+    XenServer = VMServer|Xen,
+    XenVirtualMachine = VirtualMachine|Xen,
+    vmAvailable = Unitary | Reserved6,
+    xenVMServer = VMServer|Xen,
 }
