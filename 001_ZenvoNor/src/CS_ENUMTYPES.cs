@@ -121,6 +121,59 @@ namespace ZenvoNor
         Maintenance = 533,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OperationManagement = 534,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ADMIN = Administrators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Admin = Administrators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemAdministrator = Administrators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OPERATION = Operators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operation = Operators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemOperator = Operators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        View = Viewer,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ViewUser = Viewer,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApplicationManager = 657,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeploymentManager = 658,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GroupUser = 659,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Guest = 660,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MachineOperator = 661,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Middle = 662,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Modify = 663,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OrdinaryUser = 664,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Partition_Admin = 665,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Provisioning = 666,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReadOnly = 667,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReadWrite = 668,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceAdmin = 669,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Some = 670,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemManagerModifiable = 671,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnitAdministrator = 672,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UniversalConnectorUser = 673,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Web = 674,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -133,6 +186,15 @@ namespace ZenvoNor
         UserSetting = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Lockout = 2,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active = 106,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReachMaxLogin = 107,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StopByAdminisrator = 108,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StopByFailure = 109,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VlanType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

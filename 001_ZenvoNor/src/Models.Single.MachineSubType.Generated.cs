@@ -203,4 +203,9 @@ public enum MachineSubType
     VirtualMachine = Reserved19,
     // 030 placement: another spelling of FaultTolerantMachine
     FaultTolerant = FaultTolerantMachine,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    VMTemplate = 0x30000, // unused combination of high bits
+    [EnumMember()]
+    VTTemplate = 0x50000, // unused combination of high bits
 }

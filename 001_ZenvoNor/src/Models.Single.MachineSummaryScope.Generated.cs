@@ -48,4 +48,13 @@ public enum MachineSummaryScope
     // 030 placement: other spellings of QuickStatsStandard and Storage
     QuickStats = QuickStatsStandard,
     Storages = Storage,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    Cpu = 64, // free bit 6
+    [EnumMember()]
+    DiskIo = 128, // free bit 7
+    [EnumMember()]
+    Memory = 256, // free bit 8
+    [EnumMember()]
+    NetIo = 512, // free bit 9
 }

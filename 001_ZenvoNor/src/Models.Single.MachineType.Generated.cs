@@ -234,4 +234,17 @@ public enum MachineType
     HostSharingVirtualDisk = VMServer,
     // 053 UniversalConnectorServer: another version's host (the machine a server definition stands on), on a free-bit combination
     Host = Reserved31 | Reserved25 | Reserved27,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    AcpowerModule = 0x30000, // unused combination of high bits
+    [EnumMember()]
+    DcpowerModule = 0x50000, // unused combination of high bits
+    [EnumMember()]
+    IsVirtualMachine = 0x90000, // unused combination of high bits
+    [EnumMember()]
+    Pool = 0x110000, // unused combination of high bits
+    [EnumMember()]
+    Repository = 0x210000, // unused combination of high bits
+    [EnumMember()]
+    SharedHardware = 0x410000, // unused combination of high bits
 }

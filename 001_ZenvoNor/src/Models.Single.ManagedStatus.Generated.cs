@@ -67,4 +67,11 @@ public enum ManagedStatus
     Transition = 298,
     // 053 UniversalConnector: another spelling of Managed (the machines in operation)
     Operational = Managed,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    In = 1222,
+    [EnumMember()]
+    StoppedManaged = 1223,
+    [EnumMember()]
+    SuppliedManaged = 1224,
 }

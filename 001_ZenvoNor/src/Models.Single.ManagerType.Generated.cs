@@ -325,4 +325,9 @@ public enum ManagerType
     // 053 RoleUtility: another version's manager kinds
     Node = 1105,
     VmManagerUnreigister = 1106,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    StorageController = 1703,
+    [EnumMember()]
+    StorageServer = 1704,
 }

@@ -206,6 +206,17 @@ namespace ZenvoNor
         PFSWITCH = 377,
         // Other versions' names used by the network providers (029).
         SWITCH = Switch,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        L2SWEMU = 1263,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LeafSpine = 1264,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Manage = 1265,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Node = 1266,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Universal = 1267,
     }
 
     /// <summary>
@@ -613,6 +624,13 @@ namespace ZenvoNor
         ConnectionStatus_Disconnecting = 536870912,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ConnectionStatus_None = ConnectionUnknown,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Enabled = 16384, // free bit 14
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stopped = 32768, // free bit 15
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Supplied = 1073741824, // free bit 30
     }
 
     /// <summary>
@@ -1472,6 +1490,11 @@ namespace ZenvoNor
         TenantManager = 611,
         // 053 RoleUtility: another version's tree root
         Root = 1203,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Machine = 1999,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Manager = 2000,
     }
 
     /// <summary>
@@ -1610,6 +1633,19 @@ namespace ZenvoNor
         WINDOWS2008_64 = 1024,
         // 053 UniversalConnectorServer: every OS type (the names of all OSes), a combination no member has
         All = WindowsServer | Linux | Hpux | WindowsClient | WindowsIpf | LinuxIpf | ESXi | VMware | WINDOWS2008_64,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LINUX = Linux,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnKnown = Unknown,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Esx = ESXi,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Other = 2048, // free bit 11
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RHEL = 4096, // free bit 12
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unix = 8192, // free bit 13
     }
 
     /// <summary>

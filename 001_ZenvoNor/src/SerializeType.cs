@@ -49,6 +49,59 @@ namespace ZenvoNor {
         PowerUserRole = 8192,
         [EnumMemberAttribute()]
         GeneralRole = 16384,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        ADMIN = Administrator,
+        [EnumMemberAttribute()]
+        Admin = Administrator,
+        [EnumMemberAttribute()]
+        None = Unknown,
+        [EnumMemberAttribute()]
+        Operation = Operator,
+        [EnumMemberAttribute()]
+        View = Observer,
+        [EnumMemberAttribute()]
+        Monitor = Observer,
+        [EnumMemberAttribute()]
+        ACCESS_NO_LIMIT = 32768, // free bit 15
+        [EnumMemberAttribute()]
+        AllForAdmin = 65536, // free bit 16
+        [EnumMemberAttribute()]
+        AllPermission = 131072, // free bit 17
+        [EnumMemberAttribute()]
+        DMS_WRITE = 262144, // free bit 18
+        [EnumMemberAttribute()]
+        EXTERNAL = 524288, // free bit 19
+        [EnumMemberAttribute()]
+        Element = 1048576, // free bit 20
+        [EnumMemberAttribute()]
+        INTERNAL = 2097152, // free bit 21
+        [EnumMemberAttribute()]
+        Implicit = 4194304, // free bit 22
+        [EnumMemberAttribute()]
+        MachineMgrView = 8388608, // free bit 23
+        [EnumMemberAttribute()]
+        MappingSettingGroup = 16777216, // free bit 24
+        [EnumMemberAttribute()]
+        MappingSettingResourcePool = 33554432, // free bit 25
+        [EnumMemberAttribute()]
+        MappingSettingSystem = 67108864, // free bit 26
+        [EnumMemberAttribute()]
+        MonitorEdit = 134217728, // free bit 27
+        [EnumMemberAttribute()]
+        ResourcePermission = 268435456, // free bit 28
+        [EnumMemberAttribute()]
+        SystemEnv = 536870912, // free bit 29
+        [EnumMemberAttribute()]
+        SystemOperate = 1073741824, // free bit 30
+        [EnumMemberAttribute()]
+        SystemPermission = 0x30000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        SystemTarget = 0x50000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        SYSTEM_ADMIN = 0x90000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        RESOURCE_ADMIN = 0x110000, // unused combination of high bits
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -204,6 +257,69 @@ namespace ZenvoNor {
         ModelDefinitionFormat = 1189,
         [EnumMemberAttribute()]
         Specify = 1190,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        VMModel = VmModel,
+        [EnumMemberAttribute()]
+        VMServerModel = VmServerModel,
+        [EnumMemberAttribute()]
+        Vm = VM,
+        [EnumMemberAttribute()]
+        CarryOverGroup = 1744,
+        [EnumMemberAttribute()]
+        Cloud = 1745,
+        [EnumMemberAttribute()]
+        CloudOrganization = 1746,
+        [EnumMemberAttribute()]
+        Common = 1747,
+        [EnumMemberAttribute()]
+        CustomGroup = 1748,
+        [EnumMemberAttribute()]
+        GeneralGroup = 1749,
+        [EnumMemberAttribute()]
+        GuestVmModel = 1750,
+        [EnumMemberAttribute()]
+        HardwareGroup = 1751,
+        [EnumMemberAttribute()]
+        HostGroup = 1752,
+        [EnumMemberAttribute()]
+        ModelGroup = 1753,
+        [EnumMemberAttribute()]
+        Mold = 1754,
+        [EnumMemberAttribute()]
+        OperatingGroup = 1755,
+        [EnumMemberAttribute()]
+        Package = 1756,
+        [EnumMemberAttribute()]
+        PoolGroup = 1757,
+        [EnumMemberAttribute()]
+        PortalView = 1758,
+        [EnumMemberAttribute()]
+        Profile = 1759,
+        [EnumMemberAttribute()]
+        Repository = 1760,
+        [EnumMemberAttribute()]
+        RestrictionGroup = 1761,
+        [EnumMemberAttribute()]
+        RootVmHostModel = 1762,
+        [EnumMemberAttribute()]
+        ScalingUpGroup = 1763,
+        [EnumMemberAttribute()]
+        SystemGroup = 1764,
+        [EnumMemberAttribute()]
+        TemplateGroup = 1765,
+        [EnumMemberAttribute()]
+        VmGroup = 1766,
+        [EnumMemberAttribute()]
+        VmGuestGroup = 1767,
+        [EnumMemberAttribute()]
+        VmHardAssigned = 1768,
+        [EnumMemberAttribute()]
+        VmModelGroup = 1769,
+        [EnumMemberAttribute()]
+        VmOnlineModelGroup = 1770,
+        [EnumMemberAttribute()]
+        VmPoolGroup = 1771,
 
     }
 
@@ -246,6 +362,19 @@ namespace ZenvoNor {
         Revision = 413,
         // 053 ResourcePoolUtility: another version's kind, the groups under measurement
         MeasureArrt = 961,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        OnlineViewGroup = 1775,
+        [EnumMemberAttribute()]
+        Root = 1776,
+        [EnumMemberAttribute()]
+        SP = 1777,
+        [EnumMemberAttribute()]
+        ScopeGroup = 1778,
+        [EnumMemberAttribute()]
+        ServiceProfile = 1779,
+        [EnumMemberAttribute()]
+        Sub = 1780,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -429,6 +558,9 @@ namespace ZenvoNor {
         ComputerSystemCapacity = 656,
         Default = 657,
         LogicalPool = 658,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        SoftwareProductLicenseCount = 1472,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -630,6 +762,17 @@ namespace ZenvoNor {
         User = DeploymentManager | Update,
         ImageFile = DeploymentManager | BackupImage,
         File = DeploymentManager | DeployFile,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        UpdateApplication = Update,
+        [EnumMemberAttribute()]
+        ApplicationInstallation = 0x30000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        Capture = 0x50000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        Separate = 0x90000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        Vm_Capture = 0x110000, // unused combination of high bits
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -946,6 +1089,17 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VirtualMachineServer = 6,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        Array = DiskArray,
+        [EnumMemberAttribute()]
+        Pool = StoragePool,
+        [EnumMemberAttribute()]
+        None = Unknown,
+        [EnumMemberAttribute()]
+        VMHost = VirtualMachineServer,
+        [EnumMemberAttribute()]
+        TopMachine = 164,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1218,6 +1372,19 @@ namespace ZenvoNor {
         Move = 734,
         Clone = 735,
         Decommission = 736,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        Backup = 1078,
+        [EnumMemberAttribute()]
+        Joint = 1079,
+        [EnumMemberAttribute()]
+        Online = 1080,
+        [EnumMemberAttribute()]
+        OperatingScenario = 1081,
+        [EnumMemberAttribute()]
+        Restore = 1082,
+        [EnumMemberAttribute()]
+        Separate = 1083,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -440,6 +440,9 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
         IoAdapter = Hba,
         Adapter = Hba,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DiskArrayParts = 748,
     }
     
     [System.Flags()]
@@ -532,6 +535,9 @@ namespace ZenvoNor {
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 1476,
     }
 
     
@@ -591,6 +597,23 @@ namespace ZenvoNor {
         // 053 UniversalConnector: another version's condition of the backup/restore orders
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Restore = 769,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeExecution = 1646,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CompleteStatus = 1647,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Continue = 1648,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Done = 1649,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EvaluateOnceWhenAgentIsNormal = 1650,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InternalOperation = 1651,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Nothing = 1652,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Success = 1653,
     }
 
     
@@ -962,6 +985,31 @@ namespace ZenvoNor {
         UsingScenario = 28,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Window = 29,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP = Group,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SERVER_DEFINITION = ServerDefinition,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP_DEFINITION = 218,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostRegistration = 219,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        INVALID = 220,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Registration = 221,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Resource = 222,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroup = 223,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupForCloud = 224,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupVm = 225,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerModelInfo = 226,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserCreated = 227,
     }
 
     [System.Flags()]

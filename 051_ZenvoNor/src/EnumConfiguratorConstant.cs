@@ -77,5 +77,15 @@ namespace ZenvoNor
         Unknown = None,
         Ups = UPS,
         Emcard = EMCard,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        AcpowerModule = 464,
+        AcpowerSwitch = 465,
+        ControlNetworkDevice = 466,
+        CustomObjectNode = 467,
+        DcpowerModule = 468,
+        MachineDiskArray = 469,
+        MachineDiskVolume = 470,
+        MachineNetwork = 471,
+        SerialPort = 472,
     };
 }

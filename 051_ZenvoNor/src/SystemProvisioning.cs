@@ -558,6 +558,10 @@ namespace ZenvoNor
         /// </summary>
 
         UserLDAP = 2,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Local = LocalUser,
+        Database = 818,
+        Ldap = 819,
 
     }
 }
@@ -626,7 +630,9 @@ namespace ZenvoNor
         /// 低い
         /// </summary>
 
-        Low
+        Low,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Normal = 481,
     }
 }
 namespace ZenvoNor
@@ -719,6 +725,8 @@ namespace ZenvoNor
         Basic = MachineBasicSets,
         Server = MachineStaticBasic,
         Operation = MachineDynamicBasic,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Default = 256, // free bit 8
     }
 }
 namespace ZenvoNor
@@ -1434,6 +1442,8 @@ namespace ZenvoNor
 
         BMC = 8,
         Host = 9,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Wpm = 295,
     }
 }
 namespace ZenvoNor
@@ -1515,6 +1525,10 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         CONNECTED = Connected,
         FAIL = Error,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        OK = Connected,
+        AuthenticationFailed = NotAuthenticate,
+        Reconfigured = 800,
     }
 }
 namespace ZenvoNor
@@ -1737,6 +1751,12 @@ namespace ZenvoNor
 		Reserved8 = 128,
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		CustomSetting = 256, // free bit 8
+		ExportProperty = 512, // free bit 9
+		General = 1024, // free bit 10
+		Local = 2048, // free bit 11
+		Manager = 4096, // free bit 12
 	}
 }
 namespace ZenvoNor
@@ -2380,6 +2400,9 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        DiskTypeRDMLun = Rdm,
+        DiskTypeVMDisk = Vmdk,
     }
 }
 namespace ZenvoNor
@@ -2436,6 +2459,9 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
         VdiskGroup = 208,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        PhysicLun = 709,
+        StorageSan = 710,
     }
 }
 namespace ZenvoNor
@@ -3073,6 +3099,11 @@ namespace ZenvoNor
         Suspended = 8,
 
         Normal = 9,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Canceled = Cancel,
+        Failed = Failure,
+        Running = InProcess,
+        Aborted = 265,
     }
 }
 namespace ZenvoNor
@@ -3318,6 +3349,21 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Unknown = 878,
+        Common = 879,
+        ERROR_USER = 880,
+        Fine = 881,
+        IgnoreLogging = 882,
+        Middle = 883,
+        NormalTermination = 884,
+        Operation = 885,
+        Popup = 886,
+        ServiceLevel1 = 887,
+        Standard = 888,
+        USER = 889,
+        Verbose = 890,
+        WARNING_USER = 891,
     }
 
 }
@@ -3363,6 +3409,11 @@ namespace ZenvoNor
         NotifyEvHs = 688,
         // 035 alive monitoring: an operation's record
         Operation = 947,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        None = Unknown,
+        Event = 1813,
+        System = 1814,
+        UserOperation = 1815,
     }
 
 }
@@ -3655,7 +3706,9 @@ namespace ZenvoNor
 		/// <summary>
 		/// Specifies Hyper-V Vhd Format.
 		/// </summary>
-		Vhd = 3
+		Vhd = 3,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		Undefined = 304,
 	}
 }
 namespace ZenvoNor
@@ -4539,6 +4592,9 @@ namespace ZenvoNor
         Maintenance = 647,
         // 053 MachineUtility: another version's status
         Problem = 611,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Fail = Faulted,
+        SemiFailure = 1103,
     }
 }
 namespace ZenvoNor
@@ -4578,7 +4634,10 @@ namespace ZenvoNor
         /// DNS名
         /// </summary>
 
-        HostName = 4
+        HostName = 4,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        IPv4Address = IPv4,
+        IPv6Address = IPv6,
 
     }
 }

@@ -7,6 +7,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Reservation = ZenvoNor.Model.Reservation;
 	/// <summary>
 	/// 役割をユーザーアカウントに関連づけます。
 	/// </summary>

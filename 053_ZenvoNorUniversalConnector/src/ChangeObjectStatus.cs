@@ -6,9 +6,12 @@ using System.Threading;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using Ks = ZenvoNor.ConfigurationManagement;
+using BatchCollector = ZenvoNor.Model.BatchCollector;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Reservation = ZenvoNor.Model.Reservation;
     /**
  * 
  * ChangeObjectStatusクラスは、HW状態・HW連携状態の変更機能のインスタンスを生成するクラスです。<br>

@@ -6,6 +6,7 @@ using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector {
+    using Reservation = ZenvoNor.Model.Reservation;
     /// <summary>
     /// 参照権限の変更を行うオペレーションです。
     /// </summary>

@@ -5,6 +5,7 @@ using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector {
+    using Reservation = ZenvoNor.Model.Reservation;
     /// <summary>
     /// 参照権限の一括設定を行うOperationContractです。
     /// </summary>

@@ -113,16 +113,16 @@ namespace ZenvoNor.UniversalConnector
                 {
                     if (ip.AddressFamily == AddressFamily.InterNetworkV6)
                     {
-                        targetMachineAccount.HostnameType = Model.HostnameType.IPv6;
+                        targetMachineAccount.HostnameType = HostnameType.IPv6;
                     }
                     else
                     {
-                        targetMachineAccount.HostnameType = Model.HostnameType.IPv4;
+                        targetMachineAccount.HostnameType = HostnameType.IPv4;
                     }
                 }
                 else
                 {
-                    targetMachineAccount.HostnameType = Model.HostnameType.FQDN;
+                    targetMachineAccount.HostnameType = HostnameType.FQDN;
                 }
             }
         }

@@ -7,6 +7,7 @@ using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.UniversalConnector;
 using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -65,7 +65,7 @@ namespace ZenvoNor.UniversalConnector
             bool isClear = (bool)ParameterList[clearParamKey];
             bool isForce = (bool)ParameterList[forceParamKey];
 
-            DLevel dmdDlevel = ZenvoNor.Core.DLevel.Code;
+            DLevel dmdDlevel = DLevel.Code;
 
             this.threadCountLimit = 0;
             this.actionInterval = 0;
@@ -134,7 +134,7 @@ namespace ZenvoNor.UniversalConnector
 
                 foreach (Machine machine in machines)
                 {
-                    Logger.DebugLogging(ZenvoNor.Core.DLevel.Trace, string.Format(CultureInfo.CurrentCulture, "ActionOrder.DeleteInformation: {0}", !String.IsNullOrEmpty(machine.UnitName) ? machine.UnitName : machine.Name));
+                    Logger.DebugLogging(DLevel.Trace, string.Format(CultureInfo.CurrentCulture, "ActionOrder.DeleteInformation: {0}", !String.IsNullOrEmpty(machine.UnitName) ? machine.UnitName : machine.Name));
 
                     // Index follows list order, starting at 0 and rising by one per machine, for
                     // example 0, 1, 2 for three machines.
@@ -186,7 +186,7 @@ namespace ZenvoNor.UniversalConnector
             // fails; the built job is never run.
             if (actionList.Length == 0)
             {
-                Logger.DebugLogging(ZenvoNor.Core.DLevel.Trace, "Target == null");
+                Logger.DebugLogging(DLevel.Trace, "Target == null");
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionNotUsed));
             }
 

@@ -5,9 +5,11 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using System.Globalization;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Reservation = ZenvoNor.Model.Reservation;
     /// <summary>
     /// サーバ固有情報の削除を行うコントラクトです。
     /// </summary>

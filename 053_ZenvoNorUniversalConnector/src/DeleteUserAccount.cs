@@ -7,6 +7,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Reservation = ZenvoNor.Model.Reservation;
     /// <summary>
     /// Deletes one user account together with every child account found under it, as a system
     /// administrator operation that is recorded in the event history.
@@ -154,10 +155,10 @@ namespace ZenvoNor.UniversalConnector
             if (null != deleteUserList && 0 < deleteUserList.Count)
             {
 
-                InformationLog(ZenvoNor.Model.EventHistoryLevel.Information,
+                InformationLog(EventHistoryLevel.Information,
                                string.Format(CultureInfo.CurrentCulture,
                                              Resource.DeleteUserAccount,
-                                             null != ZenvoNor.UniversalConnector.EventData.EventHistory ? ZenvoNor.UniversalConnector.EventData.EventHistory.TargetInformation : "",
+                                             null != EventData.EventHistory ? EventData.EventHistory.TargetInformation : "",
                                              string.Join(",", deleteUserList.ToArray())));
 
                 Logger.DebugLogging(DLevel.NOTICE,

@@ -7,6 +7,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Reservation = ZenvoNor.Model.Reservation;
     /// <summary>
     /// Deletes a set of user groups as a system administrator operation and records the names in
     /// the event history.
@@ -98,10 +99,10 @@ namespace ZenvoNor.UniversalConnector
 
             // This is logged at warning level even when no group resolved, in which case the name
             // list in the message is empty.
-            InformationLog(ZenvoNor.Model.EventHistoryLevel.Warning,
+            InformationLog(EventHistoryLevel.Warning,
                            string.Format(CultureInfo.CurrentCulture,
                                          Resource.DeleteUserGroup,
-                                         null != ZenvoNor.UniversalConnector.EventData.EventHistory ? ZenvoNor.UniversalConnector.EventData.EventHistory.TargetInformation : "",
+                                         null != EventData.EventHistory ? EventData.EventHistory.TargetInformation : "",
                                          string.Join(",", userGroupNameList.ToArray())));
 
             return null;

@@ -149,7 +149,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     foreach (Model.Scenario scenario in scenarioCollect)
                     {
-                        if ((scenario.Type & Model.ScenarioType.BackupImage) != 0)
+                        if ((scenario.Type & ScenarioType.BackupImage) != 0)
                         {
                             descript = "";
                             // TryGetValue sets descript to null when the key is absent, so the log

@@ -6,6 +6,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using System.Globalization;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -208,7 +209,7 @@ namespace ZenvoNor.UniversalConnector
 				{
 					// Stopped machines are skipped only when no scenario collection is stored.
 					// Their names are gathered for the message that follows.
-					if (scenarios == null && machine.RunningStatus != Model.RunningStatus.Running)
+					if (scenarios == null && machine.RunningStatus != RunningStatus.Running)
 					{
 						SetNoOperationMachineName(machine.Name);
 					}

@@ -346,8 +346,8 @@ namespace ZenvoNor.UniversalConnector
         {
             bool isApplicationOrUpdate = false;
             // Tested as bit flags, so a type that combines either flag with others also counts.
-            if ((scenario.Type & Model.ScenarioType.ApplicationImage) != 0 ||
-                (scenario.Type & Model.ScenarioType.UpdateImage) != 0)
+            if ((scenario.Type & ScenarioType.ApplicationImage) != 0 ||
+                (scenario.Type & ScenarioType.UpdateImage) != 0)
             {
                 isApplicationOrUpdate = true;
             }

@@ -52,7 +52,7 @@ namespace ZenvoNor.UniversalConnector {
             using (CM.Transaction session = CM.Cmdb.Default.GetTransaction()) {
                 // When periodFlag is true, events after baseId are returned in ascending order.
                 // When it is false, events before baseId are returned in descending order.
-                Dao.SortOrder sOrder = periodFlag ? Dao.SortOrder.Ascending : Dao.SortOrder.Descending;
+                SortOrder sOrder = periodFlag ? SortOrder.Ascending : SortOrder.Descending;
                 Dao.ManagementLogHistory dao = session.GetDao<Dao.ManagementLogHistory>();
 
                 if (identifier != Guid.Empty) {

@@ -4,6 +4,13 @@ using ZenvoNor.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DiskController = ZenvoNor.Model.DiskController;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using LogicalDiskRelation = ZenvoNor.Model.LogicalDiskRelation;
+using Machine = ZenvoNor.Model.Machine;
+using Parts = ZenvoNor.Model.Parts;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {

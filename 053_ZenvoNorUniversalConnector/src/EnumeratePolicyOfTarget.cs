@@ -3,6 +3,7 @@ using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using BatchCollector = ZenvoNor.Model.BatchCollector;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -2,6 +2,7 @@ using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.UniversalConnector;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -4,6 +4,11 @@ using System.Security.Cryptography;
 
 using cm = ZenvoNor.ConfigurationManagement;
 using dao = ZenvoNor.ConfigurationManagement.Dao;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using Role = ZenvoNor.Model.Role;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {

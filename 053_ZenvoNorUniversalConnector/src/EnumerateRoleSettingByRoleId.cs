@@ -5,6 +5,7 @@ using ZenvoNor.DataAccess;
 
 using cm = ZenvoNor.ConfigurationManagement;
 using dao = ZenvoNor.ConfigurationManagement.Dao;
+using Role = ZenvoNor.Model.Role;
 
 namespace ZenvoNor.UniversalConnector
 {

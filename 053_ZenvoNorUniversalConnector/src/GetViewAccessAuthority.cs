@@ -4,6 +4,7 @@ using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.UniversalConnector
 {

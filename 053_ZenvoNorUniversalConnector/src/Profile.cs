@@ -9,6 +9,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Reservation = ZenvoNor.Model.Reservation;
     #region UpdateHostProfile
 
     /// <summary>

@@ -935,7 +935,7 @@ namespace ZenvoNor.UniversalConnector
                     StorageTopologyNodeType machNodeType = StorageTopologyNodeType.None;
                     // Any machine with the VMHost bit set becomes a VMHost node. All other
                     // machines are top-level machines.
-                    if ((topo.MachineType & Model.MachineType.VMHost) != Model.MachineType.VMHost)
+                    if ((topo.MachineType & MachineType.VMHost) != MachineType.VMHost)
                     {
                         machNodeType = StorageTopologyNodeType.TopMachine;
                     }

@@ -247,7 +247,7 @@ namespace ZenvoNor.UniversalConnector
             }
             // The event is logged only after the commit and after the lock is released; a failure
             // above logs nothing.
-            InformationLog(Model.EventHistoryLevel.MANAGEMENT, ActionLog.GetMessageWithTarget(EventData.EventHistory, Resource.TargetHostMachineAccount, serverDefinition.HostName, Resource.ActionUpdate));
+            InformationLog(EventHistoryLevel.MANAGEMENT, ActionLog.GetMessageWithTarget(EventData.EventHistory, Resource.TargetHostMachineAccount, serverDefinition.HostName, Resource.ActionUpdate));
             return null;
         }
     }

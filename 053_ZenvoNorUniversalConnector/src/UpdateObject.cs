@@ -5,9 +5,13 @@ using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using BatchCollector = ZenvoNor.Model.BatchCollector;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
 namespace ZenvoNor.UniversalConnector
 {
+    using Reservation = ZenvoNor.Model.Reservation;
     using CustomObject = ZenvoNor.Model.CustomObject;
     /// <summary>
     /// API操作(UpdateObject)

@@ -250,8 +250,8 @@ namespace ZenvoNor.UniversalConnector
 
                     // The role relations are rebuilt inside the same transaction, so a failure in
                     // them also rolls back the role and privilege changes.
-                    ResetRoleRelation(session, ZenvoNor.Model.UserType.User, userRoleSettings, logOnUser);
-                    ResetRoleRelation(session, ZenvoNor.Model.UserType.Group, groupRoleSettings, logOnUser);
+                    ResetRoleRelation(session, UserType.User, userRoleSettings, logOnUser);
+                    ResetRoleRelation(session, UserType.Group, groupRoleSettings, logOnUser);
 
                     // Save in DB.
                     session.Commit();
@@ -295,7 +295,7 @@ namespace ZenvoNor.UniversalConnector
 
             // Acquire Role Relation.
             foreach (RoleRelation relation in roleRelationDao.Enumerate(
-                currentRole, ZenvoNor.Model.UserType.User))
+                currentRole, UserType.User))
             {
                 // Resource.TargetResource ID was related by Role of all resources, too.
                 if (relation.TargetResourceId == System.Guid.Empty)
@@ -370,7 +370,7 @@ namespace ZenvoNor.UniversalConnector
                 roleRelationDao.Enumerate(role, type));
 
             // Alteration object is narrowed from RoleRelation acquired
-            if (type == ZenvoNor.Model.UserType.User &&
+            if (type == UserType.User &&
                 logOnUser.Authority != UserAccountType.SystemAdministrator)
             {
                 // A user who is not an administrator removes and replaces only the user relations

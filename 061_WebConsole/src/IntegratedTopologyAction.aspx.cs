@@ -14,6 +14,7 @@ using Resources;
 using ZenvoNor;
 using WebConsole.Web.Util;
 using ZenvoNor.UniversalConnector;
+using StorageUtility = WebConsole.Web.Util.StorageUtility;
 
 public partial class Operating_Action_GroupTabAction_IntegratedTopologyAction : TALTANORPage
 {

@@ -10,6 +10,7 @@ using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web.Util;
 using WebConsole.Business;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
 
 public class Portal_Action_PortalVMDetailAction : TALTANORPage, IRequiresSessionState
 {

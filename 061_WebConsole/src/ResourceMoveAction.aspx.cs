@@ -11,6 +11,7 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
 
 public partial class Resource_Machine_Action_ResourceMoveAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState {
 

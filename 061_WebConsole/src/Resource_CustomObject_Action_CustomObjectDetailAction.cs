@@ -8,6 +8,9 @@ using WebConsole.Web.Util;
 using System.Web.Services;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor;
+using CustomObjectUtility = WebConsole.Web.Util.CustomObjectUtility;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
+using StorageUtility = WebConsole.Web.Util.StorageUtility;
 
 /// <summary>
 /// Serves the detail of a custom object as JSON; "show" builds every table, "errorreset" clears the

@@ -9,6 +9,7 @@ using System.Web.Services;
     using ZenvoNor.UniversalConnector;
 using ZenvoNor;
 using ZenvoNor.Model;
+using CustomObjectUtility = WebConsole.Web.Util.CustomObjectUtility;
 
 
 /// <summary>

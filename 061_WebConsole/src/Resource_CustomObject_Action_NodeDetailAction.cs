@@ -8,6 +8,7 @@ using WebConsole.Web.Util;
 using System.Web.Services;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor;
+using CustomObjectUtility = WebConsole.Web.Util.CustomObjectUtility;
 
 /// <summary>
 /// Serves the detail of one member node of a custom object as JSON; the request names the node by

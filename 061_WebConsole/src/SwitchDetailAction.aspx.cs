@@ -9,6 +9,7 @@ using ZenvoNor.UniversalConnector;
 using log4net;
 using System.Collections.Generic;
 using WebConsole.Web;
+using StorageUtility = WebConsole.Web.Util.StorageUtility;
 public partial class Resource_Network_Action_SwitchDetailAction : TALTANORPage
 {
 

@@ -26,6 +26,25 @@ namespace ZenvoNor.DataAccess
         PhysicalGroup = ResourceView,
         Group = GroupView,
         Virtual = VirtualView,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Portal = PortalView,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Resource = ResourceView,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Monitor = MonitoringView,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operation = Operations,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Machine = 896,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MANAGER = 897,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SERVER = 898,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PHYSICAL_NETWORK = 899,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PHYSICAL_STORAGE = 900,
     }
 
 #pragma warning restore 1591
