@@ -121,6 +121,38 @@ namespace ZenvoNor.ConfigurationManagement
             }
         }
 
+        /// <summary>
+        /// The details of the machines whose searched columns contain the search string (no string:
+        /// every machine), narrowed to the given summary status (None or null: any status); with
+        /// isRunningMachine and no status given, to the managed (running) machines. (The
+        /// connector's Search operation; Dao.Machine.Search does the query.)
+        /// </summary>
+        public ZenvoNor.Model.MachineDetailCollection Search(string searchString, bool isRunningMachine, ZenvoNor.SummaryStatus? summaryStatus)
+        {
+            ZenvoNor.Model.SearchCondition condition = new ZenvoNor.Model.SearchCondition();
+            if (!string.IsNullOrEmpty(searchString))
+            {
+                condition.Option = new string[] { searchString };
+            }
+            condition.SummaryStatus = summaryStatus ?? ZenvoNor.SummaryStatus.None;
+            if (isRunningMachine && condition.SummaryStatus == ZenvoNor.SummaryStatus.None)
+            {
+                condition.SummaryStatus = ZenvoNor.SummaryStatus.Normal | ZenvoNor.SummaryStatus.Error |
+                    ZenvoNor.SummaryStatus.Warning | ZenvoNor.SummaryStatus.Maintenance | ZenvoNor.SummaryStatus.Execute;
+            }
+
+            ZenvoNor.Model.MachineDetailCollection result = new ZenvoNor.Model.MachineDetailCollection();
+            using (Transaction session = GetTransaction())
+            {
+                List<ZenvoNor.Model.Machine> machines = new List<ZenvoNor.Model.Machine>(session.GetDao<Machine>().Search(condition));
+                foreach (ZenvoNor.Model.MachineDetail detail in session.GetDao<MachineDetail>().Enumerate(machines))
+                {
+                    result.Add(detail);
+                }
+            }
+            return result;
+        }
+
         private static Cmdb m_Default;
         /// <summary>設定情報キャッシュのインスタンス</summary>
         public static Cmdb Default

@@ -3364,6 +3364,8 @@ namespace ZenvoNor
         USER = 889,
         Verbose = 890,
         WARNING_USER = 891,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        MANAGEMENT = 1062,
     }
 
 }

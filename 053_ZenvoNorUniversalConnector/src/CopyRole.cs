@@ -56,7 +56,7 @@ namespace ZenvoNor.UniversalConnector {
                     }
                     // The unique name is cut to the role-name length limit, and this fails if no
                     // unique name fits.
-                    if (!Utility.TryCutOverStringFromName(Utility.MakeUniqueName(targetRole.Name, allRoleName), allRoleName, Utility.GetMaxLength(Utility.StringCheckType.RoleName), out roleName)) {
+                    if (!ZenvoNor.Utility.TryCutOverStringFromName(ZenvoNor.Utility.MakeUniqueName(targetRole.Name, allRoleName), allRoleName, Utility.GetMaxLength(Utility.StringCheckType.RoleName), out roleName)) {
                         throw new ArgumentException(Resource.ExceptionMessageCannotCopyWithName);
                     }
                     targetRole.Name = roleName;

@@ -294,7 +294,7 @@ namespace ZenvoNor.UniversalConnector
             protected CreateEmptyVMWithProfile caller;
 
             protected ServerGroup vmModel;
-            protected Scenario templateModel;
+            protected Model.Scenario templateModel;
 
             protected ConfigurationManagement.Dao.ServerGroup groupDao;
             protected ConfigurationManagement.Dao.ServerDefinition hostDao;
@@ -601,10 +601,10 @@ namespace ZenvoNor.UniversalConnector
             }
 
             private void UpdateTemplateAt(
-                ScenarioPoint point, Scenario scenario)
+                ScenarioPoint point, Model.Scenario scenario)
             {
                 Dictionary<Guid, Guid> relationList = new Dictionary<Guid, Guid>();
-                foreach (Scenario relation in scenarioDao.Enumerate(caller.Host, point))
+                foreach (Model.Scenario relation in scenarioDao.Enumerate(caller.Host, point))
                 {
                     // Scenarios flagged Separate count as templates and are dropped from the
                     // rebuilt relation list. The template passed in is re-added with an empty
@@ -628,7 +628,7 @@ namespace ZenvoNor.UniversalConnector
                 scenarioDao.Relate(caller.Host.Identifier, relationList, point);
             }
 
-            private bool IsTemplate(Scenario scenario)
+            private bool IsTemplate(Model.Scenario scenario)
             {
                 return (scenario.Type & ScenarioType.Separate) == ScenarioType.Separate;
             }

@@ -92,7 +92,7 @@ namespace ZenvoNor.UniversalConnector
 			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Count > 0)
 			{
 				ResourceSet maxConsumable = ResourcePoolUtility.GetResourcePoolMaxConsumable(session, parentRPC);
-				foreach (ResourcePool pool in rpcNew.ResourcePools)
+				foreach (Model.ResourcePool pool in rpcNew.ResourcePools)
 				{
 					// A negative capacity is clamped to zero before the limit check, so it is
 					// stored as 0.

@@ -78,7 +78,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override ElementType TargetResourceType
         {
-            get { return ElementType.Group; }
+            get { return ElementType.ServerGroup; }
         }
 
         #endregion

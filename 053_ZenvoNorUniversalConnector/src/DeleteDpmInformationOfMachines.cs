@@ -5,6 +5,8 @@ using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using ManagementLog = ZenvoNor.DataAccess.ManagementLog;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -337,10 +337,10 @@ namespace ZenvoNor.UniversalConnector
 		/// <param name="session">CMDBのトランザクション。</param>
 		/// <param name="softwareId">シナリオの識別子。</param>
 		/// <returns>取得したシナリオ。</returns>
-		private Scenario GetScenario(Transaction session, Guid softwareId)
+		private Model.Scenario GetScenario(Transaction session, Guid softwareId)
 		{
 			Dao.Scenario software = session.GetDao<Dao.Scenario>();
-			Scenario result = software.Read(softwareId);
+			Model.Scenario result = software.Read(softwareId);
 
 			if (result == null)
 			{
@@ -365,7 +365,7 @@ namespace ZenvoNor.UniversalConnector
 			ScenarioCollection result = new ScenarioCollection();
 			using (Transaction session = Cmdb.Default.GetTransaction())
 			{
-				Scenario scenario;
+				Model.Scenario scenario;
 				SoftwareCommandOptionDetail softwareCommandOption;
 				foreach (Guid softwareId in softwareAndOption.Keys)
 				{
@@ -430,7 +430,7 @@ namespace ZenvoNor.UniversalConnector
 		/// </summary>
 		/// <param name="scenario">アプリケーションインストールかどうかを判定するシナリオ</param>
 		/// <returns>アプリケーションインストールかどうか</returns>
-		private bool IsApplicationOrUpdate(Scenario scenario)
+		private bool IsApplicationOrUpdate(Model.Scenario scenario)
 		{
 			bool flg = false;
 			// Type is a flag set; either flag counts, even when other flags are also set.
@@ -446,7 +446,7 @@ namespace ZenvoNor.UniversalConnector
 		/// </summary>
 		/// <param name="scenario">バックアップかどうかを判定するシナリオ。</param>
 		/// <returns>バックアップかどうか。</returns>
-		private bool IsBackup(Scenario scenario)
+		private bool IsBackup(Model.Scenario scenario)
 		{
 			bool flg = false;
 			if ((scenario.Type & ScenarioType.Backup) != 0)
@@ -461,7 +461,7 @@ namespace ZenvoNor.UniversalConnector
 		/// </summary>
 		/// <param name="scenario">リストアかどうかを判定するシナリオ。</param>
 		/// <returns>リストアかどうか。</returns>
-		private bool IsRestore(Scenario scenario)
+		private bool IsRestore(Model.Scenario scenario)
 		{
 			bool flg = false;
 			if ((scenario.Type & ScenarioType.Restore) != 0)

@@ -4,16 +4,16 @@ using System.Security.Cryptography;
 
 using cm = ZenvoNor.ConfigurationManagement;
 using dao = ZenvoNor.ConfigurationManagement.Dao;
-using Machine = ZenvoNor.Model.Machine;
-using Manager = ZenvoNor.Model.Manager;
-using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
-using Role = ZenvoNor.Model.Role;
-using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+    using Machine = ZenvoNor.Model.Machine;
+    using Manager = ZenvoNor.Model.Manager;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Role = ZenvoNor.Model.Role;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using System.Globalization;
 
     /// <summary>
@@ -57,7 +57,7 @@ namespace ZenvoNor.UniversalConnector
             base.ValidateParameter();
 
             // リソース種別が指定されていない場合は例外処理
-            if (this.resourceType == ElementType.NONE)
+            if (this.resourceType == ElementType.Unknown)
             {
                 // A resource type must be given, since it decides how a relation targeting this
                 // resource gets its location.
@@ -131,7 +131,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 // Only the "all" and "allresource" target types get a label here. Any other type
                 // leaves Location unset.
-                case ElementType.NONE:
+                case ElementType.Unknown:
                     // リソースのタイプがnone：リソースID="ゼロ"の場合=全リソースor全システム
                     if (relation.TargetType == "all")
                     {
@@ -245,7 +245,7 @@ namespace ZenvoNor.UniversalConnector
                     if (relation.TargetResourceId == Guid.Empty)
                     {
                         // none として処理。（少し強引な処理ではある）
-                        result.Add(ConvertRoleSetting(session, relation, ElementType.NONE, false));
+                        result.Add(ConvertRoleSetting(session, relation, ElementType.Unknown, false));
                     }
                     else if (relation.TargetResourceId == resourceId)
                     {

@@ -143,7 +143,7 @@ namespace ZenvoNor.UniversalConnector
 
             // For an untyped target the label is set here. The switch below has no NONE case, so
             // it leaves the label alone.
-            if (type == ElementType.NONE)
+            if (type == ElementType.Unknown)
             {
                 if (resourceId == Guid.Empty)
                 {

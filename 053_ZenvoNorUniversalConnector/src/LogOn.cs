@@ -80,7 +80,7 @@ namespace ZenvoNor.UniversalConnector
 		{
 			get
 			{
-				return SystemProvisioning.Utility.GetIntegerRegistryValue(REGKEY_LDAP_ROOT, REGKEY_CACHE_EXPIRATION, DefaultCacheExpiration);
+				return ZenvoNor.Utility.GetIntegerRegistryValue(REGKEY_LDAP_ROOT, REGKEY_CACHE_EXPIRATION, DefaultCacheExpiration);
 			}
 		}
 
@@ -125,8 +125,8 @@ namespace ZenvoNor.UniversalConnector
 		{
 			try
 			{
-				string CONF_DIR = SystemProvisioning.Utility.GetStringRegistryValue(
-					REGKEY_LDAP_ROOT, REGKEY_CONFIG_FILEPATH, SystemProvisioning.Utility.GetConfDirectoryPath()
+				string CONF_DIR = ZenvoNor.Utility.GetStringRegistryValue(
+					REGKEY_LDAP_ROOT, REGKEY_CONFIG_FILEPATH, ZenvoNor.Utility.GetConfDirectoryPath()
 				);
 				string CONF_FILE = Path.Combine(CONF_DIR, LdapConfigFileName);
 				m_LdapConfig = LdapConfig.ReadXml(CONF_DIR, CONF_FILE);
@@ -248,7 +248,7 @@ namespace ZenvoNor.UniversalConnector
 			try
 			{
 				var js = new DataContractJsonSerializer(typeof(ClientInformation));
-				Byte[] info = Encoding.Unicode.GetBytes(clientInformation);
+				Byte[] info = System.Text.Encoding.Unicode.GetBytes(clientInformation);
 				MemoryStream mstream = new MemoryStream(info);
 				var ci = (ClientInformation)js.ReadObject(mstream);
 				Logger.DebugLogging(DLevel.DEBUG, String.Format("ClientIPAddress = [{0}]", ci.ClientIPAddress==null?"null":ci.ClientIPAddress.ToString()));

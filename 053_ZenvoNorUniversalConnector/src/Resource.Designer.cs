@@ -723,6 +723,10 @@ namespace ZenvoNor.UniversalConnector {
             get { return ResourceManager.GetString("ExecuteExceptionCreateUserAccount", resourceCulture); }
         }
 
+        internal static string ExecuteExceptionDeleteUserAccount {
+            get { return ResourceManager.GetString("ExecuteExceptionDeleteUserAccount", resourceCulture); }
+        }
+
         internal static string ExecuteExceptionDeletePolicy {
             get { return ResourceManager.GetString("ExecuteExceptionDeletePolicy", resourceCulture); }
         }

@@ -1263,9 +1263,9 @@ namespace ZenvoNor.UniversalConnector
         /// <param name="session">ConfigurationManagement</param>
         /// <param name="datastore">対象のDataStore</param>
         /// <returns>対象のdatastoreの持つ template listを返す</returns>
-        public static List<Scenario> GetTemplate(Transaction session, DiskPartition datastore)
+        public static List<Model.Scenario> GetTemplate(Transaction session, DiskPartition datastore)
         {
-            List<Scenario> templateList = new List<Scenario>();
+            List<Model.Scenario> templateList = new List<Model.Scenario>();
 
             // A null session or datastore gives an empty list instead of throwing.
             if (session == null || datastore == null)

@@ -604,9 +604,9 @@ namespace ZenvoNor.UniversalConnector
         /// <param name="customPropertyList">ターゲットに関連付ける値が設定されたカスタムプロパティリスト(1つのターゲットに対して処理)</param>
         public void UpdateCustomProperty(List<CustomProperty> customPropertyList)
         {
-            // A null or empty list leaves ElementType.None, which goes through the default case to
+            // A null or empty list leaves ElementType.Unknown, which goes through the default case to
             // the generic UpdateCustomProperty.
-            var targetType = ElementType.None;   //カスタムプロパティの登録先ターゲットタイプ
+            var targetType = ElementType.Unknown;   //カスタムプロパティの登録先ターゲットタイプ
             if (customPropertyList != null && customPropertyList.Count > 0)
             {
                 // The whole list is routed by the first entry's TargetType. Mixed types in one

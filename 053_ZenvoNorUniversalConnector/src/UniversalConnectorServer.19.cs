@@ -104,7 +104,7 @@ namespace ZenvoNor.UniversalConnector
                 // ソフトウェア
                 Dao.Scenario daoScenario = session.GetDao<Dao.Scenario>();
                 daoScenario.ExtendedParameterFlag = false;
-                List<Scenario> scenarioList = new List<Scenario>(daoScenario.Enumerate());
+                List<Model.Scenario> scenarioList = new List<Model.Scenario>(daoScenario.Enumerate());
                 // Every scenario returned by the DAO is counted as managed software. There is no
                 // managed-status split here.
                 result.Add("ManagedSoftware", scenarioList.Count.ToString());

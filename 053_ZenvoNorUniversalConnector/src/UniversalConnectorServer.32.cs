@@ -883,7 +883,7 @@ namespace ZenvoNor.UniversalConnector
                 // GetMethodName(3) counts stack frames from this point, so moving this call into a
                 // helper or another lambda changes which method name the authority check sees.
                 // Only an administrator with authority over the parent group gets past this line.
-                RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { serverGroup.ParentGroupId }, ElementType.Group, UserAccountType.Administrators, true);
+                RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { serverGroup.ParentGroupId }, ElementType.ServerGroup, UserAccountType.Administrators, true);
 
                 // Locking on the type serializes every CreateGroup call in the process, so the
                 // uniqueness check and the insert below act as one step and two callers cannot

@@ -349,7 +349,7 @@ namespace ZenvoNor.UniversalConnector
                 }
                 //Missing authority exception check
                 RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID },
-                    ElementType.None, UserAccountType.Modify, true);
+                    ElementType.Unknown, UserAccountType.Modify, true);
                 
                 Logger.DebugLogging( DLevel.TRACE, "input jobId:" + jobId);
 

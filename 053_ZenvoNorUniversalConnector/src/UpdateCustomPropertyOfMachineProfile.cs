@@ -285,7 +285,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         private void UpdateTemplate()
         {
-            Scenario scenario = null;
+            Model.Scenario scenario = null;
 
             using (var transaction = Cmdb.Default.GetTransaction())
             {

@@ -57,8 +57,8 @@ namespace ZenvoNor.UniversalConnector {
             // Each constructor sets only one of the two keys. If both were present, the
             // event-number list would win.
             if (ParameterList.ContainsKey(EVENTNUMBERLIST_PARAM_KEY)) {
-                using (Transaction session = Cmdb.Default.GetTransaction()) {
-                    Dao.EventHistory daoEventHistory = session.GetDao<Dao.EventHistory>();
+                using (Transaction eventSession = Cmdb.Default.GetTransaction()) {
+                    Dao.EventHistory daoEventHistory = eventSession.GetDao<Dao.EventHistory>();
                     foreach (string eventNumber in (List<string>)ParameterList[EVENTNUMBERLIST_PARAM_KEY]) {
                         // Only RE numbers, matched case-insensitively, are resolved to hardware
                         // events. Other numbers are logged and skipped, not treated as errors.

@@ -109,7 +109,7 @@ namespace ZenvoNor.UniversalConnector
 			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Count > 0)
 			{
 				// subrespoolが空でない場合はリソース検査を行う
-				ResourcePoolSummary summary = ResourceUtility.GetResourcePoolSummary( rpc, session );
+				Provider.ResourcePoolSummary summary = ResourceUtility.GetResourcePoolSummary( rpc, session );
                 ResourceSet MaxCapcities = ResourcePoolUtility.GetSubResourcePoolMaxCapacity(session, summary, prpc);
 
 				// 更新でConsumedは変わらないため現在値を利用する
@@ -120,7 +120,7 @@ namespace ZenvoNor.UniversalConnector
 				// ResourcePoolを更新するためクリアする
 				rpc.ResourcePools.Clear();
 
-				foreach (ResourcePool resource in rpcNew.ResourcePools)
+				foreach (Model.ResourcePool resource in rpcNew.ResourcePools)
 				{
 					// Negative capacities are clamped to 0 in the caller's object as well, and 0
 					// skips the under-consumption check below.

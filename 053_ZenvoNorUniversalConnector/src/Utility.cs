@@ -104,5 +104,14 @@ namespace ZenvoNor.UniversalConnector
         {
             return ZenvoNor.Utility.GetConfDirectoryPath();
         }
+
+        /// <summary>
+        /// The general parameter stored under the key (null when there is none), read in the
+        /// caller's transaction.
+        /// </summary>
+        internal static ZenvoNor.Model.GeneralParameter GetGeneralParameter(ZenvoNor.ConfigurationManagement.Transaction session, string key)
+        {
+            return session.GetDao<ZenvoNor.ConfigurationManagement.Dao.GeneralParameter>().Read(key);
+        }
     }
 }

@@ -82,6 +82,47 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     }
 
     /// <summary>
+    /// The stored account of the given account's machine and connect type (ParentId, Type), with
+    /// its protocols; null when there is none. (The connector's UpdateMachineAccount reads it
+    /// before Register overwrites it.)
+    /// </summary>
+    public ZenvoNor.Model.MachineAccount Read( ZenvoNor.Model.MachineAccount model )
+    {
+      Utility.ThrowNullException( Utility.GetMethodName(), model, "model" );
+      return Read( model.ParentId, model.Type );
+    }
+
+    /// <summary>
+    /// Registers the account of a machine and connect type: the stored one (ParentId, Type) is
+    /// updated and keeps its identifier, else the account is created; its protocols replace the
+    /// stored ones.
+    /// </summary>
+    public void Register( ZenvoNor.Model.MachineAccount model )
+    {
+      Utility.ThrowNullException( Utility.GetMethodName(), model, "model" );
+      ZenvoNor.Model.MachineAccount stored = Read( model.ParentId, model.Type );
+      Dao.Protocol protocolDao = Session.GetDao<Dao.Protocol>();
+      if( null == stored )
+      {
+        Create( model );
+      }
+      else
+      {
+        model.Identifier = stored.Identifier;
+        Update( model );
+        protocolDao.DeleteByAccountId( model.Identifier );
+      }
+      if( null != model.Protocols )
+      {
+        foreach(ZenvoNor.Model.Protocol protocol in model.Protocols)
+        {
+          protocol.ParentId = model.Identifier;
+          protocolDao.Create( protocol );
+        }
+      }
+    }
+
+    /// <summary>
     /// 取得アカウント情報取得
     /// <para>取得アカウント情報存在確認</para>
     /// <list type="table">

@@ -851,7 +851,7 @@ namespace ZenvoNor.Model {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="BmcAliveMonitoringConfiguration", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
-    public class BmcAliveMonitoringConfiguration : object, System.Runtime.Serialization.IExtensibleDataObject {
+    public partial class BmcAliveMonitoringConfiguration : object, System.Runtime.Serialization.IExtensibleDataObject {
         
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
         

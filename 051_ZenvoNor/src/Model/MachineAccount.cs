@@ -101,6 +101,14 @@ namespace ZenvoNor.Model
             }
         }
 
+        /// <summary>
+        /// The account's name as the connector's action log shows it: its user name.
+        /// </summary>
+        public String Name
+        {
+            get { return this.UserName; }
+        }
+
         [DataMember]
         public String UserName
         {

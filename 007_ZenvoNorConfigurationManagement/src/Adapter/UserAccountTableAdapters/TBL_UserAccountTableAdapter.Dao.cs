@@ -9,6 +9,10 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.UserAccountTableAdapters {
     /// </summary>
     internal partial class TBL_UserAccountTableAdapter {
         internal IEnumerable<ZenvoNor.Model.UserAccount> Enumerate(ZenvoNor.UserType type) {
+            // UserType.NotSpecified asks for accounts of every type.
+            if (type == ZenvoNor.UserType.NotSpecified) {
+                return Select(CreateCommand("SELECT " + Columns + " FROM TBL_UserAccount"));
+            }
             SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_UserAccount WHERE (Type = @Type)");
             AddParameter(command, "@Type", SqlDbType.Int, (int)type);
             return Select(command);
