@@ -247,4 +247,7 @@ public enum MachineType
     Repository = 0x210000, // unused combination of high bits
     [EnumMember()]
     SharedHardware = 0x410000, // unused combination of high bits
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    VMHost = VMServer,
 }

@@ -773,6 +773,11 @@ namespace ZenvoNor {
         Separate = 0x90000, // unused combination of high bits
         [EnumMemberAttribute()]
         Vm_Capture = 0x110000, // unused combination of high bits
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        ApplicationImage = Application,
+        [EnumMemberAttribute()]
+        UpdateImage = Update,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1219,6 +1224,9 @@ namespace ZenvoNor {
         Execute = 65536,
         [EnumMemberAttribute()]
         Hardware = 131072,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        ErrorEnd = 262144, // free bit 18
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

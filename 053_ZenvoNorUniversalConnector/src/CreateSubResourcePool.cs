@@ -89,9 +89,10 @@ namespace ZenvoNor.UniversalConnector
 			rpc.OverCommit = rpcNew.OverCommit;
 			// A null or empty resource list creates a pool with no capacities and skips the parent
 			// limit lookup.
-			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Count > 0)
+			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Length > 0)
 			{
 				ResourceSet maxConsumable = ResourcePoolUtility.GetResourcePoolMaxConsumable(session, parentRPC);
+				var pools = new List<Model.ResourcePool>();
 				foreach (Model.ResourcePool pool in rpcNew.ResourcePools)
 				{
 					// A negative capacity is clamped to zero before the limit check, so it is
@@ -113,8 +114,9 @@ namespace ZenvoNor.UniversalConnector
 					{
 						throw new ExecuteException(string.Format(Culture, Resource.ExecuteExceptionResourcePoolOverLimitResource, ResourceSet.GetResourceName(pool), ResourcePoolUtility.GetDisplayValue(pool.Type, maxLimit)));
 					}
-					rpc.ResourcePools.Add(pool);
+					pools.Add(pool);
 				}
+				rpc.ResourcePools = pools.ToArray();
 			}
 			daoRPC.Create(rpc);
 			// Assignment runs after the pool is created, within the same transaction, and returns

@@ -145,13 +145,13 @@ namespace ZenvoNor.UniversalConnector
 					// list is built but not set, and only logs are returned.
 					if (!this.isLogTarget)
 					{
-						result.JobList = details;
+						result.JobList = details.ToArray();
 						return result;
 					}
 
 					// 最新のnログ
-					result.LogList.AddRange(logDao.Enumerate(EventHistoryLevel.Debug,
-						System.Guid.Empty, userTarget, SortOrder.Descending, this.count));
+					result.LogList = new List<Model.ManagementLogHistory>(logDao.Enumerate(EventHistoryLevel.Debug,
+						System.Guid.Empty, userTarget, SortOrder.Descending, this.count)).ToArray();
 				}
 			}
 			catch (System.Exception e)

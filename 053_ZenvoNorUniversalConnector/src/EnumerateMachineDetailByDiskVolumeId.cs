@@ -11,6 +11,7 @@ using LogicalDiskRelation = ZenvoNor.Model.LogicalDiskRelation;
 using Machine = ZenvoNor.Model.Machine;
 using Parts = ZenvoNor.Model.Parts;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -51,14 +52,14 @@ namespace ZenvoNor.UniversalConnector
 
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                DiskVolume diskvolumeDao = session.GetDao<DiskVolume>();
-                Machine machineDao = session.GetDao<Machine>();
-                Parts partsDao = session.GetDao<Parts>();
-                ServerDefinition serverdefinitionDao = session.GetDao<ServerDefinition>();
-                ServerGroup serverGroupDao = session.GetDao<ServerGroup>();
-                DiskPartition diskPartitionDao = session.GetDao<DiskPartition>();
-                LogicalDiskRelation logicalDiskRelationDao = session.GetDao<LogicalDiskRelation>();
-                DiskController diskControllerDao = session.GetDao<DiskController>();
+                Dao.DiskVolume diskvolumeDao = session.GetDao<Dao.DiskVolume>();
+                Dao.Machine machineDao = session.GetDao<Dao.Machine>();
+                Dao.Parts partsDao = session.GetDao<Dao.Parts>();
+                Dao.ServerDefinition serverdefinitionDao = session.GetDao<Dao.ServerDefinition>();
+                Dao.ServerGroup serverGroupDao = session.GetDao<Dao.ServerGroup>();
+                Dao.DiskPartition diskPartitionDao = session.GetDao<Dao.DiskPartition>();
+                Dao.LogicalDiskRelation logicalDiskRelationDao = session.GetDao<Dao.LogicalDiskRelation>();
+                Dao.DiskController diskControllerDao = session.GetDao<Dao.DiskController>();
 
                 List<Guid> machineIds = new List<Guid>();
                 List<ServerDefinition> serverDefinitionList = new List<ServerDefinition>();

@@ -81,12 +81,13 @@ namespace ZenvoNor.UniversalConnector
 
 				// The result lists the parent's pool entries, each carrying the sub-pool's maximum
 				// consumable amount, instead of the sub-pool's own entries.
-				rpc.ResourcePools.Clear();
+				var pools = new List<Model.ResourcePool>();
 				foreach ( var pool in parentRpc.ResourcePools )
 				{
 					pool.MaxConsumableResource = subResourceSet.GetResource( pool );
-					rpc.ResourcePools.Add( pool );
+					pools.Add( pool );
 				}
+				rpc.ResourcePools = pools.ToArray();
 
 				var source = ResourcePoolUtility.GetAssignedGroup( session, rpc );
 				var result = new Dictionary<ResourcePoolCompound, ServerGroup>{ { rpc, source } };

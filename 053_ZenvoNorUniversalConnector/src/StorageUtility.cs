@@ -131,7 +131,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     // Only machines whose RunningStatus is On are counted, so stopped VMs on the
                     // datastore add nothing to VMCount.
-                    if (m.RunningStatus == (int)RunningStatus.On)
+                    if (m.RunningStatus == RunningStatus.On)
                     {
                         vmcount += 1;
                     }

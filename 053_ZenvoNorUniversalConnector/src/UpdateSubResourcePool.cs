@@ -106,7 +106,7 @@ namespace ZenvoNor.UniversalConnector
 
 			// With a null or empty capacity list, the existing capacities are left untouched and
 			// no capacity checks run.
-			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Count > 0)
+			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Length > 0)
 			{
 				// subrespoolが空でない場合はリソース検査を行う
 				Provider.ResourcePoolSummary summary = ResourceUtility.GetResourcePoolSummary( rpc, session );
@@ -118,7 +118,7 @@ namespace ZenvoNor.UniversalConnector
 				HashSet<string> newResourcePoolNames = new HashSet<string>();
 
 				// ResourcePoolを更新するためクリアする
-				rpc.ResourcePools.Clear();
+				var pools = new List<Model.ResourcePool>();
 
 				foreach (Model.ResourcePool resource in rpcNew.ResourcePools)
 				{
@@ -147,12 +147,13 @@ namespace ZenvoNor.UniversalConnector
 							ResourcePoolUtility.GetDisplayValue(resource.Type, consumedResource)));
 
 					// 検査したプールを記録する
-					rpc.ResourcePools.Add(resource);
+					pools.Add(resource);
 					newResourcePool.AddResourcePool(resource, resource.Capacity);
 
 					string resourceName = ResourceSet.GetResourceName(resource);
 					newResourcePoolNames.Add(resourceName);
 				}
+				rpc.ResourcePools = pools.ToArray();
 
 				// The difference is consumption adjusted to the new pool plus reservations; every
 				// resource left in it must still appear in the new pool.

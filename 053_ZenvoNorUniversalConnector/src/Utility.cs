@@ -106,6 +106,24 @@ namespace ZenvoNor.UniversalConnector
         }
 
         /// <summary>
+        /// Whether the text is an IPv4 net mask: an address whose one bits stand together from the
+        /// left.
+        /// </summary>
+        internal static bool IsNetmask(string netmask)
+        {
+            IPAddress address;
+            if (string.IsNullOrEmpty(netmask) || !IPAddress.TryParse(netmask, out address) || address.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork)
+            {
+                return false;
+            }
+
+            byte[] bytes = address.GetAddressBytes();
+            uint mask = ((uint)bytes[0] << 24) | ((uint)bytes[1] << 16) | ((uint)bytes[2] << 8) | bytes[3];
+            uint inverted = ~mask;
+            return (inverted & (inverted + 1)) == 0;
+        }
+
+        /// <summary>
         /// The general parameter stored under the key (null when there is none), read in the
         /// caller's transaction.
         /// </summary>
