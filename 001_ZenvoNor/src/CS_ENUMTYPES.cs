@@ -121,6 +121,117 @@ namespace ZenvoNor
         Maintenance = 533,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OperationManagement = 534,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AccountManager = 684,
+        Admin = Administrators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApplicationManager = 685,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DPMAdmin = 686,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Editor = 687,
+        General = GeneralUser,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GlobalAdministrator = 688,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GroupAdministrator = 689,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Guest = 690,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LimitedReadWrite = 691,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MgrUserAuth = 692,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Modifier = 693,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Modify = 694,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Monitor = 695,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OPERATION = 696,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Observer = 697,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpAdmin = 698,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpeUserAuth = 699,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenAdministrator = 700,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenOperator = 701,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operate = 702,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationAndUtility = 703,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationAuthenticated = 704,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationGroup = 705,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        POLICY = 706,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Partition_Admin = 707,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProductOperator = 708,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Provisioning = 709,
+        REFERENCE = Reference,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReadOnly = 710,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReadOnlyUser = 711,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Reader = 712,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReferenceAuthority = 713,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RegisteredUsers = 714,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Restricted = 715,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Role = 716,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Sales = 717,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SecurityAdministrator = 718,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerOperator = 719,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Service = 720,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SiteOperator = 721,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        State = 722,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Sub1 = 723,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Sub2 = 724,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SupervisorAuthority = 725,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SysManager = 726,
+        SystemAdministrator = Administrators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemManagerModifiable = 727,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemOperator = 728,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemProvisioningApi = 729,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TenantAdministrator = 730,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Undefined = 731,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserRead = 732,
+        VIEW = Viewer,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ViewCategory = 733,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ViewGroup = 734,
+        ViewUser = Viewer,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmsOperator = 735,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -168,6 +279,15 @@ namespace ZenvoNor
         VLAN = Vlan,
         TaggedVlan = TagVlan,
         General = 285,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DistributedPortGroup = 621,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Isolated = 622,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PortBaseAndTrunk = 623,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VLANID = 624,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

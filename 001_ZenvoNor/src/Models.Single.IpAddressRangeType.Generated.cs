@@ -22,4 +22,11 @@ public enum IpAddressRangeType
     Monitoring = 4,
     [EnumMember()]
     Disable = 2,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Ipv4 = 0x8,  // free bit 3
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Unknown = 0x10,  // free bit 4
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Wellknown = 0x20,  // free bit 5
 }

@@ -19,4 +19,7 @@ public enum IpVersionType
     None = -1,
     // Another version's spellings (the shell's ShowUtility).
     Ipv4 = IPv4,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    V6 = 795,
 }

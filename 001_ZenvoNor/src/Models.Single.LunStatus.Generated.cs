@@ -35,4 +35,9 @@ public enum LunStatus
     Attached = Use,
     // 030 placement: another spelling of Clean
     Free = Clean,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Available = 1221,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NotUse = 1222,
 }

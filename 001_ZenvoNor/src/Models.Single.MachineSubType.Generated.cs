@@ -203,4 +203,31 @@ public enum MachineSubType
     VirtualMachine = Reserved19,
     // 030 placement: another spelling of FaultTolerantMachine
     FaultTolerant = FaultTolerantMachine,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Cluster = 0x60000000,  // unused combination of bits 30 and 29
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ComputingServer = 0x50000000,  // unused combination of bits 30 and 28
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    GUESTOS = 0x48000000,  // unused combination of bits 30 and 27
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    GeneralVm = 0x44000000,  // unused combination of bits 30 and 26
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HasVmServer = 0x42000000,  // unused combination of bits 30 and 25
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Host = 0x41000000,  // unused combination of bits 30 and 24
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Internal = 0x40800000,  // unused combination of bits 30 and 23
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Lpar = 0x40400000,  // unused combination of bits 30 and 22
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PhysicalMachine = 0x40200000,  // unused combination of bits 30 and 21
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Simple = 0x40100000,  // unused combination of bits 30 and 20
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VM = 0x40080000,  // unused combination of bits 30 and 19
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    hvrTemplate = 0x40040000,  // unused combination of bits 30 and 18
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ovfTemplate = 0x40020000,  // unused combination of bits 30 and 17
 }

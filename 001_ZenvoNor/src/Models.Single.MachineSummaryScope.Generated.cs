@@ -48,4 +48,9 @@ public enum MachineSummaryScope
     // 030 placement: other spellings of QuickStatsStandard and Storage
     QuickStats = QuickStatsStandard,
     Storages = Storage,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Boot = 0x40,  // free bit 6
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Current = 0x80,  // free bit 7
 }

@@ -234,4 +234,43 @@ public enum MachineType
     HostSharingVirtualDisk = VMServer,
     // 053 UniversalConnectorServer: another version's host (the machine a server definition stands on), on a free-bit combination
     Host = Reserved31 | Reserved25 | Reserved27,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    AgentLess = 0x60000000,  // unused combination of bits 30 and 29
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    AutoCreate = 0x50000000,  // unused combination of bits 30 and 28
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    BMC_CHASSIS_type_chassis = 0x48000000,  // unused combination of bits 30 and 27
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Esx = 0x44000000,  // unused combination of bits 30 and 26
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ForVirtualMachine = 0x42000000,  // unused combination of bits 30 and 25
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    GuestOS = 0x41000000,  // unused combination of bits 30 and 24
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HostBmc = 0x40800000,  // unused combination of bits 30 and 23
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IsVMServer = 0x40400000,  // unused combination of bits 30 and 22
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    LogicalVM = 0x40200000,  // unused combination of bits 30 and 21
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NODE_type_block_server = 0x40100000,  // unused combination of bits 30 and 20
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NotHostBmc = 0x40080000,  // unused combination of bits 30 and 19
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PhysicalOS = 0x40040000,  // unused combination of bits 30 and 18
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    UsedVMServer = 0x40020000,  // unused combination of bits 30 and 17
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMSManagementTarget = 0x40010000,  // unused combination of bits 30 and 16
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualMachineIncludedTemplate = 0x30000000,  // unused combination of bits 29 and 28
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualMachineManager = 0x28000000,  // unused combination of bits 29 and 27
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualMachineServer = 0x24000000,  // unused combination of bits 29 and 26
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualMachineSystem = 0x22000000,  // unused combination of bits 29 and 25
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VmsMachine = 0x21000000,  // unused combination of bits 29 and 24
 }

@@ -23,4 +23,19 @@ public enum MaintenanceOwner
     // 036 VM builders: maintenance set by a user
     [EnumMember()]
     User = 4,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HardwareMonitoring = 0x8,  // free bit 3
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Internal = 0x10,  // free bit 4
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OneCommand = 0x20,  // free bit 5
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OverCommit = 0x40,  // free bit 6
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SOFTWARE_BY_CALTETIX = 0x80,  // free bit 7
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Server = 0x100,  // free bit 8
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SystemProvisioning = 0x200,  // free bit 9
 }

@@ -31,4 +31,16 @@ public enum MaintenanceStatus
     NotMaintenance = Off,
     // 030 placement: maintenance reserved for a machine
     Reserved = 406,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    CriticalMaintenanceNow = 684,
+    MAINTENANCE = Maintenance,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    None = 685,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Normal = 686,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Resetting = 687,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Setting = 688,
 }

@@ -67,4 +67,30 @@ public enum ManagedStatus
     Transition = 298,
     // 053 UniversalConnector: another spelling of Managed (the machines in operation)
     Operational = Managed,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Active = 930,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    AllocatedOrRecognized = 931,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Enable = 932,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    InUse = 933,
+    Managing = Managed,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    None = 934,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Operative = 935,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Register = 936,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RegistrationNotifySuceed = 937,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RemoteInstalled = 938,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Spare = 939,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Unregistered = 940,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Using = 941,
 }

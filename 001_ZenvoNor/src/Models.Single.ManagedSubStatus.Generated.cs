@@ -179,4 +179,35 @@ public enum ManagedSubStatus
     // Other versions' names used by the network providers (029). Every bit is taken: new marks are pairs of high reserved bits.
     Instructed = Reserved23 | Reserved28,
     MaintenanceRegister = Reserved23 | Reserved29,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Active = 0x60000000,  // unused combination of bits 30 and 29
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Creating = 0x50000000,  // unused combination of bits 30 and 28
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Deleting = 0x48000000,  // unused combination of bits 30 and 27
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Error = 0x44000000,  // unused combination of bits 30 and 26
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ErrorConfirmation = 0x42000000,  // unused combination of bits 30 and 25
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    InformationChanged = 0x41000000,  // unused combination of bits 30 and 24
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    LostOrDeletePending = 0x40800000,  // unused combination of bits 30 and 23
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    LostOrDeletePendingUnderLost = 0x40400000,  // unused combination of bits 30 and 22
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    MarkedForDelete = 0x40200000,  // unused combination of bits 30 and 21
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    MarkedForLost = 0x40100000,  // unused combination of bits 30 and 20
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Partial = 0x40080000,  // unused combination of bits 30 and 19
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PortActive = 0x40040000,  // unused combination of bits 30 and 18
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PowerActive = 0x40020000,  // unused combination of bits 30 and 17
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Ready = 0x40010000,  // unused combination of bits 30 and 16
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    WaitHwNotification = 0x28000000,  // unused combination of bits 29 and 27
 }

@@ -325,4 +325,33 @@ public enum ManagerType
     // 053 RoleUtility: another version's manager kinds
     Node = 1105,
     VmManagerUnreigister = 1106,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DEVICEVIRTUALSWITCH = 1355,
+    Dpm = DPM,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ESXi = 1356,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HyperV_VMsProvider = 1357,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ImageManager = 1358,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    KVM_VMsProvider = 1359,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    MpioManager = 1360,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NetworkManager = 1361,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OPTIMALPATH = 1362,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SSAM = 1363,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SccvmmManager = 1364,
+    VCENTER = VCenter,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMware_VMsProvider = 1365,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualResourceManager = 1366,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VmmManager = 1367,
 }

@@ -54,6 +54,15 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NetApp = 789,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hitachi = 6012,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManufacturerIdIStorage = 6013,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Other = 6014,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VIRTUALSTORE = 6015,
     }
 
     /// <summary>
@@ -96,6 +105,14 @@ namespace ZenvoNor
         // 053 UniversalConnectorServer: another version's release of a machine to its pool, on the free bit 9
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Release = 512,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MACHINE = 0x400,  // free bit 10
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PHYSICAL = 0x800,  // free bit 11
+        Physical = PHYSICAL,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VM = 0x1000,  // free bit 12
     }
 
     /// <summary>
@@ -206,6 +223,33 @@ namespace ZenvoNor
         PFSWITCH = 377,
         // Other versions' names used by the network providers (029).
         SWITCH = Switch,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Dvswitch = 1334,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalStackSwitch = 1335,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalWorkerSwitch = 1336,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerAppliance = 1337,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareSwitch = 1338,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VIRTUALNETWORK = 1339,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VIRTUALNETWORKDISTROUTED = 1340,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualIOVMSwitch = 1341,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualIOVSwitch = 1342,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualPortSwitch = 1343,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualSwitchADS = 1344,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        pSwitch = 1345,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        vDSwitch = 1346,
     }
 
     /// <summary>
@@ -248,6 +292,13 @@ namespace ZenvoNor
         VirtualTenantNetwork = TenantNetwork,
         VirtualBridge = Switch,
         VirtualRouter = Router,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LightPath = 272,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 273,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Port = 274,
     }
 
     /// <summary>
@@ -397,6 +448,11 @@ namespace ZenvoNor
         Public = 2048,
         PUBLIC = Public,
         VlanLink = 128,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CP = 0x1000,  // free bit 12
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Virtual = 0x2000,  // free bit 13
     }
 
     /// <summary>
@@ -417,6 +473,9 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ProgrammableFlow = 1,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoVirtualization = 674,
     }
 
     /// <summary>
@@ -440,6 +499,13 @@ namespace ZenvoNor
         ModifySupported = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = Unknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Delete = 0x2,  // free bit 1
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PatchApply = 0x4,  // free bit 2
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SmartGroup = 0x8,  // free bit 3
     }
 
     /// <summary>
@@ -613,6 +679,9 @@ namespace ZenvoNor
         ConnectionStatus_Disconnecting = 536870912,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ConnectionStatus_None = ConnectionUnknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        INFLUENCE_MANAGED = 0x4000,  // free bit 14
     }
 
     /// <summary>
@@ -1472,6 +1541,57 @@ namespace ZenvoNor
         TenantManager = 611,
         // 053 RoleUtility: another version's tree root
         Root = 1203,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AppendDataScenario = 1884,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApplicationScenario = 1885,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupScenario = 1886,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLUSTER_STORAGE_ARRAY = 1887,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLUSTER_STORAGE_POOL = 1888,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLUSTER_STORAGE_VOLUME = 1889,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ClusterInstallScenario = 1890,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DetailBackupScenario = 1891,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ExecuteGroup = 1892,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Group = 1893,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hypervisor = 1894,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ImageInScenario = 1895,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LOCATION = 1896,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Machine = 1897,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 1898,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkDeviceGroupServerAppliance = 1899,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkDeviceGroupSigmaApplication = 1900,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkDeviceGroupSwitch = 1901,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NullableNode = 1902,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationScenario = 1903,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PublicPoolRoot = 1904,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 1905,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareInstallScenario = 1906,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageInstallScenario = 1907,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualResource = 1908,
     }
 
     /// <summary>
@@ -1610,6 +1730,23 @@ namespace ZenvoNor
         WINDOWS2008_64 = 1024,
         // 053 UniversalConnectorServer: every OS type (the names of all OSes), a combination no member has
         All = WindowsServer | Linux | Hpux | WindowsClient | WindowsIpf | LinuxIpf | ESXi | VMware | WINDOWS2008_64,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Esx = 0x800,  // free bit 11
+        LINUX = Linux,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Other = 0x1000,  // free bit 12
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RHEL = 0x2000,  // free bit 13
+        UnKnown = Unknown,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unix = 0x4000,  // free bit 14
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsHyperV = 0x8000,  // free bit 15
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsParallels = 0x10000,  // free bit 16
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsXen = 0x20000,  // free bit 17
     }
 
     /// <summary>

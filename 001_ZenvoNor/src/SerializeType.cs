@@ -49,6 +49,11 @@ namespace ZenvoNor {
         PowerUserRole = 8192,
         [EnumMemberAttribute()]
         GeneralRole = 16384,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApiConnectionRole = 0x8000,  // free bit 15
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TOPOLOGY_INFORMATION = 0x10000,  // free bit 16
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -205,6 +210,110 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         Specify = 1190,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ActualEnvironment = 1373,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Adm = 1374,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AllOtherOrUnknown = 1375,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Blade = 1376,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLUSTER_GROUP = 1377,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CONTAINER = 1378,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ClusterModelGroup = 1379,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Common = 1380,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CustomGroup = 1381,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Definition = 1382,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DesignSheetGroup = 1383,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EXECUTION_GROUP = 1384,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GeneralGroup = 1385,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GeneralPurpose = 1386,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostDefinition = 1387,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ideal = 1388,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InstanceGroup = 1389,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        JOB_GROUP = 1390,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LibraryGroup = 1391,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Location = 1392,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ModelGroup = 1393,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ModellingModel = 1394,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Null = 1395,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperatingGroup = 1396,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        POOL_BLOCKSERVER = 1397,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalIO = 1398,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerSavingModel = 1399,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PrimeStorage = 1400,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Provision = 1401,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProxyServer = 1402,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RESOURCE_CHASSIS = 1403,
+        RESOURCE_POOL = ResourcePool,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RUNNINGTEMPLATE = 1404,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceGroup = 1405,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceHolder = 1406,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SERVICE_START_AND_STOP_CLUSTER = 1407,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SUPPORT = 1408,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupUnderTemplate = 1409,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupUnderVirtualMachine = 1410,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SharedPool = 1411,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Sub = 1412,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SubGroup = 1413,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemGroup = 1414,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Type = 1415,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMGuestGroup = 1416,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMServerGroup = 1417,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineServer = 1418,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualPoolGroup = 1419,
+        Vm = VM,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmGroup = 1420,
+        VmGuestGroup = VMGuestGroup,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmHost = 1421,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        v = 1422,
     }
 
     
@@ -246,6 +355,17 @@ namespace ZenvoNor {
         Revision = 413,
         // 053 ResourcePoolUtility: another version's kind, the groups under measurement
         MeasureArrt = 961,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Dynamic = 1543,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IscsiBootGroup = 1544,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Model = 1545,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Root = 1546,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Sub = 1547,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -478,6 +598,9 @@ namespace ZenvoNor {
         OnlySameStorage = LocalStorage,
         // 053 MachineUtility: another version's scope
         Plural = 1013,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GroupTarget = 1733,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -630,6 +753,71 @@ namespace ZenvoNor {
         User = DeploymentManager | Update,
         ImageFile = DeploymentManager | BackupImage,
         File = DeploymentManager | DeployFile,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApplicationPatch = 0x60000000,  // unused combination of bits 30 and 29
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupBase = 0x50000000,  // unused combination of bits 30 and 28
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupSoftware = 0x48000000,  // unused combination of bits 30 and 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Baremetal = 0x44000000,  // unused combination of bits 30 and 26
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DISK = 0x42000000,  // unused combination of bits 30 and 25
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DISK_DEVICE_CLONING = 0x41000000,  // unused combination of bits 30 and 24
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsCollection = 0x40800000,  // unused combination of bits 30 and 23
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsDiff = 0x40400000,  // unused combination of bits 30 and 22
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsDiskTemplate = 0x40200000,  // unused combination of bits 30 and 21
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsImage = 0x40100000,  // unused combination of bits 30 and 20
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsPatch = 0x40080000,  // unused combination of bits 30 and 19
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DirectoryDisk = 0x40040000,  // unused combination of bits 30 and 18
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LUN = 0x40020000,  // unused combination of bits 30 and 17
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MigrationScenario = 0x40010000,  // unused combination of bits 30 and 16
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NonDifference = 0x30000000,  // unused combination of bits 29 and 28
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Payload = 0x28000000,  // unused combination of bits 29 and 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RestoreSoftware = 0x24000000,  // unused combination of bits 29 and 26
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 0x22000000,  // unused combination of bits 29 and 25
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Snapshot = 0x21000000,  // unused combination of bits 29 and 24
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Software = 0x20800000,  // unused combination of bits 29 and 23
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareDelivery = 0x20400000,  // unused combination of bits 29 and 22
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareForAdmin = 0x20200000,  // unused combination of bits 29 and 21
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareInstall = 0x20100000,  // unused combination of bits 29 and 20
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Solution = 0x20080000,  // unused combination of bits 29 and 19
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageInstall = 0x20040000,  // unused combination of bits 29 and 18
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Suspend = 0x20020000,  // unused combination of bits 29 and 17
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemBackup = 0x20010000,  // unused combination of bits 29 and 16,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        fixReplica = 0x18000000,  // unused combination of bits 28 and 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        imageAndTemplate = 0x14000000,  // unused combination of bits 28 and 26
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        imageCreate = 0x12000000,  // unused combination of bits 28 and 25
+        template = Template,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        templateOnly = 0x11000000,  // unused combination of bits 28 and 24
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -648,6 +836,11 @@ namespace ZenvoNor {
         // Another version's relations (008 Scenario)
         Normal = 245,
         Installed = 246,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeEntry = 821,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Exclusive = 822,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -920,6 +1113,11 @@ namespace ZenvoNor {
         NFS = 309,
         // 030 placement: another spelling of SystemDisk
         Primary = SystemDisk,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Basic = 477,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Root = 478,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -987,6 +1185,9 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Hybrid = 4,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hda = 827,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1065,6 +1266,16 @@ namespace ZenvoNor {
         Execute = 65536,
         [EnumMemberAttribute()]
         Hardware = 131072,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventFailureEnd = 0x40000,  // free bit 18
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventPrepared = 0x80000,  // free bit 19
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventReady = 0x100000,  // free bit 20
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NORMAL = 0x200000,  // free bit 21
+        Normal = NORMAL,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1085,6 +1296,9 @@ namespace ZenvoNor {
 
         // 007 SensorStatus condition (another version's name)
         Error = Critical,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WarningOrCritical = 374,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1218,6 +1432,23 @@ namespace ZenvoNor {
         Move = 734,
         Clone = 735,
         Decommission = 736,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Always = 1521,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackRestorePoint = 1522,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Before = 1523,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeBackup = 1524,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeRestore = 1525,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperatingScenario = 1526,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Release = 1527,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Undefined = 1528,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1368,6 +1599,19 @@ namespace ZenvoNor {
         TypeVirtual = VirtualMachine,
         [EnumMember()]
         TypeDp = Reserved31,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        POWEROFF = PowerOff,
+        POWERON = PowerOn,
+        REBOOT = Reboot,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RebootMachine = 0x60000000,  // unused combination of bits 30 and 29
+        SUSPEND = Suspend,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ShutdownMachine = 0x50000000,  // unused combination of bits 30 and 28
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StartupMachine = 0x48000000,  // unused combination of bits 30 and 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SuspendMachine = 0x44000000,  // unused combination of bits 30 and 26
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1402,6 +1646,29 @@ namespace ZenvoNor {
         Registered = 358,
         // Another version's spelling (041 CustomObjectManagement)
         RUNNING = Running,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Activated = 600,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Alive = 601,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IDLE = 602,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operating = 603,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operation = 604,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ready = 605,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Register = 606,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stop = 607,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stopped = 608,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stopping = 609,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        started = 610,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1457,6 +1724,9 @@ namespace ZenvoNor {
         // 030 placement: a rule group of any kind, and an independent group
         ANY = 303,
         Independent = 304,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Undefined = 783,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -380,6 +380,11 @@ namespace ZenvoNor {
         Physical = 358,
         // 030 placement: another spelling of CPU
         Cpu = CPU,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkInterface = 640,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Parts = 641,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -440,6 +445,17 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
         IoAdapter = Hba,
         Adapter = Hba,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DiskArrayParts = 690,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LAN = 691,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProcessorType = 692,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Storage = 693,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Switch = 694,
     }
     
     [System.Flags()]
@@ -532,6 +548,35 @@ namespace ZenvoNor {
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BusinessGroup = 1449,
+        CHASSIS = Chassis,
+        DataCenter = DATA_CENTER,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ESXiHostGroup = 1450,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ExecuteGroup = 1451,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Execution = 1452,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicGroup = 1453,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PrivatePool = 1454,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PublicPool = 1455,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PublicPoolRoot = 1456,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RESOURCE_VIEW = 1457,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Raid = 1458,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourcePool = 1459,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VIRTUAL_VIEW = 1460,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WorkArea = 1461,
     }
 
     
@@ -591,6 +636,45 @@ namespace ZenvoNor {
         // 053 UniversalConnector: another version's condition of the backup/restore orders
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Restore = 769,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Always = 1661,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Anytime = 1662,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DoNotCare = 1663,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FREE = 1664,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Failure = 1665,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP_OPERATION = 1666,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Immediate = 1667,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IndicationReceived = 1668,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NO_CONDITION = 1669,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Normal = 1670,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OnComplete = 1671,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OnResult = 1672,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        POLICY = 1673,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Safe = 1674,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Standby = 1675,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SyncAbnormalEnd = 1676,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SyncProcessingState = 1677,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnlimitedTimes = 1678,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmServerBooting = 1679,
     }
 
     
@@ -639,6 +723,13 @@ namespace ZenvoNor {
         // No composition set, another version's value (027 PolicyUtility).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UNDEFINED = 376,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Chronological = 937,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoEvent = 938,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OrEvent = 939,
     }
 
 
@@ -690,6 +781,9 @@ namespace ZenvoNor {
         Custom = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VmServer = 5,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProductOperator = 465,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PoolRange", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -756,6 +850,9 @@ namespace ZenvoNor {
         UNKNOWN = Unknown,
         Managed = 361,
         NIC = 362,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Uplink = 1145,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -889,6 +986,27 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ASSIGN_FORMANUAL_DISK_VOLUME = 867,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Assign = 868,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FirewallEdit = 869,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FirewallRemove = 870,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Import = 871,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoChange = 872,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RELEASE_FORMANUAL_DISK_VOLUME = 873,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Release = 874,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnSet = 875,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Update = 876,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -962,6 +1080,61 @@ namespace ZenvoNor {
         UsingScenario = 28,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Window = 29,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Folder = 741,
+        GROUP = Group,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP_DEFINITION = 742,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostDefinition = 743,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostProfile = 744,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostRegistration = 745,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        INVALID = 746,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Import = 747,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MachineAttribute = 748,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MachineProfile = 749,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagedResource = 750,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagementFunction = 751,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OsImage = 752,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Physical = 753,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Profile = 754,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Registration = 755,
+        SERVER_DEFINITION = ServerDefinition,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ScenarioAttribute = 756,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SelectedResource = 757,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerDefinitionAttribute = 758,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroup = 759,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupCommonAttribute = 760,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupServerAttribute = 761,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupVm = 762,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemImage = 763,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ucon = 764,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMServerGroup = 765,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Virtual = 766,
     }
 
     [System.Flags()]
@@ -1016,6 +1189,11 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IsDefault = 1,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active = 0x2,  // free bit 1
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Inactive = 0x4,  // free bit 2
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProtocolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1216,5 +1394,18 @@ namespace ZenvoNor {
         Tenant = 2,
         // Another version's name of the shared (public) pool (the shell's profile create).
         ResourcePool = Shared,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Common = 466,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Extended = 467,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Private = 468,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Special = 469,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SubPool = 470,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unspecified = 471,
     }
 }

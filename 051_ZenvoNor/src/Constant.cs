@@ -345,6 +345,11 @@ namespace ZenvoNor
         ApplyProfileWithShutdown = 3,
         // 030 placement: another spelling of Reconstruct
         normal = Reconstruct,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ApplyMachineProfile = 865,
+        ReconstructMachine = 866,
+        ReconstructWithShutdown = 867,
+        RevertMachine = 868,
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs

@@ -294,6 +294,8 @@ namespace ZenvoNor
         Slash,
         Yen,
         BackSlash = 2,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        SubGroup = 242,
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 049_ZenvoNor/src/TALTANORService.cs

@@ -48,7 +48,9 @@ namespace ZenvoNor
     {
         FailureCheck = 0,
         RecoverCheck = 1,
-        GUICheck = 2
+        GUICheck = 2,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        HardwarePartsStatus = 197,
     }
 
     /// <summary>

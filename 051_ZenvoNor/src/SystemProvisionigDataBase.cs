@@ -504,6 +504,8 @@ namespace ZenvoNor
         Unknown = 0,
         MaximumFreeCapacity,
         JustFitFreeCapacity,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        None = 878,
     }
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>

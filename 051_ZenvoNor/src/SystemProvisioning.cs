@@ -114,6 +114,8 @@ namespace ZenvoNor
 
         OsAuth = 16,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Wmi = 773,
     }
 }
 namespace ZenvoNor
@@ -530,6 +532,8 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029). An established binding.
         Alive = Binding,
         Usual = Binding,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        NotConnected = 655,
     }
 }
 namespace ZenvoNor
@@ -559,6 +563,9 @@ namespace ZenvoNor
 
         UserLDAP = 2,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ActiveDirectory = 356,
+        LDAP = 357,
     }
 }
 namespace ZenvoNor
@@ -1737,6 +1744,12 @@ namespace ZenvoNor
 		Reserved8 = 128,
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Configured = 0x100,  // free bit 8
+	    CustomSetting = 0x200,  // free bit 9
+	    ExportProperty = 0x400,  // free bit 10
+	    Software = 0x800,  // free bit 11
+	    template = 0x1000,  // free bit 12
 	}
 }
 namespace ZenvoNor
@@ -1880,6 +1893,12 @@ namespace ZenvoNor
         BelongTarget = 2,
         // Another version's spelling (008 Node): the direct dependents
         Direct = Dependent,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ChildOnly = 216,
+        Lower = 217,
+        None = 218,
+        Parent = 219,
+        ParentOnly = 220,
     }
 }
 namespace ZenvoNor
@@ -2380,6 +2399,15 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        DiskPartition = 0x60000000,  // unused combination of bits 30 and 29
+        NONE = None,
+        NORMALL_USING_DISK = 0x50000000,  // unused combination of bits 30 and 28
+        RESTORE = 0x48000000,  // unused combination of bits 30 and 27
+        TEMPLATE = 0x44000000,  // unused combination of bits 30 and 26
+        ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
+        ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
+        VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
     }
 }
 namespace ZenvoNor
@@ -2436,6 +2464,8 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
         VdiskGroup = 208,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        HostAttachStorage = 688,
     }
 }
 namespace ZenvoNor
@@ -2463,8 +2493,10 @@ namespace ZenvoNor
         /// ドメイン
         /// </summary>
 
-        Domain = 2
+        Domain = 2,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CreateComputerAccount = 849,
     }
 }
 namespace ZenvoNor
@@ -3318,6 +3350,38 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        APIIO = 881,
+        APPLICATION = 882,
+        Abort = 883,
+        ActError = 884,
+        Action = 885,
+        ActionOrder = 886,
+        Event = 887,
+        EventFailureWarning = 888,
+        FileOnly = 889,
+        Fine = 890,
+        Full = 891,
+        GENERAL = 892,
+        High = 893,
+        Hisotry = 894,
+        HostLevel = 895,
+        IMPORTANT = 896,
+        Important = IMPORTANT,
+        Low = 897,
+        Middle = 898,
+        MuchImport = 899,
+        Nothing = 900,
+        Operation = 901,
+        PROCESS_START = 902,
+        ProcessNormal = 903,
+        RequiredOutput = 904,
+        Resource = 905,
+        SUCCESS = 906,
+        Standard = 907,
+        StandardOutput = 908,
+        Unimportant = 909,
+        Unknown = 910,
     }
 
 }
@@ -3561,6 +3625,11 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CfgChanged = 1133,
+        Inhibit = 1134,
+        InhibitAfterMaintenance = 1135,
+        Monitor = 1136,
     }
 }
 namespace ZenvoNor
@@ -3609,6 +3678,8 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Executing = 886,
     }
 
 }
@@ -3951,6 +4022,9 @@ namespace ZenvoNor
         Firewall = 0x800,
         // Other versions' names used by the network providers (029).
         LAYER_2 = Vlan,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        LoadBalancer = 0x1000,  // free bit 12
+        Server = 0x2000,  // free bit 13
     }
 }
 namespace ZenvoNor
@@ -3983,6 +4057,10 @@ namespace ZenvoNor
 		SoftwareLoadBalancer = 4,
 		NetworkDevice = 8,
 		Vms = 16,
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Firewall = 0x20,  // free bit 5
+	    Sigma = 0x40,  // free bit 6
+	    Space = 0x80,  // free bit 7
 	}
 }
 namespace ZenvoNor
@@ -4539,6 +4617,10 @@ namespace ZenvoNor
         Maintenance = 647,
         // 053 MachineUtility: another version's status
         Problem = 611,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Degrade = 1487,
+        None = 1488,
+        Prepared = 1489,
     }
 }
 namespace ZenvoNor

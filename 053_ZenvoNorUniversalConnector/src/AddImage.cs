@@ -72,7 +72,7 @@ namespace ZenvoNor.UniversalConnector
 				DfDao.Manager managerDao = tran.GetDao<DfDao.Manager>();
 
 				// Template （Software のこと）の取得
-				Scenario scenario = scenarioDao.Read(softwareId);
+				Model.Scenario scenario = scenarioDao.Read(softwareId);
 				if (scenario == null)
 				{
 					throw new ArgumentException(

@@ -5,6 +5,8 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
 using DefConfig = ZenvoNor.ConfigurationManagement.Dao;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -128,7 +130,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 // リソースをロック
-                Reservation[] reservations = this.LockResource(logicalMachine.Identifier, physicalMachine.Identifier);
+                Model.Reservation[] reservations = this.LockResource(logicalMachine.Identifier, physicalMachine.Identifier);
                 // The reservations are taken before the try block, so if LockResource throws, the
                 // finally block has nothing to release.
                 try

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -82,7 +83,7 @@ namespace ZenvoNor.UniversalConnector
                 Dictionary<Guid, Manager> dicVMManagers = new Dictionary<Guid, Manager>();
 
                 Guid targetId = groupId;
-                ElementType targetType = ElementType.None;
+                ElementType targetType = ElementType.Unknown;
                 // A non-empty host id takes precedence, and the group id is then ignored for the
                 // CP lookup. An empty host id means the group is the target.
                 if (hostId != Guid.Empty)

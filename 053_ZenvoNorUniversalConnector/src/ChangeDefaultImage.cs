@@ -54,7 +54,7 @@ namespace ZenvoNor.UniversalConnector
 			string scenarioName = string.Empty;
 
             // Only the software is locked; the image being made default is not reserved.
-            Reservation[] reservations = LockResource(targetIds);
+            Model.Reservation[] reservations = LockResource(targetIds);
 
             try
             {
@@ -64,7 +64,7 @@ namespace ZenvoNor.UniversalConnector
                     DfDao.ScenarioImage scenarioImageDao = tran.GetDao<DfDao.ScenarioImage>();
 
                     // Template （Software のこと）の取得
-                    Scenario scenario = scenarioDao.Read(softwareId);
+                    Model.Scenario scenario = scenarioDao.Read(softwareId);
 
                     if (scenario == null)
                     {

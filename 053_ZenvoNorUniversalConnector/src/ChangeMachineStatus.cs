@@ -319,7 +319,7 @@ namespace ZenvoNor.UniversalConnector
 
 			// ロック対象を抽出（LINQ extension）
 			Guid[] unionMachineIds = lockMachines.Keys.Concat(lockMachines.Values.Where(i => i != Guid.Empty)).Distinct().ToArray();
-			Reservation[] reservedMachines = LockResource(unionMachineIds);
+			Model.Reservation[] reservedMachines = LockResource(unionMachineIds);
 
 			try
 			{
@@ -350,7 +350,7 @@ namespace ZenvoNor.UniversalConnector
 		{
 			foreach (Guid machineId in machineIds)
 			{
-				Reservation[] lockMachines = null;
+				Model.Reservation[] lockMachines = null;
 				Guid relatedMachineId = Guid.Empty;
 				try
 				{

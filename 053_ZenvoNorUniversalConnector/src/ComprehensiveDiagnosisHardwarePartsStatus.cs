@@ -3,6 +3,7 @@ using System;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector {
     /// <summary>

@@ -11,6 +11,11 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Core;
     using ZenvoNor.Model;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using Machine = ZenvoNor.Model.Machine;
+    using Manager = ZenvoNor.Model.Manager;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
     /// <summary>
     /// ディスクボリューム設定ジョブオペレーションクラスです。

@@ -77,7 +77,7 @@ namespace ZenvoNor.UniversalConnector
 
             // This stays null when no machine is given; the unlock below is guarded by the same
             // condition, so a null is never released.
-            Reservation[] keys = null;
+            Model.Reservation[] keys = null;
 
             // Resource lock
             if (machineId != Guid.Empty)

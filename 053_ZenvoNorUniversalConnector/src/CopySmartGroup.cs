@@ -7,6 +7,8 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.Model;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Condition;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using SystemProvisioning = ZenvoNor;
 
     #endregion
 

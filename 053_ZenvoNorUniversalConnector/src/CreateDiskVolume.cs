@@ -11,6 +11,8 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.ConfigurationManagement.Dao;
     using ZenvoNor.Core;
     using ZenvoNor.Model;
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using StoragePool = ZenvoNor.Model.StoragePool;
 
     /// <summary>
     /// ディスクボリュームのジョブオペレーションクラスです。

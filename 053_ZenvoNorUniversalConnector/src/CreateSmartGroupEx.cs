@@ -8,6 +8,7 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.Model;
     using ZenvoNor.ConfigurationManagement.Condition;
     using ZenvoNor.ConfigurationManagement;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
     #endregion
 

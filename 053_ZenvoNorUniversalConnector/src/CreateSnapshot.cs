@@ -7,6 +7,9 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using GeneralParameter = ZenvoNor.Model.GeneralParameter;
+using UserAccount = ZenvoNor.Model.UserAccount;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -40,7 +43,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override ElementType TargetResourceType
         {
-            get { return ElementType.Server; }
+            get { return ElementType.Machine; }
         }
 
         protected override bool ThrowExceptionNoAuthority
@@ -122,7 +125,7 @@ namespace ZenvoNor.UniversalConnector
 
             using ( Transaction session = Cmdb.Default.GetTransaction())
             {
-                Machine machineDao = session.GetDao<Machine>();
+                ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
 
                 // Only role-assigned users read MaxOfSnapshot; other users never have the limit
                 // applied, so the default of 3 stays unused for them.
@@ -130,7 +133,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     int maxOfSonapshotValue = 0;
                     //MaxOfSnapshot取得
-                    GeneralParameter paramDao = session.GetDao<GeneralParameter>();
+                    ZenvoNor.ConfigurationManagement.Dao.GeneralParameter paramDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.GeneralParameter>();
                     GeneralParameter param = paramDao.Read(maxOfSnapshotKey);
                     // A missing or non-numeric parameter keeps the default of 3.
                     if ((param != null) && (Int32.TryParse(param.Value, out maxOfSonapshotValue) == true))

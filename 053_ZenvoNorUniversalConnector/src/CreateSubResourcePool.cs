@@ -11,6 +11,7 @@ using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoo
 namespace ZenvoNor.UniversalConnector
 {
     using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
 	/// <summary>
 	/// Operator-only operation that creates a sub-pool under an existing parent pool and assigns it
 	/// to a group, writing an event on success.

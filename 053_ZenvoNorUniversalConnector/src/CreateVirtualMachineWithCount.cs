@@ -8,6 +8,9 @@ using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {

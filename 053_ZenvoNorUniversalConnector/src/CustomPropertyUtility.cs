@@ -21,7 +21,7 @@ namespace ZenvoNor.UniversalConnector
         /// <param name="template">Scenario object for template.</param>
         /// <param name="properties">Custom properties.</param>
         public static void UpdateCustomProperty(Transaction session,
-            Scenario template, IList<CustomProperty> properties)
+            Model.Scenario template, IList<CustomProperty> properties)
         {
             var machine = session.GetDao<Dao.MachineProfile>();
             MachineProfile profile = machine.GetMachineProfileByScenario(template);

@@ -6,6 +6,8 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using Manager = ZenvoNor.Model.Manager;
 
 
 namespace ZenvoNor.UniversalConnector

@@ -3,6 +3,12 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using DatastoreSetting = ZenvoNor.Model.DatastoreSetting;
+using DatastoreSettingDao = ZenvoNor.ConfigurationManagement.Dao.DatastoreSetting;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -133,7 +139,7 @@ namespace ZenvoNor.UniversalConnector
             string targetName = "";
             // Declared outside the try so the finally block can release whatever was reserved; it
             // stays null if the read throws before locking.
-            Reservation[] locks;
+            Model.Reservation[] locks;
             // データストア設定情報の削除
             lock (typeof(UniversalConnectorServer)) // transaction単位での排他（notifyManagerCacheEventに関わる処理を実行）
             {

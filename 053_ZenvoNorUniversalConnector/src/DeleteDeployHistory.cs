@@ -7,6 +7,9 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using System.Xml.Serialization;
+using DeployHistory = ZenvoNor.Model.DeployHistory;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -48,13 +51,13 @@ namespace ZenvoNor.UniversalConnector
                 throw new ArgumentException(String.Format(GetLocalizedMessage(this.ArgumentExceptionResourceKey), "targetIds"));
             }
 
-            if (this.targetType != ElementType.Server && this.targetType != ElementType.ServerGroup && this.targetType != ElementType.PhysicalServer)
+            if (this.targetType != ElementType.Machine && this.targetType != ElementType.ServerGroup && this.targetType != ElementType.ServerDefinition)
             {   //targetType 指定不正
                 throw new ArgumentException(String.Format(GetLocalizedMessage(this.ArgumentExceptionResourceKey), "targetType"));
             }
 
             // Only the Server type may pass null ids; groups and hosts must be named explicitly.
-            if (this.targetType != ElementType.Server && this.targetIdList == null)
+            if (this.targetType != ElementType.Machine && this.targetIdList == null)
             {
                 throw new ArgumentException(String.Format(GetLocalizedMessage(this.ArgumentExceptionResourceKey), "targetIds"));
             }
@@ -65,8 +68,8 @@ namespace ZenvoNor.UniversalConnector
             // Runs on the maintenance database rather than the default one.
             using (Transaction session = Cmdb.Maintenance.GetTransaction())
             {
-                Machine machineDao = session.GetDao<Machine>();
-                DeployHistory deployHistDao = session.GetDao<DeployHistory>();
+                ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
+                ZenvoNor.ConfigurationManagement.Dao.DeployHistory deployHistDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DeployHistory>();
 
                 //-------------------------------------------------------
                 //targetTypeでの削除
@@ -84,7 +87,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     switch (this.targetType)
                     {
-                        case ElementType.Server:
+                        case ElementType.Machine:
                             deleteTargetMachineId = this.EnumerateMachineIdByMachineId(session, this.targetIdList);
                             break;
 
@@ -92,7 +95,7 @@ namespace ZenvoNor.UniversalConnector
                             deleteTargetMachineId = this.EnumerateMachineIdByGroupId(session, this.targetIdList);
                             break;
 
-                        case ElementType.PhysicalServer:
+                        case ElementType.ServerDefinition:
                             deleteTargetMachineId = this.EnumerateMachineIdByHostId(session, this.targetIdList);
                             break;
                     }
@@ -128,7 +131,7 @@ namespace ZenvoNor.UniversalConnector
         /// <param name="machineIdList"></param>
         private List<Guid> EnumerateMachineIdByMachineId(Transaction session, IEnumerable<Guid> machineIdList)
         {
-            Machine machineDao = session.GetDao<Machine>();
+            ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
             List<Guid> resultMachineId = new List<Guid>();
 
             foreach (Machine info in machineDao.Enumerate(machineIdList))
@@ -175,7 +178,7 @@ namespace ZenvoNor.UniversalConnector
         {
             List<Guid> resultMachineId = new List<Guid>();
 
-            ServerDefinition serverDefinitionDao = session.GetDao<ServerDefinition>();
+            ZenvoNor.ConfigurationManagement.Dao.ServerDefinition serverDefinitionDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>();
             foreach (ServerDefinition info in serverDefinitionDao.Enumerate(hostIdList))
             {
                 // Only hosts in use and bound to a machine contribute; ids of unused hosts are

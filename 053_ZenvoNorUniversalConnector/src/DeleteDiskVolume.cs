@@ -10,6 +10,17 @@ namespace ZenvoNor.UniversalConnector
 {
     using DiskArray = ZenvoNor.Model.DiskArray;
     using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using DiskArrayDao = ZenvoNor.ConfigurationManagement.Dao.DiskArray;
+    using DiskVolumeDao = ZenvoNor.ConfigurationManagement.Dao.DiskVolume;
+    using Machine = ZenvoNor.Model.Machine;
+    using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
+    using StoragePool = ZenvoNor.Model.StoragePool;
+    using StoragePoolDao = ZenvoNor.ConfigurationManagement.Dao.StoragePool;
+    using StorageProfile = ZenvoNor.Model.StorageProfile;
     /// <summary>
     /// ディスクボリューム削除.
     /// 本クラスは、UniversalConnectorサーバが受け付けたディスクボリューム削除処理を行います.
@@ -88,7 +99,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // Strict mode enables the assignment and registration checks below; without it any
                 // existing volume is queued for deletion.
-                bool isStrictMode = Utility.IsStrictMode("Storage");
+                bool isStrictMode = ZenvoNor.Utility.IsStrictMode("Storage");
                 Logger.DebugLogging(DLevel.INFO, "IsStrictMode = " + isStrictMode);
 
                 int order = 0;

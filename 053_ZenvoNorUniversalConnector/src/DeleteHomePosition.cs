@@ -9,6 +9,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.UniversalConnector
 {
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// delete home position
     /// </summary>

@@ -6,6 +6,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {

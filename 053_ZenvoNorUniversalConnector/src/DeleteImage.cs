@@ -7,6 +7,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -40,14 +41,14 @@ namespace ZenvoNor.UniversalConnector
 
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                Scenario scenarioDao = session.GetDao<Scenario>();
+                ZenvoNor.ConfigurationManagement.Dao.Scenario scenarioDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Scenario>();
                 ScenarioImage imageDao = session.GetDao<ScenarioImage>();
 
                 List<ScenarioImage> deleteImages = new List<ScenarioImage>();
                 Dictionary<Guid, ScenarioImage> imageInfos = new Dictionary<Guid, ScenarioImage>();
                 int index = 0;
 
-                Scenario softwareInfo = scenarioDao.Read(paramSoftwareId);
+                Model.Scenario softwareInfo = scenarioDao.Read(paramSoftwareId);
                 if (softwareInfo == null)
                 {   // 対象テンテンプレートが存在しない場合
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageSoftwareNotFound));

@@ -54,7 +54,7 @@ namespace ZenvoNor.UniversalConnector
             // this class and any others that use it.
             lock (typeof(UniversalConnectorServer))
             {
-                Reservation[] reservations = null;
+                Model.Reservation[] reservations = null;
                 try
                 {
                     //lock用ネットワークのIDを取得する

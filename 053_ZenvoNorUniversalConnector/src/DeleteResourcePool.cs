@@ -7,6 +7,8 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.UniversalConnector;
 using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;
 using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
+using Machine = ZenvoNor.Model.Machine;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -2,6 +2,7 @@ using System;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -45,7 +46,7 @@ namespace ZenvoNor.UniversalConnector
         protected override object InvokeImpl()
         {
             //Get a key for Lock are (for Active model)
-            Reservation[] lockResources = this.LockResource(new Guid[] { smartGroupId });
+            Model.Reservation[] lockResources = this.LockResource(new Guid[] { smartGroupId });
             string smartGroupName = "";
 
             try

@@ -5,6 +5,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -68,7 +69,7 @@ namespace ZenvoNor.UniversalConnector
                 //It was confirmed whether the specified group is a work area.
                 if ((int)this.groupDetail.GroupType == (int)GroupTypeForSmartGroup.WorkArea)
                 {
-                    PhysicalGroup physicalGroupDAO = transaction.GetDao<PhysicalGroup>();
+                    ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup physicalGroupDAO = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
                     ZenvoNor.Model.PhysicalGroup physicalGroup = physicalGroupDAO.Read(this.groupDetail.GroupId);
                     if (((int)physicalGroup.NodeCapability & (int)GroupTypeMask.WorkAreaCandidate) != 1)
                     {
@@ -113,7 +114,7 @@ namespace ZenvoNor.UniversalConnector
             List<ZenvoNor.Model.PhysicalGroup> deletePhysicalGroupList = new List<ZenvoNor.Model.PhysicalGroup>();
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                PhysicalGroup physicalGroupDAO = transaction.GetDao<PhysicalGroup>();
+                ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup physicalGroupDAO = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
 
                 //It was confirmed whether the specified group is a work area.
                 if ((int)this.groupDetail.GroupType == (int)GroupTypeForSmartGroup.WorkArea)
@@ -155,7 +156,7 @@ namespace ZenvoNor.UniversalConnector
             }
 
             //Get a key for Active model
-            Reservation[] lockResources = this.LockResource(lockIdList.ToArray());
+            Model.Reservation[] lockResources = this.LockResource(lockIdList.ToArray());
             try
             {
                 using (Transaction transaction = Cmdb.Default.GetTransaction())

@@ -7,6 +7,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -33,7 +34,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override ElementType TargetResourceType
         {
-            get { return ElementType.Server; }
+            get { return ElementType.Machine; }
         }
 
         //ParameterList用
@@ -60,7 +61,7 @@ namespace ZenvoNor.UniversalConnector
             //対象のマシンが存在するかチェック
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                Machine machineDao = session.GetDao<Machine>();
+                ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
                 info = machineDao.Read(paramMachineId);
 
                 if (info == null)

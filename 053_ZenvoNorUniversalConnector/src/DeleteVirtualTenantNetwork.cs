@@ -7,6 +7,7 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Core;
     using ZenvoNor.Model;
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
     /// <summary>
     /// 仮想テナントネットワークの削除

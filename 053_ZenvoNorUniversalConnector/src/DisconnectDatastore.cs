@@ -8,6 +8,12 @@ using ZenvoNor.Model;
 namespace ZenvoNor.UniversalConnector
 {
     using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using DiskPartitionDao = ZenvoNor.ConfigurationManagement.Dao.DiskPartition;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using DiskVolumeDao = ZenvoNor.ConfigurationManagement.Dao.DiskVolume;
+    using Machine = ZenvoNor.Model.Machine;
+    using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
+    using ScenarioDao = ZenvoNor.ConfigurationManagement.Dao.Scenario;
     /// <summary>
     /// データストア接続解除.
     /// 本クラスは、UniversalConnectorサーバが受け付けたデータストア接続解除処理を行います.
@@ -97,7 +103,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 // ディスク区画(VMFS)へ展開するディスクのチェック
-                foreach (Scenario childNode in scenarioDao.Enumerate(sourcePartition, ScenarioType.DISK_DEVICE_CLONING))
+                foreach (Model.Scenario childNode in scenarioDao.Enumerate(sourcePartition, ScenarioType.DISK_DEVICE_CLONING))
                 {
                     // メッセージは不正状態を忠実に表すため「ローカルディスク又はVMファイルが作成済みです。」で良いと思います。
                     throw new ArgumentException(string.Format(Culture, Resource.ExecuteExceptionIsChildNode, sourcePartition.Name));

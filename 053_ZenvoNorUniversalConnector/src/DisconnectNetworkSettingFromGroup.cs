@@ -89,7 +89,7 @@ namespace ZenvoNor.UniversalConnector
 
             lock (typeof(UniversalConnectorServer))
             {
-                Reservation[] reservations = null;
+                Model.Reservation[] reservations = null;
                 try
                 {
                     // DAO作成                    

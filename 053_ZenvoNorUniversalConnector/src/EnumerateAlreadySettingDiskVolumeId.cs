@@ -3,6 +3,12 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using DiskVolumeDetailDao = ZenvoNor.ConfigurationManagement.Dao.DiskVolumeDetail;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -5,6 +5,8 @@ using ZenvoNor.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ServerGroup = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
+using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -38,7 +40,7 @@ namespace ZenvoNor.UniversalConnector
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
                 ServerGroup serverGroupDao = session.GetDao<ServerGroup>();
-                ServerGroup serverGroup = serverGroupDao.Read(this.serverGroupId);
+                Model.ServerGroup serverGroup = serverGroupDao.Read(this.serverGroupId);
                 if (serverGroup == null)
                 {
                     // This overload treats the second argument as the parameter name, so the
@@ -46,7 +48,7 @@ namespace ZenvoNor.UniversalConnector
                     throw new ArgumentException(Resource.ArgumentExceptionMessageSpecifyNotFound, "Group");
                 }
 
-                IEnumerable<ResourcePoolCompound> rpList = ResourcePoolCompound.Enumerate(serverGroup);
+                IEnumerable<ResourcePoolCompound> rpList = DataAccess.ResourcePoolCompound.Enumerate(serverGroup);
                 // A group with no resource pools falls back to the templates returned for
                 // Guid.Empty.
                 if (rpList.Count() != 0)
@@ -54,7 +56,7 @@ namespace ZenvoNor.UniversalConnector
                     foreach (ResourcePoolCompound rp in rpList)
                     {
                         Logger.DebugLogging(DLevel.TRACE, "resource pool : " + rp.Identifier );
-                        SoftwareDetail[] info = Scenario.EnumerateSoftwareDetailByResourcePoolCompound(rp.Identifier);
+                        SoftwareDetail[] info = DataAccess.Scenario.EnumerateSoftwareDetailByResourcePoolCompound(rp.Identifier);
                         for (int index = 0; index < info.Length; index++)
                         {
                             // 同じテンプレートが存在しない場合のみ追加
@@ -67,7 +69,7 @@ namespace ZenvoNor.UniversalConnector
                 }
                 else
                 {   // 関連付いたリソースプールがない場合
-                    resultList.AddRange(Scenario.EnumerateSoftwareDetailByResourcePoolCompound(Guid.Empty ));
+                    resultList.AddRange(DataAccess.Scenario.EnumerateSoftwareDetailByResourcePoolCompound(Guid.Empty ));
                 }
             }
 

@@ -89,7 +89,7 @@ namespace ZenvoNor.UniversalConnector {
 
           // The second list holds the scenario identifiers already added, so a scenario reached
           // through several hosts is listed only once, with the first host's name.
-          List<Scenario> scenarioList = new List<Scenario>();
+          List<Model.Scenario> scenarioList = new List<Model.Scenario>();
           List<Guid> addedScenarioList = new List<Guid>();
 
           // This walks every host in every data center of the manager, not only the requested

@@ -39,7 +39,7 @@ namespace ZenvoNor.UniversalConnector {
 
         // Only scenarios owned by image managers are searched.
         foreach (Manager imageManager in managerContext.Enumerate(ManagerType.ImageManager)) {
-          foreach (Scenario scenario in software.Enumerate(imageManager)) {
+          foreach (Model.Scenario scenario in software.Enumerate(imageManager)) {
             // システムバックアップのシナリオのみ対象とする
             if (scenario.ManagedName.Split('/')[0] != "System_Backup") { continue; }
 

@@ -67,7 +67,7 @@ namespace ZenvoNor.UniversalConnector {
 
             Manager manager = null;
             ScenarioType targetType = (scenarioPointSetting == ScenarioPoint.BeforeBackup) ? ScenarioType.Backup : ScenarioType.Restore;
-            foreach (Scenario scenario in scenarioSetting.Scenarios) {
+            foreach (Model.Scenario scenario in scenarioSetting.Scenarios) {
               if ((scenario.Type & targetType) == targetType) {
                 // The last manager enumerated wins, and manager stays null if none is found. It
                 // also carries over from the previous scenario in the loop.

@@ -49,7 +49,7 @@ namespace ZenvoNor.UniversalConnector {
       using (Transaction transaction = Cmdb.Default.GetTransaction()) {
         // The scenario is read first, so an unknown software identifier fails before the relation
         // is looked up.
-        Scenario scenario = GetScenario(transaction, softwareId);
+        Model.Scenario scenario = GetScenario(transaction, softwareId);
         resultOptionDetail.IsReflectResult = GetIsReflectResult(transaction, softwareId, targetId);
         resultOptionDetail.SoftwareImageDetailList.AddRange(GetSoftwareImageDetail(transaction, scenario, targetId));
       }
@@ -65,7 +65,7 @@ namespace ZenvoNor.UniversalConnector {
     /// <returns>ソフトウェア情報</returns>
     private Scenario GetScenario(Transaction session, Guid softwareId) {
       Dao.Scenario scenario = session.GetDao<Dao.Scenario>();
-      Scenario result = scenario.Read(softwareId);
+      Model.Scenario result = scenario.Read(softwareId);
       if (result == null) {
         throw new ArgumentException(Resource.ArgumentExceptionMessageSoftwareNotFound);
       }
@@ -103,7 +103,7 @@ namespace ZenvoNor.UniversalConnector {
     /// <param name="scenario">シナリオ情報</param>
     /// <param name="targetId">対象ID</param>
     /// <returns>ソフトウェアイメージ情報</returns>
-    private List<SoftwareImageDetail> GetSoftwareImageDetail(Transaction session, Scenario scenario, Guid targetId) {
+    private List<SoftwareImageDetail> GetSoftwareImageDetail(Transaction session, Model.Scenario scenario, Guid targetId) {
       Dao.DeployImageRelation relation = session.GetDao<Dao.DeployImageRelation>();
       Dao.ScenarioImage scenarioImage = session.GetDao<Dao.ScenarioImage>();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using DatastoreSetting = ZenvoNor.Model.DatastoreSetting;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -3,6 +3,11 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using DatastoreSetting = ZenvoNor.Model.DatastoreSetting;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using DiskPartitionDao = ZenvoNor.ConfigurationManagement.Dao.DiskPartition;
+using Machine = ZenvoNor.Model.Machine;
+using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {

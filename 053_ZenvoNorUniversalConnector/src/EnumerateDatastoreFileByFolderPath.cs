@@ -8,6 +8,10 @@ using ZenvoNor.Provider;
 namespace ZenvoNor.UniversalConnector
 {
     using DatastoreFile = ZenvoNor.Model.DatastoreFile;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using DiskPartitionDao = ZenvoNor.ConfigurationManagement.Dao.DiskPartition;
+    using Manager = ZenvoNor.Model.Manager;
+    using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
     /// <summary>
     /// VMServer管轄下Datastore上のDatastoreFile一覧取得.
     /// </summary>

@@ -8,6 +8,9 @@ using System.Collections.Generic;
 namespace ZenvoNor.UniversalConnector
 {
     using MachineProfile = ZenvoNor.Model.MachineProfile;
+    using MachineProfileSetting = ZenvoNor.Model.MachineProfileSetting;
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// <para>Implements the behavior of Enumerating Named Machine Profiles.</para>
     /// </summary>
@@ -67,7 +70,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     // tenantIdString stays empty when there is no target group, which switches the
                     // filters below to accept only profiles that have no tenant.
-                    tenantIdString = ProfileUtility.GetTenantIdByTargetId(session, targetGroup.Identifier, ElementType.TargetServerGroup);
+                    tenantIdString = ProfileUtility.GetTenantIdByTargetId(session, targetGroup.Identifier, ElementType.ServerGroup);
                 }
 
 

@@ -36,7 +36,7 @@ namespace ZenvoNor.UniversalConnector {
         protected override void ValidateParameter() {
             // Only groups, resource pools and sub-resource pools are accepted as targets. Any
             // other element type is rejected before InvokeImpl runs.
-            if (targetType != ElementType.Group && targetType != ElementType.SubResourcePool && targetType != ElementType.ResourcePool) {
+            if (targetType != ElementType.ServerGroup && targetType != ElementType.ResourcePool && targetType != ElementType.ResourcePool) {
                 throw new ArgumentException(string.Format(Culture, Resource.ArgumentExceptionMessage, "TargetType"));
             }
         }

@@ -47,7 +47,7 @@ namespace ZenvoNor.UniversalConnector {
         using (Transaction session = Cmdb.Default.GetTransaction()) {
           // An unknown software identifier throws and stops the whole batch, so no partial result
           // is returned.
-          Scenario scenario = GetScenario(session, softwareId);
+          Model.Scenario scenario = GetScenario(session, softwareId);
           // アプリケーション、アップデートの場合のみ取ってくる
           if (IsApplicationOrUpdate(scenario)) {
             option = GetPackageInfo(session, scenario);
@@ -69,7 +69,7 @@ namespace ZenvoNor.UniversalConnector {
     /// <returns>ソフトウェア情報</returns>
     private Scenario GetScenario(Transaction session, Guid softwareId) {
       Dao.Scenario scenario = session.GetDao<Dao.Scenario>();
-      Scenario result = scenario.Read(softwareId);
+      Model.Scenario result = scenario.Read(softwareId);
       if (result == null) {
         throw new ArgumentException(Resource.ArgumentExceptionMessageSoftwareNotFound);
       }
@@ -82,7 +82,7 @@ namespace ZenvoNor.UniversalConnector {
     /// <param name="session">トランザクション情報</param>
     /// <param name="scenario">シナリオ情報</param>
     /// <returns>オプション一覧</returns>
-    private SoftwareCommandOptionDetail GetPackageInfo(Transaction session, Scenario scenario) {
+    private SoftwareCommandOptionDetail GetPackageInfo(Transaction session, Model.Scenario scenario) {
       SoftwareCommandOptionDetail result = new SoftwareCommandOptionDetail();
       Dao.ScenarioImage context = session.GetDao<Dao.ScenarioImage>();
       foreach (ScenarioImage s in context.Enumerate(scenario)) {
@@ -104,7 +104,7 @@ namespace ZenvoNor.UniversalConnector {
     /// </summary>
     /// <param name="scenario">シナリオ情報</param>
     /// <returns>アプリケーション： true</returns>
-    private Boolean IsApplicationOrUpdate(Scenario scenario) {
+    private Boolean IsApplicationOrUpdate(Model.Scenario scenario) {
       Boolean result = false;
       // Either flag is enough; other flags on the scenario are not checked.
       if ((scenario.Type & ScenarioType.Payload) != 0 ||

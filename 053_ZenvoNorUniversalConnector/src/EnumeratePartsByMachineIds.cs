@@ -8,6 +8,8 @@ using System.Linq;
 namespace ZenvoNor.UniversalConnector
 {
     using Parts = ZenvoNor.Model.Parts;
+    using Machine = ZenvoNor.Model.Machine;
+    using PartsGroupRelation = ZenvoNor.Model.PartsGroupRelation;
     /// <summary>
     /// This class implements the behavior of the Enumerating the Partses by the Specified Machineid.
     /// </summary>

@@ -8,6 +8,7 @@ namespace ZenvoNor.UniversalConnector
 {
     using MachineProfileSetting = ZenvoNor.Model.MachineProfileSetting;
     using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// Gets referencing machine profiles of a given specification.
     /// </summary>
@@ -53,8 +54,8 @@ namespace ZenvoNor.UniversalConnector
                     string.Format(Culture, Resource.ArgumentExceptionMessage, "targetId"));
            }
 
-            if (type != ElementType.TargetServerGroup &&
-                type != ElementType.TargetServerDefinition)
+            if (type != ElementType.ServerGroup &&
+                type != ElementType.ServerDefinition)
             {
                 throw new ArgumentException(
                     string.Format(Culture, Resource.ArgumentExceptionMessage, "type"));
@@ -106,11 +107,11 @@ namespace ZenvoNor.UniversalConnector
             switch (type)
             {
 
-                case ElementType.TargetServerGroup:
+                case ElementType.ServerGroup:
                     group = serverGroupDao.Read(targetId);
                     break;
 
-                case ElementType.TargetServerDefinition:
+                case ElementType.ServerDefinition:
 
                     ServerDefinition serverDefinition =
                         servDefDao.Read(targetId);

@@ -9,6 +9,8 @@ using System.Linq;
 namespace ZenvoNor.UniversalConnector
 {
     using MachineDetail = ZenvoNor.Model.MachineDetail;
+    using Machine = ZenvoNor.Model.Machine;
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
     /// <summary>
     /// <para>Implements the behavior of Enumerating ReplicaMachine Details from the Specified ScenarioImageId.</para>
     /// </summary>

@@ -36,7 +36,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // A missing template is rejected before its type is checked, so the type test
                 // never sees null.
-                Scenario sceanrio = scenarioDao.Read(softwareId);
+                Model.Scenario sceanrio = scenarioDao.Read(softwareId);
                 if (sceanrio == null)
                 {
                     throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Resource.ArgumentExceptionMessageSoftwareNotFound));

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 namespace ZenvoNor.UniversalConnector
 {
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using RestrictionGroup = ZenvoNor.Model.RestrictionGroup;
     /// <summary>
     /// Gets server definitions in the specified restriction group.
     /// </summary>

@@ -6,6 +6,8 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using SmartGroupCondition = ZenvoNor.Model.SmartGroupCondition;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -84,10 +86,10 @@ namespace ZenvoNor.UniversalConnector
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 //Get a group.
-                PhysicalGroup physicalGroupDAO = transaction.GetDao<PhysicalGroup>();
+                ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup physicalGroupDAO = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
 
                 //Get a subordinate condition of conditional information (group of condition).
-                SmartGroupCondition smartGroupConditionDAO = transaction.GetDao<SmartGroupCondition>();
+                ZenvoNor.ConfigurationManagement.Dao.SmartGroupCondition smartGroupConditionDAO = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.SmartGroupCondition>();
 
                 //Get a descendant smart group from ＤＢ. 
                 List<ZenvoNor.Model.PhysicalGroup> physicalGroupList = null;

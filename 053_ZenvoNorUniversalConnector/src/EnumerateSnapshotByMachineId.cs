@@ -6,6 +6,7 @@ using ZenvoNor.Provider;
 using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -122,7 +122,7 @@ namespace ZenvoNor.UniversalConnector
                     // Dictionary.Add throws on a duplicate key, so this relies on machine
                     // identifiers being unique and on GetTopModels running once per instance.
                     AvailableRoleRelationList.Add(identifier, RoleUtility.GetAvailableRoleRelationList(
-                        session, identifier, ElementType.Physical, UsersRoleRelationList));
+                        session, identifier, ElementType.Machine, UsersRoleRelationList));
                 }
                 return topModel;
             }

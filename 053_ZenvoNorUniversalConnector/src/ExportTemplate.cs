@@ -37,7 +37,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return ElementType.ScenarioTemplate;
+                return ElementType.Scenario;
             }
         }
 
@@ -83,13 +83,13 @@ namespace ZenvoNor.UniversalConnector
                 Dao.Scenario scenarioDao = transaction.GetDao<Dao.Scenario>();
                 Dao.ScenarioImage scenarioImageDao = transaction.GetDao<Dao.ScenarioImage>();
 
-                Scenario scenario = null;
+                Model.Scenario scenario = null;
                 ScenarioImage scenarioImage = null;
                 Boolean dirty = false;
 
                 // The template and image are locked while they are checked and stamped, and
                 // unlocked in the finally block even when a check fails.
-                Reservation[] reserved = LockResource(method.TemplateId, method.ImageId);
+                Model.Reservation[] reserved = LockResource(method.TemplateId, method.ImageId);
                 try
                 {
                     scenario = scenarioDao.Read(method.TemplateId);
@@ -192,7 +192,7 @@ namespace ZenvoNor.UniversalConnector
 
             abstract public void ValidateParameter();
 
-            abstract public ActionOrder[] GetActionOrder(Scenario template, ScenarioImage image);
+            abstract public ActionOrder[] GetActionOrder(Model.Scenario template, ScenarioImage image);
         }
 
         //ローカルにエクスポートするための派生クラスです。
@@ -213,7 +213,7 @@ namespace ZenvoNor.UniversalConnector
                 }
             }
 
-            public override ActionOrder[] GetActionOrder(Scenario template, ScenarioImage image)
+            public override ActionOrder[] GetActionOrder(Model.Scenario template, ScenarioImage image)
             {
                 var taskOrder = new List<ActionOrder>();
 
@@ -221,7 +221,7 @@ namespace ZenvoNor.UniversalConnector
                 Guid folderId = Guid.Empty;
                 Int32 slotNo = 0;
 
-                Scenario scenario = template;
+                Model.Scenario scenario = template;
                 ScenarioImage scenarioImage = image;
 
                 ActionOrder taskOrderParam;

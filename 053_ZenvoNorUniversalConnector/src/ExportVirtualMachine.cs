@@ -59,7 +59,7 @@ namespace ZenvoNor.UniversalConnector
         /// </value>
         protected override ElementType TargetResourceType
         {
-            get { return ElementType.VirtualMachine; }
+            get { return ElementType.Machine; }
         }
 
         private ExportVirtualMachineMethod method;

@@ -5,6 +5,7 @@ namespace ZenvoNor.UniversalConnector
 
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Model;
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
     /// <summary>
     /// 差分情報をDictionary{string, Dictionary{PFC,List{PortDetail}}}で返却する。

@@ -101,7 +101,7 @@ namespace ZenvoNor.UniversalConnector
             CustomProfile customProfile = new CustomProfile();
             Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
             Dao.CustomProfile profileDao = session.GetDao<Dao.CustomProfile>();
-            Scenario scenario = scenarioDao.Read(scenarioId);
+            Model.Scenario scenario = scenarioDao.Read(scenarioId);
             if (scenario == null)
             {
                 throw new ArgumentException(

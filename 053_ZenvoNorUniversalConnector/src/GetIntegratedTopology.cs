@@ -2113,7 +2113,7 @@ namespace ZenvoNor.UniversalConnector
         {
             switch (type)
             {
-                case ElementType.DEVICEPORT:
+                case ElementType.DevicePort:
                     {
                         Dao.DevicePort daoDevicePort = session.GetDao<Dao.DevicePort>();
                         DevicePort port = daoDevicePort.Read(id);
@@ -2131,7 +2131,7 @@ namespace ZenvoNor.UniversalConnector
                     }
                     break;
 
-                case ElementType.CUSTOMOBJECT:
+                case ElementType.CustomObject:
                     {
                         CustomObject customObject = GetCustomObject(session, id);
                         if (customObject != null)

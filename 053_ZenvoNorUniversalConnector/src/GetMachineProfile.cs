@@ -3,6 +3,7 @@ using System.Globalization;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector {
     /// <summary>
@@ -69,11 +70,11 @@ namespace ZenvoNor.UniversalConnector {
             if (targetId == Guid.Empty) {
                 throw new System.ArgumentException(string.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetId"));
             }
-            // Only Scenario, Server, ServerDefinition and Machine get past this check, and each
+            // Only Scenario, ServerGroup, ServerDefinition and Machine get past this check, and each
             // maps to one branch of the switch in InvokeImpl. A new type accepted here also needs
             // its own branch there, or it falls through to the empty default profile.
             if (targetType != ElementType.ServerDefinition
-                && targetType != ElementType.Server
+                && targetType != ElementType.ServerGroup
                 && targetType != ElementType.Scenario
                 && targetType != ElementType.Machine) {
                 throw new System.ArgumentException(string.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetType"));
@@ -94,7 +95,7 @@ namespace ZenvoNor.UniversalConnector {
             case ElementType.Scenario:
                 result_profile = this.GetMachineprofileByScenarioId(this.targetId);
                 break;
-            case ElementType.Server:
+            case ElementType.ServerGroup:
                 result_profile = this.GetMachineProfileByServerGroupId(this.targetId);
                 break;
             case ElementType.ServerDefinition:
@@ -128,7 +129,7 @@ namespace ZenvoNor.UniversalConnector {
                 Dao.MachineProfile dao_machineprofile = session.GetDao<Dao.MachineProfile>();
 
                 // シナリオ情報の取得
-                Scenario model_scenario = dao_scenario.Read(targetId);
+                Model.Scenario model_scenario = dao_scenario.Read(targetId);
                 // The message names a software that was not found even though a scenario is being
                 // read; callers see the same text as for a missing virtual machine.
                 if (model_scenario == null) {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector {
     /// <summary>

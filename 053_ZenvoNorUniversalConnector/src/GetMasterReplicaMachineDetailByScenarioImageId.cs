@@ -4,6 +4,7 @@ using System.Globalization;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector {
     /// <summary>

@@ -50,7 +50,7 @@ namespace ZenvoNor.UniversalConnector
 
 			// Only Host and ServerGroup are accepted, so the default branch in InvokeImpl is
 			// reached only if validation is bypassed.
-			if (this.targetType != ElementType.Host && this.targetType != ElementType.ServerGroup) {
+			if (this.targetType != ElementType.ServerDefinition && this.targetType != ElementType.ServerGroup) {
 				throw new ArgumentException(String.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetType"));
 			}
 		}
@@ -68,7 +68,7 @@ namespace ZenvoNor.UniversalConnector
 					break;
 
 				// ターゲットがホストの場合
-				case ElementType.Host:
+				case ElementType.ServerDefinition:
 					profile = this.GetMonitoringProfileByHostId(targetId);
 					break;
 

@@ -2,6 +2,7 @@ using System;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector {
     /// <summary>

@@ -7,6 +7,18 @@ using System.ServiceModel.Web;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using BatchCollector = ZenvoNor.Model.BatchCollector;
+using CustomObject = ZenvoNor.Model.CustomObject;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using EventHistory = ZenvoNor.Model.EventHistory;
+using Machine = ZenvoNor.Model.Machine;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using Role = ZenvoNor.Model.Role;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using StoragePool = ZenvoNor.Model.StoragePool;
+using UserAccount = ZenvoNor.Model.UserAccount;
 
 namespace ZenvoNor.UniversalConnector {
     /// <summary>

@@ -4,6 +4,7 @@ namespace ZenvoNor.UniversalConnector
 
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Model;
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
     /// <summary>
     /// VLAN作成時に割り当てられる[2～4094]の値を返却。

@@ -6,6 +6,7 @@ using ZenvoNor.Model;
 using System.Linq;
 
 using System.Diagnostics.CodeAnalysis;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.UniversalConnector {
     /// <summary>

@@ -6,6 +6,11 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -13,6 +13,7 @@ using ZenvoNor.DataAccess;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ServerGroup = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 using Model = ZenvoNor.Model;
+using ServerDefinition = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -138,7 +139,7 @@ namespace ZenvoNor.UniversalConnector
 				ServerDefinition daoServerDefinition = session.GetDao<ServerDefinition>();
 				IpAddressDefinition daoIpAddressDefinition = session.GetDao<IpAddressDefinition>();
 				ServerGroup daoServerGroup = session.GetDao<ServerGroup>();
-				Scenario daoScenario = session.GetDao<Scenario>();
+				Dao.Scenario daoScenario = session.GetDao<Dao.Scenario>();
 				ComputerSystemProfile daoComputerSystemProfile =session.GetDao<ComputerSystemProfile>();
 				MachineProfile daoMachineProfile = session.GetDao<MachineProfile>();
 				OsCustomSetting daoOsCustomProfile = session.GetDao<OsCustomSetting>();

@@ -371,7 +371,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override ElementType TargetResourceType
         {
-            get { return ElementType.SERVER_GROUP; }
+            get { return ElementType.ServerGroup; }
         }
 
         /// <summary>

@@ -169,7 +169,7 @@ namespace ZenvoNor.UniversalConnector
             // インポートリストが無ければ終了
             if (importList == null || importList.Count <= 0) return null;
 
-            Reservation[] reservations = null;
+            Model.Reservation[] reservations = null;
             // スマートグループ作成の場合は親にロックをかける（自動でCommitする）
             if (!parentDetail.IsDummy)
             {

@@ -4,6 +4,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -35,7 +36,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// 対象リソースの種類
         /// </summary>
-        protected override ElementType TargetResourceType { get { return ElementType.VMManager; } }
+        protected override ElementType TargetResourceType { get { return ElementType.Manager; } }
 
         /// <summary>
         /// インポートするための指示を生成する
@@ -202,7 +203,7 @@ namespace ZenvoNor.UniversalConnector
             /// <param name="machineProfile">マシンプロファイル情報</param>
             /// <param name="isDefault">デフォルトイメージかどうかのフラグ</param>
             /// <param name="force">強制インポートかどうかのフラグ</param>
-            public ImportTemplateMethod(DirectoryContents contents, Scenario template, ScenarioImage image, Guid vmServerManagerId, Guid diskPartitionId,
+            public ImportTemplateMethod(DirectoryContents contents, Model.Scenario template, ScenarioImage image, Guid vmServerManagerId, Guid diskPartitionId,
                                         MachineProfile machineProfile, bool isDefault, bool force)
             {
                 // Values are stored as given with no checks; ValidateParameter is where nulls are
@@ -247,7 +248,7 @@ namespace ZenvoNor.UniversalConnector
             /// <param name="datastore">インポート先のデータストア</param>
             /// <param name="masterVm">テンプレートが紐づく仮想マシン</param>
             /// <returns>生成したActionOrder</returns>
-            public abstract ActionOrder[] GetActionOrder(Scenario template, ScenarioImage image, 
+            public abstract ActionOrder[] GetActionOrder(Model.Scenario template, ScenarioImage image, 
                                                             ZenvoNor.Model.Manager vmServerManager,
                                                             ZenvoNor.Model.DiskPartition datastore, 
                                                             ZenvoNor.Model.Machine masterVm);
@@ -269,7 +270,7 @@ namespace ZenvoNor.UniversalConnector
             /// <param name="machineProfile">マシンプロファイル情報</param>
             /// <param name="isDefault">デフォルトイメージかどうかのフラグ</param>
             /// <param name="force">強制インポートかどうかのフラグ</param>
-            public ImportTemplateLocal(DirectoryContents contents, Scenario template, ScenarioImage image, Guid vmServerManagerId, Guid diskPartitionId,
+            public ImportTemplateLocal(DirectoryContents contents, Model.Scenario template, ScenarioImage image, Guid vmServerManagerId, Guid diskPartitionId,
                                         MachineProfile machineProfile, bool isDefault, bool force)
                 :base(contents, template, image, vmServerManagerId, diskPartitionId, machineProfile, isDefault, force)
             {
@@ -284,7 +285,7 @@ namespace ZenvoNor.UniversalConnector
             /// <param name="datastore">インポート先のデータストア</param>
             /// <param name="masterVm">テンプレートが紐づく仮想マシン</param>
             /// <returns>生成したActionOrder</returns>
-            public override ActionOrder[] GetActionOrder(Scenario template, ScenarioImage image,
+            public override ActionOrder[] GetActionOrder(Model.Scenario template, ScenarioImage image,
                                                             ZenvoNor.Model.Manager vmServerManager,
                                                             ZenvoNor.Model.DiskPartition datastore,
                                                             ZenvoNor.Model.Machine masterVm)

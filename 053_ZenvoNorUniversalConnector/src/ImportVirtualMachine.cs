@@ -196,7 +196,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override ElementType TargetResourceType
         {
-            get { return ElementType.NETWORK_MACHINE; }
+            get { return ElementType.Machine; }
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using System.Collections.Generic;
 using System;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -12,6 +12,10 @@ namespace ZenvoNor.UniversalConnector
 {
     using DevicePort = ZenvoNor.Model.DevicePort;
     using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using License = ZenvoNor.Model.License;
+    using Manager = ZenvoNor.Model.Manager;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     internal class NetworkUtility
     {
         /// <summary>

@@ -4,6 +4,7 @@ using ZenvoNor.Model;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using System.Globalization;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {

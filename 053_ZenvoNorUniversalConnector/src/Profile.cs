@@ -229,7 +229,7 @@ namespace ZenvoNor.UniversalConnector
                         // the update is written.
                         newProfile.OsCustomSetting.AnsFilePath =
                             ProfileUtility.GenerateSysprepPath(trn, newProfile.OsCustomSetting.AnsFilePath, true,
-                            ElementType.HostProfile, Guid.Empty);
+                            ElementType.MachineProfile, Guid.Empty);
                         csdao.Update(newProfile);
                     }
                     trn.Commit();
@@ -476,7 +476,7 @@ namespace ZenvoNor.UniversalConnector
                 }
                 // The setting is reserved and then reloaded, so the comparison uses the current
                 // stored value rather than the one read before the reservation.
-                Reservation[] reservations = LockResource(new Guid[] { setting.Identifier });
+                Model.Reservation[] reservations = LockResource(new Guid[] { setting.Identifier });
                 try
                 {
                     settingDao.Reload(setting);

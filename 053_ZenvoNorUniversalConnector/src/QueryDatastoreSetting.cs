@@ -47,7 +47,7 @@ namespace ZenvoNor.UniversalConnector
                         Culture, Resource.ArgumentExceptionMessage, "targetId"));
             }
 
-            if (targetType != ElementType.Host && targetType != ElementType.Group)
+            if (targetType != ElementType.ServerDefinition && targetType != ElementType.ServerGroup)
             {
                 throw new ArgumentException(string.Format(
                         Culture, Resource.ArgumentExceptionMessage, "targetType"));
@@ -65,10 +65,10 @@ namespace ZenvoNor.UniversalConnector
             {
                 switch (targetType)
                 {
-                    case ElementType.Group:
+                    case ElementType.ServerGroup:
                         list = StorageUtility.EnumerateDatastoreSettingByGroupId(session, targetId);
                         break;
-                    case ElementType.Host:
+                    case ElementType.ServerDefinition:
                         list = StorageUtility.EnumerateDatastoreSettingByHostId(session, targetId);
                         break;
                     default:

@@ -2,6 +2,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using System;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 namespace ZenvoNor.UniversalConnector
 {

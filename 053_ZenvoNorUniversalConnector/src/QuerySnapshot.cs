@@ -6,6 +6,7 @@ using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -51,7 +51,7 @@ namespace ZenvoNor.UniversalConnector
                     return null;
                 }
                                 
-                Reservation[] reservations = null;
+                Model.Reservation[] reservations = null;
                 try
                 {
                     // The lock is taken only when the error-confirmation flag is set; an unflagged

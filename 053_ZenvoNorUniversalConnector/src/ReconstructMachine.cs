@@ -9,6 +9,7 @@ using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -15,6 +15,9 @@ namespace ZenvoNor.UniversalConnector
 {
     using Machine = ZenvoNor.Model.Machine;
     using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Manager = ZenvoNor.Model.Manager;
+    using Parts = ZenvoNor.Model.Parts;
+    using PartsGroup = ZenvoNor.Model.PartsGroup;
     /// <summary>Machine sign-up action to refer to class</summary>
     internal class RegisterMachine : JobOperation<string>
     {
@@ -166,7 +169,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 //MAC address housing machine exploration
-                this.machine = mDao.ReadByUuidList(Utility.CreateUuidList(uuid.ToByteArray()));
+                this.machine = mDao.ReadByUuidList(ZenvoNor.Utility.CreateUuidList(uuid.ToByteArray()));
                 // A machine found by UUID is reused; the MAC lookup only runs when the UUID is
                 // unknown.
                 if (this.machine != null)

@@ -5,6 +5,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -42,7 +43,7 @@ namespace ZenvoNor.UniversalConnector
         /// <summary>
         /// 対象リソースの種類
         /// </summary>
-        protected override ElementType TargetResourceType { get { return ElementType.MachineVirtual; } }
+        protected override ElementType TargetResourceType { get { return ElementType.Machine; } }
 
         /// <summary>
         /// スナップショットへ制御情報へ使用する項目名称

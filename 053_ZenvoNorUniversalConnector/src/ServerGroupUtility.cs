@@ -50,7 +50,7 @@ namespace ZenvoNor.UniversalConnector
             }
 
             // Updates the default model name.
-            model.Name = Utility.GetDefaultModelName(group.Name);
+            model.Name = ZenvoNor.Utility.GetDefaultModelName(group.Name);
             dao.Update(model);
         }
 

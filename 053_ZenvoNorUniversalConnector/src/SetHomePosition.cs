@@ -8,6 +8,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.UniversalConnector
 {
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>With method of protecting machine mobile taboo reservation、Set the home position again and action to refer to class</summary>
     internal class SetHomePosition : OperationContract<object>
     {

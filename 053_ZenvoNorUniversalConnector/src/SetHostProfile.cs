@@ -59,7 +59,7 @@ namespace ZenvoNor.UniversalConnector
                 throw new ArgumentException(string.Format(Culture, Resource.ArgumentExceptionMessage, "targetId"));
             }
 
-            if (sourceType != ElementType.Host &&
+            if (sourceType != ElementType.ServerDefinition &&
                 sourceType != ElementType.ServerGroup)
             {
                 throw new ArgumentException(string.Format(Culture, Resource.ArgumentExceptionMessage, sourceType));
@@ -87,7 +87,7 @@ namespace ZenvoNor.UniversalConnector
                     break;
 
                 //指定した対象が物理マシンの場合
-                case ElementType.Host:
+                case ElementType.ServerDefinition:
                     CreateHostProfileIdByHostId(targetSourceId);
                     break;
                 default:
@@ -372,7 +372,7 @@ namespace ZenvoNor.UniversalConnector
                     if ((hostProfile != null) && (hostProfile.OsCustomSetting != null))
                     {
                         //応答ファイル格納場所指定のパス置換用の変数 '$'を${Host}に置き換える
-                        hostProfile.OsCustomSetting.AnsFilePath = ProfileUtility.GenerateSysprepPath(session, hostProfile.OsCustomSetting.AnsFilePath, true, ElementType.Host, host.Identifier);
+                        hostProfile.OsCustomSetting.AnsFilePath = ProfileUtility.GenerateSysprepPath(session, hostProfile.OsCustomSetting.AnsFilePath, true, ElementType.ServerDefinition, host.Identifier);
 
                         // 新規にゲスト用プロファイルをデータベースに登録する
                         customDao.Create(hostProfile);

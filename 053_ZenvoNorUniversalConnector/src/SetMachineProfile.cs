@@ -41,7 +41,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 throw new ArgumentException(string.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetId"));
             }
-            else if (targetType != ElementType.Host && targetType != ElementType.ServerGroup)
+            else if (targetType != ElementType.ServerDefinition && targetType != ElementType.ServerGroup)
             {
                 throw new ArgumentException(string.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetType"));
             }
@@ -53,7 +53,7 @@ namespace ZenvoNor.UniversalConnector
         {
             switch (targetType)
             {
-                case ElementType.Host:
+                case ElementType.ServerDefinition:
                     SetMachineProfileByHost(targetId, targetMachineProfile);
                     break;
                 case ElementType.ServerGroup:

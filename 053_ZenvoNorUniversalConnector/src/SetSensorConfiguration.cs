@@ -64,7 +64,7 @@ namespace ZenvoNor.UniversalConnector
 
             // The machine is locked before the transaction opens, and the finally block always
             // releases it, even when validation of a sensor throws midway.
-            Reservation[] reservation =
+            Model.Reservation[] reservation =
                 LockResource(new[] { machineIdentifier });
 
             try

@@ -171,7 +171,7 @@ namespace ZenvoNor.UniversalConnector
     {
         private Guid hostId = Guid.Empty;
 
-        protected override ElementType ParentType { get {return ElementType.Host;} }
+        protected override ElementType ParentType { get {return ElementType.ServerDefinition;} }
         protected override string ParentIdentifierKey { get { return "hostIdentifier"; } }
         /// <summary>
         /// Hosts are looked up through ServerDefinition, so the not-found message is the
@@ -181,7 +181,7 @@ namespace ZenvoNor.UniversalConnector
         protected override bool CheckRolePermission { get { return true; } }
         protected override string PrivilegeKeyword { get { return "propertygroupsetting"; } }
         protected override System.Collections.Generic.List<Guid> TargetResourceIdList { get { return new System.Collections.Generic.List<Guid> { hostId }; } }
-        protected override ElementType TargetResourceType { get { return ElementType.Host; } }
+        protected override ElementType TargetResourceType { get { return ElementType.ServerDefinition; } }
 
         internal SetTagByHostId(string keywords, Guid hostIdentifier)
             : base(keywords, hostIdentifier)

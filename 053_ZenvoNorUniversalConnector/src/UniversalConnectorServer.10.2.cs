@@ -4,6 +4,7 @@ namespace ZenvoNor.UniversalConnector
     using System.Collections.Generic;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
+    using Machine = ZenvoNor.Model.Machine;
 
 
     /// <summary>

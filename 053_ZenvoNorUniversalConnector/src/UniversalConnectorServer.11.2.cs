@@ -7,6 +7,7 @@ namespace ZenvoNor.UniversalConnector
     using System.ServiceModel;
     using System.Diagnostics.CodeAnalysis;
     using System.ServiceModel.Channels;
+    using Machine = ZenvoNor.Model.Machine;
 
     /// <summary>
     /// UniversalConnectorサーバに属する仮想マシンに関する部分です。

@@ -1064,9 +1064,9 @@ namespace ZenvoNor.UniversalConnector
         /// <returns>ネットワーク設定情報一覧</returns>
         public IEnumerable<Network> EnumerateNetwork()
         {
-            // This shares its operation with EnumerateAvailableNetwork, but uses ElementType.None
+            // This shares its operation with EnumerateAvailableNetwork, but uses ElementType.Unknown
             // and Guid.Empty in place of a caller-supplied target.
-            EnumerateNetwork api = new EnumerateNetwork(ElementType.None, Guid.Empty);
+            EnumerateNetwork api = new EnumerateNetwork(ElementType.Unknown, Guid.Empty);
             return api.Invoke();
         }
 

@@ -190,7 +190,7 @@ namespace ZenvoNor.UniversalConnector
                         // instead of throwing on missing rights. Machines absent from the returned
                         // list are skipped later. Any exception from the check is rethrown as an
                         // ArgumentException carrying only its message.
-                        parentGroupIdList = RoleUtility.CheckApiExecutionAuthority(roleCheckApiInfoSets, ElementType.MACHINE, UserAccountType.Operators, false);
+                        parentGroupIdList = RoleUtility.CheckApiExecutionAuthority(roleCheckApiInfoSets, ElementType.Machine, UserAccountType.Operators, false);
                     }
                     catch (Exception ex)
                     {
@@ -519,7 +519,7 @@ namespace ZenvoNor.UniversalConnector
                                 RoleUtility.CheckApiExecutionAuthority(
                                    scaleoutFlag ? "scaleout" : Utility.GetMethodName(3),
                                    new List<Guid> { parentGroupIdentifier },
-                                   ElementType.SERVER_GROUP,
+                                   ElementType.ServerGroup,
                                    UserAccountType.Operators,
                                    true//認可なければ、エラー即終了
                                    );
@@ -572,7 +572,7 @@ namespace ZenvoNor.UniversalConnector
                                 RoleUtility.CheckApiExecutionAuthority(
                                     Utility.GetMethodName(3),
                                     new List<Guid> { parentGroupIdentifier },
-                                     ElementType.SERVER_GROUP,
+                                     ElementType.ServerGroup,
                                      UserAccountType.Operators,
                                      true//認可なければ、エラー即終了
                                 );
@@ -611,7 +611,7 @@ namespace ZenvoNor.UniversalConnector
                             RoleUtility.CheckApiExecutionAuthority(
                                 Utility.GetMethodName(3),
                                 new List<Guid> { parentGroupIdentifier },
-                                ElementType.SERVER_GROUP,
+                                ElementType.ServerGroup,
                                 UserAccountType.Operators,
                                 true//認可なければ、エラー即終了
                             );
@@ -702,7 +702,7 @@ namespace ZenvoNor.UniversalConnector
                         RoleUtility.CheckApiExecutionAuthority(
                             "registermastermachine",
                             new List<Guid> { parentGroupIdentifier },
-                            ElementType.SERVER_GROUP,
+                            ElementType.ServerGroup,
                             UserAccountType.Operators,
                             true//認可なければ、エラー即終了
                         );

@@ -17,6 +17,11 @@ using System.IO;
 namespace ZenvoNor.UniversalConnector
 {
     using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Machine = ZenvoNor.Model.Machine;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using Manager = ZenvoNor.Model.Manager;
+    using Policy = ZenvoNor.Model.Policy;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// UniversalConnectr Server
     /// </summary>
@@ -650,7 +655,7 @@ namespace ZenvoNor.UniversalConnector
                         }
                     }
                     // GET Scenario
-                    foreach (Scenario scenario in scenarioDao.Enumerate(firstModel, ScenarioPoint.Release))
+                    foreach (Model.Scenario scenario in scenarioDao.Enumerate(firstModel, ScenarioPoint.Release))
                     {
                         if (!model.SoftwareInfo.ContainsKey(scenario.Identifier))
                         {
@@ -813,7 +818,7 @@ namespace ZenvoNor.UniversalConnector
                             }
                         }
                         // GET Scenario
-                        List<Scenario> smodel = new List<Scenario>(scenarioDao.Enumerate(secondModel, ScenarioPoint.Release));
+                        List<Model.Scenario> smodel = new List<Model.Scenario>(scenarioDao.Enumerate(secondModel, ScenarioPoint.Release));
                         if (smodel != null && smodel.Count > 0)
                         {
                             model.SoftwareConfigStatus = ConfigStatus.Established;

@@ -13,6 +13,7 @@ using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
 
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning = ZenvoNor;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -349,7 +350,7 @@ namespace ZenvoNor.UniversalConnector
                     Utility.ValidateUserPasswod( userAccount.Password );
                 }
 
-                RoleUtility.CheckApiExecutionAuthority( Utility.GetMethodName( 3 ), new List<Guid> { RoleUtility.TARGET_SYSTEM_ID }, ElementType.System, UserAccountType.Provisioning, true );
+                RoleUtility.CheckApiExecutionAuthority( Utility.GetMethodName( 3 ), new List<Guid> { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.Provisioning, true );
 
                 Model.UserAccount temp = new Model.UserAccount();
                 // Lock on the type serializes account and role changes across every instance of
@@ -442,7 +443,7 @@ namespace ZenvoNor.UniversalConnector
                     throw new ArgumentException( string.Format( CultureInfo.InvariantCulture, Resource.ArgumentExceptionMessage, "userAccountIdentifier" ) );
                 }
 
-                RoleUtility.CheckApiExecutionAuthority( Utility.GetMethodName( 3 ), new List<Guid> { RoleUtility.TARGET_SYSTEM_ID }, ElementType.System, UserAccountType.Provisioning, true );
+                RoleUtility.CheckApiExecutionAuthority( Utility.GetMethodName( 3 ), new List<Guid> { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.Provisioning, true );
 
                 Model.UserAccount userAccount = new Model.UserAccount();
                 lock ( typeof( UniversalConnectorServer ) )

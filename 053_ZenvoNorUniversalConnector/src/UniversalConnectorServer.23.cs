@@ -17,6 +17,10 @@ namespace ZenvoNor.UniversalConnector
 {
     using Manager = ZenvoNor.Model.Manager;
     using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
+    using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
+    using PhysicalGroupDao = ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup;
+    using Machine = ZenvoNor.Model.Machine;
     public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable
     {
         #region Manager class
@@ -724,7 +728,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     case ViewType.Group:
                         // PolicyCheck : API call machine operation policy check.
-                        RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { targetIdentifier }, ElementType.OnPremiseGroup | ElementType.Group,UserAccountType.Administrators, true);
+                        RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { targetIdentifier }, ElementType.ServerGroup | ElementType.ServerGroup,UserAccountType.Administrators, true);
 
                         MoveTreeNodeInGroupView(viewType, targetIdentifier, destinationIdentifier);
                         break;

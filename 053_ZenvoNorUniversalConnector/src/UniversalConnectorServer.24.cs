@@ -25,6 +25,10 @@ using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinitio
 namespace ZenvoNor.UniversalConnector
 {
     using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using Machine = ZenvoNor.Model.Machine;
+    using Parts = ZenvoNor.Model.Parts;
+    using PartsGroup = ZenvoNor.Model.PartsGroup;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     partial class UniversalConnectorServer
     {
         #region For GroupTree And ResourceTree Action

@@ -16,6 +16,9 @@ using System.Threading;
 namespace ZenvoNor.UniversalConnector {
     using DevicePort = ZenvoNor.Model.DevicePort;
     using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+    using Manager = ZenvoNor.Model.Manager;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     /// <summary>ユニバーサルコネクター サーバーサービスクラスです。</summary>
     public partial class UniversalConnectorServer {
         /// <summary>指定したネットワークデバイスの情報をコレクションで返します。</summary>

@@ -12,6 +12,9 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.Model;
 
     using Dao = ZenvoNor.ConfigurationManagement.Dao;
+    using Machine = ZenvoNor.Model.Machine;
+    using Manager = ZenvoNor.Model.Manager;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
     /// <summary>
     /// アップリンク連携機構の本体

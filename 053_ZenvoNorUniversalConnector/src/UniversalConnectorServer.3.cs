@@ -8,6 +8,8 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using DAO = ZenvoNor.ConfigurationManagement.Dao;
+using Machine = ZenvoNor.Model.Machine;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -594,7 +596,7 @@ namespace ZenvoNor.UniversalConnector
 
                     // check authority
                     RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(),
-                        new List<Guid> { machineIdentifier }, ElementType.PHYSICAL_SERVER);
+                        new List<Guid> { machineIdentifier }, ElementType.Machine);
 
                     // サーバが論理サーバか否かでエラーを分ける
                     Transaction transaction = Cmdb.Default.GetTransaction();
@@ -753,7 +755,7 @@ namespace ZenvoNor.UniversalConnector
 
                     // ActionOrder発行
                     string scName = string.Empty;
-                    foreach (Scenario sc in softwareList)
+                    foreach (Model.Scenario sc in softwareList)
                     {
                         // Each name gets ", " appended, for example "A, B, ".
                         scName = scName + sc.Name + ", ";

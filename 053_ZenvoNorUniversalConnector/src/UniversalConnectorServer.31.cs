@@ -16,6 +16,7 @@ namespace ZenvoNor.UniversalConnector
 {
     using DeviceVlan = ZenvoNor.Model.DeviceVlan;
     using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+    using Parts = ZenvoNor.Model.Parts;
 	/// <summary>
 	/// The Class of universal connector Server. 
 	/// </summary>

@@ -418,7 +418,7 @@ namespace ZenvoNor.UniversalConnector
                     {
                         // Any failure of the rights check, whatever its type, is reported to the
                         // caller as a no-permission ArgumentException.
-                        RoleUtility.CheckApiExecutionAuthority(roleTargets, ElementType.VirtualMachineGroup, UserAccountType.ProductOperator, false);
+                        RoleUtility.CheckApiExecutionAuthority(roleTargets, ElementType.ServerGroup, UserAccountType.ProductOperator, false);
                     }
                     catch (Exception)
                     {
@@ -428,7 +428,7 @@ namespace ZenvoNor.UniversalConnector
                 else
                 {
                     // 最適配置設定時
-                    RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { groupIdentifier }, ElementType.VirtualMachineGroup, UserAccountType.ProductOperator, true);
+                    RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { groupIdentifier }, ElementType.ServerGroup, UserAccountType.ProductOperator, true);
                 }
 
                 // The settings are written only after the rights check above has passed.
@@ -607,7 +607,7 @@ namespace ZenvoNor.UniversalConnector
             return this.TryInvokeAdministrators(delegate
             {
                 // check role
-                RoleUtility.CheckApiExecutionAuthority("CreatePolicy", new List<Guid> { RoleUtility.TARGET_SYSTEM_ID }, ElementType.System, UserAccountType.ProductOperator, true);
+                RoleUtility.CheckApiExecutionAuthority("CreatePolicy", new List<Guid> { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.ProductOperator, true);
 
                 return PolicyUtility.GetStandardPolicyNames();
             }) as string[];
@@ -641,7 +641,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 // Check role.
-                RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { RoleUtility.TARGET_SYSTEM_ID }, ElementType.System, UserAccountType.ProductOperator, true);
+                RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.ProductOperator, true);
 
                 // Serializes every CreatePolicy call across all instances, so the uniqueness check
                 // and the create cannot interleave; two concurrent calls with the same name would

@@ -18,6 +18,10 @@ using DiskPartition = ZenvoNor.Model.DiskPartition;
 using Machine = ZenvoNor.Model.Machine;
 using Manager = ZenvoNor.Model.Manager;
 using Scenario = ZenvoNor.Model.Scenario;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ScenarioDetailType = ZenvoNor.ScenarioType;
 #endregion
 
 namespace ZenvoNor.UniversalConnector { 
@@ -43,7 +47,7 @@ namespace ZenvoNor.UniversalConnector {
 		/// <param name="snapshotName">Snapshot name to be used for template creation</param>
 		/// <returns>Job ID</returns>
 		[APIAttribute(Outline = "CreateTemplate")]
-		public string CreateTemplate(Scenario template, CustomProfile customProfile, Machine machineVM, Guid managerIdentifier, Guid diskPartitionIdentifier, string snapshotName, string scenarioImageName, bool isFixedReplica, bool isModeVm, string rootPassword)
+		public string CreateTemplate(Model.Scenario template, CustomProfile customProfile, Machine machineVM, Guid managerIdentifier, Guid diskPartitionIdentifier, string snapshotName, string scenarioImageName, bool isFixedReplica, bool isModeVm, string rootPassword)
 		{
 			return (string)this.TryInvokeOperators(delegate 
 			{
@@ -255,7 +259,7 @@ namespace ZenvoNor.UniversalConnector {
 				UniversalConnectorEvent eventBase = activeEventList[Thread.CurrentThread.ManagedThreadId];
 				EventBase[] eventList = new EventBase[] { eventBase };
 
-				Scenario template2 = null;
+				Model.Scenario template2 = null;
 
 				// ManagedNameの新規登録に対応
 				template.ManagedName = template.Name;
@@ -308,7 +312,7 @@ namespace ZenvoNor.UniversalConnector {
 					throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessage, "softwareIdentifier"));
 				}
 
-				Scenario result = DataAccess.Scenario.Read(softwareIdentifier);
+				Model.Scenario result = DataAccess.Scenario.Read(softwareIdentifier);
 				Logger.ScenarioLogging( result );
 				return result;
 			}) as Scenario;
@@ -472,7 +476,7 @@ namespace ZenvoNor.UniversalConnector {
 					throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessage, "virtualManagerIdentifier"));
 				}
 
-				SoftwareDetail[] result = DataAccess.Scenario.EnumerateSoftwareDetailByVirtualResource(virtualManagerIdentifier, ElementType.VirtualManager);
+				SoftwareDetail[] result = DataAccess.Scenario.EnumerateSoftwareDetailByVirtualResource(virtualManagerIdentifier, ElementType.Manager);
 				Logger.SoftwareDetailListLogging( result );
 				return result;
 			}) as SoftwareDetail[];
@@ -492,7 +496,7 @@ namespace ZenvoNor.UniversalConnector {
 					throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessage, "dataCenterIdentifier"));
 				}
 
-				SoftwareDetail[] result = DataAccess.Scenario.EnumerateSoftwareDetailByVirtualResource(dataCenterIdentifier, ElementType.DataCenter);
+				SoftwareDetail[] result = DataAccess.Scenario.EnumerateSoftwareDetailByVirtualResource(dataCenterIdentifier, ElementType.PhysicalGroup);
 				Logger.SoftwareDetailListLogging( result );
 				return result;
 			}) as SoftwareDetail[];
@@ -671,7 +675,7 @@ namespace ZenvoNor.UniversalConnector {
 		/// manager whose installed machine exists, and that machine has at least one
 		/// VirtualResourceManager.
 		/// </summary>
-		private bool IsVirtualCenterManaged(ConfigurationManagement.Transaction session, Scenario template)
+		private bool IsVirtualCenterManaged(ConfigurationManagement.Transaction session, Model.Scenario template)
 		{
 			ConfigurationManagement.Dao.Manager _managerDao = session.GetDao<ConfigurationManagement.Dao.Manager>();
 			ConfigurationManagement.Dao.Machine _systeMachineDao = session.GetDao<ConfigurationManagement.Dao.Machine>();

@@ -19,6 +19,11 @@ using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
 using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
 using MachineProfileDao = ZenvoNor.ConfigurationManagement.Dao.MachineProfile;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -79,7 +84,7 @@ namespace ZenvoNor.UniversalConnector
                         ScenarioImageDao scenarioImageDao = transaction.GetDao<ScenarioImageDao>();
 
                         // 更新対象のsoftwareを取得する
-                        Scenario readscenario = scenarioDao.Read(softwareDetail.Identifier);
+                        Model.Scenario readscenario = scenarioDao.Read(softwareDetail.Identifier);
 
                         // リソースのロックを取得
                         using (ReserveResource reserveResource = new ReserveResource(readscenario))
@@ -87,7 +92,7 @@ namespace ZenvoNor.UniversalConnector
                             // The scenario is read again after the reservation is taken, so the
                             // checks below work on the state as it is under the lock, not on the
                             // copy read before it.
-                            Scenario scenario = scenarioDao.Read(softwareDetail.Identifier);
+                            Model.Scenario scenario = scenarioDao.Read(softwareDetail.Identifier);
                             if (scenario == null)
                             {
                                 // [{0}]に、null が指定されました。
@@ -120,7 +125,7 @@ namespace ZenvoNor.UniversalConnector
                                 if (this.isSoftwareNameCheck)
                                 {
                                     // Software重複チェック
-                                    foreach (Scenario item in scenarioDao.Enumerate())
+                                    foreach (Model.Scenario item in scenarioDao.Enumerate())
                                     {
                                         // Names are compared in upper case, so "Base" and "BASE"
                                         // count as the same name.
@@ -513,7 +518,7 @@ namespace ZenvoNor.UniversalConnector
                     }
 
                     // 権限チェック
-                    ElementType elementType = ElementType.None;
+                    ElementType elementType = ElementType.Unknown;
                     // The id starts as the target itself; for a server group it is replaced below
                     // by the group, or by the parent group when the group is not ideal.
                     Guid groupId = new Guid(targetIdentifier.ToString());
@@ -539,7 +544,7 @@ namespace ZenvoNor.UniversalConnector
 
                         if (serverGroup != null)
                         {
-                            elementType = ElementType.Server;
+                            elementType = ElementType.Machine;
                             groupId = serverGroup.Identifier;
 
                             // Ideal以外はグループの上位を取る
@@ -557,7 +562,7 @@ namespace ZenvoNor.UniversalConnector
 
                     // Authority is checked only when the target was found as a machine or in a
                     // group; for an id that matches neither, no role check is made here.
-                    if (elementType != ElementType.None)
+                    if (elementType != ElementType.Unknown)
                     {
                         RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { groupId }, elementType, UserAccountType.Operators, true);
                     }
@@ -600,7 +605,7 @@ namespace ZenvoNor.UniversalConnector
 
                             foreach (ScenarioRelation scenarioRelation in scenarioRelationSortList)
                             {
-                                Scenario scenario = scenarioDao.Read(scenarioRelation.ScenarioId);
+                                Model.Scenario scenario = scenarioDao.Read(scenarioRelation.ScenarioId);
                                 // Unknown software, or software marked for deletion, stops the
                                 // whole operation before this point is written, and the
                                 // transaction is not committed.
@@ -664,7 +669,7 @@ namespace ZenvoNor.UniversalConnector
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 ScenarioDao scenarioDao = transaction.GetDao<ScenarioDao>();
-                Scenario scenario = scenarioDao.Read(scenarioIdentifier);
+                Model.Scenario scenario = scenarioDao.Read(scenarioIdentifier);
 
                 CustomProfileDao customProfileDao = transaction.GetDao<CustomProfileDao>();
                 ScenarioImageDao scenarioImageDao = transaction.GetDao<ScenarioImageDao>();
@@ -793,7 +798,7 @@ namespace ZenvoNor.UniversalConnector
                 using (Transaction transaction = Cmdb.Default.GetTransaction())
                 {
                     ScenarioDao scenarioDao = transaction.GetDao<ScenarioDao>();
-                    foreach (Scenario item in scenarioDao.Enumerate())
+                    foreach (Model.Scenario item in scenarioDao.Enumerate())
                     {
                         // Software with both the OS image and script flags counts as OSImage
                         // before the broader tests that follow.

@@ -15,6 +15,9 @@ namespace ZenvoNor.UniversalConnector
     using DiskArray = ZenvoNor.Model.DiskArray;
     using DiskPartition = ZenvoNor.Model.DiskPartition;
     using DiskVolume = ZenvoNor.Model.DiskVolume;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using StoragePool = ZenvoNor.Model.StoragePool;
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     /// UniversalConnectorのAPI定義クラスです。
     /// </summary>

@@ -12,6 +12,11 @@ using ZenvoNor.Core;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 using System.Diagnostics;
+using Machine = ZenvoNor.Model.Machine;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using License = ZenvoNor.Model.License;
+using Manager = ZenvoNor.Model.Manager;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector {
     /// <summary>
@@ -99,7 +104,7 @@ namespace ZenvoNor.UniversalConnector {
 
                     // A null result is treated as "no restriction": every listed machine is then
                     // permitted, since the denial checks below only run when the list is non-null.
-                    List<Guid> executableList = RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>(machineIdentifierList), ElementType.Server, UserAccountType.Modify, false);
+                    List<Guid> executableList = RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>(machineIdentifierList), ElementType.Machine, UserAccountType.Modify, false);
                     Machine destinationMachine = Machine.Read(destinationVMServerIdentifier);
                     Manager manager = Manager.Find(destinationMachine);
 
@@ -294,7 +299,7 @@ namespace ZenvoNor.UniversalConnector {
                 List<string> deniedMachineList = new List<string>();
                 // A null result means no restriction; otherwise only identifiers it contains are
                 // updated.
-                List<Guid> executableList = RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>(machineIdentifierList), ElementType.Server, UserAccountType.Modify, false);
+                List<Guid> executableList = RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>(machineIdentifierList), ElementType.Machine, UserAccountType.Modify, false);
 
                 List<Machine> inMachineList = new List<Machine>();
                 Dictionary<Guid, ModelBase> outOperationTargetList = new Dictionary<Guid, ModelBase>();

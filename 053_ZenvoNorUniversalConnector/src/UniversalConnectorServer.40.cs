@@ -606,7 +606,7 @@ namespace ZenvoNor.UniversalConnector
         /// 
         public IEnumerable<TALTANORNode> EnumerateChildTALTANORNode(Guid parentNodeId, ElementType type)
         {
-            if (type == ElementType.Group)
+            if (type == ElementType.ServerGroup)
             {
                 // Only groups have children here. Every other type returns an empty list.
                 EnumerateGroupTreeNode task = new EnumerateGroupTreeNode(parentNodeId, MethodBase.GetCurrentMethod().Name);
@@ -620,7 +620,7 @@ namespace ZenvoNor.UniversalConnector
         /// 
         public IEnumerable<TALTANORNode> EnumerateTopTALTANORNode(ElementType type)
         {
-            if (type == ElementType.Group)
+            if (type == ElementType.ServerGroup)
             {
                 // Guid.Empty is passed as the parent to ask for the top level.
                 EnumerateTopGroupTreeNode task = new EnumerateTopGroupTreeNode(Guid.Empty, MethodBase.GetCurrentMethod().Name);

@@ -9,6 +9,10 @@ using CmdbDao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 
 namespace ZenvoNor.UniversalConnector
@@ -22,7 +26,9 @@ namespace ZenvoNor.UniversalConnector
         /// ModifyCommand
         /// 処理中にイベントログ管理対象エラーが発生しない場合に実行するイベントログ出力処理のデリゲート型
         /// </summary>
+#if DUPLICATE_ModifyCommand // duplicate of 053_ZenvoNorUniversalConnector/src/UniversalConnectorServer.41.cs
         protected delegate object ModifyCommand();
+#endif
 #region ディスクボリューム管理オペレーション
 
         /// <summary>

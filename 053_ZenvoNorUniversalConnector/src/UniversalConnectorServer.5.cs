@@ -62,7 +62,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // check role authority
                 List<Guid> roleEffectiveList = RoleUtility.CheckApiExecutionAuthority(
-                    Utility.GetMethodName(), new List<Guid>(machineIdentifierList), ElementType.Server, UserAccountType.Administrators);
+                    Utility.GetMethodName(), new List<Guid>(machineIdentifierList), ElementType.Machine, UserAccountType.Administrators);
 
                 foreach (Guid machineIdentifier in machineIdentifierList)
                 {
@@ -388,7 +388,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // check role authority
                 List<Guid> roleEffectiveList = RoleUtility.CheckApiExecutionAuthority(
-                    Utility.GetMethodName(), new List<Guid>(machineIdentifierList), ElementType.Server, UserAccountType.Administrators);
+                    Utility.GetMethodName(), new List<Guid>(machineIdentifierList), ElementType.Machine, UserAccountType.Administrators);
 
                 List<ZenvoNor.Model.Machine> targetMachineList = new List<ZenvoNor.Model.Machine>();
                 Dictionary<Guid, ModelBase> nameResolveList = new Dictionary<Guid, ModelBase>();

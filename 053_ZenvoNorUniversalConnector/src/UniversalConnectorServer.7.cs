@@ -34,6 +34,7 @@ namespace ZenvoNor.UniversalConnector
 {
     using Machine = ZenvoNor.Model.Machine;
     using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using IpAddressDefinition = ZenvoNor.Model.IpAddressDefinition;
     public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable
     {
         /// <summary>

@@ -441,7 +441,7 @@ namespace ZenvoNor.UniversalConnector
 					// Software names are separated by commas and compared exactly, with case and
 					// spaces kept, so "A, B" does not match a scenario named "B".
 					string[] soft = software.Split(new char[] { ',' });
-					foreach (Scenario scenar in ZenvoNor.DataAccess.Scenario.Enumerate())
+					foreach (Model.Scenario scenar in ZenvoNor.DataAccess.Scenario.Enumerate())
 					{
 						for (int i = 0; i < soft.Length; ++i)
 						{
@@ -562,7 +562,7 @@ namespace ZenvoNor.UniversalConnector
 						foreach (ScenarioPoint point in e)
 						{
 							// Acquire software for which ScenarioPoint is point at the specified group for all. 
-							foreach (Scenario scenar in ZenvoNor.DataAccess.Scenario.Enumerate(group, point))
+							foreach (Model.Scenario scenar in ZenvoNor.DataAccess.Scenario.Enumerate(group, point))
 							{
 								// Contains stops a scenario linked at several points, or on both
 								// groups, from being added twice.
@@ -572,7 +572,7 @@ namespace ZenvoNor.UniversalConnector
 								}
 							}
 							// Acquire software for which ScenarioPoint is point at parent's Group of specified group for all. 
-							foreach (Scenario scenar in ZenvoNor.DataAccess.Scenario.Enumerate(parent, point))
+							foreach (Model.Scenario scenar in ZenvoNor.DataAccess.Scenario.Enumerate(parent, point))
 							{
 								if (!all.Contains(scenar))
 								{
@@ -587,7 +587,7 @@ namespace ZenvoNor.UniversalConnector
 						all = ZenvoNor.DataAccess.Scenario.Enumerate();
 					}
 					// Search against the specified software softwares for /p option  
-					foreach (Scenario scenar in all)
+					foreach (Model.Scenario scenar in all)
 					{
 						for (int i = 0; i < soft.Length; ++i)
 						{

@@ -96,7 +96,7 @@ namespace ZenvoNor.UniversalConnector
 				// Scenarios are collected in enumeration order, not input order. Each scenario is
 				// added at most once because of the break. Unknown names are ignored as long as at
 				// least one name matches.
-				foreach (Scenario scenario in DataAccess.Scenario.Enumerate())
+				foreach (Model.Scenario scenario in DataAccess.Scenario.Enumerate())
 				{
 					for (int i=0; i < softArray.Length; i++)
 					{

@@ -360,7 +360,7 @@ namespace ZenvoNor.UniversalConnector
                         Resource.ArgumentExceptionMessage, "ipAddressDefinition"));
                 }
                 //Execution authority judgment
-                RoleUtility.CheckApiExecutionAuthority("propertyipaddresssettingtohost", new List<Guid>() { serverDefinitionIdentifier }, ElementType.HostForIpAddress, UserAccountType.Administrators, true);
+                RoleUtility.CheckApiExecutionAuthority("propertyipaddresssettingtohost", new List<Guid>() { serverDefinitionIdentifier }, ElementType.ServerDefinition, UserAccountType.Administrators, true);
 
                 Model.ServerDefinition serverDefinition = ServerDefinition.Read(serverDefinitionIdentifier);
                 // Callers that are not API users cannot change a running host. API users skip this
@@ -491,7 +491,7 @@ namespace ZenvoNor.UniversalConnector
                         Resource.ArgumentExceptionMessage, "ipAddressDefinition"));
                 }
                 //Execution authority judgment
-                RoleUtility.CheckApiExecutionAuthority("propertyipaddresssettingtohost", new List<Guid>() { ipAddressDefinition.ServerDefinitionId }, ElementType.HostForIpAddress, UserAccountType.Administrators, true);
+                RoleUtility.CheckApiExecutionAuthority("propertyipaddresssettingtohost", new List<Guid>() { ipAddressDefinition.ServerDefinitionId }, ElementType.ServerDefinition, UserAccountType.Administrators, true);
                 // This checks the host that owns the definition, read through the definition
                 // itself.
                 if (!UserManagement.IsApiUser() && IsHostRunning(ipAddressDefinition))
@@ -592,7 +592,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 //Execution authority judgment
-                RoleUtility.CheckApiExecutionAuthority("propertyipaddresssettingtohost", new List<Guid>() { ipAddressDefinition.ServerDefinitionId }, ElementType.HostForIpAddress, UserAccountType.Administrators, true);
+                RoleUtility.CheckApiExecutionAuthority("propertyipaddresssettingtohost", new List<Guid>() { ipAddressDefinition.ServerDefinitionId }, ElementType.ServerDefinition, UserAccountType.Administrators, true);
 
                 //A state of a resource is confirmed.
                 if (!UserManagement.IsApiUser() && IsHostRunning(ipAddressDefinition))

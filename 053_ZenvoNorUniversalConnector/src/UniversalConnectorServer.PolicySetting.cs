@@ -16,6 +16,7 @@ using PolicyDataAccess = ZenvoNor.DataAccess.Policy;
 namespace ZenvoNor.UniversalConnector
 {
     using PolicySetting = ZenvoNor.Model.PolicySetting;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// ポリシーの管理を行うクラスです。
     /// </summary>
@@ -60,7 +61,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // The role check runs after argument validation and before the lock, so an
                 // unauthorized caller never waits on the process-wide lock.
-                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.System, UserAccountType.RegisteredUsers, true);
+                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.RegisteredUsers, true);
 
                 // Locking on the type serializes every UpdatePolicy call in this process. This
                 // keeps the name-uniqueness check and the write from interleaving with another
@@ -298,7 +299,7 @@ namespace ZenvoNor.UniversalConnector
         {
             TryInvokeAdministrators(() =>
             {
-                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.System, UserAccountType.RegisteredUsers, true);
+                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.RegisteredUsers, true);
 
                 Policy policy = null;
                 using (Transaction t = Cmdb.Default.GetTransaction())
@@ -350,7 +351,7 @@ namespace ZenvoNor.UniversalConnector
         {
             TryInvokeAdministrators(() =>
             {
-                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.System, UserAccountType.RegisteredUsers, true);
+                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.RegisteredUsers, true);
 
                 // A setting with no provider, no event and no extended parameters is treated as
                 // incomplete. The stored record with the same identifier is used instead.
@@ -398,7 +399,7 @@ namespace ZenvoNor.UniversalConnector
         {
             TryInvokeAdministrators(() =>
             {
-                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.System, UserAccountType.RegisteredUsers, true);
+                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.RegisteredUsers, true);
 
                 // A null or empty list is rejected before the transaction opens, so setclass is
                 // always assigned at least once.
@@ -477,7 +478,7 @@ namespace ZenvoNor.UniversalConnector
         {
             TryInvokeAdministrators(() =>
             {
-                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.System, UserAccountType.RegisteredUsers, true);
+                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.RegisteredUsers, true);
 
                 // A null array throws when the loop starts. Empty identifiers are skipped rather
                 // than rejected.

@@ -11,6 +11,7 @@ using ZenvoNor.Core;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ManagementLog = ZenvoNor.DataAccess.ManagementLog;
+using Elements = ZenvoNor;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -65,7 +66,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 //ロールの権限チェックをしておく
-                RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { machineIdentifier }, ElementType.PhysicalMachine, UserAccountType.SystemProvisioningApi, true);
+                RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { machineIdentifier }, ElementType.Machine, UserAccountType.SystemProvisioningApi, true);
 
                 #region シナリオの中を見て、指定されたマシンに割り当てられた論理マシン(Nullも含む)があるかどうかのチェック
 
@@ -86,7 +87,7 @@ namespace ZenvoNor.UniversalConnector
                 #region ログ出力
 
                 string logSoftwareName = string.Empty;
-                foreach (Scenario software in softwareList)
+                foreach (Model.Scenario software in softwareList)
                 {
                     logSoftwareName += software.Name + ", ";
                 }
@@ -376,7 +377,7 @@ namespace ZenvoNor.UniversalConnector
                 Machine target = new Machine();
                 target.Name = machineName;
 
-                Scenario template = DataAccess.Scenario.Read(templateIdentifier);
+                Model.Scenario template = DataAccess.Scenario.Read(templateIdentifier);
                 if (template == null)
                 {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageSpecifyNotFound, Resource.Template));
@@ -449,7 +450,7 @@ namespace ZenvoNor.UniversalConnector
 
                 List<ActionOrder> task = new List<ActionOrder>();
 
-                List<Guid> arrPhysicalServerMachinesGroups = RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>(machineIdentifierList), ElementType.PhysicalMachine, UserAccountType.SystemProvisioningApi, false);
+                List<Guid> arrPhysicalServerMachinesGroups = RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>(machineIdentifierList), ElementType.Machine, UserAccountType.SystemProvisioningApi, false);
 
                 int i = 0;
                 List<string> notExecutableMachinesList = new List<string>();

@@ -119,7 +119,7 @@ namespace ZenvoNor.UniversalConnector
                     );
                 }
 
-                foreach (Scenario scenario in 
+                foreach (Model.Scenario scenario in 
                     scenarioDao.Enumerate(
                     partition, ScenarioType.MigrationScenario))
                 {

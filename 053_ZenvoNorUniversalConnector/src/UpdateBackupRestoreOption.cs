@@ -62,7 +62,7 @@ namespace ZenvoNor.UniversalConnector
             Guid software = (Guid)ParameterList[KEY_SOFTWAREID];
             string backupRestoreOption = (string)ParameterList[KEY_BACKUPRESTOREOPT];
 
-            Scenario scenario = null;
+            Model.Scenario scenario = null;
             BackupRestoreOptionDetail backupRestoreOptionDetail = null;
 
             using (var transaction = Cmdb.Default.GetTransaction())

@@ -100,7 +100,7 @@ namespace ZenvoNor.UniversalConnector
                         if (!string.IsNullOrEmpty(updateDatastore.Tag))
                         {
                             IEnumerable<Tag> tags = Tag.CreateFromKeywords(updateDatastore.Tag, 
-                                    updatetargetpartition.Identifier, ElementType.DataStore);
+                                    updatetargetpartition.Identifier, ElementType.DatastoreSetting);
                             foreach (Tag tagdata in tags)
                             {
                                 tag.Create(tagdata);

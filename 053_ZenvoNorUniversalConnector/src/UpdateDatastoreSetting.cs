@@ -78,7 +78,7 @@ namespace ZenvoNor.UniversalConnector
         protected override void ValidateParameter()
         {
             base.ValidateParameter();
-            if (targetType != ElementType.Host && targetType != ElementType.Group)
+            if (targetType != ElementType.ServerDefinition && targetType != ElementType.ServerGroup)
             {
                 throw new ArgumentException(string.Format(
                        Culture, Resource.ArgumentExceptionMessage, "targetType"));
@@ -109,7 +109,7 @@ namespace ZenvoNor.UniversalConnector
 
 
                         //check target is existed and prepare to update.
-                        if (this.targetType == ElementType.Group)
+                        if (this.targetType == ElementType.ServerGroup)
                         {
                             ServerGroup group = groupDao.Read(targetId);
                             if (group == null)

@@ -79,7 +79,7 @@ namespace ZenvoNor.UniversalConnector
                             // The scenario is looked up through the permission's scenario image.
                             // The result of either read is not checked for null before use.
                             ScenarioImage scenarioImage = scenarioImageDao.Read(permission.ScenarioImageId);
-                            Scenario scenario = scenarioDao.Read(scenarioImage);
+                            Model.Scenario scenario = scenarioDao.Read(scenarioImage);
                             dao.Relate(targetId, scenariopoint, scenario.Identifier, permission);
                         }
                     }

@@ -41,7 +41,7 @@ namespace ZenvoNor.UniversalConnector
                 return null; 
             }
 
-            Reservation[] arReservation = null;
+            Model.Reservation[] arReservation = null;
             try
             {
                 // The type lock serialises password updates within this process. The resource

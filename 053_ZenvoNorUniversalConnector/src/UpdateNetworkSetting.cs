@@ -83,7 +83,7 @@ namespace ZenvoNor.UniversalConnector
             // and the per-resource reservations are taken inside it; both are released in reverse
             // order by the nested finally blocks.
             bool lockTaken = false;
-            Reservation[] objectIds = null;
+            Model.Reservation[] objectIds = null;
             try
             {
                 System.Threading.Monitor.Enter(typeof(UniversalConnectorServer), ref lockTaken);

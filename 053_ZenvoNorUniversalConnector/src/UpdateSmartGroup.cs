@@ -106,7 +106,7 @@ namespace ZenvoNor.UniversalConnector
 
 			// The group is locked before its transaction opens, so no other operation can change
 			// it while the update runs.
-			Reservation[] reservations = LockResource(new Guid[] { smartGroup.Identifier });
+			Model.Reservation[] reservations = LockResource(new Guid[] { smartGroup.Identifier });
 
 			try
 			{

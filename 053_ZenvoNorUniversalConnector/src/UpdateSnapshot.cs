@@ -5,6 +5,7 @@ using ZenvoNor.Model;
 using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.ConfigurationManagement;
+using Machine = ZenvoNor.Model.Machine;
 
 
 namespace ZenvoNor.UniversalConnector

@@ -6,6 +6,8 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using StoragePool = ZenvoNor.Model.StoragePool;
 
 namespace ZenvoNor.UniversalConnector
 {

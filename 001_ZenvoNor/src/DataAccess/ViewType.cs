@@ -26,6 +26,17 @@ namespace ZenvoNor.DataAccess
         PhysicalGroup = ResourceView,
         Group = GroupView,
         Virtual = VirtualView,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Location = 1069,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Resource = 1070,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RunningGroup = 1071,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 1072,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerResource = 1073,
     }
 
 #pragma warning restore 1591

@@ -26,7 +26,7 @@ namespace ZenvoNor.UniversalConnector {
 	partial interface IUniversalConnectorServer
 	{
 	    [OperationContract]
-	    string CreateTemplate(Scenario template, CustomProfile customProfile, Machine machineVM, Guid managerIdentifier, Guid diskPartitionIdentifier, string snapshotName, string scenarioImageName, bool isFixedReplica, bool isModeVm, string rootPassword);
+	    string CreateTemplate(Model.Scenario template, CustomProfile customProfile, Machine machineVM, Guid managerIdentifier, Guid diskPartitionIdentifier, string snapshotName, string scenarioImageName, bool isFixedReplica, bool isModeVm, string rootPassword);
 
 	    [OperationContract]
 	    string DeleteSoftware(Guid softwareIdentifier);
