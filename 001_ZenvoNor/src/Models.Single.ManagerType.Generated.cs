@@ -354,4 +354,11 @@ public enum ManagerType
     VirtualResourceManager = 1366,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VmmManager = 1367,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerSMIS = 1978,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerSVP = 1979,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerUVM = 1980,
 }

@@ -314,6 +314,15 @@ namespace ZenvoNor {
         VmHost = 1421,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         v = 1422,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Destination = 1916,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GuestSource = 1917,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostSource = 1918,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Source = 1919,
     }
 
     
@@ -549,6 +558,8 @@ namespace ZenvoNor {
         ComputerSystemCapacity = 656,
         Default = 657,
         LogicalPool = 658,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        NIC = Nic,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1118,6 +1129,9 @@ namespace ZenvoNor {
         Basic = 477,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Root = 478,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PARTITION = 1270,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -577,6 +577,11 @@ namespace ZenvoNor {
         VIRTUAL_VIEW = 1460,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         WorkArea = 1461,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Management = 1719,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Platform = 1720,
     }
 
     

@@ -2466,6 +2466,8 @@ namespace ZenvoNor
         VdiskGroup = 208,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         HostAttachStorage = 688,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        StoragePool = 954,
     }
 }
 namespace ZenvoNor

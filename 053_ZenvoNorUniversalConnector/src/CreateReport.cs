@@ -113,7 +113,7 @@ namespace ZenvoNor.UniversalConnector
             List<string> outputFileNames = rManager.CreateReportFile(group, definitionFile, outputFile, startTime, period, interval);
 
             //アセットレポートをつくったことをJOURNALに記録するため
-            InformationLog(Model.EventHistoryLevel.Information, ActionLog.GetMessageWithTarget(EventData.EventHistory, Resource.TargetReportFile, group.Name, Resource.ActionCreate));
+            InformationLog(EventHistoryLevel.Information, ActionLog.GetMessageWithTarget(EventData.EventHistory, Resource.TargetReportFile, group.Name, Resource.ActionCreate));
             if (outputFileNames != null)
             {
                 return outputFileNames.ToArray();
@@ -135,7 +135,7 @@ namespace ZenvoNor.UniversalConnector
             List<string> outputFileNames = rManager.CreateReportFile(machine, definitionFile, outputFile, startTime, period, interval);
 
             //アセットレポートをつくったことをJOURNALに記録するため 
-            InformationLog(Model.EventHistoryLevel.Information, ActionLog.GetMessageWithTarget(EventData.EventHistory, Resource.TargetReportFile, machine.Name, Resource.ActionCreate));
+            InformationLog(EventHistoryLevel.Information, ActionLog.GetMessageWithTarget(EventData.EventHistory, Resource.TargetReportFile, machine.Name, Resource.ActionCreate));
             if (outputFileNames != null)
             {
                 return outputFileNames.ToArray();

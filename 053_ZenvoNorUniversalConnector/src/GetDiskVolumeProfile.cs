@@ -111,7 +111,7 @@ namespace ZenvoNor.UniversalConnector
 				{
 					// For a storage pool, the name alone must match; a profile with the same
 					// number but a different name is skipped.
-					if (diskVolume != null && Model.DiskVolumeType.StoragePool == diskVolume.Type &&
+					if (diskVolume != null && DiskVolumeType.StoragePool == diskVolume.Type &&
 						diskVolume.Name != info.Name)
 					{
 						continue;

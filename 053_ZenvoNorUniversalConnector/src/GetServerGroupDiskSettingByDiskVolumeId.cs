@@ -80,11 +80,11 @@ namespace ZenvoNor.UniversalConnector
                 IEnumerable<HostDiskInformation> hostDisk = null;
                 // A Destination group is passed in the last argument; the three source types are
                 // passed in the one before it.
-                if (serverGroup.Type == Model.ServerGroupType.Destination)
+                if (serverGroup.Type == ServerGroupType.Destination)
                 {
                     hostDisk = StorageUtility.EnumerateHostDiskInformation(tx, null, null, serverGroup);
                 }
-                else if (serverGroup.Type == Model.ServerGroupType.Source || serverGroup.Type == Model.ServerGroupType.HostSource || serverGroup.Type == Model.ServerGroupType.GuestSource)
+                else if (serverGroup.Type == ServerGroupType.Source || serverGroup.Type == ServerGroupType.HostSource || serverGroup.Type == ServerGroupType.GuestSource)
                 {
                     hostDisk = StorageUtility.EnumerateHostDiskInformation(tx, null, serverGroup, null);
                 }

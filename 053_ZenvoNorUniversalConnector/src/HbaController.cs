@@ -166,7 +166,7 @@ namespace ZenvoNor.UniversalConnector
                 // requirement for UVM and the sub-status change for SVP.
                 foreach (Model.Manager m in daoManager.Enumerate(diskArray))
                 {
-                    if (m.Type == Model.ManagerType.StorageManagerUVM || m.Type == Model.ManagerType.StorageManagerSMIS || m.Type == Model.ManagerType.StorageManagerSVP)
+                    if (m.Type == ManagerType.StorageManagerUVM || m.Type == ManagerType.StorageManagerSMIS || m.Type == ManagerType.StorageManagerSVP)
                     {
                         manager = m;
                         break;
@@ -192,7 +192,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageSpecifyNotUsed, diskArray.Name));
                 }
-                if (diskArray.ManagedStatus != Model.ManagedStatus.Managed)
+                if (diskArray.ManagedStatus != ManagedStatus.Managed)
                 {
                     throw new ArgumentException(string.Format(
                         CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageNotManaged, diskArray.Name));
@@ -221,7 +221,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 // Under a UVM manager the parent WWNN is required for both set and release.
-                if (manager.Type == Model.ManagerType.StorageManagerUVM && string.IsNullOrEmpty(targetParts.ExpandedAddress))
+                if (manager.Type == ManagerType.StorageManagerUVM && string.IsNullOrEmpty(targetParts.ExpandedAddress))
                 {
                     throw new ArgumentException(string.Format(
                         CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageInputDataAreShort, "WWNN"));
@@ -234,7 +234,7 @@ namespace ZenvoNor.UniversalConnector
                 // parts with an equal address, ignoring case, are taken as the target.
                 foreach (Model.Parts parts in daoParts.Find(targetParts.Address))
                 {
-                    if (parts.Type != Model.PartsType.HBA)
+                    if (parts.Type != PartsType.HBA)
                     {
                         continue;
                     }
@@ -302,23 +302,23 @@ namespace ZenvoNor.UniversalConnector
                 if (findTargetParts == null)
                 {
                     findTargetParts = targetParts;
-                    findTargetParts.Type = Model.PartsType.HBA;
-                    findTargetParts.ManagedStatus = Model.ManagedStatus.Managed;
+                    findTargetParts.Type = PartsType.HBA;
+                    findTargetParts.ManagedStatus = ManagedStatus.Managed;
                 }
 
                 // SVPの場合、サブステータスを設定
-                if (manager.Type == Model.ManagerType.StorageManagerSVP)
+                if (manager.Type == ManagerType.StorageManagerSVP)
                 {
                     // サブステータスに事前設定、解放済みを追加
                     if (actionName == "set")
                     {
                         // SVP set marks the HBA as having no host LUN and a non-optimized path;
                         // release clears both flags and keeps any other sub-status bits.
-                        findTargetParts.ManagedSubStatus |= Model.ManagedSubStatus.HostLunNotSet | Model.ManagedSubStatus.NonOptimizedPath;
+                        findTargetParts.ManagedSubStatus |= ManagedSubStatus.HostLunNotSet | ManagedSubStatus.NonOptimizedPath;
                     }
                     else
                     {
-                        findTargetParts.ManagedSubStatus &= ~(Model.ManagedSubStatus.HostLunNotSet | Model.ManagedSubStatus.NonOptimizedPath);
+                        findTargetParts.ManagedSubStatus &= ~(ManagedSubStatus.HostLunNotSet | ManagedSubStatus.NonOptimizedPath);
                     }
                 }
                 // アクションオーダ生成

@@ -394,14 +394,14 @@ namespace ZenvoNor.UniversalConnector
 		{
 			// Returns true when the operating group has no subgroups at all. Otherwise only the
 			// first subgroup found is checked for the VM guest type.
-			if (group.Type != Model.ServerGroupType.OperatingGroup)
+			if (group.Type != ServerGroupType.OperatingGroup)
 			{
 				return false;
 			}
 			ServerGroup daoGroup = session.GetDao<ServerGroup>();
 			foreach (Model.ServerGroup subGroup in daoGroup.Enumerate(group))
 			{
-				if (subGroup.Type == Model.ServerGroupType.VmGuestGroup)
+				if (subGroup.Type == ServerGroupType.VmGuestGroup)
 				{
 					return true;
 				}

@@ -297,7 +297,7 @@ namespace ZenvoNor.UniversalConnector
                     // Only the first PARTITION-type storage profile names the datastore; others
                     // are ignored.
                     string datastoreName = this.method.MachineProfile.StorageProfiles
-                        .Where(s => object.Equals(s.Type, Model.StorageType.PARTITION))
+                        .Where(s => object.Equals(s.Type, StorageType.PARTITION))
                         .Select(s => s.Location)
                         .FirstOrDefault();
                     if (!string.IsNullOrWhiteSpace(datastoreName))

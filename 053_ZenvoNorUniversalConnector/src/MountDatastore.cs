@@ -82,8 +82,8 @@ namespace ZenvoNor.UniversalConnector
 
                 // 操作対象がVMサーバであることを確認する
                 if ((vms.Type
-                     & Model.MachineType.VMHost)
-                    != Model.MachineType.VMHost)
+                     & MachineType.VMHost)
+                    != MachineType.VMHost)
                 {
                     throw new ArgumentException(
                         string.Format(Culture, Resource.ArgumentExceptionMessageSpecifyNotUsed, vms.Name));

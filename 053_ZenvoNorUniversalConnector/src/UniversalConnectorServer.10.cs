@@ -22,6 +22,7 @@ namespace ZenvoNor.UniversalConnector
     using Scenario = ZenvoNor.Model.Scenario;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     using UserAccount = ZenvoNor.Model.UserAccount;
+    using HostType = ZenvoNor.MachineType;
 
 
 
@@ -187,7 +188,7 @@ namespace ZenvoNor.UniversalConnector
                     throw new ArgumentException(Resource.ArgumentExceptionMessageGroupNotFound, "GroupName");
                 }
 
-                foreach (Machine runningMachine in this.GetRunningMachineList(serverGroup))
+                foreach (Machine runningMachine in GetRunningMachineList(serverGroup))
                 {
                     ServerDefinition serverDefinition = ZenvoNor.DataAccess.ServerDefinition.Read(runningMachine);
                     if (serverDefinition != null)
@@ -203,7 +204,7 @@ namespace ZenvoNor.UniversalConnector
                     }
                 }
 
-                foreach (Machine machine in this.GetPoolMachineList(serverGroup))
+                foreach (Machine machine in GetPoolMachineList(serverGroup))
                 {
                     Logger.DebugLogging(DLevel.DISPLAY_RUNNING_STATE_OUTPUT_FOR_DEBUG, "Pool machine    : " + machine.Name);
                     Logger.DebugLogging(DLevel.DISPLAY_RUNNING_STATE_OUTPUT_FOR_DEBUG, "Running Status : " + machine.RunningStatus);
@@ -231,7 +232,7 @@ namespace ZenvoNor.UniversalConnector
 
             foreach (ScenarioPoint scenarioPoint in array)
             {
-                foreach (Scenario scenario in ZenvoNor.DataAccess.Scenario.Enumerate(group, scenarioPoint))
+                foreach (Model.Scenario scenario in ZenvoNor.DataAccess.Scenario.Enumerate(group, scenarioPoint))
                 {
                     list.Add(scenario.Name);
                 }
@@ -246,7 +247,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 foreach (ScenarioPoint scenarioPoint in scenarioPointArray)
                 {
-                    foreach (Scenario scenario in ZenvoNor.DataAccess.Scenario.Enumerate(subgroup, scenarioPoint))
+                    foreach (Model.Scenario scenario in ZenvoNor.DataAccess.Scenario.Enumerate(subgroup, scenarioPoint))
                     {
                         list.Add(scenario.Name);
                     }
@@ -545,7 +546,7 @@ namespace ZenvoNor.UniversalConnector
         {
             if (!UserManagement.IsApiUser())
             {
-                if (machine.RunningStatus == RunningStatus.Running && machine.MaintenanceStatus != ZenvoNor.Model.MaintenanceStatus.On)
+                if (machine.RunningStatus == RunningStatus.Running && machine.MaintenanceStatus != MaintenanceStatus.On)
                 {
                     throw new ArgumentException(Resource.ExecuteExceptionRunningNotExecute);
                 }

@@ -295,9 +295,9 @@ namespace ZenvoNor.UniversalConnector
                         }
                         //host or virtual mset or template
                         //virtual:
-                        if ((targetMachine.Type & Model.MachineType.VM_SERVER) == Model.MachineType.VM_SERVER ||
-                            (targetMachine.Type & Model.MachineType.VM_SERVER_TEMPLATE) == Model.MachineType.VM_SERVER_TEMPLATE ||
-                            (targetMachine.Type & Model.MachineType.FAILOVER_SERVER_TEMPLATE) == Model.MachineType.FAILOVER_SERVER_TEMPLATE)
+                        if ((targetMachine.Type & MachineType.VM_SERVER) == MachineType.VM_SERVER ||
+                            (targetMachine.Type & MachineType.VM_SERVER_TEMPLATE) == MachineType.VM_SERVER_TEMPLATE ||
+                            (targetMachine.Type & MachineType.FAILOVER_SERVER_TEMPLATE) == MachineType.FAILOVER_SERVER_TEMPLATE)
                         {
                             paths[ViewType.Virtual] = GetFullPathInVirtualView(session, targetMachine);
                         }
@@ -349,7 +349,7 @@ namespace ZenvoNor.UniversalConnector
             }
             ZenvoNor.Model.Machine vmServer = null;
             //If Template
-            if ((targetMachine.Type & Model.MachineType.VM_SERVER_TEMPLATE) == Model.MachineType.VM_SERVER_TEMPLATE)
+            if ((targetMachine.Type & MachineType.VM_SERVER_TEMPLATE) == MachineType.VM_SERVER_TEMPLATE)
             {
                 vmServer = targetMachine;
                 virtualPath = vmServer.Name;
@@ -521,12 +521,12 @@ namespace ZenvoNor.UniversalConnector
         {
             return (bool)this.TryInvokeAdministrators(new ModifyCommand(() =>
             {
-                // This pre-check allows four manager types, but the switch below accepts only KVM,
-                // so the other three still end in the same not-used exception.
-                if ((modelType != ElementType.Manager_Administrator) &&
-                  (modelType != ElementType.Manager_HyperV) &&
-                  (modelType != ElementType.Manager_KVM) &&
-                  (modelType != ElementType.Manager_vCenter))
+                // This pre-check and the switch below accept the manager type;
+                // any other element type ends in the not-used exception.
+                if ((modelType != ElementType.Manager) &&
+                  (modelType != ElementType.Manager) &&
+                  (modelType != ElementType.Manager) &&
+                  (modelType != ElementType.Manager))
                 {
                     throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageSpecifyNotUsed, "Type"));
                 }
@@ -539,7 +539,7 @@ namespace ZenvoNor.UniversalConnector
                 switch (modelType)
                 {
                     //Manager
-                    case ElementType.Manager_KVM:
+                    case ElementType.Manager:
                         isOK = this.CheckManagerPassword(targetId, oldPassword);
                         break;
                     default:

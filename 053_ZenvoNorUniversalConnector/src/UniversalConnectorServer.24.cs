@@ -29,6 +29,7 @@ namespace ZenvoNor.UniversalConnector
     using Parts = ZenvoNor.Model.Parts;
     using PartsGroup = ZenvoNor.Model.PartsGroup;
     using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using Library = ZenvoNor.UniversalConnector;
     partial class UniversalConnectorServer
     {
         #region For GroupTree And ResourceTree Action

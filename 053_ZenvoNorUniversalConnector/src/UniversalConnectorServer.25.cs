@@ -52,7 +52,7 @@ namespace ZenvoNor.UniversalConnector
                     {
                         throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Resource.ArgumentExceptionMessage, "machine"));
                     }
-                    if (machine != null && machine.Name != null && (machine.Type & Types.MachineType.Physical) == Types.MachineType.Physical)
+                    if (machine != null && machine.Name != null && (machine.Type & MachineType.Physical) == MachineType.Physical)
                     {
                         // Physical machine names are limited to 80 characters and to letters,
                         // digits, space, hyphen, underscore and parentheses; names of other
@@ -118,7 +118,7 @@ namespace ZenvoNor.UniversalConnector
                         // is running in a server group. Example: pooled in one group and running
                         // in another gives two entries, and only the first entry's name appears in
                         // the message.
-                        if (machine.ManagedStatus == Types.ManagedStatus.Discovered)
+                        if (machine.ManagedStatus == ManagedStatus.Discovered)
                         {
                             Model.ServerGroupCollection poolList = DataAccess.ServerGroup.EnumeratePool(dbMachine);
                             Model.ServerGroup running = DataAccess.ServerGroup.GetRunning(dbMachine);
@@ -182,15 +182,15 @@ namespace ZenvoNor.UniversalConnector
 
                         // This is tested on the stored value after Update, so it also holds when
                         // the machine was already Discovered before this call.
-                        if (dbMachine.ManagedStatus == Types.ManagedStatus.Discovered)
+                        if (dbMachine.ManagedStatus == ManagedStatus.Discovered)
                         {
                             foreach (PhysicalGroup pGroup in DataAccess.PhysicalGroup.Enumerate(dbMachine))
                             {
                                 // Only Platform and Rack groups are unlinked on discovery, and the
                                 // loop stops after the first such group, so a machine in several
                                 // Platform or Rack groups stays linked to the rest.
-                                if (pGroup.Type == Types.PhysicalGroupType.Platform
-                                    || pGroup.Type == Types.PhysicalGroupType.Rack)
+                                if (pGroup.Type == PhysicalGroupType.Platform
+                                    || pGroup.Type == PhysicalGroupType.Rack)
                                 {
                                     Model.MachineCollection list = new Model.MachineCollection();
                                     list.Add(dbMachine);
@@ -211,9 +211,9 @@ namespace ZenvoNor.UniversalConnector
                     EventHistoryLevel.HostLevel,
                     ActionLog.GetMessageWithTarget(
                         ei.EventHistory,
-                        (machine.Type & Types.MachineType.VirtualServer) == Types.MachineType.VirtualServer ? Resource.TargetVMServer : Resource.TargetMachine,
+                        (machine.Type & MachineType.VirtualServer) == MachineType.VirtualServer ? Resource.TargetVMServer : Resource.TargetMachine,
                         machine.Name,
-                        (machine.Type & Types.MachineType.VirtualServer) == Types.MachineType.VirtualServer ? Resource.ActionEdit : Resource.ActionUpdate)
+                        (machine.Type & MachineType.VirtualServer) == MachineType.VirtualServer ? Resource.ActionEdit : Resource.ActionUpdate)
                 );
 
                 // The delegate's return value only marks success to the wrapper; the public method
@@ -324,7 +324,7 @@ namespace ZenvoNor.UniversalConnector
                 }
                 // Unknown is rejected; any value other than Managed is handled below as a request
                 // to unmanage.
-                if (managedStatus == Types.ManagedStatus.Unknown)
+                if (managedStatus == ManagedStatus.Unknown)
                 {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessage, "managementStatus"));
                 }
@@ -357,7 +357,7 @@ namespace ZenvoNor.UniversalConnector
                             namelist.Add(dbMachine.Name);
                         }
 
-                        if (managedStatus == Types.ManagedStatus.Managed)
+                        if (managedStatus == ManagedStatus.Managed)
                         {
                             //マシンを登録する
                             RegisterMachines(session, physicalGroupId, machineList);
@@ -386,7 +386,7 @@ namespace ZenvoNor.UniversalConnector
                     ei.EventHistory,
                     Resource.TargetMachine,
                     ActionLog.GetTargets(namelist),
-                    managedStatus == Types.ManagedStatus.Managed ? Resource.ActionRegister : Resource.ActionUnmanage)
+                    managedStatus == ManagedStatus.Managed ? Resource.ActionRegister : Resource.ActionUnmanage)
                 );
 
 
@@ -427,7 +427,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 // Management groups cannot receive machines through registration.
-                if (pGroup.Type == Types.PhysicalGroupType.Management)
+                if (pGroup.Type == PhysicalGroupType.Management)
                 {
                     // 管理対象にできないグループ
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageNotExecuteGroup));
@@ -463,7 +463,7 @@ namespace ZenvoNor.UniversalConnector
                     }
 
                     //更新ステータスと比較する
-                    if (dbMachine.ManagedStatus != Types.ManagedStatus.Managed)
+                    if (dbMachine.ManagedStatus != ManagedStatus.Managed)
                     {
                         updateTargerMachines.Add(dbMachine);
                     }
@@ -473,7 +473,7 @@ namespace ZenvoNor.UniversalConnector
                 managedstatusUpdateMachines = new List<Machine>();
                 foreach (Machine updateMachine in updateTargerMachines)
                 {
-                    updateMachine.ManagedStatus = Types.ManagedStatus.Managed;
+                    updateMachine.ManagedStatus = ManagedStatus.Managed;
                     machineDao.Update(updateMachine);
 
                     managedstatusUpdateMachines.Add(updateMachine);
@@ -547,7 +547,7 @@ namespace ZenvoNor.UniversalConnector
                 {
 
                     //稼動中のサーバーの場合は、エラーを返す
-                    if (machine.RunningStatus == Types.RunningStatus.Running)
+                    if (machine.RunningStatus == RunningStatus.Running)
                     {
                         throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionIsHostRunning, machine.Name));
                     }
@@ -557,7 +557,7 @@ namespace ZenvoNor.UniversalConnector
                     // Machines whose subtype has the RealPhysical bit are checked through
                     // ReadPhysical, all others through ReadLogical; any result found blocks
                     // unmanaging.
-                    if ((machine.MachineSubType & Types.MachineType.RealPhysical) == Types.MachineType.RealPhysical)
+                    if ((machine.MachineSubType & MachineType.RealPhysical) == MachineType.RealPhysical)
                     {
                         refernceMachine = machineDao.ReadPhysical(machine);
                     }
@@ -580,7 +580,7 @@ namespace ZenvoNor.UniversalConnector
                         string pooledServerPath = sGroupDao.GetFullPath(shared[0]);
                         throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageDontDiscovered, machine.Name, pooledServerPath));
                     }
-                    machine.ManagedStatus = Types.ManagedStatus.Discovered;
+                    machine.ManagedStatus = ManagedStatus.Discovered;
                     machineDao.Update(machine);
 
                     List<PhysicalGroup> groups = pGroupDao.Enumerate(machine);
@@ -589,8 +589,8 @@ namespace ZenvoNor.UniversalConnector
 
 
                         //ディスカバリ可能なグループかどうかを確認する
-                        if (group.Type == Types.PhysicalGroupType.Platform
-                            || group.Type == Types.PhysicalGroupType.Rack)
+                        if (group.Type == PhysicalGroupType.Platform
+                            || group.Type == PhysicalGroupType.Rack)
                         {
                             //登録が解除されるグループのリストを作成する
                             if (!unregistPhysicalGroupDictionary.ContainsKey(group.Identifier))

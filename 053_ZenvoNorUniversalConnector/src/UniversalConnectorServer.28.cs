@@ -106,7 +106,7 @@ namespace ZenvoNor.UniversalConnector {
         public NetworkDeviceCollection EnumerateNetworkDevice() {
             return TryInvokeUsers(delegate() {
                 var result = new NetworkDeviceCollection();
-                foreach (var networkDevice in NetworkDevice.Enumerate()) {
+                foreach (var networkDevice in DataAccess.NetworkDevice.Enumerate()) {
                     // 他I/O経由で登録されたVlanを取得する要件のため、ソフトウェアスイッチだけを登録対象から外す
                     if (networkDevice.Type != NetworkDeviceType.SoftwareSwitch) {
                         result.Add(networkDevice);
@@ -201,13 +201,13 @@ namespace ZenvoNor.UniversalConnector {
                     throw new ArgumentNullException("loadBalancerGroupIdentifier");
                 }
 
-                var loadBalancerGroup = LoadBalancerGroup.Read(loadBalancerGroupIdentifier);
+                var loadBalancerGroup = DataAccess.LoadBalancerGroup.Read(loadBalancerGroupIdentifier);
                 if (loadBalancerGroup == null) {
                     throw new ArgumentException(String.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageInputDataIsInvalid, loadBalancerGroupIdentifier.ToString("B")));
                 }
                 // This reads outside an explicit transaction, unlike the other queries in this
                 // class.
-                var networkDeviceCollection = NetworkDevice.Enumerate(loadBalancerGroup);
+                var networkDeviceCollection = DataAccess.NetworkDevice.Enumerate(loadBalancerGroup);
                 Logger.NetworkDeviceCollectionLogging(networkDeviceCollection);
                 return networkDeviceCollection;
 

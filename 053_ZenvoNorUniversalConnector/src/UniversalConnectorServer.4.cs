@@ -105,14 +105,14 @@ namespace ZenvoNor.UniversalConnector {
                     // A null result is treated as "no restriction": every listed machine is then
                     // permitted, since the denial checks below only run when the list is non-null.
                     List<Guid> executableList = RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>(machineIdentifierList), ElementType.Machine, UserAccountType.Modify, false);
-                    Machine destinationMachine = Machine.Read(destinationVMServerIdentifier);
-                    Manager manager = Manager.Find(destinationMachine);
+                    Machine destinationMachine = DataAccess.Machine.Read(destinationVMServerIdentifier);
+                    Manager manager = DataAccess.Manager.Find(destinationMachine);
 
                     //移動先VMFS情報取得
                     DiskPartition vmfs = null;
                     string diskMessage = "";
                     if (vmfsIdentifier != Guid.Empty) {
-                        vmfs = DiskPartition.Read(vmfsIdentifier);
+                        vmfs = DataAccess.DiskPartition.Read(vmfsIdentifier);
                         if (vmfs == null) {
                             throw new ArgumentException(Resource.ArgumentExceptionMessageVMFSNotFound);
                         }
@@ -127,7 +127,7 @@ namespace ZenvoNor.UniversalConnector {
                         Logger.DebugLogging(DLevel.TRACE, "Machine Identifier          : " + identifier);
                         // A single unknown identifier aborts the whole request, even if other
                         // machines in the list are valid and permitted.
-                        Machine machine = Machine.Read(identifier);
+                        Machine machine = DataAccess.Machine.Read(identifier);
                         if (machine == null) {
                             throw new ArgumentException(Resource.ArgumentExceptionMessageServerNotFound);
                         }
@@ -167,7 +167,7 @@ namespace ZenvoNor.UniversalConnector {
 
                         // The license check runs only when the source server exists; an unknown
                         // source identifier does not stop the move itself.
-                        Machine from = Machine.Read(sourceVMServerIdentifier);
+                        Machine from = DataAccess.Machine.Read(sourceVMServerIdentifier);
                         if (from != null) {
                             CheckTargetLisence(from, destinationMachine, permittedList, universalConnectorEvent, "MoveMachine");
                         }
@@ -192,8 +192,8 @@ namespace ZenvoNor.UniversalConnector {
                 else {
                     // Neither server is checked for null here, so an unknown source or destination
                     // identifier fails with a null reference when the message is built.
-                    Machine sourceMachine = Machine.Read(sourceVMServerIdentifier);
-                    Machine destinationMachine = Machine.Read(destinationVMServerIdentifier);
+                    Machine sourceMachine = DataAccess.Machine.Read(sourceVMServerIdentifier);
+                    Machine destinationMachine = DataAccess.Machine.Read(destinationVMServerIdentifier);
 
                     string message = string.Format(CultureInfo.CurrentCulture,
                         "SourceVMServer is {0}, DestinationVMServer is {1}, Migrate is {2}, Move is {3}, Failover is {4}",
@@ -244,7 +244,7 @@ namespace ZenvoNor.UniversalConnector {
                 }
                 // Unlike MoveVirtualMachine, the source server must exist before any event or log
                 // entry is produced.
-                Machine machine = Machine.Read(sourceVMServerId);
+                Machine machine = DataAccess.Machine.Read(sourceVMServerId);
                 if (machine == null) {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageVMServerNotFound));
                 }

@@ -55,7 +55,7 @@ namespace ZenvoNor.UniversalConnector
         /// </exception>
         public bool SetDiskVolumeManagedStatus(Guid[] targetIdentifier, ManagedStatus managedStatus)
         {
-            // The body runs inside modifyDefaultCatalogResourceMethod, so exceptions thrown here
+            // The body runs inside TryInvokeAdministrators, so exceptions thrown here
             // are converted to service faults there and the event log is written only when the
             // body completes.
             ModifyCommand command = delegate()
@@ -203,7 +203,7 @@ namespace ZenvoNor.UniversalConnector
                 return true;
             };
 
-            return modifyDefaultCatalogResourceMethod(command);
+            return (bool)this.TryInvokeAdministrators(command);
         }
 
         /// <summary>
@@ -228,7 +228,7 @@ namespace ZenvoNor.UniversalConnector
         /// </exception>
         public bool SetDiskVolumeSharedFlag(Guid[] targetIdentifier, bool sharedFlag)
         {
-            // The body runs inside modifyDefaultCatalogResourceMethod, which turns exceptions into
+            // The body runs inside TryInvokeAdministrators, which turns exceptions into
             // service faults.
             ModifyCommand command = delegate()
             {
@@ -359,7 +359,7 @@ namespace ZenvoNor.UniversalConnector
                 return true;
             };
 
-            return modifyDefaultCatalogResourceMethod(command);
+            return (bool)this.TryInvokeAdministrators(command);
         }
 #endregion
 #region ディスクアレイ管理オペレーション
@@ -388,7 +388,7 @@ namespace ZenvoNor.UniversalConnector
         /// </exception>
         public bool SetDiskArrayManagedStatus(Guid[] targetIdentifier, ManagedStatus managedStatus)
         {
-            // The body runs inside modifyDefaultCatalogResourceMethod, which turns exceptions into
+            // The body runs inside TryInvokeAdministrators, which turns exceptions into
             // service faults and writes events only on success.
             ModifyCommand command = delegate()
                 {
@@ -578,7 +578,7 @@ namespace ZenvoNor.UniversalConnector
                     return true;
                 };
 
-                return modifyDefaultCatalogResourceMethod(command);
+                return (bool)this.TryInvokeAdministrators(command);
         }
 #endregion
 

@@ -104,7 +104,7 @@ namespace ZenvoNor.UniversalConnector
 
                             // A VirtualIOModule subtype marks the given identifier as the virtual
                             // side, so its physical counterpart is looked up and locked too.
-                            if ((targetMachine.MachineSubType & ZenvoNor.Model.MachineSubType.VirtualIOModule) == ZenvoNor.Model.MachineSubType.VirtualIOModule)
+                            if ((targetMachine.MachineSubType & MachineSubType.VirtualIOModule) == MachineSubType.VirtualIOModule)
                             {
                                 ZenvoNor.Model.Machine machinePhy = machineDao.ReadPhysical(targetMachine);
                                 if (machinePhy != null)
@@ -460,8 +460,8 @@ namespace ZenvoNor.UniversalConnector
                             ZenvoNor.Model.Machine machineVs = null;
                             // A LogicalPartition machine is paired with its physical host; any
                             // other machine is paired with its logical counterpart.
-                            if ((machine.MachineSubType & ZenvoNor.Model.MachineSubType.LogicalPartition) ==
-                               ZenvoNor.Model.MachineSubType.LogicalPartition)
+                            if ((machine.MachineSubType & MachineSubType.LogicalPartition) ==
+                               MachineSubType.LogicalPartition)
                             {
                                 // The counterpart is reset without its own role check. It goes
                                 // into the event history but not into machineNameList, so it does
@@ -602,7 +602,7 @@ namespace ZenvoNor.UniversalConnector
                     license.Confirm(sourceVMServer.Identifier, destinationVMServer.Identifier, targetMachineList);
                 }
             }
-            catch (ZenvoNor.Model.IO.LicenseException)
+            catch (ZenvoNor.LicenseException)
             {
                 Logger.DebugLogging(DLevel.WARN, string.Format(System.Globalization.CultureInfo.CurrentCulture,
                                                   Resource.ExecuteExceptionTargetLicenseInsufficient));
@@ -655,7 +655,7 @@ namespace ZenvoNor.UniversalConnector
                     {
                         // With moveAll set, every machine of the manager is returned whatever its
                         // power status; otherwise only machines that are powered on.
-                        if (moveAll || machine.PowerStatus == ZenvoNor.Model.PowerStatus.On)
+                        if (moveAll || machine.PowerStatus == PowerStatus.On)
                         {
                             machineList.Add(machine);
                         }

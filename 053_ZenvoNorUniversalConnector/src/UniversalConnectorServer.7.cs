@@ -35,6 +35,7 @@ namespace ZenvoNor.UniversalConnector
     using Machine = ZenvoNor.Model.Machine;
     using ServerGroup = ZenvoNor.Model.ServerGroup;
     using IpAddressDefinition = ZenvoNor.Model.IpAddressDefinition;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable
     {
         /// <summary>

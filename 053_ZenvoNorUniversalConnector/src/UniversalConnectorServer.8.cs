@@ -131,7 +131,7 @@ namespace ZenvoNor.UniversalConnector
 					// Unlike the named-machine branch, this path builds the job itself from the
 					// order list and has to start it with DoJob.
 					moveJob = new Job(events, orderList.ToArray());
-					moveJob.DoJob();
+					moveJob.DoJob(false);
 				}
 				else
 				{
@@ -496,7 +496,7 @@ namespace ZenvoNor.UniversalConnector
 					}
 				}
 				job = new Job(events, orders.ToArray());
-				job.DoJob();
+				job.DoJob(false);
 
 				Logger.DebugLogging(DLevel.INFO, "JobId : " + job.JobId);
 				return job.JobId;
@@ -693,7 +693,7 @@ namespace ZenvoNor.UniversalConnector
 						i++;
 					}
 					job = new Job(events, orderList.ToArray());
-					job.DoJob();
+					job.DoJob(false);
 				}
 				else
 				{

@@ -6,6 +6,7 @@ using ZenvoNor.ConfigurationManagement;
 using Model = ZenvoNor.Model;
 using DAC = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
+using MachineOwner = ZenvoNor.MaintenanceOwner;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -815,5 +815,19 @@ namespace ZenvoNor.UniversalConnector
             });
         }
 
+        /// <summary>
+        /// ポリシー名が他のポリシーと重複していないかを確認します。
+        /// </summary>
+        /// <param name="policy">作成または更新するポリシー</param>
+        /// <returns>同じ名前のポリシーが無いか、そのポリシー自身であれば true</returns>
+        private static bool IsUniquePolicyName(Policy policy)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Policy samePolicy = transaction.GetDao<PolicyDao>().GetPolicy(policy.Name);
+                return samePolicy == null || samePolicy.Identifier == policy.Identifier;
+            }
+        }
+
     }
 }

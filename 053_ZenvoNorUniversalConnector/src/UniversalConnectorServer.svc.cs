@@ -475,7 +475,7 @@ namespace ZenvoNor.UniversalConnector
                     }
 
                     // 起動状態のマシンだったら、エラーをあげます。
-                    if (target.RunningStatus == ZenvoNor.Model.RunningStatus.Running)
+                    if (target.RunningStatus == RunningStatus.Running)
                     {
                         throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionIsRunning, target.Name));
                     }

@@ -69,7 +69,7 @@ namespace ZenvoNor.UniversalConnector
                     Logger.DebugLogging(DLevel.Verbose, "Delete Group Role : Start");
 
                     // Enumerate a list of groups that use roles.
-                    Dictionary<string, Dictionary<Guid, UserAccountType>> roleServerGroupList = Role.EnumerateRole();
+                    Dictionary<string, Dictionary<Guid, UserAccountType>> roleServerGroupList = DataAccess.Role.EnumerateRole();
 
                     // Delete a list of groups that use roles.
                     Dictionary<Guid, UserAccountType> permissionTypeList = null;
@@ -79,7 +79,7 @@ namespace ZenvoNor.UniversalConnector
                     // a role that no longer exists.
                     foreach (GeneralParameter info in generalParameterList)
                     {
-                        Role.DeleteRoleKeyFromUserAccount(info.Value);
+                        DataAccess.Role.DeleteRoleKeyFromUserAccount(info.Value);
                         
                         // The group map is keyed by role name (the parameter Value), not by
                         // identifier, so a role that no group uses simply has no entry and only
@@ -91,7 +91,7 @@ namespace ZenvoNor.UniversalConnector
                                 UserAccountType permissionType = permissionTypeList[key];
                                 // Writing an empty string clears the group's slot for that
                                 // permission type instead of removing the key.
-                                Role.SetRoleToServerGroup(key, "", permissionType);
+                                DataAccess.Role.SetRoleToServerGroup(key, "", permissionType);
                             }
                             permissionTypeList.Clear();
                         }
@@ -219,7 +219,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 // The returned map is keyed by role name; only its keys are used here.
-                Dictionary<string, Dictionary<Guid, UserAccountType>> roleList = Role.EnumerateRoleByUserAccountId(userAccountIdentifier);
+                Dictionary<string, Dictionary<Guid, UserAccountType>> roleList = DataAccess.Role.EnumerateRoleByUserAccountId(userAccountIdentifier);
 
                 Dictionary<string, GeneralParameter> generalParameterList = new Dictionary<string, GeneralParameter>();
                 using (Transaction tran = Cmdb.Default.GetTransaction())
@@ -270,7 +270,7 @@ namespace ZenvoNor.UniversalConnector
                     throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, Resource.ArgumentExceptionMessage, "userAccountIdentifier"));
                 }
 
-                Dictionary<string, Dictionary<Guid, UserAccountType>> roleList = Role.EnumerateRoleByUserAccountId(userAccountIdentifier);
+                Dictionary<string, Dictionary<Guid, UserAccountType>> roleList = DataAccess.Role.EnumerateRoleByUserAccountId(userAccountIdentifier);
 
                 Dictionary<string, GeneralParameter> generalParameterList = new Dictionary<string, GeneralParameter>();
                 UserAccount userAccountInfo = null;
@@ -340,7 +340,7 @@ namespace ZenvoNor.UniversalConnector
                     throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, Resource.ArgumentExceptionMessage, "groupIdentifier"));
                 }
                 // The group holds at most one role name per permission type, keyed by that type.
-                Dictionary<UserAccountType, string> roleList = Role.GetRoleOfServerGroup(groupIdentifier);
+                Dictionary<UserAccountType, string> roleList = DataAccess.Role.GetRoleOfServerGroup(groupIdentifier);
 
                 List<RoleInfo> roleInfoList = new List<RoleInfo>();
 
@@ -381,7 +381,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, Resource.ArgumentExceptionMessage, "groupIdentifier"));
                 }
-                Dictionary<UserAccountType, string> roleList = Role.GetRoleOfServerGroup(groupIdentifier);
+                Dictionary<UserAccountType, string> roleList = DataAccess.Role.GetRoleOfServerGroup(groupIdentifier);
 
                 List<RoleInfo> roleInfoList = new List<RoleInfo>();
 
@@ -669,7 +669,7 @@ namespace ZenvoNor.UniversalConnector
                 }
                 // The map is keyed by role name, so the role identifier must first be resolved to
                 // its name.
-                Dictionary<string, Dictionary<Guid, UserAccountType>> roleList = Role.EnumerateRole();
+                Dictionary<string, Dictionary<Guid, UserAccountType>> roleList = DataAccess.Role.EnumerateRole();
                 ServerGroupCollection serverGroupList = new ServerGroupCollection();
 
                 using (Transaction tran = Cmdb.Default.GetTransaction())

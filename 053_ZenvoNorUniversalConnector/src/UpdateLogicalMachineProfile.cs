@@ -220,7 +220,7 @@ namespace ZenvoNor.UniversalConnector
                         if (withCreate && updateNetworkProfile.IndexId != -1)
                         {
                             // NICポートのIndexの重複を確認する
-                            foreach (Model.NetworkProfile profile in networkProfileDao.Enumerate(computerSystemProfile.Identifier, Model.ResourceType.NIC, updateNetworkProfile.IndexId))
+                            foreach (Model.NetworkProfile profile in networkProfileDao.Enumerate(computerSystemProfile.Identifier, ResourceType.NIC, updateNetworkProfile.IndexId))
                             {
                                 if (!updateNetworkProfile.Address.Equals(profile.Address, StringComparison.CurrentCultureIgnoreCase))
                                 {
@@ -234,7 +234,7 @@ namespace ZenvoNor.UniversalConnector
                         // Ports are matched by address, not by index, so an address that differs
                         // only in case from a stored one still needs the stored form to be upper
                         // case, as created below.
-                        Model.NetworkProfile networkProfile = networkProfileDao.Read(computerSystemProfile.Identifier, Model.ResourceType.NIC, updateNetworkProfile.Address);
+                        Model.NetworkProfile networkProfile = networkProfileDao.Read(computerSystemProfile.Identifier, ResourceType.NIC, updateNetworkProfile.Address);
 
                         // Without withCreate every listed port must already exist; the first
                         // missing one aborts the whole transaction, leaving earlier edits
@@ -275,7 +275,7 @@ namespace ZenvoNor.UniversalConnector
                         if (withCreate && updateStorageProfile.Number != -1)
                         {
                             // ストレージのポートNoの重複を確認する
-                            foreach (Model.StorageProfile profile in storageProfileDao.Enumerate(computerSystemProfile.Identifier, Model.ResourceType.Storage, updateStorageProfile.Number))
+                            foreach (Model.StorageProfile profile in storageProfileDao.Enumerate(computerSystemProfile.Identifier, ResourceType.Storage, updateStorageProfile.Number))
                             {
                                 if (!updateStorageProfile.Address.Equals(profile.Address, StringComparison.CurrentCultureIgnoreCase))
                                 {
@@ -286,7 +286,7 @@ namespace ZenvoNor.UniversalConnector
                             }
                         }
 
-                        Model.StorageProfile storageProfile = storageProfileDao.Read(computerSystemProfile.Identifier, Model.ResourceType.Storage, updateStorageProfile.Address);
+                        Model.StorageProfile storageProfile = storageProfileDao.Read(computerSystemProfile.Identifier, ResourceType.Storage, updateStorageProfile.Address);
 
                         if (storageProfile == null && withCreate == false)
                         {

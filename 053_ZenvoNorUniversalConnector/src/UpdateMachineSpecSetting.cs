@@ -326,7 +326,7 @@ namespace ZenvoNor.UniversalConnector
 		{
 			var part = new Parts();
 			part.Name = "MemoryParts";
-			part.ManagedStatus = ZenvoNor.Model.ManagedStatus.Managed;
+			part.ManagedStatus = ManagedStatus.Managed;
 			part.Type = PartsType.Memory;
 			part.ManagedSubStatus = ManagedSubStatus.Partial | ManagedSubStatus.InformationChanged;
 			// The memory part stores the requested size as its Spec value and is marked as
@@ -346,7 +346,7 @@ namespace ZenvoNor.UniversalConnector
 		{
 			var part = new Parts();
 			part.Name = "ProcessorParts";
-			part.ManagedStatus = ZenvoNor.Model.ManagedStatus.Managed;
+			part.ManagedStatus = ManagedStatus.Managed;
 			part.Type = PartsType.Processor;
 			part.ManagedSubStatus = ManagedSubStatus.Partial | ManagedSubStatus.InformationChanged;
 			// The processor part stores the clock as Spec and the processor name as Product.

@@ -207,7 +207,7 @@ namespace ZenvoNor.UniversalConnector
                         }
 
                         // 自分とポリシー列を比較し、追加と削除を行う
-                        ServerGroupUtility.Relate(serverGroup, serverGroupPolicyDetail.PolicyNameList);
+                        ServerGroupUtility.Relate(serverGroup, new List<string>(serverGroupPolicyDetail.PolicyNameList));
                     }
                 }
             }
