@@ -121,12 +121,62 @@ namespace ZenvoNor
         Maintenance = 533,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OperationManagement = 534,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ADMIN = Administrators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Admin = Administrators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemAdministrator = Administrators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OPERATION = Operators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operation = Operators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemOperator = Operators,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        View = Viewer,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ViewUser = Viewer,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApplicationManager = 657,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeploymentManager = 658,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GroupUser = 659,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Guest = 660,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MachineOperator = 661,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Middle = 662,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Modify = 663,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OrdinaryUser = 664,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Partition_Admin = 665,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Provisioning = 666,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReadOnly = 667,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReadWrite = 668,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceAdmin = 669,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Some = 670,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemManagerModifiable = 671,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnitAdministrator = 672,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UniversalConnectorUser = 673,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Web = 674,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         AccountManager = 684,
-        Admin = Administrators,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        ApplicationManager = 685,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DPMAdmin = 686,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -137,19 +187,13 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         GroupAdministrator = 689,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Guest = 690,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         LimitedReadWrite = 691,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MgrUserAuth = 692,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Modifier = 693,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Modify = 694,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         Monitor = 695,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        OPERATION = 696,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Observer = 697,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -171,14 +215,8 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         POLICY = 706,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Partition_Admin = 707,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         ProductOperator = 708,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Provisioning = 709,
         REFERENCE = Reference,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        ReadOnly = 710,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ReadOnlyUser = 711,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -211,11 +249,6 @@ namespace ZenvoNor
         SupervisorAuthority = 725,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SysManager = 726,
-        SystemAdministrator = Administrators,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        SystemManagerModifiable = 727,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        SystemOperator = 728,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SystemProvisioningApi = 729,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -229,7 +262,6 @@ namespace ZenvoNor
         ViewCategory = 733,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ViewGroup = 734,
-        ViewUser = Viewer,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VmsOperator = 735,
     }
@@ -244,6 +276,15 @@ namespace ZenvoNor
         UserSetting = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Lockout = 2,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active = 106,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReachMaxLogin = 107,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StopByAdminisrator = 108,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StopByFailure = 109,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VlanType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -325,6 +325,11 @@ public enum ManagerType
     // 053 RoleUtility: another version's manager kinds
     Node = 1105,
     VmManagerUnreigister = 1106,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    StorageController = 1703,
+    [EnumMember()]
+    StorageServer = 1704,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     DEVICEVIRTUALSWITCH = 1355,

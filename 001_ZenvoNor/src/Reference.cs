@@ -223,6 +223,17 @@ namespace ZenvoNor
         PFSWITCH = 377,
         // Other versions' names used by the network providers (029).
         SWITCH = Switch,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        L2SWEMU = 1263,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LeafSpine = 1264,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Manage = 1265,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Node = 1266,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Universal = 1267,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Dvswitch = 1334,
@@ -679,6 +690,13 @@ namespace ZenvoNor
         ConnectionStatus_Disconnecting = 536870912,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ConnectionStatus_None = ConnectionUnknown,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Enabled = 16384, // free bit 14
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stopped = 32768, // free bit 15
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Supplied = 1073741824, // free bit 30
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         INFLUENCE_MANAGED = 0x4000,  // free bit 14
@@ -1541,6 +1559,11 @@ namespace ZenvoNor
         TenantManager = 611,
         // 053 RoleUtility: another version's tree root
         Root = 1203,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Machine = 1999,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Manager = 2000,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         AppendDataScenario = 1884,
@@ -1568,8 +1591,6 @@ namespace ZenvoNor
         ImageInScenario = 1895,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         LOCATION = 1896,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Machine = 1897,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Network = 1898,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1730,17 +1751,20 @@ namespace ZenvoNor
         WINDOWS2008_64 = 1024,
         // 053 UniversalConnectorServer: every OS type (the names of all OSes), a combination no member has
         All = WindowsServer | Linux | Hpux | WindowsClient | WindowsIpf | LinuxIpf | ESXi | VMware | WINDOWS2008_64,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        // 053 server set (s4-conn): names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Esx = 0x800,  // free bit 11
         LINUX = Linux,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Other = 0x1000,  // free bit 12
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        RHEL = 0x2000,  // free bit 13
         UnKnown = Unknown,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Unix = 0x4000,  // free bit 14
+        Esx = ESXi,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Other = 2048, // free bit 11
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RHEL = 4096, // free bit 12
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unix = 8192, // free bit 13
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         WindowsHyperV = 0x8000,  // free bit 15
         [System.Runtime.Serialization.EnumMemberAttribute()]

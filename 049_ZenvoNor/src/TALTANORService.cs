@@ -445,9 +445,10 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
         IoAdapter = Hba,
         Adapter = Hba,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        // 053 server set (s4-conn): names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        DiskArrayParts = 690,
+        DiskArrayParts = 748,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         LAN = 691,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -548,6 +549,9 @@ namespace ZenvoNor {
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 1476,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         BusinessGroup = 1449,
@@ -641,6 +645,23 @@ namespace ZenvoNor {
         // 053 UniversalConnector: another version's condition of the backup/restore orders
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Restore = 769,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeExecution = 1646,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CompleteStatus = 1647,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Continue = 1648,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Done = 1649,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EvaluateOnceWhenAgentIsNormal = 1650,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InternalOperation = 1651,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Nothing = 1652,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Success = 1653,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Always = 1661,
@@ -1085,20 +1106,38 @@ namespace ZenvoNor {
         UsingScenario = 28,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Window = 29,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP = Group,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SERVER_DEFINITION = ServerDefinition,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP_DEFINITION = 218,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostRegistration = 219,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        INVALID = 220,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Registration = 221,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Resource = 222,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroup = 223,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupForCloud = 224,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupVm = 225,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerModelInfo = 226,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserCreated = 227,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Folder = 741,
-        GROUP = Group,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        GROUP_DEFINITION = 742,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         HostDefinition = 743,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         HostProfile = 744,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        HostRegistration = 745,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        INVALID = 746,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Import = 747,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1116,22 +1155,15 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Profile = 754,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Registration = 755,
-        SERVER_DEFINITION = ServerDefinition,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         ScenarioAttribute = 756,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SelectedResource = 757,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerDefinitionAttribute = 758,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        ServerGroup = 759,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerGroupCommonAttribute = 760,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerGroupServerAttribute = 761,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        ServerGroupVm = 762,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SystemImage = 763,
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -77,6 +77,16 @@ namespace ZenvoNor
         Unknown = None,
         Ups = UPS,
         Emcard = EMCard,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        AcpowerModule = 464,
+        AcpowerSwitch = 465,
+        ControlNetworkDevice = 466,
+        CustomObjectNode = 467,
+        DcpowerModule = 468,
+        MachineDiskArray = 469,
+        MachineDiskVolume = 470,
+        MachineNetwork = 471,
+        SerialPort = 472,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         AMPLIFIER_DEVICE = 855,
         CategoryView = 856,

@@ -562,6 +562,10 @@ namespace ZenvoNor
         /// </summary>
 
         UserLDAP = 2,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Local = LocalUser,
+        Database = 818,
+        Ldap = 819,
 
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         ActiveDirectory = 356,
@@ -633,7 +637,9 @@ namespace ZenvoNor
         /// 低い
         /// </summary>
 
-        Low
+        Low,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Normal = 481,
     }
 }
 namespace ZenvoNor
@@ -726,6 +732,8 @@ namespace ZenvoNor
         Basic = MachineBasicSets,
         Server = MachineStaticBasic,
         Operation = MachineDynamicBasic,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Default = 256, // free bit 8
     }
 }
 namespace ZenvoNor
@@ -1441,6 +1449,8 @@ namespace ZenvoNor
 
         BMC = 8,
         Host = 9,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Wpm = 295,
     }
 }
 namespace ZenvoNor
@@ -1522,6 +1532,10 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         CONNECTED = Connected,
         FAIL = Error,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        OK = Connected,
+        AuthenticationFailed = NotAuthenticate,
+        Reconfigured = 800,
     }
 }
 namespace ZenvoNor
@@ -1744,10 +1758,14 @@ namespace ZenvoNor
 		Reserved8 = 128,
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		CustomSetting = 256, // free bit 8
+		ExportProperty = 512, // free bit 9
+		General = 1024, // free bit 10
+		Local = 2048, // free bit 11
+		Manager = 4096, // free bit 12
 	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
 	    Configured = 0x100,  // free bit 8
-	    CustomSetting = 0x200,  // free bit 9
-	    ExportProperty = 0x400,  // free bit 10
 	    Software = 0x800,  // free bit 11
 	    template = 0x1000,  // free bit 12
 	}
@@ -2399,6 +2417,9 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        DiskTypeRDMLun = Rdm,
+        DiskTypeVMDisk = Vmdk,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         DiskPartition = 0x60000000,  // unused combination of bits 30 and 29
         NONE = None,
@@ -2464,6 +2485,9 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
         VdiskGroup = 208,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        PhysicLun = 709,
+        StorageSan = 710,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         HostAttachStorage = 688,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -3107,6 +3131,11 @@ namespace ZenvoNor
         Suspended = 8,
 
         Normal = 9,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Canceled = Cancel,
+        Failed = Failure,
+        Running = InProcess,
+        Aborted = 265,
     }
 }
 namespace ZenvoNor
@@ -3352,6 +3381,21 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Unknown = 878,
+        Common = 879,
+        ERROR_USER = 880,
+        Fine = 881,
+        IgnoreLogging = 882,
+        Middle = 883,
+        NormalTermination = 884,
+        Operation = 885,
+        Popup = 886,
+        ServiceLevel1 = 887,
+        Standard = 888,
+        USER = 889,
+        Verbose = 890,
+        WARNING_USER = 891,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         APIIO = 881,
         APPLICATION = 882,
@@ -3362,7 +3406,6 @@ namespace ZenvoNor
         Event = 887,
         EventFailureWarning = 888,
         FileOnly = 889,
-        Fine = 890,
         Full = 891,
         GENERAL = 892,
         High = 893,
@@ -3371,19 +3414,15 @@ namespace ZenvoNor
         IMPORTANT = 896,
         Important = IMPORTANT,
         Low = 897,
-        Middle = 898,
         MuchImport = 899,
         Nothing = 900,
-        Operation = 901,
         PROCESS_START = 902,
         ProcessNormal = 903,
         RequiredOutput = 904,
         Resource = 905,
         SUCCESS = 906,
-        Standard = 907,
         StandardOutput = 908,
         Unimportant = 909,
-        Unknown = 910,
     }
 
 }
@@ -3429,6 +3468,11 @@ namespace ZenvoNor
         NotifyEvHs = 688,
         // 035 alive monitoring: an operation's record
         Operation = 947,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        None = Unknown,
+        Event = 1813,
+        System = 1814,
+        UserOperation = 1815,
     }
 
 }
@@ -3728,7 +3772,9 @@ namespace ZenvoNor
 		/// <summary>
 		/// Specifies Hyper-V Vhd Format.
 		/// </summary>
-		Vhd = 3
+		Vhd = 3,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		Undefined = 304,
 	}
 }
 namespace ZenvoNor
@@ -4619,6 +4665,9 @@ namespace ZenvoNor
         Maintenance = 647,
         // 053 MachineUtility: another version's status
         Problem = 611,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Fail = Faulted,
+        SemiFailure = 1103,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Degrade = 1487,
         None = 1488,
@@ -4662,7 +4711,10 @@ namespace ZenvoNor
         /// DNS名
         /// </summary>
 
-        HostName = 4
+        HostName = 4,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        IPv4Address = IPv4,
+        IPv6Address = IPv6,
 
     }
 }

@@ -14,6 +14,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ServerGroup = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 using Model = ZenvoNor.Model;
 using ServerDefinition = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
+using ServiceProfile = ZenvoNor.ConfigurationManagement.Dao.ServiceProfile;
 
 namespace ZenvoNor.UniversalConnector
 {
