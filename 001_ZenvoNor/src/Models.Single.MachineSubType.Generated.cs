@@ -234,10 +234,11 @@ public enum MachineSubType
     [System.Runtime.Serialization.EnumMemberAttribute()]
     hvrTemplate = 0x40040000,  // unused combination of bits 30 and 18
     [System.Runtime.Serialization.EnumMemberAttribute()]
-    ovfTemplate = 0x40020000,  // unused combination of bits 30 and 17,
+    ovfTemplate = 0x40020000,  // unused combination of bits 30 and 17
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    LogicalPartition = Lpar,
     [System.Runtime.Serialization.EnumMemberAttribute()]
-    LogicalPartition = 0x40010000,  // unused combination of bits 30 and 16
+    RealPhysical = 0x40010000,  // unused combination of bits 30 and 16
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VirtualIOModule = 0x30000000,  // unused combination of bits 29 and 28
 }

@@ -285,12 +285,10 @@ public enum MachineType
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VirtualMachineSystem = 0x22000000,  // unused combination of bits 29 and 25
     [System.Runtime.Serialization.EnumMemberAttribute()]
-    VmsMachine = 0x21000000,  // unused combination of bits 29 and 24,
+    VmsMachine = 0x21000000,  // unused combination of bits 29 and 24
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     FAILOVER_SERVER_TEMPLATE = 0x20800000,  // unused combination of bits 29 and 23
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    RealPhysical = 0x20400000,  // unused combination of bits 29 and 22
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VMHost = 0x20200000,  // unused combination of bits 29 and 21
     VM_SERVER = VmServer,

@@ -38,4 +38,5 @@ public enum MaintenanceOwner
     Server = 0x100,  // free bit 8
     [System.Runtime.Serialization.EnumMemberAttribute()]
     SystemProvisioning = 0x200,  // free bit 9
+    Provision = SystemProvisioning,
 }

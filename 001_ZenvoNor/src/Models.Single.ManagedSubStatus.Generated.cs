@@ -209,7 +209,7 @@ public enum ManagedSubStatus
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Ready = 0x40010000,  // unused combination of bits 30 and 16
     [System.Runtime.Serialization.EnumMemberAttribute()]
-    WaitHwNotification = 0x28000000,  // unused combination of bits 29 and 27,
+    WaitHwNotification = 0x28000000,  // unused combination of bits 29 and 27
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     HostLunNotSet = 0x24000000,  // unused combination of bits 29 and 26

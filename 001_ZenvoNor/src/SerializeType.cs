@@ -941,7 +941,7 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Suspend = 0x20020000,  // unused combination of bits 29 and 17
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        SystemBackup = 0x20010000,  // unused combination of bits 29 and 16,
+        SystemBackup = 0x20010000,  // unused combination of bits 29 and 16
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         fixReplica = 0x18000000,  // unused combination of bits 28 and 27

@@ -33,5 +33,21 @@ namespace ZenvoNor.DataAccess
 				return models;
 			}) as PartsCollection;
 		}
+
+		/// <summary>パーツ情報を取得します。</summary>
+		/// <param name="id">パーツの識別子を指定します。</param>
+		/// <returns>パーツ情報を返します。見つからない場合は null を返します。</returns>
+		/// <exception cref="System.ArgumentNullException">識別子が指定されていません。</exception>
+		public static Model.Parts Read(Guid id)
+		{
+			return TryInvoke(() =>
+			{
+				if (id == Guid.Empty) { throw new ArgumentNullException("id"); }
+				using (var transaction = Cmdb.Default.GetTransaction())
+				{
+					return transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Parts>().Read(id);
+				}
+			}) as Model.Parts;
+		}
 	}
 }

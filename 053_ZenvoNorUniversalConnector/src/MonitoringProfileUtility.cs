@@ -367,7 +367,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 // Any nonzero registry value means enabled. A read or conversion failure is
                 // treated as disabled.
-                return Convert.ToBoolean(Utility.GetIntegerRegistryValue(REGKEY_ISTORAGE_ROOT, REGKEY_ENABLE, DEFAULT_ENABLE));
+                return Convert.ToBoolean(ZenvoNor.Utility.GetIntegerRegistryValue(REGKEY_ISTORAGE_ROOT, REGKEY_ENABLE, DEFAULT_ENABLE));
             }
             catch
             {
@@ -380,7 +380,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         public static string GetiStoragMonitoringProfileName()
         {
-            return Utility.GetStringRegistryValue(REGKEY_ISTORAGE_ROOT, REGKEY_PROFILE_NAME, DEFAULT_PROFILE_NAME);
+            return ZenvoNor.Utility.GetStringRegistryValue(REGKEY_ISTORAGE_ROOT, REGKEY_PROFILE_NAME, DEFAULT_PROFILE_NAME);
         }
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         public static string GetiStoragMonitoringSysmonIP()
         {
-            return Utility.GetStringRegistryValue(REGKEY_ISTORAGE_ROOT, REGKEY_SYSMON_IP, DEFAULT_SYSMON_IP);
+            return ZenvoNor.Utility.GetStringRegistryValue(REGKEY_ISTORAGE_ROOT, REGKEY_SYSMON_IP, DEFAULT_SYSMON_IP);
         }
 
         /// <summary>
@@ -396,7 +396,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         public static string GetiStoragMonitoringSysmonPort()
         {
-            return Utility.GetStringRegistryValue(REGKEY_ISTORAGE_ROOT, REGKEY_SYSMON_PORT, DEFAULT_SYSMON_PORT);
+            return ZenvoNor.Utility.GetStringRegistryValue(REGKEY_ISTORAGE_ROOT, REGKEY_SYSMON_PORT, DEFAULT_SYSMON_PORT);
         }
 
         /// <summary>

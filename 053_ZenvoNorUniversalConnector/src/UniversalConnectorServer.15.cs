@@ -43,8 +43,8 @@ namespace ZenvoNor.UniversalConnector
             // Guid.Empty is the selector here, not an error: an empty id asks for the whole server
             // group tree, and any other id asks for that one group.
             var action = targetGroupId == Guid.Empty ?
-                NotifyGroupTreeToDPM.ActionType.ServerGroup :
-                NotifyGroupTreeToDPM.ActionType.Group;
+                NotifyGroupTreeToDPM.ActionType.NotifyMachineLocationAll :
+                NotifyGroupTreeToDPM.ActionType.NotifyMachineLocation;
 
             // The value returned is the identifier of the deployment job, so the caller gets it
             // before the deployment itself has finished.

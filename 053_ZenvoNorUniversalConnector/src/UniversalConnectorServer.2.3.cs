@@ -3,6 +3,7 @@ using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using NetworkDeviceDao = ZenvoNor.ConfigurationManagement.Dao.NetworkDevice;
+using LoggingMethodParameter = ZenvoNor.DLevel;
 
 namespace ZenvoNor.UniversalConnector
 {

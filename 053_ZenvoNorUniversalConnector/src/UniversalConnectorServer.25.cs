@@ -557,7 +557,7 @@ namespace ZenvoNor.UniversalConnector
                     // Machines whose subtype has the RealPhysical bit are checked through
                     // ReadPhysical, all others through ReadLogical; any result found blocks
                     // unmanaging.
-                    if ((machine.MachineSubType & MachineType.RealPhysical) == MachineType.RealPhysical)
+                    if ((machine.MachineSubType & MachineSubType.RealPhysical) == MachineSubType.RealPhysical)
                     {
                         refernceMachine = machineDao.ReadPhysical(machine);
                     }
@@ -583,7 +583,7 @@ namespace ZenvoNor.UniversalConnector
                     machine.ManagedStatus = ManagedStatus.Discovered;
                     machineDao.Update(machine);
 
-                    List<PhysicalGroup> groups = pGroupDao.Enumerate(machine);
+                    List<PhysicalGroup> groups = new List<PhysicalGroup>(pGroupDao.Enumerate(machine));
                     foreach (PhysicalGroup group in groups)
                     {
 

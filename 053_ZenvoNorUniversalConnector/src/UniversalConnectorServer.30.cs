@@ -10,6 +10,7 @@ using ServerGroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 using ManagerDao = ZenvoNor.ConfigurationManagement.Dao.Manager;
 using DevicePortDao = ZenvoNor.ConfigurationManagement.Dao.DevicePort;
 using PartsDao = ZenvoNor.ConfigurationManagement.Dao.Parts;
+using LoggingMethodParameter = ZenvoNor.DLevel;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -476,7 +476,7 @@ namespace ZenvoNor.UniversalConnector
 					// Checks that the caller has Operate authority on this server group. This runs
 					// before the lock, so an unauthorised call never blocks other writers.
 					RoleUtility.CheckApiExecutionAuthority(
-						Caltetix.Common.Utility.GetMethodName(3),// ManagementControl.API相当のメソッド.
+						Utility.GetMethodName(3),// ManagementControl.API相当のメソッド.
 						new List<Guid>() { serverGroupIdentifier },
 						ElementType.ServerGroup,
 						UserAccountType.Operate,

@@ -196,5 +196,8 @@ namespace ZenvoNor
         ALL = 19,
         TRACEALL = ALL,
         TraceAll = ALL,
+
+        // 053 server pieces: another version's level of an operation's parameter lines (LoggingMethodParameter)
+        THIRD_ARGUMENT = PARAM,
     }
 }
