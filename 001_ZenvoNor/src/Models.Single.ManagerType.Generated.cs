@@ -330,4 +330,40 @@ public enum ManagerType
     StorageController = 1703,
     [EnumMember()]
     StorageServer = 1704,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DEVICEVIRTUALSWITCH = 1355,
+    Dpm = DPM,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ESXi = 1356,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HyperV_VMsProvider = 1357,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ImageManager = 1358,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    KVM_VMsProvider = 1359,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    MpioManager = 1360,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NetworkManager = 1361,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OPTIMALPATH = 1362,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SSAM = 1363,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SccvmmManager = 1364,
+    VCENTER = VCenter,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMware_VMsProvider = 1365,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualResourceManager = 1366,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VmmManager = 1367,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerSMIS = 1978,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerSVP = 1979,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerUVM = 1980,
 }

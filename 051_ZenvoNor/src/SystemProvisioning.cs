@@ -114,6 +114,8 @@ namespace ZenvoNor
 
         OsAuth = 16,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Wmi = 773,
     }
 }
 namespace ZenvoNor
@@ -530,6 +532,8 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029). An established binding.
         Alive = Binding,
         Usual = Binding,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        NotConnected = 655,
     }
 }
 namespace ZenvoNor
@@ -563,6 +567,9 @@ namespace ZenvoNor
         Database = 818,
         Ldap = 819,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ActiveDirectory = 356,
+        LDAP = 357,
     }
 }
 namespace ZenvoNor
@@ -1752,11 +1759,15 @@ namespace ZenvoNor
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
 		// 053 server set (s4-conn): names of another version that the connector's operations read
-		CustomSetting = 256, // free bit 8
+		CustomSetting = 0x2000, // free bit 13
 		ExportProperty = 512, // free bit 9
 		General = 1024, // free bit 10
-		Local = 2048, // free bit 11
-		Manager = 4096, // free bit 12
+		Local = 0x4000, // free bit 14
+		Manager = 0x8000, // free bit 15
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Configured = 0x100,  // free bit 8
+	    Software = 0x800,  // free bit 11
+	    template = 0x1000,  // free bit 12
 	}
 }
 namespace ZenvoNor
@@ -1900,6 +1911,12 @@ namespace ZenvoNor
         BelongTarget = 2,
         // Another version's spelling (008 Node): the direct dependents
         Direct = Dependent,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ChildOnly = 216,
+        Lower = 217,
+        None = 218,
+        Parent = 219,
+        ParentOnly = 220,
     }
 }
 namespace ZenvoNor
@@ -2403,6 +2420,15 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         DiskTypeRDMLun = Rdm,
         DiskTypeVMDisk = Vmdk,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        DiskPartition = 0x60000000,  // unused combination of bits 30 and 29
+        NONE = None,
+        NORMALL_USING_DISK = 0x50000000,  // unused combination of bits 30 and 28
+        RESTORE = 0x48000000,  // unused combination of bits 30 and 27
+        TEMPLATE = 0x44000000,  // unused combination of bits 30 and 26
+        ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
+        ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
+        VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
     }
 }
 namespace ZenvoNor
@@ -2462,6 +2488,10 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         PhysicLun = 709,
         StorageSan = 710,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        HostAttachStorage = 688,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        StoragePool = 954,
     }
 }
 namespace ZenvoNor
@@ -2489,8 +2519,10 @@ namespace ZenvoNor
         /// ドメイン
         /// </summary>
 
-        Domain = 2
+        Domain = 2,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CreateComputerAccount = 849,
     }
 }
 namespace ZenvoNor
@@ -3353,19 +3385,46 @@ namespace ZenvoNor
         Unknown = 878,
         Common = 879,
         ERROR_USER = 880,
-        Fine = 881,
-        IgnoreLogging = 882,
-        Middle = 883,
-        NormalTermination = 884,
-        Operation = 885,
-        Popup = 886,
-        ServiceLevel1 = 887,
-        Standard = 888,
-        USER = 889,
+        Fine = 1063,
+        IgnoreLogging = 1064,
+        Middle = 1065,
+        NormalTermination = 1066,
+        Operation = 1067,
+        Popup = 1068,
+        ServiceLevel1 = 1069,
+        Standard = 1070,
+        USER = 1071,
         Verbose = 890,
-        WARNING_USER = 891,
+        WARNING_USER = 1072,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         MANAGEMENT = 1062,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        APIIO = 881,
+        APPLICATION = 882,
+        Abort = 883,
+        ActError = 884,
+        Action = 885,
+        ActionOrder = 886,
+        Event = 887,
+        EventFailureWarning = 888,
+        FileOnly = 889,
+        Full = 891,
+        GENERAL = 892,
+        High = 893,
+        Hisotry = 894,
+        HostLevel = 895,
+        IMPORTANT = 896,
+        Important = IMPORTANT,
+        Low = 897,
+        MuchImport = 899,
+        Nothing = 900,
+        PROCESS_START = 902,
+        ProcessNormal = 903,
+        RequiredOutput = 904,
+        Resource = 905,
+        SUCCESS = 906,
+        StandardOutput = 908,
+        Unimportant = 909,
     }
 
 }
@@ -3614,6 +3673,11 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CfgChanged = 1133,
+        Inhibit = 1134,
+        InhibitAfterMaintenance = 1135,
+        Monitor = 1136,
     }
 }
 namespace ZenvoNor
@@ -3662,6 +3726,8 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Executing = 886,
     }
 
 }
@@ -4006,6 +4072,9 @@ namespace ZenvoNor
         Firewall = 0x800,
         // Other versions' names used by the network providers (029).
         LAYER_2 = Vlan,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        LoadBalancer = 0x1000,  // free bit 12
+        Server = 0x2000,  // free bit 13
     }
 }
 namespace ZenvoNor
@@ -4038,6 +4107,10 @@ namespace ZenvoNor
 		SoftwareLoadBalancer = 4,
 		NetworkDevice = 8,
 		Vms = 16,
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Firewall = 0x20,  // free bit 5
+	    Sigma = 0x40,  // free bit 6
+	    Space = 0x80,  // free bit 7
 	}
 }
 namespace ZenvoNor
@@ -4597,6 +4670,10 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Fail = Faulted,
         SemiFailure = 1103,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Degrade = 1487,
+        None = 1488,
+        Prepared = 1489,
     }
 }
 namespace ZenvoNor

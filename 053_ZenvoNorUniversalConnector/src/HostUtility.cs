@@ -140,7 +140,7 @@ namespace ZenvoNor.UniversalConnector
 				ServerDefinition daoServerDefinition = session.GetDao<ServerDefinition>();
 				IpAddressDefinition daoIpAddressDefinition = session.GetDao<IpAddressDefinition>();
 				ServerGroup daoServerGroup = session.GetDao<ServerGroup>();
-				Scenario daoScenario = session.GetDao<Scenario>();
+				Dao.Scenario daoScenario = session.GetDao<Dao.Scenario>();
 				ComputerSystemProfile daoComputerSystemProfile =session.GetDao<ComputerSystemProfile>();
 				MachineProfile daoMachineProfile = session.GetDao<MachineProfile>();
 				OsCustomSetting daoOsCustomProfile = session.GetDao<OsCustomSetting>();

@@ -45,6 +45,15 @@ namespace ZenvoNor.DataAccess
         PHYSICAL_NETWORK = 899,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PHYSICAL_STORAGE = 900,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Location = 1069,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RunningGroup = 1071,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 1072,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerResource = 1073,
     }
 
 #pragma warning restore 1591
