@@ -15,6 +15,7 @@ using System.Web;
 using WebConsole.Web;
 using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 
 public partial class Resource_Network_Action_LoadBalancerGroupDetailAction : TALTANORPage

@@ -10,6 +10,7 @@ using WebConsole.Serialize;
 using WebConsole.Business;
 using WebConsole.Web.Util;
 using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 public partial class Operating_Action_CategoryTabAction_CategoryResourcePoolAction : TALTANORPage
 {
