@@ -37,4 +37,9 @@ public enum LunStatus
     Free = Clean,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
     Unoccupied = 968,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Available = 1221,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NotUse = 1222,
 }

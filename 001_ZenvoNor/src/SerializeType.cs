@@ -49,6 +49,64 @@ namespace ZenvoNor {
         PowerUserRole = 8192,
         [EnumMemberAttribute()]
         GeneralRole = 16384,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        ADMIN = Administrator,
+        [EnumMemberAttribute()]
+        Admin = Administrator,
+        [EnumMemberAttribute()]
+        None = Unknown,
+        [EnumMemberAttribute()]
+        Operation = Operator,
+        [EnumMemberAttribute()]
+        View = Observer,
+        [EnumMemberAttribute()]
+        Monitor = Observer,
+        [EnumMemberAttribute()]
+        ACCESS_NO_LIMIT = 0x60000000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        AllForAdmin = 0x50000000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        AllPermission = 131072, // free bit 17
+        [EnumMemberAttribute()]
+        DMS_WRITE = 262144, // free bit 18
+        [EnumMemberAttribute()]
+        EXTERNAL = 524288, // free bit 19
+        [EnumMemberAttribute()]
+        Element = 1048576, // free bit 20
+        [EnumMemberAttribute()]
+        INTERNAL = 2097152, // free bit 21
+        [EnumMemberAttribute()]
+        Implicit = 4194304, // free bit 22
+        [EnumMemberAttribute()]
+        MachineMgrView = 8388608, // free bit 23
+        [EnumMemberAttribute()]
+        MappingSettingGroup = 16777216, // free bit 24
+        [EnumMemberAttribute()]
+        MappingSettingResourcePool = 33554432, // free bit 25
+        [EnumMemberAttribute()]
+        MappingSettingSystem = 67108864, // free bit 26
+        [EnumMemberAttribute()]
+        MonitorEdit = 134217728, // free bit 27
+        [EnumMemberAttribute()]
+        ResourcePermission = 268435456, // free bit 28
+        [EnumMemberAttribute()]
+        SystemEnv = 536870912, // free bit 29
+        [EnumMemberAttribute()]
+        SystemOperate = 1073741824, // free bit 30
+        [EnumMemberAttribute()]
+        SystemPermission = 0x30000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        SystemTarget = 0x50000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        SYSTEM_ADMIN = 0x90000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        RESOURCE_ADMIN = 0x110000, // unused combination of high bits
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApiConnectionRole = 0x8000,  // free bit 15
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TOPOLOGY_INFORMATION = 0x10000,  // free bit 16
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -212,6 +270,165 @@ namespace ZenvoNor {
         VmsManager = VMServer,
         Unassigned = Unknown,
         VmGuestOSGroup = 1457,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        VMModel = VmModel,
+        [EnumMemberAttribute()]
+        VMServerModel = VmServerModel,
+        [EnumMemberAttribute()]
+        Vm = VM,
+        [EnumMemberAttribute()]
+        CarryOverGroup = 1744,
+        [EnumMemberAttribute()]
+        Cloud = 1745,
+        [EnumMemberAttribute()]
+        CloudOrganization = 1746,
+        [EnumMemberAttribute()]
+        Common = 1747,
+        [EnumMemberAttribute()]
+        CustomGroup = 1748,
+        [EnumMemberAttribute()]
+        GeneralGroup = 1749,
+        [EnumMemberAttribute()]
+        GuestVmModel = 1750,
+        [EnumMemberAttribute()]
+        HardwareGroup = 1751,
+        [EnumMemberAttribute()]
+        HostGroup = 1752,
+        [EnumMemberAttribute()]
+        ModelGroup = 1753,
+        [EnumMemberAttribute()]
+        Mold = 1754,
+        [EnumMemberAttribute()]
+        OperatingGroup = 1755,
+        [EnumMemberAttribute()]
+        Package = 1756,
+        [EnumMemberAttribute()]
+        PoolGroup = 1757,
+        [EnumMemberAttribute()]
+        PortalView = 1758,
+        [EnumMemberAttribute()]
+        Profile = 1759,
+        [EnumMemberAttribute()]
+        Repository = 1760,
+        [EnumMemberAttribute()]
+        RestrictionGroup = 1761,
+        [EnumMemberAttribute()]
+        RootVmHostModel = 1762,
+        [EnumMemberAttribute()]
+        ScalingUpGroup = 1763,
+        [EnumMemberAttribute()]
+        SystemGroup = 1764,
+        [EnumMemberAttribute()]
+        TemplateGroup = 1765,
+        [EnumMemberAttribute()]
+        VmGuestGroup = 1767,
+        [EnumMemberAttribute()]
+        VmHardAssigned = 1768,
+        [EnumMemberAttribute()]
+        VmModelGroup = 1769,
+        [EnumMemberAttribute()]
+        VmOnlineModelGroup = 1770,
+        [EnumMemberAttribute()]
+        VmPoolGroup = 1771,
+
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ActualEnvironment = 1373,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Adm = 1374,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AllOtherOrUnknown = 1375,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Blade = 1376,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLUSTER_GROUP = 1377,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CONTAINER = 1378,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ClusterModelGroup = 1379,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Definition = 1382,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DesignSheetGroup = 1383,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EXECUTION_GROUP = 1384,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GeneralPurpose = 1386,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostDefinition = 1387,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ideal = 1388,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InstanceGroup = 1389,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        JOB_GROUP = 1390,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LibraryGroup = 1391,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Location = 1392,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ModellingModel = 1394,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Null = 1395,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        POOL_BLOCKSERVER = 1397,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalIO = 1398,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerSavingModel = 1399,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PrimeStorage = 1400,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Provision = 1401,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProxyServer = 1402,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RESOURCE_CHASSIS = 1403,
+        RESOURCE_POOL = ResourcePool,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RUNNINGTEMPLATE = 1404,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceGroup = 1405,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceHolder = 1406,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SERVICE_START_AND_STOP_CLUSTER = 1407,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SUPPORT = 1408,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupUnderTemplate = 1409,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupUnderVirtualMachine = 1410,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SharedPool = 1411,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Sub = 1412,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SubGroup = 1413,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Type = 1415,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMGuestGroup = 1416,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMServerGroup = 1417,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineServer = 1418,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualPoolGroup = 1419,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmHost = 1421,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        v = 1422,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Destination = 1916,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GuestSource = 1917,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostSource = 1918,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Source = 1919,
     }
 
     
@@ -255,6 +472,26 @@ namespace ZenvoNor {
         MeasureArrt = 961,
         // 040 ReportManager: another version's top category holding virtual machine groups
         VMGroup = 1523,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        OnlineViewGroup = 1775,
+        [EnumMemberAttribute()]
+        Root = 1776,
+        [EnumMemberAttribute()]
+        SP = 1777,
+        [EnumMemberAttribute()]
+        ScopeGroup = 1778,
+        [EnumMemberAttribute()]
+        ServiceProfile = 1779,
+        [EnumMemberAttribute()]
+        Sub = 1780,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Dynamic = 1543,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IscsiBootGroup = 1544,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Model = 1545,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -444,6 +681,11 @@ namespace ZenvoNor {
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         DISK_VOLUME = 1538,
         VmServer = 1539,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        SoftwareProductLicenseCount = 1472,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        NIC = Nic,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -510,6 +752,9 @@ namespace ZenvoNor {
         VirtualDisk = 1649,
         VirtualDiskForUsable = 1650,
         VirtualMachine = 1651,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GroupTarget = 1733,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -680,6 +925,85 @@ namespace ZenvoNor {
         XenVirtualMachine = VMScenario,
         // 062 Xen: a template that clones the VM's disk images (VDIs)
         VDI_CLONE = DiskClone,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        UpdateApplication = Update,
+        [EnumMemberAttribute()]
+        ApplicationInstallation = 0x30000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        Capture = 0x50000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        Separate = 0x90000, // unused combination of high bits
+        [EnumMemberAttribute()]
+        Vm_Capture = 0x110000, // unused combination of high bits
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        ApplicationImage = Application,
+        [EnumMemberAttribute()]
+        UpdateImage = Update,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApplicationPatch = 0x60000000,  // unused combination of bits 30 and 29
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupBase = 0x50000000,  // unused combination of bits 30 and 28
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupSoftware = 0x48000000,  // unused combination of bits 30 and 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Baremetal = 0x44000000,  // unused combination of bits 30 and 26
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DISK = 0x42000000,  // unused combination of bits 30 and 25
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DISK_DEVICE_CLONING = 0x41000000,  // unused combination of bits 30 and 24
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsCollection = 0x40800000,  // unused combination of bits 30 and 23
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsDiff = 0x40400000,  // unused combination of bits 30 and 22
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsDiskTemplate = 0x40200000,  // unused combination of bits 30 and 21
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsImage = 0x40100000,  // unused combination of bits 30 and 20
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOsPatch = 0x40080000,  // unused combination of bits 30 and 19
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DirectoryDisk = 0x40040000,  // unused combination of bits 30 and 18
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LUN = 0x40020000,  // unused combination of bits 30 and 17
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MigrationScenario = 0x40010000,  // unused combination of bits 30 and 16
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NonDifference = 0x30000000,  // unused combination of bits 29 and 28
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Payload = 0x28000000,  // unused combination of bits 29 and 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RestoreSoftware = 0x24000000,  // unused combination of bits 29 and 26
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Snapshot = 0x21000000,  // unused combination of bits 29 and 24
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Software = 0x20800000,  // unused combination of bits 29 and 23
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareDelivery = 0x20400000,  // unused combination of bits 29 and 22
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareForAdmin = 0x20200000,  // unused combination of bits 29 and 21
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareInstall = 0x20100000,  // unused combination of bits 29 and 20
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Solution = 0x20080000,  // unused combination of bits 29 and 19
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageInstall = 0x20040000,  // unused combination of bits 29 and 18
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Suspend = 0x20020000,  // unused combination of bits 29 and 17
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemBackup = 0x20010000,  // unused combination of bits 29 and 16
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        fixReplica = 0x18000000,  // unused combination of bits 28 and 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        imageAndTemplate = 0x14000000,  // unused combination of bits 28 and 26
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        imageCreate = 0x12000000,  // unused combination of bits 28 and 25
+        template = Template,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        templateOnly = 0x11000000,  // unused combination of bits 28 and 24
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -698,6 +1022,11 @@ namespace ZenvoNor {
         // Another version's relations (008 Scenario)
         Normal = 245,
         Installed = 246,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeEntry = 821,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Exclusive = 822,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1002,6 +1331,14 @@ namespace ZenvoNor {
         VirtualDisk = Disk,
         vm_System = SystemDisk,
         vm_User = ExtendedDisk,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Basic = 477,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Root = 478,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PARTITION = 1270,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1028,6 +1365,17 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VirtualMachineServer = 6,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        Array = DiskArray,
+        [EnumMemberAttribute()]
+        Pool = StoragePool,
+        [EnumMemberAttribute()]
+        None = Unknown,
+        [EnumMemberAttribute()]
+        VMHost = VirtualMachineServer,
+        [EnumMemberAttribute()]
+        TopMachine = 164,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1075,6 +1423,9 @@ namespace ZenvoNor {
         // 050 NetApp provider: an aggregate, a pool of its own kind
         [EnumMemberAttribute()]
         SINGLE = 587,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hda = 827,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1153,6 +1504,19 @@ namespace ZenvoNor {
         Execute = 65536,
         [EnumMemberAttribute()]
         Hardware = 131072,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        ErrorEnd = 0x400000, // free bit 22
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventFailureEnd = 0x40000,  // free bit 18
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventPrepared = 0x80000,  // free bit 19
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventReady = 0x100000,  // free bit 20
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NORMAL = 0x200000,  // free bit 21
+        Normal = NORMAL,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1173,6 +1537,9 @@ namespace ZenvoNor {
 
         // 007 SensorStatus condition (another version's name)
         Error = Critical,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WarningOrCritical = 374,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1314,6 +1681,34 @@ namespace ZenvoNor {
         // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
         AfterOsOn = 1181,
         RebootComplete = 1182,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        Backup = 1078,
+        [EnumMemberAttribute()]
+        Joint = 1079,
+        [EnumMemberAttribute()]
+        Online = 1080,
+        [EnumMemberAttribute()]
+        OperatingScenario = 1081,
+        [EnumMemberAttribute()]
+        Restore = 1082,
+        [EnumMemberAttribute()]
+        Separate = 1083,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Always = 1521,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackRestorePoint = 1522,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Before = 1523,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeBackup = 1524,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeRestore = 1525,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Release = 1527,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Undefined = 1528,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1464,6 +1859,19 @@ namespace ZenvoNor {
         TypeVirtual = VirtualMachine,
         [EnumMember()]
         TypeDp = Reserved31,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        POWEROFF = PowerOff,
+        POWERON = PowerOn,
+        REBOOT = Reboot,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RebootMachine = 0x60000000,  // unused combination of bits 30 and 29
+        SUSPEND = Suspend,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ShutdownMachine = 0x50000000,  // unused combination of bits 30 and 28
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StartupMachine = 0x48000000,  // unused combination of bits 30 and 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SuspendMachine = 0x44000000,  // unused combination of bits 30 and 26
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1501,6 +1909,29 @@ namespace ZenvoNor {
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         ACTIVE = 1061,
         Avaliable = 1062,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Activated = 600,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Alive = 601,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IDLE = 602,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operating = 603,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operation = 604,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ready = 605,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Register = 606,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stop = 607,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stopped = 608,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stopping = 609,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        started = 610,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1556,6 +1987,9 @@ namespace ZenvoNor {
         // 030 placement: a rule group of any kind, and an independent group
         ANY = 303,
         Independent = 304,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Undefined = 783,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

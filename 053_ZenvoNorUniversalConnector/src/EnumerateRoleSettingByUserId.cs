@@ -7,6 +7,11 @@ using ZenvoNor.Model;
 
 using cm = ZenvoNor.ConfigurationManagement;
 using dao = ZenvoNor.ConfigurationManagement.Dao;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using Role = ZenvoNor.Model.Role;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -138,7 +143,7 @@ namespace ZenvoNor.UniversalConnector
 
             // For an untyped target the label is set here. The switch below has no NONE case, so
             // it leaves the label alone.
-            if (type == ElementType.NONE)
+            if (type == ElementType.Unknown)
             {
                 if (resourceId == Guid.Empty)
                 {
