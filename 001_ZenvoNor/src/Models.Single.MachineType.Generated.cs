@@ -293,5 +293,10 @@ public enum MachineType
     VMHost = 0x20200000,  // unused combination of bits 29 and 21
     VM_SERVER = VmServer,
     [System.Runtime.Serialization.EnumMemberAttribute()]
-    VM_SERVER_TEMPLATE = 0x20100000,  // unused combination of bits 29 and 20
+    VM_SERVER_TEMPLATE = 0x20100000,  // unused combination of bits 29 and 20,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IOWarpSwitch = 0x20400000,  // unused combination of bits 29 and 22
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PowerDevice = 0x20080000,  // unused combination of bits 29 and 19
 }

@@ -39,4 +39,9 @@ public enum MaintenanceOwner
     [System.Runtime.Serialization.EnumMemberAttribute()]
     SystemProvisioning = 0x200,  // free bit 9
     Provision = SystemProvisioning,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OSOpe = 0x400,  // free bit 10
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    UC = 0x800,  // free bit 11
 }

@@ -100,4 +100,7 @@ public enum ManagedStatus
     Unregistered = 940,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Using = 941,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    UseDevice = 1671,
 }

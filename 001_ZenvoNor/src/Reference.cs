@@ -1613,6 +1613,86 @@ namespace ZenvoNor
         StorageInstallScenario = 1907,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VirtualResource = 1908,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApplianceServer = 2396,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BladeSwitch = 2397,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConvergedSwitch = 2398,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CoreSwitch = 2399,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Disk = 2400,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DistributedSwitch = 2401,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EdgeSwitch = 2402,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EthernetSwitch = 2403,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FabricSwitch = 2404,
+        FcSwitch = FCSwitch,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Firewall = 2405,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hca = 2406,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IOWarpSwitch = 2407,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IscsiSwitch = 2408,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        L2Switch = 2409,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        L3Switch = 2410,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LanSwitch = 2411,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicalPartitionHostingServer = 2412,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicalPartitionServer = 2413,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagedSwitch = 2414,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagementServer = 2415,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Nic = 2416,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenFlowSwitch = 2417,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PassThroughModule = 2418,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PduDevice = 2419,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalServer = 2420,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerController = 2421,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerSource = 2422,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerUnit = 2423,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PsmGeneric = 2424,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PsmIA64 = 2425,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PsmXeon = 2426,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Rack = 2427,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Router = 2428,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SanSwitch = 2429,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StackSwitch = 2430,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageArray = 2431,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UpsDevice = 2432,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineHostingServer = 2433,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineServer = 2434,
     }
 
     /// <summary>

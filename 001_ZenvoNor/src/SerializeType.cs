@@ -423,6 +423,13 @@ namespace ZenvoNor {
         HostSource = 1918,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Source = 1919,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CategoryGroup = 2427,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CodeProfile = 2428,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NormalGroup = 2429,
     }
 
     

@@ -47,5 +47,7 @@ namespace ZenvoNor.DataAccess
         Unknown = 0,
         ON,
         OFF,
+        // 053 server pieces: another version's line of the deployment (chosen by the deployment itself)
+        AUTO = 3,
     }
 }

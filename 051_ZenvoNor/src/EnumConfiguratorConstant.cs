@@ -108,5 +108,19 @@ namespace ZenvoNor
         UNIQUE_MACHINE = 872,
         VirtualServer = 873,
         VlanAssigned = 874,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Appliance = 1572,
+        Blade = 1573,
+        Cluster = 1574,
+        Disk = 1575,
+        LanSwitch = 1576,
+        Lpar = 1577,
+        LparManager = 1578,
+        Other = 1579,
+        Pdu = 1580,
+        Pool = 1581,
+        Storage = 1582,
+        Vlet = 1583,
+        VletManager = 1584,
     };
 }

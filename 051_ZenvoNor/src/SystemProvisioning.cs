@@ -1767,7 +1767,9 @@ namespace ZenvoNor
 	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
 	    Configured = 0x100,  // free bit 8
 	    Software = 0x800,  // free bit 11
-	    template = 0x1000,  // free bit 12
+	    template = 0x1000,  // free bit 12,
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    SystemSettings = 0x2000,  // free bit 13
 	}
 }
 namespace ZenvoNor

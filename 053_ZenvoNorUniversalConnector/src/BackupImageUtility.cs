@@ -33,7 +33,7 @@ namespace ZenvoNor.UniversalConnector
 				DfDao.Scenario dao = tran.GetDao<DfDao.Scenario>();
 				DfDao.Manager dao2 = tran.GetDao<DfDao.Manager>();
 
-				Scenario backupSoftware = dao.Read(softwareId);
+				Model.Scenario backupSoftware = dao.Read(softwareId);
 				if (backupSoftware == null)
 				{
 					return new ScenarioImageCollection();
@@ -74,7 +74,7 @@ namespace ZenvoNor.UniversalConnector
 			{
 				DfDao.ScenarioImage dao = tran.GetDao<DfDao.ScenarioImage>();
 
-				Scenario scenario = BackupImageUtility.GetBuitinBackupScenario(manager);
+				Model.Scenario scenario = BackupImageUtility.GetBuitinBackupScenario(manager);
 				// A manager without the built-in backup scenario also yields an empty collection.
 				if (scenario == null)
 				{
@@ -101,7 +101,7 @@ namespace ZenvoNor.UniversalConnector
 			using (Transaction tran = Cmdb.Default.GetTransaction())
 			{
 				DfDao.Scenario dao = tran.GetDao<DfDao.Scenario>();
-				foreach (Scenario scenario in dao.Enumerate(manager))
+				foreach (Model.Scenario scenario in dao.Enumerate(manager))
 				{
 					// 管理対象名の先頭の'/'の前が、ビルトインバックアップシナリオ名と等しくなければ対象外
 					string[] parts = scenario.ManagedName.Split('/');

@@ -106,7 +106,7 @@ namespace ZenvoNor.UniversalConnector
             }
 
             // スマートグループ名に不正な文字列が含まれていないか
-            if (!Common.Utility.IsFreeString(smartGroup.Name, Common.Utility.AllowedStringForGroup))
+            if (!Utility.IsFreeString(smartGroup.Name, Utility.AllowedStringForGroup))
             {
                 // Checked after uniqueness, so a name that is taken is reported as not unique even
                 // when its characters are also invalid.

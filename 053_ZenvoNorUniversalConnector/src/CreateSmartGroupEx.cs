@@ -130,7 +130,7 @@ namespace ZenvoNor.UniversalConnector
                     SmartGroupUtility.CheckSmartGroupCreateToParent(transaction, this.parentDetail, this.groupDetail.ParentGroupPath);
 
                     // スマートグループ名に不正な文字列が含まれていないか
-                    if (!Common.Utility.IsFreeString(this.groupDetail.SmartGroupName, Common.Utility.AllowedStringForGroup))
+                    if (!Utility.IsFreeString(this.groupDetail.SmartGroupName, Utility.AllowedStringForGroup))
                     {
                         throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, Resource.ArgumentExceptionMessage, this.groupDetail.SmartGroupName));
                     }

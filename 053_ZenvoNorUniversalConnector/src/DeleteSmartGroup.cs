@@ -53,7 +53,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 using (Transaction transaction = Cmdb.Default.GetTransaction())
                 {
-                    PhysicalGroup physicalGroupDAO = transaction.GetDao<PhysicalGroup>();
+                    ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup physicalGroupDAO = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
                     ZenvoNor.Model.PhysicalGroup physicalGroup = physicalGroupDAO.Read(this.smartGroupId);
                     if (physicalGroup != null)
                     {

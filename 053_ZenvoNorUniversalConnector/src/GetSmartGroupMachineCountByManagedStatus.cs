@@ -5,6 +5,7 @@ using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using Machine = ZenvoNor.ConfigurationManagement.Dao.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {

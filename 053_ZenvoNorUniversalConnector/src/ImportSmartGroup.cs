@@ -10,6 +10,7 @@ using ZenvoNor.ConfigurationManagement.Condition;
 namespace ZenvoNor.UniversalConnector
 {
     using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using ZenvoNor.ConfigurationManagement;
     /// <summary>
     /// SmartGroup設定情報からスマートグループをインポートするコマンドクラスです。
     /// </summary>

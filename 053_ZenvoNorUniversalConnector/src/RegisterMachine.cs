@@ -261,7 +261,7 @@ namespace ZenvoNor.UniversalConnector
                     if (!string.IsNullOrEmpty(this.primaryMAC))
                     {
                         Dao.PartsGroup pgDao = t.GetDao<Dao.PartsGroup>();
-                        Dao.Parts pDao = t.GetDao<Dao.Parts>();
+                        Dao.Parts partsDao = t.GetDao<Dao.Parts>();
 
                         PartsGroup group = new PartsGroup();
                         group.Type = PartsGroupType.NetworkInterface;
@@ -278,10 +278,10 @@ namespace ZenvoNor.UniversalConnector
                         parts.Type = PartsType.NetworkInterface;
                         parts.ManagedStatus = ManagedStatus.Register;
                         parts.ManagedSubStatus = ManagedSubStatus.PowerActive | ManagedSubStatus.PortActive;
-                        pDao.Create(parts);
+                        partsDao.Create(parts);
                         PartsCollection plist = new PartsCollection();
                         plist.Add(parts);
-                        pDao.Connect(group, plist);
+                        partsDao.Connect(group, plist);
                     }
                 }
                 else if (!string.IsNullOrEmpty(this.primaryMAC))
@@ -289,21 +289,21 @@ namespace ZenvoNor.UniversalConnector
                     // The stored primary MAC is replaced only for internally maintained machines.
                     if (this.machine.MaintenanceOwner.HasFlag(MaintenanceOwner.Internal))
                     {
-                        Dao.Parts pDao = t.GetDao<Dao.Parts>();
+                        Dao.Parts partsDao = t.GetDao<Dao.Parts>();
 
-                        string currentPrimaryMac = pDao.GetPrimaryMacAddress(this.machine, PartsType.NetworkInterface);
+                        string currentPrimaryMac = partsDao.GetPrimaryMacAddress(this.machine, PartsType.NetworkInterface);
 
                         if (!this.primaryMAC.Equals(currentPrimaryMac, StringComparison.CurrentCultureIgnoreCase))
                         {
                             //When conditions where itself even primary MAC address are met change
-                            foreach (Parts p in pDao.EnumerateGeneral(this.machine, PartsType.NetworkInterface))
+                            foreach (Parts p in partsDao.EnumerateGeneral(this.machine, PartsType.NetworkInterface))
                             {
                                 // Only the interface at location "1" is rewritten, and only the
                                 // first such one.
                                 if (p.Location == "1")
                                 {
                                     p.Address = this.primaryMAC;
-                                    pDao.Update(p);
+                                    partsDao.Update(p);
 
                                     //And even if update it leaves alone the step
                                     break;

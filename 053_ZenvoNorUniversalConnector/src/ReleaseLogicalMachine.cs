@@ -9,6 +9,8 @@ using ZenvoNor.Core;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Manager = ZenvoNor.Model.Manager;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -1143,6 +1143,10 @@ namespace ZenvoNor.UniversalConnector {
             get { return ResourceManager.GetString("SourceGroup", resourceCulture); }
         }
 
+        internal static string SourceMachine {
+            get { return ResourceManager.GetString("SourceMachine", resourceCulture); }
+        }
+
         internal static string StatusShared {
             get { return ResourceManager.GetString("StatusShared", resourceCulture); }
         }
@@ -1181,6 +1185,10 @@ namespace ZenvoNor.UniversalConnector {
 
         internal static string TargetDatastoreSettingTab {
             get { return ResourceManager.GetString("TargetDatastoreSettingTab", resourceCulture); }
+        }
+
+        internal static string TargetLBSettingTab {
+            get { return ResourceManager.GetString("TargetLBSettingTab", resourceCulture); }
         }
 
         internal static string TargetDependency {

@@ -12,6 +12,10 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector {
     using SmartGroupCondition = ZenvoNor.Model.SmartGroupCondition;
+    using Machine = ZenvoNor.ConfigurationManagement.Dao.Machine;
+    using ServerDefinition = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
+    using ServerGroup = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
+    using PhysicalGroup = ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup;
     /// <summary>
     /// スマートグループ操作ユーティリティクラスです。
     /// </summary>

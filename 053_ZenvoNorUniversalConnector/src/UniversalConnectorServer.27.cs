@@ -16,6 +16,7 @@ using Parts = ZenvoNor.Model.Parts;
 using PartsGroup = ZenvoNor.Model.PartsGroup;
 using DevicePort = ZenvoNor.Model.DevicePort;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using EngineMaintenanceOwner = ZenvoNor.MaintenanceOwner;
 
 namespace ZenvoNor.UniversalConnector
 {

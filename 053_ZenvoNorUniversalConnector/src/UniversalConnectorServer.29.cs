@@ -194,7 +194,7 @@ namespace ZenvoNor.UniversalConnector
 
                                 // タイプの整合チェック
                                 if (device.Type != NetworkDeviceType.VIRTUALNETWORKDISTROUTED &&
-                                    trafficshappingPolicy.Type != TrafficShapingType.Unset)
+                                    trafficshappingPolicy.Type != TrafficShapingType.None)
                                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageInputDataIsInvalid, device.Type));
                             }
 

@@ -24,6 +24,8 @@ using Manager = ZenvoNor.Model.Manager;
 using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
+using Owner = ZenvoNor.MaintenanceOwner;
+using PvmLog = ZenvoNor.UniversalConnector;
 
 namespace ZenvoNor.UniversalConnector
 {
