@@ -48,18 +48,18 @@ namespace ZenvoNor.UniversalConnector
             // everything.
             if (this.targetIdList != null && this.targetIdList.Count == 0)
             {   //targetIds が指定されていない
-                throw new ArgumentException(String.Format(GetLocalizedMessage(this.ArgumentExceptionResourceKey), "targetIds"));
+                throw new ArgumentException(String.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetIds"));
             }
 
             if (this.targetType != ElementType.Machine && this.targetType != ElementType.ServerGroup && this.targetType != ElementType.ServerDefinition)
             {   //targetType 指定不正
-                throw new ArgumentException(String.Format(GetLocalizedMessage(this.ArgumentExceptionResourceKey), "targetType"));
+                throw new ArgumentException(String.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetType"));
             }
 
             // Only the Server type may pass null ids; groups and hosts must be named explicitly.
             if (this.targetType != ElementType.Machine && this.targetIdList == null)
             {
-                throw new ArgumentException(String.Format(GetLocalizedMessage(this.ArgumentExceptionResourceKey), "targetIds"));
+                throw new ArgumentException(String.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetIds"));
             }
         }
 

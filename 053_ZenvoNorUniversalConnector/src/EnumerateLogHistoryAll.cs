@@ -82,7 +82,7 @@ namespace ZenvoNor.UniversalConnector {
                 List<string> logOnUserAndChildUserName = UserManagement.GetLogOnUserAndChildUserNameList(session);
                 // MaxValue to MinValue spans all time, and descending order puts the newest
                 // entries first.
-                foreach (Model.ManagementLogHistory model in dao.Enumerate(logLevel, DateTime.MaxValue, DateTime.MinValue, Dao.SortOrder.Descending)) {
+                foreach (Model.ManagementLogHistory model in dao.Enumerate(logLevel, DateTime.MaxValue, DateTime.MinValue, SortOrder.Descending)) {
                     // Category filtering applies only when a search dictionary was given. Entries
                     // with no event number are never dropped by category. The prefixes UC, RE and
                     // SY match the ones EventUtility maps.

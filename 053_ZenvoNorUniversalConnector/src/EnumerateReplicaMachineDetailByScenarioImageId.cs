@@ -42,8 +42,8 @@ namespace ZenvoNor.UniversalConnector
             IEnumerable<MachineDetail> machineDetailList = null;
 
             using (Transaction session = Cmdb.Default.GetTransaction()) {
-                Machine machineDao = session.GetDao<Machine>();
-                ScenarioImage scenarioImageDao = session.GetDao<ScenarioImage>();
+                ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
+                ZenvoNor.ConfigurationManagement.Dao.ScenarioImage scenarioImageDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ScenarioImage>();
                 ScenarioImage scenarioImage = scenarioImageDao.Read(scenarioImageId);
                 if (scenarioImage == null)
                 {

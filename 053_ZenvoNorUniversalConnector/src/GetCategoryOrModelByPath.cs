@@ -53,7 +53,7 @@ namespace ZenvoNor.UniversalConnector
             // Null and empty paths are both rejected here, before InvokeImpl runs.
             if (string.IsNullOrEmpty(this.fullPath))
             {
-                throw new ArgumentException(string.Format(this.GetLocalizedMessage(this.ArgumentExceptionResourceKey), "fullPath"));
+                throw new ArgumentException(string.Format(this.GetLocalizedMessage(ArgumentExceptionResourceKey), "fullPath"));
             }
         }
 

@@ -581,7 +581,7 @@ namespace ZenvoNor.UniversalConnector
 
             if (!string.IsNullOrEmpty(errParam))
             {
-                throw new ArgumentException(string.Format(this.GetLocalizedMessage(this.ArgumentExceptionResourceKey), errParam));
+                throw new ArgumentException(string.Format(this.GetLocalizedMessage(ArgumentExceptionResourceKey), errParam));
             }
         }
 
