@@ -247,6 +247,9 @@ public enum MachineType
     Repository = 0x210000, // unused combination of high bits
     [EnumMember()]
     SharedHardware = 0x410000, // unused combination of high bits
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    VMHost = VMServer,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     AgentLess = 0x60000000,  // unused combination of bits 30 and 29
@@ -289,8 +292,6 @@ public enum MachineType
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     FAILOVER_SERVER_TEMPLATE = 0x20800000,  // unused combination of bits 29 and 23
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    VMHost = 0x20200000,  // unused combination of bits 29 and 21
     VM_SERVER = VmServer,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VM_SERVER_TEMPLATE = 0x20100000,  // unused combination of bits 29 and 20,

@@ -894,6 +894,11 @@ namespace ZenvoNor {
         Separate = 0x90000, // unused combination of high bits
         [EnumMemberAttribute()]
         Vm_Capture = 0x110000, // unused combination of high bits
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        ApplicationImage = Application,
+        [EnumMemberAttribute()]
+        UpdateImage = Update,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ApplicationPatch = 0x60000000,  // unused combination of bits 30 and 29
@@ -1421,6 +1426,9 @@ namespace ZenvoNor {
         Execute = 65536,
         [EnumMemberAttribute()]
         Hardware = 131072,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [EnumMemberAttribute()]
+        ErrorEnd = 262144, // free bit 18
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         EventFailureEnd = 0x40000,  // free bit 18

@@ -3398,6 +3398,8 @@ namespace ZenvoNor
         USER = 889,
         Verbose = 890,
         WARNING_USER = 891,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        MANAGEMENT = 1062,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         APIIO = 881,
         APPLICATION = 882,
