@@ -299,5 +299,10 @@ public enum MachineType
     [System.Runtime.Serialization.EnumMemberAttribute()]
     IOWarpSwitch = 0x20400000,  // unused combination of bits 29 and 22
     [System.Runtime.Serialization.EnumMemberAttribute()]
-    PowerDevice = 0x20080000,  // unused combination of bits 29 and 19
+    PowerDevice = 0x20080000,  // unused combination of bits 29 and 19,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Combined = 0x20200000,  // unused combination of bits 29 and 21
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    CombinedMain = 0x20040000,  // unused combination of bits 29 and 18
 }

@@ -7,6 +7,7 @@ using ZenvoNor.Model;
 using DefConfig = ZenvoNor.ConfigurationManagement.Dao;
 using Machine = ZenvoNor.Model.Machine;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerType = ZenvoNor.MachineType;
 
 namespace ZenvoNor.UniversalConnector
 {

@@ -127,12 +127,12 @@ namespace ZenvoNor.UniversalConnector
 
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                Machine machineDao = session.GetDao<Machine>();
+                ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
                 MachineProfile profile = new MachineProfile();
-                DiskArray diskArrayDao = session.GetDao<DiskArray>();
-                Manager managerDao = session.GetDao<Manager>();
-                DiskVolume diskVolumeDao = session.GetDao<DiskVolume>();
-                ServerDefinition serverDefinitionDao = session.GetDao<ServerDefinition>();
+                ZenvoNor.ConfigurationManagement.Dao.DiskArray diskArrayDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskArray>();
+                ZenvoNor.ConfigurationManagement.Dao.Manager managerDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
+                ZenvoNor.ConfigurationManagement.Dao.DiskVolume diskVolumeDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskVolume>();
+                ZenvoNor.ConfigurationManagement.Dao.ServerDefinition serverDefinitionDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>();
 
                 Machine physicalMachine = machineDao.Read(this.machineId);
                 if (physicalMachine == null)
@@ -396,7 +396,7 @@ namespace ZenvoNor.UniversalConnector
 
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                Machine machineDao = session.GetDao<Machine>();
+                ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
                 Machine sourceMachine = machineDao.Read(machineId);
                 if (sourceMachine == null)
                 {
@@ -448,7 +448,7 @@ namespace ZenvoNor.UniversalConnector
         /// <returns>ストレージ情報の文字列</returns>
         private string getDatastoreLogString(CultureInfo Culture, Transaction session, string vmServerName, StorageProfile storageProfile)
         {
-            DiskVolume diskVolumeDao = session.GetDao<DiskVolume>();
+            ZenvoNor.ConfigurationManagement.Dao.DiskVolume diskVolumeDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskVolume>();
             string diskVolName = "---";
             DiskVolume diskVolume = null;
             // The lookup keys are tried in priority order: UniqueId, then remote host plus mount

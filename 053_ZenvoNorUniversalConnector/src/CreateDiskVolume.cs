@@ -118,7 +118,7 @@ namespace ZenvoNor.UniversalConnector
                 if (sourceStorageProfile.TargetGuid != Guid.Empty && this.isSetIOPS)
                 {
                     // TargetGuidが存在しているか確認
-                    DiskArray diskArrayDao = session.GetDao<DiskArray>();
+                    ZenvoNor.ConfigurationManagement.Dao.DiskArray diskArrayDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskArray>();
                     DiskArray diskArray = diskArrayDao.Read(sourceStorageProfile.TargetGuid);
                     if (diskArray == null)
                     {
@@ -225,7 +225,7 @@ namespace ZenvoNor.UniversalConnector
         /// <returns>ストレージ情報の文字列</returns>
         private string getDiskVolumeLogString(CultureInfo Culture, Transaction session, Guid arrayId, string poolId, string volumeName, int volumeSize, DiskType diskType, string strTag)
         {
-            DiskArray diskArrayDao = session.GetDao<DiskArray>();
+            ZenvoNor.ConfigurationManagement.Dao.DiskArray diskArrayDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskArray>();
             DiskArray diskArray = diskArrayDao.Read(arrayId);
             if (diskArray == null)
             {
@@ -247,7 +247,7 @@ namespace ZenvoNor.UniversalConnector
                 bool isVirtual = ((diskType & DiskType.Virtual) != 0 || (diskType & DiskType.ThinProvisioning) != 0);
 
                 string poolName = "";
-                StoragePool storagePoolDao = session.GetDao<StoragePool>();
+                ZenvoNor.ConfigurationManagement.Dao.StoragePool storagePoolDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.StoragePool>();
                 foreach (var obj in storagePoolDao.Enumerate(diskArray, poolId))
                 {
                     // The first pool is always taken. Later pools replace it only if they match

@@ -59,8 +59,8 @@ namespace ZenvoNor.UniversalConnector
                 Logger.DebugLogging(DLevel.TRACE, string.Format("  Key={0}, Value={1}", item.Name, item.Value));
                 // Template, update and scenario properties use the template character rules and
                 // may have an empty value.
-                if (item.TargetType == ElementType.PartsTemplate
-                    || item.TargetType == ElementType.PartsUpdate
+                if (item.TargetType == ElementType.Scenario
+                    || item.TargetType == ElementType.Scenario
                     || item.TargetType == ElementType.Scenario)
                 {
                     if (!Utility.StringChecke(Utility.StringCheckType.CustomTemplate, item.Name))

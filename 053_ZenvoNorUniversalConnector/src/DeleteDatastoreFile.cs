@@ -71,8 +71,8 @@ namespace ZenvoNor.UniversalConnector
 
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                Manager managerDao = session.GetDao<Manager>();
-                DiskPartition diskPartitionDao = session.GetDao<DiskPartition>();
+                ZenvoNor.ConfigurationManagement.Dao.Manager managerDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
+                ZenvoNor.ConfigurationManagement.Dao.DiskPartition diskPartitionDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskPartition>();
                 
                 Manager manager = managerDao.Read((Guid)this.ParameterList[vmsManagerIdKey]);
                 if (manager == null)

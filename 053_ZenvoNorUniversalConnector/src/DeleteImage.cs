@@ -42,7 +42,7 @@ namespace ZenvoNor.UniversalConnector
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
                 ZenvoNor.ConfigurationManagement.Dao.Scenario scenarioDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Scenario>();
-                ScenarioImage imageDao = session.GetDao<ScenarioImage>();
+                ZenvoNor.ConfigurationManagement.Dao.ScenarioImage imageDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ScenarioImage>();
 
                 List<ScenarioImage> deleteImages = new List<ScenarioImage>();
                 Dictionary<Guid, ScenarioImage> imageInfos = new Dictionary<Guid, ScenarioImage>();

@@ -50,10 +50,10 @@ namespace ZenvoNor.UniversalConnector
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
 
-                ResourcePoolCompound daoResourcePoolCompound = session.GetDao<ResourcePoolCompound>();
+                ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound daoResourcePoolCompound = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound>();
 
-                ServerGroup serverGroupDao = session.GetDao<ServerGroup>();
-                MachineProfileSetting dao = session.GetDao<MachineProfileSetting>();
+                ZenvoNor.ConfigurationManagement.Dao.ServerGroup serverGroupDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerGroup>();
+                ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting>();
                 Guid resourcePoolIdValue = (Guid)ParameterList[resourcePooolIdParamKey];
                 ResourcePoolCompound resourcePoolComp = daoResourcePoolCompound.Read(resourcePoolIdValue);
                 // Unlike the group id, an unknown resource pool is treated as an error.

@@ -43,9 +43,9 @@ namespace ZenvoNor.UniversalConnector
 
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                Machine machineDao = session.GetDao<Machine>();
-                Parts partsDao = session.GetDao<Parts>();
-                PartsGroupRelation partsGroupRelationDao = session.GetDao<PartsGroupRelation>();
+                ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
+                ZenvoNor.ConfigurationManagement.Dao.Parts partsDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Parts>();
+                ZenvoNor.ConfigurationManagement.Dao.PartsGroupRelation partsGroupRelationDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.PartsGroupRelation>();
 
                 //エンティティ一覧を取得
                 Dictionary<Guid, Parts> partsDictionary = new Dictionary<Guid, Parts>();

@@ -39,7 +39,7 @@ namespace ZenvoNor.UniversalConnector
 
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                MachineProfileSetting dao = session.GetDao<MachineProfileSetting>();
+                ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting>();
                 foreach (MachineProfileSetting setting in dao.EnumerateNamedAndVmModelProfile())
                 {
                     // Every setting returned by EnumerateNamedAndVmModelProfile is kept, with no

@@ -73,7 +73,7 @@ namespace ZenvoNor.UniversalConnector
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
 
-                MachineProfileSetting dao = session.GetDao<MachineProfileSetting>();
+                ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting>();
 
                 ServerGroup serverGroup = GetGroup(session, targetId, type);
                 // Settings attached to the target group itself are excluded. Settings with no
@@ -98,9 +98,9 @@ namespace ZenvoNor.UniversalConnector
         private ServerGroup GetGroup(Transaction session, Guid targetId, ElementType type)
         {
 
-            ServerGroup serverGroupDao = session.GetDao<ServerGroup>();
+            ZenvoNor.ConfigurationManagement.Dao.ServerGroup serverGroupDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerGroup>();
 
-            ServerDefinition servDefDao = session.GetDao<ServerDefinition>();
+            ZenvoNor.ConfigurationManagement.Dao.ServerDefinition servDefDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>();
 
             ServerGroup group = null;
 

@@ -50,11 +50,9 @@ namespace ZenvoNor.UniversalConnector
             {
                 // The id is read through the restriction group data access object, so an id
                 // belonging to any other group type would not be returned and fails as not found.
-                RestrictionGroup restrictionGroupDao =
-                    session.GetDao<RestrictionGroup>();
+                ZenvoNor.ConfigurationManagement.Dao.RestrictionGroup restrictionGroupDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.RestrictionGroup>();
 
-                ServerDefinition serverDefinitionDao =
-                    session.GetDao<ServerDefinition>();
+                ZenvoNor.ConfigurationManagement.Dao.ServerDefinition serverDefinitionDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>();
 
                 RestrictionGroup group = restrictionGroupDao.Read(groupId);
                 if (group == null)

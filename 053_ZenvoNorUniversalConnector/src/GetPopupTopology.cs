@@ -47,7 +47,7 @@ namespace ZenvoNor.UniversalConnector {
             }
 
             using (Transaction trans = Cmdb.Default.GetTransaction()) {
-                Role dao = trans.GetDao<Role>();
+                ZenvoNor.ConfigurationManagement.Dao.Role dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Role>();
                 List<Role> roles = new List<Role>(dao.Enumerate(user));
 
                 // RoleType is tested as a bit flag, so a role that combines ApiConnectionRole with
@@ -81,11 +81,11 @@ namespace ZenvoNor.UniversalConnector {
                     case IntegratedTopologyNodeType.PerformanceGroup:
                     case IntegratedTopologyNodeType.CategoryView:
                         {
-                            ServerGroup dao = trans.GetDao<ServerGroup>();
+                            ZenvoNor.ConfigurationManagement.Dao.ServerGroup dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerGroup>();
                             var g = dao.Read(this.NodeId);
 
                             if (g != null) {
-                                BatchCollector collector = trans.GetDao<BatchCollector>();
+                                ZenvoNor.ConfigurationManagement.Dao.BatchCollector collector = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.BatchCollector>();
                                 // A group's status is a summary collected over the group rather
                                 // than a value read from the group record itself.
                                 var summary = collector.CollectSummaryServerGroup(g);
@@ -105,7 +105,7 @@ namespace ZenvoNor.UniversalConnector {
                             // Only logic groups produce a popup; any other physical group type
                             // leaves the result null, exactly as if the id were not found.
                             if ((physicalGroup != null) && (physicalGroup.Type == PhysicalGroupType.LogicGroup)) {
-                                BatchCollector collector = trans.GetDao<BatchCollector>();
+                                ZenvoNor.ConfigurationManagement.Dao.BatchCollector collector = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.BatchCollector>();
                                 var summary = collector.CollectSummaryPhysicalGroup(physicalGroup);
 
                                 popupTopology = this.GetPopupData(physicalGroup.Name, 
