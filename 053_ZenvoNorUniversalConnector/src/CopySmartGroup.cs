@@ -100,7 +100,7 @@ namespace ZenvoNor.UniversalConnector
                         // the smart group name length limit; failing that, the whole copy stops.
                         string newGroupName;
                         if (!SystemProvisioning.Utility.TryCutOverStringFromName(SystemProvisioning.Utility.MakeUniqueName(model.Name, groupNameList), groupNameList,
-                                Common.Utility.GetMaxLength(Common.Utility.StringCheckType.SmartGroupName), out newGroupName))
+                                Utility.GetMaxLength(Utility.StringCheckType.SmartGroupName), out newGroupName))
                         {
                             throw new ExecuteException(Resource.ExceptionMessageCannotCopyWithName);
                         }

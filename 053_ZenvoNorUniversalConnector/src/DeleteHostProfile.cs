@@ -90,7 +90,7 @@ namespace ZenvoNor.UniversalConnector
             }
             // add result log
             InformationLog(
-                logLevel: EventHistoryLevel.INFORMATION,
+                level: EventHistoryLevel.INFORMATION,
                 message: ActionLog.GetMessageWithTarget(this.EventData.EventHistory,
                      Resource.TargetHostProfile,
                      ActionLog.GetTargets(targets),

@@ -90,7 +90,7 @@ namespace ZenvoNor.UniversalConnector
 
             // add result log
             this.InformationLog(
-                logLevel: EventHistoryLevel.INFORMATION,
+                level: EventHistoryLevel.INFORMATION,
                 message: ActionLog.GetMessageWithTarget(this.EventData.EventHistory,
                      Resource.TargetMachineProfile,
                      ActionLog.GetTargets(targets),
