@@ -50,9 +50,9 @@ public enum MachineSummaryScope
     Storages = Storage,
     // 053 server set (s4-conn): names of another version that the connector's operations read
     [EnumMember()]
-    Cpu = 64, // free bit 6
+    Cpu = 0x400, // free bit 10
     [EnumMember()]
-    DiskIo = 128, // free bit 7
+    DiskIo = 0x800, // free bit 11
     [EnumMember()]
     Memory = 256, // free bit 8
     [EnumMember()]

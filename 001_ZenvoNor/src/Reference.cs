@@ -692,7 +692,7 @@ namespace ZenvoNor
         ConnectionStatus_None = ConnectionUnknown,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Enabled = 16384, // free bit 14
+        Enabled = 0x60000000, // unused combination of high bits
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Stopped = 32768, // free bit 15
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -63,9 +63,9 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         Monitor = Observer,
         [EnumMemberAttribute()]
-        ACCESS_NO_LIMIT = 32768, // free bit 15
+        ACCESS_NO_LIMIT = 0x60000000, // unused combination of high bits
         [EnumMemberAttribute()]
-        AllForAdmin = 65536, // free bit 16
+        AllForAdmin = 0x50000000, // unused combination of high bits
         [EnumMemberAttribute()]
         AllPermission = 131072, // free bit 17
         [EnumMemberAttribute()]
@@ -1428,7 +1428,7 @@ namespace ZenvoNor {
         Hardware = 131072,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
-        ErrorEnd = 262144, // free bit 18
+        ErrorEnd = 0x400000, // free bit 22
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         EventFailureEnd = 0x40000,  // free bit 18

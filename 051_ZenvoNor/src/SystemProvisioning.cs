@@ -1759,15 +1759,15 @@ namespace ZenvoNor
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
 		// 053 server set (s4-conn): names of another version that the connector's operations read
-		CustomSetting = 256, // free bit 8
+		CustomSetting = 0x2000, // free bit 13
 		ExportProperty = 512, // free bit 9
 		General = 1024, // free bit 10
-		Local = 2048, // free bit 11
-		Manager = 4096, // free bit 12
+		Local = 0x4000, // free bit 14
+		Manager = 0x8000, // free bit 15
 	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
 	    Configured = 0x100,  // free bit 8
 	    Software = 0x800,  // free bit 11
-	    template = 0x1000,  // free bit 12,
+	    template = 0x1000,  // free bit 12
 	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
 	    SystemSettings = 0x2000,  // free bit 13
 	}
@@ -3387,17 +3387,17 @@ namespace ZenvoNor
         Unknown = 878,
         Common = 879,
         ERROR_USER = 880,
-        Fine = 881,
-        IgnoreLogging = 882,
-        Middle = 883,
-        NormalTermination = 884,
-        Operation = 885,
-        Popup = 886,
-        ServiceLevel1 = 887,
-        Standard = 888,
-        USER = 889,
+        Fine = 1063,
+        IgnoreLogging = 1064,
+        Middle = 1065,
+        NormalTermination = 1066,
+        Operation = 1067,
+        Popup = 1068,
+        ServiceLevel1 = 1069,
+        Standard = 1070,
+        USER = 1071,
         Verbose = 890,
-        WARNING_USER = 891,
+        WARNING_USER = 1072,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         MANAGEMENT = 1062,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
