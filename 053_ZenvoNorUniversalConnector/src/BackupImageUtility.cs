@@ -95,7 +95,7 @@ namespace ZenvoNor.UniversalConnector
 		/// Returns the first of the manager's scenarios whose managed name matches, or null if none
 		/// match.
 		/// </summary>
-		public static Scenario GetBuitinBackupScenario(Manager manager)
+		public static Model.Scenario GetBuitinBackupScenario(Manager manager)
 		{
 			// ビルトインバックアップシナリオを探す
 			using (Transaction tran = Cmdb.Default.GetTransaction())

@@ -67,7 +67,7 @@ namespace ZenvoNor.UniversalConnector {
     /// <param name="session">トランザクション情報</param>
     /// <param name="softwareId">ソフトウェアID</param>
     /// <returns>ソフトウェア情報</returns>
-    private Scenario GetScenario(Transaction session, Guid softwareId) {
+    private Model.Scenario GetScenario(Transaction session, Guid softwareId) {
       Dao.Scenario scenario = session.GetDao<Dao.Scenario>();
       Model.Scenario result = scenario.Read(softwareId);
       if (result == null) {

@@ -160,7 +160,7 @@ namespace ZenvoNor.UniversalConnector
             /// <summary>
             /// インポートするテンプレート
             /// </summary>
-            public Scenario Template { private set; get; }
+            public Model.Scenario Template { private set; get; }
 
             /// <summary>
             /// インポートするイメージ
