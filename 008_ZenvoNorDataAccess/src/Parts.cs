@@ -49,5 +49,24 @@ namespace ZenvoNor.DataAccess
 				}
 			}) as Model.Parts;
 		}
+
+		/// <summary>パーツグループからパーツの接続を解除します。</summary>
+		/// <param name="partsGroup">パーツグループを指定します。</param>
+		/// <param name="partsList">接続を解除するパーツの一覧を指定します。</param>
+		/// <exception cref="System.ArgumentNullException">パーツグループまたはパーツの一覧が指定されていません。</exception>
+		public static void Disconnect(Model.PartsGroup partsGroup, PartsCollection partsList)
+		{
+			TryInvoke(() =>
+			{
+				if (partsGroup == null) { throw new ArgumentNullException("partsGroup"); }
+				if (partsList == null) { throw new ArgumentNullException("partsList"); }
+				using (var transaction = Cmdb.Default.GetTransaction())
+				{
+					transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Parts>().Disconnect(partsGroup, partsList);
+					transaction.Commit();
+				}
+				return true;
+			});
+		}
 	}
 }

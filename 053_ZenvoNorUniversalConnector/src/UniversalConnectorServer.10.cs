@@ -522,7 +522,7 @@ namespace ZenvoNor.UniversalConnector
                     {
                         using (new ReserveResource(user))
                         {
-                            ZenvoNor.DataAccess.UserAccount.Update(user);
+                            DataAccessBase<UserAccount, UserAccountCollection>.Update(user);
                         }
                     }
                     catch

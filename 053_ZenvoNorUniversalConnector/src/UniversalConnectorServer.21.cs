@@ -474,7 +474,7 @@ namespace ZenvoNor.UniversalConnector
             }
 
             // Check if the name is already used.
-            foreach ( Model.UserAccount u in SystemProvisioning.DataAccess.UserAccount.Enumerate() )
+            foreach ( Model.UserAccount u in ZenvoNor.DataAccess.DataAccessBase<Model.UserAccount, Model.UserAccountCollection>.Enumerate() )
             {
                 // Names are compared without regard to case, so an existing "admin" blocks
                 // "Admin".
