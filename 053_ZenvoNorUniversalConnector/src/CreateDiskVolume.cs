@@ -106,7 +106,7 @@ namespace ZenvoNor.UniversalConnector
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
                 // ストレージシステムのチェック
-                var arrays = new List<DiskArray>(session.GetDao<DiskArray>().Enumerate(ManagedStatus.Managing));
+                var arrays = new List<DiskArray>(session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskArray>().Enumerate(ManagedStatus.Managing));
                 // Fails when no storage system is under management, even if TargetGuid names a
                 // specific array.
                 if (arrays.Count == 0)

@@ -161,7 +161,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 using (Transaction transaction = Cmdb.Default.GetTransaction())
                 {
-                    transaction.GetDao<PhysicalGroup>();
+                    transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
 
                     foreach (ZenvoNor.Model.PhysicalGroup physicalGroup in deletePhysicalGroupList)
                     {

@@ -99,7 +99,7 @@ namespace ZenvoNor.UniversalConnector {
                         }
                     case IntegratedTopologyNodeType.PhysicalGroup:
                         {
-                            var dao = trans.GetDao<PhysicalGroup>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
                             var physicalGroup = dao.Read(this.NodeId);
 
                             // Only logic groups produce a popup; any other physical group type
@@ -119,7 +119,7 @@ namespace ZenvoNor.UniversalConnector {
                     case IntegratedTopologyNodeType.VirtualMachine:
                     case IntegratedTopologyNodeType.VirtualServer:
                         {
-                            var dao = trans.GetDao<Machine>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
                             var machine = dao.Read(this.NodeId);
 
                             if (machine != null) {
@@ -131,7 +131,7 @@ namespace ZenvoNor.UniversalConnector {
                         }
            
                     case IntegratedTopologyNodeType.DiskVolume: {
-                            var dao = trans.GetDao<DiskVolume>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskVolume>();
                             var m = dao.Read(this.NodeId);
 
                             if (m != null) {
@@ -143,7 +143,7 @@ namespace ZenvoNor.UniversalConnector {
                     }
 
                     case IntegratedTopologyNodeType.DiskArray: {
-                            var dao = trans.GetDao<DiskArray>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskArray>();
                             var m = dao.Read(this.NodeId);
                             if (m != null) {
                                 popupTopology = this.GetPopupData(m.Name, 
@@ -156,7 +156,7 @@ namespace ZenvoNor.UniversalConnector {
                        
                     case IntegratedTopologyNodeType.StoragePool:
                         {
-                            var dao = trans.GetDao<StoragePool>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.StoragePool>();
                             var m = dao.Read(this.NodeId);
 
                             if (m != null) {
@@ -179,7 +179,7 @@ namespace ZenvoNor.UniversalConnector {
                     case IntegratedTopologyNodeType.SecurityFilter:
                     case IntegratedTopologyNodeType.IscsiAddress:
                     case IntegratedTopologyNodeType.VlanAssigned: {
-                            var dao = trans.GetDao<CustomObject>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.CustomObject>();
                             var cmdbCi = dao.Read(this.NodeId);
 
                             if (cmdbCi != null) {
@@ -192,7 +192,7 @@ namespace ZenvoNor.UniversalConnector {
                         }
 
                     case IntegratedTopologyNodeType.NetworkDevice: {
-                            var dao = trans.GetDao<NetworkDevice>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>();
                             var n = dao.Read(this.NodeId);
 
                             if (n != null) {
@@ -235,7 +235,7 @@ namespace ZenvoNor.UniversalConnector {
         /// </summary>
         private string GetErrorReason(Guid nodeId) {
             using (Transaction trans = Cmdb.Default.GetTransaction()) {
-                var evHistory = trans.GetDao<EventHistory>();
+                var evHistory = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>();
                 var events = new List<EventHistory>(evHistory.EnumerateByTargetId(nodeId, EVENT_COUNT));
                 
                 if (events.Count > 0)

@@ -60,7 +60,7 @@ namespace ZenvoNor.UniversalConnector
         internal string GetTagKeywordImpl(Transaction cmdb)
         {
             TagDao tagDao = cmdb.GetDao<TagDao>();
-            List<Tag> tagList = tagDao.Enumerate(ParentIdentifier);
+            List<Tag> tagList = new List<Tag>(tagDao.Enumerate(ParentIdentifier));
 
             return Tag.ToKeywords(tagList);
         }

@@ -737,7 +737,7 @@ namespace ZenvoNor.UniversalConnector {
                         // The caller's diskArray object is changed in place: its password is
                         // replaced with the encoded form and it is marked Enable before it is
                         // handed to AddDiskArray.
-                        diskArray.Password = ZenvoNor.UniversalConnector.Encoding.Encode(diskArray.Password);
+                        diskArray.Password = ZenvoNor.Encoding.Encode(diskArray.Password);
                         diskArray.ManagedStatus = ManagedStatus.Enable;
                         IPAddress ip = null;
 
