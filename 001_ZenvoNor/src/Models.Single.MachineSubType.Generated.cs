@@ -203,4 +203,87 @@ public enum MachineSubType
     VirtualMachine = Reserved19,
     // 030 placement: another spelling of FaultTolerantMachine
     FaultTolerant = FaultTolerantMachine,
+        // 030 placement: another spelling of TaltanorApp
+        TALTANOR_TYPE = TaltanorApp,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+    CompDelta = ESM | LogicalMachine,
+    CompDisk = DiskClone,
+    DIFF = DiffClone,
+    DIFF_CLONE_VM = DiffClone,
+    DiffVMChildFlag = ESM | Reserved2,
+    DiffVMFlag = DiffClone,
+    DiskDetachable = ESM | Reserved3,
+    EMPTY_VM = ESM | Reserved4,
+    FULL_CLONE_VM = FullClone,
+    Full_Clone = FullClone,
+    GUEST_OS = ESM | Reserved5,
+    Generation1 = ESM | Reserved6,
+    HaTarget = ESM | Reserved7,
+    Handling = ESM | Reserved8,
+    IS_MASTER = Master,
+    IS_REPLICA = Replica,
+    IS_REPLICA_COPY = ESM | Reserved9,
+    Import = ESM | Reserved10,
+    IndividualVM = ESM | Reserved11,
+    LINKED_CLONE = DiffClone,
+    LOGICAL_PARTITION = LogicalMachine,
+    Linked = DiffClone,
+    LinkedCreatedVm = DiffClone,
+    Linked_Clone = DiffClone,
+    MASTER = Master,
+    Normal = None,
+    REPLICA = Replica,
+    REPLICA_SUB = ESM | Reserved12,
+    REPLICA_VIRTUAL_MACHINE = ReplicaVM,
+    Regulator = ESM | Reserved13,
+    ReplicaVMFlag = ReplicaVM,
+    ReplicaVm = ReplicaVM,
+    ScenarioVM = Scenario,
+    UNKNOWN = Unknown,
+    VM = ESM | Reserved14,
+    VMClone = CloneVM,
+    VMWARE_FT_SECONDARY_VIRTUAL_MACHINE = FaultTolerantMachine,
+    VirtualMachineModel = ESM | Reserved15,
+    VirtualMachineReplica = ReplicaVM,
+    Virtual_Replica = ReplicaVM,
+    fullClone = FullClone,
+    linkedClone = DiffClone,
+    replica = Replica,
+    tobe_the_format_of_file = ESM | Master,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    VMTemplate = 0x30000, // unused combination of high bits
+    [EnumMember()]
+    VTTemplate = 0x50000, // unused combination of high bits
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Cluster = 0x60000000,  // unused combination of bits 30 and 29
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ComputingServer = 0x50000000,  // unused combination of bits 30 and 28
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    GUESTOS = 0x48000000,  // unused combination of bits 30 and 27
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    GeneralVm = 0x44000000,  // unused combination of bits 30 and 26
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HasVmServer = 0x42000000,  // unused combination of bits 30 and 25
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Host = 0x41000000,  // unused combination of bits 30 and 24
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Internal = 0x40800000,  // unused combination of bits 30 and 23
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Lpar = 0x40400000,  // unused combination of bits 30 and 22
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PhysicalMachine = 0x40200000,  // unused combination of bits 30 and 21
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Simple = 0x40100000,  // unused combination of bits 30 and 20
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    hvrTemplate = 0x40040000,  // unused combination of bits 30 and 18
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ovfTemplate = 0x40020000,  // unused combination of bits 30 and 17
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    LogicalPartition = Lpar,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RealPhysical = 0x40010000,  // unused combination of bits 30 and 16
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualIOModule = 0x30000000,  // unused combination of bits 29 and 28
 }

@@ -48,4 +48,23 @@ public enum MachineSummaryScope
     // 030 placement: other spellings of QuickStatsStandard and Storage
     QuickStats = QuickStatsStandard,
     Storages = Storage,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+    IPAddresses = 64,
+    Nothing = 128,
+    ProcessorQuantityUsage = 256,
+    StorageUsage = 512,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    Cpu = 0x400, // free bit 10
+    [EnumMember()]
+    DiskIo = 0x800, // free bit 11
+    [EnumMember()]
+    Memory = 256, // free bit 8
+    [EnumMember()]
+    NetIo = 512, // free bit 9
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Boot = 0x40,  // free bit 6
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Current = 0x80,  // free bit 7
 }

@@ -67,8 +67,64 @@ public enum ManagedStatus
     Transition = 298,
     // 053 UniversalConnector: another spelling of Managed (the machines in operation)
     Operational = Managed,
+        // 030 placement: another spelling of Managed
+        Online = Managed,
     // 050 NetApp provider: a volume the product created (bound) itself
     Auto = 981,
     // 050 SeldaTor provider: another spelling of Managed
     MANAGED = Managed,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+    ALT = 1081,
+    Active = Managed,
+    Approved = Managed,
+    Deploying = 1082,
+    Entering = 1083,
+    Identified = Discovered,
+    Ignored = NotManaged,
+    InScope = Managed,
+    Maintenance = Managed,
+    ManagedOnly = Managed,
+    Management = Managed,
+    Monitoring = Managed,
+    NonManagedMachin = NotManaged,
+    Optional = 1084,
+    Preparing = 1085,
+    ReplicaVM = 1086,
+    Staying = 1087,
+    UNREGISTERED = Unknown,
+    managed = Managed,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    In = 1222,
+    [EnumMember()]
+    StoppedManaged = 1223,
+    [EnumMember()]
+    SuppliedManaged = 1224,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    AllocatedOrRecognized = 931,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Enable = 932,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    InUse = 933,
+    Managing = Managed,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    None = 934,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Operative = 935,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Register = 936,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RegistrationNotifySuceed = 937,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RemoteInstalled = 938,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Spare = 939,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Unregistered = 940,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Using = 941,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    UseDevice = 1671,
 }

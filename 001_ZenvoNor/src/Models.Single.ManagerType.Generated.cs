@@ -301,6 +301,22 @@ public enum ManagerType
     None = Unknown,
     // Another version's name of Unknown (the shell).
     Unspecified = Unknown,
+    // 022 StartupWatcher: a misspelling of Unknown
+    Unkown = Unknown,
+    // 022 power control: another version's managers (HP-UX VSE; the out-of-band and monitoring managers whose OS status is a fallback)
+    HpVSE = 1237,
+    LightsOut = 1238,
+    MonitoringManager = 1239,
+    // 022 parts: other versions' spellings of the hypervisor managers
+    HYPERV_MANAGER = HyperVManager,
+    XENSERVER_MANAGER = XenManager,
+    XEN_MANAGER = XenManager,
+    VCENTER = VirtualCenter,
+    VMwareVCenter = VirtualCenter,
+    ESXi = Esx,
+    VmServer = VMServer,
+    VMS = VMServer,
+    Vms = VMServer,
     // Other versions' names used by the providers (021/033/045/054).
     PFC = ProgrammableFlowController,
     PhysicalFabricConfigurator = ProgrammableFlowController,
@@ -337,5 +353,96 @@ public enum ManagerType
     Caltetix = SeldaTor,
     Hs = SeldaTor,
     Nas = SeldaTor,
-    SeldaTorM700BELDEREN = 1237,
+    SeldaTorM700BELDEREN = 1291,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+    CLUSTER = HyperVCluster,
+    Cluster = HyperVCluster,
+    ClusterFailoverWMI = 1200,
+    ESX = Esx,
+    ESXMANAGERFORVC = 1201,
+    Esxi = Esx,
+    FailOverClusteringManager = HyperVCluster,
+    Host = HyperVHost,
+    HostAgent = Esx,
+    HostManager = HyperVHost,
+    HyperVNode = HyperVHost,
+    HyperVmanager = HyperVManager,
+    Hyperv_Cluster = HyperVCluster,
+    Hyperv_ScVMM = HyperVManager,
+    Hyperv_VMS = HyperVHost,
+    HypervisorManager = 1202,
+    LeftVMHost = 1203,
+    LibraryServer = 1204,
+    LocalManager = LocalProvider,
+    PVMConvertVM = 1205,
+    Provider_HyperV = HyperVManager,
+    StandaloneEsx = StandaloneEsxManager,
+    Undef = Unknown,
+    VC = VirtualCenter,
+    VMCluster = HyperVCluster,
+    VMSERVER = VM_SERVER,
+    VMServerStandalone = StandaloneEsxManager,
+    VM_SERVER_CLUSTER_WINDOWS = HyperVCluster,
+    VM_SERVER_HV = HyperVHost,
+    VM_VMWARE_ESX35 = Esx,
+    VM_VMWARE_STANDALONE_ESX = StandaloneEsxManager,
+    VM_VMWARE_VCS = VirtualCenter,
+    VMwareAgent = Esx,
+    VMwareVCService = VirtualCenter,
+    VMwareVMServer = Esx,
+    VMwareVMwareVC = VirtualCenter,
+    VMwareVirtualCenter = VirtualCenter,
+    VMwarevMS = Esx,
+    VirtualCenter20 = VirtualCenter,
+    VirtualMachine = VM,
+    Vmware = VMware,
+    VmwareEsxServer = Esx,
+    WMI = HyperVHost,
+    WMIHost = HyperVHost,
+    WindowsHostOS = HyperVHost,
+    XENServerManager = XenServerManager,
+    Xen = XEN,
+    XenHosts = XenHost,
+    XenManagerHOST = XenHost,
+    XenPlugIn = XenManager,
+    XenServerHost = XenHost,
+    Xen_VMServer = XenHost,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    StorageController = 1703,
+    [EnumMember()]
+    StorageServer = 1704,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DEVICEVIRTUALSWITCH = 1355,
+    Dpm = DPM,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HyperV_VMsProvider = 1357,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ImageManager = 1358,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    KVM_VMsProvider = 1359,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    MpioManager = 1360,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NetworkManager = 1361,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OPTIMALPATH = 1362,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SSAM = 1363,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SccvmmManager = 1364,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMware_VMsProvider = 1365,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualResourceManager = 1366,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VmmManager = 1367,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerSMIS = 1978,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerSVP = 1979,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerUVM = 1980,
 }

@@ -7,10 +7,12 @@ using ZenvoNor.Provider;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.UniversalConnector;
 using ResourcePoolCompoundDao = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
     using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
 	/// <summary>
 	/// Operator-only operation that creates a sub-pool under an existing parent pool and assigns it
 	/// to a group, writing an event on success.
@@ -88,10 +90,11 @@ namespace ZenvoNor.UniversalConnector
 			rpc.OverCommit = rpcNew.OverCommit;
 			// A null or empty resource list creates a pool with no capacities and skips the parent
 			// limit lookup.
-			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Count > 0)
+			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Length > 0)
 			{
 				ResourceSet maxConsumable = ResourcePoolUtility.GetResourcePoolMaxConsumable(session, parentRPC);
-				foreach (ResourcePool pool in rpcNew.ResourcePools)
+				var pools = new List<Model.ResourcePool>();
+				foreach (Model.ResourcePool pool in rpcNew.ResourcePools)
 				{
 					// A negative capacity is clamped to zero before the limit check, so it is
 					// stored as 0.
@@ -112,8 +115,9 @@ namespace ZenvoNor.UniversalConnector
 					{
 						throw new ExecuteException(string.Format(Culture, Resource.ExecuteExceptionResourcePoolOverLimitResource, ResourceSet.GetResourceName(pool), ResourcePoolUtility.GetDisplayValue(pool.Type, maxLimit)));
 					}
-					rpc.ResourcePools.Add(pool);
+					pools.Add(pool);
 				}
+				rpc.ResourcePools = pools.ToArray();
 			}
 			daoRPC.Create(rpc);
 			// Assignment runs after the pool is created, within the same transaction, and returns

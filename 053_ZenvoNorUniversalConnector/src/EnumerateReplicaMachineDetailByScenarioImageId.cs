@@ -9,6 +9,8 @@ using System.Linq;
 namespace ZenvoNor.UniversalConnector
 {
     using MachineDetail = ZenvoNor.Model.MachineDetail;
+    using Machine = ZenvoNor.Model.Machine;
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
     /// <summary>
     /// <para>Implements the behavior of Enumerating ReplicaMachine Details from the Specified ScenarioImageId.</para>
     /// </summary>
@@ -40,8 +42,8 @@ namespace ZenvoNor.UniversalConnector
             IEnumerable<MachineDetail> machineDetailList = null;
 
             using (Transaction session = Cmdb.Default.GetTransaction()) {
-                Machine machineDao = session.GetDao<Machine>();
-                ScenarioImage scenarioImageDao = session.GetDao<ScenarioImage>();
+                ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
+                ZenvoNor.ConfigurationManagement.Dao.ScenarioImage scenarioImageDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ScenarioImage>();
                 ScenarioImage scenarioImage = scenarioImageDao.Read(scenarioImageId);
                 if (scenarioImage == null)
                 {

@@ -7,6 +7,18 @@ using System.ServiceModel.Web;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using BatchCollector = ZenvoNor.Model.BatchCollector;
+using CustomObject = ZenvoNor.Model.CustomObject;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using EventHistory = ZenvoNor.Model.EventHistory;
+using Machine = ZenvoNor.Model.Machine;
+using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+using Role = ZenvoNor.Model.Role;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using StoragePool = ZenvoNor.Model.StoragePool;
+using UserAccount = ZenvoNor.Model.UserAccount;
 
 namespace ZenvoNor.UniversalConnector {
     /// <summary>
@@ -35,7 +47,7 @@ namespace ZenvoNor.UniversalConnector {
             }
 
             using (Transaction trans = Cmdb.Default.GetTransaction()) {
-                Role dao = trans.GetDao<Role>();
+                ZenvoNor.ConfigurationManagement.Dao.Role dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Role>();
                 List<Role> roles = new List<Role>(dao.Enumerate(user));
 
                 // RoleType is tested as a bit flag, so a role that combines ApiConnectionRole with
@@ -69,11 +81,11 @@ namespace ZenvoNor.UniversalConnector {
                     case IntegratedTopologyNodeType.PerformanceGroup:
                     case IntegratedTopologyNodeType.CategoryView:
                         {
-                            ServerGroup dao = trans.GetDao<ServerGroup>();
+                            ZenvoNor.ConfigurationManagement.Dao.ServerGroup dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerGroup>();
                             var g = dao.Read(this.NodeId);
 
                             if (g != null) {
-                                BatchCollector collector = trans.GetDao<BatchCollector>();
+                                ZenvoNor.ConfigurationManagement.Dao.BatchCollector collector = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.BatchCollector>();
                                 // A group's status is a summary collected over the group rather
                                 // than a value read from the group record itself.
                                 var summary = collector.CollectSummaryServerGroup(g);
@@ -87,13 +99,13 @@ namespace ZenvoNor.UniversalConnector {
                         }
                     case IntegratedTopologyNodeType.PhysicalGroup:
                         {
-                            var dao = trans.GetDao<PhysicalGroup>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
                             var physicalGroup = dao.Read(this.NodeId);
 
                             // Only logic groups produce a popup; any other physical group type
                             // leaves the result null, exactly as if the id were not found.
                             if ((physicalGroup != null) && (physicalGroup.Type == PhysicalGroupType.LogicGroup)) {
-                                BatchCollector collector = trans.GetDao<BatchCollector>();
+                                ZenvoNor.ConfigurationManagement.Dao.BatchCollector collector = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.BatchCollector>();
                                 var summary = collector.CollectSummaryPhysicalGroup(physicalGroup);
 
                                 popupTopology = this.GetPopupData(physicalGroup.Name, 
@@ -107,7 +119,7 @@ namespace ZenvoNor.UniversalConnector {
                     case IntegratedTopologyNodeType.VirtualMachine:
                     case IntegratedTopologyNodeType.VirtualServer:
                         {
-                            var dao = trans.GetDao<Machine>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
                             var machine = dao.Read(this.NodeId);
 
                             if (machine != null) {
@@ -119,7 +131,7 @@ namespace ZenvoNor.UniversalConnector {
                         }
            
                     case IntegratedTopologyNodeType.DiskVolume: {
-                            var dao = trans.GetDao<DiskVolume>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskVolume>();
                             var m = dao.Read(this.NodeId);
 
                             if (m != null) {
@@ -131,7 +143,7 @@ namespace ZenvoNor.UniversalConnector {
                     }
 
                     case IntegratedTopologyNodeType.DiskArray: {
-                            var dao = trans.GetDao<DiskArray>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskArray>();
                             var m = dao.Read(this.NodeId);
                             if (m != null) {
                                 popupTopology = this.GetPopupData(m.Name, 
@@ -144,7 +156,7 @@ namespace ZenvoNor.UniversalConnector {
                        
                     case IntegratedTopologyNodeType.StoragePool:
                         {
-                            var dao = trans.GetDao<StoragePool>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.StoragePool>();
                             var m = dao.Read(this.NodeId);
 
                             if (m != null) {
@@ -167,7 +179,7 @@ namespace ZenvoNor.UniversalConnector {
                     case IntegratedTopologyNodeType.SecurityFilter:
                     case IntegratedTopologyNodeType.IscsiAddress:
                     case IntegratedTopologyNodeType.VlanAssigned: {
-                            var dao = trans.GetDao<CustomObject>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.CustomObject>();
                             var cmdbCi = dao.Read(this.NodeId);
 
                             if (cmdbCi != null) {
@@ -180,7 +192,7 @@ namespace ZenvoNor.UniversalConnector {
                         }
 
                     case IntegratedTopologyNodeType.NetworkDevice: {
-                            var dao = trans.GetDao<NetworkDevice>();
+                            var dao = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>();
                             var n = dao.Read(this.NodeId);
 
                             if (n != null) {
@@ -223,7 +235,7 @@ namespace ZenvoNor.UniversalConnector {
         /// </summary>
         private string GetErrorReason(Guid nodeId) {
             using (Transaction trans = Cmdb.Default.GetTransaction()) {
-                var evHistory = trans.GetDao<EventHistory>();
+                var evHistory = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>();
                 var events = new List<EventHistory>(evHistory.EnumerateByTargetId(nodeId, EVENT_COUNT));
                 
                 if (events.Count > 0)

@@ -10,6 +10,7 @@ using ZenvoNor.ConfigurationManagement.Condition;
 namespace ZenvoNor.UniversalConnector
 {
     using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using ZenvoNor.ConfigurationManagement;
     /// <summary>
     /// SmartGroup設定情報からスマートグループをインポートするコマンドクラスです。
     /// </summary>
@@ -169,7 +170,7 @@ namespace ZenvoNor.UniversalConnector
             // インポートリストが無ければ終了
             if (importList == null || importList.Count <= 0) return null;
 
-            Reservation[] reservations = null;
+            Model.Reservation[] reservations = null;
             // スマートグループ作成の場合は親にロックをかける（自動でCommitする）
             if (!parentDetail.IsDummy)
             {
