@@ -203,6 +203,8 @@ public enum MachineSubType
     VirtualMachine = Reserved19,
     // 030 placement: another spelling of FaultTolerantMachine
     FaultTolerant = FaultTolerantMachine,
+        // 030 placement: another spelling of TaltanorApp
+        TALTANOR_TYPE = TaltanorApp,
     // 053 server set (s4-conn): names of another version that the connector's operations read
     [EnumMember()]
     VMTemplate = 0x30000, // unused combination of high bits

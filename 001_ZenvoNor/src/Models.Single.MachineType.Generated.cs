@@ -234,6 +234,18 @@ public enum MachineType
     HostSharingVirtualDisk = VMServer,
     // 053 UniversalConnectorServer: another version's host (the machine a server definition stands on), on a free-bit combination
     Host = Reserved31 | Reserved25 | Reserved27,
+    // 022 parts: other versions' spellings of VMServer, VirtualMachine, RackMount and LostVirtualMachine
+    VM_SERVER = VMServer,
+    VMHost = VMServer,
+    VirtualMachineServer = VMServer,
+    Vms = VMServer,
+    VIRTUAL_MACHINE = VirtualMachine,
+    VMachine = VirtualMachine,
+    VMGuest = VirtualMachine,
+    Rackmount = RackMount,
+    lostVMachine = LostVirtualMachine,
+    // 030 placement: another spelling of VMServer (VM_SERVER stands above)
+    VMServerPM = VMServer,
     // 053 server set (s4-conn): names of another version that the connector's operations read
     [EnumMember()]
     AcpowerModule = 0x30000, // unused combination of high bits
@@ -248,8 +260,6 @@ public enum MachineType
     [EnumMember()]
     SharedHardware = 0x410000, // unused combination of high bits
     // 053 server set (s4-conn): names of another version that the connector's operations read
-    [EnumMember()]
-    VMHost = VMServer,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     AgentLess = 0x60000000,  // unused combination of bits 30 and 29
@@ -284,15 +294,12 @@ public enum MachineType
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VirtualMachineManager = 0x28000000,  // unused combination of bits 29 and 27
     [System.Runtime.Serialization.EnumMemberAttribute()]
-    VirtualMachineServer = 0x24000000,  // unused combination of bits 29 and 26
-    [System.Runtime.Serialization.EnumMemberAttribute()]
     VirtualMachineSystem = 0x22000000,  // unused combination of bits 29 and 25
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VmsMachine = 0x21000000,  // unused combination of bits 29 and 24
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     FAILOVER_SERVER_TEMPLATE = 0x20800000,  // unused combination of bits 29 and 23
-    VM_SERVER = VmServer,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VM_SERVER_TEMPLATE = 0x20100000,  // unused combination of bits 29 and 20
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)

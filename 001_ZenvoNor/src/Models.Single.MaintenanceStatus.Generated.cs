@@ -31,6 +31,10 @@ public enum MaintenanceStatus
     NotMaintenance = Off,
     // 030 placement: maintenance reserved for a machine
     Reserved = 406,
+        // 030 placement: another spelling of On
+        IN_MAINTENANCE = On,
+        // 030 placement: operations inhibited (another version)
+        Inhibition = 813,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     CriticalMaintenanceNow = 684,

@@ -67,6 +67,10 @@ public enum ManagedStatus
     Transition = 298,
     // 053 UniversalConnector: another spelling of Managed (the machines in operation)
     Operational = Managed,
+        // 030 placement: another spelling of Managed
+        Online = Managed,
+    // 050 NetApp provider: a volume the product created (bound) itself
+    Auto = 981,
     // 053 server set (s4-conn): names of another version that the connector's operations read
     [EnumMember()]
     In = 1222,

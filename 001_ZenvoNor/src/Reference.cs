@@ -1766,6 +1766,14 @@ namespace ZenvoNor
         // 030 placement: the OS of a machine being shut down, another spelling of Off
         NotReady = Off,
         Operating = On,
+        // 022 power control units and parts: other spellings of On and Off
+        ON = On,
+        ACTIVE = On,
+        Active = On,
+        NotActive = Off,
+        INACTIVE = Off,
+        // 030 placement: another spelling of On (Active stands above)
+        OperatingSystemActive = On,
     }
 
     /// <summary>
@@ -1899,6 +1907,8 @@ namespace ZenvoNor
         Continuous = 8,
         Spare = 16,
         Emergency = 32,
+        // 030 placement: a VM that starts with its host (another spelling of AutoStartup)
+        OptimizedPlacementTarget = AutoStartup,
     }
 
     /// <summary>

@@ -262,6 +262,14 @@ namespace ZenvoNor {
         ModelDefinitionFormat = 1189,
         [EnumMemberAttribute()]
         Specify = 1190,
+        // 040 ReportManager: another spelling of the physical machine model group
+        PM = Physical,
+
+        // 030 placement: other spellings of the VM and VM server groups and of the unset type; the guest OS group of another version
+        VmGroup = VM,
+        VmsManager = VMServer,
+        Unassigned = Unknown,
+        VmGuestOSGroup = 1457,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         VMModel = VmModel,
@@ -313,8 +321,6 @@ namespace ZenvoNor {
         SystemGroup = 1764,
         [EnumMemberAttribute()]
         TemplateGroup = 1765,
-        [EnumMemberAttribute()]
-        VmGroup = 1766,
         [EnumMemberAttribute()]
         VmGuestGroup = 1767,
         [EnumMemberAttribute()]
@@ -471,6 +477,8 @@ namespace ZenvoNor {
         Revision = 413,
         // 053 ResourcePoolUtility: another version's kind, the groups under measurement
         MeasureArrt = 961,
+        // 040 ReportManager: another version's top category holding virtual machine groups
+        VMGroup = 1523,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         OnlineViewGroup = 1775,
@@ -674,6 +682,9 @@ namespace ZenvoNor {
         ComputerSystemCapacity = 656,
         Default = 657,
         LogicalPool = 658,
+        // 040 ReportManager: other spellings of the datastore size and the vCPU count pools
+        Datastore = DatastoreSize,
+        CpuCount = Vcpu,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         SoftwareProductLicenseCount = 1472,
@@ -728,6 +739,13 @@ namespace ZenvoNor {
         OnlySameStorage = LocalStorage,
         // 053 MachineUtility: another version's scope
         Plural = 1013,
+        // 030 placement: other spellings of DataCenter and Host
+        Datacenter = DataCenter,
+        VmHost = Host,
+        // 030 placement: other spellings of the manager scope; the cluster scope of another version
+        Vms = Manager,
+        VmsGroup = Manager,
+        Cluster = 1391,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         GroupTarget = 1733,
@@ -883,6 +901,9 @@ namespace ZenvoNor {
         User = DeploymentManager | Update,
         ImageFile = DeploymentManager | BackupImage,
         File = DeploymentManager | DeployFile,
+        // 030 placement: other spellings of the VM scenario and of the hardware profile clone (the VM tools query template)
+        Vm = VMScenario,
+        VmToolsQuery = HardwareProfileClone,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         UpdateApplication = Update,
@@ -1325,6 +1346,8 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
         DiskArrayIopsCollector = 8,
+        // 040 ReportManager: another version's name of the IOPS (quality of service) capability
+        QualityOfService = IOPS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1345,6 +1368,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Hybrid = 4,
+        
+        // 050 NetApp provider: an aggregate, a pool of its own kind
+        [EnumMemberAttribute()]
+        SINGLE = 587,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hda = 827,
@@ -1595,6 +1622,9 @@ namespace ZenvoNor {
         Move = 734,
         Clone = 735,
         Decommission = 736,
+        // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
+        AfterOsOn = 1181,
+        RebootComplete = 1182,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         Backup = 1078,

@@ -412,7 +412,8 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FiberChannelCard = 7,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        INTEGRATED_STORAGE = 8,
+        // 007 DiskController: the parts that carry disk controller links are the HBAs (050 SetHba creates and links them as Hba)
+        INTEGRATED_STORAGE = Hba,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NETWORK = 9,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -445,6 +446,9 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
         IoAdapter = Hba,
         Adapter = Hba,
+        // 050 NetApp provider: the parts through which a machine reaches an NFS disk controller are its NICs (CollectStorage links them by PartsType.Nic)
+        DiskController = Nic,
+        NfsServer = Nic,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DiskArrayParts = 748,
@@ -790,6 +794,8 @@ namespace ZenvoNor {
         FromEvent = 6,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Boolean = Bool,
+        // Another version's type (042 ResourceEventAnalyzer): the parameter names a model of the event's target
+        Modelobject = 437,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -930,6 +936,13 @@ namespace ZenvoNor {
         // 030 placement: another spelling of Off
         PoweredOff = Off,
         Operating = On,
+        // 022 power control units: another spelling of Suspend
+        SUSPEND = Suspend,
+        // 040 ReportManager: another spelling of Off
+        Stop = Off,
+        // 030 placement: other spellings of On and Off
+        Active = On,
+        Inactive = Off,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1017,6 +1030,8 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 030 placement: another spelling of Create
+        Created = Create,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ASSIGN_FORMANUAL_DISK_VOLUME = 867,

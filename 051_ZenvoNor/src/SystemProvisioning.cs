@@ -638,6 +638,8 @@ namespace ZenvoNor
         /// </summary>
 
         Low,
+        // 022 MachineAccountControlBase: another version's priority
+        FastFirst = 457,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Normal = 481,
     }
@@ -1532,8 +1534,14 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         CONNECTED = Connected,
         FAIL = Error,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
+        // 050 Symmetrix provider: the state after a SYMCLI call (OK and COMPLETE: answered; FAILED and COMMUNICATION_ERROR: failed)
         OK = Connected,
+        COMPLETE = Connected,
+        FAILED = Error,
+        COMMUNICATION_ERROR = Error,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
         AuthenticationFailed = NotAuthenticate,
         Reconfigured = 800,
     }
@@ -2419,6 +2427,10 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 040 ReportManager: another spelling of DataStore
+        VMDataStore = DataStore,
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         DiskTypeRDMLun = Rdm,
         DiskTypeVMDisk = Vmdk,
@@ -2487,6 +2499,8 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
         VdiskGroup = 208,
+        // 050 NetApp provider: another spelling of Volume
+        Normal = Volume,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         PhysicLun = 709,
         StorageSan = 710,
@@ -3133,9 +3147,12 @@ namespace ZenvoNor
         Suspended = 8,
 
         Normal = 9,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
-        Canceled = Cancel,
+        // 040 ReportManager: other spellings of Failure and Cancel; invalid and skipped actions of another version
         Failed = Failure,
+        Canceled = Cancel,
+        Invalid = 436,
+        Skipped = 437,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
         Running = InProcess,
         Aborted = 265,
     }
@@ -3257,6 +3274,9 @@ namespace ZenvoNor
         EVENT_HISTORY = 647,
         // 053 UniversalConnectorHost: the edited category of an event catalog entry of another version
         SoftwareFailure = 1163,
+        // Another version's categories of configuration changes (042 ResourceEventAnalyzer)
+        Configuration = 1517,
+        Configuration_bmc = 1518,
     }
 }
 namespace ZenvoNor
@@ -3383,9 +3403,14 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // 030 placement: other spellings of the ordinary (Normal) and detail levels
+        Common = Normal,
+        Success = Normal,
+        CommonItem = Detail,
+        // 050 NetApp provider: a notice kept out of the history (debug log only)
+        DEBUG_ONLY = HistoryLevelNone,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Unknown = 878,
-        Common = 879,
         ERROR_USER = 880,
         Fine = 1063,
         IgnoreLogging = 1064,
@@ -3472,6 +3497,9 @@ namespace ZenvoNor
         NotifyEvHs = 688,
         // 035 alive monitoring: an operation's record
         Operation = 947,
+        // 040 ReportManager: the histories numbered by an event (resource events) and by a job (connector operations)
+        EventNumber = ResourceEvent,
+        JobNumber = UniversalConnectorEvent,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         None = Unknown,
         Event = 1813,
@@ -3631,7 +3659,10 @@ namespace ZenvoNor
         /// Specifies error iteration.
         /// </summary>
 
-        Failed = 1 << 4
+        Failed = 1 << 4,
+        // 040 ReportManager: another spelling of Completed; a canceled job (new bit 0x20)
+        Success = Completed,
+        Canceled = 1 << 5,
     }
 }
 namespace ZenvoNor
@@ -3675,6 +3706,12 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
+        PowerOn = 671,
+        PowerOff = 672,
+        Stayed = 673,
+        Leaving = 674,
+        ResumeSynchronize = 675,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         CfgChanged = 1133,
         Inhibit = 1134,
@@ -3728,6 +3765,16 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
+        Inprocess = InProcess,
+        RUNNING = InProcess,
+        PROCESSING = InProcess,
+        Processing = InProcess,
+        COMPLETED = Completed,
+        ABORT = Abort,
+        FAILED = Failed,
+        // 030 placement: another spelling of Abort
+        AbortSequence = Abort,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Executing = 886,
     }
@@ -4669,6 +4716,12 @@ namespace ZenvoNor
         Maintenance = 647,
         // 053 MachineUtility: another version's status
         Problem = 611,
+        // 030 placement: a threshold status (another spelling of Degraded); a blocked machine of another version
+        Threshold = Degraded,
+        Blocked = 1163,
+        // 050 NetApp provider: other spellings of Ready and Fatal
+        ENABLE = Ready,
+        Critical = Fatal,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Fail = Faulted,
         SemiFailure = 1103,
