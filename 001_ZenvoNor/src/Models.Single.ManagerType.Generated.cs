@@ -301,6 +301,23 @@ public enum ManagerType
     None = Unknown,
     // Another version's name of Unknown (the shell).
     Unspecified = Unknown,
+    // 022 StartupWatcher: a misspelling of Unknown
+    Unkown = Unknown,
+    // 022 power control: another version's managers (HP-UX VSE; the out-of-band, monitoring and virtual machine managers whose OS status is a fallback)
+    HpVSE = 1237,
+    LightsOut = 1238,
+    MonitoringManager = 1239,
+    VirtualMachine = 1240,
+    // 022 parts: other versions' spellings of the hypervisor managers
+    HYPERV_MANAGER = HyperVManager,
+    XENSERVER_MANAGER = XenManager,
+    XEN_MANAGER = XenManager,
+    VCENTER = VirtualCenter,
+    VMwareVCenter = VirtualCenter,
+    ESXi = Esx,
+    VmServer = VMServer,
+    VMS = VMServer,
+    Vms = VMServer,
     // Other versions' names used by the providers (021/033/045/054).
     PFC = ProgrammableFlowController,
     PhysicalFabricConfigurator = ProgrammableFlowController,
@@ -335,8 +352,6 @@ public enum ManagerType
     DEVICEVIRTUALSWITCH = 1355,
     Dpm = DPM,
     [System.Runtime.Serialization.EnumMemberAttribute()]
-    ESXi = 1356,
-    [System.Runtime.Serialization.EnumMemberAttribute()]
     HyperV_VMsProvider = 1357,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     ImageManager = 1358,
@@ -352,7 +367,6 @@ public enum ManagerType
     SSAM = 1363,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     SccvmmManager = 1364,
-    VCENTER = VCenter,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VMware_VMsProvider = 1365,
     [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -785,6 +785,8 @@ namespace ZenvoNor {
         FromEvent = 6,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Boolean = Bool,
+        // Another version's type (042 ResourceEventAnalyzer): the parameter names a model of the event's target
+        Modelobject = 437,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -925,6 +927,8 @@ namespace ZenvoNor {
         // 030 placement: another spelling of Off
         PoweredOff = Off,
         Operating = On,
+        // 022 power control units: another spelling of Suspend
+        SUSPEND = Suspend,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

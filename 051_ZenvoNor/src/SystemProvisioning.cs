@@ -640,6 +640,8 @@ namespace ZenvoNor
         Low,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Normal = 481,
+        // 022 MachineAccountControlBase: another version's priority
+        FastFirst = 457,
     }
 }
 namespace ZenvoNor
@@ -3255,6 +3257,9 @@ namespace ZenvoNor
         EVENT_HISTORY = 647,
         // 053 UniversalConnectorHost: the edited category of an event catalog entry of another version
         SoftwareFailure = 1163,
+        // Another version's categories of configuration changes (042 ResourceEventAnalyzer)
+        Configuration = 1517,
+        Configuration_bmc = 1518,
     }
 }
 namespace ZenvoNor
@@ -3678,6 +3683,12 @@ namespace ZenvoNor
         Inhibit = 1134,
         InhibitAfterMaintenance = 1135,
         Monitor = 1136,
+        // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
+        PowerOn = 671,
+        PowerOff = 672,
+        Stayed = 673,
+        Leaving = 674,
+        ResumeSynchronize = 675,
     }
 }
 namespace ZenvoNor
@@ -3728,6 +3739,14 @@ namespace ZenvoNor
         None = Unknown,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Executing = 886,
+        // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
+        Inprocess = InProcess,
+        RUNNING = InProcess,
+        PROCESSING = InProcess,
+        Processing = InProcess,
+        COMPLETED = Completed,
+        ABORT = Abort,
+        FAILED = Failed,
     }
 
 }
