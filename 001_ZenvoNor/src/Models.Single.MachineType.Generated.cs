@@ -302,6 +302,7 @@ public enum MachineType
     FAILOVER_SERVER_TEMPLATE = 0x20800000,  // unused combination of bits 29 and 23
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VM_SERVER_TEMPLATE = 0x20100000,  // unused combination of bits 29 and 20
+    // 022 parts: other versions' spellings of VMServer, VirtualMachine, RackMount and LostVirtualMachine
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     IOWarpSwitch = 0x20400000,  // unused combination of bits 29 and 22

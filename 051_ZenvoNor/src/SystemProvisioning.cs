@@ -638,10 +638,12 @@ namespace ZenvoNor
         /// </summary>
 
         Low,
-        // 022 MachineAccountControlBase: another version's priority
-        FastFirst = 457,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Normal = 481,
+        // 022 MachineAccountControlBase: another version's priority
+        FastFirst = 457,
+        // 022 MachineAccountControlBase: another version's priority
+        // 053 server set (s4-conn): names of another version that the connector's operations read
     }
 }
 namespace ZenvoNor
@@ -3706,6 +3708,11 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CfgChanged = 1133,
+        Inhibit = 1134,
+        InhibitAfterMaintenance = 1135,
+        Monitor = 1136,
         // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
         PowerOn = 671,
         PowerOff = 672,
@@ -3713,10 +3720,6 @@ namespace ZenvoNor
         Leaving = 674,
         ResumeSynchronize = 675,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        CfgChanged = 1133,
-        Inhibit = 1134,
-        InhibitAfterMaintenance = 1135,
-        Monitor = 1136,
     }
 }
 namespace ZenvoNor
@@ -3765,6 +3768,8 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Executing = 886,
         // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
         Inprocess = InProcess,
         RUNNING = InProcess,
@@ -3776,7 +3781,6 @@ namespace ZenvoNor
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        Executing = 886,
     }
 
 }
