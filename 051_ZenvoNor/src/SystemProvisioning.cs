@@ -664,6 +664,10 @@ namespace ZenvoNor
         FastFirst = 457,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Normal = 481,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 022 MachineAccountControlBase: another version's priority
+        // 022 MachineAccountControlBase: another version's priority
+        // 053 server set (s4-conn): names of another version that the connector's operations read
     }
 }
 namespace ZenvoNor
@@ -3692,6 +3696,7 @@ namespace ZenvoNor
         Unknown = 1223,
         Unspecified = 1224,
         // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set (s4-conn): names of another version that the connector's operations read
         ERROR_USER = 880,
         Fine = 1063,
         IgnoreLogging = 1064,
@@ -3986,6 +3991,11 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CfgChanged = 1133,
+        Inhibit = 1134,
+        InhibitAfterMaintenance = 1135,
+        Monitor = 1136,
         // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
         PowerOn = 671,
         PowerOff = 672,
@@ -4008,10 +4018,7 @@ namespace ZenvoNor
         registered = On,
         unregisterED = Off,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        CfgChanged = 1133,
-        Inhibit = 1134,
-        InhibitAfterMaintenance = 1135,
-        Monitor = 1136,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     }
 }
 namespace ZenvoNor
@@ -4060,6 +4067,8 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Executing = 886,
         // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
         Inprocess = InProcess,
         RUNNING = InProcess,
@@ -4071,7 +4080,6 @@ namespace ZenvoNor
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        Executing = 886,
     }
 
 }
