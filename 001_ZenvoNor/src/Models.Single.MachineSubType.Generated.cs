@@ -203,6 +203,53 @@ public enum MachineSubType
     VirtualMachine = Reserved19,
     // 030 placement: another spelling of FaultTolerantMachine
     FaultTolerant = FaultTolerantMachine,
+        // 030 placement: another spelling of TaltanorApp
+        TALTANOR_TYPE = TaltanorApp,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+    CompDelta = ESM | LogicalMachine,
+    CompDisk = DiskClone,
+    DIFF = DiffClone,
+    DIFF_CLONE_VM = DiffClone,
+    DiffVMChildFlag = ESM | Reserved2,
+    DiffVMFlag = DiffClone,
+    DiskDetachable = ESM | Reserved3,
+    EMPTY_VM = ESM | Reserved4,
+    FULL_CLONE_VM = FullClone,
+    Full_Clone = FullClone,
+    GUEST_OS = ESM | Reserved5,
+    Generation1 = ESM | Reserved6,
+    HaTarget = ESM | Reserved7,
+    Handling = ESM | Reserved8,
+    IS_MASTER = Master,
+    IS_REPLICA = Replica,
+    IS_REPLICA_COPY = ESM | Reserved9,
+    Import = ESM | Reserved10,
+    IndividualVM = ESM | Reserved11,
+    LINKED_CLONE = DiffClone,
+    LOGICAL_PARTITION = LogicalMachine,
+    Linked = DiffClone,
+    LinkedCreatedVm = DiffClone,
+    Linked_Clone = DiffClone,
+    MASTER = Master,
+    Normal = None,
+    REPLICA = Replica,
+    REPLICA_SUB = ESM | Reserved12,
+    REPLICA_VIRTUAL_MACHINE = ReplicaVM,
+    Regulator = ESM | Reserved13,
+    ReplicaVMFlag = ReplicaVM,
+    ReplicaVm = ReplicaVM,
+    ScenarioVM = Scenario,
+    UNKNOWN = Unknown,
+    VM = ESM | Reserved14,
+    VMClone = CloneVM,
+    VMWARE_FT_SECONDARY_VIRTUAL_MACHINE = FaultTolerantMachine,
+    VirtualMachineModel = ESM | Reserved15,
+    VirtualMachineReplica = ReplicaVM,
+    Virtual_Replica = ReplicaVM,
+    fullClone = FullClone,
+    linkedClone = DiffClone,
+    replica = Replica,
+    tobe_the_format_of_file = ESM | Master,
     // 053 server set (s4-conn): names of another version that the connector's operations read
     [EnumMember()]
     VMTemplate = 0x30000, // unused combination of high bits
@@ -229,8 +276,6 @@ public enum MachineSubType
     PhysicalMachine = 0x40200000,  // unused combination of bits 30 and 21
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Simple = 0x40100000,  // unused combination of bits 30 and 20
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    VM = 0x40080000,  // unused combination of bits 30 and 19
     [System.Runtime.Serialization.EnumMemberAttribute()]
     hvrTemplate = 0x40040000,  // unused combination of bits 30 and 18
     [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -48,6 +48,11 @@ public enum MachineSummaryScope
     // 030 placement: other spellings of QuickStatsStandard and Storage
     QuickStats = QuickStatsStandard,
     Storages = Storage,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+    IPAddresses = 64,
+    Nothing = 128,
+    ProcessorQuantityUsage = 256,
+    StorageUsage = 512,
     // 053 server set (s4-conn): names of another version that the connector's operations read
     [EnumMember()]
     Cpu = 0x400, // free bit 10

@@ -234,6 +234,36 @@ public enum MachineType
     HostSharingVirtualDisk = VMServer,
     // 053 UniversalConnectorServer: another version's host (the machine a server definition stands on), on a free-bit combination
     Host = Reserved31 | Reserved25 | Reserved27,
+    // 022 parts: other versions' spellings of VMServer, VirtualMachine, RackMount and LostVirtualMachine
+    VM_SERVER = VMServer,
+    VMHost = VMServer,
+    VirtualMachineServer = VMServer,
+    Vms = VMServer,
+    VIRTUAL_MACHINE = VirtualMachine,
+    VMachine = VirtualMachine,
+    VMGuest = VirtualMachine,
+    Rackmount = RackMount,
+    lostVMachine = LostVirtualMachine,
+    // 030 placement: another spelling of VMServer (VM_SERVER stands above)
+    VMServerPM = VMServer,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+    Hyperv_AdminOS = VMServer|HyperV,
+    Hyperv_VM = VirtualMachine|HyperV,
+    LOGICAL = Logical,
+    NonPersistentVM = Unitary | Blade,
+    NormalUser = Unitary | Partition,
+    UsageHost = Unitary | RackMount,
+    VIRTUAL_MACHINE_SERVER = VMServer,
+    VMHostOfVMApplianceModel = Unitary | Reserved4,
+    VMServerMachine = VMServer,
+    VM_VMWARE_ESX = VMServer|VMware,
+    VMsManaged = Unitary | Reserved5,
+    VMwareVirtualMachine = VirtualMachine|VMware,
+    XenHost = VMServer|Xen,
+    XenServer = VMServer|Xen,
+    XenVirtualMachine = VirtualMachine|Xen,
+    vmAvailable = Unitary | Reserved6,
+    xenVMServer = VMServer|Xen,
     // 053 server set (s4-conn): names of another version that the connector's operations read
     [EnumMember()]
     AcpowerModule = 0x30000, // unused combination of high bits
@@ -289,14 +319,4 @@ public enum MachineType
     FAILOVER_SERVER_TEMPLATE = 0x20800000,  // unused combination of bits 29 and 23
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VM_SERVER_TEMPLATE = 0x20100000,  // unused combination of bits 29 and 20
-    // 022 parts: other versions' spellings of VMServer, VirtualMachine, RackMount and LostVirtualMachine
-    VM_SERVER = VMServer,
-    VMHost = VMServer,
-    VirtualMachineServer = VMServer,
-    Vms = VMServer,
-    VIRTUAL_MACHINE = VirtualMachine,
-    VMachine = VirtualMachine,
-    VMGuest = VirtualMachine,
-    Rackmount = RackMount,
-    lostVMachine = LostVirtualMachine,
 }

@@ -23,6 +23,9 @@ public enum MaintenanceOwner
     // 036 VM builders: maintenance set by a user
     [EnumMember()]
     User = 4,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+    Esxi = 8,
+    ProviderUser = 16,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     HardwareMonitoring = 0x8,  // free bit 3

@@ -179,6 +179,13 @@ public enum ManagedSubStatus
     // Other versions' names used by the network providers (029). Every bit is taken: new marks are pairs of high reserved bits.
     Instructed = Reserved23 | Reserved28,
     MaintenanceRegister = Reserved23 | Reserved29,
+        // 030 placement: another spelling of RestrainedVmPowerOn
+        RestrainedVMPowerON = RestrainedVmPowerOn,
+    // 050 NetApp provider: Unused is no mark; Error marks a volume gone from the array (Lost)
+    Unused = None,
+    Error = Lost,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+    AgentUnmanaged = Discovered | Managed,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Active = 0x60000000,  // unused combination of bits 30 and 29
@@ -186,8 +193,6 @@ public enum ManagedSubStatus
     Creating = 0x50000000,  // unused combination of bits 30 and 28
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Deleting = 0x48000000,  // unused combination of bits 30 and 27
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    Error = 0x44000000,  // unused combination of bits 30 and 26
     [System.Runtime.Serialization.EnumMemberAttribute()]
     ErrorConfirmation = 0x42000000,  // unused combination of bits 30 and 25
     [System.Runtime.Serialization.EnumMemberAttribute()]

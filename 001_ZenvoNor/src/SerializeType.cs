@@ -262,6 +262,14 @@ namespace ZenvoNor {
         ModelDefinitionFormat = 1189,
         [EnumMemberAttribute()]
         Specify = 1190,
+        // 040 ReportManager: another spelling of the physical machine model group
+        PM = Physical,
+
+        // 030 placement: other spellings of the VM and VM server groups and of the unset type; the guest OS group of another version
+        VmGroup = VM,
+        VmsManager = VMServer,
+        Unassigned = Unknown,
+        VmGuestOSGroup = 1457,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         VMModel = VmModel,
@@ -313,8 +321,6 @@ namespace ZenvoNor {
         SystemGroup = 1764,
         [EnumMemberAttribute()]
         TemplateGroup = 1765,
-        [EnumMemberAttribute()]
-        VmGroup = 1766,
         [EnumMemberAttribute()]
         VmGuestGroup = 1767,
         [EnumMemberAttribute()]
@@ -464,6 +470,8 @@ namespace ZenvoNor {
         Revision = 413,
         // 053 ResourcePoolUtility: another version's kind, the groups under measurement
         MeasureArrt = 961,
+        // 040 ReportManager: another version's top category holding virtual machine groups
+        VMGroup = 1523,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         OnlineViewGroup = 1775,
@@ -667,6 +675,12 @@ namespace ZenvoNor {
         ComputerSystemCapacity = 656,
         Default = 657,
         LogicalPool = 658,
+        // 040 ReportManager: other spellings of the datastore size and the vCPU count pools
+        Datastore = DatastoreSize,
+        CpuCount = Vcpu,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        DISK_VOLUME = 1538,
+        VmServer = 1539,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         SoftwareProductLicenseCount = 1472,
@@ -721,6 +735,23 @@ namespace ZenvoNor {
         OnlySameStorage = LocalStorage,
         // 053 MachineUtility: another version's scope
         Plural = 1013,
+        // 030 placement: other spellings of DataCenter and Host
+        Datacenter = DataCenter,
+        VmHost = Host,
+        // 030 placement: other spellings of the manager scope; the cluster scope of another version
+        Vms = Manager,
+        VmsGroup = Manager,
+        Cluster = 1391,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        AllScopes = 1643,
+        ClusterVolume = 1644,
+        External = 1645,
+        Node = 1646,
+        System = 1647,
+        Template = 1648,
+        VirtualDisk = 1649,
+        VirtualDiskForUsable = 1650,
+        VirtualMachine = 1651,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         GroupTarget = 1733,
@@ -876,6 +907,24 @@ namespace ZenvoNor {
         User = DeploymentManager | Update,
         ImageFile = DeploymentManager | BackupImage,
         File = DeploymentManager | DeployFile,
+        // 030 placement: other spellings of the VM scenario and of the hardware profile clone (the VM tools query template)
+        Vm = VMScenario,
+        VmToolsQuery = HardwareProfileClone,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+        Apply = DeploymentManager | Template,
+        ClusterConfig = DeploymentManager | Script,
+        CreatingVM = VMScenario,
+        DEPLOY_FILE = DeployFile,
+        DIFF_CLONE_MACHINE = DiffClone,
+        Deploy = DeploymentManager | LocalScript,
+        GENERATION_2 = DeploymentManager | Node,
+        MasterVM = DeploymentManager | IncludeOSImage,
+        Server = DeploymentManager | HW,
+        UsableDiskCloning = DiskClone,
+        Work = DeploymentManager | Application,
+        XenVirtualMachine = VMScenario,
+        // 062 Xen: a template that clones the VM's disk images (VDIs)
+        VDI_CLONE = DiskClone,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         UpdateApplication = Update,
@@ -927,8 +976,6 @@ namespace ZenvoNor {
         Payload = 0x28000000,  // unused combination of bits 29 and 27
         [System.Runtime.Serialization.EnumMemberAttribute()]
         RestoreSoftware = 0x24000000,  // unused combination of bits 29 and 26
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Server = 0x22000000,  // unused combination of bits 29 and 25
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Snapshot = 0x21000000,  // unused combination of bits 29 and 24
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -997,6 +1044,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         DelayedAuto = 3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Automatic = 543,
+        AutomaticDelayStart = 544,
+        Disable = 545,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1080,6 +1131,11 @@ namespace ZenvoNor {
         // 036 VM builders: another name of Unknown
         [EnumMember()]
         Undefined = Unknown,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        MachineStatic = 477,
+        Module = 478,
+        OperationSystem = 479,
+        OsType = 480,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1107,6 +1163,11 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Kvm = 8388608,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        InVirtualPlatform = 1,
+        RecoveryPoint = 4,
+        VM = 8,
+        XenVirtualMachine = 16,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1252,6 +1313,24 @@ namespace ZenvoNor {
         NFS = 309,
         // 030 placement: another spelling of SystemDisk
         Primary = SystemDisk,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CDDVD = OpticalDrive,
+        CdRom = OpticalDrive,
+        CdromDevice = OpticalDrive,
+        DiskDevice = Disk,
+        EXTEND_DISK = ExtendedDisk,
+        Extend = 998,
+        Isohybrid = 999,
+        Local = 1000,
+        OPTICAL_DRIVE = OpticalDrive,
+        Persistent = 1001,
+        SAN = 1002,
+        SYSTEM_DISK = SystemDisk,
+        Shared = 1003,
+        Virtual = Disk,
+        VirtualDisk = Disk,
+        vm_System = SystemDisk,
+        vm_User = ExtendedDisk,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Basic = 477,
@@ -1318,6 +1397,8 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
         DiskArrayIopsCollector = 8,
+        // 040 ReportManager: another version's name of the IOPS (quality of service) capability
+        QualityOfService = IOPS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1338,6 +1419,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Hybrid = 4,
+        
+        // 050 NetApp provider: an aggregate, a pool of its own kind
+        [EnumMemberAttribute()]
+        SINGLE = 587,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hda = 827,
@@ -1484,6 +1569,11 @@ namespace ZenvoNor {
         // 028 KVM provider: a template kept equal to its source, on a free bit
         [EnumMember()]
         Equal = 2,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        ChangeToManagedAndReference = 4,
+        Default = 8,
+        Managed = 16,
+        None = 32,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1588,6 +1678,9 @@ namespace ZenvoNor {
         Move = 734,
         Clone = 735,
         Decommission = 736,
+        // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
+        AfterOsOn = 1181,
+        RebootComplete = 1182,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         Backup = 1078,
@@ -1616,9 +1709,6 @@ namespace ZenvoNor {
         Release = 1527,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Undefined = 1528,
-        // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
-        AfterOsOn = 1181,
-        RebootComplete = 1182,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1816,6 +1906,9 @@ namespace ZenvoNor {
         Registered = 358,
         // Another version's spelling (041 CustomObjectManagement)
         RUNNING = Running,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ACTIVE = 1061,
+        Avaliable = 1062,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Activated = 600,

@@ -380,6 +380,9 @@ namespace ZenvoNor {
         Physical = 358,
         // 030 placement: another spelling of CPU
         Cpu = CPU,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Basic = 600,
+        Simple = 601,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NetworkInterface = 640,
@@ -412,7 +415,8 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FiberChannelCard = 7,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        INTEGRATED_STORAGE = 8,
+        // 007 DiskController: the parts that carry disk controller links are the HBAs (050 SetHba creates and links them as Hba)
+        INTEGRATED_STORAGE = Hba,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NETWORK = 9,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -445,6 +449,15 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
         IoAdapter = Hba,
         Adapter = Hba,
+        // 050 NetApp provider: the parts through which a machine reaches an NFS disk controller are its NICs (CollectStorage links them by PartsType.Nic)
+        DiskController = Nic,
+        NfsServer = Nic,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Interface = 847,
+        Net = 848,
+        PhysicalNic = 849,
+        Storage = 850,
+        VIRTUAL_MACHINE = 851,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DiskArrayParts = 748,
@@ -453,8 +466,6 @@ namespace ZenvoNor {
         LAN = 691,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ProcessorType = 692,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Storage = 693,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Switch = 694,
     }
@@ -549,6 +560,11 @@ namespace ZenvoNor {
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        BasicDatacenter = 1516,
+        ComputeServerCluster = 1517,
+        DATACENTER = Datacenter,
+        DataCenter = Datacenter,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Network = 1476,
@@ -556,7 +572,6 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         BusinessGroup = 1449,
         CHASSIS = Chassis,
-        DataCenter = DATA_CENTER,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ESXiHostGroup = 1450,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -878,6 +893,8 @@ namespace ZenvoNor {
         UNKNOWN = Unknown,
         Managed = 361,
         NIC = 362,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Ethernet = 620,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Uplink = 1145,
@@ -929,6 +946,29 @@ namespace ZenvoNor {
         Operating = On,
         // 022 power control units: another spelling of Suspend
         SUSPEND = Suspend,
+        // 040 ReportManager: another spelling of Off
+        Stop = Off,
+        // 030 placement: other spellings of On and Off
+        Active = On,
+        Inactive = Off,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ACPI_power_state_S0_working = On,
+        ACPI_power_state_S5_G2__soft_off = Off,
+        FINE = On,
+        NoSupport = NotApplicable,
+        Normal = On,
+        NotAvailable = NotApplicable,
+        POWER_ON = On,
+        Power_On = On,
+        Poweroff = Off,
+        Poweron = On,
+        STOP = Off,
+        SWITCH_OFF = Off,
+        Start = On,
+        Stopped = Off,
+        off = Off,
+        poweredOn = On,
+        suspend = Suspend,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -960,6 +1000,8 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Promiscuous = 3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        None = 539,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileRequest", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1016,6 +1058,43 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 030 placement: another spelling of Create
+        Created = Create,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        AddBackup = 1236,
+        All = 1237,
+        Change = Modify,
+        Creation = Create,
+        Default = None,
+        Disabled = 1238,
+        Disconnection = Disconnect,
+        External = 1239,
+        ExternalDual = 1240,
+        ExternalNetworkBackup = 1241,
+        InternalNetworkBackup = 1242,
+        MODIFY = Modify,
+        NOT_Use = 1243,
+        Neoptune_Frozen_Replica = 1244,
+        NoOperation = None,
+        Not_Request = None,
+        Nothing = None,
+        REGIST = Add,
+        ReRegist = 1245,
+        Recover = 1246,
+        RemoveByBackup = 1247,
+        Specify = 1248,
+        TRY_CREATE = Create,
+        TRY_UPDATE = 1249,
+        TRY_UPDATE_OR_CREATE = 1250,
+        Take_Over = 1251,
+        UNREGIST = Remove,
+        Unchanged = None,
+        Unknown = None,
+        Update = Modify,
+        UpdateAlways = 1252,
+        UpdateFileName = 1253,
+        UseOriginal = 1254,
+        UseTheSame = 1255,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ASSIGN_FORMANUAL_DISK_VOLUME = 867,
@@ -1035,8 +1114,6 @@ namespace ZenvoNor {
         Release = 874,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UnSet = 875,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Update = 876,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1218,6 +1295,15 @@ namespace ZenvoNor {
         // Other versions' names used by the network providers (029). (new bits 0x80, 0x100)
         CnCOSS_SWB_VLAN = 128,
         TNAS_VLAN = 256,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        NONE = None,
+        PORT = Port,
+        PRIVATE = Private,
+        PRIVATE_ALL = 512,
+        PRIVATE_COMMUNITY = 1024,
+        PRIVATE_ISOLATED = 2048,
+        PRIVATE_PROMISCUOUS = 4096,
+        TRUNK = Trunk,
     }
 
     [System.Flags()]
