@@ -1727,7 +1727,6 @@ namespace ZenvoNor {
         Release = 1527,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Undefined = 1528,
-        // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -1103,7 +1103,6 @@ namespace ZenvoNor {
         UpdateFileName = 1253,
         UseOriginal = 1254,
         UseTheSame = 1255,
-        // 030 placement: another spelling of Create
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ASSIGN_FORMANUAL_DISK_VOLUME = 867,

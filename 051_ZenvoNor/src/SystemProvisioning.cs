@@ -664,10 +664,6 @@ namespace ZenvoNor
         FastFirst = 457,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Normal = 481,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
-        // 022 MachineAccountControlBase: another version's priority
-        // 022 MachineAccountControlBase: another version's priority
-        // 053 server set (s4-conn): names of another version that the connector's operations read
     }
 }
 namespace ZenvoNor
@@ -3696,7 +3692,6 @@ namespace ZenvoNor
         Unknown = 1223,
         Unspecified = 1224,
         // 053 server set (s4-conn): names of another version that the connector's operations read
-        // 053 server set (s4-conn): names of another version that the connector's operations read
         ERROR_USER = 880,
         Fine = 1063,
         IgnoreLogging = 1064,
@@ -4017,8 +4012,6 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     }
 }
 namespace ZenvoNor
@@ -4079,7 +4072,6 @@ namespace ZenvoNor
         FAILED = Failed,
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     }
 
 }
