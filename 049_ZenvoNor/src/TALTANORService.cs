@@ -962,6 +962,13 @@ namespace ZenvoNor {
         UsingScenario = 28,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Window = 29,
+        
+        // 060's GroupLogic (another version): a group's own profile and a VM model's setting.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ComputerSystem = 629,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMModelSetting = 630,
     }
 
     [System.Flags()]

@@ -5,6 +5,7 @@ using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Responses.v20130406;
+using File = System.IO.File;
 
 namespace ZenvoNor.WebConnector.Logics
 {
@@ -47,7 +48,7 @@ namespace ZenvoNor.WebConnector.Logics
 
             // 子ファイル/ディレクトリを先に削除する
             // GetFileList で収集したファイルリストをつかって逆順で処理をする
-            foreach (var file in GetFileList(fileId).Files.Reverse())
+            foreach (var file in GetFileList(fileId).Files.AsEnumerable().Reverse())
             {
                 // GetFileList orders each directory before the files inside it; reversing that
                 // order removes children before their parent, so the non-recursive

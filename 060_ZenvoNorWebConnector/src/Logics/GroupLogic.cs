@@ -466,7 +466,7 @@ namespace ZenvoNor.WebConnector.Logics {
 			
 			// Requests before this version carry no optimized-startup or resource-pool fields, so
 			// the cast to the newer request type is made only past this check.
-			if (ver >= ApiVersion.V20130406){
+			if (ver >= ApiVersion.v20130406){
 				if (SetOptimizedStartup(currentGroup, type, modelType, (UpdateOrCreateGroup)req)){
 					updatePlacement = true;
 				}
@@ -526,7 +526,7 @@ namespace ZenvoNor.WebConnector.Logics {
 			
 			SetDpmManagerIpAddress(group, type, modelType, req);
 			
-			if (ver >= ApiVersion.V20130406) {
+			if (ver >= ApiVersion.v20130406) {
 				SetOptimizedStartup(group, type, modelType, (UpdateOrCreateGroup)req);
 			}
 			
@@ -546,7 +546,7 @@ namespace ZenvoNor.WebConnector.Logics {
 				var newGroup = GetGroup(groupPath);
 				
 				var update = false;
-				if (ver >= ApiVersion.V20130406) {
+				if (ver >= ApiVersion.v20130406) {
 					update = SetResourcePool(newGroup, type, modelType, (UpdateOrCreateGroup)req);
 				}
 				
@@ -557,7 +557,7 @@ namespace ZenvoNor.WebConnector.Logics {
 				UpdateGroupSetting(groupPath, newGroup, lbGroupIds, sysmonEndPoint, modelType, req, ver);
 				
 			}else {
-				if (ver >= ApiVersion.V20130406) {
+				if (ver >= ApiVersion.v20130406) {
 					// Tenants and categories are not yet stored here, so their identifier is still
 					// unset when the pool is looked up.
 					SetResourcePool(group, type, modelType, (UpdateOrCreateGroup)req);
@@ -572,7 +572,7 @@ namespace ZenvoNor.WebConnector.Logics {
 			
 			// Older API versions only create plain VM groups, so the request's Type and
 			// MachineType are not read at all.
-			if (ver < ApiVersion.V20130406){
+			if (ver < ApiVersion.v20130406){
 				return;
 			}
 			
@@ -616,7 +616,7 @@ namespace ZenvoNor.WebConnector.Logics {
 			group.ParentGroupId = GetParentGroupId(groupPath);
 			group.OperatingSystemType = osType;
 			group.Priority = 1;
-			group.PoolServerSearchMode = ZenvoNor.Model.PoolRange.GroupOnly;
+			group.PoolServerSearchMode = ZenvoNor.PoolRange.GroupOnly;
 			// Only WindowsServer and Linux groups are marked as scale-out groups.
 			group.ScaleOutGroup = (osType == OperatingSystemType.WindowsServer || osType == OperatingSystemType.Linux);
 		}
@@ -659,17 +659,13 @@ namespace ZenvoNor.WebConnector.Logics {
 			
 			// Alive-monitor settings exist only from this API version on and are left untouched
 			// for older requests.
-			if (ver >= ApiVersion.V20160708) {
+			if (ver >= ApiVersion.v20160708) {
 				var am = LogicFactory.Get<IAliveMonitorLogic>();
 				am.UpdateAliveMonitorSetting(groupPath, group, modelType, req.AliveMonitor);
 			}
 		}
 		
 		internal bool SetOptimizedStartup(ServerGroup group, WebGroupType type, ServerGroupType modelType, UpdateOrCreateGroup req) {
-			if (group.ExtendedParameters == null) {
-				group.ExtendedParameters = new Dictionary<string, string>();
-			}
-			
 			var optimizedStartup = ParseOptimizedStartupParameter(type, modelType, req.OptimizedStartup);
 			
 			// A stored null and a missing key both read as null here, so a non-VM group sent
@@ -835,6 +831,87 @@ namespace ZenvoNor.WebConnector.Logics {
 				Logger.Exception(e, "Failed to delete group: {0}", groupPath);
 				throw new HttpGroupInUseException(groupPath);
 			}
+		}
+		
+		/// <summary>
+		/// The model groups (physical, VM and VM server models) under a general group.
+		/// </summary>
+		internal IEnumerable<ServerGroup> EnumerateModel(ServerGroup group) {
+			using (var tr = Cmdb.Default.GetTransaction()) {
+				return tr.GetDao<ConfigurationManagement.Dao.ServerGroup>().Enumerate(group)
+					.Where(e => e.Type == ServerGroupType.Physical || e.Type == ServerGroupType.VM || e.Type == ServerGroupType.VMServer)
+					.Select(e => e.ToUcModel())
+					.ToList();
+			}
+		}
+		
+		/// <summary>
+		/// The full paths of every category and group (only the groups with a VM model when
+		/// onlyVMGroup is set).
+		/// </summary>
+		internal StringCollection EnumerateAllGroupNames(bool onlyVMGroup) {
+			using (var tr = Cmdb.Default.GetTransaction()) {
+				var dao = tr.GetDao<ConfigurationManagement.Dao.ServerGroup>();
+				var r = new StringCollection();
+				var pending = new Queue<ServerGroup>(dao.EnumerateTop());
+				while (pending.Count > 0) {
+					var group = pending.Dequeue();
+					if (group.Type == ServerGroupType.Category) {
+						foreach (var sub in dao.Enumerate(group)) {
+							pending.Enqueue(sub);
+						}
+					}
+					if (IsListedGroup(group, onlyVMGroup)) {
+						r.Add(GetGroupFullPath(tr, group.Identifier).MapBackSlashToSlash());
+					}
+				}
+				r.Sort(StringComparer.Ordinal);
+				return r;
+			}
+		}
+		
+		/// <summary>
+		/// The full paths of the category's own categories and groups.
+		/// </summary>
+		internal StringCollection EnumerateSubGroupNames(ServerGroup category, bool onlyVMGroup) {
+			using (var tr = Cmdb.Default.GetTransaction()) {
+				var r = new StringCollection();
+				foreach (var group in tr.GetDao<ConfigurationManagement.Dao.ServerGroup>().Enumerate(category)) {
+					if (IsListedGroup(group, onlyVMGroup)) {
+						r.Add(GetGroupFullPath(tr, group.Identifier).MapBackSlashToSlash());
+					}
+				}
+				r.Sort(StringComparer.Ordinal);
+				return r;
+			}
+		}
+		
+		internal bool IsListedGroup(ServerGroup group, bool onlyVMGroup) {
+			if (onlyVMGroup) {
+				return group.Type == ServerGroupType.General && EnumerateVMModel(group).Any();
+			}
+			return group.Type == ServerGroupType.Category || group.Type == ServerGroupType.General;
+		}
+		
+		/// <summary>
+		/// The load balancer groups named "load balancer/group" (null when none are given).
+		/// </summary>
+		internal Guid[] GetLoadBalancerGroupIds(StringCollection loadBalancers) {
+			if (loadBalancers == null) {
+				return null;
+			}
+			var logic = LogicFactory.Get<ILoadBalancerLogic>();
+			return loadBalancers.Select(path => {
+				var names = path.Split(new[] { '/' }, 2);
+				if (names.Length != 2) {
+					throw new HttpInvalidArgumentException(string.Format("Invalid load balancer group: {0}", path));
+				}
+				var models = logic.FindLoadBalancerGroup(names[0], names[1]);
+				if (models.LoadBalancerGroup == null) {
+					throw new HttpLoadBalancerGroupNotFoundException(names[0], names[1]);
+				}
+				return models.LoadBalancerGroup.Identifier;
+			}).ToArray();
 		}
 		
 		internal IEnumerable<ServerGroup> EnumerateVMModel(ServerGroup group) {

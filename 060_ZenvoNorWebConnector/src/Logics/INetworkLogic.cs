@@ -446,6 +446,7 @@ namespace ZenvoNor.WebConnector.Logics
     {
         Machine GetVMServer(String hostSystem);
         Machine GetVMServer(Machine vm);
+        HostModels GetVMServerModels(Machine vm);
 
         ZenvoNor.WebConnector.Models.Responses.v20121020.HostSystemDetail GetHostSystem(String hostSystem);
         ZenvoNor.WebConnector.Models.Responses.v20131013.HostSystemDetail GetHostSystem2(String hostSystem);

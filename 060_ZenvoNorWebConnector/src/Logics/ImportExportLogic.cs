@@ -221,7 +221,7 @@ namespace ZenvoNor.WebConnector.Logics
 			ovfProfile.StorageProfiles.IsNotEmpty())
 		{
 			Logger.Info("Use OVF storage profiles.");
-			r.StorageProfiles = ovfProfile.StorageProfiles;
+			foreach (var p in ovfProfile.StorageProfiles) r.StorageProfiles.Add(p);
 			foreach (StorageProfile sp in r.StorageProfiles)
 			{
 				sp.Source = ProfileSource.Host;
@@ -231,7 +231,7 @@ namespace ZenvoNor.WebConnector.Logics
 			ovfProfile.NetworkProfiles.IsNotEmpty())
 		{
 			Logger.Info("use OVF network profiles.");
-			r.NetworkProfiles = ovfProfile.NetworkProfiles;
+			foreach (var p in ovfProfile.NetworkProfiles) r.NetworkProfiles.Add(p);
 			foreach (NetworkProfile np in r.NetworkProfiles)
 			{
 				np.Source = ProfileSource.Host;

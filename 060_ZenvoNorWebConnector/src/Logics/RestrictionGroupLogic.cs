@@ -81,6 +81,44 @@ namespace ZenvoNor.WebConnector.Logics
             }
         }
 
+        internal T EnumerateRestrictionGroupInternal<T, E>(string groupPath, Impl.v20151201.RestrictionGroupLogic com)
+            where T : List<E>, new()
+            where E : CaltetixRestrictionGroup
+        {
+            var group = LogicFactory.Get<IGroupLogic>().GetServerGroup(groupPath);
+            using (var tran = Cmdb.Default.GetTransaction())
+            {
+                return tran.GetDao<ConfigurationManagement.Dao.RestrictionGroup>().Enumerate(group)
+                    .OrderBy(e => e.Name)
+                    .Select(e => (E)com.CreateRestrictionGroupFromCmdbModel(tran, e))
+                    .ToCollection<T, E>();
+            }
+        }
+
+        internal T GetRestrictionGroup<T>(string groupPath, string restrictionGroupName, Impl.v20151201.RestrictionGroupLogic com)
+            where T : CaltetixRestrictionGroup
+        {
+            using (var tran = Cmdb.Default.GetTransaction())
+            {
+                var model = FindRestrictionGroup(tran, groupPath, restrictionGroupName);
+                if (model == null)
+                {
+                    throw new HttpRestrictionGroupNotFoundException(groupPath, restrictionGroupName);
+                }
+                return (T)com.CreateRestrictionGroupFromCmdbModel(tran, model);
+            }
+        }
+
+        /// <summary>
+        ///     The restriction group of that name in the group (null when none).
+        /// </summary>
+        internal RestrictionGroup FindRestrictionGroup(Transaction tran, string groupPath, string restrictionGroupName)
+        {
+            var group = LogicFactory.Get<IGroupLogic>().GetServerGroup(groupPath);
+            return tran.GetDao<ConfigurationManagement.Dao.RestrictionGroup>().Enumerate(group)
+                .FirstOrDefault(e => e.Name == restrictionGroupName);
+        }
+
         /// <summary>
         ///     リストリクショングループを削除する。
         /// </summary>

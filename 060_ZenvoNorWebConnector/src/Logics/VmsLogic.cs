@@ -54,6 +54,19 @@ namespace ZenvoNor.WebConnector.Logics
 		}
 
 		/// <summary>
+		/// The VM server that holds the VM, with its host.
+		/// </summary>
+		public HostModels GetVMServerModels(Machine vm)
+		{
+			var detail = Client.GetVMServerMachineByVMMachineId(vm.Identifier);
+			if (detail == null || detail.Machine == null)
+			{
+				throw new HttpVMServerNotFoundException(vm);
+			}
+			return this.LogicFactory.Get<IHostLogic>().GetHostDetail(detail.Machine);
+		}
+
+		/// <summary>
 		/// ホストシステム詳細を取得する
 		/// </summary>
 		/// <param name="hostSystem"></param>

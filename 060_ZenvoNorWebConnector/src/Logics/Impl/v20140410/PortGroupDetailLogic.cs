@@ -1,3 +1,4 @@
+using ZenvoNor.WebConnector.Base.ModelExtensions;
 using System.Diagnostics.CodeAnalysis;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.UniversalConnector;
@@ -13,6 +14,15 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20140410
 {
     internal partial class PortGroupDetailLogic : v20121020.PortGroupDetailLogic
     {
+        /// <summary>
+        /// The kind of the switch the port group stands on.
+        /// </summary>
+        internal string GetSwitchType(Transaction session, VlanDetail vlan)
+        {
+            var sw = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Read(vlan.SwitchId);
+            return sw == null ? null : sw.Type.ToWebSwitchType().ToString();
+        }
+
         /// <summary>
         /// Extends the base port group detail with a switch type. The cast relies on the factory
         /// overrides below returning v20140410 types.

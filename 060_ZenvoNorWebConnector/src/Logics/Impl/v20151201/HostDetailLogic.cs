@@ -3,6 +3,7 @@ using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
+using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Models.Common.v20110902;
 using ZenvoNor.WebConnector.Models.Common.v20140410;
