@@ -301,6 +301,23 @@ public enum ManagerType
     None = Unknown,
     // Another version's name of Unknown (the shell).
     Unspecified = Unknown,
+    // 022 StartupWatcher: a misspelling of Unknown
+    Unkown = Unknown,
+    // 022 power control: another version's managers (HP-UX VSE; the out-of-band, monitoring and virtual machine managers whose OS status is a fallback)
+    HpVSE = 1237,
+    LightsOut = 1238,
+    MonitoringManager = 1239,
+    VirtualMachine = 1240,
+    // 022 parts: other versions' spellings of the hypervisor managers
+    HYPERV_MANAGER = HyperVManager,
+    XENSERVER_MANAGER = XenManager,
+    XEN_MANAGER = XenManager,
+    VCENTER = VirtualCenter,
+    VMwareVCenter = VirtualCenter,
+    ESXi = Esx,
+    VmServer = VMServer,
+    VMS = VMServer,
+    Vms = VMServer,
     // Other versions' names used by the providers (021/033/045/054).
     PFC = ProgrammableFlowController,
     PhysicalFabricConfigurator = ProgrammableFlowController,
