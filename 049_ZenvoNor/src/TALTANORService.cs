@@ -1261,6 +1261,13 @@ namespace ZenvoNor {
         VMServerGroup = 765,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Virtual = 766,
+        
+        // 060's GroupLogic (another version): a group's own profile and a VM model's setting.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ComputerSystem = 629,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMModelSetting = 630,
     }
 
     [System.Flags()]
