@@ -19,4 +19,6 @@ public enum IpVersionType
     None = -1,
     // Another version's spellings (the shell's ShowUtility).
     Ipv4 = IPv4,
+    // 022 parts: other versions' spellings of members above
+    IPV4 = IPv4,
 }

@@ -203,4 +203,8 @@ public enum MachineSubType
     VirtualMachine = Reserved19,
     // 030 placement: another spelling of FaultTolerantMachine
     FaultTolerant = FaultTolerantMachine,
+    // 022 parts: other versions' spellings of members above
+    MasterReplicaVm = MasterReplicaVM,
+    MasterVm = MasterVM,
+    ReplicaVm = ReplicaVM,
 }

@@ -67,4 +67,6 @@ public enum ManagedStatus
     Transition = 298,
     // 053 UniversalConnector: another spelling of Managed (the machines in operation)
     Operational = Managed,
+    // 022 parts: other versions' spellings of members above
+    MANAGED = Managed,
 }

@@ -318,6 +318,8 @@ public enum ManagerType
     VmServer = VMServer,
     VMS = VMServer,
     Vms = VMServer,
+    DeploymentManager = DPM,
+    Deployment = DPM,
     // Other versions' names used by the providers (021/033/045/054).
     PFC = ProgrammableFlowController,
     PhysicalFabricConfigurator = ProgrammableFlowController,
@@ -342,4 +344,7 @@ public enum ManagerType
     // 053 RoleUtility: another version's manager kinds
     Node = 1105,
     VmManagerUnreigister = 1106,
+    // 022 parts: other versions' spellings of members above
+    KVM = Kvm,
+    VM_MANAGER = VMManager,
 }

@@ -120,6 +120,9 @@ namespace ZenvoNor
         None = -1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IpCustomSetting = 4,
+        // 022 parts: other versions' spellings of members above
+        DNS = Dns,
+        WINS = Wins,
     }
 
     /// <summary>
@@ -397,6 +400,8 @@ namespace ZenvoNor
         Public = 2048,
         PUBLIC = Public,
         VlanLink = 128,
+        // 022 parts: other versions' spellings of members above
+        VLAN = Vlan,
     }
 
     /// <summary>
@@ -1551,6 +1556,7 @@ namespace ZenvoNor
         Active = On,
         NotActive = Off,
         INACTIVE = Off,
+        Operational = On,
     }
 
     /// <summary>
@@ -1616,6 +1622,8 @@ namespace ZenvoNor
         WINDOWS2008_64 = 1024,
         // 053 UniversalConnectorServer: every OS type (the names of all OSes), a combination no member has
         All = WindowsServer | Linux | Hpux | WindowsClient | WindowsIpf | LinuxIpf | ESXi | VMware | WINDOWS2008_64,
+        // 022 parts: other versions' spellings of members above
+        Windows = WINDOWS,
     }
 
     /// <summary>

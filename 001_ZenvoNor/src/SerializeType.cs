@@ -204,6 +204,11 @@ namespace ZenvoNor {
         ModelDefinitionFormat = 1189,
         [EnumMemberAttribute()]
         Specify = 1190,
+        // 022 parts: other versions' spellings of members above
+        VMHost = VMServer,
+        VIRTUAL_MACHINE = VirtualMachine,
+        VM_SERVER = VMServer,
+        VmServer = VMServer,
 
     }
 
@@ -630,6 +635,9 @@ namespace ZenvoNor {
         User = DeploymentManager | Update,
         ImageFile = DeploymentManager | BackupImage,
         File = DeploymentManager | DeployFile,
+        // 022 parts: other versions' spellings of members above
+        HwProfileClone = HWProfileClone,
+        Vm = VM,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -920,6 +928,8 @@ namespace ZenvoNor {
         NFS = 309,
         // 030 placement: another spelling of SystemDisk
         Primary = SystemDisk,
+        // 022 parts: other versions' spellings of members above
+        HARDDISK = HardDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

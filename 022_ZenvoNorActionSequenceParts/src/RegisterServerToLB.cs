@@ -251,7 +251,7 @@ namespace ZenvoNor.ActionSequence.Parts
 					{
 						// Segment is non-null here because groups without one were skipped above.
 						String warningMessage = String.Format(Resource.RegisterServerToLB_Warning_CouldNotConnect, lb.Name, serverGroup.Name, serverDefinition.HostName, loadBalancerGroup.Segment.ToString());
-						this.StatusDescriptionWithLevel(this, new MessageEventArgs(warningMessage, EventHistoryLevel.Warning));
+						this.StatusDescriptionWithLevel(this, new MessageEventArgs(warningMessage, EventHistoryLevel.Warning, Progress));
 					}
                 }
 				// 次のIPレンジの判定のために、フラグはfalseに戻す

@@ -532,6 +532,8 @@ namespace ZenvoNor {
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
+        // 022 parts: other versions' spellings of members above
+        DataCenter = Datacenter,
     }
 
     
@@ -802,8 +804,12 @@ namespace ZenvoNor {
         // 030 placement: another spelling of Off
         PoweredOff = Off,
         Operating = On,
-        // 022 power control units: another spelling of Suspend
+        // 022 power control units: another spelling of Suspend; 022 parts: other names of On
         SUSPEND = Suspend,
+        Up = On,
+        Active = On,
+        // 022 parts: other versions' spellings of members above
+        POWERED_OFF = PoweredOff,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1099,6 +1105,8 @@ namespace ZenvoNor {
         Waiting = 16384,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NoOperation = 32768,
+        // 022 parts: other versions' spellings of members above
+        completed = Completed,
     }
 
     

@@ -1517,6 +1517,8 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         CONNECTED = Connected,
         FAIL = Error,
+        // 022 parts: other versions' spellings of members above
+        UnKnown = Unknown,
     }
 }
 namespace ZenvoNor
@@ -2382,6 +2384,8 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 022 parts: other versions' spellings of members above
+        _NONE_ = None,
     }
 }
 namespace ZenvoNor
@@ -3320,6 +3324,9 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // 022 parts: other versions' spellings of members above
+        CRITICAL = Critical,
+        NONE = None,
     }
 
 }
@@ -3853,7 +3860,9 @@ namespace ZenvoNor
 		///	Specifies KVM  qcow2 format.
 		/// </summary>
 
-		Qcow2 = 7
+		Qcow2 = 7,
+		// 022 parts: other versions' spellings of members above
+		NONE = None,
 	}
 }
 namespace ZenvoNor
