@@ -67,6 +67,30 @@ public enum ManagedStatus
     Transition = 298,
     // 053 UniversalConnector: another spelling of Managed (the machines in operation)
     Operational = Managed,
+        // 030 placement: another spelling of Managed
+        Online = Managed,
+    // 050 NetApp provider: a volume the product created (bound) itself
+    Auto = 981,
+    // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+    ALT = 1081,
+    Active = Managed,
+    Approved = Managed,
+    Deploying = 1082,
+    Entering = 1083,
+    Identified = Discovered,
+    Ignored = NotManaged,
+    InScope = Managed,
+    Maintenance = Managed,
+    ManagedOnly = Managed,
+    Management = Managed,
+    Monitoring = Managed,
+    NonManagedMachin = NotManaged,
+    Optional = 1084,
+    Preparing = 1085,
+    ReplicaVM = 1086,
+    Staying = 1087,
+    UNREGISTERED = Unknown,
+    managed = Managed,
     // 022 parts: other versions' spellings of members above
     MANAGED = Managed,
 }

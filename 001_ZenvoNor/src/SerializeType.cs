@@ -204,12 +204,19 @@ namespace ZenvoNor {
         ModelDefinitionFormat = 1189,
         [EnumMemberAttribute()]
         Specify = 1190,
+        // 040 ReportManager: another spelling of the physical machine model group
+        PM = Physical,
         // 022 parts: other versions' spellings of members above
         VMHost = VMServer,
         VIRTUAL_MACHINE = VirtualMachine,
         VM_SERVER = VMServer,
         VmServer = VMServer,
 
+        // 030 placement: other spellings of the VM and VM server groups and of the unset type; the guest OS group of another version
+        VmGroup = VM,
+        VmsManager = VMServer,
+        Unassigned = Unknown,
+        VmGuestOSGroup = 1457,
     }
 
     
@@ -251,6 +258,8 @@ namespace ZenvoNor {
         Revision = 413,
         // 053 ResourcePoolUtility: another version's kind, the groups under measurement
         MeasureArrt = 961,
+        // 040 ReportManager: another version's top category holding virtual machine groups
+        VMGroup = 1523,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -434,6 +443,12 @@ namespace ZenvoNor {
         ComputerSystemCapacity = 656,
         Default = 657,
         LogicalPool = 658,
+        // 040 ReportManager: other spellings of the datastore size and the vCPU count pools
+        Datastore = DatastoreSize,
+        CpuCount = Vcpu,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        DISK_VOLUME = 1538,
+        VmServer = 1539,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -483,6 +498,23 @@ namespace ZenvoNor {
         OnlySameStorage = LocalStorage,
         // 053 MachineUtility: another version's scope
         Plural = 1013,
+        // 030 placement: other spellings of DataCenter and Host
+        Datacenter = DataCenter,
+        VmHost = Host,
+        // 030 placement: other spellings of the manager scope; the cluster scope of another version
+        Vms = Manager,
+        VmsGroup = Manager,
+        Cluster = 1391,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        AllScopes = 1643,
+        ClusterVolume = 1644,
+        External = 1645,
+        Node = 1646,
+        System = 1647,
+        Template = 1648,
+        VirtualDisk = 1649,
+        VirtualDiskForUsable = 1650,
+        VirtualMachine = 1651,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -635,9 +667,26 @@ namespace ZenvoNor {
         User = DeploymentManager | Update,
         ImageFile = DeploymentManager | BackupImage,
         File = DeploymentManager | DeployFile,
+        // 030 placement: other spellings of the VM scenario and of the hardware profile clone (the VM tools query template)
+        Vm = VMScenario,
+        VmToolsQuery = HardwareProfileClone,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+        Apply = DeploymentManager | Template,
+        ClusterConfig = DeploymentManager | Script,
+        CreatingVM = VMScenario,
+        DEPLOY_FILE = DeployFile,
+        DIFF_CLONE_MACHINE = DiffClone,
+        Deploy = DeploymentManager | LocalScript,
+        GENERATION_2 = DeploymentManager | Node,
+        MasterVM = DeploymentManager | IncludeOSImage,
+        Server = DeploymentManager | HW,
+        UsableDiskCloning = DiskClone,
+        Work = DeploymentManager | Application,
+        XenVirtualMachine = VMScenario,
+        // 062 Xen: a template that clones the VM's disk images (VDIs)
+        VDI_CLONE = DiskClone,
         // 022 parts: other versions' spellings of members above
         HwProfileClone = HWProfileClone,
-        Vm = VM,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -673,6 +722,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         DelayedAuto = 3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Automatic = 543,
+        AutomaticDelayStart = 544,
+        Disable = 545,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -756,6 +809,11 @@ namespace ZenvoNor {
         // 036 VM builders: another name of Unknown
         [EnumMember()]
         Undefined = Unknown,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        MachineStatic = 477,
+        Module = 478,
+        OperationSystem = 479,
+        OsType = 480,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -783,6 +841,11 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Kvm = 8388608,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        InVirtualPlatform = 1,
+        RecoveryPoint = 4,
+        VM = 8,
+        XenVirtualMachine = 16,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -928,6 +991,24 @@ namespace ZenvoNor {
         NFS = 309,
         // 030 placement: another spelling of SystemDisk
         Primary = SystemDisk,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CDDVD = OpticalDrive,
+        CdRom = OpticalDrive,
+        CdromDevice = OpticalDrive,
+        DiskDevice = Disk,
+        EXTEND_DISK = ExtendedDisk,
+        Extend = 998,
+        Isohybrid = 999,
+        Local = 1000,
+        OPTICAL_DRIVE = OpticalDrive,
+        Persistent = 1001,
+        SAN = 1002,
+        SYSTEM_DISK = SystemDisk,
+        Shared = 1003,
+        Virtual = Disk,
+        VirtualDisk = Disk,
+        vm_System = SystemDisk,
+        vm_User = ExtendedDisk,
         // 022 parts: other versions' spellings of members above
         HARDDISK = HardDisk,
     }
@@ -977,6 +1058,8 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
         DiskArrayIopsCollector = 8,
+        // 040 ReportManager: another version's name of the IOPS (quality of service) capability
+        QualityOfService = IOPS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -997,6 +1080,10 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         Hybrid = 4,
+        
+        // 050 NetApp provider: an aggregate, a pool of its own kind
+        [EnumMemberAttribute()]
+        SINGLE = 587,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1124,6 +1211,11 @@ namespace ZenvoNor {
         // 028 KVM provider: a template kept equal to its source, on a free bit
         [EnumMember()]
         Equal = 2,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        ChangeToManagedAndReference = 4,
+        Default = 8,
+        Managed = 16,
+        None = 32,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1415,6 +1507,9 @@ namespace ZenvoNor {
         Registered = 358,
         // Another version's spelling (041 CustomObjectManagement)
         RUNNING = Running,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ACTIVE = 1061,
+        Avaliable = 1062,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
