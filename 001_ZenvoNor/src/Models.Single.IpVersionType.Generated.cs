@@ -19,6 +19,9 @@ public enum IpVersionType
     None = -1,
     // Another version's spellings (the shell's ShowUtility).
     Ipv4 = IPv4,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    V6 = 795,
     // 022 parts: other versions' spellings of members above
     IPV4 = IPv4,
 }

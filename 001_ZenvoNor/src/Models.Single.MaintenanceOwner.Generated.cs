@@ -26,4 +26,25 @@ public enum MaintenanceOwner
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
     Esxi = 8,
     ProviderUser = 16,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HardwareMonitoring = 0x8,  // free bit 3
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Internal = 0x10,  // free bit 4
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OneCommand = 0x20,  // free bit 5
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OverCommit = 0x40,  // free bit 6
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SOFTWARE_BY_CALTETIX = 0x80,  // free bit 7
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Server = 0x100,  // free bit 8
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SystemProvisioning = 0x200,  // free bit 9
+    Provision = SystemProvisioning,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OSOpe = 0x400,  // free bit 10
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    UC = 0x800,  // free bit 11
 }

@@ -91,6 +91,40 @@ public enum ManagedStatus
     Staying = 1087,
     UNREGISTERED = Unknown,
     managed = Managed,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    In = 1222,
+    [EnumMember()]
+    StoppedManaged = 1223,
+    [EnumMember()]
+    SuppliedManaged = 1224,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    AllocatedOrRecognized = 931,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Enable = 932,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    InUse = 933,
+    Managing = Managed,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    None = 934,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Operative = 935,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Register = 936,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RegistrationNotifySuceed = 937,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RemoteInstalled = 938,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Spare = 939,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Unregistered = 940,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Using = 941,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    UseDevice = 1671,
     // 022 parts: other versions' spellings of members above
     MANAGED = Managed,
 }

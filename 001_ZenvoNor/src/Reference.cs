@@ -54,6 +54,15 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NetApp = 789,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hitachi = 6012,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManufacturerIdIStorage = 6013,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Other = 6014,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VIRTUALSTORE = 6015,
     }
 
     /// <summary>
@@ -96,6 +105,14 @@ namespace ZenvoNor
         // 053 UniversalConnectorServer: another version's release of a machine to its pool, on the free bit 9
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Release = 512,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MACHINE = 0x400,  // free bit 10
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PHYSICAL = 0x800,  // free bit 11
+        Physical = PHYSICAL,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VM = 0x1000,  // free bit 12
     }
 
     /// <summary>
@@ -220,6 +237,44 @@ namespace ZenvoNor
         VIRTUAL_SWITCH = VirtualSwitch,
         VMNetworkAdapter = 1214,
         Virtual = 1215,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        L2SWEMU = 1263,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LeafSpine = 1264,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Manage = 1265,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Node = 1266,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Universal = 1267,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Dvswitch = 1334,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalStackSwitch = 1335,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalWorkerSwitch = 1336,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerAppliance = 1337,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareSwitch = 1338,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VIRTUALNETWORK = 1339,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VIRTUALNETWORKDISTROUTED = 1340,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualIOVMSwitch = 1341,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualIOVSwitch = 1342,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualPortSwitch = 1343,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualSwitchADS = 1344,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        pSwitch = 1345,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        vDSwitch = 1346,
     }
 
     /// <summary>
@@ -262,6 +317,13 @@ namespace ZenvoNor
         VirtualTenantNetwork = TenantNetwork,
         VirtualBridge = Switch,
         VirtualRouter = Router,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LightPath = 272,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 273,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Port = 274,
     }
 
     /// <summary>
@@ -439,6 +501,9 @@ namespace ZenvoNor
         vNIC = VirtualNic,
         // 062 Xen: another spelling of Public
         PublicLan = Public,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CP = 0x1000,  // free bit 12
         // 022 parts: other versions' spellings of members above
     }
 
@@ -460,6 +525,9 @@ namespace ZenvoNor
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ProgrammableFlow = 1,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoVirtualization = 674,
     }
 
     /// <summary>
@@ -483,6 +551,13 @@ namespace ZenvoNor
         ModifySupported = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         None = Unknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Delete = 0x2,  // free bit 1
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PatchApply = 0x4,  // free bit 2
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SmartGroup = 0x8,  // free bit 3
     }
 
     /// <summary>
@@ -656,6 +731,16 @@ namespace ZenvoNor
         ConnectionStatus_Disconnecting = 536870912,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ConnectionStatus_None = ConnectionUnknown,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Enabled = 0x60000000, // unused combination of high bits
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Stopped = 32768, // free bit 15
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Supplied = 1073741824, // free bit 30
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        INFLUENCE_MANAGED = 0x4000,  // free bit 14
     }
 
     /// <summary>
@@ -1515,6 +1600,140 @@ namespace ZenvoNor
         TenantManager = 611,
         // 053 RoleUtility: another version's tree root
         Root = 1203,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Machine = 1999,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Manager = 2000,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AppendDataScenario = 1884,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApplicationScenario = 1885,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BackupScenario = 1886,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLUSTER_STORAGE_ARRAY = 1887,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLUSTER_STORAGE_POOL = 1888,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLUSTER_STORAGE_VOLUME = 1889,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ClusterInstallScenario = 1890,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DetailBackupScenario = 1891,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ExecuteGroup = 1892,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Group = 1893,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hypervisor = 1894,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ImageInScenario = 1895,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LOCATION = 1896,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 1898,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkDeviceGroupServerAppliance = 1899,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkDeviceGroupSigmaApplication = 1900,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkDeviceGroupSwitch = 1901,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NullableNode = 1902,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationScenario = 1903,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PublicPoolRoot = 1904,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 1905,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareInstallScenario = 1906,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageInstallScenario = 1907,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualResource = 1908,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApplianceServer = 2396,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BladeSwitch = 2397,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConvergedSwitch = 2398,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CoreSwitch = 2399,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Disk = 2400,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DistributedSwitch = 2401,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EdgeSwitch = 2402,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EthernetSwitch = 2403,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FabricSwitch = 2404,
+        FcSwitch = FCSwitch,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Firewall = 2405,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hca = 2406,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IOWarpSwitch = 2407,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IscsiSwitch = 2408,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        L2Switch = 2409,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        L3Switch = 2410,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LanSwitch = 2411,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicalPartitionHostingServer = 2412,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicalPartitionServer = 2413,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagedSwitch = 2414,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagementServer = 2415,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Nic = 2416,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OpenFlowSwitch = 2417,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PassThroughModule = 2418,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PduDevice = 2419,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalServer = 2420,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerController = 2421,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerSource = 2422,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PowerUnit = 2423,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PsmGeneric = 2424,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PsmIA64 = 2425,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PsmXeon = 2426,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Rack = 2427,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Router = 2428,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SanSwitch = 2429,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StackSwitch = 2430,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageArray = 2431,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UpsDevice = 2432,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineHostingServer = 2433,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineServer = 2434,
     }
 
     /// <summary>
@@ -1706,6 +1925,24 @@ namespace ZenvoNor
         Win7 = WindowsClient,
         Windows = WINDOWS,
         WindowsNT = WindowsServer,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LINUX = Linux,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnKnown = Unknown,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Esx = ESXi,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RHEL = 4096, // free bit 12
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unix = 8192, // free bit 13
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsHyperV = 0x8000,  // free bit 15
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsParallels = 0x10000,  // free bit 16
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsXen = 0x20000,  // free bit 17
         // 022 parts: other versions' spellings of members above
     }
 

@@ -119,6 +119,9 @@ namespace ZenvoNor
         VMWare = 161,
         WMI = 162,
         Windows = 163,
+
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Wmi = 773,
     }
 }
 namespace ZenvoNor
@@ -551,6 +554,8 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029). An established binding.
         Alive = Binding,
         Usual = Binding,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        NotConnected = 655,
     }
 }
 namespace ZenvoNor
@@ -579,7 +584,14 @@ namespace ZenvoNor
         /// </summary>
 
         UserLDAP = 2,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Local = LocalUser,
+        Database = 818,
+        Ldap = 819,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ActiveDirectory = 356,
+        LDAP = 357,
     }
 }
 namespace ZenvoNor
@@ -650,6 +662,8 @@ namespace ZenvoNor
         Low,
         // 022 MachineAccountControlBase: another version's priority
         FastFirst = 457,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Normal = 481,
     }
 }
 namespace ZenvoNor
@@ -756,6 +770,8 @@ namespace ZenvoNor
         VM = 524288,
         VMConfiguration = 1048576,
         VMServer = 2097152,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Default = 256, // free bit 8
     }
 }
 namespace ZenvoNor
@@ -1478,6 +1494,8 @@ namespace ZenvoNor
         Management = 638,
         Manual = 639,
         SelfEntered = 640,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Wpm = 295,
     }
 }
 namespace ZenvoNor
@@ -1607,6 +1625,9 @@ namespace ZenvoNor
         VirtualMachineNotRunningError = 1100,
         Warning = 1101,
         available = Connected,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        AuthenticationFailed = NotAuthenticate,
+        Reconfigured = 800,
         // 022 parts: other versions' spellings of members above
         UnKnown = Unknown,
     }
@@ -1868,6 +1889,18 @@ namespace ZenvoNor
         MachineStatic = 1024,
         SystemData = 2048,
         Text = 4096,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		CustomSetting = 0x2000, // free bit 13
+		ExportProperty = 512, // free bit 9
+		General = 1024, // free bit 10
+		Local = 0x4000, // free bit 14
+		Manager = 0x8000, // free bit 15
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Configured = 0x100,  // free bit 8
+	    Software = 0x800,  // free bit 11
+	    template = 0x1000,  // free bit 12
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    SystemSettings = 0x2000,  // free bit 13
 	}
 }
 namespace ZenvoNor
@@ -2027,6 +2060,12 @@ namespace ZenvoNor
         BelongTarget = 2,
         // Another version's spelling (008 Node): the direct dependents
         Direct = Dependent,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ChildOnly = 216,
+        Lower = 217,
+        None = 218,
+        Parent = 219,
+        ParentOnly = 220,
     }
 }
 namespace ZenvoNor
@@ -2619,6 +2658,18 @@ namespace ZenvoNor
         VSAN = Vsan,
         VVOL = Vvol,
         VirtualDisk = Virtual,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        DiskTypeRDMLun = Rdm,
+        DiskTypeVMDisk = Vmdk,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        DiskPartition = 0x60000000,  // unused combination of bits 30 and 29
+        NONE = None,
+        NORMALL_USING_DISK = 0x50000000,  // unused combination of bits 30 and 28
+        RESTORE = 0x48000000,  // unused combination of bits 30 and 27
+        TEMPLATE = 0x44000000,  // unused combination of bits 30 and 26
+        ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
+        ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
+        VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
         // 022 parts: other versions' spellings of members above
         _NONE_ = None,
     }
@@ -2690,6 +2741,13 @@ namespace ZenvoNor
         Virtual = 484,
         XenDiskVolume = 485,
         XenVirtualMachine = 486,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        PhysicLun = 709,
+        StorageSan = 710,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        HostAttachStorage = 688,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        StoragePool = 954,
     }
 }
 namespace ZenvoNor
@@ -2717,8 +2775,10 @@ namespace ZenvoNor
         /// ドメイン
         /// </summary>
 
-        Domain = 2
+        Domain = 2,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CreateComputerAccount = 849,
     }
 }
 namespace ZenvoNor
@@ -3332,6 +3392,9 @@ namespace ZenvoNor
         Canceled = Cancel,
         Invalid = 436,
         Skipped = 437,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Running = InProcess,
+        Aborted = 265,
     }
 }
 namespace ZenvoNor
@@ -3609,6 +3672,47 @@ namespace ZenvoNor
         SystemProvider = 1222,
         Unknown = 1223,
         Unspecified = 1224,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        ERROR_USER = 880,
+        Fine = 1063,
+        IgnoreLogging = 1064,
+        Middle = 1065,
+        NormalTermination = 1066,
+        Operation = 1067,
+        Popup = 1068,
+        ServiceLevel1 = 1069,
+        Standard = 1070,
+        USER = 1071,
+        Verbose = 890,
+        WARNING_USER = 1072,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        MANAGEMENT = 1062,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        APIIO = 881,
+        APPLICATION = 882,
+        Abort = 883,
+        ActError = 884,
+        Action = 885,
+        ActionOrder = 886,
+        Event = 887,
+        EventFailureWarning = 888,
+        FileOnly = 889,
+        Full = 891,
+        GENERAL = 892,
+        High = 893,
+        Hisotry = 894,
+        HostLevel = 895,
+        IMPORTANT = 896,
+        Important = IMPORTANT,
+        MuchImport = 899,
+        Nothing = 900,
+        PROCESS_START = 902,
+        ProcessNormal = 903,
+        RequiredOutput = 904,
+        Resource = 905,
+        SUCCESS = 906,
+        StandardOutput = 908,
+        Unimportant = 909,
         // 022 parts: other versions' spellings of members above
         CRITICAL = Critical,
         NONE = None,
@@ -3660,6 +3764,11 @@ namespace ZenvoNor
         // 040 ReportManager: the histories numbered by an event (resource events) and by a job (connector operations)
         EventNumber = ResourceEvent,
         JobNumber = UniversalConnectorEvent,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        None = Unknown,
+        Event = 1813,
+        System = 1814,
+        UserOperation = 1815,
     }
 
 }
@@ -3882,6 +3991,11 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CfgChanged = 1133,
+        Inhibit = 1134,
+        InhibitAfterMaintenance = 1135,
+        Monitor = 1136,
     }
 }
 namespace ZenvoNor
@@ -3940,6 +4054,8 @@ namespace ZenvoNor
         FAILED = Failed,
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Executing = 886,
     }
 
 }
@@ -3994,6 +4110,8 @@ namespace ZenvoNor
         Others = 511,
         VMMachineDefaultVHD = 512,
         mesvm = 513,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		Undefined = 304,
 	}
 }
 namespace ZenvoNor
@@ -4312,6 +4430,9 @@ namespace ZenvoNor
         LAYER_2 = Vlan,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
         Client = 4096,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        LoadBalancer = 0x1000,  // free bit 12
+        Server = 0x2000,  // free bit 13
     }
 }
 namespace ZenvoNor
@@ -4344,6 +4465,10 @@ namespace ZenvoNor
 		SoftwareLoadBalancer = 4,
 		NetworkDevice = 8,
 		Vms = 16,
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Firewall = 0x20,  // free bit 5
+	    Sigma = 0x40,  // free bit 6
+	    Space = 0x80,  // free bit 7
 	}
 }
 namespace ZenvoNor
@@ -4939,6 +5064,12 @@ namespace ZenvoNor
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         None = 1346,
         Other = 1347,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Fail = Faulted,
+        SemiFailure = 1103,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Degrade = 1487,
+        Prepared = 1489,
     }
 }
 namespace ZenvoNor
@@ -4978,7 +5109,10 @@ namespace ZenvoNor
         /// DNS名
         /// </summary>
 
-        HostName = 4
+        HostName = 4,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        IPv4Address = IPv4,
+        IPv6Address = IPv6,
 
     }
 }

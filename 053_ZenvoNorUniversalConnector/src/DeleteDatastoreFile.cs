@@ -6,6 +6,8 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
+using DiskPartition = ZenvoNor.Model.DiskPartition;
+using Manager = ZenvoNor.Model.Manager;
 
 
 namespace ZenvoNor.UniversalConnector
@@ -69,8 +71,8 @@ namespace ZenvoNor.UniversalConnector
 
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                Manager managerDao = session.GetDao<Manager>();
-                DiskPartition diskPartitionDao = session.GetDao<DiskPartition>();
+                ZenvoNor.ConfigurationManagement.Dao.Manager managerDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
+                ZenvoNor.ConfigurationManagement.Dao.DiskPartition diskPartitionDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskPartition>();
                 
                 Manager manager = managerDao.Read((Guid)this.ParameterList[vmsManagerIdKey]);
                 if (manager == null)

@@ -13,6 +13,8 @@ using ZenvoNor.DataAccess;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ServerGroup = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 using Model = ZenvoNor.Model;
+using ServerDefinition = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
+using ServiceProfile = ZenvoNor.ConfigurationManagement.Dao.ServiceProfile;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -138,7 +140,7 @@ namespace ZenvoNor.UniversalConnector
 				ServerDefinition daoServerDefinition = session.GetDao<ServerDefinition>();
 				IpAddressDefinition daoIpAddressDefinition = session.GetDao<IpAddressDefinition>();
 				ServerGroup daoServerGroup = session.GetDao<ServerGroup>();
-				Scenario daoScenario = session.GetDao<Scenario>();
+				Dao.Scenario daoScenario = session.GetDao<Dao.Scenario>();
 				ComputerSystemProfile daoComputerSystemProfile =session.GetDao<ComputerSystemProfile>();
 				MachineProfile daoMachineProfile = session.GetDao<MachineProfile>();
 				OsCustomSetting daoOsCustomProfile = session.GetDao<OsCustomSetting>();
@@ -393,14 +395,14 @@ namespace ZenvoNor.UniversalConnector
 		{
 			// Returns true when the operating group has no subgroups at all. Otherwise only the
 			// first subgroup found is checked for the VM guest type.
-			if (group.Type != Model.ServerGroupType.OperatingGroup)
+			if (group.Type != ServerGroupType.OperatingGroup)
 			{
 				return false;
 			}
 			ServerGroup daoGroup = session.GetDao<ServerGroup>();
 			foreach (Model.ServerGroup subGroup in daoGroup.Enumerate(group))
 			{
-				if (subGroup.Type == Model.ServerGroupType.VmGuestGroup)
+				if (subGroup.Type == ServerGroupType.VmGuestGroup)
 				{
 					return true;
 				}

@@ -131,7 +131,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     // Only machines whose RunningStatus is On are counted, so stopped VMs on the
                     // datastore add nothing to VMCount.
-                    if (m.RunningStatus == (int)RunningStatus.On)
+                    if (m.RunningStatus == RunningStatus.On)
                     {
                         vmcount += 1;
                     }
@@ -935,7 +935,7 @@ namespace ZenvoNor.UniversalConnector
                     StorageTopologyNodeType machNodeType = StorageTopologyNodeType.None;
                     // Any machine with the VMHost bit set becomes a VMHost node. All other
                     // machines are top-level machines.
-                    if ((topo.MachineType & Model.MachineType.VMHost) != Model.MachineType.VMHost)
+                    if ((topo.MachineType & MachineType.VMHost) != MachineType.VMHost)
                     {
                         machNodeType = StorageTopologyNodeType.TopMachine;
                     }
@@ -1263,9 +1263,9 @@ namespace ZenvoNor.UniversalConnector
         /// <param name="session">ConfigurationManagement</param>
         /// <param name="datastore">対象のDataStore</param>
         /// <returns>対象のdatastoreの持つ template listを返す</returns>
-        public static List<Scenario> GetTemplate(Transaction session, DiskPartition datastore)
+        public static List<Model.Scenario> GetTemplate(Transaction session, DiskPartition datastore)
         {
-            List<Scenario> templateList = new List<Scenario>();
+            List<Model.Scenario> templateList = new List<Model.Scenario>();
 
             // A null session or datastore gives an empty list instead of throwing.
             if (session == null || datastore == null)
