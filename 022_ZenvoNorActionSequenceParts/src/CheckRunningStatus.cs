@@ -27,7 +27,7 @@ namespace ZenvoNor.ActionSequence.Parts
             // Declares the two parameters this part uses: the machine it reads and the flag it
             // writes back for later steps.
             PartsDescription = Resource.CheckRunningStatus_PartsDescription;
-            ParamKeyList.Add(new KeyValuePair<string, System.Type>(KeyMachine, typeof(SystemProvisioning.Model.Machine)));
+            ParamKeyList.Add(new KeyValuePair<string, System.Type>(KeyMachine, typeof(ZenvoNor.Model.Machine)));
             ParamKeyList.Add(new KeyValuePair<string, System.Type>(KeyOperation, typeof(bool)));
         }
 
@@ -38,7 +38,7 @@ namespace ZenvoNor.ActionSequence.Parts
         {
             // The machine comes from the job parameters. A missing entry or a value of another
             // type both arrive here as null.
-            var machine = PartsParams[KeyMachine] as SystemProvisioning.Model.Machine;
+            var machine = PartsParams[KeyMachine] as ZenvoNor.Model.Machine;
 
             if (machine == null)
             {
@@ -65,7 +65,7 @@ namespace ZenvoNor.ActionSequence.Parts
         {
             // Lock runs before Invoke, so it cannot assume the machine parameter is present. With
             // no machine, nothing is added and only the base lock applies.
-            var machine = PartsParams[KeyMachine] as SystemProvisioning.Model.Machine;
+            var machine = PartsParams[KeyMachine] as ZenvoNor.Model.Machine;
 
             if (machine != null)
             {

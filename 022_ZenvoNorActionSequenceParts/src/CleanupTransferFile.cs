@@ -4,6 +4,7 @@ namespace ZenvoNor.ActionSequence.Parts
     using System.Collections.Generic;
     using System.IO;
     using ZenvoNor;
+    using ZenvoNor.FileTransferService;
 
     /// <summary>
     /// 転送ファイル削除を定義したクラスです

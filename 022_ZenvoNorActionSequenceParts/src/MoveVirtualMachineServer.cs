@@ -114,7 +114,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 ThrowArgumentException( ZenvoNor.ActionSequence.Resource.Part_ManagerInfo );
             }
             ZenvoNor.Model.PhysicalGroupCollection datacenters
-                = ZenvoNor.DataAccess.PhysicalGroup.Enumerate(vmMachine,SystemProvisioning.PhysicalGroupType.Datacenter);
+                = ZenvoNor.DataAccess.PhysicalGroup.Enumerate(vmMachine,ZenvoNor.PhysicalGroupType.Datacenter);
             // A host with no datacenter fails here, before any lock is taken.
             if ((datacenters == null) || (datacenters.Count == 0)) {
                 this.Logger(DLevel.ERROR, "cannot get datacenter releated with VMServer");

@@ -81,7 +81,7 @@ namespace ZenvoNor.ActionSequence.Parts {
             // The transaction is disposed before the provider call, so no CMDB transaction stays
             // open during the remote operation.
             using (ZenvoNor.ConfigurationManagement.Transaction tran = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction()) {
-                SystemProvisioning.ConfigurationManagement.Dao.Manager dao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
+                ZenvoNor.ConfigurationManagement.Dao.Manager dao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
                 dpmServer = dao.GetDpmServer(group, mac);
             }
 
