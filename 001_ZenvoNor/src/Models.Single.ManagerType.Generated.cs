@@ -350,6 +350,12 @@ public enum ManagerType
     // 050 Symmetrix provider: its manager (EM, the SYMCLI host) under other names
     EM = Symmetrix,
     SYMMETRIX = Symmetrix,
+    // 050 SeldaTor provider: its storage manager under other names (Hs | Nas is the same type); the M700 BELDEREN manager is a manager of its own
+    SeldaTorIStorageManager = SeldaTor,
+    Caltetix = SeldaTor,
+    Hs = SeldaTor,
+    Nas = SeldaTor,
+    SeldaTorM700BELDEREN = 1291,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
     CLUSTER = HyperVCluster,
     Cluster = HyperVCluster,

@@ -1413,6 +1413,11 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
         DiskArrayIopsCollector = 8,
+        // 050 SeldaTor provider: its names of the IOPS (QoS, performance guarantee) capability
+        StorageQoS = IOPS,
+        IopsPerformance = IOPS,
+        QOS = IOPS,
+        PerformanceGuarantee = IOPS,
         // 040 ReportManager: another version's name of the IOPS (quality of service) capability
         QualityOfService = IOPS,
     }
@@ -1439,6 +1444,12 @@ namespace ZenvoNor {
         // 050 NetApp provider: an aggregate, a pool of its own kind
         [EnumMemberAttribute()]
         SINGLE = 587,
+        
+        // 050 SeldaTor and SMI-S providers: THIN_PROVISIONING is Thin; a pool that is not thin
+        [EnumMemberAttribute()]
+        THIN_PROVISIONING = Thin,
+        [EnumMemberAttribute()]
+        Thick = 588,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hda = 827,

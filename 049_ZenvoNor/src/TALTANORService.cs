@@ -1067,6 +1067,9 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 050 SeldaTor provider: a storage profile to assign (Add) or to release (Remove)
+        ELEMENTABLE = Add,
+        UNELEMENTABLE = Remove,
         // 030 placement: another spelling of Create
         Created = Create,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values

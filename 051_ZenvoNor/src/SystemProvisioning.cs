@@ -1584,6 +1584,13 @@ namespace ZenvoNor
         COMPLETE = Connected,
         FAILED = Error,
         COMMUNICATION_ERROR = Error,
+        // 050 SeldaTor provider: Ok, CONNECT answered; Ng, COMM_ERR failed; a busy manager, one that restarts (Suspend) and one to register again are states of their own
+        CONNECT = Connected,
+        Ng = Error,
+        COMM_ERR = Error,
+        BUSY = 871,
+        Suspend = 872,
+        NeedToBeReregistered = 873,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         AVAILABLE = Connected,
         AccessDenied = 1080,
@@ -2594,6 +2601,18 @@ namespace ZenvoNor
         VMDataStore = DataStore,
         // 050 NetApp provider: another spelling of Unknown
         UNKNOWN = Unknown,
+        // 050 SeldaTor provider: NONE and TYPE_UNDEF are no type; the LD attributes of another version take, as no bit is left,
+        // combinations of the platform-type bits (LX, WN, WG, NX, META, FIXED_DISK) that no other member has, the masks their unions; the multipath option is Vvol | Vsan
+        TYPE_UNDEF = None,
+        BOOT = LX | WN,
+        SWAP = LX | WG,
+        CONF = WN | WG,
+        VOLUME_TYPE_MASK = LX | WN | WG,
+        FC_RAID5 = NX | META,
+        FC_RAID6 = NX | FIXED_DISK,
+        FC_RAID10 = META | FIXED_DISK,
+        ValidMask = VOLUME_TYPE_MASK | NX | META | FIXED_DISK,
+        MultiPathOption = Vvol | Vsan,
         // 057 VMware provider (VirtualDiskObject): vSphere's spellings of the members above; the shell (048) writes
         // "persistent" as Independent_RW and "nonpersistent" as Independent_RO; a disk at unit 0 boots, another disk there makes this one an extended disk
         none = None,
@@ -2730,6 +2749,8 @@ namespace ZenvoNor
         VdiskGroup = 208,
         // 050 NetApp provider: another spelling of Volume
         Normal = Volume,
+        // 050 SeldaTor provider: its volumes are logical disks (LDs)
+        DASD = Ld,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         Disk = 477,
         Local = 478,
@@ -3660,6 +3681,8 @@ namespace ZenvoNor
         CommonItem = Detail,
         // 050 NetApp provider: a notice kept out of the history (debug log only)
         DEBUG_ONLY = HistoryLevelNone,
+        // 050 SeldaTor provider: another spelling of Notice
+        Notify = Notice,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         ALWAYS = 1215,
         Always = ALWAYS,
@@ -3970,6 +3993,11 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CfgChanged = 1133,
+        Inhibit = 1134,
+        InhibitAfterMaintenance = 1135,
+        Monitor = 1136,
         // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
         PowerOn = 671,
         PowerOff = 672,
@@ -3991,11 +4019,6 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        CfgChanged = 1133,
-        Inhibit = 1134,
-        InhibitAfterMaintenance = 1135,
-        Monitor = 1136,
     }
 }
 namespace ZenvoNor
@@ -4044,6 +4067,8 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Executing = 886,
         // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
         Inprocess = InProcess,
         RUNNING = InProcess,
@@ -4054,8 +4079,6 @@ namespace ZenvoNor
         FAILED = Failed,
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        Executing = 886,
     }
 
 }
