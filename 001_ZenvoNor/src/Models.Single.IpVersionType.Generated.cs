@@ -22,4 +22,6 @@ public enum IpVersionType
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     V6 = 795,
+    // 022 parts: other versions' spellings of members above
+    IPV4 = IPv4,
 }

@@ -139,6 +139,9 @@ namespace ZenvoNor
         IpCustomSetting = 4,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         FixedNS = 246,
+        // 022 parts: other versions' spellings of members above
+        DNS = Dns,
+        WINS = Wins,
     }
 
     /// <summary>
@@ -501,6 +504,7 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CP = 0x1000,  // free bit 12
+        // 022 parts: other versions' spellings of members above
     }
 
     /// <summary>
@@ -1842,6 +1846,7 @@ namespace ZenvoNor
         running = Running,
         unconfigured = 684,
         unknown = Unknown,
+        Operational = On,
     }
 
     /// <summary>
@@ -1938,6 +1943,7 @@ namespace ZenvoNor
         WindowsParallels = 0x10000,  // free bit 16
         [System.Runtime.Serialization.EnumMemberAttribute()]
         WindowsXen = 0x20000,  // free bit 17
+        // 022 parts: other versions' spellings of members above
     }
 
     /// <summary>

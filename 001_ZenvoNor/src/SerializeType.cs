@@ -264,6 +264,11 @@ namespace ZenvoNor {
         Specify = 1190,
         // 040 ReportManager: another spelling of the physical machine model group
         PM = Physical,
+        // 022 parts: other versions' spellings of members above
+        VMHost = VMServer,
+        VIRTUAL_MACHINE = VirtualMachine,
+        VM_SERVER = VMServer,
+        VmServer = VMServer,
 
         // 030 placement: other spellings of the VM and VM server groups and of the unset type; the guest OS group of another version
         VmGroup = VM,
@@ -1011,6 +1016,8 @@ namespace ZenvoNor {
         template = Template,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         templateOnly = 0x11000000,  // unused combination of bits 28 and 24
+        // 022 parts: other versions' spellings of members above
+        HwProfileClone = HWProfileClone,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1346,6 +1353,8 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PARTITION = 1270,
+        // 022 parts: other versions' spellings of members above
+        HARDDISK = HardDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

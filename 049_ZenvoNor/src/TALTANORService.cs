@@ -564,6 +564,7 @@ namespace ZenvoNor {
         BasicDatacenter = 1516,
         ComputeServerCluster = 1517,
         DATACENTER = Datacenter,
+        // 022 parts: other versions' spellings of members above
         DataCenter = Datacenter,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -974,6 +975,9 @@ namespace ZenvoNor {
         off = Off,
         poweredOn = On,
         suspend = Suspend,
+        // 022 parts: other versions' spellings of members above
+        Up = On,
+        POWERED_OFF = PoweredOff,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1417,6 +1421,8 @@ namespace ZenvoNor {
         Waiting = 16384,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NoOperation = 32768,
+        // 022 parts: other versions' spellings of members above
+        completed = Completed,
     }
 
     

@@ -1635,6 +1635,8 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         AuthenticationFailed = NotAuthenticate,
         Reconfigured = 800,
+        // 022 parts: other versions' spellings of members above
+        UnKnown = Unknown,
     }
 }
 namespace ZenvoNor
@@ -2687,6 +2689,8 @@ namespace ZenvoNor
         ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
         ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
+        // 022 parts: other versions' spellings of members above
+        _NONE_ = None,
     }
 }
 namespace ZenvoNor
@@ -3732,6 +3736,9 @@ namespace ZenvoNor
         SUCCESS = 906,
         StandardOutput = 908,
         Unimportant = 909,
+        // 022 parts: other versions' spellings of members above
+        CRITICAL = Critical,
+        NONE = None,
     }
 
 }
@@ -4328,7 +4335,9 @@ namespace ZenvoNor
 		///	Specifies KVM  qcow2 format.
 		/// </summary>
 
-		Qcow2 = 7
+		Qcow2 = 7,
+		// 022 parts: other versions' spellings of members above
+		NONE = None,
 	}
 }
 namespace ZenvoNor
