@@ -668,6 +668,8 @@ namespace ZenvoNor {
         FromEvent = 6,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Boolean = Bool,
+        // Another version's type (042 ResourceEventAnalyzer): the parameter names a model of the event's target
+        Modelobject = 437,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -802,6 +804,8 @@ namespace ZenvoNor {
         // 030 placement: another spelling of Off
         PoweredOff = Off,
         Operating = On,
+        // 022 power control units: another spelling of Suspend
+        SUSPEND = Suspend,
         // 040 ReportManager: another spelling of Off
         Stop = Off,
         // 030 placement: other spellings of On and Off
