@@ -509,6 +509,8 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 030 placement: the algorithm set in the CMDB (another version)
         AskCMDB = 417,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        None = 878,
     }
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>

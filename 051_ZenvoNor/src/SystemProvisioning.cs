@@ -113,7 +113,15 @@ namespace ZenvoNor
         /// </summary>
 
         OsAuth = 16,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Api = 159,
+        GuestOperation = 160,
+        VMWare = 161,
+        WMI = 162,
+        Windows = 163,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Wmi = 773,
     }
 }
 namespace ZenvoNor
@@ -230,6 +238,11 @@ namespace ZenvoNor
         PowerOff = PowerState,
         OperatingSystemOff = OperatingSystemState,
         ServiceNonResponce = ServiceState,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        NoResponse = 708,
+        PowerDead = 709,
+        ResourceShortage = 710,
+        TimeOut = 711,
     }
 }
 namespace ZenvoNor
@@ -261,7 +274,10 @@ namespace ZenvoNor
         FinishedDead = Dead,
         FinishedAlive = Alive,
         Undefined = Unknown,
-
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Complete = 721,
+        InComplete = 722,
+        UnKnown = Unknown,
     }
 }
 namespace ZenvoNor
@@ -310,6 +326,8 @@ namespace ZenvoNor
         Port = PortConnect,
         HyperVisor = VMServer,
         Node = 32,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        VMServerAgent = 64,
     }
 }
 namespace ZenvoNor
@@ -479,6 +497,12 @@ namespace ZenvoNor
         Bandwidth = 403,
         Burst = 404,
         Qos = 405,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Check = 524,
+        Disabled = 525,
+        Invalid = 526,
+        NotCheck = 527,
+        ParentSetting = 528,
     }
 }
 namespace ZenvoNor
@@ -530,6 +554,8 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029). An established binding.
         Alive = Binding,
         Usual = Binding,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        NotConnected = 655,
     }
 }
 namespace ZenvoNor
@@ -558,7 +584,14 @@ namespace ZenvoNor
         /// </summary>
 
         UserLDAP = 2,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Local = LocalUser,
+        Database = 818,
+        Ldap = 819,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ActiveDirectory = 356,
+        LDAP = 357,
     }
 }
 namespace ZenvoNor
@@ -629,6 +662,12 @@ namespace ZenvoNor
         Low,
         // 022 MachineAccountControlBase: another version's priority
         FastFirst = 457,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Normal = 481,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 022 MachineAccountControlBase: another version's priority
+        // 022 MachineAccountControlBase: another version's priority
+        // 053 server set (s4-conn): names of another version that the connector's operations read
     }
 }
 namespace ZenvoNor
@@ -721,6 +760,22 @@ namespace ZenvoNor
         Basic = MachineBasicSets,
         Server = MachineStaticBasic,
         Operation = MachineDynamicBasic,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        Datastore = 256,
+        MachineAffinity = 512,
+        MachineDatastoreInformation = 1024,
+        MachineGroupInformation = 2048,
+        MachineHardwareInformation = 4096,
+        MachineIdentifier = 8192,
+        MachineOsInformation = 16384,
+        MachinePower = 32768,
+        MachineReference = 131072,
+        VLANNetwork = 262144,
+        VM = 524288,
+        VMConfiguration = 1048576,
+        VMServer = 2097152,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Default = 256, // free bit 8
     }
 }
 namespace ZenvoNor
@@ -1436,6 +1491,15 @@ namespace ZenvoNor
 
         BMC = 8,
         Host = 9,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Agent = 635,
+        Gui = 636,
+        HyperV_SSNChange = 637,
+        Management = 638,
+        Manual = 639,
+        SelfEntered = 640,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Wpm = 295,
     }
 }
 namespace ZenvoNor
@@ -1517,6 +1581,64 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         CONNECTED = Connected,
         FAIL = Error,
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
+        // 050 Symmetrix provider: the state after a SYMCLI call (OK and COMPLETE: answered; FAILED and COMMUNICATION_ERROR: failed)
+        OK = Connected,
+        COMPLETE = Connected,
+        FAILED = Error,
+        COMMUNICATION_ERROR = Error,
+        // 050 SeldaTor provider: Ok, CONNECT answered; Ng, COMM_ERR failed; a busy manager, one that restarts (Suspend) and one to register again are states of their own
+        CONNECT = Connected,
+        Ng = Error,
+        COMM_ERR = Error,
+        BUSY = 871,
+        Suspend = 872,
+        NeedToBeReregistered = 873,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        AVAILABLE = Connected,
+        AccessDenied = 1080,
+        AccountError = 1081,
+        AccountRequired = 1082,
+        BadUserName = 1083,
+        CertificationError = 1084,
+        ConnectionError = 1085,
+        DISCONNECTED = Disconnected,
+        DISCONNECT_ABNORMALY = 1086,
+        Degraded = 1087,
+        Disconnection = Disconnected,
+        Established = Connected,
+        Fail = Error,
+        Failed = Error,
+        Maintenance = MaintenanceMode,
+        ManageFailed = 1088,
+        ManagerError = 1089,
+        NG = Error,
+        NOT_CONNECTED = NotConnected,
+        NOT_MANAGEABLE = NotManaged,
+        NOT_RESPONDING = NotResponding,
+        Named = 1090,
+        NetworkError = 1091,
+        NotConfigured = 1092,
+        NotFound = 1093,
+        Ok = Connected,
+        On = Connected,
+        OperationalError = 1094,
+        Provider = 1095,
+        Running = Connected,
+        Stop = Disconnected,
+        Stopping = 1096,
+        Succeeded = Connected,
+        UNAVAILABLE = 1097,
+        Unconnected = Disconnected,
+        UnknownError = 1098,
+        UserAuthError = 1099,
+        VirtualMachineNotRunningError = 1100,
+        Warning = 1101,
+        available = Connected,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        AuthenticationFailed = NotAuthenticate,
+        Reconfigured = 800,
     }
 }
 namespace ZenvoNor
@@ -1589,6 +1711,12 @@ namespace ZenvoNor
 
         // 028 KVM provider: another name of KvmRfb
         KVM = KvmRfb,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Gui_Windows_Terminal_Service = 597,
+        Native = 598,
+        VMRC = 599,
+        VNC = 600,
+        VNCSSL = 601,
     }
 }
 namespace ZenvoNor
@@ -1639,6 +1767,26 @@ namespace ZenvoNor
         VirtIBlk = virtio,
         VirtScsi = Scsi,
         VirtioScsi = Scsi,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        All = 630,
+        Automatic = 631,
+        FirstClass = 632,
+        None = Unknown,
+        NotApplicable = 634,
+        PCI = Pci,
+        SAS = 635,
+        SATA = Sata,
+        Serial = 636,
+        TALTANOR = 637,
+        Virtual = 638,
+        ide = Ide,
+        none = Unknown,
+        pci = Pci,
+        sata = Sata,
+        scsi = Scsi,
+        virtualIDEController = Ide,
+        virtualSATAController = Sata,
+        virtualSCSIController = Scsi,
     }
 }
 namespace ZenvoNor
@@ -1682,6 +1830,11 @@ namespace ZenvoNor
 
         // 028 KVM provider: the host's total
         Host = Total,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        HostCpuDemand = 551,
+        HostCpuRequest = 552,
+        VM = 553,
+        VMHost = 554,
     }
 }
 namespace ZenvoNor
@@ -1739,6 +1892,24 @@ namespace ZenvoNor
 		Reserved8 = 128,
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        Custom = 256,
+        Machine = 512,
+        MachineStatic = 1024,
+        SystemData = 2048,
+        Text = 4096,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		CustomSetting = 0x2000, // free bit 13
+		ExportProperty = 512, // free bit 9
+		General = 1024, // free bit 10
+		Local = 0x4000, // free bit 14
+		Manager = 0x8000, // free bit 15
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Configured = 0x100,  // free bit 8
+	    Software = 0x800,  // free bit 11
+	    template = 0x1000,  // free bit 12
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    SystemSettings = 0x2000,  // free bit 13
 	}
 }
 namespace ZenvoNor
@@ -1830,6 +2001,22 @@ namespace ZenvoNor
         // 036 VM builders: other names of IsoImage and VirtualDisk
         ImageFile = IsoImage,
         VirtualDiskFile = VirtualDisk,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        DIFFERENCING_VHD = 767,
+        DIR = Directory,
+        DatastoreFile = File,
+        Disk = VmDisk,
+        ISO = IsoFile,
+        Log = VmLog,
+        Machine = VmConfig,
+        Nvram = VmNvram,
+        OTHER = 768,
+        Snapshot = VmSnapshot,
+        Template = TemplateConfig,
+        VHD = VirtualDisk,
+        VMCX = VmConfig,
+        VM_SAVED_STATE = 769,
+        Virtualdisk = VirtualDisk,
     }
 }
 namespace ZenvoNor
@@ -1882,6 +2069,12 @@ namespace ZenvoNor
         BelongTarget = 2,
         // Another version's spelling (008 Node): the direct dependents
         Direct = Dependent,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ChildOnly = 216,
+        Lower = 217,
+        None = 218,
+        Parent = 219,
+        ParentOnly = 220,
     }
 }
 namespace ZenvoNor
@@ -1986,7 +2179,12 @@ namespace ZenvoNor
         /// Deploy to target machine and execute it (the web console's deploy-and-execute setting).
         /// </summary>
 
-        DeployAndExecute = 5
+        DeployAndExecute = 5,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Configure = 492,
+        Execute = 493,
+        Executive = 494,
+        Transfer = 495,
     }
 }
 namespace ZenvoNor
@@ -2142,6 +2340,21 @@ namespace ZenvoNor
         PathFailure = 4,
         // 028 KVM provider: another name of Available
         Normal = Available,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ACCESS_AVAILABLE = Available,
+        ACCESS_NG = NotAvailable,
+        AVAILABLE = Available,
+        ConnectOnly = 124,
+        Deny = 125,
+        Error = 126,
+        NG = NotAvailable,
+        NORMAL = Normal,
+        OK = Available,
+        Success = Available,
+        UNAVAILABLE = NotAvailable,
+        UNKNOWN = Unknown,
+        WARN_SHARED_RESOURCE_NOT_AVAILABLE = SharedResourceNotAvailable,
+        WRITE_ERROR = 127,
     }
 }
 namespace ZenvoNor
@@ -2174,7 +2387,11 @@ namespace ZenvoNor
         /// 他のデータストアに必要なデータのみ移行。
         /// </summary>
 
-        EnsureAccessibility
+        EnsureAccessibility,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        MoveAllOrFail = 856,
+        MoveData = 857,
+        MoveNothing = 858,
     }
 }
 namespace ZenvoNor
@@ -2384,6 +2601,96 @@ namespace ZenvoNor
         OSDisk = SystemDisk,
         // 040 ReportManager: another spelling of DataStore
         VMDataStore = DataStore,
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
+        // 050 SeldaTor provider: NONE and TYPE_UNDEF are no type; the LD attributes of another version take, as no bit is left,
+        // combinations of the platform-type bits (LX, WN, WG, NX, META, FIXED_DISK) that no other member has, the masks their unions; the multipath option is Vvol | Vsan
+        TYPE_UNDEF = None,
+        BOOT = LX | WN,
+        SWAP = LX | WG,
+        CONF = WN | WG,
+        VOLUME_TYPE_MASK = LX | WN | WG,
+        FC_RAID5 = NX | META,
+        FC_RAID6 = NX | FIXED_DISK,
+        FC_RAID10 = META | FIXED_DISK,
+        ValidMask = VOLUME_TYPE_MASK | NX | META | FIXED_DISK,
+        MultiPathOption = Vvol | Vsan,
+        // 057 VMware provider (VirtualDiskObject): vSphere's spellings of the members above; the shell (048) writes
+        // "persistent" as Independent_RW and "nonpersistent" as Independent_RO; a disk at unit 0 boots, another disk there makes this one an extended disk
+        none = None,
+        vmdk = Vmdk,
+        rdm = Rdm,
+        physicalMode = Raw_Physical,
+        virtualMode = Raw_Virtual,
+        childDisk = Differencing,
+        thinDisk = Thin,
+        thickDisk = Thick,
+        independent_persistent = Independent_RW,
+        independent_nonpersistent = Independent_RO,
+        boot = SystemDisk,
+        firstDisk = ExtendedDisk,
+        virtualVolumes = Vvol,
+        vsan = Vsan,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
+        BasicDisk = Vmdk | Raw,
+        Boot = boot,
+        COS = Vmdk | Lvm,
+        Child = Differencing,
+        Common = Shared,
+        DataDisk = ExtendedDisk,
+        Delta = Differencing,
+        DeltaDisk = Differencing,
+        DestTypeMask = Vmdk | Qcow,
+        DiskTypeMask = Vmdk | Qcow2,
+        Dummy = Vmdk | RawFile,
+        Dynamic = Thin,
+        ExclusionPhysicalDisk = Raw_Physical,
+        ExclusionVirtualDisk = Raw_Virtual,
+        FileStore = DataStore,
+        Fixed = Thick,
+        HostDevice = Raw_Physical,
+        Independent = Independent_RW|Independent_RO,
+        Lazyzeroed = Thick,
+        Linear = Vmdk | Location,
+        Local = Vmdk | DataStore,
+        LogicalDisk = Lun,
+        NoManage = Vmdk | Rdm,
+        OSType = SystemDisk,
+        PassThroughDisk = Raw_Physical,
+        PhysicalDrive = Raw_Physical,
+        PhysicalDriveIndependentPersistentReadOnly = Raw_Physical|Independent_RO,
+        PhysicalDriveIndependentPersistentReadWrite = Raw_Physical|Independent_RW,
+        PhysicalDriveIndependentPersistentVirtual = Raw_Virtual|Independent_RW,
+        PreAllocated = Thick,
+        PrimaryPartition = Vmdk | Lun,
+        RDH = Vmdk | Shared,
+        RDH_NOT_PASS_THROUGH = Vmdk | Thin,
+        RDH_PASS_THROUGH = Vmdk | Thick,
+        RDM = Rdm,
+        RawDeviceMapping = Rdm,
+        RdmPhysical = Raw_Physical,
+        SR = DataStore,
+        SYSTEM_DISK = SystemDisk,
+        SharedPhysicalDisk = Raw_Physical|Shared,
+        ThinProvision = Thin,
+        VMDiskFile = Vhd,
+        VMFS = DataStore,
+        VMwareRdm = Rdm,
+        VSAN = Vsan,
+        VVOL = Vvol,
+        VirtualDisk = Virtual,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        DiskTypeRDMLun = Rdm,
+        DiskTypeVMDisk = Vmdk,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        DiskPartition = 0x60000000,  // unused combination of bits 30 and 29
+        NONE = None,
+        NORMALL_USING_DISK = 0x50000000,  // unused combination of bits 30 and 28
+        RESTORE = 0x48000000,  // unused combination of bits 30 and 27
+        TEMPLATE = 0x44000000,  // unused combination of bits 30 and 26
+        ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
+        ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
+        VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
     }
 }
 namespace ZenvoNor
@@ -2440,6 +2747,28 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
         VdiskGroup = 208,
+        // 050 NetApp provider: another spelling of Volume
+        Normal = Volume,
+        // 050 SeldaTor provider: its volumes are logical disks (LDs)
+        DASD = Ld,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Disk = 477,
+        Local = 478,
+        LogicalUnit = 479,
+        Physical = 480,
+        Physical_CDDrive = 481,
+        RawDisk = 482,
+        VMDK = 483,
+        Virtual = 484,
+        XenDiskVolume = 485,
+        XenVirtualMachine = 486,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        PhysicLun = 709,
+        StorageSan = 710,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        HostAttachStorage = 688,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        StoragePool = 954,
     }
 }
 namespace ZenvoNor
@@ -2467,8 +2796,10 @@ namespace ZenvoNor
         /// ドメイン
         /// </summary>
 
-        Domain = 2
+        Domain = 2,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CreateComputerAccount = 849,
     }
 }
 namespace ZenvoNor
@@ -3082,6 +3413,9 @@ namespace ZenvoNor
         Canceled = Cancel,
         Invalid = 436,
         Skipped = 437,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Running = InProcess,
+        Aborted = 265,
     }
 }
 namespace ZenvoNor
@@ -3204,6 +3538,17 @@ namespace ZenvoNor
         // Another version's categories of configuration changes (042 ResourceEventAnalyzer)
         Configuration = 1517,
         Configuration_bmc = 1518,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CSVAbundant = 1881,
+        CSVScarce = 1882,
+        NWDown = 1883,
+        NWUp = 1884,
+        NodeDown = 1885,
+        NodeUp = 1886,
+        None = 1887,
+        VMFail = 1888,
+        VMOnline = 1889,
+        WARNING = Warning,
     }
 }
 namespace ZenvoNor
@@ -3334,6 +3679,64 @@ namespace ZenvoNor
         Common = Normal,
         Success = Normal,
         CommonItem = Detail,
+        // 050 NetApp provider: a notice kept out of the history (debug log only)
+        DEBUG_ONLY = HistoryLevelNone,
+        // 050 SeldaTor provider: another spelling of Notice
+        Notify = Notice,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ALWAYS = 1215,
+        Always = ALWAYS,
+        DetailWarning = 1216,
+        Exception = 1217,
+        IGNORABLE = 1218,
+        Low = 1219,
+        Serious = 1220,
+        SkippedButWarned = 1221,
+        SystemProvider = 1222,
+        Unknown = 1223,
+        Unspecified = 1224,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        ERROR_USER = 880,
+        Fine = 1063,
+        IgnoreLogging = 1064,
+        Middle = 1065,
+        NormalTermination = 1066,
+        Operation = 1067,
+        Popup = 1068,
+        ServiceLevel1 = 1069,
+        Standard = 1070,
+        USER = 1071,
+        Verbose = 890,
+        WARNING_USER = 1072,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        MANAGEMENT = 1062,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        APIIO = 881,
+        APPLICATION = 882,
+        Abort = 883,
+        ActError = 884,
+        Action = 885,
+        ActionOrder = 886,
+        Event = 887,
+        EventFailureWarning = 888,
+        FileOnly = 889,
+        Full = 891,
+        GENERAL = 892,
+        High = 893,
+        Hisotry = 894,
+        HostLevel = 895,
+        IMPORTANT = 896,
+        Important = IMPORTANT,
+        MuchImport = 899,
+        Nothing = 900,
+        PROCESS_START = 902,
+        ProcessNormal = 903,
+        RequiredOutput = 904,
+        Resource = 905,
+        SUCCESS = 906,
+        StandardOutput = 908,
+        Unimportant = 909,
     }
 
 }
@@ -3382,6 +3785,11 @@ namespace ZenvoNor
         // 040 ReportManager: the histories numbered by an event (resource events) and by a job (connector operations)
         EventNumber = ResourceEvent,
         JobNumber = UniversalConnectorEvent,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        None = Unknown,
+        Event = 1813,
+        System = 1814,
+        UserOperation = 1815,
     }
 
 }
@@ -3583,12 +3991,34 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CfgChanged = 1133,
+        Inhibit = 1134,
+        InhibitAfterMaintenance = 1135,
+        Monitor = 1136,
         // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
         PowerOn = 671,
         PowerOff = 672,
         Stayed = 673,
         Leaving = 674,
         ResumeSynchronize = 675,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Effected = On,
+        Executing = 792,
+        Idle = 793,
+        Ineffect = Off,
+        MANAGED = On,
+        MaintenanceMode = 794,
+        NotRequired = NA,
+        PoweringOff = 795,
+        StopedForMigrate = 796,
+        UNMANAGED = Off,
+        Undefined = Unknown,
+        Valid = On,
+        registered = On,
+        unregisterED = Off,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     }
 }
 namespace ZenvoNor
@@ -3637,6 +4067,8 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Executing = 886,
         // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
         Inprocess = InProcess,
         RUNNING = InProcess,
@@ -3647,6 +4079,7 @@ namespace ZenvoNor
         FAILED = Failed,
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     }
 
 }
@@ -3693,7 +4126,16 @@ namespace ZenvoNor
 		/// <summary>
 		/// Specifies Hyper-V Vhd Format.
 		/// </summary>
-		Vhd = 3
+		Vhd = 3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ESXi = 510,
+        OVA = Ova,
+        OVF = Ovf,
+        Others = 511,
+        VMMachineDefaultVHD = 512,
+        mesvm = 513,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		Undefined = 304,
 	}
 }
 namespace ZenvoNor
@@ -3810,6 +4252,25 @@ namespace ZenvoNor
         ISOFS = Iso,
         // 028 KVM provider: another spelling of Nfs
         nfs = Nfs,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Auto = 227,
+        Cifs_unspecified = Cifs,
+        CommonInternetFileSystem = Cifs,
+        ISOFileFileSystem = Iso,
+        IsofsUdfCd = Iso,
+        Local = 228,
+        NFS = Nfs,
+        NFS41 = 229,
+        NTFS = Ntfs,
+        Swap = 230,
+        Undefined = Unknown,
+        VMDiskFileSystem = Vhd,
+        VMFS = Datastore,
+        VSAN = Vsan,
+        VVOL = Vvol,
+        VmfsRaw = Raw,
+        XenLocalVolume = 231,
+        XenSharedVolume = 232,
     }
 }
 namespace ZenvoNor
@@ -3989,6 +4450,11 @@ namespace ZenvoNor
         Firewall = 0x800,
         // Other versions' names used by the network providers (029).
         LAYER_2 = Vlan,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        Client = 4096,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        LoadBalancer = 0x1000,  // free bit 12
+        Server = 0x2000,  // free bit 13
     }
 }
 namespace ZenvoNor
@@ -4021,6 +4487,10 @@ namespace ZenvoNor
 		SoftwareLoadBalancer = 4,
 		NetworkDevice = 8,
 		Vms = 16,
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Firewall = 0x20,  // free bit 5
+	    Sigma = 0x40,  // free bit 6
+	    Space = 0x80,  // free bit 7
 	}
 }
 namespace ZenvoNor
@@ -4090,6 +4560,22 @@ namespace ZenvoNor
         Unalive = 734,
         STATE_VALID = 735,
         STATE_INVALID = 736,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CompletelyUnknown = 1507,
+        FailPrediction = 1508,
+        Failed = Fail,
+        HardwarePartsStateIdle = 1509,
+        HardwarePartsStateUnknown = Unknown,
+        NG = Error,
+        NORMAL = Normal,
+        Null = None,
+        OK = Normal,
+        UNKNOWN = Unknown,
+        WARNING = Warn,
+        error = Error,
+        normal = Normal,
+        others = 1510,
+        unknown = Unknown,
     }
 }
 namespace ZenvoNor
@@ -4511,6 +4997,20 @@ namespace ZenvoNor
 		// 035 alive monitoring: other names of PingState and AliveMonitoringState
 		PingAlive = PingState,
 		HardwarePartsStatus = AliveMonitoringState,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        DiskAccessStatus = 1455,
+        HardwarePartsStatusNameHardwarePartsCPU = 1456,
+        HardwarePartsStatusNameHardwarePartsEnvironment = 1457,
+        HardwarePartsStatusNameHardwarePartsMemory = 1458,
+        NON = Other,
+        Null = Other,
+        OsResponse = 1459,
+        SERVER_CONNECTION = 1460,
+        SERVER_CPU_USAGE = 1461,
+        SERVER_MEMORY_USAGE = 1462,
+        Unknown = Other,
+        VMSDisk = 1463,
+        VMSOS = 1464,
 	}
 }
 namespace ZenvoNor
@@ -4580,6 +5080,18 @@ namespace ZenvoNor
         // 030 placement: a threshold status (another spelling of Degraded); a blocked machine of another version
         Threshold = Degraded,
         Blocked = 1163,
+        // 050 NetApp provider: other spellings of Ready and Fatal
+        ENABLE = Ready,
+        Critical = Fatal,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        None = 1346,
+        Other = 1347,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Fail = Faulted,
+        SemiFailure = 1103,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Degrade = 1487,
+        Prepared = 1489,
     }
 }
 namespace ZenvoNor
@@ -4619,7 +5131,10 @@ namespace ZenvoNor
         /// DNS名
         /// </summary>
 
-        HostName = 4
+        HostName = 4,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        IPv4Address = IPv4,
+        IPv6Address = IPv6,
 
     }
 }

@@ -7,6 +7,8 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.Model;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Condition;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using SystemProvisioning = ZenvoNor;
 
     #endregion
 
@@ -98,7 +100,7 @@ namespace ZenvoNor.UniversalConnector
                         // the smart group name length limit; failing that, the whole copy stops.
                         string newGroupName;
                         if (!SystemProvisioning.Utility.TryCutOverStringFromName(SystemProvisioning.Utility.MakeUniqueName(model.Name, groupNameList), groupNameList,
-                                Common.Utility.GetMaxLength(Common.Utility.StringCheckType.SmartGroupName), out newGroupName))
+                                Utility.GetMaxLength(Utility.StringCheckType.SmartGroupName), out newGroupName))
                         {
                             throw new ExecuteException(Resource.ExceptionMessageCannotCopyWithName);
                         }

@@ -2,6 +2,7 @@ using System;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -45,14 +46,14 @@ namespace ZenvoNor.UniversalConnector
         protected override object InvokeImpl()
         {
             //Get a key for Lock are (for Active model)
-            Reservation[] lockResources = this.LockResource(new Guid[] { smartGroupId });
+            Model.Reservation[] lockResources = this.LockResource(new Guid[] { smartGroupId });
             string smartGroupName = "";
 
             try
             {
                 using (Transaction transaction = Cmdb.Default.GetTransaction())
                 {
-                    PhysicalGroup physicalGroupDAO = transaction.GetDao<PhysicalGroup>();
+                    ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup physicalGroupDAO = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
                     ZenvoNor.Model.PhysicalGroup physicalGroup = physicalGroupDAO.Read(this.smartGroupId);
                     if (physicalGroup != null)
                     {
