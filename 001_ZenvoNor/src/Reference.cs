@@ -1681,17 +1681,17 @@ namespace ZenvoNor
         WINDOWS2008_64 = 1024,
         // 053 UniversalConnectorServer: every OS type (the names of all OSes), a combination no member has
         All = WindowsServer | Linux | Hpux | WindowsClient | WindowsIpf | LinuxIpf | ESXi | VMware | WINDOWS2008_64,
-        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (the Windows and Linux versions that the VMware customization tells apart take free bits)
         LinuxOrUnix = Linux,
         NotDefine = NotSpecified,
         Other = Unknown,
-        Red = Linux,
-        RedHatEL = Linux,
-        SUSE = Linux,
-        Suse = Linux,
-        W2003 = WindowsServer,
-        W2008 = WindowsServer,
-        Win7 = WindowsClient,
+        Red = RedHatEL,
+        RedHatEL = 16384,
+        SUSE = 32768,
+        Suse = SUSE,
+        W2003 = 2048,
+        W2008 = 4096,
+        Win7 = 8192,
         Windows = WINDOWS,
         WindowsNT = WindowsServer,
     }

@@ -490,7 +490,6 @@ namespace ZenvoNor {
         Template = 1648,
         VirtualDisk = 1649,
         VirtualDiskForUsable = 1650,
-        VirtualMachine = 1651,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -658,6 +657,8 @@ namespace ZenvoNor {
         XenVirtualMachine = VMScenario,
         // 062 Xen: a template that clones the VM's disk images (VDIs)
         VDI_CLONE = DiskClone,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        NormalVM = VMScenario,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -980,6 +981,8 @@ namespace ZenvoNor {
         VirtualDisk = Disk,
         vm_System = SystemDisk,
         vm_User = ExtendedDisk,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CommonStorage = Datastore,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

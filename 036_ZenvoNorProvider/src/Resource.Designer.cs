@@ -623,5 +623,47 @@ namespace ZenvoNor.Provider {
                 return ResourceManager.GetString("WatcherPolling_Watchers", resourceCulture);
             }
         }
+        
+        internal static string CanNotExpandDeltaDisk {
+            get {
+                return ResourceManager.GetString("CanNotExpandDeltaDisk", resourceCulture);
+            }
+        }
+        
+        internal static string CanNotExpandDevice {
+            get {
+                return ResourceManager.GetString("CanNotExpandDevice", resourceCulture);
+            }
+        }
+        
+        internal static string CanNotShrinkDisk {
+            get {
+                return ResourceManager.GetString("CanNotShrinkDisk", resourceCulture);
+            }
+        }
+        
+        internal static string HappenWarning {
+            get {
+                return ResourceManager.GetString("HappenWarning", resourceCulture);
+            }
+        }
+        
+        internal static string SkipCollect {
+            get {
+                return ResourceManager.GetString("SkipCollect", resourceCulture);
+            }
+        }
+        
+        internal static string SkipCollectNoManager {
+            get {
+                return ResourceManager.GetString("SkipCollectNoManager", resourceCulture);
+            }
+        }
+        
+        internal static string VMServerDisconnected {
+            get {
+                return ResourceManager.GetString("VMServerDisconnected", resourceCulture);
+            }
+        }
     }
 }

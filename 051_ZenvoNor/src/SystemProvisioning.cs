@@ -2606,6 +2606,13 @@ namespace ZenvoNor
         VSAN = Vsan,
         VVOL = Vvol,
         VirtualDisk = Virtual,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        IndependentNonpersistent = independent_nonpersistent,
+        IndependentPersistent = independent_persistent,
+        ThinAllocateMode = Thin,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        thick = Thick,
+        thin = Thin,
     }
 }
 namespace ZenvoNor
@@ -3578,6 +3585,8 @@ namespace ZenvoNor
         SystemProvider = 1222,
         Unknown = 1223,
         Unspecified = 1224,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        All = ALL,
     }
 
 }
@@ -4073,6 +4082,10 @@ namespace ZenvoNor
         VmfsRaw = Raw,
         XenLocalVolume = 231,
         XenSharedVolume = 232,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        VSan = Vsan,
+        VVol = Vvol,
+        Vmfs = VMFS,
     }
 }
 namespace ZenvoNor

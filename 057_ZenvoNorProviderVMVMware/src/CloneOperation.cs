@@ -5,6 +5,7 @@ using System.Linq;
 using VimApi;
 
 using ZenvoNor.Model;
+using DiskTypes = ZenvoNor.DiskType;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

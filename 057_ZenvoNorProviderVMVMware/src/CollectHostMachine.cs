@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ZenvoNor.Model;
+using EventHistoryLevelMask = ZenvoNor.EventHistoryLevel;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
@@ -125,7 +126,7 @@ namespace ZenvoNor.Provider.VM.VMware
         private bool CollectableSoftware(HostSystem host)
         {
             // Software is read from the host through CIM, so the host must be powered on.
-            return host.PowerState == HostSystemPowerState.poweredOn
+            return host.PowerState == VimApi.HostSystemPowerState.poweredOn
                 && CustomProperties.EnableCollectSoftware();
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ZenvoNor.Model;
+using EventHistoryLevelMask = ZenvoNor.EventHistoryLevel;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
@@ -145,7 +146,7 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             // Guest scripts need a powered-on VM with guest operations ready, and collection must
             // be enabled in the custom properties.
-            return vm.PowerState == VirtualMachinePowerState.poweredOn
+            return vm.PowerState == VimApi.VirtualMachinePowerState.poweredOn
                 && vm.OperationsReady
                 && CustomProperties.EnableCollectService();
         }
@@ -171,7 +172,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 scriptName = CustomProperties.LinuxCollectServiceScript();
             }
             //OSサービスの取得スクリプトの実行準備と実行
-            script = ExecuteScript(Machine, vm, scriptName, osType, destDir, CustomProfile, vmServerManager, false, CustomProperties, null, TimeLeft / 1000, retryCount: 2, deployFile: out deployFile);
+            script = ExecuteScript(Machine, vm, scriptName, osType, destDir, CustomProfile, vmServerManager, false, CustomProperties, null, TimeLeft / 1000, logLevel: 2, deployFile: out deployFile);
         }
 
         

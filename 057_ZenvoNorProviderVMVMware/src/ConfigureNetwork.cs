@@ -69,7 +69,7 @@ namespace ZenvoNor.Provider.VM.VMware
             // current state.
             vc.Scan(true);
             VMManagerStructure vmc = VCManager.Convert(vc, this.Manager, true);
-            ZenvoNor.Provider.VM.VMware.CmdbUtility.UpdateNetworks(this.Manager, vmc, new NotifyMessageDelegate(this.NotifyMessage));
+            ZenvoNor.Provider.VM.CmdbUtility.UpdateNetworks(this.Manager, vmc, new NotifyMessageDelegate(this.NotifyMessage));
         }
 
         /// <summary>
@@ -82,11 +82,11 @@ namespace ZenvoNor.Provider.VM.VMware
             if ((profile.Request == ProfileRequest.Create))
             {
                 DeviceVlanStructure vlanStructure = this.ConstructDeviceVlanStructure(profile);
-                ZenvoNor.Provider.VM.VMware.CmdbUtility.CreateVlan(vlanStructure, this.NetworkDevice, new NotifyMessageDelegate(this.NotifyMessage));
+                ZenvoNor.Provider.VM.CmdbUtility.CreateVlan(vlanStructure, this.NetworkDevice, new NotifyMessageDelegate(this.NotifyMessage));
             }
             else if ((profile.Request == ProfileRequest.Delete))
             {
-                ZenvoNor.Provider.VM.VMware.CmdbUtility.DeleteVlan(new DeviceVlan { Identifier = profile.TargetGuid }, new NotifyMessageDelegate(this.NotifyMessage));
+                ZenvoNor.Provider.VM.CmdbUtility.DeleteVlan(new DeviceVlan { Identifier = profile.TargetGuid }, new NotifyMessageDelegate(this.NotifyMessage));
             }
         }
         

@@ -21,6 +21,29 @@ namespace ZenvoNor.Provider.VM.VMware
         public ServiceContent ServiceContent { get; private set; }
         public UserSession VmSession { get; private set; }
         public Uri Url { get; private set; }
+
+        /// <summary>
+        /// The SHA-1 thumbprint of the server's SSL certificate as vSphere writes it ("AA:BB:..."),
+        /// read from the connection's service point; empty when no certificate was seen.
+        /// </summary>
+        public string Thumbprint
+        {
+            get
+            {
+                var cert = ServicePointManager.FindServicePoint(Url).Certificate;
+                if (cert == null)
+                {
+                    return string.Empty;
+                }
+                string hex = cert.GetCertHashString();
+                var pairs = new List<string>();
+                for (int i = 0; i + 1 < hex.Length; i += 2)
+                {
+                    pairs.Add(hex.Substring(i, 2));
+                }
+                return string.Join(":", pairs);
+            }
+        }
         public string User { get; private set; }
         public string Pass { get; private set; }
 
@@ -180,6 +203,11 @@ namespace ZenvoNor.Provider.VM.VMware
         public ObjectContent[] RetrieveProperties(PropertyFilterSpec[] specSet)
         {
             return VimService.RetrieveProperties(ServiceContent.propertyCollector, specSet) ?? new ObjectContent[0];
+        }
+
+        public ObjectContent[] RetrieveProperties(PropertySpec propSet, ObjectSpec objectSet)
+        {
+            return RetrieveProperties(new PropertySpec[] { propSet }, new ObjectSpec[] { objectSet });
         }
 
         public ObjectContent[] RetrieveProperties(PropertySpec[] propSet, ObjectSpec[] objectSet)

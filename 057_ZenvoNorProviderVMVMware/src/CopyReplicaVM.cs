@@ -10,7 +10,7 @@ namespace ZenvoNor.Provider.VM.VMware {
     /// <para>Clone the virtual machine.</para>
     /// <para>The virtual machine is cloned from the master Virtual Machine.</para>
     /// </summary>
-    public class CopyReplicaVM : CloneOperation {
+    public class CopyReplicaVM : CloneOperation, ICopyVM {
 
 		private Machine sourceVM;
 

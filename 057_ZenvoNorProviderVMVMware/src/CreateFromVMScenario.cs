@@ -7,6 +7,7 @@ using VimApi;
 using ZenvoNor.Provider;
 
 using Dto = ZenvoNor.Model;
+using ProviderType = ZenvoNor.ScenarioType;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
@@ -192,13 +193,13 @@ namespace ZenvoNor.Provider.VM.VMware
                 // Thin and thick are tested separately on the same flags; when both bits are set,
                 // thick is applied last and wins. With no profile or neither bit, the type stays
                 // unknown.
-                if (set != null && (set.DiskType & Dto.DiskType.thin)
-                    == Dto.DiskType.thin)
+                if (set != null && (set.DiskType & DiskType.thin)
+                    == DiskType.thin)
                 {
                     diskType = VirtualDiskType.thin;
                 }
-                if (set != null && (set.DiskType & Dto.DiskType.thick)
-                    == Dto.DiskType.thick)
+                if (set != null && (set.DiskType & DiskType.thick)
+                    == DiskType.thick)
                 {
                     diskType = VirtualDiskType.thick;
                 }

@@ -77,7 +77,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
         protected override VirtualMachine FindMasterVirtualMachine()
         {
-            return EntityOperation.FindVirtualMachine(conn, sourceVM);
+            return FindVirtualMachine(conn, sourceVM);
         }
 
         protected override void CheckSourceVMState()

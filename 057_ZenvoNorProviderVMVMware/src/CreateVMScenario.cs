@@ -82,7 +82,7 @@ namespace ZenvoNor.Provider.VM.VMware
             // Generation and differential-clone templates take the source disks directly, so the
             // source must be powered off and free of linked machines.
             if(template.Type.IsGenTaskTemplate() || template.Type.IsDiffCloneTaskTemplate()) {
-                var sourceMachine = EntityOperation.FindVirtualMachine(conn, sourceVM);
+                var sourceMachine = FindVirtualMachine(conn, sourceVM);
                 sourceMachine.RefreshAll();
 
                 if(sourceMachine.PowerState != VirtualMachinePowerState.poweredOff) {

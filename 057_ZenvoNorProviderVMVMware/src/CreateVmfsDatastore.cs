@@ -100,7 +100,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 			var options = this.targetDatastoreSystem.QueryVmfsDatastoreCreateOptions(lun);
 			// 標準オプション(＝LUNすべてを使用するオプション)の取得
-			var createOptions = options.FindVmfsDatastoreSpecByUuid<VmfsDatastoreCreateSpec>(lun);
+			var createOptions = VmfsDatastoreOptionObject.FindVmfsDatastoreSpecByUuid<VmfsDatastoreCreateSpec>(options, lun);
 			// The first option found is taken; per the comment above it is the one that uses the
 			// whole LUN.
 			if (createOptions == null || createOptions.Length == 0)

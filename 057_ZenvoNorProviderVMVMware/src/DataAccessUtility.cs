@@ -43,12 +43,12 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
-        /// Returns only variables of type NORMAL.
+        /// Returns the variables under their plain PVM_ names (the LocalScript row), as a guest script reads them.
         /// </summary>
         internal static Dictionary<string, string> GetPvmVariables(Model.Machine machine, Model.CustomProfile customProfile, Model.ServerGroup serverGroup, Model.ServerDefinition definition, Model.Scenario scenario) {
             DataAccess.PvmVariables resource = new DataAccess.PvmVariables(machine, customProfile, serverGroup, definition, scenario);
 
-            return resource.GetPvmVariables(DataAccess.PvmVariables.VariableType.NORMAL);
+            return resource.GetPvmVariables(DataAccess.PvmVariables.VariableType.LocalScript);
         }
     }
 }

@@ -5,6 +5,7 @@ using System;
 using System.Web.Services.Configuration;
 using System.Collections.Generic;
 using System.Linq;
+using SystemProvisioning = ZenvoNor;
 
 namespace ZenvoNor.Provider.VM.VMware {
     public class Datastore : ManagedObject {

@@ -13,7 +13,7 @@ using ManagerType = ZenvoNor.ManagerType;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
-    internal partial class DbUtil
+    internal static partial class DbUtil
     {
         /// <summary>
         /// All-ones UUID that GetMachineByUuid treats the same as Guid.Empty: it never looks it up
@@ -57,7 +57,7 @@ namespace ZenvoNor.Provider.VM.VMware
             }
         }
 
-        internal static void DeleteDatastoreFile(Model.DiskPartition parent, Model.DatastoreFile file)
+        internal static void DeleteDatastoreFile(this Model.DiskPartition parent, Model.DatastoreFile file)
         {
             DeleteDatastoreFile(parent, new Model.DatastoreFile[] { file });
         }
@@ -687,6 +687,66 @@ return false;
         }
 
         /// <summary>
+        /// The first stored element that the match accepts, or null when none does.
+        /// </summary>
+        internal static T FindBy<T, DaoT>(Predicate<T> match)
+            where T : ModelBase
+            where DaoT : Dao.Element<T>
+        {
+            using (Transaction trans = Cmdb.Default.GetTransaction())
+            {
+                try
+                {
+                    foreach (T model in trans.GetDao<DaoT>().Enumerate())
+                    {
+                        if (match(model))
+                        {
+                            return model;
+                        }
+                    }
+                    return null;
+                }
+                catch (ThreadAbortException)
+                {
+                    throw;
+                }
+                catch (Exception e)
+                {
+                    throw new CmdbOperationException(e);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the model back in its own transaction.
+        /// </summary>
+        internal static void Update<T, DaoT>(T model)
+            where T : ModelBase
+            where DaoT : Dao.Element<T>
+        {
+            using (Transaction trans = Cmdb.Default.GetTransaction())
+            {
+                try
+                {
+                    trans.GetDao<DaoT>().Update(model);
+                    trans.Commit();
+                }
+                catch (ThreadAbortException)
+                {
+                    throw;
+                }
+                catch (ArgumentException)
+                {
+                    throw;
+                }
+                catch (Exception e)
+                {
+                    throw new CmdbOperationException(e);
+                }
+            }
+        }
+
+        /// <summary>
         /// Same read as the overload above, inside a transaction the caller owns and disposes.
         /// </summary>
         internal static T FindById<T, DaoT>(Transaction trans, Guid id)
@@ -1290,7 +1350,7 @@ return false;
         /// Keeps the machine's partitions whose name equals one of the given names exactly. A null
         /// or empty names array returns an empty list without querying.
         /// </summary>
-        internal static List<DiskPartition> GetPartitions(Machine machine, String[] names)
+        internal static List<DiskPartition> GetPartitions(Machine machine, params String[] names)
         {
             if (names == null || names.Length == 0)
             {
@@ -1363,7 +1423,7 @@ delegate(DiskPartition part)
         /// <summary>
         /// Shared here means that more than one machine is linked to the partition.
         /// </summary>
-        internal static List<DiskPartition> GetSharedPartitions(Machine machine)
+        internal static List<DiskPartition> GetSharedPartitions(this Machine machine)
         {
             List<DiskPartition> partitions = DbUtil.GetPartitions(machine);
             return GetSharedPartitions(partitions);
@@ -1708,7 +1768,27 @@ delegate(DiskPartition part)
         {            
             return (machine.MachineSubType & MachineSubType.DIFF) == MachineSubType.DIFF;
         }
-        internal static bool IsLogical(Machine machine)
+        /// <summary>A template for full clones (the general kind of VM template).</summary>
+        internal static bool IsGenTaskTemplate(this ScenarioType type)
+        {
+            return (type & ScenarioType.FullClone) == ScenarioType.FullClone;
+        }
+        /// <summary>A template for differential (linked) clones.</summary>
+        internal static bool IsDiffCloneTaskTemplate(this ScenarioType type)
+        {
+            return (type & ScenarioType.DiffClone) == ScenarioType.DiffClone;
+        }
+        /// <summary>The machine is the vCenter appliance VM (its sub type carries VCenterApp).</summary>
+        internal static bool IsVCenterApp(this Machine machine)
+        {
+            return (machine.MachineSubType & MachineSubType.VCenterApp) == MachineSubType.VCenterApp;
+        }
+        /// <summary>The machine is the product's own appliance VM (its sub type carries TaltanorApp).</summary>
+        internal static bool IsTaltanorApp(this Machine machine)
+        {
+            return (machine.MachineSubType & MachineSubType.TaltanorApp) == MachineSubType.TaltanorApp;
+        }
+        internal static bool IsLogical(this Machine machine)
         {            
             return (machine.MachineSubType & MachineSubType.LOGICAL_PARTITION) == MachineSubType.LOGICAL_PARTITION;
         }
@@ -1915,13 +1995,21 @@ delegate(DiskPartition part)
         {
             return (partition.Type & DiskType.RDH) == DiskType.RDH;
         }
-        internal static bool IsSystemDisk(StorageProfile profile) {
+        /// <summary>
+        /// The file the profile asks the disk or drive to use (its device path, as the shell and the
+        /// console write it), or null.
+        /// </summary>
+        internal static string GetRequestedFilePath(this StorageProfile profile)
+        {
+            return profile.DevicePath;
+        }
+        internal static bool IsSystemDisk(this StorageProfile profile) {
             return profile.Type == StorageType.SYSTEM_DISK;
         }
-        internal static bool IsExtendedDisk(StorageProfile profile) { 
+        internal static bool IsExtendedDisk(this StorageProfile profile) { 
             return profile.Type == StorageType.EXTEND_DISK;
         }
-        internal static bool IsOpticalDrive(StorageProfile profile)
+        internal static bool IsOpticalDrive(this StorageProfile profile)
         {
             return profile.Type == StorageType.OPTICAL_DRIVE;
         }
@@ -1929,7 +2017,7 @@ delegate(DiskPartition part)
         /// System or extended disks that ask for a specific file path. A whitespace-only path
         /// counts as not specified.
         /// </summary>
-        internal static bool IsSpecifiedDisk(StorageProfile profile)
+        internal static bool IsSpecifiedDisk(this StorageProfile profile)
         {
             if (profile == null)
             {
@@ -3038,7 +3126,7 @@ delegate(DiskPartition part)
         /// <summary>
         /// The physical machine that hosts the given logical machine, as the DAO reports it.
         /// </summary>
-        internal static Machine GetPhysicalByLogical(Machine logical)
+        internal static Machine GetPhysicalByLogical(this Machine logical)
         {
             using (Transaction trans = Cmdb.Default.GetTransaction())
             {

@@ -29,7 +29,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
         protected override VirtualMachine FindMasterVirtualMachine()
         {
-            return EntityOperation.FindVirtualMachine(conn, SourceVM);
+            return FindVirtualMachine(conn, SourceVM);
         }
 
         protected override ZenvoNor.ManagedStatus MachineManagedstatus

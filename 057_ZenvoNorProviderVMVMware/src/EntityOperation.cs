@@ -2141,10 +2141,8 @@ namespace ZenvoNor.Provider.VM.VMware
         /// <param name="machine">判定するMachine情報を指定します。</param>
         protected bool IsVMwareVirtualMachine(Machine machine)
         {
-            bool typeComputer = ((int)machine.Type & (int)Model.ElementType.Computer) == (int)Model.ElementType.Computer;
-            bool typeCmdbMachine = ((int)machine.Type & (int)Model.ElementType.Machine) == (int)Model.ElementType.Machine;
-            // The machine must have both the Computer flag and the Machine flag.
-            return (typeComputer) ? typeCmdbMachine : false;
+            // The machine types of this version: the same check as DbUtil's.
+            return DbUtil.IsVMwareVirtualMachine(machine);
         }
 
         /// <summary>
@@ -2153,9 +2151,8 @@ namespace ZenvoNor.Provider.VM.VMware
         /// <param name="machine">判定するMachine情報を指定します。</param>
         protected bool IsVMwareVMServer(Machine machine)
         {
-            bool typeComputer = ((int)machine.Type & (int)Model.ElementType.Computer) == (int)Model.ElementType.Computer;
-            bool typeVMServerMachine = ((int)machine.Type & (int)Model.ElementType.VMServerMachine) == (int)Model.ElementType.VMServerMachine;
-            return (typeComputer) ? typeVMServerMachine : false;
+            // The machine types of this version: the same check as DbUtil's.
+            return DbUtil.IsVMwareVMServer(machine);
         }
 
         protected void CheckSourceHostConnection(HostSystem srcHost)
@@ -2694,7 +2691,7 @@ namespace ZenvoNor.Provider.VM.VMware
             var disks = vm.GetVirtualDevicesWithoutSnapshot<VirtualDisk>();
             foreach (var disk in disks)
             {
-                if ((VirtualDiskObject.GetDiskType(disk) & VirtualDiskType.rdm) == VirtualDiskType.rdm)
+                if ((VirtualDiskObject.GetDiskType(disk) & DiskType.rdm) == DiskType.rdm)
                 {
                     throw new OperationException(string.Format(Resource.NotSupportedByRDM, vm.Name));
                 }

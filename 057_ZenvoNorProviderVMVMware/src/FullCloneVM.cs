@@ -118,14 +118,14 @@ namespace ZenvoNor.Provider.VM.VMware
             WaitFor(task);
             this.createdVM = task.GetVirtualMachineResult();
 
-            this.createdVM = EntityOperation.FindVirtualMachine(dstConn, this.VM);
+            this.createdVM = FindVirtualMachine(dstConn, this.VM);
             this.createdVM.RefreshAll();
         }
 
         protected override void ReloadManagedObject()
         {
             // Switches the managed objects back to the VirtualCenter connection after the copy.
-            this.createdVM = EntityOperation.FindVirtualMachine(vcConn, this.VM);
+            this.createdVM = FindVirtualMachine(vcConn, this.VM);
             createdVM.RefreshAll();
             this.dstHost = FindHostSystem(vcConn, this.VMServerManager);
             this.dstHost.RefreshAll();

@@ -73,7 +73,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 		public EsxOsAuth(ZenvoNor.Model.Manager esxManager)
 		{
-			this.HostName = string.IsNullOrEmpty(esxManager.HostName) ? esxManager.IpAddress : esxManager.HostName;
+			this.HostName = string.IsNullOrEmpty(esxManager.HostName) ? Convert.ToString(esxManager.IpAddress) : esxManager.HostName;
 			this.UserName = esxManager.UserId;
 			this.Password = esxManager.Password;
 		}

@@ -92,6 +92,35 @@ namespace ZenvoNor.Provider.VM.VMware
 
     }
 
+    /// <summary>
+    /// The collected files of type T keyed by their full datastore path ("[ds] folder/file"), as
+    /// the callers name them; null when nothing was collected.
+    /// </summary>
+    private Dictionary<string, T> GetFileInfo<T>() where T : FileInfo
+    {
+      if (results == null)
+      {
+        return null;
+      }
+      var files = new Dictionary<string, T>();
+      foreach (var r in results)
+      {
+        if (r == null || r.file == null)
+        {
+          continue;
+        }
+        string folder = r.folderPath ?? string.Empty;
+        foreach (var f in r.file.OfType<T>())
+        {
+          string path = folder.EndsWith("]") ? folder + " " + f.path
+                      : folder.EndsWith("/") ? folder + f.path
+                      : folder + "/" + f.path;
+          files[path] = f;
+        }
+      }
+      return files;
+    }
+
     private HostDatastoreBrowserSearchResults[] GetVmdkFileInfo(Datastore datastore)
     {
       if (datastore == null
@@ -263,7 +292,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <param name="flags">仮想ディスク情報フラグのデータオブジェクト</param>
     /// <param name="filter">仮想ディスク情報クエリの検索条件フィルター</param>
     /// <returns>仮想ディスク情報クエリのデータオブジェクト</returns>
-    internal FileQuery CreateVmDiskFileQuery(VmDiskFileQueryFlags flags, VmDiskFileQueryFilter filter)
+    internal FileQuery CreateVmDiskFileQuery(VmDiskFileQueryFlags flags, VmDiskFileQueryFilter filter = null)
     {
       var query = CreateFileQuery<VmDiskFileQuery>();
       query.details = flags;
@@ -277,7 +306,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <param name="flags">仮想マシン設定ファイル情報フラグのデータオブジェクト</param>
     /// <param name="filter">仮想マシン設定ファイル情報クエリの検索条件フィルター</param>
     /// <returns>テンプレート用仮想マシン設定ファイル情報クエリのデータオブジェクト</returns>
-    internal FileQuery CreateTemplateConfigFileQuery(VmConfigFileQueryFlags flags, VmConfigFileQueryFilter filter)
+    internal FileQuery CreateTemplateConfigFileQuery(VmConfigFileQueryFlags flags, VmConfigFileQueryFilter filter = null)
     {
       var query = CreateFileQuery<TemplateConfigFileQuery>();
       query.details = flags;
@@ -291,7 +320,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <param name="flags">仮想マシン設定ファイル情報フラグのデータオブジェクト</param>
     /// <param name="filter">仮想マシン設定ファイル情報クエリの検索条件フィルター</param>
     /// <returns>仮想マシン設定ファイル情報クエリのデータオブジェクト</returns>
-    internal FileQuery CreateVmConfigFileQuery(VmConfigFileQueryFlags flags, VmConfigFileQueryFilter filter)
+    internal FileQuery CreateVmConfigFileQuery(VmConfigFileQueryFlags flags, VmConfigFileQueryFilter filter = null)
     {
       var query = CreateFileQuery<VmConfigFileQuery>();
       query.details = flags;

@@ -2005,7 +2005,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// <summary>
         /// ホストのネットワーク情報オブジェクトを取得する
         /// </summary>
-        internal HostNetworkInfoObject GetHostNetworkInfoObject(DistributedVirtualSwitchBase[] dvSwitches, DistributedVirtualPortgroup[] dvPortgroups)
+        internal HostNetworkInfoObject GetHostNetworkInfoObject(DistributedVirtualSwitchBase[] dvSwitches = null, DistributedVirtualPortgroup[] dvPortgroups = null)
         {
             return new HostNetworkInfoObject(NetworkInfo, dvSwitches, dvPortgroups);
         }

@@ -377,7 +377,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			{
 				// A mapping failure is only reported; the loop below then finds no entry and
 				// reports each NIC as not found.
-				Logger.Out.Exception(e);
+				ZenvoNor.Provider.VM.VMware.Logger.Out.Exception(e);
 				NotifyMessage(EventHistoryLevel.ALWAYS, Resource.ConfigureVMkernelFailed);
 				VMwareOperation.Trace.Log(Resource.ConfigureVMkernelFailed);
 			}
@@ -642,7 +642,7 @@ namespace ZenvoNor.Provider.VM.VMware
 				}
 				catch (Exception e)
 				{
-					Logger.Out.Exception(e);
+					ZenvoNor.Provider.VM.VMware.Logger.Out.Exception(e);
 					NotifyMessage(EventHistoryLevel.ALWAYS, e.Message);
 					// The switch creation failed. Process the next IP address.
 					continue;
@@ -694,7 +694,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 		private void ConfigureNetworkDeviceSpec(NetworkDeviceConfigSpec spec)
 		{
-			Logger.Out.Trace1(Resource.Started, spec);
+			ZenvoNor.Provider.VM.VMware.Logger.Out.Trace1(Resource.Started, spec);
 			NotifyMessage(Resource.Started, spec);
 			spec.PrintProfile();
 
@@ -717,7 +717,7 @@ namespace ZenvoNor.Provider.VM.VMware
 				this.WaitFor(task);
 
 			NotifyMessage(Resource.Finished, spec);
-			Logger.Out.Trace1(Resource.Finished, spec);
+			ZenvoNor.Provider.VM.VMware.Logger.Out.Trace1(Resource.Finished, spec);
 		}
 
 		// This vnic is the same mac address with management nic.

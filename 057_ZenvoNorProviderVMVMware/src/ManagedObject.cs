@@ -82,7 +82,7 @@ namespace ZenvoNor.Provider.VM.VMware {
 			}
 		}
 
-		internal void Refresh(string[] names)
+		internal void Refresh(params string[] names)
 		{
 			// A property the server could not return appears in missingSet; it is only logged and
 			// keeps its old cached value.

@@ -478,7 +478,7 @@ namespace ZenvoNor.Provider.VM.VMware {
 
 					foreach (var disk in disks)
 					{
-						if (VirtualDiskObject.GetDiskType(disk, target, false) == Model.DiskFormatType.ExtendedDisk)
+						if (VirtualDiskObject.GetDiskType(disk, target, false) == DiskType.ExtendedDisk)
 						{// 拡張ディスクは除く
 							continue;
 						}

@@ -411,7 +411,7 @@ namespace ZenvoNor.Provider.VM.VMware
                     return this.SupportedFirmware[0];
                 }
 
-                return VMwareEnum.ToString(VimApi.GuestOsDescriptorFirmwareType.bios);
+                return VMwareEnum.ToString(GuestOsDescriptorFirmwareType.bios);
             }
         }
 

@@ -11,6 +11,7 @@ namespace ZenvoNor.Provider.VM.VMware
 	using ZenvoNor;
 	using ZenvoNor.Model;
 	using ZenvoNor.Provider;
+	using Vdisk = ZenvoNor.DiskType;
 
 	public abstract class ReconstructBase : EntityOperation, IReconstructVM
 	{
@@ -109,10 +110,10 @@ namespace ZenvoNor.Provider.VM.VMware
 
 		MachineSubType ComplementDiskType {
 			get {
-				if ((this.Template.Type & MachineSubType.DiffClone) == MachineSubType.DiffClone) {
+				if ((this.Template.Type & ScenarioType.DiffClone) == ScenarioType.DiffClone) {
 					return MachineSubType.CompDisk;
 				}
-				if ((this.Template.Type & MachineSubType.DiskClone) == MachineSubType.DiskClone) {
+				if ((this.Template.Type & ScenarioType.DiskClone) == ScenarioType.DiskClone) {
 					return MachineSubType.CompDelta;
 				}
 				return MachineSubType.None;
@@ -153,8 +154,8 @@ namespace ZenvoNor.Provider.VM.VMware
 				throw new NotSupportedException (string.Format (Resource.NotSuportVm, this.VM.Name));
 			}
 
-			if ((this.Template.Type & MachineSubType.DiffClone) != MachineSubType.DiffClone
-					&& (this.Template.Type & MachineSubType.DiskClone) != MachineSubType.DiskClone) {
+			if ((this.Template.Type & ScenarioType.DiffClone) != ScenarioType.DiffClone
+					&& (this.Template.Type & ScenarioType.DiskClone) != ScenarioType.DiskClone) {
 				throw new NotSupportedException (string.Format (Resource.NotSuportTemplate, this.Template.Name));
 			}
 
@@ -520,7 +521,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			var spec = this.builder.CreateVmConfigSpec ();
 			this.SetCustomHwFirmware (ref spec, this.machineProfile, this.Target.Vm, option);
 			this.SetCustomVcpuCoresPerSocket (ref spec, this.machineProfile, this.Target.Vm, option);
-			this.SetCustomVnicDevice (ref spec, this.machineProfile, this.Target.Vm, option);
+			this.SetCustomVnicDevice (ref spec, this.machineProfile, this.Target.Vm, option, true);
 			this.SetCustomVscsiDevice (ref spec, this.machineProfile, this.Target.Vm, option);
 			this.InheritOneTimeCustomProperty (this.machineProfile);
 

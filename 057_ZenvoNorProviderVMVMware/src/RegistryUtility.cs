@@ -52,7 +52,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			return value;
 		}
 
-		internal static int TryGetDword(string key, int value)
+		internal static int TryGetDword(string key, int value = 0)
 		{
 			RegistryUtility reg = new RegistryUtility(VMware_REGISTRY_PATH);
 			try
@@ -63,6 +63,16 @@ namespace ZenvoNor.Provider.VM.VMware
 			}
 			catch { }
 			return value;
+		}
+
+		/// <summary>
+		/// The AutoLogonSetting registry value: never log on, always log on; any other value lets
+		/// the guest OS decide.
+		/// </summary>
+		internal enum AutologonSetting
+		{
+			AUTOLOGON_NON = 0,
+			AUTOLOGON_REQUIRED = 1,
 		}
 
 		internal static string TryGetSz(string key, string value)

@@ -55,7 +55,7 @@ namespace ZenvoNor.Provider.VM.VMware
             // A promiscuous entry anchors its primary VLAN, so it may only go when it is the last
             // entry under that primary id; a count above one means isolated or community entries
             // still hang off it.
-            if (this.pVlanEntry.pvlanType == VMwareEnum.ToString(VimApi.VmwareDistributedVirtualSwitchPvlanPortType.promiscuous)
+            if (this.pVlanEntry.pvlanType == VMwareEnum.ToString(VmwareDistributedVirtualSwitchPvlanPortType.promiscuous)
              && VMwareDVSPvlanMapEntryObject.FindAllById(this.pVlanEntries, this.pVlanEntry.primaryVlanId).Count() != 1)
             {
                 throw new OperationException(Resource.ExistAnotherPrivateVlanSetting);

@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using ZenvoNor;
+using ZenvoNor.Core;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

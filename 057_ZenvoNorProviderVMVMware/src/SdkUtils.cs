@@ -85,7 +85,7 @@ namespace ZenvoNor.Provider.VM.VMware
 		/// <typeparam name="T">VimApi における型階層の構造</typeparam>
 		/// <param name="name">型名</param>
 		/// <returns>指定した名前の型情報、対応した型を発見できなかった場合は null</returns>
-		public static Type GetType<T>(string name) where T : class
+		public static Type GetType<T>(this string name) where T : class
 		{
 			if (String.IsNullOrWhiteSpace(name))
 			{
@@ -120,7 +120,7 @@ namespace ZenvoNor.Provider.VM.VMware
 		/// <typeparam name="T">VimApi における型階層の構造</typeparam>
 		/// <param name="name">型名</param>
 		/// <returns>指定した名前の型情報、対応した型を発見できなかった場合は null</returns>
-		public static Type GetDeviceType<T>(string name) where T : VirtualDevice
+		public static Type GetDeviceType<T>(this string name) where T : VirtualDevice
 		{
 			if (String.IsNullOrWhiteSpace(name))
 			{

@@ -10,7 +10,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// Extra workers that get no slot within the keep-alive time exit, which is how the pool
     /// shrinks back after a burst.
     /// </summary>
-    internal class SimpleActionWorkerManager : IActionWorkerManager
+    internal class SimpleActionWorkerManager : IActionWorkerManager, IActionRequestOwner, ILogManager
     {
         #region properties<IActionWorkerManager>
         public Logger Logger

@@ -4,6 +4,7 @@ using System.Linq;
 
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
+using StorageDiskType = ZenvoNor.DiskType;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
@@ -650,7 +651,7 @@ namespace ZenvoNor.Provider.VM.VMware
             return this.vmwareToolsProfileList.ToArray();
         }
 
-        internal DiskPartition[] GetDiskPartition(string[] fileNames)
+        internal DiskPartition[] GetDiskPartition(params string[] fileNames)
         {
             // The cast forces a reference null check, bypassing any == overload on Machine. With
             // no target or no file names an empty array is returned instead of querying.

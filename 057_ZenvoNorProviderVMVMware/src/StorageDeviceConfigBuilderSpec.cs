@@ -6,6 +6,7 @@ using ZenvoNor.Provider;
 using VimApi;
 using StorageProfile = ZenvoNor.Model.StorageProfile;
 using VMwareVirtualDisk = VimApi.VirtualDisk;
+using VMwarePolicy = ZenvoNor.Provider.VM.VMware;
 
 namespace ZenvoNor.Provider.VM.VMware {
     /// <summary>
@@ -55,7 +56,7 @@ namespace ZenvoNor.Provider.VM.VMware {
             // Devices added in the same reconfiguration get negative keys, so they stay apart from
             // the positive keys of existing devices and can point to each other before the host
             // assigns real keys.
-            this.DeviceKey = -100l;
+            this.DeviceKey = -100;
             this.newCtrls = new List<VirtualController>();
             // Maps a delta (child) disk file name to the parent name the profile asked for.
             // ValidateModifyProvisionRequest uses it to find the parent's declared disk type.

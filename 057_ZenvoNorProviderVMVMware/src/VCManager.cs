@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using ZenvoNor.Model;
+using SystemProvisioning = ZenvoNor;
 
 namespace ZenvoNor.Provider.VM.VMware
 {

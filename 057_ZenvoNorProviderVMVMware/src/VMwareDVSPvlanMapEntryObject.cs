@@ -117,7 +117,7 @@ namespace ZenvoNor.Provider.VM.VMware
         internal static VMwareDVSPvlanConfigSpec CreateRemoveConfigSpec(VMwareDVSPvlanMapEntry entry)
         {
             VMwareDVSPvlanConfigSpec spec = new VMwareDVSPvlanConfigSpec();
-            spec.operation = VMwareEnum.ToString(VimApi.ConfigSpecOperation.remove);
+            spec.operation = VMwareEnum.ToString(ConfigSpecOperation.remove);
             spec.pvlanEntry = new VMwareDVSPvlanMapEntry();
             spec.pvlanEntry.primaryVlanId = entry.primaryVlanId;
             spec.pvlanEntry.secondaryVlanId = entry.secondaryVlanId;

@@ -155,7 +155,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
             // The version check runs after HasScsiLun is called on HostSystemObject, so its null
             // test here cannot prevent that first call.
-            if (!vm.HostSystemObject.HasScsiLun())
+            if (!ScsiLunObject.HasScsiLun(vm.HostSystemObject))
             {
                 return null;
             }

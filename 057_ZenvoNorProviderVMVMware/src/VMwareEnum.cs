@@ -7,6 +7,19 @@ namespace ZenvoNor.Provider.VM.VMware
     /// </summary>
     internal static class VMwareEnum
     {
+        /// <summary>
+        /// The vSphere controller class of a profile's controller type (IDE, SCSI, SATA, PCI), as
+        /// FindVirtualControllerByBusNumber reads them; null for any other type.
+        /// </summary>
+        internal static Type GetControllerType(this ZenvoNor.ControllerType type)
+        {
+            if (type == ZenvoNor.ControllerType.ide) return typeof(VimApi.VirtualIDEController);
+            if (type == ZenvoNor.ControllerType.scsi) return typeof(VimApi.VirtualSCSIController);
+            if (type == ZenvoNor.ControllerType.sata) return typeof(VimApi.VirtualSATAController);
+            if (type == ZenvoNor.ControllerType.pci) return typeof(VimApi.VirtualPCIController);
+            return null;
+        }
+
         internal static string ToString(VirtualDiskType type)
         {
             return Enum.GetName(typeof(VirtualDiskType), type);
@@ -257,7 +270,7 @@ namespace ZenvoNor.Provider.VM.VMware
             return GuestOsDescriptorFirmwareType.Unknown;
         }
 
-        internal static VirtualMachineGuestOsFamilyType ConvertToVirtualMachineGuestOsFamilyType(string value)
+        internal static VirtualMachineGuestOsFamilyType ConvertToVirtualMachineGuestOsFamilyType(this string value)
         {
             // As with firmware, a null or empty family gives Unknown without logging.
             if (string.IsNullOrEmpty(value))

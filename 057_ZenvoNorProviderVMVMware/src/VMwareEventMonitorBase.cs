@@ -140,7 +140,7 @@ namespace ZenvoNor.Provider.VM.VMware
 				return result;
 			
 			var alarmMgr = new AlarmManager(conn, conn.ServiceContent.alarmManager);
-			var alarms = alarmMgr.GetAlarm(null);
+			var alarms = alarmMgr.GetAlarm();
 			if(alarms == null || alarms.Length == 0)
 				return result;
 			

@@ -402,7 +402,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
             // Only the first model is used. A missing model, a wrong type or failed validation
             // leaves the builder unprepared, and ValidateImpl then throws because model is null.
-            if (IsNull(Models) == true || Models.Length == 0)
+            if (ObjectExtension.IsNull(Models) == true || Models.Length == 0)
             {
                 // Modelsが無い場合は処理しない。
                 return;
@@ -410,7 +410,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
             // 最初の要素のみを対象とする
             this.model = Models[0] as NetworkDeviceConfigBuilderModel;
-            if (IsNull(this.model) == true)
+            if (ObjectExtension.IsNull(this.model) == true)
             {
                 // Modelが無い場合、もしくは、要素の型がModelTypesと合致しない場合は処理しない。
                 return;
@@ -488,7 +488,7 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             base.ValidateImpl();
 
-            if (IsNull(model) == true)
+            if (ObjectExtension.IsNull(model) == true)
             {
                 // Modelが無い場合、もしくは、要素の型がModelTypesと合致しない場合は処理しない。
                 throw new OperationException("Model is not specified.");
@@ -633,7 +633,7 @@ namespace ZenvoNor.Provider.VM.VMware
                     if (object.Equals(profile.Request, ProfileRequest.Remove))
                     {
                         VirtualDeviceConfigSpec vdcspec = VirtualEthernetCardObject.CreateRemoveConfigSpec(nic);
-                        if (IsNotNull(vdcspec) == true)
+                        if (ObjectExtension.IsNotNull(vdcspec) == true)
                         {
                             configSizeChanged = true;
                             specList.Add(vdcspec);
@@ -654,7 +654,7 @@ namespace ZenvoNor.Provider.VM.VMware
                             bindspec.DvPortgroup = info.DvPortgroup;
                         }
                         VirtualDeviceConfigSpec vdcspec = VirtualEthernetCardObject.CreateUpdateConfigSpec(nic, bindspec, TargetVM.PowerState);
-                        if (IsNotNull(vdcspec) == true)
+                        if (ObjectExtension.IsNotNull(vdcspec) == true)
                         {
                             configSizeChanged = true;
                             specList.Add(vdcspec);
@@ -668,7 +668,7 @@ namespace ZenvoNor.Provider.VM.VMware
                         // backing stays as it is.
                         bindspec.IsConnected = profile.ActiveState;
                         VirtualDeviceConfigSpec vdcspec = VirtualEthernetCardObject.CreateUpdateConfigSpec(nic, bindspec, TargetVM.PowerState);
-                        if (IsNotNull(vdcspec) == true)
+                        if (ObjectExtension.IsNotNull(vdcspec) == true)
                         {
                             configSizeChanged = true;
                             specList.Add(vdcspec);
@@ -706,7 +706,7 @@ namespace ZenvoNor.Provider.VM.VMware
                             bindspec.DvPortgroup = info.DvPortgroup;
                         }
                         VirtualDeviceConfigSpec vdcspec = VirtualEthernetCardObject.CreateAddConfigSpec(virtualNic, bindspec);
-                        if (IsNotNull(vdcspec) == true)
+                        if (ObjectExtension.IsNotNull(vdcspec) == true)
                         {
                             specList.Add(vdcspec);
                             configSizeChanged = true;

@@ -16,6 +16,9 @@ namespace ZenvoNor.Provider.VM.VMware
 {
     public abstract class VMwareOperation : OperationBase
     {
+        /// <summary>The job that created the operation (the creating thread's job), for the logs.</summary>
+        internal readonly string JobId = ThreadLocal.JobId;
+
         // for access from inherited class's static method
         private static readonly string REGISTRY_PATH_COMMON = @"SOFTWARE\CALTETIX\PVM\Provider\VM";
         private static readonly string REGISTRY_PATH = @"SOFTWARE\CALTETIX\PVM\Provider\VM\VMware";

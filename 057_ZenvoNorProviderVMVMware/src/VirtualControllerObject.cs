@@ -106,6 +106,52 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// A new controller of the family T: the requested type when it is one of the family, else
+        /// the type the default gives; on the bus number asked for when that one is free, else on
+        /// the lowest bus below maxBusNumber that the VM's controllers of the family leave free.
+        /// Null when the type cannot be made or no bus is free.
+        /// </summary>
+        private static T CreateNewController<T>(CreateVirtualControllerSpec spec, Func<Type> defaultType, int maxBusNumber)
+            where T : VimApi.VirtualController
+        {
+            Type type = (spec.RequestType != null && spec.RequestType.EqualsOrIsSubclassOf(typeof(T))) ? spec.RequestType : defaultType();
+            T ctrl = CreateInstance(type) as T;
+            if (ctrl == null)
+            {
+                return null;
+            }
+            VimApi.VirtualController[] family = (spec.Ctrls ?? new VimApi.VirtualController[0]).Where(c => c is T).ToArray();
+            int bus = -1;
+            if (spec.BusNumberSpecified)
+            {
+                if (spec.BusNumber >= 0 && spec.BusNumber < maxBusNumber && !IsBusNumberUsed(family, spec.BusNumber))
+                {
+                    bus = spec.BusNumber;
+                }
+            }
+            else
+            {
+                for (int i = 0; i < maxBusNumber && bus < 0; i++)
+                {
+                    if (!IsBusNumberUsed(family, i))
+                    {
+                        bus = i;
+                    }
+                }
+            }
+            if (bus < 0)
+            {
+                return null;
+            }
+            ctrl.busNumber = bus;
+            if (spec.KeySpecified)
+            {
+                ctrl.key = spec.Key;
+            }
+            return ctrl;
+        }
+
+        /// <summary>
         /// IDE コントローラを新規作成する
         /// </summary>
         /// <param name="spec">作成する Controller 情報</param>

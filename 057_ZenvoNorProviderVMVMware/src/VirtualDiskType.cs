@@ -63,5 +63,8 @@ namespace ZenvoNor.Provider.VM.VMware
         delta,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         diskType_empty = 356,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        EagerZeroedThick = eagerZeroedThick,
+        Thin = thin,
     }
 }

@@ -5,6 +5,7 @@ using System.Net;
 using System.IO;
 using System.Xml.Serialization;
 using ZenvoNor.Provider.VM;
+using SystemProvisioning = ZenvoNor;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
@@ -1973,7 +1974,7 @@ namespace ZenvoNor.Provider.VM.VMware
             else
             {
                 // -1 marks memory usage as unavailable whenever the VM is not powered on.
-                status.MemoryUsage = (long)-1;
+                status.MemoryUsage = -1;
             }
             return status;
         }

@@ -17,6 +17,18 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// The options whose spec is a T for the disk with this UUID.
+        /// </summary>
+        internal static VmfsDatastoreOption[] FindVmfsDatastoreSpecByUuid<T>(VmfsDatastoreOption[] options, string uuid) where T : VmfsDatastoreSpec
+        {
+            if (options == null)
+            {
+                return new VmfsDatastoreOption[0];
+            }
+            return System.Array.FindAll(options, o => o != null && o.spec is T && o.spec.diskUuid == uuid);
+        }
+
+        /// <summary>
         /// Sets the volume name on the given base spec and returns that same object. Returns null
         /// when either argument is null. baseSpec.vmfs must be set.
         /// </summary>

@@ -2553,6 +2553,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(VmfsDatastoreCreateSpec))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class VmfsDatastoreSpec : DynamicData {
+        public string diskUuid { get; set; }
 
     }
 
@@ -3089,6 +3090,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim25")]
     public partial class HostConfigInfo : DynamicData {
         public ManagedObjectReference host { get; set; }
+        public HostFileSystemVolumeInfo fileSystemVolume { get; set; }
         public AboutInfo product { get; set; }
         public HostNetworkInfo network { get; set; }
         public HostStorageDeviceInfo storageDevice { get; set; }

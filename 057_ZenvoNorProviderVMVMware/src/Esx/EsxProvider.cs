@@ -68,7 +68,7 @@ namespace ZenvoNor.Provider.VM.VMware.Esx
             // resolved parent type falls through to the standalone one.
             if (targetManager.Type == ManagerType.VM_VMWARE_VCS)
             {
-                return new Provider.VM.VMware.Esx.ModifyManager(manager, updatePassword);
+                return new Provider.VM.VMware.ModifyManager(manager, updatePassword);
             }
             
             return new ZenvoNor.Provider.VM.VMware.StandaloneEsx.ModifyManager( manager, updatePassword );
@@ -117,7 +117,7 @@ namespace ZenvoNor.Provider.VM.VMware.Esx
             {
                 // Both status checkers take the resolved parent first and the host second, so the
                 // parent's connection can be used to reach the host.
-                return new Provider.VM.VMware.Esx.GetVMServerConnectionStatus(targetManager, manager);
+                return new Provider.VM.VMware.GetVMServerConnectionStatus(targetManager, manager);
             }
             return new ZenvoNor.Provider.VM.VMware.StandaloneEsx.GetVMServerConnectionStatus( targetManager, manager );
         }
@@ -158,7 +158,7 @@ namespace ZenvoNor.Provider.VM.VMware.Esx
                 targetManager = manager;
             }
 
-            return new Esx.ExportTemplate(targetManager, template, format, contents, manager);
+            return new ExportTemplate(targetManager, template, format, contents, manager);
         }
 
         #endregion

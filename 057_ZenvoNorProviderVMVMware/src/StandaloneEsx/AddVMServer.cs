@@ -104,7 +104,7 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
                     vmServerManager = autoVMServerMachineStructure.VMServerManager.Model;
                     vmServerMachine = autoVMServerMachineStructure.Model;
 
-                    Machine machine = DbUtil.ReadManagerMachine(vmServerMachine.Identifier);
+                    Machine machine = DbUtil.ReadMachine(vmServerMachine.Identifier);
                     // VMサーバであることを示すフラグ登録
                     machine.Type |= MachineType.VMServer;
                     // VMms管理対象であることを示すフラグ登録

@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Core;
 using obj = ZenvoNor.Provider.VM.VMware.StandaloneEsx.ObjectDefinition;
 using ZenvoNor;
+using Event = VimApi.Event;
 
 namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
 {

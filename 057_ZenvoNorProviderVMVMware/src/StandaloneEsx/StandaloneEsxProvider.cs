@@ -382,21 +382,21 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
 
 		public ICreateTemplate CreateTemplate(Manager manager, Scenario template, CustomProfile customProfile, Machine sourceVM, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore)
 		{
-			if ((template.Type & TargetScope.VirtualMachine) != TargetScope.VirtualMachine)
+			if ((template.Type & ScenarioType.VMScenario) != ScenarioType.VMScenario)
 				return null;
 			return new CreateVMScenario(manager, template, customProfile, sourceVM, vmServerManager, vmServerMachine, datastore, TargetScope.Template);
 		}
 
 		public IDeleteTemplate DeleteTemplate(Manager manager, Scenario template)
 		{
-			if ((template.Type & TargetScope.VirtualMachine) != TargetScope.VirtualMachine)
+			if ((template.Type & ScenarioType.VMScenario) != ScenarioType.VMScenario)
 				return null;
 			return new DeleteVMScenario(manager, template);
 		}
 
 		public IModifyTemplate ModifyTemplate(Manager manager, Scenario template)
 		{
-			if ((template.Type & TargetScope.VirtualMachine) != TargetScope.VirtualMachine)
+			if ((template.Type & ScenarioType.VMScenario) != ScenarioType.VMScenario)
 				return null;
 			return new ModifyVMScenario(manager, template);
 		}
