@@ -234,6 +234,18 @@ public enum MachineType
     HostSharingVirtualDisk = VMServer,
     // 053 UniversalConnectorServer: another version's host (the machine a server definition stands on), on a free-bit combination
     Host = Reserved31 | Reserved25 | Reserved27,
+    // 022 parts: other versions' spellings of VMServer, VirtualMachine, RackMount and LostVirtualMachine
+    VM_SERVER = VMServer,
+    VMHost = VMServer,
+    VirtualMachineServer = VMServer,
+    Vms = VMServer,
+    VIRTUAL_MACHINE = VirtualMachine,
+    VMachine = VirtualMachine,
+    VMGuest = VirtualMachine,
+    Rackmount = RackMount,
+    lostVMachine = LostVirtualMachine,
+    // 030 placement: another spelling of VMServer (VM_SERVER stands above)
+    VMServerPM = VMServer,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
     Hyperv_AdminOS = VMServer|HyperV,
     Hyperv_VM = VirtualMachine|HyperV,
@@ -241,9 +253,7 @@ public enum MachineType
     NonPersistentVM = Unitary | Blade,
     NormalUser = Unitary | Partition,
     UsageHost = Unitary | RackMount,
-    VIRTUAL_MACHINE = VirtualMachine,
     VIRTUAL_MACHINE_SERVER = VMServer,
-    VMHost = VMServer,
     VMHostOfVMApplianceModel = Unitary | Reserved4,
     VMServerMachine = VMServer,
     VM_VMWARE_ESX = VMServer|VMware,
@@ -254,4 +264,69 @@ public enum MachineType
     XenVirtualMachine = VirtualMachine|Xen,
     vmAvailable = Unitary | Reserved6,
     xenVMServer = VMServer|Xen,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    AcpowerModule = 0x30000, // unused combination of high bits
+    [EnumMember()]
+    DcpowerModule = 0x50000, // unused combination of high bits
+    [EnumMember()]
+    IsVirtualMachine = 0x90000, // unused combination of high bits
+    [EnumMember()]
+    Pool = 0x110000, // unused combination of high bits
+    [EnumMember()]
+    Repository = 0x210000, // unused combination of high bits
+    [EnumMember()]
+    SharedHardware = 0x410000, // unused combination of high bits
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    AgentLess = 0x60000000,  // unused combination of bits 30 and 29
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    AutoCreate = 0x50000000,  // unused combination of bits 30 and 28
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    BMC_CHASSIS_type_chassis = 0x48000000,  // unused combination of bits 30 and 27
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Esx = 0x44000000,  // unused combination of bits 30 and 26
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ForVirtualMachine = 0x42000000,  // unused combination of bits 30 and 25
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    GuestOS = 0x41000000,  // unused combination of bits 30 and 24
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HostBmc = 0x40800000,  // unused combination of bits 30 and 23
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IsVMServer = 0x40400000,  // unused combination of bits 30 and 22
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    LogicalVM = 0x40200000,  // unused combination of bits 30 and 21
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NODE_type_block_server = 0x40100000,  // unused combination of bits 30 and 20
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NotHostBmc = 0x40080000,  // unused combination of bits 30 and 19
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PhysicalOS = 0x40040000,  // unused combination of bits 30 and 18
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    UsedVMServer = 0x40020000,  // unused combination of bits 30 and 17
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMSManagementTarget = 0x40010000,  // unused combination of bits 30 and 16
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualMachineIncludedTemplate = 0x30000000,  // unused combination of bits 29 and 28
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualMachineManager = 0x28000000,  // unused combination of bits 29 and 27
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualMachineSystem = 0x22000000,  // unused combination of bits 29 and 25
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VmsMachine = 0x21000000,  // unused combination of bits 29 and 24
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    FAILOVER_SERVER_TEMPLATE = 0x20800000,  // unused combination of bits 29 and 23
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VM_SERVER_TEMPLATE = 0x20100000,  // unused combination of bits 29 and 20
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IOWarpSwitch = 0x20400000,  // unused combination of bits 29 and 22
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PowerDevice = 0x20080000,  // unused combination of bits 29 and 19
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Combined = 0x20200000,  // unused combination of bits 29 and 21
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    CombinedMain = 0x20040000,  // unused combination of bits 29 and 18
 }

@@ -301,6 +301,22 @@ public enum ManagerType
     None = Unknown,
     // Another version's name of Unknown (the shell).
     Unspecified = Unknown,
+    // 022 StartupWatcher: a misspelling of Unknown
+    Unkown = Unknown,
+    // 022 power control: another version's managers (HP-UX VSE; the out-of-band and monitoring managers whose OS status is a fallback)
+    HpVSE = 1237,
+    LightsOut = 1238,
+    MonitoringManager = 1239,
+    // 022 parts: other versions' spellings of the hypervisor managers
+    HYPERV_MANAGER = HyperVManager,
+    XENSERVER_MANAGER = XenManager,
+    XEN_MANAGER = XenManager,
+    VCENTER = VirtualCenter,
+    VMwareVCenter = VirtualCenter,
+    ESXi = Esx,
+    VmServer = VMServer,
+    VMS = VMServer,
+    Vms = VMServer,
     // Other versions' names used by the providers (021/033/045/054).
     PFC = ProgrammableFlowController,
     PhysicalFabricConfigurator = ProgrammableFlowController,
@@ -325,13 +341,19 @@ public enum ManagerType
     // 053 RoleUtility: another version's manager kinds
     Node = 1105,
     VmManagerUnreigister = 1106,
+    // 050 NetApp provider: other spellings of NetAppStorage
+    NetApp = NetAppStorage,
+    NETAPP = NetAppStorage,
+    OntapStorage = NetAppStorage,
+    // 050 Symmetrix provider: its manager (EM, the SYMCLI host) under other names
+    EM = Symmetrix,
+    SYMMETRIX = Symmetrix,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
     CLUSTER = HyperVCluster,
     Cluster = HyperVCluster,
     ClusterFailoverWMI = 1200,
     ESX = Esx,
     ESXMANAGERFORVC = 1201,
-    ESXi = Esx,
     Esxi = Esx,
     FailOverClusteringManager = HyperVCluster,
     Host = HyperVHost,
@@ -367,7 +389,6 @@ public enum ManagerType
     VMwarevMS = Esx,
     VirtualCenter20 = VirtualCenter,
     VirtualMachine = VM,
-    Vms = Esx,
     Vmware = VMware,
     VmwareEsxServer = Esx,
     WMI = HyperVHost,
@@ -380,4 +401,42 @@ public enum ManagerType
     XenPlugIn = XenManager,
     XenServerHost = XenHost,
     Xen_VMServer = XenHost,
+    // 053 server set (s4-conn): names of another version that the connector's operations read
+    [EnumMember()]
+    StorageController = 1703,
+    [EnumMember()]
+    StorageServer = 1704,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DEVICEVIRTUALSWITCH = 1355,
+    Dpm = DPM,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HyperV_VMsProvider = 1357,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ImageManager = 1358,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    KVM_VMsProvider = 1359,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    MpioManager = 1360,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NetworkManager = 1361,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OPTIMALPATH = 1362,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SSAM = 1363,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SccvmmManager = 1364,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMware_VMsProvider = 1365,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualResourceManager = 1366,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VmmManager = 1367,
+    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerSMIS = 1978,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerSVP = 1979,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StorageManagerUVM = 1980,
 }

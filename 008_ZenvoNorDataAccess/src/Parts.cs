@@ -33,5 +33,40 @@ namespace ZenvoNor.DataAccess
 				return models;
 			}) as PartsCollection;
 		}
+
+		/// <summary>パーツ情報を取得します。</summary>
+		/// <param name="id">パーツの識別子を指定します。</param>
+		/// <returns>パーツ情報を返します。見つからない場合は null を返します。</returns>
+		/// <exception cref="System.ArgumentNullException">識別子が指定されていません。</exception>
+		public static Model.Parts Read(Guid id)
+		{
+			return TryInvoke(() =>
+			{
+				if (id == Guid.Empty) { throw new ArgumentNullException("id"); }
+				using (var transaction = Cmdb.Default.GetTransaction())
+				{
+					return transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Parts>().Read(id);
+				}
+			}) as Model.Parts;
+		}
+
+		/// <summary>パーツグループからパーツの接続を解除します。</summary>
+		/// <param name="partsGroup">パーツグループを指定します。</param>
+		/// <param name="partsList">接続を解除するパーツの一覧を指定します。</param>
+		/// <exception cref="System.ArgumentNullException">パーツグループまたはパーツの一覧が指定されていません。</exception>
+		public static void Disconnect(Model.PartsGroup partsGroup, PartsCollection partsList)
+		{
+			TryInvoke(() =>
+			{
+				if (partsGroup == null) { throw new ArgumentNullException("partsGroup"); }
+				if (partsList == null) { throw new ArgumentNullException("partsList"); }
+				using (var transaction = Cmdb.Default.GetTransaction())
+				{
+					transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Parts>().Disconnect(partsGroup, partsList);
+					transaction.Commit();
+				}
+				return true;
+			});
+		}
 	}
 }

@@ -86,6 +86,54 @@ namespace ZenvoNor.ActionSequence
             DeleteInsert = Update,
             Export = Read,
             Reserve = Occupy,
+            // 022 parts: other versions' spellings of the actions above
+            Edit = Update,
+            Invoke = Action,
+            R = Read,
+            W = Update,
+            RW = Update,
+            SEARCH = Read,
+            COPY = Read,
+            MIGRATE = Action,
+            STORAGEMIGRATION = Action,
+            Connection = Action,
+            Disconnect = Action,
+            AddAndRemove = Update,
+            AddPhysicalServer = Add,
+            MoveFromPoolToGroup = Update,
+            MoveDataCenter = Update,
+            CHANGE_ORGANIZATIONALCOMPOSITION = Update,
+            Choke = Occupy,
+            PhysicalServerIsolation = Occupy,
+            StandaloneServerIsolation = Occupy,
+            Force_Lock_for_New_Object = Occupy,
+            Lock_for_Exist_Object = Occupy,
+            LockAwait = Occupy,
+            UnLock = Nothing,
+            VMTemplate = Update,
+            Public = Read,
+            Private = Occupy,
+            ERROR = Nothing,
+            ChangeStorageState = Action,
+            UseIpNumber = Read,
+            InternalTask = Occupy,
+            CreateInstanceVM = Create,
+            Handling = Action,
+            Register = Add,
+            DSTVMSrvUpdate = Update,
+            StorageVMOperation = Action,
+            StorageOrDiskPartitionAddRemove = Update,
+            DiskPartitionUpdate = Update,
+            WriteAndBlockSame = Update,
+            ParamSetAndPowerOn = Action,
+            ADD_ON_NO_DPM_CREATED = Add,
+            MergeAlias = Update,
+            // M3 and M6 name the actions by their place in the lock tables
+            M3 = Remove,
+            M6 = Read,
+            // 030 placement: the failover lock on a host (a status operation) and the lock a reconstruction takes on its VM (an update)
+            FAILOVER = Action,
+            ChangeFirstVersion = Update,
         };
 
         public enum LockReturn
@@ -93,7 +141,9 @@ namespace ZenvoNor.ActionSequence
             Exec,
             Error,
             Wait,
-            Pending
+            Pending,
+            // 030 placement: the answer for a resource no lock holds (LockCheck gives Exec then)
+            NOT_EXIST = Exec,
         };
 
         /// <summary>

@@ -383,6 +383,11 @@ namespace ZenvoNor {
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         Basic = 600,
         Simple = 601,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkInterface = 640,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Parts = 641,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -410,7 +415,8 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FiberChannelCard = 7,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        INTEGRATED_STORAGE = 8,
+        // 007 DiskController: the parts that carry disk controller links are the HBAs (050 SetHba creates and links them as Hba)
+        INTEGRATED_STORAGE = Hba,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NETWORK = 9,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -443,12 +449,25 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
         IoAdapter = Hba,
         Adapter = Hba,
+        // 050 NetApp provider: the parts through which a machine reaches an NFS disk controller are its NICs (CollectStorage links them by PartsType.Nic)
+        DiskController = Nic,
+        NfsServer = Nic,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         Interface = 847,
         Net = 848,
         PhysicalNic = 849,
         Storage = 850,
         VIRTUAL_MACHINE = 851,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DiskArrayParts = 748,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LAN = 691,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProcessorType = 692,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Switch = 694,
     }
     
     [System.Flags()]
@@ -546,6 +565,47 @@ namespace ZenvoNor {
         ComputeServerCluster = 1517,
         DATACENTER = Datacenter,
         DataCenter = Datacenter,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 1476,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BusinessGroup = 1449,
+        CHASSIS = Chassis,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ESXiHostGroup = 1450,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ExecuteGroup = 1451,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Execution = 1452,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicGroup = 1453,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PrivatePool = 1454,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PublicPool = 1455,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PublicPoolRoot = 1456,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RESOURCE_VIEW = 1457,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Raid = 1458,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourcePool = 1459,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VIRTUAL_VIEW = 1460,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WorkArea = 1461,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Management = 1719,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Platform = 1720,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Normal = 2318,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserDefined = 2319,
     }
 
     
@@ -605,6 +665,62 @@ namespace ZenvoNor {
         // 053 UniversalConnector: another version's condition of the backup/restore orders
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Restore = 769,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeExecution = 1646,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CompleteStatus = 1647,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Continue = 1648,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Done = 1649,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EvaluateOnceWhenAgentIsNormal = 1650,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InternalOperation = 1651,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Nothing = 1652,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Success = 1653,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Always = 1661,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Anytime = 1662,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DoNotCare = 1663,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FREE = 1664,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Failure = 1665,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP_OPERATION = 1666,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Immediate = 1667,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IndicationReceived = 1668,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NO_CONDITION = 1669,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Normal = 1670,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OnComplete = 1671,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OnResult = 1672,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        POLICY = 1673,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Safe = 1674,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Standby = 1675,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SyncAbnormalEnd = 1676,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SyncProcessingState = 1677,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnlimitedTimes = 1678,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmServerBooting = 1679,
     }
 
     
@@ -653,6 +769,13 @@ namespace ZenvoNor {
         // No composition set, another version's value (027 PolicyUtility).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UNDEFINED = 376,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Chronological = 937,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoEvent = 938,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OrEvent = 939,
     }
 
 
@@ -682,6 +805,8 @@ namespace ZenvoNor {
         FromEvent = 6,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Boolean = Bool,
+        // Another version's type (042 ResourceEventAnalyzer): the parameter names a model of the event's target
+        Modelobject = 437,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PolicyType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -704,6 +829,9 @@ namespace ZenvoNor {
         Custom = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VmServer = 5,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProductOperator = 465,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PoolRange", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -772,6 +900,9 @@ namespace ZenvoNor {
         NIC = 362,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         Ethernet = 620,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Uplink = 1145,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -818,6 +949,13 @@ namespace ZenvoNor {
         // 030 placement: another spelling of Off
         PoweredOff = Off,
         Operating = On,
+        // 022 power control units: another spelling of Suspend
+        SUSPEND = Suspend,
+        // 040 ReportManager: another spelling of Off
+        Stop = Off,
+        // 030 placement: other spellings of On and Off
+        Active = On,
+        Inactive = Off,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         ACPI_power_state_S0_working = On,
         ACPI_power_state_S5_G2__soft_off = Off,
@@ -832,7 +970,6 @@ namespace ZenvoNor {
         STOP = Off,
         SWITCH_OFF = Off,
         Start = On,
-        Stop = Off,
         Stopped = Off,
         off = Off,
         poweredOn = On,
@@ -926,6 +1063,8 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 030 placement: another spelling of Create
+        Created = Create,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         AddBackup = 1236,
         All = 1237,
@@ -961,6 +1100,25 @@ namespace ZenvoNor {
         UpdateFileName = 1253,
         UseOriginal = 1254,
         UseTheSame = 1255,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ASSIGN_FORMANUAL_DISK_VOLUME = 867,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Assign = 868,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FirewallEdit = 869,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FirewallRemove = 870,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Import = 871,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoChange = 872,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RELEASE_FORMANUAL_DISK_VOLUME = 873,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Release = 874,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnSet = 875,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1034,6 +1192,72 @@ namespace ZenvoNor {
         UsingScenario = 28,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Window = 29,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP = Group,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SERVER_DEFINITION = ServerDefinition,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP_DEFINITION = 218,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostRegistration = 219,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        INVALID = 220,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Registration = 221,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Resource = 222,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroup = 223,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupForCloud = 224,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupVm = 225,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerModelInfo = 226,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserCreated = 227,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Folder = 741,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostDefinition = 743,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostProfile = 744,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Import = 747,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MachineAttribute = 748,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MachineProfile = 749,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagedResource = 750,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagementFunction = 751,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OsImage = 752,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Physical = 753,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Profile = 754,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ScenarioAttribute = 756,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SelectedResource = 757,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerDefinitionAttribute = 758,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupCommonAttribute = 760,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupServerAttribute = 761,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemImage = 763,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ucon = 764,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMServerGroup = 765,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Virtual = 766,
     }
 
     [System.Flags()]
@@ -1097,6 +1321,11 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IsDefault = 1,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active = 0x2,  // free bit 1
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Inactive = 0x4,  // free bit 2
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProtocolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1297,5 +1526,18 @@ namespace ZenvoNor {
         Tenant = 2,
         // Another version's name of the shared (public) pool (the shell's profile create).
         ResourcePool = Shared,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Common = 466,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Extended = 467,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Private = 468,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Special = 469,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SubPool = 470,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unspecified = 471,
     }
 }

@@ -119,6 +119,9 @@ namespace ZenvoNor
         VMWare = 161,
         WMI = 162,
         Windows = 163,
+
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Wmi = 773,
     }
 }
 namespace ZenvoNor
@@ -551,6 +554,8 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029). An established binding.
         Alive = Binding,
         Usual = Binding,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        NotConnected = 655,
     }
 }
 namespace ZenvoNor
@@ -579,7 +584,14 @@ namespace ZenvoNor
         /// </summary>
 
         UserLDAP = 2,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Local = LocalUser,
+        Database = 818,
+        Ldap = 819,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ActiveDirectory = 356,
+        LDAP = 357,
     }
 }
 namespace ZenvoNor
@@ -647,7 +659,11 @@ namespace ZenvoNor
         /// 低い
         /// </summary>
 
-        Low
+        Low,
+        // 022 MachineAccountControlBase: another version's priority
+        FastFirst = 457,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Normal = 481,
     }
 }
 namespace ZenvoNor
@@ -741,7 +757,7 @@ namespace ZenvoNor
         Server = MachineStaticBasic,
         Operation = MachineDynamicBasic,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Datastore = 256,
+        Datastore = 4194304,
         MachineAffinity = 512,
         MachineDatastoreInformation = 1024,
         MachineGroupInformation = 2048,
@@ -754,6 +770,8 @@ namespace ZenvoNor
         VM = 524288,
         VMConfiguration = 1048576,
         VMServer = 2097152,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Default = 256, // free bit 8
     }
 }
 namespace ZenvoNor
@@ -1476,6 +1494,8 @@ namespace ZenvoNor
         Management = 638,
         Manual = 639,
         SelfEntered = 640,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Wpm = 295,
     }
 }
 namespace ZenvoNor
@@ -1557,6 +1577,13 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         CONNECTED = Connected,
         FAIL = Error,
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
+        // 050 Symmetrix provider: the state after a SYMCLI call (OK and COMPLETE: answered; FAILED and COMMUNICATION_ERROR: failed)
+        OK = Connected,
+        COMPLETE = Connected,
+        FAILED = Error,
+        COMMUNICATION_ERROR = Error,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         AVAILABLE = Connected,
         AccessDenied = 1080,
@@ -1583,7 +1610,6 @@ namespace ZenvoNor
         NetworkError = 1091,
         NotConfigured = 1092,
         NotFound = 1093,
-        OK = Connected,
         Ok = Connected,
         On = Connected,
         OperationalError = 1094,
@@ -1593,13 +1619,15 @@ namespace ZenvoNor
         Stopping = 1096,
         Succeeded = Connected,
         UNAVAILABLE = 1097,
-        UNKNOWN = Unknown,
         Unconnected = Disconnected,
         UnknownError = 1098,
         UserAuthError = 1099,
         VirtualMachineNotRunningError = 1100,
         Warning = 1101,
         available = Connected,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        AuthenticationFailed = NotAuthenticate,
+        Reconfigured = 800,
     }
 }
 namespace ZenvoNor
@@ -1854,11 +1882,23 @@ namespace ZenvoNor
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Custom = 256,
-        Machine = 512,
-        MachineStatic = 1024,
-        SystemData = 2048,
-        Text = 4096,
+        Custom = 65536,
+        Machine = 131072,
+        MachineStatic = 262144,
+        SystemData = 524288,
+        Text = 1048576,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		CustomSetting = 0x2000, // free bit 13
+		ExportProperty = 512, // free bit 9
+		General = 1024, // free bit 10
+		Local = 0x4000, // free bit 14
+		Manager = 0x8000, // free bit 15
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Configured = 0x100,  // free bit 8
+	    Software = 0x800,  // free bit 11
+	    template = 0x1000,  // free bit 12
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    SystemSettings = 0x2000,  // free bit 13
 	}
 }
 namespace ZenvoNor
@@ -2018,6 +2058,12 @@ namespace ZenvoNor
         BelongTarget = 2,
         // Another version's spelling (008 Node): the direct dependents
         Direct = Dependent,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        ChildOnly = 216,
+        Lower = 217,
+        None = 218,
+        Parent = 219,
+        ParentOnly = 220,
     }
 }
 namespace ZenvoNor
@@ -2542,6 +2588,10 @@ namespace ZenvoNor
         // 030 placement: other spellings of DataStore and SystemDisk
         OperatingSystem = SystemDisk,
         OSDisk = SystemDisk,
+        // 040 ReportManager: another spelling of DataStore
+        VMDataStore = DataStore,
+        // 050 NetApp provider: another spelling of Unknown
+        UNKNOWN = Unknown,
         // 057 VMware provider (VirtualDiskObject): vSphere's spellings of the members above; the shell (048) writes
         // "persistent" as Independent_RW and "nonpersistent" as Independent_RO; a disk at unit 0 boots, another disk there makes this one an extended disk
         none = None,
@@ -2613,6 +2663,18 @@ namespace ZenvoNor
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         thick = Thick,
         thin = Thin,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        DiskTypeRDMLun = Rdm,
+        DiskTypeVMDisk = Vmdk,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        DiskPartition = 0x60000000,  // unused combination of bits 30 and 29
+        NONE = None,
+        NORMALL_USING_DISK = 0x50000000,  // unused combination of bits 30 and 28
+        RESTORE = 0x48000000,  // unused combination of bits 30 and 27
+        TEMPLATE = 0x44000000,  // unused combination of bits 30 and 26
+        ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
+        ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
+        VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
     }
 }
 namespace ZenvoNor
@@ -2669,6 +2731,8 @@ namespace ZenvoNor
         Undefined = Unknown,
         // 036 ResourceUtility: a virtual disk group
         VdiskGroup = 208,
+        // 050 NetApp provider: another spelling of Volume
+        Normal = Volume,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         Disk = 477,
         Local = 478,
@@ -2680,6 +2744,13 @@ namespace ZenvoNor
         Virtual = 484,
         XenDiskVolume = 485,
         XenVirtualMachine = 486,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        PhysicLun = 709,
+        StorageSan = 710,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        HostAttachStorage = 688,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        StoragePool = 954,
     }
 }
 namespace ZenvoNor
@@ -2707,8 +2778,10 @@ namespace ZenvoNor
         /// ドメイン
         /// </summary>
 
-        Domain = 2
+        Domain = 2,
 
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CreateComputerAccount = 849,
     }
 }
 namespace ZenvoNor
@@ -3317,6 +3390,14 @@ namespace ZenvoNor
         Suspended = 8,
 
         Normal = 9,
+        // 040 ReportManager: other spellings of Failure and Cancel; invalid and skipped actions of another version
+        Failed = Failure,
+        Canceled = Cancel,
+        Invalid = 436,
+        Skipped = 437,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Running = InProcess,
+        Aborted = 265,
     }
 }
 namespace ZenvoNor
@@ -3436,6 +3517,9 @@ namespace ZenvoNor
         EVENT_HISTORY = 647,
         // 053 UniversalConnectorHost: the edited category of an event catalog entry of another version
         SoftwareFailure = 1163,
+        // Another version's categories of configuration changes (042 ResourceEventAnalyzer)
+        Configuration = 1517,
+        Configuration_bmc = 1518,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         CSVAbundant = 1881,
         CSVScarce = 1882,
@@ -3573,6 +3657,12 @@ namespace ZenvoNor
         Result = 734,
         // 053 UniversalConnector: another spelling of Notice
         NOTICE = Notice,
+        // 030 placement: other spellings of the ordinary (Normal) and detail levels
+        Common = Normal,
+        Success = Normal,
+        CommonItem = Detail,
+        // 050 NetApp provider: a notice kept out of the history (debug log only)
+        DEBUG_ONLY = HistoryLevelNone,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         ALWAYS = 1215,
         Always = ALWAYS,
@@ -3587,6 +3677,47 @@ namespace ZenvoNor
         Unspecified = 1224,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         All = ALL,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        ERROR_USER = 880,
+        Fine = 1063,
+        IgnoreLogging = 1064,
+        Middle = 1065,
+        NormalTermination = 1066,
+        Operation = 1067,
+        Popup = 1068,
+        ServiceLevel1 = 1069,
+        Standard = 1070,
+        USER = 1071,
+        Verbose = 890,
+        WARNING_USER = 1072,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        MANAGEMENT = 1062,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        APIIO = 881,
+        APPLICATION = 882,
+        Abort = 883,
+        ActError = 884,
+        Action = 885,
+        ActionOrder = 886,
+        Event = 887,
+        EventFailureWarning = 888,
+        FileOnly = 889,
+        Full = 891,
+        GENERAL = 892,
+        High = 893,
+        Hisotry = 894,
+        HostLevel = 895,
+        IMPORTANT = 896,
+        Important = IMPORTANT,
+        MuchImport = 899,
+        Nothing = 900,
+        PROCESS_START = 902,
+        ProcessNormal = 903,
+        RequiredOutput = 904,
+        Resource = 905,
+        SUCCESS = 906,
+        StandardOutput = 908,
+        Unimportant = 909,
     }
 
 }
@@ -3632,6 +3763,14 @@ namespace ZenvoNor
         NotifyEvHs = 688,
         // 035 alive monitoring: an operation's record
         Operation = 947,
+        // 040 ReportManager: the histories numbered by an event (resource events) and by a job (connector operations)
+        EventNumber = ResourceEvent,
+        JobNumber = UniversalConnectorEvent,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        None = Unknown,
+        Event = 1813,
+        System = 1814,
+        UserOperation = 1815,
     }
 
 }
@@ -3786,7 +3925,10 @@ namespace ZenvoNor
         /// Specifies error iteration.
         /// </summary>
 
-        Failed = 1 << 4
+        Failed = 1 << 4,
+        // 040 ReportManager: another spelling of Completed; a canceled job (new bit 0x20)
+        Success = Completed,
+        Canceled = 1 << 5,
     }
 }
 namespace ZenvoNor
@@ -3830,6 +3972,12 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
+        PowerOn = 671,
+        PowerOff = 672,
+        Stayed = 673,
+        Leaving = 674,
+        ResumeSynchronize = 675,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         Effected = On,
         Executing = 792,
@@ -3845,6 +3993,11 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CfgChanged = 1133,
+        Inhibit = 1134,
+        InhibitAfterMaintenance = 1135,
+        Monitor = 1136,
     }
 }
 namespace ZenvoNor
@@ -3893,6 +4046,18 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
+        Inprocess = InProcess,
+        RUNNING = InProcess,
+        PROCESSING = InProcess,
+        Processing = InProcess,
+        COMPLETED = Completed,
+        ABORT = Abort,
+        FAILED = Failed,
+        // 030 placement: another spelling of Abort
+        AbortSequence = Abort,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Executing = 886,
     }
 
 }
@@ -3947,6 +4112,8 @@ namespace ZenvoNor
         Others = 511,
         VMMachineDefaultVHD = 512,
         mesvm = 513,
+		// 053 server set (s4-conn): names of another version that the connector's operations read
+		Undefined = 304,
 	}
 }
 namespace ZenvoNor
@@ -4266,7 +4433,10 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         LAYER_2 = Vlan,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Client = 4096,
+        Client = 16384,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        LoadBalancer = 0x1000,  // free bit 12
+        Server = 0x2000,  // free bit 13
     }
 }
 namespace ZenvoNor
@@ -4299,6 +4469,10 @@ namespace ZenvoNor
 		SoftwareLoadBalancer = 4,
 		NetworkDevice = 8,
 		Vms = 16,
+	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+	    Firewall = 0x20,  // free bit 5
+	    Sigma = 0x40,  // free bit 6
+	    Space = 0x80,  // free bit 7
 	}
 }
 namespace ZenvoNor
@@ -4885,9 +5059,21 @@ namespace ZenvoNor
         Maintenance = 647,
         // 053 MachineUtility: another version's status
         Problem = 611,
+        // 030 placement: a threshold status (another spelling of Degraded); a blocked machine of another version
+        Threshold = Degraded,
+        Blocked = 1163,
+        // 050 NetApp provider: other spellings of Ready and Fatal
+        ENABLE = Ready,
+        Critical = Fatal,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         None = 1346,
         Other = 1347,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        Fail = Faulted,
+        SemiFailure = 1103,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Degrade = 1487,
+        Prepared = 1489,
     }
 }
 namespace ZenvoNor
@@ -4927,7 +5113,10 @@ namespace ZenvoNor
         /// DNS名
         /// </summary>
 
-        HostName = 4
+        HostName = 4,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        IPv4Address = IPv4,
+        IPv6Address = IPv6,
 
     }
 }

@@ -8,6 +8,9 @@ using System.Collections.Generic;
 namespace ZenvoNor.UniversalConnector
 {
     using MachineProfile = ZenvoNor.Model.MachineProfile;
+    using MachineProfileSetting = ZenvoNor.Model.MachineProfileSetting;
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// <para>Implements the behavior of Enumerating Named Machine Profiles.</para>
     /// </summary>
@@ -47,10 +50,10 @@ namespace ZenvoNor.UniversalConnector
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
 
-                ResourcePoolCompound daoResourcePoolCompound = session.GetDao<ResourcePoolCompound>();
+                ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound daoResourcePoolCompound = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound>();
 
-                ServerGroup serverGroupDao = session.GetDao<ServerGroup>();
-                MachineProfileSetting dao = session.GetDao<MachineProfileSetting>();
+                ZenvoNor.ConfigurationManagement.Dao.ServerGroup serverGroupDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerGroup>();
+                ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting>();
                 Guid resourcePoolIdValue = (Guid)ParameterList[resourcePooolIdParamKey];
                 ResourcePoolCompound resourcePoolComp = daoResourcePoolCompound.Read(resourcePoolIdValue);
                 // Unlike the group id, an unknown resource pool is treated as an error.
@@ -67,7 +70,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     // tenantIdString stays empty when there is no target group, which switches the
                     // filters below to accept only profiles that have no tenant.
-                    tenantIdString = ProfileUtility.GetTenantIdByTargetId(session, targetGroup.Identifier, ElementType.TargetServerGroup);
+                    tenantIdString = ProfileUtility.GetTenantIdByTargetId(session, targetGroup.Identifier, ElementType.ServerGroup);
                 }
 
 

@@ -12,6 +12,9 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.Model;
 
     using Dao = ZenvoNor.ConfigurationManagement.Dao;
+    using Machine = ZenvoNor.Model.Machine;
+    using Manager = ZenvoNor.Model.Manager;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
     /// <summary>
     /// アップリンク連携機構の本体
@@ -191,7 +194,7 @@ namespace ZenvoNor.UniversalConnector
 
                                 // タイプの整合チェック
                                 if (device.Type != NetworkDeviceType.VIRTUALNETWORKDISTROUTED &&
-                                    trafficshappingPolicy.Type != TrafficShapingType.Unset)
+                                    trafficshappingPolicy.Type != TrafficShapingType.None)
                                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageInputDataIsInvalid, device.Type));
                             }
 

@@ -106,10 +106,10 @@ namespace ZenvoNor.UniversalConnector
 
 			// With a null or empty capacity list, the existing capacities are left untouched and
 			// no capacity checks run.
-			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Count > 0)
+			if (rpcNew.ResourcePools != null && rpcNew.ResourcePools.Length > 0)
 			{
 				// subrespoolが空でない場合はリソース検査を行う
-				ResourcePoolSummary summary = ResourceUtility.GetResourcePoolSummary( rpc, session );
+				Provider.ResourcePoolSummary summary = ResourceUtility.GetResourcePoolSummary( rpc, session );
                 ResourceSet MaxCapcities = ResourcePoolUtility.GetSubResourcePoolMaxCapacity(session, summary, prpc);
 
 				// 更新でConsumedは変わらないため現在値を利用する
@@ -118,9 +118,9 @@ namespace ZenvoNor.UniversalConnector
 				HashSet<string> newResourcePoolNames = new HashSet<string>();
 
 				// ResourcePoolを更新するためクリアする
-				rpc.ResourcePools.Clear();
+				var pools = new List<Model.ResourcePool>();
 
-				foreach (ResourcePool resource in rpcNew.ResourcePools)
+				foreach (Model.ResourcePool resource in rpcNew.ResourcePools)
 				{
 					// Negative capacities are clamped to 0 in the caller's object as well, and 0
 					// skips the under-consumption check below.
@@ -147,12 +147,13 @@ namespace ZenvoNor.UniversalConnector
 							ResourcePoolUtility.GetDisplayValue(resource.Type, consumedResource)));
 
 					// 検査したプールを記録する
-					rpc.ResourcePools.Add(resource);
+					pools.Add(resource);
 					newResourcePool.AddResourcePool(resource, resource.Capacity);
 
 					string resourceName = ResourceSet.GetResourceName(resource);
 					newResourcePoolNames.Add(resourceName);
 				}
+				rpc.ResourcePools = pools.ToArray();
 
 				// The difference is consumption adjusted to the new pool plus reservations; every
 				// resource left in it must still appear in the new pool.
