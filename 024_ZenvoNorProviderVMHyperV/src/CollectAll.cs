@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.Dao;
+using Manager = ZenvoNor.Model.Manager;
 using ZenvoNor.Provider;
 
 namespace ZenvoNor.Provider.VM.HyperV

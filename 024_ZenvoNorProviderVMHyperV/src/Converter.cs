@@ -854,7 +854,7 @@ namespace ZenvoNor.Provider.VM.HyperV
 
             try
             {
-                byte[] value = Encoding.ASCII.GetBytes(s);
+                byte[] value = System.Text.Encoding.ASCII.GetBytes(s);
                 byte[] md5Bytes = md5.ComputeHash(value);
                 return new Guid(md5Bytes);
             }

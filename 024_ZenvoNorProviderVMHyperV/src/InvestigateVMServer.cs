@@ -6,6 +6,7 @@ using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
+using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {
