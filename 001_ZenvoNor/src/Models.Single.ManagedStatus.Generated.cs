@@ -71,6 +71,8 @@ public enum ManagedStatus
         Online = Managed,
     // 050 NetApp provider: a volume the product created (bound) itself
     Auto = 981,
+    // 050 SeldaTor provider: another spelling of Managed
+    MANAGED = Managed,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
     ALT = 1081,
     Active = Managed,

@@ -1407,6 +1407,11 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
         DiskArrayIopsCollector = 8,
+        // 050 SeldaTor provider: its names of the IOPS (QoS, performance guarantee) capability
+        StorageQoS = IOPS,
+        IopsPerformance = IOPS,
+        QOS = IOPS,
+        PerformanceGuarantee = IOPS,
         // 040 ReportManager: another version's name of the IOPS (quality of service) capability
         QualityOfService = IOPS,
     }
@@ -1433,6 +1438,12 @@ namespace ZenvoNor {
         // 050 NetApp provider: an aggregate, a pool of its own kind
         [EnumMemberAttribute()]
         SINGLE = 587,
+        
+        // 050 SeldaTor and SMI-S providers: THIN_PROVISIONING is Thin; a pool that is not thin
+        [EnumMemberAttribute()]
+        THIN_PROVISIONING = Thin,
+        [EnumMemberAttribute()]
+        Thick = 588,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hda = 827,
@@ -1719,6 +1730,7 @@ namespace ZenvoNor {
         Release = 1527,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Undefined = 1528,
+        // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

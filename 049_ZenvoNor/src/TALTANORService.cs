@@ -1063,6 +1063,9 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 050 SeldaTor provider: a storage profile to assign (Add) or to release (Remove)
+        ELEMENTABLE = Add,
+        UNELEMENTABLE = Remove,
         // 030 placement: another spelling of Create
         Created = Create,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
@@ -1100,6 +1103,7 @@ namespace ZenvoNor {
         UpdateFileName = 1253,
         UseOriginal = 1254,
         UseTheSame = 1255,
+        // 030 placement: another spelling of Create
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ASSIGN_FORMANUAL_DISK_VOLUME = 867,
