@@ -49,10 +49,10 @@ public enum MachineSummaryScope
     QuickStats = QuickStatsStandard,
     Storages = Storage,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-    IPAddresses = 64,
-    Nothing = 128,
-    ProcessorQuantityUsage = 256,
-    StorageUsage = 512,
+    IPAddresses = IPAddress,
+    Nothing = None,
+    ProcessorQuantityUsage = 4096,
+    StorageUsage = 8192,
     // 053 server set (s4-conn): names of another version that the connector's operations read
     [EnumMember()]
     Cpu = 0x400, // free bit 10

@@ -763,7 +763,6 @@ namespace ZenvoNor {
         Template = 1648,
         VirtualDisk = 1649,
         VirtualDiskForUsable = 1650,
-        VirtualMachine = 1651,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         GroupTarget = 1733,
@@ -937,6 +936,8 @@ namespace ZenvoNor {
         XenVirtualMachine = VMScenario,
         // 062 Xen: a template that clones the VM's disk images (VDIs)
         VDI_CLONE = DiskClone,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        NormalVM = VMScenario,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         UpdateApplication = Update,
@@ -1345,6 +1346,8 @@ namespace ZenvoNor {
         VirtualDisk = Disk,
         vm_System = SystemDisk,
         vm_User = ExtendedDisk,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CommonStorage = Datastore,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Basic = 477,

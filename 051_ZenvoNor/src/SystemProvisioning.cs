@@ -757,7 +757,7 @@ namespace ZenvoNor
         Server = MachineStaticBasic,
         Operation = MachineDynamicBasic,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Datastore = 256,
+        Datastore = 4194304,
         MachineAffinity = 512,
         MachineDatastoreInformation = 1024,
         MachineGroupInformation = 2048,
@@ -1891,11 +1891,11 @@ namespace ZenvoNor
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Custom = 256,
-        Machine = 512,
-        MachineStatic = 1024,
-        SystemData = 2048,
-        Text = 4096,
+        Custom = 65536,
+        Machine = 131072,
+        MachineStatic = 262144,
+        SystemData = 524288,
+        Text = 1048576,
 		// 053 server set (s4-conn): names of another version that the connector's operations read
 		CustomSetting = 0x2000, // free bit 13
 		ExportProperty = 512, // free bit 9
@@ -2677,6 +2677,13 @@ namespace ZenvoNor
         VSAN = Vsan,
         VVOL = Vvol,
         VirtualDisk = Virtual,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        IndependentNonpersistent = independent_nonpersistent,
+        IndependentPersistent = independent_persistent,
+        ThinAllocateMode = Thin,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        thick = Thick,
+        thin = Thin,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         DiskTypeRDMLun = Rdm,
         DiskTypeVMDisk = Vmdk,
@@ -3695,6 +3702,8 @@ namespace ZenvoNor
         SystemProvider = 1222,
         Unknown = 1223,
         Unspecified = 1224,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        All = ALL,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         ERROR_USER = 880,
         Fine = 1063,
@@ -4270,6 +4279,10 @@ namespace ZenvoNor
         VmfsRaw = Raw,
         XenLocalVolume = 231,
         XenSharedVolume = 232,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        VSan = Vsan,
+        VVol = Vvol,
+        Vmfs = VMFS,
     }
 }
 namespace ZenvoNor
@@ -4452,7 +4465,7 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         LAYER_2 = Vlan,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Client = 4096,
+        Client = 16384,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         LoadBalancer = 0x1000,  // free bit 12
         Server = 0x2000,  // free bit 13
