@@ -266,17 +266,17 @@ public enum MachineType
     xenVMServer = VMServer|Xen,
     // 053 server set (s4-conn): names of another version that the connector's operations read
     [EnumMember()]
-    AcpowerModule = 0x30000, // unused combination of high bits
+    AcpowerModule = 0x11000000,  // unused combination of bits 28 and 24 (not the virtual machine bit)
     [EnumMember()]
-    DcpowerModule = 0x50000, // unused combination of high bits
+    DcpowerModule = 0x6000000,  // unused combination of bits 26 and 25 (not the virtual machine bit)
     [EnumMember()]
     IsVirtualMachine = 0x90000, // unused combination of high bits
     [EnumMember()]
-    Pool = 0x110000, // unused combination of high bits
+    Pool = 0x5000000,  // unused combination of bits 26 and 24 (0x110000 is VMwareVirtualMachine)
     [EnumMember()]
-    Repository = 0x210000, // unused combination of high bits
+    Repository = 0x9000000,  // unused combination of bits 27 and 24 (0x210000 is XenVirtualMachine)
     [EnumMember()]
-    SharedHardware = 0x410000, // unused combination of high bits
+    SharedHardware = 0x3000000,  // unused combination of bits 25 and 24 (0x410000 is Hyperv_VM)
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     AgentLess = 0x60000000,  // unused combination of bits 30 and 29

@@ -199,13 +199,13 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Router = 7,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Bridge = 8,
+        Bridge = 13,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Lb = 9,
+        Lb = 14,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Switch = 10,
+        Switch = 15,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        VRouter = 11,
+        VRouter = 16,
         FCSwitch = 8,
         SignatureSwitch = 9,
         IntelligentEthernetSwitch = 10,

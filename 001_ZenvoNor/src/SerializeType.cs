@@ -194,11 +194,11 @@ namespace ZenvoNor {
         VmModel = 36,
         [EnumMemberAttribute()]
         VmServerModel = 37,
-        Standard = 6,
-        LogicalGroup = 7,
-        ServerFarm = 8,
-        ServerPool = 9,
-        VirtualGroup = 10,
+        Standard = 1900,
+        LogicalGroup = 1901,
+        ServerFarm = 1902,
+        ServerPool = 1903,
+        VirtualGroup = 1904,
         [EnumMemberAttribute()]
         Network = 38,
         [EnumMemberAttribute()]
@@ -473,9 +473,9 @@ namespace ZenvoNor {
         Tenant = 7,
         [EnumMemberAttribute()]
         VmModel = 8,
-        NoLicense_Unlimited = 5,
-        NoLicense_Limited = 6,
-        EvaluationVersion = 7,
+        NoLicense_Unlimited = 10,
+        NoLicense_Limited = 11,
+        EvaluationVersion = 12,
         VmServerOne = 9,
         // Another version's sub types (008 ServerGroup)
         Choice = 412,
@@ -852,13 +852,13 @@ namespace ZenvoNor {
         Executable = 2097152,
         [EnumMemberAttribute()]
         Preset = 4194304,
-        Image = 2097152,
-        ManagedScenario = 4194304,
+        Image = 0x3000000,  // unused combination of bits 25 and 24 (bit 21 is Executable)
+        ManagedScenario = 0x5000000,  // unused combination of bits 26 and 24 (bit 22 is Preset)
         AddOn = 8388608,
         AddOn_FLMSingle = 16777216,
         AddOn_EventTriggerRelatedFamily = 33554432,
         AddOn_ClusterRelatedFamily = 67108864,
-        LimitedOS = 134217728,
+        LimitedOS = 0x9000000,  // unused combination of bits 27 and 24 (bit 27 is Manager)
         Agent = 268435456,
         VMManager = 536870912,
         ThinServer = 1073741824,

@@ -1907,7 +1907,7 @@ namespace ZenvoNor
 	    Software = 0x800,  // free bit 11
 	    template = 0x1000,  // free bit 12
 	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-	    SystemSettings = 0x2000,  // free bit 13
+	    SystemSettings = 0x200000,  // free bit 21 (bit 13 is CustomSetting)
 	}
 }
 namespace ZenvoNor
