@@ -8,6 +8,7 @@ using System.Threading;
 
 namespace ZenvoNor.Provider.Pim
 {
+    using Resources = ZenvoNor.Provider.Pim.Properties.Resources;
     [OperationAttribute(
         RetryFlags = RetryType.Session,
         ConnectionProcFlags = ConnectionProcType.UpdateStatus

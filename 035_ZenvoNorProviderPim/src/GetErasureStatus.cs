@@ -8,6 +8,7 @@ using System.Threading;
 
 namespace ZenvoNor.Provider.Pim
 {
+    using Resources = ZenvoNor.Provider.Pim.Properties.Resources;
     /// <summary>
     /// Polled repeatedly during log erasure, hence no notifications.
     /// </summary>

@@ -12,6 +12,7 @@ using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.Pim
 {
+    using Resources = ZenvoNor.Provider.Pim.Properties.Resources;
     [OperationAttribute]
     public class GetSELInformation : PimOperationBase, IGetSELInformation
     {

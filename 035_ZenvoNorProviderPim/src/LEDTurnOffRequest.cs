@@ -8,6 +8,7 @@ using System.Threading;
 
 namespace ZenvoNor.Provider.Pim
 {
+    using Resources = ZenvoNor.Provider.Pim.Properties.Resources;
     /// <summary>
     /// Offered only where cancelling the locator LED is supported.
     /// </summary>

@@ -8,6 +8,7 @@ using System.Threading;
 
 namespace ZenvoNor.Provider.Pim
 {
+    using Resources = ZenvoNor.Provider.Pim.Properties.Resources;
     /// <summary>
     /// Offered only where turning the locator LED on is supported.
     /// </summary>

@@ -9,6 +9,7 @@ using System.Threading;
 
 namespace ZenvoNor.Provider.Pim
 {
+    using Resources = ZenvoNor.Provider.Pim.Properties.Resources;
     /// <summary>
     /// Base for out-of-band operations: binds connectors to this operation and routes their
     /// notifications and exceptions through it.

@@ -37,5 +37,46 @@ namespace ZenvoNor.Provider.Pim
             }
             return "";
         }
+
+        /// <summary>
+        /// 公開プロパティを「名前=値」の行にしてログ用の文字列にします（null は "null"）。
+        /// </summary>
+        internal static string ObjectToString(object obj)
+        {
+            if (obj == null)
+                return "null";
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (System.Reflection.PropertyInfo pi in obj.GetType().GetProperties())
+            {
+                if (pi.GetIndexParameters().Length != 0)
+                    continue;
+                object value;
+                try { value = pi.GetValue(obj, null); }
+                catch (Exception e) { value = e.GetType().Name; }
+                sb.AppendFormat("{0}={1}", pi.Name, value == null ? "null" : value).AppendLine();
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// レジストリの整数値を読みます。値がない、または整数にならないときは既定値を返し false とします。
+        /// </summary>
+        internal static bool TryGetValue(Microsoft.Win32.RegistryKey regKey, string name, int defaultValue, out int value)
+        {
+            value = defaultValue;
+            try
+            {
+                object raw = regKey.GetValue(name);
+                if (raw == null)
+                    return false;
+                value = Convert.ToInt32(raw);
+                return true;
+            }
+            catch
+            {
+                value = defaultValue;
+            }
+            return false;
+        }
     }
 }

@@ -7,6 +7,7 @@ using ZenvoNor.Provider.Pim.Properties;
 
 namespace ZenvoNor.Provider.Pim
 {
+    using Resources = ZenvoNor.Provider.Pim.Properties.Resources;
     /// <summary>
     /// Power on operation.
     /// </summary>

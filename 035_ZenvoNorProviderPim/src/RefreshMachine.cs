@@ -10,6 +10,7 @@ using ZenvoNor.ConfigurationManagement;
 
 namespace ZenvoNor.Provider.Pim
 {
+    using Resources = ZenvoNor.Provider.Pim.Properties.Resources;
     /// <summary>
     /// NonNotify keeps this periodic refresh from notifying; each connector uses device info and
     /// updates status.

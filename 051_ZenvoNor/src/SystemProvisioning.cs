@@ -243,6 +243,9 @@ namespace ZenvoNor
         PowerDead = 709,
         ResourceShortage = 710,
         TimeOut = 711,
+        // 035 BMC alive monitoring: no answer to the RMCP ping, no IPMI session
+        Unavailable = 1293,
+        UsabilityProblem = 1294,
     }
 }
 namespace ZenvoNor
@@ -328,6 +331,8 @@ namespace ZenvoNor
         Node = 32,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
         VMServerAgent = 64,
+        // 035 BMC alive monitoring: the BMC of a machine, on a free bit
+        BMC = 4096,
     }
 }
 namespace ZenvoNor
@@ -3548,6 +3553,10 @@ namespace ZenvoNor
         None = 1887,
         VMFail = 1888,
         VMOnline = 1889,
+        // 035 PIM provider: other versions' names (BMC events are the BmcTarget ones)
+        OTHERS = 2371,
+        BmcDead = BmcTargetDown,
+        BmcAlive = BmcTargetUp,
         WARNING = Warning,
     }
 }
@@ -3790,6 +3799,8 @@ namespace ZenvoNor
         Event = 1813,
         System = 1814,
         UserOperation = 1815,
+        // 035 PIM provider's event history records
+        EVENT_HISTORY = 2372,
     }
 
 }
@@ -3898,6 +3909,9 @@ namespace ZenvoNor
         // 035 alive monitoring providers, free bits
         AliveMonitorProvider = 1 << 26,
         PeriodicalAliveMonitor = 1 << 27,
+        // 035 PIM provider and its BMC alive monitor: free bits
+        PROVIDER_PIM = 1 << 17,
+        PeriodicalBmcAliveMonitor = 1 << 18,
     }
 
 }
@@ -4576,6 +4590,10 @@ namespace ZenvoNor
         normal = Normal,
         others = 1510,
         unknown = Unknown,
+        // 035 PIM provider: other spellings, and a part that is not monitored
+        Fault = Faulted,
+        UnKnown = Unknown,
+        NotMonitoring = 1611,
     }
 }
 namespace ZenvoNor
@@ -4986,6 +5004,9 @@ namespace ZenvoNor
 		/// BMC OS死活監視。
 		/// </summary>
 		BmcAliveMonitoringState = 79,
+		// 035 BMC alive monitoring: other names of the RMCP ping and IPMI states
+		BmcRmcp_Ping = RmcpPingState,
+		BmcRmcp_Ipmi = IpmiState,
 		// 036 VM CmdbController: a VM's status as its VM server reports it
 		SingleVM = 516,
 
@@ -5135,6 +5156,9 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         IPv4Address = IPv4,
         IPv6Address = IPv6,
+        // 035 BMC alive monitoring: other names of FQDN and HostName
+        Domain = FQDN,
+        Dispname = HostName,
 
     }
 }

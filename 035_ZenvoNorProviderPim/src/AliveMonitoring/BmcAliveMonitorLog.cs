@@ -108,7 +108,7 @@ namespace ZenvoNor.Provider.Pim.AliveMonitoring {
             eventHistory.Resulted = 1;
             eventHistory.Severity = 1;
             eventHistory.Message = string.Format("[{0}]", EventHistoryProviderIdType.PROVIDER_PIM);
-            ManagementLog.Create(eventHistory, eventBase);
+            ManagementLog.Create(eventHistory, eventBase as ZenvoNor.Core.EventBase, EventHistoryLevel.Result);
             ManagementLog.UpdateEventHistoryFin(eventHistory.EventNumber, level, message);
         }
 

@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using Machine = ZenvoNor.Model.Machine;
+using MachineAccount = ZenvoNor.ConfigurationManagement.Dao.MachineAccount;
 
 namespace ZenvoNor.Provider.Pim.AliveMonitoring {
     /// <summary>
@@ -59,7 +60,7 @@ namespace ZenvoNor.Provider.Pim.AliveMonitoring {
                     foreach ( Machine machine in machines ) {
                         // Indexing by identifier means a machine added twice replaces its earlier
                         // target, losing that target's tasks and fault count.
-                        monitoringTargets[machine.Identifier] = new BmcMonitorTarget(machine, machineAccount.ReadAny(machine.Identifier));
+                        monitoringTargets[machine.Identifier] = new BmcMonitorTarget(machine, machineAccount.ReadAny(machine.Identifier, ConnectType.BMC));
                     }
                 }
                 // A new batch means the run is no longer complete and ping work is waiting, so the
@@ -161,7 +162,7 @@ namespace ZenvoNor.Provider.Pim.AliveMonitoring {
                 var matches = monitoringTargets.Values.Where(x => x.MonitoringIPAddress.Equals(ip));
                 foreach ( BmcMonitorTarget target in matches ) {
                     var task = target.FindTask(BmcMonitoringStage.Ping, tag);
-                    if ( task != null && task.State == HardwarePartsState.None ) {
+                    if ( task != null && task.State == HardwarePartsState.Unknown ) {
                         // A reply after the timeout counts as a fault, matching what TimeUp would
                         // have recorded.
                         if ( task.StartTime + new TimeSpan(0, 0, 0, 0,EnvironmentData.RmcpPingTimeout) < DateTime.Now ) {
