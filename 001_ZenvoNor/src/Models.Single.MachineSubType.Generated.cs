@@ -286,4 +286,7 @@ public enum MachineSubType
     RealPhysical = 0x40010000,  // unused combination of bits 30 and 16
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VirtualIOModule = 0x30000000,  // unused combination of bits 29 and 28
+    // 022 parts: other versions' spellings of members above
+    MasterReplicaVm = MasterReplicaVM,
+    MasterVm = MasterVM,
 }

@@ -277,7 +277,6 @@ public enum MachineType
     Repository = 0x210000, // unused combination of high bits
     [EnumMember()]
     SharedHardware = 0x410000, // unused combination of high bits
-    // 053 server set (s4-conn): names of another version that the connector's operations read
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     AgentLess = 0x60000000,  // unused combination of bits 30 and 29
@@ -320,7 +319,6 @@ public enum MachineType
     FAILOVER_SERVER_TEMPLATE = 0x20800000,  // unused combination of bits 29 and 23
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VM_SERVER_TEMPLATE = 0x20100000,  // unused combination of bits 29 and 20
-    // 022 parts: other versions' spellings of VMServer, VirtualMachine, RackMount and LostVirtualMachine
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     IOWarpSwitch = 0x20400000,  // unused combination of bits 29 and 22

@@ -317,6 +317,8 @@ public enum ManagerType
     VmServer = VMServer,
     VMS = VMServer,
     Vms = VMServer,
+    DeploymentManager = DPM,
+    Deployment = DPM,
     // Other versions' names used by the providers (021/033/045/054).
     PFC = ProgrammableFlowController,
     PhysicalFabricConfigurator = ProgrammableFlowController,
@@ -445,4 +447,7 @@ public enum ManagerType
     StorageManagerSVP = 1979,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     StorageManagerUVM = 1980,
+    // 022 parts: other versions' spellings of members above
+    KVM = Kvm,
+    VM_MANAGER = VMManager,
 }

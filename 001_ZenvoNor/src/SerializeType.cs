@@ -264,6 +264,11 @@ namespace ZenvoNor {
         Specify = 1190,
         // 040 ReportManager: another spelling of the physical machine model group
         PM = Physical,
+        // 022 parts: other versions' spellings of members above
+        VMHost = VMServer,
+        VIRTUAL_MACHINE = VirtualMachine,
+        VM_SERVER = VMServer,
+        VmServer = VMServer,
 
         // 030 placement: other spellings of the VM and VM server groups and of the unset type; the guest OS group of another version
         VmGroup = VM,
@@ -758,7 +763,6 @@ namespace ZenvoNor {
         Template = 1648,
         VirtualDisk = 1649,
         VirtualDiskForUsable = 1650,
-        VirtualMachine = 1651,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         GroupTarget = 1733,
@@ -932,6 +936,8 @@ namespace ZenvoNor {
         XenVirtualMachine = VMScenario,
         // 062 Xen: a template that clones the VM's disk images (VDIs)
         VDI_CLONE = DiskClone,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        NormalVM = VMScenario,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         UpdateApplication = Update,
@@ -1011,6 +1017,8 @@ namespace ZenvoNor {
         template = Template,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         templateOnly = 0x11000000,  // unused combination of bits 28 and 24
+        // 022 parts: other versions' spellings of members above
+        HwProfileClone = HWProfileClone,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1338,6 +1346,8 @@ namespace ZenvoNor {
         VirtualDisk = Disk,
         vm_System = SystemDisk,
         vm_User = ExtendedDisk,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CommonStorage = Datastore,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Basic = 477,
@@ -1346,6 +1356,8 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PARTITION = 1270,
+        // 022 parts: other versions' spellings of members above
+        HARDDISK = HardDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1727,7 +1739,6 @@ namespace ZenvoNor {
         Release = 1527,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Undefined = 1528,
-        // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

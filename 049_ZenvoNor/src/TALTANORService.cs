@@ -564,6 +564,7 @@ namespace ZenvoNor {
         BasicDatacenter = 1516,
         ComputeServerCluster = 1517,
         DATACENTER = Datacenter,
+        // 022 parts: other versions' spellings of members above
         DataCenter = Datacenter,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -974,6 +975,9 @@ namespace ZenvoNor {
         off = Off,
         poweredOn = On,
         suspend = Suspend,
+        // 022 parts: other versions' spellings of members above
+        Up = On,
+        POWERED_OFF = PoweredOff,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1103,7 +1107,6 @@ namespace ZenvoNor {
         UpdateFileName = 1253,
         UseOriginal = 1254,
         UseTheSame = 1255,
-        // 030 placement: another spelling of Create
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ASSIGN_FORMANUAL_DISK_VOLUME = 867,
@@ -1262,6 +1265,13 @@ namespace ZenvoNor {
         VMServerGroup = 765,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Virtual = 766,
+        
+        // 060's GroupLogic (another version): a group's own profile and a VM model's setting.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ComputerSystem = 629,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMModelSetting = 630,
     }
 
     [System.Flags()]
@@ -1411,6 +1421,8 @@ namespace ZenvoNor {
         Waiting = 16384,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NoOperation = 32768,
+        // 022 parts: other versions' spellings of members above
+        completed = Completed,
     }
 
     
