@@ -1,7 +1,8 @@
 // OsNames: the operating system names the product knows (not in the tree; written from its callers:
 // 053's EnumerateOsNameInformation and the create-VM operations, which look an OS up by its code).
 // The list is the data file OsNames.xml in the configuration directory (Utility.GetConfDirectoryPath),
-// one <OsName Code="..." Name="..." Type="..."/> element per OS (Type: an OperatingSystemType name);
+// one <OsName Code="..." Name="..." Type="..."/> element per OS (Type: an OperatingSystemType name; a platform's
+// own identifier of the OS, which ExchangeOsCode reads, as an attribute named after the platform, e.g. vmware="...");
 // the tree holds no such list, so none is shipped: with no file the product knows no OS names.
 using System;
 using System.Collections.Generic;
@@ -45,6 +46,30 @@ namespace ZenvoNor
         public static OsNameInformation[] EnumOsNames(OperatingSystemType type)
         {
             return Load().FindAll(information => (information.OsType & type) != 0).ToArray();
+        }
+
+        /// <summary>
+        /// The identifier that a platform ("vmware", "dpm", ...) gives the OS with the code: the
+        /// attribute of that name on its OsName element (057's create-VM, 009's DPM parameter files);
+        /// empty when the OS or the attribute is not there.
+        /// </summary>
+        public static string ExchangeOsCode(int code, string platform)
+        {
+            string path = Path.Combine(Utility.GetConfDirectoryPath(), FileName);
+            if (!File.Exists(path))
+            {
+                return string.Empty;
+            }
+            XmlDocument document = new XmlDocument();
+            document.Load(path);
+            foreach (XmlElement element in document.GetElementsByTagName("OsName"))
+            {
+                if (element.GetAttribute("Code") == code.ToString(System.Globalization.CultureInfo.InvariantCulture))
+                {
+                    return element.GetAttribute(platform);
+                }
+            }
+            return string.Empty;
         }
 
         /// <summary>The OS name with the given code; null when there is none.</summary>

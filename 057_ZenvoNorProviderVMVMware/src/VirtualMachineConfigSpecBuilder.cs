@@ -124,7 +124,7 @@ namespace ZenvoNor.Provider.VM.VMware
             }
         }
 
-        internal void SetConfigSpec(ConfigSpecBuilderSpec[] specs)
+        internal void SetConfigSpec(params ConfigSpecBuilderSpec[] specs)
         {
             // A null argument leaves any previously set specs in place.
             if (specs == null) { return; }
