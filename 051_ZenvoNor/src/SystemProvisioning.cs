@@ -664,10 +664,6 @@ namespace ZenvoNor
         FastFirst = 457,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Normal = 481,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
-        // 022 MachineAccountControlBase: another version's priority
-        // 022 MachineAccountControlBase: another version's priority
-        // 053 server set (s4-conn): names of another version that the connector's operations read
     }
 }
 namespace ZenvoNor
@@ -1639,6 +1635,8 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         AuthenticationFailed = NotAuthenticate,
         Reconfigured = 800,
+        // 022 parts: other versions' spellings of members above
+        UnKnown = Unknown,
     }
 }
 namespace ZenvoNor
@@ -2698,6 +2696,8 @@ namespace ZenvoNor
         ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
         ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
+        // 022 parts: other versions' spellings of members above
+        _NONE_ = None,
     }
 }
 namespace ZenvoNor
@@ -3705,7 +3705,6 @@ namespace ZenvoNor
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         All = ALL,
         // 053 server set (s4-conn): names of another version that the connector's operations read
-        // 053 server set (s4-conn): names of another version that the connector's operations read
         ERROR_USER = 880,
         Fine = 1063,
         IgnoreLogging = 1064,
@@ -3746,6 +3745,9 @@ namespace ZenvoNor
         SUCCESS = 906,
         StandardOutput = 908,
         Unimportant = 909,
+        // 022 parts: other versions' spellings of members above
+        CRITICAL = Critical,
+        NONE = None,
     }
 
 }
@@ -4026,8 +4028,6 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     }
 }
 namespace ZenvoNor
@@ -4088,7 +4088,6 @@ namespace ZenvoNor
         FAILED = Failed,
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     }
 
 }
@@ -4349,7 +4348,9 @@ namespace ZenvoNor
 		///	Specifies KVM  qcow2 format.
 		/// </summary>
 
-		Qcow2 = 7
+		Qcow2 = 7,
+		// 022 parts: other versions' spellings of members above
+		NONE = None,
 	}
 }
 namespace ZenvoNor
