@@ -127,6 +127,5 @@ public enum ManagedStatus
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     UseDevice = 1671,
-    // 022 parts: other versions' spellings of members above
-    MANAGED = Managed,
+    // 022 parts: other versions' spellings of members above (MANAGED stands above, from 050)
 }
