@@ -9,13 +9,34 @@ dotnet build ZenvoNor.slnx -nologo -v q -clp:NoSummary
 bash stubs/TdsServer/setup.sh   # PostgreSQL, the SQL Server stand-in and the CMDB registry values
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 xml=$(mktemp)
+# Once the runner has written its results it is given 20 s to exit, then stopped: a consumer thread of
+# 042's ResourceEventListener can stay blocked in a read from the SQL Server stand-in after its test.
+run() {
+  local out=$1; shift
+  mono "$runner" tests/ZenvoNor.Tests/bin/Debug/ZenvoNor.Tests.dll -noshadow -parallel none -xml "$out" "$@" &
+  local pid=$! n=0
+  while kill -0 $pid 2>/dev/null; do
+    if grep -q "</assemblies>" "$out" 2>/dev/null; then
+      n=$((n + 1)); if [ $n -gt 20 ]; then kill -9 $pid 2>/dev/null; wait $pid 2>/dev/null; return 0; fi
+    fi
+    sleep 1
+  done
+  wait $pid
+}
 set +e
-mono "$runner" tests/ZenvoNor.Tests/bin/Debug/ZenvoNor.Tests.dll -noshadow -parallel none -xml "$xml" "$@"
-rc=$?
+if [ $# -eq 0 ]; then
+  # The web connector's tests open WCF HTTP hosts; sharing a runner with the other tests, Mono's WCF
+  # listener loop has crashed the runner now and then, so they run in a runner of their own.
+  web=$(mktemp)
+  run "$xml" -nonamespace ZenvoNor.Tests.WebConnector; rc=$?
+  run "$web" -namespace ZenvoNor.Tests.WebConnector || rc=1
+else
+  run "$xml" "$@"; rc=$?
+fi
 set -e
-count() { grep -o "$1=\"[0-9]*\"" "$xml" | head -1 | grep -o '[0-9]*' || echo 0; }
+count() { local n=0 f v; for f in "$xml" ${web:-}; do v=$(grep -o "$1=\"[0-9]*\"" "$f" | head -1 | grep -o '[0-9]*' || echo 0); n=$((n + v)); done; echo $n; }
 total=$(count total) failed=$(count failed) errors=$(count errors) skipped=$(count skipped)
-rm -f "$xml"
+rm -f "$xml" ${web:-}
 passed=$((total - failed - skipped))
 echo "$passed passed, $((failed + errors)) failed"
-if [ "$rc" -ne 0 ] || [ "$total" -eq 0 ]; then exit 1; fi
+if [ "$rc" -ne 0 ] || [ "$total" -eq 0 ] || [ $((failed + errors)) -ne 0 ]; then exit 1; fi

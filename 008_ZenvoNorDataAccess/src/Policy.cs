@@ -175,11 +175,11 @@ namespace ZenvoNor.DataAccess {
                 }
 
                 try {
-                    // The stored value is upper-cased before parsing, so a condition such as
-                    // "compound" is still accepted here. CheckCompoundEvent, by contrast, compares
-                    // the raw string exactly.
+                    // The condition is parsed without regard to case, so "compound" and "InFixTime"
+                    // are both accepted here. CheckCompoundEvent, by contrast, compares the raw
+                    // string exactly.
                     retValue.compositType = (PolicyEventCompositType)
-                              Enum.Parse(typeof(PolicyEventCompositType), extendParameters[key].ToUpper());
+                              Enum.Parse(typeof(PolicyEventCompositType), extendParameters[key], true);
 
                 } catch {
                     // A bad condition is not an error here. The method returns with compositType

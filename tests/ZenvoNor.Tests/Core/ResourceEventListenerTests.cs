@@ -76,6 +76,11 @@ namespace ZenvoNor.Tests.Core
             }
             finally
             {
+                // The job's thread (InvokeJob) ends before the listener is unloaded, as it would
+                // before a service stop; it must not run on into the tests that follow.
+                var running = (System.Collections.IList)typeof(ResourceEventListener).GetField("invokeJobThreadList",
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                for (int i = 0; i < 100 && running.Count > 0; i++) Thread.Sleep(100);
                 listener.Unload();
                 ListenerRegistry.GetInstance(typeof(IResourceEventListener)).RemoveListener(listener);
                 jobRegistry.RemoveListener(jobs);
