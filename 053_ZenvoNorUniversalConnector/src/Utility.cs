@@ -131,5 +131,65 @@ namespace ZenvoNor.UniversalConnector
         {
             return session.GetDao<ZenvoNor.ConfigurationManagement.Dao.GeneralParameter>().Read(key);
         }
+        /// <summary>
+        /// The kinds of text that StringChecke checks. Only the kinds whose rule a file of the tree shows are
+        /// written; the callers of the other kinds (UnitName, ProfileName, ResourcePoolName, VtnName, ...) wait.
+        /// </summary>
+        internal enum StringCheckType
+        {
+            VMName,
+            MonitoringProfileName,
+            HostName,
+            OsPassword,
+            VM,
+        }
+
+        /// <summary>
+        /// Whether the text keeps the rule of its kind. For VM the check works the other way round: true
+        /// when the text holds a character that a VM guest refuses (ProfileUtility rejects on true).
+        /// </summary>
+        internal static bool StringChecke(StringCheckType type, string value)
+        {
+            switch (type)
+            {
+                case StringCheckType.VMName:
+                    // the VM name check of UniversalConnectorServer.9.cs and ChangeMachineConfiguration.cs
+                    return value != null && value.Length <= GetMaxLength(type) && !IsFreeString(value, "[^ 0-9a-zA-Z\\-_()]");
+                case StringCheckType.MonitoringProfileName:
+                    // 048 Tools/Profile/MonitoringProfileCreate.cs
+                    return value != null && IsFreeString(value, "^[ 0-9a-zA-Z\\(\\)\\-_]{1," + GetMaxLength(type) + "}$");
+                case StringCheckType.HostName:
+                    // the host name check of HostUtility.cs
+                    return value != null && IsFreeString(value, @"^[-a-zA-Z0-9!%*+,/:=?@\[\]^_{}~]{1,63}$");
+                case StringCheckType.OsPassword:
+                    // the host password check of HostUtility.cs
+                    return value != null && IsFreeString(value, "^[^\",]{1,256}$");
+                case StringCheckType.VM:
+                    // the VM guest password check of HostUtility.cs: printable ASCII only
+                    return value != null && IsFreeString(value, @"[^ -~]");
+                default:
+                    throw new ArgumentOutOfRangeException("type");
+            }
+        }
+
+        /// <summary>
+        /// The longest text that StringChecke lets pass for the kind.
+        /// </summary>
+        internal static int GetMaxLength(StringCheckType type)
+        {
+            switch (type)
+            {
+                case StringCheckType.VMName:
+                    return 80;
+                case StringCheckType.MonitoringProfileName:
+                    return 63;
+                case StringCheckType.HostName:
+                    return 63;
+                case StringCheckType.OsPassword:
+                    return 256;
+                default:
+                    throw new ArgumentOutOfRangeException("type");
+            }
+        }
     }
 }
