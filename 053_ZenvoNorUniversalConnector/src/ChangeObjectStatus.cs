@@ -86,7 +86,7 @@ namespace ZenvoNor.UniversalConnector
 
             // Only these five element types can have their status changed; any other type is
             // rejected before any lock is taken.
-            if (TargetType != ElementType.NETWORK_DEVICE
+            if (TargetType != ElementType.NetworkDevice
                 && TargetType != ElementType.PHYSICAL_SERVER
                 && TargetType != ElementType.CASING
                 && TargetType != ElementType.MULTI_SLOT
@@ -441,7 +441,7 @@ namespace ZenvoNor.UniversalConnector
         {
             switch (TargetType)
             {
-                case ElementType.NETWORK_DEVICE:
+                case ElementType.NetworkDevice:
                     NetworkDevice nDevice = target as NetworkDevice;
                     if (nDevice == null || (nDevice.Type != NetworkDeviceType.Node && nDevice.Type != NetworkDeviceType.LeafSpine))
                     {

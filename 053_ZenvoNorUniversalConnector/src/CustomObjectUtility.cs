@@ -41,7 +41,7 @@ namespace ZenvoNor.UniversalConnector
                             ? IntegratedTopologyNodeType.DcpowerModule
                             : IntegratedTopologyNodeType.AcpowerSwitch);
                     break;
-                case ElementType.MachineDiskArray:
+                case ElementType.DiskArray:
                     var diskArray = target as Model.DiskArray;
                     if (diskArray == null) break;
 
@@ -49,7 +49,7 @@ namespace ZenvoNor.UniversalConnector
                     setting.RelationName = diskArray.Name;
                     setting.RelationType = IntegratedTopologyNodeType.MachineDiskArray;
                     break;
-                case ElementType.MachineDiskVolume:
+                case ElementType.DiskVolume:
                     var diskVolume = target as Model.DiskVolume;
                     if (diskVolume == null) break;
 
@@ -73,7 +73,7 @@ namespace ZenvoNor.UniversalConnector
                             : IntegratedTopologyNodeType.NetworkDevice)
                         : IntegratedTopologyNodeType.MachineNetwork;
                     break;
-                case ElementType.MachineDevicePort:
+                case ElementType.DevicePort:
                     // Device ports and custom object nodes also carry a parent identifier, which
                     // the other cases leave as it was.
                     var serialPort = target as Model.DevicePort;

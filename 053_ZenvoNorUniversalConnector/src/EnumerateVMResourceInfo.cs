@@ -47,7 +47,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override void ValidateParameter()
         {
-            if (this.type != ElementType.Group && this.type != ElementType.Service
+            if (this.type != ElementType.ServerGroup && this.type != ElementType.Service
                 && this.type != ElementType.DomainCategory)
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture,
@@ -69,7 +69,7 @@ namespace ZenvoNor.UniversalConnector
             if (this.type == ElementType.DomainCategory)
             {
                 // convert the specified ID is a global group
-                this.type = ElementType.Group;
+                this.type = ElementType.ServerGroup;
             }
 
             Dictionary<Guid, MachineDetail> hostRelatedMachine;

@@ -99,7 +99,7 @@ namespace ZenvoNor.UniversalConnector
 						{
 							var taglist = ZenvoNor.Model.Tag.CreateFromKeywords( this.targetLunSetting.TagName,
 															 target.Identifier,
-															 ElementType.Disk );
+															 ElementType.DiskPartition );
 							//TagNameの復活
 							foreach ( var t in taglist )
                             	tagDao.Create( t );
