@@ -139,6 +139,9 @@ namespace ZenvoNor
         IpCustomSetting = 4,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         FixedNS = 246,
+        // 022 parts: other versions' spellings of members above
+        DNS = Dns,
+        WINS = Wins,
     }
 
     /// <summary>
@@ -471,7 +474,7 @@ namespace ZenvoNor
         PUBLIC = Public,
         VlanLink = 128,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Access = 4096,
+        Access = 268435456,
         BRIDGE = VirtualSwitch,
         DISTRIBUTED_VIRTUAL_SWITCH = DistributedVirtualSwitch,
         EXTERNAL = PhysicalNic,
@@ -501,6 +504,7 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CP = 0x1000,  // free bit 12
+        // 022 parts: other versions' spellings of members above
     }
 
     /// <summary>
@@ -1842,6 +1846,7 @@ namespace ZenvoNor
         running = Running,
         unconfigured = 684,
         unknown = Unknown,
+        Operational = On,
     }
 
     /// <summary>
@@ -1907,17 +1912,17 @@ namespace ZenvoNor
         WINDOWS2008_64 = 1024,
         // 053 UniversalConnectorServer: every OS type (the names of all OSes), a combination no member has
         All = WindowsServer | Linux | Hpux | WindowsClient | WindowsIpf | LinuxIpf | ESXi | VMware | WINDOWS2008_64,
-        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (the Windows and Linux versions that the VMware customization tells apart take free bits)
         LinuxOrUnix = Linux,
         NotDefine = NotSpecified,
         Other = Unknown,
-        Red = Linux,
-        RedHatEL = Linux,
-        SUSE = Linux,
-        Suse = Linux,
-        W2003 = WindowsServer,
-        W2008 = WindowsServer,
-        Win7 = WindowsClient,
+        Red = RedHatEL,
+        RedHatEL = RHEL,
+        SUSE = 524288,
+        Suse = SUSE,
+        W2003 = 2048,
+        W2008 = 16384,
+        Win7 = 262144,
         Windows = WINDOWS,
         WindowsNT = WindowsServer,
         // 053 server set (s4-conn): names of another version that the connector's operations read
@@ -1938,6 +1943,7 @@ namespace ZenvoNor
         WindowsParallels = 0x10000,  // free bit 16
         [System.Runtime.Serialization.EnumMemberAttribute()]
         WindowsXen = 0x20000,  // free bit 17
+        // 022 parts: other versions' spellings of members above
     }
 
     /// <summary>

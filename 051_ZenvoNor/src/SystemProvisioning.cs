@@ -664,10 +664,6 @@ namespace ZenvoNor
         FastFirst = 457,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Normal = 481,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
-        // 022 MachineAccountControlBase: another version's priority
-        // 022 MachineAccountControlBase: another version's priority
-        // 053 server set (s4-conn): names of another version that the connector's operations read
     }
 }
 namespace ZenvoNor
@@ -761,7 +757,7 @@ namespace ZenvoNor
         Server = MachineStaticBasic,
         Operation = MachineDynamicBasic,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Datastore = 256,
+        Datastore = 4194304,
         MachineAffinity = 512,
         MachineDatastoreInformation = 1024,
         MachineGroupInformation = 2048,
@@ -1639,6 +1635,8 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         AuthenticationFailed = NotAuthenticate,
         Reconfigured = 800,
+        // 022 parts: other versions' spellings of members above
+        UnKnown = Unknown,
     }
 }
 namespace ZenvoNor
@@ -1893,11 +1891,11 @@ namespace ZenvoNor
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Custom = 256,
-        Machine = 512,
-        MachineStatic = 1024,
-        SystemData = 2048,
-        Text = 4096,
+        Custom = 65536,
+        Machine = 131072,
+        MachineStatic = 262144,
+        SystemData = 524288,
+        Text = 1048576,
 		// 053 server set (s4-conn): names of another version that the connector's operations read
 		CustomSetting = 0x2000, // free bit 13
 		ExportProperty = 512, // free bit 9
@@ -2679,6 +2677,13 @@ namespace ZenvoNor
         VSAN = Vsan,
         VVOL = Vvol,
         VirtualDisk = Virtual,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        IndependentNonpersistent = independent_nonpersistent,
+        IndependentPersistent = independent_persistent,
+        ThinAllocateMode = Thin,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        thick = Thick,
+        thin = Thin,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         DiskTypeRDMLun = Rdm,
         DiskTypeVMDisk = Vmdk,
@@ -2691,6 +2696,8 @@ namespace ZenvoNor
         ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
         ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
+        // 022 parts: other versions' spellings of members above
+        _NONE_ = None,
     }
 }
 namespace ZenvoNor
@@ -3695,7 +3702,8 @@ namespace ZenvoNor
         SystemProvider = 1222,
         Unknown = 1223,
         Unspecified = 1224,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        All = ALL,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         ERROR_USER = 880,
         Fine = 1063,
@@ -3737,6 +3745,9 @@ namespace ZenvoNor
         SUCCESS = 906,
         StandardOutput = 908,
         Unimportant = 909,
+        // 022 parts: other versions' spellings of members above
+        CRITICAL = Critical,
+        NONE = None,
     }
 
 }
@@ -4017,8 +4028,6 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     }
 }
 namespace ZenvoNor
@@ -4079,7 +4088,6 @@ namespace ZenvoNor
         FAILED = Failed,
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     }
 
 }
@@ -4271,6 +4279,10 @@ namespace ZenvoNor
         VmfsRaw = Raw,
         XenLocalVolume = 231,
         XenSharedVolume = 232,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        VSan = Vsan,
+        VVol = Vvol,
+        Vmfs = VMFS,
     }
 }
 namespace ZenvoNor
@@ -4336,7 +4348,9 @@ namespace ZenvoNor
 		///	Specifies KVM  qcow2 format.
 		/// </summary>
 
-		Qcow2 = 7
+		Qcow2 = 7,
+		// 022 parts: other versions' spellings of members above
+		NONE = None,
 	}
 }
 namespace ZenvoNor
@@ -4451,7 +4465,7 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         LAYER_2 = Vlan,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Client = 4096,
+        Client = 16384,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         LoadBalancer = 0x1000,  // free bit 12
         Server = 0x2000,  // free bit 13
