@@ -24,6 +24,10 @@ using TagDao = ZenvoNor.ConfigurationManagement.Dao.Tag;
 
 namespace ZenvoNor.UniversalConnector {
     using Manager = ZenvoNor.Model.Manager;
+    using Machine = ZenvoNor.Model.Machine;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
+    using Reservation = ZenvoNor.Model.Reservation;
     internal class GetJobList : OperationContract<Dictionary<string, JobInfo[]>> {
 
         private string jobId;

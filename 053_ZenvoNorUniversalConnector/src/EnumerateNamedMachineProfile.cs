@@ -2,6 +2,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using System.Collections.Generic;
+using MachineProfileSetting = ZenvoNor.Model.MachineProfileSetting;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -39,7 +40,7 @@ namespace ZenvoNor.UniversalConnector
 
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
-                MachineProfileSetting dao = session.GetDao<MachineProfileSetting>();
+                ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting>();
                 foreach (MachineProfileSetting setting in dao.EnumerateNamedMachineProfile())
                 {
                     // Only the profile is returned; the surrounding setting object is discarded.

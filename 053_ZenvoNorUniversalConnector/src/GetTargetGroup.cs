@@ -4,6 +4,7 @@ using ZenvoNor.ConfigurationManagement;
 using DfDao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement.Condition;
 using ZenvoNor.Model;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
