@@ -11,6 +11,7 @@ using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.DpmProvider
 {
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     /// DPMの情報監視を行うサブワッチャー
     /// </summary>

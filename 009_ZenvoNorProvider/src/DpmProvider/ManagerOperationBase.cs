@@ -10,6 +10,7 @@ using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.DpmProvider
 {
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     /// DpmProvider に使用される、operation の基底クラスです。
     /// </summary>

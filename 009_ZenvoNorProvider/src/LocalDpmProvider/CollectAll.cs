@@ -10,6 +10,8 @@ using ZenvoNor.ConfigurationManagement;
 
 namespace ZenvoNor.Provider.LocalDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     public class CollectAll : OperationBase, ICollectAll
     {
         private const int maxPathLength = 256;

@@ -1,5 +1,7 @@
 namespace ZenvoNor.Provider.LocalDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     using DpmProvider;
     using System;
     using System.Threading;

@@ -11,6 +11,8 @@ using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// The class to add the subsystem.
     /// </summary>

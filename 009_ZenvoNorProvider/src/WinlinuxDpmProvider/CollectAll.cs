@@ -9,6 +9,8 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// The class to collect all subsystems.
     /// </summary>

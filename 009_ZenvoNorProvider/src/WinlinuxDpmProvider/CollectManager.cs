@@ -10,6 +10,8 @@ using DpmMgr = ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// The class to collect the subsystem(Win/Linux DPM server).
     /// </summary>

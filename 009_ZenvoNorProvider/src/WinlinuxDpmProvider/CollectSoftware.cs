@@ -15,6 +15,8 @@ using System.Runtime.InteropServices;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// 資源情報を収集するオブジェクトを操作するクラス
     /// </summary>    

@@ -10,6 +10,8 @@ using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// Winlinuxサーバの登録操作のクラスです。
     /// </summary>

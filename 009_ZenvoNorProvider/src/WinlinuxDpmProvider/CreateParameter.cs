@@ -13,6 +13,8 @@ using System.Runtime.Remoting.Contexts;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// DPMからクライアントが起動するときに読み込まれる
     /// パラメータファイルを制御するオブジェクトを操るクラス

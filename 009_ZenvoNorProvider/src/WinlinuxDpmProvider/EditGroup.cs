@@ -11,6 +11,8 @@ using ZenvoNor.Provider.DpmProvider;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// 構成情報を編集するクラス
     /// </summary>

@@ -8,6 +8,7 @@ using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
     /// <summary>
     /// OSの動作状態を取得する操作を定義します。
     /// </summary>

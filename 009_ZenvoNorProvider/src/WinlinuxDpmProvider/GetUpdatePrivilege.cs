@@ -6,6 +6,7 @@ using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
     /// <summary>
     /// Holds the remote update privilege for one management server and shares it between nested or
     /// concurrent users; the first instance acquires it and the last Dispose releases it.

@@ -11,6 +11,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     class ManagerOperation : ZenvoNor.Provider.DpmProvider.ManagerOperationBase
     {
         /// <summary>

@@ -1,5 +1,6 @@
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
     using System;
     using ZenvoNor;
     using ZenvoNor.Model;

@@ -10,6 +10,8 @@ using System.Threading;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     class RunScenario : OperationBase,
         ZenvoNor.Provider.IRunScenario
     {

@@ -17,6 +17,7 @@ using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
     /// <summary>
     /// Move group under the parent group of the specified server group.
     /// </summary>

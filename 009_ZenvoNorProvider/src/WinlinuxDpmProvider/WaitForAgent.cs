@@ -6,6 +6,8 @@ using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// [WinLinux用]
     /// エージェントの起動を待ちます。(カスタマイズ情報取得に成功するか、タイムアウトするまで待ちます。)
