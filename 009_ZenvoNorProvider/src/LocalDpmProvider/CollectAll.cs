@@ -10,6 +10,7 @@ using ZenvoNor.ConfigurationManagement;
 
 namespace ZenvoNor.Provider.LocalDpmProvider
 {
+    using Encoding = System.Text.Encoding;
     using Utility = ZenvoNor.Provider.DpmProvider.Utility;
     using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     public class CollectAll : OperationBase, ICollectAll

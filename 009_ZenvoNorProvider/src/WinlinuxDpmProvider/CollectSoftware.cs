@@ -15,6 +15,7 @@ using System.Runtime.InteropServices;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
     using Utility = ZenvoNor.Provider.DpmProvider.Utility;
     using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>

@@ -10,6 +10,7 @@ using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Encoding = System.Text.Encoding;
     using Utility = ZenvoNor.Provider.DpmProvider.Utility;
     using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>

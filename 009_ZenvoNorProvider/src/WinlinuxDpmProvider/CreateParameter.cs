@@ -13,6 +13,7 @@ using System.Runtime.Remoting.Contexts;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
     using Utility = ZenvoNor.Provider.DpmProvider.Utility;
     using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>

@@ -11,6 +11,7 @@ using ZenvoNor.Provider.DpmProvider;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
     using Utility = ZenvoNor.Provider.DpmProvider.Utility;
     using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
