@@ -22,4 +22,8 @@ public enum IpVersionType
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     V6 = 795,
+    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Version6 = IPv6,
+
 }

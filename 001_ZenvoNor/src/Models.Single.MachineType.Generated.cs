@@ -329,4 +329,26 @@ public enum MachineType
     Combined = 0x20200000,  // unused combination of bits 29 and 21
     [System.Runtime.Serialization.EnumMemberAttribute()]
     CombinedMain = 0x20040000,  // unused combination of bits 29 and 18
+    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VmGuest = VMGuest,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VmHost = VMHost,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    KvmGuest = KvmVirtualMachine,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DpmOnly = Reserved24 | Reserved25, // unused combination
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Regular = Reserved24 | Reserved26, // unused combination
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ServerRoot = Reserved24 | Reserved27, // unused combination
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VolumePackage = Reserved25 | Reserved26, // unused combination
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ClientPackage = Reserved25 | Reserved27, // unused combination
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DNA = Reserved26 | Reserved27, // unused combination
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    WINLINUX_MANAGED = Reserved24 | Reserved25 | Reserved26, // unused combination
+
 }

@@ -125,4 +125,10 @@ public enum ManagedStatus
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     UseDevice = 1671,
+    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    InOperation = 2100,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NotProvisioned = 2101,
+
 }

@@ -220,4 +220,20 @@ public enum ManagedSubStatus
     HostLunNotSet = 0x24000000,  // unused combination of bits 29 and 26
     [System.Runtime.Serialization.EnumMemberAttribute()]
     NonOptimizedPath = 0x22000000,  // unused combination of bits 29 and 25
+    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    D_DeletePending = DeletePending,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ManagedByDpm = Dpm,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NicOwnerDpm = Reserved25, // free bit 25 (single)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Physical = Reserved26, // free bit 26 (single)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DpmMask = Dpm | Reserved25, // the DPM bits: Dpm and NicOwnerDpm
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    H_Imaging = Reserved27 | Reserved28, // unused combination
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NotProvisioned = Reserved23 | Reserved24, // unused combination
+
 }

@@ -439,4 +439,28 @@ public enum ManagerType
     StorageManagerSVP = 1979,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     StorageManagerUVM = 1980,
+    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DpmServer = 1400,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Web = 1401,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Topology = 1402,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DpmLm = 1403,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Blade = 1404,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Deploy = 1405,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DpmCenter = 1406,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DpmDepot = 1407,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ManagementSoftware = 1408,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Windows = 1409,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    WindowsServer = 1410,
+
 }

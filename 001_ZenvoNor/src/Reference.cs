@@ -139,6 +139,12 @@ namespace ZenvoNor
         IpCustomSetting = 4,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         FixedNS = 246,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Other = 746,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Public = 747,
+
     }
 
     /// <summary>
@@ -1842,6 +1848,16 @@ namespace ZenvoNor
         running = Running,
         unconfigured = 684,
         unknown = Unknown,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RUNNING = Running,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UNKNOWN = Unknown,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NOT_RUNNING = NotRunning,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Booting = 1284,
+
     }
 
     /// <summary>
@@ -1938,6 +1954,28 @@ namespace ZenvoNor
         WindowsParallels = 0x10000,  // free bit 16
         [System.Runtime.Serialization.EnumMemberAttribute()]
         WindowsXen = 0x20000,  // free bit 17
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Vmware = VMware,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Undefined = NotDefine,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsServer2008 = W2008,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Windows32 = 0x800, // free bit 11
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Windows64 = 0x4000, // free bit 14
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Windows95 = 0x40000, // free bit 18
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Windows98Me = 0x80000, // free bit 19
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsNtAsWs = 0x100000, // free bit 20
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsServer2003x64 = 0x200000, // free bit 21
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Linux64 = 0x400000, // free bit 22
+
     }
 
     /// <summary>

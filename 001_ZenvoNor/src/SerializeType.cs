@@ -436,6 +436,16 @@ namespace ZenvoNor {
         CodeProfile = 2428,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NormalGroup = 2429,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ExecutableModel = 2900,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MasterModel = 2901,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReservedModel = 2902,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMwareESX = 2903,
+
     }
 
     
@@ -762,6 +772,14 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         GroupTarget = 1733,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = Unknown,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AllDestinations = 2200,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Standalone = 2201,
+
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1011,6 +1029,44 @@ namespace ZenvoNor {
         template = Template,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         templateOnly = 0x11000000,  // unused combination of bits 28 and 24
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsScript = Script,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsHardware = HW,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsInstall = Install,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsUpdate = Update,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsApplication = Application,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsOperatingSystem = IncludeOSImage,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsProbe = Analyze,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsNonVendorBackupImage = Backup,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsVendorBackupImage = BackupImage,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperatingSystem = IncludeOSImage,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FileDeployment = DeployFile,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemRestoration = Restore,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DetectHardwareInformation = HW,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SoftwareConfiguration = 0x03000000, // unused combination
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PreBuild = 0x05000000, // unused combination
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Generic = 0x06000000, // unused combination
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InvalidValue = 0x09000000, // unused combination
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IsApplicationData = 0x0A000000, // unused combination
+
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1143,6 +1199,10 @@ namespace ZenvoNor {
         Module = 478,
         OperationSystem = 479,
         OsType = 480,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [EnumMember()]
+        HotFix = 980,
+
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1581,6 +1641,10 @@ namespace ZenvoNor {
         Default = 8,
         Managed = 16,
         None = 32,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [EnumMember()]
+        AddModeEdit = 64, // free bit 6
+
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -388,6 +388,10 @@ namespace ZenvoNor {
         NetworkInterface = 640,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Parts = 641,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Nic = NetworkInterface,
+
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -974,6 +978,14 @@ namespace ZenvoNor {
         off = Off,
         poweredOn = On,
         suspend = Suspend,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Initializing = 936,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Invalid = 937,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Powering = 938,
+
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

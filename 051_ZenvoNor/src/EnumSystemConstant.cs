@@ -124,6 +124,16 @@ namespace ZenvoNor
         MRS = 1170,
         Read = 1171,
         System = 1172,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        ReadWrite = READ_WRITE,
+        OpenOrCreate = GlobalOpenOrCreate,
+        CreateNew = 1700,
+        Interprocess = 1701,
+        Master = 1702,
+        Partial = 1703,
+        ProviderAccess = 1704,
+        Writer = 1705,
+
     }
 
     /// <summary>

@@ -52,5 +52,34 @@ namespace ZenvoNor
         {
             return Load().Find(information => information.OsNameCode == code);
         }
+
+        // 009 (DPM providers): an OS's name by its code, and its code in another product's numbering.
+        /// <summary>The name of the OS with the given code; null when there is none.</summary>
+        public static string GetOsNameByCode(int code)
+        {
+            OsNameInformation information = GetOsInfoByCode(code);
+            return information == null ? null : information.OsName;
+        }
+
+        /// <summary>The code that a product gives the OS with the given code (the attribute named
+        /// after the product on its OsName element, e.g. dpm="..."); null when there is none.</summary>
+        public static string ExchangeOsCode(int code, string product)
+        {
+            string path = Path.Combine(Utility.GetConfDirectoryPath(), FileName);
+            if (!File.Exists(path))
+            {
+                return null;
+            }
+            XmlDocument document = new XmlDocument();
+            document.Load(path);
+            foreach (XmlElement element in document.GetElementsByTagName("OsName"))
+            {
+                if (int.Parse(element.GetAttribute("Code")) == code && element.HasAttribute(product))
+                {
+                    return element.GetAttribute(product);
+                }
+            }
+            return null;
+        }
     }
 }

@@ -772,6 +772,16 @@ namespace ZenvoNor
         VMServer = 2097152,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Default = 256, // free bit 8
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        HardwareInformation = MachineHardwareInformation,
+        PowerStatus = MachinePower,
+        BmcInformation = 0x400000, // free bit 22
+        InstalledSoftware = 0x800000, // free bit 23
+        OperatingSystemStatus = 0x1000000, // free bit 24
+        RefreshNicParts = 0x2000000, // free bit 25
+        ScenarioInformation = 0x4000000, // free bit 26
+        SoftwareInformation = 0x8000000, // free bit 27
+
     }
 }
 namespace ZenvoNor
@@ -1628,6 +1638,14 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         AuthenticationFailed = NotAuthenticate,
         Reconfigured = 800,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        SucceedInConnecting = Connected,
+        ManagerNotResponse = NotResponding,
+        CommunicationError = COMMUNICATION_ERROR,
+        DpmError = 1501,
+        TimeoutError = 1502,
+        UnableToConnect = 1503,
+
     }
 }
 namespace ZenvoNor
@@ -1899,6 +1917,9 @@ namespace ZenvoNor
 	    template = 0x1000,  // free bit 12
 	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
 	    SystemSettings = 0x2000,  // free bit 13
+	    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+	    Dpm = 0x10000, // free bit 16
+
 	}
 }
 namespace ZenvoNor
@@ -2775,6 +2796,10 @@ namespace ZenvoNor
 
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         CreateComputerAccount = 849,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        None = Unknown,
+        Workgroup = WorkGroup,
+
     }
 }
 namespace ZenvoNor
@@ -3709,6 +3734,13 @@ namespace ZenvoNor
         SUCCESS = 906,
         StandardOutput = 908,
         Unimportant = 909,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        NotSpecified = Unspecified,
+        MessageEvent = 1700,
+        Off = 1701,
+        PageAdmin = 1702,
+        Warning1 = 1703,
+
     }
 
 }
@@ -3762,6 +3794,9 @@ namespace ZenvoNor
         Event = 1813,
         System = 1814,
         UserOperation = 1815,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        Provider = ProviderEvent,
+
     }
 
 }
@@ -4305,7 +4340,10 @@ namespace ZenvoNor
 		///	Specifies KVM  qcow2 format.
 		/// </summary>
 
-		Qcow2 = 7
+		Qcow2 = 7,
+		// 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+		DpmImage = 307,
+
 	}
 }
 namespace ZenvoNor

@@ -32,6 +32,8 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
         public uint AutoUpdateStatus;
         public string[] AppNameList;
         public string[] HFNameList;
+        public bool GetAgentStatus;
+        public bool AgentStatus;
     }
 
     /// <summary>An HP-UX machine's collected data.</summary>
@@ -132,6 +134,8 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
     {
         public string ImageName;
         public string Path;
+        public string CreateDateTime;
+        public uint BackupImageType;
     }
 
     /// <summary>The connection to a manager's web server.</summary>
@@ -173,6 +177,8 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
 
     public class DpmIpv6Info
     {
+        public string IPAddress;
+        public string V6PrefixLen;
     }
 
     /// <summary>Machines to move into a group (MoveComputer).</summary>

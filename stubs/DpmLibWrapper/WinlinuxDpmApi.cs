@@ -35,9 +35,9 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
             return false;
         }
 
-        public static uint UnInitialize()
+        public static bool UnInitialize()
         {
-            return 0;
+            return true;
         }
 
         public bool GetTgtData(string webIp, DpmTgtData[] targets)
@@ -123,9 +123,9 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
             return Fail(webIp, targets);
         }
 
-        public bool DeleteTgtSpecInfo(string webIp, string password, DpmTgtSnr[] targets)
+        public bool DeleteTgtSpecInfo(string webIp, string password, DpmTgtData[] targets)
         {
-            return Fail(webIp, targets);
+            return GetTgtData(webIp, targets);
         }
 
         public bool ModifyComputerInfo(string webIp, string password, ref DpmModifyComputerInfo change)

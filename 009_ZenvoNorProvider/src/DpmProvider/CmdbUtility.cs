@@ -407,7 +407,7 @@ namespace ZenvoNor.Provider.DpmProvider
             ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
             // Extended parameters are not needed to decide whether the UUID is in use.
             machineDao.ExtendedParameterFlag = false;
-            Machine operationTargetMachine = machineDao.ReadByUuidList(SystemProvisioning.Utility.CreateUuidList(uuid.ToByteArray()));
+            Machine operationTargetMachine = machineDao.ReadByUuidList(ZenvoNor.Utility.CreateUuidList(uuid.ToByteArray()));
             if (operationTargetMachine != null)
             {
                 DpmProviderLog.Trace(Utility.GetMethodName(), string.Format("UUID({0}) is already exist. Machine: {1}", uuid.ToString(), Utility.GetServerName(operationTargetMachine)));

@@ -22,6 +22,7 @@ namespace ZenvoNor.Provider.DpmProvider
             }
         }
 
+        private Dictionary<Guid, DpmLibWrapper.DpmTgtData> dpmMachines;
         internal Dictionary<Guid, DpmLibWrapper.DpmTgtData>
             DpmMachines { get { return dpmMachines; } }
 

@@ -7,6 +7,7 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Manager = ZenvoNor.Model.Manager;
+using Scenario = ZenvoNor.Model.Scenario;
 
 namespace ZenvoNor.Provider.DpmProvider
 {
@@ -137,7 +138,7 @@ namespace ZenvoNor.Provider.DpmProvider
             machine.ManagedSubStatus = ManagedSubStatus.NotProvisioned;
             Guid uuid = Guid.Empty;
             // If the UUID text cannot be converted, machine.Uuid keeps its existing value.
-            if (Utility.TryConvert(targetInfo.Uuid, out uuid))
+            if (Utility.TryConvert(targetInfo.Uuid, ref uuid))
             {
                 machine.Uuid = uuid;
             }

@@ -208,7 +208,7 @@ namespace ZenvoNor.Provider.DpmProvider
         /// <param name="sysprepData">SysprepData</param>
         internal static void SendSysprepData(CustomProfile customProfile, Manager manager, Machine machine, string sysprepData)
         {
-            InterfaceSpec interfaceSpec = new InterfaceSpec();
+            TcpIp.InterfaceSpec interfaceSpec = new TcpIp.InterfaceSpec();
             interfaceSpec.MacAddressList = Utility.GetMacAddressList(machine, customProfile);
             // @@4 ADD START
             Sysprep sysprepProfile = Sysprep.Convert(customProfile);

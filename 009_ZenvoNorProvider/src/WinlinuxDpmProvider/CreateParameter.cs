@@ -355,7 +355,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                 sSysPrepData = Utility.GetFileData(ansFilePath);
                 if (!string.IsNullOrEmpty(sSysPrepData))
                 {
-                    TargetOperation.SendSysprepData(
+                    DpmProvider.TargetOperation.SendSysprepData(
                                         customProfile,
                                         manager,
                                         machine,

@@ -107,7 +107,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                             {
                                 // The rename has already succeeded here, so a refresh failure is
                                 // only notified at level Off and the operation still completes.
-                                TargetOperation.RefreshMachines(this.Manager, this.serverGroup);
+                                DpmProvider.TargetOperation.RefreshMachines(this.Manager, this.serverGroup);
                             }
                             catch (Exception e)
                             {

@@ -21,6 +21,9 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
         /// </summary>
         const int MaxCount = 64;
         int DateBase;
+        List<DpmTgtData> failureMachines;
+        List<DpmTgtData> getDpmTgtDataList;
+        Dictionary<DpmTgtData, Machine> updateMachineList;
         static object installedSoftwareLock = new Object();
         internal static object InstalledSoftwareLock
         { get { return installedSoftwareLock; } }

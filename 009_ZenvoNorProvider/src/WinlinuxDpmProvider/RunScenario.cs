@@ -727,7 +727,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                     {
                         log += ("," + crawl);
                     }
-                    DpmProviderLog.CmdResponseWrite(JobId, TgtScenario.Name, log);
+                    DpmProviderLog.CmdResponseWrite(ThreadLocal.JobId, TgtScenario.Name, log);
                 }
             }
 

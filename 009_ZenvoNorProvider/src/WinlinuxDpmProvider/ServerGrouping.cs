@@ -114,7 +114,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                 {
                     // The whole server group is refreshed, not only the moved group path, so that
                     // machine information under it matches the new layout.
-                    TargetOperation.RefreshMachines(this.Manager, this.serverGroup);//#312
+                    DpmProvider.TargetOperation.RefreshMachines(this.Manager, this.serverGroup);//#312
                 }
                 catch (Exception e)
                 {
@@ -210,7 +210,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                 // update manager
                 try
                 {
-                    TargetOperation.RefreshMachine(this.Manager, this.machine);//#312
+                    DpmProvider.TargetOperation.RefreshMachine(this.Manager, this.machine);//#312
                 }
                 catch (Exception e)
                 {
@@ -329,7 +329,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                     // location changes already applied are not reported as a failed operation.
                     try
                     {
-                        TargetOperation.RefreshMachines(this.Manager, succeededMachines);//#312
+                        DpmProvider.TargetOperation.RefreshMachines(this.Manager, succeededMachines);//#312
                     }
                     catch (Exception e)
                     {

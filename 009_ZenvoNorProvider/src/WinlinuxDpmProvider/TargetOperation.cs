@@ -479,7 +479,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
             if (TgtData[0].Uuid != string.Empty && machine.Uuid == Guid.Empty)
             {
                 Guid tempUuid = Guid.Empty;
-                if (Utility.TryConvert(TgtData[0].Uuid, out tempUuid) == true)
+                if (Utility.TryConvert(TgtData[0].Uuid, ref tempUuid) == true)
                 {
                     if (machine.ProtectFlag != true && Utility.UuidCheck(tempUuid, session) == true)
                     {

@@ -170,9 +170,9 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
             bool result = false;
             Guid tgtGuid = Guid.Empty;
             Guid guid = Guid.Empty;
-            if (Utility.TryConvert(tgt.Uuid, out tgtGuid) && Utility.TryConvert(uuid, out guid))
+            if (Utility.TryConvert(tgt.Uuid, ref tgtGuid) && Utility.TryConvert(uuid, ref guid))
             {
-                result = tgtGuid.EqualsUuid(guid);
+                result = ZenvoNor.InformationCollect.Utility.EqualsUuid(tgtGuid, guid);
             }
             return result;
         }

@@ -534,7 +534,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
 				Guid uuid = new Guid();
 				// The UUID from the notice is copied onto the loaded machine only when it parses;
 				// this changes the in-memory object that is later used to build the target data.
-				if (DpmProvider.Utility.TryConvert(chgInfo.NewValue3, out uuid))
+				if (DpmProvider.Utility.TryConvert(chgInfo.NewValue3, ref uuid))
 				{
 					machine.Uuid = uuid;
 				}
