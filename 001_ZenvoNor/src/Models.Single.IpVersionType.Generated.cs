@@ -25,5 +25,6 @@ public enum IpVersionType
     // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Version6 = IPv6,
-
+    // 022 parts: other versions' spellings of members above
+    IPV4 = IPv4,
 }

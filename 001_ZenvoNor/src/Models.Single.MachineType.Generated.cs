@@ -350,5 +350,4 @@ public enum MachineType
     DNA = Reserved26 | Reserved27, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     WINLINUX_MANAGED = Reserved24 | Reserved25 | Reserved26, // unused combination
-
 }

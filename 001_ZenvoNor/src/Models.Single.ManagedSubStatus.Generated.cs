@@ -184,6 +184,8 @@ public enum ManagedSubStatus
     // 050 NetApp provider: Unused is no mark; Error marks a volume gone from the array (Lost)
     Unused = None,
     Error = Lost,
+    // 050 SeldaTor provider: an available volume carries no mark
+    AVAILABLE = None,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (no bit is left: combinations that no other member has)
     AgentUnmanaged = Discovered | Managed,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -235,5 +237,4 @@ public enum ManagedSubStatus
     H_Imaging = Reserved27 | Reserved28, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     NotProvisioned = Reserved23 | Reserved24, // unused combination
-
 }

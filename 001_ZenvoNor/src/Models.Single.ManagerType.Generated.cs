@@ -317,6 +317,8 @@ public enum ManagerType
     VmServer = VMServer,
     VMS = VMServer,
     Vms = VMServer,
+    DeploymentManager = DPM,
+    Deployment = DPM,
     // Other versions' names used by the providers (021/033/045/054).
     PFC = ProgrammableFlowController,
     PhysicalFabricConfigurator = ProgrammableFlowController,
@@ -348,6 +350,12 @@ public enum ManagerType
     // 050 Symmetrix provider: its manager (EM, the SYMCLI host) under other names
     EM = Symmetrix,
     SYMMETRIX = Symmetrix,
+    // 050 SeldaTor provider: its storage manager under other names (Hs | Nas is the same type); the M700 BELDEREN manager is a manager of its own
+    SeldaTorIStorageManager = SeldaTor,
+    Caltetix = SeldaTor,
+    Hs = SeldaTor,
+    Nas = SeldaTor,
+    SeldaTorM700BELDEREN = 1291,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
     CLUSTER = HyperVCluster,
     Cluster = HyperVCluster,
@@ -462,5 +470,7 @@ public enum ManagerType
     Windows = 1409,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     WindowsServer = 1410,
-
+    // 022 parts: other versions' spellings of members above
+    KVM = Kvm,
+    VM_MANAGER = VMManager,
 }

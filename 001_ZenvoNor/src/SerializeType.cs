@@ -264,6 +264,11 @@ namespace ZenvoNor {
         Specify = 1190,
         // 040 ReportManager: another spelling of the physical machine model group
         PM = Physical,
+        // 022 parts: other versions' spellings of members above
+        VMHost = VMServer,
+        VIRTUAL_MACHINE = VirtualMachine,
+        VM_SERVER = VMServer,
+        VmServer = VMServer,
 
         // 030 placement: other spellings of the VM and VM server groups and of the unset type; the guest OS group of another version
         VmGroup = VM,
@@ -445,7 +450,6 @@ namespace ZenvoNor {
         ReservedModel = 2902,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VMwareESX = 2903,
-
     }
 
     
@@ -768,7 +772,6 @@ namespace ZenvoNor {
         Template = 1648,
         VirtualDisk = 1649,
         VirtualDiskForUsable = 1650,
-        VirtualMachine = 1651,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         GroupTarget = 1733,
@@ -779,7 +782,6 @@ namespace ZenvoNor {
         AllDestinations = 2200,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Standalone = 2201,
-
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -950,6 +952,8 @@ namespace ZenvoNor {
         XenVirtualMachine = VMScenario,
         // 062 Xen: a template that clones the VM's disk images (VDIs)
         VDI_CLONE = DiskClone,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        NormalVM = VMScenario,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [EnumMemberAttribute()]
         UpdateApplication = Update,
@@ -1066,7 +1070,8 @@ namespace ZenvoNor {
         InvalidValue = 0x09000000, // unused combination
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IsApplicationData = 0x0A000000, // unused combination
-
+        // 022 parts: other versions' spellings of members above
+        HwProfileClone = HWProfileClone,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1202,7 +1207,6 @@ namespace ZenvoNor {
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         [EnumMember()]
         HotFix = 980,
-
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1398,6 +1402,8 @@ namespace ZenvoNor {
         VirtualDisk = Disk,
         vm_System = SystemDisk,
         vm_User = ExtendedDisk,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        CommonStorage = Datastore,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Basic = 477,
@@ -1406,6 +1412,8 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PARTITION = 1270,
+        // 022 parts: other versions' spellings of members above
+        HARDDISK = HardDisk,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1464,6 +1472,11 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
         DiskArrayIopsCollector = 8,
+        // 050 SeldaTor provider: its names of the IOPS (QoS, performance guarantee) capability
+        StorageQoS = IOPS,
+        IopsPerformance = IOPS,
+        QOS = IOPS,
+        PerformanceGuarantee = IOPS,
         // 040 ReportManager: another version's name of the IOPS (quality of service) capability
         QualityOfService = IOPS,
     }
@@ -1490,6 +1503,12 @@ namespace ZenvoNor {
         // 050 NetApp provider: an aggregate, a pool of its own kind
         [EnumMemberAttribute()]
         SINGLE = 587,
+        
+        // 050 SeldaTor and SMI-S providers: THIN_PROVISIONING is Thin; a pool that is not thin
+        [EnumMemberAttribute()]
+        THIN_PROVISIONING = Thin,
+        [EnumMemberAttribute()]
+        Thick = 588,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hda = 827,
@@ -1644,7 +1663,6 @@ namespace ZenvoNor {
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         [EnumMember()]
         AddModeEdit = 64, // free bit 6
-
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

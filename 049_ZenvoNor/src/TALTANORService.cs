@@ -391,7 +391,6 @@ namespace ZenvoNor {
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Nic = NetworkInterface,
-
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -568,6 +567,7 @@ namespace ZenvoNor {
         BasicDatacenter = 1516,
         ComputeServerCluster = 1517,
         DATACENTER = Datacenter,
+        // 022 parts: other versions' spellings of members above
         DataCenter = Datacenter,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -985,7 +985,9 @@ namespace ZenvoNor {
         Invalid = 937,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Powering = 938,
-
+        // 022 parts: other versions' spellings of members above
+        Up = On,
+        POWERED_OFF = PoweredOff,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1075,6 +1077,9 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 050 SeldaTor provider: a storage profile to assign (Add) or to release (Remove)
+        ELEMENTABLE = Add,
+        UNELEMENTABLE = Remove,
         // 030 placement: another spelling of Create
         Created = Create,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
@@ -1270,6 +1275,13 @@ namespace ZenvoNor {
         VMServerGroup = 765,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Virtual = 766,
+        
+        // 060's GroupLogic (another version): a group's own profile and a VM model's setting.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ComputerSystem = 629,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMModelSetting = 630,
     }
 
     [System.Flags()]
@@ -1419,6 +1431,8 @@ namespace ZenvoNor {
         Waiting = 16384,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NoOperation = 32768,
+        // 022 parts: other versions' spellings of members above
+        completed = Completed,
     }
 
     

@@ -133,7 +133,6 @@ namespace ZenvoNor
         Partial = 1703,
         ProviderAccess = 1704,
         Writer = 1705,
-
     }
 
     /// <summary>

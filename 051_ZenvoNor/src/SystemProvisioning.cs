@@ -757,7 +757,7 @@ namespace ZenvoNor
         Server = MachineStaticBasic,
         Operation = MachineDynamicBasic,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Datastore = 256,
+        Datastore = 4194304,
         MachineAffinity = 512,
         MachineDatastoreInformation = 1024,
         MachineGroupInformation = 2048,
@@ -781,7 +781,6 @@ namespace ZenvoNor
         RefreshNicParts = 0x2000000, // free bit 25
         ScenarioInformation = 0x4000000, // free bit 26
         SoftwareInformation = 0x8000000, // free bit 27
-
     }
 }
 namespace ZenvoNor
@@ -1594,6 +1593,13 @@ namespace ZenvoNor
         COMPLETE = Connected,
         FAILED = Error,
         COMMUNICATION_ERROR = Error,
+        // 050 SeldaTor provider: Ok, CONNECT answered; Ng, COMM_ERR failed; a busy manager, one that restarts (Suspend) and one to register again are states of their own
+        CONNECT = Connected,
+        Ng = Error,
+        COMM_ERR = Error,
+        BUSY = 871,
+        Suspend = 872,
+        NeedToBeReregistered = 873,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         AVAILABLE = Connected,
         AccessDenied = 1080,
@@ -1645,7 +1651,8 @@ namespace ZenvoNor
         DpmError = 1501,
         TimeoutError = 1502,
         UnableToConnect = 1503,
-
+        // 022 parts: other versions' spellings of members above
+        UnKnown = Unknown,
     }
 }
 namespace ZenvoNor
@@ -1900,11 +1907,11 @@ namespace ZenvoNor
 		// The KVM provider's (028) properties of its network devices, on a reserved bit nothing else uses.
 		Extended = Reserved3,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Custom = 256,
-        Machine = 512,
-        MachineStatic = 1024,
-        SystemData = 2048,
-        Text = 4096,
+        Custom = 65536,
+        Machine = 131072,
+        MachineStatic = 262144,
+        SystemData = 524288,
+        Text = 1048576,
 		// 053 server set (s4-conn): names of another version that the connector's operations read
 		CustomSetting = 0x2000, // free bit 13
 		ExportProperty = 512, // free bit 9
@@ -1919,7 +1926,6 @@ namespace ZenvoNor
 	    SystemSettings = 0x2000,  // free bit 13
 	    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
 	    Dpm = 0x10000, // free bit 16
-
 	}
 }
 namespace ZenvoNor
@@ -2613,6 +2619,18 @@ namespace ZenvoNor
         VMDataStore = DataStore,
         // 050 NetApp provider: another spelling of Unknown
         UNKNOWN = Unknown,
+        // 050 SeldaTor provider: NONE and TYPE_UNDEF are no type; the LD attributes of another version take, as no bit is left,
+        // combinations of the platform-type bits (LX, WN, WG, NX, META, FIXED_DISK) that no other member has, the masks their unions; the multipath option is Vvol | Vsan
+        TYPE_UNDEF = None,
+        BOOT = LX | WN,
+        SWAP = LX | WG,
+        CONF = WN | WG,
+        VOLUME_TYPE_MASK = LX | WN | WG,
+        FC_RAID5 = NX | META,
+        FC_RAID6 = NX | FIXED_DISK,
+        FC_RAID10 = META | FIXED_DISK,
+        ValidMask = VOLUME_TYPE_MASK | NX | META | FIXED_DISK,
+        MultiPathOption = Vvol | Vsan,
         // 057 VMware provider (VirtualDiskObject): vSphere's spellings of the members above; the shell (048) writes
         // "persistent" as Independent_RW and "nonpersistent" as Independent_RO; a disk at unit 0 boots, another disk there makes this one an extended disk
         none = None,
@@ -2677,6 +2695,13 @@ namespace ZenvoNor
         VSAN = Vsan,
         VVOL = Vvol,
         VirtualDisk = Virtual,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        IndependentNonpersistent = independent_nonpersistent,
+        IndependentPersistent = independent_persistent,
+        ThinAllocateMode = Thin,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        thick = Thick,
+        thin = Thin,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         DiskTypeRDMLun = Rdm,
         DiskTypeVMDisk = Vmdk,
@@ -2689,6 +2714,8 @@ namespace ZenvoNor
         ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
         ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
+        // 022 parts: other versions' spellings of members above
+        _NONE_ = None,
     }
 }
 namespace ZenvoNor
@@ -2747,6 +2774,8 @@ namespace ZenvoNor
         VdiskGroup = 208,
         // 050 NetApp provider: another spelling of Volume
         Normal = Volume,
+        // 050 SeldaTor provider: its volumes are logical disks (LDs)
+        DASD = Ld,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         Disk = 477,
         Local = 478,
@@ -2799,7 +2828,6 @@ namespace ZenvoNor
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         None = Unknown,
         Workgroup = WorkGroup,
-
     }
 }
 namespace ZenvoNor
@@ -3681,6 +3709,8 @@ namespace ZenvoNor
         CommonItem = Detail,
         // 050 NetApp provider: a notice kept out of the history (debug log only)
         DEBUG_ONLY = HistoryLevelNone,
+        // 050 SeldaTor provider: another spelling of Notice
+        Notify = Notice,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         ALWAYS = 1215,
         Always = ALWAYS,
@@ -3693,6 +3723,8 @@ namespace ZenvoNor
         SystemProvider = 1222,
         Unknown = 1223,
         Unspecified = 1224,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        All = ALL,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         ERROR_USER = 880,
         Fine = 1063,
@@ -3740,7 +3772,9 @@ namespace ZenvoNor
         Off = 1701,
         PageAdmin = 1702,
         Warning1 = 1703,
-
+        // 022 parts: other versions' spellings of members above
+        CRITICAL = Critical,
+        NONE = None,
     }
 
 }
@@ -3796,7 +3830,6 @@ namespace ZenvoNor
         UserOperation = 1815,
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         Provider = ProviderEvent,
-
     }
 
 }
@@ -3998,6 +4031,11 @@ namespace ZenvoNor
         Unprotectable = NA,
         // 035 alive monitoring: another name of On
         Enable = On,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        CfgChanged = 1133,
+        Inhibit = 1134,
+        InhibitAfterMaintenance = 1135,
+        Monitor = 1136,
         // 022 power control parts: another version's statuses (the state a power operation leaves the machine in)
         PowerOn = 671,
         PowerOff = 672,
@@ -4019,11 +4057,6 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        CfgChanged = 1133,
-        Inhibit = 1134,
-        InhibitAfterMaintenance = 1135,
-        Monitor = 1136,
     }
 }
 namespace ZenvoNor
@@ -4072,6 +4105,8 @@ namespace ZenvoNor
         InstallFailed = 267,
         // Another version's name of Unknown (the shell).
         None = Unknown,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        Executing = 886,
         // 022 parts: other versions' spellings of InProcess, Completed, Abort and Failed
         Inprocess = InProcess,
         RUNNING = InProcess,
@@ -4082,8 +4117,6 @@ namespace ZenvoNor
         FAILED = Failed,
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        Executing = 886,
     }
 
 }
@@ -4275,6 +4308,10 @@ namespace ZenvoNor
         VmfsRaw = Raw,
         XenLocalVolume = 231,
         XenSharedVolume = 232,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        VSan = Vsan,
+        VVol = Vvol,
+        Vmfs = VMFS,
     }
 }
 namespace ZenvoNor
@@ -4343,7 +4380,8 @@ namespace ZenvoNor
 		Qcow2 = 7,
 		// 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
 		DpmImage = 307,
-
+		// 022 parts: other versions' spellings of members above
+		NONE = None,
 	}
 }
 namespace ZenvoNor
@@ -4458,7 +4496,7 @@ namespace ZenvoNor
         // Other versions' names used by the network providers (029).
         LAYER_2 = Vlan,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
-        Client = 4096,
+        Client = 16384,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         LoadBalancer = 0x1000,  // free bit 12
         Server = 0x2000,  // free bit 13
