@@ -1965,13 +1965,13 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         WindowsServer2008 = W2008,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Windows32 = 0x800, // free bit 11
+        Windows32 = 0x800000, // free bit 23
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Windows64 = 0x4000, // free bit 14
+        Windows64 = 0x1000000, // free bit 24
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Windows95 = 0x40000, // free bit 18
+        Windows95 = 0x2000000, // free bit 25
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Windows98Me = 0x80000, // free bit 19
+        Windows98Me = 0x4000000, // free bit 26
         [System.Runtime.Serialization.EnumMemberAttribute()]
         WindowsNtAsWs = 0x100000, // free bit 20
         [System.Runtime.Serialization.EnumMemberAttribute()]

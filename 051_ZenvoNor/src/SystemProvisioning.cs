@@ -775,7 +775,7 @@ namespace ZenvoNor
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         HardwareInformation = MachineHardwareInformation,
         PowerStatus = MachinePower,
-        BmcInformation = 0x400000, // free bit 22
+        BmcInformation = 0x10000000, // free bit 28
         InstalledSoftware = 0x800000, // free bit 23
         OperatingSystemStatus = 0x1000000, // free bit 24
         RefreshNicParts = 0x2000000, // free bit 25
@@ -1925,7 +1925,7 @@ namespace ZenvoNor
 	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
 	    SystemSettings = 0x2000,  // free bit 13
 	    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
-	    Dpm = 0x10000, // free bit 16
+	    Dpm = 0x200000, // free bit 21
 	}
 }
 namespace ZenvoNor
