@@ -77,5 +77,13 @@ namespace ZenvoNor
         {
             return Load().Find(information => information.OsNameCode == code);
         }
+
+        // 009 (DPM providers): an OS's name by its code.
+        /// <summary>The name of the OS with the given code; null when there is none.</summary>
+        public static string GetOsNameByCode(int code)
+        {
+            OsNameInformation information = GetOsInfoByCode(code);
+            return information == null ? null : information.OsName;
+        }
     }
 }

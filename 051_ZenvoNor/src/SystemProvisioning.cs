@@ -777,6 +777,15 @@ namespace ZenvoNor
         VMServer = 2097152,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Default = 256, // free bit 8
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        HardwareInformation = MachineHardwareInformation,
+        PowerStatus = MachinePower,
+        BmcInformation = 0x10000000, // free bit 28
+        InstalledSoftware = 0x800000, // free bit 23
+        OperatingSystemStatus = 0x1000000, // free bit 24
+        RefreshNicParts = 0x2000000, // free bit 25
+        ScenarioInformation = 0x4000000, // free bit 26
+        SoftwareInformation = 0x8000000, // free bit 27
     }
 }
 namespace ZenvoNor
@@ -1640,6 +1649,13 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         AuthenticationFailed = NotAuthenticate,
         Reconfigured = 800,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        SucceedInConnecting = Connected,
+        ManagerNotResponse = NotResponding,
+        CommunicationError = COMMUNICATION_ERROR,
+        DpmError = 1501,
+        TimeoutError = 1502,
+        UnableToConnect = 1503,
         // 022 parts: other versions' spellings of members above
         UnKnown = Unknown,
     }
@@ -1913,6 +1929,8 @@ namespace ZenvoNor
 	    template = 0x1000,  // free bit 12
 	    // 053 server pieces: another version's members (aliases are other spellings of the built ones)
 	    SystemSettings = 0x200000,  // free bit 21 (bit 13 is CustomSetting)
+	    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+	    Dpm = 0x400000, // free bit 22
 	}
 }
 namespace ZenvoNor
@@ -2812,6 +2830,9 @@ namespace ZenvoNor
 
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         CreateComputerAccount = 849,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        None = Unknown,
+        Workgroup = WorkGroup,
     }
 }
 namespace ZenvoNor
@@ -3754,6 +3775,12 @@ namespace ZenvoNor
         SUCCESS = 906,
         StandardOutput = 908,
         Unimportant = 909,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        NotSpecified = Unspecified,
+        MessageEvent = 1700,
+        Off = 1701,
+        PageAdmin = 1702,
+        Warning1 = 1703,
         // 022 parts: other versions' spellings of members above
         CRITICAL = Critical,
         NONE = None,
@@ -3810,6 +3837,8 @@ namespace ZenvoNor
         Event = 1813,
         System = 1814,
         UserOperation = 1815,
+        // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+        Provider = ProviderEvent,
         // 035 PIM provider's event history records
         EVENT_HISTORY = 2372,
     }
@@ -4363,6 +4392,8 @@ namespace ZenvoNor
 		/// </summary>
 
 		Qcow2 = 7,
+		// 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
+		DpmImage = 307,
 		// 022 parts: other versions' spellings of members above
 		NONE = None,
 	}

@@ -7,9 +7,11 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Manager = ZenvoNor.Model.Manager;
+using Scenario = ZenvoNor.Model.Scenario;
 
 namespace ZenvoNor.Provider.DpmProvider
 {
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     /// DpmProvider に使用される、operation の基底クラスです。
     /// </summary>
@@ -136,7 +138,7 @@ namespace ZenvoNor.Provider.DpmProvider
             machine.ManagedSubStatus = ManagedSubStatus.NotProvisioned;
             Guid uuid = Guid.Empty;
             // If the UUID text cannot be converted, machine.Uuid keeps its existing value.
-            if (Utility.TryConvert(targetInfo.Uuid, out uuid))
+            if (Utility.TryConvert(targetInfo.Uuid, ref uuid))
             {
                 machine.Uuid = uuid;
             }

@@ -13,6 +13,9 @@ using System.Runtime.Remoting.Contexts;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// DPMからクライアントが起動するときに読み込まれる
     /// パラメータファイルを制御するオブジェクトを操るクラス
@@ -352,7 +355,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                 sSysPrepData = Utility.GetFileData(ansFilePath);
                 if (!string.IsNullOrEmpty(sSysPrepData))
                 {
-                    TargetOperation.SendSysprepData(
+                    DpmProvider.TargetOperation.SendSysprepData(
                                         customProfile,
                                         manager,
                                         machine,

@@ -11,6 +11,9 @@ using ZenvoNor.Provider.DpmProvider;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Dao = ZenvoNor.ConfigurationManagement.Dao;
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     /// <summary>
     /// 構成情報を編集するクラス
     /// </summary>
@@ -104,7 +107,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                             {
                                 // The rename has already succeeded here, so a refresh failure is
                                 // only notified at level Off and the operation still completes.
-                                TargetOperation.RefreshMachines(this.Manager, this.serverGroup);
+                                DpmProvider.TargetOperation.RefreshMachines(this.Manager, this.serverGroup);
                             }
                             catch (Exception e)
                             {

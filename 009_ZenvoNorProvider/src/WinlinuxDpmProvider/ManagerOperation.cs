@@ -11,6 +11,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.WinlinuxDpmProvider
 {
+    using Utility = ZenvoNor.Provider.DpmProvider.Utility;
+    using Resources = ZenvoNor.Provider.DpmProvider.Resources;
     class ManagerOperation : ZenvoNor.Provider.DpmProvider.ManagerOperationBase
     {
         /// <summary>
@@ -19,6 +21,9 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
         /// </summary>
         const int MaxCount = 64;
         int DateBase;
+        List<DpmTgtData> failureMachines;
+        List<DpmTgtData> getDpmTgtDataList;
+        Dictionary<DpmTgtData, Machine> updateMachineList;
         static object installedSoftwareLock = new Object();
         internal static object InstalledSoftwareLock
         { get { return installedSoftwareLock; } }
