@@ -837,12 +837,10 @@ namespace ZenvoNor.WebConnector.Logics {
 		/// The model groups (physical, VM and VM server models) under a general group.
 		/// </summary>
 		internal IEnumerable<ServerGroup> EnumerateModel(ServerGroup group) {
-			using (var tr = Cmdb.Default.GetTransaction()) {
-				return tr.GetDao<ConfigurationManagement.Dao.ServerGroup>().Enumerate(group)
-					.Where(e => e.Type == ServerGroupType.Physical || e.Type == ServerGroupType.VM || e.Type == ServerGroupType.VMServer)
-					.Select(e => e.ToUcModel())
-					.ToList();
-			}
+			return ZenvoNor.DataAccess.ServerGroup.Enumerate(group)
+				.Where(e => e.Type == ServerGroupType.Physical || e.Type == ServerGroupType.VM || e.Type == ServerGroupType.VMServer)
+				.Select(e => e.ToUcModel())
+				.ToList();
 		}
 		
 		/// <summary>
@@ -851,13 +849,12 @@ namespace ZenvoNor.WebConnector.Logics {
 		/// </summary>
 		internal StringCollection EnumerateAllGroupNames(bool onlyVMGroup) {
 			using (var tr = Cmdb.Default.GetTransaction()) {
-				var dao = tr.GetDao<ConfigurationManagement.Dao.ServerGroup>();
 				var r = new StringCollection();
-				var pending = new Queue<ServerGroup>(dao.EnumerateTop());
+				var pending = new Queue<ServerGroup>(ZenvoNor.DataAccess.ServerGroup.EnumerateTop());
 				while (pending.Count > 0) {
 					var group = pending.Dequeue();
 					if (group.Type == ServerGroupType.Category) {
-						foreach (var sub in dao.Enumerate(group)) {
+						foreach (var sub in ZenvoNor.DataAccess.ServerGroup.Enumerate(group)) {
 							pending.Enqueue(sub);
 						}
 					}
@@ -876,7 +873,7 @@ namespace ZenvoNor.WebConnector.Logics {
 		internal StringCollection EnumerateSubGroupNames(ServerGroup category, bool onlyVMGroup) {
 			using (var tr = Cmdb.Default.GetTransaction()) {
 				var r = new StringCollection();
-				foreach (var group in tr.GetDao<ConfigurationManagement.Dao.ServerGroup>().Enumerate(category)) {
+				foreach (var group in ZenvoNor.DataAccess.ServerGroup.Enumerate(category)) {
 					if (IsListedGroup(group, onlyVMGroup)) {
 						r.Add(GetGroupFullPath(tr, group.Identifier).MapBackSlashToSlash());
 					}
