@@ -131,6 +131,9 @@ namespace ZenvoNor.ActionSequence
             // M3 and M6 name the actions by their place in the lock tables
             M3 = Remove,
             M6 = Read,
+            // 030 placement: the failover lock on a host (a status operation) and the lock a reconstruction takes on its VM (an update)
+            FAILOVER = Action,
+            ChangeFirstVersion = Update,
         };
 
         public enum LockReturn
@@ -138,7 +141,9 @@ namespace ZenvoNor.ActionSequence
             Exec,
             Error,
             Wait,
-            Pending
+            Pending,
+            // 030 placement: the answer for a resource no lock holds (LockCheck gives Exec then)
+            NOT_EXIST = Exec,
         };
 
         /// <summary>

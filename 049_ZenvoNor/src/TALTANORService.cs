@@ -380,6 +380,14 @@ namespace ZenvoNor {
         Physical = 358,
         // 030 placement: another spelling of CPU
         Cpu = CPU,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Basic = 600,
+        Simple = 601,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkInterface = 640,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Parts = 641,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -407,7 +415,8 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FiberChannelCard = 7,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        INTEGRATED_STORAGE = 8,
+        // 007 DiskController: the parts that carry disk controller links are the HBAs (050 SetHba creates and links them as Hba)
+        INTEGRATED_STORAGE = Hba,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NETWORK = 9,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -440,6 +449,25 @@ namespace ZenvoNor {
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
         IoAdapter = Hba,
         Adapter = Hba,
+        // 050 NetApp provider: the parts through which a machine reaches an NFS disk controller are its NICs (CollectStorage links them by PartsType.Nic)
+        DiskController = Nic,
+        NfsServer = Nic,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Interface = 847,
+        Net = 848,
+        PhysicalNic = 849,
+        Storage = 850,
+        VIRTUAL_MACHINE = 851,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DiskArrayParts = 748,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LAN = 691,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProcessorType = 692,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Switch = 694,
     }
     
     [System.Flags()]
@@ -532,6 +560,53 @@ namespace ZenvoNor {
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        BasicDatacenter = 1516,
+        ComputeServerCluster = 1517,
+        DATACENTER = Datacenter,
+        // 022 parts: other versions' spellings of members above
+        DataCenter = Datacenter,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = 1476,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BusinessGroup = 1449,
+        CHASSIS = Chassis,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ESXiHostGroup = 1450,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ExecuteGroup = 1451,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Execution = 1452,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicGroup = 1453,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PrivatePool = 1454,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PublicPool = 1455,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PublicPoolRoot = 1456,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RESOURCE_VIEW = 1457,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Raid = 1458,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourcePool = 1459,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VIRTUAL_VIEW = 1460,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WorkArea = 1461,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Management = 1719,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Platform = 1720,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Normal = 2318,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserDefined = 2319,
     }
 
     
@@ -591,6 +666,62 @@ namespace ZenvoNor {
         // 053 UniversalConnector: another version's condition of the backup/restore orders
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Restore = 769,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BeforeExecution = 1646,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CompleteStatus = 1647,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Continue = 1648,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Done = 1649,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EvaluateOnceWhenAgentIsNormal = 1650,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InternalOperation = 1651,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Nothing = 1652,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Success = 1653,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Always = 1661,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Anytime = 1662,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DoNotCare = 1663,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FREE = 1664,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Failure = 1665,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP_OPERATION = 1666,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Immediate = 1667,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IndicationReceived = 1668,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NO_CONDITION = 1669,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Normal = 1670,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OnComplete = 1671,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OnResult = 1672,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        POLICY = 1673,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Safe = 1674,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Standby = 1675,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SyncAbnormalEnd = 1676,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SyncProcessingState = 1677,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnlimitedTimes = 1678,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmServerBooting = 1679,
     }
 
     
@@ -639,6 +770,13 @@ namespace ZenvoNor {
         // No composition set, another version's value (027 PolicyUtility).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UNDEFINED = 376,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Chronological = 937,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoEvent = 938,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OrEvent = 939,
     }
 
 
@@ -692,6 +830,9 @@ namespace ZenvoNor {
         Custom = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VmServer = 5,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ProductOperator = 465,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PoolRange", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -758,6 +899,11 @@ namespace ZenvoNor {
         UNKNOWN = Unknown,
         Managed = 361,
         NIC = 362,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        Ethernet = 620,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Uplink = 1145,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -806,6 +952,32 @@ namespace ZenvoNor {
         Operating = On,
         // 022 power control units: another spelling of Suspend
         SUSPEND = Suspend,
+        // 040 ReportManager: another spelling of Off
+        Stop = Off,
+        // 030 placement: other spellings of On and Off
+        Active = On,
+        Inactive = Off,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        ACPI_power_state_S0_working = On,
+        ACPI_power_state_S5_G2__soft_off = Off,
+        FINE = On,
+        NoSupport = NotApplicable,
+        Normal = On,
+        NotAvailable = NotApplicable,
+        POWER_ON = On,
+        Power_On = On,
+        Poweroff = Off,
+        Poweron = On,
+        STOP = Off,
+        SWITCH_OFF = Off,
+        Start = On,
+        Stopped = Off,
+        off = Off,
+        poweredOn = On,
+        suspend = Suspend,
+        // 022 parts: other versions' spellings of members above
+        Up = On,
+        POWERED_OFF = PoweredOff,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -837,6 +1009,8 @@ namespace ZenvoNor {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Promiscuous = 3,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        None = 539,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileRequest", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -893,6 +1067,65 @@ namespace ZenvoNor {
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
         Require = 412,
+        // 050 SeldaTor provider: a storage profile to assign (Add) or to release (Remove)
+        ELEMENTABLE = Add,
+        UNELEMENTABLE = Remove,
+        // 030 placement: another spelling of Create
+        Created = Create,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        AddBackup = 1236,
+        All = 1237,
+        Change = Modify,
+        Creation = Create,
+        Default = None,
+        Disabled = 1238,
+        Disconnection = Disconnect,
+        External = 1239,
+        ExternalDual = 1240,
+        ExternalNetworkBackup = 1241,
+        InternalNetworkBackup = 1242,
+        MODIFY = Modify,
+        NOT_Use = 1243,
+        Neoptune_Frozen_Replica = 1244,
+        NoOperation = None,
+        Not_Request = None,
+        Nothing = None,
+        REGIST = Add,
+        ReRegist = 1245,
+        Recover = 1246,
+        RemoveByBackup = 1247,
+        Specify = 1248,
+        TRY_CREATE = Create,
+        TRY_UPDATE = 1249,
+        TRY_UPDATE_OR_CREATE = 1250,
+        Take_Over = 1251,
+        UNREGIST = Remove,
+        Unchanged = None,
+        Unknown = None,
+        Update = Modify,
+        UpdateAlways = 1252,
+        UpdateFileName = 1253,
+        UseOriginal = 1254,
+        UseTheSame = 1255,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ASSIGN_FORMANUAL_DISK_VOLUME = 867,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Assign = 868,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FirewallEdit = 869,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FirewallRemove = 870,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Import = 871,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoChange = 872,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RELEASE_FORMANUAL_DISK_VOLUME = 873,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Release = 874,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnSet = 875,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -966,6 +1199,72 @@ namespace ZenvoNor {
         UsingScenario = 28,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Window = 29,
+        // 053 server set (s4-conn): names of another version that the connector's operations read
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP = Group,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SERVER_DEFINITION = ServerDefinition,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GROUP_DEFINITION = 218,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostRegistration = 219,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        INVALID = 220,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Registration = 221,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Resource = 222,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroup = 223,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupForCloud = 224,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupVm = 225,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerModelInfo = 226,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserCreated = 227,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Folder = 741,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostDefinition = 743,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HostProfile = 744,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Import = 747,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MachineAttribute = 748,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MachineProfile = 749,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagedResource = 750,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagementFunction = 751,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OsImage = 752,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Physical = 753,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Profile = 754,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ScenarioAttribute = 756,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SelectedResource = 757,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerDefinitionAttribute = 758,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupCommonAttribute = 760,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerGroupServerAttribute = 761,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemImage = 763,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Ucon = 764,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMServerGroup = 765,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Virtual = 766,
         
         // 060's GroupLogic (another version): a group's own profile and a VM model's setting.
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1015,6 +1314,15 @@ namespace ZenvoNor {
         // Other versions' names used by the network providers (029). (new bits 0x80, 0x100)
         CnCOSS_SWB_VLAN = 128,
         TNAS_VLAN = 256,
+        // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        NONE = None,
+        PORT = Port,
+        PRIVATE = Private,
+        PRIVATE_ALL = 512,
+        PRIVATE_COMMUNITY = 1024,
+        PRIVATE_ISOLATED = 2048,
+        PRIVATE_PROMISCUOUS = 4096,
+        TRUNK = Trunk,
     }
 
     [System.Flags()]
@@ -1027,6 +1335,11 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IsDefault = 1,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active = 0x2,  // free bit 1
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Inactive = 0x4,  // free bit 2
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProtocolType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1108,6 +1421,8 @@ namespace ZenvoNor {
         Waiting = 16384,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NoOperation = 32768,
+        // 022 parts: other versions' spellings of members above
+        completed = Completed,
     }
 
     
@@ -1227,5 +1542,18 @@ namespace ZenvoNor {
         Tenant = 2,
         // Another version's name of the shared (public) pool (the shell's profile create).
         ResourcePool = Shared,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Common = 466,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Extended = 467,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Private = 468,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Special = 469,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SubPool = 470,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unspecified = 471,
     }
 }

@@ -6,6 +6,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -89,7 +90,7 @@ namespace ZenvoNor.UniversalConnector
             }
             // add result log
             InformationLog(
-                logLevel: EventHistoryLevel.INFORMATION,
+                level: EventHistoryLevel.INFORMATION,
                 message: ActionLog.GetMessageWithTarget(this.EventData.EventHistory,
                      Resource.TargetHostProfile,
                      ActionLog.GetTargets(targets),

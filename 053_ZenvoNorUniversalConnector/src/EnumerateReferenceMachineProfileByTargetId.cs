@@ -8,6 +8,7 @@ namespace ZenvoNor.UniversalConnector
 {
     using MachineProfileSetting = ZenvoNor.Model.MachineProfileSetting;
     using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
     /// <summary>
     /// Gets referencing machine profiles of a given specification.
     /// </summary>
@@ -53,8 +54,8 @@ namespace ZenvoNor.UniversalConnector
                     string.Format(Culture, Resource.ArgumentExceptionMessage, "targetId"));
            }
 
-            if (type != ElementType.TargetServerGroup &&
-                type != ElementType.TargetServerDefinition)
+            if (type != ElementType.ServerGroup &&
+                type != ElementType.ServerDefinition)
             {
                 throw new ArgumentException(
                     string.Format(Culture, Resource.ArgumentExceptionMessage, "type"));
@@ -72,7 +73,7 @@ namespace ZenvoNor.UniversalConnector
             using (Transaction session = Cmdb.Default.GetTransaction())
             {
 
-                MachineProfileSetting dao = session.GetDao<MachineProfileSetting>();
+                ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineProfileSetting>();
 
                 ServerGroup serverGroup = GetGroup(session, targetId, type);
                 // Settings attached to the target group itself are excluded. Settings with no
@@ -97,20 +98,20 @@ namespace ZenvoNor.UniversalConnector
         private ServerGroup GetGroup(Transaction session, Guid targetId, ElementType type)
         {
 
-            ServerGroup serverGroupDao = session.GetDao<ServerGroup>();
+            ZenvoNor.ConfigurationManagement.Dao.ServerGroup serverGroupDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerGroup>();
 
-            ServerDefinition servDefDao = session.GetDao<ServerDefinition>();
+            ZenvoNor.ConfigurationManagement.Dao.ServerDefinition servDefDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>();
 
             ServerGroup group = null;
 
             switch (type)
             {
 
-                case ElementType.TargetServerGroup:
+                case ElementType.ServerGroup:
                     group = serverGroupDao.Read(targetId);
                     break;
 
-                case ElementType.TargetServerDefinition:
+                case ElementType.ServerDefinition:
 
                     ServerDefinition serverDefinition =
                         servDefDao.Read(targetId);

@@ -9,6 +9,10 @@ using CmdbDao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 
 namespace ZenvoNor.UniversalConnector
@@ -22,7 +26,9 @@ namespace ZenvoNor.UniversalConnector
         /// ModifyCommand
         /// 処理中にイベントログ管理対象エラーが発生しない場合に実行するイベントログ出力処理のデリゲート型
         /// </summary>
+#if DUPLICATE_ModifyCommand // duplicate of 053_ZenvoNorUniversalConnector/src/UniversalConnectorServer.41.cs
         protected delegate object ModifyCommand();
+#endif
 #region ディスクボリューム管理オペレーション
 
         /// <summary>
@@ -49,7 +55,7 @@ namespace ZenvoNor.UniversalConnector
         /// </exception>
         public bool SetDiskVolumeManagedStatus(Guid[] targetIdentifier, ManagedStatus managedStatus)
         {
-            // The body runs inside modifyDefaultCatalogResourceMethod, so exceptions thrown here
+            // The body runs inside TryInvokeAdministrators, so exceptions thrown here
             // are converted to service faults there and the event log is written only when the
             // body completes.
             ModifyCommand command = delegate()
@@ -197,7 +203,7 @@ namespace ZenvoNor.UniversalConnector
                 return true;
             };
 
-            return modifyDefaultCatalogResourceMethod(command);
+            return (bool)this.TryInvokeAdministrators(command);
         }
 
         /// <summary>
@@ -222,7 +228,7 @@ namespace ZenvoNor.UniversalConnector
         /// </exception>
         public bool SetDiskVolumeSharedFlag(Guid[] targetIdentifier, bool sharedFlag)
         {
-            // The body runs inside modifyDefaultCatalogResourceMethod, which turns exceptions into
+            // The body runs inside TryInvokeAdministrators, which turns exceptions into
             // service faults.
             ModifyCommand command = delegate()
             {
@@ -353,7 +359,7 @@ namespace ZenvoNor.UniversalConnector
                 return true;
             };
 
-            return modifyDefaultCatalogResourceMethod(command);
+            return (bool)this.TryInvokeAdministrators(command);
         }
 #endregion
 #region ディスクアレイ管理オペレーション
@@ -382,7 +388,7 @@ namespace ZenvoNor.UniversalConnector
         /// </exception>
         public bool SetDiskArrayManagedStatus(Guid[] targetIdentifier, ManagedStatus managedStatus)
         {
-            // The body runs inside modifyDefaultCatalogResourceMethod, which turns exceptions into
+            // The body runs inside TryInvokeAdministrators, which turns exceptions into
             // service faults and writes events only on success.
             ModifyCommand command = delegate()
                 {
@@ -572,7 +578,7 @@ namespace ZenvoNor.UniversalConnector
                     return true;
                 };
 
-                return modifyDefaultCatalogResourceMethod(command);
+                return (bool)this.TryInvokeAdministrators(command);
         }
 #endregion
 
