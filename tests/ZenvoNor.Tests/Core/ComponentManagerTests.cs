@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 using ZenvoNor.Core;
 
 namespace ZenvoNor.Tests.Core
 {
-    /// <summary>ComponentManager.StartIModules: the load order follows each module's base modules.</summary>
+    /// <summary>ComponentManager: the modules found in a DLL (licence rule) and the load order of StartIModules.</summary>
     public class ComponentManagerTests
     {
         private class Module : IModule
@@ -65,6 +66,22 @@ namespace ZenvoNor.Tests.Core
             Assert.Equal(new[] { "A" }, loads);
             Assert.Equal("ModuleLoadException", e.GetType().Name);
             Assert.Equal(new[] { "C" }, (string[])e.GetType().GetProperty("Names").GetValue(e));
+        }
+
+        [Fact]
+        public void TheLibrarysModulesAreFoundAndThoseNeedingALicenceTheCmdbLacksAreSkipped()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            ComponentManager manager = ComponentManager.Instance;
+            FieldInfo components = typeof(ComponentManager).GetField("components", Private);
+            components.SetValue(manager, new List<IModule>());
+            typeof(ComponentManager).GetMethod("LoadModules", Private).Invoke(manager, new object[] { new[] { typeof(ComponentManager).Assembly.Location } });
+
+            List<string> names = ((List<IModule>)components.GetValue(manager)).Select(m => m.Name).ToList();
+            Assert.Contains("CacheManager", names);
+            Assert.Contains("JobScheduler", names);
+            Assert.DoesNotContain("MachineEventManager", names);
+            Assert.DoesNotContain("KvmProvider", names);
         }
     }
 }
