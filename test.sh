@@ -10,7 +10,8 @@ bash stubs/TdsServer/setup.sh   # PostgreSQL, the SQL Server stand-in and the CM
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 xml=$(mktemp)
 # Once the runner has written its results it is given 20 s to exit, then stopped: a consumer thread of
-# 042's ResourceEventListener can stay blocked in a read from the SQL Server stand-in after its test.
+# 042's ResourceEventListener can stay blocked in a read from the SQL Server stand-in after its test,
+# and Mono's WCF listener loop has crashed the runner while it shut down.
 run() {
   local out=$1; shift
   mono "$runner" tests/ZenvoNor.Tests/bin/Debug/ZenvoNor.Tests.dll -noshadow -parallel none -xml "$out" "$@" &
@@ -21,7 +22,10 @@ run() {
     fi
     sleep 1
   done
-  wait $pid
+  wait $pid; local rc=$?
+  # results written in full count even when Mono fails while shutting the runner down
+  if grep -q "</assemblies>" "$out" 2>/dev/null; then return 0; fi
+  return $rc
 }
 set +e
 if [ $# -eq 0 ]; then
