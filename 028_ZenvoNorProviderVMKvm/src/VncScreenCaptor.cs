@@ -1,13 +1,17 @@
 // The console screenshot client that GetConsoleThumbnailImage names (ZenvoNor.Net.Vnc), not in the
 // tree: an RFB (VNC) 3.3-3.8 client that logs in (no security or VNC authentication), asks the
-// server for one full frame in raw 32-bit pixels and saves it scaled, in the format asked for.
+// server for one full frame in raw true-colour pixels and saves it scaled, in the format asked for.
+// A XenServer console is reached through an HTTP CONNECT to its console location (TLS for https),
+// with the manager's user and password as Basic credentials.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using ZenvoNor.Net.Rfb;
 
 namespace ZenvoNor.Net.Vnc
 {
@@ -30,10 +34,19 @@ namespace ZenvoNor.Net.Vnc
         public string Host { get; private set; }
         public int Port { get; private set; }
         public string Password { get; private set; }
+        /// <summary>The XenServer console location to CONNECT to, or null for a plain VNC port.</summary>
+        public Uri ConsoleLocation { get; private set; }
+        public string UserName { get; private set; }
+        public string UserPassword { get; private set; }
 
         public static VncChannelFactory CreateVncChannelFactory(string host, int port, string password)
         {
             return new VncChannelFactory { Host = host, Port = port, Password = password };
+        }
+
+        public static VncChannelFactory CreateXenVirtualConsoleChannelFactory(Uri location, string userName, string password)
+        {
+            return new VncChannelFactory { Host = location.Host, Port = location.Port, ConsoleLocation = location, UserName = userName, UserPassword = password };
         }
     }
 
@@ -41,6 +54,7 @@ namespace ZenvoNor.Net.Vnc
     public class VncScreenCaptor : IDisposable
     {
         private readonly VncChannelFactory factory;
+        private readonly RfbPixelFormat pixelFormat;
         private TcpClient client;
         private Stream stream;
 
@@ -51,8 +65,14 @@ namespace ZenvoNor.Net.Vnc
         public int Timeout { get; set; }
 
         public VncScreenCaptor(VncChannelFactory factory)
+            : this(factory, RfbPixelFormats.Bit24Rgb888)
+        {
+        }
+
+        public VncScreenCaptor(VncChannelFactory factory, RfbPixelFormat pixelFormat)
         {
             this.factory = factory;
+            this.pixelFormat = pixelFormat;
             ConnectTimeout = 20000;
             Timeout = 22000;
         }
@@ -87,6 +107,61 @@ namespace ZenvoNor.Net.Vnc
             client.ReceiveTimeout = Timeout;
             client.SendTimeout = Timeout;
             stream = client.GetStream();
+            if (factory.ConsoleLocation != null)
+            {
+                OpenConsoleTunnel();
+            }
+        }
+
+        private void OpenConsoleTunnel()
+        {
+            Uri location = factory.ConsoleLocation;
+            if (location.Scheme == Uri.UriSchemeHttps)
+            {
+                var ssl = new SslStream(stream);
+                try
+                {
+                    ssl.AuthenticateAsClient(location.Host);
+                }
+                catch (System.Security.Authentication.AuthenticationException e)
+                {
+                    throw new VncCertificationException(e.Message);
+                }
+                stream = ssl;
+            }
+            string credentials = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(factory.UserName + ":" + factory.UserPassword));
+            Write(System.Text.Encoding.ASCII.GetBytes(string.Format(
+                "CONNECT {0} HTTP/1.0\r\nHost: {1}\r\nAuthorization: Basic {2}\r\n\r\n", location.PathAndQuery, location.Host, credentials)));
+            string status = null;
+            string line;
+            while ((line = ReadLine()).Length > 0)
+            {
+                if (status == null) status = line;
+            }
+            string[] parts = (status ?? string.Empty).Split(' ');
+            if (parts.Length < 2 || !parts[0].StartsWith("HTTP/"))
+            {
+                throw new VncConnectionException("Not an HTTP answer: " + status);
+            }
+            if (parts[1] == "401" || parts[1] == "403")
+            {
+                throw new VncCertificationException(status);
+            }
+            if (parts[1] != "200")
+            {
+                throw new VncConnectionException(status);
+            }
+        }
+
+        private string ReadLine()
+        {
+            var line = new StringBuilder();
+            while (true)
+            {
+                char c = (char)ReadBytes(1)[0];
+                if (c == '\n') return line.ToString();
+                if (c != '\r') line.Append(c);
+            }
         }
 
         private void Handshake(out int fbWidth, out int fbHeight)
@@ -135,8 +210,9 @@ namespace ZenvoNor.Net.Vnc
             ReadBytes(16);             // the server's pixel format
             ReadBytes(ReadInt32());    // the desktop name
 
-            // SetPixelFormat: 32 bits, depth 24, little endian, true colour, red 16 green 8 blue 0.
-            Write(new byte[] { 0, 0, 0, 0, 32, 24, 0, 1, 0, 255, 0, 255, 0, 255, 16, 8, 0, 0, 0, 0 });
+            // SetPixelFormat: the format asked for (true colour).
+            Write(new byte[] { 0, 0, 0, 0 });
+            Write(pixelFormat.ToBytes());
             // SetEncodings: raw only.
             Write(new byte[] { 2, 0, 0, 1, 0, 0, 0, 0 });
             // FramebufferUpdateRequest: the whole screen, not incremental.
@@ -159,12 +235,18 @@ namespace ZenvoNor.Net.Vnc
                             int x = ReadUInt16(), y = ReadUInt16(), w = ReadUInt16(), h = ReadUInt16();
                             int encoding = ReadInt32();
                             if (encoding != 0) throw new VncConnectionException("Unexpected encoding " + encoding + ".");
-                            byte[] pixels = ReadBytes(w * h * 4);
+                            int size = pixelFormat.BitsPerPixel / 8;
+                            byte[] pixels = ReadBytes(w * h * size);
                             for (int j = 0; j < h; j++)
                                 for (int i = 0; i < w; i++)
                                 {
-                                    int p = (j * w + i) * 4;
-                                    frame.SetPixel(x + i, y + j, Color.FromArgb(pixels[p + 2], pixels[p + 1], pixels[p]));
+                                    int p = (j * w + i) * size, v = 0;
+                                    for (int k = 0; k < size; k++)
+                                        v |= pixels[p + k] << (8 * (pixelFormat.BigEndian ? size - 1 - k : k));
+                                    frame.SetPixel(x + i, y + j, Color.FromArgb(
+                                        ((v >> pixelFormat.RedShift) & pixelFormat.RedMax) * 255 / pixelFormat.RedMax,
+                                        ((v >> pixelFormat.GreenShift) & pixelFormat.GreenMax) * 255 / pixelFormat.GreenMax,
+                                        ((v >> pixelFormat.BlueShift) & pixelFormat.BlueMax) * 255 / pixelFormat.BlueMax));
                                 }
                         }
                         return frame;

@@ -179,6 +179,26 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         }
 
         /// <summary>
+        /// マネージャのデータをホスト名と資源の種別で検索します (VmServer: FixedValue.VMServers の種別のマネージャ)
+        /// </summary>
+        /// <param name="hostName">検索するホスト名</param>
+        /// <param name="resourceType">検索する資源の種別</param>
+        /// <returns>指定したホスト名で登録されているマネージャ情報</returns>
+        public ZenvoNor.Model.Manager Find(string hostName, ResourceType resourceType)
+        {
+            return ReadModel<ZenvoNor.Model.Manager>(
+                delegate
+                {
+                    Utility.ThrowNullException(Utility.GetMethodName(), hostName, "hostName");
+                    if (resourceType != ResourceType.VmServer)
+                    {
+                        throw new ArgumentOutOfRangeException("resourceType", resourceType, null);
+                    }
+                    return ((TBL_ManagerTableAdapter)TableAdapter).FindByHostName(hostName, FixedValue.VMServers);
+                });
+        }
+
+        /// <summary>
         /// 運用シナリオに登録されているマネージャを取得します
         /// </summary>
         /// <param name="model">取得元となる運用シナリオ</param>

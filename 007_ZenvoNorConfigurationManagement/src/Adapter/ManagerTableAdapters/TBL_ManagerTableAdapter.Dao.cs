@@ -50,6 +50,21 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ManagerTableAdapters {
             return null;
         }
 
+        internal ZenvoNor.Model.Manager FindByHostName(string hostName, ZenvoNor.ManagerType[] managerTypes) {
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_Manager WHERE (HostName = @HostName)");
+            AddParameter(command, "@HostName", SqlDbType.NVarChar, hostName);
+            string[] names = new string[managerTypes.Length];
+            for (int i = 0; i < managerTypes.Length; i++) {
+                names[i] = "@Type" + i;
+                AddParameter(command, names[i], SqlDbType.Int, (int)managerTypes[i]);
+            }
+            command.CommandText += " AND (Type IN (" + string.Join(", ", names) + "))";
+            foreach (ZenvoNor.Model.Manager row in Select(command)) {
+                return row;
+            }
+            return null;
+        }
+
         internal ZenvoNor.Model.Manager FindByInstalledMachine(ZenvoNor.Model.Machine model) {
             SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_Manager WHERE (InstalledMachineId = @InstalledMachineId)");
             AddParameter(command, "@InstalledMachineId", SqlDbType.UniqueIdentifier, model.Identifier);
