@@ -14,17 +14,23 @@ xml=$(mktemp)
 # and Mono's WCF listener loop has crashed the runner while it shut down.
 run() {
   local out=$1; shift
-  mono "$runner" tests/ZenvoNor.Tests/bin/Debug/ZenvoNor.Tests.dll -noshadow -parallel none -xml "$out" "$@" &
-  local pid=$! n=0
-  while kill -0 $pid 2>/dev/null; do
-    if grep -q "</assemblies>" "$out" 2>/dev/null; then
-      n=$((n + 1)); if [ $n -gt 20 ]; then kill -9 $pid 2>/dev/null; wait $pid 2>/dev/null; return 0; fi
-    fi
-    sleep 1
+  local try
+  for try in 1 2 3; do
+    mono "$runner" tests/ZenvoNor.Tests/bin/Debug/ZenvoNor.Tests.dll -noshadow -parallel none -xml "$out" "$@" &
+    local pid=$! n=0
+    while kill -0 $pid 2>/dev/null; do
+      if grep -q "</assemblies>" "$out" 2>/dev/null; then
+        n=$((n + 1)); if [ $n -gt 20 ]; then kill -9 $pid 2>/dev/null; wait $pid 2>/dev/null; return 0; fi
+      fi
+      sleep 1
+    done
+    wait $pid; local rc=$?
+    # results written in full count even when Mono fails while shutting the runner down
+    if grep -q "</assemblies>" "$out" 2>/dev/null; then return 0; fi
+    # a runner that Mono aborted (a signal) before writing any result is run again, at most twice
+    if [ $rc -lt 128 ]; then return $rc; fi
+    echo "runner aborted by Mono (exit $rc) before writing its results: run again"
   done
-  wait $pid; local rc=$?
-  # results written in full count even when Mono fails while shutting the runner down
-  if grep -q "</assemblies>" "$out" 2>/dev/null; then return 0; fi
   return $rc
 }
 set +e

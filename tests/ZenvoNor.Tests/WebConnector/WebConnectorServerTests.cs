@@ -31,6 +31,7 @@ namespace ZenvoNor.Tests.WebConnector
         public class Host : MarshalByRefObject
         {
             public bool Start() { return WebConnectorHost.Start(); }
+            public void Stop() { WebConnectorHost.Stop(); }
         }
 
         [Fact]
@@ -45,9 +46,8 @@ namespace ZenvoNor.Tests.WebConnector
             try
             {
                 var host = (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
-                // The host stays open (and its domain loaded) until the process ends: Mono's HTTP
-                // listener loop faults natively when its listener closes under a pending accept.
                 Assert.True(host.Start());
+                try
                 {
                     string baseAddress = "http://127.0.0.1:" + port + "/Api";
                     // No request can be signed (the signed string is not in the tree): the listing answers 401.
@@ -64,9 +64,15 @@ namespace ZenvoNor.Tests.WebConnector
                         Assert.Equal(HttpStatusCode.MethodNotAllowed, wrong.StatusCode);
                     }
                 }
+                finally
+                {
+                    host.Stop();
+                }
             }
             finally
             {
+                // The domain stays loaded: Mono's HTTP listener loop is still waiting in it after the
+                // host closes, and unloading the domain under it aborts the process.
                 File.Delete(configFile);
             }
         }
