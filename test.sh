@@ -12,34 +12,40 @@ xml=$(mktemp)
 # Once the runner has written its results it is given 20 s to exit, then stopped: a consumer thread of
 # 042's ResourceEventListener can stay blocked in a read from the SQL Server stand-in after its test,
 # and Mono's WCF listener loop has crashed the runner while it shut down.
+results() { grep -q "</assemblies>" "$1" 2>/dev/null && ! grep -q ' total="0"' "$1"; }
 run() {
   local out=$1; shift
-  local try
+  local try pid n rc
   for try in 1 2 3; do
+    : > "$out"
     mono "$runner" tests/ZenvoNor.Tests/bin/Debug/ZenvoNor.Tests.dll -noshadow -parallel none -xml "$out" "$@" &
-    local pid=$! n=0
+    pid=$! n=0
     while kill -0 $pid 2>/dev/null; do
-      if grep -q "</assemblies>" "$out" 2>/dev/null; then
+      if results "$out"; then
         n=$((n + 1)); if [ $n -gt 20 ]; then kill -9 $pid 2>/dev/null; wait $pid 2>/dev/null; return 0; fi
       fi
       sleep 1
     done
-    wait $pid; local rc=$?
+    wait $pid; rc=$?
     # results written in full count even when Mono fails while shutting the runner down
-    if grep -q "</assemblies>" "$out" 2>/dev/null; then return 0; fi
-    # a runner that Mono aborted (a signal) before writing any result is run again, at most twice
-    if [ $rc -lt 128 ]; then return $rc; fi
-    echo "runner aborted by Mono (exit $rc) before writing its results: run again"
+    if results "$out"; then return 0; fi
+    # a runner that Mono aborted, or that ran no test, before writing its results is run again (at
+    # most twice); failed tests are results and are never run again
+    echo "runner ended without results (exit $rc): run again"
   done
-  return $rc
+  return 1
 }
 set +e
 if [ $# -eq 0 ]; then
-  # The web connector's tests open WCF HTTP hosts; sharing a runner with the other tests, Mono's WCF
-  # listener loop has crashed the runner now and then, so they run in a runner of their own.
-  web=$(mktemp)
+  # The web connector's test classes open WCF HTTP hosts; sharing a runner with other tests (or with
+  # each other), Mono's WCF listener loop has crashed the runner now and then, so each class runs in a
+  # runner of its own.
   run "$xml" -nonamespace ZenvoNor.Tests.WebConnector; rc=$?
-  run "$web" -namespace ZenvoNor.Tests.WebConnector || rc=1
+  web=""
+  for f in tests/ZenvoNor.Tests/WebConnector/*Tests.cs; do
+    w=$(mktemp); web="$web $w"
+    run "$w" -class "ZenvoNor.Tests.WebConnector.$(basename "$f" .cs)" || rc=1
+  done
 else
   run "$xml" "$@"; rc=$?
 fi
