@@ -289,4 +289,6 @@ public enum MachineSubType
     // 022 parts: other versions' spellings of members above
     MasterReplicaVm = MasterReplicaVM,
     MasterVm = MasterVM,
+    // 035 PIM (s5-pim): another version's member (the logical side of a machine)
+    FC = 0x28000000,  // unused combination of bits 29 and 27
 }

@@ -1626,6 +1626,10 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         WarningOrCritical = 374,
+        // 035 PIM (s5-pim): another version's spellings
+        OK = Normal,
+        DEGRADED = Warning,
+        FAILED = Critical,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -78,5 +78,20 @@ namespace ZenvoNor.Provider.Pim
             }
             return false;
         }
+
+        /// <summary>
+        /// BMC の System GUID（Get System GUID の応答バイト列）が対象マシンの UUID と一致するか調べます。
+        /// 応答はそのままの順序と逆順（LSB 先頭）の両方で比べます。
+        /// </summary>
+        internal static bool IsMatchByUUID(Guid uuid, byte[] data)
+        {
+            if (data == null || data.Length != 16)
+                return false;
+            if (new Guid(data) == uuid)
+                return true;
+            byte[] reverse = (byte[])data.Clone();
+            Array.Reverse(reverse);
+            return new Guid(BitConverter.ToString(reverse).Replace("-", "")) == uuid;
+        }
     }
 }

@@ -78,6 +78,11 @@ namespace ZenvoNor.Provider
             get { return this.isBusy; }
         }
 
+        protected bool IsAsync
+        {
+            get { return this.isAsync; }
+        }
+
         public bool Completed
         {
             get { return this.completed; }

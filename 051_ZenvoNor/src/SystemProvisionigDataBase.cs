@@ -293,6 +293,18 @@ namespace ZenvoNor
         PerHour,			//	/時間
         PerDay,				//	/日
         Unknown,			
+        // 035 PIM (s5-pim): another version's members, the IPMI sensor units of a reading
+        None = 511,
+        Volts = 512,
+        Degrees_C = 513,
+        RPM = 514,
+        Unspecified17h = 515,
+        Unspecified16h = 516,
+        Unspecified15h = 517,
+        Joule = 518,
+        Watts = 519,
+        Amps = 520,
+        DefaultForSDRPSalertMailBox = 521,
     }
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/SerializeType.cs
     /// <summary>

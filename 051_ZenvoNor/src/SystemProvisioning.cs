@@ -122,6 +122,9 @@ namespace ZenvoNor
 
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Wmi = 773,
+        // 035 PIM (s5-pim): other versions' names of the IPMI (over LAN, RMCP) account that PimProvider reads
+        RMCP = IPMI,
+        IpmiOverLan = IPMI,
     }
 }
 namespace ZenvoNor
@@ -1510,6 +1513,10 @@ namespace ZenvoNor
         SelfEntered = 640,
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Wpm = 295,
+        // 035 PIM (s5-pim): other versions' spellings; the operations look up OutBandConnector (Type OutOfBand) under OutBand and PIM
+        OutBand = OutOfBand,
+        PIM = OutOfBand,
+        Oob = OOB,
     }
 }
 namespace ZenvoNor
@@ -1658,6 +1665,14 @@ namespace ZenvoNor
         UnableToConnect = 1503,
         // 022 parts: other versions' spellings of members above
         UnKnown = Unknown,
+        // 035 PIM (s5-pim): other versions' names; respellings are aliases, the others new values
+        CheckOK = Connected,
+        Unconected = Unconnected,
+        CertError = CertificationError,
+        Failure = Failed,
+        CannnotConnect = UnableToConnect,
+        UuidError = 1742,
+        CloseSession = 1743,
     }
 }
 namespace ZenvoNor
@@ -3784,6 +3799,9 @@ namespace ZenvoNor
         // 022 parts: other versions' spellings of members above
         CRITICAL = Critical,
         NONE = None,
+        // 035 PIM (s5-pim): the level an out-of-band connector's notice is given with
+        Auto = 1744,
+        Warming = Warning,
     }
 
 }
@@ -5077,6 +5095,26 @@ namespace ZenvoNor
         Unknown = Other,
         VMSDisk = 1463,
         VMSOS = 1464,
+        // 035 PIM (s5-pim): other versions' spellings of the IPMI sensor types above
+        PhysicalSecurity = PhysicalSecurity_ChassisIntrusion,
+        OtherUnits_based = OtherUnitsBasedSensor,
+        DriveSlotBay = DriveSlot_Bay,
+        PostMemoryResize = POSTMemoryResize,
+        SystemFirmwareProgress = POSTError,
+        EventLoggingDisabled = EventLogging,
+        ButtonSwith = ButtonSwitch,
+        Module_Board = ModuleBoard_Missing,
+        MicrocontrollerCoprocessor = Microcontroller_Coprocessor,
+        OperatingSystemBoot = OSBoot,
+        OperatingSystemStop = OSCriticalStop,
+        Watchdog2 = WatchdogTimer,
+        EntityPresence = EntityPresenceInformation,
+        MonitorASIC_IC = Monitor_ASIC_IC,
+        SessionAudit = Session,
+        Peculiar = OEMSensor,
+        PingStatus = PingState,
+        PortStatus = PortConnectivity,
+        BMC_PingStatus = RmcpPingState,
 	}
 }
 namespace ZenvoNor
@@ -5204,6 +5242,9 @@ namespace ZenvoNor
         // 035 BMC alive monitoring: other names of FQDN and HostName
         Domain = FQDN,
         Dispname = HostName,
+        // 035 PIM (s5-pim): an address written as text or as bytes, which OutBandConnector parses (IPv4/IPv6)
+        IPStr = IPv4,
+        IPBin = IPv6,
 
     }
 }
