@@ -135,16 +135,16 @@ namespace ZenvoNor.ConfigurationManagement
                 condition.Option = new string[] { searchString };
             }
             condition.SummaryStatus = summaryStatus ?? ZenvoNor.SummaryStatus.None;
-            if (isRunningMachine && condition.SummaryStatus == ZenvoNor.SummaryStatus.None)
-            {
-                condition.SummaryStatus = ZenvoNor.SummaryStatus.Normal | ZenvoNor.SummaryStatus.Error |
-                    ZenvoNor.SummaryStatus.Warning | ZenvoNor.SummaryStatus.Maintenance | ZenvoNor.SummaryStatus.Execute;
-            }
 
             ZenvoNor.Model.MachineDetailCollection result = new ZenvoNor.Model.MachineDetailCollection();
             using (Transaction session = GetTransaction())
             {
-                List<ZenvoNor.Model.Machine> machines = new List<ZenvoNor.Model.Machine>(session.GetDao<Machine>().Search(condition));
+                Machine machineDao = session.GetDao<Machine>();
+                if (isRunningMachine && condition.SummaryStatus == ZenvoNor.SummaryStatus.None)
+                {
+                    condition.SummaryStatus = machineDao.ManagedSummary;
+                }
+                List<ZenvoNor.Model.Machine> machines = new List<ZenvoNor.Model.Machine>(machineDao.Search(condition));
                 foreach (ZenvoNor.Model.MachineDetail detail in session.GetDao<MachineDetail>().Enumerate(machines))
                 {
                     result.Add(detail);

@@ -477,7 +477,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
         protected static bool IsVM(Machine machine)
         {
-            return (machine.Type & MachineType.VM) == MachineType.VM;
+            return ZenvoNor.DataAccess.Machine.IsVirtualMachine(machine);
         }
 
         protected static bool IsTaltanorServer(Machine machine)

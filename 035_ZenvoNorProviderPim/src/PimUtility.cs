@@ -59,24 +59,11 @@ namespace ZenvoNor.Provider.Pim
         }
 
         /// <summary>
-        /// レジストリの整数値を読みます。値がない、または整数にならないときは既定値を返し false とします。
+        /// レジストリの整数値を読みます（IndicationUtility.TryGetValue）。値がないときは既定値、整数にならないときは既定値を返し false とします。
         /// </summary>
         internal static bool TryGetValue(Microsoft.Win32.RegistryKey regKey, string name, int defaultValue, out int value)
         {
-            value = defaultValue;
-            try
-            {
-                object raw = regKey.GetValue(name);
-                if (raw == null)
-                    return false;
-                value = Convert.ToInt32(raw);
-                return true;
-            }
-            catch
-            {
-                value = defaultValue;
-            }
-            return false;
+            return ZenvoNor.Core.IndicationUtility.TryGetValue(regKey, name, defaultValue, out value);
         }
 
         /// <summary>

@@ -68,6 +68,16 @@ namespace ZenvoNor.Provider
         public event EventHandler ProgressChanged;
         public event EventHandler<MessageEventArgs> MessageNotified;
 
+        /// <summary>
+        /// Registers the message receivers of the calling operation (notifier) on this one too, so
+        /// the notices of an operation started inside another reach the caller's receivers (050's
+        /// storage operations).
+        /// </summary>
+        public void CopyNotifiedEvents(OperationBase notifier)
+        {
+            this.MessageNotified += notifier.MessageNotified;
+        }
+
         public bool CancelSupported
         {
             get { return this.cancelSupported; }

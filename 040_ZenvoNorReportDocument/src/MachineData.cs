@@ -257,6 +257,12 @@ namespace ZenvoNor.ReportDocument
                 Storages.Add(sd);
             }
 
+            foreach (var pg in session.GetDao<Dao.PhysicalGroup>().Enumerate(Machine, PhysicalGroupType.Virtual))
+            {
+                Datacenter = DatacenterData.New(pg, session);
+                break;
+            }
+
             VMs = new List<MachineData>();
             var hostManager = session.GetDao<Dao.Manager>().Find(Machine);
             if (hostManager != null)
@@ -268,16 +274,6 @@ namespace ZenvoNor.ReportDocument
                     vmd.Datacenter = Datacenter;
                     VMs.Add(vmd);
                 }
-            }
-
-            foreach (var pg in session.GetDao<Dao.PhysicalGroup>().Enumerate(Machine, PhysicalGroupType.Virtual))
-            {
-                Datacenter = DatacenterData.New(pg, session);
-                break;
-            }
-            foreach (var vmd in VMs)
-            {
-                vmd.Datacenter = Datacenter;
             }
         }
     }

@@ -15,17 +15,26 @@ namespace ZenvoNor
     {
         private const string FileName = "OsNames.xml";
 
-        private static List<OsNameInformation> Load()
+        /// <summary>The OsName elements of the data file; none when there is no file.</summary>
+        private static IEnumerable<XmlElement> Elements()
         {
-            List<OsNameInformation> list = new List<OsNameInformation>();
             string path = Path.Combine(Utility.GetConfDirectoryPath(), FileName);
             if (!File.Exists(path))
             {
-                return list;
+                yield break;
             }
             XmlDocument document = new XmlDocument();
             document.Load(path);
             foreach (XmlElement element in document.GetElementsByTagName("OsName"))
+            {
+                yield return element;
+            }
+        }
+
+        private static List<OsNameInformation> Load()
+        {
+            List<OsNameInformation> list = new List<OsNameInformation>();
+            foreach (XmlElement element in Elements())
             {
                 OsNameInformation information = new OsNameInformation();
                 information.OsNameCode = int.Parse(element.GetAttribute("Code"));
@@ -55,14 +64,7 @@ namespace ZenvoNor
         /// </summary>
         public static string ExchangeOsCode(int code, string platform)
         {
-            string path = Path.Combine(Utility.GetConfDirectoryPath(), FileName);
-            if (!File.Exists(path))
-            {
-                return string.Empty;
-            }
-            XmlDocument document = new XmlDocument();
-            document.Load(path);
-            foreach (XmlElement element in document.GetElementsByTagName("OsName"))
+            foreach (XmlElement element in Elements())
             {
                 if (element.GetAttribute("Code") == code.ToString(System.Globalization.CultureInfo.InvariantCulture))
                 {

@@ -54,7 +54,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <summary>
         /// 運用中絞込みの条件
         /// </summary>
-        private ZenvoNor.SummaryStatus ManagedSummary
+        internal ZenvoNor.SummaryStatus ManagedSummary
         {
             get
             {

@@ -1496,13 +1496,14 @@ namespace ZenvoNor.WebConnector.Logics
         public OsNameInformation GetOsNameInfo(Models.Common.v20141225.HostProfile req, Model.Scenario template, Model.ServerGroup group)
         {
             var osType = OperatingSystemType.None;
+            var templateOsType = OperatingSystemType.None;
             if (req != null && req.OSType.IsNotBlank())
             {
                 osType = (OperatingSystemType)req.OSType.ToEnum<WebOSType>("HostProfile.OSType");
             }
-            else if (template != null && GetTemplateOsType(template) != OperatingSystemType.None)
+            else if (template != null && (templateOsType = GetTemplateOsType(template)) != OperatingSystemType.None)
             {
-                osType = GetTemplateOsType(template);
+                osType = templateOsType;
             }
             else if (group != null)
             {

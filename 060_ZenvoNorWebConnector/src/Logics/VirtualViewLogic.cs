@@ -74,7 +74,7 @@ namespace ZenvoNor.WebConnector.Logics
 		/// </summary>
 		private string GetVMVirtualViewPath(Transaction session, Machine vm)
 		{
-			var vms = GetVMServer(session, vm);
+			var vms = LogicFactory.Get<IVmsLogic>().GetVMServer(vm);
 			return string.Format("{0}/{1}", GetVMServerVirtualViewPath(session, vms), vm.Name);
 		}
 
@@ -141,19 +141,6 @@ namespace ZenvoNor.WebConnector.Logics
 				}
 			}
 			throw new HttpHostNotFoundException(virtualViewPath.Designator);
-		}
-
-		/// <summary>
-		/// The VM server that holds the VM.
-		/// </summary>
-		private Machine GetVMServer(Transaction session, Machine vm)
-		{
-			var detail = Client.GetVMServerMachineByVMMachineId(vm.Identifier);
-			if (detail == null || detail.Machine == null)
-			{
-				throw new HttpHostNotFoundException(vm.Name);
-			}
-			return detail.Machine;
 		}
 
 		/// <summary>
