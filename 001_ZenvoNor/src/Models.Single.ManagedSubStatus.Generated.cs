@@ -237,4 +237,7 @@ public enum ManagedSubStatus
     H_Imaging = Reserved27 | Reserved28, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     NotProvisioned = Reserved23 | Reserved24, // unused combination
+    // 053 server (s6-conn): another version's member (unused combination of bits 29 and 24)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ConfirmationNecessaryLost = 0x21000000,
 }

@@ -473,4 +473,7 @@ public enum ManagerType
     // 022 parts: other versions' spellings of members above
     KVM = Kvm,
     VM_MANAGER = VMManager,
+    // 053 server (s6-conn): another version's manager of a switching storage
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SwitchingStorage = 1997,
 }

@@ -280,6 +280,11 @@ namespace ZenvoNor
         pSwitch = 1345,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         vDSwitch = 1346,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalSwitchDevice = Physical,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualSwitchDevice = VirtualSwitch,
     }
 
     /// <summary>
@@ -510,6 +515,11 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CP = 0x1000,  // free bit 12
         // 022 parts: other versions' spellings of members above
+        // 053 server (s6-conn): another version's port group kinds (Distributed respells DistributedVirtualSwitch; the VM command port group on free bit 29)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Distributed = DistributedVirtualSwitch,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMCommand = 0x20000000,
     }
 
     /// <summary>
@@ -1765,6 +1775,12 @@ namespace ZenvoNor
         Destination = backward,
 
         Both = both,
+
+        IN = forward,
+
+        OUT = backward,
+
+        IN_OUT = both,
     }
 
     /// <summary>

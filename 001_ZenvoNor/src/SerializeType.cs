@@ -450,6 +450,15 @@ namespace ZenvoNor {
         ReservedModel = 2902,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VMwareESX = 2903,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TenantGroup = Tenant,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TenantRootGroup = 3565,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualTenant = 3566,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Execute = 3567,
     }
 
     
@@ -707,6 +716,15 @@ namespace ZenvoNor {
         SoftwareProductLicenseCount = 1472,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         NIC = Nic,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MMCpu = 2387,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MMMemory = 2388,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MMLun = 2389,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MMResourcePool = 2390,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1479,6 +1497,13 @@ namespace ZenvoNor {
         PerformanceGuarantee = IOPS,
         // 040 ReportManager: another version's name of the IOPS (quality of service) capability
         QualityOfService = IOPS,
+        // 053 server (s6-conn): another version's names (the IOPS tuning capability respells IOPS; the array control capability on free bit 4)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IopsConfiguration = IOPS,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CAPABILITY_SBOD_IOPSTUNING = IOPS,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CONTROL = 0x10,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

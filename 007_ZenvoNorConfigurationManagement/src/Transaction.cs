@@ -81,6 +81,9 @@ namespace ZenvoNor.ConfigurationManagement
 
                 // 汎用要素用
                 daoType = Utility.GetDaoType(element.ToString());
+                // another version's element kinds (053) have no DAO and no model
+                if (daoType == null)
+                    continue;
                 AddConstructors(daoType, element.ToString());
                 // The model type is found by name, so each ElementType member must match a class
                 // in the ZenvoNor.Model namespace. If the class is missing,

@@ -92,6 +92,23 @@ namespace ZenvoNor.DataAccess {
         }
 
         /// <summary>
+        /// Runs the caller's changes in one transaction of their own, committed when they return (053's server
+        /// changes several elements at once through it).
+        /// </summary>
+        public static void Modify(Action<Transaction> modify) {
+            TryInvoke(delegate() {
+                if (modify == null) {
+                    throw new ArgumentNullException("modify");
+                }
+                using (Transaction session = Cmdb.Default.GetTransaction()) {
+                    modify(session);
+                    session.Commit();
+                }
+                return true;
+            });
+        }
+
+        /// <summary>
         /// Wraps a command with start and end logging; the end entry is always written, even when
         /// the command throws.
         /// </summary>

@@ -1673,6 +1673,8 @@ namespace ZenvoNor
         CannnotConnect = UnableToConnect,
         UuidError = 1742,
         CloseSession = 1743,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        RetryRunning = 2113,
     }
 }
 namespace ZenvoNor
@@ -2736,6 +2738,11 @@ namespace ZenvoNor
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
         // 022 parts: other versions' spellings of members above
         _NONE_ = None,
+        // 053 server (s6-conn): another version's datastore kinds (FileSystem and VMFileSystem respell DataStore and VMDatastore; VmfsExtended and VmIso on unused combinations of bits 30/22 and 30/21)
+        FileSystem = DataStore,
+        VMFileSystem = VMDatastore,
+        VmfsExtended = 0x40400000,
+        VmIso = 0x40200000,
     }
 }
 namespace ZenvoNor
@@ -2814,6 +2821,8 @@ namespace ZenvoNor
         HostAttachStorage = 688,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         StoragePool = 954,
+        // 053 server (s6-conn): another version's network volume
+        Network = 1391,
     }
 }
 namespace ZenvoNor
@@ -3252,6 +3261,12 @@ namespace ZenvoNor
         BackupRestoreOptionDetail = 131,
         // 053 UniversalConnectorServer: another version's name of no element (an authority check on the system itself); an alias of Unknown, so GetValues loops skip it
         DISABLE = Unknown,
+        // 053 server (s6-conn): another version's element kinds that a switch of the connector keeps apart from the built ones; no model or DAO of their own (Transaction skips them)
+        MasterProfile = 732,
+        MasterMachine = 733,
+        VirtualMachineServer = 734,
+        Software = 735,
+        Service = 736,
     }
 }
 namespace ZenvoNor
@@ -3464,6 +3479,9 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Running = InProcess,
         Aborted = 265,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        Completed = Success,
+        CompletedWithWarning = Warning,
     }
 }
 namespace ZenvoNor
@@ -4089,6 +4107,8 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        Invalid = 1759,
     }
 }
 namespace ZenvoNor
@@ -4532,6 +4552,9 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         LoadBalancer = 0x1000,  // free bit 12
         Server = 0x2000,  // free bit 13
+        // 053 server (s6-conn): another version's switch functions (storage and management control, free bits 15 and 16)
+        StorageControl = 0x8000,
+        ManagementControl = 0x10000,
     }
 }
 namespace ZenvoNor
@@ -5196,6 +5219,8 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Degrade = 1487,
         Prepared = 1489,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        Stopped = 2211,
     }
 }
 namespace ZenvoNor

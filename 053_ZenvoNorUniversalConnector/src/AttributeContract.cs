@@ -109,7 +109,7 @@ namespace ZenvoNor.UniversalConnector
                     if (vNWDict[NetworkType.CP].Contains(nw.Name)) { continue; }
                     foreach (Model.VlanDefinition vlanDef in vlanDefinitionDao.Enumerate(nw))
                     {
-                        if ((vlanDef.PortGroupType & PortGroupType.VMCommand) == PortGroupType.VMCommand) { portGroupCount++; }
+                        if ((vlanDef.PortGroupType & NetworkType.VMCommand) == NetworkType.VMCommand) { portGroupCount++; }
                     }
                     if (portGroupCount == 1) { vNWDict[NetworkType.CP].Add(nw.Name); }
                 }

@@ -66,7 +66,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return ElementType.MachinesType;
+                return ElementType.Machine;
             }
         }
 

@@ -6,7 +6,7 @@ using System.Threading;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using Ks = ZenvoNor.ConfigurationManagement;
-using BatchCollector = ZenvoNor.Model.BatchCollector;
+using BatchCollector = ZenvoNor.ConfigurationManagement.Dao.BatchCollector;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
 namespace ZenvoNor.UniversalConnector
@@ -87,10 +87,10 @@ namespace ZenvoNor.UniversalConnector
             // Only these five element types can have their status changed; any other type is
             // rejected before any lock is taken.
             if (TargetType != ElementType.NetworkDevice
-                && TargetType != ElementType.PHYSICAL_SERVER
-                && TargetType != ElementType.CASING
-                && TargetType != ElementType.MULTI_SLOT
-                && TargetType != ElementType.IO_SWITCH)
+                && TargetType != ElementType.Machine
+                && TargetType != ElementType.PhysicalGroup
+                && TargetType != ElementType.PhysicalGroup
+                && TargetType != ElementType.NetworkDevice)
             {
                 throw new ArgumentException(string.Format(
                     CultureInfo.CurrentCulture,
@@ -463,7 +463,7 @@ namespace ZenvoNor.UniversalConnector
             // For a physical server, going back to Normal also resets OperationalStatus. Degrade
             // and fault leave OperationalStatus as it was.
             target.HardwareStatus = ChangeHwStatus;
-            if (TargetType == ElementType.PHYSICAL_SERVER)
+            if (TargetType == ElementType.Machine)
             {
                 if (ChangeHwStatus == HardwareStatus.Normal)
                 {

@@ -42,7 +42,7 @@ namespace ZenvoNor.UniversalConnector
 
                 if (UserManagement.IsInitUser())
                 {
-                    if (keywordList.Exists(keyword => keyword.Equals(PrivilegeKeyword.LDAPSynchronyOperation)))
+                    if (keywordList.Exists(keyword => keyword.Equals(ZenvoNor.UniversalConnector.PrivilegeKeyword.LDAPSynchronyOperation)))
                     {
                         Logger.DebugLogging(DLevel.Detail,"default admin User AND LDAP sync");
                         return false;

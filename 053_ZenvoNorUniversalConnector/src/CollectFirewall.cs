@@ -65,7 +65,7 @@ namespace ZenvoNor.UniversalConnector
 
             if (Logging)
             {
-                Logger.DebugLogging(LOG_LEVEL, "JobId : " + job.JobId);
+                Logger.DebugLogging(DLevel.INFO, "JobId : " + job.JobId);
             }
 
             return GetResult(job);

@@ -134,7 +134,7 @@ namespace ZenvoNor.UniversalConnector
                     }
 
                     // 能力フラグの確認
-                    isDisperseSettingEnabled = diskArray.UsesCapability.HasFlag(UsesCapability.IopsConfiguration);
+                    isDisperseSettingEnabled = diskArray.UsesCapability.HasFlag(StorageCapability.IopsConfiguration);
                     if (!isDisperseSettingEnabled || manufacturerId != ManufacturerId.Hitachi)
                     {
                         // 能力フラグの設定がない、またはメーカが日立でない場合はエラー

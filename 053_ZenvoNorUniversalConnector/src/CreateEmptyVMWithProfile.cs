@@ -196,7 +196,7 @@ namespace ZenvoNor.UniversalConnector
             // records and are left untouched here.
             if (CustomProfile.OsCustomSetting != null && CustomProfile.OsCustomSetting.NamedFlag == false)
             {
-                CryptEncoding encoder = Encoding;
+                CryptEncoding encoder = new CryptEncoding();
 
                 //Disk Imageの場合、自動入力は行われないため、再度値の確認を行う。
                 if (String.IsNullOrWhiteSpace(CustomProfile.OsCustomSetting.DefaultPassword) == false)

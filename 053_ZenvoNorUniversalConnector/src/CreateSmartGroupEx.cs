@@ -157,7 +157,7 @@ namespace ZenvoNor.UniversalConnector
                 else
                 {
                     // Idがわかっている場合は更新
-                    if (this.groupDetail.GroupType != ServerGroupType.GeneralGroup)
+                    if (this.groupDetail.GroupType != GroupTypeForSmartGroup.SmartGroup)
                     {
                         // 普通のグループ以外にはできない
                         throw new ArgumentException(

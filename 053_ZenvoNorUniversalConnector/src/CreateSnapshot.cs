@@ -155,7 +155,7 @@ namespace ZenvoNor.UniversalConnector
 
                     // A machine that is not a VM container aborts the whole request, even when
                     // other machines would be valid.
-                    if ((info.Type & ElementType.VmContainer) != ElementType.VmContainer)
+                    if ((info.Type & MachineType.VirtualMachine) != MachineType.VirtualMachine)
                     {   //VMコンテナじゃない場合は、エラーにする
                         throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Resource.ArgumentExceptionMessageServerNotVM));
                     }

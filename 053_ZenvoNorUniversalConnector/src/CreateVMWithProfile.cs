@@ -324,7 +324,7 @@ namespace ZenvoNor.UniversalConnector
                 machine.Name = this.host.HostName;
                 // An existing host always yields exactly one order at offset zero, whatever
                 // hostCount is.
-                ActionOrder actionOrder6 = ActionOrder.CreateMachineToGroupOrder(Guid.Empty, creationLocationOffset, profileMasterGroup, machine, this.host);
+                ActionOrder actionOrder6 = ActionOrder.CreateMachineToGroupOrder(Guid.Empty, creationLocationOffset, profileMasterGroup, machine, this.host, null, null, false, false, null);
                 actionOrder6.Description += string.Format(CultureInfo.CurrentCulture, " ({0})", this.host.HostName);
                 actionOrderList.Add(actionOrder6);
                 return actionOrderList.ToArray();
@@ -336,7 +336,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     machine = new Model.Machine();
                     machine.Name = hostData.HostName;
-                    ActionOrder actionOrder9 = ActionOrder.CreateMachineToGroupOrder(Guid.Empty, creationLocationOffset, profileMasterGroup, machine, hostData);
+                    ActionOrder actionOrder9 = ActionOrder.CreateMachineToGroupOrder(Guid.Empty, creationLocationOffset, profileMasterGroup, machine, hostData, null, null, false, false, null);
                     actionOrder9.Description += string.Format(CultureInfo.CurrentCulture, " ({0})", hostData.HostName);
                     actionOrderList.Add(actionOrder9);
 

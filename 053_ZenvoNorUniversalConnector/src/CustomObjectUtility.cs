@@ -27,7 +27,7 @@ namespace ZenvoNor.UniversalConnector
             // type; only an unlisted element type throws.
             switch (type)
             {
-                case ElementType.ACPower:
+                case ElementType.Machine:
                     var acPower = target as Model.Machine;
                     if (acPower == null) break;
 
@@ -67,8 +67,8 @@ namespace ZenvoNor.UniversalConnector
                     // control becomes a control device, any other switch a plain network device,
                     // and every non-switch a machine network node.
                     setting.RelationType = (networkDevice.Type == NetworkDeviceType.Switch)
-                        ? (((networkDevice.FunctionType & NetworkDeviceFunctionType.StorageControl) == NetworkDeviceFunctionType.StorageControl
-                        || (networkDevice.FunctionType & NetworkDeviceFunctionType.ManagementControl) == NetworkDeviceFunctionType.ManagementControl)
+                        ? (((networkDevice.FunctionType & FunctionType.StorageControl) == FunctionType.StorageControl
+                        || (networkDevice.FunctionType & FunctionType.ManagementControl) == FunctionType.ManagementControl)
                             ? IntegratedTopologyNodeType.ControlNetworkDevice
                             : IntegratedTopologyNodeType.NetworkDevice)
                         : IntegratedTopologyNodeType.MachineNetwork;
@@ -84,7 +84,7 @@ namespace ZenvoNor.UniversalConnector
                     setting.RelationName = serialPort.Name;
                     setting.RelationType = IntegratedTopologyNodeType.SerialPort;
                     break;
-                case ElementType.Rack:
+                case ElementType.PhysicalGroup:
                     var rack = target as Model.PhysicalGroup;
                     // A physical group that is not a rack is skipped, leaving the setting
                     // unchanged.

@@ -82,7 +82,7 @@ namespace ZenvoNor.UniversalConnector
                 DiskPartition datastore = diskPartitionDao.Read((Guid)this.ParameterList[datastoreIdKey]);
                 // The partition must exist and carry the FileSystem flag to count as a datastore;
                 // both cases give the same not-found error.
-                if ((datastore == null) || (datastore.Type.HasFlag(DiskPartitionType.FileSystem) == false))
+                if ((datastore == null) || (datastore.Type.HasFlag(DiskType.FileSystem) == false))
                 {
                     throw new ArgumentException(string.Format(this.Culture, Resource.ArgumentExceptionMessageSpecifyNotFound, "Datastore"));
                 }

@@ -180,7 +180,7 @@ namespace ZenvoNor.UniversalConnector
 
             if (!string.IsNullOrEmpty(this.noOperationMachine))
             {
-                ManagementLog.InformationLog(EventData.ID, ManagementLog.LOGID_NO_OPERATION, string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionNotAction, noOperationMachine));
+                ManagementLog.InformationLog(EventData.ID, EventHistoryLevel.Nothing, string.Format(CultureInfo.CurrentCulture, Resource.ExecuteExceptionNotAction, noOperationMachine));
             }
             this.OutputInformationLog();
 

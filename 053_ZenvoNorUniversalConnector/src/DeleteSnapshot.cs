@@ -69,7 +69,7 @@ namespace ZenvoNor.UniversalConnector
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageServerNotFound));
                 }
 
-                if ((info.Type & ElementType.VmContainer) != ElementType.VmContainer)
+                if ((info.Type & MachineType.VirtualMachine) != MachineType.VirtualMachine)
                 {   //VMコンテナじゃない場合は、エラーにする
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageServerNotVM));
                 }

@@ -51,7 +51,7 @@ namespace ZenvoNor.UniversalConnector
 			this.OutputInformationLog();
 			// ジョブの実行
 			job.DoJob(this.IsSync);
-			if (this.Logging) this.Logger.DebugLogging(DLevel.INFO, "JobId : " + job.JobId);
+			if (this.Logging) Logger.DebugLogging(DLevel.INFO, "JobId : " + job.JobId);
 			// 結果の取得
 			return this.GetResult(job);
 		}

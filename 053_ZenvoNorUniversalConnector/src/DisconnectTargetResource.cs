@@ -82,7 +82,7 @@ namespace ZenvoNor.UniversalConnector
                     // fails before any relation is touched.
                     if (string.IsNullOrEmpty(customObjectName))
                     {
-                        Logger.DebugLogging(DLevel.MEDIUM, string.Format("Target is not found. GUID={0} Type={1}", customObjectId, ElementType.RESOURCE_PROVIDER_LIST));
+                        Logger.DebugLogging(DLevel.MEDIUM, string.Format("Target is not found. GUID={0} Type={1}", customObjectId, ElementType.CustomObject));
                         throw new ArgumentException(string.Format(
                             CultureInfo.CurrentCulture,
                             Resource.ArgumentExceptionMessageTargetNotFound));

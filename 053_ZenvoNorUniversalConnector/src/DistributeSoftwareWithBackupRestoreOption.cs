@@ -145,7 +145,7 @@ namespace ZenvoNor.UniversalConnector
 			ParameterList[optionParamKey] = softwareAndOption;
 			information = info;
 			apiName = Utility.GetMethodName(
-											OperationName.DistributeSoftwareToAllMachineWithBackupRestoreOption
+											2
 											);
 			this.backupOption = backupOption;
 			this.restoreOption = restoreOption;

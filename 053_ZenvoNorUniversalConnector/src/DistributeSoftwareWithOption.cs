@@ -71,7 +71,7 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return ElementType.MachinesType;
+                return ElementType.Machine;
             }
         }
         /// <summary>

@@ -51,7 +51,7 @@ namespace ZenvoNor.UniversalConnector {
         // is looked up.
         Model.Scenario scenario = GetScenario(transaction, softwareId);
         resultOptionDetail.IsReflectResult = GetIsReflectResult(transaction, softwareId, targetId);
-        resultOptionDetail.SoftwareImageDetailList.AddRange(GetSoftwareImageDetail(transaction, scenario, targetId));
+        resultOptionDetail.SoftwareImageDetailList = GetSoftwareImageDetail(transaction, scenario, targetId).ToArray();
       }
 
       return resultOptionDetail;

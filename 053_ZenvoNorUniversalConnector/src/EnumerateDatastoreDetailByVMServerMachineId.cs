@@ -74,7 +74,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     // Only partitions with the VM file system flag become datastores; other
                     // partitions are skipped.
-                    if ((diskPartition.Type & DiskPartitionType.VMFileSystem) == DiskPartitionType.VMFileSystem)
+                    if ((diskPartition.Type & DiskType.VMFileSystem) == DiskType.VMFileSystem)
                     {
                         // 割当したDsVoを検索
                         DatastoreSetting setting = new DatastoreSetting();

@@ -131,9 +131,9 @@ namespace ZenvoNor.UniversalConnector
 				try
 				{
 					//リソースイベントを取得
-					ResourceEvent[] resEventArray = iFilter.AllEvents();
+					Core.ResourceEvent[] resEventArray = iFilter.AllEvents();
 					//リソースイベント一覧に設定
-					foreach (ResourceEvent resEvent in resEventArray)
+					foreach (Core.ResourceEvent resEvent in resEventArray)
 					{
 						EventInfo evInfo = new EventInfo();
 						evInfo.ProviderId = resEvent.ProviderId;

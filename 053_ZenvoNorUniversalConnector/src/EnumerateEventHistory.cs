@@ -83,7 +83,7 @@ namespace ZenvoNor.UniversalConnector
 				foreach (EventFilter filter in filterList)
 				{
 					conditionRoot.AddNumeric(
-						filter.Target, filter.Formula, filter.Value);
+						(ConditionTargetType)filter.Target, filter.Formula, filter.Value);
 				}
 			}
 

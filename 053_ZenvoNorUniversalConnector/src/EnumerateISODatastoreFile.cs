@@ -228,7 +228,7 @@ namespace ZenvoNor.UniversalConnector
             {
                 // This is a bit flag test, so a partition that also carries other type bits still
                 // counts as an ISO datastore.
-                if ((diskPartition.Type & DiskPartitionType.VmIso) == DiskPartitionType.VmIso)
+                if ((diskPartition.Type & DiskType.VmIso) == DiskType.VmIso)
                 {
                     this.SetDatastoreByDatastore(diskPartition);
                 }

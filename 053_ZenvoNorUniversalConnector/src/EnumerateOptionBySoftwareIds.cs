@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
@@ -91,7 +92,7 @@ namespace ZenvoNor.UniversalConnector {
         // コマンドオプションは空文字列
         item.CommandOption = String.Empty;
         item.ScenarioPoint = 0;
-        result.SoftwareImageDetailList.Add(item);
+        result.SoftwareImageDetailList = (result.SoftwareImageDetailList ?? new SoftwareImageDetail[0]).Concat(new[] { item }).ToArray();
         // The result flag is set only inside the loop. A scenario with no images still gives
         // false, because that is the default.
         result.IsReflectResult = false;

@@ -3,7 +3,7 @@ using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
-using BatchCollector = ZenvoNor.Model.BatchCollector;
+using BatchCollector = ZenvoNor.ConfigurationManagement.Dao.BatchCollector;
 
 namespace ZenvoNor.UniversalConnector
 {
@@ -35,8 +35,8 @@ namespace ZenvoNor.UniversalConnector
         protected override PolicyCollection InvokeImpl()
         {
             // Other target types get an empty collection rather than an error.
-            if (TargetType != ElementType.BareMetalMachine && TargetType != ElementType.VMServer
-                && TargetType != ElementType.VMGuest && TargetType != ElementType.ServerGroup)
+            if (TargetType != ElementType.Machine && TargetType != ElementType.Machine
+                && TargetType != ElementType.Machine && TargetType != ElementType.ServerGroup)
             {
                 // Only machine and server are valid
                 return new PolicyCollection();

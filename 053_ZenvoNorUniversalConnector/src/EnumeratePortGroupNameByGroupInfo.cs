@@ -40,7 +40,7 @@ namespace ZenvoNor.UniversalConnector {
                     // The Contains check keeps names unique, at a cost of O(n) per lookup.
                     if (!network.DirectFlag && !portGroupNames.Contains(network.Name)) {
                         foreach (Model.VlanDefinition definition in vlanDefinitionDao.Enumerate(network)) {
-                            if ((definition.PortGroupType & PortGroupType.Distributed) == PortGroupType.Distributed || definition.SwitchType == NetworkDeviceType.VirtualSwitch) {
+                            if ((definition.PortGroupType & NetworkType.Distributed) == NetworkType.Distributed || definition.SwitchType == NetworkDeviceType.VirtualSwitch) {
                                 matchCount++;
                             }
                         }

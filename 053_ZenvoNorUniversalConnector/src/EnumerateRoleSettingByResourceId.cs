@@ -157,7 +157,7 @@ namespace ZenvoNor.UniversalConnector
                         setting.Location = serverGroup.Name;
                     }
                     break;
-                case ElementType.PhysicalNetwork:
+                case ElementType.PhysicalGroup:
                     // P-Module
                     dao::PhysicalGroup pgDao = session.GetDao<dao::PhysicalGroup>();
                     PhysicalGroup physicalGroup = pgDao.Read(relation.TargetResourceId);
@@ -167,7 +167,7 @@ namespace ZenvoNor.UniversalConnector
                         if (isLicenseWrite == false)
                         {
                             // LicenseWrite権限の場合、権限対象のタイプは不要
-                            setting.LocationType = ElementType.PhysicalNetwork;
+                            setting.LocationType = ElementType.PhysicalGroup;
                         }
                         // A physical group that is not a network is shown in the storage view.
                         setting.LocationViewType = physicalGroup.Type == PhysicalGroupType.Network ? ViewType.PHYSICAL_NETWORK : ViewType.PHYSICAL_STORAGE;

@@ -171,7 +171,7 @@ namespace ZenvoNor.UniversalConnector
                         setting.Location = serverGroup.Name;
                     }
                     break;
-                case ElementType.PhysicalNetwork:
+                case ElementType.PhysicalGroup:
                     dao::PhysicalGroup pgDao = session.GetDao<dao::PhysicalGroup>();
                     PhysicalGroup physicalGroup = pgDao.Read(resourceId);
                     if (physicalGroup != null)
@@ -180,7 +180,7 @@ namespace ZenvoNor.UniversalConnector
                         if (isLicenseWrite == false)
                         {
                             // LicenseWrite権限の場合、権限対象のタイプは不要
-                            setting.LocationType = ElementType.PhysicalNetwork;
+                            setting.LocationType = ElementType.PhysicalGroup;
                         }
                         setting.LocationViewType = physicalGroup.Type == PhysicalGroupType.Network ? ViewType.PHYSICAL_NETWORK : ViewType.PHYSICAL_STORAGE;
                     }
@@ -214,7 +214,7 @@ namespace ZenvoNor.UniversalConnector
                     }
                     break;
                 // A server target sets only the name, with no LocationType or view type.
-                case ElementType.Server:
+                case ElementType.Machine:
                     dao::Machine serverDao = session.GetDao<dao::Machine>();
                     Machine server = serverDao.Read(resourceId);
                     if (server != null)

@@ -33,7 +33,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Only a machine or a deploy folder can own private sysprep files; any other element
             // type is rejected before the query runs.
-            if (!(type == ElementType.Machine || type == ElementType.DeployFolder))
+            if (!(type == ElementType.Machine || type == ElementType.ServerGroup))
             {
                 throw new ArgumentException(String.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetType"));
             }

@@ -48,7 +48,7 @@ namespace ZenvoNor.UniversalConnector
         protected override void ValidateParameter()
         {
             if (this.type != ElementType.ServerGroup && this.type != ElementType.Service
-                && this.type != ElementType.DomainCategory)
+                && this.type != ElementType.ServerGroup)
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture,
                         Resource.ArgumentExceptionMessage, "targetType"));
@@ -67,7 +67,7 @@ namespace ZenvoNor.UniversalConnector
 
             // A DomainCategory id is treated as a group id from here on; this changes the field,
             // so a second invoke sees Group.
-            if (this.type == ElementType.DomainCategory)
+            if (this.type == ElementType.ServerGroup)
             {
                 // convert the specified ID is a global group
                 this.type = ElementType.ServerGroup;

@@ -49,7 +49,7 @@ namespace ZenvoNor.UniversalConnector
         protected override void ValidateParameter()
         {
             if (this.type != ElementType.ServerGroup && this.type != ElementType.Service
-                && this.type != ElementType.DomainCategory)
+                && this.type != ElementType.ServerGroup)
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture,
                         Resource.ArgumentExceptionMessage, "targetType"));
@@ -66,7 +66,7 @@ namespace ZenvoNor.UniversalConnector
                 return vmSummaryList;
             }
 
-            if (this.type == ElementType.DomainCategory)
+            if (this.type == ElementType.ServerGroup)
             {
                 // convert the specified ID is a global group
                 this.type = ElementType.ServerGroup;

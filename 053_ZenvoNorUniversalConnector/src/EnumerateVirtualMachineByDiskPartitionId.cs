@@ -88,7 +88,7 @@ namespace ZenvoNor.UniversalConnector
                     }
                     // This is a flag test, so a type that has VmfsExtended combined with other
                     // bits still passes.
-                    if ((part.Type & DiskPartitionType.VmfsExtended) != DiskPartitionType.VmfsExtended)
+                    if ((part.Type & DiskType.VmfsExtended) != DiskType.VmfsExtended)
                     {
                         // 念のため
                         throw new ArgumentException(

@@ -505,7 +505,7 @@ namespace ZenvoNor.UniversalConnector
                 // used.
                 foreach (var manager in managerDao.Enumerate(result.Vm))
                 {
-                    if (manager.IsVMServerManager())
+                    if (ManagerUtility.IsVMServerManager(manager))
                     {
                         result.VmServerManager = manager;
                     }

@@ -13,15 +13,6 @@ namespace ZenvoNor.UniversalConnector
     /// </summary>
     internal class GetIntegratedTopology : OperationContract<IntegratedTopology>
     {
-        /// <summary>
-        /// Side of the topology a node list is built for: IN the target topology, OUT the source resources.
-        /// </summary>
-        private enum ObjectDirection
-        {
-            IN,
-            OUT
-        }
-
         private const string KEY_NODETYPE = "nodeType";
         private readonly List<string> VIEW_LIST = new List<string> { VIEW_OPERATION, VIEW_RESOURCE };
         private const string VIEW_OPERATION = "operation";

@@ -226,7 +226,7 @@ namespace ZenvoNor.UniversalConnector {
                 throw new ExecuteException(string.Format(this.Culture, Resource.ExecuteExceptionTopologyPopupDeletePending));
             }
 
-            return new PopupTopology(name, nodeStatus, nodeType);
+            return new PopupTopology(name, nodeStatus, nodeType, null);
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ namespace ZenvoNor.UniversalConnector
     using ConfigurationManagement.Condition;
     using ConfigurationManagement.Condition.Core;
     using Model;
+    using MachineType = ZenvoNor.MachineType;
     using TagCloudDao = ConfigurationManagement.Dao.TagCloud;
     using MachineDao = ConfigurationManagement.Dao.Machine;
 

@@ -7,6 +7,8 @@ namespace ZenvoNor.UniversalConnector
     using ConfigurationManagement.Condition;
     using ConfigurationManagement.Condition.Core;
     using Model;
+    using MachineType = ZenvoNor.MachineType;
+    using RunningStatus = ZenvoNor.RunningStatus;
     using TagCloudDao = ConfigurationManagement.Dao.TagCloud;
     using MachineDao = ConfigurationManagement.Dao.Machine;
 

@@ -6,6 +6,7 @@ namespace ZenvoNor.UniversalConnector
     using ConfigurationManagement.Condition;
     using ConfigurationManagement.Condition.Core;
     using Model;
+    using ManagedStatus = ZenvoNor.ManagedStatus;
     using TagCloudDao = ConfigurationManagement.Dao.TagCloud;
     using MachineDao = ConfigurationManagement.Dao.Machine;
 

@@ -90,7 +90,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // isThrowException is false, so a missing role does not throw here. Unpermitted
             // machines are instead dropped one by one by the predicate below.
-            this.SetRoleCheckParam(targetIds, ElementType.ManagementServer, false, keyword);
+            this.SetRoleCheckParam(targetIds, ElementType.Machine, false, keyword);
 
             this.IsExistPermission = (targetResource) =>
             {

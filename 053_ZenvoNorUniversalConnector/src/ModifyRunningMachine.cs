@@ -88,7 +88,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         protected override ElementType TargetResourceType
         {
-            get { return ElementType.ManagementServer; }
+            get { return ElementType.Machine; }
         }
 
         #endregion

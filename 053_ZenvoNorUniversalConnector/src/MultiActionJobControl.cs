@@ -138,6 +138,7 @@ namespace ZenvoNor.UniversalConnector
                 // Keys are collected first and removed afterwards, because removing entries while
                 // enumerating Keys would invalidate the enumerator.
                 targetKeyList.ForEach((key) => { this.ParameterList.Remove(key); });
+                this.skippedParameterIndexes = value;
             }
         }
 
@@ -148,7 +149,39 @@ namespace ZenvoNor.UniversalConnector
 
         protected internal MethodOfOriginalParameterCheckDelegate ReplaceAsParameterCheck { set { replaceAsParameterCheck = value; } }
 
-        protected internal MethodOfOriginalParameterCheckDelegate AddOriginalAsParameterCheck { set { addOriginalAsParameterCheck = value; } }
+        /// <summary>
+        /// The additional check, called while the parameters are checked with each action key model (read as the
+        /// target resource type) and its parameter at each index that SetTargetForSkipParameterCheck skipped; it
+        /// throws on a wrong value.
+        /// </summary>
+        protected internal Action<ModelBase, object> AddOriginalAsParameterCheck
+        {
+            set
+            {
+                addOriginalAsParameterCheck = (ref string errParameterName) =>
+                {
+                    using (Transaction session = Cmdb.Default.GetTransaction())
+                    {
+                        var dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.BatchCollector>();
+                        foreach (KeyValuePair<Guid, object[]> paramset in this.paramsets)
+                        {
+                            foreach (int index in this.skippedParameterIndexes)
+                            {
+                                if (index < paramset.Value.Length)
+                                {
+                                    value(dao.GetTargetModel(paramset.Key, this.TargetResourceType), paramset.Value[index]);
+                                }
+                            }
+                        }
+                    }
+                };
+            }
+        }
+
+        /// <summary>
+        /// The parameter indexes whose check SetTargetForSkipParameterCheck skipped.
+        /// </summary>
+        private int[] skippedParameterIndexes = new int[0];
 
         protected internal MethodOfNoParameterAndVoidDelegate OriginalProcessBeforeGetActionOrder { set { asParametersOriginalProcess = value; } }
 

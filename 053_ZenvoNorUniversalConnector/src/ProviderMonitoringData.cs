@@ -6,6 +6,9 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.UniversalConnector
 {
+#if DUPLICATE_ProviderMonitoringData
+	// duplicates of 053_ZenvoNorUniversalConnector/src/EventCatalog.cs (EventCatalog, ExecuteException) and of
+	// 001_ZenvoNor/src/UniversalConnector (EventInfo, ResourceEventDetail, ResourceEvent, ResourceEventInformation, CompoundEventsInfo)
 	/// <summary>
 	/// リソース監視の統合管理ツールのイベントカタログに使用されるプロバイダ情報クラスです。
 	/// </summary>
@@ -577,6 +580,7 @@ namespace ZenvoNor.UniversalConnector
 
 		private PolicyEventCompositType compositType;
 	}
+#endif
 
 	/// <summary>
 	/// 実行予定情報クラスします。

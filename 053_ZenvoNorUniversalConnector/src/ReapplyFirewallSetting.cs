@@ -215,7 +215,7 @@ namespace ZenvoNor.UniversalConnector
                 Dao.IpAddressRange dao = session.GetDao<Dao.IpAddressRange>();
 
                 // IpAddressPoolのIpAddressRange一覧のうち、Wellknownを持っているものを抽出
-                addr = new List<IpAddressRange>(dao.Enumerate(ipAddressPool)).Find(new Predicate<IpAddressRange>((cmdbRange) => (cmdbRange.Type  &  (uint)IpAddressRangeType.Wellknown)==1));
+                addr = new List<IpAddressRange>(dao.Enumerate(ipAddressPool)).Find(new Predicate<IpAddressRange>((cmdbRange) => ((uint)cmdbRange.Type  &  (uint)IpAddressRangeType.Wellknown)==1));
 
                 // Without both a private and a public start address no pair can be built, so
                 // translation is skipped rather than failing.

@@ -83,7 +83,7 @@ namespace ZenvoNor.UniversalConnector
             ParameterList[machineIdParamKey] = this.machineId = machineId;
             ParameterList[snapshotNameParamKey] = snapshotName;
             information = info;
-            apiName = Utility.GetMethodName((int)OperationTable.PfmReverttoSnapshot);
+            apiName = Utility.GetMethodName(2);
         }
 
         /// <summary>

@@ -504,6 +504,15 @@ namespace ZenvoNor.UniversalConnector
         }
 
         /// <summary>
+        /// API実行時の権限判定 (the form of UniversalConnectorServer.3.cs: group operations, which operators may run; the
+        /// target is a group unless another type is given)
+        /// </summary>
+        public static List<Guid> CheckApiExecutionAuthority(string keyword, List<Guid> targetResourceIdList, ElementType targetType = ElementType.ServerGroup)
+        {
+            return CheckApiExecutionAuthority(keyword, targetResourceIdList, targetType, UserAccountType.Operators);
+        }
+
+        /// <summary>
         /// API実行時の権限判定
         /// </summary>
         /// <param name="keyword"></param>

@@ -89,7 +89,7 @@ namespace ZenvoNor.UniversalConnector
                     CheckExistFileName(session, host, storageProfile.Location, storageProfile.Name);
                 }
 
-                var machineProfile2 = dao.GetMachineProfile(host);
+                var machineProfile2 = dao.GetMachineProfile(host, null);
                 // This reads ComputerSystemProfile without a null check. An unnamed old profile
                 // belongs to this host and is deleted, while a named one is shared and only
                 // disconnected.

@@ -456,7 +456,7 @@ namespace ZenvoNor.UniversalConnector
 
                         UserAccountCollection users = DataAccessBase<UserAccount, UserAccountCollection>.Enumerate();
 
-                        user = ZenvoNor.DataAccess.UserAccount.Read(userName);
+                        user = System.Linq.Enumerable.FirstOrDefault(users, u => u.Name == userName);
                         if (user == null)
                         {
                             if (isTaltanor) { taltanor_param_for_throw = "UserName"; }

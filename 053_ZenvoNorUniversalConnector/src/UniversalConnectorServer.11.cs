@@ -19,6 +19,7 @@ namespace ZenvoNor.UniversalConnector
 {
     using CustomObject = ZenvoNor.Model.CustomObject;
     using CustomProperty = ZenvoNor.Model.CustomProperty;
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     /// サーバ処理クラス
     /// </summary>

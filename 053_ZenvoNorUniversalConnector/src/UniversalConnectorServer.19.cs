@@ -423,7 +423,7 @@ namespace ZenvoNor.UniversalConnector
                             Logger.MachineLogging(machine);
                             // Only machines whose type has at least one VMType.ALL bit set may be
                             // moved. A physical machine is refused here before any group is read.
-                            if ((machine.Type & VMType.ALL) == VMType.None)
+                            if ((machine.Type & (MachineType.VirtualMachine | MachineType.VMServer)) == MachineType.None)
                             {
                                 throw new ExecuteException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageServerNotVM));
                             }

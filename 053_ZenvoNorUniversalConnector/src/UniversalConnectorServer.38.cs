@@ -12,6 +12,9 @@ namespace ZenvoNor.UniversalConnector
     using System.Threading;
     using System.Net;
     using ConfigurationManagement;
+    using LogicalDiskRelation = ZenvoNor.Model.LogicalDiskRelation;
+    using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
 
     public partial class UniversalConnectorServer : IUniversalConnectorServer, IDisposable
     {
@@ -70,7 +73,7 @@ namespace ZenvoNor.UniversalConnector
                         RoleUtility.CheckApiExecutionAuthority(
                             Utility.GetMethodName(3),
                             new List<Guid>() { hostIdentifier },
-                            ElementType.Host,
+                            ElementType.ServerDefinition,
                             UserAccountType.Administrators,
                             true);
 

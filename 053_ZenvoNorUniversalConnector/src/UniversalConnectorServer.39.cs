@@ -179,7 +179,7 @@ namespace ZenvoNor.UniversalConnector
                 // A null or empty name is rejected before the read, and the caller sees it as an
                 // ArgumentException fault.
                 if (string.IsNullOrEmpty(userName)) { throw new ArgumentNullException("userName"); }
-                ZenvoNor.Model.UserAccount userAccount = ZenvoNor.DataAccess.UserAccount.Read(userName);
+                ZenvoNor.Model.UserAccount userAccount = DataAccessBase<ZenvoNor.Model.UserAccount, UserAccountCollection>.Enumerate().FirstOrDefault(u => u.Name == userName);
                 return userAccount;
             })) as ZenvoNor.Model.UserAccount;
         }

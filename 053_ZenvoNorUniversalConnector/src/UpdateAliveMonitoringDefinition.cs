@@ -83,7 +83,7 @@ namespace ZenvoNor.UniversalConnector
 
         protected override ElementType TargetResourceType
         {
-            get { return ElementType.Physical ; }
+            get { return ElementType.Machine ; }
         }
 
         /// <summary>

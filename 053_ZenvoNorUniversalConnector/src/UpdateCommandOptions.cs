@@ -83,7 +83,7 @@ namespace ZenvoNor.UniversalConnector
         private List<SoftwareImageDetail> GetEnabledCommandOption(SoftwareCommandOptionDetail softwareCommandOptionDetail)
         {
             // FindAll returns a new list, possibly empty, and leaves the caller's list unchanged.
-            return softwareCommandOptionDetail.SoftwareImageDetailList.FindAll(
+            return new List<SoftwareImageDetail>(softwareCommandOptionDetail.SoftwareImageDetailList ?? new SoftwareImageDetail[0]).FindAll(
                 delegate(SoftwareImageDetail softwareImageDetail)
                 {
                     return softwareImageDetail.EnabledCommandOption;

@@ -75,8 +75,8 @@ namespace ZenvoNor.UniversalConnector
             // no event-history entry is written on any path.
             switch (this.targetType)
             {
-                case ElementType.MachineProfileGroup:
-                case ElementType.MachineDefinitionObject:
+                case ElementType.MachineProfile:
+                case ElementType.MachineProfileSetting:
                     this.UpdateMachineProfile();
                     break;
                 case ElementType.Scenario:

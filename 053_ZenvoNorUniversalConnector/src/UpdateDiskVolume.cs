@@ -93,8 +93,8 @@ namespace ZenvoNor.UniversalConnector {
                     if (!Enum.TryParse<ManufacturerId>(diskArray.Manufacturer, out id)) {
                         id = ManufacturerId.Other;
                     }
-                    if ((((int)diskArray.UsesCapability & (int)DiskCapabilities.CONTROL) !=
-                    (int)DiskCapabilities.CONTROL) || (id != ManufacturerId.CALTETIX)) {
+                    if ((((int)diskArray.UsesCapability & (int)StorageCapability.CONTROL) !=
+                    (int)StorageCapability.CONTROL) || (id != ManufacturerId.CALTETIX)) {
                         throw new ExecuteException(Resource.ExecuteExceptionNotUsed);
                     }
                 }

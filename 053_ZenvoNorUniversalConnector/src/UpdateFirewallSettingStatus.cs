@@ -151,7 +151,7 @@ namespace ZenvoNor.UniversalConnector
 
                 if (Logging)
                 {
-                    Logger.DebugLogging(LOG_LEVEL, "JobId : " + job.JobId);
+                    Logger.DebugLogging(DLevel.INFO, "JobId : " + job.JobId);
                 }
 
                 // With IsSync set, GetResult throws on an action failure, so the flag is toggled

@@ -5,7 +5,7 @@ using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
-using BatchCollector = ZenvoNor.Model.BatchCollector;
+using BatchCollector = ZenvoNor.ConfigurationManagement.Dao.BatchCollector;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 
@@ -204,7 +204,7 @@ namespace ZenvoNor.UniversalConnector
             // ターゲットの種類
             switch (this.TargetType)
             {
-                case ElementType.OtherDevice:
+                case ElementType.NetworkDevice:
                     NetworkDevice device = target as NetworkDevice;
                     // Only universal network devices may be changed here; a device of another
                     // network type is reported as not found. Other target kinds pass this check
@@ -233,7 +233,7 @@ namespace ZenvoNor.UniversalConnector
             // ターゲットの種類
             switch (type)
             {
-                case ElementType.OtherDevice:
+                case ElementType.NetworkDevice:
                     NetworkDevice device = target as NetworkDevice;
                     // An empty or null name leaves the stored name as it is, but the address is
                     // always overwritten, so a null IPAddress clears it.
@@ -267,7 +267,7 @@ namespace ZenvoNor.UniversalConnector
                     this.IpAddress = diskArray.IpAddress;
                     break;
 
-				case ElementType.UniversalConnectorDevice:
+				case ElementType.CustomObject:
 					var customObject = target as CustomObject;
 					if (!string.IsNullOrEmpty(co.Name))
 					{

@@ -238,7 +238,7 @@ namespace ZenvoNor.UniversalConnector
                     }
 
                     // I-Storageの場合はIOPSチューニングは処理を行わない。
-                    if ((diskArray.UsesCapability & DiskArrayStorageCapability.CAPABILITY_SBOD_IOPSTUNING) != DiskArrayStorageCapability.CAPABILITY_SBOD_IOPSTUNING
+                    if ((diskArray.UsesCapability & StorageCapability.CAPABILITY_SBOD_IOPSTUNING) != StorageCapability.CAPABILITY_SBOD_IOPSTUNING
                         || manufacturerId != ManufacturerId.VIRTUALSTORE)
                     {
                         throw new ExecuteException(Resource.ExecuteExceptionNotUsed);

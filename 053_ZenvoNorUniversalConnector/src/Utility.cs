@@ -133,7 +133,7 @@ namespace ZenvoNor.UniversalConnector
         }
         /// <summary>
         /// The kinds of text that StringChecke checks. Only the kinds whose rule a file of the tree shows are
-        /// written; the callers of the other kinds (UnitName, ProfileName, ResourcePoolName, VtnName, ...) wait.
+        /// checked; the other kinds are named (their callers build) and refused.
         /// </summary>
         internal enum StringCheckType
         {
@@ -142,6 +142,25 @@ namespace ZenvoNor.UniversalConnector
             HostName,
             OsPassword,
             VM,
+            // Kinds whose rule no file of the tree shows (s6-conn): StringChecke and GetMaxLength refuse them
+            // (ArgumentOutOfRangeException) rather than let a text pass under a made-up rule.
+            VtnName,
+            ResourcePoolName,
+            ProfileName,
+            UnitName,
+            OwnerName,
+            NetworkName,
+            CustomTemplate,
+            WorkingGroupName,
+            SmartGroupName,
+            RoleName,
+            ResourceId,
+            IpRangeName,
+            DomainSuffix,
+            DomainPass,
+            DomainName,
+            DomainAccount,
+            CustomProperty,
         }
 
         /// <summary>
@@ -190,6 +209,69 @@ namespace ZenvoNor.UniversalConnector
                 default:
                     throw new ArgumentOutOfRangeException("type");
             }
+        }
+
+        /// <summary>
+        /// The pattern a group name must match (IsFreeString). The rule stands in no file of the tree, so no name
+        /// passes: reading it throws NotSupportedException.
+        /// </summary>
+        internal static string AllowedStringForGroup
+        {
+            get { throw new NotSupportedException("The group name rule stands in no file of the tree."); }
+        }
+
+        /// <summary>
+        /// Checks a user account's password (plain text): 1 to 128 printable ASCII characters without spaces, the
+        /// rule that UniversalConnectorServer.10.cs applies to a changed password (048's user commands also stop at
+        /// 128 characters).
+        /// </summary>
+        internal static void ValidateUserPasswod(string password)
+        {
+            if (password == null || !IsFreeString(password, "^[!-~]{1,128}$"))
+            {
+                throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageDataIsTooLong, "Password"));
+            }
+        }
+
+        /// <summary>
+        /// Checks the root password of a Linux image (plain text) before it is stored: at most 23 characters, as
+        /// UniversalConnectorServer.34.cs says (the characters it allows stand in no file, so they are not checked).
+        /// </summary>
+        internal static void CheckLinuxPassword(string password)
+        {
+            if (password == null || password.Length > 23)
+            {
+                throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageDataIsTooLong, "Password"));
+            }
+        }
+
+        /// <summary>
+        /// Checks the traffic shaping values of a network profile copy. Which values it keeps stands in no file
+        /// of the tree, so it throws NotSupportedException rather than pass them unchecked.
+        /// </summary>
+        internal static void FilterTrafficShaping(ZenvoNor.Model.NetworkProfile profile)
+        {
+            throw new NotSupportedException("The traffic shaping rule stands in no file of the tree.");
+        }
+
+        /// <summary>
+        /// Checks the traffic shaping values of each network profile of a machine profile copy.
+        /// </summary>
+        internal static void FilterTrafficShaping(ZenvoNor.Model.MachineProfile profile)
+        {
+            foreach (ZenvoNor.Model.NetworkProfile networkProfile in profile.NetworkProfiles)
+            {
+                FilterTrafficShaping(networkProfile);
+            }
+        }
+
+        /// <summary>
+        /// Makes newMaster the master machine of the software (none when null); the caller updates the scenario.
+        /// </summary>
+        internal static void ExchangeMasterVm(ZenvoNor.ConfigurationManagement.Dao.Machine machineDao, ZenvoNor.Model.Scenario scenario,
+            ZenvoNor.Model.Machine oldMaster, ZenvoNor.Model.Machine newMaster)
+        {
+            scenario.MachineId = newMaster == null ? Guid.Empty : newMaster.Identifier;
         }
     }
 }

@@ -304,7 +304,7 @@ public partial class Operating_Action_DependencyAction : TALTANORPage
                 TALTANORTreeNode treeNode = CreateTreeNode(viewType, node);
                 if (treeNode != null)
                 {
-                    TALTANORNode[] chid = node.ChildNodes;
+                    TALTANORNode[] chid = node.ChildNodes?.ToArray();
                     root.Add(treeNode);
                     // Recurses depth-first. Children are added after their parent, so the tree
                     // keeps the source order.

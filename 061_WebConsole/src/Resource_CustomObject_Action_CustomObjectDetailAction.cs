@@ -43,10 +43,10 @@ public class Resource_CustomObject_Action_CustomObjectDetailAction : TALTANORPag
                 // basic information table.
                 ZenvoNor.Model.PolicyCollection customPolicy = policyManager.EnumeratePolicyOfTarget(TALTANORUtility.StringToGuid(Request["id"]), ElementType.CustomObject);
                 serializerData.Add("baseinfotable", InitBaseInfoTable(customObj, customPolicy));
-                serializerData.Add("relationsettingtable", InitRelationSettingTable(customObj.RelationSetting));
+                serializerData.Add("relationsettingtable", InitRelationSettingTable(customObj.RelationSetting?.ToArray()));
                 // Adds its own entries, the node list and its page-size box, to serializerData
                 // instead of returning a value.
-                InitNodeListTable(customObj.NodeDetailList);
+                InitNodeListTable(customObj.NodeDetailList?.ToArray());
                 // Passed to the event history table as a client-side parameter, so paging requests
                 // can tell the client which object they belong to.
                 string param = "parentId:'" + Request["id"] + "'";
@@ -118,7 +118,7 @@ public class Resource_CustomObject_Action_CustomObjectDetailAction : TALTANORPag
             foreach (CustomObjectNodeDetail customObjectNodeDetail in customObjectNodeDetailArray)
             {
                 List<TALTANORTableRow> childRowList = new List<TALTANORTableRow>();
-                RelationSetting[] relations = customObjectNodeDetail.RelationSetting;
+                RelationSetting[] relations = customObjectNodeDetail.RelationSetting?.ToArray();
                 if (relations != null && relations.Length > 0)
                 {
                     foreach (RelationSetting relation in relations)

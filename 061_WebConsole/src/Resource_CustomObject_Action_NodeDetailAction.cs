@@ -42,7 +42,7 @@ public class Resource_CustomObject_Action_NodeDetailAction : TALTANORPage, Syste
                 // that does nothing when clicked.
                 serializeData.Add("nodepath", TALTANORUtility.GetNodepath(Request["parentid"], customNode.CustomObjectNode.Name, "javascript:return void(0);"));
                 serializeData.Add("baseinfotable", InitBaseInfoTable(customNode));
-                serializeData.Add("relationsettingtable", InitRelationSettingTable(customNode.RelationSetting));
+                serializeData.Add("relationsettingtable", InitRelationSettingTable(customNode.RelationSetting?.ToArray()));
                 break;
             default:
                 break;

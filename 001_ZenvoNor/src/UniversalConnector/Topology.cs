@@ -321,6 +321,8 @@ namespace ZenvoNor.UniversalConnector
 		}
 	}
 
+#if DUPLICATE_GroupInfo
+	// duplicate of 053_ZenvoNorUniversalConnector/src/GetJobList.cs
 	/// <summary>
 	/// グループ情報を示すデータ契約です。
 	/// </summary>
@@ -466,6 +468,7 @@ namespace ZenvoNor.UniversalConnector
 			}
 		}
 	}
+#endif
 
 	/// <summary>
 	/// 機器登録情報を示すデータ契約です。

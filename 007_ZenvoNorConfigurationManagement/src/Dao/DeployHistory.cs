@@ -61,5 +61,38 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 }
             } );
         }
+
+        /// <summary>
+        /// 全マシンの、現在の版 (最新の CurrentNumber) より古いデプロイ履歴を削除します。
+        /// </summary>
+        public void DeleteOld()
+        {
+            ModifyModel( (ModifyCommand)delegate
+            {
+                using ( SqlCommand command = Utility.CreateCommand( Session, "DELETE FROM TBL_DeployHistory WHERE CurrentNumber < (SELECT MAX(h.CurrentNumber) FROM TBL_DeployHistory AS h WHERE (h.MachineId = TBL_DeployHistory.MachineId))" ) )
+                {
+                    command.ExecuteNonQuery();
+                }
+            } );
+        }
+
+        /// <summary>
+        /// 指定したマシンの、現在の版より古いデプロイ履歴を削除します。
+        /// </summary>
+        public void DeleteOld( IEnumerable<Guid> machineIds )
+        {
+            Utility.ThrowNullException( Utility.GetMethodName(), machineIds, "machineIds" );
+            ModifyModel( (ModifyCommand)delegate
+            {
+                foreach ( Guid machineId in machineIds )
+                {
+                    using ( SqlCommand command = Utility.CreateCommand( Session, "DELETE FROM TBL_DeployHistory WHERE (MachineId = @Id) AND CurrentNumber < (SELECT MAX(h.CurrentNumber) FROM TBL_DeployHistory AS h WHERE (h.MachineId = @Id))" ) )
+                    {
+                        command.Parameters.Add( "@Id", SqlDbType.UniqueIdentifier ).Value = machineId;
+                        command.ExecuteNonQuery();
+                    }
+                }
+            } );
+        }
     }
 }

@@ -40,5 +40,24 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 return ((Adapter.DeployImageRelationTableAdapters.TBL_DeployImageRelationTableAdapter)TableAdapter).Enumerate(targetId, scenarioPoint, scenario);
             });
         }
+
+        /// <summary>
+        /// Replaces the images of the scenario deployed to the target at the scenario point with the given
+        /// relations (053's command option settings register them so).
+        /// </summary>
+        public void Relate(Guid targetId, ScenarioPoint scenarioPoint, Guid scenarioId, IEnumerable<global::ZenvoNor.Model.DeployImageRelation> relations)
+        {
+            Utility.ThrowNullException(Utility.GetMethodName(), relations, "relations");
+            global::ZenvoNor.Model.Scenario scenario = Session.GetDao<Scenario>().Read(scenarioId);
+            Utility.ThrowNullException(Utility.GetMethodName(), scenario, "scenario");
+            foreach (global::ZenvoNor.Model.DeployImageRelation old in new List<global::ZenvoNor.Model.DeployImageRelation>(Enumerate(targetId, scenarioPoint, scenario)))
+            {
+                Delete(old);
+            }
+            foreach (global::ZenvoNor.Model.DeployImageRelation relation in relations)
+            {
+                Create(relation);
+            }
+        }
     }
 }

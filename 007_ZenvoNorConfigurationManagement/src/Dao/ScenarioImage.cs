@@ -14,6 +14,14 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         internal ScenarioImage( Transaction session ) : base( session ) { TableAdapter = session.GetAdapter<TBL_ScenarioImageTableAdapter>(); }
 
         /// <summary>
+        /// 更新処理 (updatePassword が false のときマスタマシンのパスワードは更新しません)。
+        /// </summary>
+        public void Update( ZenvoNor.Model.ScenarioImage model, bool updatePassword )
+        {
+            UpdateAcceptPassword( model, updatePassword );
+        }
+
+        /// <summary>
         /// シナリオのイメージを列挙します。
         /// </summary>
         public IEnumerable<ZenvoNor.Model.ScenarioImage> Enumerate( ZenvoNor.Model.Scenario model )

@@ -234,6 +234,9 @@ namespace ZenvoNor.OptimalPlacement
 		Unknown,
 		Group,
 		Host,
+		// 053 server (s6-conn): other spellings of Unknown and Group
+		None = Unknown,
+		ServerGroup = Group,
 	}
 	
 	/// <summary>

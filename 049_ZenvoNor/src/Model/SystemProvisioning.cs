@@ -978,6 +978,8 @@ namespace ZenvoNor.UniversalConnector {
     using System;
     
     
+#if DUPLICATE_JobDetail
+    // duplicate of 053_ZenvoNorUniversalConnector/src/ProviderMonitoringData.cs
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="JobDetail", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.UniversalConnector" +
@@ -996,6 +998,7 @@ namespace ZenvoNor.UniversalConnector {
             }
         }
     }
+#endif
 }
 namespace ZenvoNor.UniversalConnector {
     using System.Runtime.Serialization;

@@ -91,9 +91,9 @@ namespace WebConsole.Web.Util
                         continue;
                     }
                     rootNode.Add(treenode);
-                    if (node.ChildNodes != null && node.ChildNodes.Length > 0)
+                    if (node.ChildNodes != null && node.ChildNodes.Count > 0)
                     {
-                        GenerateChildCategoryNodes(node.ChildNodes, treenode, EnumerateGroup);
+                        GenerateChildCategoryNodes(node.ChildNodes.ToArray(), treenode, EnumerateGroup);
                     }
                 }
             }
@@ -130,9 +130,9 @@ namespace WebConsole.Web.Util
                     continue;
                 }
                 parent.Add(currNode);
-                if (snode.ChildNodes != null && snode.ChildNodes.Length > 0)
+                if (snode.ChildNodes != null && snode.ChildNodes.Count > 0)
                 {
-                    GenerateChildCategoryNodes(snode.ChildNodes, currNode, EnumerateGroup);
+                    GenerateChildCategoryNodes(snode.ChildNodes.ToArray(), currNode, EnumerateGroup);
                 }
             }
 

@@ -1,0 +1,44 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using Microsoft.Win32;
+using Xunit;
+
+namespace ZenvoNor.Tests.UniversalConnector
+{
+    /// <summary>
+    /// The universal connector as its clients reach it: 053's server in a ServiceHost on 127.0.0.1 and 001's client
+    /// proxy over net.tcp.
+    /// </summary>
+    public class UniversalConnectorServerTests
+    {
+        [Fact]
+        public void ClientReadsTheProductVersionTheServerFindsInTheRegistry()
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM"))
+            {
+                key.SetValue("Version", "7.1");
+            }
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
+
+            ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+            host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
+            host.Open();
+            try
+            {
+                var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                Assert.Equal("7.1", client.GetPvmProductVersion());
+                client.Close();
+            }
+            finally
+            {
+                host.Close();
+            }
+        }
+    }
+}
