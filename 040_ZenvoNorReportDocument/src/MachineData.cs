@@ -205,23 +205,15 @@ namespace ZenvoNor.ReportDocument
         /// </summary>
         public void RetrieveHost(Transaction session)
         {
-            foreach (var manager in session.GetDao<Dao.Manager>().Enumerate(Machine))
+            var host = session.GetDao<Dao.Machine>().GetVMServer(Machine);
+            if (host != null)
             {
-                if (manager.InstalledMachineId == Guid.Empty)
+                VMServer = New(host, null);
+                foreach (var pg in session.GetDao<Dao.PhysicalGroup>().Enumerate(host, PhysicalGroupType.Virtual))
                 {
-                    continue;
+                    Datacenter = DatacenterData.New(pg, session);
+                    break;
                 }
-                var host = session.GetDao<Dao.Machine>().Read(manager.InstalledMachineId);
-                if (host != null)
-                {
-                    VMServer = New(host, null);
-                    foreach (var pg in session.GetDao<Dao.PhysicalGroup>().Enumerate(host, PhysicalGroupType.Virtual))
-                    {
-                        Datacenter = DatacenterData.New(pg, session);
-                        break;
-                    }
-                }
-                break;
             }
         }
 
