@@ -25,7 +25,7 @@ namespace ZenvoNor.UniversalConnector
 		/// <returns></returns>
 		override protected object InvokeImpl()
 		{
-			String ActivityId = ServiceSecurityContext.Current.AuthorizationContext.Id;
+			String ActivityId = UserManagement.CurrentSessionId;
 			//ログオン時のユーザ情報の取得を最初に行う（ログオフ時にセッションを破棄してしまうため）
 			UserAccount logonUser = UserManagement.GetLogOnUser();
 			IPAddress ipAddress = null;

@@ -213,7 +213,7 @@ namespace ZenvoNor.UniversalConnector
 			//ログインIPアドレス生成
 			logonUser.LoginIPAddress = LoginIPAddress;
 
-            String ActivityId = ServiceSecurityContext.Current.AuthorizationContext.Id;
+            String ActivityId = UserManagement.CurrentSessionId;
             int thread = Thread.CurrentThread.ManagedThreadId;
             if (Logging)
             {

@@ -306,7 +306,7 @@ namespace ZenvoNor.UniversalConnector
         protected virtual void CheckCondition()
         {
             // セッションIDを取得
-            string sessionId = ServiceSecurityContext.Current.AuthorizationContext.Id;
+            string sessionId = UserManagement.CurrentSessionId;
 
             // 実行対象アカウント情報を取得
             UserAccount account = UserManagement.GetLogOnUser();

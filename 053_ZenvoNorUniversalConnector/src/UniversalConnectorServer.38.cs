@@ -563,7 +563,7 @@ namespace ZenvoNor.UniversalConnector
                 // ユーザ単位
                 // SessionInformationから該当データを取得し返す
                 // TransactionはOpenしていないがOpenしている場合も可
-                string sessionId = System.ServiceModel.ServiceSecurityContext.Current.AuthorizationContext.Id;
+                string sessionId = UserManagement.CurrentSessionId;
                 var userInfo = UserManagement.GetLogOnUser();
                 if (userInfo == null)
                 {
@@ -689,7 +689,7 @@ namespace ZenvoNor.UniversalConnector
                 // ユーザ単位
                 // SessionInformationから該当データを取得し返す
                 // TransactionはOpenしていないがOpenしている場合も可
-                string sessionId = System.ServiceModel.ServiceSecurityContext.Current.AuthorizationContext.Id;
+                string sessionId = UserManagement.CurrentSessionId;
                 var userInfo = UserManagement.GetLogOnUser();
                 if (userInfo == null)
                 {

@@ -48,7 +48,7 @@ namespace ZenvoNor.UniversalConnector
             try
             {
                 // セッションＩＤの取得
-                string sessionId = ServiceSecurityContext.Current.AuthorizationContext.Id;
+                string sessionId = UserManagement.CurrentSessionId;
                 //ユーザアカウントの取得
                 ZenvoNor.Model.UserAccount userAccount = UserManagement.GetLogOnUser();
 

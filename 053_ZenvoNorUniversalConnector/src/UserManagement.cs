@@ -51,6 +51,24 @@ namespace ZenvoNor.UniversalConnector
         public const string AccessKeyId = "AccessKeyId";
         public const string SecretAccessKey = "SecretAccessKey";
         /// <summary>
+        /// The id of the caller's session: its security context's authorization context id, or, where the binding
+        /// gives no security context (Mono, whose ServiceSecurityContext.Current is always null), the channel
+        /// session's id.
+        /// </summary>
+        internal static string CurrentSessionId
+        {
+            get
+            {
+                ServiceSecurityContext securityContext = ServiceSecurityContext.Current;
+                if (securityContext != null && securityContext.AuthorizationContext != null)
+                {
+                    return securityContext.AuthorizationContext.Id;
+                }
+                return OperationContext.Current == null ? null : OperationContext.Current.SessionId;
+            }
+        }
+
+        /// <summary>
         /// user.confirm用にsessionIDでuserAccountを管理します。
         /// </summary>
         /// <returns></returns>
@@ -59,7 +77,7 @@ namespace ZenvoNor.UniversalConnector
             try
             {
                 // session idを取得。
-                string sessionId = ServiceSecurityContext.Current.AuthorizationContext.Id;
+                string sessionId = CurrentSessionId;
 
                 // 権限Ver1.01
                 // 親子ロールに対応するため、ユーザ権限を結合（マージ）する
@@ -84,7 +102,7 @@ namespace ZenvoNor.UniversalConnector
             try
             {
                 // session idを取得。
-                string sessionId = ServiceSecurityContext.Current.AuthorizationContext.Id;
+                string sessionId = CurrentSessionId;
 
                 if (userList.ContainsKey(sessionId))
                 {
@@ -394,7 +412,7 @@ namespace ZenvoNor.UniversalConnector
             try
             {
                 // session idを取得。
-                string sessionId = ServiceSecurityContext.Current.AuthorizationContext.Id;
+                string sessionId = CurrentSessionId;
 
                 UserAccount user = userList[sessionId];
 

@@ -18,7 +18,7 @@ namespace ZenvoNor.UniversalConnector
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string GetMethodName()
         {
-            return GetMethodNameOfFrame(2);
+            return GetMethodNameOfFrame(1);
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace ZenvoNor.UniversalConnector
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string GetMethodName(int skipFrames)
         {
-            return GetMethodNameOfFrame(skipFrames + 1);
+            return GetMethodNameOfFrame(skipFrames);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
