@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
@@ -10,7 +11,6 @@ using ZenvoNor.WebConnector.Models;
 using PlacementRestrictions = ZenvoNor.WebConnector.Models.Responses.v20151201.PlacementRestrictions;
 using CaltetixPlacementRestriction = ZenvoNor.WebConnector.Models.Responses.v20151201.PlacementRestriction;
 using UpdateOrCreatePlacementRestriction = ZenvoNor.WebConnector.Models.Requests.v20151201.UpdateOrCreatePlacementRestriction;
-using RestrictionItem = ZenvoNor.WebConnector.Models.Responses.v20151201.RestrictionItem;
 
 namespace ZenvoNor.WebConnector.Logics
 {
@@ -78,6 +78,102 @@ namespace ZenvoNor.WebConnector.Logics
             {
                 return FindPlacementRestriction(tran, designator).ToUcModel();
             }
+        }
+
+        internal T EnumeratePlacementRestrictionInternal<T, E>(string groupPath, Impl.v20151201.PlacementRestrictionLogic com)
+            where T : List<E>, new()
+            where E : CaltetixPlacementRestriction
+        {
+            var group = GetVMServerModel(groupPath);
+            using (var tran = Cmdb.Default.GetTransaction())
+            {
+                return tran.GetDao<ConfigurationManagement.Dao.PlacementRestriction>().Enumerate(group)
+                    .Select(e => (E)com.CreatePlacementRestrictionFromCmdbModel(tran, e))
+                    .ToCollection<T, E>();
+            }
+        }
+
+        internal T GetPlacementRestriction<T>(RestrictionDesignator designator, Impl.v20151201.PlacementRestrictionLogic com)
+            where T : CaltetixPlacementRestriction
+        {
+            using (var tran = Cmdb.Default.GetTransaction())
+            {
+                var model = FindPlacementRestriction(tran, designator);
+                if (model == null)
+                {
+                    throw new HttpPlacementRestrictionNotFoundException(designator);
+                }
+                return (T)com.CreatePlacementRestrictionFromCmdbModel(tran, model);
+            }
+        }
+
+        /// <summary>
+        ///     The restriction of the designator's VM server model with that source and target (null when none).
+        /// </summary>
+        internal PlacementRestriction FindPlacementRestriction(Transaction tran, RestrictionDesignator designator)
+        {
+            var source = GetRestrictionItem(designator.Source, designator.SourceType);
+            var target = GetRestrictionItem(designator.Target, designator.TargetType);
+            return FindPlacementRestriction(tran, designator.Group, source, target);
+        }
+
+        private PlacementRestriction FindPlacementRestriction(Transaction tran, string groupPath, RestrictionItem source, RestrictionItem target)
+        {
+            var group = GetVMServerModel(groupPath);
+            return tran.GetDao<ConfigurationManagement.Dao.PlacementRestriction>().Enumerate(group)
+                .FirstOrDefault(e => e.SourceId == source.Identifier && e.TargetId == target.Identifier);
+        }
+
+        /// <summary>
+        ///     The host or restriction group that the name stands for; a name that stands for none is not found.
+        /// </summary>
+        internal RestrictionItem GetRestrictionItem(string name, WebRestrictionItemType type)
+        {
+            switch (type)
+            {
+                case WebRestrictionItemType.Host:
+                    return new RestrictionItem(name, LogicFactory.Get<IHostLogic>().GetHostDetailByHostDesignator(name, false));
+                case WebRestrictionItemType.RestrictionGroup:
+                    using (var tran = Cmdb.Default.GetTransaction())
+                    {
+                        var restrictionGroup = tran.GetDao<ConfigurationManagement.Dao.RestrictionGroup>().Enumerate()
+                            .FirstOrDefault(e => e.Name == name);
+                        if (restrictionGroup == null)
+                        {
+                            throw new HttpRestrictionGroupNotFoundException(null, name);
+                        }
+                        return new RestrictionItem(name, restrictionGroup);
+                    }
+                default:
+                    return new RestrictionItem();
+            }
+        }
+
+        /// <summary>
+        /// Rejects a restriction group that is not of the expected type.
+        /// </summary>
+        private void ValidateType(string itemType, RestrictionGroup group, RestrictionGroupType type)
+        {
+            if (group.Type != type)
+            {
+                throw new HttpInvalidRestrictionItemException(itemType, group.Name, type, group.Type);
+            }
+        }
+
+        private void DeletePlacementRestriction(string groupPath, RestrictionItem source, RestrictionItem target)
+        {
+            PlacementRestriction model;
+            using (var tran = Cmdb.Default.GetTransaction())
+            {
+                model = FindPlacementRestriction(tran, groupPath, source, target);
+            }
+            if (model == null)
+            {
+                Logger.Info("PlacementRestriction not found (already deleted?): group={0}, source={1}, target={2}", groupPath, source, target);
+                return;
+            }
+            Logger.Info("Delete PlacementRestriction: Id={0}, Type={1}, SourceId={2}, TargetId={3}", model.Identifier, model.Type, model.SourceId, model.TargetId);
+            Client.DeletePlacementRestriction(new[] { model.Identifier });
         }
 
         /// <summary>
