@@ -1136,6 +1136,8 @@ namespace ZenvoNor {
         Release = 874,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UnSet = 875,
+        // 060 web connector: a network profile that only states the NIC as it is (no request)
+        State = None,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

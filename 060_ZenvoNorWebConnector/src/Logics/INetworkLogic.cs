@@ -404,6 +404,10 @@ namespace ZenvoNor.WebConnector.Logics
     public interface IStorageLogic : ILogic
     {
         ZenvoNor.WebConnector.Models.Responses.v20130406.DiskArrays EnumerateDiskArray();
+        /// <summary>
+        /// The disk array of that name and (when given) serial number; not found is an error.
+        /// </summary>
+        DiskArray GetDiskArray(string diskArrayName, string serialNumber);
 
         ZenvoNor.WebConnector.Models.Responses.v20130406.DiskVolumes EnumerateDiskVolume(string diskArrayName, string serialNumber);
         ZenvoNor.WebConnector.Models.Responses.v20141225.DiskVolumes EnumerateDiskVolume2(string diskArrayName, string serialNumber);

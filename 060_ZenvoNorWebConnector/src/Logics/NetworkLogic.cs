@@ -399,7 +399,7 @@ namespace ZenvoNor.WebConnector.Logics
 
             // A null PortGroup in the request sets VlanDefinitions to null instead of keeping the
             // existing definitions.
-            setting.VlanDefinitions = CreateVlanDefinitionsFromWebModel(setting, req.PortGroup, ver);
+            setting.VlanDefinitions.SetItems(CreateVlanDefinitionsFromWebModel(setting, req.PortGroup, ver));
             // ApiVersion values compare as yyyymmdd integers, so 20140410 and later take the
             // IPAddressPools list and reject a request that supplies only the single
             // IPAddressPool.
@@ -407,19 +407,19 @@ namespace ZenvoNor.WebConnector.Logics
                 if (req.IPAddressPool != null && req.IPAddressPools.IsEmpty()) {
                     throw new HttpInvalidNetworkSettingException("IPAddressPool is obsolete, use IPAddressPools instead.");
                 }
-                setting.IpAddressPools = CreateIpAddressPoolsFromWebModel(setting, req.IPAddressPools, ver);
+                setting.IpAddressPools.SetItems(CreateIpAddressPoolsFromWebModel(setting, req.IPAddressPools, ver));
             } else {
                 // Older versions take the single IPAddressPool and reject a request that supplies
                 // only the list. If both are sent, the list is ignored.
                 if (req.IPAddressPool == null && req.IPAddressPools.IsNotEmpty()) {
                     throw new HttpInvalidNetworkSettingException("IPAddressPools is not supported on this version, use IPAddressPool instead.");
                 }
-                setting.IpAddressPools = CreateIpAddressPoolsFromWebModel(setting, req.IPAddressPool, ver);
+                setting.IpAddressPools.SetItems(CreateIpAddressPoolsFromWebModel(setting, req.IPAddressPool, ver));
             }
 
             // Before 20130406 the firewall settings are left untouched.
             if (20130406 <= (int)ver)
-                setting.FirewallSettings = CreateFirewallSettingsFromWebModel(setting, req.FirewallSetting);
+                setting.FirewallSettings.SetItems(CreateFirewallSettingsFromWebModel(setting, req.FirewallSetting));
 
             return setting;
         }
@@ -660,8 +660,8 @@ namespace ZenvoNor.WebConnector.Logics
                 firewall = new FirewallProfile {
                     DirectFlag = true,
                     Number = no + 1,
-                    PacketFilteringProfiles = new[] { packet },
                 };
+                firewall.PacketFilteringProfiles.Add(packet);
 
                 firewalls.Add(firewall);
                 no += 1;
@@ -681,7 +681,7 @@ namespace ZenvoNor.WebConnector.Logics
             }
 
             Logger.Info("Delete LogicalNetwork: {0} (Id: {1})", setting.Network.Name, setting.Network.Identifier);
-            Client.DeleteNetwork(setting.Network.Identifier);
+            Client.DeleteNetwork(new[] { setting.Network.Identifier });
             NetworkSettings = null;
         }
 
@@ -829,12 +829,60 @@ namespace ZenvoNor.WebConnector.Logics
             // handles them.
             if (vlanid.Contains(",")) {
                 var tmp = vlanid.Split(',');
-                return tmp.Select(e => e.ToInt32()).ToArray();
+                return tmp.Select(e => e.ToInt32(10)).ToArray();
             }
 
-            return new[] { vlanid.ToInt32() };
+            return new[] { vlanid.ToInt32(10) };
         }
 
+
+        internal NetworkSetting[] EnumerateNetworkSetting()
+        {
+            return Client.EnumerateNetworkSetting();
+        }
+
+        internal T EnumerateLogicalNetworkInternal<T, E>(LogicalNetworkLogic_v20120304 conv)
+            where T : List<E>, new()
+            where E : LogicalNetworkBase_v20120304
+        {
+            using (var session = Cmdb.Default.GetTransaction()) {
+                // Every logical network, by name; settings without a Network are skipped.
+                return (EnumerateNetworkSetting() ?? new NetworkSetting[0])
+                    .Where(e => e.Network != null)
+                    .OrderBy(e => e.Network.Name)
+                    .Select(e => (E)(object)conv.CreateLogicalNetworkFromCmdbModel(session, e))
+                    .ToCollection<T, E>();
+            }
+        }
+
+        internal IEnumerable<VlanDetail> EnumerateVlanDetailByVMS(Transaction session, Machine vms)
+        {
+            return Client.EnumerateVlanDetailByVMServerId(vms.Identifier) ?? new VlanDetail[0];
+        }
+
+        /// <summary>
+        /// The logical network's firewall setting from the request: the existing setting is kept
+        /// and updated; a request without one removes it.
+        /// </summary>
+        internal ZenvoNor.Model.FirewallSetting[] CreateFirewallSettingsFromWebModel(NetworkSetting setting, Models.Common.v20130406.FirewallSetting req)
+        {
+            if (req == null)
+                return null;
+
+            var firewall = setting.FirewallSettings.FirstOrDefault() ?? new ZenvoNor.Model.FirewallSetting();
+            firewall.NetworkId = setting.Network.Identifier;
+            firewall.EnableFlag = true;
+            firewall.FirewallName = req.Firewall;
+            firewall.AddressTranslationFlag = req.AddressTranslation;
+            firewall.FirewallProfiles.SetItems(CreatePacketFilteringRulesFromWebModel(req.PacketFilteringRules));
+            return new[] { firewall };
+        }
+
+        internal PrivateVlan FindPrivateVlan(NetworkDevice sw, int primaryId, int secondaryId)
+        {
+            return (Client.EnumeratePrivateVlanBydvSwitchId(sw.Identifier) ?? new PrivateVlan[0])
+                .FirstOrDefault(e => e.PrimaryId == primaryId && e.SecondaryId == secondaryId);
+        }
 
         internal PrivateVlan GetPrivateVlan(NetworkDevice sw, int primaryId, int secondaryId)
         {

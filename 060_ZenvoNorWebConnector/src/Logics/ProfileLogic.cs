@@ -280,11 +280,11 @@ namespace ZenvoNor.WebConnector.Logics
             // NRE対策
             if (baseMachineProfile.NetworkProfiles == null)
             {
-                baseMachineProfile.NetworkProfiles = new Model.NetworkProfile[0];
+                baseMachineProfile.NetworkProfiles.SetItems(new Model.NetworkProfile[0]);
             }
             if (baseMachineConfiguration.NetworkProfiles == null)
             {
-                baseMachineConfiguration.NetworkProfiles = new Model.NetworkProfile[0];
+                baseMachineConfiguration.NetworkProfiles.SetItems(new Model.NetworkProfile[0]);
             }
 
             // ToDictionary throws if two standard network profiles share an IndexId.
@@ -319,7 +319,7 @@ namespace ZenvoNor.WebConnector.Logics
                 }
             }
 
-            baseMachineProfile.NetworkProfiles = newNetProfiles.ToArray();
+            baseMachineProfile.NetworkProfiles.SetItems(newNetProfiles.ToArray());
         }
 
         /// <summary>
@@ -338,11 +338,11 @@ namespace ZenvoNor.WebConnector.Logics
             // NRE対策
             if (baseMachineProfile.NetworkProfiles == null)
             {
-                baseMachineProfile.NetworkProfiles = new Model.NetworkProfile[0];
+                baseMachineProfile.NetworkProfiles.SetItems(new Model.NetworkProfile[0]);
             }
             if (baseMachineConfiguration.NetworkProfiles == null)
             {
-                baseMachineConfiguration.NetworkProfiles = new Model.NetworkProfile[0];
+                baseMachineConfiguration.NetworkProfiles.SetItems(new Model.NetworkProfile[0]);
             }
 
             // SafeToDictionary is used here so that host entries with duplicate IndexIds do not
@@ -364,7 +364,7 @@ namespace ZenvoNor.WebConnector.Logics
                 newNetProfiles.Add(e);
             }
 
-            baseMachineProfile.NetworkProfiles = newNetProfiles.ToArray();
+            baseMachineProfile.NetworkProfiles.SetItems(newNetProfiles.ToArray());
         }
 
         /// <summary>
@@ -389,9 +389,9 @@ namespace ZenvoNor.WebConnector.Logics
                 return;
             }
 
-            machineProfile.NetworkProfiles =
+            machineProfile.NetworkProfiles.SetItems(
                 machineProfile.NetworkProfiles
-                    .Where(e => e.Source != ProfileSource.Scenario).ToArray();
+                    .Where(e => e.Source != ProfileSource.Scenario).ToArray());
         }
 
         /// <summary>
@@ -430,17 +430,35 @@ namespace ZenvoNor.WebConnector.Logics
             // a host source the existing disks are carried over and any disk request is discarded.
             if (baseProfileSource == ProfileSource.Machine)
             {
-                result.StorageProfiles = this.MergeStorageModifyRequest(baseMachineProfile.StorageProfiles, result.StorageProfiles);
+                result.StorageProfiles.SetItems(this.MergeStorageModifyRequest(baseMachineProfile.StorageProfiles, result.StorageProfiles));
                 result = this.SetStorageDestination(machine, result);
             }
             else
             {
                 // サーバからくる情報は現存しているものなので、ディスク情報はSkipしてよい
-                result.StorageProfiles = baseMachineProfile.StorageProfiles;
+                result.StorageProfiles.SetItems(baseMachineProfile.StorageProfiles);
             }
 
             // ネットワークは増減あり得るから、スタンダードの有無は判定する
-            result.NetworkProfiles = this.MergeNetworkModifyRequest(baseProfileSource, group, baseMachineProfile.NetworkProfiles, result.NetworkProfiles);
+            result.NetworkProfiles.SetItems(this.MergeNetworkModifyRequest(baseProfileSource, group, baseMachineProfile.NetworkProfiles, result.NetworkProfiles));
+            return result;
+        }
+
+        /// <summary>
+        /// Disks added to an existing machine without a location go where its system disk is.
+        /// </summary>
+        internal Model.MachineProfile SetStorageDestination(Model.Machine machine, Model.MachineProfile result)
+        {
+            var systemDisk = result.StorageProfiles.FirstOrDefault(e => e.Type == StorageType.SystemDisk && e.Location.IsNotBlank());
+            if (systemDisk == null)
+            {
+                return result;
+            }
+            foreach (var disk in result.StorageProfiles.Where(e => e.Request == ProfileRequest.Add && e.Location.IsBlank() && !e.DiskType.IsRaw()))
+            {
+                this.Logger.Info("Disk destination: machine={0}, DeviceSlot={1}, Location={2}", machine == null ? null : machine.Name, disk.GetDeviceSlot(), systemDisk.Location);
+                disk.Location = systemDisk.Location;
+            }
             return result;
         }
 
@@ -810,7 +828,7 @@ namespace ZenvoNor.WebConnector.Logics
             }
 
             newNetworksList.AddRange(newNetworks);
-            baseHostProfile.NetworkCustomDefinitions = newNetworksList.ToArray();
+            baseHostProfile.NetworkCustomDefinitions.SetItems(newNetworksList.ToArray());
 
             return baseHostProfile;
         }
@@ -831,12 +849,12 @@ namespace ZenvoNor.WebConnector.Logics
             {
                 result.CpuProfile = this.CreateCpuProfileFromWebModel(machineProfile.CPU);
                 result.MemoryProfile = this.CreateMemoryProfileFromWebModel(machineProfile.Memory);
-                result.StorageProfiles = this.CreateStorageProfilesFromWebModel(machineProfile.Disks);
+                result.StorageProfiles.SetItems(this.CreateStorageProfilesFromWebModel(machineProfile.Disks));
             }
 
             if (networkProfiles != null)
             {
-                result.NetworkProfiles = this.CreateNetworkProfilesFromWebModel(group, networkProfiles);
+                result.NetworkProfiles.SetItems(this.CreateNetworkProfilesFromWebModel(group, networkProfiles));
             }
 
             return result;
@@ -963,11 +981,11 @@ namespace ZenvoNor.WebConnector.Logics
         {
             if (props.IsEmpty())
             {
-                r.CustomProperties = null;
+                r.CustomProperties.Clear();
                 return;
             }
 
-            r.CustomProperties = this.CreateCustomProperties(targetId, targetType, props);
+            r.CustomProperties.SetItems(this.CreateCustomProperties(targetId, targetType, props));
         }
 
         private Model.CustomProperty[] CreateCustomProperties(Guid targetId, ElementType targetType, Models.Common.v20140410.CustomProperties props)
@@ -1061,7 +1079,7 @@ namespace ZenvoNor.WebConnector.Logics
                 OsCustomSetting = new Model.OsCustomSetting(),      // null回避は先にかましておかないと            
                 OrganizedDefinition = new Model.OrganizedDefinition(),
                 OsCustomDefinition = new Model.OsCustomDefinition(),
-                NetworkCustomDefinitions = null,      // 更新対象でないので
+                // NetworkCustomDefinitions: left empty, 更新対象でないので
             };
 
             if (hostProfile != null)
@@ -1097,7 +1115,7 @@ namespace ZenvoNor.WebConnector.Logics
             if (ApiVersion.v20140410 <= ver)
             {
                 r.OsCustomSetting.OperatingSystemNameCode = osInfo.OsNameCode;
-                r.FirstLogonCommands = CreateFirstLogonCommands(hostProfile.FirstLogonCommands);
+                r.FirstLogonCommands.SetItems(CreateFirstLogonCommands(hostProfile.FirstLogonCommands));
             }
 
             if (osInfo.OsType.IsWindowsFamily())
@@ -1143,7 +1161,7 @@ namespace ZenvoNor.WebConnector.Logics
         /// </summary>
         internal void UpdateHostProfile(Model.CustomProfile r, IEnumerable<Models.Common.v20110902.NetworkProfileBase> networkProfiles, OperatingSystemType osType)
         {
-            r.NetworkCustomDefinitions = CreateNetworkCustomDefinition(networkProfiles, osType).ToArray();
+            r.NetworkCustomDefinitions.SetItems(CreateNetworkCustomDefinition(networkProfiles, osType).ToArray());
         }
 
         internal IEnumerable<Model.NetworkCustomDefinition> CreateNetworkCustomDefinition(IEnumerable<Models.Common.v20110902.NetworkProfileBase> networkProfiles, OperatingSystemType osType)
@@ -1528,7 +1546,7 @@ namespace ZenvoNor.WebConnector.Logics
             result.OsCustomSetting = new Model.OsCustomSetting();
             result.OrganizedDefinition = new Model.OrganizedDefinition();
             result.OsCustomDefinition = new Model.OsCustomDefinition();
-            result.NetworkCustomDefinitions = null;
+            result.NetworkCustomDefinitions.Clear();
 
             // When an OS name is given it overrides the OS type resolved from OSType. With neither
             // given, the type stays None and no Windows fields are filled.

@@ -71,7 +71,7 @@ namespace ZenvoNor.WebConnector.Logics
         /// <summary>
         /// The disk array of that name and (when given) serial number.
         /// </summary>
-        internal Model.DiskArray GetDiskArray(string diskArrayName, string serialNumber)
+        public Model.DiskArray GetDiskArray(string diskArrayName, string serialNumber)
         {
             var array = (Client.EnumerateDiskArray() ?? new DiskArrayCollection()).FirstOrDefault(e =>
                 e.Name == diskArrayName && (serialNumber.IsBlank() || e.SerialNumber == serialNumber));

@@ -45,7 +45,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
             };
             if (Request.DiskArray.IsNotBlank())
             {
-                profile.TargetGuid = DiskVolumeTargets.GetDiskArray(Client, Request.DiskArray, Request.SerialNumber).Identifier;
+                profile.TargetGuid = LogicFactory.Get<IStorageLogic>().GetDiskArray(Request.DiskArray, Request.SerialNumber).Identifier;
             }
             profile.ExtendedParameters.Clear();
             if (Request.SnapshotReserved != null)

@@ -33,7 +33,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
             }
             DeleteDiskVolumeValidator.Validate(Request);
 
-            var array = DiskVolumeTargets.GetDiskArray(Client, Request.DiskArray, Request.SerialNumber);
+            var array = LogicFactory.Get<IStorageLogic>().GetDiskArray(Request.DiskArray, Request.SerialNumber);
             var volumes = DiskVolumeTargets.GetDiskVolumes(Client, array, Request.SerialNumber, Request.Names, Request.Numbers);
             foreach (var v in volumes)
             {

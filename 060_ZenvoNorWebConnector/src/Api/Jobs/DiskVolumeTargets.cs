@@ -13,17 +13,6 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// </summary>
     internal static class DiskVolumeTargets
     {
-        internal static DiskArray GetDiskArray(global::UniversalConnectorServerClient client, string diskArray, string serialNumber)
-        {
-            var array = (client.EnumerateDiskArray() ?? new DiskArrayCollection()).FirstOrDefault(e =>
-                e.Name == diskArray && (serialNumber.IsBlank() || e.SerialNumber == serialNumber));
-            if (array == null)
-            {
-                throw new HttpDiskArrayNotFoundException(diskArray, serialNumber);
-            }
-            return array;
-        }
-
         internal static List<DiskVolume> GetDiskVolumes(global::UniversalConnectorServerClient client, DiskArray array, string serialNumber, StringCollection names, IEnumerable<int> numbers)
         {
             var volumes = client.EnumerateDiskVolumeByDiskArrayIdAndManaged(array.Identifier, ManagedStatus.Managed) ?? new DiskVolumeCollection();

@@ -30,7 +30,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 
             var hostLogic = LogicFactory.Get<IHostLogic>();
             var hosts = hostLogic.EnumerateHostDetailByHostDesignator(Request.Hosts, MachineType.None, true, false);
-            var array = DiskVolumeTargets.GetDiskArray(Client, Request.DiskArray, Request.SerialNumber);
+            var array = LogicFactory.Get<IStorageLogic>().GetDiskArray(Request.DiskArray, Request.SerialNumber);
             var volumes = DiskVolumeTargets.GetDiskVolumes(Client, array, Request.SerialNumber, Request.Names, Request.Numbers);
 
             var machineProfiles = new System.Collections.Generic.List<MachineProfile>();

@@ -28,7 +28,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
             }
             UpdateDiskVolumeValidator.Validate(Request);
 
-            var array = DiskVolumeTargets.GetDiskArray(Client, Request.DiskArray, Request.SerialNumber);
+            var array = LogicFactory.Get<IStorageLogic>().GetDiskArray(Request.DiskArray, Request.SerialNumber);
             var names = new Models.Base.StringCollection();
             var numbers = new System.Collections.Generic.List<int>();
             if (Request.Name.IsNotBlank()) names.Add(Request.Name); else numbers.Add(Request.Number);

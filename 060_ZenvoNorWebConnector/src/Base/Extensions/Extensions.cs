@@ -80,6 +80,14 @@ namespace ZenvoNor.WebConnector.Base.Extensions
         }
 
         /// <summary>
+        /// The number written in the given base (2, 8, 10 or 16).
+        /// </summary>
+        public static string ToString(this int value, int toBase)
+        {
+            return Convert.ToString(value, toBase);
+        }
+
+        /// <summary>
         /// Tag keywords separated by white space, de-duplicated and joined with one space.
         /// </summary>
         public static string NormalizeTag(this string tags)
@@ -99,6 +107,11 @@ namespace ZenvoNor.WebConnector.Base.Extensions
         public static bool IsIPv4(this IPAddress address)
         {
             return address.AddressFamily == AddressFamily.InterNetwork;
+        }
+
+        public static bool IsIPv6(this IPAddress address)
+        {
+            return address.AddressFamily == AddressFamily.InterNetworkV6;
         }
 
         public static StringCollection ToTagCollection(this string tags)
@@ -176,6 +189,16 @@ namespace ZenvoNor.WebConnector.Base.Extensions
             return source.ToCollection<ScenarioRelationCollection, ScenarioRelation>();
         }
 
+        /// <summary>
+        /// Replaces the items of a model's list property (those have no public setter); null empties it.
+        /// </summary>
+        public static void SetItems<T>(this IList<T> list, IEnumerable<T> items)
+        {
+            var copy = items == null ? new List<T>() : items.ToList();
+            list.Clear();
+            foreach (var e in copy) { list.Add(e); }
+        }
+
         // ---- enums and flags
 
         public static bool IsSet<T>(this T value, T flag) where T : struct, IConvertible
@@ -205,6 +228,14 @@ namespace ZenvoNor.WebConnector.Base.Extensions
         public static string ToEnumName<T>(this int value) where T : struct
         {
             return Enum.IsDefined(typeof(T), value) ? Enum.GetName(typeof(T), value) : null;
+        }
+
+        /// <summary>
+        /// The enum member of that number; a number no member has gives default(T).
+        /// </summary>
+        public static T ToEnum<T>(this int value) where T : struct
+        {
+            return Enum.IsDefined(typeof(T), value) ? (T)Enum.ToObject(typeof(T), value) : default(T);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20110902
 {
     // CMDB モデル (ZenvoNor.Model.MachineProfile) を出力用のモデルに変換する。
 
-    public class MachineProfileLogic : LogicBase
+    public class MachineProfileLogic : LogicBase, ILogic
     {
         /// <summary>
         /// Null input yields null output; each sub-profile may itself be null and is passed through
@@ -77,7 +77,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20110902
             };
         }
 
-        private IEnumerable<SELVEVIK.DiskProfile> CreateDiskProfilesFromCmdbModel(StorageProfile[] storageProfiles)
+        private IEnumerable<SELVEVIK.DiskProfile> CreateDiskProfilesFromCmdbModel(IList<StorageProfile> storageProfiles)
         {
             // Returns null, not an empty list, when there are no storage profiles.
             if (storageProfiles.IsEmpty())

@@ -7,7 +7,10 @@ using System.Linq;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20110902
 {
-    internal partial class ResourcePoolLogic : LogicBase
+    using Resource = ZenvoNor.WebConnector.Models.Responses.v20110902.Resource;
+    using Resources = ZenvoNor.WebConnector.Models.Responses.v20110902.Resources;
+
+    internal partial class ResourcePoolLogic : LogicBase, ILogic
     {
         /// <summary>
         /// includeResourcePool is ignored here; this always converts with it set to true.
@@ -42,6 +45,44 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20110902
             var assignedGroups = resourcePoolLogic.GetAssignedGroups(ids);
             return this.ConvertResourcePoolCompound<T>(
                 c, subs, includeResourcePool, assignedGroups);
+        }
+
+        /// <summary>
+        /// The pool as the API shows it: name, type, assigned groups, over-commit, its resources
+        /// (and LUNs), and its sub pools when includeResourcePool.
+        /// </summary>
+        internal virtual T ConvertResourcePoolCompound<T>(
+            ZenvoNor.Model.ResourcePoolCompound c,
+            IEnumerable<ZenvoNor.Model.ResourcePoolCompound> subs,
+            bool includeResourcePool,
+            Dictionary<Guid, Models.Base.StringCollection> assignedGroups)
+            where T : ZenvoNor.WebConnector.Models.Responses.v20110902.ResourcePoolCompound, new()
+        {
+            var resourcePoolLogic = this.LogicFactory.Get<IResourcePoolLogic>();
+            var r = new T();
+            r.Name = c.Name;
+            r.Type = c.ResourcePoolType.ToString();
+            r.OverCommit = c.OverCommit;
+            Models.Base.StringCollection groups;
+            r.Groups = assignedGroups.TryGetValue(c.Identifier, out groups) ? groups : new Models.Base.StringCollection();
+            r.Resources = new Resources();
+            foreach (var pool in resourcePoolLogic.GetLatestResourcePools(c).Where(e => this.GetResourceName(e.Type) != null))
+            {
+                r.Resources.Add(this.ConvertResourcePool(this.GetResourceName(pool.Type), pool));
+            }
+            foreach (var lun in resourcePoolLogic.GetLunSummary(c))
+            {
+                r.Resources.Add(this.ConvertLunSummary(lun));
+            }
+            if (includeResourcePool && subs != null)
+            {
+                r.SubResourcePools = new ResourcePoolCompounds();
+                foreach (var sub in subs)
+                {
+                    r.SubResourcePools.Add(this.ConvertResourcePoolCompound<T>(sub, null, false, assignedGroups));
+                }
+            }
+            return r;
         }
 
         internal Resource ConvertResourcePool(string name, Model.ResourcePool src)

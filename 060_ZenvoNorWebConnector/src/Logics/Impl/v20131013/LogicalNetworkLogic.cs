@@ -1,3 +1,4 @@
+using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Models.Responses.v20120304;
 using ZenvoNor.WebConnector.Models.Common.v20121020;
@@ -39,6 +40,29 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20131013
         internal override IPAddressPool CreateIPAddressPool()
         {
             return new ZenvoNor.WebConnector.Models.Common.v20131013.IPAddressPool();
+        }
+
+        internal override void SetIPAddressPoolData(IPAddressPool r, IpAddressPool pool)
+        {
+            var c = (ZenvoNor.WebConnector.Models.Common.v20131013.IPAddressPool)r;
+            c.Name = pool.Name;
+            c.IPVersion = pool.IpVersion.ToString();
+            c.SubnetPrefixLength = pool.SubnetPrefixLength;
+        }
+
+        /// <summary>
+        /// This version's response takes the v20131013 port group and address pool.
+        /// </summary>
+        internal override void SetData(LogicalNetworkBase r)
+        {
+            base.SetData(r);
+            var x = r as ZenvoNor.WebConnector.Models.Responses.v20131013.LogicalNetwork;
+            if (x != null)
+            {
+                x.PortGroup = (ZenvoNor.WebConnector.Models.Common.v20131013.PortGroupDetail)CreatePortGroupDetailFromCmdbModel();
+                x.IPAddressPool = (ZenvoNor.WebConnector.Models.Common.v20131013.IPAddressPool)CreateIPAddressPoolFromCmdbModel(NetworkSetting.IpAddressPools.FirstOrDefault(e => e.IpVersion == IpVersionType.IPv4));
+                x.FirewallSetting = CreateFirewallSettingFromCmdbModel();
+            }
         }
     }
 }

@@ -78,6 +78,15 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20131013
 		}
 
 		/// <summary>
+		/// A raw device is shown by its name and the unique id of its disk volume.
+		/// </summary>
+		protected virtual void SetRawDiskProfile( Models.Common.v20131013.DiskProfile r, StorageProfile diskProfile )
+		{
+			r.Name = diskProfile.Name;
+			r.UniqueId = diskProfile.UniqueId;
+		}
+
+		/// <summary>
 		/// RAWデバイス以外のディスクプロファイルを設定する
 		/// </summary>
 		/// <param name="r"></param>

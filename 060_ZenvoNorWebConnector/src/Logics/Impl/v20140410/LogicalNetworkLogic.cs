@@ -1,3 +1,4 @@
+using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Models.Responses.v20120304;
 using ZenvoNor.WebConnector.Models.Common.v20121020;
@@ -15,6 +16,25 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20140410
         internal override LogicalNetworkBase CreateLogicalNetwork()
         {
             return new ZenvoNor.WebConnector.Models.Responses.v20140410.LogicalNetwork();
+        }
+
+        /// <summary>
+        /// This version's response lists every address pool (IPv4 and IPv6).
+        /// </summary>
+        internal override void SetData(LogicalNetworkBase r)
+        {
+            base.SetData(r);
+            var x = r as ZenvoNor.WebConnector.Models.Responses.v20140410.LogicalNetwork;
+            if (x != null)
+            {
+                x.PortGroup = (ZenvoNor.WebConnector.Models.Common.v20131013.PortGroupDetail)CreatePortGroupDetailFromCmdbModel();
+                x.IPAddressPools = new ZenvoNor.WebConnector.Models.Common.v20131013.IPAddressPools();
+                foreach (var pool in NetworkSetting.IpAddressPools.OrderBy(e => e.IpVersion))
+                {
+                    x.IPAddressPools.Add((ZenvoNor.WebConnector.Models.Common.v20131013.IPAddressPool)CreateIPAddressPoolFromCmdbModel(pool));
+                }
+                x.FirewallSetting = CreateFirewallSettingFromCmdbModel();
+            }
         }
     }
 }

@@ -20,8 +20,8 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20160708
 		internal Subsystem CreateSubsystemFromCmdbModel(ZenvoNor.ConfigurationManagement.Transaction trans, Manager manager)
 		{
 			var managerLogic = this.LogicFactory.Get<IManagerLogic>();
-			var parent = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Enumerate()
-				.FirstOrDefault(e => e.Identifier != manager.Identifier && trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Enumerate(e).Any(c => c.Identifier == manager.Identifier));
+			// The manager that holds this one among its targets (TBL_ManagerRelation), in one lookup.
+			var parent = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().GetVMServer(new ZenvoNor.Model.Machine { Identifier = manager.Identifier });
 			return new Subsystem
 			{
 				Id = manager.Identifier.ToString(),
