@@ -1,0 +1,50 @@
+using Xunit;
+using ZenvoNor.Model;
+using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Logics;
+using UpdateOrCreatePlacementRestriction = ZenvoNor.WebConnector.Models.Requests.v20151201.UpdateOrCreatePlacementRestriction;
+
+namespace ZenvoNor.Tests.WebConnector
+{
+    // Rules of the web connector's network and placement restriction logics that need neither the
+    // connector nor the CMDB.
+    public class LogicRuleTests
+    {
+        // A logical network's VLANID: "100" is a VLAN, blank none; "100,200" (a private VLAN) needs a
+        // distributed switch, and three ids are rejected. The VLAN reads back as it was written.
+        [Fact]
+        public void VlanIdIsReadByItsNumberOfIds()
+        {
+            var logic = new NetworkLogic();
+            var vlan = new VlanDefinition();
+
+            logic.SetVlanId(null, vlan, "100");
+            Assert.Equal(VlanType.Vlan, vlan.Type);
+            Assert.Equal("100", logic.GetVlanId(vlan));
+
+            logic.SetVlanId(null, vlan, "");
+            Assert.Equal(VlanType.None, vlan.Type);
+            Assert.Null(logic.GetVlanId(vlan));
+
+            Assert.Throws<HttpInvalidArgumentException>(() => logic.SetVlanId(null, vlan, "100,200"));
+            Assert.Throws<HttpInvalidArgumentException>(() => logic.SetVlanId(null, vlan, "1,2,3"));
+        }
+
+        // Only a Pinned rule takes priority, Force and Weak: a missing priority resets to 1, the flags
+        // follow each request, and the source/target group bits stay.
+        [Fact]
+        public void OnlyPinnedRestrictionTakesPriorityAndFlags()
+        {
+            var logic = new PlacementRestrictionLogic();
+            var pinned = new PlacementRestriction { Type = RestrictionType.Pinned, Priority = 5, Flag = RestrictionFlag.Force | RestrictionFlag.TargetIsGroup };
+            logic.SetPinnedRestrictionParams(pinned, new UpdateOrCreatePlacementRestriction { Weak = true });
+            Assert.Equal(1, pinned.Priority);
+            Assert.Equal(RestrictionFlag.Weak | RestrictionFlag.TargetIsGroup, pinned.Flag);
+
+            var equal = new PlacementRestriction { Type = RestrictionType.Equal, Priority = 5 };
+            logic.SetPinnedRestrictionParams(equal, new UpdateOrCreatePlacementRestriction { Priority = 3, Force = true });
+            Assert.Equal(5, equal.Priority);
+            Assert.Equal(RestrictionFlag.None, equal.Flag);
+        }
+    }
+}
