@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
+using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.ConfigurationManagement;
@@ -123,16 +124,16 @@ namespace ZenvoNor.WebConnector.Logics
 		{
 			int result = 0;
 			
-			if (permission.Read ?? false) result |= (int)SoftwarePermission.Read;
-			if (permission.Write ?? false) result |= (int)SoftwarePermission.Write;
-			if (permission.Execute ?? false) result |= (int)SoftwarePermission.Execute;
+			if (permission.Read ?? false) result |= (int)PermissionMode.Read;
+			if (permission.Write ?? false) result |= (int)PermissionMode.Write;
+			if (permission.Execute ?? false) result |= (int)PermissionMode.Execute;
 			if (osType.IsWindowsFamily())
 			{
-				if (permission.Modify ?? false) result |= (int)SoftwarePermission.Modify;
-				if (permission.FullControl ?? false) result |= (int)SoftwarePermission.FullControl;
+				if (permission.Modify ?? false) result |= (int)PermissionMode.Modify;
+				if (permission.FullControl ?? false) result |= (int)PermissionMode.FullControl;
 				// On Windows, Execute also sets the Read bit, so a permission with only Execute
 				// still converts to a mask that includes Read.
-				if (permission.Execute ?? false) result |= (int)SoftwarePermission.Read;
+				if (permission.Execute ?? false) result |= (int)PermissionMode.Read;
 			}
 
 			return result;
@@ -183,7 +184,7 @@ namespace ZenvoNor.WebConnector.Logics
 		private void SetPermissions(Models.Common.v20151201.Permissions r, int permission, WebPermissionTarget target, WebPermissionRole role, OperatingSystemType osType)
 		{
 			// 許可されている権限を持たない場合は、スキップ
-			if (permission == ((int)SoftwarePermission.None))
+			if (permission == ((int)PermissionMode.None))
 			{
 				return;
 			}
@@ -192,15 +193,15 @@ namespace ZenvoNor.WebConnector.Logics
 			{
 				Target = target.ToString(),
 				Role = role.ToString(),
-				Read = permission.IsSet((int)SoftwarePermission.Read),
-				Write = permission.IsSet((int)SoftwarePermission.Write),
-				Execute = permission.IsSet((int)SoftwarePermission.Execute),
+				Read = permission.IsSet((int)PermissionMode.Read),
+				Write = permission.IsSet((int)PermissionMode.Write),
+				Execute = permission.IsSet((int)PermissionMode.Execute),
 			};
 			// Modify and FullControl are set only for Windows; on Linux they stay unset.
 			if (osType.IsWindowsFamily())
 			{
-				p.Modify = permission.IsSet((int)SoftwarePermission.Modify);
-				p.FullControl = permission.IsSet((int)SoftwarePermission.FullControl);
+				p.Modify = permission.IsSet((int)PermissionMode.Modify);
+				p.FullControl = permission.IsSet((int)PermissionMode.FullControl);
 			}
 			// 設定する末尾に追加
 			r.Add(p);
@@ -289,6 +290,229 @@ namespace ZenvoNor.WebConnector.Logics
 			var conv = LogicFactory.Get<Impl.v20140410.SoftwareLogic>();
 			return EnumerateDeployHistoryInternal<Models.Responses.v20140410.DeployHistories, Models.Responses.v20140410.DeployHistory>(machine, softwareDesignator, conv);
 		}
+		#endregion
+
+		#region Software lookup
+
+		/// <summary>
+		/// The software (scenario) that the designator names; not found is an error.
+		/// </summary>
+		public Scenario GetSoftwareInternal(SoftwareDesignator softwareDesignator)
+		{
+			var software = FindSoftwareDetail(softwareDesignator);
+			if (software == null)
+			{
+				throw new HttpSoftwareNotFoundException(softwareDesignator.ToString(), softwareDesignator.ScenarioType);
+			}
+			return software;
+		}
+
+		internal Scenario GetSoftware(string softwareName, ScenarioType scenarioType)
+		{
+			return GetSoftwareInternal(new SoftwareDesignator(softwareName, null, scenarioType));
+		}
+
+		internal ZenvoNor.DataAccess.SoftwareDetail FindSoftwareDetail(SoftwareDesignator softwareDesignator)
+		{
+			return EnumerateSoftwareDetail().FirstOrDefault(e => IsMatch(e, softwareDesignator));
+		}
+
+		internal IEnumerable<ZenvoNor.DataAccess.SoftwareDetail> EnumerateSoftwareDetail()
+		{
+			return Client.EnumerateSoftwareDetail() ?? new ZenvoNor.DataAccess.SoftwareDetail[0];
+		}
+
+		/// <summary>
+		/// A managed name (no deployment manager given) matches the software's name or managed
+		/// name; a scenario name matches the name and deployment manager that the software's
+		/// scenario name (name/host&lt;type&gt;) or its manager carries. A type, when given, must be
+		/// one of the software's.
+		/// </summary>
+		internal bool IsMatch(ZenvoNor.DataAccess.SoftwareDetail software, SoftwareDesignator softwareDesignator)
+		{
+			if (softwareDesignator.ScenarioType != ScenarioType.None && (software.Type & softwareDesignator.ScenarioType) == 0)
+			{
+				return false;
+			}
+			var designator = ToSoftwareDesignator(software);
+			if (!softwareDesignator.IsScenarioName)
+			{
+				return software.Name == softwareDesignator.SoftwareName || software.ManagedName == softwareDesignator.SoftwareName || designator.SoftwareName == softwareDesignator.SoftwareName;
+			}
+			return designator.SoftwareName == softwareDesignator.SoftwareName &&
+				string.Equals(designator.DeploymentManager, softwareDesignator.DeploymentManager, StringComparison.OrdinalIgnoreCase);
+		}
+
+		internal SoftwareDesignator ToSoftwareDesignator(ZenvoNor.DataAccess.SoftwareDetail software)
+		{
+			SoftwareDesignator r;
+			if (SoftwareDesignator.TryParse(software.Name, out r))
+			{
+				return r;
+			}
+			return new SoftwareDesignator(software.Name, software.ManagerName, software.Type);
+		}
+
+		/// <summary>
+		/// The template with its image (the default one when none is named) on the host system
+		/// (any, when none is named).
+		/// </summary>
+		internal ZenvoNor.DataAccess.SoftwareDetail GetSoftwareDetail(string template, string image, string hostSystem)
+		{
+			var software = FindSoftwareDetail(new SoftwareDesignator(template, null, ScenarioType.Template));
+			if (software != null)
+			{
+				var images = (Client.EnumerateScenarioImageOfTemplate(software.Identifier) ?? new Dictionary<Model.ScenarioImage, int>()).Keys
+					.Where(e => (image.IsBlank() || e.Name == image) && (hostSystem.IsBlank() || string.Equals(e.HostName, hostSystem, StringComparison.OrdinalIgnoreCase)))
+					.ToList();
+				var found = images.FirstOrDefault(e => image.IsNotBlank() || e.Identifier == software.ScenarioImageId) ?? images.FirstOrDefault();
+				if (found != null)
+				{
+					return Client.GetSoftwareDetailByScenarioImageId(found.Identifier);
+				}
+			}
+			throw new HttpTemplateNotFoundException(template, image, hostSystem);
+		}
+
+		internal T EnumerateTemplateListInternal<T, E>(Impl.v20121020.TemplateLogic conv)
+			where T : List<E>, new()
+			where E : Models.Responses.v20121020.TemplateDetailBase
+		{
+			return EnumerateSoftwareDetail()
+				.Where(e => e.Type.IsSet(ScenarioType.Template))
+				.OrderBy(e => e.Name)
+				.Select(e => (E)conv.CreateTemplateDetailFromCmdbModel(e))
+				.ToCollection<T, E>();
+		}
+
+		internal T GetSoftwareInternal<T>(SoftwareDesignator softwareDesignator, Impl.v20140410.SoftwareLogic conv)
+			where T : Models.Responses.v20140410.Software
+		{
+			var software = GetSoftwareInternal(softwareDesignator);
+			return (T)conv.CreateSoftwareFromCmdbModel(ToSoftwareDesignator((ZenvoNor.DataAccess.SoftwareDetail)software), software);
+		}
+
+		/// <summary>
+		/// The softwares that are no template, by name.
+		/// </summary>
+		internal T EnumerateSoftwareInternal<T, E>(Impl.v20140410.SoftwareLogic conv)
+			where T : List<E>, new()
+			where E : Models.Responses.v20140410.Software
+		{
+			return EnumerateSoftwareDetail()
+				.Where(e => !e.Type.IsSet(ScenarioType.Template))
+				.OrderBy(e => e.Name)
+				.Select(e => (E)conv.CreateSoftwareFromCmdbModel(ToSoftwareDesignator(e), e))
+				.ToCollection<T, E>();
+		}
+
+		/// <summary>
+		/// The deploy history of the machine (of every machine when null), of the designated software
+		/// only when one is given.
+		/// </summary>
+		internal T EnumerateDeployHistoryInternal<T, E>(Machine machine, SoftwareDesignator softwareDesignator, Impl.v20140410.SoftwareLogic conv)
+			where T : List<E>, new()
+			where E : Models.Responses.v20140410.DeployHistory
+		{
+			var software = softwareDesignator == null ? null : GetSoftwareInternal(softwareDesignator);
+			using (var session = Cmdb.Default.GetTransaction())
+			{
+				var dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.DeployHistory>();
+				var histories = machine == null ? dao.Enumerate() : dao.EnumerateAll(machine);
+				return histories
+					.Where(e => software == null || e.ScenarioId == software.Identifier)
+					.OrderBy(e => e.DeployDate)
+					.Select(e => (E)conv.CreateDeployHistoryFromCmdbModel(session, e))
+					.ToCollection<T, E>();
+			}
+		}
+
+		#endregion
+
+		#region Deploy settings
+
+		/// <summary>
+		/// The softwares of the request with their deploy points, in request order.
+		/// </summary>
+		public IEnumerable<ScenarioModels> CreateScenarioModels(ModelCommon::v20151201.DeploySoftwareSettings softwares)
+		{
+			return CreateSoftwareDesignators(softwares).Select(e =>
+			{
+				var scenario = GetSoftwareInternal(e.Key);
+				var relation = new ScenarioRelation
+				{
+					ScenarioId = scenario.Identifier,
+					ScenarioImageId = scenario.ScenarioImageId,
+					ScenarioPoint = (ScenarioPoint)e.Value.Point.ToEnum<WebScenarioPoint>("Softwares.Point"),
+				};
+				return new ScenarioModels(scenario, relation);
+			}).ToList();
+		}
+
+		/// <summary>
+		/// The file permission settings of the deployed files, by the host's OS type: Windows
+		/// takes the file owner's permission, others the owner, group and other bytes.
+		/// </summary>
+		public void UpdateSoftwareOptions(ServerDefinition host, ModelCommon::v20151201.DeploySoftwareSettings deploySoftwareSettings)
+		{
+			var hostProfile = LogicFactory.Get<IHostLogic>().GetHostProfile(host);
+			var osType = hostProfile == null || hostProfile.OsCustomSetting == null ? OperatingSystemType.None : hostProfile.OsCustomSetting.OperatingSystemType;
+			var permissions = new List<DeployFilePermission>();
+			foreach (var e in CreateSoftwareDesignators(deploySoftwareSettings).Where(e => e.Value.FilePermissionSetting != null))
+			{
+				var scenario = GetSoftwareInternal(e.Key);
+				var setting = e.Value.FilePermissionSetting;
+				var permission = new DeployFilePermission
+				{
+					TargetId = host.Identifier,
+					ScenarioImageId = scenario.ScenarioImageId,
+					ScenarioPoint = (ScenarioPoint)e.Value.Point.ToEnum<WebScenarioPoint>("Softwares.Point"),
+					DeployPath = setting.DeployPath,
+					UserName = setting.UserName,
+					OperationType = setting.ExecuteScript == true ? DeployFileType.ExecuteProcess : DeployFileType.TransferToTarget,
+					OperatingSystemType = osType,
+				};
+				if (osType.IsWindowsFamily())
+				{
+					permission.FilePermission = ConvertWindowsPermission(setting.Permissions);
+				}
+				else
+				{
+					permission.FilePermission = ConvertLinuxPermission(setting.Permissions, WebPermissionTarget.File);
+					permission.DirectoryPermission = ConvertLinuxPermission(setting.Permissions, WebPermissionTarget.Directory);
+				}
+				permissions.Add(permission);
+			}
+			if (permissions.IsEmpty())
+			{
+				return;
+			}
+			Logger.Info("UpdateFilePermission: host={0} ({1}), count={2}", host.HostName, host.Identifier, permissions.Count);
+			Client.UpdateFilePermission(permissions.ToArray());
+		}
+
+		#endregion
+
+		#region Installed software
+
+		/// <summary>
+		/// The operating system installed on the machine (key) and its other installed software.
+		/// </summary>
+		public KeyValuePair<string, ModelCommon::v20110902.InstalledSoftware> GetInstalledSoftware(Machine machine)
+		{
+			using (var session = Cmdb.Default.GetTransaction())
+			{
+				return new KeyValuePair<string, ModelCommon::v20110902.InstalledSoftware>(FindInstalledOSName(session, machine), new ModelCommon::v20110902.InstalledSoftware());
+			}
+		}
+
+		public string FindInstalledOSName(Transaction session, Machine machine)
+		{
+			var os = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.InstalledSoftware>().Enumerate(machine)
+				.FirstOrDefault(e => e.Type == SoftwareType.OperatingSystem);
+			return os == null ? null : os.Name;
+		}
+
 		#endregion
 
 		public CustomProfile GetHostProfile(Scenario scenario)

@@ -24,5 +24,37 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20121020
 			// Virtual so later versions can return a derived template detail type.
 			return new TemplateDetail();
 		}
+
+		/// <summary>
+		/// The template as the API shows it: its name and cost, its image (name, VM server, master
+		/// VM, VM mode, creation time) and its host profile; each version adds its machine profile.
+		/// </summary>
+		internal TemplateDetailBase CreateTemplateDetailFromCmdbModel( ZenvoNor.DataAccess.SoftwareDetail software )
+		{
+			var profileLogic = LogicFactory.Get<IProfileLogic>();
+			var r = CreateTemplateDetail();
+			r.Name = software.Name;
+			r.Cost = software.Cost;
+			var image = software.ScenarioImageId == System.Guid.Empty ? null : Client.QueryScenarioImage( software.ScenarioImageId );
+			if ( image != null )
+			{
+				r.Image = image.Name;
+				r.HostSystem = image.HostName;
+				r.MasterVM = image.MasterMachineName;
+				r.EnableVMMode = image.VmMode;
+				r.CreateTime = image.CreateTime.ToRfc3339String();
+			}
+			r.HostProfile = profileLogic.CreateTemplateHostProfileFromCmdbModel( software.CustomProfile );
+			SetTemplateDetailData( r, software, image );
+			return r;
+		}
+
+		/// <summary>
+		/// TemplateDetail固有の値を設定する
+		/// </summary>
+		internal virtual void SetTemplateDetailData( TemplateDetailBase r, ZenvoNor.DataAccess.SoftwareDetail software, ScenarioImage image )
+		{
+			( (TemplateDetail)r ).MachineProfile = LogicFactory.Get<IProfileLogic>().CreateMachineProfileFromCmdbModel( software.MachineProfile );
+		}
 	}
 }

@@ -16,5 +16,40 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20140410
     /// </summary>
     internal class SoftwareLogic: LogicBase, ILogic
     {
+        /// <summary>
+        /// The software as the API shows it: its name, type and deployment manager.
+        /// </summary>
+        internal Models.Responses.v20140410.Software CreateSoftwareFromCmdbModel(SoftwareDesignator designator, ZenvoNor.Model.Scenario software)
+        {
+            return new Models.Responses.v20140410.Software
+            {
+                Name = designator.SoftwareName,
+                Type = ((WebSoftwareType)software.Type).ToString(),
+                DeploymentManager = designator.DeploymentManager,
+            };
+        }
+
+        /// <summary>
+        /// One deployment: the software, when it was deployed, its image generation and the host.
+        /// </summary>
+        internal Models.Responses.v20140410.DeployHistory CreateDeployHistoryFromCmdbModel(ZenvoNor.ConfigurationManagement.Transaction session, ZenvoNor.Model.DeployHistory history)
+        {
+            SoftwareDesignator designator;
+            if (!SoftwareDesignator.TryParse(history.ScenarioName, out designator))
+            {
+                designator = new SoftwareDesignator(history.ScenarioName, null);
+            }
+            var hostLogic = LogicFactory.Get<IHostLogic>();
+            var host = hostLogic.GetHostDetail(session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Read(history.MachineId));
+            return new Models.Responses.v20140410.DeployHistory
+            {
+                Name = designator.SoftwareName,
+                Type = ((WebSoftwareType)history.ScenarioType).ToString(),
+                DeploymentManager = designator.DeploymentManager,
+                DeployTime = history.DeployDate.HasValue ? history.DeployDate.Value.ToRfc3339String() : null,
+                Generation = history.GenerationNumber,
+                Host = host == null ? null : hostLogic.GetHostDesignator(session, host),
+            };
+        }
     }
 }
