@@ -2,12 +2,13 @@ using Xunit;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Logics;
+using ZenvoNor.WebConnector.Models;
 using UpdateOrCreatePlacementRestriction = ZenvoNor.WebConnector.Models.Requests.v20151201.UpdateOrCreatePlacementRestriction;
 
 namespace ZenvoNor.Tests.WebConnector
 {
-    // Rules of the web connector's network and placement restriction logics that need neither the
-    // connector nor the CMDB.
+    // Rules of the web connector's network, placement restriction and software logics that need
+    // neither the connector nor the CMDB.
     public class LogicRuleTests
     {
         // A logical network's VLANID: "100" is a VLAN, blank none; "100,200" (a private VLAN) needs a
@@ -45,6 +46,19 @@ namespace ZenvoNor.Tests.WebConnector
             logic.SetPinnedRestrictionParams(equal, new UpdateOrCreatePlacementRestriction { Priority = 3, Force = true });
             Assert.Equal(5, equal.Priority);
             Assert.Equal(RestrictionFlag.None, equal.Flag);
+        }
+
+        // A software named with its deployment manager matches the scenario name's host (in any case);
+        // named alone it matches by name; a requested type must be one of the software's.
+        [Fact]
+        public void SoftwareIsFoundByNameAndDeploymentManager()
+        {
+            var logic = new SoftwareLogic();
+            var software = new ZenvoNor.DataAccess.SoftwareDetail { Name = "Setup/dpm1<WinLinux>", Type = ScenarioType.DeploymentManager };
+            Assert.True(logic.IsMatch(software, new SoftwareDesignator("Setup", "DPM1")));
+            Assert.False(logic.IsMatch(software, new SoftwareDesignator("Setup", "dpm2")));
+            Assert.True(logic.IsMatch(software, new SoftwareDesignator("Setup", null)));
+            Assert.False(logic.IsMatch(software, new SoftwareDesignator("Setup", "dpm1", ScenarioType.Script)));
         }
     }
 }
