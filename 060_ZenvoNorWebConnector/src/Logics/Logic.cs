@@ -70,8 +70,14 @@ namespace ZenvoNor.WebConnector.Logics {
 		/// A manager that is managed under another manager (it stands in that manager's list).
 		/// </summary>
 		internal bool IsSlaveManager(Transaction session, Manager manager) {
-			var dao = session.GetDao<ConfigurationManagement.Dao.Manager>();
-			return dao.Enumerate().Any(e => e.Identifier != manager.Identifier && dao.Enumerate(e).Any(c => c.Identifier == manager.Identifier));
+			return FindParentManager(session, manager) != null;
+		}
+
+		/// <summary>
+		/// The manager that holds this one among its targets (TBL_ManagerRelation), in one lookup; null when none.
+		/// </summary>
+		internal Manager FindParentManager(Transaction session, Manager manager) {
+			return session.GetDao<ConfigurationManagement.Dao.Manager>().GetVMServer(new Machine { Identifier = manager.Identifier });
 		}
 
 		/// <summary>

@@ -19,9 +19,8 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20160708
 		/// </summary>
 		internal Subsystem CreateSubsystemFromCmdbModel(ZenvoNor.ConfigurationManagement.Transaction trans, Manager manager)
 		{
-			var managerLogic = this.LogicFactory.Get<IManagerLogic>();
-			// The manager that holds this one among its targets (TBL_ManagerRelation), in one lookup.
-			var parent = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().GetVMServer(new ZenvoNor.Model.Machine { Identifier = manager.Identifier });
+			var managerLogic = (ManagerLogic)this.LogicFactory.Get<IManagerLogic>();
+			var parent = managerLogic.FindParentManager(trans, manager);
 			return new Subsystem
 			{
 				Id = manager.Identifier.ToString(),
