@@ -13,8 +13,9 @@ namespace ZenvoNor.OptimalPlacement
     /// One step of a placement workflow. A step runs once (Start on a pool thread, Invoke on the
     /// caller's), reports progress, status, messages and event-log entries to whoever holds it
     /// (SetReportingEvent), and can be scheduled after other steps: after their end
-    /// (ScheduleAfter), or only after their success (ScheduleAfterSuccess). A step whose strict
-    /// predecessor did not succeed ends with ActivityResult.none without running.
+    /// (ScheduleAfter), only after their success (ScheduleAfterSuccess), or only after their
+    /// failure (ScheduleAfterFailure). A step whose predecessor did not end as required ends with
+    /// ActivityResult.none without running.
     /// </summary>
     public abstract class Activity
     {
@@ -205,71 +206,63 @@ namespace ZenvoNor.OptimalPlacement
         /// </summary>
         public void ScheduleAfter(Activity preceding, bool anyResult = false)
         {
-            AddPredecessor(preceding, false, anyResult);
+            AddPredecessor(preceding, ActivityResult.unknown, anyResult);
         }
 
         /// <summary>Runs this step only after the given one succeeded.</summary>
         public void ScheduleAfterSuccess(Activity preceding)
         {
-            AddPredecessor(preceding, true, false);
+            AddPredecessor(preceding, ActivityResult.success, false);
         }
 
         /// <summary>Runs this step once the given one has reported its end, whatever its result.</summary>
         public void ScheduleAfterNotified(Activity preceding, bool anyResult)
         {
-            AddPredecessor(preceding, false, anyResult);
+            ScheduleAfter(preceding, anyResult);
         }
 
-        /// <summary>Runs this step only when the given one did not succeed (a retry); after a success it is skipped.</summary>
+        /// <summary>
+        /// Runs this step only when the given one failed (a retry); otherwise it is skipped. The
+        /// given step is then no longer final for its workflow: this retry's result stands for it.
+        /// </summary>
         public void ScheduleAfterFailure(Activity preceding)
         {
             if (preceding == null || preceding == this) return;
-            lock (dependencyLock)
-            {
-                if (predecessors.Contains(preceding)) return;
-                predecessors.Add(preceding);
-                remaining = predecessors.Count;
-            }
-            preceding.OnEnd += delegate(Activity finished)
-            {
-                if (finished.Result == ActivityResult.success)
-                {
-                    lock (dependencyLock) { blocked = true; }
-                }
-                OnPredecessorEnd(finished, false, true);
-            };
+            preceding.IsCritical = false;
+            AddPredecessor(preceding, ActivityResult.failure, true);
         }
 
-        private void AddPredecessor(Activity preceding, bool strict, bool anyResult)
+        /// <param name="required">the result the predecessor must end with for this step to run (unknown: any)</param>
+        private void AddPredecessor(Activity preceding, ActivityResult required, bool anyResult)
         {
             if (preceding == null || preceding == this) return;
             lock (dependencyLock)
             {
                 if (predecessors.Contains(preceding)) return;
                 predecessors.Add(preceding);
-                if (strict) strictPredecessors.Add(preceding);
+                if (required == ActivityResult.success) strictPredecessors.Add(preceding);
                 remaining = predecessors.Count;
             }
             preceding.OnEnd += delegate(Activity finished)
             {
-                OnPredecessorEnd(finished, strict, anyResult);
+                OnPredecessorEnd(finished, required, anyResult);
             };
         }
 
-        private void OnPredecessorEnd(Activity finished, bool strict, bool anyResult)
+        private void OnPredecessorEnd(Activity finished, ActivityResult required, bool anyResult)
         {
             bool startNow;
             lock (dependencyLock)
             {
-                if (strict && finished.Result != ActivityResult.success) blocked = true;
-                if (!strict && !anyResult && finished.Result == ActivityResult.cancel) CancelFlag = true;
+                if (required != ActivityResult.unknown && finished.Result != required) blocked = true;
+                if (required == ActivityResult.unknown && !anyResult && finished.Result == ActivityResult.cancel) CancelFlag = true;
                 startNow = (--remaining == 0);
             }
             if (!startNow) return;
 
             if (blocked)
             {
-                EngineLogger.Trace1.Log("{0} is skipped, a preceding activity did not succeed", this);
+                EngineLogger.Trace1.Log("{0} is skipped, a preceding activity did not end as required", this);
                 result = ActivityResult.none;
                 End();
                 return;

@@ -11,11 +11,9 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class CreateEmptyVMActivity : MachineActivity<CreateEmptyVirtualMachine>, ICreateMachineActivity
     {
-        private Machine vm;
-
         public CreateEmptyVMActivity(Machine vm, string alternativeVMName, Manager host, DiskPartition storage, ServerGroup serverGroup, ServerDefinition serverDefinition, MachineProfile machineProfile, OsNameInformation osNameInfo, DatastoreFile[] imageFiles, DiskPartition[] rdmStorages, DiskVolume[] rdmVolumes)
+            : base(CreateEmptyVirtualMachine.TARGET_VM)
         {
-            this.vm = vm;
             this[CreateEmptyVirtualMachine.TARGET_VM] = vm;
             this[CreateEmptyVirtualMachine.ALTERNATIVE_VMNAME] = alternativeVMName;
             this[CreateEmptyVirtualMachine.TARGET_VMS] = host;
@@ -26,21 +24,6 @@ namespace ZenvoNor.OptimalPlacement
             this[CreateEmptyVirtualMachine.OS_NAME_INFO] = osNameInfo;
             this[CreateEmptyVirtualMachine.IMAGE_FILES] = imageFiles;
             Label = string.Format("create empty:{0}-->{1}", vm.Name, host.HostName);
-        }
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            vm = RefreshParameter<Machine, ZenvoNor.ConfigurationManagement.Dao.Machine>(CreateEmptyVirtualMachine.TARGET_VM, vm, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            ChangeExecuteStatusOnStart(vm);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(vm, canceled, exception);
         }
 
         /// <summary>The machine the part created (its return value).</summary>

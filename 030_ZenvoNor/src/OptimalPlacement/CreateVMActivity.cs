@@ -12,11 +12,9 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class CreateVMActivity : MachineActivity<CreateVirtualMachine>, ICreateMachineActivity
     {
-        private Machine vm;
-
         public CreateVMActivity(Machine vm, string alternativeVMName, Manager host, DiskPartition storage, Scenario[] templates, ScenarioImage[] images, ServerGroup serverGroup, ServerDefinition serverDefinition, MachineProfile machineProfile, bool autoOn, CostReservationTicket reservedTicket, DiskPartition[] rdmStorages, DiskVolume[] rdmVolumes)
+            : base(CreateVirtualMachine.TARGET_VM)
         {
-            this.vm = vm;
             this[CreateVirtualMachine.TARGET_VM] = vm;
             this[CreateVirtualMachine.ALTERNATIVE_VMNAME] = alternativeVMName;
             this[CreateVirtualMachine.TARGET_VMS] = host;
@@ -29,21 +27,6 @@ namespace ZenvoNor.OptimalPlacement
             this[CreateVirtualMachine.AUTO_ON] = autoOn;
             this[CreateVirtualMachine.keyCostReservationTicket] = reservedTicket;
             Label = string.Format("create:{0}-->{1}", vm.Name, host.HostName);
-        }
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            vm = RefreshParameter<Machine, ZenvoNor.ConfigurationManagement.Dao.Machine>(CreateVirtualMachine.TARGET_VM, vm, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            ChangeExecuteStatusOnStart(vm);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(vm, canceled, exception);
         }
 
         /// <summary>The machine the part created (its return value).</summary>

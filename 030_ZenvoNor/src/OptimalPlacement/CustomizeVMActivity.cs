@@ -11,32 +11,15 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class CustomizeVMActivity : MachineActivity<CustomizeVirtualMachine>
     {
-        private Machine vm;
-
         public CustomizeVMActivity(Machine vm, ServerGroup serverGroup, ServerDefinition serverDefinition, MachineProfile machineProfile, List<string> warningMessages, DiskPartition[] rdmStorages, DiskVolume[] rdmVolumes)
+            : base(CustomizeVirtualMachine.VM)
         {
-            this.vm = vm;
             this[CustomizeVirtualMachine.VM] = vm;
             this[CustomizeVirtualMachine.SERVERGROUP] = serverGroup;
             this[CustomizeVirtualMachine.SERVERDEFINITION] = serverDefinition;
             this[CustomizeVirtualMachine.MACHINEPROFILE] = machineProfile;
             this[CustomizeVirtualMachine.WARNINGMESSAGES] = warningMessages;
             Label = string.Format("customize:{0}", vm.Name);
-        }
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            vm = RefreshParameter<Machine, ZenvoNor.ConfigurationManagement.Dao.Machine>(CustomizeVirtualMachine.VM, vm, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            ChangeExecuteStatusOnStart(vm);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(vm, canceled, exception);
         }
     }
 }

@@ -15,13 +15,11 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class FailoverRebootActivity : MachineActivity<FailoverReboot>
     {
-        private Machine[] machines;
-
         private readonly Guid[] excludeHosts;
 
         public FailoverRebootActivity(Guid[] excludeHosts, bool useEventLog, params Machine[] machines)
+            : base(FailoverReboot.keyTargetMachines)
         {
-            this.machines = machines;
             this.excludeHosts = excludeHosts;
             this[FailoverReboot.keyTargetMachines] = machines;
             Label = string.Format("failover reboot:{0}", string.Join(",", machines.Select(m => m.Name)));
@@ -35,16 +33,9 @@ namespace ZenvoNor.OptimalPlacement
             }
         }
 
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            machines = RefreshMachines(FailoverReboot.keyTargetMachines, machines, reliable);
-        }
-
         protected override void PreProcess()
         {
-            // The part tells each machine's start and end itself.
-            RelayMachineEvents(Parts);
+            base.PreProcess();
             Parts.ExcludeHosts = excludeHosts;
         }
     }

@@ -15,8 +15,6 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class FailoverStartupActivity : MachineActivity<FailoverStartup>
     {
-        private Machine[] machines;
-
         private readonly bool doMigrate, doMove, doFailover, migrateWithSuspend, moveWithShutdown, moveOnlySystemDisk;
         private readonly Guid[] destinationHosts, excludeHosts, excludeStartupTargets;
 
@@ -24,8 +22,8 @@ namespace ZenvoNor.OptimalPlacement
             bool migrateWithSuspend, bool moveWithShutdown, bool moveOnlySystemDisk,
             Guid[] destinationHosts, Guid[] excludeHosts, Guid[] excludeStartupTargets,
             bool useEventLog, params Machine[] machines)
+            : base(FailoverStartup.keyTargetMachines)
         {
-            this.machines = machines;
             this.doMigrate = doMigrate;
             this.doMove = doMove;
             this.doFailover = doFailover;
@@ -47,16 +45,9 @@ namespace ZenvoNor.OptimalPlacement
             }
         }
 
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            machines = RefreshMachines(FailoverStartup.keyTargetMachines, machines, reliable);
-        }
-
         protected override void PreProcess()
         {
-            // The part tells each machine's start and end itself.
-            RelayMachineEvents(Parts);
+            base.PreProcess();
             Parts.DoMigrate = doMigrate;
             Parts.DoMove = doMove;
             Parts.DoFailover = doFailover;

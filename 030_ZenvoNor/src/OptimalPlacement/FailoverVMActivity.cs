@@ -11,31 +11,14 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class FailoverVMActivity : MachineActivity<MigrateVirtualMachine>
     {
-        private Machine vm;
-
         public FailoverVMActivity(Machine vm, Manager[] hosts, bool autoOn)
+            : base(MigrateVirtualMachine.TARGET_VM)
         {
-            this.vm = vm;
             this[MigrateVirtualMachine.TARGET_VM] = vm;
             this[MigrateVirtualMachine.TARGET_VMS_LIST] = hosts;
             this[MigrateVirtualMachine.ISFAILOVER] = true;
             this[MigrateVirtualMachine.AUTO_ON] = autoOn;
             Label = string.Format("failover:{0}-->{1}", vm.Name, string.Join(",", hosts.Select(h => h.HostName)));
-        }
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            vm = RefreshParameter<Machine, ZenvoNor.ConfigurationManagement.Dao.Machine>(MigrateVirtualMachine.TARGET_VM, vm, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            ChangeExecuteStatusOnStart(vm);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(vm, canceled, exception);
         }
     }
 }

@@ -11,11 +11,9 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class ImportVMActivity : MachineActivity<ImportVirtualMachine>, ICreateMachineActivity
     {
-        private Machine vm;
-
         public ImportVMActivity(Machine vm, string alternativeVMName, Manager host, DiskPartition storage, ServerGroup serverGroup, ServerDefinition serverDefinition, MachineProfile machineProfile, DirectoryContents importFile, DiskPartition[] rdmStorages, DiskVolume[] rdmVolumes)
+            : base(ImportVirtualMachine.TARGET_VM)
         {
-            this.vm = vm;
             this[ImportVirtualMachine.TARGET_VM] = vm;
             this[ImportVirtualMachine.ALTERNATIVE_VMNAME] = alternativeVMName;
             this[ImportVirtualMachine.TARGET_VMS] = host;
@@ -25,21 +23,6 @@ namespace ZenvoNor.OptimalPlacement
             this[ImportVirtualMachine.MACHINE_PROFILE] = machineProfile;
             this[ImportVirtualMachine.CONTENTS] = importFile;
             Label = string.Format("import:{0}-->{1}", vm.Name, host.HostName);
-        }
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            vm = RefreshParameter<Machine, ZenvoNor.ConfigurationManagement.Dao.Machine>(ImportVirtualMachine.TARGET_VM, vm, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            ChangeExecuteStatusOnStart(vm);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(vm, canceled, exception);
         }
 
         /// <summary>The machine the part created (its return value).</summary>

@@ -11,11 +11,9 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class MigrateVMActivity : MachineActivity<MigrateVirtualMachine>
     {
-        private Machine vm;
-
         public MigrateVMActivity(Machine vm, Manager[] hosts, DiskPartition datastore, bool doMigrate, bool doMove, bool doFailover, bool autoOn, bool migrateWithSuspend, bool moveWithShutdown, bool moveOnlySystemDisk)
+            : base(MigrateVirtualMachine.TARGET_VM)
         {
-            this.vm = vm;
             this[MigrateVirtualMachine.TARGET_VM] = vm;
             this[MigrateVirtualMachine.TARGET_VMS_LIST] = hosts;
             this[MigrateVirtualMachine.TARGET_DATASTORE] = datastore;
@@ -27,21 +25,6 @@ namespace ZenvoNor.OptimalPlacement
             this[MigrateVirtualMachine.MOVEWITHSHUTDOWN] = moveWithShutdown;
             this[MigrateVirtualMachine.MOVEONLYSYSTEMDISK] = moveOnlySystemDisk;
             Label = string.Format("migrate:{0}-->{1}", vm.Name, string.Join(",", hosts.Select(h => h.HostName)));
-        }
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            vm = RefreshParameter<Machine, ZenvoNor.ConfigurationManagement.Dao.Machine>(MigrateVirtualMachine.TARGET_VM, vm, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            ChangeExecuteStatusOnStart(vm);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(vm, canceled, exception);
         }
     }
 }

@@ -234,6 +234,10 @@ namespace ZenvoNor.OptimalPlacement
 		Unknown,
 		Group,
 		Host,
+		/// <summary>Unknown, under the name 053's restriction deletion uses</summary>
+		None = Unknown,
+		/// <summary>Group (a restriction group), under the name 053's restriction deletion uses</summary>
+		ServerGroup = Group,
 	}
 	
 	/// <summary>

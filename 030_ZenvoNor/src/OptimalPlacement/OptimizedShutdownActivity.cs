@@ -15,13 +15,11 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class OptimizedShutdownActivity : MachineActivity<OptimizedShutdown>
     {
-        private Machine[] machines;
-
         public OptimizedShutdownActivity(params Machine[] machines) : this(false, false, machines) { }
 
         public OptimizedShutdownActivity(bool isSafe, bool useEventLog, params Machine[] machines)
+            : base(OptimizedShutdown.keyTargetMachines)
         {
-            this.machines = machines;
             this[OptimizedShutdown.keyTargetMachines] = machines;
             this[OptimizedShutdown.keyIsSafe] = isSafe;
             Label = string.Format("optimized shutdown:{0}", string.Join(",", machines.Select(m => m.Name)));
@@ -33,18 +31,6 @@ namespace ZenvoNor.OptimalPlacement
                 // Failures are logged as warnings, not errors.
                 SetEventLogOnError(EventLogEntryType.Warning, PlacementEventId.Shutdown_Error, Resource.EventLog_PartsFailed, message);
             }
-        }
-
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            machines = RefreshMachines(OptimizedShutdown.keyTargetMachines, machines, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            // The part tells each machine's start and end itself.
-            RelayMachineEvents(Parts);
         }
     }
 }

@@ -15,16 +15,14 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class OptimizedStartupActivity : MachineActivity<OptimizedStartup>
     {
-        private Machine[] machines;
-
         private readonly bool autoDependency;
 
         public OptimizedStartupActivity(bool autoDependency, params Machine[] machines) : this(autoDependency, false, machines) { }
 
         /// <param name="autoDependency">the machines the targets require are started too, whatever their dependency setting says</param>
         public OptimizedStartupActivity(bool autoDependency, bool useEventLog, params Machine[] machines)
+            : base(OptimizedStartup.keyTargetMachines)
         {
-            this.machines = machines;
             this.autoDependency = autoDependency;
             this[OptimizedStartup.keyTargetMachines] = machines;
             Label = string.Format("optimized startup:{0}", string.Join(",", machines.Select(m => m.Name)));
@@ -38,16 +36,9 @@ namespace ZenvoNor.OptimalPlacement
             }
         }
 
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            machines = RefreshMachines(OptimizedStartup.keyTargetMachines, machines, reliable);
-        }
-
         protected override void PreProcess()
         {
-            // The part tells each machine's start and end itself.
-            RelayMachineEvents(Parts);
+            base.PreProcess();
             Parts.AutoDependency = autoDependency;
         }
     }

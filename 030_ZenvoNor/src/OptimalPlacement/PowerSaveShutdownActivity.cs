@@ -15,13 +15,11 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class PowerSaveShutdownActivity : MachineActivity<OptimizedShutdown>
     {
-        private Machine[] machines;
-
         /// <param name="groupId">the group whose host is shut down to save power</param>
         public PowerSaveShutdownActivity(Machine machine, Guid groupId)
+            : base(OptimizedShutdown.keyTargetMachines)
         {
-            this.machines = new Machine[] { machine };
-            this[OptimizedShutdown.keyTargetMachines] = machines;
+            this[OptimizedShutdown.keyTargetMachines] = new Machine[] { machine };
             // The host was emptied by the power save plan, so no virtual machine is shut down with it.
             this[OptimizedShutdown.keyIsSafe] = true;
             Label = string.Format("power save shutdown:{0}({1})", machine.Name, groupId);
@@ -29,18 +27,6 @@ namespace ZenvoNor.OptimalPlacement
             SetEventLogOnStart(EventLogEntryType.Information, PlacementEventId.Shutdown_Start, Resource.EventLog_PartsStart, message);
             SetEventLogOnNormalEnd(EventLogEntryType.Information, PlacementEventId.Shutdown_End, Resource.EventLog_PartsFinished, message);
             SetEventLogOnError(EventLogEntryType.Warning, PlacementEventId.Shutdown_Error, Resource.EventLog_PartsFailed, message);
-        }
-
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            machines = RefreshMachines(OptimizedShutdown.keyTargetMachines, machines, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            // The part tells each machine's start and end itself.
-            RelayMachineEvents(Parts);
         }
     }
 }

@@ -15,38 +15,17 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class RebootActivity : MachineActivity<RebootTarget>
     {
-        private Machine[] machines;
-        private readonly int delayTime;
-
         public RebootActivity(params Machine[] machines) : this(0, false, machines) { }
 
         public RebootActivity(bool isQuick, params Machine[] machines) : this(0, isQuick, machines) { }
 
         /// <param name="delayTime">milliseconds to wait before rebooting (batches on one host go one after the other)</param>
         public RebootActivity(int delayTime, bool isQuick, params Machine[] machines)
+            : base(RebootTarget.keyTargetMachines, delayTime)
         {
-            this.machines = machines;
-            this.delayTime = delayTime;
             this[RebootTarget.keyTargetMachines] = machines;
             this[RebootTarget.keyIsQuick] = isQuick;
             Label = string.Format("reboot:{0}", string.Join(",", machines.Select(m => m.Name)));
-        }
-
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            machines = RefreshMachines(RebootTarget.keyTargetMachines, machines, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            WaitBeforeStart(delayTime);
-            ChangeExecuteStatusOnStart(machines);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(machines, canceled, exception);
         }
     }
 }

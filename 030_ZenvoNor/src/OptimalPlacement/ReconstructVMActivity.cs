@@ -11,32 +11,15 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class ReconstructVMActivity : MachineActivity<ReconstructVirtualMachine>
     {
-        private Machine vm;
-
         public ReconstructVMActivity(Machine vm, ReconstructRequestType type, bool force, MachineProfile machineProfile, List<string> warningMessages, DiskPartition[] rdmStorages, DiskVolume[] rdmVolumes)
+            : base(ReconstructVirtualMachine.VM)
         {
-            this.vm = vm;
             this[ReconstructVirtualMachine.VM] = vm;
             this[ReconstructVirtualMachine.TYPE] = type;
             this[ReconstructVirtualMachine.FORCE] = force;
             this[ReconstructVirtualMachine.MACHINEPROFILE] = machineProfile;
             this[ReconstructVirtualMachine.WARNINGMESSAGES] = warningMessages;
             Label = string.Format("reconstruct:{0}", vm.Name);
-        }
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            vm = RefreshParameter<Machine, ZenvoNor.ConfigurationManagement.Dao.Machine>(ReconstructVirtualMachine.VM, vm, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            ChangeExecuteStatusOnStart(vm);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(vm, canceled, exception);
         }
     }
 }

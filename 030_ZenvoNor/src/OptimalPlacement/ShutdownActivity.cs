@@ -15,37 +15,15 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class ShutdownActivity : MachineActivity<ShutdownTarget>
     {
-        private Machine[] machines;
-        private readonly int delayTime;
-
         public ShutdownActivity(params Machine[] machines) : this(false, false, machines) { }
 
         public ShutdownActivity(bool isSafe, bool isPermissive, params Machine[] machines)
+            : base(ShutdownTarget.keyTargetMachines)
         {
-            int delayTime = 0;
-            this.machines = machines;
-            this.delayTime = delayTime;
             this[ShutdownTarget.keyTargetMachines] = machines;
             this[ShutdownTarget.keyIsSafe] = isSafe;
             this[ShutdownTarget.keyIsPermissive] = isPermissive;
             Label = string.Format("shutdown:{0}", string.Join(",", machines.Select(m => m.Name)));
-        }
-
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            machines = RefreshMachines(ShutdownTarget.keyTargetMachines, machines, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            WaitBeforeStart(delayTime);
-            ChangeExecuteStatusOnStart(machines);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(machines, canceled, exception);
         }
 
         /// <summary>Sets the machine's execute status in the CMDB (for a machine whose sequence this shutdown ends).</summary>

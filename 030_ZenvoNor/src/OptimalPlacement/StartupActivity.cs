@@ -15,9 +15,6 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class StartupActivity : MachineActivity<StartupTarget>
     {
-        private Machine[] machines;
-        private readonly int delayTime;
-
         public StartupActivity(params Machine[] machines) : this(0, false, false, machines) { }
 
         public StartupActivity(bool isQuick, params Machine[] machines) : this(0, isQuick, false, machines) { }
@@ -26,9 +23,8 @@ namespace ZenvoNor.OptimalPlacement
         public StartupActivity(int delayTime, bool isQuick, params Machine[] machines) : this(delayTime, isQuick, false, machines) { }
 
         public StartupActivity(int delayTime, bool isQuick, bool useEventLog, params Machine[] machines)
+            : base(StartupTarget.keyTargetMachines, delayTime)
         {
-            this.machines = machines;
-            this.delayTime = delayTime;
             this[StartupTarget.keyTargetMachines] = machines;
             this[StartupTarget.keyIsQuick] = isQuick;
             Label = string.Format("startup:{0}", string.Join(",", machines.Select(m => m.Name)));
@@ -40,23 +36,6 @@ namespace ZenvoNor.OptimalPlacement
                 // Failures are logged as warnings, not errors.
                 SetEventLogOnError(EventLogEntryType.Warning, PlacementEventId.Startup_Error, Resource.EventLog_PartsFailed, message);
             }
-        }
-
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            machines = RefreshMachines(StartupTarget.keyTargetMachines, machines, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            WaitBeforeStart(delayTime);
-            ChangeExecuteStatusOnStart(machines);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(machines, canceled, exception);
         }
     }
 }

@@ -15,36 +15,14 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class SuspendActivity : MachineActivity<SuspendTarget>
     {
-        private Machine[] machines;
-        private readonly int delayTime;
-
         public SuspendActivity(params Machine[] machines) : this(false, machines) { }
 
         public SuspendActivity(bool isPermissive, params Machine[] machines)
+            : base(SuspendTarget.keyTargetMachines)
         {
-            int delayTime = 0;
-            this.machines = machines;
-            this.delayTime = delayTime;
             this[SuspendTarget.keyTargetMachines] = machines;
             this[SuspendTarget.keyIsPermissive] = isPermissive;
             Label = string.Format("suspend:{0}", string.Join(",", machines.Select(m => m.Name)));
-        }
-
-
-        public override void Refresh(Dictionary<Guid, object> reliable)
-        {
-            machines = RefreshMachines(SuspendTarget.keyTargetMachines, machines, reliable);
-        }
-
-        protected override void PreProcess()
-        {
-            WaitBeforeStart(delayTime);
-            ChangeExecuteStatusOnStart(machines);
-        }
-
-        protected override void PostProcess(bool canceled, Exception exception)
-        {
-            ChangeExecuteStatusOnEnd(machines, canceled, exception);
         }
     }
 }
