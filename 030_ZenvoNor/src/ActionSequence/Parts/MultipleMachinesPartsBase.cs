@@ -43,12 +43,12 @@ namespace ZenvoNor.ActionSequence.Parts
 
         protected static bool IsVMServer(Machine machine)
         {
-            return machine != null && (machine.Type & MachineType.VMServer) == MachineType.VMServer;
+            return machine != null && ZenvoNor.DataAccess.Machine.IsVMServer(machine);
         }
 
         protected static bool IsVM(Machine machine)
         {
-            return machine != null && !IsVMServer(machine) && (machine.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine;
+            return machine != null && !IsVMServer(machine) && ZenvoNor.DataAccess.Machine.IsVirtualMachine(machine);
         }
 
         #endregion

@@ -69,6 +69,12 @@ namespace ZenvoNor.ActionSequence.Parts {
             get { return host; }
         }
 
+        /// <summary>Whether the machine is reconstructed (a machine without a system disk is then no error).</summary>
+        protected virtual bool IsReconstruct
+        {
+            get { return false; }
+        }
+
         protected DiskPartition SystemDiskLocation
         {
             get { return systemDiskLocation; }
@@ -87,7 +93,7 @@ namespace ZenvoNor.ActionSequence.Parts {
             }
 
             // 最大プロファイル作成
-            var profile = new PrepareMachineProfile(groupProfile, targetVM, this);
+            var profile = new PrepareMachineProfile(groupProfile, targetVM, this, IsReconstruct);
             vmProfile = profile.CreateRequest();
             warningMessages = profile.WarningMessages;
 

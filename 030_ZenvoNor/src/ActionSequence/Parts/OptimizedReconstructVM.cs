@@ -42,6 +42,11 @@ namespace ZenvoNor.ActionSequence.Parts
         private bool force;
         private IEngine_ReconstructVM engine;
 
+        protected override bool IsReconstruct
+        {
+            get { return requestType == ReconstructRequestType.Reconstruct; }
+        }
+
         protected sealed override string CreateType
         {
             get { return Resource.Create_Type_Reconstruct; }
