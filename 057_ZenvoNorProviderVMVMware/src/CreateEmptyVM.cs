@@ -141,10 +141,9 @@ namespace ZenvoNor.Provider.VM.VMware
 
             var systemDiskProfile = CreateSystemDiskProfile(recommendedReconfigOption);
             var diskModel = new StorageDeviceConfigBuilderModel(VM, VMServerMachine, new StorageProfile[] { systemDiskProfile }, NotifyMessage);
-            // The existing disk count is passed on so the new disk is numbered after any disks the
-            // machine already has.
-            var existingDiskCnt = this.createdVM.CountDisks();
-            var configSpec = new StorageDeviceConfigBuilderSpec(NotifyMessage, dstHost, createdVM, ds, recommendedReconfigOption, false, existingDiskCnt, systemDiskProfile);
+            // The host names the new disk file after the disks the machine already has (the file
+            // name given is the datastore alone), so the spec takes no disk count.
+            var configSpec = new StorageDeviceConfigBuilderSpec(NotifyMessage, dstHost, createdVM, ds, recommendedReconfigOption, false);
             configSpec.EagerZeroedInCustomProperty = GetCustomVdiskDeviceZeroed(MachineProfile);
 
             var vmsConfig = new VirtualMachineConfigSpecBuilder(new ConfigSpecBuilderModel[] { diskModel });

@@ -3149,5 +3149,24 @@ delegate(DiskPartition part)
                 }
             }
         }
+
+        /// <summary>
+        /// Writes the VM's live state to its CMDB machine, placed under the given ESX host: the VM is
+        /// refreshed and converted (with the given distributed switches, or all of the connection's
+        /// when null), the time spent is handed to extendTimeout, modify adjusts the converted model
+        /// before the update, and the updated model is returned.
+        /// </summary>
+        internal static Machine UpdateCmdb(this Machine machine, VirtualMachine target, Manager esx, ZenvoNor.Provider.VM.NotifyMessageDelegate notify,
+            Action<DateTime> extendTimeout, DistributedVirtualSwitchBase[] dvSwitches, Action<VMwareVirtualMachine> modify)
+        {
+            DateTime start = DateTime.Now;
+            target.RefreshAll();
+            target.Scan();
+            VMwareVirtualMachine structure = dvSwitches == null ? VMwareVirtualMachine.Convert(target, true) : VMwareVirtualMachine.Convert(target, null, dvSwitches);
+            extendTimeout(start);
+            modify(structure);
+            ZenvoNor.Provider.VM.CmdbUtility.UpdateVM(machine, structure, esx, esx.Type, notify);
+            return structure.Model;
+        }
     }
 }

@@ -85,7 +85,7 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
             this.ProgressPercentage = 10;
 
             HostSystem host = FindHostSystem(connection, vmServerManager);
-            VMServerMachineStructure autoVMServerMachineStructure = VMwareHostMachine.Convert(host, vmServerManager, new HostSystemCollectData(), connection.VimService);
+            VMServerMachineStructure autoVMServerMachineStructure = VMwareHostMachine.Convert(host, vmServerManager, new HostSystemCollectData());
             // 【計算機名】管理状態を認定済に更新する。
             autoVMServerMachineStructure.Model.ManagedStatus = ManagedStatus.Approved;
             // 【VMS管理機能ID】管理状態を認定済に更新する。
@@ -113,7 +113,9 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
                     vmServerMachine = machine;
 
                     //最後にリビジョンデータ登録
-                    host.VimService.UpdateStartRevision(connection.VmSession.Cookie);
+                    // (another version's call, standing nowhere in this one: here EventManage's monitor
+                    // starts its own event collector below, and nothing reads a start revision)
+                    // host.VimService.UpdateStartRevision(connection.VmSession.Cookie);
                 }
             }
 
@@ -121,6 +123,17 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
             EventManage.Instance.AddEventMonitor(vmServerManager);
             this.ProgressPercentage = 100;
             VMwareOperation.Trace.Log("ok : " + vmServerManager.HostName);
+        }
+        /// <summary>
+        /// The manager catalog the server is added under must be a registered standalone ESX manager.
+        /// </summary>
+        private void CheckVMSupport()
+        {
+            Manager catalog = DbUtil.ReadManager(this.Manager.Identifier);
+            if (catalog == null || catalog.Type != ManagerType.VMServerStandalone)
+            {
+                throw new OperationException(Resource.InvalidESXiManager);
+            }
         }
         /// <summary>
         /// 既登録する管理先VMマネージャが無いかどうかチェック
