@@ -12,7 +12,7 @@ namespace ZenvoNor.Provider.VM.HyperV
     /// <summary>
     /// 指定されたハイパーバイザの情報を収集するオペレーションです。
     /// </summary>
-    internal class CollectManager : HyperVCollectOperation, ICollectManager
+    internal class CollectManager : HyperVCollectOperation, ICollectManager, ICollectGroup
     {
         private static readonly string KEY_CLEAR_WAITING_EVENTS = "ClearWaitingEvents";
         private static readonly bool DEFAULT_CLEAR_WAITING_EVENTS = false;

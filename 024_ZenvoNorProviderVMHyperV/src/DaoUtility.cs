@@ -791,7 +791,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 try
                 {
                     Dao.Manager Managerdao = t.GetDao<Dao.Manager>();
-                    Manager manager = Managerdao.Find(scope.Manager.HostName, ManagerType.None);
+                    Manager manager = Managerdao.Find(scope.Manager.HostName, ResourceType.VmServer);
                     return manager;
                 }
                 catch (Exception ex)

@@ -1341,7 +1341,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                             CmdbUtility.MoveVM(machine, newmanager, newmanager.Type);
                         }
 
-                        HyperVVM vm = new HyperVVM(vmUuid, vmprops.VmID);
+                        HyperVVM vm = new HyperVVM(vmUuid, vmprops.VmID.ToString());
                         // The VM is registered on the new scope before it is removed from the old
                         // one, so it is never missing from both.
                         newscope.RegisterVM(vm);

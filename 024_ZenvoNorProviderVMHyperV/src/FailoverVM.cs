@@ -109,7 +109,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         private HyperVVM CusterFailover()
         {
             //check hostOS connection status
-            HyperVCluster cluster = HyperVOperation.GetCluster(this.Manager);
+            HyperVCluster cluster = GetCluster(this.Manager);
 
             //サーバの電源状態チェック
             Manager host = DaoUtility.GetHostManagerByVM(VM);

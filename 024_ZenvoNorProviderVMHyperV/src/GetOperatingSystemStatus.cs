@@ -41,7 +41,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             if (IsVM())
             {
                 // Check the machine is in virtual machine manager.
-                HyperVVM virtualMachine = SearchVM();
+                HyperVVM virtualMachine = SearchVM(RequiredVMInfo.StatusCheck);
                 // get the operating system status on cloud management by HyperVVM class.
                 osStatus = virtualMachine.GetOperatingSystemStatus();
                 // Returning here skips the log line at the end of this method, so that line is
@@ -96,6 +96,32 @@ namespace ZenvoNor.Provider.VM.HyperV
 
             HyperVOperation.Debug.Log("OS: {0} is {1}", this.Machine.Name, osStatus);
 
+        }
+
+        /// <summary>
+        /// The host answers again after it was not connected: the power and OS states of the
+        /// virtual machines the CMDB holds on it are read from the host and written back. A VM the
+        /// host does not hold keeps its recorded state.
+        /// </summary>
+        private void AdjustVMStatusStart()
+        {
+            Manager hostManager = DaoUtility.GetHostManagerByHost(this.Machine);
+            foreach (Machine vmMachine in DaoUtility.GetMachines(hostManager))
+            {
+                if (!IsVM(vmMachine))
+                {
+                    continue;
+                }
+                try
+                {
+                    HyperVVM vm = this.Scope.GetVM(vmMachine, RequiredVMInfo.StatusCheck);
+                    DaoUtility.UpdateMachineStatus(vmMachine, vm.GetPowerStatus(), vm.GetOperatingSystemStatus());
+                }
+                catch (OperationException e)
+                {
+                    HyperVOperation.Debug.Log("VM status not adjusted: {0} ({1})", vmMachine.Name, e.Message);
+                }
+            }
         }
         #endregion
     }

@@ -45,7 +45,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             // status is read only for a VM.
             CheckVM(); // Check the operation object is born over child manager node.
 
-            HyperVVM target = SearchVM(true); // Check the machine is in virtual machine manager.
+            HyperVVM target = SearchVM(RequiredVMInfo.StatusCheck, true); // Check the machine is in virtual machine manager.
 
             // The result is kept for the PowerStatus property.
             powerStatus = target.GetPowerStatus(); // get the power status on cloud management

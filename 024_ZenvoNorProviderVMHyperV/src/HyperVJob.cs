@@ -192,4 +192,18 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
     }
+
+    /// <summary>
+    /// The JobState values of a Hyper-V job (CIM_ConcreteJob) that the job checks tell apart. A job
+    /// that ends in error is in state Exception, one killed before its end in state Killed: both
+    /// are finished, like Completed and Terminated.
+    /// </summary>
+    internal static class Win32JobState
+    {
+        internal const ushort Running = HyperVWMIBase.JOB_STATE_RUNNING;
+        internal const ushort Completed = HyperVWMIBase.JOB_STATE_COMPLETED;
+        internal const ushort Terminated = HyperVWMIBase.JOB_STATE_TERMINATED;
+        internal const ushort CompletedWithWarnings = HyperVWMIBase.JOB_STATE_KILLED;
+        internal const ushort CompletedWithErrors = HyperVWMIBase.JOB_STATE_EXCEPTION;
+    }
 }

@@ -175,8 +175,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// <param name="machine"></param>
         protected bool IsVM(ZenvoNor.Model.Machine machine)
         {
-            // True only when every bit of the VM type is set in the machine type.
-            return ((uint)machine.Type & (uint)HyperVVMType) == (uint)HyperVVMType;
+            return HyperVOperation.IsVM(machine);
         }
 
         /// <summary>

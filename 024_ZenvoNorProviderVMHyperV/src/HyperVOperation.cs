@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 
 using ZenvoNor.Model;
@@ -86,7 +87,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 // the operation's overall deadline.
                 this.OperationWaitByWatcher(new HyperVWatcher(job, Manager, TimeLeft));
 
-                if (job.GetJobState() == HyperVJob.JOB_STATE.COMPLETED)
+                if (job.GetJobState() == HyperVJob.JOB_STATE_COMPLETED)
                 {
                     // The job is cleared on both outcomes so a later CancelJob does not try to
                     // cancel a finished job.
@@ -718,6 +719,60 @@ namespace ZenvoNor.Provider.VM.HyperV
         }
 
         #endregion
+
+        /// <summary>
+        /// A Hyper-V virtual machine carries every bit of the Hyper-V VM machine type.
+        /// </summary>
+        internal static bool IsVM(Machine machine)
+        {
+            return ((uint)machine.Type & (uint)HyperVVMType) == (uint)HyperVVMType;
+        }
+
+        /// <summary>
+        /// Sorts the machines of a request: virtual machines grouped under the host manager they
+        /// reside on (one Manager instance per host), Hyper-V hosts, and the rest (machines of
+        /// neither kind, and virtual machines whose host manager the CMDB does not hold).
+        /// </summary>
+        protected static void ClassifyMachines(List<Machine> machines, out Dictionary<Manager, List<Machine>> vmsByHostManager,
+            out List<Machine> hosts, out List<Machine> others)
+        {
+            vmsByHostManager = new Dictionary<Manager, List<Machine>>();
+            hosts = new List<Machine>();
+            others = new List<Machine>();
+            Dictionary<Guid, Manager> managers = new Dictionary<Guid, Manager>();
+            foreach (Machine machine in machines)
+            {
+                if (IsVM(machine))
+                {
+                    Manager hostManager;
+                    try
+                    {
+                        hostManager = DaoUtility.GetHostManagerByVM(machine);
+                    }
+                    catch (OperationException e)
+                    {
+                        Debug.Log("No host manager for {0} ({1})", machine.Name, e.Message);
+                        others.Add(machine);
+                        continue;
+                    }
+                    Manager known;
+                    if (!managers.TryGetValue(hostManager.Identifier, out known))
+                    {
+                        managers[hostManager.Identifier] = known = hostManager;
+                        vmsByHostManager[known] = new List<Machine>();
+                    }
+                    vmsByHostManager[known].Add(machine);
+                }
+                else if (((uint)machine.Type & (uint)HyperVVMServerType) == (uint)HyperVVMServerType)
+                {
+                    hosts.Add(machine);
+                }
+                else
+                {
+                    others.Add(machine);
+                }
+            }
+        }
 
         #region Scopeの取得、取得できない場合はHealthCheckをかけてConnectionExceptionを返すメソッド
         /// <summary>

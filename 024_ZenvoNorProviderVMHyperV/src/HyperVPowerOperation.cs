@@ -101,6 +101,19 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             DaoUtility.UpdateMachineStatus(machine, power, os);
         }
+
+        /// <summary>
+        /// For a VM with a network adapter connected to no switch: its adapters are read again and
+        /// the whole VM (state, parts, adapters) is written to the CMDB under its host, as a refresh
+        /// writes it.
+        /// </summary>
+        protected void UpdateUnassignedNic(HyperVVM vm)
+        {
+            vm.UpdateNICInfo();
+            HyperVVMMachine structure = HyperVVMMachine.Convert(vm);
+            Manager hostManager = DaoUtility.GetHostManagerByVM(Machine);
+            CmdbUtility.UpdateVM(Machine, structure, hostManager, hostManager.Type, NotifyMessage);
+        }
         #endregion
 
         #region Stop

@@ -59,9 +59,9 @@ namespace ZenvoNor.Provider.VM.HyperV
             string strMachineType = "Machine";
             // The VM flag is checked first, so a type that has both the VM and PvM flags is
             // labelled "VM".
-            if ((machine.Type & PvmMachineType.VM) == PvmMachineType.VM) {
+            if ((machine.Type & MachineType.VM) == MachineType.VM) {
                 strMachineType = "VM";
-            } else if ((machine.Type & PvmMachineType.PvM) == PvmMachineType.PvM) {
+            } else if ((machine.Type & MachineType.VMServer) == MachineType.VMServer) {
                 strMachineType = "VMServer";
             }
             // Produces labels such as "VM[name]" or "VMServer[name]".

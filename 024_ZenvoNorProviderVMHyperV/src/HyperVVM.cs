@@ -305,6 +305,21 @@ namespace ZenvoNor.Provider.VM.HyperV
         }
 
         /// <summary>
+        /// 移動先ホストで（同じ仮想システム名の）仮想マシンを探し、全情報を読み直します。
+        /// </summary>
+        internal void Update(HyperVScope newScope)
+        {
+            using (ManagementObject cs = HyperVWMI.GetComputerSystem(newScope, this.name, this.elementName))
+            {
+                this.scope = newScope;
+                this.csPath = cs.Path;
+                this.enabledState = GetValue<ushort>(cs, PROPERTY_ENABLED_STATE);
+                this.healthState = GetValue<ushort>(cs, PROPERTY_HEALTH_STATE);
+            }
+            Update(RequiredVMInfo.All);
+        }
+
+        /// <summary>
         /// 要求された情報を WMI から読み直します。
         /// </summary>
         internal void Update(RequiredVMInfo r)
@@ -1205,6 +1220,18 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             ManagementPath[] added;
             return AddResources(resources, out added, out job);
+        }
+
+        /// <summary>
+        /// 移動先ホストの管理サービスでリソースを変更します（移動後の仮想マシン用）。
+        /// </summary>
+        internal uint ModifyResources(string[] resources, HyperVScope targetScope, out HyperVJob job)
+        {
+            if (targetScope.IsLaterWS2012R2)
+            {
+                return HyperVWMIV2.ModifyResourceSettings(targetScope, resources, out job);
+            }
+            return HyperVWMI.ModifyVirtualSystemResources(targetScope, csPath, resources, out job);
         }
 
         internal uint ModifyResources(string[] resources, out HyperVJob job)

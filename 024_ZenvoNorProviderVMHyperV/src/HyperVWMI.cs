@@ -2030,6 +2030,9 @@ namespace ZenvoNor.Provider.VM.HyperV {
 			return null;
 		}
 
+		/// <summary>Windows' shutdown reason "other" (SHTDN_REASON_MAJOR_OTHER), passed to Win32Shutdown.</summary>
+		internal const int SHUTDOWN_REASON_MAJOR_OTHER = 0x00000000;
+
 		/// <summary>
 		/// Win32_OperatingSystemのWin32Shutdownを実行します。
 		/// </summary>
@@ -2888,12 +2891,12 @@ namespace ZenvoNor.Provider.VM.HyperV {
 				// different clock speed.
 				if (hvvm.ProcessorLimit != 0 && hvvm.ProcessorLimit != hvvm.Scope.ProcessorData.LimitMax) {
 					//Hyper-Vの上限値に応じて、SSCのCPU Limit値を再構成する
-					Limit = Converter.CPULimitToHyperV(Converter.CpuLimitToTALTANOR(hvvm), hvvm, TargetScope);
+					Limit = Converter.CPULimitToHyperV(Converter.CpuLimitToTALTANOR(hvvm), hvvm, TargetScope, 0);
 				}
 
 				if (hvvm.ProcessorReservation != 0 && hvvm.ProcessorReservation != hvvm.Scope.ProcessorData.ReservationMax) {
 					//Hyper-Vの下限値に応じて、SSCのReservation値を再構成する
-					Reservation = Converter.CpuReservationToHyperV(Converter.CpuReservationToTALTANOR(hvvm), hvvm, TargetScope);
+					Reservation = Converter.CpuReservationToHyperV(Converter.CpuReservationToTALTANOR(hvvm), hvvm, TargetScope, 0);
 				}
 			}
 		}

@@ -746,7 +746,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                                     out ManagementPath snapshotPath, out HyperVJob job)
         {
             using (ManagementObject snapshotService = GetVirtualSystemSnapshotService(scope))
-            using (ManagementObject csmo = GetComputerSystem(scope, name))
+            using (ManagementObject csmo = GetComputerSystem(scope, name, name.ToString()))
             using (ManagementBaseObject outParams = InvokeMethod(snapshotService, METHOD_CREATE_SNAPSHOT,
                 inParams =>
                 {

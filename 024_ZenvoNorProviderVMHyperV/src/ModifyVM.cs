@@ -351,8 +351,8 @@ namespace ZenvoNor.Provider.VM.HyperV
                 {
                     RequestedProcessorQuantity = (ulong)cpu.VirtualQuantity;
                     RequestedProcessorWeight = Converter.CpuShareToHyperV((int)cpu.Weight, hvvm.Scope);
-                    RequestedProcessorLimit = Converter.CPULimitToHyperV((long)cpu.Limit, hvvm, RequestedProcessorQuantity);
-                    RequestedProcessorReservation = Converter.CpuReservationToHyperV((long)cpu.Reservation, hvvm, RequestedProcessorQuantity);
+                    RequestedProcessorLimit = Converter.CPULimitToHyperV((int)cpu.Limit, hvvm, RequestedProcessorQuantity);
+                    RequestedProcessorReservation = Converter.CpuReservationToHyperV((int)cpu.Reservation, hvvm, RequestedProcessorQuantity);
 
                     HyperVOperation.Debug.Log("CPU Quantity: {0}, Weight: {1}, Limit: {2},Reservation: {3}",
                         RequestedProcessorQuantity, RequestedProcessorWeight, RequestedProcessorLimit, RequestedProcessorReservation);

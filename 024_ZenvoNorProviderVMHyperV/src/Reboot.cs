@@ -241,7 +241,7 @@ namespace ZenvoNor.Provider.VM.HyperV
 
                     // On a standalone host a running guest is allowed only if it starts again
                     // automatically after the host boots.
-                    if (vm.StartupAction == StartupAction.None)
+                    if (vm.StartupAction == HyperVWMIBase.STARTUP_ACTION_NONE)
                     {
                         Error.Log(m.Name + " is on and will not start after rebooting host.");
                         throw new InvalidStateException(Provider.VM.HyperV.Resources.MSG_ACTIVE_VM_EXISTS);

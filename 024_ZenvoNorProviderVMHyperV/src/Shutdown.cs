@@ -14,6 +14,8 @@ namespace ZenvoNor.Provider.VM.HyperV
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
     public class Shutdown : HyperVPowerOperation, IShutdown
     {
+        /// <summary>Progress once the first phase (the VM's state checked, or the host's guests) is done.</summary>
+        private const int OPERATION_PERCENT_20 = 20;
         /// <summary>
         /// The web config key of the timeout for shutdown of VM Server.
         /// </summary>

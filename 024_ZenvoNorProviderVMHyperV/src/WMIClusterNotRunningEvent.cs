@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using ZenvoNor.Core;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {
@@ -19,7 +20,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// Static because the ID is shared by every instance and is also used by ReportEvent to
         /// check enablement.
         /// </summary>
-        private static String id = GetDetailId(ClusterObjectType.Cluster,CLUSTER_NOT_RUNNING);
+        private static String id = GetDetailId(ClusterObjectType.Cluster, (int)NodeClusterState.NotRunning);
 
         private String nodename = null;
 

@@ -1,4 +1,5 @@
 using System;
+using ZenvoNor.Core;
 
 namespace ZenvoNor.Provider.VM.HyperV
 {
@@ -17,7 +18,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// <param name="monitor">イベントモニター</param>
         public WMIClusterRunningEvent(EventMonitor monitor)
         {
-            this.eventId = GetDetailId(ClusterObjectType.Cluster, CLUSTER_RUNNING);
+            this.eventId = GetDetailId(ClusterObjectType.Cluster, (int)NodeClusterState.Running);
             // The master node can be null; in that case no Master text is added to the message.
             this.targetname = monitor.MasterNode;
             this.monitor = monitor;

@@ -39,7 +39,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             // Built directly rather than from a WMI event, for example when a cluster outage finds
             // the node down; the ID is the same one the WMI path would carry.
-            this.eventId = GetDetailId(ClusterObjectType.Node, NODE_DOWN);
+            this.eventId = GetDetailId(ClusterObjectType.Node, (int)ClusterNodeState.Down);
             this.nodename = nodename;
             this.monitor = monitor;
             this.cluster = monitor.Cluster;
@@ -58,7 +58,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 // The fix thread only starts when the VM configuration online event is not
                 // enabled; otherwise VM moves are expected to arrive through that event.
-                if (!enabledList.ContainsKey(GetDetailId(ClusterObjectType.Resources, RESOURCE_ONLINE, "Virtual Machine Configuration")))
+                if (!enabledList.ContainsKey(GetDetailId(ClusterObjectType.Resources, (int)ClusterResourceState.Online, "Virtual Machine Configuration")))
                 {
                     this.monitor.StartFixThread(this.nodename);
                 }

@@ -32,7 +32,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// <param name="monitor">イベントモニター</param>
         public WMINodeUpEvent(String nodename, EventMonitor monitor)
         {
-            this.eventId = GetDetailId(ClusterObjectType.Node, NODE_UP);
+            this.eventId = GetDetailId(ClusterObjectType.Node, (int)ClusterNodeState.Up);
             this.targetname = nodename;
             this.monitor = monitor;
 

@@ -93,7 +93,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 CmdbUtility.MoveVM(machine, hostmanager, hostmanager.Type);
                 // 旧スコープに登録されているマルチパスⅠ（「ホストを移動する」）の対象VMのUUIDは
                 // 旧ホストのUUIDになってしまう為、以下の処理でUUIDを更新する
-                hostscope.RegisterVM(new HyperVVM(machine.Uuid, resourceProperties.VmID));
+                hostscope.RegisterVM(new HyperVVM(machine.Uuid, resourceProperties.VmID.ToString()));
 
                 HyperVScope oldhostscope = cluster.GetNodeScope(vmmanager.HostName);
                 if (oldhostscope != null)

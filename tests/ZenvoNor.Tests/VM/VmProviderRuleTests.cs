@@ -90,5 +90,21 @@ namespace ZenvoNor.Tests.VM
             Assert.Null(SdkUtils.GetVmxPath("[ds1] vm01.vmx"));
             Assert.Null(SdkUtils.GetVmtxPath("[ds1] vm01/vm01.vmx"));
         }
+
+        // The VMware collection and event handling read a VM's power and OS state from vSphere's:
+        // a suspended or powered-off VM's OS is stopped whatever the guest says, a VM without
+        // VMware Tools has an OS of state Other, and only a running guest counts as running.
+        // Its failure messages come from the provider's embedded resources.
+        [Fact]
+        public void VMwareStatesMapToPowerAndOsStatusAndMessagesAreEmbedded()
+        {
+            Assert.Equal(PowerStatus.On, VMwareVirtualMachine.ConvertPS(VimApi.VirtualMachinePowerState.poweredOn));
+            Assert.Equal(PowerStatus.Suspend, VMwareVirtualMachine.ConvertPS(VimApi.VirtualMachinePowerState.suspended));
+            Assert.Equal(OperatingSystemStatus.Stop, VMwareVirtualMachine.ConvertOSS(VimApi.VirtualMachinePowerState.suspended, "running", VimApi.VirtualMachineToolsStatus.toolsOk));
+            Assert.Equal(OperatingSystemStatus.Other, VMwareVirtualMachine.ConvertOSS(VimApi.VirtualMachinePowerState.poweredOn, "running", VimApi.VirtualMachineToolsStatus.toolsNotInstalled));
+            Assert.Equal(OperatingSystemStatus.Running, VMwareVirtualMachine.ConvertOSS(VimApi.VirtualMachinePowerState.poweredOn, "running", VimApi.VirtualMachineToolsStatus.toolsOk));
+            Assert.Equal(OperatingSystemStatus.Stop, VMwareVirtualMachine.ConvertOSS(VimApi.VirtualMachinePowerState.poweredOn, "shuttingDown", VimApi.VirtualMachineToolsStatus.toolsOk));
+            Assert.Equal("The script run.bat failed on vm01 (exit code 2).", string.Format(ZenvoNor.Provider.VM.VMware.Resource.FailedToExecuteScript, "vm01", "run.bat", 2));
+        }
     }
 }
