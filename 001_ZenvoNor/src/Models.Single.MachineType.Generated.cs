@@ -350,4 +350,9 @@ public enum MachineType
     DNA = Reserved26 | Reserved27, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     WINLINUX_MANAGED = Reserved24 | Reserved25 | Reserved26, // unused combination
+    // 035 PIM (s6-pim): machines the out-of-band providers refuse (chassis management module, HA server), on unused combinations
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    CMM = 0x24000000,  // unused combination of bits 29 and 26
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HASERVER = 0x10800000,  // unused combination of bits 28 and 23
 }

@@ -27,6 +27,8 @@ public enum MaintenanceStatus
     // 030 placement: other spellings of On (in maintenance) and Off
     Maintenance = On,
     InMaintenance = On,
+    // 035 PIM (s6-pim): another spelling of On (in maintenance)
+    IN = On,
     MaintenanceNow = On,
     NotMaintenance = Off,
     // 030 placement: maintenance reserved for a machine

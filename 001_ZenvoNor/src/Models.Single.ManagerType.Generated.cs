@@ -473,4 +473,9 @@ public enum ManagerType
     // 022 parts: other versions' spellings of members above
     KVM = Kvm,
     VM_MANAGER = VMManager,
+    // 035 PIM (s6-pim): the out-of-band providers' own manager types (PimProvider, PowerControlProvider)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IPMI = 1637,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    BASEBOARDMGT = 1638,
 }

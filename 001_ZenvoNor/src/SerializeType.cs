@@ -1644,6 +1644,10 @@ namespace ZenvoNor {
 
         [EnumMemberAttribute()]
         CRITICAL = 2,
+        // 035 PIM (s6-pim): other spellings
+        Normal = NORMAL,
+        Warning = WARNING,
+        Critical = CRITICAL,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1997,6 +2001,8 @@ namespace ZenvoNor {
         Starting = 165,
         // Other versions' names used by the ESMPRO provider (026).
         Registered = 358,
+        // 035 PIM (s6-pim): another spelling of Running
+        Started = Running,
         // Another version's spelling (041 CustomObjectManagement)
         RUNNING = Running,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values

@@ -11,6 +11,7 @@ using Protocol = ZenvoNor.Model.Protocol;
 
 namespace ZenvoNor.Provider.Pim
 {
+  using GeneralParameter = ZenvoNor.ConfigurationManagement.Dao.GeneralParameter;
   /// <summary>
   /// 通信に使用可能なプロトコル情報の一覧を返す
   /// 本オペレーションのクラスです。

@@ -11,6 +11,7 @@ using ZenvoNor.Provider.Pim.Properties;
 #pragma warning disable 1591
 namespace ZenvoNor.Provider.Pim
 {
+    using ReservationException = ZenvoNor.Provider.CmdbReservationException;
     [ZenvoNor.Core.ModuleAttribute("MachineEventListener", RequiredLicenses = OptionLicenses.SigmaSystemCenter)]
     class MachineEventListener : IModule, IMachineEventListener, IResourceEventFilter
     {

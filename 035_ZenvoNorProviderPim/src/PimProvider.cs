@@ -16,6 +16,7 @@ using System.Collections.Generic;
 
 namespace ZenvoNor.Provider.Pim
 {
+    using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 	///////////////////////////////////////////////////////////////////////////////////
 	// <summary>PIMと通信するプロバイダーです</summary>
 	// <remarks>本プロバイダーはプロトコル"PIM"に対応しています</remarks>

@@ -988,6 +988,9 @@ namespace ZenvoNor {
         // 022 parts: other versions' spellings of members above
         Up = On,
         POWERED_OFF = PoweredOff,
+        // 035 PIM (s6-pim): another spelling of Off; a power state not set yet
+        Down = Off,
+        NotUse = 1187,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -17,6 +17,10 @@ namespace ZenvoNor
         HP = 0x04,
         DELL = 0x08,
         UNISYS = 0x10
+        ,
+        // 035 PIM (s6-pim): another version's flags: the PET tells a power change by system (ACPI) control or by the dedicated management controller, on free bits
+        SystemControl = 0x20,
+        DedicatedManagementControl = 0x40
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs

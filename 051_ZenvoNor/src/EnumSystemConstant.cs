@@ -97,6 +97,8 @@ namespace ZenvoNor
         VM = 262144,
         VMSDisk = Disk,
         VMSOS = OS,
+        // 035 PIM (s6-pim): the hardware (sensor) resources
+        HashResource = Sensor,
     }
 
     /// <summary>

@@ -336,6 +336,9 @@ namespace ZenvoNor
         VMServerAgent = 64,
         // 035 BMC alive monitoring: the BMC of a machine, on a free bit
         BMC = 4096,
+        // 035 PIM (s6-pim): the network check of a machine is Node; its OS underneath, on a free bit
+        Administration = Node,
+        UnderlyingOperatingSystem = 8192,
     }
 }
 namespace ZenvoNor
@@ -789,6 +792,14 @@ namespace ZenvoNor
         RefreshNicParts = 0x2000000, // free bit 25
         ScenarioInformation = 0x4000000, // free bit 26
         SoftwareInformation = 0x8000000, // free bit 27
+        // 035 PIM (s6-pim): another version's names: the steps of the out-of-band refresh (sensor data records, the machine's static data, its power state, the sensors' readings) and the sets its provider offers
+        NONE = None,
+        RawSensor = Sdr,
+        MachineData = MachineStaticBasic,
+        StateOnly = PowerStatus,
+        RawSensorValue = CurrentSensor,
+        Spec = MachineStaticBasic,
+        Hardware = Sdr | CurrentSensor,
     }
 }
 namespace ZenvoNor
@@ -1751,6 +1762,8 @@ namespace ZenvoNor
         VMRC = 599,
         VNC = 600,
         VNCSSL = 601,
+        // 035 PIM (s6-pim): another spelling of SOL
+        IPMI_OPEN_SOL = SOL,
     }
 }
 namespace ZenvoNor
@@ -3355,6 +3368,9 @@ namespace ZenvoNor
         /// </summary>
 
         AMT = 7
+        ,
+        // 035 PIM (s6-pim): a protocol checked through the BMC
+        Pim = BMC
     }
 }
 namespace ZenvoNor
@@ -3970,6 +3986,8 @@ namespace ZenvoNor
         // 035 PIM provider and its BMC alive monitor: free bits
         PROVIDER_PIM = 1 << 17,
         PeriodicalBmcAliveMonitor = 1 << 18,
+        // 035 PIM (s6-pim): another spelling of PROVIDER_PIM
+        Pim = PROVIDER_PIM,
     }
 
 }
@@ -4078,6 +4096,8 @@ namespace ZenvoNor
         Effected = On,
         Executing = 792,
         Idle = 793,
+        // 035 PIM (s6-pim): another spelling of On (events forwarded)
+        EventForward = On,
         Ineffect = Off,
         MANAGED = On,
         MaintenanceMode = 794,
@@ -5115,6 +5135,8 @@ namespace ZenvoNor
         PingStatus = PingState,
         PortStatus = PortConnectivity,
         BMC_PingStatus = RmcpPingState,
+        // 035 PIM (s6-pim): the BMC's port check is its IPMI session
+        BMC_PortStatus = IpmiState,
 	}
 }
 namespace ZenvoNor

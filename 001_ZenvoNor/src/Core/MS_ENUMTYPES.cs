@@ -296,6 +296,8 @@ namespace ZenvoNor.Core
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         NotResult = 411,
         Unsolved = 412,
+        // 035 PIM (s6-pim): an event not handled yet
+        Unprocessed = 611,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "Severity", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor.Core")]
@@ -329,5 +331,7 @@ namespace ZenvoNor.Core
         // 035 alive monitoring: other names of FatalOrNonRecoverable and Information
         Fatal = FatalOrNonRecoverable,
         Info = Information,
+        // 035 PIM (s6-pim): another spelling of Information
+        Informational = Information,
     }
 }
