@@ -476,4 +476,9 @@ public enum ManagerType
     // 053 server (s6-conn): another version's manager of a switching storage
     [System.Runtime.Serialization.EnumMemberAttribute()]
     SwitchingStorage = 1997,
+    // 035 PIM (s6-pim): the out-of-band providers' own manager types (PimProvider, PowerControlProvider)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IPMI = 1637,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    BASEBOARDMGT = 1638,
 }
