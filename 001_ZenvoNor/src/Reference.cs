@@ -2191,6 +2191,8 @@ namespace ZenvoNor
         // 024 Hyper-V cluster provider: a new licence; like the ones above, no key grants it.
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PerformanceManagement = unchecked((int)0xC2000000),
+        // 061 web console: another name of Unknown.
+        UnknownOption = Unknown,
     }
 
 }

@@ -3970,6 +3970,8 @@ namespace ZenvoNor
         // 035 PIM provider and its BMC alive monitor: free bits
         PROVIDER_PIM = 1 << 17,
         PeriodicalBmcAliveMonitor = 1 << 18,
+        // 061 web console: another version's name of Unknown
+        None = Unknown,
     }
 
 }
@@ -4020,6 +4022,8 @@ namespace ZenvoNor
         // 040 ReportManager: another spelling of Completed; a canceled job (new bit 0x20)
         Success = Completed,
         Canceled = 1 << 5,
+        // 061 web console: another version's name of Unknown
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -4568,6 +4572,8 @@ namespace ZenvoNor
 	    Firewall = 0x20,  // free bit 5
 	    Sigma = 0x40,  // free bit 6
 	    Space = 0x80,  // free bit 7
+	    // 061 web console: another version's name of None (OptionLicenses also names its zero None and Unknown)
+	    Unknown = None,
 	}
 }
 namespace ZenvoNor

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Collections;
 using System.Net;
@@ -154,9 +155,9 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
             osType = profile.OsCustomSetting.OperatingSystemType;
         }
         view.Add("ossetting", initOSSetting(profile, osType));
-        view.Add("nicinfo", initNICListTable(profile.NetworkCustomDefinitions, osType));
-        view.Add("extendsetting", initExtendSetting(profile.FirstLogonCommands));
-        view.Add("servicesetting", initServiceSetting(profile.OsServiceProfiles));
+        view.Add("nicinfo", initNICListTable(profile.NetworkCustomDefinitions?.ToArray(), osType));
+        view.Add("extendsetting", initExtendSetting(profile.FirstLogonCommands?.ToArray()));
+        view.Add("servicesetting", initServiceSetting(profile.OsServiceProfiles?.ToArray()));
         view.Add("nicnumbercombobox", HostProfileUtility.initNICNumberCombobox());
 
         return view;
@@ -185,9 +186,9 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
     private Hashtable initOSSetting(CustomProfile profile, OperatingSystemType osType)
     {
         Hashtable view = new Hashtable();
-        if (profile.AccountProfiles!=null && profile.AccountProfiles.Length>0)
+        if (profile.AccountProfiles!=null && profile.AccountProfiles.Count>0)
         {
-            view.Add("localaccountsettingtable", HostProfileUtility.initLocalAccountSettingTable(profile.AccountProfiles, true));
+            view.Add("localaccountsettingtable", HostProfileUtility.initLocalAccountSettingTable(profile.AccountProfiles?.ToArray(), true));
         }
         else
         {
@@ -549,7 +550,7 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
         }
         // The same request value is written to both the profile name and the setting's profile
         // name, keeping the two identical.
-        profile.ProfileName = profile.OsCustomSetting.ProfileName = Request["hostprofilename"];
+        profile.OsCustomSetting.ProfileName = Request["hostprofilename"];
         OperatingSystemType ostype = (OperatingSystemType)TALTANORUtility.ConvertStringToEnum(typeof(OperatingSystemType), Request["ostypelistcombox"]);       
         profile.OsCustomSetting.OperatingSystemType = ostype;
         
@@ -581,7 +582,7 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
         profile.OsCustomSetting.OperatingSystemNameCode = TALTANORUtility.ParseStringToInt(Request["osnamelist"]);
         // Accounts are rebuilt by the utility from the current array. The array may be null for a
         // new profile.
-        profile.AccountProfiles = HostProfileUtility.SetAccountInformation(profile.AccountProfiles, ProfileSource.NamedHostProfile);
+        profile.AccountProfiles = HostProfileUtility.SetAccountInformation(profile.AccountProfiles?.ToArray(), ProfileSource.NamedHostProfile);
         profile.OsCustomSetting.Source = ProfileSource.NamedHostProfile;
         if (profile.OsCustomDefinition == null)
         {
@@ -705,7 +706,7 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
             }
             if (networkList.Count > 0)
             {
-                profile.NetworkCustomDefinitions = networkList.ToArray();
+                profile.NetworkCustomDefinitions.Clear(); foreach (var item in networkList) profile.NetworkCustomDefinitions.Add(item);
                 // Only the first element's Source is set here. The other elements keep the Source
                 // they already carried, whether from the stored entry or the one assigned in
                 // GetDNSSettingInfo.
@@ -715,13 +716,13 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
             {
                 // When no name servers are left after the merge, the profile holds null, not an
                 // empty array.
-                profile.NetworkCustomDefinitions = null;
+                profile.NetworkCustomDefinitions.Clear();
             }
         }
         else
         {
             // With the DNS/WINS box unchecked, all stored name server entries are removed.
-            profile.NetworkCustomDefinitions = null;
+            profile.NetworkCustomDefinitions.Clear();
         }
     }
     private List<NetworkCustomDefinition> GetDNSSettingInfo(OperatingSystemType osType)
@@ -922,11 +923,11 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
 
             firstLogonCommandList = GetCommandList();
 
-            profile.FirstLogonCommands = firstLogonCommandList.ToArray();
+            profile.FirstLogonCommands.Clear(); foreach (var item in firstLogonCommandList) profile.FirstLogonCommands.Add(item);
         }
         else
         {
-            profile.FirstLogonCommands = null;
+            profile.FirstLogonCommands.Clear();
         }
     }
     private List<FirstLogonCommand> GetCommandList()
@@ -966,11 +967,11 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
 
             oServiceList = GetServiceList();
 
-            profile.OsServiceProfiles = oServiceList.ToArray();
+            profile.OsServiceProfiles.Clear(); foreach (var item in oServiceList) profile.OsServiceProfiles.Add(item);
         }
         else
         {
-            profile.OsServiceProfiles = null;
+            profile.OsServiceProfiles.Clear();
         }
     }
 

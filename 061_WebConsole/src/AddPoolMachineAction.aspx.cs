@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Web;
 using System.Web.Profile;
@@ -106,7 +107,7 @@ public partial class Operating_Action_AddPoolMachineAction : TALTANORPage
         MachineDetailCollection machines = groupManager.EnumerateUnusedMachineDetail(serverGroupId);
 
         int selectPageSize = TALTANORUtility.GetCurrentPageSize(Request["pagesize"], "Operting", "AddPoolMachine.MachineList.PageSizes");
-        TALTANORTableView taltanorTableView = MachineUtility.InitMachineListTable(machines, selectPageSize,false);
+        TALTANORTableView taltanorTableView = MachineUtility.InitMachineListTable(machines?.ToList(), selectPageSize,false);
         TALTANORTableRowSorter sorter = new TALTANORTableRowSorter();
         sorter.SetModel(taltanorTableView.tableModel);
         taltanorTableView.tableModel.SetSorter(sorter);

@@ -294,7 +294,7 @@ public partial class Physical_Action_AddSmartGroupAction : TALTANORPage, System.
     {
         // The page size combo box is created before the search so it is in the reply even when the
         // list is empty.
-        string pagesizecombobox = TALTANORUtility.CreatePageSizeSelectComboBox("pagesizescombobox", Request["maxRow"], "Resource", "Machine.SmartGroup.MachineList.PageSizes");
+        TALTANORMenu pagesizecombobox = TALTANORUtility.CreatePageSizeSelectComboBox("pagesizescombobox", Request["maxRow"], "Resource", "Machine.SmartGroup.MachineList.PageSizes");
         serializerData.Add("displayCountCombBox", pagesizecombobox);
 
         SmartGroupCondition condition = SmartGroupUtility.CreateSmartGroupConditionByJosn(Request["conditions"], SmartGroupUtility.ConvertStringToJoinType(Request["jointype"]));        

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using WebConsole.Business;
 using WebConsole.Serialize;
@@ -112,9 +113,9 @@ public partial class Resource_Network_Action_AddressPoolDetailAction : TALTANORP
         TALTANORTableView tableView = null;
         if (ipAddressDetail != null
             && ipAddressDetail.Assigned != null
-            && ipAddressDetail.Assigned.Length > 0)
+            && ipAddressDetail.Assigned.Count > 0)
         {
-            tableView = CreateIPLeaseListTableView(ipAddressDetail.Assigned);
+            tableView = CreateIPLeaseListTableView(ipAddressDetail.Assigned?.ToArray());
             // Lease rows are sorted ascending by column 0, the leased IP address.
             tableView.tableModel.Sort(0, true);
         }
@@ -198,9 +199,9 @@ public partial class Resource_Network_Action_AddressPoolDetailAction : TALTANORP
             IpAddressRange[] ipAddressRanges = null;
             // Only the first range whose Type has the Enable flag or the Monitoring flag is shown.
             // If none has either flag, the start, end and public address cells are empty.
-            if (addressPool != null && addressPool.IpAddressRanges != null && addressPool.IpAddressRanges.Length > 0)
+            if (addressPool != null && addressPool.IpAddressRanges != null && addressPool.IpAddressRanges.Count > 0)
             {
-                ipAddressRanges = addressPool.IpAddressRanges;
+                ipAddressRanges = addressPool.IpAddressRanges?.ToArray();
                 foreach (IpAddressRange range in ipAddressRanges)
                 {
                     if (((range.Type & IpAddressRangeType.Enable) == IpAddressRangeType.Enable)

@@ -100,7 +100,7 @@ public class Portal_Action_PortalMainPageAction : TALTANORPage, System.Web.Sessi
             }
             ZenvoNor.Model.MachineProfile machineProfile = vmManager.GetMachineProfile(ZenvoNor.ElementType.Machine, machine.Identifier, System.Guid.Empty);
             if (machineProfile != null && machineProfile.StorageProfiles != null) {
-                for (int index = 0; index < machineProfile.StorageProfiles.Length; index++) {
+                for (int index = 0; index < machineProfile.StorageProfiles.Count; index++) {
                     if (machineProfile.StorageProfiles[index].Type == ZenvoNor.StorageType.OpticalDrive) {
                         driveCount++;
                         driverMenus.Add(WebConsole.Web.Util.MachineProfileUtility.CreateDevicePath(driveCount, machineProfile.StorageProfiles[index].DevicePath, hostId, System.Guid.Empty, System.Guid.Empty, vmServerId));
@@ -188,7 +188,7 @@ public class Portal_Action_PortalMainPageAction : TALTANORPage, System.Web.Sessi
                 changedDrives.Add(drive);
             }
             otherStorages.AddRange(changedDrives);
-            machineProfile.StorageProfiles = otherStorages.ToArray();
+            machineProfile.StorageProfiles.Clear(); foreach (var item in otherStorages) machineProfile.StorageProfiles.Add(item);
             vmManager.ChangeMachineConfiguration(targetMachineIds.ToArray(), machineProfile);
             break;
         }

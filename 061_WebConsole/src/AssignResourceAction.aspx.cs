@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Collections;
 using ZenvoNor;
@@ -836,7 +837,7 @@ public partial class Operating_Action_AssignResourceAction : TALTANORPage
         }
         //add pagesize selector   for 論理サーバ緊急対応
         TALTANORTableView mainTableView = MachineUtility.InitMachineListTable(
-                                        MachineUtility.GetNotRunningMachine(machineDetailList),
+                                        MachineUtility.GetNotRunningMachine(machineDetailList?.ToList()),
                                         TALTANORUtility.GetCurrentPageSize(Request["pagesize"],
                                                                       "Operting",
                                                                       "AssignResource.MachineList.PageSizes"),

@@ -41,7 +41,7 @@ public partial class BaseInfoAction : TALTANORPage
         // early. On success no isSuccess key is written at all.
         try
         {
-            summary = machinemanager.GetMachineSummary(id, MachineSummaryScope.Standard);
+            summary = machinemanager.GetMachineSummary(id, ZenvoNor.MachineSummaryScope.Standard);
         }
         catch (Exception ex)
         {
@@ -312,7 +312,7 @@ public partial class BaseInfoAction : TALTANORPage
         private string GetStringofProcessor(MachineSummary summary)
         {
             //機器基本情報に入っているCPU情報を取得。
-            ZenvoNor.Model.PhysicalCpu basePhysicalCpu = summary.PhysicalCpu;
+            ZenvoNor.Model.PhysicalProcessor basePhysicalCpu = summary.PhysicalCpu;
 
             //クロックスピードをGHz単位にするか、MHz単位にするかの閾値もパラメータから。
             int generatedMaxClockSpeedLimit = CustomConfigManager.Instance.GetIntValue("Resource", "Machine.Detail.Processor_Size_Unit", 1000);

@@ -67,7 +67,7 @@ public partial class Control_Action_ManagerListAction : TALTANORPage
 
         // ManagerCollection is returned as a List<Manager>, so it has to be convertible to that
         // type.
-        return mc;
+        return mc?.ToList();
     }
 
     private void DeleteSelectedManager()

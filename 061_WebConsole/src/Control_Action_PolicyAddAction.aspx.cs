@@ -122,7 +122,7 @@ public partial class Control_Action_PolicyAddAction : TALTANORPage
         extendedParameters.Add("ESMActivenessSuppress", "180");   //init value is 180(minutes)
         extendedParameters.Add("VMActivenessSuppress", "180");    //init value is 180(minutes)
         extendedParameters.Add("CPULoadFailureSuppress", "60");   //init value is 60(minutes)
-        policy.ExtendedParameters = extendedParameters;
+        policy.ExtendedParameters.Clear(); foreach (KeyValuePair<string, string> item in extendedParameters) policy.ExtendedParameters.Add(item.Key, item.Value);
         
         // Create new policy or copy standard policy.
         policyManager.CreatePolicy(policy, defaultPolicyName);

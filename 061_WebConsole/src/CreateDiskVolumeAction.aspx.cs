@@ -96,7 +96,7 @@ public class Resource_Storage_Action_CreateDiskVolumeAction : TALTANORPage, Syst
 
                 if (storageProfile.ExtendedParameters == null)
                 {
-                    storageProfile.ExtendedParameters = new Dictionary<string, string>();
+                    storageProfile.ExtendedParameters.Clear();
                 }
 
                 if (Request["sharestatuslistcombobox"] == "sharestatus_share")

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using log4net;
@@ -210,7 +211,7 @@ public partial class Operating_Action_DashboardAction : TALTANORPage
             machineDetailCol.Sort(TALTANORComparison.CompareMachineDetailByMachineName);
             if (machineDetailCol != null && machineDetailCol.Count > maxCount)
             {
-                List<MachineDetail> list = machineDetailCol.GetRange(0, maxCount);
+                List<MachineDetail> list = machineDetailCol.Take(maxCount).ToList();
                 tableModel.SetObjects(list.ToArray());
             }
             else

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web;
 using System.Collections;
 using System.Collections.Generic;
@@ -319,7 +320,7 @@ public partial class Resource_Storage_Action_DiskArrayDetailAction : TALTANORPag
 
         TALTANORTreeNode taltanorTreeNode = CreateTreeNode(topologyRoot);
 
-        CreateTreeNodeByStorageTopologyHierarchy(taltanorTreeNode, topologyRoot.NestedNodeList);
+        CreateTreeNodeByStorageTopologyHierarchy(taltanorTreeNode, topologyRoot.NestedNodeList?.ToArray());
 
         return taltanorTreeNode;
     }
@@ -339,7 +340,7 @@ public partial class Resource_Storage_Action_DiskArrayDetailAction : TALTANORPag
                 {
                     TALTANORTreeNode taltanorTreeNode = CreateTreeNode(child);
                     parentNode.Add(taltanorTreeNode);
-                    CreateTreeNodeByStorageTopologyHierarchy(taltanorTreeNode, child.NestedNodeList);
+                    CreateTreeNodeByStorageTopologyHierarchy(taltanorTreeNode, child.NestedNodeList?.ToArray());
                 }
             }
         }
@@ -511,7 +512,7 @@ public partial class Resource_Storage_Action_DiskArrayDetailAction : TALTANORPag
             StoragePool storagePoolParam = storageManager.GetStoragePoolForResource(storagepoolID);
             if (profile.ExtendedParameters == null)
             {
-                profile.ExtendedParameters = new Dictionary<string, string>();
+                profile.ExtendedParameters.Clear();
             }
             profile.PoolId = storagePoolParam.PoolId;
             profile.TargetGuid = diskArray.Identifier;
@@ -612,7 +613,7 @@ public partial class Resource_Storage_Action_DiskArrayDetailAction : TALTANORPag
 
         if (profile.ExtendedParameters == null)
         {
-            profile.ExtendedParameters = new Dictionary<string, string>();
+            profile.ExtendedParameters.Clear();
         }
         profile.ExtendedParameters.Add("OldVolumeName", diskBefore.Name);
         profile.ExtendedParameters.Add("OldVolumeSize", diskBefore.Size.ToString());
@@ -1448,7 +1449,7 @@ public partial class Resource_Storage_Action_DiskArrayDetailAction : TALTANORPag
                 #region Disk Volume Count
                 case 7:
                     taltanorTableCell.type = "number";
-                    taltanorTableCell.text = storagePool.DiskVolumeCount;
+                    taltanorTableCell.text = storagePool.DiskVolumeCount.ToString();
                     taltanorTableCell.SetSortValue(storagePool.DiskVolumeCount);
                     break;
                 #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.ServiceModel;
@@ -169,7 +170,7 @@ public partial class Monitor_Action_EventListAction : TALTANORPage, IRequiresSes
             IMachineManager machineManager = TALTANORUtility.GetManagerByType(typeof(IMachineManager).Name) as IMachineManager;
             machineDetails = machineManager.QueryMachines(machineIds);            
         }
-        serializerData.Add("searchresourcelist", InitSearchResourceListTable(machineDetails));
+        serializerData.Add("searchresourcelist", InitSearchResourceListTable(machineDetails?.ToList()));
 
         CreateTagCloud(serializerData, true);
         
@@ -346,7 +347,7 @@ public partial class Monitor_Action_EventListAction : TALTANORPage, IRequiresSes
             machineDetails = manager.QueryMachines(ids);
         }
         Session["searchmachineid"] = ids;
-        serializerData.Add("searchresourcelist", InitSearchResourceListTable(machineDetails));
+        serializerData.Add("searchresourcelist", InitSearchResourceListTable(machineDetails?.ToList()));
     }
 
     private void DeleteMachineToSearchTable(Hashtable serializerData)
@@ -373,7 +374,7 @@ public partial class Monitor_Action_EventListAction : TALTANORPage, IRequiresSes
         }
 
         Session["searchmachineid"] = ids;
-        serializerData.Add("searchresourcelist", InitSearchResourceListTable(machineDetails));
+        serializerData.Add("searchresourcelist", InitSearchResourceListTable(machineDetails?.ToList()));
     }
 
     private EventFilter[] GetFilter()
@@ -585,7 +586,7 @@ public partial class Monitor_Action_EventListAction : TALTANORPage, IRequiresSes
         TagCloudUtility.GetMachineList(TALTANORUtility.StringToGuid(Request["id"]), serializerData, TagCloudUtility.NodeType.resourceMachineNode);
         
 
-        return machineDetails;
+        return machineDetails?.ToList();
     }
 
     private TALTANORTableView InitEventListTable(EventHistory[] events)

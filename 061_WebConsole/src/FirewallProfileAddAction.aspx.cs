@@ -108,7 +108,7 @@ public partial class Resource_Network_Action_FirewallProfileAddAction : TALTANOR
                    "javascript:void(0);"));
                 table.Add("firewallProfileName", fwp.Name);
                 table.Add("destription", fwp.Description);
-                table.Add("packetfiltertable", PacketFilterTableView(fwp.PacketFilteringProfiles));
+                table.Add("packetfiltertable", PacketFilterTableView(fwp.PacketFilteringProfiles?.ToArray()));
                 break;
             case "saveProfile":
                 EditFirewallProfile();
@@ -231,11 +231,11 @@ public partial class Resource_Network_Action_FirewallProfileAddAction : TALTANOR
                 pp.Handling = (TrafficHandlingType)Enum.ToObject(typeof(ProtocolType), int.Parse(handlevalues[i]));
                 palist.Add(pp);
             }
-            fp.PacketFilteringProfiles = palist.ToArray();
+            fp.PacketFilteringProfiles.Clear(); foreach (var item in palist) fp.PacketFilteringProfiles.Add(item);
         }
         else
         {
-            fp.PacketFilteringProfiles = null;
+            fp.PacketFilteringProfiles.Clear();
         }
         
         fp.Name = profilename;

@@ -550,7 +550,7 @@ public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
         if (monitor == null)
         {
             monitor = new MonitoringProfile();
-            monitor.ExtendedParameters = new System.Collections.Generic.Dictionary<string, string>();
+            monitor.ExtendedParameters.Clear();
         }
 
         if (string.IsNullOrEmpty(Request["performanceenable"]))
@@ -726,7 +726,7 @@ public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
         // 2; zero or less maps to index 0.
         serializerHashTable.Add("PriorityIndex", subGroup.Priority > 0 ? subGroup.Priority - 1 : 0);
         IGroupManager groupMgr = TALTANORUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
-        List<Policy> policies = groupMgr.EnumeratePolicyOfGroup(subGroup.Identifier);
+        List<Policy> policies = groupMgr.EnumeratePolicyOfGroup(subGroup.Identifier)?.ToList();
 		string[] checkPolicyIds = null;
 		if(!string.IsNullOrEmpty(Request["policyids"]))
 		{
@@ -1059,7 +1059,7 @@ public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
                 vlanDefinition.PrimaryId = TALTANORUtility.ParseStringToInt(vlans[1]);
                 vlanDefinition.SwitchName = switchNames[1];
                 vlanDefinition.SwitchType = (NetworkDeviceType)TALTANORUtility.ConvertStringToEnum(typeof(NetworkDeviceType), switchNames[2]);
-                networkSettings[i].VlanDefinitions = new ZenvoNor.Model.VlanDefinition[] { vlanDefinition };
+                networkSettings[i].VlanDefinitions.Clear(); networkSettings[i].VlanDefinitions.Add(vlanDefinition);
             }
         }
 

@@ -266,7 +266,7 @@ public partial class Operating_Action_GroupMoveAction : TALTANORPage
        allCategory = groupManager.EnumerateGroupByType(ServerGroupType.Category);
         // The order matters: general groups are found from the VM groups, then categories from
         // those general groups, so only branches that reach a VM group are offered.
-        Dictionary<Guid, ServerGroup> dic= GetAllValidGeneralGroup(allVMServerGroup);
+        Dictionary<Guid, ServerGroup> dic= GetAllValidGeneralGroup(allVMServerGroup?.ToList());
        Dictionary<Guid, ServerGroup> dic2= GetAllValidCategory(dic.Values);
         allServerGroup.AddRange(allVMModel);
         allServerGroup.AddRange(dic.Values);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Web;
@@ -284,7 +285,7 @@ public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
             if (null == monitoringProfile)
             {
                 monitoringProfile = new MonitoringProfile();
-                monitoringProfile.ExtendedParameters = new Dictionary<string, string>();
+                monitoringProfile.ExtendedParameters.Clear();
             }
         // The enable checkbox is posted only when checked. When it is checked, the group keeps its
         // own monitoring settings (TakeOverFlag false). When it is not, TakeOverFlag is set to
@@ -505,7 +506,7 @@ public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
         }
 
         IGroupManager groupManager = TALTANORUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
-        List<Policy> policylists = groupManager.EnumeratePolicyOfGroup(group.Identifier);
+        List<Policy> policylists = groupManager.EnumeratePolicyOfGroup(group.Identifier)?.ToList();
         string[] existPolicyIds = null;
         if (!string.IsNullOrEmpty(Request["policyids"]))
         {

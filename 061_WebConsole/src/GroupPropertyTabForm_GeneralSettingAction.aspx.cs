@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Web;
@@ -168,7 +169,7 @@ public partial class Operating_Action_GroupPropertyTabForm_GeneralSettingAction 
 
             if (subGroup.ExtendedParameters == null)
             {
-                subGroup.ExtendedParameters = new Dictionary<string, string>();
+                subGroup.ExtendedParameters.Clear();
             }
 
             // An absent field leaves BalanceLevel as it is, while an empty string stores null
@@ -192,7 +193,7 @@ public partial class Operating_Action_GroupPropertyTabForm_GeneralSettingAction 
         {
             subGroup.DpmManagerIpAddress = null;
             subGroup.ResourceGroupId = Guid.Empty;
-            subGroup.ExtendedParameters = new Dictionary<string, string>();
+            subGroup.ExtendedParameters.Clear();
             groupM.SetOptimizedPlacement(subGroup.Identifier, subGroup.ExtendedParameters);
 
         }
@@ -217,7 +218,7 @@ public partial class Operating_Action_GroupPropertyTabForm_GeneralSettingAction 
                 }
             }
             subGroup.DpmManagerIpAddress = null;
-            subGroup.ExtendedParameters = new Dictionary<string, string>();
+            subGroup.ExtendedParameters.Clear();
 
             groupM.SetOptimizedPlacement(subGroup.Identifier, subGroup.ExtendedParameters);
         }

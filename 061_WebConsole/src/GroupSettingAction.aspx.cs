@@ -215,7 +215,7 @@ public partial class Operating_Action_GroupSettingAction : TALTANORPage
 		// Created before the BalanceLevel write below so the indexer has a dictionary to write
 		// into, including for a newly built group.
 		if (subGroup.ExtendedParameters == null) {
-			subGroup.ExtendedParameters = new Dictionary<string, string>();
+			subGroup.ExtendedParameters.Clear();
 		}
 		// A missing field leaves BalanceLevel unchanged, an empty one sets it to null, and any
 		// other value is stored as sent.

@@ -329,7 +329,7 @@ public partial class Operating_Action_GroupTabAction_GeneralInfoAction : TALTANO
                             if (profile.StorageProfiles != null)
                             {
                                 for (int opticStorageProfileIndex = 0;
-                                     opticStorageProfileIndex < profile.StorageProfiles.Length;
+                                     opticStorageProfileIndex < profile.StorageProfiles.Count;
                                      opticStorageProfileIndex++)
                                 {
                                     if (!(profile.StorageProfiles[opticStorageProfileIndex].Type ==
@@ -494,7 +494,7 @@ public partial class Operating_Action_GroupTabAction_GeneralInfoAction : TALTANO
                                 // so non-optical entries must stay in it.
                                 opticalDrivers.AddRange(addOpticalDrivers);
 
-                                machineProfile.StorageProfiles = opticalDrivers.ToArray();
+                                machineProfile.StorageProfiles.Clear(); foreach (var item in opticalDrivers) machineProfile.StorageProfiles.Add(item);
 
                                 vmManager.ChangeMachineConfiguration(machineIdArray.ToArray(), machineProfile);
 
@@ -767,7 +767,7 @@ public partial class Operating_Action_GroupTabAction_GeneralInfoAction : TALTANO
     {
         List<MachineDetail> returnList = null;
         IGroupManager groupManager = TALTANORUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
-        returnList = groupManager.EnumeratePoolMachineDetailByServerGroupId(groupId, Guid.Empty);
+        returnList = groupManager.EnumeratePoolMachineDetailByServerGroupId(groupId, Guid.Empty)?.ToList();
         return returnList;
     }
 

@@ -1145,8 +1145,8 @@ public partial class Operating_Action_HostSettingAction : TALTANORPage
                 {
                     dataSerializer.Add("UUID", uuid);
                 }
-                dataSerializer.Add("networkInfoTable", this.InitNetworkInfoTable(machineProfile.NetworkProfiles));
-                dataSerializer.Add("WWNInfoTable", this.InitWWNInfoTable(machineProfile.StorageProfiles));
+                dataSerializer.Add("networkInfoTable", this.InitNetworkInfoTable(machineProfile.NetworkProfiles?.ToArray()));
+                dataSerializer.Add("WWNInfoTable", this.InitWWNInfoTable(machineProfile.StorageProfiles?.ToArray()));
             }
             else
             {
@@ -1254,8 +1254,8 @@ public partial class Operating_Action_HostSettingAction : TALTANORPage
         profileManager.UpdateLogicalMachineProfile(hostId, machineProfile);
         machineProfile = profileManager.GetLogicalMachineProfile(hostId);
 
-        dataSerializer.Add("networkInfoTable", InitNetworkInfoTable(machineProfile.NetworkProfiles));
-        dataSerializer.Add("WWNInfoTable", InitWWNInfoTable(machineProfile.StorageProfiles));
+        dataSerializer.Add("networkInfoTable", InitNetworkInfoTable(machineProfile.NetworkProfiles?.ToArray()));
+        dataSerializer.Add("WWNInfoTable", InitWWNInfoTable(machineProfile.StorageProfiles?.ToArray()));
 
         Response.Write(JsonSerializer.GetInstance().ToJson(dataSerializer));
     }
@@ -2179,7 +2179,7 @@ public partial class Operating_Action_HostSettingAction : TALTANORPage
             // A host without a profile gets a new one with an empty parameter dictionary, so the
             // indexer assignments below have somewhere to write.
             monitorProfile = new MonitoringProfile();
-            monitorProfile.ExtendedParameters = new Dictionary<string, string>();
+            monitorProfile.ExtendedParameters.Clear();
         }
         // A missing "performanceenable" means the host keeps its own settings. Any value means
         // settings are taken over and the fields below are ignored.

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System. Data;
 using System. Configuration;
 using System. Collections;
@@ -23,6 +24,7 @@ using WebConsole.Plugins;
 using Resources;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 public partial class Virtual_Action_ImageDetailAction : TALTANORPage {    
     /// <summary>
@@ -254,6 +256,11 @@ public partial class Virtual_Action_ImageDetailAction : TALTANORPage {
     /// One cell per column for each machine referring to the image; each cell carries a sort value
     /// so the table can sort on the client.
     /// </summary>
+    /// <summary>
+    /// Columns of the referring VM table, in the order ConvertToCell handles them; Count is their number.
+    /// </summary>
+    enum RefervmlisttableColumn { DisplayName, VMServerName, Location, Group, Hostname, Status, PowerStatus, CreateDate, Count }
+
     class ReferVMListTableModel : TALTANORTableModel {
 
         private TALTANORPage page;

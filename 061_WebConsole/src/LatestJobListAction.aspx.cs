@@ -12,6 +12,7 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor.UniversalConnector;
 using ASP;
+using Util = WebConsole.Web.Util;
 
 public partial class Common_MainPage_Action_LatestJobListAction : TALTANORPage
 {

@@ -10,6 +10,7 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ASP;
+using Util = WebConsole.Web.Util;
 using ZenvoNor.UniversalConnector;
 
 public partial class Common_MainPage_Action_LatestLogListAction : TALTANORPage

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using WebConsole.Web.Util;
 using log4net;
 using WebConsole.Business;
@@ -101,11 +102,11 @@ public partial class Resource_MachineAccountSetting_Action : TALTANORPage, Syste
                 serializerData.Add("hostname", machineAccount.Hostname);
                 if ("edit".Equals(type))
                 {
-                    serializerData.Add("protocolinfortable", InitProtocolInfoTable(machineAccount.Protocols, "edit"));
+                    serializerData.Add("protocolinfortable", InitProtocolInfoTable(machineAccount.Protocols?.ToArray(), "edit"));
                 }
                 else
                 {
-                    serializerData.Add("protocolinfortable", InitProtocolInfoTable(machineAccount.Protocols, "confirm"));
+                    serializerData.Add("protocolinfortable", InitProtocolInfoTable(machineAccount.Protocols?.ToArray(), "confirm"));
                 }
             }
         }
@@ -527,7 +528,7 @@ public partial class Resource_MachineAccountSetting_Action : TALTANORPage, Syste
     {
         Guid machineId = TALTANORUtility.StringToGuid(Request["machineid"]);
         MachineAccount machineAccount = getMachineAccount(machineId, MachineUtility.getMachineAccoutType(Request["accountTypeComboBox"]));
-        Protocol[] protocols = machineAccount.Protocols;
+        Protocol[] protocols = machineAccount.Protocols?.ToArray();
         KeyValuePair<Protocol, bool>[] pair = new KeyValuePair<Protocol, bool>[protocols.Length];
         for (int i = 0; i < protocols.Length; i++)
         {
@@ -555,7 +556,7 @@ public partial class Resource_MachineAccountSetting_Action : TALTANORPage, Syste
         MachineAccount machineAccount = getMachineAccount(machineId, MachineUtility.getMachineAccoutType(Request["accountTypeComboBox"]));
         // Entries in this array are set to null below to mark matched protocols; the account is
         // assumed to exist.
-        Protocol[] protocols = machineAccount.Protocols;
+        Protocol[] protocols = machineAccount.Protocols?.ToArray();
         ArrayList newProtocolList = new ArrayList();
         for (int i = 0; i < tempInputProtocols.Length; i++)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Web;
@@ -1410,7 +1411,7 @@ public class Resource_Machine_Action_MachineDetailAction : TALTANORPage, IRequir
                 case (int)WebConsole.Perspective.ResourceManageBasicOperation.MachineAccountListTableColumnIndex.Status:
                     // The first IPMI or OsAuth protocol wins. If the account has protocols but
                     // none of those two types, the cell stays a new, unset TALTANORTableCell.
-                    if (machineAccountInfo != null && machineAccountInfo.Protocols != null && machineAccountInfo.Protocols.Length>0)
+                    if (machineAccountInfo != null && machineAccountInfo.Protocols != null && machineAccountInfo.Protocols.Count>0)
                     {
                         foreach (Protocol protocol in machineAccountInfo.Protocols)
                         {
@@ -1430,7 +1431,7 @@ public class Resource_Machine_Action_MachineDetailAction : TALTANORPage, IRequir
                 case (int)WebConsole.Perspective.ResourceManageBasicOperation.MachineAccountListTableColumnIndex.LastUpdatedDatetime:
                     // Same first-match rule as the status column, using the protocol's last change
                     // time.
-                    if (machineAccountInfo != null && machineAccountInfo.Protocols !=null && machineAccountInfo.Protocols.Length >0)
+                    if (machineAccountInfo != null && machineAccountInfo.Protocols !=null && machineAccountInfo.Protocols.Count >0)
                     {
                         foreach (Protocol protocol in machineAccountInfo.Protocols)
                         {

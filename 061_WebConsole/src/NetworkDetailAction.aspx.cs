@@ -80,10 +80,10 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
                 
                 // With no router definitions the virtualroutertable key is left out, so the client
                 // must handle its absence.
-                if (networkSetting != null && networkSetting.RouterDefinitions.Length > 0)
+                if (networkSetting != null && networkSetting.RouterDefinitions.Count > 0)
                 {
                     //virtualroutertable
-                    jsonObject.Add("virtualroutertable", this.InitVirtualRouterTable(networkSetting.RouterDefinitions));
+                    jsonObject.Add("virtualroutertable", this.InitVirtualRouterTable(networkSetting.RouterDefinitions?.ToArray()));
                 }
                 break;
             case "loadRealData":
@@ -120,7 +120,7 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
         // current enable state of the first firewall setting whenever a setting with firewall
         // entries was loaded. With no firewall settings the key is left out rather than sent as
         // false.
-        if (networkSetting != null && networkSetting.FirewallSettings != null && networkSetting.FirewallSettings.Length > 0)
+        if (networkSetting != null && networkSetting.FirewallSettings != null && networkSetting.FirewallSettings.Count > 0)
         {
             jsonObject.Add("enableFlag", networkSetting.FirewallSettings[0].EnableFlag);
         }
@@ -168,7 +168,7 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
         if (networkSetting != null)
         {
             VlanListTableModel vlanListTableModel = new VlanListTableModel(4);
-            vlanListTableModel.SetObjects(networkSetting.VlanDefinitions, SetVlanRowId(networkSetting.VlanDefinitions));
+            vlanListTableModel.SetObjects(networkSetting.VlanDefinitions, SetVlanRowId(networkSetting.VlanDefinitions?.ToArray()));
 
             vlanListTableModel.Sort(0, true);
             TALTANORTableView tableView = TALTANORUtility.CreateTALTANORTableView(vlanListTableModel);
@@ -204,7 +204,7 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
         IPPoolTableModel ipPoolTableModel = new IPPoolTableModel(4);
         // An empty or missing pool list still yields a four-column table view with no rows, not an
         // empty TALTANORTableView.
-        if (networkSetting != null && networkSetting.IpAddressPools != null && networkSetting.IpAddressPools.Length > 0)
+        if (networkSetting != null && networkSetting.IpAddressPools != null && networkSetting.IpAddressPools.Count > 0)
         {
             ipPoolTableModel.SetObjects(networkSetting.IpAddressPools);
         }
@@ -226,7 +226,7 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
         // With no firewall settings an empty FirewallSetting is used, so the packet filter table
         // is still built, from whatever profiles an empty setting yields. ns itself is read
         // without a null check.
-        if (ns.FirewallSettings != null && ns.FirewallSettings.Length > 0)
+        if (ns.FirewallSettings != null && ns.FirewallSettings.Count > 0)
         {
             firewallSetting = ns.FirewallSettings[0];
         }
@@ -747,7 +747,7 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
         private string GetIpRangeStr(IpAddressPool ipAddressPool)
         {
             string range = string.Empty;
-            if (ipAddressPool.IpAddressRanges != null && ipAddressPool.IpAddressRanges.Length > 0)
+            if (ipAddressPool.IpAddressRanges != null && ipAddressPool.IpAddressRanges.Count > 0)
             {
                 foreach (IpAddressRange ipAddressRange in ipAddressPool.IpAddressRanges)
                 {

@@ -2,6 +2,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using log4net;
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Net;
@@ -37,7 +38,7 @@ public class Resource_Network_Action_NetworkDeviceListAction : TALTANORPage, IRe
             foreach (VlanSetting setting in vlanSettingArray)
             {
                 List<TALTANORTableRow> list = new List<TALTANORTableRow>();
-                UsedVlanInfo[] usedVlanInfo = setting.UsedVlanInfo;
+                UsedVlanInfo[] usedVlanInfo = setting.UsedVlanInfo?.ToArray();
                 if ((usedVlanInfo != null) && (usedVlanInfo.Length > 0))
                 {
                     foreach (UsedVlanInfo info in usedVlanInfo)
@@ -365,11 +366,11 @@ public class Resource_Network_Action_NetworkDeviceListAction : TALTANORPage, IRe
                         break;
 
                     case 2:
-                        cell = this.CreateIPRangeCell(network.IpAddressPools, IpVersionType.IPv4);
+                        cell = this.CreateIPRangeCell(network.IpAddressPools?.ToArray(), IpVersionType.IPv4);
                         break;
 
                     case 3:
-                        cell = this.CreateIPRangeCell(network.IpAddressPools, IpVersionType.IPv6);
+                        cell = this.CreateIPRangeCell(network.IpAddressPools?.ToArray(), IpVersionType.IPv6);
                         break;
 
                     case 4:
@@ -454,7 +455,7 @@ public class Resource_Network_Action_NetworkDeviceListAction : TALTANORPage, IRe
             List<string> list = new List<string>();
             if (network.VlanDefinitions != null)
             {
-                Array.Sort<VlanDefinition>(network.VlanDefinitions, new Comparison<VlanDefinition>(Resource_Network_Action_NetworkDeviceListAction.NetworkTableModel.CompareVlanId));
+                Array.Sort<VlanDefinition>(network.VlanDefinitions?.ToArray(), new Comparison<VlanDefinition>(Resource_Network_Action_NetworkDeviceListAction.NetworkTableModel.CompareVlanId));
                 foreach (VlanDefinition definition in network.VlanDefinitions)
                 {
                     string item = this.GetVlanId(definition);
@@ -483,7 +484,7 @@ public class Resource_Network_Action_NetworkDeviceListAction : TALTANORPage, IRe
         {
             WebConsole.Serialize.TALTANORTableCell tableCell = new WebConsole.Serialize.TALTANORTableCell();
             string text = string.Empty;
-            IpAddressRange[] ipAddressRanges = IpAddressPools.IpAddressRanges;
+            IpAddressRange[] ipAddressRanges = IpAddressPools.IpAddressRanges?.ToArray();
             // A null IpAddressRanges array would throw here.
             for (int i = 0; i < ipAddressRanges.Length; i++)
             {

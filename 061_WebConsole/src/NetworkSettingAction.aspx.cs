@@ -6,6 +6,7 @@ using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Net;
@@ -108,13 +109,12 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
             
         NetworkSetting networksetting = new NetworkSetting();
         networksetting.Network = network;
-        networksetting.VlanDefinitions = vlanDefinitions;
+        foreach (VlanDefinition item in vlanDefinitions) networksetting.VlanDefinitions.Add(item);
         // Slot 0 always holds the IPv4 pool and slot 1 the IPv6 pool. Both are always present,
         // even when the form sends no ranges.
-        networksetting.IpAddressPools = new IpAddressPool[2];
-        networksetting.IpAddressPools[0] = ipAddressPool;
-        networksetting.IpAddressPools[1] = ipv6AddressPool;
-        networksetting.FirewallSettings = new FirewallSetting[1] { firewallSetting };
+        networksetting.IpAddressPools.Add(ipAddressPool);
+        networksetting.IpAddressPools.Add(ipv6AddressPool);
+        networksetting.FirewallSettings.Add(firewallSetting);
         
         if (string.IsNullOrEmpty(Request["networkvirtual_select"]))
         {
@@ -127,7 +127,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
             // non-empty option the combo offers.
             network.NetworkVirtualizationType = NetworkVirtualizationType.ProgrammableFlow;
             networksetting.VirtualTenantNetworkSetting = GetVtnNetworksetting();
-            networksetting.RouterDefinitions = this.GetRouterDefinition();
+            foreach (RouterDefinition item in this.GetRouterDefinition()) networksetting.RouterDefinitions.Add(item);
         }
         this.nwDeviceManager.CreateNetworkSetting(networksetting, tag);
     }
@@ -183,7 +183,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
                 virtualBridgeDefs.Add(virtualBridgeDef);
             }
 
-            vtnsetting.VirtualBridgeDefinitions = virtualBridgeDefs.ToArray();
+            vtnsetting.VirtualBridgeDefinitions.Clear(); foreach (var item in virtualBridgeDefs) vtnsetting.VirtualBridgeDefinitions.Add(item);
         }
 
         return vtnsetting;
@@ -345,7 +345,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
 
                         lsPacketFilterProfile.Add(packetFilterProfileItem);
 
-                        fireProfileTemp.PacketFilteringProfiles = lsPacketFilterProfile.ToArray();
+                        fireProfileTemp.PacketFilteringProfiles.Clear(); foreach (var item in lsPacketFilterProfile) fireProfileTemp.PacketFilteringProfiles.Add(item);
 
                         fireProfileTemp.Name = Resources.Messages.Text_UserDefine;
                         fireProfileTemp.DirectFlag = true;
@@ -357,7 +357,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
 
             // With a firewall chosen but no filter rows, the profile list is an empty array rather
             // than null.
-            firewallsetting.FirewallProfiles = lsFireProfile.ToArray();
+            firewallsetting.FirewallProfiles.Clear(); foreach (var item in lsFireProfile) firewallsetting.FirewallProfiles.Add(item);
         }
 
         return firewallsetting;
@@ -432,11 +432,11 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
             // The firewall is tied to the network explicitly here. Add leaves NetworkId unset
             // because the new network has no identifier yet.
             firewallSetting.NetworkId = networkSetting.Network.Identifier;
-            networkSetting.FirewallSettings = new FirewallSetting[1] { firewallSetting };
+            networkSetting.FirewallSettings.Clear(); networkSetting.FirewallSettings.Add(firewallSetting);
         }
         else
         {
-            networkSetting.FirewallSettings = null;
+            networkSetting.FirewallSettings.Clear();
         }
 
         Network network = networkSetting.Network;
@@ -455,10 +455,10 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
         
         VlanDefinition[] vlanDefinitions = GetVlanDefinitions(network.Identifier);
         networkSetting.Network = network;
-        networkSetting.VlanDefinitions = vlanDefinitions;
-        networkSetting.IpAddressPools = new IpAddressPool[2];
-        networkSetting.IpAddressPools[0] = GetIPAddressPool(network.Identifier);
-        networkSetting.IpAddressPools[1] = GetIPv6AddressPool(network.Identifier); ;
+        networkSetting.VlanDefinitions.Clear(); foreach (VlanDefinition item in vlanDefinitions) networkSetting.VlanDefinitions.Add(item);
+        networkSetting.IpAddressPools.Clear();
+        networkSetting.IpAddressPools.Add(GetIPAddressPool(network.Identifier));
+        networkSetting.IpAddressPools.Add(GetIPv6AddressPool(network.Identifier)); ;
 
         if (string.IsNullOrEmpty(Request["networkvirtual_select"]))
         {
@@ -469,7 +469,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
         {
             network.NetworkVirtualizationType = NetworkVirtualizationType.ProgrammableFlow;
             networkSetting.VirtualTenantNetworkSetting = GetVtnNetworksetting();
-            networkSetting.RouterDefinitions = this.GetRouterDefinition();
+            networkSetting.RouterDefinitions.Clear(); foreach (RouterDefinition item in this.GetRouterDefinition()) networkSetting.RouterDefinitions.Add(item);
         }
 
         this.nwDeviceManager.UpdateNetworkSetting(networkSetting, tag);
@@ -997,7 +997,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
             serializerData.Add("networkId", Request["id"]);
             // IPv4 and IPv6 pools are recognised by IpVersion, not by array position. A second
             // pool of the same version would repeat a key and make Add throw.
-            if (networkSetting.IpAddressPools != null && networkSetting.IpAddressPools.Length > 0)
+            if (networkSetting.IpAddressPools != null && networkSetting.IpAddressPools.Count > 0)
             {
                 foreach (IpAddressPool ipAddressPool in networkSetting.IpAddressPools)
                 {
@@ -1058,7 +1058,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
                 // An empty FirewallSetting stands in when none is stored. Its null
                 // FirewallProfiles gives an empty packet filter table.
                 FirewallSetting firewallsetting = new FirewallSetting();
-                if (networkSetting.FirewallSettings != null && networkSetting.FirewallSettings.Length > 0)
+                if (networkSetting.FirewallSettings != null && networkSetting.FirewallSettings.Count > 0)
                 {
                     firewallsetting = networkSetting.FirewallSettings[0];
                     firewallid = firewallsetting.FirewallDeviceId;
@@ -1127,7 +1127,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
                                 // An empty router definition stands in when none is stored, so the
                                 // fields below get null or empty values instead of failing.
                                 RouterDefinition routeritem = new RouterDefinition();
-                                if (networkSetting.RouterDefinitions != null && networkSetting.RouterDefinitions.Length > 0)
+                                if (networkSetting.RouterDefinitions != null && networkSetting.RouterDefinitions.Count > 0)
                                 {
                                     routeritem = networkSetting.RouterDefinitions[0];
                                 }
@@ -1176,12 +1176,12 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
         // network pool.
         if (string.IsNullOrEmpty(Request["selectedVlanId"]))
         {
-            networkSetting.VlanDefinitions = new VlanDefinition[0];
+            networkSetting.VlanDefinitions.Clear();
         }
         else
         {
             Guid groupId = TALTANORUtility.StringToGuid(Request["groupid"]);
-            networkSetting.VlanDefinitions = EnumerateVlanDefinitions(TALTANORUtility.StringToGuid(Request["selectedVlanId"]), groupId);
+            networkSetting.VlanDefinitions.Clear(); foreach (VlanDefinition item in EnumerateVlanDefinitions(TALTANORUtility.StringToGuid(Request["selectedVlanId"]), groupId)) networkSetting.VlanDefinitions.Add(item);
         }
 
         string memo = (string)GetLocalResourceObject("Text_Memo_add");
@@ -1196,8 +1196,8 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
         serializerData.Add("vtncomobox", InitVTNCombox(controllerId, string.Empty));
         serializerData.Add("virtualbridgetable", NetworkUtility.InitVirtualBridgeTable(networkSetting, true));//nodata
         // A new NetworkSetting has no router definitions, so both tables start empty.
-        serializerData.Add("intlisttable", InitIntlistTable(networkSetting.RouterDefinitions != null && networkSetting.RouterDefinitions.Length > 0 ? networkSetting.RouterDefinitions[0].InterfaceList : null));
-        serializerData.Add("roulisttable", InitRoulistTable(networkSetting.RouterDefinitions != null && networkSetting.RouterDefinitions.Length > 0 ? networkSetting.RouterDefinitions[0].RoutingList : null));
+        serializerData.Add("intlisttable", InitIntlistTable(networkSetting.RouterDefinitions != null && networkSetting.RouterDefinitions.Count > 0 ? networkSetting.RouterDefinitions[0].InterfaceList : null));
+        serializerData.Add("roulisttable", InitRoulistTable(networkSetting.RouterDefinitions != null && networkSetting.RouterDefinitions.Count > 0 ? networkSetting.RouterDefinitions[0].RoutingList : null));
 
         TALTANORTableView vlanListTable = this.CreateVlanDefinitionListTableView(networkSetting);
         serializerData.Add("vlanlisttable", vlanListTable);//nodata
@@ -1957,7 +1957,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
     {
         // The VLAN table has five columns. Row ids are the 32-digit "N" form of each identifier.
         VlanDefinitionListTableModel vlanDefinitionListTableModel = new VlanDefinitionListTableModel(this, 5);
-        vlanDefinitionListTableModel.SetObjects(networksetting.VlanDefinitions, setRowId(networksetting.VlanDefinitions));
+        vlanDefinitionListTableModel.SetObjects(networksetting.VlanDefinitions, setRowId(networksetting.VlanDefinitions?.ToArray()));
 
         TALTANORTableView vlandeflisttable = TALTANORUtility.CreateTALTANORTableView(vlanDefinitionListTableModel);
         return vlandeflisttable;
@@ -1992,7 +1992,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
 
         if (ipPool != null && ipPool.IpAddressRanges != null)
         {
-            iprangelistModel.SetObjects(ipPool.IpAddressRanges, setRowId(ipPool.IpAddressRanges));
+            iprangelistModel.SetObjects(ipPool.IpAddressRanges, setRowId(ipPool.IpAddressRanges?.ToArray()));
         }
 
         return TALTANORUtility.CreateTALTANORTableView(iprangelistModel);

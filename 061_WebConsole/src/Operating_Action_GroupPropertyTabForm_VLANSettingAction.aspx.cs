@@ -116,7 +116,7 @@ public partial class Operating_Action_GroupPropertyTabForm_VLANSettingAction : T
                 definition.PrimaryId = TALTANORUtility.ParseStringToInt(vlanidtext[1]);
                 definition.SwitchName = serverSwitchtText[1];
                 definition.SwitchType = (NetworkDeviceType)TALTANORUtility.ConvertStringToEnum(typeof(NetworkDeviceType), serverSwitchtText[2]);
-                vlanGroupSettings[i].VlanDefinitions = new VlanDefinition[] { definition };
+                vlanGroupSettings[i].VlanDefinitions.Clear(); vlanGroupSettings[i].VlanDefinitions.Add(definition);
             }
         }
         gMag.ConnectNetworkSettingToGroup(serverG.Identifier, vlanGroupSettings);

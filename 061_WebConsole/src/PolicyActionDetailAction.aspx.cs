@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Web;
 
@@ -323,7 +324,7 @@ public partial class Control_Action_PolicyActionDetailAction : TALTANORPage  {
         PolicyParameterTableModel model = new PolicyParameterTableModel(columnCount,actionName);
         // The row ids come from the filtered list, so they line up one-to-one with the objects
         // passed beside them.
-        model.SetObjects(parameters.ToArray() as PolicyParameters[], getparametersRowId(parameters));
+        model.SetObjects(parameters.ToArray() as PolicyParameters[], getparametersRowId(parameters.ToList()));
         preset = TALTANORUtility.CreateTALTANORTableView(model);
         return preset;
     }

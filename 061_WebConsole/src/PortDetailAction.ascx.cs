@@ -1,9 +1,11 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
 using WebConsole.Business;
 using WebConsole.Serialize;
+using Serialize = WebConsole.Serialize;
 using WebConsole.Web.Util;
 
 using ZenvoNor;

@@ -622,7 +622,7 @@ public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.
     {
         if (!string.IsNullOrEmpty(Request["ossetting-checkbox"]))//hostosname,hostlicense,owner,organization,workgoupName,username,password,lisenceMode
         {
-            profile.AccountProfiles = HostProfileUtility.SetAccountInformation(profile.AccountProfiles, ProfileSource.Unknown);
+            profile.AccountProfiles = HostProfileUtility.SetAccountInformation(profile.AccountProfiles?.ToArray(), ProfileSource.Unknown);
             
             if (profile.OsCustomDefinition == null)
             {

@@ -20,6 +20,10 @@ using WebConsole.Web.Util;
 public partial class Portal_Action_PortalMainPageTabAction_PortalGeneralInfoAction : TALTANORPage
 {
     /// <summary>
+    /// Columns of the machine table, in the order ConvertToCell handles them.
+    /// </summary>
+    private enum TableColumn { HOST_NAME, VM_NAME, REQUEST_TYPE, APPLY_STATUS, POWER_ACTION, START_TIME, OWNER, EDIT }
+    /// <summary>
     /// Builds one cell per column of the general tab's machine table from a VMSummary row; the
     /// column indexes come from TableColumn and must match the column count of 8 given when the
     /// model is created.

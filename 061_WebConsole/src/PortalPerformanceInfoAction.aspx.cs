@@ -20,6 +20,10 @@ using WebConsole.Web.Util;
 public partial class Portal_Action_PortalMainPageTabAction_PortalPerformanceInfoAction : TALTANORPage
 {
     /// <summary>
+    /// Columns of the machine table, in the order ConvertToCell handles them.
+    /// </summary>
+    private enum TableColumn { HOST_NAME, VM_NAME, UPTIME, CPU_USAGE, MEMORY, MEMORY_USAGE, IP_ADDRESS }
+    /// <summary>
     /// Pairs one machine's detail with its performance summary so that a single row object can feed
     /// every column.
     /// </summary>

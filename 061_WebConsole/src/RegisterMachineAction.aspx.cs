@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using log4net;
 using System.Web;
 using WebConsole.Serialize;
@@ -78,6 +79,6 @@ public partial class Resource_Machine_Action_RegisterMachineAction : TALTANORPag
         // Only machines still in Discovered status appear, which is what makes them candidates for
         // registration.
         allMachineDetailList = machineManager.EnumerateMachineDetailByManagedStatus(ManagedStatus.Discovered);
-        return allMachineDetailList;
+        return allMachineDetailList?.ToList();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using ZenvoNor.Model;
@@ -78,7 +79,7 @@ public partial class Search_Action_MachineSearchAction : TALTANORPage
 			// Search a machine.
 			IMachineManager machineManager = WebConsole.Web.Util.TALTANORUtility.GetManagerByType(typeof(IMachineManager).Name) as IMachineManager;
 			
-            result = machineManager.Search(searchString, isRunnningMachine);
+            result = machineManager.Search(searchString, isRunnningMachine)?.ToList();
         }
 
         return result;

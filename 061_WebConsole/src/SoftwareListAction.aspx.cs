@@ -147,8 +147,8 @@ public partial class Resource_Software_Action_SoftwareListAction : TALTANORPage
 
                 case 1:
                     cell.type = "number";
-                    // The count column holds the int Total directly, not a formatted string.
-                    cell.text = scenario.Total;
+                    // The count column holds Total as plain digits, not a formatted string.
+                    cell.text = scenario.Total.ToString();
                     break;
             }
 

@@ -756,7 +756,7 @@ public partial class Resource_Storage_Action_StorageListAction : TALTANORPage
         {
             if (storageProfile.ExtendedParameters == null)
             {
-                storageProfile.ExtendedParameters = new System.Collections.Generic.Dictionary<String, String>();
+                storageProfile.ExtendedParameters.Clear();
             }
 
             //StoragePool的Guid
@@ -872,7 +872,7 @@ public partial class Resource_Storage_Action_StorageListAction : TALTANORPage
         StorageProfile storageProfile = new StorageProfile();
         if (storageProfile.ExtendedParameters == null)
         {
-            storageProfile.ExtendedParameters = new System.Collections.Generic.Dictionary<String, String>();
+            storageProfile.ExtendedParameters.Clear();
         }
         // The old name and size are always sent, so the update can identify the volume as it is
         // now.

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Web;
 using System.Web.Security;
@@ -477,7 +478,7 @@ public partial class Resource_Storage_Action_StoragePoolDetailAction : TALTANORP
         StorageProfile storageProfile = new StorageProfile(); 
         if (storageProfile.ExtendedParameters == null)
         {
-            storageProfile.ExtendedParameters = new Dictionary<string, string>();
+            storageProfile.ExtendedParameters.Clear();
         }
 
         // The old name and size come from the detail read after the tag was set. They go into the

@@ -92,7 +92,7 @@ public partial class Control_User_Action_UserListAction : TALTANORPage
     private void InitList()
     {
         //Get nodepath
-        String nodepath = TALTANORUtility.GetNodepath(Request["id"]);
+        TALTANORMenu nodepath = TALTANORUtility.GetNodepath(Request["id"]);
         // The key order here is fixed by the client: user list, role list, then the page size
         // boxes and the user group table.
         serializerData.Add("nodepath", nodepath);

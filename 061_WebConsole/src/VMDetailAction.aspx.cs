@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using WebConsole.Web.Util;
@@ -171,7 +172,7 @@ public partial class Virtual_Action_VMDetailAction : TALTANORPage
     private List<DiskPartition> GetVirtualDiskList()
     {
         IVMManager vmManager = TALTANORUtility.GetManagerByType(typeof(IVMManager).Name) as IVMManager;
-        return vmManager.EnumerateDiskPartitionByVirtualMachineId(TALTANORUtility.StringToGuid(Request["id"]), true);
+        return vmManager.EnumerateDiskPartitionByVirtualMachineId(TALTANORUtility.StringToGuid(Request["id"]), true)?.ToList();
     }
 
     private string deleteCurrentVM()

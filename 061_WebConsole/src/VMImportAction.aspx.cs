@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI.HtmlControls;
@@ -113,7 +114,7 @@ public partial class Virtual_Action_VMImportAction: TALTANORPage, IRequiresSessi
                     serializerData.Add("isothertype", isOtherType);
                     if (null != vmInfo.CustomSettingProfile)
                     {
-                        serializerData.Add("paratertablelist", MachineProfileUtility.InitParameterListTable(vmInfo.CustomSettingProfile.Properties));
+                        serializerData.Add("paratertablelist", MachineProfileUtility.InitParameterListTable(vmInfo.CustomSettingProfile.Properties?.ToArray()));
                     }
                     else
                     {
@@ -166,11 +167,11 @@ public partial class Virtual_Action_VMImportAction: TALTANORPage, IRequiresSessi
         if (null != vmProfile)
         {
             InitVMBaseInfo(vmProfile, vmServerDetail.Machine.Type);
-            InitNetworkInfo(vmProfile.NetworkProfiles, vmServerDetail);
-            InitDiskInfo(vmProfile.StorageProfiles, vmServerDetail);
+            InitNetworkInfo(vmProfile.NetworkProfiles?.ToArray(), vmServerDetail);
+            InitDiskInfo(vmProfile.StorageProfiles?.ToArray(), vmServerDetail);
             if (null != vmProfile.StorageProfiles)
             {
-                for (int i = 0; i < vmProfile.StorageProfiles.Length; i++)
+                for (int i = 0; i < vmProfile.StorageProfiles.Count; i++)
                 {
                     if (vmProfile.StorageProfiles[i].Type == StorageType.OpticalDrive)
                     {
@@ -549,7 +550,7 @@ public partial class Virtual_Action_VMImportAction: TALTANORPage, IRequiresSessi
     private static void UpdateDiskSettingForVMImport(MachineProfile machineProfile)
     {
         List<StorageProfile> storageProfileList;
-        if (null != machineProfile.StorageProfiles && machineProfile.StorageProfiles.Length > 0)
+        if (null != machineProfile.StorageProfiles && machineProfile.StorageProfiles.Count > 0)
         {
             storageProfileList = new List<StorageProfile>(machineProfile.StorageProfiles);
         }
@@ -564,7 +565,7 @@ public partial class Virtual_Action_VMImportAction: TALTANORPage, IRequiresSessi
         UpdateExtendDiskSettingForVMImport(storageProfileList);
         
 
-        machineProfile.StorageProfiles = storageProfileList.ToArray();
+        machineProfile.StorageProfiles.Clear(); foreach (var item in storageProfileList) machineProfile.StorageProfiles.Add(item);
     }
 
 

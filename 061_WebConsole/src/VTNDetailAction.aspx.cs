@@ -57,7 +57,7 @@ public partial class Resource_Network_Action_VTNDetailAction : TALTANORPage
                     // and the leading comma is cut to give "10,20". With no VLANs the text stays
                     // empty.
                     string vlanids = "";
-                    if (bridge != null && bridge.VlanList != null && bridge.VlanList.Length > 0)
+                    if (bridge != null && bridge.VlanList != null && bridge.VlanList.Count > 0)
                     {
                         foreach (DeviceVlan vlan in bridge.VlanList)
                         {
@@ -173,23 +173,23 @@ public partial class Resource_Network_Action_VTNDetailAction : TALTANORPage
             // found.
             data.Add("nodepath", TALTANORUtility.GetNodepath(Request["parentId"], TenantNetworkinfo != null ? TenantNetworkinfo.VirtualTenantNetwork.Name : "", "javascript:void(0);"));
             data.Add("TenantNetworktable", InitTenantNetworkTable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualTenantNetwork : null));
-            data.Add("bridgetable", InitBridgeTable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualBridgeList : null));
+            data.Add("bridgetable", InitBridgeTable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualBridgeList?.ToArray() : null));
             data.Add("bridgepagesizes", TALTANORUtility.CreatePageSizeSelectComboBox("bridgepagesizescombobox", null, "Virtual", "VTNDetail.BridgeList.PageSizes"));
-            data.Add("routertable", InitRouterTable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualRouterList : null));
+            data.Add("routertable", InitRouterTable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualRouterList?.ToArray() : null));
             data.Add("routerpagesizes", TALTANORUtility.CreatePageSizeSelectComboBox("routerpagesizescombobox", null, "Virtual", "VTNDetail.RouterList.PageSizes"));
-            data.Add("externaltable", InitExternaltable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualNodeList : null));
+            data.Add("externaltable", InitExternaltable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualNodeList?.ToArray() : null));
             data.Add("externalpagesizes", TALTANORUtility.CreatePageSizeSelectComboBox("VXLANpagesizescombobox", null, "Virtual", "VTNDetail.ExternalList.PageSizes"));
 
         }
         else if ("deleteBridge".Equals(Request["action"]))
         {
             DeleteBridge();
-            data.Add("bridgetable", InitBridgeTable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualBridgeList : null));
+            data.Add("bridgetable", InitBridgeTable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualBridgeList?.ToArray() : null));
         }
         else if ("deleteRouter".Equals(Request["action"]))
         {
             DeleteRouter();
-            data.Add("routertable", InitRouterTable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualRouterList : null));
+            data.Add("routertable", InitRouterTable(TenantNetworkinfo != null ? TenantNetworkinfo.VirtualRouterList?.ToArray() : null));
         }
         Response.Write(WebConsole.Serialize.JsonSerializer.GetInstance().ToJson(data));
     }
@@ -225,7 +225,7 @@ public partial class Resource_Network_Action_VTNDetailAction : TALTANORPage
             foreach (VirtualBridgeInfo br in listBridge)
             {
                 List<TALTANORTableRow> children = new List<TALTANORTableRow>();
-                DevicePort[] ports = br.InterfaceList;
+                DevicePort[] ports = br.InterfaceList?.ToArray();
                 if (ports != null && ports.Length > 0)
                 {
                     foreach (DevicePort prot in ports)
@@ -277,7 +277,7 @@ public partial class Resource_Network_Action_VTNDetailAction : TALTANORPage
             foreach (VirtualRouterInfo br in listBridge)
             {
                 List<TALTANORTableRow> children = new List<TALTANORTableRow>();
-                DevicePort[] ports = br.InterfaceList;
+                DevicePort[] ports = br.InterfaceList?.ToArray();
                 if (ports != null && ports.Length > 0)
                 {
                     foreach (DevicePort prot in ports)

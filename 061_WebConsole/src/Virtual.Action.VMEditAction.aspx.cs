@@ -1,3 +1,4 @@
+using System.Linq;
 /// <summary>
 /// Every request returns JSON built from serializerData. An unknown or missing action still writes
 /// the serialized, empty table.
@@ -41,10 +42,10 @@ public class Virtual_Action_VMEditAction : TALTANORPage, System.Web.SessionState
         System.Collections.Generic.List<string> driverIds = new System.Collections.Generic.List<string>();
         if (profile != null) {
             InitVMBaseInfo(profile, vmServer.Machine.Type);
-            InitNetworkInfo(profile.NetworkProfiles);
-            InitVMDiskInfo(profile.StorageProfiles, vmServer.Machine.Identifier);
+            InitNetworkInfo(profile.NetworkProfiles?.ToArray());
+            InitVMDiskInfo(profile.StorageProfiles?.ToArray(), vmServer.Machine.Identifier);
             if (profile.StorageProfiles != null) {
-                for (int index = 0; index < profile.StorageProfiles.Length; index++) {
+                for (int index = 0; index < profile.StorageProfiles.Count; index++) {
                     if (profile.StorageProfiles[index].Type == ZenvoNor.StorageType.OpticalDrive) {
                         driveCount++;
                         driveMenus.Add(WebConsole.Web.Util.MachineProfileUtility.CreateDevicePath(driveCount, profile.StorageProfiles[index].DevicePath, System.Guid.Empty, System.Guid.Empty, System.Guid.Empty, vmServer.Machine.Identifier));
@@ -361,7 +362,7 @@ public class Virtual_Action_VMEditAction : TALTANORPage, System.Web.SessionState
             drives.Add(drive);
         }
         storages.AddRange(drives);
-        newProfile.StorageProfiles = storages.ToArray();
+        newProfile.StorageProfiles.Clear(); foreach (var item in storages) newProfile.StorageProfiles.Add(item);
         // Without parameterArray the custom settings are set to null and no custom property change
         // is sent. SetParameterSetting reads the parameters for this VM.
         if (!string.IsNullOrEmpty(System.Web.HttpContext.Current.Request["parameterArray"])) {
@@ -463,7 +464,7 @@ public class Virtual_Action_VMEditAction : TALTANORPage, System.Web.SessionState
         if (addedProfiles != null && addedProfiles.Count > 0) {
             profiles.AddRange(addedProfiles);
         }
-        machineProfile.NetworkProfiles = profiles.ToArray();
+        machineProfile.NetworkProfiles.Clear(); foreach (var item in profiles) machineProfile.NetworkProfiles.Add(item);
     }
     /// <summary>
     /// Returns one entry per possible NIC slot, up to GetMaxNICNumber. The combobox value is
@@ -490,17 +491,17 @@ public class Virtual_Action_VMEditAction : TALTANORPage, System.Web.SessionState
     /// </summary>
     private void SetStorageProfiles(ZenvoNor.Model.MachineProfile machineProfile) {
         ZenvoNor.Model.MachineProfile currentProfile = GetMachineProfile();
-        ZenvoNor.Model.StorageProfile[] systemDisks = GetDiskInfoByType(currentProfile.StorageProfiles, ZenvoNor.StorageType.SystemDisk);
-        ZenvoNor.Model.StorageProfile[] extendDisks = GetDiskInfoByType(currentProfile.StorageProfiles, ZenvoNor.StorageType.ExtendedDisk);
+        ZenvoNor.Model.StorageProfile[] systemDisks = GetDiskInfoByType(currentProfile.StorageProfiles?.ToArray(), ZenvoNor.StorageType.SystemDisk);
+        ZenvoNor.Model.StorageProfile[] extendDisks = GetDiskInfoByType(currentProfile.StorageProfiles?.ToArray(), ZenvoNor.StorageType.ExtendedDisk);
         System.Collections.Generic.List<ZenvoNor.Model.StorageProfile> storages = new System.Collections.Generic.List<ZenvoNor.Model.StorageProfile>();
         if (systemDisks != null && systemDisks.Length > 0) {
             storages.Add(SetSystemDisk(systemDisks[0]));
             storages.AddRange(SetExtendDisk(extendDisks));
-            machineProfile.StorageProfiles = storages.ToArray();
+            machineProfile.StorageProfiles.Clear(); foreach (var item in storages) machineProfile.StorageProfiles.Add(item);
             return;
         }
         storages.AddRange(SetExtendDisk(extendDisks));
-        machineProfile.StorageProfiles = storages.ToArray();
+        machineProfile.StorageProfiles.Clear(); foreach (var item in storages) machineProfile.StorageProfiles.Add(item);
     }
     /// <summary>
     /// The disk passed in is edited in place and returned with Modify. Size is taken as an integer

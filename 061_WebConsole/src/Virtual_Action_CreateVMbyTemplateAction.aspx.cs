@@ -123,8 +123,8 @@ public partial class Virtual_Action_CreateVMbyTemplateAction : TALTANORPage, IRe
                 if (machineProfile != null)
                 {
                     InitVMBaseInfo(machineProfile, machine.Type, machineProfileHashtable);
-                    InitNetworkInfobyMachineProfile(machineProfile.NetworkProfiles, vmsId, machineProfileHashtable);
-                    machineProfileHashtable.Add("diskInfo", InitDiskInfoForCopyMachineProfile(machineProfile.StorageProfiles, diskPartitionCollection, device));
+                    InitNetworkInfobyMachineProfile(machineProfile.NetworkProfiles?.ToArray(), vmsId, machineProfileHashtable);
+                    machineProfileHashtable.Add("diskInfo", InitDiskInfoForCopyMachineProfile(machineProfile.StorageProfiles?.ToArray(), diskPartitionCollection, device));
                 }
                 machineProfileHashtable.Add("lunsetting", InitExtendDiskTargetLun(vmsId));
                 #endregion
@@ -271,8 +271,8 @@ public partial class Virtual_Action_CreateVMbyTemplateAction : TALTANORPage, IRe
         int osId = TALTANORUtility.ParseStringToInt(Request["osname"]);
 
         MachineProfile machineProfile = new MachineProfile();
-        machineProfile.Identifier = TALTANORUtility.StringToGuid(Request["profileListCombobox"]);
         machineProfile.ComputerSystemProfile = new ComputerSystemProfile();
+        machineProfile.ComputerSystemProfile.Identifier = TALTANORUtility.StringToGuid(Request["profileListCombobox"]);
         // These numeric fields are parsed with int.Parse, so an empty or non-numeric value throws
         // and no machine is created.
         machineProfile.ComputerSystemProfile.Cost = int.Parse(Request["costvalue"]);
@@ -328,7 +328,7 @@ public partial class Virtual_Action_CreateVMbyTemplateAction : TALTANORPage, IRe
                 networkProfileList.Add(networkProfile);
             }
         }
-        machineProfile.NetworkProfiles = networkProfileList.ToArray();
+        machineProfile.NetworkProfiles.Clear(); foreach (var item in networkProfileList) machineProfile.NetworkProfiles.Add(item);
 
         List<StorageProfile> storageProfileList = new List<StorageProfile>();
         //Update the disk setting
@@ -352,7 +352,7 @@ public partial class Virtual_Action_CreateVMbyTemplateAction : TALTANORPage, IRe
             }
         }
 
-        machineProfile.StorageProfiles = storageProfileList.ToArray();
+        machineProfile.StorageProfiles.Clear(); foreach (var item in storageProfileList) machineProfile.StorageProfiles.Add(item);
 
         if (!string.IsNullOrEmpty(HttpContext.Current.Request["parameterArray"]))
         {

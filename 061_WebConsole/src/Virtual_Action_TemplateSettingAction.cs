@@ -335,7 +335,7 @@ public class Virtual_Action_TemplateSettingAction : TALTANORPage, IRequiresSessi
 
         if (templateDetail.MachineProfile != null && templateDetail.MachineProfile.CustomSettingProfile != null)
         {
-            hashtable.Add("paratertablelist", MachineProfileUtility.InitParameterListTable(templateDetail.MachineProfile.CustomSettingProfile.Properties));
+            hashtable.Add("paratertablelist", MachineProfileUtility.InitParameterListTable(templateDetail.MachineProfile.CustomSettingProfile.Properties?.ToArray()));
         }
         else
         {
@@ -468,7 +468,7 @@ public class Virtual_Action_TemplateSettingAction : TALTANORPage, IRequiresSessi
         {
             customProfile = new CustomProfile();
         }
-        customProfile.CustomProperties = SetParameterSetting(Guid.Empty).ToArray();
+        customProfile.CustomProperties.Clear(); foreach (CustomProperty item in SetParameterSetting(Guid.Empty)) customProfile.CustomProperties.Add(item);
 
         bool isVM2012 = false;
         if (!string.IsNullOrEmpty(Request["vmmode"]))

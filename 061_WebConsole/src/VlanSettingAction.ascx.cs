@@ -1,9 +1,11 @@
 using System;
+using System.Linq;
 using System.Web;
 using System.Collections.Generic;
 using System.Collections;
 
 using WebConsole.Serialize;
+using Serialize = WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Business;
 

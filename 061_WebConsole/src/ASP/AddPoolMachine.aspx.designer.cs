@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_AddPoolMachine {
+    public partial class Operating_AddPoolMachine : global::Operating_AddPoolMachine {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

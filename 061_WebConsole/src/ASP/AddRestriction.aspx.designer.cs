@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_AddRestriction {
+    public partial class Operating_AddRestriction : global::Operating_AddRestriction {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_AllocateResource {
+    public partial class Operating_AllocateResource : global::Operating_AllocateResource {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

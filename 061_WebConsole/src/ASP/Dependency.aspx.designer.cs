@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_Dependency {
+    public partial class Operating_Dependency : global::Operating_Dependency {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

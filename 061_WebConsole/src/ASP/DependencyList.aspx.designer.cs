@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_DependencyList {
+    public partial class Operating_DependencyList : global::Operating_DependencyList {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_GroupPropertySetting {
+    public partial class Operating_GroupPropertySetting : global::Operating_GroupPropertySetting {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_GroupSetting {
+    public partial class Operating_GroupSetting : global::Operating_GroupSetting {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

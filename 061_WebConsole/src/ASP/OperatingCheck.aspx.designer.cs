@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_OperatingCheck {
+    public partial class Operating_OperatingCheck : global::Operating_OperatingCheck {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

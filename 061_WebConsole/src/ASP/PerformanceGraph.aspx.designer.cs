@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_PerformanceGraph {
+    public partial class Operating_PerformanceGraph : global::Operating_PerformanceGraph {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

@@ -1,7 +1,7 @@
 namespace ASP {
     
     
-    public partial class Operating_SetPrivilegeaspx {
+    public partial class Operating_SetPrivilegeaspx : global::Operating_SetPrivilegeaspx {
         protected System.Web.Profile.DefaultProfile Profile {
             get {
                 return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ using DiskPartition = ZenvoNor.Model.DiskPartition;
 using Machine = ZenvoNor.Model.Machine;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ServiceProfile = ZenvoNor.Model.ServiceProfile;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 namespace WebConsole.Business
 {
@@ -743,10 +745,9 @@ namespace WebConsole.Business
                     {
                         foreach (MachineDetail machineDetail in machineDetailCollection)
                         {
-                            // Both values are cast to int so that enums of different types can be
-                            // masked together. A machine qualifies when every bit of VmManager is
-                            // present in its type.
-                            if (((int)ZenvoNor.DataAccess.SoftwareType.VmManager & (int)machineDetail.Machine.Type) == (int)ZenvoNor.DataAccess.SoftwareType.VmManager)
+                            // Both values are cast to int. A machine qualifies when the VMServer
+                            // bit is present in its type.
+                            if (((int)MachineType.VMServer & (int)machineDetail.Machine.Type) == (int)MachineType.VMServer)
                             {
                                 movableVMServers.Add(machineDetail);
                             }
@@ -777,9 +778,9 @@ namespace WebConsole.Business
                 {
                     foreach (MachineDetail machineDetail in machineDetailCollection)
                     {
-                        // Same VmManager bit test as in EnumerateMovableVMS. If the service
+                        // Same VMServer bit test as in EnumerateMovableVMS. If the service
                         // returns nothing, the result is an empty collection, never null.
-                        if (((int)ZenvoNor.DataAccess.SoftwareType.VmManager & (int)machineDetail.Machine.Type) == (int)ZenvoNor.DataAccess.SoftwareType.VmManager)
+                        if (((int)MachineType.VMServer & (int)machineDetail.Machine.Type) == (int)MachineType.VMServer)
                         {
                             movableVMServers.Add(machineDetail);
                         }
@@ -972,9 +973,9 @@ namespace WebConsole.Business
                 DiskPartitionCollection diskPartitionCollectionTemp = EnumerateDiskPartitionByMachineId(machineIdentifier);
                 foreach (DiskPartition diskPartition in diskPartitionCollectionTemp)
                 {
-                    // Keeps a partition when the VMFS bit is set in its type, whatever other bits
-                    // it carries.
-                    if (((int)DiskPartitionType.VMFS & (int)diskPartition.Type) == (int)DiskPartitionType.VMFS)
+                    // Keeps a partition when the DataStore bit is set in its type, whatever other
+                    // bits it carries.
+                    if (((int)DiskType.DataStore & (int)diskPartition.Type) == (int)DiskType.DataStore)
                     {
                         diskPartitionCollection.Add(diskPartition);
                     }

@@ -89,6 +89,8 @@ namespace WebConsole.Serialize
         public bool selected { get; set; }
         [Serialize(true)]
         public string menuItemType { get; set; }
+        [Serialize(true)]
+        public string condition { get; set; }
 
         [Serialize(true)]
         public TALTANORMenuItem[] menuitems

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Common_MainPage_Action_LatestLogListAction" %>

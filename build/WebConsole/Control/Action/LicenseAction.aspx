@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Control_Action_LicenseAction" %>

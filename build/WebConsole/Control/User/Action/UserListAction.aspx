@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Control_User_Action_UserListAction" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Physical_Action_AddSmartGroupAction" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Resource_Profile_Action_AddHostProfileAction" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Resource_Software_Action_SoftwareListAction" %>
