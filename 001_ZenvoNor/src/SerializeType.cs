@@ -1603,6 +1603,8 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NORMAL = 0x200000,  // free bit 21
         Normal = NORMAL,
+        // 061 web console: another name of SummaryStatus
+        Summary = SummaryStatus,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -1565,5 +1565,7 @@ namespace ZenvoNor {
         SubPool = 470,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Unspecified = 471,
+        // 061 web console: another name of Unspecified, which 053's CreateNamedMachineProfile gives a profile of no pool
+        None = Unspecified,
     }
 }

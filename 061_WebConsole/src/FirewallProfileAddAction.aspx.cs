@@ -267,7 +267,8 @@ internal class VlanDefinitionListTableModel : TALTANORTableModel
             switch (column)
             {
                 case 0:
-                    if( vlan.SwitchType == SwitchType.AllPhysicalSwitch)
+                    // An all-physical-switch definition is stored with no switch type (NetworkSettingAction).
+                    if( vlan.SwitchType == NetworkDeviceType.Unknown)
                     {
                         cell = TALTANORTableCell.CreateTextCell(Resources.Messages.Text_AllPhysicalSwitchItem);
                         // All-physical-switch rows get a fixed value in place of a switch type,

@@ -203,7 +203,7 @@ public partial class Operating_Action_GroupPropertyTabForm_GeneralSettingAction 
             if (!string.IsNullOrEmpty(Request["datacenterlistcombox"]))
             {
                 string[] treeNodes = TALTANORUtility.StringSplit(Request["datacenterlistcombox"]);
-                Guid[] nodeIds = treeNodes.StringArrayToGuidArray();
+                Guid[] nodeIds = TALTANORUtility.StringArrayToGuidArray(treeNodes);
                 if (nodeIds != null && nodeIds.Length.Equals(2))//存在多个环境时 第1个表示是环境nodeId 第2个表示是机器群的时候 machines
                 {
                     IPhysicalGroupManager pMgr =

@@ -65,7 +65,7 @@ public partial class Operating_Action_GroupPropertyTabForm_ModelSettingAction : 
             dataSerializer.Add("ModelListTable", InitModelListTable(serverG, modelList));
 
             //creat the model type Name
-            dataSerializer.Add("GroupModel", modelType.ConvertEnumTypeToString());
+            dataSerializer.Add("GroupModel", TALTANORUtility.ConvertEnumTypeToString(modelType));
             //creat the model type combox
             dataSerializer.Add("machinetype", ModelUtility.InitMachineTypeListCombobox(modelType.ToString()));
             //whether the model type can be changed
@@ -260,7 +260,7 @@ public partial class Operating_Action_GroupPropertyTabForm_ModelSettingAction : 
         var guids = new Guid[rowids.Count];
         if (rowids.Count > 0)
         {
-            guids = rowids.ToArray().StringArrayToGuidArray();
+            guids = TALTANORUtility.StringArrayToGuidArray(rowids.ToArray());
         }
         return guids;
     }
@@ -270,7 +270,7 @@ public partial class Operating_Action_GroupPropertyTabForm_ModelSettingAction : 
         string modelType = string.Empty;
         if (modelListAtGroup != null && modelListAtGroup.Count > 0)
         {
-            modelType = modelListAtGroup[0].Type.ConvertEnumTypeToString();
+            modelType = TALTANORUtility.ConvertEnumTypeToString(modelListAtGroup[0].Type);
         }
         return modelType;
     }

@@ -168,7 +168,7 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
         if (networkSetting != null)
         {
             VlanListTableModel vlanListTableModel = new VlanListTableModel(4);
-            vlanListTableModel.SetObjects(networkSetting.VlanDefinitions, SetVlanRowId(networkSetting.VlanDefinitions?.ToArray()));
+            vlanListTableModel.SetObjects(networkSetting.VlanDefinitions?.ToArray(), SetVlanRowId(networkSetting.VlanDefinitions?.ToArray()));
 
             vlanListTableModel.Sort(0, true);
             TALTANORTableView tableView = TALTANORUtility.CreateTALTANORTableView(vlanListTableModel);
@@ -206,7 +206,7 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
         // empty TALTANORTableView.
         if (networkSetting != null && networkSetting.IpAddressPools != null && networkSetting.IpAddressPools.Count > 0)
         {
-            ipPoolTableModel.SetObjects(networkSetting.IpAddressPools);
+            ipPoolTableModel.SetObjects(networkSetting.IpAddressPools?.ToArray());
         }
         addressPoolTableView = TALTANORUtility.CreateTALTANORTableView(ipPoolTableModel);
         return addressPoolTableView;

@@ -1957,7 +1957,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
     {
         // The VLAN table has five columns. Row ids are the 32-digit "N" form of each identifier.
         VlanDefinitionListTableModel vlanDefinitionListTableModel = new VlanDefinitionListTableModel(this, 5);
-        vlanDefinitionListTableModel.SetObjects(networksetting.VlanDefinitions, setRowId(networksetting.VlanDefinitions?.ToArray()));
+        vlanDefinitionListTableModel.SetObjects(networksetting.VlanDefinitions?.ToArray(), setRowId(networksetting.VlanDefinitions?.ToArray()));
 
         TALTANORTableView vlandeflisttable = TALTANORUtility.CreateTALTANORTableView(vlanDefinitionListTableModel);
         return vlandeflisttable;
@@ -1992,7 +1992,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
 
         if (ipPool != null && ipPool.IpAddressRanges != null)
         {
-            iprangelistModel.SetObjects(ipPool.IpAddressRanges, setRowId(ipPool.IpAddressRanges?.ToArray()));
+            iprangelistModel.SetObjects(ipPool.IpAddressRanges?.ToArray(), setRowId(ipPool.IpAddressRanges?.ToArray()));
         }
 
         return TALTANORUtility.CreateTALTANORTableView(iprangelistModel);

@@ -9,7 +9,7 @@ using System.Web;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
-using HardwarePartsStatus = ZenvoNor.Model.HardwarePartsStatus;
+using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 
 
 /// <summary>

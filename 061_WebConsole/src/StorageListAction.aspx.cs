@@ -1193,7 +1193,7 @@ public partial class Resource_Storage_Action_StorageListAction : TALTANORPage
         IStorageManager manager = TALTANORUtility.GetManagerByType(typeof(IStorageManager).Name) as IStorageManager;
 
         //検索中のストレージプール
-        List<StoragePool> poolList = manager.EnumerateStoragePoolForResourceByDiskArrayId();
+        List<StoragePool> poolList = manager.EnumerateStoragePoolForResourceByDiskArrayId(null);
 
         spCount = poolList.Count;
 

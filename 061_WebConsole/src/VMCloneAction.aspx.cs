@@ -187,7 +187,7 @@ public partial class Virtual_Action_VMCloneAction : TALTANORPage
     private List<ZenvoNor.Model.Machine> GetMachineList(ZenvoNor.Model.Machine vmServer) 
     {
         List<Machine> machines = new List<Machine>();
-        if ((vmServer.Type & MachineType.VMware) == MachineType.VMware)
+        if ((vmServer.Type & ZenvoNor.MachineType.VMware) == ZenvoNor.MachineType.VMware)
         {
             ZenvoNor.Model.Manager manager = vmManager.GetVirtualManagerByVMServerMachineId(vmServer.Identifier);
             PhysicalGroupCollection dataCenters = vmManager.EnumerateDataCenterByManagerId(manager.Identifier);
@@ -203,7 +203,7 @@ public partial class Virtual_Action_VMCloneAction : TALTANORPage
                 }
             }
         }
-        else if ((vmServer.Type & MachineType.HyperV) == MachineType.HyperV)
+        else if ((vmServer.Type & ZenvoNor.MachineType.HyperV) == ZenvoNor.MachineType.HyperV)
         {
             machines.Add(vmServer);
         }

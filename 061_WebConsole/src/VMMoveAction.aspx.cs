@@ -352,7 +352,7 @@ public partial class Virtual_Action_VMMoveAction : TALTANORPage
         if (partitions != null)
         {
             DiskPartition[] datastores = partitions.ToArray();
-            TALTANORUtility.Sort<DiskPartition>(datastores, "Name", false);
+            TALTANORUtility.Sort(datastores, "Name", false);
             foreach (DiskPartition partition in datastores)
             {
                 TALTANORMenuItem dataStoreItem = new TALTANORMenuItem();

@@ -16,6 +16,8 @@ using System.Web.SessionState;
 using CustomProperty = ZenvoNor.Model.CustomProperty;
 using License = ZenvoNor.Model.License;
 using Machine = ZenvoNor.Model.Machine;
+using Scenario = ZenvoNor.Model.Scenario;
+using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 
 public class Virtual_Action_TemplateSettingAction : TALTANORPage, IRequiresSessionState
 {
@@ -458,7 +460,7 @@ public class Virtual_Action_TemplateSettingAction : TALTANORPage, IRequiresSessi
         // A missing cost defaults to 1. A cost that is present but not an integer makes int.Parse
         // throw, and then no template is created.
         template.Cost = Request["cost"] != null ? int.Parse(Request["cost"]) : 1;
-        template.ExtendedParameters = new Dictionary<string, string>();
+        template.ExtendedParameters.Clear();
 
         CustomProfile customProfile = null;
         // If no OS type was chosen, an empty CustomProfile is still made here. This is done so the

@@ -2674,7 +2674,7 @@ using System.Linq;
         /// <param name="diskType">Type of the disk.</param>
         /// <param name="targetDiskTypeArray">The target disk type array.</param>
         /// <returns>the type</returns>
-        public static DiskType SetDiskType(DiskType oldDiskType, DiskType diskType, DiskType[] targetDiskTypeArray)
+        public static DiskType SetDiskType(DiskType oldDiskType, DiskType diskType, params DiskType[] targetDiskTypeArray)
         {
             foreach (DiskType targetDiskType in targetDiskTypeArray)
             {

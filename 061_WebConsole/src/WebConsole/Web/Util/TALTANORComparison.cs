@@ -88,6 +88,11 @@ namespace WebConsole.Web.Util
             return string.Compare(x.Name, y.Name, StringComparison.CurrentCulture);
         }
 
+        public static int ComparePrivilegeByUserAccountName(RoleSetting x, RoleSetting y)
+        {
+            return string.Compare(x.User.Name, y.User.Name, StringComparison.CurrentCulture);
+        }
+
         /// <summary>
         /// By the reporting provider, then by the event.
         /// </summary>

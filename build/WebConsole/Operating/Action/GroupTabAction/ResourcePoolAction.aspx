@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Operating_Action_GroupTabAction_ResourcePoolAction" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Portal_Action_PortalMainPageTabAction_PortalGeneralInfoAction" %>

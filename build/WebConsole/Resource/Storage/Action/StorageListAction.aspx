@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Resource_Storage_Action_StorageListAction" %>
