@@ -4006,6 +4006,8 @@ namespace ZenvoNor
         PeriodicalBmcAliveMonitor = 1 << 18,
         // 035 PIM (s6-pim): another spelling of PROVIDER_PIM
         Pim = PROVIDER_PIM,
+        // 061 web console: another version's name of Unknown
+        None = Unknown,
     }
 
 }
@@ -4056,6 +4058,8 @@ namespace ZenvoNor
         // 040 ReportManager: another spelling of Completed; a canceled job (new bit 0x20)
         Success = Completed,
         Canceled = 1 << 5,
+        // 061 web console: another version's name of Unknown
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -4611,6 +4615,8 @@ namespace ZenvoNor
 	    Firewall = 0x20,  // free bit 5
 	    Sigma = 0x40,  // free bit 6
 	    Space = 0x80,  // free bit 7
+	    // 061 web console: another version's name of None (OptionLicenses also names its zero None and Unknown)
+	    Unknown = None,
 	}
 }
 namespace ZenvoNor
