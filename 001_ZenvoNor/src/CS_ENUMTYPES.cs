@@ -342,6 +342,27 @@ namespace ZenvoNor
         PortBaseAndTrunk = 623,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VLANID = 624,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ContainerPrivate = 919,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DV = 920,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DVXE = 921,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DownlinkPrivate = 922,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        External = 923,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagerService = 924,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NonTagging = 925,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UplinkPublic = 926,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMS = 927,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMSTrunk = 928,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -42,4 +42,7 @@ public enum LunStatus
     Available = 1221,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     NotUse = 1222,
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Cleaning = 2047,
 }

@@ -14,5 +14,8 @@ public enum MachineStatusMode
     Modify,
 
     [EnumMember()]
-    Replace
+    Replace,
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DisableMaintenance = 150,
 }

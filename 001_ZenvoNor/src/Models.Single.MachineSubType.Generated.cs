@@ -291,4 +291,77 @@ public enum MachineSubType
     MasterVm = MasterVM,
     // 035 PIM (s5-pim): another version's member (the logical side of a machine)
     FC = 0x28000000,  // unused combination of bits 29 and 27
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Blade = 0x40080000, // unused combination (bits 19 and 30)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    BladeVM = 0x24000000, // unused combination (bits 26 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ComponentManager = 0x22000000, // unused combination (bits 25 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DummyMachine = 0x21000000, // unused combination (bits 24 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Dynamic = 0x20800000, // unused combination (bits 23 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DynamicCloud = 0x20400000, // unused combination (bits 22 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DynamicMacMoveAddress = 0x20200000, // unused combination (bits 21 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ESXi = 0x20100000, // unused combination (bits 20 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    EdgeCacheReplicaVm = EdgeCacheReplica,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    EdgeCacheVM = 0x20080000, // unused combination (bits 19 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HyperV = 0x20040000, // unused combination (bits 18 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IndirectlyFromAimEp = 0x20020000, // unused combination (bits 17 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IndirectlyFromUim = 0x20010000, // unused combination (bits 16 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IsLogicalMachine = 0x18000000, // unused combination (bits 27 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    KVM = 0x14000000, // unused combination (bits 26 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    LM = 0x12000000, // unused combination (bits 25 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    LogicalServer = 0x11000000, // unused combination (bits 24 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Management = 0x10800000, // unused combination (bits 23 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PhysicalServer = 0x10400000, // unused combination (bits 22 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Private = 0x10200000, // unused combination (bits 21 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Public = 0x10100000, // unused combination (bits 20 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Removed = 0x10080000, // unused combination (bits 19 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SharingStorage = 0x10040000, // unused combination (bits 18 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Special = 0x10020000, // unused combination (bits 17 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    StaticMacMoveAddress = 0x10010000, // unused combination (bits 16 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    TALTANOR = 0x0C000000, // unused combination (bits 26 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Template = 0x0A000000, // unused combination (bits 25 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Undefined = 0x09000000, // unused combination (bits 24 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMServerHA = 0x08800000, // unused combination (bits 23 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMwareServer = 0x08400000, // unused combination (bits 22 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VioManaged = 0x08200000, // unused combination (bits 21 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Virtual = 0x08100000, // unused combination (bits 20 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualCenter = 0x08080000, // unused combination (bits 19 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Vms = 0x08040000, // unused combination (bits 18 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    XenServer = 0x08020000, // unused combination (bits 17 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    agent_data_collector = 0x08010000, // unused combination (bits 16 and 27)
 }

@@ -350,4 +350,35 @@ public enum MachineType
     DNA = Reserved26 | Reserved27, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     WINLINUX_MANAGED = Reserved24 | Reserved25 | Reserved26, // unused combination
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Distributed = 0x24000000, // unused combination (bits 26 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HyperVRootManager = 0x20020000, // unused combination (bits 17 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    MachineConnectedWithLicense = 0x20010000, // unused combination (bits 16 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ManagementServerMask = 0x10800000, // unused combination (bits 23 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Primary = 0x10400000, // unused combination (bits 22 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ReplicaVirtualMachine = 0x10200000, // unused combination (bits 21 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Spare = 0x10100000, // unused combination (bits 20 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    UndefinedVlanToDeleteAndRouteLevel7 = 0x10080000, // unused combination (bits 19 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VCenter = 0x10040000, // unused combination (bits 18 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMPhysical = 0x10020000, // unused combination (bits 17 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMServerOnly = 0x10010000, // unused combination (bits 16 and 28)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMTemplate = 0x08800000, // unused combination (bits 23 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VM_NOT_USE = 0x08400000, // unused combination (bits 22 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualMachineMonitor = 0x08200000, // unused combination (bits 21 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VmsLogicalServer = 0x08100000, // unused combination (bits 20 and 27)
 }

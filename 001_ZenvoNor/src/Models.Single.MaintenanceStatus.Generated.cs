@@ -47,4 +47,9 @@ public enum MaintenanceStatus
     Resetting = 687,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Setting = 688,
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NORMAL = Normal,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Set = 1503,
 }

@@ -132,4 +132,13 @@ public enum ManagedStatus
     InOperation = 2100,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     NotProvisioned = 2101,
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OK = 2222,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    On = 2223,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PreAdded = 2224,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Shortage = 2225,
 }

@@ -237,4 +237,19 @@ public enum ManagedSubStatus
     H_Imaging = Reserved27 | Reserved28, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     NotProvisioned = Reserved23 | Reserved24, // unused combination
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Added = 0x44000000, // unused combination (bits 26 and 30)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    BITS = 0x21000000, // unused combination (bits 24 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    CONNECT = 0x20400000, // unused combination (bits 22 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DeleteReservation = 0x20200000, // unused combination (bits 21 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DisabledVMServer = 0x20100000, // unused combination (bits 20 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    InfoAcquired = 0x20080000, // unused combination (bits 19 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SynchronismDeletePending = 0x20040000, // unused combination (bits 18 and 29)
 }

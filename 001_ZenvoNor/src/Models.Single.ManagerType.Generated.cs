@@ -473,4 +473,119 @@ public enum ManagerType
     // 022 parts: other versions' spellings of members above
     KVM = Kvm,
     VM_MANAGER = VMManager,
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    All = 2683,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    CALTETIX_ESMPRO_Manager_Management = 2684,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DeviceManager = 2685,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Dpa = 2686,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    EquallogicPS = 2687,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    FileSharingNetworkEquipmentManager = 2688,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HYPERV_JOINED_CLUSTER_MOD_MANAGER = 2689,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HYPERV_RESOURCE_MANAGER = 2690,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HyperVScvmmService = 2691,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    JVMManager = 2692,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    JVMManagerforHV = 2693,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    KVMScvmmService = 2694,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    LcAppliance = 2695,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    MANAGEMENT_SERVER = 2696,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    MANAGER = 2697,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Management = 2698,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OverlayNetwork = 2699,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OvfVmwareVCenter = 2700,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OvfXenCenter = 2701,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PhysicalServer = 2702,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Pvm = 2703,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    PvmRoot = 2704,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RACDISKSET = 2705,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RCVM = 2706,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RHEVM = 2707,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    RHEV_M = RHEVM,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Redundancy = 2708,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SCExpress = 2709,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ScvmmRoot = 2710,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SigmaViewVirtualCenter = 2711,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SmiFileStg = 2712,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    System = 2713,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SystemProvisioning = 2714,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VCENTER_MANAGER = 2715,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VCS = 2716,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VCenterRoot = 2717,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMEraEnterpriseServer = 2718,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMEraPrivateServer = 2719,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMRouter = 2720,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMSStandardEdition = 2721,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMS_RESOURCE_MANAGER = 2722,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VM_TRIAL_NET = 2723,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VSphere = 2724,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VSphere6 = 2725,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VSphere6LinkedMode = 2726,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VSphereLinkedMode = 2727,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualCenterStandardEdition = 2728,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualCenterStandardIndependent = 2729,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualCenterStandardVmAddOn = 2730,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualSwitchManager = 2731,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VirtualTenantNetwork = 2732,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VlanManager = 2733,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    WindowsServerSystemCenter = 2734,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    WindowsServerSystemCenter2012 = 2735,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    XenCenter = 2736,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ZoneController = 2737,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    vCenterforHV = 2738,
 }

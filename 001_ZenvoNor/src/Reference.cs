@@ -113,6 +113,9 @@ namespace ZenvoNor
         Physical = PHYSICAL,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 0x1000,  // free bit 12
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReplaceInfo = 0x00002000, // free bit 13
     }
 
     /// <summary>
@@ -280,6 +283,25 @@ namespace ZenvoNor
         pSwitch = 1345,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         vDSwitch = 1346,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DVSSwitch = 1764,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        L2_Switch = 1765,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Leaf = 1766,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RootSwitch = 1767,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SWITCH_HW = 1768,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SWITCH_VMS = 1769,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Spine = 1770,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMSwitch = 1771,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VplusVSwitch = 1772,
     }
 
     /// <summary>
@@ -510,6 +532,31 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CP = 0x1000,  // free bit 12
         // 022 parts: other versions' spellings of members above
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DVSSwitchType = 0x00008000, // free bit 15
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeviceVlan = 0x20000000, // free bit 29
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DistributedVirtualSwitchCreate = 0x40000000, // free bit 30
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GENERAL = 0x60000000, // unused combination (bits 29 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NIC = 0x50000000, // unused combination (bits 28 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetWorkConnection = 0x48000000, // unused combination (bits 27 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PVLAN = 0x44000000, // unused combination (bits 26 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Private = 0x42000000, // unused combination (bits 25 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PrivateVlan = 0x41000000, // unused combination (bits 24 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VM = 0x40800000, // unused combination (bits 23 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineManagement = 0x40400000, // unused combination (bits 22 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualSwitchCreate = 0x40200000, // unused combination (bits 21 and 30)
     }
 
     /// <summary>
@@ -1739,6 +1786,9 @@ namespace ZenvoNor
         VirtualMachineHostingServer = 2433,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VirtualMachineServer = 2434,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Agentless = 2965,
     }
 
     /// <summary>
@@ -1979,6 +2029,53 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Linux64 = 0x400000, // free bit 22
         // 022 parts: other versions' spellings of members above
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AIX = 0x08000000, // free bit 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FreeBSD = 0x10000000, // free bit 28
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperV2008 = 0x20000000, // free bit 29
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HyperV2008Base = 0x40000000, // free bit 30
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LinuxX64 = 0x60000000, // unused combination (bits 29 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OracleSolaris10 = 0x50000000, // unused combination (bits 28 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OracleSolaris11 = 0x48000000, // unused combination (bits 27 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OracleSolaris11_3 = 0x44000000, // unused combination (bits 26 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Others = 0x42000000, // unused combination (bits 25 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RedHatLinux = 0x41000000, // unused combination (bits 24 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RedHatLinux6Dot4 = 0x40800000, // unused combination (bits 23 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMwareESX = 0x40400000, // unused combination (bits 22 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmWareESXi4_0 = 0x40200000, // unused combination (bits 21 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmWareESXi5 = 0x40100000, // unused combination (bits 20 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Windows2008 = 0x40080000, // unused combination (bits 19 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsFamilies = 0x40040000, // unused combination (bits 18 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsHPC2008 = 0x40020000, // unused combination (bits 17 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsHpc = 0x40010000, // unused combination (bits 16 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsLtsc = 0x30000000, // unused combination (bits 28 and 29)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsServer2003 = 0x28000000, // unused combination (bits 27 and 29)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsServer2008Base = 0x24000000, // unused combination (bits 26 and 29)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsX64 = 0x22000000, // unused combination (bits 25 and 29)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WindowsXP = 0x21000000, // unused combination (bits 24 and 29)
     }
 
     /// <summary>

@@ -450,6 +450,27 @@ namespace ZenvoNor {
         ReservedModel = 2902,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VMwareESX = 2903,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Basic = 3802,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HardwareResourceGroup = 3803,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PrimaryGroup = 3804,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RevVMModel = 3805,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RevVMmsModel = 3806,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UpdateGroup = 3807,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualServerGroup = 3808,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmMoveMachine = 3809,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Work = 3810,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WorkGroup = 3811,
     }
 
     
@@ -513,6 +534,9 @@ namespace ZenvoNor {
         IscsiBootGroup = 1544,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Model = 1545,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 2199,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -707,6 +731,17 @@ namespace ZenvoNor {
         SoftwareProductLicenseCount = 1472,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         NIC = Nic,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DVD = 2266,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkInterface = 2267,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkProfile = 2268,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageProfile = 2269,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Vm = VM,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -798,6 +833,11 @@ namespace ZenvoNor {
         Normal = 2,
         // Another version's mode (008 ServerGroup): scale-in off
         None = 218,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoShutdown = 582,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Shutdown = 583,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1072,6 +1112,47 @@ namespace ZenvoNor {
         IsApplicationData = 0x0A000000, // unused combination
         // 022 parts: other versions' spellings of members above
         HwProfileClone = HWProfileClone,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Any_Install = 0x22000000, // unused combination (bits 25 and 29)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BootRecordTL = 0x10800000, // unused combination (bits 23 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Component = 0x10400000, // unused combination (bits 22 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DPM = 0x10200000, // unused combination (bits 21 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOS = 0x10100000, // unused combination (bits 20 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeploySetupImage = 0x10080000, // unused combination (bits 19 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ImageOfVmServer = 0x10040000, // unused combination (bits 18 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KVM = 0x10020000, // unused combination (bits 17 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MasterSet = 0x10010000, // unused combination (bits 16 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Net = 0x08800000, // unused combination (bits 23 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetDynamic = 0x08400000, // unused combination (bits 22 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetMMA = 0x08200000, // unused combination (bits 21 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetMMS = 0x08100000, // unused combination (bits 20 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Patch = 0x08080000, // unused combination (bits 19 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RestoreDPM = 0x08040000, // unused combination (bits 18 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerHardwareParameterSetting = 0x08020000, // unused combination (bits 17 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemDispatch = 0x08010000, // unused combination (bits 16 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualAppliance = 0x04800000, // unused combination (bits 23 and 26)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineDataProtection = 0x04400000, // unused combination (bits 22 and 26)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        XenServer = 0x04200000, // unused combination (bits 21 and 26)
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1270,6 +1351,21 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         None = 4,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Auto = 631,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Current = 632,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GuestOS = 633,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Management = 634,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Middleware = 635,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Registed = 636,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Specification = 637,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1414,6 +1510,15 @@ namespace ZenvoNor {
         PARTITION = 1270,
         // 022 parts: other versions' spellings of members above
         HARDDISK = HardDisk,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DATA_CENTER_SHARED = 2036,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Floppy = 2037,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GENERAL = 2038,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HBA = 2039,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1603,6 +1708,33 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NORMAL = 0x200000,  // free bit 21
         Normal = NORMAL,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Change = 0x00800000, // free bit 23
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Completed = 0x01000000, // free bit 24
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EXECUTING_STATUS = 0x02000000, // free bit 25
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Error = 0x04000000, // free bit 26
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Fault = 0x08000000, // free bit 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MACHINE_DEPLOY = 0x10000000, // free bit 28
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Modify = 0x20000000, // free bit 29
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MoveComplete = 0x40000000, // free bit 30
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PropertyUpdate_ExecuteStatus = 0x60000000, // unused combination (bits 29 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Recovered = 0x50000000, // unused combination (bits 28 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SetReadyStatus = 0x48000000, // unused combination (bits 27 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UPDATE = 0x44000000, // unused combination (bits 26 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Update = UPDATE,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1630,6 +1762,11 @@ namespace ZenvoNor {
         OK = Normal,
         DEGRADED = Warning,
         FAILED = Critical,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Faulted = 876,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Invalid = 877,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1802,6 +1939,15 @@ namespace ZenvoNor {
         Release = 1527,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Undefined = 1528,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Group = 1816,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hardware = 1817,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Os = 1818,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Property = 1819,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -2025,6 +2171,13 @@ namespace ZenvoNor {
         Stopping = 609,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         started = 610,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active = ACTIVE,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operational = 1504,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StandBy = 1505,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -37,6 +37,27 @@ namespace ZenvoNor.DataAccess
         L_ON_REPLACE,
         /// <summary>Setting the machine to DHCP (the SetDHCP scenario).</summary>
         SET_DHCP,
+        // 022 parts: members of another version
+        AS_DEPLOY_DEFAULT = 151,
+        AS_DEPLOY_RAID = 152,
+        DataLUN = 153,
+        DeployColoring = 154,
+        MachineImageAllocationNewPhysicalServer = 155,
+        MachineImageAllocationNormal = 156,
+        MachineImageAllocationReplace = 157,
+        MachineImageChange = 158,
+        MachineImageChangeMachineVXinParts = 159,
+        MachineImageChangeRecovery = 160,
+        MachineRecoveryChangeSideA = 161,
+        MachineScenarioAllocationChange = 162,
+        MachineScenarioAllocationRecovery = 163,
+        Module = 164,
+        OSImage = 165,
+        OSUpdate = 166,
+        RAID = 167,
+        SchedulePowerOff = 168,
+        SchedulePowerOn = 169,
+        Unknown = UNKNOWN,
     }
 
     /// <summary>
@@ -49,5 +70,16 @@ namespace ZenvoNor.DataAccess
         OFF,
         // 053 server pieces: another version's line of the deployment (chosen by the deployment itself)
         AUTO = 3,
+        // 022 parts: members of another version
+        AS_DEPLOY_DEFAULT = 730,
+        AS_DEPLOY_LINE_isVM = 731,
+        AS_DEPLOY_NORMAL = 732,
+        Active = 733,
+        COMPULSION = 734,
+        DHCP = 735,
+        ExpandOrWait = 736,
+        Passive = 737,
+        R = 738,
+        deploylineUnknown = 739,
     }
 }

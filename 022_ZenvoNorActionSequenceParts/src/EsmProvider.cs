@@ -937,7 +937,9 @@ namespace ZenvoNor.ActionSequence.Parts
         {
             Unknown = 0,
             SA = 1,
-            SAS = 2
+            SAS = 2,
+            // 022 parts: another version's spelling
+            Undef = Unknown,
         }
 
         #endregion

@@ -70,6 +70,8 @@ namespace ZenvoNor.ActionSequence.Parts
             DUP_GRP_POOL= 2,                                                                            // 他対象グループ配下　プール
             DUP_GRP_WORK= 3,                                                                            // 他対象グループ配下　ワーク
             NON_GRP     = 4,
+            // 022 parts: members of another version
+            GRP_POOL = 287,
         }
 
         /// <summary>
@@ -84,6 +86,9 @@ namespace ZenvoNor.ActionSequence.Parts
             TYPE_D = 3,
             TYPE_ON = 4,
             TYPE_OFF = 5,
+            // 022 parts: members of another version
+            MNT_WHCH_NWGRP = 720,
+            NON = 721,
         }
 
         /// <summary>

@@ -33,6 +33,9 @@ namespace ZenvoNor.ActionSequence.Parts
         /// <summary>
         /// The disk clone.
         /// </summary>
-        DiskClone = 5
+        DiskClone = 5,
+        // 022 parts: members of another version
+        ImageDiskClone = 299,
+        Undefined = 300,
     }
 }

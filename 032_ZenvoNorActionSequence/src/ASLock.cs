@@ -134,6 +134,9 @@ namespace ZenvoNor.ActionSequence
             // 030 placement: the failover lock on a host (a status operation) and the lock a reconstruction takes on its VM (an update)
             FAILOVER = Action,
             ChangeFirstVersion = Update,
+            // 022 parts: members of another version
+            Apply = Read,
+            SetDedicated = Occupy,
         };
 
         public enum LockReturn
@@ -144,6 +147,11 @@ namespace ZenvoNor.ActionSequence
             Pending,
             // 030 placement: the answer for a resource no lock holds (LockCheck gives Exec then)
             NOT_EXIST = Exec,
+            // 022 parts: members of another version
+            Done = Exec,
+            Free = Exec,
+            NotLocked = Exec,
+            Success = Exec,
         };
 
         /// <summary>

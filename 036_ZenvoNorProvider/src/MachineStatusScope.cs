@@ -26,5 +26,7 @@ namespace ZenvoNor.Provider
         Hardware = 256,
         OperatingSystemStatus = 512,
         Software = 1024,
+        // 022 parts: members of another version
+        Machine = 0x00000800, // free bit 11
     }
 }

@@ -46,5 +46,10 @@ namespace ZenvoNor
         IngressTraffic = In,
         NONE = None,
         OUT = Out,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Address = 0x00000008, // free bit 3
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Reverse = 0x00000010, // free bit 4
     }
 }

@@ -391,6 +391,9 @@ namespace ZenvoNor {
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Nic = NetworkInterface,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hba = 855,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PartsType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -471,6 +474,9 @@ namespace ZenvoNor {
         ProcessorType = 692,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Switch = 694,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Network = NETWORK,
     }
     
     [System.Flags()]
@@ -610,6 +616,19 @@ namespace ZenvoNor {
         Normal = 2318,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UserDefined = 2319,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Cluster = 2962,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Folder = 2963,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagementServer = 2964,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NORMAL_DATACENTER = 2965,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PMServer = 2966,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Region = 2967,
     }
 
     
@@ -1002,6 +1021,17 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Group = 2,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeactivatedServer = 848,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NOT_SET = 849,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Register = 850,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Running = 851,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RunningPool = 852,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PrivateVlanType", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1021,6 +1051,13 @@ namespace ZenvoNor {
         Promiscuous = 3,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         None = 539,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CLONE = 1431,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PRIMARY = 1432,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SECONDARY = 1433,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileRequest", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1136,6 +1173,19 @@ namespace ZenvoNor {
         Release = 874,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UnSet = 875,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Configure = 1934,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Enable = 1935,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogicalResource = 1936,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Set = 1937,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unconfigure = 1938,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Validate = 1939,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1282,6 +1332,25 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VMModelSetting = 630,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AutoPoolTemplate = 928,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Container = 929,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HardwareProfileRepairCost = 930,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OwnServer = 931,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OwnerModelGroup = 932,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OwnerServerDefinition = 933,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RunningModelGroup = 934,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RunningServerDefinition = 935,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        User = 936,
     }
 
     [System.Flags()]
@@ -1333,6 +1402,33 @@ namespace ZenvoNor {
         PRIVATE_ISOLATED = 2048,
         PRIVATE_PROMISCUOUS = 4096,
         TRUNK = Trunk,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PVlanCommunity = 0x00002000, // free bit 13
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PVlanIsolated = 0x00004000, // free bit 14
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PVlanPromiscuous = 0x00008000, // free bit 15
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Primary = 0x00080000, // free bit 19
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        QinQ = 0x00100000, // free bit 20
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Secondary = 0x00200000, // free bit 21
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Tagging = 0x00400000, // free bit 22
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TaggingVlanId = 0x00800000, // free bit 23
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TaggingVlanRange = 0x01000000, // free bit 24
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Untagging = 0x02000000, // free bit 25
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VLAN_TYPE_NORMAL = 0x04000000, // free bit 26
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VlanNo = 0x08000000, // free bit 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VlanTrunk = 0x10000000, // free bit 28
     }
 
     [System.Flags()]
@@ -1433,6 +1529,31 @@ namespace ZenvoNor {
         NoOperation = 32768,
         // 022 parts: other versions' spellings of members above
         completed = Completed,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        COMPLETE_OK = 0x00000080, // free bit 7
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Fault = 0x00000100, // free bit 8
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        InProcess = 0x00000200, // free bit 9
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MOVE_SET_COMPLETED = 0x00000400, // free bit 10
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MOVE_SET_FAILED = 0x00000800, // free bit 11
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MOVE_SET_MOVING = 0x00010000, // free bit 16
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationalTransition = 0x00020000, // free bit 17
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationalTransitionFailed = 0x00040000, // free bit 18
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OperationalTransitionSucceed = 0x00080000, // free bit 19
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RUNNING = 0x00100000, // free bit 20
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemRequest = 0x00200000, // free bit 21
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMMaking = 0x00400000, // free bit 22
     }
 
     
@@ -1535,6 +1656,9 @@ namespace ZenvoNor {
         // A suspended and resumed provisioning job, another version's request (005 LoopProcess).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Provision = 458,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        JobExecChangePowerState = 892,
     }
 
 

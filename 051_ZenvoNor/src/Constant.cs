@@ -350,6 +350,8 @@ namespace ZenvoNor
         ReconstructMachine = 866,
         ReconstructWithShutdown = 867,
         RevertMachine = 868,
+        // 022 parts: members of another version
+        ApplyProfileAndPowerOn = 1683,
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs

@@ -57,6 +57,9 @@ namespace ZenvoNor
         GUICheck = 2,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         HardwarePartsStatus = 197,
+        // 022 parts: members of another version
+        Gui = 737,
+        Recover = 738,
     }
 
     /// <summary>
@@ -97,6 +100,10 @@ namespace ZenvoNor
         VM = 262144,
         VMSDisk = Disk,
         VMSOS = OS,
+        // 022 parts: members of another version
+        AgentAndBMC = 0x00080000, // free bit 19
+        MgmtAppDefinition = 0x00100000, // free bit 20
+        Vms = 0x00200000, // free bit 21
     }
 
     /// <summary>
@@ -133,6 +140,8 @@ namespace ZenvoNor
         Partial = 1703,
         ProviderAccess = 1704,
         Writer = 1705,
+        // 022 parts: members of another version
+        Editable = 2075,
     }
 
     /// <summary>

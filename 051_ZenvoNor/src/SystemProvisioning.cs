@@ -125,6 +125,9 @@ namespace ZenvoNor
         // 035 PIM (s5-pim): other versions' names of the IPMI (over LAN, RMCP) account that PimProvider reads
         RMCP = IPMI,
         IpmiOverLan = IPMI,
+        // 022 parts: members of another version
+        ESMPRO = 1330,
+        ServiceProcessor = 1331,
     }
 }
 namespace ZenvoNor
@@ -511,6 +514,10 @@ namespace ZenvoNor
         Invalid = 526,
         NotCheck = 527,
         ParentSetting = 528,
+        // 022 parts: members of another version
+        OFF = 816,
+        TRAFFIC_SHAPING_ONLY = 817,
+        TRAFFIC_SHPING_AND_CAP = 818,
     }
 }
 namespace ZenvoNor
@@ -789,6 +796,10 @@ namespace ZenvoNor
         RefreshNicParts = 0x2000000, // free bit 25
         ScenarioInformation = 0x4000000, // free bit 26
         SoftwareInformation = 0x8000000, // free bit 27
+        // 022 parts: members of another version
+        BiosCmosInfo = 0x20000000, // free bit 29
+        IloBmcInfo = 0x40000000, // free bit 30
+        Inventory = 0x60000000, // unused combination (bits 29 and 30)
     }
 }
 namespace ZenvoNor
@@ -1517,6 +1528,13 @@ namespace ZenvoNor
         OutBand = OutOfBand,
         PIM = OutOfBand,
         Oob = OOB,
+        // 022 parts: members of another version
+        Admin = 1458,
+        EsmProOrWindows = 1459,
+        IpmiOrSsh = 1460,
+        Managed = 1461,
+        PowerControl = 1462,
+        WscriptAccess = 1463,
     }
 }
 namespace ZenvoNor
@@ -1673,6 +1691,10 @@ namespace ZenvoNor
         CannnotConnect = UnableToConnect,
         UuidError = 1742,
         CloseSession = 1743,
+        // 022 parts: members of another version
+        Bussy = BUSY,
+        UnAuthenticated = 1966,
+        UnResponsible = 1967,
     }
 }
 namespace ZenvoNor
@@ -1946,6 +1968,9 @@ namespace ZenvoNor
 	    SystemSettings = 0x200000,  // free bit 21 (bit 13 is CustomSetting)
 	    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
 	    Dpm = 0x400000, // free bit 22
+	    // 022 parts: members of another version
+	    All = 0x00800000, // free bit 23
+	    VmCloud = 0x01000000, // free bit 24
 	}
 }
 namespace ZenvoNor
@@ -2081,6 +2106,9 @@ namespace ZenvoNor
         /// </summary>
 
         On = 2,
+        // 022 parts: members of another version
+        Dedicated = 859,
+        Model = 860,
     }
 }
 namespace ZenvoNor
@@ -2391,6 +2419,11 @@ namespace ZenvoNor
         UNKNOWN = Unknown,
         WARN_SHARED_RESOURCE_NOT_AVAILABLE = SharedResourceNotAvailable,
         WRITE_ERROR = 127,
+        // 022 parts: members of another version
+        Bussy = 894,
+        Failure = 895,
+        NotCompatible = 896,
+        Ok = OK,
     }
 }
 namespace ZenvoNor
@@ -2736,6 +2769,24 @@ namespace ZenvoNor
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
         // 022 parts: other versions' spellings of members above
         _NONE_ = None,
+        // 022 parts: members of another version
+        AtaFf = 0x40400000, // unused combination (bits 22 and 30)
+        BOOT_NOT = 0x40100000, // unused combination (bits 20 and 30)
+        BootableDisk32bit = 0x40080000, // unused combination (bits 19 and 30)
+        BootableDisk64bit = 0x40040000, // unused combination (bits 18 and 30)
+        FatFf = 0x40020000, // unused combination (bits 17 and 30)
+        HfsFf = 0x40010000, // unused combination (bits 16 and 30)
+        LinuxFf = 0x24000000, // unused combination (bits 26 and 29)
+        MbrPartition = 0x22000000, // unused combination (bits 25 and 29)
+        NotSet = 0x21000000, // unused combination (bits 24 and 29)
+        NtfsFf = 0x20800000, // unused combination (bits 23 and 29)
+        RawDeviceMappings = 0x20400000, // unused combination (bits 22 and 29)
+        RawDeviceMappingsDiskMapping = 0x20200000, // unused combination (bits 21 and 29)
+        RawDeviceMappingsDiskMappingRawCache = 0x20100000, // unused combination (bits 20 and 29)
+        RawDeviceMappingsDiskMappingVirtualSan = 0x20080000, // unused combination (bits 19 and 29)
+        SolarisSlice = 0x20040000, // unused combination (bits 18 and 29)
+        SwapFf = 0x20020000, // unused combination (bits 17 and 29)
+        VxFsFf = 0x20010000, // unused combination (bits 16 and 29)
     }
 }
 namespace ZenvoNor
@@ -2814,6 +2865,11 @@ namespace ZenvoNor
         HostAttachStorage = 688,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         StoragePool = 954,
+        // 022 parts: members of another version
+        Iscsi = 1407,
+        Nas = 1408,
+        StorageServer = 1409,
+        SystemVolume = 1410,
     }
 }
 namespace ZenvoNor
@@ -3802,6 +3858,17 @@ namespace ZenvoNor
         // 035 PIM (s5-pim): the level an out-of-band connector's notice is given with
         Auto = 1744,
         Warming = Warning,
+        // 022 parts: members of another version
+        ADVISORY = 1925,
+        Easy = 1926,
+        Fin = 1927,
+        INFWarning_If_No_Operation = 1928,
+        NotDisplay = 1929,
+        TypeUnKnown = 1930,
+        VMServer = 1931,
+        W = 1932,
+        WarnNonDialog = 1933,
+        WarningStatus = 1934,
     }
 
 }
@@ -4089,6 +4156,11 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
+        // 022 parts: members of another version
+        Isolated = 1473,
+        Normal = 1474,
+        UpdateReservation = 1475,
+        UserSetting = 1476,
     }
 }
 namespace ZenvoNor
@@ -4149,6 +4221,18 @@ namespace ZenvoNor
         FAILED = Failed,
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
+        // 022 parts: members of another version
+        ABNORMAL_TERMINATION = 1261,
+        EXECUTING_WORK = 1262,
+        Error = 1263,
+        Execute = 1264,
+        Finish = 1265,
+        Model = 1266,
+        NORMAL_TERMINATION = 1267,
+        Normaly = 1268,
+        NotExecute = 1269,
+        Operating = 1270,
+        Setup = 1271,
     }
 
 }
@@ -4205,6 +4289,10 @@ namespace ZenvoNor
         mesvm = 513,
 		// 053 server set (s4-conn): names of another version that the connector's operations read
 		Undefined = 304,
+		// 022 parts: members of another version
+		SPARSE = 663,
+		UNDEFINED = Undefined,
+		VMDK = 664,
 	}
 }
 namespace ZenvoNor
@@ -4414,6 +4502,13 @@ namespace ZenvoNor
 		DpmImage = 307,
 		// 022 parts: other versions' spellings of members above
 		NONE = None,
+		// 022 parts: members of another version
+		EXT3 = 734,
+		FAT = 735,
+		HFS = 736,
+		NTFS = 737,
+		SWAP = 738,
+		VXFS = 739,
 	}
 }
 namespace ZenvoNor
@@ -4568,6 +4663,8 @@ namespace ZenvoNor
 	    Firewall = 0x20,  // free bit 5
 	    Sigma = 0x40,  // free bit 6
 	    Space = 0x80,  // free bit 7
+	    // 022 parts: members of another version
+	    VmServer = 0x00000100, // free bit 8
 	}
 }
 namespace ZenvoNor
@@ -4657,6 +4754,8 @@ namespace ZenvoNor
         Fault = Faulted,
         UnKnown = Unknown,
         NotMonitoring = 1611,
+        // 022 parts: members of another version
+        NotMount = 2276,
     }
 }
 namespace ZenvoNor
@@ -5196,6 +5295,10 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Degrade = 1487,
         Prepared = 1489,
+        // 022 parts: members of another version
+        PowerOff = 2290,
+        Processing = 2291,
+        intializing = 2292,
     }
 }
 namespace ZenvoNor
@@ -5246,5 +5349,10 @@ namespace ZenvoNor
         IPStr = IPv4,
         IPBin = IPv6,
 
+        // 022 parts: members of another version
+        DomainName = 854,
+        IPAddress = 855,
+        Name = 856,
+        None = 857,
     }
 }

@@ -345,6 +345,8 @@ namespace ZenvoNor.ActionSequence.Parts
             Group = 8,
             /// <summary> ロック対象情報を付与しません。 </summary>
             NoLock = 9,
+            // 022 parts: members of another version
+            ConstraintReservePhysicalServerOrLogicalServer = 293,
         }
 
         /// <summary>
