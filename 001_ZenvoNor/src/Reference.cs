@@ -1786,9 +1786,6 @@ namespace ZenvoNor
         VirtualMachineHostingServer = 2433,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VirtualMachineServer = 2434,
-        // 022 parts: members of another version
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Agentless = 2965,
     }
 
     /// <summary>

@@ -5,6 +5,7 @@ namespace ZenvoNor.ActionSequence.Parts
     using Microsoft.Win32;
     using ZenvoNor;
     using ZenvoNor.Model;
+    using Resource = ZenvoNor.ActionSequence.Resource;
 
     /// <summary>
     /// Reports through IsReboot whether a new Windows virtual machine should be restarted; every

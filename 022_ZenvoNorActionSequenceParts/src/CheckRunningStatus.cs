@@ -71,7 +71,7 @@ namespace ZenvoNor.ActionSequence.Parts
             {
                 // Locks the machine for access so its running state cannot change under another
                 // job while this part checks it.
-                LockTarget.AddLockTargetId(machine.Identifier, LockAction.ACCESS, isLock: true);
+                LockTarget.AddLockTargetId(machine.Identifier, LockAction.ACCESS, true);
             }
 
             base.Lock();

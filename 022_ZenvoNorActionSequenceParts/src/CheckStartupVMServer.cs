@@ -7,6 +7,9 @@ using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using Scenario = ZenvoNor.Model.Scenario;
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
+    using MachineManagedSubStatus = ZenvoNor.ManagedSubStatus;
     /// <summary>
     /// CheckStartupVMServer
     /// 仮想マシンサーバを起動の必要性をチェックするパーツです。
@@ -66,7 +69,7 @@ namespace ZenvoNor.ActionSequence.Parts
             ValidateParameter();
             // Only machines with the VirtualMachine type bit go on; for others the part returns
             // without setting any return value, so the inputs stay as given.
-            if (((UInt32)Machine.MachineType.VirtualMachine & (UInt32)this.vm.Type) != (UInt32)Machine.MachineType.VirtualMachine)
+            if (((UInt32)MachineType.VirtualMachine & (UInt32)this.vm.Type) != (UInt32)MachineType.VirtualMachine)
             {
                 return;
             }

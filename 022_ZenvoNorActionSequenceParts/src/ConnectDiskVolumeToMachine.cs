@@ -7,6 +7,7 @@ namespace ZenvoNor.ActionSequence.Parts
     using System.Linq;
     using ZenvoNor.Model;
     using ZenvoNor.Provider;
+    using Resource = ZenvoNor.ActionSequence.Resource;
 
     /// <summary>
     /// マシンにディスクボリュームを接続するクラスです

@@ -104,6 +104,12 @@ namespace ZenvoNor.ActionSequence.Parts
 
         #region Methods
 
+        /// <summary>An image of an existing template (CreateImage): not a new template, not its default image.</summary>
+        public CreateMasterReplicaUnit(PartBase caller, Machine masterVM, Snapshot snapshot, Manager vmsManager, DiskPartition datastore, Scenario template, ScenarioImage replicaImage)
+            : this(caller, masterVM, snapshot, vmsManager, datastore, template, replicaImage, false, false, Guid.Empty)
+        {
+        }
+
         /// <summary>
         /// コンストラクタ
         /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ZenvoNor.ASExtension.Parts;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using System.Text.RegularExpressions;

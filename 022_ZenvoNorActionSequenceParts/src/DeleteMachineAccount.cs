@@ -7,6 +7,7 @@ namespace ZenvoNor.ActionSequence.Parts
     using static ZenvoNor.ActionSequence.ASLockManager;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Model;
+    using Resource = ZenvoNor.ActionSequence.Resource;
 
     #region DeleteMachineAccount
 

@@ -7,6 +7,7 @@ namespace ZenvoNor.ActionSequence.Parts
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.Model;
     using ZenvoNor.Provider;
+    using Resource = ZenvoNor.ActionSequence.Resource;
 
     /// <summary>
     /// 管理対象の提供元管理を削除します

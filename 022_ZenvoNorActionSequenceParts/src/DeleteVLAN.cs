@@ -13,6 +13,9 @@ using ZenvoNor.ActionSequence;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using Manager = ZenvoNor.Model.Manager;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     /// <summary>
     /// Workflow step that detaches every port bound to a VLAN, one provider call per port, and then
     /// asks the VLAN's manager to delete the VLAN itself.

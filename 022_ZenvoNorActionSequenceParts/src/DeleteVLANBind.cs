@@ -12,6 +12,8 @@ using ZenvoNor.ActionSequence;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using DeviceVlan = ZenvoNor.Model.DeviceVlan;
+    using NetworkDevice = ZenvoNor.Model.NetworkDevice;
     /// <summary>
     /// Workflow step that only detaches every port from a VLAN and leaves the VLAN itself in place.
     /// </summary>

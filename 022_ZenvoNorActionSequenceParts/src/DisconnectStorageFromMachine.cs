@@ -10,6 +10,7 @@ using ZenvoNor.Provider;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using LogicalServerType = ZenvoNor.MachineType;
     /// <summary>
     /// Define a class used to disconnect the storage to Machine.
     /// </summary>

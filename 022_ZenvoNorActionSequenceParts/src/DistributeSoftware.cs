@@ -9,6 +9,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     /// Distribute the software to managed resources (namely server) from 
     /// a utility server. 

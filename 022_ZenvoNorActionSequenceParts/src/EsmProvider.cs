@@ -815,7 +815,7 @@ namespace ZenvoNor.ActionSequence.Parts
         /// leave bmcIP unchanged. Any failure clears all three BMC fields and returns an empty
         /// string.
         /// </summary>
-        public string GetBmcInformation(Model.Machine machine, bool getAccount)
+        public string GetBmcInformation(Model.Machine machine, bool getAccount = false)
         {
             Model.MachineAccount account = null;
             string temp = string.Empty;

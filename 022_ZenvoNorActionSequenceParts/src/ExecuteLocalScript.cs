@@ -14,6 +14,7 @@ using ZenvoNor.Provider;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using Scenario = ZenvoNor.Model.Scenario;
     /// <summary>
     /// Enumerates the ExecuteLocalScript.<br />
     /// ExecuteLocalScript.

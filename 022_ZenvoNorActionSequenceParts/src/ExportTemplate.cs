@@ -5,6 +5,7 @@ namespace ZenvoNor.ActionSequence.Parts {
   using System.Threading;
   using ZenvoNor.Model;
   using ZenvoNor.Provider;
+  using Resource = ZenvoNor.ActionSequence.Resource;
 
   public class ExportTemplate : FileTransferBase {
     public const string TEMPLATE = "template";

@@ -13,6 +13,7 @@ using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
 	/// <summary>
 	/// VM複製機能で使用するシナリオ・マネージャーを取得する部品クラス
 	/// </summary>

@@ -135,5 +135,29 @@ namespace ZenvoNor.ActionSequence.Parts
         /// サーバ検索 使用条件　mode
         /// </summary>
         public const int SRVREF_MODE_MY_POOL_ONLY                               = 1;                    // 対象グループ（コンフィグANOTHER_GROUP_ORG_SPARE＝０対象）
+
+        // Written from the server search's callers (another version's names):
+        // return codes that tell "nothing to search" apart from a read error (Error.FAILURE)
+        public enum SRVREF_RC
+        {
+            ERR_NO_LIST = -10,      // no server list
+            ERR_NO_SCENARIO = -11,  // no scenario
+            ERR_NO_MODEL = -12,     // no model group
+            ERR_NO_WORK = -13,      // no work group
+        }
+
+        // the search modes of a group (PoolRange: GroupAndShared 0, GroupOnly 1)
+        public enum SRVREF_MODE
+        {
+            SPARE_POOL = SRVREF_MODE_ALSO_SHARED_POOL,  // the work group's spares too
+        }
+
+        public static class SRVREF_CLASS
+        {
+            public static class SERVER_REFERENCE_MODE
+            {
+                public const int SHARED_SEARCH = SRVREF_MODE_ALSO_SHARED_POOL;
+            }
+        }
     }
 }

@@ -19,6 +19,8 @@ using GTGS_DEF = ZenvoNor.ActionSequence.Parts.GetTargetGroupAndServerDef;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using DiskController = ZenvoNor.Model.DiskController;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
 	/// <summary>
 	/// Finds candidate server groups and servers for a job, checks whether a machine fits, and
 	/// locks the chosen resources. It owns one Cmdb transaction, which Dispose releases. Every
@@ -353,7 +355,7 @@ namespace ZenvoNor.ActionSequence.Parts
 					{
 						// Dummy machines and VM servers (Vms sub type) are never offered as
 						// physical candidates.
-						if ((MachineSubType.DummyMachine & findMachine.ManagedSubStatus) == MachineSubType.DummyMachine
+						if ((MachineSubType.DummyMachine & findMachine.MachineSubType) == MachineSubType.DummyMachine
 							|| (findMachine.MachineSubType & MachineSubType.Vms) == MachineSubType.Vms)
 						{
 							// skip dummy machine or vms.
@@ -450,7 +452,7 @@ namespace ZenvoNor.ActionSequence.Parts
 					{
 						// Dummy machines are skipped. Unlike the pool listing, running VM servers
 						// are kept.
-						if ((MachineSubType.DummyMachine & runner.ManagedSubStatus) == MachineSubType.DummyMachine)
+						if ((MachineSubType.DummyMachine & runner.MachineSubType) == MachineSubType.DummyMachine)
 						{
 							continue;
 						}
@@ -539,7 +541,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
 				foreach (Machine findMachine in machineDao.EnumerateSharedPool())  //List of Machine in ModelGroup Read
 				{
-					if ((MachineSubType.DummyMachine & findMachine.ManagedSubStatus) == MachineSubType.DummyMachine
+					if ((MachineSubType.DummyMachine & findMachine.MachineSubType) == MachineSubType.DummyMachine
 						|| (findMachine.MachineSubType & MachineSubType.Vms) == MachineSubType.Vms)
 					{
 						// skip dummy machine or vms.

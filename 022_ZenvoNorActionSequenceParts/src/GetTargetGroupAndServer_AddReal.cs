@@ -258,7 +258,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
                     // DELETE_PENDING is one bit of a flag set, so it is tested by mask rather than
                     // equality; a machine being deleted is refused before any group lookup.
-                    if ((specsrv.ManagedSubStatus & ManagedSubStatus.BITS.DELETE_PENDING) == ManagedSubStatus.BITS.DELETE_PENDING)
+                    if ((specsrv.ManagedSubStatus & ZenvoNor.ManagedSubStatus.DELETE_PENDING) == ZenvoNor.ManagedSubStatus.DELETE_PENDING)
                     {
                         //サーバ台が DELETE_PENDING 状態の場合はそのまま処理終了
                         ThrowFailStatusException(
@@ -793,7 +793,7 @@ namespace ZenvoNor.ActionSequence.Parts
                                             }
 
                                             //資源払出
-                                            if ((Mypoolentry.PhysicalServer.Type & Machine.TYPE.BITS.VIRTUAL_MACHINE) == Machine.TYPE.BITS.VIRTUAL_MACHINE)
+                                            if ((Mypoolentry.PhysicalServer.Type & MachineType.VIRTUAL_MACHINE) == MachineType.VIRTUAL_MACHINE)
                                             {
                                                 // 割り当て可能リソースプールを取得
                                                 Dictionary<Guid, ResourcePoolCompound> compond;
@@ -988,7 +988,7 @@ namespace ZenvoNor.ActionSequence.Parts
                                             }
 
                                             //資源払出
-                                            if ((Dupgrpentry.PhysicalServer.Type & Machine.TYPE.BITS.VIRTUAL_MACHINE) == Machine.TYPE.BITS.VIRTUAL_MACHINE)
+                                            if ((Dupgrpentry.PhysicalServer.Type & MachineType.VIRTUAL_MACHINE) == MachineType.VIRTUAL_MACHINE)
                                             {
                                                 // 割り当て可能リソースプールを取得
                                                 Dictionary<Guid, ResourcePoolCompound> compond;
@@ -1158,7 +1158,7 @@ namespace ZenvoNor.ActionSequence.Parts
                                                 if (Grpentry.ModelGroup.Type == ServerGroupType.VM_SERVER)
                                                 {
                                                     // サーバグループ種別がVM_SERVERの場合はVM台のサーバ台指定があったら検出対象外
-                                                    if ((Physicalentry.PhysicalServer.Type & Machine.TYPE.BITS.VIRTUAL_MACHINE) == Machine.TYPE.BITS.VIRTUAL_MACHINE)
+                                                    if ((Physicalentry.PhysicalServer.Type & MachineType.VIRTUAL_MACHINE) == MachineType.VIRTUAL_MACHINE)
                                                     {
                                                         //返却候補グループ種別がVMSなのにVM台が存在
                                                         PartsLog.Logger(DLevel.TRACE, "Candidate group's type is VMS but candidate machine's type is VirtualMachine, continue.");
@@ -1168,7 +1168,7 @@ namespace ZenvoNor.ActionSequence.Parts
                                                 else if (Grpentry.ModelGroup.Type == ServerGroupType.VIRTUAL_MACHINE)
                                                 {
                                                     // サーバグループ種別がVMの場合はVM台以外のサーバ台指定があったら検出対象外
-                                                    if ((Physicalentry.PhysicalServer.Type & Machine.TYPE.BITS.VIRTUAL_MACHINE) != Machine.TYPE.BITS.VIRTUAL_MACHINE)
+                                                    if ((Physicalentry.PhysicalServer.Type & MachineType.VIRTUAL_MACHINE) != MachineType.VIRTUAL_MACHINE)
                                                     {
                                                         continue;
                                                     }
@@ -1216,8 +1216,8 @@ namespace ZenvoNor.ActionSequence.Parts
 
                                                     // 通常論理グループ種別において物理と仮想を払い出しても困るので
                                                     // サーバグループ種別がMASTERの場合、仮想or論理(仮想と物理)のサーバ台指定があったら検出対象外
-                                                    if (((Physicalentry.PhysicalServer.Type & Machine.TYPE.BITS.VIRTUAL_MACHINE) > 0) ||
-                                                        ((Physicalentry.PhysicalServer.Type & Machine.TYPE.BITS.VM_SERVER) > 0))
+                                                    if (((Physicalentry.PhysicalServer.Type & MachineType.VIRTUAL_MACHINE) > 0) ||
+                                                        ((Physicalentry.PhysicalServer.Type & MachineType.VM_SERVER) > 0))
                                                     {
                                                         PartsLog.Logger(DLevel.TRACE, "Candidate group's type is Physical but candidate machine's type is VirtualMachine or VMServer, continue.");
                                                         continue;

@@ -17,6 +17,12 @@ using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinitio
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using Machine = ZenvoNor.Model.Machine;
+    using MachineProfile = ZenvoNor.Model.MachineProfile;
+    using Manager = ZenvoNor.Model.Manager;
+    using Scenario = ZenvoNor.Model.Scenario;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
     /// <summary>
     /// 仮想サーバ作成向けターゲットグループ／サーバ検索
     /// </summary>

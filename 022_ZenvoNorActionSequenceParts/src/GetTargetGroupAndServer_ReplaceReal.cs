@@ -9,6 +9,8 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using MachineManagedSubStatus = ZenvoNor.ManagedSubStatus;
     /// <summary>
     /// 交換実行ジョブ - 交換対象サーバ特定Parts(非仮想サーバ対応)
     /// 空きサーバから交換対象サーバを特定する。
@@ -487,8 +489,8 @@ namespace ZenvoNor.ActionSequence.Parts
                         {
                             // A physical model group takes neither virtual machines nor VM
                             // servers; any matching type bit excludes the candidate.
-                            if ((((UInt32)Machine.MachineType.VirtualMachine & (UInt32)work.PhysicalServer.Type) > 0)
-                                || (((UInt32)Machine.MachineType.VMServer & (UInt32)work.PhysicalServer.Type) > 0))
+                            if ((((UInt32)MachineType.VirtualMachine & (UInt32)work.PhysicalServer.Type) > 0)
+                                || (((UInt32)MachineType.VMServer & (UInt32)work.PhysicalServer.Type) > 0))
                             {
                                 PartsLog.Logger(DLevel.DEBUG,
                                     "modelServerGroup's type is Physical but candidate machine's type is VirtualMachine or VMServer, continue.");
@@ -497,7 +499,7 @@ namespace ZenvoNor.ActionSequence.Parts
                         }
                         else if (ServerGroupType.VMServer == modelGroup.Type)
                         {
-                            if (((UInt32)Machine.MachineType.VirtualMachine) == ((UInt32)Machine.MachineType.VirtualMachine & (UInt32)work.PhysicalServer.Type))
+                            if (((UInt32)MachineType.VirtualMachine) == ((UInt32)MachineType.VirtualMachine & (UInt32)work.PhysicalServer.Type))
                             {
                                 PartsLog.Logger(DLevel.DEBUG,
                                     "modelServerGroup's type is VMServer but candidate machine's type is VirtualMachine, continue.");
@@ -509,7 +511,7 @@ namespace ZenvoNor.ActionSequence.Parts
                                 bool IsInstallScenario = CheckOSInstallImage.IsInstallScenario(modelGroup, serDef, work.PhysicalServer);
                                 // In a VMServer group, a machine already typed as VMServer is
                                 // taken only when an OS install scenario will redeploy it.
-                                if (((UInt32)Machine.MachineType.VMServer) == ((UInt32)Machine.MachineType.VMServer & (UInt32)work.PhysicalServer.Type) && !IsInstallScenario)
+                                if (((UInt32)MachineType.VMServer) == ((UInt32)MachineType.VMServer & (UInt32)work.PhysicalServer.Type) && !IsInstallScenario)
                                 {
                                     PartsLog.Logger(DLevel.DEBUG,
                                         "modelServerGroup's type is VMServer but candidate machine's type is VMServer, continue.");

@@ -3,6 +3,7 @@ namespace ZenvoNor.ActionSequence.Parts
   using System;
   using System.Collections.Generic;
   using ZenvoNor.Core;
+  using Resource = ZenvoNor.ActionSequence.Resource;
 
   [Accessible]
   public class IndicationUnregisterFilter : PartBase

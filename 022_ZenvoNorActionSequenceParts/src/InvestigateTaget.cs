@@ -88,7 +88,7 @@ namespace ZenvoNor.ActionSequence.Parts
             this.ParamKeyList.Add(new KeyValuePair<string, System.Type>(SHUTDOWN_VM_ON_VMS, typeof(bool)));
 
             // Set the key to be locked.
-            this.LockTarget.AddLockTargetKey(MACHINE, LockAction.ACCESS, isLock: true);
+            this.LockTarget.AddLockTargetKey(MACHINE, LockAction.ACCESS, true);
 
             // Set the event ID
             this.EventStart = 3164;

@@ -7,6 +7,7 @@ using ZenvoNor.ActionSequence;
 using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.ActionSequence.Parts {
+    using SystemProvisioning = ZenvoNor;
     /// <summary>
     /// 物理サーバの情報をマネージドからプール状態(マスターマシン状態)に移動して、起動するパーツ。
     /// </summary>

@@ -30,6 +30,7 @@ namespace ZenvoNor.ActionSequence.Parts
         private readonly bool recordHistory;
         private readonly ManualResetEvent cancelEvent = new ManualResetEvent(false);
         private readonly Dictionary<ManagerType, Exception> failedManagers = new Dictionary<ManagerType, Exception>();
+        private Exception lastFailure;
         private ManagerType succeededManager = ManagerType.Unkown;
         private Queue<IOperation> pendingOperations;
         private IOperation currentOperation;
@@ -262,6 +263,7 @@ namespace ZenvoNor.ActionSequence.Parts
             }
 
             failedManagers[type] = failure;
+            if (!(failure is NotSupportedException)) { lastFailure = failure; }
             if (failure is NotSupportedException)
             {
                 Trace("{0}({1}) : not supported by {2}. {3}", PowerControlType, Machine.Name, type, failure.Message);
@@ -277,11 +279,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 return;
             }
 
-            Exception last = null;
-            foreach (Exception e in failedManagers.Values)
-            {
-                if (!(e is NotSupportedException)) { last = e; }
-            }
+            Exception last = lastFailure;
             if (last == null)
             {
                 primaryCompleted(false, new NotSupportedException(Format(Resource.PowerOperation_AllOperationsNotSupported, PowerControlType, Machine.Name)));

@@ -9,6 +9,8 @@ using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using SubType = ZenvoNor.MachineSubType;
     public class PrepareMachineProfile
     {
         private MachineProfile GroupProfile;

@@ -10,6 +10,7 @@ using System.Globalization;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     /// <summary>
     /// Machine登録処理クラス。
     /// </summary>

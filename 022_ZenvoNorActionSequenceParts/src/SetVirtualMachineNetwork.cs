@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Caltetix.Dosa.AdvancedSetting;
 using ZenvoNor;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.Model;

@@ -15,6 +15,9 @@ using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using NetworkProfile = ZenvoNor.Model.NetworkProfile;
+    using VlanDefinition = ZenvoNor.Model.VlanDefinition;
+    using Resource = ZenvoNor.ActionSequence.Resource;
     /// <summary>
     /// It's Parts to set network
     /// </summary>

@@ -11,6 +11,7 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using HardwarePartsStatus = ZenvoNor.Model.HardwarePartsStatus;
 	/// <summary>
 	/// サーバ構成情報の総合点検の結果を返却します。
 	/// </summary>

@@ -11,6 +11,7 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>Parts to shutdown or power off machine.</summary>
     public class TryShutdownAndPowerOff : PartBase
     {

@@ -10,6 +10,8 @@ using ZenvoNor.Provider;
 using ZenvoNor.DataAccess;
 using Machine = ZenvoNor.Model.Machine;
 using IpAddressDefinition = ZenvoNor.Model.IpAddressDefinition;
+  using Resource = ZenvoNor.ActionSequence.Resource;
+  using Utility = ZenvoNor.Utility;
 
   [ Accessible ]
   public class UpdateServerManager : PartBase {
@@ -57,7 +59,7 @@ using IpAddressDefinition = ZenvoNor.Model.IpAddressDefinition;
 
       // Agentless nodes, ESXi hosts and data collector agents are rejected before any server
       // contact.
-      if ((machine.Type & NodeType.Agentless) == NodeType.Agentless) {
+      if ((machine.Type & MachineType.AgentLess) == MachineType.AgentLess) {
         this.ThrowNotSupportedException(Resource.Target_NotSupported);
       }
 

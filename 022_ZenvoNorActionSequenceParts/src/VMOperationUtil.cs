@@ -624,7 +624,7 @@ namespace ZenvoNor.ActionSequence.Parts
         /// <param name="vm">仮想マシン</param>
         /// <param name="lockType">読み込みロック／書き込みロック</param>
         /// <param name="timeout">タイムアウト時間を秒単位で指定する。</param>
-        public static void LockResourceForVM(PartBase caller, Machine vm, ASLockManager.LockAction lockType, int timeout)
+        public static void LockResourceForVM(PartBase caller, Machine vm, ASLockManager.LockAction lockType, int timeout = int.MaxValue)
         {
             if (vm == null)
             {

@@ -3,6 +3,7 @@ namespace ZenvoNor.ActionSequence.Parts {
   using System.Collections.Generic;
   using ZenvoNor.Model;
   using ZenvoNor.Provider;
+  using Resource = ZenvoNor.ActionSequence.Resource;
 
   /// <summary>
   /// Blocks until the provider job named by the reference finishes; a reference the factory cannot

@@ -136,7 +136,7 @@ namespace ZenvoNor.ActionSequence
         /// <param name="lockId">ロック対象</param>
         /// <param name="lockActionType">ロック条件</param>
         /// <param name="reserveMode">DB予約実行か否か</param>
-        public void AddLockTargetId(Guid lockId, ASLockManager.LockAction lockActionType, bool reserveMode)
+        public void AddLockTargetId(Guid lockId, ASLockManager.LockAction lockActionType, bool reserveMode = true)
         {
             if (lockId == Guid.Empty)
             {
@@ -159,7 +159,7 @@ namespace ZenvoNor.ActionSequence
         /// <param name="keyName">パーツの引数のキー名</param>
         /// <param name="lockActionType">ロック条件</param>
         /// <param name="reserveMode">DB予約実行か否か</param>
-        public void AddLockTargetKey(string keyName, ASLockManager.LockAction lockActionType, bool reserveMode)
+        public void AddLockTargetKey(string keyName, ASLockManager.LockAction lockActionType, bool reserveMode = true)
         {
             ASLockRequest request = new ASLockRequest(lockActionType, keyName, reserveMode);
             lock (lockTargetList)
