@@ -364,4 +364,7 @@ public enum MachineSubType
     XenServer = 0x08020000, // unused combination (bits 17 and 27)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     agent_data_collector = 0x08010000, // unused combination (bits 16 and 27)
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    LogicalPartitioned = LogicalPartition,
 }

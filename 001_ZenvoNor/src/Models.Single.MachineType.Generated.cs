@@ -381,4 +381,9 @@ public enum MachineType
     VirtualMachineMonitor = 0x08200000, // unused combination (bits 21 and 27)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VmsLogicalServer = 0x08100000, // unused combination (bits 20 and 27)
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HypervisorCluster = 0x08080000, // unused combination (bits 19 and 27)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    VMManagementServer = VMServer,
 }

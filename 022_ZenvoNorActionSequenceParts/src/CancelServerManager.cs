@@ -62,7 +62,7 @@ namespace ZenvoNor.ActionSequence.Parts
             ModifyMachineType modifyMachineType = (ModifyMachineType)this.PartsParams[KeyModifyMachineType];
 
             // Virtual machines are never registered here, so they are skipped.
-            if ((machine.Type & Model.MachineType.VirtualMachine) > 0)
+            if ((machine.Type & MachineType.VirtualMachine) > 0)
             {
                 this.Logger(DLevel.ActionToDBLevel, "Since the machine type is VirtualMachine, a normal end is carried out.");
                 return;

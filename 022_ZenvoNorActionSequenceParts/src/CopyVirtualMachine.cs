@@ -67,7 +67,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 Machine newVm = ((ICopyVM)base.Operation).VM;
                 LockMachine(newVm, ASLockManager.LockAction.Reference);
                 // Copies the VmCloud custom properties of the source VM onto the new copy.
-                DataAccess.CustomProperty.Refresh<Machine>(sourceVM, newVm, CustomPropertyType.VmCloud);
+                DataAccess.CustomProperty.Refresh<Machine>(sourceVM, newVm, new[] { CustomPropertyType.VmCloud });
             }
             catch (Exception e)
             {

@@ -490,7 +490,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             try
             {
-                Update(latestVm);
+                DataAccess.Machine.Update(latestVm);
                 var logTargetEvetArgs = new MachineLogTargetEventArgs(latestVm, StatusType.ExecuteStatus);
                 CreateDescriptionLogTarget(this, logTargetEvetArgs);
             }
@@ -511,7 +511,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             try
             {
-                Update(vm);
+                DataAccess.Machine.Update(vm);
             }
             catch (Exception ex)
             {

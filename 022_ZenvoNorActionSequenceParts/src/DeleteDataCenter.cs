@@ -119,7 +119,7 @@ namespace ZenvoNor.ActionSequence.Parts
             // first one found.
             foreach (Model.Machine vm in DataAccess.Machine.Enumerate(datacenter))
             {
-                if ((vm.Type & Model.MachineType.HypervisorCluster) == Model.MachineType.HypervisorCluster)
+                if ((vm.Type & MachineType.HypervisorCluster) == MachineType.HypervisorCluster)
                 {
                     base.ThrowFailOperationException(string.Format(Resource.DeleteDataCenter_CannotExecute, vm.Name));
                 }

@@ -784,7 +784,7 @@ namespace ZenvoNor.ActionSequence.Parts
         {
             // The subtype is a flag set, so other bits may also be present. Only the
             // LogicalPartitioned bit is tested.
-            return ((machine.MachineSubType & Model.MachineSubType.LogicalPartitioned) == Model.MachineSubType.LogicalPartitioned);
+            return ((machine.MachineSubType & MachineSubType.LogicalPartitioned) == MachineSubType.LogicalPartitioned);
         }
 
         /// <summary>
@@ -881,7 +881,7 @@ namespace ZenvoNor.ActionSequence.Parts
             //WS-MAN OS管理者 特定
             foreach (Model.AccountProfile accountProfile in host.AccountProfiles)
             {
-                if ((accountProfile.RoleType & Model.AccountRole.WSMANOperationSystemAdministrator) == Model.AccountRole.WSMANOperationSystemAdministrator)
+                if ((accountProfile.RoleType & AccountRoleType.WSMANOperationSystemAdministrator) == AccountRoleType.WSMANOperationSystemAdministrator)
                 {
                     account = accountProfile;
                     break;

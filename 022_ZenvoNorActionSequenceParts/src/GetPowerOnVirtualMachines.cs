@@ -7,6 +7,7 @@ using CmdbDao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using DeviceType = ZenvoNor.MachineType;
     /// <summary>
     /// Search list of the power on(active) virtual machines.
     /// </summary>

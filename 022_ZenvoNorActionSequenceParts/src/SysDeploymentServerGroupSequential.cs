@@ -91,7 +91,7 @@ namespace ZenvoNor.ActionSequence.Parts
 					break;
 				}
 
-				IDictionary<string, object> args = new Dictionary<string, object>();
+				Dictionary<string, object> args = new Dictionary<string, object>();
 				args.Add(MACHINE, machine);
 				// Null so the child part deploys this one machine rather than a group.
 				args.Add(SERVERGROUP, null);
@@ -206,7 +206,7 @@ namespace ZenvoNor.ActionSequence.Parts
 			// caller.
 			try
 			{
-				IDictionary<string, object> args = new Dictionary<string, object>();
+				Dictionary<string, object> args = new Dictionary<string, object>();
 				args.Add("Machines", null);
 				args.Add(MACHINE, machine);
 				args.Add("Mode", "ExecuteStatus");

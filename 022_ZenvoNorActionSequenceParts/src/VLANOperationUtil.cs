@@ -8,6 +8,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using PortCollection = ZenvoNor.Model.DevicePortCollection;
     /// <summary>
     /// Operate VLAN Binding
     /// </summary>

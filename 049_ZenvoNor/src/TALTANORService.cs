@@ -1659,6 +1659,11 @@ namespace ZenvoNor {
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
         JobExecChangePowerState = 892,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ReplaceCancel = 701,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ModelGroupRelease = 702,
     }
 
 

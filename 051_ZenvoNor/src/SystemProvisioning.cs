@@ -160,6 +160,8 @@ namespace ZenvoNor
 
         SysmonPerf = 4096,
 
+        // 022 parts: members of another version
+        WSMANOperationSystemAdministrator = WSMan,
     }
 }
 namespace ZenvoNor
