@@ -784,7 +784,7 @@ namespace ZenvoNor.ActionSequence.Parts
         {
             // The subtype is a flag set, so other bits may also be present. Only the
             // LogicalPartitioned bit is tested.
-            return ((machine.MachineSubType & Model.MachineSubType.LogicalPartitioned) == Model.MachineSubType.LogicalPartitioned);
+            return ((machine.MachineSubType & MachineSubType.LogicalPartitioned) == MachineSubType.LogicalPartitioned);
         }
 
         /// <summary>
@@ -815,7 +815,7 @@ namespace ZenvoNor.ActionSequence.Parts
         /// leave bmcIP unchanged. Any failure clears all three BMC fields and returns an empty
         /// string.
         /// </summary>
-        public string GetBmcInformation(Model.Machine machine, bool getAccount)
+        public string GetBmcInformation(Model.Machine machine, bool getAccount = false)
         {
             Model.MachineAccount account = null;
             string temp = string.Empty;
@@ -881,7 +881,7 @@ namespace ZenvoNor.ActionSequence.Parts
             //WS-MAN OS管理者 特定
             foreach (Model.AccountProfile accountProfile in host.AccountProfiles)
             {
-                if ((accountProfile.RoleType & Model.AccountRole.WSMANOperationSystemAdministrator) == Model.AccountRole.WSMANOperationSystemAdministrator)
+                if ((accountProfile.RoleType & AccountRoleType.WSMANOperationSystemAdministrator) == AccountRoleType.WSMANOperationSystemAdministrator)
                 {
                     account = accountProfile;
                     break;
@@ -937,7 +937,9 @@ namespace ZenvoNor.ActionSequence.Parts
         {
             Unknown = 0,
             SA = 1,
-            SAS = 2
+            SAS = 2,
+            // 022 parts: another version's spelling
+            Undef = Unknown,
         }
 
         #endregion

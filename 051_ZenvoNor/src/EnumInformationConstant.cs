@@ -18,7 +18,7 @@ namespace ZenvoNor
         DELL = 0x08,
         UNISYS = 0x10
         ,
-        // 035 PIM (s6-pim): another version's flags: the PET tells a power change by system (ACPI) control or by the dedicated management controller, on free bits
+        // 035 PIM: another version's flags: the PET tells a power change by system (ACPI) control or by the dedicated management controller, on free bits
         SystemControl = 0x20,
         DedicatedManagementControl = 0x40
     }

@@ -151,7 +151,7 @@ public partial class Operating_Action_GroupMoveAction : TALTANORPage
 
                         TALTANORTreeNode outNode = CreateTreeNodeByTreeNodeItem(top);
                         rootNode.Add(outNode);
-                        if (top.ChildNodes != null && top.ChildNodes.Length > 0)
+                        if (top.ChildNodes != null && top.ChildNodes.Count > 0)
                         {
                             GenerateChildCategoryNodes(top.ChildNodes, outNode, selected);
                         }
@@ -161,7 +161,7 @@ public partial class Operating_Action_GroupMoveAction : TALTANORPage
             }
         }
     }
-    private void GenerateChildCategoryNodes(TALTANORNode[] children, TALTANORTreeNode parent, Guid exclusionId)
+    private void GenerateChildCategoryNodes(List<TALTANORNode> children, TALTANORTreeNode parent, Guid exclusionId)
     {
         foreach (var child in children)
         {
@@ -173,7 +173,7 @@ public partial class Operating_Action_GroupMoveAction : TALTANORPage
                 {
                     TALTANORTreeNode outNode = CreateTreeNodeByTreeNodeItem(child);
                     parent.Add(outNode);
-                    if (child.ChildNodes != null && child.ChildNodes.Length > 0)
+                    if (child.ChildNodes != null && child.ChildNodes.Count > 0)
                     {
                         GenerateChildCategoryNodes(child.ChildNodes, outNode, exclusionId);
                     }

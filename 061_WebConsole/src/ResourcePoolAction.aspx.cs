@@ -9,6 +9,8 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Business;
 using Resources;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 using ResourcePool = ZenvoNor.Model.ResourcePool;
 
 
