@@ -473,4 +473,8 @@ public enum ManagerType
     // 022 parts: other versions' spellings of members above
     KVM = Kvm,
     VM_MANAGER = VMManager,
+    // 050 Clarix provider (s6-stor): its manager (the Navisphere CLI host) under other names
+    NAVIAGENTCLI = Clarix,
+    CLARIION = Clarix,
+    MANAGER_CLARIX = Clarix,
 }

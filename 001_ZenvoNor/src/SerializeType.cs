@@ -1512,6 +1512,11 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hda = 827,
+        // 050 Clarix provider (s6-stor): a thin pool and its LUNs (THINLUN) are Thin; a RAID group and its LUNs (CLPL) are pools that are not thin, as the SMI-S provider's RAIDGROUP
+        ThinPool = Thin,
+        THINLUN = Thin,
+        RaidGroup = Thick,
+        CLPL = Thick,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -1136,6 +1136,9 @@ namespace ZenvoNor {
         Release = 874,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UnSet = 875,
+        
+        // 050 Clarix provider (s6-stor): another spelling of Remove
+        Del = Remove,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

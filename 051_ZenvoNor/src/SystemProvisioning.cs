@@ -1673,6 +1673,17 @@ namespace ZenvoNor
         CannnotConnect = UnableToConnect,
         UuidError = 1742,
         CloseSession = 1743,
+        // 050 Clarix provider (s6-stor): Activate, Active, Connect answered; NOCONNECTION, IsNotConnected not connected; NotReachable not responding;
+        // TerminateAbnormally abnormal; an operation that could not be sent to the array's agent and a stopped agent are states of their own
+        Activate = Connected,
+        Active = Connected,
+        Connect = Connected,
+        NOCONNECTION = NotConnected,
+        IsNotConnected = NotConnected,
+        NotReachable = NotResponding,
+        TerminateAbnormally = Abnormal,
+        SendOperationFail = 2214,
+        ClarixAgentStop = 2215,
     }
 }
 namespace ZenvoNor
@@ -2736,6 +2747,8 @@ namespace ZenvoNor
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
         // 022 parts: other versions' spellings of members above
         _NONE_ = None,
+        // 050 Clarix provider (s6-stor): a LUN of a RAID group (registered in the CMDB as it is); no bit is left, a combination that no other member has
+        FMVHD = Thick | Shared,
     }
 }
 namespace ZenvoNor
@@ -2814,6 +2827,8 @@ namespace ZenvoNor
         HostAttachStorage = 688,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         StoragePool = 954,
+        // 050 Clarix provider (s6-stor): a LUN bound on the array
+        Dynamic = 1187,
     }
 }
 namespace ZenvoNor
@@ -3802,6 +3817,8 @@ namespace ZenvoNor
         // 035 PIM (s5-pim): the level an out-of-band connector's notice is given with
         Auto = 1744,
         Warming = Warning,
+        // 050 Clarix provider (s6-stor): a notice that hands on data (a bound LUN's name and number)
+        Data = 1543,
     }
 
 }
@@ -5196,6 +5213,8 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Degrade = 1487,
         Prepared = 1489,
+        // 050 Clarix provider (s6-stor): a misspelling of Degraded
+        DEGARED = Degraded,
     }
 }
 namespace ZenvoNor

@@ -76,7 +76,7 @@ namespace ZenvoNor.Provider.Clarix
                 ZenvoNor.Provider.Clarix.ClarixProviderLog.DebugLog(
                     MethodInfo.GetCurrentMethod().ReflectedType.Name,
                     DLevel.TRACE,
-                    string.Format(ZenvoNor.Provider.Clarix.Resources.TraceAddStorage, ZenvoNor.Provider.Clarix.Resources.Start));
+                    string.Format(Resources.TraceAddStorage, Resources.Start));
 
                 // The CLI output is reused across calls. Each call overwrites the output of the
                 // previous one.
@@ -500,7 +500,7 @@ namespace ZenvoNor.Provider.Clarix
                                                     ZenvoNor.Provider.Clarix.ClarixProviderLog.DebugLog(
                                                         MethodInfo.GetCurrentMethod().ReflectedType.Name,
                                                         DLevel.TRACE,
-                                                        string.Format(ZenvoNor.Provider.Clarix.Resources.TraceDuplicateConnectedDiskVolume, diskVolume.diskVolume.Name, dCtrl.Name));
+                                                        string.Format(Resources.TraceDuplicateConnectedDiskVolume, diskVolume.diskVolume.Name, dCtrl.Name));
                                                 }
                                                 continue;
                                             }
@@ -509,8 +509,8 @@ namespace ZenvoNor.Provider.Clarix
                                                 // The volume is already mapped under a different HLU
                                                 // than the one requested. The run stops rather than
                                                 // remapping it.
-                                                ClarixProviderLog.DebugLog(MethodInfo.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR, string.Format(ZenvoNor.Provider.Clarix.Resources.ErrorAlreadyConnectedDiskVolumeWithAnotherLun, diskVolume.diskVolume.Name, diskVolume.lun, lun));
-                                                throw new OperationException(string.Format(ZenvoNor.Provider.Clarix.Resources.ErrorAlreadyConnectedDiskVolumeWithAnotherLun, diskVolume.diskVolume.Name, diskVolume.lun, lun));
+                                                ClarixProviderLog.DebugLog(MethodInfo.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR, string.Format(Resources.ErrorAlreadyConnectedDiskVolumeWithAnotherLun, diskVolume.diskVolume.Name, diskVolume.lun, lun));
+                                                throw new OperationException(string.Format(Resources.ErrorAlreadyConnectedDiskVolumeWithAnotherLun, diskVolume.diskVolume.Name, diskVolume.lun, lun));
                                             }
                                         }
 
@@ -528,8 +528,8 @@ namespace ZenvoNor.Provider.Clarix
                                             }
                                             else
                                             {
-                                                ClarixProviderLog.DebugLog(MethodInfo.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR, string.Format(ZenvoNor.Provider.Clarix.Resources.ErrorLunAlreadyExist, diskVolume.diskVolume.Name, diskVolume.lun));
-                                                throw new OperationException(string.Format(ZenvoNor.Provider.Clarix.Resources.ErrorLunAlreadyExist, diskVolume.diskVolume.Name, diskVolume.lun));
+                                                ClarixProviderLog.DebugLog(MethodInfo.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR, string.Format(Resources.ErrorLunAlreadyExist, diskVolume.diskVolume.Name, diskVolume.lun));
+                                                throw new OperationException(string.Format(Resources.ErrorLunAlreadyExist, diskVolume.diskVolume.Name, diskVolume.lun));
                                             }
                                         }
                                         // Only volumes that pass the checks above reach the add
@@ -592,14 +592,14 @@ namespace ZenvoNor.Provider.Clarix
                                                 ClarixProviderLog.DebugLog(
                                                     MethodInfo.GetCurrentMethod().ReflectedType.Name,
                                                     DLevel.TRACE,
-                                                    string.Format(ZenvoNor.Provider.Clarix.Resources.TraceConnectedDiskVolumeWithLun, info.diskVolume.Name, disk.Name, info.lun));
+                                                    string.Format(Resources.TraceConnectedDiskVolumeWithLun, info.diskVolume.Name, disk.Name, info.lun));
                                             }
                                             else
                                             {
                                                 ClarixProviderLog.DebugLog(
                                                     MethodInfo.GetCurrentMethod().ReflectedType.Name,
                                                     DLevel.TRACE,
-                                                    string.Format(ZenvoNor.Provider.Clarix.Resources.TraceAlreadyConnectedDiskVolume, info.diskVolume.Name, disk.Name));
+                                                    string.Format(Resources.TraceAlreadyConnectedDiskVolume, info.diskVolume.Name, disk.Name));
                                             }
                                         }
                                     }
@@ -648,25 +648,25 @@ namespace ZenvoNor.Provider.Clarix
                             }
                         }
 
-                        message = string.Format(ZenvoNor.Provider.Clarix.Resources.ErrorID, ex.ErrId);
+                        message = string.Format(Resources.ErrorID, ex.ErrId);
                     }
 
                     // It outputs log.
                     ClarixProviderLog.DebugLog(
                         MethodInfo.GetCurrentMethod().ReflectedType.Name,
                         DLevel.ERROR,
-                        string.Format(ZenvoNor.Provider.Clarix.Resources.ErrorNavicliOperationFailedTraceEnd, ZenvoNor.Provider.Clarix.Resources.End, message));
+                        string.Format(Resources.ErrorNavicliOperationFailedTraceEnd, Resources.End, message));
 
                     // Every CLI failure leaves this method as an OperationException that carries
                     // either the raw message or the error ID.
-                    throw new OperationException(string.Format(ZenvoNor.Provider.Clarix.Resources.ErrorNavicliOperationFailed, message));
+                    throw new OperationException(string.Format(Resources.ErrorNavicliOperationFailed, message));
                 }
 
                 // It outputs log.
                 ZenvoNor.Provider.Clarix.ClarixProviderLog.DebugLog(
                     MethodInfo.GetCurrentMethod().ReflectedType.Name,
                     DLevel.TRACE,
-                    string.Format(ZenvoNor.Provider.Clarix.Resources.TraceAddStorage, ZenvoNor.Provider.Clarix.Resources.End));
+                    string.Format(Resources.TraceAddStorage, Resources.End));
             }
             catch (Exception ex)
             {

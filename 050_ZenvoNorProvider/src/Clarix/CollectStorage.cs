@@ -10,6 +10,10 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.Clarix
 {
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using Manager = ZenvoNor.Model.Manager;
+    using StoragePool = ZenvoNor.Model.StoragePool;
+    using StorageProfile = ZenvoNor.Model.StorageProfile;
     /// <summary>
     /// Class that defines the collect for a CollectStorage operation.
     /// </summary>
@@ -41,7 +45,7 @@ namespace ZenvoNor.Provider.Clarix
                 // starts, so each manager below gets its own transaction.
                 using (var transaction = Cmdb.Default.GetTransaction())
                 {
-                    var mgrDao = transaction.GetDao<Manager>();
+                    var mgrDao = transaction.GetDao<ConfigurationManagement.Dao.Manager>();
                     list = new List<Manager>(mgrDao.Enumerate(ManagerType.NAVIAGENTCLI));
                 }
                 // With no managers registered, this returns at once and the HBA warning check at
@@ -58,8 +62,8 @@ namespace ZenvoNor.Provider.Clarix
                     {
                         ConvertedStorage(item);
                         using (var transaction = Cmdb.Default.GetTransaction()){
-                            var arrayDao = transaction.GetDao<DiskArray>();
-                            var storagePoolDao = transaction.GetDao<StoragePool>();
+                            var arrayDao = transaction.GetDao<ConfigurationManagement.Dao.DiskArray>();
+                            var storagePoolDao = transaction.GetDao<ConfigurationManagement.Dao.StoragePool>();
                             
                             // A CliErrorException from any array of this manager skips Commit, so
                             // no array of the manager is committed, including its deletions.

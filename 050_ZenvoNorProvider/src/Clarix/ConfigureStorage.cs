@@ -41,7 +41,7 @@ namespace ZenvoNor.Provider.Clarix
         {
             try
             {
-                ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceConfigureStorage, ZenvoNor.Provider.Clarix.Resources.Start));
+                ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceConfigureStorage, Resources.Start));
 
                 MachineProfile machineProfileAdd = new MachineProfile();
                 machineProfileAdd.ComputerSystemProfile = new ComputerSystemProfile();
@@ -99,7 +99,7 @@ namespace ZenvoNor.Provider.Clarix
                     }
                 }
 
-                ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceConfigureStorage, ZenvoNor.Provider.Clarix.Resources.End));
+                ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceConfigureStorage, Resources.End));
             }
             catch (Exception e)
             {

@@ -235,7 +235,7 @@ namespace ZenvoNor.Provider.Clarix
                     throw new OperationException(string.Format(Resources.ErrorNavicliOperationFailed, strLog));
                 }
 
-                ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceGetDiskVolume, ZenvoNor.Provider.Clarix.Resources.End));
+                ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceGetDiskVolume, Resources.End));
             }
             catch (Exception t)
             {

@@ -315,7 +315,7 @@ namespace ZenvoNor.Provider.Clarix
                     throw new OperationException(string.Format(Resources.ErrorNavicliOperationFailed, strLog));
                 }
 
-                ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceGetStoragePool, ZenvoNor.Provider.Clarix.Resources.End));
+                ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceGetStoragePool, Resources.End));
             }
             catch (Exception t)
             {

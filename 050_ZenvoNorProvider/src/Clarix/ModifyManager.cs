@@ -49,7 +49,7 @@ namespace ZenvoNor.Provider.Clarix
                 // uncommitted when it is disposed.
                 using (var transaction = Cmdb.Default.GetTransaction())
                 {
-                    var daoManager = transaction.GetDao<Manager>();
+                    var daoManager = transaction.GetDao<ConfigurationManagement.Dao.Manager>();
                     // These four fields are overwritten before saving: host name empty, IP null,
                     // port 0, product name Clarix. Whatever the caller set in them is discarded.
                     Manager.HostName = "";

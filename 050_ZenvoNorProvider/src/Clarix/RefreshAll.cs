@@ -34,7 +34,7 @@ namespace ZenvoNor.Provider.Clarix
                 // Perform collection of storage status.Perform collection of storage status.
                 using (var transaction = Cmdb.Default.GetTransaction())
                 {
-                    var managerDao = transaction.GetDao<Manager>();
+                    var managerDao = transaction.GetDao<ConfigurationManagement.Dao.Manager>();
                     // Only managers flagged RefreshAllTarget start a collection. This transaction
                     // is used only to enumerate them.
                     foreach (var manager in managerDao.Enumerate(ManagerType.NAVIAGENTCLI))

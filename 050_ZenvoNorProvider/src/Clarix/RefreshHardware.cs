@@ -9,6 +9,10 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.Clarix
 {
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using Manager = ZenvoNor.Model.Manager;
+    using StoragePool = ZenvoNor.Model.StoragePool;
+    using StorageProfile = ZenvoNor.Model.StorageProfile;
     /// <summary>
     /// Class that defines the collect for a RefreshHardware operation.
     /// </summary>
@@ -63,10 +67,10 @@ namespace ZenvoNor.Provider.Clarix
                         using (var transaction = Cmdb.Default.GetTransaction())
                         {
                             // Acquire real information from storage
-                            var arrayDao = transaction.GetDao<DiskArray>();
-                            var storagePoolDao = transaction.GetDao<StoragePool>(); // StoragePoolDaoの取得
+                            var arrayDao = transaction.GetDao<ConfigurationManagement.Dao.DiskArray>();
+                            var storagePoolDao = transaction.GetDao<ConfigurationManagement.Dao.StoragePool>(); // StoragePoolDaoの取得
 
-                            var mgrDao = transaction.GetDao<Manager>();
+                            var mgrDao = transaction.GetDao<ConfigurationManagement.Dao.Manager>();
                             // The first NAVIAGENTCLI manager found is used. myManager stays null
                             // when there is none.
                             foreach (var mg in mgrDao.Enumerate())

@@ -40,11 +40,11 @@ namespace ZenvoNor.Provider.Clarix
                 // running machine blocks removal and every delete succeeds.
                 using (var transaction = Cmdb.Default.GetTransaction())
                 {
-                    var daoManager = transaction.GetDao<Manager>();
-                    var daoDiskArray = transaction.GetDao<DiskArray>();
-                    var daoDiskVolumeDetail = transaction.GetDao<DiskVolumeDetail>();
-                    var daoMachine = transaction.GetDao<Machine>();
-                    var daoServerDefinition = transaction.GetDao<ServerDefinition>();
+                    var daoManager = transaction.GetDao<ConfigurationManagement.Dao.Manager>();
+                    var daoDiskArray = transaction.GetDao<ConfigurationManagement.Dao.DiskArray>();
+                    var daoDiskVolumeDetail = transaction.GetDao<ConfigurationManagement.Dao.DiskVolumeDetail>();
+                    var daoMachine = transaction.GetDao<ConfigurationManagement.Dao.Machine>();
+                    var daoServerDefinition = transaction.GetDao<ConfigurationManagement.Dao.ServerDefinition>();
 
                     // ----------------------------------------
                     // ディスクアレイ群を列挙

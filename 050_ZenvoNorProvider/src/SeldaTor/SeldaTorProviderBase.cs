@@ -12,65 +12,16 @@ namespace ZenvoNor.Provider.SeldaTor
     /// SeldaTor プロバイダの操作の基底クラス。ストレージ管理サーバ（iStorage Manager）の配下のアレイを
     /// アレイライブラリ（Wrapper）で読み書きし、その構成（ポート・プール・LD・LD セット）を CMDB に写します。
     /// </summary>
-    public abstract class SeldaTorProviderBase : OperationBase
+    public abstract class SeldaTorProviderBase : StorageArrayProviderBase
     {
-        private readonly List<Parts> hbaIsDeletePendingList = new List<Parts>();
-        private readonly List<DiskVolume> diskVolumeIsDeletePendingList = new List<DiskVolume>();
-
         protected SeldaTorProviderBase(Model.Manager manager, bool cancelSupported)
             : base(manager, cancelSupported)
         {
         }
 
-        /// <summary>
-        /// ディスクボリュームと接続する LUN 番号の組（LUN 未指定は -1）
-        /// </summary>
-        public class diskVolumeInfo
+        protected override void DebugLog(string methodName, DLevel level, string message)
         {
-            public Model.DiskVolume diskVolume;
-            public int lun;
-        }
-
-        /// <summary>
-        /// 操作名（実行時の型名）
-        /// </summary>
-        public string Name
-        {
-            get { return this.GetType().Name; }
-        }
-
-        /// <summary>
-        /// CreateHbaInfo で削除保留のため外した HBA
-        /// </summary>
-        protected List<Parts> HBAIsDeletePendingList
-        {
-            get { return hbaIsDeletePendingList; }
-        }
-
-        /// <summary>
-        /// CreateHbaInfo で削除保留のため外したディスクボリューム
-        /// </summary>
-        protected List<DiskVolume> DiskVolumeIsDeletePendingList
-        {
-            get { return diskVolumeIsDeletePendingList; }
-        }
-
-        /// <summary>
-        /// 例外処理メソッド: 中断・タイムアウト・操作例外はそのまま、CMDB のアクセス例外は
-        /// CmdbOperationException に変換し、それ以外はログを残してそのまま返します。
-        /// </summary>
-        public Exception ParseException(string methodname, Exception e)
-        {
-            if (e is NotSupportedException || e is TimeoutException || e is ThreadAbortException || e is OperationException)
-            {
-                return e;
-            }
-            SeldaTorProviderLog.DebugLog(methodname, DLevel.ERROR, e.ToString());
-            if (e is DataAccessException)
-            {
-                return new CmdbOperationException(e.Message, e);
-            }
-            return e;
+            SeldaTorProviderLog.DebugLog(methodName, level, message);
         }
 
         #region 設定と管理サーバの状態
@@ -101,31 +52,14 @@ namespace ZenvoNor.Provider.SeldaTor
         }
 
         /// <summary>
-        /// 管理サーバの接続状態を CMDB に書きます（変わった時だけ、自分のトランザクションで）。
-        /// </summary>
-        public static void ManagerStateUpdate(Model.Manager manager, ConnectionStatus status)
-        {
-            if (manager == null || manager.ConnectionStatus == status)
-            {
-                return;
-            }
-            manager.ConnectionStatus = status;
-            using (Transaction transaction = Cmdb.Default.GetTransaction())
-            {
-                transaction.GetDao<Dao.Manager>().Update(manager, false);
-                transaction.Commit();
-            }
-        }
-
-        /// <summary>
-        /// 管理サーバの API エラーを接続状態にします: 準備中（iSMSM_NOTREADY, iSMSM_SVR_NOTREADY）は BUSY、
-        /// それ以外は失敗（Ng）。
+        /// 管理サーバの API エラーを接続状態にします: 準備中（iSMSM_NOTREADY, iSMSM_SVR_NOTREADY）は
+        /// UnbindDiskVolume と同じく通信不可（COMM_ERR）、それ以外は失敗（Ng）。
         /// </summary>
         public static void BelderenErrorCodeCheck(Model.Manager manager, int errorCode)
         {
             if (errorCode == -3 || errorCode == -11)
             {
-                ManagerStateUpdate(manager, ConnectionStatus.BUSY);
+                ManagerStateUpdate(manager, ConnectionStatus.COMM_ERR);
             }
             else
             {
@@ -139,19 +73,7 @@ namespace ZenvoNor.Provider.SeldaTor
         /// </summary>
         protected static void ConvertedStorage(Model.Manager manager)
         {
-            using (Transaction transaction = Cmdb.Default.GetTransaction())
-            {
-                Dao.DiskArray diskArrayDao = transaction.GetDao<Dao.DiskArray>();
-                foreach (DiskArray diskArray in new List<DiskArray>(diskArrayDao.Enumerate(manager)))
-                {
-                    if (diskArray.Type != Resources.beldeRen)
-                    {
-                        diskArray.Type = Resources.beldeRen;
-                        diskArrayDao.Update(diskArray);
-                    }
-                }
-                transaction.Commit();
-            }
+            ConvertedStorage(manager, Resources.beldeRen);
         }
 
         #endregion
@@ -212,11 +134,6 @@ namespace ZenvoNor.Provider.SeldaTor
             return null;
         }
 
-        protected static bool IsDiskVoulumeByName(List<diskVolumeInfo> list, diskVolumeInfo info)
-        {
-            return list.Exists(dv => dv.diskVolume.Name == info.diskVolume.Name);
-        }
-
         /// <summary>
         /// 一覧のうちディスクアレイ上のボリュームを返します。
         /// </summary>
@@ -232,34 +149,6 @@ namespace ZenvoNor.Provider.SeldaTor
         {
             Wrapper.LD ld = GetLDByNumber(lds, diskVolume.Number);
             return ld == null ? -1 : ld.Lun;
-        }
-
-        /// <summary>
-        /// 使われていない最小の番号（0 から）を選び、使用中に加えて返します。
-        /// </summary>
-        protected static int AutoSelectNumber(ref List<int> used)
-        {
-            int number = 0;
-            while (used.Contains(number))
-            {
-                number++;
-            }
-            used.Add(number);
-            return number;
-        }
-
-        public static bool IsDiskVolumeRelation(DiskVolume diskVolume, DiskController diskController, Transaction transaction)
-        {
-            foreach (DiskVolume volume in transaction.GetDao<Dao.DiskVolume>().Enumerate(diskController))
-            {
-                if (volume.ElementId == diskVolume.ElementId) return true;
-            }
-            return false;
-        }
-
-        public static bool IsDiskVolumeRelation(DiskVolume diskVolume, DiskController diskController, int lun, Transaction transaction)
-        {
-            return IsDiskVolumeRelation(diskVolume, diskController, transaction);
         }
 
         #endregion
@@ -460,11 +349,6 @@ namespace ZenvoNor.Provider.SeldaTor
             return plain.Substring(0, 4) + "-" + plain.Substring(4, 4) + "-" + plain.Substring(8, 4) + "-" + plain.Substring(12, 4);
         }
 
-        private static string ToNoSeparator(string address)
-        {
-            return address == null ? string.Empty : address.Replace("-", string.Empty).Replace(":", string.Empty);
-        }
-
         /// <summary>
         /// LD セットの WWN の HBA（なければ登録）をそのディスクコントローラにつなぎます。
         /// </summary>
@@ -602,88 +486,6 @@ namespace ZenvoNor.Provider.SeldaTor
                     diskArrayDao.Delete(diskArray);
                 }
             }
-        }
-
-        #endregion
-
-        #region 構成変更（AddStorage / RemoveStorage）
-
-        /// <summary>
-        /// マシンプロファイルのストレージプロファイル（アレイ TargetGuid、ボリューム名 Name、HBA アドレス
-        /// Address）から、この管理サーバのアレイについて HBA ごとのボリューム（LUN は指定なし -1）を返し、
-        /// そのアレイを diskArrays に加えます。削除保留の HBA とボリュームは除き、保留の一覧に入れます。
-        /// </summary>
-        protected Dictionary<Parts, List<diskVolumeInfo>> CreateHbaInfo(Model.Manager manager, MachineProfile machineProfile, ref List<DiskArray> diskArrays, Transaction transaction)
-        {
-            Dao.DiskArray diskArrayDao = transaction.GetDao<Dao.DiskArray>();
-            Dao.DiskVolume volumeDao = transaction.GetDao<Dao.DiskVolume>();
-            Dao.Parts partsDao = transaction.GetDao<Dao.Parts>();
-
-            List<DiskArray> managed = new List<DiskArray>(diskArrayDao.Enumerate(manager));
-            Machine machine = transaction.GetDao<Dao.Machine>().Read(new Guid(machineProfile.ComputerSystemProfile.ExtendedParameters["TargetID"]));
-            List<Parts> hbas = new List<Parts>(partsDao.Enumerate(machine, PartsType.Hba));
-            Dictionary<Parts, List<diskVolumeInfo>> result = new Dictionary<Parts, List<diskVolumeInfo>>();
-
-            foreach (StorageProfile profile in machineProfile.StorageProfiles)
-            {
-                DiskArray diskArray = managed.Find(da => da.ElementId == profile.TargetGuid);
-                if (diskArray == null)
-                {
-                    continue;
-                }
-                DiskVolume volume = new List<DiskVolume>(volumeDao.Enumerate(diskArray)).Find(dv => dv.Name == profile.Name);
-                if (volume == null)
-                {
-                    SeldaTorProviderLog.DebugLog(Name, DLevel.ERROR, string.Format(Resources.ErrorNotExistDiskVolume, profile.Name));
-                    throw new OperationException(string.Format(Resources.ErrorNotExistDiskVolume, profile.Name));
-                }
-                Parts hba = hbas.Find(p => !string.IsNullOrEmpty(p.Address) && p.Address.Equals(profile.Address, StringComparison.CurrentCultureIgnoreCase));
-                if (hba == null)
-                {
-                    SeldaTorProviderLog.DebugLog(Name, DLevel.ERROR, string.Format(Resources.ErrorNotExistHBA, profile.Address));
-                    throw new OperationException(string.Format(Resources.ErrorNotExistHBA, profile.Address));
-                }
-                if ((hba.ManagedSubStatus & ManagedSubStatus.DeletePending) == ManagedSubStatus.DeletePending)
-                {
-                    if (!hbaIsDeletePendingList.Exists(p => p.ElementId == hba.ElementId)) hbaIsDeletePendingList.Add(hba);
-                    continue;
-                }
-                if ((volume.ManagedSubStatus & ManagedSubStatus.DeletePending) == ManagedSubStatus.DeletePending)
-                {
-                    if (!diskVolumeIsDeletePendingList.Exists(dv => dv.ElementId == volume.ElementId)) diskVolumeIsDeletePendingList.Add(volume);
-                    continue;
-                }
-
-                Parts key = null;
-                foreach (Parts p in result.Keys)
-                {
-                    if (p.ElementId == hba.ElementId) key = p;
-                }
-                if (key == null)
-                {
-                    key = hba;
-                    result.Add(key, new List<diskVolumeInfo>());
-                }
-                if (!result[key].Exists(dv => dv.diskVolume.ElementId == volume.ElementId))
-                {
-                    result[key].Add(new diskVolumeInfo { diskVolume = volume, lun = -1 });
-                }
-                if (!diskArrays.Exists(da => da.ElementId == diskArray.ElementId))
-                {
-                    diskArrays.Add(diskArray);
-                }
-            }
-            return result;
-        }
-
-        protected string CreateHBADeletePendingMsg()
-        {
-            return string.Join(", ", hbaIsDeletePendingList.ConvertAll(p => p.Address).ToArray());
-        }
-
-        protected string CreateDiskVolumeDeletePendingMsg()
-        {
-            return string.Join(", ", diskVolumeIsDeletePendingList.ConvertAll(dv => dv.Name).ToArray());
         }
 
         #endregion

@@ -15,7 +15,7 @@ namespace ZenvoNor.Provider.Symmetrix
     /// Symmetrix プロバイダの操作の基底クラス。管理マネージャ（EM）は SYMCLI（symcfg, symdev, symmask）
     /// を実行するこのサーバ自身で、アレイの構成は SYMCLI の XML 出力（-output XML）から CMDB に写します。
     /// </summary>
-    public abstract class SymmetrixProviderBase : OperationBase
+    public abstract class SymmetrixProviderBase : StorageArrayProviderBase
     {
         /// <summary>
         /// コントローラ（FA ポート）の拡張パラメータ: ディレクタ名とポート番号（symmask の -dir と -p）
@@ -29,54 +29,14 @@ namespace ZenvoNor.Provider.Symmetrix
         private const int CommandTimeout = 600000;
         private const int CommandRetry = 3;
 
-        private readonly List<Parts> hbaIsDeletePendingList = new List<Parts>();
-        private readonly List<DiskVolume> diskVolumeIsDeletePendingList = new List<DiskVolume>();
-
         protected SymmetrixProviderBase(Manager manager, bool cancelSupported)
             : base(manager, cancelSupported)
         {
         }
 
-        /// <summary>
-        /// 操作名（実行時の型名）
-        /// </summary>
-        public string Name
+        protected override void DebugLog(string methodName, DLevel level, string message)
         {
-            get { return this.GetType().Name; }
-        }
-
-        /// <summary>
-        /// CreateHbaInfo で削除保留のため外した HBA
-        /// </summary>
-        protected List<Parts> HBAIsDeletePendingList
-        {
-            get { return hbaIsDeletePendingList; }
-        }
-
-        /// <summary>
-        /// CreateHbaInfo で削除保留のため外したディスクボリューム
-        /// </summary>
-        protected List<DiskVolume> DiskVolumeIsDeletePendingList
-        {
-            get { return diskVolumeIsDeletePendingList; }
-        }
-
-        /// <summary>
-        /// 例外処理メソッド: 中断・タイムアウト・操作例外はそのまま、CMDB のアクセス例外は
-        /// CmdbOperationException に変換し、それ以外はログを残してそのまま返します。
-        /// </summary>
-        public Exception ParseException(string methodname, Exception e)
-        {
-            if (e is NotSupportedException || e is TimeoutException || e is ThreadAbortException || e is OperationException)
-            {
-                return e;
-            }
-            SymmetrixProviderLog.DebugLog(methodname, DLevel.ERROR, e.ToString());
-            if (e is DataAccessException)
-            {
-                return new CmdbOperationException(e.Message, e);
-            }
-            return e;
+            SymmetrixProviderLog.DebugLog(methodName, level, message);
         }
 
         #region SYMCLI
@@ -166,41 +126,11 @@ namespace ZenvoNor.Provider.Symmetrix
         }
 
         /// <summary>
-        /// 管理マネージャの接続状態を CMDB に書きます（変わった時だけ、自分のトランザクションで）。
-        /// </summary>
-        public static void ManagerStateUpdate(Manager manager, ConnectionStatus status)
-        {
-            if (manager == null || manager.ConnectionStatus == status)
-            {
-                return;
-            }
-            manager.ConnectionStatus = status;
-            using (Transaction transaction = Cmdb.Default.GetTransaction())
-            {
-                transaction.GetDao<Dao.Manager>().Update(manager, false);
-                transaction.Commit();
-            }
-        }
-
-        /// <summary>
-        /// 管理マネージャのディスクアレイのうち、種別が Symmetrix と書かれていないものを Symmetrix にします
-        /// （AddStorage と RemoveStorage は種別 Symmetrix のアレイだけを扱います）。
+        /// 管理マネージャのディスクアレイの種別を Symmetrix にします。
         /// </summary>
         protected static void ConvertedStorage(Manager manager)
         {
-            using (Transaction transaction = Cmdb.Default.GetTransaction())
-            {
-                Dao.DiskArray diskArrayDao = transaction.GetDao<Dao.DiskArray>();
-                foreach (DiskArray diskArray in new List<DiskArray>(diskArrayDao.Enumerate(manager)))
-                {
-                    if (diskArray.Type != Resources.Symmetrix)
-                    {
-                        diskArray.Type = Resources.Symmetrix;
-                        diskArrayDao.Update(diskArray);
-                    }
-                }
-                transaction.Commit();
-            }
+            ConvertedStorage(manager, Resources.Symmetrix);
         }
 
         #endregion
@@ -534,119 +464,16 @@ namespace ZenvoNor.Provider.Symmetrix
         #region 構成変更（AddStorage / RemoveStorage）
 
         /// <summary>
-        /// アドレスから区切り（'-' と ':'）を除きます（symmask の -wwn）。
+        /// マシンプロファイルから HBA ごとのボリュームを返します（StorageArrayProviderBase.CreateHbaInfo の LUN を除いた形）。
         /// </summary>
-        protected static string ToNoSeparator(string address)
+        protected new Dictionary<Parts, List<DiskVolume>> CreateHbaInfo(Manager manager, MachineProfile machineProfile, ref List<DiskArray> diskArrays, Transaction transaction)
         {
-            return address == null ? null : address.Replace("-", string.Empty).Replace(":", string.Empty);
-        }
-
-        /// <summary>
-        /// 同じディスクアレイ（ElementId）を一覧から返します。なければ null。
-        /// </summary>
-        protected static DiskArray GetDiskArrayInfo(DiskArray diskArray, List<DiskArray> diskArrays)
-        {
-            return diskArrays.Find(da => da.ElementId == diskArray.ElementId);
-        }
-
-        /// <summary>
-        /// ボリュームがコントローラにつながっているか。
-        /// </summary>
-        protected static bool IsDiskVolumeRelation(DiskVolume diskVolume, DiskController diskController, Transaction transaction)
-        {
-            foreach (DiskVolume volume in transaction.GetDao<Dao.DiskVolume>().Enumerate(diskController))
-            {
-                if (volume.ElementId == diskVolume.ElementId)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        /// <summary>
-        /// マシンプロファイルのストレージプロファイル（アレイ TargetGuid、ボリューム名 Name、HBA アドレス
-        /// Address）から、この管理マネージャのアレイについて HBA ごとのボリュームを返し、その
-        /// アレイを diskArrays に加えます。削除保留の HBA とボリュームは除き、保留の一覧に入れます。
-        /// </summary>
-        protected Dictionary<Parts, List<DiskVolume>> CreateHbaInfo(Manager manager, MachineProfile machineProfile, ref List<DiskArray> diskArrays, Transaction transaction)
-        {
-            Dao.DiskArray diskArrayDao = transaction.GetDao<Dao.DiskArray>();
-            Dao.DiskVolume volumeDao = transaction.GetDao<Dao.DiskVolume>();
-            Dao.Machine machineDao = transaction.GetDao<Dao.Machine>();
-            Dao.Parts partsDao = transaction.GetDao<Dao.Parts>();
-
-            List<DiskArray> managed = new List<DiskArray>(diskArrayDao.Enumerate(manager));
-            Machine machine = machineDao.Read(new Guid(machineProfile.ComputerSystemProfile.ExtendedParameters["TargetID"]));
-            List<Parts> hbas = new List<Parts>(partsDao.Enumerate(machine, PartsType.Hba));
             Dictionary<Parts, List<DiskVolume>> result = new Dictionary<Parts, List<DiskVolume>>();
-
-            foreach (StorageProfile profile in machineProfile.StorageProfiles)
+            foreach (KeyValuePair<Parts, List<diskVolumeInfo>> pair in base.CreateHbaInfo(manager, machineProfile, ref diskArrays, transaction))
             {
-                DiskArray diskArray = managed.Find(da => da.ElementId == profile.TargetGuid);
-                if (diskArray == null)
-                {
-                    continue;
-                }
-                DiskVolume volume = new List<DiskVolume>(volumeDao.Enumerate(diskArray)).Find(dv => dv.Name == profile.Name);
-                if (volume == null)
-                {
-                    SymmetrixProviderLog.DebugLog(Name, DLevel.ERROR, string.Format(Resources.ErrorNotExistDiskVolume, profile.Name));
-                    throw new OperationException(string.Format(Resources.ErrorNotExistDiskVolume, profile.Name));
-                }
-                Parts hba = hbas.Find(p => !string.IsNullOrEmpty(p.Address) && p.Address.Equals(profile.Address, StringComparison.CurrentCultureIgnoreCase));
-                if (hba == null)
-                {
-                    SymmetrixProviderLog.DebugLog(Name, DLevel.ERROR, string.Format(Resources.ErrorNotExistHBA, profile.Address));
-                    throw new OperationException(string.Format(Resources.ErrorNotExistHBA, profile.Address));
-                }
-                if ((hba.ManagedSubStatus & ManagedSubStatus.DeletePending) == ManagedSubStatus.DeletePending)
-                {
-                    if (!hbaIsDeletePendingList.Exists(p => p.ElementId == hba.ElementId)) hbaIsDeletePendingList.Add(hba);
-                    continue;
-                }
-                if ((volume.ManagedSubStatus & ManagedSubStatus.DeletePending) == ManagedSubStatus.DeletePending)
-                {
-                    if (!diskVolumeIsDeletePendingList.Exists(dv => dv.ElementId == volume.ElementId)) diskVolumeIsDeletePendingList.Add(volume);
-                    continue;
-                }
-
-                Parts key = null;
-                foreach (Parts p in result.Keys)
-                {
-                    if (p.ElementId == hba.ElementId) key = p;
-                }
-                if (key == null)
-                {
-                    key = hba;
-                    result.Add(key, new List<DiskVolume>());
-                }
-                if (!result[key].Exists(dv => dv.ElementId == volume.ElementId))
-                {
-                    result[key].Add(volume);
-                }
-                if (!diskArrays.Exists(da => da.ElementId == diskArray.ElementId))
-                {
-                    diskArrays.Add(diskArray);
-                }
+                result.Add(pair.Key, pair.Value.ConvertAll(dv => dv.diskVolume));
             }
             return result;
-        }
-
-        /// <summary>
-        /// 削除保留の HBA のアドレスを並べた文字列
-        /// </summary>
-        protected string CreateHBADeletePendingMsg()
-        {
-            return string.Join(", ", hbaIsDeletePendingList.ConvertAll(p => p.Address).ToArray());
-        }
-
-        /// <summary>
-        /// 削除保留のディスクボリュームの名前を並べた文字列
-        /// </summary>
-        protected string CreateDiskVolumeDeletePendingMsg()
-        {
-            return string.Join(", ", diskVolumeIsDeletePendingList.ConvertAll(dv => dv.Name).ToArray());
         }
 
         #endregion
