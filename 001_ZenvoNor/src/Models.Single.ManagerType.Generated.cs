@@ -596,4 +596,8 @@ public enum ManagerType
     ZoneController = 2737,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     vCenterforHV = 2738,
+    // 050 Clarix provider: its manager (the Navisphere CLI host) under other names
+    NAVIAGENTCLI = Clarix,
+    CLARIION = Clarix,
+    MANAGER_CLARIX = Clarix,
 }

@@ -1191,6 +1191,9 @@ namespace ZenvoNor {
         Unconfigure = 1938,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Validate = 1939,
+        
+        // 050 Clarix provider: another spelling of Remove
+        Del = Remove,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

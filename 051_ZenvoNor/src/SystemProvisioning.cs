@@ -1710,6 +1710,17 @@ namespace ZenvoNor
         Bussy = BUSY,
         UnAuthenticated = 1966,
         UnResponsible = 1967,
+        // 050 Clarix provider: Activate, Active, Connect answered; NOCONNECTION, IsNotConnected not connected; NotReachable not responding;
+        // TerminateAbnormally abnormal; an operation that could not be sent to the array's agent and a stopped agent are states of their own
+        Activate = Connected,
+        Active = Connected,
+        Connect = Connected,
+        NOCONNECTION = NotConnected,
+        IsNotConnected = NotConnected,
+        NotReachable = NotResponding,
+        TerminateAbnormally = Abnormal,
+        SendOperationFail = 2214,
+        ClarixAgentStop = 2215,
     }
 }
 namespace ZenvoNor
@@ -2809,6 +2820,8 @@ namespace ZenvoNor
         SolarisSlice = 0x20040000, // unused combination (bits 18 and 29)
         SwapFf = 0x20020000, // unused combination (bits 17 and 29)
         VxFsFf = 0x20010000, // unused combination (bits 16 and 29)
+        // 050 Clarix provider: a LUN of a RAID group (registered in the CMDB as it is); no bit is left, a combination that no other member has
+        FMVHD = Thick | Shared,
     }
 }
 namespace ZenvoNor
@@ -2894,6 +2907,8 @@ namespace ZenvoNor
         Nas = 1408,
         StorageServer = 1409,
         SystemVolume = 1410,
+        // 050 Clarix provider: a LUN bound on the array
+        Dynamic = 1187,
     }
 }
 namespace ZenvoNor
@@ -3905,6 +3920,8 @@ namespace ZenvoNor
         W = 1932,
         WarnNonDialog = 1933,
         WarningStatus = 1934,
+        // 050 Clarix provider: a notice that hands on data (a bound LUN's name and number)
+        Data = 1543,
     }
 
 }
@@ -5354,6 +5371,8 @@ namespace ZenvoNor
         PowerOff = 2290,
         Processing = 2291,
         intializing = 2292,
+        // 050 Clarix provider: a misspelling of Degraded
+        DEGARED = Degraded,
     }
 }
 namespace ZenvoNor
