@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Web;
@@ -21,6 +22,9 @@ using ZenvoNor.DataAccess;
 using Spring.Objects.Factory;
 using Spring.Context;
 using log4net;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
+using StorageUtility = WebConsole.Web.Util.StorageUtility;
 using LoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
 using CustomProperty = ZenvoNor.Model.CustomProperty;
 using DeviceVlan = ZenvoNor.Model.DeviceVlan;
@@ -284,7 +288,7 @@ public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
             if (null == monitoringProfile)
             {
                 monitoringProfile = new MonitoringProfile();
-                monitoringProfile.ExtendedParameters = new Dictionary<string, string>();
+                monitoringProfile.ExtendedParameters.Clear();
             }
         // The enable checkbox is posted only when checked. When it is checked, the group keeps its
         // own monitoring settings (TakeOverFlag false). When it is not, TakeOverFlag is set to
@@ -505,7 +509,7 @@ public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
         }
 
         IGroupManager groupManager = TALTANORUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
-        List<Policy> policylists = groupManager.EnumeratePolicyOfGroup(group.Identifier);
+        List<Policy> policylists = groupManager.EnumeratePolicyOfGroup(group.Identifier)?.ToList();
         string[] existPolicyIds = null;
         if (!string.IsNullOrEmpty(Request["policyids"]))
         {

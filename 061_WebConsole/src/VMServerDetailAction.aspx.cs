@@ -10,6 +10,8 @@ using WebConsole.Web.Util;
 using System.Web.Configuration;
 using ZenvoNor;
 using WebConsole.Business;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 using DeviceVlan = ZenvoNor.Model.DeviceVlan;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 using DiskPartition = ZenvoNor.Model.DiskPartition;

@@ -234,6 +234,9 @@ namespace ZenvoNor.OptimalPlacement
 		Unknown,
 		Group,
 		Host,
+		// Unknown and Group under the names 053's restriction deletion uses
+		None = Unknown,
+		ServerGroup = Group,
 	}
 	
 	/// <summary>
