@@ -31,9 +31,26 @@ namespace ZenvoNor.Tests.UniversalConnector
             host.Open();
             try
             {
-                var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
-                Assert.Equal("7.1", client.GetPvmProductVersion());
-                client.Close();
+                // Mono's NetTcpBinding opens its client factory inside a TransactionScope it never
+                // disposes: the client runs on a thread of its own, so the ambient transaction it
+                // leaves does not reach the CMDB tests that run after this one.
+                object version = null;
+                var thread = new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                        version = client.GetPvmProductVersion();
+                        client.Close();
+                    }
+                    catch (Exception e)
+                    {
+                        version = e;
+                    }
+                });
+                thread.Start();
+                thread.Join();
+                Assert.Equal("7.1", version);
             }
             finally
             {
