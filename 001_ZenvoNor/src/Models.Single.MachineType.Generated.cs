@@ -386,4 +386,7 @@ public enum MachineType
     HypervisorCluster = 0x08080000, // unused combination (bits 19 and 27)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VMManagementServer = VMServer,
+    // 022 parts: member of another version (an out-of-band scenario target)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OutbandScenario = 0x08040000, // unused combination (bits 18 and 27)
 }

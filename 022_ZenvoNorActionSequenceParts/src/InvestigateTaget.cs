@@ -636,7 +636,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 {
                     // Cancellation propagates. Any other provider failure is reported as null, the
                     // same as an unsupported machine.
-                    this.providerOperation.InvokeOperation(diagnosisMachine, this);
+                    this.providerOperation.InvokeOperation(diagnosisOperation, this);
                 }
                 catch (CancelException)
                 {

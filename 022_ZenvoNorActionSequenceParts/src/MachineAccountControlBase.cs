@@ -1026,7 +1026,7 @@ namespace ZenvoNor.ActionSequence.Parts
                             BmcAliveMonitoringConfiguration bmcAlive = new BmcAliveMonitoringConfiguration();
                             // The IPMI monitoring default comes from a general parameter. It falls
                             // back to true when that parameter is not set.
-                            bmcAlive.BmcDefaultEnableMonitor = generalParameter.GetParameter<bool>(BmcAliveMonitoringConfiguration.GetName(()=>bmcAlive.BmcDefaultEnableMonitor), true);
+                            bmcAlive.BmcDefaultEnableMonitor = generalParameter.GetParameter(BmcAliveMonitoringConfiguration.GetName(()=>bmcAlive.BmcDefaultEnableMonitor), true);
                             ipmiProtocol.MonitoringEnable = bmcAlive.BmcDefaultEnableMonitor;
                         }
                         targetProtocols.Add(ipmiProtocol);

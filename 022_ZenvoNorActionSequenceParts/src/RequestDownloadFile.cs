@@ -32,7 +32,7 @@ namespace ZenvoNor.ActionSequence.Parts
             ParamKeyList.Add(new System.Collections.Generic.KeyValuePair<string, System.Type>(CONTENTS, typeof(DirectoryContents)));
             
             PartsDescription = Resource.RequestDownloadFile_PartsDescription;
-            PartsParamsDescription.Add(TICKET, new ParamsDescription(Resource.RequestDownloadFile_Param_Ticket, unnecessary: true));
+            PartsParamsDescription.Add(TICKET, new ParamsDescription(Resource.RequestDownloadFile_Param_Ticket, ParamsDescription.UseageKind.Option));
             PartsParamsDescription.Add(CONTENTS, new ParamsDescription(Resource.RequestDownloadFile_Param_Contents));
         }
 

@@ -17,6 +17,7 @@ using Manager = ZenvoNor.Model.Manager;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
+    using TargetRegionTypeInfo = ZenvoNor.MachineType;
     /// <summary>
     /// SetReadyStatusEvent Class
     /// </summary>

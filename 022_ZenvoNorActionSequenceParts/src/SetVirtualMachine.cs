@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZenvoNor.ActionSequence;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.Db;
+using Db = ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor;
@@ -290,7 +290,7 @@ namespace ZenvoNor.ActionSequence.Parts
 		/// <returns>クリーニング領域である(True)、クリーニング領域ではない(False)</returns>
 		private bool IsRdmInClean(DiskPartition dp)
 		{
-			if((dp.Type & Db.DiskPartitionType.ClusterA) == Db.DiskPartitionType.ClusterA &&
+			if((dp.Type & Db.DiskType.ClusterA) == Db.DiskType.ClusterA &&
 			   dp.LunStatus == LunStatus.Cleaning)
 			{
 				return true;

@@ -11,7 +11,7 @@ using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 namespace ZenvoNor.ActionSequence.Parts
 {
-    using HardwarePartsStatus = ZenvoNor.Model.HardwarePartsStatus;
+    using HardwarePartsStatus = ZenvoNor.DataAccess.HardwarePartsStatus;
 	/// <summary>
 	/// サーバ構成情報の総合点検の結果を返却します。
 	/// </summary>

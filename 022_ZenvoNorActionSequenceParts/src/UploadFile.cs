@@ -218,12 +218,12 @@ namespace ZenvoNor.ActionSequence.Parts
         private void SetupFileTransferInfo()
         {
             // 進捗通知用のイベントを登録
-            transferInfo.OnTransferStarted += CallbackMethod<FileTransferFragment>(f => Logger(DLevel.INFO, "{0} : {1}", "Uploading", f.FileName));
-            transferInfo.OnTransferCompleted += CallbackMethod<FileTransferFragment>(f => Logger(DLevel.INFO, "{0} : {1}", "Uploaded", f.FileName));
+            transferInfo.OnTransferStarted += CallbackMethod(f => Logger(DLevel.INFO, "{0} : {1}", "Uploading", f.FileName));
+            transferInfo.OnTransferCompleted += CallbackMethod(f => Logger(DLevel.INFO, "{0} : {1}", "Uploaded", f.FileName));
 
-            transferInfo.OnProgressChanged += CallbackMethod<FileTransferFragment>(f => UpdateProgress(f.Progress));
-            transferInfo.OnTransferSuccessed += CallbackMethod<FileTransferFragment>(f => TransferSuccess(f.FileName));
-            transferInfo.OnTransferFailed += CallbackMethod<FileTransferFragment>(f => TransferFailed(f.ErrorMessage));
+            transferInfo.OnProgressChanged += CallbackMethod(f => UpdateProgress(f.Progress));
+            transferInfo.OnTransferSuccessed += CallbackMethod(f => TransferSuccess(f.FileName));
+            transferInfo.OnTransferFailed += CallbackMethod(f => TransferFailed(f.ErrorMessage));
             // 送信完了後に実行するイベントを登録
             transferInfo.OnTransferAllCompleted += (o, e) => transferCompleted.Set();
         }

@@ -2789,6 +2789,8 @@ namespace ZenvoNor
         SolarisSlice = 0x20040000, // unused combination (bits 18 and 29)
         SwapFf = 0x20020000, // unused combination (bits 17 and 29)
         VxFsFf = 0x20010000, // unused combination (bits 16 and 29)
+        // 022 parts: member of another version (a partition's type: DiskPartition.Type is a DiskType)
+        ClusterA = 0x14000000, // unused combination (bits 26 and 28)
     }
 }
 namespace ZenvoNor
