@@ -350,6 +350,11 @@ public enum MachineType
     DNA = Reserved26 | Reserved27, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     WINLINUX_MANAGED = Reserved24 | Reserved25 | Reserved26, // unused combination
+    // 035 PIM: machines the out-of-band providers refuse (chassis management module, HA server), on unused combinations
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    CMM = 0x08040000,  // unused combination of bits 27 and 18
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    HASERVER = 0x08020000,  // unused combination of bits 27 and 17
     // 022 parts: members of another version
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Distributed = 0x24000000, // unused combination (bits 26 and 29)
@@ -388,5 +393,5 @@ public enum MachineType
     VMManagementServer = VMServer,
     // 022 parts: member of another version (an out-of-band scenario target)
     [System.Runtime.Serialization.EnumMemberAttribute()]
-    OutbandScenario = 0x08040000, // unused combination (bits 18 and 27)
+    OutbandScenario = 0x08010000, // unused combination (bits 16 and 27)
 }

@@ -237,6 +237,9 @@ public enum ManagedSubStatus
     H_Imaging = Reserved27 | Reserved28, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     NotProvisioned = Reserved23 | Reserved24, // unused combination
+    // 053 server: another version's member (unused combination of bits 28 and 22)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ConfirmationNecessaryLost = 0x10400000,
     // 022 parts: members of another version
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Added = 0x44000000, // unused combination (bits 26 and 30)

@@ -473,6 +473,14 @@ public enum ManagerType
     // 022 parts: other versions' spellings of members above
     KVM = Kvm,
     VM_MANAGER = VMManager,
+    // 053 server: another version's manager of a switching storage
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SwitchingStorage = 1997,
+    // 035 PIM: the out-of-band providers' own manager types (PimProvider, PowerControlProvider)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    IPMI = 1637,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    BASEBOARDMGT = 1638,
     // 022 parts: members of another version
     [System.Runtime.Serialization.EnumMemberAttribute()]
     All = 2683,
@@ -588,4 +596,8 @@ public enum ManagerType
     ZoneController = 2737,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     vCenterforHV = 2738,
+    // 050 Clarix provider: its manager (the Navisphere CLI host) under other names
+    NAVIAGENTCLI = Clarix,
+    CLARIION = Clarix,
+    MANAGER_CLARIX = Clarix,
 }

@@ -283,6 +283,11 @@ namespace ZenvoNor
         pSwitch = 1345,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         vDSwitch = 1346,
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PhysicalSwitchDevice = Physical,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualSwitchDevice = VirtualSwitch,
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DVSSwitch = 1764,
@@ -532,6 +537,11 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CP = 0x1000,  // free bit 12
         // 022 parts: other versions' spellings of members above
+        // 053 server: another version's port group kinds (Distributed respells DistributedVirtualSwitch; the VM command port group on the unused combination of bits 30 and 20)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Distributed = DistributedVirtualSwitch,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VMCommand = 0x40100000,
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DVSSwitchType = 0x00008000, // free bit 15
@@ -1812,6 +1822,12 @@ namespace ZenvoNor
         Destination = backward,
 
         Both = both,
+
+        IN = forward,
+
+        OUT = backward,
+
+        IN_OUT = both,
     }
 
     /// <summary>
@@ -2285,6 +2301,8 @@ namespace ZenvoNor
         // 024 Hyper-V cluster provider: a new licence; like the ones above, no key grants it.
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PerformanceManagement = unchecked((int)0xC2000000),
+        // 061 web console: another name of Unknown.
+        UnknownOption = Unknown,
     }
 
 }

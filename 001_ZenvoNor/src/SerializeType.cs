@@ -450,6 +450,15 @@ namespace ZenvoNor {
         ReservedModel = 2902,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VMwareESX = 2903,
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TenantGroup = Tenant,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TenantRootGroup = 3565,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualTenant = 3566,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Execute = 3567,
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Basic = 3802,
@@ -731,6 +740,15 @@ namespace ZenvoNor {
         SoftwareProductLicenseCount = 1472,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         NIC = Nic,
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MMCpu = 2387,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MMMemory = 2388,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MMLun = 2389,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MMResourcePool = 2390,
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DVD = 2266,
@@ -1584,6 +1602,13 @@ namespace ZenvoNor {
         PerformanceGuarantee = IOPS,
         // 040 ReportManager: another version's name of the IOPS (quality of service) capability
         QualityOfService = IOPS,
+        // 053 server: another version's names (the IOPS tuning capability respells IOPS; the array control capability on free bit 4)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IopsConfiguration = IOPS,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CAPABILITY_SBOD_IOPSTUNING = IOPS,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CONTROL = 0x10,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1617,6 +1642,11 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hda = 827,
+        // 050 Clarix provider: a thin pool and its LUNs (THINLUN) are Thin; a RAID group and its LUNs (CLPL) are pools that are not thin, as the SMI-S provider's RAIDGROUP
+        ThinPool = Thin,
+        THINLUN = Thin,
+        RaidGroup = Thick,
+        CLPL = Thick,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1708,6 +1738,8 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NORMAL = 0x200000,  // free bit 21
         Normal = NORMAL,
+        // 061 web console: another name of SummaryStatus
+        Summary = SummaryStatus,
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Change = 0x00800000, // free bit 23
@@ -1781,6 +1813,10 @@ namespace ZenvoNor {
 
         [EnumMemberAttribute()]
         CRITICAL = 2,
+        // 035 PIM: other spellings
+        Normal = NORMAL,
+        Warning = WARNING,
+        Critical = CRITICAL,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -2143,6 +2179,8 @@ namespace ZenvoNor {
         Starting = 165,
         // Other versions' names used by the ESMPRO provider (026).
         Registered = 358,
+        // 035 PIM: another spelling of Running
+        Started = Running,
         // Another version's spelling (041 CustomObjectManagement)
         RUNNING = Running,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values

@@ -1007,6 +1007,9 @@ namespace ZenvoNor {
         // 022 parts: other versions' spellings of members above
         Up = On,
         POWERED_OFF = PoweredOff,
+        // 035 PIM: another spelling of Off; a power state not set yet
+        Down = Off,
+        NotUse = 1187,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1173,6 +1176,8 @@ namespace ZenvoNor {
         Release = 874,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UnSet = 875,
+        // 060 web connector: a network profile that only states the NIC as it is (no request)
+        State = None,
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Configure = 1934,
@@ -1186,6 +1191,9 @@ namespace ZenvoNor {
         Unconfigure = 1938,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Validate = 1939,
+        
+        // 050 Clarix provider: another spelling of Remove
+        Del = Remove,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1694,5 +1702,7 @@ namespace ZenvoNor {
         SubPool = 470,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Unspecified = 471,
+        // 061 web console: another name of Unspecified, which 053's CreateNamedMachineProfile gives a profile of no pool
+        None = Unspecified,
     }
 }

@@ -100,6 +100,8 @@ namespace ZenvoNor
         VM = 262144,
         VMSDisk = Disk,
         VMSOS = OS,
+        // 035 PIM: the hardware (sensor) resources
+        HashResource = Sensor,
         // 022 parts: members of another version
         AgentAndBMC = 0x00080000, // free bit 19
         MgmtAppDefinition = 0x00100000, // free bit 20

@@ -341,6 +341,9 @@ namespace ZenvoNor
         VMServerAgent = 64,
         // 035 BMC alive monitoring: the BMC of a machine, on a free bit
         BMC = 4096,
+        // 035 PIM: the network check of a machine is Node; its OS underneath, on a free bit
+        Administration = Node,
+        UnderlyingOperatingSystem = 8192,
     }
 }
 namespace ZenvoNor
@@ -798,6 +801,14 @@ namespace ZenvoNor
         RefreshNicParts = 0x2000000, // free bit 25
         ScenarioInformation = 0x4000000, // free bit 26
         SoftwareInformation = 0x8000000, // free bit 27
+        // 035 PIM: another version's names: the steps of the out-of-band refresh (sensor data records, the machine's static data, its power state, the sensors' readings) and the sets its provider offers
+        NONE = None,
+        RawSensor = Sdr,
+        MachineData = MachineStaticBasic,
+        StateOnly = PowerStatus,
+        RawSensorValue = CurrentSensor,
+        Spec = MachineStaticBasic,
+        Hardware = Sdr | CurrentSensor,
         // 022 parts: members of another version
         BiosCmosInfo = 0x20000000, // free bit 29
         IloBmcInfo = 0x40000000, // free bit 30
@@ -1693,10 +1704,23 @@ namespace ZenvoNor
         CannnotConnect = UnableToConnect,
         UuidError = 1742,
         CloseSession = 1743,
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
+        RetryRunning = 2113,
         // 022 parts: members of another version
         Bussy = BUSY,
         UnAuthenticated = 1966,
         UnResponsible = 1967,
+        // 050 Clarix provider: Activate, Active, Connect answered; NOCONNECTION, IsNotConnected not connected; NotReachable not responding;
+        // TerminateAbnormally abnormal; an operation that could not be sent to the array's agent and a stopped agent are states of their own
+        Activate = Connected,
+        Active = Connected,
+        Connect = Connected,
+        NOCONNECTION = NotConnected,
+        IsNotConnected = NotConnected,
+        NotReachable = NotResponding,
+        TerminateAbnormally = Abnormal,
+        SendOperationFail = 2214,
+        ClarixAgentStop = 2215,
     }
 }
 namespace ZenvoNor
@@ -1775,6 +1799,8 @@ namespace ZenvoNor
         VMRC = 599,
         VNC = 600,
         VNCSSL = 601,
+        // 035 PIM: another spelling of SOL
+        IPMI_OPEN_SOL = SOL,
     }
 }
 namespace ZenvoNor
@@ -2771,6 +2797,11 @@ namespace ZenvoNor
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
         // 022 parts: other versions' spellings of members above
         _NONE_ = None,
+        // 053 server: another version's datastore kinds (FileSystem and VMFileSystem respell DataStore and VMDatastore; VmfsExtended and VmIso on unused combinations of bits 28/22 and 30/21)
+        FileSystem = DataStore,
+        VMFileSystem = VMDatastore,
+        VmfsExtended = 0x10400000,
+        VmIso = 0x40200000,
         // 022 parts: members of another version
         AtaFf = 0x40400000, // unused combination (bits 22 and 30)
         BOOT_NOT = 0x40100000, // unused combination (bits 20 and 30)
@@ -2791,6 +2822,8 @@ namespace ZenvoNor
         VxFsFf = 0x20010000, // unused combination (bits 16 and 29)
         // 022 parts: member of another version (a partition's type: DiskPartition.Type is a DiskType)
         ClusterA = 0x14000000, // unused combination (bits 26 and 28)
+        // 050 Clarix provider: a LUN of a RAID group (registered in the CMDB as it is); no bit is left, a combination that no other member has
+        FMVHD = Thick | Shared,
     }
 }
 namespace ZenvoNor
@@ -2869,11 +2902,15 @@ namespace ZenvoNor
         HostAttachStorage = 688,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         StoragePool = 954,
+        // 053 server: another version's network volume
+        Network = 1391,
         // 022 parts: members of another version
         Iscsi = 1407,
         Nas = 1408,
         StorageServer = 1409,
         SystemVolume = 1410,
+        // 050 Clarix provider: a LUN bound on the array
+        Dynamic = 1187,
     }
 }
 namespace ZenvoNor
@@ -3312,6 +3349,12 @@ namespace ZenvoNor
         BackupRestoreOptionDetail = 131,
         // 053 UniversalConnectorServer: another version's name of no element (an authority check on the system itself); an alias of Unknown, so GetValues loops skip it
         DISABLE = Unknown,
+        // 053 server: another version's element kinds that a switch of the connector keeps apart from the built ones; no model or DAO of their own (Transaction skips them)
+        MasterProfile = 732,
+        MasterMachine = 733,
+        VirtualMachineServer = 734,
+        Software = 735,
+        Service = 736,
     }
 }
 namespace ZenvoNor
@@ -3415,6 +3458,9 @@ namespace ZenvoNor
         /// </summary>
 
         AMT = 7
+        ,
+        // 035 PIM: a protocol checked through the BMC
+        Pim = BMC
     }
 }
 namespace ZenvoNor
@@ -3524,6 +3570,9 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Running = InProcess,
         Aborted = 265,
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
+        Completed = Success,
+        CompletedWithWarning = Warning,
     }
 }
 namespace ZenvoNor
@@ -3873,6 +3922,8 @@ namespace ZenvoNor
         W = 1932,
         WarnNonDialog = 1933,
         WarningStatus = 1934,
+        // 050 Clarix provider: a notice that hands on data (a bound LUN's name and number)
+        Data = 1543,
     }
 
 }
@@ -4041,6 +4092,10 @@ namespace ZenvoNor
         // 035 PIM provider and its BMC alive monitor: free bits
         PROVIDER_PIM = 1 << 17,
         PeriodicalBmcAliveMonitor = 1 << 18,
+        // 035 PIM: another spelling of PROVIDER_PIM
+        Pim = PROVIDER_PIM,
+        // 061 web console: another version's name of Unknown
+        None = Unknown,
     }
 
 }
@@ -4091,6 +4146,8 @@ namespace ZenvoNor
         // 040 ReportManager: another spelling of Completed; a canceled job (new bit 0x20)
         Success = Completed,
         Canceled = 1 << 5,
+        // 061 web console: another version's name of Unknown
+        None = Unknown,
     }
 }
 namespace ZenvoNor
@@ -4149,6 +4206,8 @@ namespace ZenvoNor
         Effected = On,
         Executing = 792,
         Idle = 793,
+        // 035 PIM: another spelling of On (events forwarded)
+        EventForward = On,
         Ineffect = Off,
         MANAGED = On,
         MaintenanceMode = 794,
@@ -4160,6 +4219,8 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
+        Invalid = 1759,
         // 022 parts: members of another version
         Isolated = 1473,
         Normal = 1474,
@@ -4631,6 +4692,9 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         LoadBalancer = 0x1000,  // free bit 12
         Server = 0x2000,  // free bit 13
+        // 053 server: another version's switch functions (storage and management control, free bits 15 and 16)
+        StorageControl = 0x8000,
+        ManagementControl = 0x10000,
     }
 }
 namespace ZenvoNor
@@ -4667,6 +4731,8 @@ namespace ZenvoNor
 	    Firewall = 0x20,  // free bit 5
 	    Sigma = 0x40,  // free bit 6
 	    Space = 0x80,  // free bit 7
+	    // 061 web console: another version's name of None (OptionLicenses also names its zero None and Unknown)
+	    Unknown = None,
 	    // 022 parts: members of another version
 	    VmServer = 0x00000100, // free bit 8
 	}
@@ -5218,6 +5284,8 @@ namespace ZenvoNor
         PingStatus = PingState,
         PortStatus = PortConnectivity,
         BMC_PingStatus = RmcpPingState,
+        // 035 PIM: the BMC's port check is its IPMI session
+        BMC_PortStatus = IpmiState,
 	}
 }
 namespace ZenvoNor
@@ -5299,10 +5367,14 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Degrade = 1487,
         Prepared = 1489,
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
+        Stopped = 2211,
         // 022 parts: members of another version
         PowerOff = 2290,
         Processing = 2291,
         intializing = 2292,
+        // 050 Clarix provider: a misspelling of Degraded
+        DEGARED = Degraded,
     }
 }
 namespace ZenvoNor
