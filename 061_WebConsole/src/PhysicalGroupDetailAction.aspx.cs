@@ -370,7 +370,7 @@ public partial class Resource_Machine_Action_PhysicalGroupDetailAction : TALTANO
         // the client always gets a node to navigate to.
         if (physicalGroup == null || physicalGroup.Identifier.Equals(Guid.Empty))
         {
-            return TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.ServerResource);
+            return TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeMachineRoot);
         }
         
         // Format "N" gives 32 hex digits without hyphens, matching the node id form used by the

@@ -120,8 +120,8 @@ public partial class Resource_Machine_Action_SystemResourceRootAction : TALTANOR
             && result["UnManagedMachine"] != null)
         {
             machine = new string[] { Messages.Text_Machine, result["ManagedMachine"], result["UnManagedMachine"],
-                TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.ServerResource) };
-            registerIds.Add("Machine-" + TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.ServerResource));
+                TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeMachineRoot) };
+            registerIds.Add("Machine-" + TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeMachineRoot));
            
             
            
@@ -141,11 +141,11 @@ public partial class Resource_Machine_Action_SystemResourceRootAction : TALTANOR
             // image and text cell with no link.
             if ((result["ManagedSwitch"] != "0") || (result["UnManagedSwitch"] != "0"))
             {
-                managedSwitchUrl = TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.NetworkResource);
+                managedSwitchUrl = TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeSwitchRoot);
             }
 
             Switch = new string[] { Messages.Text_Switch, result["ManagedSwitch"], result["UnManagedSwitch"], managedSwitchUrl };
-            registerIds.Add("Switch-" + TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.NetworkResource));
+            registerIds.Add("Switch-" + TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeSwitchRoot));
           
    
           
@@ -162,11 +162,11 @@ public partial class Resource_Machine_Action_SystemResourceRootAction : TALTANOR
             string managedFirewallUrl = "";
             if ((result["ManagedFirewall"] != "0") || (result["UnManagedFirewall"] != "0"))
             {
-                managedFirewallUrl = TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.FirewallResource);
+                managedFirewallUrl = TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeFirewallRoot);
             }
 
             Firewall = new string[] { Messages.Text_Firewall, result["ManagedFirewall"], result["UnManagedFirewall"], managedFirewallUrl };
-            registerIds.Add("Firewall-" + TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.FirewallResource));
+            registerIds.Add("Firewall-" + TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeFirewallRoot));
             summaryInfo.Add(Firewall);
         }
 
@@ -180,10 +180,10 @@ public partial class Resource_Machine_Action_SystemResourceRootAction : TALTANOR
             string managedLBUrl = "";
             if ((result["ManagedLoadBalancer"] != "0") || (result["UnManagedLoadBalancer"] != "0"))
             {
-                managedLBUrl = TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.LBResource);
+                managedLBUrl = TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeLoadBalenceRoot);
             }
             LoadBalancer = new string[] { Messages.Text_LB, result["ManagedLoadBalancer"], result["UnManagedLoadBalancer"], managedLBUrl };
-            registerIds.Add("LoadBalancer-" + TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.LBResource));
+            registerIds.Add("LoadBalancer-" + TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeLoadBalenceRoot));
             summaryInfo.Add(LoadBalancer);
         }
 
@@ -198,8 +198,8 @@ public partial class Resource_Machine_Action_SystemResourceRootAction : TALTANOR
            
             // Storage and machine always link to their node, even when both counts are "0".
             diskArray = new string[] { Messages.Text_Storage, result["ManagedDiskArray"], result["UnManagedDiskArray"], 
-                TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.ManagedByStorageManutopology) };
-            registerIds.Add("DiskArray-" + TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.ManagedByStorageManutopology));
+                TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeStorageRoot) };
+            registerIds.Add("DiskArray-" + TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeStorageRoot));
             summaryInfo.Add(diskArray);
 
              
@@ -215,10 +215,10 @@ public partial class Resource_Machine_Action_SystemResourceRootAction : TALTANOR
             string customObjectUrl = "";
             if ((result["ManagedCustomObject"] != "0") || (result["UnManagedCustomObject"] != "0"))
             {
-                customObjectUrl = TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.DeviceResource);
+                customObjectUrl = TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeCustomObjectRoot);
             }
             CustomObject = new string[] { Messages.Text_Device, result["ManagedCustomObject"], result["UnManagedCustomObject"], customObjectUrl };
-            registerIds.Add("CustomObject-" + TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.DeviceResource));
+            registerIds.Add("CustomObject-" + TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeCustomObjectRoot));
             summaryInfo.Add(CustomObject);
         }
 
@@ -229,8 +229,8 @@ public partial class Resource_Machine_Action_SystemResourceRootAction : TALTANOR
         {
             // Software has no unmanaged count, so "0" fills that column.
             Software = new string[] { Messages.Text_Software, result["ManagedSoftware"], "0", 
-                TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.SoftwareResource) };
-            registerIds.Add("Software-" + TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.SoftwareResource));
+                TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeSoftwareRoot) };
+            registerIds.Add("Software-" + TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeSoftwareRoot));
             summaryInfo.Add(Software);
 
         }
@@ -274,8 +274,8 @@ public partial class Resource_Machine_Action_SystemResourceRootAction : TALTANOR
         // Profile total sums the three kinds, for example 2 machine, 1 host and 3 monitoring
         // profiles show "6"; the unmanaged column is fixed at "0".
         Profile = new string[] {Messages.Text_Profile, (machineProfileCount + hostProfileCount + monitoringProfileCount).ToString(), "0", 
-            TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.ProfileResource) };
-        registerIds.Add("Profile-" + TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeTypeEnum.ProfileResource));
+            TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeProfileRoot) };
+        registerIds.Add("Profile-" + TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeProfileRoot));
         summaryInfo.Add(Profile);
 
         return summaryInfo.ToArray();
