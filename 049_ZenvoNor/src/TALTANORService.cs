@@ -988,6 +988,9 @@ namespace ZenvoNor {
         // 022 parts: other versions' spellings of members above
         Up = On,
         POWERED_OFF = PoweredOff,
+        // 035 PIM (s6-pim): another spelling of Off; a power state not set yet
+        Down = Off,
+        NotUse = 1187,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1136,6 +1139,8 @@ namespace ZenvoNor {
         Release = 874,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UnSet = 875,
+        // 060 web connector: a network profile that only states the NIC as it is (no request)
+        State = None,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -336,6 +336,9 @@ namespace ZenvoNor
         VMServerAgent = 64,
         // 035 BMC alive monitoring: the BMC of a machine, on a free bit
         BMC = 4096,
+        // 035 PIM (s6-pim): the network check of a machine is Node; its OS underneath, on a free bit
+        Administration = Node,
+        UnderlyingOperatingSystem = 8192,
     }
 }
 namespace ZenvoNor
@@ -789,6 +792,14 @@ namespace ZenvoNor
         RefreshNicParts = 0x2000000, // free bit 25
         ScenarioInformation = 0x4000000, // free bit 26
         SoftwareInformation = 0x8000000, // free bit 27
+        // 035 PIM (s6-pim): another version's names: the steps of the out-of-band refresh (sensor data records, the machine's static data, its power state, the sensors' readings) and the sets its provider offers
+        NONE = None,
+        RawSensor = Sdr,
+        MachineData = MachineStaticBasic,
+        StateOnly = PowerStatus,
+        RawSensorValue = CurrentSensor,
+        Spec = MachineStaticBasic,
+        Hardware = Sdr | CurrentSensor,
     }
 }
 namespace ZenvoNor
@@ -1673,6 +1684,8 @@ namespace ZenvoNor
         CannnotConnect = UnableToConnect,
         UuidError = 1742,
         CloseSession = 1743,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        RetryRunning = 2113,
     }
 }
 namespace ZenvoNor
@@ -1751,6 +1764,8 @@ namespace ZenvoNor
         VMRC = 599,
         VNC = 600,
         VNCSSL = 601,
+        // 035 PIM (s6-pim): another spelling of SOL
+        IPMI_OPEN_SOL = SOL,
     }
 }
 namespace ZenvoNor
@@ -2736,6 +2751,11 @@ namespace ZenvoNor
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
         // 022 parts: other versions' spellings of members above
         _NONE_ = None,
+        // 053 server (s6-conn): another version's datastore kinds (FileSystem and VMFileSystem respell DataStore and VMDatastore; VmfsExtended and VmIso on unused combinations of bits 30/22 and 30/21)
+        FileSystem = DataStore,
+        VMFileSystem = VMDatastore,
+        VmfsExtended = 0x40400000,
+        VmIso = 0x40200000,
     }
 }
 namespace ZenvoNor
@@ -2814,6 +2834,8 @@ namespace ZenvoNor
         HostAttachStorage = 688,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         StoragePool = 954,
+        // 053 server (s6-conn): another version's network volume
+        Network = 1391,
     }
 }
 namespace ZenvoNor
@@ -3252,6 +3274,12 @@ namespace ZenvoNor
         BackupRestoreOptionDetail = 131,
         // 053 UniversalConnectorServer: another version's name of no element (an authority check on the system itself); an alias of Unknown, so GetValues loops skip it
         DISABLE = Unknown,
+        // 053 server (s6-conn): another version's element kinds that a switch of the connector keeps apart from the built ones; no model or DAO of their own (Transaction skips them)
+        MasterProfile = 732,
+        MasterMachine = 733,
+        VirtualMachineServer = 734,
+        Software = 735,
+        Service = 736,
     }
 }
 namespace ZenvoNor
@@ -3355,6 +3383,9 @@ namespace ZenvoNor
         /// </summary>
 
         AMT = 7
+        ,
+        // 035 PIM (s6-pim): a protocol checked through the BMC
+        Pim = BMC
     }
 }
 namespace ZenvoNor
@@ -3464,6 +3495,9 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Running = InProcess,
         Aborted = 265,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        Completed = Success,
+        CompletedWithWarning = Warning,
     }
 }
 namespace ZenvoNor
@@ -3970,6 +4004,8 @@ namespace ZenvoNor
         // 035 PIM provider and its BMC alive monitor: free bits
         PROVIDER_PIM = 1 << 17,
         PeriodicalBmcAliveMonitor = 1 << 18,
+        // 035 PIM (s6-pim): another spelling of PROVIDER_PIM
+        Pim = PROVIDER_PIM,
         // 061 web console: another version's name of Unknown
         None = Unknown,
     }
@@ -4082,6 +4118,8 @@ namespace ZenvoNor
         Effected = On,
         Executing = 792,
         Idle = 793,
+        // 035 PIM (s6-pim): another spelling of On (events forwarded)
+        EventForward = On,
         Ineffect = Off,
         MANAGED = On,
         MaintenanceMode = 794,
@@ -4093,6 +4131,8 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        Invalid = 1759,
     }
 }
 namespace ZenvoNor
@@ -4536,6 +4576,9 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         LoadBalancer = 0x1000,  // free bit 12
         Server = 0x2000,  // free bit 13
+        // 053 server (s6-conn): another version's switch functions (storage and management control, free bits 15 and 16)
+        StorageControl = 0x8000,
+        ManagementControl = 0x10000,
     }
 }
 namespace ZenvoNor
@@ -5121,6 +5164,8 @@ namespace ZenvoNor
         PingStatus = PingState,
         PortStatus = PortConnectivity,
         BMC_PingStatus = RmcpPingState,
+        // 035 PIM (s6-pim): the BMC's port check is its IPMI session
+        BMC_PortStatus = IpmiState,
 	}
 }
 namespace ZenvoNor
@@ -5202,6 +5247,8 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Degrade = 1487,
         Prepared = 1489,
+        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        Stopped = 2211,
     }
 }
 namespace ZenvoNor
