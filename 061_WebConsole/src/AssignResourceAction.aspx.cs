@@ -8,6 +8,7 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor.UniversalConnector;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
 
 public partial class Operating_Action_AssignResourceAction : TALTANORPage
 {

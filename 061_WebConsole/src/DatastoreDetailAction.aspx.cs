@@ -12,6 +12,7 @@ using WebConsole.Web.Util;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
 
 public partial class Virtual_Action_DatastoreDetailAction : TALTANORPage
 {

@@ -25,6 +25,8 @@ using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 using Policy = ZenvoNor.Model.Policy;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
+using StorageUtility = WebConsole.Web.Util.StorageUtility;
 
 public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
 {

@@ -151,9 +151,9 @@ public partial class Operating_Action_GroupMoveAction : TALTANORPage
 
                         TALTANORTreeNode outNode = CreateTreeNodeByTreeNodeItem(top);
                         rootNode.Add(outNode);
-                        if (top.ChildNodes != null && top.ChildNodes.Length > 0)
+                        if (top.ChildNodes != null && top.ChildNodes.Count > 0)
                         {
-                            GenerateChildCategoryNodes(top.ChildNodes, outNode, selected);
+                            GenerateChildCategoryNodes(top.ChildNodes.ToArray(), outNode, selected);
                         }
 
                     }
@@ -173,9 +173,9 @@ public partial class Operating_Action_GroupMoveAction : TALTANORPage
                 {
                     TALTANORTreeNode outNode = CreateTreeNodeByTreeNodeItem(child);
                     parent.Add(outNode);
-                    if (child.ChildNodes != null && child.ChildNodes.Length > 0)
+                    if (child.ChildNodes != null && child.ChildNodes.Count > 0)
                     {
-                        GenerateChildCategoryNodes(child.ChildNodes, outNode, exclusionId);
+                        GenerateChildCategoryNodes(child.ChildNodes.ToArray(), outNode, exclusionId);
                     }
                 }
             }

@@ -13,6 +13,8 @@ using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 using System.Collections;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
+using StorageUtility = WebConsole.Web.Util.StorageUtility;
 
 public partial class Operating_Action_GroupPropertyTabForm_ModelSettingAction : TALTANORPage
 {

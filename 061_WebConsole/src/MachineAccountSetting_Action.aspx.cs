@@ -11,6 +11,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using ManagerUtility = WebConsole.Web.Util.ManagerUtility;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
 
 public partial class Resource_MachineAccountSetting_Action : TALTANORPage, System.Web.SessionState.IRequiresSessionState  
 {

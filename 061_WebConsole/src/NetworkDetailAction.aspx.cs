@@ -11,6 +11,7 @@ using ZenvoNor.UniversalConnector;
 using ZenvoNor.Model;
 using ZenvoNor;
 using log4net;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage, IRequiresSessionState 
 {

@@ -14,6 +14,7 @@ using System.Web;
 using System.Web.SessionState;
 
 using log4net;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 /// <summary>
 /// Network setting response class

@@ -12,6 +12,7 @@ using ZenvoNor;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Model;
 using log4net;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 /// <summary>
 /// PortDetailAction class

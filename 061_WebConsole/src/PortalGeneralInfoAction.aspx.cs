@@ -16,6 +16,7 @@ using System.Web.UI.WebControls.WebParts;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
 
 public partial class Portal_Action_PortalMainPageTabAction_PortalGeneralInfoAction : TALTANORPage
 {

@@ -10,6 +10,8 @@ using WebConsole.Web.Util;
 using WebConsole.Business;
 using Resources;
 using ResourcePool = ZenvoNor.Model.ResourcePool;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 
 public partial class Operating_Action_GroupTabAction_ResourcePoolAction : TALTANORPage

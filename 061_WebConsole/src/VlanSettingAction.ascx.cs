@@ -13,6 +13,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using log4net;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 /// <summary>
 /// VlanSettingAction class
