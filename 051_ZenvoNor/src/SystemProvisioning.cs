@@ -125,6 +125,9 @@ namespace ZenvoNor
         // 035 PIM (s5-pim): other versions' names of the IPMI (over LAN, RMCP) account that PimProvider reads
         RMCP = IPMI,
         IpmiOverLan = IPMI,
+        // 022 parts: members of another version
+        ESMPRO = 1330,
+        ServiceProcessor = 1331,
     }
 }
 namespace ZenvoNor
@@ -157,6 +160,8 @@ namespace ZenvoNor
 
         SysmonPerf = 4096,
 
+        // 022 parts: members of another version
+        WSMANOperationSystemAdministrator = WSMan,
     }
 }
 namespace ZenvoNor
@@ -336,7 +341,7 @@ namespace ZenvoNor
         VMServerAgent = 64,
         // 035 BMC alive monitoring: the BMC of a machine, on a free bit
         BMC = 4096,
-        // 035 PIM (s6-pim): the network check of a machine is Node; its OS underneath, on a free bit
+        // 035 PIM: the network check of a machine is Node; its OS underneath, on a free bit
         Administration = Node,
         UnderlyingOperatingSystem = 8192,
     }
@@ -514,6 +519,10 @@ namespace ZenvoNor
         Invalid = 526,
         NotCheck = 527,
         ParentSetting = 528,
+        // 022 parts: members of another version
+        OFF = 816,
+        TRAFFIC_SHAPING_ONLY = 817,
+        TRAFFIC_SHPING_AND_CAP = 818,
     }
 }
 namespace ZenvoNor
@@ -792,7 +801,7 @@ namespace ZenvoNor
         RefreshNicParts = 0x2000000, // free bit 25
         ScenarioInformation = 0x4000000, // free bit 26
         SoftwareInformation = 0x8000000, // free bit 27
-        // 035 PIM (s6-pim): another version's names: the steps of the out-of-band refresh (sensor data records, the machine's static data, its power state, the sensors' readings) and the sets its provider offers
+        // 035 PIM: another version's names: the steps of the out-of-band refresh (sensor data records, the machine's static data, its power state, the sensors' readings) and the sets its provider offers
         NONE = None,
         RawSensor = Sdr,
         MachineData = MachineStaticBasic,
@@ -800,6 +809,10 @@ namespace ZenvoNor
         RawSensorValue = CurrentSensor,
         Spec = MachineStaticBasic,
         Hardware = Sdr | CurrentSensor,
+        // 022 parts: members of another version
+        BiosCmosInfo = 0x20000000, // free bit 29
+        IloBmcInfo = 0x40000000, // free bit 30
+        Inventory = 0x60000000, // unused combination (bits 29 and 30)
     }
 }
 namespace ZenvoNor
@@ -1528,6 +1541,13 @@ namespace ZenvoNor
         OutBand = OutOfBand,
         PIM = OutOfBand,
         Oob = OOB,
+        // 022 parts: members of another version
+        Admin = 1458,
+        EsmProOrWindows = 1459,
+        IpmiOrSsh = 1460,
+        Managed = 1461,
+        PowerControl = 1462,
+        WscriptAccess = 1463,
     }
 }
 namespace ZenvoNor
@@ -1684,8 +1704,23 @@ namespace ZenvoNor
         CannnotConnect = UnableToConnect,
         UuidError = 1742,
         CloseSession = 1743,
-        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
         RetryRunning = 2113,
+        // 022 parts: members of another version
+        Bussy = BUSY,
+        UnAuthenticated = 1966,
+        UnResponsible = 1967,
+        // 050 Clarix provider: Activate, Active, Connect answered; NOCONNECTION, IsNotConnected not connected; NotReachable not responding;
+        // TerminateAbnormally abnormal; an operation that could not be sent to the array's agent and a stopped agent are states of their own
+        Activate = Connected,
+        Active = Connected,
+        Connect = Connected,
+        NOCONNECTION = NotConnected,
+        IsNotConnected = NotConnected,
+        NotReachable = NotResponding,
+        TerminateAbnormally = Abnormal,
+        SendOperationFail = 2214,
+        ClarixAgentStop = 2215,
     }
 }
 namespace ZenvoNor
@@ -1764,7 +1799,7 @@ namespace ZenvoNor
         VMRC = 599,
         VNC = 600,
         VNCSSL = 601,
-        // 035 PIM (s6-pim): another spelling of SOL
+        // 035 PIM: another spelling of SOL
         IPMI_OPEN_SOL = SOL,
     }
 }
@@ -1961,6 +1996,9 @@ namespace ZenvoNor
 	    SystemSettings = 0x200000,  // free bit 21 (bit 13 is CustomSetting)
 	    // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
 	    Dpm = 0x400000, // free bit 22
+	    // 022 parts: members of another version
+	    All = 0x00800000, // free bit 23
+	    VmCloud = 0x01000000, // free bit 24
 	}
 }
 namespace ZenvoNor
@@ -2096,6 +2134,9 @@ namespace ZenvoNor
         /// </summary>
 
         On = 2,
+        // 022 parts: members of another version
+        Dedicated = 859,
+        Model = 860,
     }
 }
 namespace ZenvoNor
@@ -2406,6 +2447,11 @@ namespace ZenvoNor
         UNKNOWN = Unknown,
         WARN_SHARED_RESOURCE_NOT_AVAILABLE = SharedResourceNotAvailable,
         WRITE_ERROR = 127,
+        // 022 parts: members of another version
+        Bussy = 894,
+        Failure = 895,
+        NotCompatible = 896,
+        Ok = OK,
     }
 }
 namespace ZenvoNor
@@ -2751,11 +2797,31 @@ namespace ZenvoNor
         VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
         // 022 parts: other versions' spellings of members above
         _NONE_ = None,
-        // 053 server (s6-conn): another version's datastore kinds (FileSystem and VMFileSystem respell DataStore and VMDatastore; VmfsExtended and VmIso on unused combinations of bits 30/22 and 30/21)
+        // 053 server: another version's datastore kinds (FileSystem and VMFileSystem respell DataStore and VMDatastore; VmfsExtended and VmIso on unused combinations of bits 28/22 and 30/21)
         FileSystem = DataStore,
         VMFileSystem = VMDatastore,
-        VmfsExtended = 0x40400000,
+        VmfsExtended = 0x10400000,
         VmIso = 0x40200000,
+        // 022 parts: members of another version
+        AtaFf = 0x40400000, // unused combination (bits 22 and 30)
+        BOOT_NOT = 0x40100000, // unused combination (bits 20 and 30)
+        BootableDisk32bit = 0x40080000, // unused combination (bits 19 and 30)
+        BootableDisk64bit = 0x40040000, // unused combination (bits 18 and 30)
+        FatFf = 0x40020000, // unused combination (bits 17 and 30)
+        HfsFf = 0x40010000, // unused combination (bits 16 and 30)
+        LinuxFf = 0x24000000, // unused combination (bits 26 and 29)
+        MbrPartition = 0x22000000, // unused combination (bits 25 and 29)
+        NotSet = 0x21000000, // unused combination (bits 24 and 29)
+        NtfsFf = 0x20800000, // unused combination (bits 23 and 29)
+        RawDeviceMappings = 0x20400000, // unused combination (bits 22 and 29)
+        RawDeviceMappingsDiskMapping = 0x20200000, // unused combination (bits 21 and 29)
+        RawDeviceMappingsDiskMappingRawCache = 0x20100000, // unused combination (bits 20 and 29)
+        RawDeviceMappingsDiskMappingVirtualSan = 0x20080000, // unused combination (bits 19 and 29)
+        SolarisSlice = 0x20040000, // unused combination (bits 18 and 29)
+        SwapFf = 0x20020000, // unused combination (bits 17 and 29)
+        VxFsFf = 0x20010000, // unused combination (bits 16 and 29)
+        // 050 Clarix provider: a LUN of a RAID group (registered in the CMDB as it is); no bit is left, a combination that no other member has
+        FMVHD = Thick | Shared,
     }
 }
 namespace ZenvoNor
@@ -2834,8 +2900,15 @@ namespace ZenvoNor
         HostAttachStorage = 688,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         StoragePool = 954,
-        // 053 server (s6-conn): another version's network volume
+        // 053 server: another version's network volume
         Network = 1391,
+        // 022 parts: members of another version
+        Iscsi = 1407,
+        Nas = 1408,
+        StorageServer = 1409,
+        SystemVolume = 1410,
+        // 050 Clarix provider: a LUN bound on the array
+        Dynamic = 1187,
     }
 }
 namespace ZenvoNor
@@ -3274,7 +3347,7 @@ namespace ZenvoNor
         BackupRestoreOptionDetail = 131,
         // 053 UniversalConnectorServer: another version's name of no element (an authority check on the system itself); an alias of Unknown, so GetValues loops skip it
         DISABLE = Unknown,
-        // 053 server (s6-conn): another version's element kinds that a switch of the connector keeps apart from the built ones; no model or DAO of their own (Transaction skips them)
+        // 053 server: another version's element kinds that a switch of the connector keeps apart from the built ones; no model or DAO of their own (Transaction skips them)
         MasterProfile = 732,
         MasterMachine = 733,
         VirtualMachineServer = 734,
@@ -3384,7 +3457,7 @@ namespace ZenvoNor
 
         AMT = 7
         ,
-        // 035 PIM (s6-pim): a protocol checked through the BMC
+        // 035 PIM: a protocol checked through the BMC
         Pim = BMC
     }
 }
@@ -3495,7 +3568,7 @@ namespace ZenvoNor
         // 053 server set (s4-conn): names of another version that the connector's operations read
         Running = InProcess,
         Aborted = 265,
-        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
         Completed = Success,
         CompletedWithWarning = Warning,
     }
@@ -3836,6 +3909,19 @@ namespace ZenvoNor
         // 035 PIM (s5-pim): the level an out-of-band connector's notice is given with
         Auto = 1744,
         Warming = Warning,
+        // 022 parts: members of another version
+        ADVISORY = 1925,
+        Easy = 1926,
+        Fin = 1927,
+        INFWarning_If_No_Operation = 1928,
+        NotDisplay = 1929,
+        TypeUnKnown = 1930,
+        VMServer = 1931,
+        W = 1932,
+        WarnNonDialog = 1933,
+        WarningStatus = 1934,
+        // 050 Clarix provider: a notice that hands on data (a bound LUN's name and number)
+        Data = 1543,
     }
 
 }
@@ -4004,7 +4090,7 @@ namespace ZenvoNor
         // 035 PIM provider and its BMC alive monitor: free bits
         PROVIDER_PIM = 1 << 17,
         PeriodicalBmcAliveMonitor = 1 << 18,
-        // 035 PIM (s6-pim): another spelling of PROVIDER_PIM
+        // 035 PIM: another spelling of PROVIDER_PIM
         Pim = PROVIDER_PIM,
         // 061 web console: another version's name of Unknown
         None = Unknown,
@@ -4118,7 +4204,7 @@ namespace ZenvoNor
         Effected = On,
         Executing = 792,
         Idle = 793,
-        // 035 PIM (s6-pim): another spelling of On (events forwarded)
+        // 035 PIM: another spelling of On (events forwarded)
         EventForward = On,
         Ineffect = Off,
         MANAGED = On,
@@ -4131,8 +4217,13 @@ namespace ZenvoNor
         Valid = On,
         registered = On,
         unregisterED = Off,
-        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
         Invalid = 1759,
+        // 022 parts: members of another version
+        Isolated = 1473,
+        Normal = 1474,
+        UpdateReservation = 1475,
+        UserSetting = 1476,
     }
 }
 namespace ZenvoNor
@@ -4193,6 +4284,18 @@ namespace ZenvoNor
         FAILED = Failed,
         // 030 placement: another spelling of Abort
         AbortSequence = Abort,
+        // 022 parts: members of another version
+        ABNORMAL_TERMINATION = 1261,
+        EXECUTING_WORK = 1262,
+        Error = 1263,
+        Execute = 1264,
+        Finish = 1265,
+        Model = 1266,
+        NORMAL_TERMINATION = 1267,
+        Normaly = 1268,
+        NotExecute = 1269,
+        Operating = 1270,
+        Setup = 1271,
     }
 
 }
@@ -4249,6 +4352,10 @@ namespace ZenvoNor
         mesvm = 513,
 		// 053 server set (s4-conn): names of another version that the connector's operations read
 		Undefined = 304,
+		// 022 parts: members of another version
+		SPARSE = 663,
+		UNDEFINED = Undefined,
+		VMDK = 664,
 	}
 }
 namespace ZenvoNor
@@ -4458,6 +4565,13 @@ namespace ZenvoNor
 		DpmImage = 307,
 		// 022 parts: other versions' spellings of members above
 		NONE = None,
+		// 022 parts: members of another version
+		EXT3 = 734,
+		FAT = 735,
+		HFS = 736,
+		NTFS = 737,
+		SWAP = 738,
+		VXFS = 739,
 	}
 }
 namespace ZenvoNor
@@ -4576,7 +4690,7 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         LoadBalancer = 0x1000,  // free bit 12
         Server = 0x2000,  // free bit 13
-        // 053 server (s6-conn): another version's switch functions (storage and management control, free bits 15 and 16)
+        // 053 server: another version's switch functions (storage and management control, free bits 15 and 16)
         StorageControl = 0x8000,
         ManagementControl = 0x10000,
     }
@@ -4617,6 +4731,8 @@ namespace ZenvoNor
 	    Space = 0x80,  // free bit 7
 	    // 061 web console: another version's name of None (OptionLicenses also names its zero None and Unknown)
 	    Unknown = None,
+	    // 022 parts: members of another version
+	    VmServer = 0x00000100, // free bit 8
 	}
 }
 namespace ZenvoNor
@@ -4706,6 +4822,8 @@ namespace ZenvoNor
         Fault = Faulted,
         UnKnown = Unknown,
         NotMonitoring = 1611,
+        // 022 parts: members of another version
+        NotMount = 2276,
     }
 }
 namespace ZenvoNor
@@ -5164,7 +5282,7 @@ namespace ZenvoNor
         PingStatus = PingState,
         PortStatus = PortConnectivity,
         BMC_PingStatus = RmcpPingState,
-        // 035 PIM (s6-pim): the BMC's port check is its IPMI session
+        // 035 PIM: the BMC's port check is its IPMI session
         BMC_PortStatus = IpmiState,
 	}
 }
@@ -5247,8 +5365,14 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Degrade = 1487,
         Prepared = 1489,
-        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
         Stopped = 2211,
+        // 022 parts: members of another version
+        PowerOff = 2290,
+        Processing = 2291,
+        intializing = 2292,
+        // 050 Clarix provider: a misspelling of Degraded
+        DEGARED = Degraded,
     }
 }
 namespace ZenvoNor
@@ -5299,5 +5423,10 @@ namespace ZenvoNor
         IPStr = IPv4,
         IPBin = IPv6,
 
+        // 022 parts: members of another version
+        DomainName = 854,
+        IPAddress = 855,
+        Name = 856,
+        None = 857,
     }
 }

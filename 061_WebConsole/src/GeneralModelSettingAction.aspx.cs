@@ -18,6 +18,8 @@ using ZenvoNor.UniversalConnector;
 using ZenvoNor.DataAccess;
 using Spring.Context;
 using Resources;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
+using StorageUtility = WebConsole.Web.Util.StorageUtility;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
 using Manager = ZenvoNor.Model.Manager;

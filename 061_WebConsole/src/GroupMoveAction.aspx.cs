@@ -161,7 +161,7 @@ public partial class Operating_Action_GroupMoveAction : TALTANORPage
             }
         }
     }
-    private void GenerateChildCategoryNodes(TALTANORNode[] children, TALTANORTreeNode parent, Guid exclusionId)
+    private void GenerateChildCategoryNodes(List<TALTANORNode> children, TALTANORTreeNode parent, Guid exclusionId)
     {
         foreach (var child in children)
         {
