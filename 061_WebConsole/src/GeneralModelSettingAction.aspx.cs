@@ -27,8 +27,6 @@ using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
 using Policy = ZenvoNor.Model.Policy;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
-using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
-using StorageUtility = WebConsole.Web.Util.StorageUtility;
 
 public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
 {

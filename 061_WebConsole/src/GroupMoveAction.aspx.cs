@@ -153,7 +153,7 @@ public partial class Operating_Action_GroupMoveAction : TALTANORPage
                         rootNode.Add(outNode);
                         if (top.ChildNodes != null && top.ChildNodes.Count > 0)
                         {
-                            GenerateChildCategoryNodes(top.ChildNodes.ToArray(), outNode, selected);
+                            GenerateChildCategoryNodes(top.ChildNodes, outNode, selected);
                         }
 
                     }
@@ -175,7 +175,7 @@ public partial class Operating_Action_GroupMoveAction : TALTANORPage
                     parent.Add(outNode);
                     if (child.ChildNodes != null && child.ChildNodes.Count > 0)
                     {
-                        GenerateChildCategoryNodes(child.ChildNodes.ToArray(), outNode, exclusionId);
+                        GenerateChildCategoryNodes(child.ChildNodes, outNode, exclusionId);
                     }
                 }
             }

@@ -33,9 +33,6 @@ using DiskVolume = ZenvoNor.Model.DiskVolume;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
 using Policy = ZenvoNor.Model.Policy;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
-using MachineUtility = WebConsole.Web.Util.MachineUtility;
-using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
-using StorageUtility = WebConsole.Web.Util.StorageUtility;
 
 public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
 {

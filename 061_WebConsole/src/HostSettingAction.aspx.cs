@@ -26,9 +26,6 @@ using CustomProperty = ZenvoNor.Model.CustomProperty;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
-using MachineUtility = WebConsole.Web.Util.MachineUtility;
-using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
-using StorageUtility = WebConsole.Web.Util.StorageUtility;
 
 
 public partial class Operating_Action_HostSettingAction : TALTANORPage

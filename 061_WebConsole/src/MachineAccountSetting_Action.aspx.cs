@@ -12,7 +12,6 @@ using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using MachineUtility = WebConsole.Web.Util.MachineUtility;
 using ManagerUtility = WebConsole.Web.Util.ManagerUtility;
-using MachineUtility = WebConsole.Web.Util.MachineUtility;
 
 public partial class Resource_MachineAccountSetting_Action : TALTANORPage, System.Web.SessionState.IRequiresSessionState  
 {

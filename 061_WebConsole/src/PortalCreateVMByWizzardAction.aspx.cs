@@ -18,7 +18,6 @@ using DatastoreFile = ZenvoNor.Model.DatastoreFile;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ServiceProfile = ZenvoNor.Model.ServiceProfile;
-using MachineUtility = WebConsole.Web.Util.MachineUtility;
 
 public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState
 {
@@ -246,7 +245,7 @@ public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.
                 }
                 // Children are walked even below nodes that are not operation groups, so nested
                 // operation groups still appear.
-                GenerateAvailableGroupList(node.ChildNodes?.ToArray(), menu);
+                GenerateAvailableGroupList(node.ChildNodes, menu);
             }
 
             // menuitems stays null when nothing was added. The selection then falls back to the
@@ -337,7 +336,7 @@ public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.
                 item.tooltip = String.Join("/", child.FullPath);
                 menu.Add(item);
             }
-            GenerateAvailableGroupList(child.ChildNodes?.ToArray(), menu);
+            GenerateAvailableGroupList(child.ChildNodes, menu);
         }
     }
 

@@ -12,8 +12,6 @@ using Resources;
 using MachineUtility = WebConsole.Web.Util.MachineUtility;
 using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 using ResourcePool = ZenvoNor.Model.ResourcePool;
-using MachineUtility = WebConsole.Web.Util.MachineUtility;
-using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 
 public partial class Operating_Action_GroupTabAction_ResourcePoolAction : TALTANORPage

@@ -19,8 +19,6 @@ using Manager = ZenvoNor.Model.Manager;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using Machine = ZenvoNor.Model.Machine;
 using ManagerUtility = WebConsole.Web.Util.ManagerUtility;
-using MachineUtility = WebConsole.Web.Util.MachineUtility;
-using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 public partial class Virtual_Action_VMServerDetailAction :TALTANORPage
 {
