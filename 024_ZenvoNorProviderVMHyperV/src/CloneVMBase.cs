@@ -159,7 +159,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             Dictionary<int, string> emulatedNICConnList = null;
             Dictionary<int, string> syntheticNICConnList = null;
             nic_rias = MakeNICResourcesListByMachineProfile(out emulatedNICConnList, out syntheticNICConnList);
-            ret = TargetScope.CreateVM(vmname, rootpath, nic_rias.ToArray(), isGeneration2: isGeneration2, newsetting: out newvs, job: out this.job);
+            ret = TargetScope.CreateVM(vmname, rootpath, nic_rias.ToArray(), isGeneration2: isGeneration2, csmo: out newvs, job: out this.job);
             WaitForJobCompleted(ret);
 
             tvm = TargetScope.RegisterVM(newvs);
@@ -1138,7 +1138,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             nic_rias = MakeEmulateNICResourceList(TargetScope, mResources.Count);
             List<ManagementObject> sResources = svm.GetSyntheticEthernet();
             nic_rias.AddRange(MakeSyntheticNICResourceList(TargetScope, sResources.Count));
-            ret = TargetScope.CreateVM(this.VM.Name, rootpath, nic_rias.ToArray(), isGeneration2: isGeneration2, newsetting: out newvs, job: out this.job);
+            ret = TargetScope.CreateVM(this.VM.Name, rootpath, nic_rias.ToArray(), isGeneration2: isGeneration2, csmo: out newvs, job: out this.job);
             WaitForJobCompleted(ret);
 
             tvm = TargetScope.RegisterVM(newvs);

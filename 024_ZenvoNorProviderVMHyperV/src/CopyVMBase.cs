@@ -151,7 +151,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
               // Only the first boot disk decides whether the datastore matches. If there is no
               // boot disk, the check fails.
-              if (disk.info.Type == VMDiskInfo.DiskTypeBit.Boot)
+              if (disk.info.Type == DiskType.SystemDisk)
               {
                 if (String.Equals(disk.info.DataStore, this.Datastore.Name, StringComparison.OrdinalIgnoreCase))
                 {

@@ -639,7 +639,7 @@ namespace ZenvoNor.Provider.VM.HyperV {
             if (this.vm == null) {
                 return;
             }
-            this.ms.IPAddresses = this.vm.IPAddresses;
+            this.ms.IPAddresses = Array.ConvertAll(this.vm.IPAddresses, System.Net.IPAddress.Parse);
         }
     }
     class HyperVHostSummary : HyperVMachineSummary {

@@ -76,6 +76,16 @@ namespace ZenvoNor.Provider.VM.HyperV
         internal const uint ERRORCODE_COPY_FILE_ALREADYEXIST = 10;
         internal const uint ERRORCODE_COPY_FILE_SHARINGVIALATION = 15;
 
+        /// <summary>
+        /// Machine subtypes of replicas, to which protected vNIC settings do not apply. A replica
+        /// made from a snapshot is a master replica that also carries the snapshot bit.
+        /// </summary>
+        internal static class VM_SUBTYPE
+        {
+            internal const MachineSubType MasterReplica = MachineSubType.MasterReplica;
+            internal const MachineSubType ReplicaWithSnapshot = MachineSubType.MasterReplica | MachineSubType.Snapshot;
+        }
+
         internal static class MicrosoftHyperXVersion
         {
             internal const WindowsOSVersion WindowsServer2008R2 = WindowsOSVersion.Windows2008R2;

@@ -353,7 +353,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                     {
                         // The property is re-tagged as system data for the VM so it can be stored
                         // with the other saved custom properties.
-                        property.TargetType = ElementType.VirtualMachine;
+                        property.TargetType = ElementType.Machine;
                         property.Type = CustomPropertyType.SystemData;
                         DBproperty = property;
                         // Matching is done in lower case, so BIOS and EFI are accepted in any
@@ -1394,15 +1394,15 @@ namespace ZenvoNor.Provider.VM.HyperV
             VHDType toType = VHDType.Unknown;
             // Checks run Dynamic, then Fixed, then Differencing, so the first flag set decides the
             // result.
-            if (DataConverter.IntToBool(Partition.Type & (int)DiskType.Dynamic))
+            if (DataConverter.IntToBool((int)Partition.Type & (int)DiskType.Dynamic))
             {
                 toType = VHDType.Dynamic;
             }
-            else if (DataConverter.IntToBool(Partition.Type & (int)DiskType.Fixed))
+            else if (DataConverter.IntToBool((int)Partition.Type & (int)DiskType.Fixed))
             {
                 toType = VHDType.Fixed;
             }
-            else if (DataConverter.IntToBool(Partition.Type & (int)DiskType.Differencing))
+            else if (DataConverter.IntToBool((int)Partition.Type & (int)DiskType.Differencing))
             {
                 toType = VHDType.Differencing;
             }
@@ -1420,7 +1420,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                     {
                         // The system disk is the first partition flagged SystemDisk that is not a
                         // differencing disk.
-                        if (DataConverter.IntToBool(p.Type & (int)DiskType.SystemDisk) &&
+                        if (DataConverter.IntToBool((int)p.Type & (int)DiskType.SystemDisk) &&
                             !DataConverter.IntToBool((int)p.Type & (int)DiskType.Differencing))
                         {
                             return p;
@@ -1734,7 +1734,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         private void SetCustomPropertyDataForSaved(CustomProperty savedProperty, Machine machine)
         {
             savedProperty.Type = CustomPropertyType.SystemData;
-            savedProperty.TargetType = ElementType.VirtualMachine;
+            savedProperty.TargetType = ElementType.Machine;
             savedProperty.TargetId = machine.Identifier;
         }
 

@@ -733,7 +733,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// reside on (one Manager instance per host), Hyper-V hosts, and the rest (machines of
         /// neither kind, and virtual machines whose host manager the CMDB does not hold).
         /// </summary>
-        protected static void ClassifyMachines(List<Machine> machines, out Dictionary<Manager, List<Machine>> vmsByHostManager,
+        protected static void ClassifyMachines(IEnumerable<Machine> machines, out Dictionary<Manager, List<Machine>> vmsByHostManager,
             out List<Machine> hosts, out List<Machine> others)
         {
             vmsByHostManager = new Dictionary<Manager, List<Machine>>();

@@ -18,7 +18,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         internal static HyperVPartsGroup Convert(HyperVScope scope)
         {
             HyperVPartsGroup group = new HyperVPartsGroup(Converter.ToPartsGroup(scope));
-            ulong cpunum = scope.CPUNumberOfLogicalProcessors;
+            ulong cpunum = (ulong)scope.CPUNumberOfLogicalProcessors;
 
             Logger.TraceAll.Log("CPU: {0}, Mem: {1}", cpunum, scope.MemorySize);
 

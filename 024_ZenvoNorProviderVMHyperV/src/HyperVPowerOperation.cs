@@ -107,7 +107,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// the whole VM (state, parts, adapters) is written to the CMDB under its host, as a refresh
         /// writes it.
         /// </summary>
-        protected void UpdateUnassignedNic(HyperVVM vm)
+        internal void UpdateUnassignedNic(HyperVVM vm)
         {
             vm.UpdateNICInfo();
             HyperVVMMachine structure = HyperVVMMachine.Convert(vm);

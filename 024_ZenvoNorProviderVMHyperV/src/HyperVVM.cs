@@ -1255,10 +1255,10 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// <summary>
         /// 仮想ハードディスクが共有 VHDX（複数の仮想マシンから接続されるもの）かどうかを返します。
         /// </summary>
-        internal static bool IsSharedVirtualDisk(HyperVScope scope, VHDInfo info)
+        internal static bool IsSharedVirtualDisk(HyperVScope scope, string path)
         {
-            return scope.IsLaterWS2012R2 && info != null && info.Path != null
-                && info.Path.EndsWith(".vhds", StringComparison.OrdinalIgnoreCase);
+            return scope.IsLaterWS2012R2 && path != null
+                && path.EndsWith(".vhds", StringComparison.OrdinalIgnoreCase);
         }
         #endregion
 

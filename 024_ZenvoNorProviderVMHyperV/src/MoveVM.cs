@@ -403,7 +403,7 @@ namespace ZenvoNor.Provider.VM.HyperV {
                 } else {
                     isVHDInTargetDatastore = false;
                 }
-                if (disk.info.Type == VmDiskType.SystemDisk) {
+                if (disk.info.Type == DiskType.SystemDisk) {
                     if (disk.info.DataStore.StartsWith(@"\\")) {
                         SystemDiskFileStatus = StoreStatus.SMBDatastore;
                     } else {

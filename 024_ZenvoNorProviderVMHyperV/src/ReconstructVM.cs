@@ -147,7 +147,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             // creation below all depend on.
             this.PreCheckReplica(replica);
 
-            VMDisk vmDisk = replica.VMDiskList.Find(v => v.info.Type == DiskTypes.System);
+            VMDisk vmDisk = replica.VMDiskList.Find(v => v.info.Type == DiskType.SystemDisk);
             // The new disk takes the replica disk's format, so a copy or a differencing child
             // matches its source image.
             VirtualHardDiskFormat diskFormat = target.Scope.GetVirtualHardDiskFormat(replicaVHDPath);

@@ -15,6 +15,8 @@ namespace ZenvoNor.Provider.VM.HyperV
     /// </summary>
     internal class VHDInfo
     {
+        /// <summary>The disk type bit of a differencing disk (Type).</summary>
+        internal const DiskType Diff = DiskType.Differencing;
         internal string Path;
         internal VHDType VHDType;
         internal ulong FileSize;
