@@ -1072,6 +1072,9 @@ namespace ZenvoNor {
         IsApplicationData = 0x0A000000, // unused combination
         // 022 parts: other versions' spellings of members above
         HwProfileClone = HWProfileClone,
+        // 024 Hyper-V: a template whose virtual machines are reconstructed from a full copy of the replica disk
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NonPersistentVM = 0x22000000,  // unused combination of bits 29 and 25
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -160,14 +160,62 @@ namespace ZenvoNor.Provider.VM.HyperV
             get { return vmOpticalDriveList; }
         }
 
-        internal List<ManagementObject> SyntheticNICList
+        /// <summary>合成ネットワークアダプタ（アドレス、接続先ネットワーク、帯域制御）</summary>
+        internal List<SyntheticNIC> SyntheticNICList
         {
-            get { return syntheticNICList; }
+            get { return syntheticNICList.ConvertAll(ToSyntheticNIC); }
         }
 
-        internal List<ManagementObject> EmulatedNICList
+        /// <summary>レガシーネットワークアダプタ（番号は 1 から、アドレス、接続先ネットワーク）</summary>
+        internal List<EmulatedNIC> EmulatedNICList
         {
-            get { return emulatedNICList; }
+            get
+            {
+                List<EmulatedNIC> list = new List<EmulatedNIC>();
+                foreach (ManagementObject nic in emulatedNICList)
+                {
+                    EmulatedNIC e = new EmulatedNIC();
+                    e.index = (list.Count + 1).ToString();
+                    e.address = GetString(nic, PROPERTY_ADDRESS);
+                    e.network = GetNICNetworkName(nic);
+                    list.Add(e);
+                }
+                return list;
+            }
+        }
+
+        private SyntheticNIC ToSyntheticNIC(ManagementObject nic)
+        {
+            SyntheticNIC s = new SyntheticNIC();
+            string[] ids = nic[PROPERTY_VIRTUAL_SYSTEM_IDENTIFIERS] as string[];
+            s.guid = ids != null && ids.Length > 0 ? ids[0] : null;
+            s.address = GetString(nic, PROPERTY_ADDRESS);
+            s.network = GetNICNetworkName(nic);
+            if (scope.IsLaterWS2012R2)
+            {
+                // v2 keeps the bandwidth control in the port's feature setting; a port without one
+                // is not limited.
+                using (ManagementObject bandwidth = HyperVWMIV2.GetBandwidthSettingByNIC(scope, nic))
+                {
+                    if (bandwidth != null)
+                    {
+                        s.limit = GetValue<ulong>(bandwidth, PROPERTY_LIMIT);
+                        s.burstlimit = GetValue<ulong>(bandwidth, PROPERTY_BANDWIDTH_BURST_LIMIT);
+                        s.burstsize = GetValue<ulong>(bandwidth, PROPERTY_BANDWIDTH_BURST_SIZE);
+                    }
+                }
+            }
+            return s;
+        }
+
+        /// <summary>アダプタの接続先ネットワーク名（接続されていなければ null）</summary>
+        private string GetNICNetworkName(ManagementObject nic)
+        {
+            if (scope.IsLaterWS2012R2)
+            {
+                return scope.GetNetworkNameV2(nic, null);
+            }
+            return scope.GetNetworkName(nic[PROPERTY_CONNECTION] as string[], null);
         }
 
         /// <summary>第2世代（UEFI）の仮想マシンか</summary>
@@ -886,6 +934,110 @@ namespace ZenvoNor.Provider.VM.HyperV
             return ToList(GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_EMULATED_NIC_V2 : RESOURCE_SUBTYPE_EMULATED_NIC));
         }
 
+        /// <summary>レガシーネットワークアダプタ（WMI v2 の Msvm_EmulatedEthernetPortSettingData）を返します。</summary>
+        internal List<ManagementObject> GetEmulatedNICInV2()
+        {
+            return GetNICsInV2(null, CLASS_MSVM_EMULATED_ETHERNET_PORT_SETTING_DATA);
+        }
+
+        /// <summary>合成ネットワークアダプタ（WMI v2 の Msvm_SyntheticEthernetPortSettingData）を返します。</summary>
+        internal List<ManagementObject> GetSyntheticNICInV2()
+        {
+            return GetNICsInV2(null, CLASS_MSVM_SYNTHETIC_ETHERNET_PORT_SETTING_DATA);
+        }
+
+        /// <summary>
+        /// レガシーネットワークアダプタ（snapshot を指定すればそのスナップショットのもの）と、その InstanceID ごとの
+        /// ポートの機能設定（セキュリティ、帯域、オフロード）を返します。
+        /// </summary>
+        internal Dictionary<string, VirtualNICFeatureSetting> GetEmulatedNICSettings(Snapshot snapshot, out List<ManagementObject> nics)
+        {
+            nics = GetNICsInV2(snapshot, CLASS_MSVM_EMULATED_ETHERNET_PORT_SETTING_DATA);
+            return GetNICFeatureSettings(nics);
+        }
+
+        /// <summary>合成ネットワークアダプタについて GetEmulatedNICSettings と同じものを返します。</summary>
+        internal Dictionary<string, VirtualNICFeatureSetting> GetSyntheticNICSettings(Snapshot snapshot, out List<ManagementObject> nics)
+        {
+            nics = GetNICsInV2(snapshot, CLASS_MSVM_SYNTHETIC_ETHERNET_PORT_SETTING_DATA);
+            return GetNICFeatureSettings(nics);
+        }
+
+        private List<ManagementObject> GetNICsInV2(Snapshot snapshot, string className)
+        {
+            string instanceId;
+            if (snapshot == null)
+            {
+                using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+                {
+                    instanceId = GetString(sd, PROPERTY_INSTANCEID);
+                }
+            }
+            else
+            {
+                using (ManagementObject snap = GetSnapshotByName(snapshot.Name))
+                {
+                    if (snap == null)
+                    {
+                        throw new OperationException(string.Format(Resources.MSG_NOT_FOUND_SNAPSHOT, snapshot.Name));
+                    }
+                    instanceId = GetString(snap, PROPERTY_INSTANCEID);
+                }
+            }
+            return ToList(HyperVWMIV2.GetSpecifiedResourcesByClassNameAndCondition(scope, instanceId, null, className));
+        }
+
+        private Dictionary<string, VirtualNICFeatureSetting> GetNICFeatureSettings(List<ManagementObject> nics)
+        {
+            Dictionary<string, VirtualNICFeatureSetting> settings = new Dictionary<string, VirtualNICFeatureSetting>();
+            foreach (ManagementObject nic in nics)
+            {
+                ManagementPath connection;
+                Dictionary<PortFeatureType, ManagementObject> features = HyperVWMIV2.GetFeatureSettingByNIC(scope, nic, out connection);
+                VirtualNICFeatureSetting setting = new VirtualNICFeatureSetting();
+                ManagementObject feature;
+                if (features != null && features.TryGetValue(PortFeatureType.Security, out feature) && feature != null)
+                {
+                    setting.Security = new SecurityFeatureSetting();
+                    setting.Security.AllowMacSpoofing = GetValue<bool>(feature, PROPERTY_ALLOW_MAC_SPOOFING);
+                    setting.Security.EnableDhcpGuard = GetValue<bool>(feature, PROPERTY_ENABLE_DHCP_GUARD);
+                    setting.Security.EnableRouterGuard = GetValue<bool>(feature, PROPERTY_ENABLE_ROUTER_GUARD);
+                    setting.Security.MonitorMode = GetValue<byte>(feature, PROPERTY_MONITOR_MODE);
+                    setting.Security.AllowTeaming = GetValue<bool>(feature, PROPERTY_ALLOW_TEAMING);
+                }
+                if (features != null && features.TryGetValue(PortFeatureType.Bandwidth, out feature) && feature != null)
+                {
+                    setting.Bandwidth = new BandwidthFeatureSetting();
+                    setting.Bandwidth.Reservation = GetValue<ulong>(feature, PROPERTY_RESERVATION);
+                    setting.Bandwidth.Limit = GetValue<ulong>(feature, PROPERTY_LIMIT);
+                    setting.Bandwidth.BurstSize = GetValue<ulong>(feature, PROPERTY_BANDWIDTH_BURST_SIZE);
+                    setting.Bandwidth.BurstLimit = GetValue<ulong>(feature, PROPERTY_BANDWIDTH_BURST_LIMIT);
+                }
+                if (features != null && features.TryGetValue(PortFeatureType.Offload, out feature) && feature != null)
+                {
+                    setting.Offload = new OffloadFeatureSetting();
+                    setting.Offload.VMQOffloadWeight = GetValue<uint>(feature, PROPERTY_VMQ_OFFLOAD_WEIGHT);
+                    setting.Offload.IPSecOffloadLimit = GetValue<uint>(feature, PROPERTY_IPSEC_OFFLOAD_LIMIT);
+                    setting.Offload.IOVOffloadWeight = GetValue<uint>(feature, PROPERTY_IOV_OFFLOAD_WEIGHT);
+                }
+                settings[GetString(nic, PROPERTY_INSTANCEID)] = setting;
+            }
+            return settings;
+        }
+
+        /// <summary>アダプタのポートの機能設定（なければ null）と、ポートの接続設定のパスを返します。</summary>
+        internal Dictionary<PortFeatureType, ManagementObject> GetFeatureSettingByNIC(ManagementObject nic, out ManagementPath ethernetConnectionSetting)
+        {
+            return HyperVWMIV2.GetFeatureSettingByNIC(scope, nic, out ethernetConnectionSetting);
+        }
+
+        /// <summary>アダプタにポートの接続設定（Msvm_EthernetPortAllocationSettingData）を追加します。</summary>
+        internal uint AddEthernetPortAllocationSettingData(ManagementPath csPath, string portGroupName, ManagementPath nicPath, ManagementPath vsPath,
+            out ManagementPath resultPortPath, out HyperVJob job)
+        {
+            return HyperVWMIV2.AddEthernetPortAllocationSettingData(scope, csPath, portGroupName, nicPath, vsPath, out resultPortPath, out job);
+        }
+
         /// <summary>合成・レガシーの全ネットワークアダプタを返します。</summary>
         internal List<ManagementObject> GetEthernetList()
         {
@@ -1012,6 +1164,56 @@ namespace ZenvoNor.Provider.VM.HyperV
                 total += disk.info.FileSize + disk.GetAllDiffSize();
             }
             return total;
+        }
+
+        /// <summary>
+        /// 各仮想ディスク（と光学ドライブのイメージ）のデータストアを、ファイルを含むホストのボリュームのうち
+        /// 名前が最も長く一致するものにします（どのボリュームにもなければ null）。
+        /// </summary>
+        internal void SetDatastore()
+        {
+            SetDatastore(false);
+        }
+
+        /// <summary>refreshVolumes: 先にホストのボリューム一覧を読み直します（別のホストへ移動した後など）。</summary>
+        internal void SetDatastore(bool refreshVolumes)
+        {
+            if (refreshVolumes || scope.VolumeList == null)
+            {
+                scope.UpdateVolumeList();
+            }
+            foreach (VMDisk disk in vmDiskList)
+            {
+                SetDatastore(disk.info);
+            }
+            foreach (VMDisk drive in vmOpticalDriveList)
+            {
+                SetDatastore(drive.info);
+            }
+        }
+
+        private void SetDatastore(VHDInfo info)
+        {
+            info.DataStore = null;
+            if (string.IsNullOrEmpty(info.Path))
+            {
+                return;
+            }
+            foreach (VolumeInfo volume in scope.VolumeList)
+            {
+                if (!string.IsNullOrEmpty(volume.Name) && info.Path.StartsWith(volume.Name, StringComparison.OrdinalIgnoreCase)
+                    && (info.DataStore == null || volume.Name.Length > info.DataStore.Length))
+                {
+                    info.DataStore = volume.Name;
+                    info.VolumeInfo = volume;
+                }
+            }
+        }
+
+        /// <summary>仮想ディスクのデータストアのボリューム（空き容量など）を返します。</summary>
+        internal VolumeInfo GetDatastore(VHDInfo info)
+        {
+            return scope.GetVolume(info, scope.VolumeList);
         }
 
         /// <summary>ディスクの一覧を読み直します。</summary>

@@ -167,7 +167,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             uint rStatus;
             // Non-persistent machines get a full copy of the replica disk, while other machines
             // get a differencing disk that stays tied to the replica's root snapshot disk.
-            if ((this.Template.Type & MachineType.NonPersistentVM) == MachineType.NonPersistentVM)
+            if ((this.Template.Type & ScenarioType.NonPersistentVM) == ScenarioType.NonPersistentVM)
             {
                 // Copy File
                 CopyFile(target.Scope, this.newVHDPath, this.replicaVHDPath);
@@ -276,7 +276,7 @@ namespace ZenvoNor.Provider.VM.HyperV
 
             var vmStructure = HyperVVMMachine.Convert(target);
             //replace machine type
-            if ((this.Template.Type & MachineType.NonPersistentVM) == MachineType.NonPersistentVM)
+            if ((this.Template.Type & ScenarioType.NonPersistentVM) == ScenarioType.NonPersistentVM)
             {
                 vmStructure.Model.MachineSubType |= MachineSubType.ScenarioVM;
             }
@@ -332,7 +332,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         private void PreCheckReplica(HyperVVM replica)
         {
             // Non Persistent VM
-            if ((this.Template.Type & MachineType.NonPersistentVM) == MachineType.NonPersistentVM)
+            if ((this.Template.Type & ScenarioType.NonPersistentVM) == ScenarioType.NonPersistentVM)
             {
                 this.replicaVHDPath = GetReplicaVHDPath(replica, null);
                 return;
