@@ -51,6 +51,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         private ulong maxMemoryBlocksPerNumaNode;
         private Dictionary<string, string> kvp = new Dictionary<string, string>();
         private List<VMService> servicesList = new List<VMService>();
+        private BootSourceOrder bootSourceOrder;
         #endregion
 
         #region Constructors
@@ -773,6 +774,71 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
+        /// <summary>
+        /// 仮想ハードディスクのストレージ QoS（IOPS の上限・予約・単位）を、この仮想マシンの該当するストレージ割り当てに
+        /// 入れた ModifyResources 用の埋め込みインスタンスを返します。この仮想マシンにないファイルは除かれます。
+        /// </summary>
+        internal string[] GetVirtualHardDiskSettingData(List<VirtualHardDiskSetting> settings)
+        {
+            List<string> resources = new List<string>();
+            foreach (VirtualHardDiskSetting setting in settings)
+            {
+                using (ManagementObject storage = GetStorageAllocationSettingData(setting.DiskFileName))
+                {
+                    if (storage == null)
+                    {
+                        continue;
+                    }
+                    storage[PROPERTY_IOPS_LIMIT] = setting.IOPSLimit;
+                    storage[PROPERTY_IOPS_RESERVATION] = setting.IOPSReservation;
+                    if (!string.IsNullOrEmpty(setting.IOPSAllocationUnits))
+                    {
+                        storage[PROPERTY_IOPS_ALLOCATION_UNITS] = setting.IOPSAllocationUnits;
+                    }
+                    resources.Add(storage.GetText(TextFormat.CimDtd20));
+                }
+            }
+            return resources.ToArray();
+        }
+
+        internal string[] GetVirtualHardDiskSettingData(VirtualHardDiskSetting setting)
+        {
+            return GetVirtualHardDiskSettingData(new List<VirtualHardDiskSetting> { setting });
+        }
+
+        /// <summary>
+        /// 統合サービス（シャットダウン、時刻同期、KVP、ハートビート、VSS、ゲストサービス）それぞれの EnabledState。
+        /// ない統合サービスは 0 のままです。
+        /// </summary>
+        internal IntergrationService IntergrationServiceStatus
+        {
+            get
+            {
+                IntergrationService status = new IntergrationService();
+                using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+                using (ManagementObjectCollection components = HyperVWMI.GetResources(scope, sd.Path))
+                {
+                    foreach (ManagementObject component in components)
+                    {
+                        using (component)
+                        {
+                            ushort state = GetValue<ushort>(component, PROPERTY_ENABLED_STATE);
+                            switch (component.ClassPath.ClassName)
+                            {
+                                case "Msvm_ShutdownComponentSettingData": status.ShutdownEnabled = state; break;
+                                case "Msvm_TimeSyncComponentSettingData": status.TimeSyncEnabled = state; break;
+                                case "Msvm_KvpExchangeComponentSettingData": status.KvpExchangeEnabled = state; break;
+                                case "Msvm_HeartbeatComponentSettingData": status.HeartbeatEnabled = state; break;
+                                case "Msvm_VssComponentSettingData": status.VssEnabled = state; break;
+                                case "Msvm_GuestServiceInterfaceComponentSettingData": status.GuestServiceInterfaceEnabled = state; break;
+                            }
+                        }
+                    }
+                }
+                return status;
+            }
+        }
+
         /// <summary>指定のリソース（コントローラなど）に接続されたリソースを返します。</summary>
         internal ManagementObjectCollection GetSpecifiedResourcesByParent(string parentPath)
         {
@@ -1036,6 +1102,85 @@ namespace ZenvoNor.Provider.VM.HyperV
             out ManagementPath resultPortPath, out HyperVJob job)
         {
             return HyperVWMIV2.AddEthernetPortAllocationSettingData(scope, csPath, portGroupName, nicPath, vsPath, out resultPortPath, out job);
+        }
+
+        /// <summary>
+        /// 第2世代の仮想マシンの起動順序: 起動エントリ（Msvm_BootSourceSettingData）のパスと、それが指すデバイスの
+        /// パス（OtherLocation）の組。初めて読むときに仮想マシンの設定から作ります。
+        /// </summary>
+        internal BootSourceOrder BootSourceOrder
+        {
+            get
+            {
+                if (bootSourceOrder == null)
+                {
+                    using (ManagementObject sd = HyperVWMI.GetSettingDataBase(scope, csPath))
+                    {
+                        SetBootSourceMapping(sd);
+                    }
+                }
+                return bootSourceOrder;
+            }
+        }
+
+        /// <summary>
+        /// 指定の仮想システム設定（Msvm_VirtualSystemSettingData）の BootSourceOrder から起動順序を読み、この仮想マシンの
+        /// 起動順序として保持して返します。デバイスのパスはホストと名前空間を含む形にそろえます。
+        /// </summary>
+        internal BootSourceOrder SetBootSourceMapping(ManagementObject vssd)
+        {
+            BootSourceOrder order = new BootSourceOrder();
+            order.BootSourceMapping = new List<KeyValuePair<string, string>>();
+            string[] sources = vssd[PROPERTY_BOOT_SOURCE_ORDER] as string[];
+            if (sources != null)
+            {
+                foreach (string source in sources)
+                {
+                    using (ManagementObject boot = new ManagementObject(scope.ScopeV2, new ManagementPath(source), null))
+                    {
+                        string device = GetString(boot, "OtherLocation");
+                        if (!string.IsNullOrEmpty(device))
+                        {
+                            ManagementPath path = new ManagementPath(device);
+                            if (string.IsNullOrEmpty(path.Server))
+                            {
+                                path.Server = scope.ScopeV2.Path.Server;
+                                path.NamespacePath = scope.ScopeV2.Path.NamespacePath;
+                            }
+                            device = path.Path;
+                        }
+                        order.BootSourceMapping.Add(new KeyValuePair<string, string>(source, device));
+                    }
+                }
+            }
+            this.bootSourceOrder = order;
+            return order;
+        }
+
+        /// <summary>
+        /// ネットワークプロファイルの送信側の帯域制御を、その番号（1 から、合成・レガシーの順）のアダプタに反映します。
+        /// Enable なら平均・ピーク・バーストを設定し、それ以外なら帯域設定を外します。該当するアダプタがなければ何もしません。
+        /// </summary>
+        internal uint BandwidthControl(NetworkProfile profile, out HyperVJob job)
+        {
+            job = null;
+            List<ManagementObject> nics = GetEthernetList();
+            if (profile.IndexId < 1 || nics.Count < profile.IndexId)
+            {
+                Logger.Debug.Log("Unknown NIC index: {0}", profile.IndexId);
+                return 0;
+            }
+            ManagementObject nic = nics[profile.IndexId - 1];
+            TrafficShapingPolicy policy = HyperVUtility.GetOutTrafficShapingPolicy(profile);
+            if (policy != null && policy.BandControl == BandControlType.Enable)
+            {
+                TrafficShapingInfo data = new TrafficShapingInfo();
+                data.AverageBandwidth = policy.AverageBandwidth;
+                data.PeakBandwidth = policy.PeakBandwidth;
+                data.BurstSize = policy.BurstSize;
+                return scope.EnableBandControl(nic, scope, data, out job);
+            }
+            return scope.DisableBandControl(nic, scope, out job);
         }
 
         /// <summary>合成・レガシーの全ネットワークアダプタを返します。</summary>
