@@ -52,6 +52,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         private Dictionary<string, string> kvp = new Dictionary<string, string>();
         private List<VMService> servicesList = new List<VMService>();
         private BootSourceOrder bootSourceOrder;
+        private string[] scsiTable;
         #endregion
 
         #region Constructors
@@ -990,6 +991,77 @@ namespace ZenvoNor.Provider.VM.HyperV
             return null;
         }
 
+        /// <summary>
+        /// SCSI コントローラの ID（InstanceID の 2 番目の部分）をバス番号（作成順、0 から 3）ごとに持つ表。
+        /// 初めて読むときに仮想マシンのコントローラから作ります。
+        /// </summary>
+        internal string[] SCSITable
+        {
+            get
+            {
+                if (scsiTable == null)
+                {
+                    scsiTable = new string[4];
+                    int busNumber = 0;
+                    using (ManagementObjectCollection controllers = GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_SCSI_CONTROLLER_V2 : RESOURCE_SUBTYPE_SCSI_CONTROLLER))
+                    {
+                        foreach (ManagementObject c in controllers)
+                        {
+                            using (c)
+                            {
+                                string[] ids = GetString(c, PROPERTY_INSTANCEID).Split('\\');
+                                if (busNumber < scsiTable.Length && ids.Length > 1)
+                                {
+                                    scsiTable[busNumber] = ids[1];
+                                }
+                                busNumber++;
+                            }
+                        }
+                    }
+                }
+                return scsiTable;
+            }
+        }
+
+        /// <summary>新しく作った SCSI コントローラの ID をバス番号に記録します。</summary>
+        internal void SetSCSIControllerID(int busNumber, string id)
+        {
+            SCSITable[busNumber] = id;
+        }
+
+        /// <summary>SCSI コントローラ（バス番号順）を、ディスクコントローラの部品にする形で返します。</summary>
+        internal List<SCSIController> ScsiControllerList
+        {
+            get
+            {
+                List<SCSIController> list = new List<SCSIController>();
+                using (ManagementObjectCollection controllers = GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_SCSI_CONTROLLER_V2 : RESOURCE_SUBTYPE_SCSI_CONTROLLER))
+                {
+                    foreach (ManagementObject c in controllers)
+                    {
+                        using (c)
+                        {
+                            SCSIController controller = new SCSIController();
+                            controller.ResourceType = GetValue<ushort>(c, PROPERTY_RESOURCE_TYPE);
+                            controller.Name = GetString(c, PROPERTY_RESOURCE_SUB_TYPE);
+                            controller.ControllerType = ControllerType.SCSI;
+                            controller.ControllerID = (ushort)list.Count;
+                            list.Add(controller);
+                        }
+                    }
+                }
+                return list;
+            }
+        }
+
+        /// <summary>合成・レガシーの全ネットワークアダプタ（WMI v2）を返します。</summary>
+        internal List<ManagementObject> GetEthernetListInV2()
+        {
+            List<ManagementObject> list = GetSyntheticNICInV2();
+            list.AddRange(GetEmulatedNICInV2());
+            return list;
+        }
+
         internal List<ManagementObject> GetSyntheticEthernet()
         {
             return ToList(GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_SYNTHETIC_NIC_V2 : RESOURCE_SUBTYPE_SYNTHETIC_NIC));
@@ -1414,6 +1486,35 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
             }
             return signatures;
+        }
+
+        /// <summary>
+        /// CMDB に記録する仮想マシンの構成: 構成ファイル（現在の構成）のパス（名前 ConfigurationFilePath、種別 Path）。
+        /// </summary>
+        internal List<MachineConfiguration> MachineConfigurations
+        {
+            get
+            {
+                List<MachineConfiguration> configurations = new List<MachineConfiguration>();
+                MachineConfiguration file = new MachineConfiguration();
+                file.Name = ConfigurationFilePath;
+                file.Type = MachineConfigrationType.Path;
+                file.Data = GetCurrentVirtualSystemFilePath();
+                configurations.Add(file);
+                return configurations;
+            }
+        }
+
+        /// <summary>
+        /// 仮想ディスクの用途: システムディスク（パスが systemDiskPath と同じ）なら SystemDisk、それ以外は ExtendedDisk。
+        /// </summary>
+        internal ZenvoNor.DiskType GetDiskType(VMDisk disk, string systemDiskPath)
+        {
+            if (!string.IsNullOrEmpty(systemDiskPath) && string.Equals(disk.info.Path, systemDiskPath, StringComparison.OrdinalIgnoreCase))
+            {
+                return ZenvoNor.DiskType.SystemDisk;
+            }
+            return ZenvoNor.DiskType.ExtendedDisk;
         }
 
         /// <summary>仮想マシンの構成ファイル（現在の構成）のパス</summary>
