@@ -1169,6 +1169,49 @@ namespace ZenvoNor.Provider.VM.HyperV
             return HyperVWMIV2.GetFeatureSettingByNIC(scope, nic, out ethernetConnectionSetting);
         }
 
+        /// <summary>
+        /// アダプタ（nicPath）を仮想スイッチにつなぐ（WMI v2）: ポートグループ名のポートの接続設定を、スイッチを接続先にして
+        /// 追加します。port には追加した接続設定が返ります。
+        /// </summary>
+        internal uint ConnectNicToVirtualSwitchV2(ManagementPath nicPath, ManagementObject vs, string portGroupName, out ManagementPath port, out HyperVJob job)
+        {
+            return HyperVWMIV2.AddEthernetPortAllocationSettingData(scope, csPath, portGroupName, nicPath, vs.Path, out port, out job);
+        }
+
+        /// <summary>
+        /// アダプタ（nicPath）を仮想スイッチにつなぐ（WMI v1）: スイッチにポートグループ名のポートを作り、その VLAN を設定して、
+        /// アダプタの接続先をそのポートに変えます。port には、それまでアダプタがつながっていたポート（なければ null）が返ります。
+        /// </summary>
+        internal uint ConnectNetwork(ManagementPath nicPath, ManagementObject vs, string portGroupName, int vlanId, out ManagementPath port, out HyperVJob job)
+        {
+            using (ManagementObject nic = new ManagementObject(scope.Scope, nicPath, null))
+            using (ManagementObject newPort = scope.CreateSwitchPort(vs, portGroupName))
+            {
+                scope.SetVlanId(GetString(vs, PROPERTY_NAME), GetString(newPort, PROPERTY_NAME), vlanId);
+                string[] connection = nic[PROPERTY_CONNECTION] as string[];
+                port = connection != null && connection.Length > 0 && !string.IsNullOrEmpty(connection[0]) ? new ManagementPath(connection[0]) : null;
+                nic[PROPERTY_CONNECTION] = new string[] { newPort.Path.Path };
+                return ModifyResources(new string[] { nic.GetText(TextFormat.CimDtd20) }, out job);
+            }
+        }
+
+        /// <summary>
+        /// アダプタを切り離す設定（WMI v1）: 接続先を外したアダプタの ModifyResources 用埋め込みインスタンスを返し、
+        /// portPath にそれまでの接続先ポートを返します。つながっていなければ null と null。
+        /// </summary>
+        internal string GetDisconnectNetWorkSetting(ManagementObject nic, out ManagementPath portPath)
+        {
+            string[] connection = nic[PROPERTY_CONNECTION] as string[];
+            if (connection == null || connection.Length == 0 || string.IsNullOrEmpty(connection[0]))
+            {
+                portPath = null;
+                return null;
+            }
+            portPath = new ManagementPath(connection[0]);
+            nic[PROPERTY_CONNECTION] = null;
+            return nic.GetText(TextFormat.CimDtd20);
+        }
+
         /// <summary>アダプタにポートの接続設定（Msvm_EthernetPortAllocationSettingData）を追加します。</summary>
         internal uint AddEthernetPortAllocationSettingData(ManagementPath csPath, string portGroupName, ManagementPath nicPath, ManagementPath vsPath,
             out ManagementPath resultPortPath, out HyperVJob job)
@@ -1515,6 +1558,59 @@ namespace ZenvoNor.Provider.VM.HyperV
                 return ZenvoNor.DiskType.SystemDisk;
             }
             return ZenvoNor.DiskType.ExtendedDisk;
+        }
+
+        /// <summary>チェックポイントの差分ディスク（.avhd/.avhdx）から親をたどり、差分でない元のディスクのパスを返します。</summary>
+        internal string GetParentOfAVHD(string avhdPath)
+        {
+            string path = avhdPath;
+            while (!string.IsNullOrEmpty(path) && IsAvhdSuffix(path))
+            {
+                VHDInfo info = scope.GetVirtualHardDiskInfo(path);
+                path = info != null ? info.ParentPath : null;
+            }
+            return path;
+        }
+
+        /// <summary>仮想マシンの各ディスクにつながるチェックポイントの差分ディスク（.avhd/.avhdx）のパスを返します。</summary>
+        internal List<string> GetAVHDList()
+        {
+            List<string> list = new List<string>();
+            foreach (VMDisk disk in vmDiskList)
+            {
+                string path = disk.info.Path;
+                while (!string.IsNullOrEmpty(path) && IsAvhdSuffix(path))
+                {
+                    list.Add(path);
+                    VHDInfo info = scope.GetVirtualHardDiskInfo(path);
+                    path = info != null ? info.ParentPath : null;
+                }
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// VHDX の場合、仮想マシンに今つながっているディスクファイル（チェックポイントがあればその差分ディスク）の
+        /// 親をたどって path に行き着けば、そのつながっているファイルのパスを返します。行き着かなければ path のまま。
+        /// </summary>
+        internal string GetCurrentDiskByVhdx(VMDisk vmDisk, string path)
+        {
+            string current = vmDisk.info.Path;
+            string p = current;
+            while (!string.IsNullOrEmpty(p))
+            {
+                if (string.Equals(p, path, StringComparison.OrdinalIgnoreCase))
+                {
+                    return current;
+                }
+                if (!IsAvhdSuffix(p))
+                {
+                    break;
+                }
+                VHDInfo info = scope.GetVirtualHardDiskInfo(p);
+                p = info != null ? info.ParentPath : null;
+            }
+            return path;
         }
 
         /// <summary>仮想マシンの構成ファイル（現在の構成）のパス</summary>
