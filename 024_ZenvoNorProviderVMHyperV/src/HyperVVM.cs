@@ -370,6 +370,23 @@ namespace ZenvoNor.Provider.VM.HyperV
         }
 
         /// <summary>
+        /// 指定の仮想システム設定（スナップショットのものなど）から、Update の Setting と同じ設定値を読み込みます。
+        /// </summary>
+        internal void SetSettingData(ManagementObject sd)
+        {
+            if (scope.IsLaterWS2012R2)
+            {
+                SetGlobalSetting(sd);
+            }
+            else
+            {
+                this.uuid = ToGuid(GetString(sd, PROPERTY_BIOSGUID));
+                this.bootOrder = sd[PROPERTY_BOOTORDER] as ushort[];
+            }
+            this.version = GetString(sd, PROPERTY_VERSION);
+        }
+
+        /// <summary>
         /// 要求された情報を WMI から読み直します。
         /// </summary>
         internal void Update(RequiredVMInfo r)
@@ -1609,6 +1626,26 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
                 VHDInfo info = scope.GetVirtualHardDiskInfo(p);
                 p = info != null ? info.ParentPath : null;
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// 新しく作る仮想ハードディスクのパス: rootPath（null ならホストの既定の VHD フォルダ）に、name（null なら仮想マシンの表示名）
+        /// の名前で置きます。拡張子は、isSpecifiedExtension か参照するファイル diskType がなければ diskFormat のもの
+        /// （.vhd/.vhdx）、そうでなければ diskType の拡張子です。同じ名前のファイルがあれば "_1"、"_2" … を付けます。
+        /// </summary>
+        internal string CreateVHDPath(string rootPath, string name, bool isSpecifiedExtension, string diskType, VirtualHardDiskFormat diskFormat)
+        {
+            string directory = rootPath ?? scope.DefaultVirtualHardDiskPath ?? string.Empty;
+            string baseName = name ?? elementName;
+            string extension = isSpecifiedExtension || string.IsNullOrEmpty(diskType)
+                ? (diskFormat == VirtualHardDiskFormat.vhdx ? ".vhdx" : ".vhd")
+                : System.IO.Path.GetExtension(diskType);
+            string path = System.IO.Path.Combine(directory, baseName + extension);
+            for (int i = 1; scope.IsExistFile(path) || string.Equals(path, diskType, StringComparison.OrdinalIgnoreCase); i++)
+            {
+                path = System.IO.Path.Combine(directory, string.Format("{0}_{1}{2}", baseName, i, extension));
             }
             return path;
         }
