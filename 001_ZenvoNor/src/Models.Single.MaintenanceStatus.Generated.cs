@@ -27,6 +27,8 @@ public enum MaintenanceStatus
     // 030 placement: other spellings of On (in maintenance) and Off
     Maintenance = On,
     InMaintenance = On,
+    // 035 PIM: another spelling of On (in maintenance)
+    IN = On,
     MaintenanceNow = On,
     NotMaintenance = Off,
     // 030 placement: maintenance reserved for a machine
@@ -47,4 +49,9 @@ public enum MaintenanceStatus
     Resetting = 687,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Setting = 688,
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    NORMAL = Normal,
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Set = 1503,
 }

@@ -1,15 +1,18 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
 using WebConsole.Business;
 using WebConsole.Serialize;
+using Serialize = WebConsole.Serialize;
 using WebConsole.Web.Util;
 
 using ZenvoNor;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Model;
 using log4net;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 /// <summary>
 /// PortDetailAction class

@@ -1,9 +1,11 @@
 using System;
+using System.Linq;
 using System.Web;
 using System.Collections.Generic;
 using System.Collections;
 
 using WebConsole.Serialize;
+using Serialize = WebConsole.Serialize;
 using WebConsole.Web.Util;
 using WebConsole.Business;
 
@@ -11,6 +13,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using log4net;
+using NetworkUtility = WebConsole.Web.Util.NetworkUtility;
 
 /// <summary>
 /// VlanSettingAction class
