@@ -1668,7 +1668,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
             foreach (DiskPartition diskpartition in diskpartitions)
             {
-                if ((diskpartition.Type & DiskPartitionType.VMFS) == DiskPartitionType.VMFS)
+                if ((diskpartition.Type & DiskType.FileStore) == DiskType.FileStore)
                 {
                     int i = 0;
                     if (diskpartition.Name.StartsWith(@"\\"))
