@@ -1071,6 +1071,96 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
+        /// <summary>
+        /// 動的 MAC アドレスのアダプタについて、いま割り当てられているアドレスを静的 MAC アドレスとして固定する
+        /// ModifyResources 用の埋め込みインスタンスを返します（動的アドレスは起動中にしか割り当てられていません）。
+        /// managedStatus はどの呼び出し元もその規則を示していないため読みません。
+        /// </summary>
+        internal List<string> UpdateMacaddressSetting(ManagedStatus managedStatus)
+        {
+            List<string> modified = new List<string>();
+            foreach (ManagementObject nic in GetEthernetList())
+            {
+                using (nic)
+                {
+                    string address = GetString(nic, PROPERTY_ADDRESS);
+                    if (GetValue<bool>(nic, PROPERTY_STATIC_MAC_ADDRESS) || ToMacValue(address) == 0)
+                    {
+                        continue;
+                    }
+                    nic[PROPERTY_STATIC_MAC_ADDRESS] = true;
+                    nic[PROPERTY_ADDRESS] = address;
+                    modified.Add(nic.GetText(TextFormat.CimDtd20));
+                }
+            }
+            return modified;
+        }
+
+        /// <summary>
+        /// 新しく見つかった仮想マシンのアダプタの MAC アドレスは構成に現れたので、MAC アドレスの払い出しで予約中の
+        /// ものから外します。
+        /// </summary>
+        internal void CheckMacAddress()
+        {
+            List<ulong> macs = GetMacAddressValues();
+            AssignMacAddress.GetInstance().RemovePreallocatedMacs(macs);
+        }
+
+        /// <summary>
+        /// 削除前に読むもの: アダプタの接続先のスイッチポート（WMI v1。v2 のポートの接続設定は仮想マシンと一緒に消えます）と、
+        /// アダプタの MAC アドレス（削除後に予約から外すもの）。
+        /// </summary>
+        internal List<string> GetPortList(out List<ulong> macAddressList)
+        {
+            List<string> ports = new List<string>();
+            macAddressList = GetMacAddressValues();
+            if (scope.IsLaterWS2012R2)
+            {
+                return ports;
+            }
+            foreach (ManagementObject nic in GetEthernetList())
+            {
+                using (nic)
+                {
+                    string[] connection = nic[PROPERTY_CONNECTION] as string[];
+                    if (connection != null && connection.Length > 0 && !string.IsNullOrEmpty(connection[0]))
+                    {
+                        ports.Add(connection[0]);
+                    }
+                }
+            }
+            return ports;
+        }
+
+        private List<ulong> GetMacAddressValues()
+        {
+            List<ulong> macs = new List<ulong>();
+            foreach (ManagementObject nic in GetEthernetList())
+            {
+                using (nic)
+                {
+                    ulong value = ToMacValue(GetString(nic, PROPERTY_ADDRESS));
+                    if (value != 0)
+                    {
+                        macs.Add(value);
+                    }
+                }
+            }
+            return macs;
+        }
+
+        /// <summary>"00155D0A0B0C" や "00-15-5D-0A-0B-0C" の形の MAC アドレスを数にします（読めなければ 0）。</summary>
+        private static ulong ToMacValue(string address)
+        {
+            ulong value;
+            if (string.IsNullOrEmpty(address)
+                || !ulong.TryParse(address.Replace("-", "").Replace(":", ""), System.Globalization.NumberStyles.AllowHexSpecifier, null, out value))
+            {
+                return 0;
+            }
+            return value;
+        }
+
         /// <summary>合成・レガシーの全ネットワークアダプタ（WMI v2）を返します。</summary>
         internal List<ManagementObject> GetEthernetListInV2()
         {
