@@ -53,6 +53,8 @@ namespace ZenvoNor.Provider.VM.HyperV
         private List<VMService> servicesList = new List<VMService>();
         private BootSourceOrder bootSourceOrder;
         private string[] scsiTable;
+        private string username;
+        private string password;
         #endregion
 
         #region Constructors
@@ -1159,6 +1161,65 @@ namespace ZenvoNor.Provider.VM.HyperV
                 return 0;
             }
             return value;
+        }
+
+        /// <summary>ゲスト OS の管理用アカウントのユーザー名（GetVMAccountInfo が読みます）</summary>
+        internal string Username
+        {
+            get { return username; }
+        }
+
+        /// <summary>
+        /// ゲスト OS の管理用アカウント（CMDB のマシンのアカウント）を読みます。設定されていなければ OperationException。
+        /// </summary>
+        internal void GetVMAccountInfo(Machine machine)
+        {
+            MachineAccount account = DaoUtility.GetMachineAccount(machine);
+            if (account == null || string.IsNullOrEmpty(account.UserName))
+            {
+                throw new OperationException(string.Format(Resources.MSG_VM_ACCOUNT_NOT_CONFIGURED, elementName));
+            }
+            this.username = account.UserName;
+            this.password = account.Password == null ? "" : Encoding.Decode(account.Password);
+        }
+
+        /// <summary>
+        /// ゲスト OS のサービス（表示名、名前、開始モード、状態、遅延開始）を、ホストで wmic を管理用アカウントで実行して
+        /// 読みます。setting が null なら全サービスを ServicesList に入れ、そうでなければその名前のサービスを返します。
+        /// 出力とエラーはホストのファイルに書かせ、管理共有で読み戻します。エラー出力があれば OperationException。
+        /// </summary>
+        internal VMService GetVMService(OsServiceSetting setting)
+        {
+            string address = PriorityIP;
+            string user = (username.Contains("\\") || username.Contains("@")) ? username : address + "\\" + username;
+            if (address == null || address.Contains("\"") || user.Contains("\"") || password.Contains("\""))
+            {
+                throw new OperationException(Resources.MSG_EXECUTE_COMMAND_LINE_ERROR);
+            }
+            string outFile = string.Format(@"C:\{0}_Service.txt", name);
+            string errFile = string.Format(@"C:\{0}_ServiceErr.txt", name);
+            string script = string.Format(@"cmd.exe /c wmic /node:""{0}"" /user:""{1}"" /password:""{2}"" service get DisplayName,Name,StartMode,State,DelayedAutoStart /format:list >""{3}"" 2>""{4}""",
+                address, user, password, outFile, errFile);
+            if (!scope.ExecuteCommands(scope.Win32Scope, script) || string.IsNullOrEmpty(scope.Win32Scope.Path.Server))
+            {
+                throw new OperationException(Resources.MSG_EXECUTE_COMMAND_LINE_ERROR);
+            }
+            string share = string.Format(@"\\{0}\", scope.Win32Scope.Path.Server);
+            using (HyperVWinAPI.ImpersonateUser(scope))
+            {
+                string errPath = share + errFile.Replace(':', '$');
+                string outPath = share + outFile.Replace(':', '$');
+                if (HyperVUtility.IsFileInUse(errPath) || HyperVUtility.IsFileInUse(outPath))
+                {
+                    throw new OperationException(string.Format(Resources.MSG_FILE_GET_INFO_ERROR, outFile));
+                }
+                HyperVUtility.AnalyzeStdErr(System.IO.File.ReadAllLines(errPath, System.Text.Encoding.Default));
+                if (setting == null)
+                {
+                    servicesList.Clear();
+                }
+                return HyperVUtility.AnalyzeServiceStdOutput(System.IO.File.ReadAllLines(outPath), 5, this, setting);
+            }
         }
 
         /// <summary>合成・レガシーの全ネットワークアダプタ（WMI v2）を返します。</summary>
