@@ -194,6 +194,15 @@ namespace ZenvoNor.Provider.VM.HyperV {
 		Vnic = 3,
 	}
 
+	/// <summary>
+	/// Keys of DaoUtility.GetMaxFreeSpaceDatastores, in the order MoveVM tries them: VMData is the
+	/// first choice (a volume whose name after the host's runs longer than a drive root, such as a
+	/// cluster shared volume).
+	/// </summary>
+	internal enum PartitionType {
+		VMData = 0,
+	}
+
 	internal enum AutomaticStartupAction {
 		No = 0,
 		Recovery = 1,
