@@ -556,5 +556,16 @@ namespace ZenvoNor.Provider.VM.HyperV
                 MaxConcurrency = defaultGetMachineStatusMaxConcurrency;
             }
         }
+
+        /// <summary>
+        /// Nodes of this host's cluster that may still be shut down while a majority of all its nodes
+        /// stays up: the up nodes less (nodes / 2 + 1), never below 0.
+        /// </summary>
+        private int GetShutdownableNodeCount()
+        {
+            HyperVCluster cluster = Scope.Cluster;
+            int nodes = cluster.GetNodeList().Count;
+            return Math.Max(0, cluster.GetUpNodeCount() - (nodes / 2 + 1));
+        }
     }
 }

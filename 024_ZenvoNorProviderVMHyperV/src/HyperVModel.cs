@@ -203,6 +203,14 @@ namespace ZenvoNor.Provider.VM.HyperV {
 		VMData = 0,
 	}
 
+	/// <summary>
+	/// The cluster's quorum type (MSCluster_Cluster.QuorumTypeValue) under which every node's vote
+	/// (weight) counts: node majority.
+	/// </summary>
+	internal enum NodeWeightSetting : uint {
+		Exist = 1,
+	}
+
 	internal enum AutomaticStartupAction {
 		No = 0,
 		Recovery = 1,

@@ -53,5 +53,9 @@ namespace ZenvoNor.Model
             get { return this.WeightField; }
             set { this.WeightField = value; }
         }
+
+        // another version's member, which 024's summary trace reads: when the values were taken
+        [DataMember]
+        public System.DateTime Checkpoint { get; set; }
     }
 }

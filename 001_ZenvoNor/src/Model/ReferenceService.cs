@@ -131,6 +131,18 @@ namespace ZenvoNor.Model
                 this.NumThreadsField = value;
             }
         }
+
+        // another version's members, which 024's summary trace reads: when the values were taken, and the processor's model, stepping, vendor and microcode
+        [DataMemberAttribute()]
+        public System.DateTime Checkpoint { get; set; }
+        [DataMemberAttribute()]
+        public int Model { get; set; }
+        [DataMemberAttribute()]
+        public int Stepping { get; set; }
+        [DataMemberAttribute()]
+        public string VendorName { get; set; }
+        [DataMemberAttribute()]
+        public string MicrocodeVersion { get; set; }
     }
 
     [System.Diagnostics.DebuggerStepThroughAttribute()]

@@ -52,6 +52,12 @@ namespace ZenvoNor.Model{
     public TimeSpan Uptime { get; set; }
 
     /// <summary>
+    /// OS name (another version's member, which 024's summary trace reads).
+    /// </summary>
+    [DataMember]
+    public string OperatingSystem { get; set; }
+
+    /// <summary>
     /// インスタンスを一からに初期化します。
     /// </summary>
     public MachineBasic() {
