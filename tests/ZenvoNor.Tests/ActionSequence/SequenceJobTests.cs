@@ -11,7 +11,7 @@ namespace ZenvoNor.Tests.ActionSequence
     // job processor, whose action frame (002) has the action sequence engine (003) read the
     // sequence file from the ActionSequence folder (registry ASPath) and run its parts (005
     // ReportActionResult) with the order's parameters. The sequence takes the name of one of the
-    // engine's sequence actions (ActionOrder.PartsList) that no part of the build describes.
+    // engine's sequence actions (ActionOrder.PartsList) whose part is no stand-alone ([Accessible]) part.
     public class SequenceJobTests : IDisposable
     {
         private const string Sequence =
@@ -40,7 +40,7 @@ namespace ZenvoNor.Tests.ActionSequence
         public SequenceJobTests()
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "RecommendPowerSave.xml"), Sequence);
+            File.WriteAllText(Path.Combine(folder, "UnregisterPortToVLAN.xml"), Sequence);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\ActionSequence"))
             {
                 previous = key.GetValue("ASPath");
@@ -62,7 +62,7 @@ namespace ZenvoNor.Tests.ActionSequence
 
         private static ActionFrame Run(int errorCount)
         {
-            ActionOrder order = new ActionOrder(Guid.Empty, 0, "RecommendPowerSave", PolicyActionType.ActionSequence, null,
+            ActionOrder order = new ActionOrder(Guid.Empty, 0, "UnregisterPortToVLAN", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "ErrorCount", ActionParameterType.Int, errorCount),
                 new ActionParameter(1, "CancelCount", ActionParameterType.Int, 0));
             Job job = new Job(new EventBase[] { new ResourceEvent() }, order);

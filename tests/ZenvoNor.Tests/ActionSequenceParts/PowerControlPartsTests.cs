@@ -61,7 +61,7 @@ namespace ZenvoNor.Tests.ActionSequenceParts
         public PowerControlPartsTests(LibvirtDaemon daemon)
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "OptimizedSuspend.xml"), Sequence);
+            File.WriteAllText(Path.Combine(folder, "UnregisterPortToVLAN.xml"), Sequence);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\ActionSequence"))
             {
                 previousPath = key.GetValue("ASPath");
@@ -125,7 +125,7 @@ namespace ZenvoNor.Tests.ActionSequenceParts
 
         private static ActionFrame Run(M.Machine machine)
         {
-            ActionOrder order = new ActionOrder(Guid.Empty, 0, "OptimizedSuspend", PolicyActionType.ActionSequence, null,
+            ActionOrder order = new ActionOrder(Guid.Empty, 0, "UnregisterPortToVLAN", PolicyActionType.ActionSequence, null,
                 new ActionParameter(0, "TargetMachines", ActionParameterType.Object, null),
                 new ActionParameter(1, "TargetMachine", ActionParameterType.Object, machine),
                 new ActionParameter(2, "RequestOnly", ActionParameterType.Bool, false));
