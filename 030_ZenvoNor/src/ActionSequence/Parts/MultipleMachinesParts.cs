@@ -346,6 +346,8 @@ namespace ZenvoNor.ActionSequence.Parts
                     }
                 }
             }
+            // Machines that failed already (no host found) were told; with none left no inner part runs.
+            if (parts.TargetPMs.Count == 0 && parts.TargetVMs.Count == 0) return;
 
             parts.ProgressEventHandler += (sender, args) => { Progress = parts.Progress; };
             parts.StatusDescriptionEventHandler += (sender, args) => { StatusDescription = parts.StatusDescription; };
