@@ -391,4 +391,7 @@ public enum MachineType
     HypervisorCluster = 0x08080000, // unused combination (bits 19 and 27)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VMManagementServer = VMServer,
+    // 022 parts: member of another version (an out-of-band scenario target)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    OutbandScenario = 0x08010000, // unused combination (bits 16 and 27)
 }
