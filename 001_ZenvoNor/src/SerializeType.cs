@@ -450,7 +450,7 @@ namespace ZenvoNor {
         ReservedModel = 2902,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VMwareESX = 2903,
-        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         TenantGroup = Tenant,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -459,6 +459,27 @@ namespace ZenvoNor {
         VirtualTenant = 3566,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Execute = 3567,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Basic = 3802,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HardwareResourceGroup = 3803,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PrimaryGroup = 3804,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RevVMModel = 3805,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RevVMmsModel = 3806,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UpdateGroup = 3807,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualServerGroup = 3808,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VmMoveMachine = 3809,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Work = 3810,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WorkGroup = 3811,
     }
 
     
@@ -522,6 +543,9 @@ namespace ZenvoNor {
         IscsiBootGroup = 1544,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Model = 1545,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 2199,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -716,7 +740,7 @@ namespace ZenvoNor {
         SoftwareProductLicenseCount = 1472,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         NIC = Nic,
-        // 053 server (s6-conn): another version's members the connector's operations read (aliases are other spellings of the built ones)
+        // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MMCpu = 2387,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -725,6 +749,17 @@ namespace ZenvoNor {
         MMLun = 2389,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MMResourcePool = 2390,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DVD = 2266,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkInterface = 2267,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetworkProfile = 2268,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageProfile = 2269,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Vm = VM,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -816,6 +851,11 @@ namespace ZenvoNor {
         Normal = 2,
         // Another version's mode (008 ServerGroup): scale-in off
         None = 218,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NoShutdown = 582,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Shutdown = 583,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1090,6 +1130,50 @@ namespace ZenvoNor {
         IsApplicationData = 0x0A000000, // unused combination
         // 022 parts: other versions' spellings of members above
         HwProfileClone = HWProfileClone,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Any_Install = 0x22000000, // unused combination (bits 25 and 29)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BootRecordTL = 0x10800000, // unused combination (bits 23 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Component = 0x10400000, // unused combination (bits 22 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DPM = 0x10200000, // unused combination (bits 21 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeployOS = 0x10100000, // unused combination (bits 20 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeploySetupImage = 0x10080000, // unused combination (bits 19 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ImageOfVmServer = 0x10040000, // unused combination (bits 18 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        KVM = 0x10020000, // unused combination (bits 17 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MasterSet = 0x10010000, // unused combination (bits 16 and 28)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Net = 0x08800000, // unused combination (bits 23 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetDynamic = 0x08400000, // unused combination (bits 22 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetMMA = 0x08200000, // unused combination (bits 21 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NetMMS = 0x08100000, // unused combination (bits 20 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Patch = 0x08080000, // unused combination (bits 19 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RestoreDPM = 0x08040000, // unused combination (bits 18 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerHardwareParameterSetting = 0x08020000, // unused combination (bits 17 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemDispatch = 0x08010000, // unused combination (bits 16 and 27)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualAppliance = 0x04800000, // unused combination (bits 23 and 26)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VirtualMachineDataProtection = 0x04400000, // unused combination (bits 22 and 26)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        XenServer = 0x04200000, // unused combination (bits 21 and 26)
+        // 024 Hyper-V: a template whose virtual machines are reconstructed from a full copy of the replica disk
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NonPersistentVM = 0x70000000,  // unused combination of bits 30, 29 and 28
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1288,6 +1372,21 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         None = 4,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Auto = 631,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Current = 632,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GuestOS = 633,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Management = 634,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Middleware = 635,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Registed = 636,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Specification = 637,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1432,6 +1531,15 @@ namespace ZenvoNor {
         PARTITION = 1270,
         // 022 parts: other versions' spellings of members above
         HARDDISK = HardDisk,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DATA_CENTER_SHARED = 2036,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Floppy = 2037,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GENERAL = 2038,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        HBA = 2039,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1497,7 +1605,7 @@ namespace ZenvoNor {
         PerformanceGuarantee = IOPS,
         // 040 ReportManager: another version's name of the IOPS (quality of service) capability
         QualityOfService = IOPS,
-        // 053 server (s6-conn): another version's names (the IOPS tuning capability respells IOPS; the array control capability on free bit 4)
+        // 053 server: another version's names (the IOPS tuning capability respells IOPS; the array control capability on free bit 4)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IopsConfiguration = IOPS,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1537,6 +1645,11 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hda = 827,
+        // 050 Clarix provider: a thin pool and its LUNs (THINLUN) are Thin; a RAID group and its LUNs (CLPL) are pools that are not thin, as the SMI-S provider's RAIDGROUP
+        ThinPool = Thin,
+        THINLUN = Thin,
+        RaidGroup = Thick,
+        CLPL = Thick,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1628,6 +1741,35 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NORMAL = 0x200000,  // free bit 21
         Normal = NORMAL,
+        // 061 web console: another name of SummaryStatus
+        Summary = SummaryStatus,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Change = 0x00800000, // free bit 23
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Completed = 0x01000000, // free bit 24
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EXECUTING_STATUS = 0x02000000, // free bit 25
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Error = 0x04000000, // free bit 26
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Fault = 0x08000000, // free bit 27
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MACHINE_DEPLOY = 0x10000000, // free bit 28
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Modify = 0x20000000, // free bit 29
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MoveComplete = 0x40000000, // free bit 30
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PropertyUpdate_ExecuteStatus = 0x60000000, // unused combination (bits 29 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Recovered = 0x50000000, // unused combination (bits 28 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SetReadyStatus = 0x48000000, // unused combination (bits 27 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UPDATE = 0x44000000, // unused combination (bits 26 and 30)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Update = UPDATE,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1655,6 +1797,11 @@ namespace ZenvoNor {
         OK = Normal,
         DEGRADED = Warning,
         FAILED = Critical,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Faulted = 876,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Invalid = 877,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1669,6 +1816,10 @@ namespace ZenvoNor {
 
         [EnumMemberAttribute()]
         CRITICAL = 2,
+        // 035 PIM: other spellings
+        Normal = NORMAL,
+        Warning = WARNING,
+        Critical = CRITICAL,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1827,6 +1978,15 @@ namespace ZenvoNor {
         Release = 1527,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Undefined = 1528,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Group = 1816,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hardware = 1817,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Os = 1818,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Property = 1819,
     }
 
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -2022,6 +2182,8 @@ namespace ZenvoNor {
         Starting = 165,
         // Other versions' names used by the ESMPRO provider (026).
         Registered = 358,
+        // 035 PIM: another spelling of Running
+        Started = Running,
         // Another version's spelling (041 CustomObjectManagement)
         RUNNING = Running,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
@@ -2050,6 +2212,13 @@ namespace ZenvoNor {
         Stopping = 609,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         started = 610,
+        // 022 parts: members of another version
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active = ACTIVE,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Operational = 1504,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StandBy = 1505,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

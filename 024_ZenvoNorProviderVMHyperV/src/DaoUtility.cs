@@ -791,7 +791,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 try
                 {
                     Dao.Manager Managerdao = t.GetDao<Dao.Manager>();
-                    Manager manager = Managerdao.Find(scope.Manager.HostName, ManagerType.None);
+                    Manager manager = Managerdao.Find(scope.Manager.HostName, ResourceType.VmServer);
                     return manager;
                 }
                 catch (Exception ex)
@@ -1668,7 +1668,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
             foreach (DiskPartition diskpartition in diskpartitions)
             {
-                if ((diskpartition.Type & DiskPartitionType.VMFS) == DiskPartitionType.VMFS)
+                if ((diskpartition.Type & DiskType.FileStore) == DiskType.FileStore)
                 {
                     int i = 0;
                     if (diskpartition.Name.StartsWith(@"\\"))

@@ -142,7 +142,7 @@ namespace ZenvoNor.UniversalConnector
             HostName,
             OsPassword,
             VM,
-            // Kinds whose rule no file of the tree shows (s6-conn): StringChecke and GetMaxLength refuse them
+            // Kinds whose rule no file of the tree shows: StringChecke and GetMaxLength refuse them
             // (ArgumentOutOfRangeException) rather than let a text pass under a made-up rule.
             VtnName,
             ResourcePoolName,

@@ -234,7 +234,7 @@ namespace ZenvoNor.OptimalPlacement
 		Unknown,
 		Group,
 		Host,
-		// 053 server (s6-conn): other spellings of Unknown and Group
+		// Unknown and Group under the names 053's restriction deletion uses
 		None = Unknown,
 		ServerGroup = Group,
 	}

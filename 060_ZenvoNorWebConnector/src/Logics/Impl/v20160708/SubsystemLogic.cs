@@ -19,9 +19,8 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20160708
 		/// </summary>
 		internal Subsystem CreateSubsystemFromCmdbModel(ZenvoNor.ConfigurationManagement.Transaction trans, Manager manager)
 		{
-			var managerLogic = this.LogicFactory.Get<IManagerLogic>();
-			var parent = trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Enumerate()
-				.FirstOrDefault(e => e.Identifier != manager.Identifier && trans.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Enumerate(e).Any(c => c.Identifier == manager.Identifier));
+			var managerLogic = (ManagerLogic)this.LogicFactory.Get<IManagerLogic>();
+			var parent = managerLogic.FindParentManager(trans, manager);
 			return new Subsystem
 			{
 				Id = manager.Identifier.ToString(),
