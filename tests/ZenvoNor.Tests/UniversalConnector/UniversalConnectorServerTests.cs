@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.Threading;
 using Microsoft.Win32;
 using Xunit;
 
@@ -26,36 +27,39 @@ namespace ZenvoNor.Tests.UniversalConnector
             probe.Stop();
             string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
 
-            ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
-            host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
-            host.Open();
-            try
+            // Mono's ServiceHost and channel opens leave an ambient System.Transactions transaction on the thread
+            // that opens them, in which the CMDB connections of later tests on that thread would try to enlist
+            // (DTC): the WCF work runs on a thread of its own.
+            string version = null;
+            Exception failure = null;
+            Thread worker = new Thread(() =>
             {
-                // Mono's NetTcpBinding opens its client factory inside a TransactionScope it never
-                // disposes: the client runs on a thread of its own, so the ambient transaction it
-                // leaves does not reach the CMDB tests that run after this one.
-                object version = null;
-                var thread = new System.Threading.Thread(() =>
+                try
                 {
+                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
+                    host.Open();
                     try
                     {
                         var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
                         version = client.GetPvmProductVersion();
                         client.Close();
                     }
-                    catch (Exception e)
+                    finally
                     {
-                        version = e;
+                        host.Close();
                     }
-                });
-                thread.Start();
-                thread.Join();
-                Assert.Equal("7.1", version);
-            }
-            finally
-            {
-                host.Close();
-            }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            worker.Start();
+            worker.Join();
+
+            Assert.Null(failure);
+            Assert.Equal("7.1", version);
         }
     }
 }
