@@ -2040,3 +2040,18 @@ CREATE VIEW VIEW_GroupMachineSummary AS
           UNION ALL SELECT ManagerId, TargetId FROM TBL_ManagerRelation) AS t
     INNER JOIN TBL_Machine AS m ON m.Identifier = t.MachineId
     GROUP BY t.TargetId, m.SummaryStatus;
+
+-- VIEW_MachineDetail, VIEW_RunningMachine (Dao/Machine.cs) and VIEW_MachineDetailInfo (Dao/MachineDetail.cs).
+CREATE VIEW VIEW_MachineDetail AS
+    SELECT TBL_Machine.*, TBL_Machine.Name AS Word FROM TBL_Machine;
+CREATE VIEW VIEW_RunningMachine AS
+    SELECT TBL_Machine.*, TBL_Machine.Name AS Word FROM TBL_Machine
+    WHERE TBL_Machine.Identifier IN (SELECT MachineId FROM TBL_ServerDefinition WHERE MachineId IS NOT NULL);
+CREATE VIEW VIEW_MachineDetailInfo AS
+    SELECT TBL_Machine.*, TBL_Machine.Name AS Keyword, RunningGroup.Name AS ServerGroupName,
+           RunningGroup.SubType AS ServerGroupSubType, TBL_ServerDefinition.OwnerGroupId,
+           OwnerGroup.Name AS OwnerGroupName, OwnerGroup.SubType AS OwnerGroupSubType
+    FROM TBL_Machine
+    LEFT JOIN TBL_ServerDefinition ON TBL_ServerDefinition.MachineId = TBL_Machine.Identifier
+    LEFT JOIN TBL_ServerGroup AS RunningGroup ON RunningGroup.Identifier = TBL_ServerDefinition.RunningGroupId
+    LEFT JOIN TBL_ServerGroup AS OwnerGroup ON OwnerGroup.Identifier = TBL_ServerDefinition.OwnerGroupId;
