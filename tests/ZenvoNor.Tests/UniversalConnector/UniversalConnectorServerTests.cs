@@ -26,36 +26,33 @@ namespace ZenvoNor.Tests.UniversalConnector
             probe.Stop();
             string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
 
-            ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
-            host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
-            host.Open();
-            try
+            // Mono's NetTcpBinding opens its channel factory and listener inside TransactionScopes it
+            // never disposes: host and client run on a thread of their own, so the ambient
+            // transaction they leave does not reach the CMDB tests that run after this one.
+            object version = null;
+            var thread = new System.Threading.Thread(() =>
             {
-                // Mono's NetTcpBinding opens its client factory inside a TransactionScope it never
-                // disposes: the client runs on a thread of its own, so the ambient transaction it
-                // leaves does not reach the CMDB tests that run after this one.
-                object version = null;
-                var thread = new System.Threading.Thread(() =>
+                ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
+                try
                 {
-                    try
-                    {
-                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
-                        version = client.GetPvmProductVersion();
-                        client.Close();
-                    }
-                    catch (Exception e)
-                    {
-                        version = e;
-                    }
-                });
-                thread.Start();
-                thread.Join();
-                Assert.Equal("7.1", version);
-            }
-            finally
-            {
-                host.Close();
-            }
+                    host.Open();
+                    var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                    version = client.GetPvmProductVersion();
+                    client.Close();
+                }
+                catch (Exception e)
+                {
+                    version = e;
+                }
+                finally
+                {
+                    host.Close();
+                }
+            });
+            thread.Start();
+            thread.Join();
+            Assert.Equal("7.1", version);
         }
     }
 }
