@@ -108,7 +108,7 @@ namespace ZenvoNor.Provider.Pim
                 PimProviderLog.TraceMethod(Owner, PimUtility.GetMethodName());
             }
             getMachineInfo();
-            Set(ConnectType.OutOfBand, AccountProtocolType.RMCP);
+            Set(ConnectType.OOB, AccountProtocolType.RMCP);
             getAddress();
             if (IsTrace)
             {

@@ -1526,7 +1526,8 @@ namespace ZenvoNor
 
         OutOfBand = 7,
 
-        BMC = 8,
+        // another version's name of the out-of-band (BMC) account that the shell and the console create as OOB (035 PIM, 007 MachineAccount, 053 default protocols)
+        BMC = OOB,
         Host = 9,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         Agent = 635,

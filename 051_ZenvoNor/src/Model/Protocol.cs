@@ -99,7 +99,12 @@ namespace ZenvoNor.Model
             /// <summary>
             /// Default Account of Operationg system port number
             /// </summary>
-            OsAuth = 0
+            OsAuth = 0,
+
+            // 035 PIM (s6-pim): other spellings of IPMI in AccountProtocolType, whose name Enum.GetName may give for IPMI
+            RMCP = IPMI,
+
+            IpmiOverLan = IPMI
         }
 
         /// <summary>
