@@ -237,4 +237,9 @@ public enum ManagedSubStatus
     H_Imaging = Reserved27 | Reserved28, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     NotProvisioned = Reserved23 | Reserved24, // unused combination
+    // 050 SMI-S provider (s6-stor): a volume or initiator waiting for the array, defined on it, consistent with it, or whose managed state is unknown (no bit is left: unused combinations)
+    Wait = 0x21000000,  // unused combination of bits 29 and 24
+    Define = 0x20800000,  // unused combination of bits 29 and 23
+    Consistency = 0x20400000,  // unused combination of bits 29 and 22
+    ManagedUnknown = 0x20200000,  // unused combination of bits 29 and 21
 }

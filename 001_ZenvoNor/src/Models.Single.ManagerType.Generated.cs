@@ -477,4 +477,8 @@ public enum ManagerType
     NAVIAGENTCLI = Clarix,
     CLARIION = Clarix,
     MANAGER_CLARIX = Clarix,
+    // 050 SMI-S provider (s6-stor): its manager (the SMI-S / WBEM service) under other names
+    Smis = SmisService,
+    STRG = SmisService,
+    WBEM = SmisService,
 }

@@ -57,6 +57,8 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hitachi = 6012,
+        // 050 SMI-S provider (s6-stor): another spelling of Hitachi
+        HITACHI = Hitachi,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ManufacturerIdIStorage = 6013,
         [System.Runtime.Serialization.EnumMemberAttribute()]

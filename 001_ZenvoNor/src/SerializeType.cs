@@ -1479,6 +1479,9 @@ namespace ZenvoNor {
         PerformanceGuarantee = IOPS,
         // 040 ReportManager: another version's name of the IOPS (quality of service) capability
         QualityOfService = IOPS,
+        // 050 SMI-S provider (s6-stor): its names of the IOPS (bandwidth, I/O performance) control capability
+        BandwidthControl = IOPS,
+        IO_PERFORMANCE_CONTROL = IOPS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1517,6 +1520,10 @@ namespace ZenvoNor {
         THINLUN = Thin,
         RaidGroup = Thick,
         CLPL = Thick,
+        // 050 SMI-S provider (s6-stor): THIN_POOL and BestEffort (a pool that allocates on use) are Thin, RAIDGROUP a pool that is not thin
+        THIN_POOL = Thin,
+        BestEffort = Thin,
+        RAIDGROUP = Thick,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

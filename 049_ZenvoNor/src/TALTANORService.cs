@@ -988,6 +988,8 @@ namespace ZenvoNor {
         // 022 parts: other versions' spellings of members above
         Up = On,
         POWERED_OFF = PoweredOff,
+        // 050 SMI-S provider (s6-stor): a machine being reset (it keeps running)
+        Reset = 1421,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1139,6 +1141,9 @@ namespace ZenvoNor {
         
         // 050 Clarix provider (s6-stor): another spelling of Remove
         Del = Remove,
+        // 050 SMI-S provider (s6-stor): other spellings of Add and Remove
+        ALLOCATE = Add,
+        UNALLOCATE = Remove,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -2749,6 +2749,14 @@ namespace ZenvoNor
         _NONE_ = None,
         // 050 Clarix provider (s6-stor): a LUN of a RAID group (registered in the CMDB as it is); no bit is left, a combination that no other member has
         FMVHD = Thick | Shared,
+        // 050 SMI-S provider (s6-stor): a masking's platform named by its disk format (VMWare, HyperV); UsePool and VIRTUAL_VOLUME a thinly provisioned volume,
+        // THICK_VOLUME a thick one; a snapshot's destination volume is a combination that no other member has
+        VMWare = Vmdk,
+        HyperV = Vhd,
+        UsePool = Thin,
+        VIRTUAL_VOLUME = Thin,
+        THICK_VOLUME = Thick,
+        SnapshotDestinationVolume = Thin | Shared,
     }
 }
 namespace ZenvoNor
@@ -2829,6 +2837,8 @@ namespace ZenvoNor
         StoragePool = 954,
         // 050 Clarix provider (s6-stor): a LUN bound on the array
         Dynamic = 1187,
+        // 050 SMI-S provider (s6-stor): another spelling of Volume
+        SimpleVolume = Volume,
     }
 }
 namespace ZenvoNor
@@ -3819,6 +3829,8 @@ namespace ZenvoNor
         Warming = Warning,
         // 050 Clarix provider (s6-stor): a notice that hands on data (a bound LUN's name and number)
         Data = 1543,
+        // 050 SMI-S provider (s6-stor): a storage profile that is set wrongly (neither allocated nor released)
+        MISCONFIG = 1544,
     }
 
 }
@@ -5215,6 +5227,8 @@ namespace ZenvoNor
         Prepared = 1489,
         // 050 Clarix provider (s6-stor): a misspelling of Degraded
         DEGARED = Degraded,
+        // 050 SMI-S provider (s6-stor): another spelling of Ready
+        Healthy = Ready,
     }
 }
 namespace ZenvoNor

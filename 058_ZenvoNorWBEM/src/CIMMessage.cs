@@ -233,6 +233,16 @@ namespace ZenvoNor.WBEM
     {
         [XmlElement("VALUE.REFERENCE")]
         public VALUEREFERENCE[] VALUEREFERENCE;
+
+        public VALUEREFARRAY()
+        {
+        }
+
+        /// <summary>An array of the given references (050's SMI-S parameters).</summary>
+        public VALUEREFARRAY(params VALUEREFERENCE[] references)
+        {
+            this.VALUEREFERENCE = references;
+        }
     }
 
     [Serializable]

@@ -101,7 +101,12 @@ namespace ZenvoNor.WBEM
         HI_UX = 18,
         VMwareESXi = 19,
         MicrosoftWindowsServer2008 = 20,
-        MicrosoftWindowsServer2003 = 21
+        MicrosoftWindowsServer2003 = 21,
+        // 050 SMI-S provider (s6-stor): ESXi 5.1 is VMwareESXi; Windows Server 2012 takes the next value of the enumeration,
+        // the Dell arrays' own platform type the first value of the vendor range (no file shows either value)
+        VMware_ESXi_Server_51 = VMwareESXi,
+        Windows_Server_2012 = 22,
+        DellStoragePlatformType = 32768
     }
     #endregion
 
@@ -150,7 +155,11 @@ namespace ZenvoNor.WBEM
         PortWWN = 2,
         NodeWWN = 3,
         Hostname = 4,
-        iSCSIName = 5
+        iSCSIName = 5,
+        // 050 SMI-S provider (s6-stor): an initiator's port WWN (WWN, WWPN) and iSCSI name (IQN) under other names
+        WWN = PortWWN,
+        WWPN = PortWWN,
+        IQN = iSCSIName
     }
     #endregion
 
@@ -172,7 +181,54 @@ namespace ZenvoNor.WBEM
         Killed = 9,
         Exception = 10,
         Service = 11,
-        QueryPending = 12
+        QueryPending = 12,
+        // 050 SMI-S provider (s6-stor): a job that ended with errors is in Exception; the life cycle state "in service" is Service
+        Completed_With_Errors = Exception,
+        LifeCycleInService = Service
+    }
+    #endregion
+    #region ThinProvisionedPoolType ------------------------------------------------------------
+    /// <summary>
+    /// CIM_StorageSetting.ThinProvisionedPoolType: the three kinds of thinly provisioned pool (050 SMI-S provider, s6-stor)
+    /// </summary>
+    public enum ThinProvisionedPoolType : uint
+    {
+        Unknown = 0,
+        DataPool = 7,
+        ReferencePool = 8,
+        MixedPool = 9
+    }
+    #endregion
+    #region SpaceLimitDetermination ------------------------------------------------------------
+    /// <summary>
+    /// CIM_StoragePool.SpaceLimitDetermination: a pool whose space limit is its size (Hard, 3) or only bounds its consumption
+    /// (Soft, 4), as 050's SmisUtility.GetPoolSize reads them
+    /// </summary>
+    public enum SpaceLimitDetermination : uint
+    {
+        Allocated = 2,
+        Hard = 3,
+        Soft = 4
+    }
+    #endregion
+    #region EMCClariion ------------------------------------------------------------------------
+    /// <summary>
+    /// The CLARiiON arrays' failover mode of a host's initiators (the -failovermode of Navisphere's storagegroup -sethost; 4 is ALUA)
+    /// </summary>
+    public enum EMCClariionFailoverMode
+    {
+        Mode0 = 0,
+        Mode1 = 1,
+        Mode2 = 2,
+        Mode3 = 3,
+        ALUA = 4
+    }
+    /// <summary>
+    /// The CLARiiON arrays' initiator type of a host (the -type of storagegroup -sethost; 3 is CLARiiON Open, as 050's Clarix AddStorage sets)
+    /// </summary>
+    public enum EMCClariionInitiatorType
+    {
+        CLARION = 3
     }
     #endregion
 }

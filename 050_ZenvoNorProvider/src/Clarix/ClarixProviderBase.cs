@@ -155,11 +155,11 @@ namespace ZenvoNor.Provider.Clarix
         }
 
         /// <summary>
-        /// storagegroup -sethost の -failovermode（設定 FailOverMode、既定 1）
+        /// storagegroup -sethost の -failovermode（設定 failovermode、既定は SMI-S プロバイダの EnvironmentData と同じ ALUA）
         /// </summary>
         protected static int CheckFailOverMode()
         {
-            return GetNumberFromClarixRegistry("FailOverMode", 1);
+            return GetNumberFromClarixRegistry("failovermode", (int)ZenvoNor.WBEM.EMCClariionFailoverMode.ALUA);
         }
 
         /// <summary>
@@ -401,6 +401,20 @@ namespace ZenvoNor.Provider.Clarix
         }
 
         /// <summary>
+        /// LUN の名前（"Name:" の行、getall -lun では "Name" と空白の後）
+        /// </summary>
+        private static string LunName(string record, Dictionary<string, string> values)
+        {
+            string name = Value(values, "Name");
+            if (name != null)
+            {
+                return name;
+            }
+            Match match = Regex.Match(record, @"^\s*Name\s+(.+?)\s*$", RegexOptions.Multiline);
+            return match.Success ? match.Groups[1].Value : string.Empty;
+        }
+
+        /// <summary>
         /// アドレスをコロン区切り（xx:xx:...）にします。
         /// </summary>
         protected static string ToColon(string address)
@@ -502,6 +516,12 @@ namespace ZenvoNor.Provider.Clarix
         protected static List<portListInfo> AnalyzePortListData(string output)
         {
             List<portListInfo> result = new List<portListInfo>();
+            // port -list は HBA の後に SP ポートの一覧（Information about each SPPORT）を続けます
+            int spPorts = (output ?? string.Empty).IndexOf("Information about each SPPORT", StringComparison.OrdinalIgnoreCase);
+            if (spPorts >= 0)
+            {
+                output = output.Substring(0, spPorts);
+            }
             foreach (string hbaRecord in SplitRecords(output, "HBA UID:"))
             {
                 Dictionary<string, string> hbaValues = ReadValues(hbaRecord);
@@ -699,7 +719,7 @@ namespace ZenvoNor.Provider.Clarix
                 Dictionary<string, string> values = ReadValues(record);
                 StorageProfile lun = new StorageProfile();
                 lun.Number = LunNumber(record);
-                lun.Name = Value(values, "Name") ?? string.Empty;
+                lun.Name = LunName(record, values);
                 lun.PoolId = Value(values, "RAIDGroup ID");
                 lun.Size = ToInt(Value(values, "LUN Capacity(Megabytes)"), 0);
                 lun.UniqueId = Value(values, "UID");
@@ -779,7 +799,7 @@ namespace ZenvoNor.Provider.Clarix
                 Dictionary<string, string> values = ReadValues(record);
                 StorageProfile lun = new StorageProfile();
                 lun.Number = LunNumber(record);
-                lun.Name = Value(values, "Name") ?? string.Empty;
+                lun.Name = LunName(record, values);
                 lun.PoolId = Value(values, "Pool Name");
                 lun.UniqueId = Value(values, "UID");
                 lun.Size = GigabytesToMegabytes(Value(values, "User Capacity (GBs)"));

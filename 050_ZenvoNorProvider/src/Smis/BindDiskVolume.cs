@@ -9,6 +9,7 @@ using ZenvoNor.Model;
 
 using ZenvoNor.WBEM;
 using ZenvoNor.WBEM.Storage;
+using UsesCapability = ZenvoNor.StorageCapability;
 
 
 namespace ZenvoNor.Provider.Smis

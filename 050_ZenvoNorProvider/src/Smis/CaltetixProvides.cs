@@ -43,7 +43,7 @@ namespace ZenvoNor.Provider.Smis
 
       // Call the ExposePaths method of super class.
       CIM result = ExposePaths(LUNames, InitiatorPortIDs, (controller != null) ? controller.InstanceName : null);
-      if (result.Message.SimpleRsp.MethodResponse.ReturnValue.ConvertToString() == SMISObjectBase.CIM_RETURN_JOBSTART)
+      if (result._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString() == SMISObjectBase.CIM_RETURN_JOBSTART)
       {
         callback.Invoke(this.Client, result);
       }
@@ -58,7 +58,7 @@ namespace ZenvoNor.Provider.Smis
       // Convert host ID to ProtocolController object.
       // Get ProtocolController object.
       ProtocolControllerObj protocolController = null;
-      if (result.Message.SimpleRsp.MethodResponse.ReturnValue.ConvertToString() == SMISObjectBase.CIM_RETURN_JOBSTART)
+      if (result._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString() == SMISObjectBase.CIM_RETURN_JOBSTART)
       {
           foreach (ProtocolControllerObj obj in JobObj.EnumerateProtocolController(this.Client,
             SmisUtility.GetOutParam(result, "Job")))
@@ -151,13 +151,13 @@ namespace ZenvoNor.Provider.Smis
         ((uint)type).ToString())); //uintの場合はキャストしてとる
       paramList.Add(new PARAMVALUE(
         "StorageID",
-        PARAMVALUEPARAMTYPE.stringValue,
+        PARAMVALUEPARAMTYPE.@string,
         storageID.Key));
       if (clientSetting != null)
       {
         paramList.Add(new PARAMVALUE(
           "Setting",
-          PARAMVALUEPARAMTYPE.referenceValue,
+          PARAMVALUEPARAMTYPE.reference,
           new VALUEREFERENCE(clientSetting.InstanceName)));
       }
 
@@ -165,8 +165,8 @@ namespace ZenvoNor.Provider.Smis
       SmisProviderLog.DebugLog(SmisUtility.GetClassName(), ZenvoNor.DLevel.DETAIL2, string.Format("$ InvokeMethod ---> {0}()", "CreateStorageHardwareID"));
       CIM result = Client.InvokeMethod(this.InstanceName, "CreateStorageHardwareID", paramList);
       // 戻り値をチェック、正常終了以外は例外
-      String returnValue = result.Message.SimpleRsp.MethodResponse.ReturnValue.ConvertToString();
-      String returnString = SmisUtility.GetReturnValueString(ClassInfo.Methods["CreateStorageHardwareID"], returnValue);
+      String returnValue = result._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
+      String returnString = SmisUtility.GetReturnValueString(ClassInfo._Methods["CreateStorageHardwareID"], returnValue);
       String returnStringValue = String.Format("{0}[{1}]", returnString, returnValue);
       SmisProviderLog.DebugLog(SmisUtility.GetClassName(), ZenvoNor.DLevel.DETAIL1, string.Format(">>>> ReturnValue={0}", returnStringValue));
 

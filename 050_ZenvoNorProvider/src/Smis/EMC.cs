@@ -56,7 +56,7 @@ namespace ZenvoNor.Provider.Smis
             {
                 // The controller may arrive as an INSTANCENAME or as its string form; any other
                 // type makes the cast throw.
-                param.Add(new PARAMVALUE("ProtocolControllers", PARAMVALUEPARAMTYPE.instanceref, new VALUEREFARRAY(new VALUEREFERENCE(controller is INSTANCENAME ? (INSTANCENAME)controller : new INSTANCENAME((string)controller)))));
+                param.Add(new PARAMVALUE("ProtocolControllers", PARAMVALUEPARAMTYPE.reference, new VALUEREFARRAY(new VALUEREFERENCE(controller is INSTANCENAME ? (INSTANCENAME)controller : new INSTANCENAME((string)controller)))));
             }
 
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.DETAIL, string.Format("$ InvokeMethod ---> {0}()", "ExposePaths"));
@@ -118,13 +118,13 @@ namespace ZenvoNor.Provider.Smis
             // ProtocolControllers.
             if (clientSetting != null)
             {
-                param.Add(new PARAMVALUE("ClientSettingData", PARAMVALUEPARAMTYPE.instanceref, new VALUEREFERENCE(clientSetting.InstanceName)));
+                param.Add(new PARAMVALUE("ClientSettingData", PARAMVALUEPARAMTYPE.reference, new VALUEREFERENCE(clientSetting.InstanceName)));
             }
             // ElementName is sent only when no controller is given, that is, when a new controller
             // is being created. Adding to an existing controller keeps that controller's name.
             if (controller != null)
             {
-                param.Add(new PARAMVALUE("ProtocolControllers", PARAMVALUEPARAMTYPE.instanceref, new VALUEREFARRAY(new VALUEREFERENCE((controller is INSTANCENAME ? (INSTANCENAME)controller: new INSTANCENAME((string)controller))))));
+                param.Add(new PARAMVALUE("ProtocolControllers", PARAMVALUEPARAMTYPE.reference, new VALUEREFARRAY(new VALUEREFERENCE((controller is INSTANCENAME ? (INSTANCENAME)controller: new INSTANCENAME((string)controller))))));
             }
             else
             {
@@ -393,7 +393,7 @@ namespace ZenvoNor.Provider.Smis
             param.Add(new PARAMVALUE("EMCNodeID", PARAMVALUEPARAMTYPE.@string, storageID.Value));
             if (clientSetting != null)
             {
-                param.Add(new PARAMVALUE("Setting", PARAMVALUEPARAMTYPE.instanceref, new VALUEREFERENCE(clientSetting.InstanceName)));
+                param.Add(new PARAMVALUE("Setting", PARAMVALUEPARAMTYPE.reference, new VALUEREFERENCE(clientSetting.InstanceName)));
             }
 
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.DETAIL, string.Format("$ InvokeMethod ---> {0}()", "CreateStorageHardwareID"));
@@ -479,10 +479,10 @@ namespace ZenvoNor.Provider.Smis
                     rsp.Item = method;
 
                     RETURNVALUE returnValue = new RETURNVALUE();
-                    returnValue.PARAMTYPE = RETURNVALUEPARAMTYPE.uint32;
+                    returnValue.PARAMTYPE = PARAMVALUEPARAMTYPE.uint32;
                     returnValue.PARAMTYPESpecified = true;
                     returnValue.Item = "0";
-                    PARAMVALUE param = new PARAMVALUE("TheElement", PARAMVALUEPARAMTYPE.instanceref, new VALUEREFERENCE(volume.InstanceName));
+                    PARAMVALUE param = new PARAMVALUE("TheElement", PARAMVALUEPARAMTYPE.reference, new VALUEREFERENCE(volume.InstanceName));
                     method.Items = new object[] { returnValue, param };
                 }
             }

@@ -95,7 +95,7 @@ namespace ZenvoNor.Provider.Smis
 						// The Errors value is an embedded CIM instance in XML text. Only the first
 						// error's Message is used.
 						string values = ret._Message._SimpleRsp._MethodResponse._ParamVals["Errors"]._Values[0];
-						INSTANCE wqlException = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(values))) as INSTANCE;
+						INSTANCE wqlException = serializer.Deserialize(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(values))) as INSTANCE;
 						throw new OperationException(string.Format(Resources.SMIS_OperationError, wqlException._Properties["Message"].ConvertToString()));
 					}
 					else

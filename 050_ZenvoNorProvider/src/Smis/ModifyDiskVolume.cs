@@ -11,6 +11,8 @@ namespace ZenvoNor.Provider.Smis
     using ZenvoNor.WBEM.Storage;
 
     using Dao = ZenvoNor.ConfigurationManagement.Dao;
+    using Resources = ZenvoNor.Provider.Resources;
+    using Utility = ZenvoNor.Utility;
 
     /// <summary>
     /// IModifyDiskVolume操作インタフェースの実装クラス。

@@ -10,6 +10,7 @@ namespace ZenvoNor.Provider.Smis
     using ZenvoNor.WBEM.Storage;
 
     using Dao = ZenvoNor.ConfigurationManagement.Dao;
+    using Resources = ZenvoNor.Provider.Resources;
 
     /// <summary>
     /// IModifyManager操作インタフェースの実装クラス。

@@ -11,6 +11,7 @@ namespace ZenvoNor.Provider.Smis
     using ZenvoNor.WBEM.Storage;
 
     using Dao = ZenvoNor.ConfigurationManagement.Dao;
+    using Resources = ZenvoNor.Provider.Resources;
 
     /// <summary>
     /// IRefreshAll 操作インタフェースの実装クラス。

@@ -8,6 +8,7 @@ using System.Xml;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.WBEM;
+using DiskArrayServiceCapability = ZenvoNor.StorageCapability;
 using System.IO;
 using ZenvoNor.WBEM.Storage;
 using System.Runtime.CompilerServices;

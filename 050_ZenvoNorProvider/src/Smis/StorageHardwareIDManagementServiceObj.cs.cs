@@ -94,8 +94,8 @@ namespace ZenvoNor.Provider.Smis
                 DLevel.Error,
                 String.Format(
                 returnValue == ""
-                    ? ZenvoNor.Provider.Smis.Resources.SMIS_UnknownError
-                    : ZenvoNor.Provider.Smis.Resources.SMIS_OperationError,
+                    ? Resources.SMIS_UnknownError
+                    : Resources.SMIS_OperationError,
                 retValueString)
             );
 
@@ -105,7 +105,7 @@ namespace ZenvoNor.Provider.Smis
             {
                 throw new OperationException(
                     String.Format(
-                        ZenvoNor.Provider.Smis.Resources.SMIS_OperationError,
+                        Resources.SMIS_OperationError,
                         retValueString
                     )
                 );
@@ -115,7 +115,7 @@ namespace ZenvoNor.Provider.Smis
                 throw
                     new OperationException(
                         String.Format(
-                            ZenvoNor.Provider.Smis.Resources.SMIS_UnknownError,
+                            Resources.SMIS_UnknownError,
                             retValueString
                         )
                     );
@@ -160,8 +160,8 @@ namespace ZenvoNor.Provider.Smis
                 DLevel.Error,
                 String.Format(
                     returnValue == ""
-                        ? ZenvoNor.Provider.Smis.Resources.SMIS_UnknownError
-                        : ZenvoNor.Provider.Smis.Resources.SMIS_OperationError,
+                        ? Resources.SMIS_UnknownError
+                        : Resources.SMIS_OperationError,
                 retValueString)
             );
 
@@ -171,7 +171,7 @@ namespace ZenvoNor.Provider.Smis
             {
                 throw new OperationException(
                     String.Format(
-                        ZenvoNor.Provider.Smis.Resources.SMIS_OperationError,
+                        Resources.SMIS_OperationError,
                         retValueString
                     )
                 );
@@ -181,7 +181,7 @@ namespace ZenvoNor.Provider.Smis
                 throw
                     new OperationException(
                         String.Format(
-                            ZenvoNor.Provider.Smis.Resources.SMIS_UnknownError,
+                            Resources.SMIS_UnknownError,
                             retValueString
                         )
                     );

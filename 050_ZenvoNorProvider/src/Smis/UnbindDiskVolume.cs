@@ -4,6 +4,7 @@ using System.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.WBEM;
+using DiskArrayServiceCapability = ZenvoNor.StorageCapability;
 using ZenvoNor.WBEM.Storage;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement;
