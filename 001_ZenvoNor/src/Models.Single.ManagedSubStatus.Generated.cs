@@ -237,9 +237,27 @@ public enum ManagedSubStatus
     H_Imaging = Reserved27 | Reserved28, // unused combination
     [System.Runtime.Serialization.EnumMemberAttribute()]
     NotProvisioned = Reserved23 | Reserved24, // unused combination
+    // 053 server: another version's member (unused combination of bits 28 and 22)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    ConfirmationNecessaryLost = 0x10400000,
+    // 022 parts: members of another version
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    Added = 0x44000000, // unused combination (bits 26 and 30)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    BITS = 0x21000000, // unused combination (bits 24 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    CONNECT = 0x20400000, // unused combination (bits 22 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DeleteReservation = 0x20200000, // unused combination (bits 21 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    DisabledVMServer = 0x20100000, // unused combination (bits 20 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    InfoAcquired = 0x20080000, // unused combination (bits 19 and 29)
+    [System.Runtime.Serialization.EnumMemberAttribute()]
+    SynchronismDeletePending = 0x20040000, // unused combination (bits 18 and 29)
     // 050 SMI-S provider (s6-stor): a volume or initiator waiting for the array, defined on it, consistent with it, or whose managed state is unknown (no bit is left: unused combinations)
-    Wait = 0x21000000,  // unused combination of bits 29 and 24
-    Define = 0x20800000,  // unused combination of bits 29 and 23
-    Consistency = 0x20400000,  // unused combination of bits 29 and 22
-    ManagedUnknown = 0x20200000,  // unused combination of bits 29 and 21
+    Wait = 0x20020000,  // unused combination of bits 29 and 17
+    Define = 0x10100000,  // unused combination of bits 28 and 20
+    Consistency = 0x20010000,  // unused combination of bits 29 and 16
+    ManagedUnknown = 0x10200000,  // unused combination of bits 28 and 21
 }

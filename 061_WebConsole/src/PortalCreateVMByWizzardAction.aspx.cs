@@ -13,6 +13,7 @@ using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
 using DatastoreFile = ZenvoNor.Model.DatastoreFile;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ServerGroup = ZenvoNor.Model.ServerGroup;
@@ -321,7 +322,7 @@ public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.
         return templateMenu;
     }
 
-    private void GenerateAvailableGroupList(TALTANORNode[] children, TALTANORMenu menu)
+    private void GenerateAvailableGroupList(List<TALTANORNode> children, TALTANORMenu menu)
     {
         foreach (TALTANORNode child in children)
         {
@@ -622,7 +623,7 @@ public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.
     {
         if (!string.IsNullOrEmpty(Request["ossetting-checkbox"]))//hostosname,hostlicense,owner,organization,workgoupName,username,password,lisenceMode
         {
-            profile.AccountProfiles = HostProfileUtility.SetAccountInformation(profile.AccountProfiles, ProfileSource.Unknown);
+            profile.AccountProfiles = HostProfileUtility.SetAccountInformation(profile.AccountProfiles?.ToArray(), ProfileSource.Unknown);
             
             if (profile.OsCustomDefinition == null)
             {
