@@ -1171,6 +1171,9 @@ namespace ZenvoNor {
         VirtualMachineDataProtection = 0x04400000, // unused combination (bits 22 and 26)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         XenServer = 0x04200000, // unused combination (bits 21 and 26)
+        // 024 Hyper-V: a template whose virtual machines are reconstructed from a full copy of the replica disk
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NonPersistentVM = 0x70000000,  // unused combination of bits 30, 29 and 28
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

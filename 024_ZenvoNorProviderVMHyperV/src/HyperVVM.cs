@@ -51,6 +51,10 @@ namespace ZenvoNor.Provider.VM.HyperV
         private ulong maxMemoryBlocksPerNumaNode;
         private Dictionary<string, string> kvp = new Dictionary<string, string>();
         private List<VMService> servicesList = new List<VMService>();
+        private BootSourceOrder bootSourceOrder;
+        private string[] scsiTable;
+        private string username;
+        private string password;
         #endregion
 
         #region Constructors
@@ -160,14 +164,62 @@ namespace ZenvoNor.Provider.VM.HyperV
             get { return vmOpticalDriveList; }
         }
 
-        internal List<ManagementObject> SyntheticNICList
+        /// <summary>合成ネットワークアダプタ（アドレス、接続先ネットワーク、帯域制御）</summary>
+        internal List<SyntheticNIC> SyntheticNICList
         {
-            get { return syntheticNICList; }
+            get { return syntheticNICList.ConvertAll(ToSyntheticNIC); }
         }
 
-        internal List<ManagementObject> EmulatedNICList
+        /// <summary>レガシーネットワークアダプタ（番号は 1 から、アドレス、接続先ネットワーク）</summary>
+        internal List<EmulatedNIC> EmulatedNICList
         {
-            get { return emulatedNICList; }
+            get
+            {
+                List<EmulatedNIC> list = new List<EmulatedNIC>();
+                foreach (ManagementObject nic in emulatedNICList)
+                {
+                    EmulatedNIC e = new EmulatedNIC();
+                    e.index = (list.Count + 1).ToString();
+                    e.address = GetString(nic, PROPERTY_ADDRESS);
+                    e.network = GetNICNetworkName(nic);
+                    list.Add(e);
+                }
+                return list;
+            }
+        }
+
+        private SyntheticNIC ToSyntheticNIC(ManagementObject nic)
+        {
+            SyntheticNIC s = new SyntheticNIC();
+            string[] ids = nic[PROPERTY_VIRTUAL_SYSTEM_IDENTIFIERS] as string[];
+            s.guid = ids != null && ids.Length > 0 ? ids[0] : null;
+            s.address = GetString(nic, PROPERTY_ADDRESS);
+            s.network = GetNICNetworkName(nic);
+            if (scope.IsLaterWS2012R2)
+            {
+                // v2 keeps the bandwidth control in the port's feature setting; a port without one
+                // is not limited.
+                using (ManagementObject bandwidth = HyperVWMIV2.GetBandwidthSettingByNIC(scope, nic))
+                {
+                    if (bandwidth != null)
+                    {
+                        s.limit = GetValue<ulong>(bandwidth, PROPERTY_LIMIT);
+                        s.burstlimit = GetValue<ulong>(bandwidth, PROPERTY_BANDWIDTH_BURST_LIMIT);
+                        s.burstsize = GetValue<ulong>(bandwidth, PROPERTY_BANDWIDTH_BURST_SIZE);
+                    }
+                }
+            }
+            return s;
+        }
+
+        /// <summary>アダプタの接続先ネットワーク名（接続されていなければ null）</summary>
+        private string GetNICNetworkName(ManagementObject nic)
+        {
+            if (scope.IsLaterWS2012R2)
+            {
+                return scope.GetNetworkNameV2(nic, null);
+            }
+            return scope.GetNetworkName(nic[PROPERTY_CONNECTION] as string[], null);
         }
 
         /// <summary>第2世代（UEFI）の仮想マシンか</summary>
@@ -317,6 +369,23 @@ namespace ZenvoNor.Provider.VM.HyperV
                 this.healthState = GetValue<ushort>(cs, PROPERTY_HEALTH_STATE);
             }
             Update(RequiredVMInfo.All);
+        }
+
+        /// <summary>
+        /// 指定の仮想システム設定（スナップショットのものなど）から、Update の Setting と同じ設定値を読み込みます。
+        /// </summary>
+        internal void SetSettingData(ManagementObject sd)
+        {
+            if (scope.IsLaterWS2012R2)
+            {
+                SetGlobalSetting(sd);
+            }
+            else
+            {
+                this.uuid = ToGuid(GetString(sd, PROPERTY_BIOSGUID));
+                this.bootOrder = sd[PROPERTY_BOOTORDER] as ushort[];
+            }
+            this.version = GetString(sd, PROPERTY_VERSION);
         }
 
         /// <summary>
@@ -725,6 +794,71 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
+        /// <summary>
+        /// 仮想ハードディスクのストレージ QoS（IOPS の上限・予約・単位）を、この仮想マシンの該当するストレージ割り当てに
+        /// 入れた ModifyResources 用の埋め込みインスタンスを返します。この仮想マシンにないファイルは除かれます。
+        /// </summary>
+        internal string[] GetVirtualHardDiskSettingData(List<VirtualHardDiskSetting> settings)
+        {
+            List<string> resources = new List<string>();
+            foreach (VirtualHardDiskSetting setting in settings)
+            {
+                using (ManagementObject storage = GetStorageAllocationSettingData(setting.DiskFileName))
+                {
+                    if (storage == null)
+                    {
+                        continue;
+                    }
+                    storage[PROPERTY_IOPS_LIMIT] = setting.IOPSLimit;
+                    storage[PROPERTY_IOPS_RESERVATION] = setting.IOPSReservation;
+                    if (!string.IsNullOrEmpty(setting.IOPSAllocationUnits))
+                    {
+                        storage[PROPERTY_IOPS_ALLOCATION_UNITS] = setting.IOPSAllocationUnits;
+                    }
+                    resources.Add(storage.GetText(TextFormat.CimDtd20));
+                }
+            }
+            return resources.ToArray();
+        }
+
+        internal string[] GetVirtualHardDiskSettingData(VirtualHardDiskSetting setting)
+        {
+            return GetVirtualHardDiskSettingData(new List<VirtualHardDiskSetting> { setting });
+        }
+
+        /// <summary>
+        /// 統合サービス（シャットダウン、時刻同期、KVP、ハートビート、VSS、ゲストサービス）それぞれの EnabledState。
+        /// ない統合サービスは 0 のままです。
+        /// </summary>
+        internal IntergrationService IntergrationServiceStatus
+        {
+            get
+            {
+                IntergrationService status = new IntergrationService();
+                using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+                using (ManagementObjectCollection components = HyperVWMI.GetResources(scope, sd.Path))
+                {
+                    foreach (ManagementObject component in components)
+                    {
+                        using (component)
+                        {
+                            ushort state = GetValue<ushort>(component, PROPERTY_ENABLED_STATE);
+                            switch (component.ClassPath.ClassName)
+                            {
+                                case "Msvm_ShutdownComponentSettingData": status.ShutdownEnabled = state; break;
+                                case "Msvm_TimeSyncComponentSettingData": status.TimeSyncEnabled = state; break;
+                                case "Msvm_KvpExchangeComponentSettingData": status.KvpExchangeEnabled = state; break;
+                                case "Msvm_HeartbeatComponentSettingData": status.HeartbeatEnabled = state; break;
+                                case "Msvm_VssComponentSettingData": status.VssEnabled = state; break;
+                                case "Msvm_GuestServiceInterfaceComponentSettingData": status.GuestServiceInterfaceEnabled = state; break;
+                            }
+                        }
+                    }
+                }
+                return status;
+            }
+        }
+
         /// <summary>指定のリソース（コントローラなど）に接続されたリソースを返します。</summary>
         internal ManagementObjectCollection GetSpecifiedResourcesByParent(string parentPath)
         {
@@ -876,6 +1010,226 @@ namespace ZenvoNor.Provider.VM.HyperV
             return null;
         }
 
+        /// <summary>
+        /// SCSI コントローラの ID（InstanceID の 2 番目の部分）をバス番号（作成順、0 から 3）ごとに持つ表。
+        /// 初めて読むときに仮想マシンのコントローラから作ります。
+        /// </summary>
+        internal string[] SCSITable
+        {
+            get
+            {
+                if (scsiTable == null)
+                {
+                    scsiTable = new string[4];
+                    int busNumber = 0;
+                    using (ManagementObjectCollection controllers = GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_SCSI_CONTROLLER_V2 : RESOURCE_SUBTYPE_SCSI_CONTROLLER))
+                    {
+                        foreach (ManagementObject c in controllers)
+                        {
+                            using (c)
+                            {
+                                string[] ids = GetString(c, PROPERTY_INSTANCEID).Split('\\');
+                                if (busNumber < scsiTable.Length && ids.Length > 1)
+                                {
+                                    scsiTable[busNumber] = ids[1];
+                                }
+                                busNumber++;
+                            }
+                        }
+                    }
+                }
+                return scsiTable;
+            }
+        }
+
+        /// <summary>新しく作った SCSI コントローラの ID をバス番号に記録します。</summary>
+        internal void SetSCSIControllerID(int busNumber, string id)
+        {
+            SCSITable[busNumber] = id;
+        }
+
+        /// <summary>SCSI コントローラ（バス番号順）を、ディスクコントローラの部品にする形で返します。</summary>
+        internal List<SCSIController> ScsiControllerList
+        {
+            get
+            {
+                List<SCSIController> list = new List<SCSIController>();
+                using (ManagementObjectCollection controllers = GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_SCSI_CONTROLLER_V2 : RESOURCE_SUBTYPE_SCSI_CONTROLLER))
+                {
+                    foreach (ManagementObject c in controllers)
+                    {
+                        using (c)
+                        {
+                            SCSIController controller = new SCSIController();
+                            controller.ResourceType = GetValue<ushort>(c, PROPERTY_RESOURCE_TYPE);
+                            controller.Name = GetString(c, PROPERTY_RESOURCE_SUB_TYPE);
+                            controller.ControllerType = ControllerType.SCSI;
+                            controller.ControllerID = (ushort)list.Count;
+                            list.Add(controller);
+                        }
+                    }
+                }
+                return list;
+            }
+        }
+
+        /// <summary>
+        /// 動的 MAC アドレスのアダプタについて、いま割り当てられているアドレスを静的 MAC アドレスとして固定する
+        /// ModifyResources 用の埋め込みインスタンスを返します（動的アドレスは起動中にしか割り当てられていません）。
+        /// managedStatus はどの呼び出し元もその規則を示していないため読みません。
+        /// </summary>
+        internal List<string> UpdateMacaddressSetting(ManagedStatus managedStatus)
+        {
+            List<string> modified = new List<string>();
+            foreach (ManagementObject nic in GetEthernetList())
+            {
+                using (nic)
+                {
+                    string address = GetString(nic, PROPERTY_ADDRESS);
+                    if (GetValue<bool>(nic, PROPERTY_STATIC_MAC_ADDRESS) || ToMacValue(address) == 0)
+                    {
+                        continue;
+                    }
+                    nic[PROPERTY_STATIC_MAC_ADDRESS] = true;
+                    nic[PROPERTY_ADDRESS] = address;
+                    modified.Add(nic.GetText(TextFormat.CimDtd20));
+                }
+            }
+            return modified;
+        }
+
+        /// <summary>
+        /// 新しく見つかった仮想マシンのアダプタの MAC アドレスは構成に現れたので、MAC アドレスの払い出しで予約中の
+        /// ものから外します。
+        /// </summary>
+        internal void CheckMacAddress()
+        {
+            List<ulong> macs = GetMacAddressValues();
+            AssignMacAddress.GetInstance().RemovePreallocatedMacs(macs);
+        }
+
+        /// <summary>
+        /// 削除前に読むもの: アダプタの接続先のスイッチポート（WMI v1。v2 のポートの接続設定は仮想マシンと一緒に消えます）と、
+        /// アダプタの MAC アドレス（削除後に予約から外すもの）。
+        /// </summary>
+        internal List<string> GetPortList(out List<ulong> macAddressList)
+        {
+            List<string> ports = new List<string>();
+            macAddressList = GetMacAddressValues();
+            if (scope.IsLaterWS2012R2)
+            {
+                return ports;
+            }
+            foreach (ManagementObject nic in GetEthernetList())
+            {
+                using (nic)
+                {
+                    string[] connection = nic[PROPERTY_CONNECTION] as string[];
+                    if (connection != null && connection.Length > 0 && !string.IsNullOrEmpty(connection[0]))
+                    {
+                        ports.Add(connection[0]);
+                    }
+                }
+            }
+            return ports;
+        }
+
+        private List<ulong> GetMacAddressValues()
+        {
+            List<ulong> macs = new List<ulong>();
+            foreach (ManagementObject nic in GetEthernetList())
+            {
+                using (nic)
+                {
+                    ulong value = ToMacValue(GetString(nic, PROPERTY_ADDRESS));
+                    if (value != 0)
+                    {
+                        macs.Add(value);
+                    }
+                }
+            }
+            return macs;
+        }
+
+        /// <summary>"00155D0A0B0C" や "00-15-5D-0A-0B-0C" の形の MAC アドレスを数にします（読めなければ 0）。</summary>
+        private static ulong ToMacValue(string address)
+        {
+            ulong value;
+            if (string.IsNullOrEmpty(address)
+                || !ulong.TryParse(address.Replace("-", "").Replace(":", ""), System.Globalization.NumberStyles.AllowHexSpecifier, null, out value))
+            {
+                return 0;
+            }
+            return value;
+        }
+
+        /// <summary>ゲスト OS の管理用アカウントのユーザー名（GetVMAccountInfo が読みます）</summary>
+        internal string Username
+        {
+            get { return username; }
+        }
+
+        /// <summary>
+        /// ゲスト OS の管理用アカウント（CMDB のマシンのアカウント）を読みます。設定されていなければ OperationException。
+        /// </summary>
+        internal void GetVMAccountInfo(Machine machine)
+        {
+            MachineAccount account = DaoUtility.GetMachineAccount(machine);
+            if (account == null || string.IsNullOrEmpty(account.UserName))
+            {
+                throw new OperationException(string.Format(Resources.MSG_VM_ACCOUNT_NOT_CONFIGURED, elementName));
+            }
+            this.username = account.UserName;
+            this.password = account.Password == null ? "" : Encoding.Decode(account.Password);
+        }
+
+        /// <summary>
+        /// ゲスト OS のサービス（表示名、名前、開始モード、状態、遅延開始）を、ホストで wmic を管理用アカウントで実行して
+        /// 読みます。setting が null なら全サービスを ServicesList に入れ、そうでなければその名前のサービスを返します。
+        /// 出力とエラーはホストのファイルに書かせ、管理共有で読み戻します。エラー出力があれば OperationException。
+        /// </summary>
+        internal VMService GetVMService(OsServiceSetting setting)
+        {
+            string address = PriorityIP;
+            string user = (username.Contains("\\") || username.Contains("@")) ? username : address + "\\" + username;
+            if (address == null || address.Contains("\"") || user.Contains("\"") || password.Contains("\""))
+            {
+                throw new OperationException(Resources.MSG_EXECUTE_COMMAND_LINE_ERROR);
+            }
+            string outFile = string.Format(@"C:\{0}_Service.txt", name);
+            string errFile = string.Format(@"C:\{0}_ServiceErr.txt", name);
+            string script = string.Format(@"cmd.exe /c wmic /node:""{0}"" /user:""{1}"" /password:""{2}"" service get DisplayName,Name,StartMode,State,DelayedAutoStart /format:list >""{3}"" 2>""{4}""",
+                address, user, password, outFile, errFile);
+            if (!scope.ExecuteCommands(scope.Win32Scope, script) || string.IsNullOrEmpty(scope.Win32Scope.Path.Server))
+            {
+                throw new OperationException(Resources.MSG_EXECUTE_COMMAND_LINE_ERROR);
+            }
+            string share = string.Format(@"\\{0}\", scope.Win32Scope.Path.Server);
+            using (HyperVWinAPI.ImpersonateUser(scope))
+            {
+                string errPath = share + errFile.Replace(':', '$');
+                string outPath = share + outFile.Replace(':', '$');
+                if (HyperVUtility.IsFileInUse(errPath) || HyperVUtility.IsFileInUse(outPath))
+                {
+                    throw new OperationException(string.Format(Resources.MSG_FILE_GET_INFO_ERROR, outFile));
+                }
+                HyperVUtility.AnalyzeStdErr(System.IO.File.ReadAllLines(errPath, System.Text.Encoding.Default));
+                if (setting == null)
+                {
+                    servicesList.Clear();
+                }
+                return HyperVUtility.AnalyzeServiceStdOutput(System.IO.File.ReadAllLines(outPath), 5, this, setting);
+            }
+        }
+
+        /// <summary>合成・レガシーの全ネットワークアダプタ（WMI v2）を返します。</summary>
+        internal List<ManagementObject> GetEthernetListInV2()
+        {
+            List<ManagementObject> list = GetSyntheticNICInV2();
+            list.AddRange(GetEmulatedNICInV2());
+            return list;
+        }
+
         internal List<ManagementObject> GetSyntheticEthernet()
         {
             return ToList(GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_SYNTHETIC_NIC_V2 : RESOURCE_SUBTYPE_SYNTHETIC_NIC));
@@ -884,6 +1238,232 @@ namespace ZenvoNor.Provider.VM.HyperV
         internal List<ManagementObject> GetEmulatedEthernet()
         {
             return ToList(GetSpecifiedResourcesByType(scope.IsLaterWS2012R2 ? RESOURCE_SUBTYPE_EMULATED_NIC_V2 : RESOURCE_SUBTYPE_EMULATED_NIC));
+        }
+
+        /// <summary>レガシーネットワークアダプタ（WMI v2 の Msvm_EmulatedEthernetPortSettingData）を返します。</summary>
+        internal List<ManagementObject> GetEmulatedNICInV2()
+        {
+            return GetNICsInV2(null, CLASS_MSVM_EMULATED_ETHERNET_PORT_SETTING_DATA);
+        }
+
+        /// <summary>合成ネットワークアダプタ（WMI v2 の Msvm_SyntheticEthernetPortSettingData）を返します。</summary>
+        internal List<ManagementObject> GetSyntheticNICInV2()
+        {
+            return GetNICsInV2(null, CLASS_MSVM_SYNTHETIC_ETHERNET_PORT_SETTING_DATA);
+        }
+
+        /// <summary>
+        /// レガシーネットワークアダプタ（snapshot を指定すればそのスナップショットのもの）と、その InstanceID ごとの
+        /// ポートの機能設定（セキュリティ、帯域、オフロード）を返します。
+        /// </summary>
+        internal Dictionary<string, VirtualNICFeatureSetting> GetEmulatedNICSettings(Snapshot snapshot, out List<ManagementObject> nics)
+        {
+            nics = GetNICsInV2(snapshot, CLASS_MSVM_EMULATED_ETHERNET_PORT_SETTING_DATA);
+            return GetNICFeatureSettings(nics);
+        }
+
+        /// <summary>合成ネットワークアダプタについて GetEmulatedNICSettings と同じものを返します。</summary>
+        internal Dictionary<string, VirtualNICFeatureSetting> GetSyntheticNICSettings(Snapshot snapshot, out List<ManagementObject> nics)
+        {
+            nics = GetNICsInV2(snapshot, CLASS_MSVM_SYNTHETIC_ETHERNET_PORT_SETTING_DATA);
+            return GetNICFeatureSettings(nics);
+        }
+
+        private List<ManagementObject> GetNICsInV2(Snapshot snapshot, string className)
+        {
+            string instanceId;
+            if (snapshot == null)
+            {
+                using (ManagementObject sd = HyperVWMI.GetSettingData(scope, csPath))
+                {
+                    instanceId = GetString(sd, PROPERTY_INSTANCEID);
+                }
+            }
+            else
+            {
+                using (ManagementObject snap = GetSnapshotByName(snapshot.Name))
+                {
+                    if (snap == null)
+                    {
+                        throw new OperationException(string.Format(Resources.MSG_NOT_FOUND_SNAPSHOT, snapshot.Name));
+                    }
+                    instanceId = GetString(snap, PROPERTY_INSTANCEID);
+                }
+            }
+            return ToList(HyperVWMIV2.GetSpecifiedResourcesByClassNameAndCondition(scope, instanceId, null, className));
+        }
+
+        private Dictionary<string, VirtualNICFeatureSetting> GetNICFeatureSettings(List<ManagementObject> nics)
+        {
+            Dictionary<string, VirtualNICFeatureSetting> settings = new Dictionary<string, VirtualNICFeatureSetting>();
+            foreach (ManagementObject nic in nics)
+            {
+                ManagementPath connection;
+                Dictionary<PortFeatureType, ManagementObject> features = HyperVWMIV2.GetFeatureSettingByNIC(scope, nic, out connection);
+                VirtualNICFeatureSetting setting = new VirtualNICFeatureSetting();
+                ManagementObject feature;
+                if (features != null && features.TryGetValue(PortFeatureType.Security, out feature) && feature != null)
+                {
+                    setting.Security = new SecurityFeatureSetting();
+                    setting.Security.AllowMacSpoofing = GetValue<bool>(feature, PROPERTY_ALLOW_MAC_SPOOFING);
+                    setting.Security.EnableDhcpGuard = GetValue<bool>(feature, PROPERTY_ENABLE_DHCP_GUARD);
+                    setting.Security.EnableRouterGuard = GetValue<bool>(feature, PROPERTY_ENABLE_ROUTER_GUARD);
+                    setting.Security.MonitorMode = GetValue<byte>(feature, PROPERTY_MONITOR_MODE);
+                    setting.Security.AllowTeaming = GetValue<bool>(feature, PROPERTY_ALLOW_TEAMING);
+                }
+                if (features != null && features.TryGetValue(PortFeatureType.Bandwidth, out feature) && feature != null)
+                {
+                    setting.Bandwidth = new BandwidthFeatureSetting();
+                    setting.Bandwidth.Reservation = GetValue<ulong>(feature, PROPERTY_RESERVATION);
+                    setting.Bandwidth.Limit = GetValue<ulong>(feature, PROPERTY_LIMIT);
+                    setting.Bandwidth.BurstSize = GetValue<ulong>(feature, PROPERTY_BANDWIDTH_BURST_SIZE);
+                    setting.Bandwidth.BurstLimit = GetValue<ulong>(feature, PROPERTY_BANDWIDTH_BURST_LIMIT);
+                }
+                if (features != null && features.TryGetValue(PortFeatureType.Offload, out feature) && feature != null)
+                {
+                    setting.Offload = new OffloadFeatureSetting();
+                    setting.Offload.VMQOffloadWeight = GetValue<uint>(feature, PROPERTY_VMQ_OFFLOAD_WEIGHT);
+                    setting.Offload.IPSecOffloadLimit = GetValue<uint>(feature, PROPERTY_IPSEC_OFFLOAD_LIMIT);
+                    setting.Offload.IOVOffloadWeight = GetValue<uint>(feature, PROPERTY_IOV_OFFLOAD_WEIGHT);
+                }
+                settings[GetString(nic, PROPERTY_INSTANCEID)] = setting;
+            }
+            return settings;
+        }
+
+        /// <summary>アダプタのポートの機能設定（なければ null）と、ポートの接続設定のパスを返します。</summary>
+        internal Dictionary<PortFeatureType, ManagementObject> GetFeatureSettingByNIC(ManagementObject nic, out ManagementPath ethernetConnectionSetting)
+        {
+            return HyperVWMIV2.GetFeatureSettingByNIC(scope, nic, out ethernetConnectionSetting);
+        }
+
+        /// <summary>
+        /// アダプタ（nicPath）を仮想スイッチにつなぐ（WMI v2）: ポートグループ名のポートの接続設定を、スイッチを接続先にして
+        /// 追加します。port には追加した接続設定が返ります。
+        /// </summary>
+        internal uint ConnectNicToVirtualSwitchV2(ManagementPath nicPath, ManagementObject vs, string portGroupName, out ManagementPath port, out HyperVJob job)
+        {
+            return HyperVWMIV2.AddEthernetPortAllocationSettingData(scope, csPath, portGroupName, nicPath, vs.Path, out port, out job);
+        }
+
+        /// <summary>
+        /// アダプタ（nicPath）を仮想スイッチにつなぐ（WMI v1）: スイッチにポートグループ名のポートを作り、その VLAN を設定して、
+        /// アダプタの接続先をそのポートに変えます。port には、それまでアダプタがつながっていたポート（なければ null）が返ります。
+        /// </summary>
+        internal uint ConnectNetwork(ManagementPath nicPath, ManagementObject vs, string portGroupName, int vlanId, out ManagementPath port, out HyperVJob job)
+        {
+            using (ManagementObject nic = new ManagementObject(scope.Scope, nicPath, null))
+            using (ManagementObject newPort = scope.CreateSwitchPort(vs, portGroupName))
+            {
+                scope.SetVlanId(GetString(vs, PROPERTY_NAME), GetString(newPort, PROPERTY_NAME), vlanId);
+                string[] connection = nic[PROPERTY_CONNECTION] as string[];
+                port = connection != null && connection.Length > 0 && !string.IsNullOrEmpty(connection[0]) ? new ManagementPath(connection[0]) : null;
+                nic[PROPERTY_CONNECTION] = new string[] { newPort.Path.Path };
+                return ModifyResources(new string[] { nic.GetText(TextFormat.CimDtd20) }, out job);
+            }
+        }
+
+        /// <summary>
+        /// アダプタを切り離す設定（WMI v1）: 接続先を外したアダプタの ModifyResources 用埋め込みインスタンスを返し、
+        /// portPath にそれまでの接続先ポートを返します。つながっていなければ null と null。
+        /// </summary>
+        internal string GetDisconnectNetWorkSetting(ManagementObject nic, out ManagementPath portPath)
+        {
+            string[] connection = nic[PROPERTY_CONNECTION] as string[];
+            if (connection == null || connection.Length == 0 || string.IsNullOrEmpty(connection[0]))
+            {
+                portPath = null;
+                return null;
+            }
+            portPath = new ManagementPath(connection[0]);
+            nic[PROPERTY_CONNECTION] = null;
+            return nic.GetText(TextFormat.CimDtd20);
+        }
+
+        /// <summary>アダプタにポートの接続設定（Msvm_EthernetPortAllocationSettingData）を追加します。</summary>
+        internal uint AddEthernetPortAllocationSettingData(ManagementPath csPath, string portGroupName, ManagementPath nicPath, ManagementPath vsPath,
+            out ManagementPath resultPortPath, out HyperVJob job)
+        {
+            return HyperVWMIV2.AddEthernetPortAllocationSettingData(scope, csPath, portGroupName, nicPath, vsPath, out resultPortPath, out job);
+        }
+
+        /// <summary>
+        /// 第2世代の仮想マシンの起動順序: 起動エントリ（Msvm_BootSourceSettingData）のパスと、それが指すデバイスの
+        /// パス（OtherLocation）の組。初めて読むときに仮想マシンの設定から作ります。
+        /// </summary>
+        internal BootSourceOrder BootSourceOrder
+        {
+            get
+            {
+                if (bootSourceOrder == null)
+                {
+                    using (ManagementObject sd = HyperVWMI.GetSettingDataBase(scope, csPath))
+                    {
+                        SetBootSourceMapping(sd);
+                    }
+                }
+                return bootSourceOrder;
+            }
+        }
+
+        /// <summary>
+        /// 指定の仮想システム設定（Msvm_VirtualSystemSettingData）の BootSourceOrder から起動順序を読み、この仮想マシンの
+        /// 起動順序として保持して返します。デバイスのパスはホストと名前空間を含む形にそろえます。
+        /// </summary>
+        internal BootSourceOrder SetBootSourceMapping(ManagementObject vssd)
+        {
+            BootSourceOrder order = new BootSourceOrder();
+            order.BootSourceMapping = new List<KeyValuePair<string, string>>();
+            string[] sources = vssd[PROPERTY_BOOT_SOURCE_ORDER] as string[];
+            if (sources != null)
+            {
+                foreach (string source in sources)
+                {
+                    using (ManagementObject boot = new ManagementObject(scope.ScopeV2, new ManagementPath(source), null))
+                    {
+                        string device = GetString(boot, "OtherLocation");
+                        if (!string.IsNullOrEmpty(device))
+                        {
+                            ManagementPath path = new ManagementPath(device);
+                            if (string.IsNullOrEmpty(path.Server))
+                            {
+                                path.Server = scope.ScopeV2.Path.Server;
+                                path.NamespacePath = scope.ScopeV2.Path.NamespacePath;
+                            }
+                            device = path.Path;
+                        }
+                        order.BootSourceMapping.Add(new KeyValuePair<string, string>(source, device));
+                    }
+                }
+            }
+            this.bootSourceOrder = order;
+            return order;
+        }
+
+        /// <summary>
+        /// ネットワークプロファイルの送信側の帯域制御を、その番号（1 から、合成・レガシーの順）のアダプタに反映します。
+        /// Enable なら平均・ピーク・バーストを設定し、それ以外なら帯域設定を外します。該当するアダプタがなければ何もしません。
+        /// </summary>
+        internal uint BandwidthControl(NetworkProfile profile, out HyperVJob job)
+        {
+            job = null;
+            List<ManagementObject> nics = GetEthernetList();
+            if (profile.IndexId < 1 || nics.Count < profile.IndexId)
+            {
+                Logger.Debug.Log("Unknown NIC index: {0}", profile.IndexId);
+                return 0;
+            }
+            ManagementObject nic = nics[profile.IndexId - 1];
+            TrafficShapingPolicy policy = HyperVUtility.GetOutTrafficShapingPolicy(profile);
+            if (policy != null && policy.BandControl == BandControlType.Enable)
+            {
+                TrafficShapingInfo data = new TrafficShapingInfo();
+                data.AverageBandwidth = policy.AverageBandwidth;
+                data.PeakBandwidth = policy.PeakBandwidth;
+                data.BurstSize = policy.BurstSize;
+                return scope.EnableBandControl(nic, scope, data, out job);
+            }
+            return scope.DisableBandControl(nic, scope, out job);
         }
 
         /// <summary>合成・レガシーの全ネットワークアダプタを返します。</summary>
@@ -1014,6 +1594,56 @@ namespace ZenvoNor.Provider.VM.HyperV
             return total;
         }
 
+        /// <summary>
+        /// 各仮想ディスク（と光学ドライブのイメージ）のデータストアを、ファイルを含むホストのボリュームのうち
+        /// 名前が最も長く一致するものにします（どのボリュームにもなければ null）。
+        /// </summary>
+        internal void SetDatastore()
+        {
+            SetDatastore(false);
+        }
+
+        /// <summary>refreshVolumes: 先にホストのボリューム一覧を読み直します（別のホストへ移動した後など）。</summary>
+        internal void SetDatastore(bool refreshVolumes)
+        {
+            if (refreshVolumes || scope.VolumeList == null)
+            {
+                scope.UpdateVolumeList();
+            }
+            foreach (VMDisk disk in vmDiskList)
+            {
+                SetDatastore(disk.info);
+            }
+            foreach (VMDisk drive in vmOpticalDriveList)
+            {
+                SetDatastore(drive.info);
+            }
+        }
+
+        private void SetDatastore(VHDInfo info)
+        {
+            info.DataStore = null;
+            if (string.IsNullOrEmpty(info.Path))
+            {
+                return;
+            }
+            foreach (VolumeInfo volume in scope.VolumeList)
+            {
+                if (!string.IsNullOrEmpty(volume.Name) && info.Path.StartsWith(volume.Name, StringComparison.OrdinalIgnoreCase)
+                    && (info.DataStore == null || volume.Name.Length > info.DataStore.Length))
+                {
+                    info.DataStore = volume.Name;
+                    info.VolumeInfo = volume;
+                }
+            }
+        }
+
+        /// <summary>仮想ディスクのデータストアのボリューム（空き容量など）を返します。</summary>
+        internal VolumeInfo GetDatastore(VHDInfo info)
+        {
+            return scope.GetVolume(info, scope.VolumeList);
+        }
+
         /// <summary>ディスクの一覧を読み直します。</summary>
         internal void UpdateDisk()
         {
@@ -1067,6 +1697,108 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
             }
             return signatures;
+        }
+
+        /// <summary>
+        /// CMDB に記録する仮想マシンの構成: 構成ファイル（現在の構成）のパス（名前 ConfigurationFilePath、種別 Path）。
+        /// </summary>
+        internal List<MachineConfiguration> MachineConfigurations
+        {
+            get
+            {
+                List<MachineConfiguration> configurations = new List<MachineConfiguration>();
+                MachineConfiguration file = new MachineConfiguration();
+                file.Name = ConfigurationFilePath;
+                file.Type = MachineConfigrationType.Path;
+                file.Data = GetCurrentVirtualSystemFilePath();
+                configurations.Add(file);
+                return configurations;
+            }
+        }
+
+        /// <summary>
+        /// 仮想ディスクの用途: システムディスク（パスが systemDiskPath と同じ）なら SystemDisk、それ以外は ExtendedDisk。
+        /// </summary>
+        internal ZenvoNor.DiskType GetDiskType(VMDisk disk, string systemDiskPath)
+        {
+            if (!string.IsNullOrEmpty(systemDiskPath) && string.Equals(disk.info.Path, systemDiskPath, StringComparison.OrdinalIgnoreCase))
+            {
+                return ZenvoNor.DiskType.SystemDisk;
+            }
+            return ZenvoNor.DiskType.ExtendedDisk;
+        }
+
+        /// <summary>チェックポイントの差分ディスク（.avhd/.avhdx）から親をたどり、差分でない元のディスクのパスを返します。</summary>
+        internal string GetParentOfAVHD(string avhdPath)
+        {
+            string path = avhdPath;
+            while (!string.IsNullOrEmpty(path) && IsAvhdSuffix(path))
+            {
+                VHDInfo info = scope.GetVirtualHardDiskInfo(path);
+                path = info != null ? info.ParentPath : null;
+            }
+            return path;
+        }
+
+        /// <summary>仮想マシンの各ディスクにつながるチェックポイントの差分ディスク（.avhd/.avhdx）のパスを返します。</summary>
+        internal List<string> GetAVHDList()
+        {
+            List<string> list = new List<string>();
+            foreach (VMDisk disk in vmDiskList)
+            {
+                string path = disk.info.Path;
+                while (!string.IsNullOrEmpty(path) && IsAvhdSuffix(path))
+                {
+                    list.Add(path);
+                    VHDInfo info = scope.GetVirtualHardDiskInfo(path);
+                    path = info != null ? info.ParentPath : null;
+                }
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// VHDX の場合、仮想マシンに今つながっているディスクファイル（チェックポイントがあればその差分ディスク）の
+        /// 親をたどって path に行き着けば、そのつながっているファイルのパスを返します。行き着かなければ path のまま。
+        /// </summary>
+        internal string GetCurrentDiskByVhdx(VMDisk vmDisk, string path)
+        {
+            string current = vmDisk.info.Path;
+            string p = current;
+            while (!string.IsNullOrEmpty(p))
+            {
+                if (string.Equals(p, path, StringComparison.OrdinalIgnoreCase))
+                {
+                    return current;
+                }
+                if (!IsAvhdSuffix(p))
+                {
+                    break;
+                }
+                VHDInfo info = scope.GetVirtualHardDiskInfo(p);
+                p = info != null ? info.ParentPath : null;
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// 新しく作る仮想ハードディスクのパス: rootPath（null ならホストの既定の VHD フォルダ）に、name（null なら仮想マシンの表示名）
+        /// の名前で置きます。拡張子は、isSpecifiedExtension か参照するファイル diskType がなければ diskFormat のもの
+        /// （.vhd/.vhdx）、そうでなければ diskType の拡張子です。同じ名前のファイルがあれば "_1"、"_2" … を付けます。
+        /// </summary>
+        internal string CreateVHDPath(string rootPath, string name, bool isSpecifiedExtension, string diskType, VirtualHardDiskFormat diskFormat)
+        {
+            string directory = rootPath ?? scope.DefaultVirtualHardDiskPath ?? string.Empty;
+            string baseName = name ?? elementName;
+            string extension = isSpecifiedExtension || string.IsNullOrEmpty(diskType)
+                ? (diskFormat == VirtualHardDiskFormat.vhdx ? ".vhdx" : ".vhd")
+                : System.IO.Path.GetExtension(diskType);
+            string path = System.IO.Path.Combine(directory, baseName + extension);
+            for (int i = 1; scope.IsExistFile(path) || string.Equals(path, diskType, StringComparison.OrdinalIgnoreCase); i++)
+            {
+                path = System.IO.Path.Combine(directory, string.Format("{0}_{1}{2}", baseName, i, extension));
+            }
+            return path;
         }
 
         /// <summary>仮想マシンの構成ファイル（現在の構成）のパス</summary>
@@ -1255,10 +1987,10 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// <summary>
         /// 仮想ハードディスクが共有 VHDX（複数の仮想マシンから接続されるもの）かどうかを返します。
         /// </summary>
-        internal static bool IsSharedVirtualDisk(HyperVScope scope, VHDInfo info)
+        internal static bool IsSharedVirtualDisk(HyperVScope scope, string path)
         {
-            return scope.IsLaterWS2012R2 && info != null && info.Path != null
-                && info.Path.EndsWith(".vhds", StringComparison.OrdinalIgnoreCase);
+            return scope.IsLaterWS2012R2 && path != null
+                && path.EndsWith(".vhds", StringComparison.OrdinalIgnoreCase);
         }
         #endregion
 
