@@ -1010,6 +1010,8 @@ namespace ZenvoNor {
         // 035 PIM: another spelling of Off; a power state not set yet
         Down = Off,
         NotUse = 1187,
+        // 050 SMI-S provider (s6-stor): a machine being reset (it keeps running)
+        Reset = 1421,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name="PreviousPoolStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1194,6 +1196,9 @@ namespace ZenvoNor {
         
         // 050 Clarix provider: another spelling of Remove
         Del = Remove,
+        // 050 SMI-S provider (s6-stor): other spellings of Add and Remove
+        ALLOCATE = Add,
+        UNALLOCATE = Remove,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ProfileSource", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -2825,6 +2825,14 @@ namespace ZenvoNor
         ClusterA = 0x14000000, // unused combination (bits 26 and 28)
         // 050 Clarix provider: a LUN of a RAID group (registered in the CMDB as it is); no bit is left, a combination that no other member has
         FMVHD = Thick | Shared,
+        // 050 SMI-S provider (s6-stor): a masking's platform named by its disk format (VMWare, HyperV); UsePool and VIRTUAL_VOLUME a thinly provisioned volume,
+        // THICK_VOLUME a thick one; a snapshot's destination volume is a combination that no other member has
+        VMWare = Vmdk,
+        HyperV = Vhd,
+        UsePool = Thin,
+        VIRTUAL_VOLUME = Thin,
+        THICK_VOLUME = Thick,
+        SnapshotDestinationVolume = Thin | Shared,
     }
 }
 namespace ZenvoNor
@@ -2912,6 +2920,8 @@ namespace ZenvoNor
         SystemVolume = 1410,
         // 050 Clarix provider: a LUN bound on the array
         Dynamic = 1187,
+        // 050 SMI-S provider (s6-stor): another spelling of Volume
+        SimpleVolume = Volume,
     }
 }
 namespace ZenvoNor
@@ -3925,6 +3935,8 @@ namespace ZenvoNor
         WarningStatus = 1934,
         // 050 Clarix provider: a notice that hands on data (a bound LUN's name and number)
         Data = 1543,
+        // 050 SMI-S provider (s6-stor): a storage profile that is set wrongly (neither allocated nor released)
+        MISCONFIG = 1544,
     }
 
 }
@@ -5376,6 +5388,8 @@ namespace ZenvoNor
         intializing = 2292,
         // 050 Clarix provider: a misspelling of Degraded
         DEGARED = Degraded,
+        // 050 SMI-S provider (s6-stor): another spelling of Ready
+        Healthy = Ready,
     }
 }
 namespace ZenvoNor
