@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.Threading;
 using Microsoft.Win32;
 using Xunit;
 
@@ -26,32 +27,38 @@ namespace ZenvoNor.Tests.UniversalConnector
             probe.Stop();
             string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
 
-            // Mono's NetTcpBinding opens its channel factory and listener inside TransactionScopes it
-            // never disposes: host and client run on a thread of their own, so the ambient
-            // transaction they leave does not reach the CMDB tests that run after this one.
-            object version = null;
-            var thread = new System.Threading.Thread(() =>
+            // Mono's ServiceHost and channel opens leave an ambient System.Transactions transaction on the thread
+            // that opens them, in which the CMDB connections of later tests on that thread would try to enlist
+            // (DTC): the WCF work runs on a thread of its own.
+            string version = null;
+            Exception failure = null;
+            Thread worker = new Thread(() =>
             {
-                ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
-                host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
                 try
                 {
+                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
                     host.Open();
-                    var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
-                    version = client.GetPvmProductVersion();
-                    client.Close();
+                    try
+                    {
+                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                        version = client.GetPvmProductVersion();
+                        client.Close();
+                    }
+                    finally
+                    {
+                        host.Close();
+                    }
                 }
                 catch (Exception e)
                 {
-                    version = e;
-                }
-                finally
-                {
-                    host.Close();
+                    failure = e;
                 }
             });
-            thread.Start();
-            thread.Join();
+            worker.Start();
+            worker.Join();
+
+            Assert.Null(failure);
             Assert.Equal("7.1", version);
         }
     }
