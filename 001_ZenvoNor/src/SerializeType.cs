@@ -1612,6 +1612,9 @@ namespace ZenvoNor {
         CAPABILITY_SBOD_IOPSTUNING = IOPS,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CONTROL = 0x10,
+        // 050 SMI-S provider (s6-stor): its names of the IOPS (bandwidth, I/O performance) control capability
+        BandwidthControl = IOPS,
+        IO_PERFORMANCE_CONTROL = IOPS,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -1650,6 +1653,10 @@ namespace ZenvoNor {
         THINLUN = Thin,
         RaidGroup = Thick,
         CLPL = Thick,
+        // 050 SMI-S provider (s6-stor): THIN_POOL and BestEffort (a pool that allocates on use) are Thin, RAIDGROUP a pool that is not thin
+        THIN_POOL = Thin,
+        BestEffort = Thin,
+        RAIDGROUP = Thick,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
