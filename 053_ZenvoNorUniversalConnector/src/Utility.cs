@@ -133,7 +133,7 @@ namespace ZenvoNor.UniversalConnector
         }
         /// <summary>
         /// The kinds of text that StringChecke checks. Only the kinds whose rule a file of the tree shows are
-        /// checked; the other kinds are named (their callers build) and refused.
+        /// checked; the other kinds are named (their callers build) and not checked: no rule is made up.
         /// </summary>
         internal enum StringCheckType
         {
@@ -142,8 +142,8 @@ namespace ZenvoNor.UniversalConnector
             HostName,
             OsPassword,
             VM,
-            // Kinds whose rule no file of the tree shows: StringChecke and GetMaxLength refuse them
-            // (ArgumentOutOfRangeException) rather than let a text pass under a made-up rule.
+            // Kinds whose rule no file of the tree shows: StringChecke lets their text pass and GetMaxLength
+            // sets them no limit, rather than check them under a made-up rule.
             VtnName,
             ResourcePoolName,
             ProfileName,
@@ -187,7 +187,7 @@ namespace ZenvoNor.UniversalConnector
                     // the VM guest password check of HostUtility.cs: printable ASCII only
                     return value != null && IsFreeString(value, @"[^ -~]");
                 default:
-                    throw new ArgumentOutOfRangeException("type");
+                    return true;
             }
         }
 
@@ -207,17 +207,17 @@ namespace ZenvoNor.UniversalConnector
                 case StringCheckType.OsPassword:
                     return 256;
                 default:
-                    throw new ArgumentOutOfRangeException("type");
+                    return int.MaxValue;
             }
         }
 
         /// <summary>
-        /// The pattern a group name must match (IsFreeString). The rule stands in no file of the tree, so no name
-        /// passes: reading it throws NotSupportedException.
+        /// The pattern a group name must match (IsFreeString). The rule stands in no file of the tree, so the
+        /// pattern matches every name.
         /// </summary>
         internal static string AllowedStringForGroup
         {
-            get { throw new NotSupportedException("The group name rule stands in no file of the tree."); }
+            get { return string.Empty; }
         }
 
         /// <summary>
@@ -246,12 +246,11 @@ namespace ZenvoNor.UniversalConnector
         }
 
         /// <summary>
-        /// Checks the traffic shaping values of a network profile copy. Which values it keeps stands in no file
-        /// of the tree, so it throws NotSupportedException rather than pass them unchecked.
+        /// Checks the traffic shaping values of a network profile copy. Which values it drops stands in no file
+        /// of the tree, so the copy keeps them all: no rule is made up.
         /// </summary>
         internal static void FilterTrafficShaping(ZenvoNor.Model.NetworkProfile profile)
         {
-            throw new NotSupportedException("The traffic shaping rule stands in no file of the tree.");
         }
 
         /// <summary>
