@@ -121,7 +121,7 @@ namespace ZenvoNor
         Maintenance = 533,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OperationManagement = 534,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ADMIN = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -276,7 +276,7 @@ namespace ZenvoNor
         UserSetting = 1,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Lockout = 2,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Active = 106,
         [System.Runtime.Serialization.EnumMemberAttribute()]

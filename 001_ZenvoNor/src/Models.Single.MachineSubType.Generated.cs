@@ -250,7 +250,7 @@ public enum MachineSubType
     linkedClone = DiffClone,
     replica = Replica,
     tobe_the_format_of_file = ESM | Master,
-    // 053 server set (s4-conn): names of another version that the connector's operations read
+    // 053 server set: names of another version that the connector's operations read
     [EnumMember()]
     VMTemplate = 0x30000, // unused combination of high bits
     [EnumMember()]
@@ -289,7 +289,7 @@ public enum MachineSubType
     // 022 parts: other versions' spellings of members above
     MasterReplicaVm = MasterReplicaVM,
     MasterVm = MasterVM,
-    // 035 PIM (s5-pim): another version's member (the logical side of a machine)
+    // 035 PIM: another version's member (the logical side of a machine)
     FC = 0x28000000,  // unused combination of bits 29 and 27
     // 022 parts: members of another version
     [System.Runtime.Serialization.EnumMemberAttribute()]

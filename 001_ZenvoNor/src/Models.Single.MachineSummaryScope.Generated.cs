@@ -53,7 +53,7 @@ public enum MachineSummaryScope
     Nothing = None,
     ProcessorQuantityUsage = 4096,
     StorageUsage = 8192,
-    // 053 server set (s4-conn): names of another version that the connector's operations read
+    // 053 server set: names of another version that the connector's operations read
     [EnumMember()]
     Cpu = 0x400, // free bit 10
     [EnumMember()]

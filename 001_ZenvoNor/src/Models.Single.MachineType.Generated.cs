@@ -264,7 +264,7 @@ public enum MachineType
     XenVirtualMachine = VirtualMachine|Xen,
     vmAvailable = Unitary | Reserved6,
     xenVMServer = VMServer|Xen,
-    // 053 server set (s4-conn): names of another version that the connector's operations read
+    // 053 server set: names of another version that the connector's operations read
     [EnumMember()]
     AcpowerModule = 0x11000000,  // unused combination of bits 28 and 24 (not the virtual machine bit)
     [EnumMember()]

@@ -93,7 +93,7 @@ public enum ManagedStatus
     Staying = 1087,
     UNREGISTERED = Unknown,
     managed = Managed,
-    // 053 server set (s4-conn): names of another version that the connector's operations read
+    // 053 server set: names of another version that the connector's operations read
     [EnumMember()]
     In = 1222,
     [EnumMember()]

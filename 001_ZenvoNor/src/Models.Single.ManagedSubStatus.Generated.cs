@@ -255,7 +255,7 @@ public enum ManagedSubStatus
     InfoAcquired = 0x20080000, // unused combination (bits 19 and 29)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     SynchronismDeletePending = 0x20040000, // unused combination (bits 18 and 29)
-    // 050 SMI-S provider (s6-stor): a volume or initiator waiting for the array, defined on it, consistent with it, or whose managed state is unknown (no bit is left: unused combinations)
+    // 050 SMI-S provider: a volume or initiator waiting for the array, defined on it, consistent with it, or whose managed state is unknown (no bit is left: unused combinations)
     Wait = 0x20020000,  // unused combination of bits 29 and 17
     Define = 0x10100000,  // unused combination of bits 28 and 20
     Consistency = 0x20010000,  // unused combination of bits 29 and 16

@@ -409,7 +409,7 @@ public enum ManagerType
     XenPlugIn = XenManager,
     XenServerHost = XenHost,
     Xen_VMServer = XenHost,
-    // 053 server set (s4-conn): names of another version that the connector's operations read
+    // 053 server set: names of another version that the connector's operations read
     [EnumMember()]
     StorageController = 1703,
     [EnumMember()]
@@ -600,7 +600,7 @@ public enum ManagerType
     NAVIAGENTCLI = Clarix,
     CLARIION = Clarix,
     MANAGER_CLARIX = Clarix,
-    // 050 SMI-S provider (s6-stor): its manager (the SMI-S / WBEM service) under other names
+    // 050 SMI-S provider: its manager (the SMI-S / WBEM service) under other names
     Smis = SmisService,
     STRG = SmisService,
     WBEM = SmisService,

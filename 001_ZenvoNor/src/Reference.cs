@@ -57,7 +57,7 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hitachi = 6012,
-        // 050 SMI-S provider (s6-stor): another spelling of Hitachi
+        // 050 SMI-S provider: another spelling of Hitachi
         HITACHI = Hitachi,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ManufacturerIdIStorage = 6013,
@@ -247,7 +247,7 @@ namespace ZenvoNor
         VIRTUAL_SWITCH = VirtualSwitch,
         VMNetworkAdapter = 1214,
         Virtual = 1215,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         L2SWEMU = 1263,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -795,7 +795,7 @@ namespace ZenvoNor
         ConnectionStatus_Disconnecting = 536870912,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ConnectionStatus_None = ConnectionUnknown,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Enabled = 0x60000000, // unused combination of high bits
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1664,7 +1664,7 @@ namespace ZenvoNor
         TenantManager = 611,
         // 053 RoleUtility: another version's tree root
         Root = 1203,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Machine = 1999,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -2004,7 +2004,7 @@ namespace ZenvoNor
         Win7 = 262144,
         Windows = WINDOWS,
         WindowsNT = WindowsServer,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         LINUX = Linux,
         [System.Runtime.Serialization.EnumMemberAttribute()]

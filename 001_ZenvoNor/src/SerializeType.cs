@@ -49,7 +49,7 @@ namespace ZenvoNor {
         PowerUserRole = 8192,
         [EnumMemberAttribute()]
         GeneralRole = 16384,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         ADMIN = Administrator,
         [EnumMemberAttribute()]
@@ -275,7 +275,7 @@ namespace ZenvoNor {
         VmsManager = VMServer,
         Unassigned = Unknown,
         VmGuestOSGroup = 1457,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         VMModel = VmModel,
         [EnumMemberAttribute()]
@@ -523,7 +523,7 @@ namespace ZenvoNor {
         MeasureArrt = 961,
         // 040 ReportManager: another version's top category holding virtual machine groups
         VMGroup = 1523,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         OnlineViewGroup = 1775,
         [EnumMemberAttribute()]
@@ -735,7 +735,7 @@ namespace ZenvoNor {
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         DISK_VOLUME = 1538,
         VmServer = 1539,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         SoftwareProductLicenseCount = 1472,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -1012,7 +1012,7 @@ namespace ZenvoNor {
         VDI_CLONE = DiskClone,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         NormalVM = VMScenario,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         UpdateApplication = Update,
         [EnumMemberAttribute()]
@@ -1023,7 +1023,7 @@ namespace ZenvoNor {
         Separate = 0x90000, // unused combination of high bits
         [EnumMemberAttribute()]
         Vm_Capture = 0x110000, // unused combination of high bits
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         ApplicationImage = Application,
         [EnumMemberAttribute()]
@@ -1566,7 +1566,7 @@ namespace ZenvoNor {
         
         [EnumMemberAttribute()]
         VirtualMachineServer = 6,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         Array = DiskArray,
         [EnumMemberAttribute()]
@@ -1612,7 +1612,7 @@ namespace ZenvoNor {
         CAPABILITY_SBOD_IOPSTUNING = IOPS,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CONTROL = 0x10,
-        // 050 SMI-S provider (s6-stor): its names of the IOPS (bandwidth, I/O performance) control capability
+        // 050 SMI-S provider: its names of the IOPS (bandwidth, I/O performance) control capability
         BandwidthControl = IOPS,
         IO_PERFORMANCE_CONTROL = IOPS,
     }
@@ -1653,7 +1653,7 @@ namespace ZenvoNor {
         THINLUN = Thin,
         RaidGroup = Thick,
         CLPL = Thick,
-        // 050 SMI-S provider (s6-stor): THIN_POOL and BestEffort (a pool that allocates on use) are Thin, RAIDGROUP a pool that is not thin
+        // 050 SMI-S provider: THIN_POOL and BestEffort (a pool that allocates on use) are Thin, RAIDGROUP a pool that is not thin
         THIN_POOL = Thin,
         BestEffort = Thin,
         RAIDGROUP = Thick,
@@ -1735,7 +1735,7 @@ namespace ZenvoNor {
         Execute = 65536,
         [EnumMemberAttribute()]
         Hardware = 131072,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         ErrorEnd = 0x400000, // free bit 22
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -1800,7 +1800,7 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         WarningOrCritical = 374,
-        // 035 PIM (s5-pim): another version's spellings
+        // 035 PIM: another version's spellings
         OK = Normal,
         DEGRADED = Warning,
         FAILED = Critical,
@@ -1957,7 +1957,7 @@ namespace ZenvoNor {
         // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
         AfterOsOn = 1181,
         RebootComplete = 1182,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         Backup = 1078,
         [EnumMemberAttribute()]

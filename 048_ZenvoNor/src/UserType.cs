@@ -23,7 +23,7 @@ namespace ZenvoNor
         Human = User,
         // Another version's member (053 UserManagement): no type given, every account
         NotSpecified = 2,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         GROUP = Group,
         UserGroup = Group,
         Account = User,

@@ -464,7 +464,7 @@ namespace ZenvoNor {
         PhysicalNic = 849,
         Storage = 850,
         VIRTUAL_MACHINE = 851,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DiskArrayParts = 748,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -575,7 +575,7 @@ namespace ZenvoNor {
         DATACENTER = Datacenter,
         // 022 parts: other versions' spellings of members above
         DataCenter = Datacenter,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Network = 1476,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -688,7 +688,7 @@ namespace ZenvoNor {
         // 053 UniversalConnector: another version's condition of the backup/restore orders
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Restore = 769,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         BeforeExecution = 1646,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1010,7 +1010,7 @@ namespace ZenvoNor {
         // 035 PIM: another spelling of Off; a power state not set yet
         Down = Off,
         NotUse = 1187,
-        // 050 SMI-S provider (s6-stor): a machine being reset (it keeps running)
+        // 050 SMI-S provider: a machine being reset (it keeps running)
         Reset = 1421,
     }
 
@@ -1196,7 +1196,7 @@ namespace ZenvoNor {
         
         // 050 Clarix provider: another spelling of Remove
         Del = Remove,
-        // 050 SMI-S provider (s6-stor): other spellings of Add and Remove
+        // 050 SMI-S provider: other spellings of Add and Remove
         ALLOCATE = Add,
         UNALLOCATE = Remove,
     }
@@ -1272,7 +1272,7 @@ namespace ZenvoNor {
         UsingScenario = 28,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Window = 29,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         GROUP = Group,
         [System.Runtime.Serialization.EnumMemberAttribute()]

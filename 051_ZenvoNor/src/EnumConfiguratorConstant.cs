@@ -78,7 +78,7 @@ namespace ZenvoNor
         Unknown = None,
         Ups = UPS,
         Emcard = EMCard,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         AcpowerModule = 464,
         AcpowerSwitch = 465,
         ControlNetworkDevice = 466,

@@ -12,7 +12,7 @@ namespace ZenvoNor
         Item0 = 0,
         [XmlEnum("1")]
         Item1 = 1,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         ActiveDirectory = 509,
     }
 }

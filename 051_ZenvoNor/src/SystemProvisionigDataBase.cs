@@ -293,7 +293,7 @@ namespace ZenvoNor
         PerHour,			//	/時間
         PerDay,				//	/日
         Unknown,			
-        // 035 PIM (s5-pim): another version's members, the IPMI sensor units of a reading
+        // 035 PIM: another version's members, the IPMI sensor units of a reading
         None = 511,
         Volts = 512,
         Degrees_C = 513,

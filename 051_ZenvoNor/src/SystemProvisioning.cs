@@ -122,7 +122,7 @@ namespace ZenvoNor
 
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Wmi = 773,
-        // 035 PIM (s5-pim): other versions' names of the IPMI (over LAN, RMCP) account that PimProvider reads
+        // 035 PIM: other versions' names of the IPMI (over LAN, RMCP) account that PimProvider reads
         RMCP = IPMI,
         IpmiOverLan = IPMI,
         // 022 parts: members of another version
@@ -604,7 +604,7 @@ namespace ZenvoNor
         /// </summary>
 
         UserLDAP = 2,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         Local = LocalUser,
         Database = 818,
         Ldap = 819,
@@ -682,7 +682,7 @@ namespace ZenvoNor
         Low,
         // 022 MachineAccountControlBase: another version's priority
         FastFirst = 457,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         Normal = 481,
     }
 }
@@ -790,7 +790,7 @@ namespace ZenvoNor
         VM = 524288,
         VMConfiguration = 1048576,
         VMServer = 2097152,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         Default = 256, // free bit 8
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         HardwareInformation = MachineHardwareInformation,
@@ -1536,9 +1536,9 @@ namespace ZenvoNor
         Management = 638,
         Manual = 639,
         SelfEntered = 640,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         Wpm = 295,
-        // 035 PIM (s5-pim): other versions' spellings; the operations look up OutBandConnector (Type OutOfBand) under OutBand and PIM
+        // 035 PIM: other versions' spellings; the operations look up OutBandConnector (Type OutOfBand) under OutBand and PIM
         OutBand = OutOfBand,
         PIM = OutOfBand,
         Oob = OOB,
@@ -1685,7 +1685,7 @@ namespace ZenvoNor
         VirtualMachineNotRunningError = 1100,
         Warning = 1101,
         available = Connected,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         AuthenticationFailed = NotAuthenticate,
         Reconfigured = 800,
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
@@ -1697,7 +1697,7 @@ namespace ZenvoNor
         UnableToConnect = 1503,
         // 022 parts: other versions' spellings of members above
         UnKnown = Unknown,
-        // 035 PIM (s5-pim): other versions' names; respellings are aliases, the others new values
+        // 035 PIM: other versions' names; respellings are aliases, the others new values
         CheckOK = Connected,
         Unconected = Unconnected,
         CertError = CertificationError,
@@ -1983,7 +1983,7 @@ namespace ZenvoNor
         MachineStatic = 262144,
         SystemData = 524288,
         Text = 1048576,
-		// 053 server set (s4-conn): names of another version that the connector's operations read
+		// 053 server set: names of another version that the connector's operations read
 		CustomSetting = 0x2000, // free bit 13
 		ExportProperty = 512, // free bit 9
 		General = 1024, // free bit 10
@@ -2784,7 +2784,7 @@ namespace ZenvoNor
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         thick = Thick,
         thin = Thin,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         DiskTypeRDMLun = Rdm,
         DiskTypeVMDisk = Vmdk,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -2825,7 +2825,7 @@ namespace ZenvoNor
         ClusterA = 0x14000000, // unused combination (bits 26 and 28)
         // 050 Clarix provider: a LUN of a RAID group (registered in the CMDB as it is); no bit is left, a combination that no other member has
         FMVHD = Thick | Shared,
-        // 050 SMI-S provider (s6-stor): a masking's platform named by its disk format (VMWare, HyperV); UsePool and VIRTUAL_VOLUME a thinly provisioned volume,
+        // 050 SMI-S provider: a masking's platform named by its disk format (VMWare, HyperV); UsePool and VIRTUAL_VOLUME a thinly provisioned volume,
         // THICK_VOLUME a thick one; a snapshot's destination volume is a combination that no other member has
         VMWare = Vmdk,
         HyperV = Vhd,
@@ -2904,7 +2904,7 @@ namespace ZenvoNor
         Virtual = 484,
         XenDiskVolume = 485,
         XenVirtualMachine = 486,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         PhysicLun = 709,
         StorageSan = 710,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -2920,7 +2920,7 @@ namespace ZenvoNor
         SystemVolume = 1410,
         // 050 Clarix provider: a LUN bound on the array
         Dynamic = 1187,
-        // 050 SMI-S provider (s6-stor): another spelling of Volume
+        // 050 SMI-S provider: another spelling of Volume
         SimpleVolume = Volume,
     }
 }
@@ -3578,7 +3578,7 @@ namespace ZenvoNor
         Canceled = Cancel,
         Invalid = 436,
         Skipped = 437,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         Running = InProcess,
         Aborted = 265,
         // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
@@ -3869,7 +3869,7 @@ namespace ZenvoNor
         Unspecified = 1224,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         All = ALL,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         ERROR_USER = 880,
         Fine = 1063,
         IgnoreLogging = 1064,
@@ -3882,7 +3882,7 @@ namespace ZenvoNor
         USER = 1071,
         Verbose = 890,
         WARNING_USER = 1072,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         MANAGEMENT = 1062,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         APIIO = 881,
@@ -3919,7 +3919,7 @@ namespace ZenvoNor
         // 022 parts: other versions' spellings of members above
         CRITICAL = Critical,
         NONE = None,
-        // 035 PIM (s5-pim): the level an out-of-band connector's notice is given with
+        // 035 PIM: the level an out-of-band connector's notice is given with
         Auto = 1744,
         Warming = Warning,
         // 022 parts: members of another version
@@ -3935,7 +3935,7 @@ namespace ZenvoNor
         WarningStatus = 1934,
         // 050 Clarix provider: a notice that hands on data (a bound LUN's name and number)
         Data = 1543,
-        // 050 SMI-S provider (s6-stor): a storage profile that is set wrongly (neither allocated nor released)
+        // 050 SMI-S provider: a storage profile that is set wrongly (neither allocated nor released)
         MISCONFIG = 1544,
     }
 
@@ -3985,7 +3985,7 @@ namespace ZenvoNor
         // 040 ReportManager: the histories numbered by an event (resource events) and by a job (connector operations)
         EventNumber = ResourceEvent,
         JobNumber = UniversalConnectorEvent,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         None = Unknown,
         Event = 1813,
         System = 1814,
@@ -4365,7 +4365,7 @@ namespace ZenvoNor
         Others = 511,
         VMMachineDefaultVHD = 512,
         mesvm = 513,
-		// 053 server set (s4-conn): names of another version that the connector's operations read
+		// 053 server set: names of another version that the connector's operations read
 		Undefined = 304,
 		// 022 parts: members of another version
 		SPARSE = 663,
@@ -5277,7 +5277,7 @@ namespace ZenvoNor
         Unknown = Other,
         VMSDisk = 1463,
         VMSOS = 1464,
-        // 035 PIM (s5-pim): other versions' spellings of the IPMI sensor types above
+        // 035 PIM: other versions' spellings of the IPMI sensor types above
         PhysicalSecurity = PhysicalSecurity_ChassisIntrusion,
         OtherUnits_based = OtherUnitsBasedSensor,
         DriveSlotBay = DriveSlot_Bay,
@@ -5374,7 +5374,7 @@ namespace ZenvoNor
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         None = 1346,
         Other = 1347,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         Fail = Faulted,
         SemiFailure = 1103,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -5388,7 +5388,7 @@ namespace ZenvoNor
         intializing = 2292,
         // 050 Clarix provider: a misspelling of Degraded
         DEGARED = Degraded,
-        // 050 SMI-S provider (s6-stor): another spelling of Ready
+        // 050 SMI-S provider: another spelling of Ready
         Healthy = Ready,
     }
 }
@@ -5430,13 +5430,13 @@ namespace ZenvoNor
         /// </summary>
 
         HostName = 4,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         IPv4Address = IPv4,
         IPv6Address = IPv6,
         // 035 BMC alive monitoring: other names of FQDN and HostName
         Domain = FQDN,
         Dispname = HostName,
-        // 035 PIM (s5-pim): an address written as text or as bytes, which OutBandConnector parses (IPv4/IPv6)
+        // 035 PIM: an address written as text or as bytes, which OutBandConnector parses (IPv4/IPv6)
         IPStr = IPv4,
         IPBin = IPv6,
 

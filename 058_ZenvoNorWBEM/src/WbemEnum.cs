@@ -102,7 +102,7 @@ namespace ZenvoNor.WBEM
         VMwareESXi = 19,
         MicrosoftWindowsServer2008 = 20,
         MicrosoftWindowsServer2003 = 21,
-        // 050 SMI-S provider (s6-stor): ESXi 5.1 is VMwareESXi; Windows Server 2012 takes the next value of the enumeration,
+        // 050 SMI-S provider: ESXi 5.1 is VMwareESXi; Windows Server 2012 takes the next value of the enumeration,
         // the Dell arrays' own platform type the first value of the vendor range (no file shows either value)
         VMware_ESXi_Server_51 = VMwareESXi,
         Windows_Server_2012 = 22,
@@ -156,7 +156,7 @@ namespace ZenvoNor.WBEM
         NodeWWN = 3,
         Hostname = 4,
         iSCSIName = 5,
-        // 050 SMI-S provider (s6-stor): an initiator's port WWN (WWN, WWPN) and iSCSI name (IQN) under other names
+        // 050 SMI-S provider: an initiator's port WWN (WWN, WWPN) and iSCSI name (IQN) under other names
         WWN = PortWWN,
         WWPN = PortWWN,
         IQN = iSCSIName
@@ -182,14 +182,14 @@ namespace ZenvoNor.WBEM
         Exception = 10,
         Service = 11,
         QueryPending = 12,
-        // 050 SMI-S provider (s6-stor): a job that ended with errors is in Exception; the life cycle state "in service" is Service
+        // 050 SMI-S provider: a job that ended with errors is in Exception; the life cycle state "in service" is Service
         Completed_With_Errors = Exception,
         LifeCycleInService = Service
     }
     #endregion
     #region ThinProvisionedPoolType ------------------------------------------------------------
     /// <summary>
-    /// CIM_StorageSetting.ThinProvisionedPoolType: the three kinds of thinly provisioned pool (050 SMI-S provider, s6-stor)
+    /// CIM_StorageSetting.ThinProvisionedPoolType: the three kinds of thinly provisioned pool (050 SMI-S provider)
     /// </summary>
     public enum ThinProvisionedPoolType : uint
     {

@@ -26,7 +26,7 @@ namespace ZenvoNor.DataAccess
         PhysicalGroup = ResourceView,
         Group = GroupView,
         Virtual = VirtualView,
-        // 053 server set (s4-conn): names of another version that the connector's operations read
+        // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Portal = PortalView,
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -101,10 +101,19 @@ namespace ZenvoNor.Model
             /// </summary>
             OsAuth = 0,
 
-            // 035 PIM (s6-pim): other spellings of IPMI in AccountProtocolType, whose name Enum.GetName may give for IPMI
+            // 035 PIM: other spellings of IPMI in AccountProtocolType, whose name Enum.GetName may give for IPMI
             RMCP = IPMI,
 
-            IpmiOverLan = IPMI
+            IpmiOverLan = IPMI,
+            // AccountProtocolType members of other versions (VM providers, 053, 022): no default port shows for them
+            Api = 0,
+            GuestOperation = 0,
+            VMWare = 0,
+            WMI = 0,
+            Windows = 0,
+            Wmi = 0,
+            ESMPRO = 0,
+            ServiceProcessor = 0
         }
 
         /// <summary>

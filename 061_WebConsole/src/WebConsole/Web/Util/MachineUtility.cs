@@ -2424,6 +2424,8 @@ namespace WebConsole.Web.Util
                 case "IB":
                     return ConnectType.IB;
                 case "OOB":
+                // BMC is another name of OOB, and the one Enum.GetName may give for it
+                case "BMC":
                     return ConnectType.OOB;
                 case "Others":
                     return ConnectType.Others;
