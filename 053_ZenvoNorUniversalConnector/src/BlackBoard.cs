@@ -84,8 +84,9 @@ namespace ZenvoNor.DataAccess
         }
 
         /// <summary>
-        /// The job a child job belongs to: a child's id is its parent's id and "-NN"
-        /// (ManagementLog.AssignChildJobId); an id without that suffix is returned as it is.
+        /// The job a child job belongs to: a job's id is "yyyyMMddHHmmss-NNNNN" (ManagementLog.AssignJobId)
+        /// and a child's id its parent's id and "-NN" (AssignChildJobId); an id without that suffix is
+        /// returned as it is.
         /// </summary>
         public static string GetParentJobId(string jobId)
         {
@@ -93,7 +94,7 @@ namespace ZenvoNor.DataAccess
             {
                 return null;
             }
-            Match match = Regex.Match(jobId, @"^(.+)-\d{2,}$");
+            Match match = Regex.Match(jobId, @"^(\d{14}-\d{5}(?:-\d{2,})*)-\d{2,}$");
             return match.Success ? match.Groups[1].Value : jobId;
         }
     }
