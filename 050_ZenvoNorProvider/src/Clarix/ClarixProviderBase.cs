@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -170,39 +169,29 @@ namespace ZenvoNor.Provider.Clarix
         protected string ExecuteCmd(string command, string arguments, string logArguments)
         {
             ClarixProviderLog.DebugLog(Name, DLevel.DEBUG, string.Format("{0}: {1} {2}", Resources.TraceExecuteCmd, command, logArguments));
-            ProcessStartInfo info = new ProcessStartInfo(command, arguments);
-            info.UseShellExecute = false;
-            info.CreateNoWindow = true;
-            info.RedirectStandardOutput = true;
-            info.RedirectStandardError = true;
-            Process process;
+            int timeout = GetNumberFromClarixRegistry("NaviseccliTimeout", 600);
+            int exitCode;
+            string output, error;
+            bool answered;
             try
             {
-                process = Process.Start(info);
+                answered = RunCommand(command, arguments, timeout * 1000, out exitCode, out output, out error);
             }
             catch (Exception e)
             {
                 throw new CliErrorException(string.Format("{0}: {1}", command, e.Message));
             }
-            using (process)
+            if (!answered)
             {
-                var error = process.StandardError.ReadToEndAsync();
-                var output = process.StandardOutput.ReadToEndAsync();
-                int timeout = GetNumberFromClarixRegistry("NaviseccliTimeout", 600);
-                if (!process.WaitForExit(timeout * 1000))
-                {
-                    try { process.Kill(); } catch (InvalidOperationException) { }
-                    throw new CliErrorException(string.Format("{0} {1}: no answer in {2} s", command, logArguments, timeout));
-                }
-                process.WaitForExit();
-                if (process.ExitCode != 0)
-                {
-                    string text = output.Result + error.Result;
-                    ClarixProviderLog.DebugLog(Name, DLevel.ERROR, string.Format("{0} {1}: exit {2} {3}", command, logArguments, process.ExitCode, text));
-                    throw new CliErrorException(process.ExitCode, text);
-                }
-                return output.Result;
+                throw new CliErrorException(string.Format("{0} {1}: no answer in {2} s", command, logArguments, timeout));
             }
+            if (exitCode != 0)
+            {
+                string text = output + error;
+                ClarixProviderLog.DebugLog(Name, DLevel.ERROR, string.Format("{0} {1}: exit {2} {3}", command, logArguments, exitCode, text));
+                throw new CliErrorException(exitCode, text);
+            }
+            return output;
         }
 
         /// <summary>

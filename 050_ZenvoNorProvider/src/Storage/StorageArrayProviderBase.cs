@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Threading;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
@@ -16,6 +17,38 @@ namespace ZenvoNor.Provider
     {
         private readonly List<Parts> hbaIsDeletePendingList = new List<Parts>();
         private readonly List<DiskVolume> diskVolumeIsDeletePendingList = new List<DiskVolume>();
+
+        /// <summary>
+        /// Runs an array's command-line program (found on the PATH) and waits for it at most
+        /// <paramref name="timeoutMilliseconds"/>: false, with the program killed, when it gave no answer in
+        /// time. A program that cannot be started throws as Process.Start does.
+        /// </summary>
+        protected static bool RunCommand(string command, string arguments, int timeoutMilliseconds, out int exitCode, out string output, out string error)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(command, arguments);
+            info.UseShellExecute = false;
+            info.CreateNoWindow = true;
+            info.RedirectStandardOutput = true;
+            info.RedirectStandardError = true;
+            using (Process process = Process.Start(info))
+            {
+                var errorText = process.StandardError.ReadToEndAsync();
+                var outputText = process.StandardOutput.ReadToEndAsync();
+                if (!process.WaitForExit(timeoutMilliseconds))
+                {
+                    try { process.Kill(); } catch (InvalidOperationException) { }
+                    exitCode = 0;
+                    output = null;
+                    error = null;
+                    return false;
+                }
+                process.WaitForExit();
+                exitCode = process.ExitCode;
+                output = outputText.Result;
+                error = errorText.Result;
+                return true;
+            }
+        }
 
         protected StorageArrayProviderBase(Manager manager, bool cancelSupported)
             : base(manager, cancelSupported)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -51,38 +50,28 @@ namespace ZenvoNor.Provider.Symmetrix
             for (int retry = 0; retry < CommandRetry; retry++)
             {
                 SymmetrixProviderLog.DebugLog(MethodBase.GetCurrentMethod().Name, DLevel.DEBUG, string.Format("{0}: {1} {2}", Resources.TraceExecuteCmd, command, arguments));
-                ProcessStartInfo info = new ProcessStartInfo(command, arguments);
-                info.UseShellExecute = false;
-                info.CreateNoWindow = true;
-                info.RedirectStandardOutput = true;
-                info.RedirectStandardError = true;
-                Process process;
+                int exitCode;
+                string output, error;
+                bool answered;
                 try
                 {
-                    process = Process.Start(info);
+                    answered = RunCommand(command, arguments, CommandTimeout, out exitCode, out output, out error);
                 }
                 catch (Exception e)
                 {
                     throw new SymcliErrorException(string.Format("{0}: {1}", command, e.Message));
                 }
-                using (process)
+                if (!answered)
                 {
-                    var error = process.StandardError.ReadToEndAsync();
-                    var output = process.StandardOutput.ReadToEndAsync();
-                    if (!process.WaitForExit(CommandTimeout))
-                    {
-                        try { process.Kill(); } catch (InvalidOperationException) { }
-                        SymmetrixProviderLog.DebugLog(MethodBase.GetCurrentMethod().Name, DLevel.WARNING, string.Format("{0} {1}: no answer, retry {2}", command, arguments, retry + 1));
-                        continue;
-                    }
-                    process.WaitForExit();
-                    if (process.ExitCode != 0)
-                    {
-                        SymmetrixProviderLog.DebugLog(MethodBase.GetCurrentMethod().Name, DLevel.ERROR, string.Format("{0} {1}: exit {2} {3}", command, arguments, process.ExitCode, error.Result));
-                        throw new SymcliErrorException(process.ExitCode);
-                    }
-                    return output.Result;
+                    SymmetrixProviderLog.DebugLog(MethodBase.GetCurrentMethod().Name, DLevel.WARNING, string.Format("{0} {1}: no answer, retry {2}", command, arguments, retry + 1));
+                    continue;
                 }
+                if (exitCode != 0)
+                {
+                    SymmetrixProviderLog.DebugLog(MethodBase.GetCurrentMethod().Name, DLevel.ERROR, string.Format("{0} {1}: exit {2} {3}", command, arguments, exitCode, error));
+                    throw new SymcliErrorException(exitCode);
+                }
+                return output;
             }
             throw new SymcliRetryOverException();
         }
