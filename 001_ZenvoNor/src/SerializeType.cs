@@ -1732,9 +1732,9 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         Reserved15 = 32768,
         [EnumMemberAttribute()]
-        Execute = 65536,
+        Execute = ExecuteStatus,
         [EnumMemberAttribute()]
-        Hardware = 131072,
+        Hardware = HardwareStatus,
         // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
         ErrorEnd = 0x400000, // free bit 22
