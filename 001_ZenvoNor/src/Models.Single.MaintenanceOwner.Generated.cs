@@ -47,4 +47,6 @@ public enum MaintenanceOwner
     OSOpe = 0x400,  // free bit 10
     [System.Runtime.Serialization.EnumMemberAttribute()]
     UC = 0x800,  // free bit 11
+    // 061 MachineDetailAction.ashx: another version's name of Self (maintenance set on the machine itself)
+    Machine = Self,
 }

@@ -1777,6 +1777,8 @@ namespace ZenvoNor {
         UPDATE = 0x44000000, // unused combination (bits 26 and 30)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Update = UPDATE,
+        // 061 MachineDetailAction.ashx: another version's name of ExecuteStatus (the status whose error is an aborted job; its sibling pages pass ExecuteStatus in the same branch)
+        JobExecutionAbort = ExecuteStatus,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -444,7 +444,7 @@ public class Resource_Machine_Action_MachineDetailAction : TALTANORPage, IRequir
     {
         IPhysicalGroupManager physicalGroupManager = TALTANORUtility.GetManagerByType(typeof(IPhysicalGroupManager).Name) as IPhysicalGroupManager;
         PhysicalGroupCollection groups = physicalGroupManager.EnumerateResourceByMachineId(machineId);
-        string topId = WebConsole.Perspective.Resource.TreeNodeIdUtility.GetNodeIdByType(UserGroupType.PhysicalView);
+        string topId = WebConsole.Perspective.Resource.TreeNodeIdUtility.GetNodeIdByType(WebConsole.Perspective.Resource.TreeNodeIdUtility.TreeNodeMachineRoot);
         if (groups != null && groups.Count > 0)
         {
             foreach (PhysicalGroup group in groups)
@@ -623,7 +623,7 @@ public class Resource_Machine_Action_MachineDetailAction : TALTANORPage, IRequir
         // The page size comes from the request's maxRow when one is given; the settings key also
         // names the combo box page sizes used by "show".
         int servicelistPageSize = TALTANORUtility.GetCurrentPageSize(Request["maxRow"], "Resource", "Machine.MachineDetail.ServiceListTable.PageSizes");
-        ServiceTableModel tableModel = new ServiceTableModel((int)SSCUI.ResourcePerspective.ServiceListTableColumnPosition.ColumnCount, this);
+        ServiceTableModel tableModel = new ServiceTableModel((int)WebConsole.Perspective.ResourceManageBasicOperation.ServiceListTableColumnIndex.ColumnCount, this);
         IMachineManager machineManager = TALTANORUtility.GetManagerByType(typeof(IMachineManager).Name) as IMachineManager;
         OsServiceSetting[] serviceSetting = machineManager.EnumerateOsServiceSettingByMachineId(machineId);
         tableModel.SetObjects(serviceSetting, GetServiceRowIds(serviceSetting));
