@@ -1222,7 +1222,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 isRawDeviceMapping = false,
                 RemoteHostName = profile.RemoteHostName,
                 MountPoint = profile.MountPoint,
-                FileSystemType = FileSystemType.Local,
+                FileSystemType = FileSystemType.CommonInternetFileSystem,
                 IsoAvailable = true
             };
         }

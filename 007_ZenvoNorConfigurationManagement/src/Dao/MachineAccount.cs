@@ -94,8 +94,8 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
     /// <summary>
     /// Registers the account of a machine and connect type: the stored one (ParentId, Type) is
-    /// updated and keeps its identifier, else the account is created; its protocols replace the
-    /// stored ones.
+    /// updated and keeps its identifier, else the account is created; its protocols, when given,
+    /// replace the stored ones (with none given, the stored ones stay).
     /// </summary>
     public void Register( ZenvoNor.Model.MachineAccount model )
     {
@@ -110,7 +110,8 @@ namespace ZenvoNor.ConfigurationManagement.Dao
       {
         model.Identifier = stored.Identifier;
         Update( model );
-        protocolDao.DeleteByAccountId( model.Identifier );
+        if( null != model.Protocols )
+          protocolDao.DeleteByAccountId( model.Identifier );
       }
       if( null != model.Protocols )
       {

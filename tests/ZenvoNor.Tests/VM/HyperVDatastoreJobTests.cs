@@ -31,5 +31,15 @@ namespace ZenvoNor.Tests.VM
             Assert.Null(provider.CreateDatastore(manager, manager, nested, new M.StorageProfile { Name = @"\\fs1\share" }, null));
             Assert.Null(provider.DeleteDatastore(manager, manager, nested, new M.DiskPartition { Name = @"\\fs1\share" }));
         }
+
+        // CreateDatastore puts the new share beside the host's volumes once; the host's next
+        // volume refresh (UpdateSMBDatastore) reloads only the CIFS partitions stored for it.
+        [Fact]
+        public void ANewShareIsTypedAsTheCifsPartitionTheVolumeRefreshReloads()
+        {
+            VolumeInfo share = Converter.ToVolumeInfo(new M.StorageProfile { Name = @"\\fs1\share", RemoteHostName = "fs1", MountPoint = @"\share" });
+            Assert.Equal(FileSystemType.CommonInternetFileSystem, share.FileSystemType);
+            Assert.True(share.IsoAvailable);
+        }
     }
 }
