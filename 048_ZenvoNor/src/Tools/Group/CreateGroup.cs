@@ -1173,11 +1173,11 @@ namespace ZenvoNor.Tools.Group
                 if (parentGroupId != Guid.Empty)
                 {
                     Guid currentGroupId = proxy.QueryGroupByPath(ViewType.GroupView, fullPath).Identifier;
-                    groupList = proxy.EnumerateSubgroup(currentGroupId);
+                    groupList = proxy.EnumerateSubgroup(currentGroupId).ToList();
                 }
                 else
                 {
-                    groupList = proxy.EnumerateGroupTop();
+                    groupList = proxy.EnumerateGroupTop().ToList();
                 }
 
                 foreach (ServerGroup group in groupList)
@@ -1596,7 +1596,7 @@ namespace ZenvoNor.Tools.Group
 
                     addGroup.DpmManagerIpAddress = dpmManagerIP;
                     addGroup.ResourceGroupId = resourcePoolId;
-                    addGroup.ExtendedParameters = optimizedStartup;
+                    addGroup.ExtendedParameters.SetItems(optimizedStartup);
 
                     break;
                 case ServerGroupType.VMServer:
@@ -1604,7 +1604,7 @@ namespace ZenvoNor.Tools.Group
                     {
                         addGroup.ResourceGroupId = dcId;
                     }
-                    addGroup.ExtendedParameters = optimizedStartup;
+                    addGroup.ExtendedParameters.SetItems(optimizedStartup);
 
                     if (!string.IsNullOrEmpty(placementRestriction))
                     {
@@ -1633,7 +1633,7 @@ namespace ZenvoNor.Tools.Group
                         }
                     }
                     addGroup.DpmManagerIpAddress = dpmManagerIP;
-                    addGroup.ExtendedParameters = optimizedStartup;
+                    addGroup.ExtendedParameters.SetItems(optimizedStartup);
                     break;
             }
             // General groups are created together with their default model, and that model is then
@@ -1673,7 +1673,7 @@ namespace ZenvoNor.Tools.Group
             group.MinRunningCount = minRunning;
             group.ScaleOutCount = scaleOutCount;
             group.ScaleInCount = scaleInCount;
-            group.ScaleInMode = isShutdown ? ScaleInMode.ScaleInMode_Shutdown : ScaleInMode.ScaleInMode_ForcedPowerOff;
+            group.ScaleInMode = isShutdown ? ScaleInMode.Shutdown : ScaleInMode.NoShutdown;
             group.MailTo = mail;
 
             // This object only describes the default model. Its type follows -machinetype, and the
@@ -1693,13 +1693,13 @@ namespace ZenvoNor.Tools.Group
                 }
 
                 group.DpmManagerIpAddress = dpmManagerIP;
-                group.ExtendedParameters = optimizedStartup;
+                group.ExtendedParameters.SetItems(optimizedStartup);
                 group.ResourceGroupId = resourcePoolId;                
 
             }
             else if (machineType == ServerGroupType.VMServer)
             {
-                serverGourp.ExtendedParameters = optimizedStartup;
+                serverGourp.ExtendedParameters.SetItems(optimizedStartup);
                 serverGourp.ResourceGroupId = dcId;
             }
 

@@ -213,9 +213,9 @@ namespace ZenvoNor.Tools.Group
                 return false;
             }
             // PGroupのHostView側を指定したらエラー
-            if (targetNode.MachineType != MachineTypeEnum.None ||
-                targetNode.ManagerType != ManagerTypeEnum.None ||
-                targetNode.PhysicalGroupType != PhysicalGroupTypeEnum.None)
+            if (targetNode.MachineType != default(MachineType) ||
+                targetNode.ManagerType != default(ManagerType) ||
+                targetNode.PhysicalGroupType != default(PhysicalGroupType))
             {
                 this.ParameterCheckErrorString = String.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "Path", CommandParams[0]);
                 return false;
@@ -580,7 +580,7 @@ namespace ZenvoNor.Tools.Group
                 this.builtinAdminAccount.Name = osSetting.DefaultAccount;
                 // Without a roles= value in -os the existing role is kept. With roles=None the
                 // role becomes Administrator only.
-                this.builtinAdminAccount.RoleType = this.adminAccountRoleType == AccountRoleType.None
+                this.builtinAdminAccount.RoleType = this.adminAccountRoleType == AccountRoleType.Operator
                     ? builtinAdminAccount.RoleType
                     : this.adminAccountRoleType;
                 this.builtinAdminAccount.Source = this.source;
@@ -662,9 +662,9 @@ namespace ZenvoNor.Tools.Group
                 customProfile.OsCustomSetting = this.osSetting != null ? this.osSetting : new OsCustomSetting();
                 customProfile.OsCustomDefinition = this.osDefinition != null ? this.osDefinition : new OsCustomDefinition();
                 customProfile.OrganizedDefinition = this.organizedDefinition != null ? this.organizedDefinition : new OrganizedDefinition();
-                customProfile.NetworkCustomDefinitions = this.networkDefinitions != null ? this.networkDefinitions.ToArray() : null;
-                customProfile.FirstLogonCommands = this.commandList != null ? this.commandList.ToArray() : null;
-                customProfile.OsServiceProfiles = this.osServiceList != null ? this.osServiceList.ToArray() : null;
+                customProfile.NetworkCustomDefinitions.SetItems(this.networkDefinitions != null ? this.networkDefinitions.ToArray() : null);
+                customProfile.FirstLogonCommands.SetItems(this.commandList != null ? this.commandList.ToArray() : null);
+                customProfile.OsServiceProfiles.SetItems(this.osServiceList != null ? this.osServiceList.ToArray() : null);
                 customProfile.AccountProfiles = this.localAccounts != null ? this.localAccounts.ToArray() : null;
 
                 this.PrintDebugLog(customProfile);

@@ -599,7 +599,7 @@ namespace ZenvoNor.Tools.Group
             {
                 // The -vnet list replaces every existing adapter. Adapters not named on the
                 // command line are removed.
-                profile.NetworkProfiles = new NetworkProfile[0];
+                profile.NetworkProfiles.SetItems(new NetworkProfile[0]);
                 List<NetworkProfile> networkProfiles = new List<NetworkProfile>();
                 foreach (KeyValuePair<int, string[]> net in this.virtualNetwork)
                 {
@@ -612,7 +612,7 @@ namespace ZenvoNor.Tools.Group
                     // vlan,networkの場合は仮想スイッチの存在チェック
                     if (net.Value[1] == symbolVlan || net.Value[1] == symbolNetwork)
                     {
-                        NetworkType type = (net.Value[1] == symbolVlan ? NetworkType.NetworkAdapter : NetworkType.VmNetwork);
+                        NetworkType type = (net.Value[1] == symbolVlan ? NetworkType.NetworkAdapter : NetworkType.Logical);
 
                         // Adapter names match case-sensitively and VM network names ignore case.
                         // The matched stored spelling is what gets saved.
@@ -665,7 +665,7 @@ namespace ZenvoNor.Tools.Group
 
                     networkProfiles.Add(networkProfile);
                 }
-                profile.NetworkProfiles = networkProfiles.ToArray();
+                profile.NetworkProfiles.SetItems(networkProfiles.ToArray());
             }
             if (this.isBandControl)
             {
@@ -676,7 +676,7 @@ namespace ZenvoNor.Tools.Group
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "Parameter", keyBandControl));
                 }
 
-                profile.NetworkProfiles = Utility.MergeNeworkProfile(keyBandControl, this, this.profile.NetworkProfiles, this.policies);
+                profile.NetworkProfiles.SetItems(Utility.MergeNeworkProfile(keyBandControl, this, this.profile.NetworkProfiles, this.policies));
                 if (profile.NetworkProfiles == null)
                 {
                     // MergeNeworkProfile is expected to leave its reason in
@@ -811,7 +811,7 @@ namespace ZenvoNor.Tools.Group
                                 storageProfiles.AddRange(remainExtStorageProfile.ToArray());
                             }
 
-                            profile.StorageProfiles = storageProfiles.ToArray();
+                            profile.StorageProfiles.SetItems(storageProfiles.ToArray());
                         }
                     }
                 }

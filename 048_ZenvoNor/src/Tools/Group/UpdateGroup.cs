@@ -290,7 +290,7 @@ namespace ZenvoNor.Tools.Group
         // True when scaleincount= was given.
         private bool isScaleInCount;
 
-        // shutdown=on maps to ScaleInMode.Power and shutdown=off to ScaleInMode.Service.
+        // shutdown=on maps to ScaleInMode.Shutdown and shutdown=off to ScaleInMode.NoShutdown.
         private bool isShutdown;
 
         // True when shutdown= was given; without it the group's ScaleInMode is left unchanged.
@@ -1392,7 +1392,7 @@ namespace ZenvoNor.Tools.Group
             {
                 // Rejected only when the group has no subtype and is not VM or Category; groups
                 // that have a subtype pass, except Organization below.
-                if (machieType != ServerGroupType.VM && machieType != ServerGroupType.Category && subType == ServerGroupSubType.Unknown)
+                if (machieType != ServerGroupType.VM && machieType != ServerGroupType.Category && subType == ServerGroupSubType.None)
                 {
                     throw new ArgumentException(string.Format(
                         CultureInfo.CurrentCulture,
@@ -1691,7 +1691,7 @@ namespace ZenvoNor.Tools.Group
 
                 if (isSpecifyShutdown && scaleOutGroup)
                 {
-                    updateGroup.ScaleInMode = isShutdown ? ScaleInMode.Power : ScaleInMode.Service;
+                    updateGroup.ScaleInMode = isShutdown ? ScaleInMode.Shutdown : ScaleInMode.NoShutdown;
                 }
 
                 // The check uses the group's resulting values, stored and new together; a max of 0

@@ -220,7 +220,7 @@ namespace ZenvoNor.Tools.Machine
                 // empty; the search then widens to the shared pool when the group allows it.
                 if (machineIdList[0] == Guid.Empty)
                 {
-                    if (group.PoolServerSearchMode == PoolServerSearchMode.Allow)
+                    if (group.PoolServerSearchMode == PoolRange.GroupAndShared)
                     {
                         //search another serverGroup
                         machineList = proxy.EnumerateSharedPoolMachineDetail(group.Identifier, Guid.Empty);
@@ -285,7 +285,7 @@ namespace ZenvoNor.Tools.Machine
 
             //get fileExtension
             FileExtensionType fileExtensionType = FileExtensionType.Other;
-            DirectoryContents dc = ChangeFilePathToDirectoryContents(filePath, ref fileExtensionType);
+            DirectoryContents dc = ChangeFilePathToDirectoryContents(filePath, out fileExtensionType);
 
             // Both checks run before the import request so a wrong file type or size fails without
             // contacting the import service.
@@ -637,7 +637,7 @@ namespace ZenvoNor.Tools.Machine
                     // Only VMFS partitions count as datastores; their names are compared
                     // case-sensitively.
                     if ((diskpartition.Name != null) &&
-                        ((diskpartition.Type & DiskPartitionType.VmFs) == DiskPartitionType.VmFs))
+                        ((diskpartition.Type & DiskType.DataStore) == DiskType.DataStore))
                     {
                         if (diskpartition.Name == datastoreName)
                         {

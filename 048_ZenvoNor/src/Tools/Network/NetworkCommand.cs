@@ -251,7 +251,7 @@ namespace ZenvoNor.Tools.Network
                 Dictionary<string, OverlayVlanSetting[]> tempVxlanSettingInfoDic = new Dictionary<string, OverlayVlanSetting[]>();
                 foreach (VirtualNetworkScope info in vxlanScopeList)
                 {
-                    tempVxlanSettingInfoDic[info.Name] = info.VxlanList;
+                    tempVxlanSettingInfoDic[info.Name] = new List<OverlayVlanSetting>(info.VxlanList).ToArray();
                 }
 
                 // Key is scope name, value is PortGroupInfo
@@ -299,9 +299,9 @@ namespace ZenvoNor.Tools.Network
                     #region switch type is DistributedVirtualSwitch
                     foreach (NetworkDevice device in deviceList)
                     {
-                        // The cast assumes the proxy returns a List<DeviceVlan>. Any other
-                        // collection type would throw InvalidCastException here.
-                        deviceVlanList[device.Name] = (List<DeviceVlan>)Context.Instance.Proxy.EnumerateVLANBySwitchId(device.Identifier);
+                        // The proxy's collection is copied into a list, which is sorted below
+                        // for -bandcontrol.
+                        deviceVlanList[device.Name] = Context.Instance.Proxy.EnumerateVLANBySwitchId(device.Identifier).ToList();
                     }
                     #endregion
                 }
@@ -328,7 +328,7 @@ namespace ZenvoNor.Tools.Network
                 }
             }
             // Show log.
-            ElementType elementType = this.privateVlanFlag ? ElementType.NETWORK_PRIVATE_VLAN : (this.vxlanFlag ? ElementType.NETWORK_VXLAN : ElementType.NETWORK);
+            ElementType elementType = this.privateVlanFlag ? ElementType.PrivateVlan : (this.vxlanFlag ? ElementType.OverlayVlanSetting : ElementType.DeviceVlan);
             string optionType = this.bandcontrolFlag ? "bandcontrol" : null;
             // CSV is the default format. -vertical switches to the other layout by passing an
             // empty mode.

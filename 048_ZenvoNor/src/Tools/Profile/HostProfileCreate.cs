@@ -152,7 +152,7 @@ namespace ZenvoNor.Tools.Profile
             if (profileId == Guid.Empty)
             {
                 profile = new CustomProfile();
-                profile.ProfileName = profileName;
+                // The profile's name is kept on its OsCustomSetting (osSetting.ProfileName below).
                 // When no -os option was given, defaults are filled in from the OS type and a
                 // default account.
                 if (osSetting == null)
@@ -181,15 +181,15 @@ namespace ZenvoNor.Tools.Profile
                 }
                 if (networkDefinitions != null)
                 {
-                    profile.NetworkCustomDefinitions = networkDefinitions.ToArray();
+                    profile.NetworkCustomDefinitions.SetItems(networkDefinitions.ToArray());
                 }
                 if (commandList != null)
                 {
-                    profile.FirstLogonCommands = commandList.ToArray();
+                    profile.FirstLogonCommands.SetItems(commandList.ToArray());
                 }
                 if (osServiceList != null)
                 {
-                    profile.OsServiceProfiles = osServiceList.ToArray();
+                    profile.OsServiceProfiles.SetItems(osServiceList.ToArray());
                 }
                 if (localAccounts != null)
                 {
@@ -205,12 +205,12 @@ namespace ZenvoNor.Tools.Profile
                 // administrator is kept.
                 foreach (Type elementType in deleteProfileList)
                 {
-                    if (elementType == typeof(NetworkCustomDefinition[])) { profile.NetworkCustomDefinitions = null; }
-                    if (elementType == typeof(FirstLogonCommand[])) { profile.FirstLogonCommands = null; }
-                    if (elementType == typeof(OsServiceProfile[])) { profile.OsServiceProfiles = null; }
+                    if (elementType == typeof(NetworkCustomDefinition[])) { profile.NetworkCustomDefinitions.SetItems(null); }
+                    if (elementType == typeof(FirstLogonCommand[])) { profile.FirstLogonCommands.SetItems(null); }
+                    if (elementType == typeof(OsServiceProfile[])) { profile.OsServiceProfiles.SetItems(null); }
                     if (elementType == typeof(AccountProfile[]))
                     {
-                        profile.AccountProfiles = profile.AccountProfiles.Where(a => Util.Utility.IsBuiltinAdministrator(a)).ToArray();
+                        profile.AccountProfiles = profile.AccountProfiles.Where(a => ZenvoNor.CustomizationIdentity.GuiUnattended.IsBuiltinAdministrator(a)).ToArray();
                     }
                 }
                 // This local shadows the field, so updates always send an empty password map.

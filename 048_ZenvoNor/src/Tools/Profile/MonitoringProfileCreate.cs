@@ -84,9 +84,9 @@ namespace ZenvoNor.Tools.Profile
                     return false;
                 }
 
-                // -tenant is accepted only after -scope has set the pool type, because an unset
-                // scope leaves ResourcePoolType at Unknown.
-                if (profile.ResourcePoolType == ResourcePoolType.Unknown)
+                // -tenant is accepted only after -scope private: an unset scope leaves
+                // ResourcePoolType at Shared, as -scope public does.
+                if (profile.ResourcePoolType == ResourcePoolType.Shared)
                 {
                     ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotSpecifyWith, "-tenant", "-scope public");
                     return false;

@@ -146,8 +146,8 @@ namespace ZenvoNor.Tools.Profile
                 }
                 // A new profile records private or shared ownership only at creation; an existing
                 // profile keeps its stored pool type.
-                profile.ProfileName = profileName;
                 profile.ComputerSystemProfile = new ComputerSystemProfile();
+                profile.ComputerSystemProfile.ProfileName = profileName;
                 profileSource = ProfileSource.NamedMachineProfile;
                 profile.ComputerSystemProfile.ResourcePoolType = isPrivate ? ResourcePoolType.Tenant : ResourcePoolType.ResourcePool;
             }

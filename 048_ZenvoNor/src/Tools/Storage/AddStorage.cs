@@ -9,6 +9,7 @@ using ZenvoNor.Tools.Util;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskVolume = ZenvoNor.Model.DiskVolume;
 using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using LogicalDiskRelation = ZenvoNor.Model.LogicalDiskRelation;
 
 namespace ZenvoNor.Tools.Storage
 {
@@ -384,7 +385,7 @@ namespace ZenvoNor.Tools.Storage
                 newHostDiskInfo.AddRange(proxy.EnumerateServerGroupDiskSetting(this.group.Identifier));
             }
 
-            HostDiskInformation newDisk = new HostDiskInformation();
+            HostDiskInformation newDisk = new HostDiskInformation(new LogicalDiskRelation(Guid.Empty, Guid.Empty));
 
             // Sorted by disk index in ascending order.
             newHostDiskInfo.Sort((HostDiskInformation comp1, HostDiskInformation comp2) => { return comp1.DiskIndex - comp2.DiskIndex; });

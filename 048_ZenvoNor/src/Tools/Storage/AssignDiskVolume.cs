@@ -81,11 +81,11 @@ namespace ZenvoNor.Tools.Storage
 			Machine machine = null;
 			// A plain server group node with a non-empty Guid is resolved through its server
 			// definition. A null result then falls through to group handling.
-			if (targetTreeNodeItem.MachineType != TreeNodeMachineType.GroupMachine)
+			if (targetTreeNodeItem.MachineType != default(MachineType))
 			{
 				machine = proxy.QueryMachine(targetTreeNodeItem.Guid);
 			}
-			else if ((targetTreeNodeItem.MachineType == TreeNodeMachineType.GroupMachine && targetTreeNodeItem.GroupType == TreeNodeGroupType.LocalServerGroup && targetTreeNodeItem.PhysicalGroupType == TreeNodePhysicalGroupType.ServerGroup && targetTreeNodeItem.ManagerType == ManagerType.None ? true : false) && targetTreeNodeItem.Guid != Guid.Empty)
+			else if ((targetTreeNodeItem.MachineType == default(MachineType) && targetTreeNodeItem.GroupType == default(ServerGroupType) && targetTreeNodeItem.PhysicalGroupType == default(PhysicalGroupType) && targetTreeNodeItem.ManagerType == ManagerType.None ? true : false) && targetTreeNodeItem.Guid != Guid.Empty)
 			{
 				machine = proxy.GetMachineByServerDefinitionId(targetTreeNodeItem.Guid);
 			}
@@ -403,7 +403,7 @@ namespace ZenvoNor.Tools.Storage
 								storageProfile.ExtendedAddress = keyValuePair.Value;
 							}
 							storageProfile.TargetGuid = diskArrayByName.Identifier;
-							storageProfile.ExtendedParameters = new Dictionary<string, string>();
+							storageProfile.ExtendedParameters.Clear();
 							storageProfile.ExtendedParameters["DiskArrayName"] = diskArrayByName.Name;
 							// -force is carried to the server as an extended parameter on every
 							// storage profile.
@@ -459,15 +459,14 @@ namespace ZenvoNor.Tools.Storage
 					{
 						ComputerSystemProfile = new ComputerSystemProfile()
 						{
-							Name = (serverDefinitionByMachineId == null ? null : serverDefinitionByMachineId.HostName),
-							ExtendedParameters = new Dictionary<string, string>()
+							Name = (serverDefinitionByMachineId == null ? null : serverDefinitionByMachineId.HostName)
 						}
 					};
 					// TargetID and MachineName identify the machine in the request even when no
 					// server definition gives a host name (Name is then null).
 					machineProfile.ComputerSystemProfile.ExtendedParameters["TargetID"] = machine1.Identifier.ToString();
 					machineProfile.ComputerSystemProfile.ExtendedParameters["MachineName"] = machine1.Name;
-					machineProfile.StorageProfiles = storageProfiles.ToArray();
+					machineProfile.StorageProfiles.SetItems(storageProfiles.ToArray());
 					CultureInfo cultureInfo25 = culture;
 					string str13 = "Machine Id : {0}, Machine Name {1}";
 					object[] identifier = new object[] { machine1.Identifier, (string.IsNullOrEmpty(machine1.Name) ? "" : machine1.Name) };

@@ -1470,5 +1470,177 @@ using Machine = ZenvoNor.Model.Machine;
             return group == null ? null : group.TenantId;
         }
 
+        /// <summary>
+        /// Tells whether a manager type is registered with no host name of its own: the local
+        /// storage managers, which the shell registers as "localhost" (add manager).
+        /// </summary>
+        /// <param name="type">Manager type.</param>
+        /// <returns>true: the manager is known as "localhost".</returns>
+        internal static bool IsNotUseHostName(ManagerType type)
+        {
+            return type == ManagerType.SeldaTor || type == ManagerType.Symmetrix
+                || type == ManagerType.Clarix || type == ManagerType.NetAppStorage;
+        }
+
+        /// <summary>
+        /// Finds a registered manager by its type and the name it is shown by.
+        /// </summary>
+        /// <param name="type">Manager type.</param>
+        /// <param name="name">Name (host name, IP address or URL; letter case ignored).</param>
+        /// <returns>The manager; null when none.</returns>
+        internal static Manager QueryManagerByType(ManagerType type, string name)
+        {
+            foreach (Manager manager in Context.Instance.Proxy.EnumerateManager())
+            {
+                if (manager.Type == type && ManagerUtility.IsManagerByName(manager, name))
+                {
+                    return manager;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Tells whether a group's parent path and name (and a host name, when given) make up a
+        /// path given on the command line; '\\' and '/' both separate the levels, empty levels
+        /// are skipped and letter case is ignored.
+        /// </summary>
+        /// <param name="parentPath">Path of the group's parent.</param>
+        /// <param name="name">Group name.</param>
+        /// <param name="path">Path to compare with.</param>
+        /// <param name="hostName">Host name under the group; empty for the group itself.</param>
+        /// <returns>true: the same path.</returns>
+        internal static bool IsMatchGroupPath(string parentPath, string name, string path, string hostName)
+        {
+            char[] separators = new char[] { '\\', '/' };
+            List<string> levels = new List<string>((parentPath ?? string.Empty).Split(separators, StringSplitOptions.RemoveEmptyEntries));
+            levels.Add(name ?? string.Empty);
+            if (!string.IsNullOrEmpty(hostName))
+            {
+                levels.Add(hostName);
+            }
+
+            string[] given = (path ?? string.Empty).Split(separators, StringSplitOptions.RemoveEmptyEntries);
+            if (given.Length != levels.Count)
+            {
+                return false;
+            }
+
+            for (int i = 0; i < given.Length; i++)
+            {
+                if (!string.Equals(given[i], levels[i], StringComparison.CurrentCultureIgnoreCase))
+                {
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Reads the key=value items of an option (the value is what follows the first '=').
+        /// </summary>
+        /// <param name="parameter">Option values.</param>
+        /// <returns>Values by key (letter case of keys ignored); null when an item has no key or
+        /// no '=', or a key is given twice.</returns>
+        internal static Dictionary<string, string> GetParameterValue(string[] parameter)
+        {
+            Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.CurrentCultureIgnoreCase);
+            foreach (string item in parameter ?? new string[0])
+            {
+                int index = item == null ? -1 : item.IndexOf('=');
+                if (index <= 0 || values.ContainsKey(item.Substring(0, index)))
+                {
+                    return null;
+                }
+
+                values.Add(item.Substring(0, index), item.Substring(index + 1));
+            }
+
+            return values;
+        }
+
+        /// <summary>
+        /// Gets the built-in administrator's name of an OS type, as the CMDB names it when a host
+        /// profile has no account: root for Linux, VMware and ESXi, else Administrator.
+        /// </summary>
+        /// <param name="type">OS type.</param>
+        /// <returns>Account name.</returns>
+        internal static string DefaultAccount(OperatingSystemType type)
+        {
+            if ((type & OperatingSystemType.Linux) == OperatingSystemType.Linux
+                || (type & OperatingSystemType.VMware) == OperatingSystemType.VMware
+                || (type & OperatingSystemType.ESXi) == OperatingSystemType.ESXi)
+            {
+                return "root";
+            }
+
+            return "Administrator";
+        }
+
+        /// <summary>
+        /// Reads a device slot given on the command line: a controller name as the device slots
+        /// name it, the controller type and its bus number (e.g. "ide0", "scsi1"; letter case
+        /// ignored).
+        /// </summary>
+        /// <param name="value">Controller name.</param>
+        /// <param name="type">Controller type.</param>
+        /// <param name="busNumber">Bus number.</param>
+        /// <param name="slot">Slot; the controller names carry none, so 0.</param>
+        /// <returns>true: a controller of the device slots.</returns>
+        internal static bool TryParseDeviceSlot(string value, out ControllerType type, out int busNumber, out int slot)
+        {
+            type = ControllerType.Unknown;
+            busNumber = 0;
+            slot = 0;
+            DeviceSlotInformation[] slots = DeviceSlots.EnumDeviceSlots(MachineType.None, value);
+            if (slots.Length == 0)
+            {
+                return false;
+            }
+
+            type = slots[0].Type;
+            busNumber = slots[0].BusNumber;
+            return true;
+        }
+
+        /// <summary>
+        /// Gets the controller, bus and position of a disk or drive given as ctrl= and position=
+        /// for a machine: the controller must be one of the machine's device slots (by its
+        /// hypervisor; any slot when no machine is given) and the position one that the slot
+        /// supports. No controller, or AutoDetect, leaves the slot to the server (controller
+        /// None, bus and position 0).
+        /// </summary>
+        /// <param name="controller">Controller name (e.g. "scsi0"), AutoDetect or null.</param>
+        /// <param name="position">Position.</param>
+        /// <param name="machineId">Machine (virtual machine or its server); Guid.Empty for none.</param>
+        /// <param name="type">Controller type.</param>
+        /// <param name="busNumber">Bus number.</param>
+        /// <param name="number">Position number.</param>
+        /// <returns>true: a slot of the machine.</returns>
+        internal static bool GetDeviceSlotInformation(string controller, string position, Guid machineId, out ControllerType type, out int busNumber, out int number)
+        {
+            type = ControllerType.None;
+            busNumber = 0;
+            number = 0;
+            if (controller == null || string.Equals(controller, "AutoDetect", StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+
+            Machine machine = machineId == Guid.Empty ? null : Context.Instance.Proxy.QueryMachine(machineId);
+            DeviceSlotInformation[] slots = DeviceSlots.EnumDeviceSlots(machine == null ? MachineType.None : machine.Type, controller);
+            if (slots.Length == 0 || !int.TryParse(position, NumberStyles.None, CultureInfo.InvariantCulture, out number)
+                || Array.IndexOf(slots[0].SupportedNumbers, number) < 0)
+            {
+                return false;
+            }
+
+            type = slots[0].Type;
+            busNumber = slots[0].BusNumber;
+            return true;
+        }
+
     }
 }

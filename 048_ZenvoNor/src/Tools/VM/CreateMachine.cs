@@ -550,7 +550,7 @@ namespace ZenvoNor.Tools.VM
                     if (!string.IsNullOrEmpty(filePath))
                     {
                         FileExtensionType unable = FileExtensionType.Other;
-                        DirectoryContents filePathConvert = ChangeFilePathToDirectoryContents(filePath, ref unable);
+                        DirectoryContents filePathConvert = ChangeFilePathToDirectoryContents(filePath, out unable);
                         // The file type is checked against the formats the VMS or group accepts
                         // before the file size is checked and the import is requested.
                         CheckImportableTypeForAllocate(group, vmsIdentifier, unable);

@@ -94,10 +94,9 @@ namespace ZenvoNor.Tools.VM
             }
             else
             {
-                // Pools without -private are Reserved when they are the root or a direct child of
-                // the root, and UnReserved deeper in the tree; isParentRoot is set only on the
-                // sub-pool path.
-                resourcePoolCompound.ResourcePoolType = (isRoot || isParentRoot) ? ResourcePoolType.Reserved : ResourcePoolType.UnReserved;
+                // Pools without -private are shared, at any depth of the tree (the connector tells
+                // pools only as Dedicated or Shared).
+                resourcePoolCompound.ResourcePoolType = ResourcePoolType.Shared;
             }
 
             if (OptionParamTable.ContainsKey(keyDesc))
@@ -226,7 +225,7 @@ namespace ZenvoNor.Tools.VM
             }
             resourcePoolCompound.ResourcePoolSetting = new ResourcePoolSetting();
             resourcePoolCompound.ResourcePoolSetting.VcpuAllocationValue = vcpuNumber;
-            resourcePoolCompound.ResourcePoolSetting.Type = valueTerm ? VcpuAllocationType.VirtualProcessor : VcpuAllocationType.Hertz;
+            resourcePoolCompound.ResourcePoolSetting.Type = valueTerm ? VcpuAllocationType.VcpusPerCore : VcpuAllocationType.VcpuSpeed;
             
             return true;
         }

@@ -252,7 +252,7 @@ namespace ZenvoNor.Tools.VM
                 newStorageProfileList.Add(profile);
             }
 
-            this.profile.StorageProfiles = newStorageProfileList.ToArray();
+            this.profile.StorageProfiles.SetItems(newStorageProfileList.ToArray());
         }
 
         // A numeric string is taken as the code as given; otherwise the name is looked up, and -1
@@ -336,8 +336,7 @@ namespace ZenvoNor.Tools.VM
                 {
                     // Only extended disks whose location must be an existing named datastore on
                     // this host are checked, and the comparison ignores case.
-                    if (((storageProfile.DiskType & DiskType.ExtDisk_NotAssigned) != 0) ||
-                        ((storageProfile.DiskType & DiskType.ExtDisk_Assigned) != 0))
+                    if ((storageProfile.DiskType & DiskType.ExtendedDisk) != 0)
                     {
                         if (!diskCollection.Exists(diskPartition => diskPartition.Name.Equals(storageProfile.Location, StringComparison.OrdinalIgnoreCase)))
                         {

@@ -7,6 +7,8 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using Scenario = ZenvoNor.Model.Scenario;
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
     [Command("delete image", Alias = "image delete")]
     [Command("image delete", Help = "COMMANDDeleteImage", Description = "TargetDeleteImage")]
     [Command("imagedelete", Alias = "image delete")]
@@ -160,7 +162,7 @@ namespace ZenvoNor.Tools.VM
             List<Guid> scenarioImageIdList = new List<Guid>();
 
             //テンプレートイメージで指定したテンプレートの判定をする
-            Dictionary<ScenarioImage, List<Guid>> scenarioImageList = proxy.EnumerateScenarioImageOfTemplate(templateId);
+            Dictionary<ScenarioImage, int> scenarioImageList = proxy.EnumerateScenarioImageOfTemplate(templateId);
             ScenarioImage[] scenarioImageArray = new ScenarioImage[scenarioImageList.Keys.Count];
             scenarioImageList.Keys.CopyTo(scenarioImageArray, 0);
 

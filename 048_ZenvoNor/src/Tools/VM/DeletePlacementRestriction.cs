@@ -210,12 +210,12 @@ namespace ZenvoNor.Tools.VM
                     return hostId;
                 }
                 hostList =
-                    Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(parentData.Guid);
+                    Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(parentData.Guid).ToList();
             }
             else
             {
                 hostName = path[0];
-                hostList = Context.Instance.Proxy.EnumerateServerDefinition();
+                hostList = Context.Instance.Proxy.EnumerateServerDefinition().ToList();
             }
 
             return SearchHostId(hostName, hostList);

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 namespace ZenvoNor.Tools.VM
 {
     using Scenario = ZenvoNor.Model.Scenario;
+    using ScenarioImage = ZenvoNor.Model.ScenarioImage;
     using Utility = ZenvoNor.Tools.Util.Utility;
     using Machine = ZenvoNor.Model.Machine;
     /// <summary>
@@ -296,7 +297,7 @@ namespace ZenvoNor.Tools.VM
                     };
                     networkProfiles.Add(tmpNetworkProfile);
                 }
-                machineProfile.NetworkProfiles = networkProfiles.ToArray();
+                machineProfile.NetworkProfiles.SetItems(networkProfiles.ToArray());
             }
 
             // Without -mastervm, MachineId is Guid.Empty. The template name, which may be null

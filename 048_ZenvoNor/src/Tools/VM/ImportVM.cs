@@ -167,7 +167,7 @@ namespace ZenvoNor.Tools.VM
             foreach( DiskPartition partition in Context.Instance.Proxy.EnumerateDiskPartitionByMachineId( vmServerId ) )
             {
                 // デフォルトパーティションのみ
-                if( ( partition.Type & DiskPartitionType.Default ) > 0 && partition.Name != null )
+                if( ( partition.Type & DiskType.DataStore ) > 0 && partition.Name != null )
                 {
                     if( partition.Name == dataStoreName )
                     {
@@ -223,9 +223,9 @@ namespace ZenvoNor.Tools.VM
                         // The array is grown by one slot, keeping existing entries in place. A
                         // profile with 2 storage entries becomes 3, with the new system disk at
                         // index 2.
-                        tmpProfile.StorageProfiles = new StorageProfile[mProfile.StorageProfiles.Count + 1];
-                        Array.Copy( mProfile.StorageProfiles, tmpProfile.StorageProfiles, mProfile.StorageProfiles.Count );
-                        mProfile.StorageProfiles = tmpProfile.StorageProfiles;
+                        tmpProfile.StorageProfiles.SetItems(mProfile.StorageProfiles);
+                        tmpProfile.StorageProfiles.Add(null);
+                        mProfile.StorageProfiles.SetItems(tmpProfile.StorageProfiles);
                         mProfile.StorageProfiles[mProfile.StorageProfiles.Count - 1] = new StorageProfile();
                         mProfile.StorageProfiles[mProfile.StorageProfiles.Count - 1].Type = StorageType.SystemDisk;
                         mProfile.StorageProfiles[mProfile.StorageProfiles.Count - 1].DiskType |= DiskType.SystemDisk;
@@ -238,7 +238,7 @@ namespace ZenvoNor.Tools.VM
             {
                 mProfile.ComputerSystemProfile = new ComputerSystemProfile();
                 mProfile.ComputerSystemProfile.Cost = cost;
-                mProfile.StorageProfiles = new StorageProfile[1];
+                mProfile.StorageProfiles.SetItems(new StorageProfile[1]);
                 mProfile.StorageProfiles[0] = new StorageProfile();
                 mProfile.StorageProfiles[0].Type = StorageType.SystemDisk;
                 mProfile.StorageProfiles[0].DiskType |= DiskType.SystemDisk;

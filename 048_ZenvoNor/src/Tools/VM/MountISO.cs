@@ -193,7 +193,7 @@ namespace ZenvoNor.Tools.VM
             storageProfile.Name = this.isoFilePath;
 
             // MachineProfileの生成
-            machineProfile.StorageProfiles = new StorageProfile[1] { storageProfile };
+            machineProfile.StorageProfiles.SetItems(new StorageProfile[1] { storageProfile });
 
             // targetIDの確定
             List<Guid> targetIds = new List<Guid>(){resourceTreeNode.Guid};

@@ -340,7 +340,7 @@ namespace ZenvoNor.Tools.VM
 				{
 					Guid ownerId = Context.Instance.Proxy.GetParentGroup(runningId).Identifier;
 					ServerDefinitionCollection hostColl = Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(ownerId);
-					id = SearchHostId(nameItem[0], hostColl);
+					id = SearchHostId(nameItem[0], hostColl.ToList());
 				}
 				else
 				{
@@ -352,9 +352,9 @@ namespace ZenvoNor.Tools.VM
             // found.
             if (isGroup || id == Guid.Empty)
             {
-                // With no running ID, common restriction groups are searched; otherwise individual
+                // With no running ID, server restriction groups are searched; otherwise virtual machine
                 // groups under runningId are searched.
-                RestrictionGroup group = GetRestrictionGroup(runningId, runningId == Guid.Empty ? RestrictionGroupType.Common : RestrictionGroupType.Individual, name);
+                RestrictionGroup group = GetRestrictionGroup(runningId, runningId == Guid.Empty ? RestrictionGroupType.Server : RestrictionGroupType.VirtualMachine, name);
                 if (group != null)
                 {
                     id = group.Identifier;
@@ -431,14 +431,14 @@ namespace ZenvoNor.Tools.VM
 					return Guid.Empty;
 				}
 				hostList =
-					Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(target.Guid);
+					Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(target.Guid).ToList();
 			}
 			else
 			{
 				// 根节点
 				lastNode = path[0];
 				hostList =
-					Context.Instance.Proxy.EnumerateServerDefinition();
+					Context.Instance.Proxy.EnumerateServerDefinition().ToList();
 			}
 			return SearchHostId(lastNode, hostList);
 		}

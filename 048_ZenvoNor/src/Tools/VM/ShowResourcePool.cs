@@ -325,10 +325,10 @@ namespace ZenvoNor.Tools.VM
 
 				// show base infomation
 				var dataBase = GetBaseData(poolCompound);
-				ShowUtility.ShowData(showMode: null, data: dataBase, titles: new List<string>(dataBase.Keys), caption: "Base");
+				ShowUtility.ShowData(mode: null, info: dataBase, headerList: new List<string>(dataBase.Keys), sectionName: "Base");
 
 				// show pool header
-				ShowUtility.ShowData(showMode: null, data: null, titles: null, caption: "ResourcePool");
+				ShowUtility.ShowData(mode: null, info: null, headerList: null, sectionName: "ResourcePool");
 				var titles = new List<string>(new string[] {
 					ShowResourcePool.titleType,
 					ShowResourcePool.titleCapacity,
@@ -361,7 +361,7 @@ namespace ZenvoNor.Tools.VM
 					// and the row is left out.
 					if (dataPool.Count != 0)
 					{
-						ShowUtility.ShowData(ShowUtility.showMode_CSV, dataPool, titles);
+						ShowUtility.ShowData(ShowUtility.showMode_CSV, dataPool, titles, null);
 					}
 				}
 
@@ -369,7 +369,7 @@ namespace ZenvoNor.Tools.VM
 			}
 
 			// show sub-pool of target pool
-			ShowUtility.ShowData(showMode: null, data: null, titles: null, caption: "SubResourcePool");
+			ShowUtility.ShowData(mode: null, info: null, headerList: null, sectionName: "SubResourcePool");
 			var listTitles = new List<string>(
 				new string[] {
 					ShowResourcePool.titleName,
@@ -403,7 +403,7 @@ namespace ZenvoNor.Tools.VM
 				// A sub-pool without a server group shows an empty applied-group column.
 				dataSubPool.Add(titleAppliedGroup, groupList[0] == null ? string.Empty : groupList[0].Name);
 
-				ShowUtility.ShowData(ShowUtility.showMode_CSV, dataSubPool, listTitles);
+				ShowUtility.ShowData(ShowUtility.showMode_CSV, dataSubPool, listTitles, null);
 			}
 		}
 
@@ -425,10 +425,10 @@ namespace ZenvoNor.Tools.VM
 
 				// show base infomation
 				var dataBase = GetBaseData(poolCompound);
-				ShowUtility.ShowData(showMode: null, data: dataBase, titles: new List<string>(dataBase.Keys), caption: "Base");
+				ShowUtility.ShowData(mode: null, info: dataBase, headerList: new List<string>(dataBase.Keys), sectionName: "Base");
 
 				// show pool header
-				ShowUtility.ShowData(showMode: null, data: null, titles: null, caption: "ResourcePool");
+				ShowUtility.ShowData(mode: null, info: null, headerList: null, sectionName: "ResourcePool");
 				var titles = new List<string>(new string[] {
 					ShowResourcePool.titleType,
 					ShowResourcePool.titleCapacity,
@@ -444,7 +444,7 @@ namespace ZenvoNor.Tools.VM
 				var vmCountData = GetResourcePoolVMCountData(poolCompound);
 				if (vmCountData != null)
 				{
-					ShowUtility.ShowData(ShowUtility.showMode_CSV, vmCountData, titles);
+					ShowUtility.ShowData(ShowUtility.showMode_CSV, vmCountData, titles, null);
 				}
 
 				// Processor capacity is shown for a root pool only, as in the legacy layout.
@@ -454,7 +454,7 @@ namespace ZenvoNor.Tools.VM
 					var processorData = GetResourcePoolProcessorData(poolCompound);
 					if (processorData != null)
 					{
-						ShowUtility.ShowData(ShowUtility.showMode_CSV, processorData, titles);
+						ShowUtility.ShowData(ShowUtility.showMode_CSV, processorData, titles, null);
 					}
 				}
 
@@ -462,28 +462,28 @@ namespace ZenvoNor.Tools.VM
 				var vcpuData = GetResourcePoolVcpuData(poolCompound);
 				if (vcpuData != null)
 				{
-					ShowUtility.ShowData(ShowUtility.showMode_CSV, vcpuData, titles);
+					ShowUtility.ShowData(ShowUtility.showMode_CSV, vcpuData, titles, null);
 				}
 
 				// show data of memory
 				var memoryData = GetResourcePoolMemoryData(poolCompound);
 				if (memoryData != null)
 				{
-					ShowUtility.ShowData(ShowUtility.showMode_CSV, memoryData, titles);
+					ShowUtility.ShowData(ShowUtility.showMode_CSV, memoryData, titles, null);
 				}
 
 				// show data of datastore
 				var datastoreDataList = GetResourcePoolDatastoreData(poolCompound);
 				foreach (var datastoreData in datastoreDataList)
 				{
-					ShowUtility.ShowData(ShowUtility.showMode_CSV, datastoreData, titles);
+					ShowUtility.ShowData(ShowUtility.showMode_CSV, datastoreData, titles, null);
 				}
 
 				// show data of lun
 				var lunDataList = GetResourcePoolLunData(poolCompound);
 				foreach (var lunData in lunDataList)
 				{
-					ShowUtility.ShowData(ShowUtility.showMode_CSV, lunData, titles);
+					ShowUtility.ShowData(ShowUtility.showMode_CSV, lunData, titles, null);
 				}
 
 				Console.WriteLine();
@@ -492,7 +492,7 @@ namespace ZenvoNor.Tools.VM
 			}
 
 			// show sub-pool of target pool
-			ShowUtility.ShowData(showMode: null, data: null, titles: null, caption: "SubResourcePool");
+			ShowUtility.ShowData(mode: null, info: null, headerList: null, sectionName: "SubResourcePool");
 			var listTitles = new List<string>(
 				new string[] {
 					ShowResourcePool.titleName,
@@ -519,7 +519,7 @@ namespace ZenvoNor.Tools.VM
 					var dataSubPool = GetSubResourcePoolData(poolCompound);
 					dataSubPool[titleAppliedGroup] = serverGroup == null ? string.Empty : serverGroup.Name;
 
-					ShowUtility.ShowData(ShowUtility.showMode_CSV, dataSubPool, listTitles);
+					ShowUtility.ShowData(ShowUtility.showMode_CSV, dataSubPool, listTitles, null);
 
 					break;
 				}
@@ -536,7 +536,7 @@ namespace ZenvoNor.Tools.VM
 				dic["Overcommit"] = rpc.OverCommit.ToString().ToLower();
 			}else {
 				// pool is Root Pool.
-				string unit = rpc.ResourcePoolSetting.Type == VmAllocationType.VirtualProcessorSamePhysicalCall ? "vpc" : "MHz";
+				string unit = rpc.ResourcePoolSetting.Type == VcpuAllocationType.VcpusPerCore ? "vpc" : "MHz";
 				dic["vCPU"] = rpc.ResourcePoolSetting.VcpuAllocationValue.ToString() + unit;
 				dic["Type"] = rpc.ResourcePoolType.ToString().ToLower();
 				dic["Overcommit"] = rpc.OverCommit.ToString().ToLower();

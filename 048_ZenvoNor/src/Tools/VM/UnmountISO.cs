@@ -120,7 +120,7 @@ namespace ZenvoNor.Tools.VM
             List<Guid> idlist = new List<Guid>();
             idlist.Add(tni.Guid);
 
-            mp.StorageProfiles = new StorageProfile[] { sp };
+            mp.StorageProfiles.SetItems(new StorageProfile[] { sp });
             #endregion
 
             return Context.Instance.Proxy.ChangeMachineConfiguration(idlist.ToArray(), mp);

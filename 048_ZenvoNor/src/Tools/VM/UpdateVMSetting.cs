@@ -310,7 +310,7 @@ namespace ZenvoNor.Tools.VM
                 {
                     return false;
                 }
-                profile.NetworkProfiles = networkProfileArray;
+                profile.NetworkProfiles.SetItems(networkProfileArray);
             }
             #endregion
 
@@ -339,7 +339,7 @@ namespace ZenvoNor.Tools.VM
             }
             #endregion
 
-            profile.StorageProfiles = results.ToArray();
+            profile.StorageProfiles.SetItems(results.ToArray());
 
             #region -band
 
@@ -402,12 +402,12 @@ namespace ZenvoNor.Tools.VM
             {
                 if (profile.NetworkProfiles == null || profile.NetworkProfiles.Count == 0)
                 {
-                    profile.NetworkProfiles = proxy.GetMachineProfile(ElementType.Machine,
-                        virtualMachineId, Guid.Empty).NetworkProfiles;
+                    profile.NetworkProfiles.SetItems(proxy.GetMachineProfile(ElementType.Machine,
+                        virtualMachineId, Guid.Empty).NetworkProfiles);
                 }
 
-                profile.NetworkProfiles = Utility.MergeNeworkProfile(keyBandControl, this,
-                    profile.NetworkProfiles, policies);
+                profile.NetworkProfiles.SetItems(Utility.MergeNeworkProfile(keyBandControl, this,
+                    profile.NetworkProfiles, policies));
                 if (profile.NetworkProfiles == null)
                 {
                     throw new ArgumentException(ParameterCheckErrorString);
@@ -512,7 +512,7 @@ namespace ZenvoNor.Tools.VM
             // rejects -disk and -sysdisk unless the path is a single virtual machine.
             if (virtualMachineIds.Count > 1)
             {
-                profile.StorageProfiles = null;
+                profile.StorageProfiles.SetItems(null);
             }
             #endregion get virtual machine id
 
@@ -2117,7 +2117,7 @@ namespace ZenvoNor.Tools.VM
             NetworkProfile[] profiles = null;
             if (vmId != Guid.Empty)
             {
-                profiles = proxy.GetMachineProfile(ElementType.Machine, vmId, Guid.Empty).NetworkProfiles;
+                profiles = new List<NetworkProfile>(proxy.GetMachineProfile(ElementType.Machine, vmId, Guid.Empty).NetworkProfiles).ToArray();
             }
 
             // Start from the machine's current adapters so that the contiguity and trailing-delete
