@@ -373,7 +373,7 @@ namespace ZenvoNor.Tools.Group
                     // The built-in administrator is kept separately so that -account can replace
                     // the other local accounts and the administrator can still be appended
                     // afterwards.
-                    builtinAdminAccount = Utility.GetAdminAccountProfile(localAccounts);
+                    builtinAdminAccount = ZenvoNor.CustomizationIdentity.GuiUnattended.GetBuiltinAdministrator(localAccounts);
                 }
             }
 

@@ -9,6 +9,7 @@ namespace ZenvoNor.Tools.Util
     using System.Net;
     using System.Net.Sockets;
     using ZenvoNor.DataAccess;
+    using ZenvoNor.CustomizationIdentity;
     using ZenvoNor.Model;
 using Machine = ZenvoNor.Model.Machine;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
@@ -1640,6 +1641,211 @@ using Machine = ZenvoNor.Model.Machine;
             type = slots[0].Type;
             busNumber = slots[0].BusNumber;
             return true;
+        }
+
+        /// <summary>
+        /// Reads an OS type given as -ostype, by the names that host profile create takes
+        /// (letter case ignored): Windows, Linux, Windows-client.
+        /// </summary>
+        /// <param name="name">OS type name.</param>
+        /// <returns>OS type; Unknown for another name.</returns>
+        internal static OperatingSystemType GetOsType(string name)
+        {
+            if (string.Equals(name, "Windows", StringComparison.OrdinalIgnoreCase))
+            {
+                return OperatingSystemType.WindowsServer;
+            }
+
+            if (string.Equals(name, "Linux", StringComparison.OrdinalIgnoreCase))
+            {
+                return OperatingSystemType.Linux;
+            }
+
+            if (string.Equals(name, "Windows-client", StringComparison.OrdinalIgnoreCase))
+            {
+                return OperatingSystemType.WindowsClient;
+            }
+
+            return OperatingSystemType.Unknown;
+        }
+
+        /// <summary>
+        /// Tells whether a group view node takes the host profile itself: a group or model node
+        /// (a host node has no group type); for a host the profile is set on its definition.
+        /// </summary>
+        /// <param name="groupType">Group type of the node.</param>
+        /// <returns>true: a group or model node.</returns>
+        internal static bool IsHostProfileTarget(ServerGroupType groupType)
+        {
+            return groupType != ServerGroupType.Unknown;
+        }
+
+        /// <summary>
+        /// Reads role names (letter case ignored) into account roles.
+        /// </summary>
+        /// <param name="names">Role names.</param>
+        /// <param name="type">The roles together.</param>
+        /// <returns>true: every name is a role.</returns>
+        internal static bool TryParseAccountRoleType(string[] names, out AccountRoleType type)
+        {
+            type = AccountRoleType.Operator;
+            if (names == null || names.Length == 0)
+            {
+                return false;
+            }
+
+            foreach (string name in names)
+            {
+                AccountRoleType role;
+                if (!Enum.TryParse(name.Trim(), true, out role) || !Enum.IsDefined(typeof(AccountRoleType), role))
+                {
+                    return false;
+                }
+
+                type |= role;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Splits the values of -account: each value is one account, its key=value items divided
+        /// by ','.
+        /// </summary>
+        /// <param name="values">Option values.</param>
+        /// <returns>The items of each account.</returns>
+        internal static string[][] ParseAccountParam(string[] values)
+        {
+            List<string[]> accounts = new List<string[]>();
+            foreach (string value in values ?? new string[0])
+            {
+                accounts.Add(value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+            }
+
+            return accounts.ToArray();
+        }
+
+        /// <summary>
+        /// Makes the local accounts of a host profile from the items of -account: Name (needed),
+        /// Password and Roles (a role name; given again, the roles add up), letter case of the
+        /// keys ignored.
+        /// </summary>
+        /// <param name="key">Option name, for the messages.</param>
+        /// <param name="command">Command, which gets the message of a wrong item.</param>
+        /// <param name="accounts">Items of each account.</param>
+        /// <param name="source">Source of the profile.</param>
+        /// <returns>Accounts; null on a wrong item.</returns>
+        internal static AccountProfile[] BindAccountProfiles(string key, CommandBase command, string[][] accounts, ProfileSource source)
+        {
+            List<AccountProfile> profiles = new List<AccountProfile>();
+            foreach (string[] items in accounts ?? new string[0][])
+            {
+                AccountProfile profile = new AccountProfile();
+                profile.Source = source;
+                profile.RoleType = AccountRoleType.Operator;
+                foreach (string item in items)
+                {
+                    int index = item.IndexOf('=');
+                    string name = index > 0 ? item.Substring(0, index) : item;
+                    string value = index > 0 ? item.Substring(index + 1) : null;
+                    AccountRoleType role;
+                    if (value != null && string.Equals(name, "Name", StringComparison.OrdinalIgnoreCase) && value.Trim().Length > 0)
+                    {
+                        profile.Name = value;
+                    }
+                    else if (value != null && string.Equals(name, "Password", StringComparison.OrdinalIgnoreCase))
+                    {
+                        profile.Password = value;
+                        profile.PasswordIsPlainText = true;
+                    }
+                    else if (value != null && string.Equals(name, "Roles", StringComparison.OrdinalIgnoreCase) && TryParseAccountRoleType(new string[] { value }, out role))
+                    {
+                        profile.RoleType |= role;
+                    }
+                    else
+                    {
+                        command.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, key, item);
+                        return null;
+                    }
+                }
+
+                if (string.IsNullOrEmpty(profile.Name))
+                {
+                    command.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotOmissible2, key, "Name");
+                    return null;
+                }
+
+                profiles.Add(profile);
+            }
+
+            return profiles.ToArray();
+        }
+
+        /// <summary>
+        /// Sets a named host profile on a group or host (the connector connects the named profile
+        /// by its identifier).
+        /// </summary>
+        /// <param name="profileId">Named profile.</param>
+        /// <param name="type">ServerGroup or ServerDefinition.</param>
+        /// <param name="targetId">Group or host definition.</param>
+        internal static void SetHostProfileByProfileId(Guid profileId, ElementType type, Guid targetId)
+        {
+            CustomProfile profile = Context.Instance.Proxy.GetHostProfile(ElementType.CustomProfile, profileId);
+            Context.Instance.Proxy.SetHostProfile(type, targetId, profile, new Dictionary<string, bool>());
+        }
+
+        /// <summary>
+        /// Deletes parts of the host profile of a group or host and sets the rest as its own
+        /// profile: the OS setting (then only its OS type is kept, which the connector needs),
+        /// the DNS, first logon command and OS service lists, the accounts but the built-in
+        /// administrator. Stored passwords are kept.
+        /// </summary>
+        /// <param name="type">ServerGroup or ServerDefinition.</param>
+        /// <param name="targetId">Group or host definition.</param>
+        /// <param name="parts">The parts, by their model types.</param>
+        internal static void DeleteHostProfile(ElementType type, Guid targetId, List<Type> parts)
+        {
+            CustomProfile profile = Context.Instance.Proxy.GetHostProfile(type, targetId) ?? new CustomProfile();
+            OperatingSystemType osType = profile.OsCustomSetting == null ? OperatingSystemType.Unknown : profile.OsCustomSetting.OperatingSystemType;
+            if (profile.OsCustomSetting == null || parts.Contains(typeof(OsCustomSetting)))
+            {
+                profile.OsCustomSetting = new OsCustomSetting();
+                profile.OsCustomSetting.OperatingSystemType = osType;
+            }
+
+            profile.OsCustomSetting.NamedFlag = false;
+            if (parts.Contains(typeof(OrganizedDefinition)))
+            {
+                profile.OrganizedDefinition = new OrganizedDefinition();
+            }
+
+            if (parts.Contains(typeof(OsCustomDefinition)))
+            {
+                profile.OsCustomDefinition = new OsCustomDefinition();
+            }
+
+            if (parts.Contains(typeof(NetworkCustomDefinition[])))
+            {
+                profile.NetworkCustomDefinitions.Clear();
+            }
+
+            if (parts.Contains(typeof(FirstLogonCommand[])))
+            {
+                profile.FirstLogonCommands.Clear();
+            }
+
+            if (parts.Contains(typeof(OsServiceProfile[])))
+            {
+                profile.OsServiceProfiles.Clear();
+            }
+
+            if (parts.Contains(typeof(AccountProfile[])))
+            {
+                AccountProfile admin = GuiUnattended.GetBuiltinAdministrator(profile.AccountProfiles);
+                profile.AccountProfiles = admin == null ? new AccountProfile[0] : new AccountProfile[] { admin };
+            }
+
+            Context.Instance.Proxy.SetHostProfile(type, targetId, profile, new Dictionary<string, bool>());
         }
 
     }
