@@ -1582,8 +1582,8 @@ using Machine = ZenvoNor.Model.Machine;
 
         /// <summary>
         /// Reads a device slot given on the command line: a controller name as the device slots
-        /// name it, the controller type and its bus number (e.g. "ide0", "scsi1"; letter case
-        /// ignored).
+        /// name it, the controller type and its bus number (e.g. "ide0", "scsi1"), or the type
+        /// alone (e.g. "scsi", as ctrl= is written), which names its bus 0; letter case ignored.
         /// </summary>
         /// <param name="value">Controller name.</param>
         /// <param name="type">Controller type.</param>
@@ -1595,22 +1595,41 @@ using Machine = ZenvoNor.Model.Machine;
             type = ControllerType.Unknown;
             busNumber = 0;
             slot = 0;
-            DeviceSlotInformation[] slots = DeviceSlots.EnumDeviceSlots(MachineType.None, value);
-            if (slots.Length == 0)
+            DeviceSlotInformation info = FindDeviceSlot(MachineType.None, value);
+            if (info == null)
             {
                 return false;
             }
 
-            type = slots[0].Type;
-            busNumber = slots[0].BusNumber;
+            type = info.Type;
+            busNumber = info.BusNumber;
             return true;
         }
 
         /// <summary>
+        /// Finds a device slot of a machine type by its controller name, or by the controller
+        /// type alone (its bus 0).
+        /// </summary>
+        /// <param name="machineType">Machine type.</param>
+        /// <param name="controller">Controller name or type.</param>
+        /// <returns>The slot; null when the machine type has none of that name.</returns>
+        private static DeviceSlotInformation FindDeviceSlot(MachineType machineType, string controller)
+        {
+            DeviceSlotInformation[] slots = DeviceSlots.EnumDeviceSlots(machineType, controller);
+            string name = Array.Find(Enum.GetNames(typeof(ControllerType)), n => string.Equals(n, controller, StringComparison.OrdinalIgnoreCase));
+            if (slots.Length == 0 && name != null)
+            {
+                slots = DeviceSlots.EnumDeviceSlots(machineType, Enum.Parse(typeof(ControllerType), name).ToString() + "0");
+            }
+
+            return slots.Length == 0 ? null : slots[0];
+        }
+
+        /// <summary>
         /// Gets the controller, bus and position of a disk or drive given as ctrl= and position=
-        /// for a machine: the controller must be one of the machine's device slots (by its
-        /// hypervisor; any slot when no machine is given) and the position one that the slot
-        /// supports. No controller, or AutoDetect, leaves the slot to the server (controller
+        /// for a machine: the controller (a slot name such as "scsi0", or the type alone for its
+        /// bus 0) must be one of the machine's device slots (by its hypervisor; any slot when no
+        /// machine is given) and the position one that the slot supports. No controller, or AutoDetect, leaves the slot to the server (controller
         /// None, bus and position 0).
         /// </summary>
         /// <param name="controller">Controller name (e.g. "scsi0"), AutoDetect or null.</param>
@@ -1631,15 +1650,15 @@ using Machine = ZenvoNor.Model.Machine;
             }
 
             Machine machine = machineId == Guid.Empty ? null : Context.Instance.Proxy.QueryMachine(machineId);
-            DeviceSlotInformation[] slots = DeviceSlots.EnumDeviceSlots(machine == null ? MachineType.None : machine.Type, controller);
-            if (slots.Length == 0 || !int.TryParse(position, NumberStyles.None, CultureInfo.InvariantCulture, out number)
-                || Array.IndexOf(slots[0].SupportedNumbers, number) < 0)
+            DeviceSlotInformation info = FindDeviceSlot(machine == null ? MachineType.None : machine.Type, controller);
+            if (info == null || !int.TryParse(position, NumberStyles.None, CultureInfo.InvariantCulture, out number)
+                || Array.IndexOf(info.SupportedNumbers, number) < 0)
             {
                 return false;
             }
 
-            type = slots[0].Type;
-            busNumber = slots[0].BusNumber;
+            type = info.Type;
+            busNumber = info.BusNumber;
             return true;
         }
 
