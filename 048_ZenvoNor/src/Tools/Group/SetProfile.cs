@@ -676,7 +676,7 @@ namespace ZenvoNor.Tools.Group
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "Parameter", keyBandControl));
                 }
 
-                profile.NetworkProfiles.SetItems(Utility.MergeNeworkProfile(keyBandControl, this, this.profile.NetworkProfiles, this.policies));
+                profile.NetworkProfiles = Utility.MergeNeworkProfile(keyBandControl, this, this.profile.NetworkProfiles, this.policies);
                 if (profile.NetworkProfiles == null)
                 {
                     // MergeNeworkProfile is expected to leave its reason in

@@ -406,8 +406,8 @@ namespace ZenvoNor.Tools.VM
                         virtualMachineId, Guid.Empty).NetworkProfiles);
                 }
 
-                profile.NetworkProfiles.SetItems(Utility.MergeNeworkProfile(keyBandControl, this,
-                    profile.NetworkProfiles, policies));
+                profile.NetworkProfiles = Utility.MergeNeworkProfile(keyBandControl, this,
+                    profile.NetworkProfiles, policies);
                 if (profile.NetworkProfiles == null)
                 {
                     throw new ArgumentException(ParameterCheckErrorString);
