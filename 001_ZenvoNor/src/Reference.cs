@@ -535,9 +535,6 @@ namespace ZenvoNor
         vNIC = VirtualNic,
         // 062 Xen: another spelling of Public
         PublicLan = Public,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        CP = 0x1000,  // free bit 12
         // 022 parts: other versions' spellings of members above
         // 053 server: another version's port group kinds (Distributed respells DistributedVirtualSwitch; the VM command port group on the unused combination of bits 30 and 20)
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -96,7 +96,7 @@ namespace ZenvoNor.UniversalConnector
                     targetType = ElementType.ServerGroup;
                 }
                 //CP使用可能なSwitch(Vlan)利用可能なVirtual Network
-                vNWDict.Add(NetworkType.CP, new List<string>());
+                vNWDict.Add(NetworkType.Logical, new List<string>());
                 int portGroupCount;
                 foreach (Model.Network nw in NetworkUtility.EnumerateAvailableNetworkByTragetId(transaction, targetType, targetId))
                 {
@@ -106,17 +106,17 @@ namespace ZenvoNor.UniversalConnector
                     portGroupCount = 0;
                     // Names already taken are skipped. Two networks sharing a name are therefore
                     // judged only by the first one enumerated.
-                    if (vNWDict[NetworkType.CP].Contains(nw.Name)) { continue; }
+                    if (vNWDict[NetworkType.Logical].Contains(nw.Name)) { continue; }
                     foreach (Model.VlanDefinition vlanDef in vlanDefinitionDao.Enumerate(nw))
                     {
                         if ((vlanDef.PortGroupType & NetworkType.VMCommand) == NetworkType.VMCommand) { portGroupCount++; }
                     }
-                    if (portGroupCount == 1) { vNWDict[NetworkType.CP].Add(nw.Name); }
+                    if (portGroupCount == 1) { vNWDict[NetworkType.Logical].Add(nw.Name); }
                 }
 
-                // Both keys, CP and Virtual, are always present in the result, even when their
+                // Both keys, Logical (the logical networks) and NetworkAdapter (the VLAN names), are always present in the result, even when their
                 // lists are empty.
-                vNWDict.Add(NetworkType.Virtual, new List<string>());
+                vNWDict.Add(NetworkType.NetworkAdapter, new List<string>());
 
                 //VM Managerを取得
                 foreach (Manager manager in managerDao.Enumerate())
@@ -142,8 +142,8 @@ namespace ZenvoNor.UniversalConnector
                         {
                             // The Virtual list holds distinct VLAN names across all servers and
                             // switches, in first-seen order.
-                            if (vNWDict[NetworkType.Virtual].Contains(deviceVlan.Name)) { continue; }
-                            vNWDict[NetworkType.Virtual].Add(deviceVlan.Name);
+                            if (vNWDict[NetworkType.NetworkAdapter].Contains(deviceVlan.Name)) { continue; }
+                            vNWDict[NetworkType.NetworkAdapter].Add(deviceVlan.Name);
                         }
                     }
                 }
