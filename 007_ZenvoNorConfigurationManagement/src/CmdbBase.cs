@@ -449,6 +449,7 @@ namespace ZenvoNor.ConfigurationManagement
 			try
 			{
                 LogWriter.Information(Utility.GetMethodName(), string.Format("Started   : {0}", "CleanRelations"));
+                new MaintenanceDatabase(GetConnection()).CleanRelations();
 			}
 			catch (SqlException se)
 			{

@@ -154,7 +154,7 @@ namespace ZenvoNor
         Unknown = 0,
         Full = 1,
         Simple = 3,
-        Undefined = 4,
+        Undefined = Unknown,
     }
 
 #if DUPLICATE_ENUMS_051 // duplicate of 001_ZenvoNor/src/Reference.cs
