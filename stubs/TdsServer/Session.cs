@@ -289,6 +289,20 @@ namespace TdsServer
                     }
                     Execute(Convert.ToString(args[0].Value), ps, w, true);
                 }
+                else if (System.Text.RegularExpressions.Regex.IsMatch(proc, @"^(\w+\.)?sys\.sp_\w+$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                {
+                    // A system procedure ([database.]sys.sp_x) is a function of compat.sql, handed the
+                    // database it runs in and then the call's arguments.
+                    string[] parts = proc.Split('.');
+                    List<NpgsqlParameter> ps = new List<NpgsqlParameter> { Parameter("db", parts.Length == 3 ? parts[0] : pg.Database) };
+                    string call = "SELECT * FROM sys." + parts[parts.Length - 1] + "(@db";
+                    for (int i = 0; i < args.Count; i++)
+                    {
+                        ps.Add(Parameter("p" + i, args[i].Value));
+                        call += ", @p" + i;
+                    }
+                    Execute(call + ")", ps, w, true);
+                }
                 else
                 {
                     Error(w, 2812, string.Format("Could not find stored procedure '{0}'.", proc));

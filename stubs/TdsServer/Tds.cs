@@ -263,17 +263,17 @@ namespace TdsServer
 
         private static int Size(Type t)
         {
-            if (t == typeof(bool) || t == typeof(byte)) return 1;
+            if (t == typeof(bool) || t == typeof(byte) || t == typeof(char)) return 1;
             if (t == typeof(short)) return 2;
             if (t == typeof(int) || t == typeof(float)) return 4;
             return 8;
         }
 
-        /// <summary>TYPE_INFO of a result column for the CLR type that PostgreSQL returns.</summary>
+        /// <summary>TYPE_INFO of a result column for the CLR type that PostgreSQL returns (its one-byte "char" is tinyint).</summary>
         public void TypeInfo(Type t, byte scale)
         {
             if (t == typeof(bool)) { Byte(0x68); Byte(1); }
-            else if (t == typeof(byte) || t == typeof(short) || t == typeof(int) || t == typeof(long)) { Byte(0x26); Byte((byte)Size(t)); }
+            else if (t == typeof(byte) || t == typeof(char) || t == typeof(short) || t == typeof(int) || t == typeof(long)) { Byte(0x26); Byte((byte)Size(t)); }
             else if (t == typeof(float) || t == typeof(double)) { Byte(0x6D); Byte((byte)Size(t)); }
             else if (t == typeof(decimal)) { Byte(0x6A); Byte(17); Byte(38); Byte(scale); }
             else if (t == typeof(DateTime) || t == typeof(DateTimeOffset)) { Byte(0x6F); Byte(8); }
@@ -285,7 +285,7 @@ namespace TdsServer
         public void Value(Type t, object v, byte scale)
         {
             bool isNull = v == null || v is DBNull;
-            if (t == typeof(byte[]) || !(t == typeof(bool) || t == typeof(byte) || t == typeof(short) || t == typeof(int) || t == typeof(long)
+            if (t == typeof(byte[]) || !(t == typeof(bool) || t == typeof(byte) || t == typeof(char) || t == typeof(short) || t == typeof(int) || t == typeof(long)
                 || t == typeof(float) || t == typeof(double) || t == typeof(decimal) || t == typeof(DateTime) || t == typeof(DateTimeOffset) || t == typeof(Guid)))
             {
                 if (isNull)
@@ -309,7 +309,7 @@ namespace TdsServer
                 return;
             }
             if (t == typeof(bool)) { Byte(1); Byte((byte)((bool)v ? 1 : 0)); }
-            else if (t == typeof(byte) || t == typeof(short) || t == typeof(int) || t == typeof(long))
+            else if (t == typeof(byte) || t == typeof(char) || t == typeof(short) || t == typeof(int) || t == typeof(long))
             {
                 int size = Size(t);
                 Byte((byte)size);

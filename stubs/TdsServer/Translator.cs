@@ -103,6 +103,11 @@ namespace TdsServer
             s = Regex.Replace(s, @"\bWITH\s*\(\s*(NOLOCK|READPAST|UPDLOCK|ROWLOCK|HOLDLOCK|TABLOCKX?|XLOCK|PAGLOCK|NOWAIT|READUNCOMMITTED|READCOMMITTED)(\s*,\s*\w+)*\s*\)|\(\s*NOLOCK\s*\)", "", I);
             s = Regex.Replace(s, @"\[dbo\]\.|\bdbo\.", "", I);
             s = Regex.Replace(s, @"\[([^\]]+)\]", m => Regex.IsMatch(m.Groups[1].Value, @"^\w+$") && !Reserved(m.Groups[1].Value) ? m.Groups[1].Value : "\"" + m.Groups[1].Value.ToLowerInvariant() + "\"");
+            // A database's name before sys. (pvminf.sys.databases) is the connection's own database.
+            s = Regex.Replace(s, @"\b\w+\.(sys\.)", "$1", I);
+            // DBCC reports that the maintenance reads are functions of compat.sql; USE before one names its database.
+            s = Regex.Replace(s, @"\bDBCC\s+SQLPERF\s*\(\s*LOGSPACE\s*\)", "SELECT * FROM sys.sqlperf_logspace()", I);
+            s = Regex.Replace(s, @"\bUSE\s+(\w+)\s+DBCC\s+SHOWFILESTATS\s+USE\s+\w+", "SELECT * FROM sys.showfilestats('$1')", I);
             s = Regex.Replace(s, @"(?<![\w""@.])(LIMIT|OFFSET|ANALY[SZ]E|ARRAY|BOTH|LEADING|TRAILING|PLACING|LATERAL|RETURNING|VARIADIC|WINDOW|ONLY|DO)(?![\w""])", m => "\"" + m.Value.ToLowerInvariant() + "\"", I);
             s = Regex.Replace(s, @"\bCOLLATE\s+\w+", "", I);
             s = Regex.Replace(s, @"\b0x([0-9A-Fa-f]{32})\b", m => "'" + new Guid(Hex(m.Groups[1].Value)).ToString() + "'::uuid");

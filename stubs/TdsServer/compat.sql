@@ -34,3 +34,97 @@ GRANT SELECT ON sys.sysprocesses, sysobjects TO PUBLIC;
 CREATE OR REPLACE FUNCTION serverproperty(text) RETURNS text LANGUAGE sql STABLE
   AS $$ SELECT CASE lower($1) WHEN 'edition' THEN 'PostgreSQL (SQL Server stand-in)' WHEN 'productlevel' THEN 'RTM'
                               WHEN 'productversion' THEN current_setting('server_version') END $$;
+-- The catalog that the CMDB's maintenance reads (007 MaintenanceDatabase: database name and sizes,
+-- recovery model, index fragmentation; Utility.GetRecordCount: a table's rows), computed from
+-- PostgreSQL's own. A database's data file is its directory, its log PostgreSQL's WAL; SQL Server's
+-- tempdb is PostgreSQL's temporary file space (no log). The recovery model follows archive_mode
+-- (WAL kept for archiving: FULL; else SIMPLE). Sizes and WAL need pg_monitor (setup.sh grants it).
+CREATE EXTENSION IF NOT EXISTS pgstattuple;
+CREATE EXTENSION IF NOT EXISTS pg_freespacemap;
+CREATE OR REPLACE VIEW sys.databases AS
+  SELECT datname::text AS name, (oid::bigint % 32768)::smallint AS database_id,
+         (CASE current_setting('archive_mode') WHEN 'off' THEN 3 ELSE 1 END)::"char" AS recovery_model,
+         CASE current_setting('archive_mode') WHEN 'off' THEN 'SIMPLE' ELSE 'FULL' END AS recovery_model_desc
+  FROM pg_database WHERE datallowconn
+  UNION ALL SELECT 'tempdb', 2::smallint, 3::"char", 'SIMPLE';
+CREATE OR REPLACE FUNCTION db_id(text) RETURNS smallint LANGUAGE sql STABLE
+  AS $$ SELECT database_id FROM sys.databases WHERE name = lower($1) $$;
+CREATE OR REPLACE FUNCTION sys.wal_bytes() RETURNS bigint LANGUAGE sql STABLE
+  AS $$ SELECT COALESCE(sum(size), 0)::bigint FROM pg_ls_waldir() $$;
+CREATE OR REPLACE FUNCTION sys.tmp_bytes() RETURNS bigint LANGUAGE sql STABLE
+  AS $$ SELECT COALESCE(sum(size), 0)::bigint FROM pg_ls_tmpdir() $$;
+-- sp_helpfile, called as <database>.sys.sp_helpfile (Session.cs hands the database first).
+CREATE OR REPLACE FUNCTION sys.sp_helpfile(db text, file text DEFAULT NULL)
+  RETURNS TABLE (name text, fileid smallint, filename text, filegroup text, size text, maxsize text, growth text, usage text)
+  LANGUAGE sql STABLE AS $$
+  SELECT d.datname::text, 1::smallint, current_setting('data_directory') || '/base/' || d.oid, 'PRIMARY',
+         (pg_database_size(d.oid) / 1024) || ' KB', 'Unlimited', '8 KB', 'data only'
+  FROM pg_database d WHERE d.datname = lower(db)
+  UNION ALL
+  SELECT d.datname || '_log', 2::smallint, current_setting('data_directory') || '/pg_wal', NULL,
+         (sys.wal_bytes() / 1024) || ' KB', 'Unlimited', (pg_size_bytes(current_setting('wal_segment_size')) / 1024) || ' KB', 'log only'
+  FROM pg_database d WHERE d.datname = lower(db)
+  UNION ALL
+  SELECT 'tempdev', 1::smallint, current_setting('data_directory') || '/base/pgsql_tmp', 'PRIMARY',
+         (sys.tmp_bytes() / 1024) || ' KB', 'Unlimited', '8 KB', 'data only'
+  WHERE lower(db) = 'tempdb' $$;
+-- DBCC SQLPERF(LOGSPACE): the WAL of each database, used as far as the last checkpoint's redo point needs.
+CREATE OR REPLACE FUNCTION sys.sqlperf_logspace()
+  RETURNS TABLE ("Database Name" text, "Log Size (MB)" real, "Log Space Used (%)" real, "Status" integer)
+  LANGUAGE sql STABLE AS $$
+  SELECT d.datname::text, (sys.wal_bytes() / 1048576.0)::real,
+         (100.0 * (pg_current_wal_lsn() - (pg_control_checkpoint()).redo_lsn) / NULLIF(sys.wal_bytes(), 0))::real, 0
+  FROM pg_database d WHERE d.datallowconn $$;
+-- DBCC SHOWFILESTATS in a database: its data file in 64 KB extents; free space as the free space map holds it.
+CREATE OR REPLACE FUNCTION sys.showfilestats(db text)
+  RETURNS TABLE ("Fileid" integer, "FileGroup" integer, "TotalExtents" bigint, "UsedExtents" bigint, "Name" text, "FileName" text)
+  LANGUAGE sql STABLE AS $$
+  SELECT 1, 1, ceil(pg_database_size(d.oid) / 65536.0)::bigint,
+         ceil((pg_database_size(d.oid) - CASE WHEN d.datname = current_database() THEN
+           (SELECT COALESCE(sum(f.avail), 0) FROM pg_class c, LATERAL pg_freespace(c.oid) f WHERE c.relkind IN ('r', 'i', 't', 'm')) ELSE 0 END) / 65536.0)::bigint,
+         d.datname::text, current_setting('data_directory') || '/base/' || d.oid
+  FROM pg_database d WHERE d.datname = lower(db)
+  UNION ALL
+  SELECT 1, 1, ceil(sys.tmp_bytes() / 65536.0)::bigint, ceil(sys.tmp_bytes() / 65536.0)::bigint,
+         'tempdev', current_setting('data_directory') || '/base/pgsql_tmp'
+  WHERE lower(db) = 'tempdb' $$;
+-- The buffer pool's pages (Reserved pages: shared_buffers, in 8 KB pages). PostgreSQL keeps no count of
+-- pages taken from it for other uses (Stolen pages), so that counter is not listed.
+CREATE OR REPLACE VIEW sys.dm_os_performance_counters AS
+  SELECT 'SQLServer:Buffer Manager'::text AS object_name, 'Reserved pages'::text AS counter_name, ''::text AS instance_name,
+         (setting::bigint * pg_size_bytes(unit) / 8192)::bigint AS cntr_value, 65792 AS cntr_type
+  FROM pg_settings WHERE name = 'shared_buffers';
+-- A table's rows, counted (sysindexes.rows of its heap, indid 0).
+CREATE OR REPLACE FUNCTION sys.row_count(regclass) RETURNS integer LANGUAGE plpgsql STABLE
+  AS $$ DECLARE n integer; BEGIN EXECUTE format('SELECT count(*) FROM %s', $1) INTO n; RETURN n; END $$;
+CREATE OR REPLACE VIEW sysindexes AS
+  SELECT c.oid::bigint AS id, 0::smallint AS indid, c.relname::text AS name, sys.row_count(c.oid) AS rows
+  FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = 'public' AND c.relkind = 'r';
+-- sys.tables, sys.indexes, sys.partitions, sys.allocation_units (one IN_ROW_DATA unit a partition: a
+-- table's heap or one of its indexes) and sys.dm_db_index_physical_stats (the leaf fragmentation of
+-- each B-tree index of the current database, from pgstattuple).
+CREATE OR REPLACE VIEW sys.tables AS
+  SELECT c.oid::bigint AS object_id, c.relname::text AS name FROM pg_class c
+  JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = 'public' AND c.relkind = 'r';
+CREATE OR REPLACE VIEW sys.indexes AS
+  SELECT i.indrelid::bigint AS object_id, c.relname::text AS name,
+         (row_number() OVER (PARTITION BY i.indrelid ORDER BY i.indexrelid) + 1)::integer AS index_id
+  FROM pg_index i JOIN pg_class c ON c.oid = i.indexrelid JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = 'public';
+CREATE OR REPLACE VIEW sys.partitions AS
+  SELECT t.object_id AS partition_id, t.object_id, 0 AS index_id, sys.row_count(t.object_id::oid)::bigint AS rows FROM sys.tables t
+  UNION ALL
+  SELECT i.indexrelid::bigint, i.indrelid::bigint, x.index_id, sys.row_count(i.indrelid)::bigint FROM pg_index i
+  JOIN pg_class c ON c.oid = i.indexrelid JOIN sys.indexes x ON x.object_id = i.indrelid AND x.name = c.relname::text;
+CREATE OR REPLACE VIEW sys.allocation_units AS
+  SELECT p.partition_id AS container_id, 1::smallint AS type, 'IN_ROW_DATA'::text AS type_desc,
+         pg_table_size(p.partition_id::oid) / 8192 AS total_pages, pg_table_size(p.partition_id::oid) / 8192 AS used_pages,
+         CASE p.index_id WHEN 0 THEN pg_table_size(p.partition_id::oid) / 8192 ELSE 0 END AS data_pages
+  FROM sys.partitions p;
+CREATE OR REPLACE FUNCTION sys.dm_db_index_physical_stats(smallint, bigint, integer, integer, text)
+  RETURNS TABLE (database_id smallint, object_id bigint, index_id integer, index_type_desc text, avg_fragmentation_in_percent double precision, page_count bigint)
+  LANGUAGE sql STABLE AS $$
+  SELECT db_id(), x.object_id, x.index_id, 'NONCLUSTERED INDEX', COALESCE(NULLIF(s.leaf_fragmentation, 'NaN'), 0), s.leaf_pages
+  FROM sys.indexes x JOIN pg_class c ON c.relname::text = x.name JOIN pg_am a ON a.oid = c.relam AND a.amname = 'btree'
+  JOIN pg_namespace n ON n.oid = c.relnamespace AND n.nspname = 'public', LATERAL pgstatindex(c.oid) s
+  WHERE ($1 IS NULL OR $1 = db_id()) AND ($2 IS NULL OR x.object_id = $2) AND ($3 IS NULL OR x.index_id = $3) $$;
+GRANT SELECT ON sys.databases, sys.dm_os_performance_counters, sysindexes, sys.tables, sys.indexes, sys.partitions, sys.allocation_units TO PUBLIC;

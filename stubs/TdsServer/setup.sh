@@ -18,6 +18,9 @@ for i in $(seq 30); do su postgres -c "psql -qtc 'SELECT 1'" >/dev/null 2>&1 && 
 user=pvm password=pvm
 su postgres -c "psql -qtc \"SELECT 1 FROM pg_roles WHERE rolname='$user'\"" | grep -q 1 \
   || su postgres -c "psql -qc \"CREATE ROLE $user LOGIN PASSWORD '$password'\""
+# The CMDB's login reads the server's state (file sizes, WAL, index statistics: compat.sql), as
+# VIEW SERVER STATE lets it in SQL Server.
+su postgres -c "psql -qc 'GRANT pg_monitor TO $user'"
 # pvminf is made again whenever the schema file changes (its checksum is the database's comment).
 schema="$root/007_ZenvoNorConfigurationManagement/sql/pvminf.sql"
 sum=$(md5sum "$schema" | cut -d' ' -f1)
@@ -35,8 +38,11 @@ if [ -f /tmp/TdsServer.pid ] && { [ "$exe" -nt /tmp/TdsServer.pid ] || [ "$schem
   for i in $(seq 20); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null || break; sleep 0.5; done
 fi
 if ! (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
-  setsid nohup mono "$exe" --port 1433 --pg "Host=127.0.0.1;Port=5432" \
-    --schema "$schema" >/tmp/TdsServer.log 2>&1 &
+  # It keeps no descriptor of its caller open beyond stdin/out/err: one on the test lock
+  # (flock /tmp/zn-test.lock ./test.sh) would hold that lock for as long as the stand-in runs.
+  (for fd in /proc/self/fd/*; do n=${fd##*/}; [ "$n" -gt 2 ] && eval "exec $n>&-"; done
+   exec setsid nohup mono "$exe" --port 1433 --pg "Host=127.0.0.1;Port=5432" \
+    --schema "$schema" </dev/null >/tmp/TdsServer.log 2>&1) &
   pid=$!
   for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 0.5; done
   # Only the stand-in that holds the port is recorded (one started beside another exits at once).
