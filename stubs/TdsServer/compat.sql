@@ -81,7 +81,7 @@ CREATE OR REPLACE FUNCTION sys.showfilestats(db text)
   LANGUAGE sql STABLE AS $$
   SELECT 1, 1, ceil(pg_database_size(d.oid) / 65536.0)::bigint,
          ceil((pg_database_size(d.oid) - CASE WHEN d.datname = current_database() THEN
-           (SELECT COALESCE(sum(f.avail), 0) FROM pg_class c, LATERAL pg_freespace(c.oid) f WHERE c.relkind IN ('r', 'i', 't', 'm')) ELSE 0 END) / 65536.0)::bigint,
+           (SELECT COALESCE(sum(f.avail), 0) FROM pg_class c, LATERAL pg_freespace(c.oid) f WHERE c.relkind IN ('r', 'i', 't', 'm') AND c.relpersistence <> 't') ELSE 0 END) / 65536.0)::bigint,
          d.datname::text, current_setting('data_directory') || '/base/' || d.oid
   FROM pg_database d WHERE d.datname = lower(db)
   UNION ALL
