@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using Npgsql;
 using NpgsqlTypes;
 
@@ -289,7 +290,7 @@ namespace TdsServer
                     }
                     Execute(Convert.ToString(args[0].Value), ps, w, true);
                 }
-                else if (System.Text.RegularExpressions.Regex.IsMatch(proc, @"^(\w+\.)?sys\.sp_\w+$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                else if (Regex.IsMatch(proc, @"^(\w+\.)?sys\.sp_\w+$", RegexOptions.IgnoreCase))
                 {
                     // A system procedure ([database.]sys.sp_x) is a function of compat.sql, handed the
                     // database it runs in and then the call's arguments.

@@ -38,8 +38,8 @@ if [ -f /tmp/TdsServer.pid ] && { [ "$exe" -nt /tmp/TdsServer.pid ] || [ "$schem
   for i in $(seq 20); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null || break; sleep 0.5; done
 fi
 if ! (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
-  # It keeps no descriptor of its caller open beyond stdin/out/err: one on the test lock
-  # (flock /tmp/zn-test.lock ./test.sh) would hold that lock for as long as the stand-in runs.
+  # It keeps no descriptor of its caller open beyond stdin/out/err: one on the test lock (a script
+  # run under flock /tmp/zn-test.lock that calls this) would hold that lock while the stand-in runs.
   (for fd in /proc/self/fd/*; do n=${fd##*/}; [ "$n" -gt 2 ] && eval "exec $n>&-"; done
    exec setsid nohup mono "$exe" --port 1433 --pg "Host=127.0.0.1;Port=5432" \
     --schema "$schema" </dev/null >/tmp/TdsServer.log 2>&1) &
