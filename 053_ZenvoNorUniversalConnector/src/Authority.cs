@@ -71,6 +71,8 @@ namespace ZenvoNor.UniversalConnector
                             (authority == UserAccountType.Operators);
                     break;
 
+                // User (Users, the third account type) is the other versions' name of the Viewer role.
+                case UserAccountType.Users:
                 case UserAccountType.Viewer:
                     // Viewer admits any account type except Anonymous.
                     check = (authority != UserAccountType.Anonymous);

@@ -520,13 +520,9 @@ namespace ZenvoNor.UniversalConnector
         public UniversalConnectorServer()
         {
             // The session id is captured when the instance is created so that Dispose can drop
-            // that user's session. With no security context, it stays empty and Dispose does
+            // that user's session. With no session id, it stays empty and Dispose does
             // nothing.
-            var securityContext = ServiceSecurityContext.Current;
-            if (securityContext != null && securityContext.AuthorizationContext != null)
-            {
-                this.sessionId = securityContext.AuthorizationContext.Id;
-            }
+            this.sessionId = UserManagement.CurrentSessionId ?? string.Empty;
         }
 
         /// <summary>

@@ -133,15 +133,13 @@ namespace ZenvoNor.UniversalConnector
             // 5.0.1:会員規約同意のバグを修正 一時的にログイン済みアカウントのメモリ展開を行う対応
 
             string userName = null;
-            ServiceSecurityContext securityContext = ServiceSecurityContext.Current;
 
-            if (securityContext == null || securityContext.AuthorizationContext == null)
+            // session idを取得。
+            string sessionId = CurrentSessionId;
+            if (sessionId == null)
             {
                 return null;
             }
-
-            // session idを取得。
-            string sessionId = securityContext.AuthorizationContext.Id;
 
             if (userList.ContainsKey(sessionId))
             {
