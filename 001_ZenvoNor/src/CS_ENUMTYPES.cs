@@ -108,7 +108,7 @@ namespace ZenvoNor
         Undecided = 528,
         // 053 UserManagement: another version's authorities
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        SuperUser = 529,
+        SuperUser = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SSCSSPReadWrite = 530,
         // 053 UniversalConnectorServer: another version's authority of a user who may run an operation
@@ -147,7 +147,7 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Guest = 660,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        MachineOperator = 661,
+        MachineOperator = Operators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Middle = 662,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -155,37 +155,39 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OrdinaryUser = 664,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Partition_Admin = 665,
+        Partition_Admin = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Provisioning = 666,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        ReadOnly = 667,
+        ReadOnly = Viewer,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ReadWrite = 668,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        ResourceAdmin = 669,
+        ResourceAdmin = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Some = 670,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SystemManagerModifiable = 671,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        UnitAdministrator = 672,
+        UnitAdministrator = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UniversalConnectorUser = 673,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Web = 674,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones: the roles
+        // named as administrators, operators or viewers that 053's operations require are those three roles,
+        // which Authority ranks; the others stay roles of their own, which it refuses)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         AccountManager = 684,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        DPMAdmin = 686,
+        DPMAdmin = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Editor = 687,
         General = GeneralUser,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        GlobalAdministrator = 688,
+        GlobalAdministrator = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        GroupAdministrator = 689,
+        GroupAdministrator = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         LimitedReadWrite = 691,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -195,17 +197,17 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Monitor = 695,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Observer = 697,
+        Observer = Viewer,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        OpAdmin = 698,
+        OpAdmin = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OpeUserAuth = 699,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        OpenAdministrator = 700,
+        OpenAdministrator = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        OpenOperator = 701,
+        OpenOperator = Operators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Operate = 702,
+        Operate = Operators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OperationAndUtility = 703,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -215,12 +217,12 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         POLICY = 706,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        ProductOperator = 708,
+        ProductOperator = Operators,
         REFERENCE = Reference,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        ReadOnlyUser = 711,
+        ReadOnlyUser = Viewer,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Reader = 712,
+        Reader = Viewer,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ReferenceAuthority = 713,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -232,13 +234,13 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Sales = 717,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        SecurityAdministrator = 718,
+        SecurityAdministrator = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        ServerOperator = 719,
+        ServerOperator = Operators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Service = 720,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        SiteOperator = 721,
+        SiteOperator = Operators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         State = 722,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -252,7 +254,7 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SystemProvisioningApi = 729,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        TenantAdministrator = 730,
+        TenantAdministrator = Administrators,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Undefined = 731,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -263,7 +265,7 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ViewGroup = 734,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        VmsOperator = 735,
+        VmsOperator = Operators,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "UserDisabledType", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]
