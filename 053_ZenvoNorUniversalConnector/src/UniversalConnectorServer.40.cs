@@ -572,28 +572,36 @@ namespace ZenvoNor.UniversalConnector
         /// 
         public IEnumerable<TALTANORNode> EnumerateTreeNode(NodeType type)
         {
-            // Each case builds a new task. Types not listed return an empty list, never null.
+            // Each case builds a new task. Types not listed return an empty list, never null. The console asks
+            // for each tree by its top node type (OperationTop, MachineGroupTop, ...).
             switch (type)
             {
                 case NodeType.Group:
+                case NodeType.OperationTop:
                     EnumerateGroupTreeNode groupTask = new EnumerateGroupTreeNode(false);
                     return groupTask.Invoke();
                 case NodeType.Machine:
+                case NodeType.MachineGroupTop:
                     EnumerateMachineTreeNode machineTask = new EnumerateMachineTreeNode();
                     return machineTask.Invoke();
                 case NodeType.Network:
+                case NodeType.NetworkGroupTop:
                     EnumerateNetworkTreeNode networkTask = new EnumerateNetworkTreeNode();
                     return networkTask.Invoke();
                 case NodeType.Storage:
+                case NodeType.StorageGroupTop:
                     EnumerateStorageTreeNode storageTask = new EnumerateStorageTreeNode();
                     return storageTask.Invoke();
                 case NodeType.Software:
+                case NodeType.SoftwareGroupTop:
                     EnumerateSoftwareTreeNode softwareTask = new EnumerateSoftwareTreeNode();
                     return softwareTask.Invoke();
                 case NodeType.CustomObject:
+                case NodeType.CustomObjectGroupTop:
                     EnumerateCustomObjectTreeNode customObjectTask = new EnumerateCustomObjectTreeNode();
                     return customObjectTask.Invoke();
                 case NodeType.VirtualResource:
+                case NodeType.VirtualTop:
                     EnumerateVirtualResourceTreeNode virtualResourceTask = new EnumerateVirtualResourceTreeNode();
                     return virtualResourceTask.Invoke();
                 default:
