@@ -65,7 +65,7 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         ACCESS_NO_LIMIT = 0x60000000, // unused combination of high bits
         [EnumMemberAttribute()]
-        AllForAdmin = 0x50000000, // unused combination of high bits
+        AllForAdmin = ForAll | Administrator,
         [EnumMemberAttribute()]
         AllPermission = 131072, // free bit 17
         [EnumMemberAttribute()]

@@ -27,6 +27,6 @@ namespace ZenvoNor
         GROUP = Group,
         UserGroup = Group,
         Account = User,
-        Web = 771,
+        Web = User,
     }
 }

@@ -606,7 +606,7 @@ namespace ZenvoNor
         UserLDAP = 2,
         // 053 server set: names of another version that the connector's operations read
         Local = LocalUser,
-        Database = 818,
+        Database = LocalUser,
         Ldap = 819,
 
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
