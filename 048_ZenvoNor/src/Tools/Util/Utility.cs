@@ -9,6 +9,7 @@ namespace ZenvoNor.Tools.Util
     using System.Net;
     using System.Net.Sockets;
     using ZenvoNor.DataAccess;
+    using ZenvoNor.CustomizationIdentity;
     using ZenvoNor.Model;
 using Machine = ZenvoNor.Model.Machine;
     using ServerDefinition = ZenvoNor.Model.ServerDefinition;
@@ -1468,6 +1469,402 @@ using Machine = ZenvoNor.Model.Machine;
         {
             ServerGroup group = GetGroupFromPath((groupPath ?? string.Empty).Replace('/', '\\'));
             return group == null ? null : group.TenantId;
+        }
+
+        /// <summary>
+        /// Tells whether a manager type is registered with no host name of its own: the local
+        /// storage managers, which the shell registers as "localhost" (add manager).
+        /// </summary>
+        /// <param name="type">Manager type.</param>
+        /// <returns>true: the manager is known as "localhost".</returns>
+        internal static bool IsNotUseHostName(ManagerType type)
+        {
+            return type == ManagerType.SeldaTor || type == ManagerType.Symmetrix
+                || type == ManagerType.Clarix || type == ManagerType.NetAppStorage;
+        }
+
+        /// <summary>
+        /// Finds a registered manager by its type and the name it is shown by.
+        /// </summary>
+        /// <param name="type">Manager type.</param>
+        /// <param name="name">Name (host name, IP address or URL; letter case ignored).</param>
+        /// <returns>The manager; null when none.</returns>
+        internal static Manager QueryManagerByType(ManagerType type, string name)
+        {
+            foreach (Manager manager in Context.Instance.Proxy.EnumerateManager())
+            {
+                if (manager.Type == type && ManagerUtility.IsManagerByName(manager, name))
+                {
+                    return manager;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Tells whether a group's parent path and name (and a host name, when given) make up a
+        /// path given on the command line; '\\' and '/' both separate the levels, empty levels
+        /// are skipped and letter case is ignored.
+        /// </summary>
+        /// <param name="parentPath">Path of the group's parent.</param>
+        /// <param name="name">Group name.</param>
+        /// <param name="path">Path to compare with.</param>
+        /// <param name="hostName">Host name under the group; empty for the group itself.</param>
+        /// <returns>true: the same path.</returns>
+        internal static bool IsMatchGroupPath(string parentPath, string name, string path, string hostName)
+        {
+            char[] separators = new char[] { '\\', '/' };
+            List<string> levels = new List<string>((parentPath ?? string.Empty).Split(separators, StringSplitOptions.RemoveEmptyEntries));
+            levels.Add(name ?? string.Empty);
+            if (!string.IsNullOrEmpty(hostName))
+            {
+                levels.Add(hostName);
+            }
+
+            string[] given = (path ?? string.Empty).Split(separators, StringSplitOptions.RemoveEmptyEntries);
+            if (given.Length != levels.Count)
+            {
+                return false;
+            }
+
+            for (int i = 0; i < given.Length; i++)
+            {
+                if (!string.Equals(given[i], levels[i], StringComparison.CurrentCultureIgnoreCase))
+                {
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Reads the key=value items of an option (the value is what follows the first '=').
+        /// </summary>
+        /// <param name="parameter">Option values.</param>
+        /// <returns>Values by key (letter case of keys ignored); null when an item has no key or
+        /// no '=', or a key is given twice.</returns>
+        internal static Dictionary<string, string> GetParameterValue(string[] parameter)
+        {
+            Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.CurrentCultureIgnoreCase);
+            foreach (string item in parameter ?? new string[0])
+            {
+                int index = item == null ? -1 : item.IndexOf('=');
+                if (index <= 0 || values.ContainsKey(item.Substring(0, index)))
+                {
+                    return null;
+                }
+
+                values.Add(item.Substring(0, index), item.Substring(index + 1));
+            }
+
+            return values;
+        }
+
+        /// <summary>
+        /// Gets the built-in administrator's name of an OS type, as the CMDB names it when a host
+        /// profile has no account: root for Linux, VMware and ESXi, else Administrator.
+        /// </summary>
+        /// <param name="type">OS type.</param>
+        /// <returns>Account name.</returns>
+        internal static string DefaultAccount(OperatingSystemType type)
+        {
+            if ((type & OperatingSystemType.Linux) == OperatingSystemType.Linux
+                || (type & OperatingSystemType.VMware) == OperatingSystemType.VMware
+                || (type & OperatingSystemType.ESXi) == OperatingSystemType.ESXi)
+            {
+                return "root";
+            }
+
+            return "Administrator";
+        }
+
+        /// <summary>
+        /// Reads a device slot given on the command line: a controller name as the device slots
+        /// name it, the controller type and its bus number (e.g. "ide0", "scsi1"), or the type
+        /// alone (e.g. "scsi", as ctrl= is written), which names its bus 0; letter case ignored.
+        /// </summary>
+        /// <param name="value">Controller name.</param>
+        /// <param name="type">Controller type.</param>
+        /// <param name="busNumber">Bus number.</param>
+        /// <param name="slot">Slot; the controller names carry none, so 0.</param>
+        /// <returns>true: a controller of the device slots.</returns>
+        internal static bool TryParseDeviceSlot(string value, out ControllerType type, out int busNumber, out int slot)
+        {
+            type = ControllerType.Unknown;
+            busNumber = 0;
+            slot = 0;
+            DeviceSlotInformation info = FindDeviceSlot(MachineType.None, value);
+            if (info == null)
+            {
+                return false;
+            }
+
+            type = info.Type;
+            busNumber = info.BusNumber;
+            return true;
+        }
+
+        /// <summary>
+        /// Finds a device slot of a machine type by its controller name, or by the controller
+        /// type alone (its bus 0).
+        /// </summary>
+        /// <param name="machineType">Machine type.</param>
+        /// <param name="controller">Controller name or type.</param>
+        /// <returns>The slot; null when the machine type has none of that name.</returns>
+        private static DeviceSlotInformation FindDeviceSlot(MachineType machineType, string controller)
+        {
+            DeviceSlotInformation[] slots = DeviceSlots.EnumDeviceSlots(machineType, controller);
+            string name = Array.Find(Enum.GetNames(typeof(ControllerType)), n => string.Equals(n, controller, StringComparison.OrdinalIgnoreCase));
+            if (slots.Length == 0 && name != null)
+            {
+                slots = DeviceSlots.EnumDeviceSlots(machineType, Enum.Parse(typeof(ControllerType), name).ToString() + "0");
+            }
+
+            return slots.Length == 0 ? null : slots[0];
+        }
+
+        /// <summary>
+        /// Gets the controller, bus and position of a disk or drive given as ctrl= and position=
+        /// for a machine: the controller (a slot name such as "scsi0", or the type alone for its
+        /// bus 0) must be one of the machine's device slots (by its hypervisor; any slot when no
+        /// machine is given) and the position one that the slot supports. No controller, or AutoDetect, leaves the slot to the server (controller
+        /// None, bus and position 0).
+        /// </summary>
+        /// <param name="controller">Controller name (e.g. "scsi0"), AutoDetect or null.</param>
+        /// <param name="position">Position.</param>
+        /// <param name="machineId">Machine (virtual machine or its server); Guid.Empty for none.</param>
+        /// <param name="type">Controller type.</param>
+        /// <param name="busNumber">Bus number.</param>
+        /// <param name="number">Position number.</param>
+        /// <returns>true: a slot of the machine.</returns>
+        internal static bool GetDeviceSlotInformation(string controller, string position, Guid machineId, out ControllerType type, out int busNumber, out int number)
+        {
+            type = ControllerType.None;
+            busNumber = 0;
+            number = 0;
+            if (controller == null || string.Equals(controller, "AutoDetect", StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+
+            Machine machine = machineId == Guid.Empty ? null : Context.Instance.Proxy.QueryMachine(machineId);
+            DeviceSlotInformation info = FindDeviceSlot(machine == null ? MachineType.None : machine.Type, controller);
+            if (info == null || !int.TryParse(position, NumberStyles.None, CultureInfo.InvariantCulture, out number)
+                || Array.IndexOf(info.SupportedNumbers, number) < 0)
+            {
+                return false;
+            }
+
+            type = info.Type;
+            busNumber = info.BusNumber;
+            return true;
+        }
+
+        /// <summary>
+        /// Reads an OS type given as -ostype, by the names that host profile create takes
+        /// (letter case ignored): Windows, Linux, Windows-client.
+        /// </summary>
+        /// <param name="name">OS type name.</param>
+        /// <returns>OS type; Unknown for another name.</returns>
+        internal static OperatingSystemType GetOsType(string name)
+        {
+            if (string.Equals(name, "Windows", StringComparison.OrdinalIgnoreCase))
+            {
+                return OperatingSystemType.WindowsServer;
+            }
+
+            if (string.Equals(name, "Linux", StringComparison.OrdinalIgnoreCase))
+            {
+                return OperatingSystemType.Linux;
+            }
+
+            if (string.Equals(name, "Windows-client", StringComparison.OrdinalIgnoreCase))
+            {
+                return OperatingSystemType.WindowsClient;
+            }
+
+            return OperatingSystemType.Unknown;
+        }
+
+        /// <summary>
+        /// Tells whether a group view node takes the host profile itself: a group or model node
+        /// (a host node has no group type); for a host the profile is set on its definition.
+        /// </summary>
+        /// <param name="groupType">Group type of the node.</param>
+        /// <returns>true: a group or model node.</returns>
+        internal static bool IsHostProfileTarget(ServerGroupType groupType)
+        {
+            return groupType != ServerGroupType.Unknown;
+        }
+
+        /// <summary>
+        /// Reads role names (letter case ignored) into account roles.
+        /// </summary>
+        /// <param name="names">Role names.</param>
+        /// <param name="type">The roles together.</param>
+        /// <returns>true: every name is a role.</returns>
+        internal static bool TryParseAccountRoleType(string[] names, out AccountRoleType type)
+        {
+            type = AccountRoleType.Operator;
+            if (names == null || names.Length == 0)
+            {
+                return false;
+            }
+
+            foreach (string name in names)
+            {
+                AccountRoleType role;
+                if (!Enum.TryParse(name.Trim(), true, out role) || !Enum.IsDefined(typeof(AccountRoleType), role))
+                {
+                    return false;
+                }
+
+                type |= role;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Splits the values of -account: each value is one account, its key=value items divided
+        /// by ','.
+        /// </summary>
+        /// <param name="values">Option values.</param>
+        /// <returns>The items of each account.</returns>
+        internal static string[][] ParseAccountParam(string[] values)
+        {
+            List<string[]> accounts = new List<string[]>();
+            foreach (string value in values ?? new string[0])
+            {
+                accounts.Add(value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+            }
+
+            return accounts.ToArray();
+        }
+
+        /// <summary>
+        /// Makes the local accounts of a host profile from the items of -account: Name (needed),
+        /// Password and Roles (a role name; given again, the roles add up), letter case of the
+        /// keys ignored.
+        /// </summary>
+        /// <param name="key">Option name, for the messages.</param>
+        /// <param name="command">Command, which gets the message of a wrong item.</param>
+        /// <param name="accounts">Items of each account.</param>
+        /// <param name="source">Source of the profile.</param>
+        /// <returns>Accounts; null on a wrong item.</returns>
+        internal static AccountProfile[] BindAccountProfiles(string key, CommandBase command, string[][] accounts, ProfileSource source)
+        {
+            List<AccountProfile> profiles = new List<AccountProfile>();
+            foreach (string[] items in accounts ?? new string[0][])
+            {
+                AccountProfile profile = new AccountProfile();
+                profile.Source = source;
+                profile.RoleType = AccountRoleType.Operator;
+                foreach (string item in items)
+                {
+                    int index = item.IndexOf('=');
+                    string name = index > 0 ? item.Substring(0, index) : item;
+                    string value = index > 0 ? item.Substring(index + 1) : null;
+                    AccountRoleType role;
+                    if (value != null && string.Equals(name, "Name", StringComparison.OrdinalIgnoreCase) && value.Trim().Length > 0)
+                    {
+                        profile.Name = value;
+                    }
+                    else if (value != null && string.Equals(name, "Password", StringComparison.OrdinalIgnoreCase))
+                    {
+                        profile.Password = value;
+                        profile.PasswordIsPlainText = true;
+                    }
+                    else if (value != null && string.Equals(name, "Roles", StringComparison.OrdinalIgnoreCase) && TryParseAccountRoleType(new string[] { value }, out role))
+                    {
+                        profile.RoleType |= role;
+                    }
+                    else
+                    {
+                        command.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, key, item);
+                        return null;
+                    }
+                }
+
+                if (string.IsNullOrEmpty(profile.Name))
+                {
+                    command.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotOmissible2, key, "Name");
+                    return null;
+                }
+
+                profiles.Add(profile);
+            }
+
+            return profiles.ToArray();
+        }
+
+        /// <summary>
+        /// Sets a named host profile on a group or host (the connector connects the named profile
+        /// by its identifier).
+        /// </summary>
+        /// <param name="profileId">Named profile.</param>
+        /// <param name="type">ServerGroup or ServerDefinition.</param>
+        /// <param name="targetId">Group or host definition.</param>
+        internal static void SetHostProfileByProfileId(Guid profileId, ElementType type, Guid targetId)
+        {
+            CustomProfile profile = Context.Instance.Proxy.GetHostProfile(ElementType.CustomProfile, profileId);
+            Context.Instance.Proxy.SetHostProfile(type, targetId, profile, new Dictionary<string, bool>());
+        }
+
+        /// <summary>
+        /// Deletes parts of the host profile of a group or host and sets the rest as its own
+        /// profile: the OS setting (then only its OS type is kept, which the connector needs),
+        /// the DNS, first logon command and OS service lists, the accounts but the built-in
+        /// administrator. Stored passwords are kept.
+        /// </summary>
+        /// <param name="type">ServerGroup or ServerDefinition.</param>
+        /// <param name="targetId">Group or host definition.</param>
+        /// <param name="parts">The parts, by their model types.</param>
+        internal static void DeleteHostProfile(ElementType type, Guid targetId, List<Type> parts)
+        {
+            CustomProfile profile = Context.Instance.Proxy.GetHostProfile(type, targetId) ?? new CustomProfile();
+            OperatingSystemType osType = profile.OsCustomSetting == null ? OperatingSystemType.Unknown : profile.OsCustomSetting.OperatingSystemType;
+            if (profile.OsCustomSetting == null || parts.Contains(typeof(OsCustomSetting)))
+            {
+                profile.OsCustomSetting = new OsCustomSetting();
+                profile.OsCustomSetting.OperatingSystemType = osType;
+            }
+
+            profile.OsCustomSetting.NamedFlag = false;
+            if (parts.Contains(typeof(OrganizedDefinition)))
+            {
+                profile.OrganizedDefinition = new OrganizedDefinition();
+            }
+
+            if (parts.Contains(typeof(OsCustomDefinition)))
+            {
+                profile.OsCustomDefinition = new OsCustomDefinition();
+            }
+
+            if (parts.Contains(typeof(NetworkCustomDefinition[])))
+            {
+                profile.NetworkCustomDefinitions.Clear();
+            }
+
+            if (parts.Contains(typeof(FirstLogonCommand[])))
+            {
+                profile.FirstLogonCommands.Clear();
+            }
+
+            if (parts.Contains(typeof(OsServiceProfile[])))
+            {
+                profile.OsServiceProfiles.Clear();
+            }
+
+            if (parts.Contains(typeof(AccountProfile[])))
+            {
+                AccountProfile admin = GuiUnattended.GetBuiltinAdministrator(profile.AccountProfiles);
+                profile.AccountProfiles = admin == null ? new AccountProfile[0] : new AccountProfile[] { admin };
+            }
+
+            Context.Instance.Proxy.SetHostProfile(type, targetId, profile, new Dictionary<string, bool>());
         }
 
     }
