@@ -12,8 +12,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Tests.Shell
 {
-    // ssc through the universal connector: 053's server hosted here, 001's client as the administrator that
-    // registers accounts, and the shell (build/ssc) logging on with the account MainShell holds.
+    // ssc through the universal connector: 053's server hosted here, 001's client logged on as the administrator,
+    // and the shell (build/ssc) logging on with the account MainShell holds.
     public class ShellThroughConnectorTests
     {
         // The values MainShell logs on with (placeholders that the product's build fills).
