@@ -383,7 +383,7 @@ namespace ZenvoNor.DataAccess
             ManagementLogHistory line = new ManagementLogHistory();
             line.Identifier = Guid.NewGuid();
             line.EntryDate = DateTime.UtcNow;
-            line.LogLevel = level.ToString();
+            line.LogLevel = ((int)level).ToString(CultureInfo.InvariantCulture);
             line.EventIndividualNumber = eventNumber;
             line.JobNumber = jobId;
             line.Message = message;

@@ -27,7 +27,8 @@ namespace ZenvoNor.UniversalConnector
 		{
 			String ActivityId = UserManagement.CurrentSessionId;
 			//ログオン時のユーザ情報の取得を最初に行う（ログオフ時にセッションを破棄してしまうため）
-			UserAccount logonUser = UserManagement.GetLogOnUser();
+			UserAccount logonUser = null;
+			try { logonUser = UserManagement.GetLogOnUser(); } catch (ArgumentException) { }
 			IPAddress ipAddress = null;
 			if (logonUser != null)
 			{

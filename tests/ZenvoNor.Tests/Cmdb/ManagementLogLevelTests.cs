@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.DataAccess;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using M = ZenvoNor.Model;
+
+namespace ZenvoNor.Tests.Cmdb
+{
+    // 027's ManagementLog queues the log lines its callers put and writes them to the CMDB; 053's
+    // latest log list (EnumerateLatestJobInformation: level Debug, no user list for an account
+    // without roles) and the shell's show log (EnumerateLogHistory: a level, the last days) read them
+    // back through 007's DAO, and 048/040 read each line's level as its number.
+    public class ManagementLogLevelTests
+    {
+        private static string Write(EventHistoryLevel level, string eventNumber)
+        {
+            ManagementLog.InformationLog(eventNumber, level, "log level " + level);
+            ManagementLog.ManagementLogQueueWorkerThread(100000);
+            return eventNumber;
+        }
+
+        [Fact]
+        public void TheLatestLogListHoldsAWrittenLine()
+        {
+            string eventNumber = Write(EventHistoryLevel.Warning, "T" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                List<M.ManagementLogHistory> logs = tx.GetDao<Dao.ManagementLogHistory>()
+                    .Enumerate(EventHistoryLevel.Debug, Guid.Empty, null, SortOrder.Descending, 1000).ToList();
+                M.ManagementLogHistory log = Assert.Single(logs, l => l.EventIndividualNumber == eventNumber);
+                Assert.Equal(EventHistoryLevel.Warning, (EventHistoryLevel)int.Parse(log.LogLevel));
+            }
+        }
+
+        [Fact]
+        public void ALevelFilterTakesThatLevelAndTheMoreImportantOnes()
+        {
+            string warning = Write(EventHistoryLevel.Warning, "T" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            string detail = Write(EventHistoryLevel.Detail, "T" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                List<string> numbers = tx.GetDao<Dao.ManagementLogHistory>()
+                    .Enumerate(EventHistoryLevel.Normal, DateTime.MaxValue, DateTime.UtcNow.AddDays(-3), SortOrder.Descending)
+                    .Select(l => l.EventIndividualNumber).ToList();
+                Assert.Contains(warning, numbers);
+                Assert.DoesNotContain(detail, numbers);
+            }
+        }
+    }
+}
