@@ -61,5 +61,46 @@ namespace ZenvoNor.Tests.UniversalConnector
             Assert.Null(failure);
             Assert.Equal("7.1", version);
         }
+
+        [Fact]
+        public void ARepeatedLogOffEndsWithoutFault()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
+
+            // WCF on a thread of its own (see above); the session holds no user, as after a first log-off.
+            Exception failure = null;
+            Thread worker = new Thread(() =>
+            {
+                try
+                {
+                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
+                    host.Open();
+                    try
+                    {
+                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                        client.LogOff();
+                        client.LogOff();
+                        client.Close();
+                    }
+                    finally
+                    {
+                        host.Close();
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            worker.Start();
+            worker.Join();
+
+            Assert.Null(failure);
+        }
     }
 }
