@@ -13,8 +13,20 @@ namespace ZenvoNor.FileTransferConnector
 
         public static bool Start()
         {
-            // The data host opens only if the control host opened, because && short-circuits.
-            return StartCtrlServer() && StartDataServer();
+            // Mono measure: Mono's NetTcpBinding opens each listener inside a TransactionScope it never
+            // disposes, which would stay this thread's ambient transaction (the modules loaded after this one
+            // and the unload run on this thread, and their CMDB connections would try to enlist in it): the
+            // thread's ambient transaction is put back once the hosts are opened.
+            System.Transactions.Transaction ambient = System.Transactions.Transaction.Current;
+            try
+            {
+                // The data host opens only if the control host opened, because && short-circuits.
+                return StartCtrlServer() && StartDataServer();
+            }
+            finally
+            {
+                System.Transactions.Transaction.Current = ambient;
+            }
         }
 
         public static void Stop()

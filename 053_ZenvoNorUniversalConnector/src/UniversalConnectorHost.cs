@@ -184,6 +184,11 @@ namespace ZenvoNor.UniversalConnector
             Logger.StartLogging(Utility.GetMethodName());
 
             Uri uriAddress = null;
+            // Mono measure: Mono's NetTcpBinding opens its listener inside a TransactionScope it never
+            // disposes, which would stay this thread's ambient transaction (the modules loaded after this
+            // one and the unload run on this thread, and their CMDB connections would try to enlist in it):
+            // the thread's ambient transaction is put back once the host is opened.
+            System.Transactions.Transaction ambient = System.Transactions.Transaction.Current;
             try
             {
                 // WCFサービス機能の設定
@@ -226,6 +231,10 @@ namespace ZenvoNor.UniversalConnector
             {
                 Logger.ExceptionLogging(e);
                 return false;
+            }
+            finally
+            {
+                System.Transactions.Transaction.Current = ambient;
             }
 
             // ログ出力

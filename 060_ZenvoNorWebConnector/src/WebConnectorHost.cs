@@ -10,6 +10,11 @@ namespace ZenvoNor.WebConnector {
 
 		public static bool Start() {
 			logger.Info("Starting WebConnector...");
+			// Mono measure: Mono opens a TransactionChannelListener at the host's address too, inside a
+			// TransactionScope it never disposes, which would stay this thread's ambient transaction (the
+			// modules loaded after this one and the unload run on this thread, and their CMDB connections
+			// would try to enlist in it): the thread's ambient transaction is put back once the host is opened.
+			var ambient = System.Transactions.Transaction.Current;
 			try {
 				// The endpoints and base addresses come from the service configuration. The host
 				// is opened before Config is initialized, so configuration is loaded only once the
@@ -28,6 +33,8 @@ namespace ZenvoNor.WebConnector {
 			} catch (Exception ex) {
 				logger.Exception(ex, "Failed to start WebConnector.");
 				return false;
+			} finally {
+				System.Transactions.Transaction.Current = ambient;
 			}
 		}
 

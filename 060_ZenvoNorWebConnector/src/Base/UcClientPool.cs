@@ -98,7 +98,19 @@ namespace ZenvoNor.WebConnector.Base
         private static UcClient ConnectAndLogOn(UcCredential credential)
         {
             logger.Info("Connect UC client: {0}", credential.FullyQualifiedUserName);
-            var newClient = CreateClient(credential);
+            // Mono measure: Mono's NetTcpBinding opens the client's channel factory inside a TransactionScope
+            // it never disposes, which would stay the ambient transaction of this (pooled) thread, in which
+            // later CMDB connections on it would try to enlist: the thread's ambient transaction is put back.
+            var ambient = System.Transactions.Transaction.Current;
+            UcClient newClient;
+            try
+            {
+                newClient = CreateClient(credential);
+            }
+            finally
+            {
+                System.Transactions.Transaction.Current = ambient;
+            }
             // A failed logon throws before return, so a client that never logged on is not put in
             // the pool.
             LogOn(newClient, credential);
