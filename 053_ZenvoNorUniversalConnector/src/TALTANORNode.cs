@@ -1802,6 +1802,12 @@ namespace ZenvoNor.UniversalConnector
                 case ServerGroupType.VirtualGroup:
                     type = NodeType.VirtualGroup;
                     break;
+                case ServerGroupType.Category:
+                    type = NodeType.CategoryGroup;
+                    break;
+                case ServerGroupType.General:
+                    type = NodeType.OperationGroup;
+                    break;
                 default:
                     type = NodeType.Unknown;
                     break;
@@ -1826,6 +1832,8 @@ namespace ZenvoNor.UniversalConnector
                     return NodeType.NoLicense_Limited;
                 case ServerGroupSubType.EvaluationVersion:
                     return NodeType.EvaluationVersion;
+                case ServerGroupSubType.Organization:
+                    return NodeType.OrganizationGroup;
                 default:
                     return nodeType;
             }
