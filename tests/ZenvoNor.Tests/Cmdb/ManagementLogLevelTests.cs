@@ -12,7 +12,8 @@ namespace ZenvoNor.Tests.Cmdb
     // 027's ManagementLog queues the log lines its callers put and writes them to the CMDB; 053's
     // latest log list (EnumerateLatestJobInformation: level Debug, no user list for an account
     // without roles) and the shell's show log (EnumerateLogHistory: a level, the last days) read them
-    // back through 007's DAO, and 048/040 read each line's level as its number.
+    // back through 007's DAO (show log -all: from DateTime.MinValue), and 048/040 read each line's level as
+    // its number.
     public class ManagementLogLevelTests
     {
         private static string Write(EventHistoryLevel level, string eventNumber)
@@ -43,7 +44,7 @@ namespace ZenvoNor.Tests.Cmdb
             using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
                 List<string> numbers = tx.GetDao<Dao.ManagementLogHistory>()
-                    .Enumerate(EventHistoryLevel.Normal, DateTime.MaxValue, DateTime.UtcNow.AddDays(-3), SortOrder.Descending)
+                    .Enumerate(EventHistoryLevel.Normal, DateTime.MaxValue, DateTime.MinValue, SortOrder.Descending)
                     .Select(l => l.EventIndividualNumber).ToList();
                 Assert.Contains(warning, numbers);
                 Assert.DoesNotContain(detail, numbers);

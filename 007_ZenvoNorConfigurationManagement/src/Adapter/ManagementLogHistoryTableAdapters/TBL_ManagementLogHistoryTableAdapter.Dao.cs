@@ -3,6 +3,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ManagementLogHistoryTableAdap
     using System.Collections.Generic;
     using System.Data;
     using System.Data.SqlClient;
+    using System.Data.SqlTypes;
     using System.Globalization;
     using System.Text;
     using Model = ZenvoNor.Model;
@@ -44,7 +45,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ManagementLogHistoryTableAdap
             SqlCommand command = CreateCommand("");
             command.CommandText = "SELECT " + Columns + " FROM TBL_ManagementLogHistory WHERE " + Level(command, "LogLevel", level) + " AND (EntryDate <= @MaxDate) AND (EntryDate >= @MinDate) ORDER BY EntryDate " + Order(type);
             Add(command, "@MaxDate", SqlDbType.DateTime, maxDateTime);
-            Add(command, "@MinDate", SqlDbType.DateTime, minDateTime);
+            // DateTime.MinValue (053's "from the first", show log -all) is before SQL Server's first date: its first date.
+            Add(command, "@MinDate", SqlDbType.DateTime, minDateTime < SqlDateTime.MinValue.Value ? SqlDateTime.MinValue.Value : minDateTime);
             return Select(command);
         }
 
