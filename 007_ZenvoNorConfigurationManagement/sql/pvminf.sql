@@ -2030,7 +2030,8 @@ CREATE VIEW VIEW_RunningVMWithoutLicense AS
 -- The state counts of the group tree (Dao/BatchCollector.cs, Dao/Machine.cs GetGroupSummary): one row
 -- per target and machine SummaryStatus with the number of its machines. A target is a server group
 -- (its pooled machines and the machines running on its definitions), a server definition (its running
--- machine), a physical group (its member machines) or a manager (the machines it manages).
+-- machine), a physical group (its member machines) or a manager (the machines it manages). Machines
+-- without a target (a definition running in no group) or without a status count for none.
 CREATE VIEW VIEW_GroupMachineSummary AS
     SELECT t.TargetId, m.SummaryStatus, CAST(COUNT(*) AS integer) AS MachineNumber
     FROM (SELECT ServerGroupId AS TargetId, MachineId FROM TBL_PoolMachineRelation
@@ -2039,6 +2040,7 @@ CREATE VIEW VIEW_GroupMachineSummary AS
           UNION ALL SELECT PhysicalGroupId, TargetId FROM TBL_PhysicalGroupRelation
           UNION ALL SELECT ManagerId, TargetId FROM TBL_ManagerRelation) AS t
     INNER JOIN TBL_Machine AS m ON m.Identifier = t.MachineId
+    WHERE t.TargetId IS NOT NULL AND m.SummaryStatus IS NOT NULL
     GROUP BY t.TargetId, m.SummaryStatus;
 
 -- VIEW_MachineDetail, VIEW_RunningMachine (Dao/Machine.cs) and VIEW_MachineDetailInfo (Dao/MachineDetail.cs).
@@ -2055,3 +2057,25 @@ CREATE VIEW VIEW_MachineDetailInfo AS
     LEFT JOIN TBL_ServerDefinition ON TBL_ServerDefinition.MachineId = TBL_Machine.Identifier
     LEFT JOIN TBL_ServerGroup AS RunningGroup ON RunningGroup.Identifier = TBL_ServerDefinition.RunningGroupId
     LEFT JOIN TBL_ServerGroup AS OwnerGroup ON OwnerGroup.Identifier = TBL_ServerDefinition.OwnerGroupId;
+
+-- VIEW_RunningMachineWithModelGroup and VIEW_PoolMachineWithModelGroup (Dao/BatchCollector.cs): the
+-- machine columns that ModelReader.Machine reads, with the group (ServerGroupId) that the machine
+-- runs in (its server definition's running group) or is pooled in (TBL_PoolMachineRelation).
+CREATE VIEW VIEW_RunningMachineWithModelGroup AS
+    SELECT m.Identifier, m.Uuid, m.ProductName, m.ProtectFlag, m.Name, m.SerialNo, m.Capacity, m.Location,
+           m.Number, m.PreviousGroupId, m.PreviousDefinitionId, m.Priority, m.ExecuteStatus, m.ManagedStatus,
+           m.RunningStatus, m.HardwareStatus, m.PowerStatus, m.OperatingSystemStatus, m.DedicatedStatus,
+           m.MaintenanceStatus, m.EventPolicyStatus, m.PreviousPoolStatus, m.SummaryStatus, m.Description,
+           m.SubstanceFlag, m.Type, m.MachineSubType, m.Path, m.ManagedSubStatus, m.UnitName, m.ExtendedUuid,
+           m.MaintenanceOwner, d.RunningGroupId AS ServerGroupId
+    FROM TBL_ServerDefinition AS d INNER JOIN TBL_Machine AS m ON m.Identifier = d.MachineId
+    WHERE d.RunningGroupId IS NOT NULL;
+CREATE VIEW VIEW_PoolMachineWithModelGroup AS
+    SELECT m.Identifier, m.Uuid, m.ProductName, m.ProtectFlag, m.Name, m.SerialNo, m.Capacity, m.Location,
+           m.Number, m.PreviousGroupId, m.PreviousDefinitionId, m.Priority, m.ExecuteStatus, m.ManagedStatus,
+           m.RunningStatus, m.HardwareStatus, m.PowerStatus, m.OperatingSystemStatus, m.DedicatedStatus,
+           m.MaintenanceStatus, m.EventPolicyStatus, m.PreviousPoolStatus, m.SummaryStatus, m.Description,
+           m.SubstanceFlag, m.Type, m.MachineSubType, m.Path, m.ManagedSubStatus, m.UnitName, m.ExtendedUuid,
+           m.MaintenanceOwner, p.ServerGroupId
+    FROM TBL_PoolMachineRelation AS p INNER JOIN TBL_Machine AS m ON m.Identifier = p.MachineId
+    WHERE p.ServerGroupId IS NOT NULL;

@@ -118,6 +118,7 @@ namespace TdsServer
             s = Regex.Replace(s, @"\bNEWID\s*\(\s*\)", "gen_random_uuid()", I);
             s = Regex.Replace(s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "lastval()", I);
             s = Regex.Replace(s, @"\bCOUNT\s*\(([^()]*)\)", "CAST(COUNT($1) AS integer)", I);
+            s = Regex.Replace(s, @"\bSUM\s*\(", "tsql_sum(", I);
             s = Regex.Replace(s, @"\bCONVERT\s*\(\s*n?(var)?char\s*(\(\s*\w+\s*\))?\s*,", "text(", I);
             s = Regex.Replace(s, @"\bAS\s+(n?varchar|n?char)\s*\(\s*max\s*\)", "AS text", I);
             s = Regex.Replace(s, @"\bAS\s+n(varchar|char)\b", "AS $1", I);

@@ -128,3 +128,9 @@ CREATE OR REPLACE FUNCTION sys.dm_db_index_physical_stats(smallint, bigint, inte
   JOIN pg_namespace n ON n.oid = c.relnamespace AND n.nspname = 'public', LATERAL pgstatindex(c.oid) s
   WHERE ($1 IS NULL OR $1 = db_id()) AND ($2 IS NULL OR x.object_id = $2) AND ($3 IS NULL OR x.index_id = $3) $$;
 GRANT SELECT ON sys.databases, sys.dm_os_performance_counters, sysindexes, sys.tables, sys.indexes, sys.partitions, sys.allocation_units TO PUBLIC;
+-- SUM keeps its argument's type, as in T-SQL (PostgreSQL's sum widens integer to bigint and bigint to
+-- numeric); Translator.cs sends SUM( as tsql_sum(. A smallint argument is summed as integer, as in T-SQL.
+CREATE OR REPLACE AGGREGATE tsql_sum(integer) (SFUNC = int4pl, STYPE = integer);
+CREATE OR REPLACE AGGREGATE tsql_sum(bigint) (SFUNC = int8pl, STYPE = bigint);
+CREATE OR REPLACE AGGREGATE tsql_sum(numeric) (SFUNC = numeric_add, STYPE = numeric);
+CREATE OR REPLACE AGGREGATE tsql_sum(double precision) (SFUNC = float8pl, STYPE = double precision);
