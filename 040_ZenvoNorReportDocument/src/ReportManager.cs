@@ -3183,7 +3183,7 @@ namespace ZenvoNor.ReportDocument
         {
             // The job number is preferred over the event number as the cache key.
             var number = string.IsNullOrEmpty(jobNumber) ? eventNumber : jobNumber;
-            if (string.IsNullOrEmpty(number))
+            if (string.IsNullOrEmpty(number) || eventNumber == null)
             {
                 return null;
             }
