@@ -1,5 +1,8 @@
 // Stand-in for Microsoft SQL Server: one TDS 7.4 client connection (pre-login, login, SQL batch,
-// RPC, transaction manager requests), served by one PostgreSQL connection.
+// RPC, transaction manager requests), served by one PostgreSQL connection. With MARS the TDS stream
+// after LOGIN7 travels in SMP (Session Multiplex Protocol) packets, one logical session per SID;
+// each request's results are read in full before they are sent, so the sessions' requests take
+// turns on the one PostgreSQL connection (and share its transaction, as MARS sessions share theirs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +29,10 @@ namespace TdsServer
         private byte[] transactionId = new byte[8];
         private int packetSize = 4096;
         private byte packetId;
+        private bool marsAsked, mars;
+        private ushort sid;
+        private readonly Dictionary<ushort, MemoryStream> smpMessages = new Dictionary<ushort, MemoryStream>();
+        private readonly Dictionary<ushort, uint[]> smpSequence = new Dictionary<ushort, uint[]>();
 
         public Session(TcpClient client, string pgBase)
         {
@@ -50,8 +57,8 @@ namespace TdsServer
                     TdsWriter w = new TdsWriter();
                     switch (type)
                     {
-                        case 0x12: PreLogin(w); break;
-                        case 0x10: if (!Login(message, w)) { Send(w); return; } break;
+                        case 0x12: marsAsked = PreLogin(message, w); break;
+                        case 0x10: if (!Login(message, w)) { Send(w); return; } Send(w); mars = marsAsked; continue;
                         case 0x01: Batch(message, w); break;
                         case 0x03: Rpc(message, w); break;
                         case 0x0E: TransactionRequest(message, w); break;
@@ -81,6 +88,10 @@ namespace TdsServer
         #region packets
         private byte[] ReadMessage(out byte type, out byte status)
         {
+            if (mars)
+            {
+                return ReadSmpMessage(out type, out status);
+            }
             MemoryStream data = new MemoryStream();
             type = 0;
             status = 0;
@@ -136,19 +147,103 @@ namespace TdsServer
                 packet[3] = (byte)(n + 8);
                 packet[6] = ++packetId;
                 Buffer.BlockCopy(data, offset, packet, 8, n);
-                stream.Write(packet, 0, packet.Length);
+                if (mars)
+                {
+                    SendSmp(sid, 0x08, packet);
+                }
+                else
+                {
+                    stream.Write(packet, 0, packet.Length);
+                }
                 offset += n;
             }
             while (offset < data.Length);
             stream.Flush();
         }
+
+        /// <summary>
+        /// Reads SMP packets until one session's TDS message is complete: SYN opens a session (SID),
+        /// FIN closes it, ACK (the client raising its window) needs no answer, DATA carries the
+        /// session's TDS packets and is acknowledged at once with the window raised by four packets.
+        /// </summary>
+        private byte[] ReadSmpMessage(out byte type, out byte status)
+        {
+            byte[] header = new byte[16];
+            while (true)
+            {
+                if (!ReadFully(header, 16) || header[0] != 0x53)
+                {
+                    type = status = 0;
+                    return null;
+                }
+                byte flags = header[1];
+                ushort id = BitConverter.ToUInt16(header, 2);
+                byte[] body = new byte[BitConverter.ToUInt32(header, 4) - 16];
+                if (!ReadFully(body, body.Length))
+                {
+                    type = status = 0;
+                    return null;
+                }
+                if (flags == 0x01)
+                {
+                    smpMessages[id] = new MemoryStream();
+                    smpSequence[id] = new uint[2];
+                }
+                else if (flags == 0x04)
+                {
+                    smpMessages.Remove(id);
+                    smpSequence.Remove(id);
+                }
+                else if (flags == 0x08 && smpMessages.ContainsKey(id))
+                {
+                    smpSequence[id][0] = BitConverter.ToUInt32(header, 8);
+                    SendSmp(id, 0x02, new byte[0]);
+                    MemoryStream data = smpMessages[id];
+                    for (int at = 0; at + 8 <= body.Length; at += (body[at + 2] << 8) | body[at + 3])
+                    {
+                        data.Write(body, at + 8, ((body[at + 2] << 8) | body[at + 3]) - 8);
+                        if ((body[at + 1] & 0x01) != 0)
+                        {
+                            type = body[at];
+                            status = body[at + 1];
+                            sid = id;
+                            smpMessages[id] = new MemoryStream();
+                            return data.ToArray();
+                        }
+                    }
+                }
+            }
+        }
+
+        private void SendSmp(ushort id, byte flags, byte[] payload)
+        {
+            uint[] sequence = smpSequence[id];
+            byte[] packet = new byte[16 + payload.Length];
+            packet[0] = 0x53;
+            packet[1] = flags;
+            Buffer.BlockCopy(BitConverter.GetBytes(id), 0, packet, 2, 2);
+            Buffer.BlockCopy(BitConverter.GetBytes((uint)packet.Length), 0, packet, 4, 4);
+            Buffer.BlockCopy(BitConverter.GetBytes(flags == 0x08 ? ++sequence[1] : sequence[1]), 0, packet, 8, 4);
+            Buffer.BlockCopy(BitConverter.GetBytes(sequence[0] + 4), 0, packet, 12, 4);
+            Buffer.BlockCopy(payload, 0, packet, 16, payload.Length);
+            stream.Write(packet, 0, packet.Length);
+        }
         #endregion
 
         #region login
-        private void PreLogin(TdsWriter w)
+        private bool PreLogin(byte[] m, TdsWriter w)
         {
-            // VERSION, ENCRYPTION (not supported), INSTOPT (matches), THREADID, MARS (off).
-            byte[][] values = { new byte[] { 11, 0, 0x08, 0x34, 0, 0 }, new byte[] { 0x02 }, new byte[] { 0x00 }, new byte[0], new byte[] { 0x00 } };
+            // MARS as the client asks it: then every packet after the login's answer is an SMP packet.
+            bool mars = false;
+            for (int at = 0; at < m.Length && m[at] != 0xFF; at += 5)
+            {
+                if (m[at] == 0x04)
+                {
+                    mars = m[(m[at + 1] << 8) | m[at + 2]] == 0x01;
+                }
+            }
+            // VERSION, ENCRYPTION (not supported), INSTOPT (matches), THREADID, MARS.
+            byte[][] values = { new byte[] { 11, 0, 0x08, 0x34, 0, 0 }, new byte[] { 0x02 }, new byte[] { 0x00 }, new byte[0], new byte[] { (byte)(mars ? 0x01 : 0x00) } };
             int offset = values.Length * 5 + 1;
             for (int i = 0; i < values.Length; i++)
             {
@@ -162,6 +257,7 @@ namespace TdsServer
             {
                 w.Bytes(v);
             }
+            return mars;
         }
 
         private bool Login(byte[] m, TdsWriter w)
