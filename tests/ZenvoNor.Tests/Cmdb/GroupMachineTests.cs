@@ -31,9 +31,6 @@ namespace ZenvoNor.Tests.Cmdb
             using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
                 Dao.BatchCollector dao = tx.GetDao<Dao.BatchCollector>();
-                // Each machine's extended parameters are read while the machine reader is open,
-                // which needs MultipleActiveResultSets (not in the CMDB's connection string yet).
-                dao.ExtendedParameterFlag = false;
                 Assert.Equal(running, dao.GetModelGroupIdWithRunningMachines()[group][0].Identifier);
                 Assert.Equal(pooled, dao.GetModelGroupIdWithPoolMachines()[group][0].Identifier);
                 M.GroupMachineSummary summary = dao.CollectGroupMachineSummary(new List<Guid> { group }, dao.EnumerateGroupMachineSummary());
@@ -46,7 +43,7 @@ namespace ZenvoNor.Tests.Cmdb
         {
             ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
             Guid parent = Guid.NewGuid(), sibling = Guid.NewGuid();
-            // A category, as the name check is the same for every group type (a general group's read needs MARS).
+            // A category, as the name check is the same for every group type (a general group's read calls fn_GetGroupOsType, which the plain schema lacks).
             Execute("INSERT INTO TBL_ServerGroup (Identifier, Name, ParentGroupId, Type) VALUES ('{0}', 'web', '{1}', {2})", sibling, parent, (int)ServerGroupType.Category);
 
             using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
