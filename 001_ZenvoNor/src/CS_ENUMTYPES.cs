@@ -365,6 +365,13 @@ namespace ZenvoNor
         VMS = 927,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VMSTrunk = 928,
+        // Other versions' names used by the NetvisorPro provider (029). A user VLAN is port based (the device's codes: 1 port, 2 MAC, 3 protocol, 4 subnet).
+        PortBase = Port,
+        MACBase = MacAddress,
+        ProtocolBase = Protocol,
+        SubnetBase = IpSubnet,
+        User = Port,
+        Reserved = 2902,
     }
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "VmsLicenseMode", Namespace = "http://schemas.datacontract.org/2004/07/ZenvoNor")]

@@ -35,4 +35,9 @@ public enum LoadBalanceType
     CpuLoad = 386,
     // Other versions' names used by the network providers (029).
     WeightedRoundRobin = Weight,
+    // Other versions' names used by the NetvisorPro provider (029).
+    LeastConnections = LeastConnection,
+    WeightedLeastConnections = WeightLeastConnection,
+    WEIGHTED_ROUNDROBIN = Weight,
+    WeightBalance = Weight,
 }

@@ -141,4 +141,8 @@ public enum ManagedStatus
     PreAdded = 2224,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Shortage = 2225,
+    // Other versions' names used by the NetvisorPro provider (029).
+    MANAGING = Managed,
+    Collected = 2900,
+    DelPending = 2901,
 }

@@ -260,4 +260,9 @@ public enum ManagedSubStatus
     Define = 0x10100000,  // unused combination of bits 28 and 20
     Consistency = 0x20010000,  // unused combination of bits 29 and 16
     ManagedUnknown = 0x10200000,  // unused combination of bits 28 and 21
+    // Other versions' names used by the NetvisorPro provider (029). OPERATIONAL is the managed mark; the others take unused combinations.
+    OPERATIONAL = Managed,
+    Collected = 0x14000000,  // unused combination of bits 28 and 26
+    INCOMPLETE = 0x12000000,  // unused combination of bits 28 and 25
+    SETTING_FAILED = 0x11000000,  // unused combination of bits 28 and 24
 }

@@ -604,4 +604,7 @@ public enum ManagerType
     Smis = SmisService,
     STRG = SmisService,
     WBEM = SmisService,
+    // Other versions' names used by the NetvisorPro provider (029).
+    Netvisor = NetvisorPro,
+    NETVISOR_PRO = NetvisorPro,
 }

@@ -1276,6 +1276,8 @@ namespace ZenvoNor {
         Source = 315,
         UpDataPreserve = 316,
         UpDataPreserveVlan = 317,
+        // Other versions' names used by the NetvisorPro provider (029).
+        Nat = 2903,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

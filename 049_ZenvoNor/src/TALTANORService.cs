@@ -926,6 +926,8 @@ namespace ZenvoNor {
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Uplink = 1145,
+        // Other versions' names used by the NetvisorPro provider (029). A LAN end point is a LAN port.
+        Port = Lan,
     }
     
     [System.Runtime.Serialization.DataContractAttribute(Name="PowerStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor")]
@@ -1442,6 +1444,9 @@ namespace ZenvoNor {
         VlanNo = 0x08000000, // free bit 27
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VlanTrunk = 0x10000000, // free bit 28
+        // Other versions' names used by the NetvisorPro provider (029).
+        PortBase = Port,
+        ProtocolBase = Protocol,
     }
 
     [System.Flags()]

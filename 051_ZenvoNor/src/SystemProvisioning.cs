@@ -576,6 +576,25 @@ namespace ZenvoNor
         Usual = Binding,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         NotConnected = 655,
+        // Other versions' names used by the NetvisorPro provider (029). Respellings are aliases; the others, other states, take numbers of their own.
+        UnBind = UnBinding,
+        NONE = UnBinding,
+        NoInfo = Unknown,
+        Bind = Binding,
+        BIND = Binding,
+        Binded = Binding,
+        Up = Binding,
+        Create = Binding,
+        CreatePending = BindingProcess,
+        DeletePending = CancelingProcess,
+        CANCEL = CancelingProcess,
+        FAILEDBIND = Error,
+        PartBind = 2910,
+        Uplink = 2911,
+        LessStrict = 2912,
+        WithColon = 2913,
+        Reserved = 2914,
+        FAILEDCANCEL = 2915,
     }
 }
 namespace ZenvoNor
@@ -1722,6 +1741,8 @@ namespace ZenvoNor
         TerminateAbnormally = Abnormal,
         SendOperationFail = 2214,
         ClarixAgentStop = 2215,
+        // Other versions' names used by the NetvisorPro provider (029).
+        UnSuccessful = Error,
     }
 }
 namespace ZenvoNor
@@ -4708,6 +4729,8 @@ namespace ZenvoNor
         // 053 server: another version's switch functions (storage and management control, free bits 15 and 16)
         StorageControl = 0x8000,
         ManagementControl = 0x10000,
+        // Other versions' names used by the NetvisorPro provider (029).
+        LoadBalancing = LoadBalance,
     }
 }
 namespace ZenvoNor

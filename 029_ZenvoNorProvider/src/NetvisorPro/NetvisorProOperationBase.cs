@@ -733,7 +733,7 @@ namespace ZenvoNor.Provider.NetvisorPro {
 		/// Each load balancer's groups are read in their own transaction. beforeLBGroup excludes
 		/// the group being edited, by Identifier.
 		/// </summary>
-		protected void ThrowOperationExceptionByDoubleVs( LoadBalancerGroup group, LoadBalancerGroup beforeLBGroup ) {
+		protected void ThrowOperationExceptionByDoubleVs( LoadBalancerGroup group, LoadBalancerGroup beforeLBGroup = null ) {
 			if( group == null ) { ErrorArgument( NetworkUtility.GetMethodName(), string.Format( CultureInfo.CurrentCulture,
 				Resources.ErrorArgumentNull ) ); }
 			List<NetworkDevice> lbDeviceList = null;
@@ -752,7 +752,7 @@ namespace ZenvoNor.Provider.NetvisorPro {
 			}
 		}
 
-		protected void ThrowArgumentExceptionByRsField( LoadBalancerGroup group, ServerDefinition server, IpAddressDefinition ip ) {
+		protected void ThrowArgumentExceptionByRsField( LoadBalancerGroup group, ServerDefinition server = null, IpAddressDefinition ip = null ) {
 			if( group == null ) { ErrorArgument( NetworkUtility.GetMethodName(), string.Format( CultureInfo.CurrentCulture,
 				Resources.ErrorArgumentNull ) ); }
 			string rsName = "";
