@@ -2058,6 +2058,38 @@ CREATE VIEW VIEW_MachineDetailInfo AS
     LEFT JOIN TBL_ServerGroup AS RunningGroup ON RunningGroup.Identifier = TBL_ServerDefinition.RunningGroupId
     LEFT JOIN TBL_ServerGroup AS OwnerGroup ON OwnerGroup.Identifier = TBL_ServerDefinition.OwnerGroupId;
 
+-- fn_GetGroupOsType (Adapter TBL_ServerGroupTableAdapter.4.cs ReadAll, for every group but a category
+-- or the root): the OS type of a group, a non-null OperatingSystemType value (None, 0, when none is
+-- set). A group's own OS type, else the OS type of its OS setting (TBL_OsCustomSettingRelation, the
+-- host profile Dao/ServerGroup.cs connects to a group); a model group (type Physical, VM or VMServer,
+-- or the subtype Container) without one takes its parent group's.
+CREATE FUNCTION fn_GetGroupOsType(groupid uuid, parentid uuid, grouptype integer, groupsubtype integer)
+RETURNS integer LANGUAGE plpgsql STABLE AS $$
+BEGIN
+    RETURN COALESCE(
+        (SELECT NULLIF(OperatingSystemType, 0) FROM TBL_ServerGroup WHERE Identifier = groupid),
+        (SELECT NULLIF(s.OperatingSystemType, 0) FROM TBL_OsCustomSettingRelation AS r
+         INNER JOIN TBL_OsCustomSetting AS s ON s.Identifier = r.OsCustomSettingId
+         WHERE r.TargetId = groupid AND s.OperatingSystemType <> 0 LIMIT 1),
+        (SELECT NULLIF(fn_GetGroupOsType(p.Identifier, p.ParentGroupId, p.Type, p.SubType), 0)
+         FROM TBL_ServerGroup AS p
+         WHERE p.Identifier = parentid AND (grouptype IN (3, 4, 5) OR groupsubtype = 4)),
+        0);
+END
+$$;
+
+-- VIEW_RunningMachineWithDefinition (Dao/BatchCollector.cs GetRunningMachineWithDefinition, by OwnerGroupId,
+-- and by ServerDefinitionId): each server definition that a machine runs on, its identifier first, then the
+-- machine columns ModelReader.Machine reads, with the definition's owner (model) group and running group.
+CREATE VIEW VIEW_RunningMachineWithDefinition AS
+    SELECT d.Identifier AS ServerDefinitionId, m.Identifier, m.Uuid, m.ProductName, m.ProtectFlag, m.Name,
+           m.SerialNo, m.Capacity, m.Location, m.Number, m.PreviousGroupId, m.PreviousDefinitionId, m.Priority,
+           m.ExecuteStatus, m.ManagedStatus, m.RunningStatus, m.HardwareStatus, m.PowerStatus,
+           m.OperatingSystemStatus, m.DedicatedStatus, m.MaintenanceStatus, m.EventPolicyStatus,
+           m.PreviousPoolStatus, m.SummaryStatus, m.Description, m.SubstanceFlag, m.Type, m.MachineSubType, m.Path,
+           m.ManagedSubStatus, m.UnitName, m.ExtendedUuid, m.MaintenanceOwner, d.OwnerGroupId, d.RunningGroupId
+    FROM TBL_ServerDefinition AS d INNER JOIN TBL_Machine AS m ON m.Identifier = d.MachineId;
+
 -- VIEW_RunningMachineWithModelGroup and VIEW_PoolMachineWithModelGroup (Dao/BatchCollector.cs): the
 -- machine columns that ModelReader.Machine reads, with the group (ServerGroupId) that the machine
 -- runs in (its server definition's running group) or is pooled in (TBL_PoolMachineRelation).
