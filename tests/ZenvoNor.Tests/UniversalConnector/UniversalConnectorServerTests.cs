@@ -5,6 +5,9 @@ using System.ServiceModel;
 using System.Threading;
 using Microsoft.Win32;
 using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Tests.UniversalConnector
 {
@@ -101,6 +104,87 @@ namespace ZenvoNor.Tests.UniversalConnector
             worker.Join();
 
             Assert.Null(failure);
+        }
+
+        // EnumerateNamedMachineProfile ('ssc show profile') requires another version's role, ApplicationManager,
+        // which Authority ranks with Administrators: the administrator gets the CMDB's profiles, an account
+        // with an observer role is refused.
+        [Fact]
+        public void AnOperationRequiringApplicationManagerRunsForTheAdministratorAndIsRefusedToAViewer()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
+            Guid roleId;
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                var role = new Role { Name = "uc-viewers", RoleType = RoleType.ForAll | RoleType.Observer };
+                tx.GetDao<Dao.Role>().Create(role);
+                var user = new UserAccount { Name = "uc-viewer", Password = global::ZenvoNor.Encoding.Encode("uc-Pass1"), CertificationType = CertificationType.LocalUser, Type = UserType.User, Authority = UserAccountType.Viewer };
+                tx.GetDao<Dao.UserAccount>().Create(user);
+                tx.GetDao<Dao.RoleRelation>().Create(new RoleRelation(role.Identifier, user.Identifier) { IsTakeOverRole = true, TargetResourceId = Guid.Empty, TargetType = "all" });
+                tx.Commit();
+                roleId = role.Identifier;
+            }
+
+            // WCF on a thread of its own (see above).
+            ZenvoNor.Model.MachineProfile[] profiles = null;
+            Exception refused = null;
+            Exception failure = null;
+            Thread worker = new Thread(() =>
+            {
+                try
+                {
+                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
+                    host.Open();
+                    try
+                    {
+                        var admin = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                        admin.LogOn("admin", "admin", null);
+                        profiles = admin.EnumerateNamedMachineProfile();
+                        admin.Close();
+                        var viewer = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                        viewer.LogOn("uc-viewer", "uc-Pass1", null);
+                        refused = Record.Exception(() => viewer.EnumerateNamedMachineProfile());
+                        viewer.Abort();
+                    }
+                    finally
+                    {
+                        host.Close();
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            worker.Start();
+            worker.Join();
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                foreach (UserAccount user in tx.GetDao<Dao.UserAccount>().Enumerate(UserType.NotSpecified))
+                {
+                    if (user.Name == "uc-viewer")
+                    {
+                        tx.GetDao<Dao.UserAccount>().Delete(user);
+                    }
+                }
+                foreach (Role role in tx.GetDao<Dao.Role>().Enumerate())
+                {
+                    if (role.Identifier == roleId)
+                    {
+                        tx.GetDao<Dao.Role>().Delete(role);
+                    }
+                }
+                tx.Commit();
+            }
+
+            Assert.Null(failure);
+            Assert.NotNull(profiles);
+            Assert.IsAssignableFrom<FaultException>(refused);
         }
     }
 }
