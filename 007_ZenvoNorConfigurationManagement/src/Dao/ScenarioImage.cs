@@ -36,6 +36,25 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         }
 
         /// <summary>
+        /// ベースイメージからカスタマイズしたイメージ (スナップショットから複製したイメージ) かどうかを返します。
+        /// 022 CreateMasterReplicaUnit records the snapshot an image is copied from as its SnapshotName
+        /// (048 shows it as the image's SourceSnapshot); an image stored with one is such a copy.
+        /// </summary>
+        public bool IsCustomizedImage( ZenvoNor.Model.ScenarioImage model )
+        {
+            return GetType( delegate()
+            {
+                Utility.ThrowNullException( Utility.GetMethodName(), model, "model" );
+                SqlCommand command = Utility.CreateCommand( Session, "SELECT COUNT(*) FROM TBL_ScenarioImage WHERE (Identifier = @Identifier) AND (SnapshotName IS NOT NULL) AND (SnapshotName <> '')" );
+                command.Parameters.Add( "@Identifier", SqlDbType.UniqueIdentifier ).Value = model.Identifier;
+                using ( command )
+                {
+                    return Convert.ToInt32( command.ExecuteScalar() ) > 0;
+                }
+            } );
+        }
+
+        /// <summary>
         /// マシンに紐づくシナリオイメージを列挙します (036 VM builders: a replica VM's images,
         /// through TBL_ScenarioImageRelation).
         /// </summary>

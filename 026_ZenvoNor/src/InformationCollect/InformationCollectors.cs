@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.DirectoryServices;
 using System.Globalization;
+using System.IO;
+using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider;
 
@@ -24,6 +27,10 @@ namespace ZenvoNor.InformationCollect
 
         public event EventHandler ProgressChanged;
         public event EventHandler<MessageEventArgs> MessageNotified;
+
+        /// <summary>Progress of the LDAP user sync (022 SyncLDAPUser), 0 to 100.</summary>
+        public event EventHandler Sync_ProgressChanged;
+        private int syncProgress;
 
         /// <summary>The job that runs the collection (for the log).</summary>
         public string JobId { get; set; }
@@ -60,6 +67,72 @@ namespace ZenvoNor.InformationCollect
         {
             ProgressChanged = null;
             MessageNotified = null;
+            Sync_ProgressChanged = null;
+        }
+
+        public int SyncProgress
+        {
+            get { return syncProgress; }
+        }
+
+        public void Cancel_SyncLDAP()
+        {
+            Cancel();
+        }
+
+        /// <summary>
+        /// Binds to the directory of the LDAP settings that 053's LogOn reads (LdapConfig.xml in the
+        /// folder of the registry's base\LDAP ConfigFilePath, else the conf folder) as the given user,
+        /// and brings the user's CMDB account (an LDAP-certified one) up to date as LogOn does after
+        /// an LDAP log-on: distinguished name, certification date, password; with the entry's
+        /// "mail" and "description" (this tree's own choice of the attributes the account keeps).
+        /// A cancel between the steps returns with IsCanceled set.
+        /// </summary>
+        public void SyncLDAPUser(SyncLDAPLoginUserInfo info)
+        {
+            string folder = ZenvoNor.Utility.GetStringRegistryValue(@"SOFTWARE\CALTETIX\PVM\base\LDAP", "ConfigFilePath", ZenvoNor.Utility.GetConfDirectoryPath());
+            LdapConfig config = LdapConfig.ReadXml(folder, "LdapConfig.xml");
+            if (config == null || !config.LDAP.General.Enable)
+            {
+                throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "LDAP authentication is not enabled ({0}).", Path.Combine(folder, "LdapConfig.xml")));
+            }
+            SetSyncProgress(10);
+
+            Connection conn = config.LDAP.Connection;
+            string userDn = string.Format(conn.UserDnPattern, info.LoginUserName);
+            string mail = null;
+            string description = null;
+            if (isCanceled) { return; }
+            AuthenticationTypes authenticationType = conn.LDAPType == LDAPType.ActiveDirectory ? AuthenticationTypes.Secure : AuthenticationTypes.FastBind;
+            OutputDebugLogForTrace(DLevel.INFO, "SyncLDAPUser: bind to LDAP://{0}:{1} as {2}", conn.Host, conn.Port, userDn);
+            using (DirectoryEntry entry = new DirectoryEntry(string.Format("LDAP://{0}:{1}/{2}", conn.Host, conn.Port, userDn), userDn, info.LoginPassword, authenticationType))
+            {
+                // Reading the entry binds with the user's password (Mono's DirectoryEntry has no NativeObject).
+                entry.RefreshCache();
+                mail = entry.Properties["mail"].Value as string;
+                description = entry.Properties["description"].Value as string;
+            }
+            SetSyncProgress(50);
+
+            if (isCanceled) { return; }
+            using (Transaction tran = Cmdb.Default.GetTransaction())
+            {
+                ConfigurationManagement.Dao.UserAccount dao = tran.GetDao<ConfigurationManagement.Dao.UserAccount>();
+                UserAccount user = dao.Read(info.LoginUserName, UserType.Web);
+                if (user == null || user.CertificationType == CertificationType.Local)
+                {
+                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The CMDB holds no LDAP account {0}.", info.LoginUserName));
+                }
+                user.DomainName = userDn;
+                user.CertificatedDate = DateTime.UtcNow;
+                user.Password = Encoding.Encode(info.LoginPassword);
+                if (mail != null) { user.EmailAddress = mail; }
+                if (description != null) { user.Description = description; }
+                dao.Update(user, true);
+                tran.Commit();
+            }
+            Notify(new MessageEventArgs(string.Format(CultureInfo.InvariantCulture, "The account {0} took the LDAP user {1}.", info.LoginUserName, userDn), EventHistoryLevel.Normal, 100));
+            SetSyncProgress(100);
         }
 
         public void CollectAll()
@@ -253,6 +326,13 @@ namespace ZenvoNor.InformationCollect
         {
             EventHandler<MessageEventArgs> handler = MessageNotified;
             if (handler != null && args != null) { handler(this, args); }
+        }
+
+        private void SetSyncProgress(int value)
+        {
+            syncProgress = value;
+            EventHandler handler = Sync_ProgressChanged;
+            if (handler != null) { handler(this, EventArgs.Empty); }
         }
 
         private void SetProgress(int value)
