@@ -72,13 +72,13 @@ namespace ZenvoNor.UniversalConnector
 				if (UserManagement.IsInitUser() || UserManagement.IsTaltanorSystemUser() || !UserManagement.IsRoleAssignedUser(logonUser.Authority))
 				{
 					viewPermissions.Add(ViewType.Operation);	// 運用管理ビュー
-					viewPermissions.Add(ViewType.Monitor);	// モニタリングビュー
+					viewPermissions.Add(ViewType.MonitoringView);	// モニタリングビュー
 					viewPermissions.Add(ViewType.Machine);	// システム構成ビュー
-					viewPermissions.Add(ViewType.Resource);	// 仮想環境構成ビュー
-					viewPermissions.Add(ViewType.Group);		// グループ・業務構成ビュー
+					viewPermissions.Add(ViewType.ResourceView);	// 仮想環境構成ビュー
+					viewPermissions.Add(ViewType.GroupView);		// グループ・業務構成ビュー
 					if(existPortalManager)
 					{
-						viewPermissions.Add(ViewType.Portal);	// ポータルビュー
+						viewPermissions.Add(ViewType.PortalView);	// ポータルビュー
 					}
 
 					return viewPermissions;
@@ -95,9 +95,9 @@ namespace ZenvoNor.UniversalConnector
 				}
 
 				// 権限がポータル特権だがポータルマネージャーが未登録なら、"Portal"を取り除く
-				if (!existPortalManager && viewPermissions.Contains(ViewType.Portal))
+				if (!existPortalManager && viewPermissions.Contains(ViewType.PortalView))
 				{
-					viewPermissions.Remove(ViewType.Portal);
+					viewPermissions.Remove(ViewType.PortalView);
 				}
 
 			}
@@ -111,7 +111,7 @@ namespace ZenvoNor.UniversalConnector
 		/// <param name="list">ViewAccess特権情報リスト</param>
 		private void GenerateViewPermission(Privilege privilege, List<ViewType> list)
 		{
-			ViewType viewAccess = ViewType.Group;
+			ViewType viewAccess = ViewType.GroupView;
 			//システム特権の「キーワード」が"AllViewPermission"の場合
 			if (privilege.Keyword.ToLower() == "allviewpermission" ||
 			 privilege.Keyword.ToLower() == "allpermission" ||
@@ -120,22 +120,22 @@ namespace ZenvoNor.UniversalConnector
 				//全てのView権限情報を表示一覧のリストに追加する
 				list.Clear();
 				list.Add(ViewType.Operation);		// 運用管理ビュー
-				list.Add(ViewType.Monitor);			// モニタリングビュー
+				list.Add(ViewType.MonitoringView);			// モニタリングビュー
 				list.Add(ViewType.Machine);			// システム構成ビュー
-				list.Add(ViewType.Resource);		// 仮想環境構成ビュー
-				list.Add(ViewType.Group);			// グループ・業務構成ビュー
-				list.Add(ViewType.Portal);			// ポータルビュー
+				list.Add(ViewType.ResourceView);		// 仮想環境構成ビュー
+				list.Add(ViewType.GroupView);			// グループ・業務構成ビュー
+				list.Add(ViewType.PortalView);			// ポータルビュー
 				return;
 			}
 			//システム特権の「キーワード」が"EnumerateAvailableGroupNode"の場合 ポータルビュー(1174)
 			else if (privilege.Keyword.ToLower() == "enumerateavailablegroupnode")
 			{
-				viewAccess = ViewType.Portal;
+				viewAccess = ViewType.PortalView;
 			}
 			//システム特権の「キーワード」が"EnumerateGroupTreeNode"の場合  グループ・業務構成ビュー(1161)
 			else if (privilege.Keyword.ToLower() == "enumerategrouptreenode")
 			{
-				viewAccess = ViewType.Group;
+				viewAccess = ViewType.GroupView;
 			}
 			//システム特権の「キーワード」が"EnumerateMachineTreeNode"の場合 システム構成ビュー(1158)
 			else if (privilege.Keyword.ToLower() == "enumeratemachinetreenode")
@@ -145,12 +145,12 @@ namespace ZenvoNor.UniversalConnector
 			//システム特権の「キーワード」が"EnumerateVirtualResourceTreeNode"の場合   仮想リソース構成ビ ュー(1163)
 			else if (privilege.Keyword.ToLower() == "enumeratevirtualresourcetreenode")
 			{
-				viewAccess = ViewType.Resource;
+				viewAccess = ViewType.ResourceView;
 			}
 			//システム特権の「キーワード」が"MonitorView"の場合モニタリングビュー(1157)
 			else if (privilege.Keyword.ToLower() == "monitorview")
 			{
-				viewAccess = ViewType.Monitor;
+				viewAccess = ViewType.MonitoringView;
 			}
 			//システム特権の「キーワード」が"ManagementView"の場合 運用管理ビュー(1173)
 			else if (privilege.Keyword.ToLower() == "managementview")

@@ -153,11 +153,11 @@ namespace ZenvoNor.UniversalConnector
             {
                 switch (viewType)
                 {
-                    case ZenvoNor.DataAccess.ViewType.PhysicalGroup:
+                    case ZenvoNor.DataAccess.ViewType.ResourceView:
                         return ZenvoNor.DataAccess.Node.EnumeratePhysicalGroupTop();
-                    case ZenvoNor.DataAccess.ViewType.Group:
+                    case ZenvoNor.DataAccess.ViewType.GroupView:
                         return ZenvoNor.DataAccess.Node.EnumerateGroupTop();
-                    case ZenvoNor.DataAccess.ViewType.Virtual:
+                    case ZenvoNor.DataAccess.ViewType.VirtualView:
                         return ZenvoNor.DataAccess.Node.EnumerateVirtualTop();
                     default:
                         // Any view type other than the three listed throws, and TryInvokeUsers
@@ -184,9 +184,9 @@ namespace ZenvoNor.UniversalConnector
             {
                 switch (viewType)
                 {
-                    case ZenvoNor.DataAccess.ViewType.PhysicalGroup:
-                    case ZenvoNor.DataAccess.ViewType.Group:
-                    case ZenvoNor.DataAccess.ViewType.Virtual:
+                    case ZenvoNor.DataAccess.ViewType.ResourceView:
+                    case ZenvoNor.DataAccess.ViewType.GroupView:
+                    case ZenvoNor.DataAccess.ViewType.VirtualView:
                         return ZenvoNor.DataAccess.Node.EnumerateTreeNodeAll(viewType);
                     default:
                         throw new ArgumentException("viewType");
@@ -212,9 +212,9 @@ namespace ZenvoNor.UniversalConnector
             {
                 switch (viewType)
                 {
-                    case ZenvoNor.DataAccess.ViewType.PhysicalGroup:
-                    case ZenvoNor.DataAccess.ViewType.Group:
-                    case ZenvoNor.DataAccess.ViewType.Virtual:
+                    case ZenvoNor.DataAccess.ViewType.ResourceView:
+                    case ZenvoNor.DataAccess.ViewType.GroupView:
+                    case ZenvoNor.DataAccess.ViewType.VirtualView:
                         return ZenvoNor.DataAccess.Node.EnumerateChildItem(targetIdentifier);
                     default:
                         throw new ArgumentException("viewType");
@@ -881,14 +881,14 @@ namespace ZenvoNor.UniversalConnector
 
                 switch (viewType)
                 {
-                    case ZenvoNor.DataAccess.ViewType.PhysicalGroup:
+                    case ZenvoNor.DataAccess.ViewType.ResourceView:
                         result = GetResourceViewSummary();
                         break;
                     // The enum's default value is accepted like Group and Virtual and returns an
                     // empty dictionary; only PhysicalGroup produces a summary.
                     case default(ZenvoNor.DataAccess.ViewType):
-                    case ZenvoNor.DataAccess.ViewType.Group:
-                    case ZenvoNor.DataAccess.ViewType.Virtual:
+                    case ZenvoNor.DataAccess.ViewType.GroupView:
+                    case ZenvoNor.DataAccess.ViewType.VirtualView:
                         break;
                     default:
                         throw new ArgumentException("viewType");

@@ -299,7 +299,7 @@ namespace ZenvoNor.UniversalConnector
                             (targetMachine.Type & MachineType.VM_SERVER_TEMPLATE) == MachineType.VM_SERVER_TEMPLATE ||
                             (targetMachine.Type & MachineType.FAILOVER_SERVER_TEMPLATE) == MachineType.FAILOVER_SERVER_TEMPLATE)
                         {
-                            paths[ViewType.Virtual] = GetFullPathInVirtualView(session, targetMachine);
+                            paths[ViewType.VirtualView] = GetFullPathInVirtualView(session, targetMachine);
                         }
 
                         // An unmanaged machine returns with only the virtual path, if it had one;
@@ -309,7 +309,7 @@ namespace ZenvoNor.UniversalConnector
                             return paths;
                         }
                         //resouce:
-                        paths[ViewType.Resource] = GetFullPathInResourceView(session, targetMachine);
+                        paths[ViewType.ResourceView] = GetFullPathInResourceView(session, targetMachine);
 
                         // The group-view path is added only when the running status is IDLE; any
                         // other status returns after the resource path.

@@ -726,14 +726,14 @@ namespace ZenvoNor.UniversalConnector
                 // if view type equal to group view.
                 switch (viewType)
                 {
-                    case ViewType.Group:
+                    case ViewType.GroupView:
                         // PolicyCheck : API call machine operation policy check.
                         RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid>() { targetIdentifier }, ElementType.ServerGroup | ElementType.ServerGroup,UserAccountType.Administrators, true);
 
                         MoveTreeNodeInGroupView(viewType, targetIdentifier, destinationIdentifier);
                         break;
 
-                    case ViewType.Resource://when operated by Non Administrator is not allowed
+                    case ViewType.ResourceView://when operated by Non Administrator is not allowed
                         var logonUser = UserManagement.GetLogOnUser();
                         if (logonUser.Authority != UserAccountType.Administrators)
                         {

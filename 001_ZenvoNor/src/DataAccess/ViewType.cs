@@ -22,17 +22,9 @@ namespace ZenvoNor.DataAccess
         None = -1,
         // 053 RoleUtility: another version's operations view
         Operations = 412,
-        // 053 UniversalConnectorServer: other spellings of the resource (physical group), group and virtual views
-        PhysicalGroup = ResourceView,
-        Group = GroupView,
-        Virtual = VirtualView,
-        // 053 server set: names of another version that the connector's operations read
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Portal = PortalView,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Resource = ResourceView,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Monitor = MonitoringView,
+        // 053's other spellings of the views (PhysicalGroup, Group, Virtual, Portal, Resource, Monitor) stand
+        // under the names above: a second name of a value gave Enum.GetName either name under Mono, and
+        // 061's tree resources are named after the view's name.
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Operation = Operations,
         [System.Runtime.Serialization.EnumMemberAttribute()]
