@@ -18,12 +18,11 @@ public enum MaintenanceStatus
 
     [EnumMember()]
     On,
-    [EnumMember()]
-    Maintenanced = 3,
-    [EnumMember()]
-    OutOfMaintenance = 4,
-    [EnumMember()]
-    UnderManagement = 5,
+    // another version's spellings: 007's machine and network device DAOs write them, every
+    // reader compares On/Off
+    Maintenanced = On,
+    OutOfMaintenance = Off,
+    UnderManagement = Off,
     // 030 placement: other spellings of On (in maintenance) and Off
     Maintenance = On,
     InMaintenance = On,
@@ -43,8 +42,8 @@ public enum MaintenanceStatus
     MAINTENANCE = Maintenance,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     None = 685,
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    Normal = 686,
+    // the connector's SetMaintenanceMode reads Normal where 001's callers send Off
+    Normal = Off,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Resetting = 687,
     [System.Runtime.Serialization.EnumMemberAttribute()]
