@@ -3,7 +3,8 @@
 // PostgreSQL (database named like the login's database), and the rows, counts and errors that
 // come back are returned. Started by setup.sh beside it.
 //   mono TdsServer.exe [--port 1433] [--pg "Host=127.0.0.1;Port=5432"] [--schema pvminf.sql]
-//   mono TdsServer.exe --registry <host> <instance> <user> <password>   (writes the CMDB settings)
+//   mono TdsServer.exe --registry <host> <instance> <user> <password> [<conf folder>]
+//     (writes the CMDB settings, and the service's conf folder with its report output folder)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -109,6 +110,20 @@ namespace TdsServer
                 key.SetValue("WindowsAuthentication", 0, RegistryValueKind.DWord);
             }
             Console.WriteLine("registry: CMDB points at {0}", args[1]);
+            // The conf folder (ConfPath, where 040's ReportManager finds reportdocument/ and 050
+            // smis/) and the folder that reports are written to when no output file is named.
+            if (args.Length > 5)
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM"))
+                {
+                    key.SetValue("ConfPath", args[5], RegistryValueKind.String);
+                }
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\ReportDocument"))
+                {
+                    key.SetValue("OutputDir", Path.Combine(args[5], "ReportDocument"), RegistryValueKind.String);
+                }
+                Console.WriteLine("registry: conf folder {0}", args[5]);
+            }
             return 0;
         }
     }

@@ -2,7 +2,7 @@
 # Stand-in for Microsoft SQL Server (the CMDB): installs and starts PostgreSQL (Debian's package),
 # creates the database pvminf from 007_ZenvoNorConfigurationManagement/sql/pvminf.sql, starts the
 # TDS stand-in (TdsServer.exe under Mono) on 127.0.0.1:1433 and writes the registry values that
-# Cmdb.Default reads, so the CMDB points at this machine. Safe to run again.
+# Cmdb.Default reads, so the CMDB points at this machine, and the service's conf folder. Safe to run again.
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
 root="$(cd "$here/../.." && pwd)"
@@ -32,7 +32,7 @@ if [ "$(su postgres -c "psql -qtAc \"SELECT shobj_description(oid, 'pg_database'
 fi
 su postgres -c "psql -q -v ON_ERROR_STOP=1 -d pvminf -f '$here/compat.sql'" >/dev/null
 exe="$here/bin/Debug/TdsServer.exe"
-[ -f "$exe" ] || dotnet build "$here/TdsServer.csproj" -nologo -v q -clp:NoSummary >/dev/null
+[ "$exe" -nt "$here/Program.cs" ] || dotnet build "$here/TdsServer.csproj" -nologo -v q -clp:NoSummary >/dev/null
 # The stand-in that this script started is restarted when its build or the schema is newer.
 if [ -f /tmp/TdsServer.pid ] && { [ "$exe" -nt /tmp/TdsServer.pid ] || [ "$schema" -nt /tmp/TdsServer.pid ]; } && kill "$(cat /tmp/TdsServer.pid)" 2>/dev/null; then
   for i in $(seq 20); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null || break; sleep 0.5; done
@@ -48,4 +48,6 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
   # Only the stand-in that holds the port is recorded (one started beside another exits at once).
   if ss -Hltnp 'sport = :1433' | grep -q "pid=$pid,"; then echo $pid >/tmp/TdsServer.pid; fi
 fi
-mono "$exe" --registry 127.0.0.1 SQLEXPRESS "$user" "$password"
+# The service's conf folder (ConfPath) is its build output, where the build copies the files that
+# it reads (040 reportdocument/, 050 smis/); reports without an output file go to ReportDocument/ there.
+mono "$exe" --registry 127.0.0.1 SQLEXPRESS "$user" "$password" "$root/build/PvmService/bin/Debug"
