@@ -545,7 +545,6 @@ CREATE TABLE TBL_EventHistory (
     Confirmed boolean,
     TargetIPAddress text,
     TargetType integer,
-    RowNum integer,
     ThreadId text,
     LastUpdateDate timestamp
 );

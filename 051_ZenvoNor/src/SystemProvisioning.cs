@@ -3800,9 +3800,10 @@ namespace ZenvoNor
         /// A message for the caller of the API (another version's level).
         /// </summary>
         API = 3,
-        // 036 VM builders: Default is another name of Normal; a notice kept out of the history
+        // 036 VM builders: Default is another name of Normal; a notice kept out of the history, below
+        // every level (053's event list keeps the histories above it)
         Default = Normal,
-        HistoryLevelNone = 207,
+        HistoryLevelNone = -4,
         // 028 KVM provider: a notice written only as an entry (its Info, Information and WARNING are the spellings below)
         EntryOnly = 208,
         // Levels of another version (002/003/005/027/032 job engine); spellings of an existing

@@ -77,7 +77,7 @@ namespace ZenvoNor.UniversalConnector
 			// Histories at level None are left out. Every condition at this level is joined with
 			// And.
 			conditionRoot.AddNumeric(ConditionTargetType.EventHistoryEventHistoryLevel, ConditionFormulaType.Greater, EventHistoryLevel.None);
-			conditionRoot.AddDatetime(ConditionTargetType.EventHistoryEventDate, ConditionFormulaType.GreaterEqual, baseDate);
+			conditionRoot.AddDatetime(ConditionTargetType.EventHistoryEventDate, ConditionFormulaType.LessEqual, baseDate);
 			if (filterList != null)
 			{
 				foreach (EventFilter filter in filterList)

@@ -27,6 +27,9 @@ namespace ZenvoNor.ConfigurationManagement.Condition.Core
             {ConditionFormulaType.NOT_MORE_THAN,  "{0} <= {1}"},
             //以上
             {ConditionFormulaType.NOT_LESS_THAN ,  "{0} >= {1}"},
+            // More and less than (ParamCondition.SetExpressions hands them on as they are)
+            {ConditionFormulaType.GreaterThan ,  "{0} > {1}"},
+            {ConditionFormulaType.LessThan ,  "{0} < {1}"},
             //一致各種
             {ConditionFormulaType.MATCH_OVER_VALUE,  "{0} = {1}"},
             {ConditionFormulaType.MATCH_UNDER_VALUE , "{0} != {1}"},
