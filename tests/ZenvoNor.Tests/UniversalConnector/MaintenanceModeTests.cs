@@ -1,0 +1,99 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.Threading;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.Tests.UniversalConnector
+{
+    // Maintenance mode as 001's ac_pvm sets it: the connector's SetMaintenanceMode, then 007's Dao.Machine reads
+    // the state back as its readers compare it.
+    public class MaintenanceModeTests
+    {
+        [Fact]
+        public void MachinePutIntoMaintenanceReadsOnAndOffAfterRelease()
+        {
+            global::ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            var machine = new global::ZenvoNor.Model.Machine { Name = "maintenance-test", ManagedStatus = ManagedStatus.Managed };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.Machine>().Create(machine);
+                tx.Commit();
+            }
+
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
+
+            // WCF on a thread of its own (Mono leaves an ambient transaction on the thread that opens it).
+            MaintenanceStatus afterOn = MaintenanceStatus.Unknown, afterOff = MaintenanceStatus.Unknown;
+            Exception failure = null;
+            Thread worker = new Thread(() =>
+            {
+                try
+                {
+                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
+                    host.Open();
+                    try
+                    {
+                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                        Assert.Equal(UserAccountType.Administrators, client.LogOn("admin", "admin", null));
+                        Assert.Empty(client.SetMaintenanceMode(new[] { machine.Identifier }, MaintenanceStatus.On));
+                        afterOn = Read(machine.Identifier);
+                        Assert.Empty(client.SetMaintenanceMode(new[] { machine.Identifier }, MaintenanceStatus.Off));
+                        afterOff = Read(machine.Identifier);
+                        client.LogOff();
+                        client.Close();
+                    }
+                    finally
+                    {
+                        host.Close();
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            worker.Start();
+            worker.Join();
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.Machine>().Delete(machine);
+                tx.Commit();
+            }
+
+            Assert.Null(failure);
+            Assert.Equal(MaintenanceStatus.On, afterOn);
+            Assert.Equal(MaintenanceStatus.Off, afterOff);
+        }
+
+        // Read on a thread without the WCF thread's ambient transaction.
+        private static MaintenanceStatus Read(Guid id)
+        {
+            MaintenanceStatus status = MaintenanceStatus.Unknown;
+            Thread reader = new Thread(() =>
+            {
+                try
+                {
+                    using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                    {
+                        status = tx.GetDao<Dao.Machine>().Read(id).MaintenanceStatus;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            });
+            reader.Start();
+            reader.Join();
+            return status;
+        }
+    }
+}
