@@ -2315,6 +2315,8 @@ public interface IUniversalConnectorServer
     void UpdateServerGroupAndPolicies(ZenvoNor.UniversalConnector.ServerGroupPolicyDetail serverGroupPolicyDetail);
 
     [System.ServiceModel.OperationContractAttribute()]
+    [System.ServiceModel.FaultContractAttribute(typeof(System.ArgumentException))]
+    [System.ServiceModel.FaultContractAttribute(typeof(ZenvoNor.UniversalConnector.ExecuteException))]
     string[] CreateReport(System.Guid targetId, string definitionFile, string outputFile, System.DateTime startTime, System.TimeSpan period, System.TimeSpan interval);
 
     [System.ServiceModel.OperationContractAttribute()]

@@ -32,5 +32,11 @@ namespace ZenvoNor.UniversalConnector
             : base(message)
         {
         }
+
+        // Read back by the client from a fault's detail.
+        protected ExecuteException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

@@ -111,7 +111,8 @@ namespace TdsServer
             }
             Console.WriteLine("registry: CMDB points at {0}", args[1]);
             // The conf folder (ConfPath, where 040's ReportManager finds reportdocument/ and 050
-            // smis/) and the folder that reports are written to when no output file is named.
+            // smis/), and the folder that reports go to when no output file is named: reports/,
+            // not the default ReportDocument/ (MONO_IOMAP would take it for reportdocument/).
             if (args.Length > 5)
             {
                 using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM"))
@@ -120,7 +121,7 @@ namespace TdsServer
                 }
                 using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\ReportDocument"))
                 {
-                    key.SetValue("OutputDir", Path.Combine(args[5], "ReportDocument"), RegistryValueKind.String);
+                    key.SetValue("OutputDir", Path.Combine(args[5], "reports"), RegistryValueKind.String);
                 }
                 Console.WriteLine("registry: conf folder {0}", args[5]);
             }

@@ -49,5 +49,5 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
   if ss -Hltnp 'sport = :1433' | grep -q "pid=$pid,"; then echo $pid >/tmp/TdsServer.pid; fi
 fi
 # The service's conf folder (ConfPath) is its build output, where the build copies the files that
-# it reads (040 reportdocument/, 050 smis/); reports without an output file go to ReportDocument/ there.
+# it reads (040 reportdocument/, 050 smis/); reports without an output file go to reports/ there.
 mono "$exe" --registry 127.0.0.1 SQLEXPRESS "$user" "$password" "$root/build/PvmService/bin/Debug"

@@ -8,7 +8,11 @@ namespace ZenvoNor.UniversalConnector
     using ZenvoNor.Model;
     partial interface IUniversalConnectorServer
     {
+        // The faults that OperationContract.Invoke throws: Mono's WCF hands the client only
+        // declared ones (any other becomes "unable to process the request").
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string[] CreateReport(Guid targetId, string definitionFile, string outputFile, DateTime startTime, TimeSpan period, TimeSpan interval);
     }
 }
