@@ -1481,7 +1481,7 @@ public interface IUniversalConnectorServer
     ZenvoNor.Model.UserAccountCollection EnumerateAvailableUserAccountByRoleId(System.Guid roleId);
 
     [System.ServiceModel.OperationContractAttribute()]
-    ZenvoNor.Model.ServerGroup QueryGroupByPath(ZenvoNor.DataAccess.ViewType viewType, string groupPath);
+    ZenvoNor.Model.ServerGroup QueryGroupByPath(ZenvoNor.DataAccess.ViewType viewType, string groupFullPath);
 
     [System.ServiceModel.OperationContractAttribute()]
     ZenvoNor.Model.ServerGroupCollection EnumerateGroupTop();

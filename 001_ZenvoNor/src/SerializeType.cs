@@ -724,10 +724,11 @@ namespace ZenvoNor {
         VM = VirtualMachine,
         Nic = EthernetAdapter,
         // 030 resource pool monitor: physical vCPUs, the capacity of a computer system, the default and
-        // the logical pool of that version
+        // the logical pool of that version; the default thresholds stand under Unknown (key 0), where the
+        // shell's resourcepool show-monitor-setting reads them
         PhysicalVCpu = 655,
         ComputerSystemCapacity = 656,
-        Default = 657,
+        Default = Unknown,
         LogicalPool = 658,
         // 040 ReportManager: other spellings of the datastore size and the vCPU count pools
         Datastore = DatastoreSize,

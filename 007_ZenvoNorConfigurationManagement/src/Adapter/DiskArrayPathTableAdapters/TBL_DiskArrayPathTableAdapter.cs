@@ -39,12 +39,14 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskArrayPathTableAdapters {
             return list;
         }
 
+        // A null array (048 show diskarraypath -array without a name) means every array's paths.
         internal IEnumerable<Model.DiskArrayPath> Enumerate(Model.DiskArray array) {
-            return Select("WHERE (da.Identifier = @Id)", array.Identifier);
+            return array == null ? Select("", Guid.Empty) : Select("WHERE (da.Identifier = @Id)", array.Identifier);
         }
 
+        // A null machine (048 show diskarraypath -machine without a name) means every machine's paths.
         internal IEnumerable<Model.DiskArrayPath> Enumerate(Model.Machine machine) {
-            return Select("WHERE (m.Identifier = @Id)", machine.Identifier);
+            return machine == null ? Select("WHERE (m.Identifier IS NOT NULL)", Guid.Empty) : Select("WHERE (m.Identifier = @Id)", machine.Identifier);
         }
     }
 }

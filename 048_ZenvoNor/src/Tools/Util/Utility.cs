@@ -79,7 +79,7 @@ using Machine = ZenvoNor.Model.Machine;
 
         /// <summary>
         /// Searches a host of a group by its name (letter case ignored); the group is given by its
-        /// path in the group view, its levels divided by '\\'.
+        /// path in the group view, its levels divided by '\\' or '/'.
         /// </summary>
         /// <param name="groupPath">Group path.</param>
         /// <param name="hostName">Host name.</param>
@@ -89,7 +89,7 @@ using Machine = ZenvoNor.Model.Machine;
         {
             TreeNodeItem group = null;
             TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateTreeNodeItemTop(ViewType.GroupView);
-            foreach (string name in groupPath.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string name in groupPath.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 if (group != null)
                 {
@@ -242,7 +242,7 @@ using Machine = ZenvoNor.Model.Machine;
         }
 
         /// <summary>
-        /// Follows a path ('\\' between the levels, letter case ignored) down a view's tree.
+        /// Follows a path ('\\' or '/' between the levels, letter case ignored) down a view's tree.
         /// Hosts and machines stand in the tree as child nodes of their groups, so a path may end
         /// at one of them.
         /// </summary>
@@ -255,7 +255,7 @@ using Machine = ZenvoNor.Model.Machine;
         {
             matchCount = 0;
             TreeNodeItem node = null;
-            string[] names = (path ?? string.Empty).Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] names = (path ?? string.Empty).Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
             if (names.Length == 0)
             {
                 return null;
@@ -291,8 +291,8 @@ using Machine = ZenvoNor.Model.Machine;
         }
 
         /// <summary>
-        /// Searches a node by its path, or by its name in the whole view when no '\\' is given
-        /// (letter case ignored).
+        /// Searches a node by its path, or by its name in the whole view when no '\\' or '/' is
+        /// given (letter case ignored).
         /// </summary>
         /// <param name="viewType">View.</param>
         /// <param name="path">Path or name.</param>
@@ -307,7 +307,7 @@ using Machine = ZenvoNor.Model.Machine;
                 return null;
             }
 
-            if (path.IndexOf('\\') >= 0)
+            if (IsPath(path))
             {
                 int levels;
                 TreeNodeItem node = GetTargetTreeNodeItem(viewType, path, out levels, containHost);
@@ -368,7 +368,7 @@ using Machine = ZenvoNor.Model.Machine;
             List<string> names = new List<string>();
             TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateTreeNodeItemTop(viewType);
             TreeNodeItem node = null;
-            foreach (string name in plain.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string name in plain.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 if (node != null)
                 {
@@ -581,7 +581,7 @@ using Machine = ZenvoNor.Model.Machine;
 
         /// <summary>
         /// Reads a view's name: the ViewType name with or without "View", letter case ignored
-        /// ("group", "GroupView").
+        /// ("group", "GroupView"), or "operation".
         /// </summary>
         /// <param name="name">Name.</param>
         /// <returns>The view.</returns>
@@ -589,6 +589,13 @@ using Machine = ZenvoNor.Model.Machine;
         internal static ViewType GetViewType(string name)
         {
             string text = (name ?? string.Empty).Trim();
+            // "operation" (the commands' SubInformation) is the operation tree: the group view, which
+            // the other commands (and Conversion/Path's default) take for it.
+            if (string.Equals(text, "operation", StringComparison.OrdinalIgnoreCase))
+            {
+                return ViewType.GroupView;
+            }
+
             if (!text.EndsWith("View", StringComparison.OrdinalIgnoreCase))
             {
                 text += "View";
