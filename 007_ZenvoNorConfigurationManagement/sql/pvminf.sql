@@ -2090,6 +2090,246 @@ CREATE VIEW VIEW_RunningMachineWithDefinition AS
            m.ManagedSubStatus, m.UnitName, m.ExtendedUuid, m.MaintenanceOwner, d.OwnerGroupId, d.RunningGroupId
     FROM TBL_ServerDefinition AS d INNER JOIN TBL_Machine AS m ON m.Identifier = d.MachineId;
 
+-- The group functions of 007's DAOs (Dao/ServerGroup.cs, MachineProfileSetting.cs, CustomProfile.cs,
+-- LunSetting.cs, ScenarioAssignment.cs, BatchCollector.cs), over TBL_ServerGroup's ParentGroupId:
+-- FN_EnumerateParentGroup: the group and each group above it, the group first, one row each
+-- (ParentGroupId: that group's identifier, GroupPath: its name); FN_EnumerateParentGroupAndType the
+-- same with each group's type and subtype; FN_EnumerateGroupPath: the group's path, the names from
+-- the top down divided by '\' (this tree's form: the shell's); FN_EnumeratePhysicalGroupPath the same
+-- for a physical group (TBL_PhysicalGroupRelation: TargetId under PhysicalGroupId).
+CREATE FUNCTION FN_EnumerateParentGroupAndType(groupid uuid)
+RETURNS TABLE (ParentGroupId uuid, GroupPath text, GroupType integer, SubType integer) LANGUAGE sql STABLE AS $$
+    WITH RECURSIVE chain (Identifier, Name, Type, SubType, ParentGroupId, Depth) AS (
+        SELECT Identifier, Name, Type, SubType, ParentGroupId, 0 FROM TBL_ServerGroup WHERE Identifier = groupid
+        UNION ALL
+        SELECT g.Identifier, g.Name, g.Type, g.SubType, g.ParentGroupId, c.Depth + 1
+        FROM TBL_ServerGroup AS g INNER JOIN chain AS c ON g.Identifier = c.ParentGroupId WHERE c.Depth < 64)
+    SELECT Identifier, Name, Type, SubType FROM chain ORDER BY Depth
+$$;
+CREATE FUNCTION FN_EnumerateParentGroup(groupid uuid)
+RETURNS TABLE (ParentGroupId uuid, GroupPath text) LANGUAGE sql STABLE AS $$
+    SELECT ParentGroupId, GroupPath FROM FN_EnumerateParentGroupAndType(groupid)
+$$;
+CREATE FUNCTION FN_EnumerateGroupPath(groupid uuid)
+RETURNS TABLE (ParentGroupId uuid, GroupPath text) LANGUAGE sql STABLE AS $$
+    SELECT (SELECT g.ParentGroupId FROM TBL_ServerGroup AS g WHERE g.Identifier = groupid),
+           string_agg(p.GroupPath, '\' ORDER BY p.Depth DESC)
+    FROM (SELECT GroupPath, row_number() OVER () AS Depth FROM FN_EnumerateParentGroup(groupid)) AS p
+    HAVING count(*) > 0
+$$;
+CREATE FUNCTION FN_EnumeratePhysicalGroupPath(physicalgroupid uuid)
+RETURNS TABLE (PhysicalGroupPath text) LANGUAGE sql STABLE AS $$
+    WITH RECURSIVE chain (Identifier, Name, Depth) AS (
+        SELECT Identifier, Name, 0 FROM TBL_PhysicalGroup WHERE Identifier = physicalgroupid
+        UNION ALL
+        SELECT g.Identifier, g.Name, c.Depth + 1 FROM TBL_PhysicalGroupRelation AS r
+        INNER JOIN chain AS c ON r.TargetId = c.Identifier
+        INNER JOIN TBL_PhysicalGroup AS g ON g.Identifier = r.PhysicalGroupId WHERE c.Depth < 64)
+    SELECT string_agg(Name, '\' ORDER BY Depth DESC) FROM chain HAVING count(*) > 0
+$$;
+-- FN_FindGroupInDpm (BatchCollector.GetMachinesInDpmLocation, joined to VIEW_MachineWithManager's GroupId;
+-- TBL_ServerGroupTableAdapter counts its GroupPath): the group and every group below it, each with
+-- its path (FN_EnumerateGroupPath's form). No column of this schema tells which groups the deployment
+-- manager holds, so every group of the subtree is taken.
+CREATE FUNCTION FN_FindGroupInDpm(groupid uuid)
+RETURNS TABLE (ParentGroupId uuid, GroupPath text) LANGUAGE sql STABLE AS $$
+    WITH RECURSIVE tree (Identifier, Depth) AS (
+        SELECT Identifier, 0 FROM TBL_ServerGroup WHERE Identifier = groupid
+        UNION ALL
+        SELECT g.Identifier, t.Depth + 1 FROM TBL_ServerGroup AS g INNER JOIN tree AS t ON g.ParentGroupId = t.Identifier
+        WHERE t.Depth < 64)
+    SELECT t.Identifier, (SELECT p.GroupPath FROM FN_EnumerateGroupPath(t.Identifier) AS p) FROM tree AS t
+$$;
+-- FN_FindPolicyGroup (BatchCollector, a running machine's group): one row, the group itself, the nearest
+-- group at or above it that a policy is set to (TBL_PolicyRelation.TargetId) and that policy (the first
+-- by OrderNumber); an empty identifier for both when no group above it has one.
+CREATE FUNCTION FN_FindPolicyGroup(groupid uuid)
+RETURNS TABLE (RunningGroupId uuid, PolicyGroupId uuid, PolicyId uuid) LANGUAGE sql STABLE AS $$
+    SELECT groupid,
+           COALESCE(found.ParentGroupId, '00000000-0000-0000-0000-000000000000'),
+           COALESCE(found.PolicyId, '00000000-0000-0000-0000-000000000000')
+    FROM (SELECT 1) AS one LEFT JOIN LATERAL (
+        SELECT p.ParentGroupId, r.PolicyId
+        FROM (SELECT ParentGroupId, row_number() OVER () AS Depth FROM FN_EnumerateParentGroup(groupid)) AS p
+        INNER JOIN TBL_PolicyRelation AS r ON r.TargetId = p.ParentGroupId
+        ORDER BY p.Depth, r.OrderNumber LIMIT 1) AS found ON true
+$$;
+-- FN_FindMonitoringProfile (TBL_ServerGroupTableAdapter GetMonitoringModel: a group whose machine runs):
+-- the monitoring profile (TBL_MonitoringProfile.TargetId) of the nearest group at or above the group
+-- that has one of its own (TakeOverFlag 0); with enabledonly = 1 an enabled one only; the empty
+-- identifier when none.
+CREATE FUNCTION FN_FindMonitoringProfile(groupid uuid, enabledonly integer)
+RETURNS uuid LANGUAGE sql STABLE AS $$
+    SELECT COALESCE((
+        SELECT m.Identifier
+        FROM (SELECT ParentGroupId, row_number() OVER () AS Depth FROM FN_EnumerateParentGroup(groupid)) AS p
+        INNER JOIN TBL_MonitoringProfile AS m ON m.TargetId = p.ParentGroupId
+        WHERE m.Identifier IS NOT NULL AND COALESCE(m.TakeOverFlag, '0') IN ('0', 'false', 'False')
+          AND (enabledonly <> 1 OR m.Enabled IN ('1', 'true', 'True'))
+        ORDER BY p.Depth LIMIT 1), '00000000-0000-0000-0000-000000000000')
+$$;
+-- FN_GetServerDependencyInfo (Dao/ServerDependencyInfo.cs): the dependencies (TBL_ServerDependency) whose
+-- source (direction 1, ObjectDirection.Source) or destination (2) is the machine, each end's machine
+-- (an end is a server definition, whose machine it takes, or a machine).
+CREATE FUNCTION FN_GetServerDependencyInfo(target_machine uuid, direction integer)
+RETURNS TABLE (SourceId uuid, DestinationId uuid, SourceMachineId uuid, SourceMachineName text, SourceMachineType integer,
+               DestinationMachineId uuid, DestinationMachineName text, DestinationMachineType integer)
+LANGUAGE sql STABLE AS $$
+    SELECT d.SourceId, d.DestinationId, sm.Identifier, sm.Name, sm.Type, dm.Identifier, dm.Name, dm.Type
+    FROM TBL_ServerDependency AS d
+    LEFT JOIN TBL_ServerDefinition AS sd ON sd.Identifier = d.SourceId
+    LEFT JOIN TBL_Machine AS sm ON sm.Identifier = COALESCE(sd.MachineId, d.SourceId)
+    LEFT JOIN TBL_ServerDefinition AS dd ON dd.Identifier = d.DestinationId
+    LEFT JOIN TBL_Machine AS dm ON dm.Identifier = COALESCE(dd.MachineId, d.DestinationId)
+    WHERE (direction = 1 AND sm.Identifier = target_machine) OR (direction = 2 AND dm.Identifier = target_machine)
+$$;
+
+-- The storage views (Dao/DiskArrayDetail.cs, DiskVolumeDetail.cs, LunSetting.cs, MachineProfile.cs,
+-- TBL_MachineTableAdapter): their readers take the columns by the model's property names.
+-- VIEW_DiskArrayWithStoragePool: each disk array with its number of storage pools, of volumes in no
+-- pool, and of all its volumes.
+CREATE VIEW VIEW_DiskArrayWithStoragePool AS
+    SELECT da.*,
+           CAST((SELECT COUNT(*) FROM TBL_StoragePool AS sp WHERE sp.DiskArrayId = da.Identifier) AS integer) AS StoragePoolCount,
+           CAST((SELECT COUNT(*) FROM TBL_DiskVolume AS dv WHERE dv.DiskArrayId = da.Identifier AND dv.StoragePoolId IS NULL) AS integer) AS DiskVolumeCount,
+           CAST((SELECT COUNT(*) FROM TBL_DiskVolume AS dv WHERE dv.DiskArrayId = da.Identifier) AS integer) AS AllDiskVolumeCount
+    FROM TBL_DiskArray AS da;
+-- VIEW_DiskVolumeWithStoragePool: each disk volume with the names of its array and pool.
+CREATE VIEW VIEW_DiskVolumeWithStoragePool AS
+    SELECT dv.*, da.Name AS DiskArrayName, sp.Name AS StoragePoolName
+    FROM TBL_DiskVolume AS dv
+    LEFT JOIN TBL_DiskArray AS da ON da.Identifier = dv.DiskArrayId
+    LEFT JOIN TBL_StoragePool AS sp ON sp.Identifier = dv.StoragePoolId;
+-- VIEW_StorageTopology: the paths of TBL_StorageTopologyTableAdapter's query (array, pool, volume,
+-- datastore, machine, virtual machine), one row per path.
+CREATE VIEW VIEW_StorageTopology AS
+    SELECT da.Identifier AS ArrayIdentifier, da.Name AS ArrayName,
+           sp.Identifier AS PoolIdentifier, sp.PoolId AS PoolId, sp.Name AS PoolName,
+           dv.Identifier AS VolumeIdentifier, dv.Name AS VolumeName, dv.Number AS VolumeNumber, dv.Type AS VolumeType,
+           dv.ManagedStatus AS VolumeManagedStatus, dv.ManagedSubStatus AS VolumeManagedSubStatus,
+           dp.Identifier AS DatastoreIdentifier, dp.Name AS DatastoreName, dp.Type AS PartitionType,
+           m.Identifier AS MachineIdentifier, m.Name AS MachineName, m.Type AS MachineType, m.MachineSubType AS MachineSubType,
+           m.ManagedStatus AS MachineManagedStatus, m.ManagedSubStatus AS MachineManagedSubStatus,
+           vm.Identifier AS VmIdentifier, vm.Name AS VmName, vm.Type AS VmMachineType, vm.MachineSubType AS VmMachineSubType,
+           vm.ManagedStatus AS VmManagedStatus, vm.ManagedSubStatus AS VmManagedSubStatus
+    FROM TBL_DiskArray AS da
+    LEFT JOIN TBL_StoragePool AS sp ON sp.DiskArrayId = da.Identifier
+    LEFT JOIN TBL_DiskVolume AS dv ON dv.StoragePoolId = sp.Identifier
+    LEFT JOIN TBL_DiskPartition AS dp ON dp.DiskVolumeId = dv.Identifier
+    LEFT JOIN TBL_DiskVolumeRelation AS dvr ON dvr.DiskVolumeId = dv.Identifier
+    LEFT JOIN TBL_Machine AS m ON m.Identifier = dvr.TargetId
+    LEFT JOIN TBL_DiskPartitionRelation AS dpr ON dpr.DiskPartitionId = dp.Identifier
+    LEFT JOIN TBL_Machine AS vm ON vm.Identifier = dpr.TargetId;
+-- VIEW_DiskPartitionInMachine: each disk partition with the machine its volume is connected to.
+CREATE VIEW VIEW_DiskPartitionInMachine AS
+    SELECT dp.Identifier AS DiskPartitionId, dvr.TargetId AS MachineId
+    FROM TBL_DiskPartition AS dp INNER JOIN TBL_DiskVolumeRelation AS dvr ON dvr.DiskVolumeId = dp.DiskVolumeId;
+-- VIEW_StorageLunList: each array volume connected to a machine (its LUN there), by the volume's UniqueId.
+CREATE VIEW VIEW_StorageLunList AS
+    SELECT dvr.TargetId AS MachineId, dv.UniqueId, dv.Name AS DiskVolumeName, da.Name AS DiskArrayName
+    FROM TBL_DiskVolumeRelation AS dvr
+    INNER JOIN TBL_DiskVolume AS dv ON dv.Identifier = dvr.DiskVolumeId
+    LEFT JOIN TBL_DiskArray AS da ON da.Identifier = dv.DiskArrayId;
+-- VIEW_RdmLunListInVmServer: the disk partitions (LUNs) of a VM server's volumes, the volume's UniqueId
+-- and name; VIEW_RdmLunList the same with the server's running group (its type), running and hardware
+-- state, and its name (Keyword).
+CREATE VIEW VIEW_RdmLunListInVmServer AS
+    SELECT dp.Identifier AS DiskPartitionId, pm.MachineId, dp.Name AS PartitionName, dv.UniqueId, dp.Size,
+           dv.Name AS VmsVolumeName, dp.Type, dp.LunStatus
+    FROM TBL_DiskPartition AS dp
+    INNER JOIN VIEW_DiskPartitionInMachine AS pm ON pm.DiskPartitionId = dp.Identifier
+    INNER JOIN TBL_DiskVolume AS dv ON dv.Identifier = dp.DiskVolumeId;
+CREATE VIEW VIEW_RdmLunList AS
+    SELECT r.DiskPartitionId, d.RunningGroupId AS ServerGroupId, r.MachineId, r.PartitionName, r.UniqueId, r.Type, r.Size,
+           r.LunStatus, m.Name AS Keyword, r.VmsVolumeName, m.RunningStatus, m.HardwareStatus, g.Type AS GroupType
+    FROM VIEW_RdmLunListInVmServer AS r
+    INNER JOIN TBL_Machine AS m ON m.Identifier = r.MachineId
+    LEFT JOIN TBL_ServerDefinition AS d ON d.MachineId = r.MachineId
+    LEFT JOIN TBL_ServerGroup AS g ON g.Identifier = d.RunningGroupId;
+-- VIEW_VmModelWithVmsRdm: the running groups of the virtual machines that use a VM server's partition
+-- (TBL_DiskPartitionRelation), with the partition and its type.
+CREATE VIEW VIEW_VmModelWithVmsRdm AS
+    SELECT d.RunningGroupId AS VmGroupId, dp.Identifier AS VmsDiskPartitionId, dp.Type AS VmsPartitionType
+    FROM TBL_DiskPartition AS dp
+    INNER JOIN TBL_DiskPartitionRelation AS dpr ON dpr.DiskPartitionId = dp.Identifier
+    INNER JOIN TBL_ServerDefinition AS d ON d.MachineId = dpr.TargetId;
+
+-- The definition views of BatchCollector: a server definition's monitoring address (its first address
+-- marked Monitoring) and primary address (its first address), by NIC number and index.
+CREATE VIEW VIEW_DefinitionWithMonitoringIpAddress AS
+    SELECT DISTINCT ON (ServerDefinitionId) ServerDefinitionId, IpAddress
+    FROM TBL_IpAddressDefinition WHERE Monitoring AND IpAddress IS NOT NULL AND ServerDefinitionId IS NOT NULL
+    ORDER BY ServerDefinitionId, NicNumber, NicIndex;
+CREATE VIEW VIEW_DefinitionWithPrimaryIpAddress AS
+    SELECT DISTINCT ON (ServerDefinitionId) ServerDefinitionId, IpAddress
+    FROM TBL_IpAddressDefinition WHERE IpAddress IS NOT NULL AND ServerDefinitionId IS NOT NULL
+    ORDER BY ServerDefinitionId, NicNumber, NicIndex;
+-- VIEW_RunningMonitoringHosts: each server definition a machine runs on (the columns ModelReader.ServerDefinition
+-- reads) with its monitoring profile (TBL_MonitoringProfile.TargetId).
+CREATE VIEW VIEW_RunningMonitoringHosts AS
+    SELECT d.*, (SELECT mp.Identifier FROM TBL_MonitoringProfile AS mp WHERE mp.TargetId = d.Identifier LIMIT 1) AS MonitoringProfileId
+    FROM TBL_ServerDefinition AS d WHERE d.MachineId IS NOT NULL;
+-- VIEW_IpAddressDetail (BatchCollector.GetIpAddressDetail): each address of a pool given to a server
+-- definition, with its group, host, NIC and machine (Address: the machine's part at that NIC's number
+-- has none in this schema, so the NIC's address stands empty).
+CREATE VIEW VIEW_IpAddressDetail AS
+    SELECT i.Identifier AS IpAddressDefinitionId, i.IpAddress, i.IpAddressPoolId, i.IpVersion, d.RunningGroupId AS ServerGroupId,
+           g.Name AS GroupName, d.Identifier AS ServerDefinitionId, d.HostName, i.NicNumber, NULL::text AS Address, d.MachineId
+    FROM TBL_IpAddressDefinition AS i
+    INNER JOIN TBL_ServerDefinition AS d ON d.Identifier = i.ServerDefinitionId
+    LEFT JOIN TBL_ServerGroup AS g ON g.Identifier = d.RunningGroupId;
+-- VIEW_PublicIPAddress (BatchCollector.GetPublicIPAddress): each address a running group's definition has
+-- in a network (its pool's) with a translation rule, the rule's private and public start (no end column).
+CREATE VIEW VIEW_PublicIPAddress AS
+    SELECT d.RunningGroupId AS GroupId, i.IpAddress AS InternalIpAddress, r.PrivateIpAddress AS StartIpAddress,
+           r.PublicIpAddress AS PublicStartIpAddress, NULL::text AS PublicEndIpAddress
+    FROM TBL_IpAddressDefinition AS i
+    INNER JOIN TBL_ServerDefinition AS d ON d.Identifier = i.ServerDefinitionId
+    INNER JOIN TBL_IpAddressPool AS p ON p.Identifier = i.IpAddressPoolId
+    INNER JOIN TBL_AddressTranslationRule AS r ON r.NetworkId = p.NetworkId
+    WHERE d.RunningGroupId IS NOT NULL AND i.IpAddress IS NOT NULL AND r.PrivateIpAddress IS NOT NULL AND r.PublicIpAddress IS NOT NULL;
+-- VIEW_MachineWithManager (Dao/Manager.cs, BatchCollector): each machine (ModelReader.Machine's columns,
+-- TBL_Machine's) with the group it runs in (GroupId) and its manager (ManagerId, TBL_ManagerRelation).
+CREATE VIEW VIEW_MachineWithManager AS
+    SELECT m.*, d.RunningGroupId AS GroupId, mr.ManagerId
+    FROM TBL_Machine AS m
+    LEFT JOIN TBL_ServerDefinition AS d ON d.MachineId = m.Identifier
+    LEFT JOIN TBL_ManagerRelation AS mr ON mr.TargetId = m.Identifier;
+-- VIEW_HOSTOSTYPE (Dao/ServerDefinition.cs): each server definition with the OS types it may take, in the
+-- order its reader tries them: its own OS setting's, its running (model) group's OS setting's and its
+-- owner group's, then the running group's and the owner group's OS type.
+CREATE VIEW VIEW_HOSTOSTYPE AS
+    SELECT d.Identifier AS ServerDefinitionId,
+           (SELECT s.OperatingSystemType FROM TBL_OsCustomSettingRelation AS r INNER JOIN TBL_OsCustomSetting AS s ON s.Identifier = r.OsCustomSettingId WHERE r.TargetId = d.Identifier LIMIT 1) AS HostOsType,
+           (SELECT s.OperatingSystemType FROM TBL_OsCustomSettingRelation AS r INNER JOIN TBL_OsCustomSetting AS s ON s.Identifier = r.OsCustomSettingId WHERE r.TargetId = d.RunningGroupId LIMIT 1) AS ModelOsType,
+           (SELECT s.OperatingSystemType FROM TBL_OsCustomSettingRelation AS r INNER JOIN TBL_OsCustomSetting AS s ON s.Identifier = r.OsCustomSettingId WHERE r.TargetId = d.OwnerGroupId LIMIT 1) AS GroupOsType,
+           rg.OperatingSystemType AS ModelGroupOsType, og.OperatingSystemType AS OwnerGroupOsType
+    FROM TBL_ServerDefinition AS d
+    LEFT JOIN TBL_ServerGroup AS rg ON rg.Identifier = d.RunningGroupId
+    LEFT JOIN TBL_ServerGroup AS og ON og.Identifier = d.OwnerGroupId;
+-- VIEW_FINDERROREVENTHISTORY (Dao/EventHistory.cs): each operation target (OT_ columns) with the event
+-- history of its event number (EH_ columns).
+CREATE VIEW VIEW_FINDERROREVENTHISTORY AS
+    SELECT ot.Identifier AS OT_Identifier, ot.EventNumber AS OT_EventNumber, ot.JobNumber AS OT_JobNumber, ot.TargetId AS OT_TargetId,
+           ot.TargetInformation AS OT_TargetInformation, ot.TargetType AS OT_TargetType, ot.ExecuteStatus AS OT_ExecuteStatus,
+           ot.HardwareStatus AS OT_HardwareStatus, ot.ChangedStatusType AS OT_ChangedStatusType, ot.LastUpdateDate AS OT_LastUpdateDate,
+           eh.Identifier AS EH_Identifier, eh.EventNumber AS EH_EventNumber, eh.EventType AS EH_EventType, eh.EventIndex AS EH_EventIndex,
+           eh.TargetId AS EH_TargetId, eh.TargetInformation AS EH_TargetInformation, eh.Uuid AS EH_Uuid, eh.ProviderId AS EH_ProviderId,
+           eh.ProviderType AS EH_ProviderType, eh.DetailId AS EH_DetailId, eh.EventCategory AS EH_EventCategory, eh.AlertType AS EH_AlertType,
+           eh.Severity AS EH_Severity, eh.ProviderName AS EH_ProviderName, eh.OwningName AS EH_OwningName, eh.Resulted AS EH_Resulted,
+           eh.Message AS EH_Message, eh.JobNumber AS EH_JobNumber, eh.JobIndexNumber AS EH_JobIndexNumber,
+           eh.JobSubIndexNumber AS EH_JobSubIndexNumber, eh.Situation AS EH_Situation, eh.JobStatus AS EH_JobStatus,
+           eh.OccurredDate AS EH_OccurredDate, eh.AcceptDate AS EH_AcceptDate, eh.JobUpdateDate AS EH_JobUpdateDate,
+           eh.CertificationNumber AS EH_CertificationNumber, eh.RoleKey AS EH_RoleKey, eh.Confirmed AS EH_Confirmed,
+           eh.TargetIPAddress AS EH_TargetIPAddress, eh.TargetType AS EH_TargetType
+    FROM TBL_OperationTarget AS ot INNER JOIN TBL_EventHistory AS eh ON eh.EventNumber = ot.EventNumber;
+-- VIEW_LatestAllDeployHistory (Dao/MachineDetail.cs): each machine's (Identifier) latest deployment of each
+-- scenario type and image.
+CREATE VIEW VIEW_LatestAllDeployHistory AS
+    SELECT DISTINCT ON (MachineId, ScenarioType, ScenarioImageId) MachineId AS Identifier, DeployDate, ScenarioType, ScenarioImageId
+    FROM TBL_DeployHistory WHERE MachineId IS NOT NULL
+    ORDER BY MachineId, ScenarioType, ScenarioImageId, DeployDate DESC;
+
 -- VIEW_RunningMachineWithModelGroup and VIEW_PoolMachineWithModelGroup (Dao/BatchCollector.cs): the
 -- machine columns that ModelReader.Machine reads, with the group (ServerGroupId) that the machine
 -- runs in (its server definition's running group) or is pooled in (TBL_PoolMachineRelation).
