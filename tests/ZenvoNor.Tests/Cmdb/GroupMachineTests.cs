@@ -43,7 +43,7 @@ namespace ZenvoNor.Tests.Cmdb
         {
             ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
             Guid parent = Guid.NewGuid(), sibling = Guid.NewGuid();
-            // A category, as the name check is the same for every group type (a general group's read calls fn_GetGroupOsType, which the plain schema lacks).
+            // A category, as the name check is the same for every group type.
             Execute("INSERT INTO TBL_ServerGroup (Identifier, Name, ParentGroupId, Type) VALUES ('{0}', 'web', '{1}', {2})", sibling, parent, (int)ServerGroupType.Category);
 
             using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())

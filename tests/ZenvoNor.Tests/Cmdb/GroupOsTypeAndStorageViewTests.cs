@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using Microsoft.Win32;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using M = ZenvoNor.Model;
+
+namespace ZenvoNor.Tests.Cmdb
+{
+    // What the shell's show commands read through 007's DAOs: a general group and its model (the
+    // schema's fn_GetGroupOsType, called for every group but a category) and the disk arrays
+    // (VIEW_DiskArrayWithStoragePool).
+    public class GroupOsTypeAndStorageViewTests
+    {
+        [Fact]
+        public void GeneralGroupTakesItsOsTypeAndItsModelTheGroups()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            Guid category = Guid.NewGuid(), general = Guid.NewGuid(), model = Guid.NewGuid(), setting = Guid.NewGuid();
+            Execute("INSERT INTO TBL_ServerGroup (Identifier, Name, Type) VALUES ('{0}', 'os-cat', {1})", category, (int)ServerGroupType.Category);
+            // The general group's OS type stands in its OS setting only, the model (a VM model) has none.
+            Execute("INSERT INTO TBL_ServerGroup (Identifier, Name, ParentGroupId, Type, OperatingSystemType) VALUES ('{0}', 'os-grp', '{1}', {2}, 0)", general, category, (int)ServerGroupType.General);
+            Execute("INSERT INTO TBL_OsCustomSetting (Identifier, OperatingSystemType) VALUES ('{0}', 2)", setting);
+            Execute("INSERT INTO TBL_OsCustomSettingRelation (TargetId, OsCustomSettingId) VALUES ('{0}', '{1}')", general, setting);
+            Execute("INSERT INTO TBL_ServerGroup (Identifier, Name, ParentGroupId, Type) VALUES ('{0}', 'os-model', '{1}', {2})", model, general, (int)ServerGroupType.VM);
+            try
+            {
+                using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    Dao.ServerGroup dao = tx.GetDao<Dao.ServerGroup>();
+                    Assert.Equal(2, (int)dao.Read(general).OperatingSystemType);
+                    Assert.Equal(2, (int)dao.Read(model).OperatingSystemType);
+                    Assert.Equal(0, (int)dao.Read(category).OperatingSystemType);
+                }
+            }
+            finally
+            {
+                Execute("DELETE FROM TBL_ServerGroup WHERE Identifier IN ('{0}', '{1}', '{2}')", category, general, model);
+                Execute("DELETE FROM TBL_OsCustomSettingRelation WHERE TargetId = '{0}'", general);
+                Execute("DELETE FROM TBL_OsCustomSetting WHERE Identifier = '{0}'", setting);
+            }
+        }
+
+        [Fact]
+        public void DiskArrayCountsItsPoolsAndVolumes()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            Guid array = Guid.NewGuid(), pool = Guid.NewGuid();
+            Execute("INSERT INTO TBL_DiskArray (Identifier, Name) VALUES ('{0}', 'i28-array')", array);
+            Execute("INSERT INTO TBL_StoragePool (Identifier, DiskArrayId, Name) VALUES ('{0}', '{1}', 'pool0')", pool, array);
+            Execute("INSERT INTO TBL_DiskVolume (Identifier, Name, DiskArrayId, StoragePoolId) VALUES ('{0}', 'lv0', '{1}', '{2}')", Guid.NewGuid(), array, pool);
+            Execute("INSERT INTO TBL_DiskVolume (Identifier, Name, DiskArrayId) VALUES ('{0}', 'lv1', '{1}')", Guid.NewGuid(), array);
+            try
+            {
+                using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    M.DiskArrayDetail detail = null;
+                    foreach (M.DiskArrayDetail d in tx.GetDao<Dao.DiskArrayDetail>().Enumerate())
+                    {
+                        if (d.Identifier == array)
+                        {
+                            detail = d;
+                        }
+                    }
+                    Assert.NotNull(detail);
+                    Assert.Equal("i28-array", detail.Name);
+                    Assert.Equal(1, detail.StoragePoolCount);
+                    Assert.Equal(1, detail.DiskVolumeCount);
+                    Assert.Equal(2, detail.AllDiskVolumeCount);
+                }
+            }
+            finally
+            {
+                Execute("DELETE FROM TBL_DiskVolume WHERE DiskArrayId = '{0}'", array);
+                Execute("DELETE FROM TBL_StoragePool WHERE Identifier = '{0}'", pool);
+                Execute("DELETE FROM TBL_DiskArray WHERE Identifier = '{0}'", array);
+            }
+        }
+
+        private static void Execute(string format, params object[] values)
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CALTETIX\PVM\Information\SQLServer"))
+            using (SqlConnection connection = new SqlConnection(string.Format(
+                @"Data Source=(local)\{0};Initial Catalog=pvminf;User ID={1};Password={2}",
+                key.GetValue("InstanceName"), key.GetValue("Account"), ZenvoNor.Encoding.Decode((string)key.GetValue("Password")))))
+            {
+                connection.Open();
+                new SqlCommand(string.Format(format, values), connection).ExecuteNonQuery();
+            }
+        }
+    }
+}
