@@ -1480,8 +1480,11 @@ public interface IUniversalConnectorServer
     [System.ServiceModel.OperationContractAttribute()]
     ZenvoNor.Model.UserAccountCollection EnumerateAvailableUserAccountByRoleId(System.Guid roleId);
 
+    // The path's parameter has the service's name (groupFullPath): a message part of another name
+    // reached the service as null. A path that names no group is refused with an ArgumentException.
     [System.ServiceModel.OperationContractAttribute()]
-    ZenvoNor.Model.ServerGroup QueryGroupByPath(ZenvoNor.DataAccess.ViewType viewType, string groupPath);
+    [System.ServiceModel.FaultContractAttribute(typeof(System.ArgumentException))]
+    ZenvoNor.Model.ServerGroup QueryGroupByPath(ZenvoNor.DataAccess.ViewType viewType, string groupFullPath);
 
     [System.ServiceModel.OperationContractAttribute()]
     ZenvoNor.Model.ServerGroupCollection EnumerateGroupTop();

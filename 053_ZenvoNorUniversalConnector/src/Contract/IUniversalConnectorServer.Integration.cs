@@ -38,7 +38,10 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         ZenvoNor.Model.ServerGroup QueryGroup(Guid serverGroupIdentifier);
 
+        // A path that names no group is refused with an ArgumentException, which the shell's create
+        // group catches as its fault; Mono's WCF carries a fault's detail only when declared.
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
         ZenvoNor.Model.ServerGroup QueryGroupByPath(ViewType viewType, string groupFullPath);
 
         [OperationContract]

@@ -676,8 +676,8 @@ namespace ZenvoNor.Tools.Group
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "Parameter", keyBandControl));
                 }
 
-                profile.NetworkProfiles = Utility.MergeNeworkProfile(keyBandControl, this, this.profile.NetworkProfiles, this.policies);
-                if (profile.NetworkProfiles == null)
+                // The adapters are merged in place (the model's list has no public setter).
+                if (Utility.MergeNeworkProfile(keyBandControl, this, this.profile.NetworkProfiles, this.policies) == null)
                 {
                     // MergeNeworkProfile is expected to leave its reason in
                     // ParameterCheckErrorString when it returns null.

@@ -1867,5 +1867,496 @@ using Machine = ZenvoNor.Model.Machine;
             Context.Instance.Proxy.SetHostProfile(type, targetId, profile, new Dictionary<string, bool>());
         }
 
+        #region Group, machine profile and band control options (create/update group, set/create profile, create vm, update vmproperty)
+
+        /// <summary>
+        /// Fills the word tables of create group and update group (letter case ignored): -modeltype
+        /// and -machinetype take the group types' names, -ostype the OS types' names, -pool the pool
+        /// ranges' names; each also takes the word that show group prints for it ("Group", "Group
+        /// and Shared" for the pool range). The words are this tree's own: no file gives them.
+        /// </summary>
+        /// <param name="groupTypeList">Group types by word.</param>
+        /// <param name="osTypeList">OS types by word.</param>
+        /// <param name="poolRangeTypeList">Pool ranges by word.</param>
+        internal static void SetKeyParameter(Dictionary<string, ServerGroupType> groupTypeList, Dictionary<string, OperatingSystemType> osTypeList, Dictionary<string, PoolRange> poolRangeTypeList)
+        {
+            // The members' names (nameof: the enums hold other versions' names for the same
+            // values, which Enum.GetName may give), and the names show group prints (ToString).
+            foreach (KeyValuePair<string, ServerGroupType> type in new Dictionary<string, ServerGroupType>
+            {
+                { nameof(ServerGroupType.Category), ServerGroupType.Category },
+                { nameof(ServerGroupType.General), ServerGroupType.General },
+                { nameof(ServerGroupType.Physical), ServerGroupType.Physical },
+                { nameof(ServerGroupType.VM), ServerGroupType.VM },
+                { nameof(ServerGroupType.VMServer), ServerGroupType.VMServer },
+            })
+            {
+                groupTypeList[type.Key.ToLower(CultureInfo.CurrentCulture)] = type.Value;
+                groupTypeList[type.Value.ToString().ToLower(CultureInfo.CurrentCulture)] = type.Value;
+            }
+
+            foreach (KeyValuePair<string, OperatingSystemType> type in new Dictionary<string, OperatingSystemType>
+            {
+                { nameof(OperatingSystemType.WindowsServer), OperatingSystemType.WindowsServer },
+                { nameof(OperatingSystemType.Linux), OperatingSystemType.Linux },
+                { nameof(OperatingSystemType.Hpux), OperatingSystemType.Hpux },
+                { nameof(OperatingSystemType.WindowsClient), OperatingSystemType.WindowsClient },
+                { nameof(OperatingSystemType.WindowsIpf), OperatingSystemType.WindowsIpf },
+                { nameof(OperatingSystemType.LinuxIpf), OperatingSystemType.LinuxIpf },
+            })
+            {
+                osTypeList[type.Key.ToLower(CultureInfo.CurrentCulture)] = type.Value;
+                osTypeList[type.Value.ToString().ToLower(CultureInfo.CurrentCulture)] = type.Value;
+            }
+
+            poolRangeTypeList["grouponly"] = PoolRange.GroupOnly;
+            poolRangeTypeList["group"] = PoolRange.GroupOnly;
+            poolRangeTypeList["groupandshared"] = PoolRange.GroupAndShared;
+            poolRangeTypeList["group and shared"] = PoolRange.GroupAndShared;
+        }
+
+        /// <summary>
+        /// Reads a pool range word (letter case ignored).
+        /// </summary>
+        /// <param name="args">Command line.</param>
+        /// <param name="index">Index of the word.</param>
+        /// <param name="poolRangeTypeList">Pool ranges by word (SetKeyParameter).</param>
+        /// <param name="poolRange">Pool range read.</param>
+        /// <returns>true: a known word.</returns>
+        internal static bool GetPoolRangeType(string[] args, int index, Dictionary<string, PoolRange> poolRangeTypeList, ref PoolRange poolRange)
+        {
+            string word = args[index].ToLower(CultureInfo.CurrentCulture);
+            if (!poolRangeTypeList.ContainsKey(word))
+            {
+                return false;
+            }
+
+            poolRange = poolRangeTypeList[word];
+            return true;
+        }
+
+        /// <summary>
+        /// Reads the names that follow an option up to the next option: one list, its names
+        /// divided by ',' (blanks next to a ',' allowed). Leaves index on the last value read.
+        /// </summary>
+        /// <param name="args">Command line.</param>
+        /// <param name="index">Index of the first value; then of the last one.</param>
+        /// <returns>The names; null when one is empty.</returns>
+        private static string[] GetNameList(string[] args, ref int index)
+        {
+            List<string> values = new List<string>();
+            for (; index < args.Length && !args[index].StartsWith("-", StringComparison.Ordinal); index++)
+            {
+                values.Add(args[index]);
+            }
+
+            index--;
+            List<string> names = new List<string>();
+            foreach (string value in GetJoinedStringArrayByComma(values.ToArray(), ','))
+            {
+                foreach (string name in value.Split(','))
+                {
+                    if (name.Trim().Length == 0)
+                    {
+                        return null;
+                    }
+
+                    names.Add(name.Trim());
+                }
+            }
+
+            return names.ToArray();
+        }
+
+        /// <summary>
+        /// Reads the virtual networks of -vnet (this tree's own syntax): network names divided by
+        /// ',', the first one for NIC 1, the next for NIC 2, up to MaxNICNumber.
+        /// </summary>
+        /// <param name="args">Command line.</param>
+        /// <param name="index">Index of the first value; then of the last one.</param>
+        /// <param name="virtualNetworks">Network names by NIC order.</param>
+        /// <returns>true: one to MaxNICNumber names, none empty.</returns>
+        internal static bool GetVirtualNetwork(string[] args, ref int index, ref string[] virtualNetworks)
+        {
+            string[] names = GetNameList(args, ref index);
+            if (names == null || names.Length == 0 || names.Length > MaxNICNumber)
+            {
+                return false;
+            }
+
+            virtualNetworks = names;
+            return true;
+        }
+
+        /// <summary>
+        /// Sets the virtual networks of a VM model: its machine profile gets one network adapter
+        /// for each name (NIC 1 first), connected to that network. Without names a new model keeps
+        /// its profile; an update (replace) removes every adapter.
+        /// </summary>
+        /// <param name="group">VM model.</param>
+        /// <param name="virtualNetworks">Network names by NIC order.</param>
+        /// <param name="replace">true: the adapters replace those of the profile even when there are no names.</param>
+        internal static void SetVirtualNetwork(ServerGroup group, string[] virtualNetworks, bool replace)
+        {
+            if (group == null || ((virtualNetworks == null || virtualNetworks.Length == 0) && !replace))
+            {
+                return;
+            }
+
+            MachineProfile profile = Context.Instance.Proxy.GetMachineProfile(ElementType.ServerGroup, group.Identifier, Guid.Empty) ?? new MachineProfile();
+            List<NetworkProfile> networks = new List<NetworkProfile>();
+            for (int i = 0; virtualNetworks != null && i < virtualNetworks.Length; i++)
+            {
+                NetworkProfile network = new NetworkProfile();
+                network.Source = ProfileSource.Group;
+                network.IndexId = i + 1;
+                network.ConnectedDevice = virtualNetworks[i];
+                network.ResourceType = ResourceType.EthernetAdapter;
+                network.Type = NetworkType.NetworkAdapter;
+                networks.Add(network);
+            }
+
+            profile.NetworkProfiles.SetItems(networks);
+            Context.Instance.Proxy.SetMachineProfile(ElementType.ServerGroup, group.Identifier, profile);
+        }
+
+        /// <summary>
+        /// Reads the policy names of -policy (this tree's own syntax): names divided by ','.
+        /// </summary>
+        /// <param name="args">Command line.</param>
+        /// <param name="index">Index of the first value; then of the last one.</param>
+        /// <param name="policyNames">Policy names.</param>
+        /// <returns>true: at least one name, none empty.</returns>
+        /// <exception cref="ArgumentException">A name is given twice.</exception>
+        internal static bool GetPolicyOption(string[] args, ref int index, ref string[] policyNames)
+        {
+            string[] names = GetNameList(args, ref index);
+            if (names == null || names.Length == 0)
+            {
+                return false;
+            }
+
+            for (int i = 0; i < names.Length; i++)
+            {
+                if (Array.FindIndex(names, name => string.Equals(name, names[i], StringComparison.CurrentCultureIgnoreCase)) != i)
+                {
+                    throw new ArgumentException(EditErrorMessage(Resource.DuplicateSpecify, "-policy", names[i]));
+                }
+            }
+
+            policyNames = names;
+            return true;
+        }
+
+        /// <summary>
+        /// Looks the policy names up among the connector's policies (letter case ignored).
+        /// </summary>
+        /// <param name="policyNames">Policy names.</param>
+        /// <returns>The names as the policies have them.</returns>
+        /// <exception cref="ArgumentException">A name is no policy.</exception>
+        internal static List<string> GetAvailablePolicy(string[] policyNames)
+        {
+            PolicyCollection policies = Context.Instance.Proxy.EnumeratePolicy();
+            List<string> names = new List<string>();
+            foreach (string name in policyNames)
+            {
+                ZenvoNor.Model.Policy policy = policies.Find(item => string.Equals(item.Name, name, StringComparison.CurrentCultureIgnoreCase));
+                if (policy == null)
+                {
+                    throw new ArgumentException(EditErrorMessage(Resource.NotFound, "-policy", name));
+                }
+
+                names.Add(policy.Name);
+            }
+
+            return names;
+        }
+
+        /// <summary>
+        /// Reads a switch value "on" or "off" (letter case ignored), as ConvertToOnOrOff writes it.
+        /// </summary>
+        /// <param name="key">Option name, for the message.</param>
+        /// <param name="value">Value.</param>
+        /// <returns>true for "on".</returns>
+        /// <exception cref="ArgumentException">Another value.</exception>
+        internal static bool ConvertToBool(string key, string value)
+        {
+            if (string.Equals(value, ConvertToOnOrOff(true), StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+
+            if (string.Equals(value, ConvertToOnOrOff(false), StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+
+            throw new ArgumentException(EditErrorMessage(Resource.IllegalValueError, key, value));
+        }
+
+        /// <summary>
+        /// Gets a VM server model of the group view by its path, or by its name when that is
+        /// unique.
+        /// </summary>
+        /// <param name="vmsModel">Path or name of the model.</param>
+        /// <returns>The model's node (ParentId: its group).</returns>
+        /// <exception cref="ArgumentException">No such VM server model, or the name is not unique.</exception>
+        internal static TreeNodeItem VMSModel(string vmsModel)
+        {
+            List<TreeNodeItem> found = new List<TreeNodeItem>();
+            string path = vmsModel.Replace('/', '\\').Trim('\\');
+            foreach (TreeNodeItem item in Context.Instance.Proxy.EnumerateTreeNodeItemAll(ViewType.GroupView))
+            {
+                if (item.GroupType == ServerGroupType.VMServer && item.Name.Equals(path.Substring(path.LastIndexOf('\\') + 1), StringComparison.CurrentCultureIgnoreCase))
+                {
+                    found.Add(item);
+                }
+            }
+
+            if (path.Contains("\\"))
+            {
+                int matchCount;
+                TreeNodeItem node = GetTargetTreeNodeItem(ViewType.GroupView, path, out matchCount);
+                found = found.FindAll(item => node != null && item.Guid == node.Guid);
+            }
+
+            if (found.Count == 0)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.NotFound, "VMSModelName", vmsModel));
+            }
+
+            if (found.Count > 1)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.DuplicateSpecify, "VMSModelName", vmsModel));
+            }
+
+            return found[0];
+        }
+
+        /// <summary>
+        /// Gets a resource pool available to a group by its name (letter case ignored).
+        /// </summary>
+        /// <param name="resourcePool">Pool name.</param>
+        /// <param name="groupId">Group.</param>
+        /// <param name="isCategoryCreate">Handed to EnumerateAvailableResourcePool.</param>
+        /// <param name="mustExist">true: an unknown name is an error.</param>
+        /// <returns>The pool; Guid.Empty when not found.</returns>
+        /// <exception cref="ArgumentException">An unknown name that must exist.</exception>
+        internal static Guid GetResourcePoolId(string resourcePool, Guid groupId, bool isCategoryCreate, bool mustExist)
+        {
+            foreach (ZenvoNor.Model.ResourcePoolCompound pool in Context.Instance.Proxy.EnumerateAvailableResourcePool(groupId, isCategoryCreate))
+            {
+                if (pool.Name.Equals(resourcePool, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    return pool.Identifier;
+                }
+            }
+
+            if (mustExist)
+            {
+                throw new ArgumentException(EditErrorMessage(Resource.NotFound, "ResourcePoolName", resourcePool));
+            }
+
+            return Guid.Empty;
+        }
+
+        /// <summary>
+        /// Sets the host profile of a group or host: the parts given replace those of its profile
+        /// (update) or make a new one.
+        /// </summary>
+        /// <param name="type">ServerGroup or ServerDefinition.</param>
+        /// <param name="targetId">Group or host definition.</param>
+        /// <param name="os">OS setting; null keeps it.</param>
+        /// <param name="definition">OS custom definition; null keeps it.</param>
+        /// <param name="organized">Organized definition; null keeps it.</param>
+        /// <param name="networks">Name server settings; null keeps them.</param>
+        /// <param name="commands">First logon commands; null keeps them.</param>
+        /// <param name="updatePasswords">Passwords given ("AccountPassword", "DomainPassword").</param>
+        /// <param name="update">true: starts from the stored profile.</param>
+        internal static void SetHostProfile(ElementType type, Guid targetId, OsCustomSetting os, OsCustomDefinition definition, OrganizedDefinition organized, List<NetworkCustomDefinition> networks, List<FirstLogonCommand> commands, Dictionary<string, bool> updatePasswords, bool update)
+        {
+            CustomProfile profile = (update ? Context.Instance.Proxy.GetHostProfile(type, targetId) : null) ?? new CustomProfile();
+            profile.OsCustomSetting = os ?? profile.OsCustomSetting;
+            profile.OsCustomDefinition = definition ?? profile.OsCustomDefinition;
+            profile.OrganizedDefinition = organized ?? profile.OrganizedDefinition;
+            if (networks != null)
+            {
+                profile.NetworkCustomDefinitions.SetItems(networks);
+            }
+
+            if (commands != null)
+            {
+                profile.FirstLogonCommands.SetItems(commands);
+            }
+
+            Context.Instance.Proxy.SetHostProfile(type, targetId, profile, updatePasswords);
+        }
+
+        /// <summary>
+        /// Sets an allocation item of a disk entry: share (500 to 4000, or L, N, H as 500, 1000,
+        /// 2000), reservation and limit (0 to 99999999), as set profile's usage gives them.
+        /// </summary>
+        /// <param name="command">Command, which gets the message of a wrong item.</param>
+        /// <param name="allocation">Disk profile.</param>
+        /// <param name="name">Item name.</param>
+        /// <param name="value">Item value.</param>
+        /// <returns>true: a valid item.</returns>
+        internal static bool SetDiskAllocation(CommandBase command, StorageProfile allocation, string name, string value)
+        {
+            int number;
+            string word = name.ToLower(CultureInfo.CurrentCulture);
+            bool valid = int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number);
+            if (word == "share")
+            {
+                switch (value.ToLower(CultureInfo.CurrentCulture))
+                {
+                    case "l": number = 500; valid = true; break;
+                    case "n": number = 1000; valid = true; break;
+                    case "h": number = 2000; valid = true; break;
+                    default: valid = valid && number >= 500 && number <= 4000; break;
+                }
+
+                allocation.Weight = number;
+            }
+            else if (word == "reservation" || word == "limit")
+            {
+                valid = valid && number >= 0 && number <= 99999999;
+                if (word == "reservation")
+                {
+                    allocation.Reservation = number;
+                }
+                else
+                {
+                    allocation.Limit = number;
+                }
+            }
+            else
+            {
+                valid = false;
+            }
+
+            if (!valid)
+            {
+                command.ParameterCheckErrorString = EditErrorMessage(Resource.IllegalValueError, name, value);
+            }
+
+            return valid;
+        }
+
+        /// <summary>
+        /// Reads the entries of -bandcontrol (this tree's own syntax), one a value:
+        /// nic,type,average,peak,burstsize,bandcontrol: the NIC number (1 to MaxNICNumber), then
+        /// the traffic-shaping policy's members in their declaration order: the direction (in or
+        /// out), the average and peak bandwidth and the burst size (0 or more), band control on
+        /// or off. A NIC takes one entry a direction.
+        /// </summary>
+        /// <param name="key">Option name, for the messages.</param>
+        /// <param name="command">Command, which gets the message of a wrong entry.</param>
+        /// <param name="values">Option values.</param>
+        /// <param name="separator">Separator of the fields.</param>
+        /// <returns>Policies by NIC number; null on a wrong entry.</returns>
+        internal static Dictionary<string, List<TrafficShapingPolicy>> BuildBandControl(string key, CommandBase command, string[] values, char separator)
+        {
+            Dictionary<string, List<TrafficShapingPolicy>> policies = new Dictionary<string, List<TrafficShapingPolicy>>();
+            string[] entries = GetJoinedStringArrayByComma(values, separator);
+            if (entries.Length == 0)
+            {
+                command.ParameterCheckErrorString = EditErrorMessage(Resource.OptionError, key);
+                return null;
+            }
+
+            foreach (string entry in entries)
+            {
+                string[] fields = entry.Split(separator);
+                int nic;
+                long average = 0, peak = 0, burst = 0;
+                TrafficShapingPolicy policy = new TrafficShapingPolicy();
+                bool valid = fields.Length == 6
+                    && int.TryParse(fields[0], NumberStyles.None, CultureInfo.InvariantCulture, out nic) && nic >= 1 && nic <= MaxNICNumber
+                    && long.TryParse(fields[2], NumberStyles.None, CultureInfo.InvariantCulture, out average)
+                    && long.TryParse(fields[3], NumberStyles.None, CultureInfo.InvariantCulture, out peak)
+                    && long.TryParse(fields[4], NumberStyles.None, CultureInfo.InvariantCulture, out burst);
+                switch (valid ? fields[1].ToLower(CultureInfo.CurrentCulture) : null)
+                {
+                    case "in": policy.Type = TrafficShapingType.In; break;
+                    case "out": policy.Type = TrafficShapingType.Out; break;
+                    default: valid = false; break;
+                }
+
+                switch (valid ? fields[5].ToLower(CultureInfo.CurrentCulture) : null)
+                {
+                    case "on": policy.BandControl = BandControlType.Enable; break;
+                    case "off": policy.BandControl = BandControlType.Disable; break;
+                    default: valid = false; break;
+                }
+
+                if (!valid)
+                {
+                    command.ParameterCheckErrorString = EditErrorMessage(Resource.IllegalValueError, key, entry);
+                    return null;
+                }
+
+                policy.AverageBandwidth = average;
+                policy.PeakBandwidth = peak;
+                policy.BurstSize = burst;
+                string nicNumber = fields[0].TrimStart('0');
+                if (!policies.ContainsKey(nicNumber))
+                {
+                    policies[nicNumber] = new List<TrafficShapingPolicy>();
+                }
+
+                if (policies[nicNumber].Exists(item => item.Type == policy.Type))
+                {
+                    command.ParameterCheckErrorString = EditErrorMessage(Resource.DuplicateSpecify, key, entry);
+                    return null;
+                }
+
+                policies[nicNumber].Add(policy);
+            }
+
+            return policies;
+        }
+
+        /// <summary>
+        /// Puts the policies of BuildBandControl on the network adapters of their NIC numbers: each
+        /// replaces the adapter's policy of its direction.
+        /// </summary>
+        /// <param name="key">Option name, for the messages.</param>
+        /// <param name="command">Command, which gets the message of a NIC without adapter.</param>
+        /// <param name="profiles">Network adapters.</param>
+        /// <param name="policies">Policies by NIC number.</param>
+        /// <returns>The adapters; null when a NIC number has no adapter.</returns>
+        internal static IList<NetworkProfile> MergeNeworkProfile(string key, CommandBase command, IList<NetworkProfile> profiles, Dictionary<string, List<TrafficShapingPolicy>> policies)
+        {
+            foreach (KeyValuePair<string, List<TrafficShapingPolicy>> nic in policies)
+            {
+                NetworkProfile network = null;
+                foreach (NetworkProfile profile in profiles)
+                {
+                    if (profile.IndexId.ToString(CultureInfo.InvariantCulture) == nic.Key)
+                    {
+                        network = profile;
+                    }
+                }
+
+                if (network == null)
+                {
+                    command.ParameterCheckErrorString = EditErrorMessage(Resource.NotFound, key, "NIC " + nic.Key);
+                    return null;
+                }
+
+                foreach (TrafficShapingPolicy policy in nic.Value)
+                {
+                    List<TrafficShapingPolicy> kept = new List<TrafficShapingPolicy>(network.TrafficShapingPolicies);
+                    kept.RemoveAll(item => item.Type == policy.Type);
+                    kept.Add(policy);
+                    network.TrafficShapingPolicies.SetItems(kept);
+                }
+            }
+
+            return profiles;
+        }
+
+        #endregion
     }
 }

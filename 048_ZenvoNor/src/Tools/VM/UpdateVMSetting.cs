@@ -406,9 +406,9 @@ namespace ZenvoNor.Tools.VM
                         virtualMachineId, Guid.Empty).NetworkProfiles);
                 }
 
-                profile.NetworkProfiles = Utility.MergeNeworkProfile(keyBandControl, this,
-                    profile.NetworkProfiles, policies);
-                if (profile.NetworkProfiles == null)
+                // The adapters are merged in place (the model's list has no public setter).
+                if (Utility.MergeNeworkProfile(keyBandControl, this,
+                    profile.NetworkProfiles, policies) == null)
                 {
                     throw new ArgumentException(ParameterCheckErrorString);
                 }
