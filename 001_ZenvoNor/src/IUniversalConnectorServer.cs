@@ -1480,7 +1480,10 @@ public interface IUniversalConnectorServer
     [System.ServiceModel.OperationContractAttribute()]
     ZenvoNor.Model.UserAccountCollection EnumerateAvailableUserAccountByRoleId(System.Guid roleId);
 
+    // The path's parameter has the service's name (groupFullPath): a message part of another name
+    // reached the service as null. A path that names no group is refused with an ArgumentException.
     [System.ServiceModel.OperationContractAttribute()]
+    [System.ServiceModel.FaultContractAttribute(typeof(System.ArgumentException))]
     ZenvoNor.Model.ServerGroup QueryGroupByPath(ZenvoNor.DataAccess.ViewType viewType, string groupFullPath);
 
     [System.ServiceModel.OperationContractAttribute()]
