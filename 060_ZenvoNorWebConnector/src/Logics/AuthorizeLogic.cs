@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -36,6 +37,48 @@ namespace ZenvoNor.WebConnector.Logics
         /// 署名用ヘッダを解析するための正規表現
         /// </summary>
         private static readonly Regex AuthorizationHeaderRegex = new Regex(@"\A(\S+)\s+([^:]+):(.+)\z");
+
+        /// <summary>
+        /// 要求の署名を確認し、署名したAPIアカウントでコネクタへログオンする資格情報を設定する
+        /// </summary>
+        /// <remarks>
+        /// The header is "&lt;scheme&gt; &lt;AccessKeyId&gt;:&lt;signature&gt;", the scheme a SignatureVersion
+        /// (SharedKeyLite). The string to sign is this tree's own (no file gives it): the HTTP method and
+        /// the request's path with its query as received, joined by CRLF, e.g. "GET\r\n/Api/groups".
+        /// </remarks>
+        public void Authorize()
+        {
+            var header = AuthorizationHeaderRegex.Match(WcfUtils.GetHttpHeader(System.Net.HttpRequestHeader.Authorization) ?? string.Empty);
+            SignatureVersion version;
+            if (!header.Success || !Enum.TryParse(header.Groups[1].Value, false, out version) || version != SignatureVersion.SharedKeyLite)
+            {
+                throw new HttpUnauthorizedException("The request signature cannot be verified.");
+            }
+
+            // API accounts keep their access key id plain and their secret encoded (048 apikey commands).
+            ZenvoNor.Model.UserAccount account;
+            using (var session = ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                account = session.GetDao<Dao.UserAccount>().Enumerate(UserType.User).FirstOrDefault(user =>
+                    user.ExtendedParameters != null &&
+                    user.ExtendedParameters.ContainsKey(SecretAccessKey) &&
+                    user.ExtendedParameters.SafeGetValue(AccessKeyId) == header.Groups[2].Value);
+            }
+            if (account == null)
+            {
+                throw new HttpUnauthorizedException("The request signature cannot be verified.");
+            }
+
+            var stringToSign = WcfUtils.GetHttpMethod() + CRLF + WcfUtils.GetRequestPathAndQuery();
+            var signature = EncodeBase64(EncodeHmacSha256(global::ZenvoNor.Encoding.Decode(account.ExtendedParameters[SecretAccessKey]), stringToSign));
+            if (signature != header.Groups[3].Value)
+            {
+                throw new HttpUnauthorizedException("The request signature cannot be verified.");
+            }
+
+            // The connector's LogOn takes the account's own (random) password, stored encoded.
+            this.ClientFactory.Credential = new UcCredential(account.Name, global::ZenvoNor.Encoding.Decode(account.Password), WcfUtils.GetClientEndPoint());
+        }
 
         /// <summary>
         /// BASE64でエンコード

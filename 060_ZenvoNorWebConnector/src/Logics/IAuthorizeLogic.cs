@@ -5,5 +5,9 @@ namespace ZenvoNor.WebConnector.Logics
 	/// </summary>
 	public interface IAuthorizeLogic : ILogic
 	{
+		/// <summary>
+		/// 要求の署名を確認し、コネクタへの資格情報を設定する (401 when it cannot be verified).
+		/// </summary>
+		void Authorize();
 	}
 }
