@@ -46,8 +46,8 @@ namespace ZenvoNor.DataAccess
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PHYSICAL_STORAGE = 900,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Location = 1069,
+        // the placement view (配置ビュー), which the connector's QueryGroupByPath asks for: the group view
+        Location = GroupView,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         RunningGroup = 1071,
         [System.Runtime.Serialization.EnumMemberAttribute()]
