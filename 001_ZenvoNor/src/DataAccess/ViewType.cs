@@ -22,17 +22,9 @@ namespace ZenvoNor.DataAccess
         None = -1,
         // 053 RoleUtility: another version's operations view
         Operations = 412,
-        // 053 UniversalConnectorServer: other spellings of the resource (physical group), group and virtual views
-        PhysicalGroup = ResourceView,
-        Group = GroupView,
-        Virtual = VirtualView,
-        // 053 server set: names of another version that the connector's operations read
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Portal = PortalView,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Resource = ResourceView,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Monitor = MonitoringView,
+        // 053's other spellings of the views (PhysicalGroup, Group, Virtual, Portal, Resource, Monitor) stand
+        // under the names above: a second name of a value gave Enum.GetName either name under Mono, and
+        // 061's tree resources are named after the view's name.
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Operation = Operations,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -45,8 +37,9 @@ namespace ZenvoNor.DataAccess
         PHYSICAL_NETWORK = 899,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PHYSICAL_STORAGE = 900,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        // the placement view (配置ビュー), which the connector's QueryGroupByPath asks for: the group view
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones).
+        // Location: the placement view, whose groups 053's QueryGroupByPath takes; the shell asks it for
+        // groups of the group view (an alias, not a data member of its own).
         Location = GroupView,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         RunningGroup = 1071,
