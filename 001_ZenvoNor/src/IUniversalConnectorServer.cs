@@ -83,6 +83,7 @@ public interface IUniversalConnectorServer
     ZenvoNor.Model.DeviceVlanCollection EnumerateVLANBySwitchId(System.Guid switchIdentifier);
 
     [System.ServiceModel.OperationContractAttribute()]
+    [System.ServiceModel.FaultContractAttribute(typeof(System.ArgumentException))]
     ZenvoNor.Model.DeviceVlanCollection EnumerateDeviceVlanByVMServerId(System.Guid vmsMachineIdentifier);
 
     [System.ServiceModel.OperationContractAttribute()]

@@ -27,7 +27,10 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         DeviceVlanCollection EnumerateVLANBySwitchId(Guid switchIdentifier);
 
+        // A VM server that isn't one is refused with an ArgumentException (the shell's vm create
+        // answers it); Mono's WCF carries a fault's detail only when declared.
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
         DeviceVlanCollection EnumerateDeviceVlanByVMServerId(Guid vmsMachineIdentifier);
 
         [OperationContract]

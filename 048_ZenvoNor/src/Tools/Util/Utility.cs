@@ -422,17 +422,26 @@ using Machine = ZenvoNor.Model.Machine;
         /// <returns>The group; null when not found.</returns>
         internal static ServerGroup GetServerGroup(ViewType viewType, string path)
         {
-            return Context.Instance.Proxy.QueryGroupByPath(viewType, path);
+            try
+            {
+                return Context.Instance.Proxy.QueryGroupByPath(viewType, path);
+            }
+            catch (System.ServiceModel.FaultException<ArgumentException>)
+            {
+                // The connector refuses a path that names no group.
+                return null;
+            }
         }
 
         /// <summary>
         /// Gets a group of the group view by its path.
         /// </summary>
         /// <param name="path">Group path ('\\' between the levels).</param>
-        /// <returns>The group; null when not found.</returns>
+        /// <returns>The group.</returns>
+        /// <exception cref="System.ServiceModel.FaultException{ArgumentException}">The connector's refusal of a path that names no group.</exception>
         internal static ServerGroup GetGroupFromPath(string path)
         {
-            return GetServerGroup(ViewType.GroupView, path);
+            return Context.Instance.Proxy.QueryGroupByPath(ViewType.GroupView, path);
         }
 
         /// <summary>
