@@ -10,7 +10,8 @@ namespace ZenvoNor.Tests.ActionSequenceParts
     // 022's DeleteImage as the service runs it: the connector's DeleteImage order (002's
     // ActionOrder) runs as a job whose action sequence engine finds the stand-alone part. An image
     // copied from a snapshot (stored with its SnapshotName, 007's IsCustomizedImage) is refused;
-    // another image of the template is deleted from the CMDB.
+    // another image of the template is deleted from the CMDB. DeleteTemplate (the connector's
+    // DeleteTemplate order) refuses a template that holds such an image before it touches any.
     public class ImagePartsTests : IDisposable
     {
         private readonly M.Scenario template = new M.Scenario();
@@ -82,6 +83,20 @@ namespace ZenvoNor.Tests.ActionSequenceParts
             ActionFrame deleted = Run(ActionOrder.DeleteImageOrder(Guid.Empty, 0, plain));
             Assert.Null(deleted.HappenedException);
             Assert.Null(Read(plain));
+        }
+
+        [Fact]
+        public void ATemplateHoldingAnImageCopiedFromASnapshotIsNotDeleted()
+        {
+            ActionFrame refused = Run(ActionOrder.DeleteTemplateOrder(Guid.Empty, 0, template));
+
+            Assert.IsType<ZenvoNor.ActionSequence.FailOperationException>(refused.HappenedException);
+            Assert.Contains(copy.Name, refused.HappenedException.Message);
+            Assert.NotNull(Read(plain));
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                Assert.NotNull(tx.GetDao<Dao.Scenario>().Read(template.Identifier));
+            }
         }
     }
 }
