@@ -364,7 +364,7 @@ public partial class Monitor_Action_EventDetailAction : TALTANORPage
             }
             else
             {
-                string strResourcePerspective = TreeNodeIdUtility.GetNodeIdByType(NodeType.MachineStatus);
+                string strResourcePerspective = TreeNodeIdUtility.GetNodeIdByType(TreeNodeIdUtility.TreeNodeMachineStatus);
                 switch (sourceTargetType)
                 {
                     case ElementType.Machine:
@@ -437,8 +437,8 @@ public partial class Monitor_Action_EventDetailAction : TALTANORPage
                         StoragePool pool = poolStorageManager.GetStoragePoolForResource(sourceTargetId);
                         if (pool != null)
                         {
-                            DiskArrayDetail diskArray = poolStorageManager.GetDiskArrayDetail(pool.DiskArrayId);
-                            if (diskArray != null && diskArray.ManagedStatus == ManagedStatus.Managed)
+                            DiskArrayDetail poolDiskArray = poolStorageManager.GetDiskArrayDetail(pool.DiskArrayId);
+                            if (poolDiskArray != null && poolDiskArray.ManagedStatus == ManagedStatus.Managed)
                             {
                                 // For a storage pool the disk array id is sent as Guid.Empty even
                                 // though pool.DiskArrayId is known. The array is only used to

@@ -18,6 +18,7 @@ using System.Web.Profile;
 using ZenvoNor.DataAccess;
 using log4net;
 using Resources;
+using MachineUtility = WebConsole.Web.Util.MachineUtility;
 using Scenario = ZenvoNor.Model.Scenario;
 using DevicePort = ZenvoNor.Model.DevicePort;
 using NetworkDevice = ZenvoNor.Model.NetworkDevice;
@@ -557,7 +558,7 @@ public partial class Resource_Machine_MachinePropertySettingAction : TALTANORPag
             spec.MachineAccountId = account.Identifier;
             spec.TargetRange = TargetRange.Recognized;
             spec.IsForce = false;
-            spec.ProtocolList = getProtocolsList(account.Protocols);
+            spec.ProtocolList = getProtocolsList(account.Protocols.ToArray());
             spec.Account = account;
 
             manager.UpdateMachineAccountEx(spec);
@@ -1331,7 +1332,7 @@ public partial class Resource_Machine_MachinePropertySettingAction : TALTANORPag
                     cell.SetSortValue(cell.text);
                     break;
                 case 1:
-                    Protocol[] proArray = managedAccount.Protocols;
+                    Protocol[] proArray = managedAccount.Protocols.ToArray();
                     // The connection status of the first protocol stands for the whole account. An
                     // account with no protocols is shown as Unknown.
                     if (proArray.Length == 0)

@@ -7,6 +7,8 @@ using System.Threading;
 using System.Web;
 using System.Web.SessionState;
 using WebConsole.Business;
+using WebConsole.Plugins;
+using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using Xunit;
 
@@ -73,6 +75,75 @@ namespace ZenvoNor.Tests.WebConsole
 
             Assert.Null(failure);
             Assert.Equal("admin", afterSignOut);
+        }
+
+        // The Resource perspective builds its tree as BodyAction does (TALTANORUtility.GetDefaultTreeView): the
+        // session's perspective manager of Config/spring.xml, the perspective's CENTER/WEST views, its tree node
+        // provider and the tree nodes' resources, named after the view, with the connector's trees (signed in).
+        [Fact]
+        public void ResourcePerspectiveBuildsItsTreeThroughTheConsolesManagers()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
+            string spring = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../build/WebConsole/Config/spring.xml");
+
+            TALTANORTree tree = null;
+            Exception failure = null;
+            Thread worker = new Thread(() =>
+            {
+                try
+                {
+                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
+                    host.Open();
+                    try
+                    {
+                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                        client.GetPvmProductVersion();
+                        client.Close();
+                        log4net.LogManager.GetLogger(typeof(ConsoleSessionTests));
+                        HttpContext session = Session("s3", address);
+                        var appContext = new Spring.Context.Support.XmlApplicationContext(Path.GetFullPath(spring));
+                        session.Application["AppContext"] = appContext;
+                        Assert.Equal(global::ZenvoNor.UserAccountType.Administrators, Users(session).LogOn("admin", "admin", "{}"));
+                        ((IPerspectiveManager)appContext.GetObject("PerspectiveManager")).ChangePerspective("Resource");
+                        DefaultTreeView treeView = TALTANORUtility.GetDefaultTreeView();
+                        treeView.Init();
+                        tree = (TALTANORTree)treeView[DefaultTreeView.TreeModel];
+                        Users(session).LogOff();
+                        ((global::UniversalConnectorServerClient)HttpContext.Current.Session["WcfClient"]).Close();
+                    }
+                    finally
+                    {
+                        HttpContext.Current = null;
+                        host.Close();
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            worker.Start();
+            worker.Join();
+
+            Assert.Null(failure);
+            Assert.Equal(Resources.Messages.TreeNode_Resource_Root, tree.rootnode.text);
+            var children = new System.Collections.Generic.List<string>();
+            foreach (TALTANORTreeNode child in tree.rootnode.children)
+            {
+                // (the Device node stands only while the CMDB holds custom objects)
+                if (child.text != Resources.Messages.TreeNode_Resource_Device)
+                {
+                    children.Add(child.text);
+                }
+            }
+            Assert.Equal(new[] { Resources.Messages.TreeNode_Resource_Machine, Resources.Messages.TreeNode_Resource_Storage,
+                Resources.Messages.TreeNode_Resource_NetworkDevice, Resources.Messages.TreeNode_Resource_Software,
+                Resources.Messages.TreeNode_Resource_Profile }, children);
         }
 
         // A console request of the session id: its session holds the client WcfClientFactory would make

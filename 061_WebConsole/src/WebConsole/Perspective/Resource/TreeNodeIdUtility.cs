@@ -28,6 +28,9 @@ namespace WebConsole.Perspective.Resource
         public const int TreeNodeDeployFileRoot = 19;
         public const int TreeNodeBackupImageRoot = 20;
         public const int TreeNodeCustomObjectRoot = 21;
+        // EventDetailAction (another version's NodeType.MachineStatus): the Resource tree node a machine's
+        // status opens under, the machine root (this tree's own).
+        public const int TreeNodeMachineStatus = TreeNodeMachineRoot;
 
 
         /// <summary>

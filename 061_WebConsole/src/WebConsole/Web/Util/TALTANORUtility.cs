@@ -1368,7 +1368,7 @@ namespace WebConsole.Web.Util
        /// <param name="list"></param>
        /// <param name="fieldName"></param>
        /// <param name="isReverse"></param>
-       public static void Sort(object[] list, string fieldName, bool isReverse)
+       public static void Sort(object[] list, string fieldName, bool isReverse = false)
        {
            if (list == null || list.Length == 0)
                return;

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Monitor_Action_EventDetailAction" %>

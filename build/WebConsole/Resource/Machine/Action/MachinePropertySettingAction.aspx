@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Resource_Machine_MachinePropertySettingAction" %>
