@@ -50,11 +50,14 @@ namespace ZenvoNor.Tests.Report
                 var strings = wb.SharedStringTablePart.SharedStringTable.Elements<SharedStringItem>().Select(i => i.InnerText).ToList();
                 var sheet = wb.WorksheetParts.Single(w => w.TableDefinitionParts.Any(t => t.Table.Name == "PMList"));
                 var rows = sheet.Worksheet.GetFirstChild<SheetData>().Elements<Row>().ToList();
-                Func<Cell, string> text = c => strings[int.Parse(c.CellValue.Text)];
-                var header = rows[0].Elements<Cell>().Select(text).ToList();
-                var cells = Assert.Single(rows.Skip(1)).Elements<Cell>().ToList();
-                Assert.Equal(machine.Name, text(cells[header.IndexOf("MachineName")]));
-                Assert.Equal(PowerStatus.On.ToString(), text(cells[header.IndexOf("PowerStatus")]));
+                // The row's texts by their column's header, matched by column letter (a row leaves
+                // out the cells of columns it has no value for).
+                Func<Cell, string> column = c => c.CellReference.Value.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
+                var header = rows[0].Elements<Cell>().ToDictionary(column, c => strings[int.Parse(c.CellValue.Text)]);
+                var cells = Assert.Single(rows.Skip(1)).Elements<Cell>().Where(c => c.DataType != null && c.DataType.Value == CellValues.SharedString)
+                    .ToDictionary(c => header[column(c)], c => strings[int.Parse(c.CellValue.Text)]);
+                Assert.Equal(machine.Name, cells["MachineName"]);
+                Assert.Equal(PowerStatus.On.ToString(), cells["PowerStatus"]);
             }
         }
 
