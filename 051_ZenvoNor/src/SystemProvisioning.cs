@@ -576,6 +576,25 @@ namespace ZenvoNor
         Usual = Binding,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         NotConnected = 655,
+        // Other versions' names used by the NetvisorPro provider (029). Respellings are aliases; the others, other states, take numbers of their own.
+        UnBind = UnBinding,
+        NONE = UnBinding,
+        NoInfo = Unknown,
+        Bind = Binding,
+        BIND = Binding,
+        Binded = Binding,
+        Up = Binding,
+        Create = Binding,
+        CreatePending = BindingProcess,
+        DeletePending = CancelingProcess,
+        CANCEL = CancelingProcess,
+        FAILEDBIND = Error,
+        PartBind = 2910,
+        Uplink = 2911,
+        LessStrict = 2912,
+        WithColon = 2913,
+        Reserved = 2914,
+        FAILEDCANCEL = 2915,
     }
 }
 namespace ZenvoNor
@@ -1722,6 +1741,8 @@ namespace ZenvoNor
         TerminateAbnormally = Abnormal,
         SendOperationFail = 2214,
         ClarixAgentStop = 2215,
+        // Other versions' names used by the NetvisorPro provider (029).
+        UnSuccessful = Error,
     }
 }
 namespace ZenvoNor
@@ -3800,9 +3821,10 @@ namespace ZenvoNor
         /// A message for the caller of the API (another version's level).
         /// </summary>
         API = 3,
-        // 036 VM builders: Default is another name of Normal; a notice kept out of the history
+        // 036 VM builders: Default is another name of Normal; a notice kept out of the history, below
+        // every level (053's event list keeps the histories above it)
         Default = Normal,
-        HistoryLevelNone = 207,
+        HistoryLevelNone = -4,
         // 028 KVM provider: a notice written only as an entry (its Info, Information and WARNING are the spellings below)
         EntryOnly = 208,
         // Levels of another version (002/003/005/027/032 job engine); spellings of an existing
@@ -4708,6 +4730,8 @@ namespace ZenvoNor
         // 053 server: another version's switch functions (storage and management control, free bits 15 and 16)
         StorageControl = 0x8000,
         ManagementControl = 0x10000,
+        // Other versions' names used by the NetvisorPro provider (029).
+        LoadBalancing = LoadBalance,
     }
 }
 namespace ZenvoNor
