@@ -2329,6 +2329,58 @@ CREATE VIEW VIEW_LatestAllDeployHistory AS
     SELECT DISTINCT ON (MachineId, ScenarioType, ScenarioImageId) MachineId AS Identifier, DeployDate, ScenarioType, ScenarioImageId
     FROM TBL_DeployHistory WHERE MachineId IS NOT NULL
     ORDER BY MachineId, ScenarioType, ScenarioImageId, DeployDate DESC;
+-- VIEW_DiskVolumeDetailEnumerateAll (Dao/DiskVolumeDetail.cs, by ServerDefinitionId, ordered by SortIndex
+-- and DiskIndex): the volumes connected to a definition's machine, by the LUN they take there.
+CREATE VIEW VIEW_DiskVolumeDetailEnumerateAll AS
+    SELECT v.*, d.Identifier AS ServerDefinitionId, 0 AS SortIndex, dvr.Lun AS DiskIndex
+    FROM VIEW_DiskVolumeWithStoragePool AS v
+    INNER JOIN TBL_DiskVolumeRelation AS dvr ON dvr.DiskVolumeId = v.Identifier
+    INNER JOIN TBL_ServerDefinition AS d ON d.MachineId = dvr.TargetId;
+-- VIEW_ResourceWithDeletedGroup (BatchCollector.EnumerateResourceIds, by TenantId): the resources of a
+-- tenant (profiles, OS settings, networks, scenarios, monitoring profiles) that no group holds now
+-- (no TBL_ResourceAssignmentRelation), which a new group of that tenant takes over.
+CREATE VIEW VIEW_ResourceWithDeletedGroup AS
+    SELECT r.ResourceId, r.TenantId
+    FROM (SELECT Identifier AS ResourceId, TenantId FROM TBL_ComputerSystemProfile
+          UNION ALL SELECT Identifier, TenantId FROM TBL_OsCustomSetting
+          UNION ALL SELECT Identifier, TenantId FROM TBL_Network
+          UNION ALL SELECT Identifier, TenantId FROM TBL_Scenario
+          UNION ALL SELECT Identifier, TenantId FROM TBL_MonitoringProfile) AS r
+    WHERE r.TenantId IS NOT NULL AND r.ResourceId IS NOT NULL
+      AND NOT EXISTS (SELECT 1 FROM TBL_ResourceAssignmentRelation AS a WHERE a.TargetId = r.ResourceId);
+-- VIEW_ScenarioAssignment (Dao/ScenarioAssignment.cs, by ScenarioId): each target a scenario is set to
+-- (TBL_ScenarioRelation): a group (Source Group for a general group, else Model), a host (Host) or a
+-- machine (Machine), its name, and the group it stands in (CurrentGroupId; empty for none).
+CREATE VIEW VIEW_ScenarioAssignment AS
+    SELECT r.ScenarioId, r.TargetId, COALESCE(g.Name, d.HostName, m.Name) AS TargetName,
+           CASE WHEN g.Identifier IS NOT NULL THEN (CASE WHEN g.Type = 2 THEN 3 ELSE 2 END)
+                WHEN d.Identifier IS NOT NULL THEN 1 WHEN m.Identifier IS NOT NULL THEN 6 ELSE 0 END AS Source,
+           r.Priority, r.ScenarioPoint,
+           COALESCE(g.ParentGroupId, d.OwnerGroupId, md.RunningGroupId, '00000000-0000-0000-0000-000000000000') AS CurrentGroupId
+    FROM TBL_ScenarioRelation AS r
+    LEFT JOIN TBL_ServerGroup AS g ON g.Identifier = r.TargetId
+    LEFT JOIN TBL_ServerDefinition AS d ON d.Identifier = r.TargetId
+    LEFT JOIN TBL_Machine AS m ON m.Identifier = r.TargetId
+    LEFT JOIN TBL_ServerDefinition AS md ON md.MachineId = m.Identifier;
+-- VIEW_NetworkTopology (Dao/NetworkTopology.cs): each port of a physical switch (TBL_DevicePort under
+-- TBL_NetworkDevice) with the machine NIC connected to it (TBL_PortRelation to a part, TBL_MachineRelation
+-- to its machine). No table of this schema joins a NIC to a virtual switch, port group or virtual
+-- machine: those columns stand empty.
+CREATE VIEW VIEW_NetworkTopology AS
+    SELECT sw.Identifier AS PhysicalSwitchId, sw.Name AS PhysicalSwitchName, sw.Type AS PhysicalSwitchType,
+           sw.ManagedStatus AS PhysicalSwitchManagedStatus, dp.Identifier AS DevicePortId, dp.Name AS DevivcePortName,
+           p.Name AS NicIndex, p.Address AS MacAddress, m.Identifier AS MachineId, m.Name AS MachineName, m.Type AS MachineType,
+           m.MachineSubType, m.ManagedStatus, m.ManagedSubStatus,
+           NULL::uuid AS VirtualSwitchId, NULL::text AS VirtualSwitchName, NULL::integer AS VirtualSwitchType,
+           NULL::uuid AS PortGroupId, NULL::text AS PortGroupName, NULL::integer AS PortGroupType,
+           NULL::text AS VirtualNicIndex, NULL::text AS VirtualMacAddress, NULL::uuid AS VmId, NULL::text AS VmName,
+           NULL::integer AS VmType, NULL::integer AS VmSubType, NULL::integer AS VmManagedStatus, NULL::integer AS VmManagedSubStatus
+    FROM TBL_NetworkDevice AS sw
+    INNER JOIN TBL_DevicePort AS dp ON dp.ParentId = sw.Identifier
+    LEFT JOIN TBL_PortRelation AS pr ON pr.PortId = dp.Identifier
+    LEFT JOIN TBL_Parts AS p ON p.Identifier = pr.TargetId
+    LEFT JOIN TBL_MachineRelation AS mr ON mr.TargetId = p.Identifier
+    LEFT JOIN TBL_Machine AS m ON m.Identifier = mr.MachineId;
 
 -- VIEW_RunningMachineWithModelGroup and VIEW_PoolMachineWithModelGroup (Dao/BatchCollector.cs): the
 -- machine columns that ModelReader.Machine reads, with the group (ServerGroupId) that the machine
