@@ -225,5 +225,77 @@ namespace ZenvoNor.Tests.Shell
             Assert.Equal(UserAccountType.Administrators, authority);
             Assert.IsAssignableFrom<FaultException>(initialAdmin);
         }
+
+        // create group and set profile read their option words through Utility (SetKeyParameter's
+        // words, -vnet's and -bandcontrol's lists) in their own ParseParams, with the shell's account.
+        [Fact]
+        public void GroupAndProfileCommandsReadTheirOptionWords()
+        {
+            var codes = new System.Collections.Generic.List<int>();
+            var outputs = new System.Collections.Generic.List<string>();
+            ServerGroup group = null;
+            try
+            {
+                Guid roleId = CreateAdministratorRole("shell-words");
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    var user = new UserAccount { Name = ShellUserName, Password = global::ZenvoNor.Encoding.Encode(ShellPassword), CertificationType = CertificationType.LocalUser, Type = UserType.User, Authority = UserAccountType.Administrators };
+                    tx.GetDao<Dao.UserAccount>().Create(user);
+                    tx.GetDao<Dao.RoleRelation>().Create(new RoleRelation(roleId, user.Identifier) { IsTakeOverRole = true, TargetResourceId = Guid.Empty, TargetType = "all" });
+                    tx.Commit();
+                }
+
+                WithConnector(address =>
+                {
+                    foreach (string arguments in new[]
+                    {
+                        "create group /shell-words -modeltype nosuch",
+                        "create group /shell-words -category",
+                        "create group /shell-words/shell-words-g -ostype windowsserver -pool groupandshared",
+                        "create group /shell-words/shell-words-g/shell-words-m -modeltype VM -vnet netA,,netB",
+                        "create group /shell-words/shell-words-g/shell-words-m -modeltype VM",
+                        "set profile /shell-words/shell-words-g/shell-words-m -bandcontrol 1,in,100,200,300,maybe",
+                    })
+                    {
+                        string output;
+                        codes.Add(RunShell(address, arguments, out output));
+                        outputs.Add(output);
+                    }
+                });
+
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    foreach (ServerGroup item in tx.GetDao<Dao.ServerGroup>().Enumerate())
+                    {
+                        if (item.Name == "shell-words-g")
+                        {
+                            group = item;
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                // The general group's models go with it.
+                foreach (string name in new[] { "shell-words-m", "shell-words-g", "shell-words" })
+                {
+                    try
+                    {
+                        Remove(ShellUserName, "shell-words", name);
+                    }
+                    catch (DataAccessException)
+                    {
+                    }
+                }
+            }
+
+            Assert.Equal(new[] { 1, 0, 0, 1, 0, 1 }, codes.ToArray());
+            Assert.Contains("The GroupType \"nosuch\" is unknown.", outputs[0]);
+            Assert.NotNull(group);
+            Assert.Equal(OperatingSystemType.WindowsServer, group.OperatingSystemType);
+            Assert.Equal(PoolRange.GroupAndShared, group.PoolServerSearchMode);
+            Assert.Contains("-vnet", outputs[3]);
+            Assert.Contains("The value of -bandcontrol is invalid: \"1,in,100,200,300,maybe\".", outputs[5]);
+        }
     }
 }
