@@ -552,7 +552,8 @@ namespace ZenvoNor.UniversalConnector
                         "groupFullPath"));
                 }
 
-                if (viewType != ViewType.Location)
+                // The group view's path: the first commit's callers (the shell, 001's client) send GroupView.
+                if (viewType != ViewType.GroupView)
                 {
                     throw new ArgumentException(string.Format(
                         System.Globalization.CultureInfo.InvariantCulture,

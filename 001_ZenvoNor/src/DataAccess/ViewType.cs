@@ -37,10 +37,9 @@ namespace ZenvoNor.DataAccess
         PHYSICAL_NETWORK = 899,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PHYSICAL_STORAGE = 900,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones).
-        // Location: the placement view, whose groups 053's QueryGroupByPath takes; the shell asks it for
-        // groups of the group view (an alias, not a data member of its own).
-        Location = GroupView,
+        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Location = 1069,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         RunningGroup = 1071,
         [System.Runtime.Serialization.EnumMemberAttribute()]
