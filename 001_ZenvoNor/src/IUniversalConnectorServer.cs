@@ -666,9 +666,11 @@ public interface IUniversalConnectorServer
     object SetHomePosition(System.Guid groupId, System.Guid sourceId, System.Guid targetId, string keyword);
 
     [System.ServiceModel.OperationContractAttribute()]
+    [System.ServiceModel.FaultContractAttribute(typeof(System.ArgumentException))]
     System.Collections.Generic.Dictionary<ZenvoNor.Model.ServerDefinition, ZenvoNor.Model.ServerDefinition> ShowHomePosition(System.Guid groupId, string keyword);
 
     [System.ServiceModel.OperationContractAttribute()]
+    [System.ServiceModel.FaultContractAttribute(typeof(System.ArgumentException))]
     string[] ShowHomePositionKeys(System.Guid groupId);
 
     [System.ServiceModel.OperationContractAttribute()]

@@ -87,9 +87,11 @@ namespace ZenvoNor.UniversalConnector
 	    object SetHomePosition(Guid groupId, Guid sourceId, Guid targetId, string keyword);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
 	    Dictionary<ServerDefinition, ServerDefinition> ShowHomePosition(Guid groupId, string keyword);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
 	    string[] ShowHomePositionKeys(Guid groupId);
 
 	    [OperationContract]
