@@ -176,7 +176,7 @@ namespace ZenvoNor
         Web = 674,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones: the roles
         // named as administrators, operators or viewers that 053's operations require are those three roles,
-        // which Authority ranks; the others stay roles of their own, which it refuses)
+        // which Authority ranks; the others stay values of their own, which Authority ranks by their names)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         AccountManager = 684,
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -73,9 +73,8 @@ namespace ZenvoNor.Tests.Shell
             return client;
         }
 
-        // A role for the whole system with administrator authority. The CMDB holds no role of its own, and the
-        // connector's CreateRole asks for an authority (PowerUser) that its authority check admits for no
-        // account, so the role is written through the CMDB's DAO.
+        // A role for the whole system with administrator authority. The CMDB holds no role of its own; the role
+        // is written through the CMDB's DAO, as build/ssc/shell-account-add.cs does for the shell's account.
         private static Guid CreateAdministratorRole(string name)
         {
             using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
