@@ -2234,6 +2234,7 @@ public interface IUniversalConnectorServer
     void UpdateUserAccountSetting(ZenvoNor.Model.UserAccount userAccount, bool updatePassword, System.Guid[] groupIds, ZenvoNor.UniversalConnector.RoleSetting[] roleSettings);
 
     [System.ServiceModel.OperationContractAttribute()]
+    [System.ServiceModel.FaultContractAttribute(typeof(System.ArgumentException))]
     ZenvoNor.Model.MachineProfile GetMachineProfile(ZenvoNor.ElementType type, System.Guid targetId, System.Guid modelId);
 
     [System.ServiceModel.OperationContractAttribute()]

@@ -10,6 +10,7 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
         MachineProfile GetMachineProfile(ElementType type, Guid targetId, Guid modelId);
 
         [OperationContract]
