@@ -166,12 +166,12 @@ namespace ZenvoNor.Tools.Profile
         }
 
         // Without a tenant, the lookup returns no network names, so -vnet resolution finds
-        // nothing.
+        // nothing: both keys the connector's list always holds, each with no name.
         protected override Dictionary<NetworkType, string[]> EnumerateNetworkName()
         {
             if (tenant == null)
             {
-                return new Dictionary<NetworkType, string[]>();
+                return new Dictionary<NetworkType, string[]> { { NetworkType.Logical, new string[0] }, { NetworkType.NetworkAdapter, new string[0] } };
             }
             return Context.Instance.Proxy.EnumerateVirtualNetworkNameByGroupInfo(tenant.Identifier, Guid.Empty);
         }
