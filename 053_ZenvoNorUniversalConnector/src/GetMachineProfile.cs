@@ -171,10 +171,10 @@ namespace ZenvoNor.UniversalConnector {
 
                 // サーバグループ情報の取得
                 ServerGroup model_server_group = dao_server_group.Read(targetId);
-                // A group that exists but is neither a Server nor a Common group is rejected the
-                // same way as a missing one.
+                // A group that is neither a Server, a Common nor a VM model group (this version's
+                // kind that SetMachineProfile writes) is rejected the same way as a missing one.
                 if ((model_server_group == null) ||
-                    (model_server_group.Type != ServerGroupType.Server) && (model_server_group.Type != ServerGroupType.Common)) {
+                    (model_server_group.Type != ServerGroupType.Server) && (model_server_group.Type != ServerGroupType.Common) && (model_server_group.Type != ServerGroupType.Vm)) {
                     throw new ArgumentException(
                                         string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageSpecifyNotFound, "ServerGroup"));
                 }

@@ -69,10 +69,10 @@ namespace ZenvoNor.Model
 				return m_NetworkProfiles;
 			}
 			// The setter is private so the serializer can still assign the list, while callers
-			// must add to the list they get back.
+			// must add to the list they get back: the serializer's array is kept as a list.
 			private set
 			{
-				m_NetworkProfiles = value;
+				m_NetworkProfiles = value == null ? null : new List<NetworkProfile>(value);
 			}
 		}
 
@@ -90,7 +90,7 @@ namespace ZenvoNor.Model
 			}
 			private set
 			{
-				m_StorageProfiles = value;
+				m_StorageProfiles = value == null ? null : new List<StorageProfile>(value);
 			}
 		}
 
