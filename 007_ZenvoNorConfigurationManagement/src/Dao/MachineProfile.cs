@@ -445,7 +445,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
             // Merges a group's profile. A Navigator group uses its own settings and its first
             // preset scenario. A folder-type group or one of type None also merges its parent,
-            // then its own first preset scenario, then the parent's. Any other type yields null.
+            // then its own first preset scenario, then the parent's. A VM model reads its own. Any other type yields null.
             Utility.ThrowNullException(Utility.GetMethodName(), group, "group");
 
             try
@@ -507,6 +507,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                             }
                         }
                     }
+                }
+                else if (group.Type == ServerGroupType.Vm)
+                {
+                    // A VM model's own profile, under the source the connector's SetMachineProfile writes it with.
+                    GetProfile(group, returnMachineProfile, ProfileSource.ServerGroupVm, false);
                 }
 
                 if (returnMachineProfile.ComputerSystemProfile != null)

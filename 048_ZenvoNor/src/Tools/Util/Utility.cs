@@ -2024,7 +2024,7 @@ using Machine = ZenvoNor.Model.Machine;
             for (int i = 0; virtualNetworks != null && i < virtualNetworks.Length; i++)
             {
                 NetworkProfile network = new NetworkProfile();
-                network.Source = ProfileSource.Group;
+                network.Source = ProfileSource.ServerGroupVm;
                 network.IndexId = i + 1;
                 network.ConnectedDevice = virtualNetworks[i];
                 network.ResourceType = ResourceType.EthernetAdapter;
