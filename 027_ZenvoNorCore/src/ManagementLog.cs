@@ -18,15 +18,25 @@ namespace ZenvoNor.DataAccess
     public class ManagementLog
     {
         private static readonly Queue<ManagementLogHistory> queue = new Queue<ManagementLogHistory>();
-        private static int eventSequence;
+        private static int eventSequence = (int)(DateTime.UtcNow - new DateTime(2020, 1, 1)).TotalSeconds;
         private static int jobSequence;
 
-        /// <summary>Number of a new event: its type's letter, the time and a running number.</summary>
+        /// <summary>
+        /// Number of a new event in the form 053's EventUtility.ConvertEventNumber reads: the two letters of its
+        /// event type (RE, SY, UC) and its event index. This tree's own: service events are SY, the connector's
+        /// UC, all others RE; the index runs on from the seconds since 2020 at the service's start.
+        /// </summary>
         public static string AssignEventNumber(EventHistoryNumberType type)
         {
-            int sequence = Interlocked.Increment(ref eventSequence) % 10000;
-            return string.Format(CultureInfo.InvariantCulture, "{0}-{1:yyyyMMddHHmmss}-{2:D4}", type.ToString().Substring(0, 1), DateTime.UtcNow, sequence);
+            string kind = type == EventHistoryNumberType.SystemServiceEvent ? "SY" : type == EventHistoryNumberType.ProviderEvent ? "UC" : "RE";
+            return string.Format(CultureInfo.InvariantCulture, "{0}{1:D9}", kind, Interlocked.Increment(ref eventSequence));
         }
+
+        /// <summary>The event types of the numbers' letters, as 053 reads them back (GetEventHistoryByEventNumber).</summary>
+        private static readonly Dictionary<string, EventHistoryNumberType> eventTypes = new Dictionary<string, EventHistoryNumberType>()
+        {
+            { "RE", EventHistoryNumberType.Event }, { "SY", EventHistoryNumberType.System }, { "UC", EventHistoryNumberType.UserOperation }
+        };
 
         /// <summary>Levels of the notices that end an action with a warning or an error.</summary>
         public enum EventNoticeError
@@ -54,6 +64,14 @@ namespace ZenvoNor.DataAccess
         {
             if (eventHistory.Identifier == Guid.Empty) eventHistory.Identifier = Guid.NewGuid();
             eventHistory.JobUpdateDate = DateTime.UtcNow;
+            EventHistoryNumberType eventType;
+            int eventIndex;
+            if (eventHistory.EventNumber != null && eventHistory.EventNumber.Length > 2 && eventTypes.TryGetValue(eventHistory.EventNumber.Remove(2), out eventType)
+                && int.TryParse(eventHistory.EventNumber.Substring(2), NumberStyles.None, CultureInfo.InvariantCulture, out eventIndex))
+            {
+                eventHistory.EventType = eventType;
+                eventHistory.EventIndex = eventIndex;
+            }
             using (Transaction tran = Cmdb.Default.GetTransaction())
             {
                 tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Create(eventHistory);
