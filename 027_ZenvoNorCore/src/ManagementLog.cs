@@ -32,12 +32,6 @@ namespace ZenvoNor.DataAccess
             return string.Format(CultureInfo.InvariantCulture, "{0}{1:D9}", kind, Interlocked.Increment(ref eventSequence));
         }
 
-        /// <summary>The event types of the numbers' letters, as 053 reads them back (GetEventHistoryByEventNumber).</summary>
-        private static readonly Dictionary<string, EventHistoryNumberType> eventTypes = new Dictionary<string, EventHistoryNumberType>()
-        {
-            { "RE", EventHistoryNumberType.Event }, { "SY", EventHistoryNumberType.System }, { "UC", EventHistoryNumberType.UserOperation }
-        };
-
         /// <summary>Levels of the notices that end an action with a warning or an error.</summary>
         public enum EventNoticeError
         {
@@ -66,8 +60,8 @@ namespace ZenvoNor.DataAccess
             eventHistory.JobUpdateDate = DateTime.UtcNow;
             EventHistoryNumberType eventType;
             int eventIndex;
-            if (eventHistory.EventNumber != null && eventHistory.EventNumber.Length > 2 && eventTypes.TryGetValue(eventHistory.EventNumber.Remove(2), out eventType)
-                && int.TryParse(eventHistory.EventNumber.Substring(2), NumberStyles.None, CultureInfo.InvariantCulture, out eventIndex))
+            // The type and index as 053 reads them back (GetEventHistoryByEventNumber).
+            if (ZenvoNor.UniversalConnector.EventUtility.ConvertEventNumber(eventHistory.EventNumber, out eventType, out eventIndex))
             {
                 eventHistory.EventType = eventType;
                 eventHistory.EventIndex = eventIndex;

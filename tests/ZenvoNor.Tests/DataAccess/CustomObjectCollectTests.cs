@@ -31,8 +31,10 @@ namespace ZenvoNor.Tests.DataAccess
             string ip = "10." + random.Next(256) + "." + random.Next(256) + "." + random.Next(1, 255);
             File.WriteAllText(Path.Combine(conf, "customobject", "on.xml"), Definition("coj-" + tag, ip, "on"));
             File.WriteAllText(Path.Combine(conf, "customobject", "off.xml"), Definition("off-" + tag, "10.255.255.254", "off"));
+            object previous;
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(PvmKey))
             {
+                previous = key.GetValue("ConfPath");
                 key.SetValue("ConfPath", conf);
             }
             try
@@ -43,7 +45,7 @@ namespace ZenvoNor.Tests.DataAccess
             {
                 using (RegistryKey key = Registry.LocalMachine.CreateSubKey(PvmKey))
                 {
-                    key.DeleteValue("ConfPath", false);
+                    if (previous == null) key.DeleteValue("ConfPath", false); else key.SetValue("ConfPath", previous);
                 }
                 Directory.Delete(conf, true);
             }
