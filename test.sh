@@ -42,12 +42,14 @@ set +e
 if [ $# -eq 0 ]; then
   # The web connector's test classes open WCF HTTP hosts; sharing a runner with other tests (or with
   # each other), Mono's WCF listener loop has crashed the runner now and then, so each class runs in a
-  # runner of its own.
-  run "$xml" -nonamespace ZenvoNor.Tests.WebConnector; rc=$?
+  # runner of its own. So do the web console's: under Mono a configuration read while HttpContext.Current
+  # is set switches the whole process to the web configuration, and every later read (log4net's, WCF's)
+  # then fails in the tests that follow.
+  run "$xml" -nonamespace ZenvoNor.Tests.WebConnector -nonamespace ZenvoNor.Tests.WebConsole; rc=$?
   web=""
-  for f in tests/ZenvoNor.Tests/WebConnector/*Tests.cs; do
-    w=$(mktemp); web="$web $w"
-    run "$w" -class "ZenvoNor.Tests.WebConnector.$(basename "$f" .cs)" || rc=1
+  for f in tests/ZenvoNor.Tests/WebConnector/*Tests.cs tests/ZenvoNor.Tests/WebConsole/*Tests.cs; do
+    w=$(mktemp); web="$web $w"; ns=$(basename "$(dirname "$f")")
+    run "$w" -class "ZenvoNor.Tests.$ns.$(basename "$f" .cs)" || rc=1
   done
 else
   run "$xml" "$@"; rc=$?
