@@ -22,5 +22,19 @@ namespace ZenvoNor.Tests.WebConsole
             Assert.Equal("v10", model.ConvertToCell(info, 3).text);
             Assert.Equal(Resources.Images.Img_Tag_True, model.ConvertToCell(info, 4).src);
         }
+
+        // A machine row's power cell (the event list's and machine lists' tables): a machine whose power the
+        // CMDB doesn't know is a text cell, one that is off an image cell with its text.
+        [Fact]
+        public void AMachinesPowerCellIsTextWhileItsPowerIsUnknownAndAnImageOnceKnown()
+        {
+            var unknown = MachineUtility.CreateMachinePowerStatusCell(new global::ZenvoNor.Model.Machine { PowerStatus = PowerStatus.Unknown });
+            var off = MachineUtility.CreateMachinePowerStatusCell(new global::ZenvoNor.Model.Machine { PowerStatus = PowerStatus.Off });
+
+            Assert.Equal("text", unknown.type);
+            Assert.Equal(Resources.Messages.Text_PowerStatus_Unknown, unknown.text);
+            Assert.Equal(Resources.Messages.Text_PowerStatus_Off, off.text);
+            Assert.Equal(Resources.Images.Img_PowerStatus_Off, off.src);
+        }
     }
 }
