@@ -2028,7 +2028,8 @@ using Machine = ZenvoNor.Model.Machine;
                 network.IndexId = i + 1;
                 network.ConnectedDevice = virtualNetworks[i];
                 network.ResourceType = ResourceType.EthernetAdapter;
-                network.Type = NetworkType.NetworkAdapter;
+                // a LAN adapter: 007's MachineProfile reads back a profile's adapters flagged Lan or Iscsi
+                network.Type = NetworkType.NetworkAdapter | NetworkType.Lan;
                 networks.Add(network);
             }
 
