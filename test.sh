@@ -22,8 +22,8 @@ run() {
     pid=$! n=0 t=0
     while kill -0 $pid 2>/dev/null; do
       # Mono's WCF HTTP listener has spun a runner forever now and then: one that writes no results
-      # within 300 s is stopped and run again
-      t=$((t + 1)); if [ $t -gt 300 ] && ! results "$out"; then kill -9 $pid 2>/dev/null; fi
+      # within 600 s is stopped and run again (the main runner's tests take about 250 s)
+      t=$((t + 1)); if [ $t -gt 600 ] && ! results "$out"; then kill -9 $pid 2>/dev/null; fi
       if results "$out"; then
         n=$((n + 1)); if [ $n -gt 20 ]; then kill -9 $pid 2>/dev/null; wait $pid 2>/dev/null; return 0; fi
       fi
