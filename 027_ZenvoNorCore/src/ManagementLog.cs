@@ -397,6 +397,14 @@ namespace ZenvoNor.DataAccess
             line.EntryDate = DateTime.UtcNow;
             line.LogLevel = ((int)level).ToString(CultureInfo.InvariantCulture);
             line.EventIndividualNumber = eventNumber;
+            EventHistoryNumberType eventType;
+            int eventIndex;
+            // 053 reads an event's log lines by its type and index (EnumerateLogHistoryByEventNumber)
+            if (eventNumber != null && ZenvoNor.UniversalConnector.EventUtility.ConvertEventNumber(eventNumber, out eventType, out eventIndex))
+            {
+                line.EventType = eventType;
+                line.EventIndex = eventIndex;
+            }
             line.JobNumber = jobId;
             line.Message = message;
             lock (queue)

@@ -36,6 +36,22 @@ namespace ZenvoNor.Tests.Cmdb
             }
         }
 
+        // The console's event detail lists an event's lines as 053's EnumerateLogHistoryByEventNumber reads them:
+        // by the type and index its number stands for.
+        [Fact]
+        public void AnEventsLinesAreReadBackByItsNumbersTypeAndIndex()
+        {
+            string eventNumber = Write(EventHistoryLevel.Warning, ManagementLog.AssignEventNumber(EventHistoryNumberType.ProviderEvent));
+            EventHistoryNumberType type;
+            int index;
+            Assert.True(ZenvoNor.UniversalConnector.EventUtility.ConvertEventNumber(eventNumber, out type, out index));
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                Assert.Single(tx.GetDao<Dao.ManagementLogHistory>().EnumerateByEventIndex(EventHistoryLevel.Normal, type, index),
+                    l => l.EventIndividualNumber == eventNumber);
+            }
+        }
+
         [Fact]
         public void ALevelFilterTakesThatLevelAndTheMoreImportantOnes()
         {
