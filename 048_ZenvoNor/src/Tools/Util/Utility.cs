@@ -53,24 +53,20 @@ using Machine = ZenvoNor.Model.Machine;
         }
 
         /// <summary>
-        /// Searches a host of a group by its name (letter case ignored).
+        /// Searches a host of a group by its host name (letter case ignored), as CommandBase.GetHost(ServerGroup)
+        /// does: the node of its server definition (no group, machine or manager type), which the callers read as
+        /// a host.
         /// </summary>
         /// <param name="groupId">Group identifier.</param>
         /// <param name="hostName">Host name.</param>
         /// <returns>The host's node; null when the group has no such host.</returns>
         internal static TreeNodeItem SearchHost(Guid groupId, string hostName)
         {
-            TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateChildTreeNodeItem(ViewType.GroupView, groupId);
-            if (nodes == null)
+            foreach (ServerDefinition server in Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(groupId))
             {
-                return null;
-            }
-
-            foreach (TreeNodeItem node in nodes)
-            {
-                if (node != null && string.Equals(node.Name, hostName, StringComparison.CurrentCultureIgnoreCase))
+                if (string.Equals(server.HostName, hostName, StringComparison.CurrentCultureIgnoreCase))
                 {
-                    return node;
+                    return new TreeNodeItem { ParentId = groupId, Guid = server.Identifier, Name = server.HostName, Description = server.Description };
                 }
             }
 
