@@ -44,10 +44,14 @@ if [ $# -eq 0 ]; then
   # each other), Mono's WCF listener loop has crashed the runner now and then, so each class runs in a
   # runner of its own. So do the web console's: under Mono a configuration read while HttpContext.Current
   # is set switches the whole process to the web configuration, and every later read (log4net's, WCF's)
-  # then fails in the tests that follow.
-  run "$xml" -nonamespace ZenvoNor.Tests.WebConnector -nonamespace ZenvoNor.Tests.WebConsole; rc=$?
+  # then fails in the tests that follow. The LDAP sync's test too: Mono's System.DirectoryServices reads
+  # each connection on a thread of its own, and beside the other tests an exception there has aborted the
+  # runner now and then (Mono asserting in call_unhandled_exception_delegate); alone it hasn't.
+  run "$xml" -nonamespace ZenvoNor.Tests.WebConnector -nonamespace ZenvoNor.Tests.WebConsole \
+    -noclass ZenvoNor.Tests.ActionSequenceParts.SyncLDAPUserTests; rc=$?
   web=""
-  for f in tests/ZenvoNor.Tests/WebConnector/*Tests.cs tests/ZenvoNor.Tests/WebConsole/*Tests.cs; do
+  for f in tests/ZenvoNor.Tests/WebConnector/*Tests.cs tests/ZenvoNor.Tests/WebConsole/*Tests.cs \
+    tests/ZenvoNor.Tests/ActionSequenceParts/SyncLDAPUserTests.cs; do
     w=$(mktemp); web="$web $w"; ns=$(basename "$(dirname "$f")")
     run "$w" -class "ZenvoNor.Tests.$ns.$(basename "$f" .cs)" || rc=1
   done
