@@ -16,7 +16,7 @@ results() { grep -q "</assemblies>" "$1" 2>/dev/null && ! grep -q ' total="0"' "
 run() {
   local out=$1; shift
   local try pid n rc
-  for try in 1 2 3; do
+  for try in 1 2 3 4 5; do
     : > "$out"
     mono "$runner" tests/ZenvoNor.Tests/bin/Debug/ZenvoNor.Tests.dll -noshadow -parallel none -xml "$out" "$@" &
     pid=$! n=0 t=0
@@ -33,7 +33,7 @@ run() {
     # results written in full count even when Mono fails while shutting the runner down
     if results "$out"; then return 0; fi
     # a runner that Mono aborted, or that ran no test, before writing its results is run again (at
-    # most twice); failed tests are results and are never run again
+    # most four times); failed tests are results and are never run again
     echo "runner ended without results (exit $rc): run again"
   done
   return 1
@@ -44,17 +44,19 @@ if [ $# -eq 0 ]; then
   # each other), Mono's WCF listener loop has crashed the runner now and then, so each class runs in a
   # runner of its own. So do the web console's: under Mono a configuration read while HttpContext.Current
   # is set switches the whole process to the web configuration, and every later read (log4net's, WCF's)
-  # then fails in the tests that follow. The LDAP sync's test too: Mono's System.DirectoryServices reads
-  # each connection on a thread of its own, and beside the other tests an exception there has aborted the
-  # runner now and then (Mono asserting in call_unhandled_exception_delegate); alone it hasn't.
+  # then fails in the tests that follow.
   run "$xml" -nonamespace ZenvoNor.Tests.WebConnector -nonamespace ZenvoNor.Tests.WebConsole \
     -noclass ZenvoNor.Tests.ActionSequenceParts.SyncLDAPUserTests; rc=$?
   web=""
-  for f in tests/ZenvoNor.Tests/WebConnector/*Tests.cs tests/ZenvoNor.Tests/WebConsole/*Tests.cs \
-    tests/ZenvoNor.Tests/ActionSequenceParts/SyncLDAPUserTests.cs; do
+  for f in tests/ZenvoNor.Tests/WebConnector/*Tests.cs tests/ZenvoNor.Tests/WebConsole/*Tests.cs; do
     w=$(mktemp); web="$web $w"; ns=$(basename "$(dirname "$f")")
     run "$w" -class "ZenvoNor.Tests.$ns.$(basename "$f" .cs)" || rc=1
   done
+  # The LDAP sync's test runs outside a test AppDomain: Mono's System.DirectoryServices leaves connection
+  # threads behind, and in an AppDomain Mono has aborted the runner now and then while handing one's
+  # exception across (an assertion in call_unhandled_exception_delegate); outside one it hasn't.
+  w=$(mktemp); web="$web $w"
+  run "$w" -class ZenvoNor.Tests.ActionSequenceParts.SyncLDAPUserTests -noappdomain || rc=1
 else
   run "$xml" "$@"; rc=$?
 fi
