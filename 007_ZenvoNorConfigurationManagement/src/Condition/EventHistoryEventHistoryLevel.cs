@@ -38,34 +38,16 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         }
     }
 
+    // The event list's date is the history's AcceptDate: AcceptDate's filter under the target type 053 asks for.
     [ConditionAttribute(TargetType = ConditionTargetType.EventHistoryEventDate, ValueType = typeof(DateTime))]
-    public class EventHistoryEventDate : EventHistory
+    public class EventHistoryEventDate : AcceptDate
     {
         [ConditionInitializer]
         [SupportComparisonValidiate]
         public EventHistoryEventDate(ElementType elementType,
             ConditionFormulaType formula, DateTime value, ConditionUtility.ConditionPattern conditionPattern)
-            : base(elementType)
+            : base(elementType, formula, value, conditionPattern)
         {
-            this.SetParamForDateTime(formula, value, conditionPattern);
-        }
-
-        internal override void SetParam(ConditionFormulaType formula, object value, ConditionJoinType? join)
-        {
-            if (WhereParams == null)
-            {
-                WhereParams = new List<DataFilters>();
-            }
-            WhereParams.Add(new DataFilters()
-            {
-                Target = new WhereTargetData()
-                {
-                    TargetField = new TargetColumn("evthis.AcceptDate", ParamValueType, BitComparison, InitialValue),
-                    Formula = formula,
-                    ParamValue = value,
-                },
-                Join = join,
-            });
         }
     }
 
