@@ -17,9 +17,13 @@ namespace ZenvoNor.Tests.ActionSequenceParts
         private readonly M.Scenario template = new M.Scenario();
         private readonly M.ScenarioImage plain = new M.ScenarioImage();
         private readonly M.ScenarioImage copy = new M.ScenarioImage();
+        private readonly Reservation host;
 
         public ImagePartsTests()
         {
+            // the parts' locks reserve in the host's table, which the service holds in Host mode
+            try { this.host = new Reservation(MappedFileMode.Host); }
+            catch (System.IO.IOException) { } // another host (a running service) holds the table
             ZenvoNor.ActionSequence.ActionSequenceJobMain.Instance.Load();
             ListenerRegistry.GetInstance(typeof(IJobListener)).AddListener(JobListener.Instance);
             ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
@@ -42,6 +46,7 @@ namespace ZenvoNor.Tests.ActionSequenceParts
 
         public void Dispose()
         {
+            if (this.host != null) this.host.Dispose();
             using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
                 foreach (M.ScenarioImage image in tx.GetDao<Dao.ScenarioImage>().Enumerate(template))
