@@ -2094,8 +2094,9 @@ CREATE VIEW VIEW_RunningMachineWithDefinition AS
 -- FN_EnumerateParentGroup: the group and each group above it, the group first, one row each
 -- (ParentGroupId: that group's identifier, GroupPath: its name); FN_EnumerateParentGroupAndType the
 -- same with each group's type and subtype; FN_EnumerateGroupPath: the group's path, the names from
--- the top down divided by '\' (this tree's form: the shell's); FN_EnumeratePhysicalGroupPath the same
--- for a physical group (TBL_PhysicalGroupRelation: TargetId under PhysicalGroupId).
+-- the top down divided by '/' (the form its readers take: ServerGroup.GetFullPath's Slash form,
+-- ScenarioAssignment's and BatchCollector's paths); FN_EnumeratePhysicalGroupPath the same, divided by
+-- '\', for a physical group (TBL_PhysicalGroupRelation: TargetId under PhysicalGroupId).
 CREATE FUNCTION FN_EnumerateParentGroupAndType(groupid uuid)
 RETURNS TABLE (ParentGroupId uuid, GroupPath text, GroupType integer, SubType integer) LANGUAGE sql STABLE AS $$
     WITH RECURSIVE chain (Identifier, Name, Type, SubType, ParentGroupId, Depth) AS (
@@ -2112,7 +2113,7 @@ $$;
 CREATE FUNCTION FN_EnumerateGroupPath(groupid uuid)
 RETURNS TABLE (ParentGroupId uuid, GroupPath text) LANGUAGE sql STABLE AS $$
     SELECT (SELECT g.ParentGroupId FROM TBL_ServerGroup AS g WHERE g.Identifier = groupid),
-           string_agg(p.GroupPath, '\' ORDER BY p.Depth DESC)
+           string_agg(p.GroupPath, '/' ORDER BY p.Depth DESC)
     FROM (SELECT GroupPath, row_number() OVER () AS Depth FROM FN_EnumerateParentGroup(groupid)) AS p
     HAVING count(*) > 0
 $$;
