@@ -151,7 +151,7 @@ namespace ZenvoNor.UniversalConnector
 
         /// <summary>
         /// The additional check, called while the parameters are checked with each action key model (read as the
-        /// target resource type) and its parameter at each index that SetTargetForSkipParameterCheck skipped; it
+        /// jobs' model type, T) and its parameter at each index that SetTargetForSkipParameterCheck skipped; it
         /// throws on a wrong value.
         /// </summary>
         protected internal Action<ModelBase, object> AddOriginalAsParameterCheck
@@ -162,14 +162,13 @@ namespace ZenvoNor.UniversalConnector
                 {
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        var dao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.BatchCollector>();
                         foreach (KeyValuePair<Guid, object[]> paramset in this.paramsets)
                         {
                             foreach (int index in this.skippedParameterIndexes)
                             {
                                 if (index < paramset.Value.Length)
                                 {
-                                    value(dao.GetTargetModel(paramset.Key, this.TargetResourceType), paramset.Value[index]);
+                                    value(this.GetModelFromActionKeyModelId(session, paramset.Key), paramset.Value[index]);
                                 }
                             }
                         }
