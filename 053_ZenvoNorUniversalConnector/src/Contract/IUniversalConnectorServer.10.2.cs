@@ -9,24 +9,38 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void AssignLogicalMachine(Guid logicalMachineId, Guid physicalMachineId, string profileName, bool isForce);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ReleaseLogicalMachine(Guid machineIdentifier, bool isForce);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Machine GetPhysicalMachine(Guid logicalMachineId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Machine GetLogicalMachine(Guid physicalMachineId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         IEnumerable<Machine> EnumerateLogicalMachine();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Dictionary<MachineDetail, MachineDetail> EnumerateLogicalMachineDetail();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Dictionary<MachineDetail, MachineDetail> GetLogicalMachineDetail(Guid machineIdentifier);
     }
 }

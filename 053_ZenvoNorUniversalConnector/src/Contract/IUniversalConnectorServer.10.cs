@@ -26,48 +26,78 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string MigrateVMByPath(string serverGroupPath, string machineName, string vmsName, bool isMove, bool autoPowerOn);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         ReadOnlyCollection<GroupInfo> GetGroupList();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineCollection GetMachineList(string groupPath);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         ReadOnlyCollection<string> GetSoftwareList(string groupPath);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         ReadOnlyCollection<GroupInfo> GetPolicyList(string groupPath);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         ServerGroup SearchPolicy(string groupName, string policyName);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void ChangeUserPassword(string userName, string oldPass, string newPass);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string PowerOnMachine(Guid[] machineIds);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string PowerOffMachine(Guid[] machineIds);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ResetMachine(Guid[] machineIds);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ForceResetMachine(Guid[] machineIds);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string PowerCycleMachine(Guid[] machineIdentifierList);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string DumpMachine(Guid[] machineIdentifierList);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string AcpiShutdownMachine(Guid[] machineIdentifierList);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string LedTurnOnMachine(Guid[] machineIdentifierList);
     }
 }

@@ -11,12 +11,18 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string DeleteRunningVirtualMachines(Guid groupId, List<Guid> hostIdList, bool deleteDisk);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string CopyVirtualMachine(Machine copyMahine, Guid sourceMachineId, Guid vmsMachineId, Guid datastoreId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         IEnumerable<MachineDetail> EnumerateMachineDetailByDiskVolumeId(Guid diskvolumeId);
     }
 }

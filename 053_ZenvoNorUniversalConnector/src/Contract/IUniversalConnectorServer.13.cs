@@ -12,21 +12,33 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineProfile GetLogicalMachineProfile(Guid serverDefinitionId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void CreateLogicalMachineProfile(Guid serverDefinitionId, MachineProfile profile, bool forceUpdate);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateLogicalMachineProfile(Guid serverDefinitionId, MachineProfile machineProfile);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateLogicalMachineProfileWithCreate(Guid serverDefinitionId, MachineProfile machineProfile);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteLogicalMachineProfile(Guid serverDefinitionId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         IEnumerable<MachineProfile> EnumerateNamedMachineProfile();
     }
 }

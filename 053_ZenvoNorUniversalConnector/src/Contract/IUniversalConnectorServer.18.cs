@@ -25,27 +25,43 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineDetailCollection Search(string searchString, bool isRunningMachine);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         ZenvoNor.DataAccess.TreeNodeItem[] EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType viewType);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         ZenvoNor.DataAccess.TreeNodeItem[] EnumerateTreeNodeItemAll(ZenvoNor.DataAccess.ViewType viewType);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         ZenvoNor.DataAccess.TreeNodeItem[] EnumerateChildTreeNodeItem(ZenvoNor.DataAccess.ViewType viewType, Guid targetIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         ManagementServerInformation[] EnumerateManagementServer();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void CreateManagementServer(ManagementServerInformation managementServerInformation);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateManagementServer(ManagementServerInformation managementServerInformation, bool updatePassword);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteManagementServer(string[] managementServerNameList);
 
         [OperationContract]
@@ -55,15 +71,23 @@ namespace ZenvoNor.UniversalConnector
         ZenvoNor.Model.GroupMachineSummary GetGroupMachineSummary();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         OsNameInformation[] EnumerateOsNameInformation(OperatingSystemType type);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         TimeZoneInformation[] EnumerateTimeZones();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         TimeZoneInformation GetTimeZoneByDisplay(string display);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Dictionary<string, string> GetViewSummary(ZenvoNor.DataAccess.ViewType viewType);
     }
 }

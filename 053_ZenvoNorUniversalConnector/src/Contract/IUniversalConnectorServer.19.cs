@@ -19,9 +19,13 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Dictionary<string, string> GetConsoleInfo(Guid machineIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateRunningGroupOfHost(Guid sourceServerGroupIdentifier, Guid destinationServerGroupIdentifier, Guid serverDefinitionIdentifier);
     }
 }

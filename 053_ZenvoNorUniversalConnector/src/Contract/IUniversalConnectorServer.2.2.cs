@@ -3,12 +3,15 @@
 using System.ServiceModel;
 namespace ZenvoNor.UniversalConnector
 {
+    using System;
     using System.Collections.Generic;
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         IEnumerable<ManagementLogHistory> EnumerateLogHistoryAll(EventHistoryLevel level, Dictionary<string, string> searchKey);
     }
 }

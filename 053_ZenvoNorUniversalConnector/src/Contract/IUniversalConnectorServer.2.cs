@@ -27,9 +27,13 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         String DeleteResourceFromPool(Guid serverGroupIdentifier, List<KeyValuePair<Guid, Guid>> targetList);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         String AssignResource( Guid serverGroupIdentifier, Guid machineIdentifier, Guid serverDefinitionIdentifier, bool isSoftwareInstall, Guid resourcePoolId, bool scaleoutFlag);
     }
 }

@@ -29,9 +29,13 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void MoveTreeNodes(ViewType viewType, Guid[] targetIdentifierList, Guid destinationIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteMachine(Guid[] machineIdentifierList);
     }
 }

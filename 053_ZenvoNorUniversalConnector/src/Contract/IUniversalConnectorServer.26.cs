@@ -27,33 +27,53 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineDetailCollection EnumerateUnusedMachineDetail(Guid serverGroupIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineDetailCollection EnumerateMachineDetailByVMServerMachineId(Guid machineIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineCollection EnumerateVMServerByGroupInfo(Guid hostIdentifier, Guid vmModelGroupIdentifier, Guid resourcePoolId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineDetailCollection EnumerateDeletableMachineDetail();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineDetailCollection EnumerateMachineDetailByManagedStatus(ManagedStatus managedStatus);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineDetail GetVMServerMachineByVMMachineId(Guid machineIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string GetVMServerNameByMachineId(Guid machineIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         PartsCollection EnumeratePartsByMachineId(Guid machineIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         PartsCollection EnumeratePartsByMachineIdAndType(Guid machineIdentifier, PartsType partsType);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         PartsCollection EnumerateUnusedPartsByType(PartsType partsType);
     }
 }

@@ -15,6 +15,8 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string UpdateVLAN(DeviceVlan deviceVlan, DevicePort[] portList, Guid switchIdentifier, TrafficShapingPolicy trafficshappingPolicy);
     }
 }

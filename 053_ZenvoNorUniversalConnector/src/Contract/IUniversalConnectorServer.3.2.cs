@@ -12,21 +12,33 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         List<HardwarePartsStatus> EnumerateHardwarePartsStatus(Guid machineId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateHardwarePartsStatusByEnum(Guid machineId, HardwarePartsStatusName partsName, HardwarePartsState status);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateHardwarePartsStatusByString(Guid machineId, string partsName, string status);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         List<HardwarePartsStatusHistory> EnumerateHardwarePartsStatusHistory(HardwarePartsStatus partsStatus);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         List<HardwarePartsStatusHistory> EnumerateHardwarePartsStatusHistoryAll(Guid machineId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteHardwarePartsStatus(Guid machineId, string[] partsNames);
     }
 }

@@ -20,30 +20,48 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteRoleInfo(Guid[] roleInfoIdentifierList);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         RoleInfo[] EnumerateRoleInfo();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         RoleInfo[] EnumerateRoleInfoByUserAccountId(Guid userAccountIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         RoleInfo[] EnumerateUnusedRoleInfoByUserAccountId(Guid userAccountIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         RoleInfo[] EnumerateRoleInfoByGroupId(Guid groupIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         RoleInfo[] EnumerateUnusedRoleInfoByGroupId(Guid groupIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void SetRoleInfoToUser(Guid userAccountIdentifier, Guid[] roleInfoIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void SetRoleInfoToGroup(Guid groupIdentifier, Guid[] roleInfoIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         ServerGroupCollection EnumerateGroupByRoleInfoId(Guid roleInfoIdentifier);
     }
 }

@@ -19,33 +19,50 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string DeleteVLAN(Guid[] deviceVlanIdentifierList, Guid switchIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         DeviceVlan QueryVLAN(Guid vLANIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         DeviceVlanCollection EnumerateVLANBySwitchId(Guid switchIdentifier);
 
         // A VM server that isn't one is refused with an ArgumentException (the shell's vm create
         // answers it); Mono's WCF carries a fault's detail only when declared.
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         DeviceVlanCollection EnumerateDeviceVlanByVMServerId(Guid vmsMachineIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         DevicePortCollection EnumerateDevicePortByVlanId(Guid deviceVlanIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         DevicePortCollection EnumerateDevicePortBySwitchId(Guid switchIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         DevicePortCollection EnumerateUnusedDevicePortBySwitchId(Guid switchIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         DevicePortCollection EnumerateDevicePortByMachineId(Guid machineIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         DevicePortCollection EnumerateDevicePortByPartsId(Guid partsIdentifier);
     }
 }

@@ -26,42 +26,68 @@ namespace ZenvoNor.UniversalConnector {
 	partial interface IUniversalConnectorServer
 	{
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    string CreateTemplate(Model.Scenario template, CustomProfile customProfile, Machine machineVM, Guid managerIdentifier, Guid diskPartitionIdentifier, string snapshotName, string scenarioImageName, bool isFixedReplica, bool isModeVm, string rootPassword);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    string DeleteSoftware(Guid softwareIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    Scenario QuerySoftware(Guid softwareIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    ScenarioCollection EnumerateSoftware();
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    InstalledSoftwareCollection EnumerateInstalledSoftwareByMachineId(Guid machineIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    SoftwareDetail GetSoftwareDetailBySoftwareId(Guid scenarioIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    SoftwareDetail[] EnumerateSoftwareDetailByMachineId(Guid machineIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    SoftwareDetail[] EnumerateSoftwareDetailByServerGroupId(Guid serverGroupIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    SoftwareDetail[] EnumerateSoftwareDetailByServerDefinitionId(Guid serverDefinitionIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    SoftwareDetail[] EnumerateSoftwareDetailByVirtualManagerId(Guid virtualManagerIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    SoftwareDetail[] EnumerateSoftwareDetailByDataCenterId(Guid dataCenterIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    SoftwareDetail[] EnumerateSoftwareDetailByVMServerId(Guid vmsMachineIdentifier);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    SoftwareDetail[] EnumerateUpdateSoftwareDetailByMachineId(Guid machineIdentifier);
 	}
 }

@@ -27,12 +27,18 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateSoftwareDetail(SoftwareDetail softwareDetail, bool isUpdateRootPassword);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void SetSoftwareAll(Guid targetIdentifier, ScenarioRelationCollection scenarioRelationList);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Dictionary<string, string> GetSoftwareSummary();
     }
 }

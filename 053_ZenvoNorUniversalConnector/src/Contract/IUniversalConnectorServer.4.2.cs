@@ -11,6 +11,8 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         IEnumerable<Guid> EnumerateHostIdBySmartGroupPath(string groupPath, string smartGroupPath);
     }
 }

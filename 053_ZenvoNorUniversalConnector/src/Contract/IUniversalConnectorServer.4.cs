@@ -19,12 +19,18 @@ namespace ZenvoNor.UniversalConnector {
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         String MoveVirtualMachine( Guid sourceVMServerIdentifier, Guid destinationVMServerIdentifier, Guid[] machineIdentifierList, Guid vmfsIdentifier, bool isMigrate, bool isMove, bool isFailover, bool autoPowerOn, bool isMigrateWithSuspend, bool isMoveWithShutdown, bool isMoveOnlySystemDisk, bool ignorePlacementRule);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         String RecoverFailover(Guid sourceVMServerId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Guid[] SetMaintenanceMode(Guid[] machineIdentifierList, MaintenanceStatus maintenanceStatus);
     }
 }

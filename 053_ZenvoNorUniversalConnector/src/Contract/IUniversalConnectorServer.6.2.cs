@@ -10,30 +10,48 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineAccount QueryMachineAccount(Guid machineAccountId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineAccount QueryMachineAccountByParentId(Guid parentId, ConnectType type);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineAccount[] EnumerateMachineAccount();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineAccount[] EnumerateMachineAccountByParentId(Guid parentId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineAccount[] EnumerateMachineAccountRelatedHost();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineAccount[] EnumerateMachineAccountByGroup(Guid groupId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void CreateMachineAccountDefinition(Guid serverDefinitionId, MachineAccount machineAccount, Protocol[] protocols, bool isOverwrite);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateMachineAccountDefinition(Guid serverDefinitionId, MachineAccount machineAccount, KeyValuePair<Protocol, bool>[] protocolList);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteMachineAccountDefinition(Guid serverDefinitionId, ConnectType[] connectTypes);
     }
 }

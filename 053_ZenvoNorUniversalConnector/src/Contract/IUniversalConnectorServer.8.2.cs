@@ -9,15 +9,23 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         IEnumerable<MachineDetail> EnumerateReplicaMachineDetailByScenarioImageId(Guid scenarioImageId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineDetail GetMasterReplicaMachineDetailByScenarioImageId(Guid scenarioImageId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         int GetDifferentialCloneInstalledCount(Guid scenarioImageId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         IEnumerable<MachineDetail> EnumerateDifferentialCloneVMByScenarioImageId(Guid scenarioImageId);
     }
 }

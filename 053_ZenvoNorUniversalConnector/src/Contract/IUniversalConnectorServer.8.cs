@@ -23,24 +23,38 @@ namespace ZenvoNor.UniversalConnector
 	partial interface IUniversalConnectorServer
 	{
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    String PoolMachineAtGroupByPath(string serverGroupPath, string machineName, int number);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    String PowerOffMachineByPath(String serverGroupPath, String[] machineNameList);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    String RebootMachineByPath(String serverGroupPath, String[] machineNameList, bool isQuick);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    String PowerOnMachineByPath(String serverGroupPath, String[] machineNameList, bool isQuick);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    String DistributeSoftwareByPath(String serverGroupPath, bool isCompulsion, bool isSequential, String software);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    String DistributeSoftwareToMachineByPath(String serverGroupPath, String machineName, bool isCompulsion, bool isSoft, String software);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    String SetMaintenanceStatusByGroupPath(bool status, String serverGroupPath, String machineName);
 	}
 }

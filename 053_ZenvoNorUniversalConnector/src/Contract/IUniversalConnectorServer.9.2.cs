@@ -11,42 +11,67 @@ namespace ZenvoNor.UniversalConnector
     {
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         MachineProfile GetMachineProfile(ElementType type, Guid targetId, Guid modelId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void SetMachineProfile(ElementType type, Guid targetId, MachineProfile machineProfile);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ReconstructMachine(IEnumerable<Guid> machineIds, Dictionary<string, int> info);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string RevertMachine(IEnumerable<Guid> machineIds, Dictionary<string, int> info);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ApplyMachineProfile(IEnumerable<Guid> machineIds, Dictionary<string, int> info);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ChangeMachineConfiguration(Guid[] machineIds, MachineProfile machineProfile);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ChangeMachineConfigurationWithInfo(Guid[] machineIds, MachineProfile machineProfile, Dictionary<string, int> info);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void ChangeMachineStatus(Guid[] machineIds, string mode);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Dictionary<Guid, List<MachineDetail>> EnumerateVirtualMachineByDiskPartitionId(Guid[] diskpartitionIds);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Dictionary<Guid, List<MachineDetail>> EnumerateVirtualMachineByDiskPartitionIdBySystemDisk(Guid[] diskpartitionIds);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string RegisterMachine(Guid physicalGroupId, Guid uuid, string name, string mac, string dpmAddress);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string RegisterMachineForce(Guid physicalGroupId, Guid uuid, string name, string mac, string dpmAddress);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string UnregisterMachine(Guid[] machineIds);
     }
 }

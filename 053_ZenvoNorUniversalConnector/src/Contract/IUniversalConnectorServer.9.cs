@@ -17,18 +17,28 @@ namespace ZenvoNor.UniversalConnector
 	partial interface IUniversalConnectorServer
 	{
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    string DistributeSoftwareToMachineByName(string machineName, string software);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    string CreateVMByPath(string serverGroupPath, string vmName, string vmsName, string vmfsName, string netInfo);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    string MoveVMByPath(string serverGroupPath, string vmName, string netInfo);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    string DeleteVMByPath(string serverGroupPath, string vmName, bool deleteDisk);
 
 	    [OperationContract]
+	    [FaultContract(typeof(ArgumentException))]
+	    [FaultContract(typeof(ExecuteException))]
 	    string RemoveVMByPath(string serverGroupPath, string vmName);
 	}
 }

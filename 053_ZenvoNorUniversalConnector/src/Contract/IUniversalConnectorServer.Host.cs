@@ -15,15 +15,23 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void MoveHost(Guid[] hostIds, Guid destinationModelId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void CreateIPAddressDefinition( Guid serverDefinitionIdentifier, Model.IpAddressDefinition ipAddressDefinition);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateIPAddressDefinition(Model.IpAddressDefinition ipAddressDefinition);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteIPAddressDefinition(Guid iPAddressDefinitionIdentifier);
     }
 }

@@ -13,54 +13,88 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Model.ServiceProfile GetServiceProfile(Model.ServerDefinition model);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void CreateServiceProfile(Model.ServiceProfile model);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateServiceProfile(Model.ServiceProfile model);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteServiceProfile(Model.ServiceProfile model);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Dictionary<Guid, int> GetSmartGroupMachineCountByManagedStatus(Guid[] smartGroupIds, ManagedStatus managedStatus);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Dictionary<Guid, int> GetSmartGroupMachineCountByMachineType(Guid[] smartGroupIds, MachineType machineType, RunningStatus? runningStatus);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Model.SmartGroupCondition GetSmartGroupCondition(Guid smartGroupId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Model.SmartGroupDetail[] EnumerateSmartGroup(string groupPath);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void CreateSmartGroup(Guid parentGroupId, Model.PhysicalGroup smartGroup, Model.SmartGroupCondition smartGroupCondition);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void UpdateSmartGroup(Guid parentGroupId, Model.PhysicalGroup smartGroup, Model.SmartGroupCondition smartGroupCondition);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteSmartGroup(Guid smartGroupId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void CopySmartGroup(Guid[] smartGroupIds);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void CreateSmartGroupEx(string smartGroupPath, string join, string target, string formula, string[] values);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void DeleteSmartGroupEx(string groupPath, bool isLump);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void ImportSmartGroup(string fileName, string groupPath);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         void ExportSmartGroup(string fileName, string groupPath);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Guid[] GetTargetGroup(string groupPath);
     }
 }

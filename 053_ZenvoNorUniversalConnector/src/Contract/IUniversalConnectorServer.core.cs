@@ -27,33 +27,53 @@ namespace ZenvoNor.UniversalConnector
     partial interface IUniversalConnectorServer
     {
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Manager GetVirtualManagerByDataCenterId(Guid dataCenterIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Manager GetVirtualManagerByVMServerMachineId(Guid vmServerMachineIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         Manager GetVirtualManagerByVMMachineId(Guid vmMachineIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         PlacementRestriction[] EnumeratePlacementRestriction();
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         PlacementRestrictionDetail[] EnumeratePlacementRestrictionDetailByGroupId(Guid groupID);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ApplyOptimizedPlacementRule(Guid groupId, Guid hostId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ConnectVirtualMachineServer(Guid[] vmsMachineIds);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string ReconstructImage(Guid[] scenarioImageIds);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         string GetDefaultImageName(Guid machineId, Guid softwareId);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
+        [FaultContract(typeof(ExecuteException))]
         SoftwareDetail GetSoftwareDetailByScenarioImageId(Guid scenarioImageId);
     }
 }
