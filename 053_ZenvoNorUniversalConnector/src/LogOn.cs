@@ -699,7 +699,7 @@ namespace ZenvoNor.UniversalConnector
 
 				GeneralParameter parameter = Utility.GetGeneralParameter(tran, MaxLoginAttemptsKey);
 				int maxNum = 0;
-				if (!int.TryParse(parameter.Value, out maxNum)) { return false; }
+				if (parameter == null || !int.TryParse(parameter.Value, out maxNum)) { return false; }
 
 				if (targetUser.InvalidLoginAttempts < int.MaxValue)
 				{
