@@ -1,0 +1,108 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using System.Threading;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.Tests.UniversalConnector
+{
+    // 053's service contract as 001's clients meet it: the operations they call and the faults the connector's
+    // wrappers hand on (Mono's WCF passes a client only the faults an operation declares).
+    public class ConnectorContractTests
+    {
+        private static NetTcpBinding Binding()
+        {
+            return new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue };
+        }
+
+        // Hosts the connector on a free port of 127.0.0.1 on a thread of its own (Mono's opens leave an
+        // ambient transaction on the opening thread) and runs the work with an administrator's client.
+        internal static void WithAdmin(Action<global::UniversalConnectorServerClient> work)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
+            Exception failure = null;
+            Thread worker = new Thread(() =>
+            {
+                try
+                {
+                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), Binding(), "");
+                    host.Open();
+                    try
+                    {
+                        var client = new global::UniversalConnectorServerClient(Binding(), new EndpointAddress(address));
+                        client.LogOn("admin", "admin", null);
+                        work(client);
+                        client.Abort();
+                    }
+                    finally
+                    {
+                        host.Close();
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            worker.Start();
+            worker.Join();
+            if (failure != null)
+            {
+                throw new Exception("connector work failed", failure);
+            }
+        }
+
+        [Fact]
+        public void TheServiceContractServesEveryOperationOfTheClientsContract()
+        {
+            var served = ContractDescription.GetContract(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer)).Operations.Select(o => o.Name);
+            var called = ContractDescription.GetContract(typeof(global::IUniversalConnectorServer)).Operations.Select(o => o.Name);
+
+            Assert.Empty(called.Except(served));
+        }
+
+        // Scale-in (ReleaseResource without machines): a group that doesn't exist is refused with an
+        // ArgumentException, a category's scale-in job fails for want of a job manager (another kind).
+        [Fact]
+        public void ARefusalReachesTheClientAsArgumentFaultAndAnotherFailureAsExecuteFault()
+        {
+            ServerGroup category = new ServerGroup { Name = "fault-" + Guid.NewGuid().ToString("N").Substring(0, 8), Type = ServerGroupType.Category };
+            Exception refused = null, failed = null;
+            try
+            {
+                WithAdmin(client =>
+                {
+                    client.CreateGroup(category);
+                    category = client.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, category.Name);
+                    refused = Record.Exception(() => client.ReleaseResource(Guid.NewGuid(), null, true, true, true, true));
+                    failed = Record.Exception(() => client.ReleaseResource(category.Identifier, null, true, true, true, true));
+                });
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    foreach (ServerGroup group in tx.GetDao<Dao.ServerGroup>().Enumerate().Where(g => g.Name == category.Name).ToList())
+                    {
+                        tx.GetDao<Dao.ServerGroup>().Delete(group);
+                    }
+                    tx.Commit();
+                }
+            }
+
+            Assert.Equal(global::ZenvoNor.UniversalConnector.Resource.ArgumentExceptionMessageGroupNotFound, Assert.IsType<FaultException<ArgumentException>>(refused).Detail.Message);
+            Assert.Equal(global::ZenvoNor.Core.Resource.NoModulePerformsJob, Assert.IsType<FaultException<global::ZenvoNor.UniversalConnector.ExecuteException>>(failed).Detail.Message);
+        }
+    }
+}
