@@ -116,7 +116,7 @@ namespace ZenvoNor.UniversalConnector
             var id = new CreateHostProfile(hostProfile, updatePasswords).Invoke();
             // The created id is read back as a HostProfile, so the caller receives the stored
             // profile.
-            return new GetHostProfile(ElementType.MachineProfile, id).Invoke();
+            return new GetHostProfile(ElementType.CustomProfile, id).Invoke();
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace ZenvoNor.UniversalConnector
         {
             var id = new UpdateHostProfile(hostProfile, updatePasswords).Invoke();
             // The update returns an id, and the profile is read again under that id.
-            return new GetHostProfile(ElementType.MachineProfile, id).Invoke();
+            return new GetHostProfile(ElementType.CustomProfile, id).Invoke();
         }
     }
 }
