@@ -69,6 +69,10 @@ namespace TdsServer
         /// <summary>
         /// A statement's WITH list whose CTEs name themselves in their own body (T-SQL's recursive CTE)
         /// becomes PostgreSQL's WITH RECURSIVE; a WITH list without such a CTE stays as it is.
+        /// T-SQL takes several anchor members, then several recursive members, all joined by UNION ALL;
+        /// PostgreSQL takes one recursive term after the anchors, naming the CTE once: several recursive
+        /// members become that term as a subquery whose own WITH of the same name reads the CTE once
+        /// (each member still reads the rows of the step before, as in SQL Server).
         /// </summary>
         private static string Recursive(string sql)
         {
@@ -77,8 +81,10 @@ namespace TdsServer
             {
                 return sql;
             }
+            bool recursive = false;
             int at = with.Index + with.Length;
             Regex cte = new Regex(@"\G\s*,?\s*(\w+)\s*(?:\([^()]*\)\s*)?AS\s*\(", RegexOptions.IgnoreCase);
+            Regex union = new Regex(@"\G\bUNION\s+ALL\b", RegexOptions.IgnoreCase);
             for (Match m = cte.Match(sql, at); m.Success; m = cte.Match(sql, at))
             {
                 int depth = 1, end = m.Index + m.Length;
@@ -87,13 +93,31 @@ namespace TdsServer
                     depth += sql[end] == '(' ? 1 : sql[end] == ')' ? -1 : 0;
                 }
                 string body = sql.Substring(m.Index + m.Length, end - m.Index - m.Length);
-                if (Regex.IsMatch(body, @"(?<![\w""@.])" + Regex.Escape(m.Groups[1].Value) + @"(?![\w""])", RegexOptions.IgnoreCase))
+                Match self = Regex.Match(body, @"(?<![\w""@.])" + Regex.Escape(m.Groups[1].Value) + @"(?![\w""])", RegexOptions.IgnoreCase);
+                if (self.Success)
                 {
-                    return sql.Insert(with.Groups[1].Index + with.Groups[1].Length, " RECURSIVE");
+                    recursive = true;
+                    // The first recursive member begins after the last UNION ALL of the body's own level before it.
+                    int cut = -1;
+                    bool more = false;
+                    depth = 0;
+                    for (int i = 0; i < body.Length; i++)
+                    {
+                        depth += body[i] == '(' ? 1 : body[i] == ')' ? -1 : 0;
+                        Match u = depth == 0 ? union.Match(body, i) : Match.Empty;
+                        cut = u.Success && i < self.Index ? i + u.Length : cut;
+                        more |= u.Success && i > self.Index;
+                    }
+                    if (cut > 0 && more)
+                    {
+                        string name = m.Groups[1].Value, open = " SELECT * FROM (WITH " + name + " AS (SELECT * FROM " + name + ")", close = ") AS recursive_members";
+                        sql = sql.Insert(end - 1, close).Insert(m.Index + m.Length + cut, open);
+                        end += open.Length + close.Length;
+                    }
                 }
                 at = end;
             }
-            return sql;
+            return recursive ? sql.Insert(with.Groups[1].Index + with.Groups[1].Length, " RECURSIVE") : sql;
         }
 
         private static string Code(string s)
