@@ -427,8 +427,8 @@ namespace ZenvoNor.UniversalConnector {
                 var wkServerGroup = dao.Read(parentDetail.GroupId);
 
                 // 物理グループ、カテゴリグループ以外はエラー
-                if (wkServerGroup.Type != ServerGroupType.NormalGroup &&
-                    wkServerGroup.Type != ServerGroupType.CategoryGroup) {
+                if (wkServerGroup.Type != ServerGroupType.General &&
+                    wkServerGroup.Type != ServerGroupType.Category) {
 
                     // 指定されたグループが見つからない。
                     throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Resource.ArgumentExceptionMessageGroupNotFound, specifiedParent));
