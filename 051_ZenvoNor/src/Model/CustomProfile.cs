@@ -126,7 +126,7 @@ namespace ZenvoNor.Model
 				return this.m_NetworkCustomDefinitions; 
 			} 
 			private set { 
-				this.m_NetworkCustomDefinitions = value; 
+				this.m_NetworkCustomDefinitions = value == null ? null : new List<NetworkCustomDefinition>(value); 
 			} 
 		}
 
@@ -145,7 +145,7 @@ namespace ZenvoNor.Model
 				return this.m_FirstLogonCommands;
 			} 
 			private set {
-				this.m_FirstLogonCommands = value;
+				this.m_FirstLogonCommands = value == null ? null : new List<FirstLogonCommand>(value);
 			} 
 		}
 
@@ -315,7 +315,7 @@ namespace ZenvoNor.Model
             }
             private set
             {
-                this.m_OsServiceProfiles = value;
+                this.m_OsServiceProfiles = value == null ? null : new List<OsServiceProfile>(value);
             }
         }
 

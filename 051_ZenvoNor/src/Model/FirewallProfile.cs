@@ -134,7 +134,7 @@ namespace ZenvoNor.Model
             // can still assign it when reading.
             private set
             {
-                m_PacketFilteringProfiles = value;
+                m_PacketFilteringProfiles = value == null ? null : new List<PacketFilteringProfile>(value);
             }
         }
     }

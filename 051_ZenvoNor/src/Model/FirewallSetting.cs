@@ -113,7 +113,7 @@ namespace ZenvoNor.Model
             // a setter, so it never reaches AddDiff.
             private set
             {
-                m_FirewallProfiles = value;
+                m_FirewallProfiles = value == null ? null : new List<FirewallProfile>(value);
             }
         }
     }

@@ -466,7 +466,7 @@ namespace ZenvoNor.Model
 			// Outside this class, callers can only change the contents of the list. The data
 			// contract serializer can still assign it through this private setter.
 			private set{
-				m_TrafficShapingPolicies = value;
+				m_TrafficShapingPolicies = value == null ? null : new System.Collections.Generic.List<ZenvoNor.Model.TrafficShapingPolicy>(value);
 			}
 		}
 		private System.Collections.Generic.IList<ZenvoNor.Model.TrafficShapingPolicy> m_TrafficShapingPolicies = new System.Collections.Generic.List<ZenvoNor.Model.TrafficShapingPolicy>();

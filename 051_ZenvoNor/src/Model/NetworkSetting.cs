@@ -49,7 +49,7 @@ namespace ZenvoNor.Model
         /// </summary>
         [DataMember]
         public System.Collections.Generic.IList<VlanDefinition> VlanDefinitions { get {
-            // The private setter, used when deserializing, stores the given list as is. A null
+            // The private setter, used when deserializing, keeps the serializer's array as a list. A null
             // list is replaced with an empty one on read. The same pattern applies to the other
             // lists below.
             if(m_VlanDefinitions == null)
@@ -58,7 +58,7 @@ namespace ZenvoNor.Model
             }
             return m_VlanDefinitions;
             
-        } private set {  m_VlanDefinitions = value;
+        } private set {  m_VlanDefinitions = value == null ? null : new System.Collections.Generic.List<VlanDefinition>(value);
             } }
         /// <summary>
         /// ネットワーク定義ファイルで定義する、ネットワーク接続するNICの数です。
@@ -81,7 +81,7 @@ namespace ZenvoNor.Model
             }
             return m_IpAddressPools;
             
-        } private set {  m_IpAddressPools = value;
+        } private set {  m_IpAddressPools = value == null ? null : new System.Collections.Generic.List<IpAddressPool>(value);
             } }
         /// <summary>
         /// ネットワーク定義ファイルで定義する、ファイアウォールの情報です。
@@ -94,7 +94,7 @@ namespace ZenvoNor.Model
             }
             return m_FirewallSettings;
             
-        } private set {  m_FirewallSettings = value;
+        } private set {  m_FirewallSettings = value == null ? null : new System.Collections.Generic.List<FirewallSetting>(value);
             } }
         /// <summary>
         /// ネットワーク定義ファイルで定義するVTN設定の情報です。
@@ -134,7 +134,7 @@ namespace ZenvoNor.Model
             }
             return m_RouterDefinitions;
             
-        } private set {  m_RouterDefinitions = value;
+        } private set {  m_RouterDefinitions = value == null ? null : new System.Collections.Generic.List<RouterDefinition>(value);
             } }
     }
 }

@@ -129,7 +129,7 @@ namespace ZenvoNor.Model
             // still assign it. Items added do not get VirtualTenantNetworkDefinitionId set.
             private set
             {
-                m_VirtualBridgeDefinitions = value;
+                m_VirtualBridgeDefinitions = value == null ? null : new List<VirtualBridgeDefinition>(value);
             }
         }
 
