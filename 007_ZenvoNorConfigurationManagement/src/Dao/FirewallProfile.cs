@@ -96,6 +96,25 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 		}
 
 		/// <summary>
+		/// ファイアウォールプロファイルモデルを、そのパケットフィルタリングプロファイルとともに列挙する
+		/// (Update writes a profile's rules again from its model, so a profile is read with them).
+		/// </summary>
+		/// <returns>ファイアウォールプロファイルモデルの列挙</returns>
+		public override IEnumerable<ZenvoNor.Model.FirewallProfile> Enumerate()
+		{
+			List<ZenvoNor.Model.FirewallProfile> profiles = new List<ZenvoNor.Model.FirewallProfile>(base.Enumerate());
+			PacketFilteringProfile dao = this.Session.GetDao<PacketFilteringProfile>();
+			foreach (ZenvoNor.Model.FirewallProfile profile in profiles)
+			{
+				foreach (ZenvoNor.Model.PacketFilteringProfile rule in dao.Enumerate(profile))
+				{
+					profile.PacketFilteringProfiles.Add(rule);
+				}
+			}
+			return profiles;
+		}
+
+		/// <summary>
 		/// 指定したファイアウォール設定に関連付けられた
 		/// ファイアウォールプロファイルモデルを列挙する
 		/// </summary>

@@ -82,10 +82,18 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
         }
 
         public IEnumerable<Model.IpAddressPool> Enumerate(Model.Network model) {
-            return EnumerateModel<Model.IpAddressPool>(() => {
+            List<Model.IpAddressPool> pools = new List<Model.IpAddressPool>(EnumerateModel<Model.IpAddressPool>(() => {
                 Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
                 return ((TBL_IpAddressPoolTableAdapter)TableAdapter).Enumerate(model);
-            });
+            }));
+            // A network's pools are read with their ranges, which Update matches against the stored ones.
+            IpAddressRange dao = Session.GetDao<IpAddressRange>();
+            foreach (Model.IpAddressPool pool in pools) {
+                foreach (Model.IpAddressRange range in dao.Enumerate(pool)) {
+                    pool.IpAddressRanges.Add(range);
+                }
+            }
+            return pools;
         }
 
         /// <summary> サーバが直接属するサーバグループのIPアドレスプールを検索する </summary>
