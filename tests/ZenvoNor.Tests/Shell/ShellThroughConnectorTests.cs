@@ -86,6 +86,38 @@ namespace ZenvoNor.Tests.Shell
             }
         }
 
+        // The shell's account, with the values MainShell holds, an administrator role and the description by which 053
+        // knows the shell's system account, as build/ssc/shell-account-add.cs writes it: the connector refuses '<' and
+        // '>' in a user name, so the unfilled placeholder is written through the CMDB's DAO.
+        private static void RegisterShellAccount(string roleName)
+        {
+            Guid roleId = CreateAdministratorRole(roleName);
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                var user = new UserAccount { Name = ShellUserName, Password = global::ZenvoNor.Encoding.Encode(ShellPassword), CertificationType = CertificationType.LocalUser, Type = UserType.User, Authority = UserAccountType.Administrators, Description = "SystemCenterSuperUser_PrivateInternalProduct" };
+                tx.GetDao<Dao.UserAccount>().Create(user);
+                tx.GetDao<Dao.RoleRelation>().Create(new RoleRelation(roleId, user.Identifier) { IsTakeOverRole = true, TargetResourceId = Guid.Empty, TargetType = "all" });
+                tx.Commit();
+            }
+        }
+
+        // Runs the shell once for each argument line against a connector hosted here, with the shell's account.
+        private static string[] RunShellLines(string roleName, params string[] lines)
+        {
+            var outputs = new System.Collections.Generic.List<string>();
+            RegisterShellAccount(roleName);
+            WithConnector(address =>
+            {
+                foreach (string arguments in lines)
+                {
+                    string output;
+                    int code = RunShell(address, arguments, out output);
+                    outputs.Add("Exit " + code + ": " + output);
+                }
+            });
+            return outputs.ToArray();
+        }
+
         // Removes what a test made, so that the CMDB holds no administrator again (the connector takes
         // admin/admin only then, and other tests rely on it).
         private static void Remove(string userName, string roleName, string groupName)
@@ -168,17 +200,7 @@ namespace ZenvoNor.Tests.Shell
                     admin.Close();
                 });
 
-                // The shell's account, with the values MainShell holds and an administrator role, as the
-                // connector's CreateUserAccount writes it: the connector refuses '<' and '>' in a user name, so
-                // the unfilled placeholder is written through the CMDB's DAO.
-                Guid roleId = CreateAdministratorRole("shell-admins");
-                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
-                {
-                    var user = new UserAccount { Name = ShellUserName, Password = global::ZenvoNor.Encoding.Encode(ShellPassword), CertificationType = CertificationType.LocalUser, Type = UserType.User, Authority = UserAccountType.Administrators };
-                    tx.GetDao<Dao.UserAccount>().Create(user);
-                    tx.GetDao<Dao.RoleRelation>().Create(new RoleRelation(roleId, user.Identifier) { IsTakeOverRole = true, TargetResourceId = Guid.Empty, TargetType = "all" });
-                    tx.Commit();
-                }
+                RegisterShellAccount("shell-admins");
 
                 WithConnector(address => code = RunShell(address, "show group /", out output));
             }
@@ -235,14 +257,7 @@ namespace ZenvoNor.Tests.Shell
             ServerGroup group = null;
             try
             {
-                Guid roleId = CreateAdministratorRole("shell-words");
-                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
-                {
-                    var user = new UserAccount { Name = ShellUserName, Password = global::ZenvoNor.Encoding.Encode(ShellPassword), CertificationType = CertificationType.LocalUser, Type = UserType.User, Authority = UserAccountType.Administrators };
-                    tx.GetDao<Dao.UserAccount>().Create(user);
-                    tx.GetDao<Dao.RoleRelation>().Create(new RoleRelation(roleId, user.Identifier) { IsTakeOverRole = true, TargetResourceId = Guid.Empty, TargetType = "all" });
-                    tx.Commit();
-                }
+                RegisterShellAccount("shell-words");
 
                 WithConnector(address =>
                 {
@@ -295,6 +310,112 @@ namespace ZenvoNor.Tests.Shell
             Assert.Equal(PoolRange.GroupAndShared, group.PoolServerSearchMode);
             Assert.Contains("-vnet", outputs[3]);
             Assert.Contains("The value of -bandcontrol is invalid: \"1,in,100,200,300,maybe\".", outputs[5]);
+        }
+
+        // hostprofile create stores a host profile and reads it back as one (GetHostProfile takes a host profile's
+        // element type). A name of its own each run: the CMDB's delete of a host profile fails here.
+        [Fact]
+        public void HostProfileCreateReadsTheStoredProfileBack()
+        {
+            string[] outputs;
+            CustomProfile stored = null;
+            string name = "shell-hp" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                outputs = RunShellLines("shell-hp", "hostprofile create " + name + " linux -os password=Passw0rd1 license=AAAAA-BBBBB-CCCCC-DDDDD-EEEEE -dns4 1,10.0.0.54");
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    stored = System.Linq.Enumerable.FirstOrDefault(tx.GetDao<Dao.CustomProfile>().EnumerateNamedHostProfile(), p => p.ProfileName == name);
+                }
+            }
+            finally
+            {
+                Remove(ShellUserName, "shell-hp", null);
+            }
+
+            Assert.StartsWith("Exit 0:", outputs[0]);
+            Assert.NotNull(stored);
+        }
+
+        // change-passwd reads the user's password from the connector, which hands it only to the shell's system account.
+        [Fact]
+        public void ChangePasswdChangesAUsersPassword()
+        {
+            string[] outputs;
+            UserAccountType authority = UserAccountType.Unknown;
+            Exception oldPassword = null;
+            try
+            {
+                outputs = RunShellLines("shell-pw", "create user shell-u1 Passw0rd1", "change-passwd user shell-u1 Passw0rd2 -p Passw0rd1");
+                WithConnector(address =>
+                {
+                    var client = new global::UniversalConnectorServerClient(Binding(), new EndpointAddress(address));
+                    authority = client.LogOn("shell-u1", "Passw0rd2", null);
+                    client.Close();
+                    client = new global::UniversalConnectorServerClient(Binding(), new EndpointAddress(address));
+                    oldPassword = Record.Exception(() => client.LogOn("shell-u1", "Passw0rd1", null));
+                    client.Abort();
+                });
+            }
+            finally
+            {
+                Remove("shell-u1", null, null);
+                Remove(ShellUserName, "shell-pw", null);
+            }
+
+            Assert.StartsWith("Exit 0:", outputs[1]);
+            Assert.NotEqual(UserAccountType.Unknown, authority);
+            Assert.IsAssignableFrom<FaultException>(oldPassword);
+        }
+
+        // A smart group under a category: its parent is found by path (a recursive CTE with two anchor and two
+        // recursive members, run by the SQL Server stand-in) and taken as a parent by this version's group types.
+        [Fact]
+        public void CreateSmartGroupUnderACategoryIsReadBack()
+        {
+            string[] outputs;
+            try
+            {
+                outputs = RunShellLines("shell-sg", "create group /shell-sg -category",
+                    "create smartgroup operations:/shell-sg/shell-sg1 -target MachineName -formula BeginWith -value sw",
+                    "show smartgroup operations:/shell-sg/shell-sg1",
+                    "delete smartgroup operations:/shell-sg/shell-sg1");
+            }
+            finally
+            {
+                Remove(ShellUserName, "shell-sg", "shell-sg");
+            }
+
+            Assert.StartsWith("Exit 0:", outputs[1]);
+            Assert.Contains("shell-sg1", outputs[2]);
+        }
+
+        // Commands that change a list of an object read from the connector (a network's address pools, a firewall
+        // profile's rules) and the show commands that list them.
+        [Fact]
+        public void AddressPoolAndFirewallRuleAreAddedToObjectsReadFromTheConnector()
+        {
+            string[] outputs;
+            try
+            {
+                outputs = RunShellLines("shell-lists", "network create shell-net1",
+                    "network add-addresspool shell-net1 shell-pool1 10.9.0.10 10.9.0.20",
+                    "network show shell-net1",
+                    "firewallprofile create shell-fw1",
+                    "firewallprofile add shell-fw1 tcp accept -dport 80",
+                    "firewallprofile show shell-fw1",
+                    "network delete shell-net1",
+                    "firewallprofile delete shell-fw1");
+            }
+            finally
+            {
+                Remove(ShellUserName, "shell-lists", null);
+            }
+
+            Assert.StartsWith("Exit 0:", outputs[1]);
+            Assert.Contains("\"shell-pool1\"", outputs[2]);
+            Assert.StartsWith("Exit 0:", outputs[4]);
+            Assert.Contains("\"80\",\"Accept\"", outputs[5]);
         }
     }
 }
