@@ -110,13 +110,15 @@ namespace ZenvoNor.WebConnector.Logics
         }
 
         /// <summary>
-        ///     The restriction group of that name in the group (null when none).
+        ///     The restriction group of that name in the group, or in any group when the path is null
+        ///     (null when none).
         /// </summary>
         internal RestrictionGroup FindRestrictionGroup(Transaction tran, string groupPath, string restrictionGroupName)
         {
-            var group = LogicFactory.Get<IGroupLogic>().GetServerGroup(groupPath);
-            return tran.GetDao<ConfigurationManagement.Dao.RestrictionGroup>().Enumerate(group)
-                .FirstOrDefault(e => e.Name == restrictionGroupName);
+            var dao = tran.GetDao<ConfigurationManagement.Dao.RestrictionGroup>();
+            var restrictionGroups = groupPath == null ? dao.Enumerate()
+                : dao.Enumerate(LogicFactory.Get<IGroupLogic>().GetServerGroup(groupPath));
+            return restrictionGroups.FirstOrDefault(e => e.Name == restrictionGroupName);
         }
 
         /// <summary>
