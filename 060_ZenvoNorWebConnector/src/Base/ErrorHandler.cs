@@ -24,6 +24,17 @@ namespace ZenvoNor.WebConnector.Base
             endpointDispatcher.ChannelDispatcher.ErrorHandlers.Add(new ErrorHandler());
         }
 
+        // Mono measure: under Mono each operation's formatters go through MonoDispatchFormatter.
+        protected override IDispatchMessageFormatter GetRequestDispatchFormatter(OperationDescription operationDescription, ServiceEndpoint endpoint)
+        {
+            return MonoDispatchFormatter.Wrap(base.GetRequestDispatchFormatter(operationDescription, endpoint), operationDescription, endpoint, GetQueryStringConverter(operationDescription));
+        }
+
+        protected override IDispatchMessageFormatter GetReplyDispatchFormatter(OperationDescription operationDescription, ServiceEndpoint endpoint)
+        {
+            return MonoDispatchFormatter.Wrap(base.GetReplyDispatchFormatter(operationDescription, endpoint), operationDescription, endpoint, GetQueryStringConverter(operationDescription));
+        }
+
         /// <summary>
         /// Returning true tells WCF the error is handled, so it does not abort the session or the
         /// channel.
