@@ -19,7 +19,7 @@ namespace ZenvoNor.Tests.WebConnector
     // universal connector.
     public class WebConnectorServerTests
     {
-        static int FreePort()
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -49,7 +49,7 @@ namespace ZenvoNor.Tests.WebConnector
 
         // An API account as 048's 'create apikey' writes it (access key id plain, secret and password encoded,
         // a role for the whole system), written through the CMDB's DAO.
-        static Guid CreateApiAccount(string name, string accessKeyId, string secret)
+        internal static Guid CreateApiAccount(string name, string accessKeyId, string secret)
         {
             using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
@@ -65,7 +65,7 @@ namespace ZenvoNor.Tests.WebConnector
             }
         }
 
-        static void RemoveApiAccount(string name, Guid roleId)
+        internal static void RemoveApiAccount(string name, Guid roleId)
         {
             using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
@@ -88,7 +88,7 @@ namespace ZenvoNor.Tests.WebConnector
         }
 
         // The signature of the string this tree signs: the method and the path with its query, joined by CRLF.
-        static string Sign(string secret, string method, string pathAndQuery)
+        internal static string Sign(string secret, string method, string pathAndQuery)
         {
             using (var hmac = new HMACSHA256(System.Text.Encoding.UTF8.GetBytes(secret)))
             {

@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using System.Net;
+using System.ServiceModel;
+using System.Threading;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using ZenvoNor.WebConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using S = ZenvoNor.Tests.WebConnector.WebConnectorServerTests;
+
+namespace ZenvoNor.Tests.WebConnector
+{
+    // Signed REST calls through the web connector as the service starts it (PvmService's App.config, moved to
+    // free ports), whose operations log on to a connector hosted here: routes with a {*name} wildcard, replies
+    // declared as object, PUTs with a query and a body, and the restriction group PUT.
+    public class WebConnectorRouteTests : IClassFixture<WebConnectorRouteTests.HostFixture>
+    {
+        public class HostFixture : IDisposable
+        {
+            readonly string configFile = Path.GetTempFileName();
+            readonly Guid roleId;
+            readonly S.Host host;
+            readonly ManualResetEvent stop = new ManualResetEvent(false);
+            readonly Thread worker;
+            public readonly string BaseAddress;
+            public readonly ServerGroup Category = new ServerGroup { Name = "wc-cat", Type = ServerGroupType.Category };
+            public readonly ServerGroup Group = new ServerGroup { Name = "wc-grp", Type = ServerGroupType.General };
+
+            public HostFixture()
+            {
+                int port = S.FreePort();
+                string connector = "net.tcp://127.0.0.1:" + S.FreePort() + "/UniversalConnectorServer";
+                string appConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../build/PvmService/App.config");
+                File.WriteAllText(configFile, File.ReadAllText(appConfig)
+                    .Replace("http://127.0.0.1:8085/Api", "http://127.0.0.1:" + port + "/Api")
+                    .Replace("net.tcp://127.0.0.1:26102/UniversalConnectorServer", connector));
+                BaseAddress = "http://127.0.0.1:" + port;
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<Dao.ServerGroup>().Create(Category);
+                    Group.ParentGroupId = Category.Identifier;
+                    tx.GetDao<Dao.ServerGroup>().Create(Group);
+                    tx.Commit();
+                }
+                roleId = S.CreateApiAccount("route-api", "route-key-id", "route-secret");
+                // The domain stays loaded (WebConnectorServerTests says why).
+                var domain = AppDomain.CreateDomain("WebConnectorRoutes", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = configFile });
+                host = (S.Host)domain.CreateInstanceAndUnwrap(typeof(S.Host).Assembly.FullName, typeof(S.Host).FullName);
+                Assert.True(host.Start());
+                // The connector, opened and closed on a thread of its own (Mono's opens leave an ambient transaction).
+                var opened = new ManualResetEvent(false);
+                worker = new Thread(() =>
+                {
+                    var uc = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(connector));
+                    uc.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue }, "");
+                    uc.Open();
+                    opened.Set();
+                    stop.WaitOne();
+                    uc.Close();
+                });
+                worker.Start();
+                opened.WaitOne();
+            }
+
+            // Status and body of a signed call; a body goes as JSON.
+            public Tuple<HttpStatusCode, string> Call(string method, string pathAndQuery, string body = null)
+            {
+                var req = (HttpWebRequest)WebRequest.Create(BaseAddress + pathAndQuery);
+                req.Method = method;
+                req.Headers["X-Taltanor-Api-Version"] = "20160708";
+                req.Headers[HttpRequestHeader.Authorization] = "SharedKeyLite route-key-id:" + S.Sign("route-secret", method, pathAndQuery);
+                if (body != null)
+                {
+                    req.ContentType = "application/json";
+                    using (var writer = new StreamWriter(req.GetRequestStream()))
+                    {
+                        writer.Write(body);
+                    }
+                }
+                HttpWebResponse r;
+                try { r = (HttpWebResponse)req.GetResponse(); }
+                catch (WebException ex) when (ex.Response != null) { r = (HttpWebResponse)ex.Response; }
+                using (r)
+                using (var reader = new StreamReader(r.GetResponseStream()))
+                {
+                    return Tuple.Create(r.StatusCode, reader.ReadToEnd());
+                }
+            }
+
+            public void Dispose()
+            {
+                host.Stop();
+                stop.Set();
+                worker.Join();
+                S.RemoveApiAccount("route-api", roleId);
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    foreach (RestrictionGroup rg in tx.GetDao<Dao.RestrictionGroup>().Enumerate(Group))
+                    {
+                        tx.GetDao<Dao.RestrictionGroup>().Delete(rg);
+                    }
+                    tx.GetDao<Dao.ServerGroup>().Delete(Group);
+                    tx.GetDao<Dao.ServerGroup>().Delete(Category);
+                    tx.Commit();
+                }
+                File.Delete(configFile);
+            }
+        }
+
+        readonly HostFixture fixture;
+
+        public WebConnectorRouteTests(HostFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        // groups/{*group} hands the operation the group's path below "groups/" (Mono bound "groups/wc-cat/wc-grp").
+        [Fact]
+        public void GroupIsAnsweredByItsPath()
+        {
+            var r = fixture.Call("GET", "/Api/groups/wc-cat/wc-grp");
+            Assert.True(r.Item1 == HttpStatusCode.OK, r.Item2);
+            Assert.Contains("\"Type\":\"Group\"", r.Item2);
+        }
+
+        // A reply declared as object is serialized with the list types the operation lists (it was an empty 200).
+        [Fact]
+        public void ListDeclaredAsObjectIsAnsweredWithItsKnownType()
+        {
+            var r = fixture.Call("GET", "/Api/resourcepools");
+            Assert.Equal(HttpStatusCode.OK, r.Item1);
+            Assert.Contains("\"ResourcePools\":[", r.Item2);
+        }
+
+        // A PUT with a query part and a body runs its operation whether the query value is given or not; left
+        // out, Mono read it from the body, and the operation's later calls never ran.
+        [Fact]
+        public void PutWithAQueryAndABodyReachesItsOperation()
+        {
+            var without = fixture.Call("PUT", "/Api/storagepools/da1/sp1", "{}");
+            var with = fixture.Call("PUT", "/Api/storagepools/da1/sp1?serialNumber=x", "{}");
+            Assert.True(without.Item1 == HttpStatusCode.NotFound, without.Item2);
+            Assert.True(with.Item1 == HttpStatusCode.NotFound, with.Item2);
+            Assert.Contains("DiskArray not found: diskArray=da1, serialNumber=x", with.Item2);
+        }
+
+        // The restriction group PUT finds the group of its name in any group (a null group path: it answered a
+        // NullReferenceException) and refuses renaming it to a name taken.
+        [Fact]
+        public void RestrictionGroupPutFindsItsNameInAnyGroup()
+        {
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                foreach (string name in new[] { "wc-rg-a", "wc-rg-b" })
+                {
+                    tx.GetDao<Dao.RestrictionGroup>().Create(new RestrictionGroup { Name = name, ParentGroupId = fixture.Group.Identifier, Type = RestrictionGroupType.VM });
+                }
+                tx.Commit();
+            }
+            var r = fixture.Call("PUT", "/Api/restrictiongroups/wc-rg-a", "{\"Name\":\"wc-rg-b\",\"Group\":\"wc-cat/wc-grp\",\"Hosts\":[]}");
+            Assert.True(r.Item1 == HttpStatusCode.Conflict, r.Item2);
+            Assert.Contains("RestrictionGroup already exists: name=wc-rg-b", r.Item2);
+        }
+    }
+}
