@@ -336,7 +336,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters {
         /// </summary>
         public IEnumerable<Guid> EnumerateAllGroupInParent(Guid parentGroupId, int maxHierarchyNo)
         {
-            SqlCommand sqlCommmand = Utility.GetCommandById(this.CommandCollection[1], parentGroupId, maxHierarchyNo);
+            SqlCommand sqlCommmand = Utility.GetCommand(this.CommandCollection[2], maxHierarchyNo, parentGroupId);
             return Utility.EnumerateIdentifier(sqlCommmand, "Identifier");
         }
 
