@@ -53,7 +53,7 @@ namespace WebConsole.Web.Util
                                 {
                                     foreach (ZenvoNor.UniversalConnector.IntegratedTopologyNode vnode in integratedTopology.TopologyNodes)
                                     {
-                                        if (vnode.TopologyNodeType.ToString() == lower[j])
+                                        if (IsHierarchyType(vnode.TopologyNodeType, lower[j]))
                                         {
                                             TALTANORIntegratedTopology.Node stringnode = new TALTANORIntegratedTopology.Node();
                                             stringnode = GetNodesByIntegratedTopologyNode(stringnode, vnode);
@@ -108,7 +108,7 @@ namespace WebConsole.Web.Util
                                         }
                                     }
 
-                                    if (vnode.TopologyNodeType.ToString() == strArray[i].ToString())
+                                    if (IsHierarchyType(vnode.TopologyNodeType, strArray[i].ToString()))
                                     {
                                         TALTANORIntegratedTopology.Node stringnode = new TALTANORIntegratedTopology.Node();
                                         stringnode = GetNodesByIntegratedTopologyNode(stringnode, vnode);
@@ -153,6 +153,16 @@ namespace WebConsole.Web.Util
                 }
             }
             return taltanorIntegratedTopology;
+        }
+
+        /// <summary>
+        /// Whether a node is of the type a hierarchy level names. Compared by value: under Mono the name of a
+        /// value with several names (another version's spellings) is any of them.
+        /// </summary>
+        private static bool IsHierarchyType(ZenvoNor.IntegratedTopologyNodeType nodeType, string name)
+        {
+            ZenvoNor.IntegratedTopologyNodeType hierarchyType;
+            return Enum.TryParse(name, out hierarchyType) && nodeType == hierarchyType;
         }
 
         private static void GetHierarchy(ZenvoNor.UniversalConnector.IntegratedTopologyNode[] TopologyNodes, int m, TALTANORIntegratedTopology taltanorIt, TALTANORIntegratedTopology.HierarchyNodes taltanorHb)
