@@ -1369,6 +1369,14 @@ CREATE TABLE TBL_Privilege (
     LastUpdateDate timestamp
 );
 
+-- The privilege tree's tops that 053 names (RoleUtility.KEYWORD_AllPermission, …AllSystemPermission,
+-- …AllResourcePermission; EnumerateUserPrivilege, EnumeratePrivilege): this tree's own rows, as no file
+-- holds the product's privilege list; the system and resource tops stand under allpermission.
+INSERT INTO TBL_Privilege (Identifier, ParentId, Name, Keyword, OrderNo) VALUES
+    ('00000000-0000-0000-0000-0000000000a1', NULL, 'All permissions', 'allpermission', 1),
+    ('00000000-0000-0000-0000-0000000000a2', '00000000-0000-0000-0000-0000000000a1', 'All system permissions', 'allsystempermission', 2),
+    ('00000000-0000-0000-0000-0000000000a3', '00000000-0000-0000-0000-0000000000a1', 'All resource permissions', 'allresourcepermission', 3);
+
 CREATE TABLE TBL_PrivilegeRelation (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     PrivilegeId uuid,
@@ -1761,6 +1769,7 @@ CREATE TABLE TBL_StoragePool (
     LimitDefault bigint,
     ReservationDefault bigint,
     HardwareStatus integer,
+    ManagedStatus integer,
     ThreadId text,
     LastUpdateDate timestamp
 );
@@ -2380,6 +2389,15 @@ CREATE VIEW VIEW_NetworkTopology AS
     LEFT JOIN TBL_Parts AS p ON p.Identifier = pr.TargetId
     LEFT JOIN TBL_MachineRelation AS mr ON mr.TargetId = p.Identifier
     LEFT JOIN TBL_Machine AS m ON m.Identifier = mr.MachineId;
+-- View_VlanDetail (BatchCollector.EnumerateVlanSetting): each VLAN of a device with each port it is bound to
+-- (TBL_DeviceVlanRelation to a TBL_DevicePort) and the port's network device (ParentId, DeviceName).
+CREATE VIEW View_VlanDetail AS
+    SELECT v.VlanId, v.Identifier AS DeviceVlanId, v.Name AS VlanName, dp.Identifier AS DevicePortId, dp.Name AS PortName,
+           dp.ParentId, nd.Name AS DeviceName
+    FROM TBL_DeviceVlan AS v
+    INNER JOIN TBL_DeviceVlanRelation AS r ON r.DeviceVlanId = v.Identifier
+    INNER JOIN TBL_DevicePort AS dp ON dp.Identifier = r.TargetId
+    LEFT JOIN TBL_NetworkDevice AS nd ON nd.Identifier = dp.ParentId;
 
 -- VIEW_RunningMachineWithModelGroup and VIEW_PoolMachineWithModelGroup (Dao/BatchCollector.cs): the
 -- machine columns that ModelReader.Machine reads, with the group (ServerGroupId) that the machine
