@@ -156,7 +156,17 @@ public partial class Monitor_Action_JobListAction : TALTANORPage
         serializerData.Add("nodepath", TALTANORUtility.GetNodepath(Request["id"]));
         serializerData.Add("initSearchDateTime", DateTime.UtcNow);
 
-        JobDetail[] jobs = GetDefaultJobList();
+        JobDetail[] jobs = new JobDetail[0];
+        try
+        {
+            jobs = GetDefaultJobList();
+        }
+        catch (TALTANORException taltanorEx)
+        {
+            // The connector answers "no more data" while the history holds no job: an empty list,
+            // with the fault as the search reports it.
+            serializerData.Add("faulterror", taltanorEx.InnerException.Message);
+        }
 
         // Array.Sort throws on a null array, so this relies on GetDefaultJobList returning an
         // array even when it finds no jobs.
