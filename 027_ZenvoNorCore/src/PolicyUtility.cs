@@ -76,7 +76,7 @@ namespace ZenvoNor.Core
                     JobListener.Logger(DLevel.ERROR, " GetConfDirectoryPath() get from registry error...:");
                     return null;
                 }
-                policyTemplateFilePath = dir + "\\policy\\";
+                policyTemplateFilePath = Path.Combine(dir, "policy");
             }
 
             // 指定したディレクトリの内のファイルを取得する。
