@@ -55,6 +55,30 @@ namespace ZenvoNor.Tests.Cmdb
             }
         }
 
+        [Fact]
+        public void AllGroupsInParentWalksDownToTheDepthAndLeavesTheGroups()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            Guid top = Guid.NewGuid(), child = Guid.NewGuid(), grandchild = Guid.NewGuid();
+            Execute("INSERT INTO TBL_ServerGroup (Identifier, Name, Type) VALUES ('{0}', 'walk', {1})", top, (int)ServerGroupType.Category);
+            Execute("INSERT INTO TBL_ServerGroup (Identifier, Name, ParentGroupId, Type) VALUES ('{0}', 'walk-g', '{1}', {2})", child, top, (int)ServerGroupType.General);
+            Execute("INSERT INTO TBL_ServerGroup (Identifier, Name, ParentGroupId, Type) VALUES ('{0}', 'walk-m', '{1}', {2})", grandchild, child, (int)ServerGroupType.VM);
+            try
+            {
+                using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    Dao.ServerGroup dao = tx.GetDao<Dao.ServerGroup>();
+                    Assert.Equal(new HashSet<Guid> { top, child, grandchild }, new HashSet<Guid>(dao.EnumerateAllGroupInParent(top, null)));
+                    Assert.Equal(new HashSet<Guid> { top, child }, new HashSet<Guid>(dao.EnumerateAllGroupInParent(top, 2)));
+                    Assert.NotNull(dao.Read(top));
+                }
+            }
+            finally
+            {
+                Execute("DELETE FROM TBL_ServerGroup WHERE Identifier IN ('{0}', '{1}', '{2}')", top, child, grandchild);
+            }
+        }
+
         private static void Execute(string format, params object[] values)
         {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CALTETIX\PVM\Information\SQLServer"))

@@ -79,6 +79,49 @@ namespace ZenvoNor.Tests.Cmdb
             }
         }
 
+        [Fact]
+        public void PoolIsReadByItsManagedStatusAndVlanDetailNamesThePortsOfAVlan()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            Guid managed = Guid.NewGuid(), discovered = Guid.NewGuid(), device = Guid.NewGuid(), port = Guid.NewGuid(), vlan = Guid.NewGuid();
+            Execute("INSERT INTO TBL_StoragePool (Identifier, Name, ManagedStatus) VALUES ('{0}', 'managed-pool', {1})", managed, (int)ManagedStatus.Managed);
+            Execute("INSERT INTO TBL_StoragePool (Identifier, Name, ManagedStatus) VALUES ('{0}', 'found-pool', {1})", discovered, (int)ManagedStatus.Discovered);
+            Execute("INSERT INTO TBL_NetworkDevice (Identifier, Name) VALUES ('{0}', 'sw-vlan')", device);
+            Execute("INSERT INTO TBL_DevicePort (Identifier, ParentId, Name) VALUES ('{0}', '{1}', 'p1')", port, device);
+            Execute("INSERT INTO TBL_DeviceVlan (Identifier, Name, VlanId) VALUES ('{0}', 'v3001', 3001)", vlan);
+            Execute("INSERT INTO TBL_DeviceVlanRelation (DeviceVlanId, TargetId) VALUES ('{0}', '{1}')", vlan, port);
+            try
+            {
+                using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    List<Guid> pools = new List<Guid>();
+                    foreach (M.StoragePool pool in tx.GetDao<Dao.StoragePool>().Enumerate(ManagedStatus.Managed))
+                    {
+                        pools.Add(pool.Identifier);
+                    }
+                    Assert.Contains(managed, pools);
+                    Assert.DoesNotContain(discovered, pools);
+
+                    M.VlanSetting setting = null;
+                    foreach (M.VlanSetting s in tx.GetDao<Dao.BatchCollector>().EnumerateVlanSetting())
+                    {
+                        if (s.VlanId == 3001) setting = s;
+                    }
+                    Assert.Equal("v3001", setting.UsedVlanInfo[0].VlanName);
+                    Assert.Equal("sw-vlan", setting.UsedVlanInfo[0].DeviceName);
+                    Assert.Equal("p1", setting.UsedVlanInfo[0].PortName);
+                }
+            }
+            finally
+            {
+                Execute("DELETE FROM TBL_StoragePool WHERE Identifier IN ('{0}', '{1}')", managed, discovered);
+                Execute("DELETE FROM TBL_DeviceVlanRelation WHERE DeviceVlanId = '{0}'", vlan);
+                Execute("DELETE FROM TBL_DeviceVlan WHERE Identifier = '{0}'", vlan);
+                Execute("DELETE FROM TBL_DevicePort WHERE Identifier = '{0}'", port);
+                Execute("DELETE FROM TBL_NetworkDevice WHERE Identifier = '{0}'", device);
+            }
+        }
+
         private static void Execute(string format, params object[] values)
         {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CALTETIX\PVM\Information\SQLServer"))
