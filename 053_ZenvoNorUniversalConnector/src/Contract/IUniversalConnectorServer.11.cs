@@ -36,7 +36,7 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
-        string FailoverVMServer(Guid sourceVMServerIdentifier, Guid destinationVMServerIdentifier, bool doMigration, bool doMove, bool doFailover, bool moveAll, bool isMigrateWithSuspend, bool isMoveWithShutdown, bool dependentReboot);
+        string FailoverVMServer(Guid sourceVMServerIdentifier, Guid destinationVMServerIdentifier, bool doMigration, bool doMove, bool doFailover, bool moveAll, bool isMigrateWithSuspend, bool isMoveWithShutdown, bool rebootRequest);
 
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
@@ -96,7 +96,7 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
-        string RestoreMachineWithImage(IEnumerable<Guid> machineIds, Dictionary<string, int> info, Dictionary<string, string> image);
+        string RestoreMachineWithImage(IEnumerable<Guid> machineIds, Dictionary<string, int> info, Dictionary<string, string> restoreInfo);
 
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
@@ -116,7 +116,7 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
-        string DeleteDpmInformationOfMachines(IEnumerable<Guid> machineIds, bool isClear, bool isForce, Dictionary<string, int> info);
+        string DeleteDpmInformationOfMachines(IEnumerable<Guid> machineIds, bool clear, bool force, Dictionary<string, int> info);
 
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
@@ -306,7 +306,7 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
-        IEnumerable<ManagementLogHistory> EnumerateLogHistoryByJobNumber(EventHistoryLevel level, KeyValuePair<int, int>[] jobNumberList);
+        IEnumerable<ManagementLogHistory> EnumerateLogHistoryByJobNumber(EventHistoryLevel level, KeyValuePair<int, int>[] jobNumber);
 
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]

@@ -124,7 +124,7 @@ namespace ZenvoNor.UniversalConnector
 	    [OperationContract]
 	    [FaultContract(typeof(ArgumentException))]
 	    [FaultContract(typeof(ExecuteException))]
-	    object DeletePlacementRestriction(Guid[] restrictionIds);
+	    object DeletePlacementRestriction(Guid[] placementRestrictionIds);
 
 	    [OperationContract]
 	    [FaultContract(typeof(ArgumentException))]

@@ -34,6 +34,6 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
-        String AssignResource( Guid serverGroupIdentifier, Guid machineIdentifier, Guid serverDefinitionIdentifier, bool isSoftwareInstall, Guid resourcePoolId, bool scaleoutFlag);
+        String AssignResource( Guid serverGroupIdentifier, Guid machineIdentifier, Guid serverDefinitionIdentifier, bool isSoftwareInstall, Guid resourcePoolId, bool operationFlag);
     }
 }

@@ -243,12 +243,12 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
-        void CreateUserGroup(UserGroup userGroup, Guid[] userIds, Guid[] roleIds);
+        void CreateUserGroup(UserGroup userGroup, Guid[] userGroupIds, Guid[] roleIds);
 
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
-        void UpdateUserGroup(UserGroup userGroup, Guid[] userIds, Guid[] roleIds);
+        void UpdateUserGroup(UserGroup userGroup, Guid[] userGroupIds, Guid[] roleIds);
 
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]

@@ -53,7 +53,7 @@ namespace ZenvoNor.UniversalConnector {
 	    [OperationContract]
 	    [FaultContract(typeof(ArgumentException))]
 	    [FaultContract(typeof(ExecuteException))]
-	    SoftwareDetail GetSoftwareDetailBySoftwareId(Guid scenarioIdentifier);
+	    SoftwareDetail GetSoftwareDetailBySoftwareId(Guid ScenarioIdentifier);
 
 	    [OperationContract]
 	    [FaultContract(typeof(ArgumentException))]

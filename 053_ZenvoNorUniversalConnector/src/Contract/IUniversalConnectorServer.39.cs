@@ -97,7 +97,7 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
-        void DeleteDatastoreSetting(ElementType type, Guid targetId, List<string> datastoreNameList);
+        void DeleteDatastoreSetting(ElementType type, Guid targetId, List<string> datastoreName);
 
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]

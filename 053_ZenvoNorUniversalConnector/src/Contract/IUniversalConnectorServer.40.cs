@@ -89,7 +89,7 @@ namespace ZenvoNor.UniversalConnector
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
-        TagCloudCluster GetTagCloudClusterByManagerId(TagCloudSpec spec, Guid virtualManagerId, RunningStatus runningStatus, List<TagCloudHistory> tagCloudHistories);
+        TagCloudCluster GetTagCloudClusterByManagerId(TagCloudSpec spec, Guid managerId, RunningStatus runningStatus, List<TagCloudHistory> tagCloudHistories);
 
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
