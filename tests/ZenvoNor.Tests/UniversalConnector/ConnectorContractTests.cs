@@ -63,11 +63,14 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
         }
 
+        // Each operation with its parameters' names in order, the elements its request carries: a parameter named
+        // otherwise on the other side reaches the connector as null or default.
         [Fact]
         public void TheServiceContractServesEveryOperationOfTheClientsContract()
         {
-            var served = ContractDescription.GetContract(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer)).Operations.Select(o => o.Name);
-            var called = ContractDescription.GetContract(typeof(global::IUniversalConnectorServer)).Operations.Select(o => o.Name);
+            Func<OperationDescription, string> wire = o => o.Name + "(" + string.Join(", ", o.Messages[0].Body.Parts.Select(p => p.Name)) + ")";
+            var served = ContractDescription.GetContract(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer)).Operations.Select(wire);
+            var called = ContractDescription.GetContract(typeof(global::IUniversalConnectorServer)).Operations.Select(wire);
 
             Assert.Empty(called.Except(served));
         }
