@@ -303,7 +303,7 @@ namespace ZenvoNor.UniversalConnector {
 		/// </summary>
 		/// <param name="softwareIdentifier">Software ID</param>
 		/// <returns>ソフトウェア情報</returns>
-		public Scenario QuerySoftware(Guid softwareIdentifier)
+		public Model.Scenario QuerySoftware(Guid softwareIdentifier)
 		{
 			return this.TryInvokeUsers(delegate
 			{
@@ -315,7 +315,7 @@ namespace ZenvoNor.UniversalConnector {
 				Model.Scenario result = DataAccess.Scenario.Read(softwareIdentifier);
 				Logger.ScenarioLogging( result );
 				return result;
-			}) as Scenario;
+			}) as Model.Scenario;
 		}
 
 		/// <summary>

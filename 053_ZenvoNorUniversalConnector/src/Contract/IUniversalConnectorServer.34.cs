@@ -38,7 +38,7 @@ namespace ZenvoNor.UniversalConnector {
 	    [OperationContract]
 	    [FaultContract(typeof(ArgumentException))]
 	    [FaultContract(typeof(ExecuteException))]
-	    Scenario QuerySoftware(Guid softwareIdentifier);
+	    Model.Scenario QuerySoftware(Guid softwareIdentifier);
 
 	    [OperationContract]
 	    [FaultContract(typeof(ArgumentException))]

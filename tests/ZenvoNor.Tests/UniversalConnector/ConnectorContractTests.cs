@@ -64,11 +64,13 @@ namespace ZenvoNor.Tests.UniversalConnector
         }
 
         // Each operation with its parameters' names in order, the elements its request carries: a parameter named
-        // otherwise on the other side reaches the connector as null or default.
+        // otherwise on the other side reaches the connector as null or default; and its reply's data contract.
         [Fact]
         public void TheServiceContractServesEveryOperationOfTheClientsContract()
         {
-            Func<OperationDescription, string> wire = o => o.Name + "(" + string.Join(", ", o.Messages[0].Body.Parts.Select(p => p.Name)) + ")";
+            var exporter = new System.Runtime.Serialization.XsdDataContractExporter();
+            Func<OperationDescription, string> wire = o => o.Name + "(" + string.Join(", ", o.Messages[0].Body.Parts.Select(p => p.Name)) + ")"
+                + (o.Messages.Count > 1 && o.Messages[1].Body.ReturnValue != null && o.Messages[1].Body.ReturnValue.Type != typeof(void) ? ": " + exporter.GetSchemaTypeName(o.Messages[1].Body.ReturnValue.Type) : "");
             var served = ContractDescription.GetContract(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer)).Operations.Select(wire);
             var called = ContractDescription.GetContract(typeof(global::IUniversalConnectorServer)).Operations.Select(wire);
 
