@@ -31,9 +31,10 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         protected override void ValidateParameter()
         {
-            // Only a machine or a deploy folder can own private sysprep files; any other element
-            // type is rejected before the query runs.
-            if (!(type == ElementType.Machine || type == ElementType.ServerGroup))
+            // Only a host or a group can own private sysprep files (their tenant's, which
+            // ProfileUtility finds for these two; the shell and the console send a host as
+            // ServerDefinition); any other element type is rejected before the query runs.
+            if (!(type == ElementType.ServerDefinition || type == ElementType.ServerGroup))
             {
                 throw new ArgumentException(String.Format(GetLocalizedMessage(ArgumentExceptionResourceKey), "targetType"));
             }
