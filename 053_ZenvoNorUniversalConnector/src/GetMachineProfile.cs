@@ -171,10 +171,11 @@ namespace ZenvoNor.UniversalConnector {
 
                 // サーバグループ情報の取得
                 ServerGroup model_server_group = dao_server_group.Read(targetId);
-                // A group that is neither a Server, a Common nor a VM model group (this version's
-                // kind that SetMachineProfile writes) is rejected the same way as a missing one.
+                // A group that is neither a general group (this version's General where another version
+                // had Server: the console asks for a general group's profile), a Common nor a VM model
+                // group (the kind SetMachineProfile writes) is rejected the same way as a missing one.
                 if ((model_server_group == null) ||
-                    (model_server_group.Type != ServerGroupType.Server) && (model_server_group.Type != ServerGroupType.Common) && (model_server_group.Type != ServerGroupType.Vm)) {
+                    (model_server_group.Type != ServerGroupType.General) && (model_server_group.Type != ServerGroupType.Common) && (model_server_group.Type != ServerGroupType.Vm)) {
                     throw new ArgumentException(
                                         string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageSpecifyNotFound, "ServerGroup"));
                 }
@@ -187,9 +188,9 @@ namespace ZenvoNor.UniversalConnector {
                     result = new MachineProfile();
                     result.ComputerSystemProfile = new ComputerSystemProfile();
                     result.ComputerSystemProfile.SourceName = model_server_group.Name;
-                    // The source tag follows the group type. Only Server and Common can reach this
-                    // line, so any group that is not Server is marked as Common.
-                    result.ComputerSystemProfile.Source = (model_server_group.Type == ServerGroupType.Server ? ProfileSource.ServerGroupServerAttribute : ProfileSource.ServerGroupCommonAttribute);
+                    // The source tag follows the group type: a general group's is the Server one, any
+                    // other group that reaches this line is marked as Common.
+                    result.ComputerSystemProfile.Source = (model_server_group.Type == ServerGroupType.General ? ProfileSource.ServerGroupServerAttribute : ProfileSource.ServerGroupCommonAttribute);
                 }
             }
 

@@ -165,10 +165,11 @@ namespace ZenvoNor.UniversalConnector
 
                         // Determine if groupId is ServerGroup. If it's not ServerGroup, an ArgumentException is thrown.
                         var serverGroup = serverGroupDao.Read( groupId );
-                        // Only groups of type Server are accepted here; resource pools and other
-                        // group kinds are rejected with the same argument message as an empty
-                        // identifier.
-                        if ( serverGroup == null || serverGroup.Type != ServerGroupType.Server )
+                        // Only general groups are accepted here (this version's General, where another
+                        // version had Server: the shell and the console ask for a general group's hosts);
+                        // resource pools and other group kinds are rejected with the same argument
+                        // message as an empty identifier.
+                        if ( serverGroup == null || serverGroup.Type != ServerGroupType.General )
                         {
                             // groupIdentifier is set inappropriate value.
                             throw new ArgumentException( string.Format( CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessage, "groupIdentifier" ) );
