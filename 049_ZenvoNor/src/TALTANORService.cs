@@ -828,7 +828,9 @@ namespace ZenvoNor {
         FromEvent = 6,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Boolean = Bool,
-        // Another version's type (042 ResourceEventAnalyzer): the parameter names a model of the event's target
+        // Another version's type (042 ResourceEventAnalyzer): the parameter names a model of the event's target;
+        // a data member, as a stored parameter of this type goes out in the connector's policy replies
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Modelobject = 437,
     }
     
