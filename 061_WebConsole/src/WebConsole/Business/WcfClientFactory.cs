@@ -52,6 +52,25 @@ namespace WebConsole.Business
             }
         }
 
+        /// <summary>
+        /// Drops the session's client after a call that failed without the connector's answer (a fault is one):
+        /// a reply still to come, or strings of the binary session the client never got, would leave it out of
+        /// step with the connector. Aborted (Closed), it is replaced and logged on again by CreateWcfClient, as
+        /// the sign-in drops its client on a CommunicationException.
+        /// </summary>
+        public static void DropFailedClient(Exception exception)
+        {
+            if ((exception is CommunicationException && !(exception is FaultException)) || exception is TimeoutException || exception is System.Xml.XmlException)
+            {
+                System.Web.SessionState.HttpSessionState session = System.Web.HttpContext.Current == null ? null : System.Web.HttpContext.Current.Session;
+                UniversalConnectorServerClient wcfClient = session == null ? null : session["WcfClient"] as UniversalConnectorServerClient;
+                if (wcfClient != null)
+                {
+                    wcfClient.Abort();
+                }
+            }
+        }
+
         private void Dispose(UniversalConnectorServerClient wcfClient)
         {
             try

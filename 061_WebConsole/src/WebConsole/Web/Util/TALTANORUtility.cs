@@ -257,6 +257,7 @@ namespace WebConsole.Web.Util
            {
                throw exception;
            }
+           WcfClientFactory.DropFailedClient(exception);
 
            // 判断是哪种错误信息
            if (exception is TALTANORException)
