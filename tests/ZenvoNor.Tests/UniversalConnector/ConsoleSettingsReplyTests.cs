@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.Threading;
+using Xunit;
+using M = ZenvoNor.Model;
+
+namespace ZenvoNor.Tests.UniversalConnector
+{
+    /// <summary>
+    /// Replies of the connector that the web console's model, host and policy settings read, through 053's server in a
+    /// ServiceHost on 127.0.0.1 and 001's client, logged on as admin/admin.
+    /// </summary>
+    public class ConsoleSettingsReplyTests
+    {
+        // The connector's work on a thread of its own (see UniversalConnectorServerTests), with a send timeout that
+        // ends a reply that never comes.
+        private static void WithClient(Action<UniversalConnectorServerClient> call)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string address = "net.tcp://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/UniversalConnectorServer";
+            probe.Stop();
+            Exception failure = null;
+            Thread worker = new Thread(() =>
+            {
+                try
+                {
+                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
+                    host.Open();
+                    try
+                    {
+                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None) { SendTimeout = TimeSpan.FromSeconds(30) }, new EndpointAddress(address));
+                        client.LogOn("admin", "admin", null);
+                        call(client);
+                        client.Abort();
+                    }
+                    finally
+                    {
+                        host.Abort();
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            worker.Start();
+            worker.Join();
+            Assert.Null(failure);
+        }
+
+        // The built-in zones with their display texts, then TimeZone.xml's UTC, whose code is the default time zone's.
+        [Fact]
+        public void TheTimeZoneListHoldsTheBuiltInZonesAndTheConfFoldersUtc()
+        {
+            TimeZoneInformation[] zones = null;
+            WithClient(client => zones = client.EnumerateTimeZones());
+
+            Assert.Equal("(UTC+09:00) Osaka, Sapporo, Tokyo", zones.Single(z => z.TimeZoneCode == 235).Display);
+            TimeZoneInformation utc = zones.Last();
+            Assert.Equal("UTC", utc.TimeZoneName);
+            Assert.Equal("301", utc.TimeZoneCode.ToString());
+        }
+
+        // The console asks for a general group's own machine profile: none set, an empty one named after the group.
+        [Fact]
+        public void AGeneralGroupsMachineProfileIsEmptyWhereNoneIsSet()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            M.ServerGroup category = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "cat-" + name, Type = ServerGroupType.Category };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(category);
+            M.ServerGroup general = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "grp-" + name, Type = ServerGroupType.General, ParentGroupId = category.Identifier };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(general);
+
+            M.MachineProfile profile = null;
+            WithClient(client => profile = client.GetMachineProfile(ElementType.ServerGroup, general.Identifier, Guid.Empty));
+
+            Assert.Equal("grp-" + name, profile.ComputerSystemProfile.SourceName);
+            Assert.Empty(profile.NetworkProfiles);
+        }
+
+        // A policy whose action takes a parameter naming a model of the event's target (Modelobject): the reply
+        // reaches the client.
+        [Fact]
+        public void APolicysSettingsAndActionsReachTheClient()
+        {
+            string name = "pol-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZenvoNor.DataAccess.Policy.Create(new M.Policy { Name = name, Type = PolicyType.LogicalGroup });
+            M.Policy policy = ZenvoNor.DataAccess.Policy.GetPolicy(name);
+            ZenvoNor.DataAccess.PolicyActionOrder order = new ZenvoNor.DataAccess.PolicyActionOrder();
+            order.PolicyAction = new M.PolicyAction { Action = "Notify", Type = PolicyActionType.ActionSequence, Description = "notify" };
+            order.Parameters.Add(new M.PolicyParameters { ParameterIndex = 0, Type = PolicyParametersType.Modelobject, Parameter = "Group", Description = "TargetGroup" });
+            ZenvoNor.DataAccess.Policy.CreateOrder(policy, new M.PolicySetting { ProviderId = "Test", EventId = "E1", Description = "event E1" }, new[] { order });
+
+            Dictionary<M.PolicySetting, ZenvoNor.DataAccess.PolicyActionOrder[]> orders = null;
+            WithClient(client => orders = client.GetPolicyActionOrder(policy.Identifier));
+
+            KeyValuePair<M.PolicySetting, ZenvoNor.DataAccess.PolicyActionOrder[]> setting = Assert.Single(orders);
+            Assert.Equal("E1", setting.Key.EventId);
+            Assert.Equal(PolicyParametersType.Modelobject, Assert.Single(Assert.Single(setting.Value).Parameters).Type);
+        }
+    }
+}
