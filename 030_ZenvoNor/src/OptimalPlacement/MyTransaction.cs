@@ -1302,15 +1302,20 @@ namespace ZenvoNor.OptimalPlacement
                 case ServerGroupType.VMTemplate:
                 case ServerGroupType.OperationTemplate:
                 case ServerGroupType.VMPool:
+                case ServerGroupType.VM:
+                case ServerGroupType.VMServer:
                     return group.Type;
-                // A CPU compatibility group takes the type of its first child group that is a VM
-                // template, operation template or VM pool, or None if no child is one.
+                // A CPU compatibility group, or this version's general group (which owns its server
+                // definitions), takes the type of its first child group that is a VM template,
+                // operation template, VM pool or VM/VM server model, or None if no child is one.
                 case ServerGroupType.CpuCompatibilityGroup:
+                case ServerGroupType.General:
                     foreach (ServerGroup sg in sgDao.Enumerate(group))
                     {
                         if (sg.Type == ServerGroupType.VMTemplate ||
                             sg.Type == ServerGroupType.OperationTemplate ||
-                            sg.Type == ServerGroupType.VMPool)
+                            sg.Type == ServerGroupType.VMPool ||
+                            sg.Type == ServerGroupType.VM || sg.Type == ServerGroupType.VMServer)
                         {
                             result = sg.Type;
                             break;

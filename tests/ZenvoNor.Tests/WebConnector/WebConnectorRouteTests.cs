@@ -27,6 +27,7 @@ namespace ZenvoNor.Tests.WebConnector
             public readonly string BaseAddress;
             public readonly ServerGroup Category = new ServerGroup { Name = "wc-cat", Type = ServerGroupType.Category };
             public readonly ServerGroup Group = new ServerGroup { Name = "wc-grp", Type = ServerGroupType.General };
+            public readonly ServerGroup Model = new ServerGroup { Name = "wc-vm", Type = ServerGroupType.VM };
 
             public HostFixture()
             {
@@ -42,6 +43,8 @@ namespace ZenvoNor.Tests.WebConnector
                     tx.GetDao<Dao.ServerGroup>().Create(Category);
                     Group.ParentGroupId = Category.Identifier;
                     tx.GetDao<Dao.ServerGroup>().Create(Group);
+                    Model.ParentGroupId = Group.Identifier;
+                    tx.GetDao<Dao.ServerGroup>().Create(Model);
                     tx.Commit();
                 }
                 roleId = S.CreateApiAccount("route-api", "route-key-id", "route-secret");
@@ -101,6 +104,7 @@ namespace ZenvoNor.Tests.WebConnector
                     {
                         tx.GetDao<Dao.RestrictionGroup>().Delete(rg);
                     }
+                    tx.GetDao<Dao.ServerGroup>().Delete(Model);
                     tx.GetDao<Dao.ServerGroup>().Delete(Group);
                     tx.GetDao<Dao.ServerGroup>().Delete(Category);
                     tx.Commit();
@@ -162,6 +166,18 @@ namespace ZenvoNor.Tests.WebConnector
             var r = fixture.Call("PUT", "/Api/restrictiongroups/wc-rg-a", "{\"Name\":\"wc-rg-b\",\"Group\":\"wc-cat/wc-grp\",\"Hosts\":[]}");
             Assert.True(r.Item1 == HttpStatusCode.Conflict, r.Item2);
             Assert.Contains("RestrictionGroup already exists: name=wc-rg-b", r.Item2);
+        }
+
+        // A new restriction group of a general group with a VM model is created (030 refused every parent: its
+        // model types were another version's), then updated, and listed under its group.
+        [Fact]
+        public void RestrictionGroupPutCreatesItUnderAGroupWithAVmModel()
+        {
+            const string body = "{\"Name\":\"wc-rg-new\",\"Group\":\"wc-cat/wc-grp\",\"Hosts\":[]}";
+            var created = fixture.Call("PUT", "/Api/restrictiongroups/wc-rg-new", body);
+            Assert.True(created.Item1 == HttpStatusCode.Created, created.Item2);
+            Assert.Equal(HttpStatusCode.OK, fixture.Call("PUT", "/Api/restrictiongroups/wc-rg-new", body).Item1);
+            Assert.Contains("\"Name\":\"wc-rg-new\",\"Type\":\"VM\"", fixture.Call("GET", "/Api/restrictiongroups?group=wc-cat/wc-grp").Item2);
         }
     }
 }
