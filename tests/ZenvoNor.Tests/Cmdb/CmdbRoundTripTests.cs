@@ -43,6 +43,29 @@ namespace ZenvoNor.Tests.Cmdb
             }
         }
 
+        // A network's VLAN definition keeps its primary VLAN number, which 007's reader reads back (the
+        // adapter left it out, so every read of a network with a port group failed).
+        [Fact]
+        public void AVlanDefinitionIsReadBackWithItsPrimaryId()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            M.Network network = new M.Network { Identifier = Guid.NewGuid() };
+            M.VlanDefinition vlan = new M.VlanDefinition { NetworkId = network.Identifier, Name = "vd", PrimaryId = 101, SecondaryId = 7 };
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.VlanDefinition>().Create(vlan);
+                tx.Commit();
+            }
+
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                M.VlanDefinition read = tx.GetDao<Dao.VlanDefinition>().Enumerate(network).Single();
+                Assert.Equal(new[] { 101, 7 }, new[] { read.PrimaryId, read.SecondaryId });
+                tx.GetDao<Dao.VlanDefinition>().Delete(read);
+                tx.Commit();
+            }
+        }
+
         private static M.RoutingDefinition Route(string destination, int metric)
         {
             M.RoutingDefinition route = new M.RoutingDefinition();

@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VlanDefinitionTableAdapters {
     /// that the VlanDefinition DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_VlanDefinitionTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.VlanDefinition>, IElementTableAdapter<ZenvoNor.Model.VlanDefinition> {
-        private const string Columns = "[Identifier], [NetworkId], [Name], [Type], [PrivateType], [SecondaryId], [PortGroupType], [SwitchName], [SwitchType]";
+        private const string Columns = "[Identifier], [NetworkId], [Name], [Type], [PrivateType], [PrimaryId], [SecondaryId], [PortGroupType], [SwitchName], [SwitchType]";
 
         internal TBL_VlanDefinitionTableAdapter(Transaction session) {
             m_Session = session;
@@ -25,12 +25,13 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VlanDefinitionTableAdapters {
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_VlanDefinition] ([Identifier], [NetworkId], [Name], [Type], [PrivateType], [SecondaryId], [PortGroupType], [SwitchName], [SwitchType]) VALUES (@Identifier, @NetworkId, @Name, @Type, @PrivateType, @SecondaryId, @PortGroupType, @SwitchName, @SwitchType)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_VlanDefinition] ([Identifier], [NetworkId], [Name], [Type], [PrivateType], [PrimaryId], [SecondaryId], [PortGroupType], [SwitchName], [SwitchType]) VALUES (@Identifier, @NetworkId, @Name, @Type, @PrivateType, @PrimaryId, @SecondaryId, @PortGroupType, @SwitchName, @SwitchType)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@NetworkId", SqlDbType.UniqueIdentifier, model.NetworkId);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             AddParameter(command, "@PrivateType", SqlDbType.Int, model.PrivateType);
+            AddParameter(command, "@PrimaryId", SqlDbType.Int, model.PrimaryId);
             AddParameter(command, "@SecondaryId", SqlDbType.Int, model.SecondaryId);
             AddParameter(command, "@PortGroupType", SqlDbType.Int, model.PortGroupType);
             AddParameter(command, "@SwitchName", SqlDbType.NVarChar, model.SwitchName);
@@ -39,11 +40,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.VlanDefinitionTableAdapters {
         }
 
         public int Update(ZenvoNor.Model.VlanDefinition model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_VlanDefinition] SET [NetworkId] = @NetworkId, [Name] = @Name, [Type] = @Type, [PrivateType] = @PrivateType, [SecondaryId] = @SecondaryId, [PortGroupType] = @PortGroupType, [SwitchName] = @SwitchName, [SwitchType] = @SwitchType WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_VlanDefinition] SET [NetworkId] = @NetworkId, [Name] = @Name, [Type] = @Type, [PrivateType] = @PrivateType, [PrimaryId] = @PrimaryId, [SecondaryId] = @SecondaryId, [PortGroupType] = @PortGroupType, [SwitchName] = @SwitchName, [SwitchType] = @SwitchType WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@NetworkId", SqlDbType.UniqueIdentifier, model.NetworkId);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@Type", SqlDbType.Int, model.Type);
             AddParameter(command, "@PrivateType", SqlDbType.Int, model.PrivateType);
+            AddParameter(command, "@PrimaryId", SqlDbType.Int, model.PrimaryId);
             AddParameter(command, "@SecondaryId", SqlDbType.Int, model.SecondaryId);
             AddParameter(command, "@PortGroupType", SqlDbType.Int, model.PortGroupType);
             AddParameter(command, "@SwitchName", SqlDbType.NVarChar, model.SwitchName);
