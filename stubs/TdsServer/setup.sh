@@ -2,7 +2,8 @@
 # Stand-in for Microsoft SQL Server (the CMDB): installs and starts PostgreSQL (Debian's package),
 # creates the database pvminf from 007_ZenvoNorConfigurationManagement/sql/pvminf.sql, starts the
 # TDS stand-in (TdsServer.exe under Mono) on 127.0.0.1:1433 and writes the registry values that
-# Cmdb.Default reads, so the CMDB points at this machine, and the service's conf folder. Safe to run again.
+# Cmdb.Default reads, so the CMDB points at this machine, the service's conf folder and the service's
+# settings (below). Safe to run again.
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
 root="$(cd "$here/../.." && pwd)"
@@ -51,3 +52,19 @@ fi
 # The service's conf folder (ConfPath) is its build output, where the build copies the files that
 # it reads (040 reportdocument/, 050 smis/); reports without an output file go to reports/ there.
 mono "$exe" --registry 127.0.0.1 SQLEXPRESS "$user" "$password" "$root/build/PvmService/bin/Debug"
+# The service's settings (the product's installer writes them on Windows): the connector's
+# EnumerateEnvironmentSettings (053; the console's main page, ssc's group, profile and charge commands)
+# opens HKLM\SOFTWARE\CALTETIX\PVM\GUI (the time zone, its default when absent), \LOG (DLogLevel,
+# DLogSize in bytes) and \base\Report (Mail, ESMAlert; 1 = on) and fails when one is missing. The values
+# are the debug log's own defaults (001 DebugLog: DLevel.DEBUG, 10 MB) and the report mails off. A value
+# already there is kept.
+store="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software/caltetix/pvm"
+write() {
+  local key="$store/$1"; shift
+  mkdir -p "$key"
+  [ -f "$key/values.xml" ] && return 0
+  { echo "<values>"; for v in "$@"; do echo "<value name=\"${v%%=*}\""; echo "type=\"int\">${v#*=}</value>"; done; echo "</values>"; } > "$key/values.xml"
+}
+write gui
+write log DLogLevel=10 DLogSize=10485760
+write base/report Mail=0 ESMAlert=0
