@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -11,8 +12,23 @@ namespace ZenvoNor.Tests.UniversalConnector
 {
     // Maintenance mode as 001's ac_pvm sets it: the connector's SetMaintenanceMode, then 007's Dao.Machine reads
     // the state back as its readers compare it.
-    public class MaintenanceModeTests
+    public class MaintenanceModeTests : IDisposable
     {
+        // The reservation table that SetMaintenanceMode reserves the machine in (008's ReserveResource opens it as a
+        // client), which the service holds in Host mode: without it the table's file may not exist yet.
+        private readonly Reservation host;
+
+        public MaintenanceModeTests()
+        {
+            try { this.host = new Reservation(MappedFileMode.Host); }
+            catch (IOException) { } // another host (a running service) holds the table
+        }
+
+        public void Dispose()
+        {
+            if (this.host != null) this.host.Dispose();
+        }
+
         [Fact]
         public void MachinePutIntoMaintenanceReadsOnAndOffAfterRelease()
         {

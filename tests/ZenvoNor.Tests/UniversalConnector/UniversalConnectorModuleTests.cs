@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Collections.Generic;
+using System.ServiceModel;
+using System.Threading;
 using Xunit;
 using ZenvoNor.UniversalConnector;
 
@@ -44,6 +47,52 @@ namespace ZenvoNor.Tests.UniversalConnector
             {
                 File.Delete(configFile);
             }
+        }
+
+        // The host that Load opens takes its throttling from App.config: under Mono's default (ten sessions) the
+        // eleventh client's connection was left unread.
+        [Fact]
+        public void TheHostTakesMoreThanTenConcurrentSessions()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string appConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../build/PvmService/App.config");
+            string configFile = Path.GetTempFileName();
+            File.WriteAllText(configFile, File.ReadAllText(appConfig).Replace("net.tcp://localhost:26102/", "net.tcp://127.0.0.1:" + port + "/"));
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = configFile };
+            var domain = AppDomain.CreateDomain("UniversalConnector", null, setup);
+            var module = (Module)domain.CreateInstanceAndUnwrap(typeof(Module).Assembly.FullName, typeof(Module).FullName);
+            Assert.True(module.Load());
+            File.Delete(configFile);
+
+            // The clients on a thread of their own (Mono leaves an ambient transaction on the thread that opens them);
+            // Mono's client waits for an unread connection's answer past its open timeout: aborted after 30 s.
+            var clients = new List<global::UniversalConnectorServerClient>();
+            Exception failure = null;
+            Thread worker = new Thread(() =>
+            {
+                try
+                {
+                    for (int i = 0; i < 11; i++)
+                    {
+                        clients.Add(new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer")));
+                        clients[i].LogOff();
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            worker.Start();
+            bool answered = worker.Join(TimeSpan.FromSeconds(30));
+            clients.ForEach(c => c.Abort());
+            worker.Join();
+            Assert.True(module.Unload());
+            Assert.True(answered);
+            Assert.Null(failure);
         }
     }
 }
