@@ -49,10 +49,10 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
         }
 
-        // The host that Load opens takes its throttling from App.config: under Mono's default (ten sessions) the
-        // eleventh client's connection was left unread.
+        // The host that Load opens takes its throttling from App.config: Mono reads no new connection while it holds as
+        // many sessions as the smaller of its session and call limits (by default 10 and 16).
         [Fact]
-        public void TheHostTakesMoreThanTenConcurrentSessions()
+        public void TheHostTakesTwentyConcurrentSessions()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -75,7 +75,7 @@ namespace ZenvoNor.Tests.UniversalConnector
             {
                 try
                 {
-                    for (int i = 0; i < 11; i++)
+                    for (int i = 0; i < 20; i++)
                     {
                         clients.Add(new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer")));
                         clients[i].LogOff();
