@@ -52,6 +52,9 @@ namespace TdsServer
             while (true)
             {
                 TcpClient client = listener.AcceptTcpClient();
+                // each reply goes out at once: with Nagle's delay against the client's delayed
+                // acknowledgement every round trip waited about 40 ms
+                client.NoDelay = true;
                 Session session = new Session(client, pg);
                 Thread thread = new Thread(session.Run);
                 thread.IsBackground = true;

@@ -30,6 +30,8 @@ namespace TdsServer
         private int packetSize = 4096;
         private byte packetId;
         private bool marsAsked, mars;
+        // the first packet of the message read last asked for a connection reset (status 0x08)
+        private bool resetAsked;
         private ushort sid;
         private readonly Dictionary<ushort, MemoryStream> smpMessages = new Dictionary<ushort, MemoryStream>();
         private readonly Dictionary<ushort, uint[]> smpSequence = new Dictionary<ushort, uint[]>();
@@ -53,6 +55,14 @@ namespace TdsServer
                     if (message == null)
                     {
                         break;
+                    }
+                    if (resetAsked && transaction != null)
+                    {
+                        // SqlClient reuses a pooled connection with a reset, which in SQL Server also
+                        // rolls back the transaction its last user left open.
+                        transaction.Rollback();
+                        transaction.Dispose();
+                        transaction = null;
                     }
                     TdsWriter w = new TdsWriter();
                     switch (type)
@@ -110,6 +120,7 @@ namespace TdsServer
                 {
                     return null;
                 }
+                if (data.Length == 0) resetAsked = (status & 0x08) != 0;
                 data.Write(body, 0, body.Length);
             }
             while ((status & 0x01) == 0);
@@ -201,6 +212,7 @@ namespace TdsServer
                     MemoryStream data = smpMessages[id];
                     for (int at = 0; at + 8 <= body.Length; at += (body[at + 2] << 8) | body[at + 3])
                     {
+                        if (data.Length == 0) resetAsked = (body[at + 1] & 0x08) != 0;
                         data.Write(body, at + 8, ((body[at + 2] << 8) | body[at + 3]) - 8);
                         if ((body[at + 1] & 0x01) != 0)
                         {
