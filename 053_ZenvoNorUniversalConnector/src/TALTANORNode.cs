@@ -895,6 +895,8 @@ namespace ZenvoNor.UniversalConnector
 
             switch (node.NodeType)
             {
+                case NodeType.CategoryGroup:
+                case NodeType.OperationGroup:
                 case NodeType.Standard:
                 case NodeType.LogicalGroup:
                 case NodeType.ServerPool:
@@ -921,6 +923,8 @@ namespace ZenvoNor.UniversalConnector
 
             switch (node.NodeType)
             {
+                case NodeType.CategoryGroup:
+                case NodeType.OperationGroup:
                 case NodeType.Standard:
                 case NodeType.LogicalGroup:
                 case NodeType.NoLicense_Unlimited:

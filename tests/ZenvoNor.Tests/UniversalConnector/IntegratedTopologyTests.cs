@@ -10,7 +10,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.Tests.UniversalConnector
 {
     // A group's topology and popup as the console asks for them (IntegratedTopologyNodeType.OperationGroup),
-    // while 053's GetIntegratedTopology switches on another version's GROUP and GetPopupTopology on ServerGroup.
+    // while 053's GetIntegratedTopology switches on another version's GROUP and GetPopupTopology on ServerGroup;
+    // a general group answers its nodes (the tree's CategoryGroup/OperationGroup nodes are groups, which start its walk).
     public class IntegratedTopologyTests
     {
         [Fact]
@@ -18,9 +19,12 @@ namespace ZenvoNor.Tests.UniversalConnector
         {
             global::ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
             var group = new global::ZenvoNor.Model.ServerGroup { Name = "topology-test", Type = ServerGroupType.Category };
+            var general = new global::ZenvoNor.Model.ServerGroup { Name = "topology-grp", Type = ServerGroupType.General };
             using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
                 tx.GetDao<Dao.ServerGroup>().Create(group);
+                general.ParentGroupId = group.Identifier;
+                tx.GetDao<Dao.ServerGroup>().Create(general);
                 tx.Commit();
             }
 
@@ -32,6 +36,7 @@ namespace ZenvoNor.Tests.UniversalConnector
 
             // WCF on a thread of its own (Mono leaves an ambient transaction on the thread that opens it).
             string popupName = null;
+            int nodes = 0;
             Exception failure = null;
             Thread worker = new Thread(() =>
             {
@@ -46,6 +51,7 @@ namespace ZenvoNor.Tests.UniversalConnector
                         client.LogOn("admin", "admin", null);
                         Assert.NotNull(client.GetIntegratedTopology(group.Identifier, IntegratedTopologyNodeType.OperationGroup));
                         popupName = client.GetPopupTopology(group.Identifier, IntegratedTopologyNodeType.OperationGroup).Name;
+                        nodes = client.GetIntegratedTopology(general.Identifier, IntegratedTopologyNodeType.OperationGroup).TopologyNodes.Count;
                         client.LogOff();
                         client.Close();
                     }
@@ -63,12 +69,14 @@ namespace ZenvoNor.Tests.UniversalConnector
             worker.Join();
             using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
+                tx.GetDao<Dao.ServerGroup>().Delete(general);
                 tx.GetDao<Dao.ServerGroup>().Delete(group);
                 tx.Commit();
             }
 
             Assert.Null(failure);
             Assert.Equal("topology-test", popupName);
+            Assert.True(nodes > 0);
         }
     }
 }
