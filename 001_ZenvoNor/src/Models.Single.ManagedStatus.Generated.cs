@@ -98,8 +98,8 @@ public enum ManagedStatus
     In = 1222,
     [EnumMember()]
     StoppedManaged = 1223,
-    [EnumMember()]
-    SuppliedManaged = 1224,
+    // another version's managed storage supplied to the product: this version's Managed (007's StoragePool DAO lists those)
+    SuppliedManaged = Managed,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     AllocatedOrRecognized = 931,

@@ -83,6 +83,8 @@ namespace ZenvoNor.Tests.Cmdb
         public void PoolIsReadByItsManagedStatusAndVlanDetailNamesThePortsOfAVlan()
         {
             ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            // A pool written through the DAO is listed too, asked by the console's status (SuppliedManaged).
+            M.StoragePool written = new M.StoragePool { Name = "dao-pool" };
             Guid managed = Guid.NewGuid(), discovered = Guid.NewGuid(), device = Guid.NewGuid(), port = Guid.NewGuid(), vlan = Guid.NewGuid();
             Execute("INSERT INTO TBL_StoragePool (Identifier, Name, ManagedStatus) VALUES ('{0}', 'managed-pool', {1})", managed, (int)ManagedStatus.Managed);
             Execute("INSERT INTO TBL_StoragePool (Identifier, Name, ManagedStatus) VALUES ('{0}', 'found-pool', {1})", discovered, (int)ManagedStatus.Discovered);
@@ -94,12 +96,14 @@ namespace ZenvoNor.Tests.Cmdb
             {
                 using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
+                    tx.GetDao<Dao.StoragePool>().Create(written);
                     List<Guid> pools = new List<Guid>();
-                    foreach (M.StoragePool pool in tx.GetDao<Dao.StoragePool>().Enumerate(ManagedStatus.Managed))
+                    foreach (M.StoragePool pool in tx.GetDao<Dao.StoragePool>().Enumerate(ManagedStatus.SuppliedManaged))
                     {
                         pools.Add(pool.Identifier);
                     }
                     Assert.Contains(managed, pools);
+                    Assert.Contains(written.Identifier, pools);
                     Assert.DoesNotContain(discovered, pools);
 
                     M.VlanSetting setting = null;

@@ -25,7 +25,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StoragePoolTableAdapters {
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_StoragePool] ([Identifier], [DiskArrayId], [PoolId], [Name], [RaidType], [DiskStandardType], [Type], [PhysicalSize], [Size], [Usage], [ConsumedSize], [ExclusionStatus], [IOPSGuide], [LimitEnable], [ReservationEnable], [TotalLimit], [TotalReservation], [ReservationControlThreshold], [LimitDefault], [ReservationDefault], [HardwareStatus]) VALUES (@Identifier, @DiskArrayId, @PoolId, @Name, @RaidType, @DiskStandardType, @Type, @PhysicalSize, @Size, @Usage, @ConsumedSize, @ExclusionStatus, @IOPSGuide, @LimitEnable, @ReservationEnable, @TotalLimit, @TotalReservation, @ReservationControlThreshold, @LimitDefault, @ReservationDefault, @HardwareStatus)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_StoragePool] ([Identifier], [DiskArrayId], [PoolId], [Name], [RaidType], [DiskStandardType], [Type], [PhysicalSize], [Size], [Usage], [ConsumedSize], [ExclusionStatus], [IOPSGuide], [LimitEnable], [ReservationEnable], [TotalLimit], [TotalReservation], [ReservationControlThreshold], [LimitDefault], [ReservationDefault], [HardwareStatus], [ManagedStatus]) VALUES (@Identifier, @DiskArrayId, @PoolId, @Name, @RaidType, @DiskStandardType, @Type, @PhysicalSize, @Size, @Usage, @ConsumedSize, @ExclusionStatus, @IOPSGuide, @LimitEnable, @ReservationEnable, @TotalLimit, @TotalReservation, @ReservationControlThreshold, @LimitDefault, @ReservationDefault, @HardwareStatus, @ManagedStatus)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@DiskArrayId", SqlDbType.UniqueIdentifier, model.DiskArrayId);
             AddParameter(command, "@PoolId", SqlDbType.NVarChar, model.PoolId);
@@ -47,6 +47,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StoragePoolTableAdapters {
             AddParameter(command, "@LimitDefault", SqlDbType.BigInt, model.LimitDefault);
             AddParameter(command, "@ReservationDefault", SqlDbType.BigInt, model.ReservationDefault);
             AddParameter(command, "@HardwareStatus", SqlDbType.Int, model.HardwareStatus);
+            // The model carries no managed status: a pool the CMDB is given is a managed one (this tree's own; the DAO's readers list Managed pools)
+            AddParameter(command, "@ManagedStatus", SqlDbType.Int, ZenvoNor.ManagedStatus.Managed);
             return Execute(command);
         }
 
