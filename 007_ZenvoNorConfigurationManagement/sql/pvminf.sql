@@ -657,6 +657,11 @@ CREATE TABLE TBL_IpAddressDefinition (
 CREATE TABLE TBL_IpAddressPool (
     NetworkId uuid,
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    Name text,
+    SubnetMask text,
+    Gateway text,
+    SubnetPrefixLength integer,
+    IpVersion integer,
     ThreadId text,
     LastUpdateDate timestamp
 );
@@ -1966,7 +1971,11 @@ CREATE TABLE TBL_IpAddressRange (
     Identifier uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     IpAddressPoolId uuid,
     Name text,
+    StartAddress text,
+    EndAddress text,
     Type integer,
+    PublicStartAddress text,
+    PublicEndAddress text,
     ThreadId text,
     LastUpdateDate timestamp
 );

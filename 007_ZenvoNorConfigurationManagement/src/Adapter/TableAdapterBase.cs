@@ -42,11 +42,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
 
 		/// <summary>
 		/// Adds a typed parameter; null and an unset date (DateTime.MinValue, what the readers make
-		/// of NULL) go in as NULL.
+		/// of NULL) go in as NULL, an address as its text (which ModelReader parses back).
 		/// </summary>
 		protected static void AddParameter(SqlCommand command, string name, SqlDbType type, object value)
 		{
-			command.Parameters.Add(name, type).Value = value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
+			command.Parameters.Add(name, type).Value = value is System.Net.IPAddress ? value.ToString() : value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
 		}
 
 		/// <summary>

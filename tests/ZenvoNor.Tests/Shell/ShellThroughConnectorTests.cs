@@ -414,6 +414,7 @@ namespace ZenvoNor.Tests.Shell
 
             Assert.StartsWith("Exit 0:", outputs[1]);
             Assert.Contains("\"shell-pool1\"", outputs[2]);
+            Assert.Contains("\"10.9.0.20\"", outputs[2]);
             Assert.StartsWith("Exit 0:", outputs[4]);
             Assert.Contains("\"80\",\"Accept\"", outputs[5]);
         }
