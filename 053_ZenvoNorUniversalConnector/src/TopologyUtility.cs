@@ -34,6 +34,12 @@ namespace ZenvoNor.UniversalConnector
         {
             switch (type)
             {
+                // this version's group nodes (the group tree's), placed by the console's hierarchy
+                case NodeType.CategoryGroup:
+                    return IntegratedTopologyNodeType.Category;
+                case NodeType.OperationGroup:
+                    return IntegratedTopologyNodeType.OperationGroup;
+
                 case NodeType.BladeServer:
                     return IntegratedTopologyNodeType.Blade;
 

@@ -11,7 +11,8 @@ namespace ZenvoNor.Tests.UniversalConnector
 {
     // A group's topology and popup as the console asks for them (IntegratedTopologyNodeType.OperationGroup),
     // while 053's GetIntegratedTopology switches on another version's GROUP and GetPopupTopology on ServerGroup;
-    // a general group answers its nodes (the tree's CategoryGroup/OperationGroup nodes are groups, which start its walk).
+    // a general group answers its category's node (the tree's CategoryGroup/OperationGroup nodes are groups, which start
+    // its walk, of the kinds the console places).
     public class IntegratedTopologyTests
     {
         [Fact]
@@ -51,7 +52,7 @@ namespace ZenvoNor.Tests.UniversalConnector
                         client.LogOn("admin", "admin", null);
                         Assert.NotNull(client.GetIntegratedTopology(group.Identifier, IntegratedTopologyNodeType.OperationGroup));
                         popupName = client.GetPopupTopology(group.Identifier, IntegratedTopologyNodeType.OperationGroup).Name;
-                        nodes = client.GetIntegratedTopology(general.Identifier, IntegratedTopologyNodeType.OperationGroup).TopologyNodes.Count;
+                        nodes = client.GetIntegratedTopology(general.Identifier, IntegratedTopologyNodeType.OperationGroup).TopologyNodes.FindAll(n => n.TopologyNodeType == IntegratedTopologyNodeType.Category).Count;
                         client.LogOff();
                         client.Close();
                     }
