@@ -541,8 +541,8 @@ namespace ZenvoNor {
         VenusChassisGroup = 10,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         BladeChassis = 11,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        None = 12,
+        // Another version's name of Unknown: its callers (the shell, 007's Machine DAO) mean a node of no physical group.
+        None = Unknown,
         // 036 VM builders: a machine's physical group, a kind of its own
         Physical = 275,
         // Another version's kind (008 Machine)
