@@ -16,11 +16,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RouterDefinitionTableAdapters
             m_TableName = "TBL_RouterDefinition";
         }
 
-        private static new void AddParameter(SqlCommand command, string name, SqlDbType type, object value) {
-            // Addresses are stored as their text, which ModelReader parses back.
-            command.Parameters.Add(name, type).Value = value is System.Net.IPAddress ? value.ToString() : value is DateTime && (DateTime)value == DateTime.MinValue ? DBNull.Value : value ?? DBNull.Value;
-        }
-
         private IEnumerable<ZenvoNor.Model.RouterDefinition> Select(SqlCommand command) {
             SetSortOrder(command);
             return new List<ZenvoNor.Model.RouterDefinition>(Utility.EnumerateModel(ModelReader.RouterDefinition, command, ExtendedParameterDao));
