@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.ServiceModel;
-using System.Threading;
 using Xunit;
 using M = ZenvoNor.Model;
 
@@ -16,50 +12,12 @@ namespace ZenvoNor.Tests.UniversalConnector
     /// </summary>
     public class ConsoleSettingsReplyTests
     {
-        // The connector's work on a thread of its own (see UniversalConnectorServerTests), with a send timeout that
-        // ends a reply that never comes.
-        private static void WithClient(Action<UniversalConnectorServerClient> call)
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string address = "net.tcp://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/UniversalConnectorServer";
-            probe.Stop();
-            Exception failure = null;
-            Thread worker = new Thread(() =>
-            {
-                try
-                {
-                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
-                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
-                    host.Open();
-                    try
-                    {
-                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None) { SendTimeout = TimeSpan.FromSeconds(30) }, new EndpointAddress(address));
-                        client.LogOn("admin", "admin", null);
-                        call(client);
-                        client.Abort();
-                    }
-                    finally
-                    {
-                        host.Abort();
-                    }
-                }
-                catch (Exception e)
-                {
-                    failure = e;
-                }
-            });
-            worker.Start();
-            worker.Join();
-            Assert.Null(failure);
-        }
-
         // The built-in zones with their display texts, then TimeZone.xml's UTC, whose code is the default time zone's.
         [Fact]
         public void TheTimeZoneListHoldsTheBuiltInZonesAndTheConfFoldersUtc()
         {
             TimeZoneInformation[] zones = null;
-            WithClient(client => zones = client.EnumerateTimeZones());
+            ConnectorContractTests.WithAdmin(client => zones = client.EnumerateTimeZones());
 
             Assert.Equal("(UTC+09:00) Osaka, Sapporo, Tokyo", zones.Single(z => z.TimeZoneCode == 235).Display);
             TimeZoneInformation utc = zones.Last();
@@ -78,7 +36,7 @@ namespace ZenvoNor.Tests.UniversalConnector
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(general);
 
             M.MachineProfile profile = null;
-            WithClient(client => profile = client.GetMachineProfile(ElementType.ServerGroup, general.Identifier, Guid.Empty));
+            ConnectorContractTests.WithAdmin(client => profile = client.GetMachineProfile(ElementType.ServerGroup, general.Identifier, Guid.Empty));
 
             Assert.Equal("grp-" + name, profile.ComputerSystemProfile.SourceName);
             Assert.Empty(profile.NetworkProfiles);
@@ -98,7 +56,7 @@ namespace ZenvoNor.Tests.UniversalConnector
             ZenvoNor.DataAccess.Policy.CreateOrder(policy, new M.PolicySetting { ProviderId = "Test", EventId = "E1", Description = "event E1" }, new[] { order });
 
             Dictionary<M.PolicySetting, ZenvoNor.DataAccess.PolicyActionOrder[]> orders = null;
-            WithClient(client => orders = client.GetPolicyActionOrder(policy.Identifier));
+            ConnectorContractTests.WithAdmin(client => orders = client.GetPolicyActionOrder(policy.Identifier));
 
             KeyValuePair<M.PolicySetting, ZenvoNor.DataAccess.PolicyActionOrder[]> setting = Assert.Single(orders);
             Assert.Equal("E1", setting.Key.EventId);
