@@ -314,24 +314,33 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MappedBridgeIF = 9,
         // The KVM provider's kinds (028): a bridge without VLAN configuration and a tagged VLAN bridge.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         WithoutVlanConfig = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         TagVlan = 11,
         // Other versions' names used by the providers (021/033/045/054).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Access = 284,
         // Other versions' names used by the network providers (029).
         VLAN = Vlan,
         TaggedVlan = TagVlan,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         General = 285,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Client = 670,
         Disable = None,
         ExplicitTag = TagVlan,
         PortGroup = Port,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         PrivateExplicitTag = 671,
         PrivateVlan = Private,
         Tagged = TagVlan,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Untagged = 672,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         UplinkNativeVlan = 673,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         UplinkNormalVlan = 674,
         Xen_NotUsed = None,
         Xen_Tagged = TagVlan,
@@ -371,6 +380,7 @@ namespace ZenvoNor
         ProtocolBase = Protocol,
         SubnetBase = IpSubnet,
         User = Port,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Reserved = 2902,
     }
 

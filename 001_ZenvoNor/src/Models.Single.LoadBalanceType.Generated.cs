@@ -32,6 +32,7 @@ public enum LoadBalanceType
     RR = RoundRobin,
     LC = LeastConnection,
     Weighted = Weight,
+    [EnumMember()]
     CpuLoad = 386,
     // Other versions' names used by the network providers (029).
     WeightedRoundRobin = Weight,

@@ -36,6 +36,7 @@ public enum LunStatus
     // 030 placement: another spelling of Clean
     Free = Clean,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+    [EnumMember()]
     Unoccupied = 968,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -51,7 +51,9 @@ public enum MachineSummaryScope
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
     IPAddresses = IPAddress,
     Nothing = None,
+    [EnumMember()]
     ProcessorQuantityUsage = 4096,
+    [EnumMember()]
     StorageUsage = 8192,
     // 053 server set: names of another version that the connector's operations read
     [EnumMember()]

@@ -24,7 +24,9 @@ public enum MaintenanceOwner
     [EnumMember()]
     User = 4,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+    [EnumMember()]
     Esxi = 4096,
+    [EnumMember()]
     ProviderUser = 8192,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -31,10 +31,12 @@ public enum MaintenanceStatus
     MaintenanceNow = On,
     NotMaintenance = Off,
     // 030 placement: maintenance reserved for a machine
+    [EnumMember()]
     Reserved = 406,
         // 030 placement: another spelling of On
         IN_MAINTENANCE = On,
         // 030 placement: operations inhibited (another version)
+        [EnumMember()]
         Inhibition = 813,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -53,31 +53,43 @@ public enum ManagedStatus
     [EnumMember()]
     StandBy = 422,
     // Other versions' names used by the providers (021/033/045/054).
+    [EnumMember()]
     Create = 291,
     // Other versions' names used by the ESMPRO provider (026).
+    [EnumMember()]
     Exist = 292,
+    [EnumMember()]
     NotExist = 293,
     // Other versions' names used by the network providers (029).
     Normal = Managed,
     Monitored = Managed,
+    [EnumMember()]
     Adaptive = 294,
+    [EnumMember()]
     Change = 295,
+    [EnumMember()]
     Instructed = 296,
+    [EnumMember()]
     Reserve = 297,
+    [EnumMember()]
     Transition = 298,
     // 053 UniversalConnector: another spelling of Managed (the machines in operation)
     Operational = Managed,
         // 030 placement: another spelling of Managed
         Online = Managed,
     // 050 NetApp provider: a volume the product created (bound) itself
+    [EnumMember()]
     Auto = 981,
     // 050 SeldaTor provider: another spelling of Managed
     MANAGED = Managed,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+    [EnumMember()]
     ALT = 1081,
     Active = Managed,
     Approved = Managed,
+    [EnumMember()]
     Deploying = 1082,
+    [EnumMember()]
     Entering = 1083,
     Identified = Discovered,
     Ignored = NotManaged,
@@ -87,9 +99,13 @@ public enum ManagedStatus
     Management = Managed,
     Monitoring = Managed,
     NonManagedMachin = NotManaged,
+    [EnumMember()]
     Optional = 1084,
+    [EnumMember()]
     Preparing = 1085,
+    [EnumMember()]
     ReplicaVM = 1086,
+    [EnumMember()]
     Staying = 1087,
     UNREGISTERED = Unknown,
     managed = Managed,
@@ -143,6 +159,8 @@ public enum ManagedStatus
     Shortage = 2225,
     // Other versions' names used by the NetvisorPro provider (029).
     MANAGING = Managed,
+    [EnumMember()]
     Collected = 2900,
+    [EnumMember()]
     DelPending = 2901,
 }

@@ -206,30 +206,51 @@ public enum ManagerType
     [EnumMember()]
     VirtualServerWindows2012 = 388,
     // 008 Machine: another version's managers
+    [EnumMember()]
     Camp = 402,
+    [EnumMember()]
     InfoMgr = 403,
+    [EnumMember()]
     ResourcePoolOperation = 404,
+    [EnumMember()]
     ResourcePoolGrouping = 405,
+    [EnumMember()]
     VirtualMgr = 406,
+    [EnumMember()]
     Mirror = 407,
+    [EnumMember()]
     IscsiBootOperation = 408,
+    [EnumMember()]
     IscsiBootAgent = 409,
+    [EnumMember()]
     ISStandbymonitorer = 410,
+    [EnumMember()]
     DpManager = 411,
+    [EnumMember()]
     DeduplicationClient = 412,
     // 008 Scenario: another version's deployment servers
+    [EnumMember()]
     vmServer = 413,
+    [EnumMember()]
     ovServer = 414,
+    [EnumMember()]
     pcServer = 415,
+    [EnumMember()]
     imageServer = 416,
+    [EnumMember()]
     DeploymentServer = 417,
+    [EnumMember()]
     pxeServer = 418,
     // 008 Node: another version's managers and spellings
     XenServerManager = XenManager,
     ScvmmManager = SCVMM,
+    [EnumMember()]
     TenantManager = 419,
+    [EnumMember()]
     PxeManager = 420,
+    [EnumMember()]
     NETAppManager = 421,
+    [EnumMember()]
     IPStarManager = 422,
     // 036 OperationFactory: the managers of another version's priority tables (vCenter, Hyper-V, DPM and the local provider under other names)
     [EnumMember()]
@@ -304,8 +325,11 @@ public enum ManagerType
     // 022 StartupWatcher: a misspelling of Unknown
     Unkown = Unknown,
     // 022 power control: another version's managers (HP-UX VSE; the out-of-band and monitoring managers whose OS status is a fallback)
+    [EnumMember()]
     HpVSE = 1237,
+    [EnumMember()]
     LightsOut = 1238,
+    [EnumMember()]
     MonitoringManager = 1239,
     // 022 parts: other versions' spellings of the hypervisor managers
     HYPERV_MANAGER = HyperVManager,
@@ -332,16 +356,25 @@ public enum ManagerType
     NetworkSwitchBlade = SwitchBlade,
     Switch = SwitchBlade,
     // 030 placement: a VM server's own hypervisor, host OS and node manager of that version
+    [EnumMember()]
     Hypervisor = 781,
+    [EnumMember()]
     HostOS = 782,
+    [EnumMember()]
     VmServerNodeManager = 783,
     // 053 MachineUtility: another version's storage managers
+    [EnumMember()]
     Storage = 1101,
+    [EnumMember()]
     DxBelderenCli = 1102,
+    [EnumMember()]
     ThinCli = 1103,
+    [EnumMember()]
     TofuEwComplete = 1104,
     // 053 RoleUtility: another version's manager kinds
+    [EnumMember()]
     Node = 1105,
+    [EnumMember()]
     VmManagerUnreigister = 1106,
     // 050 NetApp provider: other spellings of NetAppStorage
     NetApp = NetAppStorage,
@@ -355,12 +388,15 @@ public enum ManagerType
     Caltetix = SeldaTor,
     Hs = SeldaTor,
     Nas = SeldaTor,
+    [EnumMember()]
     SeldaTorM700BELDEREN = 1291,
     // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
     CLUSTER = HyperVCluster,
     Cluster = HyperVCluster,
+    [EnumMember()]
     ClusterFailoverWMI = 1200,
     ESX = Esx,
+    [EnumMember()]
     ESXMANAGERFORVC = 1201,
     Esxi = Esx,
     FailOverClusteringManager = HyperVCluster,
@@ -372,10 +408,14 @@ public enum ManagerType
     Hyperv_Cluster = HyperVCluster,
     Hyperv_ScVMM = HyperVManager,
     Hyperv_VMS = HyperVHost,
+    [EnumMember()]
     HypervisorManager = 1202,
+    [EnumMember()]
     LeftVMHost = 1203,
+    [EnumMember()]
     LibraryServer = 1204,
     LocalManager = LocalProvider,
+    [EnumMember()]
     PVMConvertVM = 1205,
     Provider_HyperV = HyperVManager,
     StandaloneEsx = StandaloneEsxManager,

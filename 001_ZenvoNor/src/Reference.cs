@@ -143,6 +143,7 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IpCustomSetting = 4,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         FixedNS = 246,
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -216,10 +217,15 @@ namespace ZenvoNor
         Switch = 15,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VRouter = 16,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         FCSwitch = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         SignatureSwitch = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         IntelligentEthernetSwitch = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         InfinibandSwitch = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         StorageControlEthernetSwitch = 12,
         // The PFC provider's names of the virtual bridge and router.
         VirtualBridge = Bridge,
@@ -227,6 +233,7 @@ namespace ZenvoNor
         // The KVM provider's name (028) of the virtual bridge.
         VIRTUAL_BRIDGE = Bridge,
         // 036 VM builders: a VM server's switch of a third party
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         VM_SERVER_3RD_PARTY = 531,
         // 028 KVM provider: a physical switch
         Physical = 532,
@@ -235,17 +242,24 @@ namespace ZenvoNor
         // Other versions' names used by the providers (021/033/045/054).
         LB = LoadBalancer,
         PhysicalFirewall = Firewall,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         PFSWITCH = 377,
         // Other versions' names used by the network providers (029).
         SWITCH = Switch,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         DISTRIBUTED_VIRTUAL_SWITCH = DistributedVirtualSwitch,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Distributed_Virtual_Switch_based_on_Port_Group = 1210,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         DvSwitch = 1211,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Hardware = 1212,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Network = 1213,
         VIRTUAL_SWITCH = VirtualSwitch,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         VMNetworkAdapter = 1214,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Virtual = 1215,
         // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -492,26 +506,36 @@ namespace ZenvoNor
 
         // Hyper-V's synthetic adapter, the virtual NIC that is not the legacy one (031's OVF import).
         Synthetic = VirtualNic,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Management = 8388608,
         // The KVM provider's bridge networks and port groups (028), on a free bit.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Normal = 64,
         // Port group kinds of the virtual network parts (022 ModifyVirtualNetwork), on free bits 24-27.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         IsLeaf = 0x01000000,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         IsSwitching = 0x02000000,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         IsRouting = 0x04000000,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         IsUplink = 0x08000000,
         // 028 KVM provider: Adapter and Ethernet respell NetworkAdapter, Root the virtual switch; a public network and a VLAN link on free bits
         Adapter = NetworkAdapter,
         Ethernet = NetworkAdapter,
         Root = VirtualSwitch,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Public = 2048,
         PUBLIC = Public,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         VlanLink = 128,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Access = 268435456,
         BRIDGE = VirtualSwitch,
         DISTRIBUTED_VIRTUAL_SWITCH = DistributedVirtualSwitch,
         EXTERNAL = PhysicalNic,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Group = 8192,
         PHYSICAL = PhysicalNic,
         Physical = PhysicalNic,
@@ -520,6 +544,7 @@ namespace ZenvoNor
         STANDARD_VIRTUAL_SWITCH = VirtualSwitch,
         TeamingUplink = Uplink,
         UPLINK = Uplink,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         UntaggedPortGroup = 16384,
         VIRTUAL_MACHINE = VirtualMachine,
         VIRTUAL_PORT_GROUP = VirtualPortGroup,
@@ -1658,8 +1683,10 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerCableBundle = 195,
         // Another version's node (008 Node)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         TenantManager = 611,
         // 053 RoleUtility: another version's tree root
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Root = 1203,
         // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1866,10 +1893,12 @@ namespace ZenvoNor
         // 036 VM builders: None and Enable are other names of Unknown and On; a failed OS
         None = Unknown,
         Enable = On,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Error = 151,
         // 028 KVM provider: Recognize is another name of On (NotReady, below, of Off)
         Recognize = On,
         // Other versions' names used by the ESMPRO provider (026).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         NotApplicable = 436,
         // 030 placement: the OS of a machine being shut down, another spelling of Off
         NotReady = Off,
@@ -1891,9 +1920,11 @@ namespace ZenvoNor
         Inactive = Stopped,
         NORMAL = Running,
         NOT_RESPONDING = NotAvailable,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         NoAgent = 681,
         NoSupport = NotApplicable,
         Normal = Running,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         NotRequired = 682,
         NotResponding = NotAvailable,
         NotRunning = Stopped,
@@ -1906,11 +1937,13 @@ namespace ZenvoNor
         Shutdown = Stopped,
         Started = Running,
         Stop = Stopped,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Transition = 683,
         Unavailable = Stopped,
         Up = Running,
         Yes = Running,
         running = Running,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         unconfigured = 684,
         unknown = Unknown,
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
@@ -1985,8 +2018,10 @@ namespace ZenvoNor
         // 028 KVM provider: WINDOWS and WINDOWS_GENEREIC respell WindowsServer and WindowsClient; Windows 2008 64-bit on a free bit
         WINDOWS = WindowsServer,
         WINDOWS_GENEREIC = WindowsClient,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         WINDOWS2008_64 = 1024,
         // 053 UniversalConnectorServer: every OS type (the names of all OSes), a combination no member has
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         All = WindowsServer | Linux | Hpux | WindowsClient | WindowsIpf | LinuxIpf | ESXi | VMware | WINDOWS2008_64,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values (the Windows and Linux versions that the VMware customization tells apart take free bits)
         LinuxOrUnix = Linux,
@@ -1994,10 +2029,13 @@ namespace ZenvoNor
         Other = Unknown,
         Red = RedHatEL,
         RedHatEL = RHEL,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         SUSE = 524288,
         Suse = SUSE,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         W2003 = 2048,
         W2008 = 16384,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Win7 = 262144,
         Windows = WINDOWS,
         WindowsNT = WindowsServer,
@@ -2133,8 +2171,11 @@ namespace ZenvoNor
         // hosts on the free bits 3, 4 and 5
         ReserveKept = KeepReserved,
         Unsealed = Opened,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Continuous = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Spare = 16,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Emergency = 32,
         // 030 placement: a VM that starts with its host (another spelling of AutoStartup)
         OptimizedPlacementTarget = AutoStartup,

@@ -194,10 +194,15 @@ namespace ZenvoNor {
         VmModel = 36,
         [EnumMemberAttribute()]
         VmServerModel = 37,
+        [EnumMemberAttribute()]
         Standard = 1900,
+        [EnumMemberAttribute()]
         LogicalGroup = 1901,
+        [EnumMemberAttribute()]
         ServerFarm = 1902,
+        [EnumMemberAttribute()]
         ServerPool = 1903,
+        [EnumMemberAttribute()]
         VirtualGroup = 1904,
         [EnumMemberAttribute()]
         Network = 38,
@@ -228,9 +233,13 @@ namespace ZenvoNor {
         VmsGroup = VMServer,
         GROUP = Category,
         VMPool = Pool,
+        [EnumMemberAttribute()]
         Global = 741,
+        [EnumMemberAttribute()]
         VMTemplate = 742,
+        [EnumMemberAttribute()]
         OperationTemplate = 743,
+        [EnumMemberAttribute()]
         CpuCompatibilityGroup = 744,
         // 053 MachineUtility: another version's group kinds
         [EnumMemberAttribute()]
@@ -274,6 +283,7 @@ namespace ZenvoNor {
         VmGroup = VM,
         VmsManager = VMServer,
         Unassigned = Unknown,
+        [EnumMemberAttribute()]
         VmGuestOSGroup = 1457,
         // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
@@ -512,16 +522,24 @@ namespace ZenvoNor {
         Tenant = 7,
         [EnumMemberAttribute()]
         VmModel = 8,
+        [EnumMemberAttribute()]
         NoLicense_Unlimited = 10,
+        [EnumMemberAttribute()]
         NoLicense_Limited = 11,
+        [EnumMemberAttribute()]
         EvaluationVersion = 12,
+        [EnumMemberAttribute()]
         VmServerOne = 9,
         // Another version's sub types (008 ServerGroup)
+        [EnumMemberAttribute()]
         Choice = 412,
+        [EnumMemberAttribute()]
         Revision = 413,
         // 053 ResourcePoolUtility: another version's kind, the groups under measurement
+        [EnumMemberAttribute()]
         MeasureArrt = 961,
         // 040 ReportManager: another version's top category holding virtual machine groups
+        [EnumMemberAttribute()]
         VMGroup = 1523,
         // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
@@ -726,15 +744,20 @@ namespace ZenvoNor {
         // 030 resource pool monitor: physical vCPUs, the capacity of a computer system, the default and
         // the logical pool of that version; the default thresholds stand under Unknown (key 0), where the
         // shell's resourcepool show-monitor-setting reads them
+        [EnumMemberAttribute()]
         PhysicalVCpu = 655,
+        [EnumMemberAttribute()]
         ComputerSystemCapacity = 656,
         Default = Unknown,
+        [EnumMemberAttribute()]
         LogicalPool = 658,
         // 040 ReportManager: other spellings of the datastore size and the vCPU count pools
         Datastore = DatastoreSize,
         CpuCount = Vcpu,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [EnumMemberAttribute()]
         DISK_VOLUME = 1538,
+        [EnumMemberAttribute()]
         VmServer = 1539,
         // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
@@ -796,11 +819,17 @@ namespace ZenvoNor {
         [EnumMember()]
         ActualOnly = 208,
         // Another version's scopes (008 Scenario)
+        [EnumMemberAttribute()]
         All = 807,
+        [EnumMemberAttribute()]
         VMServer = 808,
+        [EnumMemberAttribute()]
         PhysicalServer = 809,
+        [EnumMemberAttribute()]
         SpareServer = 810,
+        [EnumMemberAttribute()]
         SameDCServer = 811,
+        [EnumMemberAttribute()]
         SharedDatastore = 812,
         // 030 placement: other spellings of the scopes
         InSameManager = Manager,
@@ -809,6 +838,7 @@ namespace ZenvoNor {
         OnlyHostsHaveSameStoarge = SharedStorage,
         OnlySameStorage = LocalStorage,
         // 053 MachineUtility: another version's scope
+        [EnumMemberAttribute()]
         Plural = 1013,
         // 030 placement: other spellings of DataCenter and Host
         Datacenter = DataCenter,
@@ -816,15 +846,24 @@ namespace ZenvoNor {
         // 030 placement: other spellings of the manager scope; the cluster scope of another version
         Vms = Manager,
         VmsGroup = Manager,
+        [EnumMemberAttribute()]
         Cluster = 1391,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [EnumMemberAttribute()]
         AllScopes = 1643,
+        [EnumMemberAttribute()]
         ClusterVolume = 1644,
+        [EnumMemberAttribute()]
         External = 1645,
+        [EnumMemberAttribute()]
         Node = 1646,
+        [EnumMemberAttribute()]
         System = 1647,
+        [EnumMemberAttribute()]
         Template = 1648,
+        [EnumMemberAttribute()]
         VirtualDisk = 1649,
+        [EnumMemberAttribute()]
         VirtualDiskForUsable = 1650,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -851,6 +890,7 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         Normal = 2,
         // Another version's mode (008 ServerGroup): scale-in off
+        [EnumMemberAttribute()]
         None = 218,
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -927,18 +967,30 @@ namespace ZenvoNor {
         Executable = 2097152,
         [EnumMemberAttribute()]
         Preset = 4194304,
+        [EnumMemberAttribute()]
         Image = 0x3000000,  // unused combination of bits 25 and 24 (bit 21 is Executable)
+        [EnumMemberAttribute()]
         ManagedScenario = 0x5000000,  // unused combination of bits 26 and 24 (bit 22 is Preset)
+        [EnumMemberAttribute()]
         AddOn = 8388608,
+        [EnumMemberAttribute()]
         AddOn_FLMSingle = 16777216,
+        [EnumMemberAttribute()]
         AddOn_EventTriggerRelatedFamily = 33554432,
+        [EnumMemberAttribute()]
         AddOn_ClusterRelatedFamily = 67108864,
+        [EnumMemberAttribute()]
         LimitedOS = 0x9000000,  // unused combination of bits 27 and 24 (bit 27 is Manager)
+        [EnumMemberAttribute()]
         Agent = 268435456,
+        [EnumMemberAttribute()]
         VMManager = 536870912,
+        [EnumMemberAttribute()]
         ThinServer = 1073741824,
+        [EnumMemberAttribute()]
         SPServer = -2147483648,
         // Another version's type (008 Scenario), on a free bit
+        [EnumMemberAttribute()]
         Node = 64,
         // Another version's spellings (008 DeploymentUtl)
         IsDPM = DeploymentManager,
@@ -986,6 +1038,7 @@ namespace ZenvoNor {
         System_KvmLinkedClone = HardwareProfileClone | Executable,
         // 030 placement: VirtualMachine is VMScenario; a manager's scenario on the free bit 27
         VirtualMachine = VMScenario,
+        [EnumMemberAttribute()]
         Manager = 134217728,
         VM = VMScenario,
         // 053 ActionLog: another version's service, user (application), image-file and file scenarios, on combinations that no member has
@@ -1003,6 +1056,7 @@ namespace ZenvoNor {
         DEPLOY_FILE = DeployFile,
         DIFF_CLONE_MACHINE = DiffClone,
         Deploy = DeploymentManager | LocalScript,
+        [EnumMemberAttribute()]
         GENERATION_2 = DeploymentManager | Node,
         MasterVM = DeploymentManager | IncludeOSImage,
         Server = DeploymentManager | HW,
@@ -1191,7 +1245,9 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         Priority = 3,
         // Another version's relations (008 Scenario)
+        [EnumMemberAttribute()]
         Normal = 245,
+        [EnumMemberAttribute()]
         Installed = 246,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1216,8 +1272,11 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         DelayedAuto = 3,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [EnumMemberAttribute()]
         Automatic = 543,
+        [EnumMemberAttribute()]
         AutomaticDelayStart = 544,
+        [EnumMemberAttribute()]
         Disable = 545,
     }
     
@@ -1271,13 +1330,20 @@ namespace ZenvoNor {
         UrlPath = Url,
         HttpContent = ClientType,
         Off = NoSetting,
+        [EnumMemberAttribute()]
         Http = 312,
+        [EnumMemberAttribute()]
         PcpSao = 313,
+        [EnumMemberAttribute()]
         Port = 314,
+        [EnumMemberAttribute()]
         Source = 315,
+        [EnumMemberAttribute()]
         UpDataPreserve = 316,
+        [EnumMemberAttribute()]
         UpDataPreserveVlan = 317,
         // Other versions' names used by the NetvisorPro provider (029).
+        [EnumMemberAttribute()]
         Nat = 2903,
     }
     
@@ -1305,9 +1371,13 @@ namespace ZenvoNor {
         [EnumMember()]
         Undefined = Unknown,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [EnumMemberAttribute()]
         MachineStatic = 477,
+        [EnumMemberAttribute()]
         Module = 478,
+        [EnumMemberAttribute()]
         OperationSystem = 479,
+        [EnumMemberAttribute()]
         OsType = 480,
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         [EnumMember()]
@@ -1340,9 +1410,13 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         Kvm = 8388608,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        [EnumMemberAttribute()]
         InVirtualPlatform = 1,
+        [EnumMemberAttribute()]
         RecoveryPoint = 4,
+        [EnumMemberAttribute()]
         VM = 8,
+        [EnumMemberAttribute()]
         XenVirtualMachine = 16,
     }
     
@@ -1510,13 +1584,19 @@ namespace ZenvoNor {
         CdromDevice = OpticalDrive,
         DiskDevice = Disk,
         EXTEND_DISK = ExtendedDisk,
+        [EnumMemberAttribute()]
         Extend = 998,
+        [EnumMemberAttribute()]
         Isohybrid = 999,
+        [EnumMemberAttribute()]
         Local = 1000,
         OPTICAL_DRIVE = OpticalDrive,
+        [EnumMemberAttribute()]
         Persistent = 1001,
+        [EnumMemberAttribute()]
         SAN = 1002,
         SYSTEM_DISK = SystemDisk,
+        [EnumMemberAttribute()]
         Shared = 1003,
         Virtual = Disk,
         VirtualDisk = Disk,
@@ -1600,6 +1680,7 @@ namespace ZenvoNor {
         ThinProvisioning = 4,
         // Other versions' names used by the storage providers (050). (new bit 0x8)
         Iops = IOPS,
+        [EnumMemberAttribute()]
         DiskArrayIopsCollector = 8,
         // 050 SeldaTor provider: its names of the IOPS (QoS, performance guarantee) capability
         StorageQoS = IOPS,
@@ -1848,9 +1929,13 @@ namespace ZenvoNor {
         [EnumMember()]
         Equal = 2,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
+        [EnumMemberAttribute()]
         ChangeToManagedAndReference = 4,
+        [EnumMemberAttribute()]
         Default = 8,
+        [EnumMemberAttribute()]
         Managed = 16,
+        [EnumMemberAttribute()]
         None = 32,
         // 009 (DPM providers): another version's members (aliases are other spellings of the built ones)
         [EnumMember()]
@@ -1935,7 +2020,9 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         RestoreAfter = 24,
         // Another version's points (008 Scenario)
+        [EnumMemberAttribute()]
         runAfterPublish = 525,
+        [EnumMemberAttribute()]
         onServer = 526,
         // Another version's spellings (008 DeploymentUtl): physical server = machine, logical server = server definition
         OnPhysicalServerPre = PreOnlineMachine,
@@ -1953,14 +2040,22 @@ namespace ZenvoNor {
         Replace = OnlineAtReplace,
         Assign = OnlineAtAssign,
         // 053 MachineUtility: another version's operation points
+        [EnumMemberAttribute()]
         Create = 731,
+        [EnumMemberAttribute()]
         Configuration = 732,
+        [EnumMemberAttribute()]
         Deploy = 733,
+        [EnumMemberAttribute()]
         Move = 734,
+        [EnumMemberAttribute()]
         Clone = 735,
+        [EnumMemberAttribute()]
         Decommission = 736,
         // 022 power control units: another version's points (scenarios run after the OS came on, after a reboot)
+        [EnumMemberAttribute()]
         AfterOsOn = 1181,
+        [EnumMemberAttribute()]
         RebootComplete = 1182,
         // 053 server set: names of another version that the connector's operations read
         [EnumMemberAttribute()]
@@ -2193,6 +2288,7 @@ namespace ZenvoNor {
         [EnumMember()]
         Starting = 165,
         // Other versions' names used by the ESMPRO provider (026).
+        [EnumMemberAttribute()]
         Registered = 358,
         // 035 PIM: another spelling of Running
         Started = Running,
@@ -2200,6 +2296,7 @@ namespace ZenvoNor {
         RUNNING = Running,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         ACTIVE = 1061,
+        [EnumMemberAttribute()]
         Avaliable = 1062,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -2262,9 +2359,13 @@ namespace ZenvoNor {
         EQ = Equal,
         NE = NotEqual,
         HOLD = Hold,
+        [EnumMemberAttribute()]
         SLOT = 405,
+        [EnumMemberAttribute()]
         Single = 406,
+        [EnumMemberAttribute()]
         Group = 407,
+        [EnumMemberAttribute()]
         DifferentDisk = 408,
     }
     
@@ -2284,7 +2385,9 @@ namespace ZenvoNor {
         VirtualMachine = VM,
         Server = VMS,
         // 030 placement: a rule group of any kind, and an independent group
+        [EnumMemberAttribute()]
         ANY = 303,
+        [EnumMemberAttribute()]
         Independent = 304,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -2325,8 +2428,11 @@ namespace ZenvoNor {
         SOURCE_GROUP = SourceIsGroup,
         Source = SourceIsGroup,
         SourceTarget = SourceIsGroup | TargetIsGroup,
+        [EnumMemberAttribute()]
         Dependency = 8,
+        [EnumMemberAttribute()]
         NonExistentPhysicalLocation = 16,
+        [EnumMemberAttribute()]
         FullMask = Force | Weak | Ignore | Dependency | NonExistentPhysicalLocation | TargetIsGroup | SourceIsGroup,
     }
 }

@@ -22,6 +22,7 @@ namespace ZenvoNor
         // Another version's spelling (008 Role): a person's account
         Human = User,
         // Another version's member (053 UserManagement): no type given, every account
+        [EnumMember]
         NotSpecified = 2,
         // 053 server set: names of another version that the connector's operations read
         GROUP = Group,

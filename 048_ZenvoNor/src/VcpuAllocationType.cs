@@ -28,6 +28,7 @@ namespace ZenvoNor
         Clock = VcpuSpeed,
         // 030 resource pool monitor: another name of Fixed, and the automatic allocation of that version
         FixedAllocation = Fixed,
+        [EnumMember]
         Auto = 437,
     }
 }

@@ -372,16 +372,20 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Machine = 9,
         // The KVM provider's group of a machine's CPUs (028).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         CPU = 10,
         // 036 VM builders: other names of CPU and of General (the group of a machine's own NICs and HBAs)
         CpuGroup = CPU,
         OwnHardware = General,
         // Other versions' names used by the ESMPRO provider (026).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Physical = 358,
         // 030 placement: another spelling of CPU
         Cpu = CPU,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Basic = 600,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Simple = 601,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -451,6 +455,7 @@ namespace ZenvoNor {
         // 028 KVM provider: another name of Nic
         NetworkAdapter = Nic,
         // Other versions' names used by the ESMPRO provider (026).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Hdd = 358,
         // Other versions' names used by the storage providers (050). The IO adapters that connect disk controllers are the HBAs.
         IoAdapter = Hba,
@@ -459,10 +464,15 @@ namespace ZenvoNor {
         DiskController = Nic,
         NfsServer = Nic,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Interface = 847,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Net = 848,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         PhysicalNic = 849,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Storage = 850,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         VIRTUAL_MACHINE = 851,
         // 053 server set: names of another version that the connector's operations read
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -544,33 +554,46 @@ namespace ZenvoNor {
         // Another version's name of Unknown: its callers (the shell, 007's Machine DAO) mean a node of no physical group.
         None = Unknown,
         // 036 VM builders: a machine's physical group, a kind of its own
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Physical = 275,
         // Another version's kind (008 Machine)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         VmImages = 317,
         // 028 KVM provider: a datacenter of a client
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Physical_client = 276,
         // Another version's kind (008 Scenario)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         VMServerGroup = 318,
         // Another version's kinds (008 Node)
         Unset = Unknown,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         ManagerGroup = 319,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         MachineGroup = 320,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         LanConnectGroup = 321,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         WANConnectGroup = 322,
         // Another version's name of Unknown (the shell).
         Unspecified = Unknown,
         // Other versions' names used by the providers (021/033/045/054).
         DATA_CENTER = Datacenter,
         // 030 placement: a virtual physical group
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Virtual = 413,
         // 053 RoleUtility: another version's resource groups
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         ManualType = 711,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         SubSystemType = 712,
         // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VM = 847,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         BasicDatacenter = 1516,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         ComputeServerCluster = 1517,
         DATACENTER = Datacenter,
         // 022 parts: other versions' spellings of members above
@@ -921,9 +944,12 @@ namespace ZenvoNor {
         LAN = Lan,
         MANAGEMENT = Management,
         UNKNOWN = Unknown,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Managed = 361,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         NIC = 362,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Ethernet = 620,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -970,8 +996,10 @@ namespace ZenvoNor {
         suspended = Suspend,
         PowerSuspended = Suspend,
         POWER_OFF = Off,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         PENDING = 305,
         // Other versions' names used by the ESMPRO provider (026).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         NotApplicable = 436,
         // 030 placement: another spelling of Off
         PoweredOff = Off,
@@ -1013,8 +1041,10 @@ namespace ZenvoNor {
         POWERED_OFF = PoweredOff,
         // 035 PIM: another spelling of Off; a power state not set yet
         Down = Off,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         NotUse = 1187,
         // 050 SMI-S provider: a machine being reset (it keeps running)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Reset = 1421,
     }
 
@@ -1059,6 +1089,7 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Promiscuous = 3,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         None = 539,
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1120,8 +1151,10 @@ namespace ZenvoNor {
         Make = Create,
         // Other versions' names used by the network providers (029).
         CreateNew = Create,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         UpdateOrCreateNew = 613,
         // 030 placement: a storage profile that must be met
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Require = 412,
         // 050 SeldaTor provider: a storage profile to assign (Add) or to release (Remove)
         ELEMENTABLE = Add,
@@ -1129,39 +1162,59 @@ namespace ZenvoNor {
         // 030 placement: another spelling of Create
         Created = Create,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         AddBackup = 1236,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         All = 1237,
         Change = Modify,
         Creation = Create,
         Default = None,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Disabled = 1238,
         Disconnection = Disconnect,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         External = 1239,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         ExternalDual = 1240,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         ExternalNetworkBackup = 1241,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         InternalNetworkBackup = 1242,
         MODIFY = Modify,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         NOT_Use = 1243,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Neoptune_Frozen_Replica = 1244,
         NoOperation = None,
         Not_Request = None,
         Nothing = None,
         REGIST = Add,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         ReRegist = 1245,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Recover = 1246,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         RemoveByBackup = 1247,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Specify = 1248,
         TRY_CREATE = Create,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         TRY_UPDATE = 1249,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         TRY_UPDATE_OR_CREATE = 1250,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Take_Over = 1251,
         UNREGIST = Remove,
         Unchanged = None,
         Unknown = None,
         Update = Modify,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         UpdateAlways = 1252,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         UpdateFileName = 1253,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         UseOriginal = 1254,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         UseTheSame = 1255,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1408,15 +1461,21 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Promiscuous = 262144,
         // Other versions' names used by the network providers (029). (new bits 0x80, 0x100)
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         CnCOSS_SWB_VLAN = 128,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         TNAS_VLAN = 256,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values on free bits
         NONE = None,
         PORT = Port,
         PRIVATE = Private,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         PRIVATE_ALL = 512,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         PRIVATE_COMMUNITY = 1024,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         PRIVATE_ISOLATED = 2048,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         PRIVATE_PROMISCUOUS = 4096,
         TRUNK = Trunk,
         // 022 parts: members of another version

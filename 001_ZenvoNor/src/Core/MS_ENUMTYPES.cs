@@ -23,7 +23,9 @@ namespace ZenvoNor.Core
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SecurityAlert = 8,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Alert = 484,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         NetworkStorage = 485,
     }
 
@@ -294,9 +296,12 @@ namespace ZenvoNor.Core
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UnexpectedInformation = 130,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         NotResult = 411,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Unsolved = 412,
         // 035 PIM: an event not handled yet
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         Unprocessed = 611,
     }
 

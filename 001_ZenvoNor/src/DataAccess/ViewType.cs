@@ -19,6 +19,7 @@ namespace ZenvoNor.DataAccess
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PortalView = 5,
         // No view (the shell's datastore commands start from it).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
         None = -1,
         // 053 RoleUtility: another version's operations view
         Operations = 412,
