@@ -437,9 +437,10 @@ namespace ZenvoNor.ConfigurationManagement.Condition
 				else if (value.GetType() != valueType)
 				{
 					// For other types the string form goes through the type's TypeConverter, which
-					// covers enums given by name.
+					// covers enums given by name (ignoring case): a name spelled as an enum member is that
+					// member, not another member's name differing in case (ConditionFormulaType's EQUAL, Equal).
 					TypeConverter cv = TypeDescriptor.GetConverter(valueType);
-					converted = cv.ConvertFromString(Convert.ToString(value));
+					converted = valueType.IsEnum && Enum.IsDefined(valueType, Convert.ToString(value)) ? Enum.Parse(valueType, Convert.ToString(value)) : cv.ConvertFromString(Convert.ToString(value));
 				}
 				else
 				{
