@@ -51,7 +51,7 @@ namespace ZenvoNor.WebConnector.Logics {
 			};
 			
 			
-			r.OSType = group.OperatingSystemType.ToString();
+			r.OSType = ToOSTypeName(group.OperatingSystemType);
 			r.LoadBalancers = loadBalancerLogic.EnumerateLoadBalancerGroupNames(group);
 			
 			SetMonitoringProfile(r, group);
@@ -104,7 +104,7 @@ namespace ZenvoNor.WebConnector.Logics {
 				return;
 			}
 			
-			r.OSType = group.OperatingSystemType.ToString();
+			r.OSType = ToOSTypeName(group.OperatingSystemType);
 			r.LoadBalancers = loadBalancerLogic.EnumerateLoadBalancerGroupPaths(group);
 			
 			SetMonitoringProfile(r, group);
@@ -194,6 +194,12 @@ namespace ZenvoNor.WebConnector.Logics {
 				r.MonitoringAccount = p.Account;
 				r.MonitoringPassword = p.Password;
 			}
+		}
+		
+		// An OS type by the name this API reads it under (WebOSType, as UpdateOrCreateGroup reads OSType):
+		// OperatingSystemType's own name is Mono's pick among its other versions' spellings (LinuxOrUnix, ...).
+		internal static string ToOSTypeName(OperatingSystemType osType) {
+			return Enum.IsDefined(typeof(CaltetixOSType), (int)osType) ? ((CaltetixOSType)osType).ToString() : osType.ToString();
 		}
 		
 		internal void SetMachineType(GroupDetail2013 r, ServerGroup group, string groupPath) {
