@@ -202,7 +202,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     PlacementRestrictionDao placementRestrictionDao = transaction.GetDao<PlacementRestrictionDao>();
                     ServerGroupDao serverGroupDao = transaction.GetDao<ServerGroupDao>();
-                    // A group that does not exist and a group whose type is not Specify both throw
+                    // A group that does not exist and a group that is not a VM server model both throw
                     // ArgumentException, with different messages.
                     ServerGroup serverGroup = serverGroupDao.Read(groupID);
 
@@ -211,9 +211,10 @@ namespace ZenvoNor.UniversalConnector
                         throw new ArgumentException(Resource.ArgumentExceptionMessageGroupNotFound);
                     }
 
-                    // Placement restriction details are only defined for groups of type Specify;
-                    // any other type is refused with the group name in the message.
-                    if (serverGroup.Type != ServerGroupType.Specify)
+                    // Placement restriction details are only defined for VM server models (VMServer, the
+                    // model the shell's and the web connector's callers send; another version's Specify
+                    // group is none of this version's groups); any other type is refused with the group name.
+                    if (serverGroup.Type != ServerGroupType.VMServer)
                     {
                         throw new ArgumentException(
                             string.Format(
@@ -262,7 +263,7 @@ namespace ZenvoNor.UniversalConnector
                     ServerGroupDao serverGroupDao = transaction.GetDao<ServerGroupDao>();
                     ServerDefinitionDao serverDefinitionDao = transaction.GetDao<ServerDefinitionDao>();
                     MachineDao machineDao = transaction.GetDao<MachineDao>();
-                    // The group must exist and be of type Specify, the same rules as for reading
+                    // The group must exist and be a VM server model, the same rules as for reading
                     // its restriction details.
                     ServerGroup serverGroup = serverGroupDao.Read(groupId);
 
@@ -271,7 +272,7 @@ namespace ZenvoNor.UniversalConnector
                         throw new ArgumentException(Resource.ArgumentExceptionMessageGroupNotFound);
                     }
 
-                    if (serverGroup.Type != ServerGroupType.Specify)
+                    if (serverGroup.Type != ServerGroupType.VMServer)
                     {
                         throw new ArgumentException(
                             string.Format(
