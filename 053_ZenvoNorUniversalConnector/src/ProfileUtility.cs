@@ -836,8 +836,9 @@ namespace ZenvoNor.UniversalConnector
         {
             ServerGroup_Private serverGroupElement = session.GetDao<ServerGroup_Private>();
             ServerGroup tenant = null;
-            // A null or empty id gives null without a query. Only the group of type Root counts as
-            // the tenant.
+            // A null or empty id gives null without a query. Only the tenant's own group counts as
+            // the tenant: this version's Organization (as the shell and the web connector make it;
+            // another version's Root is no group of this version).
             if (string.IsNullOrEmpty(tenantId))
             {
                 return tenant;
@@ -845,7 +846,7 @@ namespace ZenvoNor.UniversalConnector
 
             foreach (ServerGroup serverGroup in serverGroupElement.FindByTenantId(tenantId))
             {
-                if (serverGroup.SubType == ServerGroupSubType.Root)
+                if (serverGroup.SubType == ServerGroupSubType.Organization)
                 {
                     tenant = serverGroup;
                     break;
@@ -1042,7 +1043,7 @@ namespace ZenvoNor.UniversalConnector
             ServerGroup res = null;
 
             // A nested group is walked up to its top group. The tenant id counts only when that
-            // top group is of type Root.
+            // top group is the tenant's (Organization, as GetTenant reads it).
             if (serverGroup.ParentGroupId != Guid.Empty)
             {
                 res = serverGroupElement.ReadTop(serverGroup);
@@ -1052,7 +1053,7 @@ namespace ZenvoNor.UniversalConnector
                 res = serverGroup;
             }
 
-            if (res != null && res.SubType == ServerGroupSubType.Root && !string.IsNullOrEmpty(res.TenantId))
+            if (res != null && res.SubType == ServerGroupSubType.Organization && !string.IsNullOrEmpty(res.TenantId))
             {
                 return res.TenantId;
             }
