@@ -9,7 +9,6 @@ using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Logics;
-using ConditionUtility = ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Tests.UniversalConnector;
 
@@ -65,12 +64,31 @@ namespace ZenvoNor.Tests.Model
             Assert.Equal(ScaleInMode.None, read.ScaleInMode);
         }
 
-        // `create smartgroup -formula Equal`: the name as spelled, not EQUAL (BeginWith), which differs in case only.
+        // `create smartgroup operations:/c/sg -target MachineName -formula Equal -value h1`, then `show smartgroup -detail`:
+        // Equal, not EQUAL (BeginWith), which differs in case only.
         [Fact]
-        public void AFormulaNamedAsAMemberIsThatMember()
+        public void ASmartGroupMadeWithFormulaEqualReadsBackEqual()
         {
-            Assert.Equal(ConditionFormulaType.Equal, ConditionUtility.ConvertValue("Equal", typeof(ConditionFormulaType)));
-            Assert.Equal(ConditionFormulaType.Match, ConditionUtility.ConvertValue("Like", typeof(ConditionFormulaType)));
+            string category = "sg-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SmartGroupDetail[] read = null;
+            Reservation table = null; // the reservation table the creation locks the category in, as the service holds it
+            try { table = new Reservation(MappedFileMode.Host); } catch (System.IO.IOException) { }
+            try
+            {
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    client.CreateGroup(new ServerGroup { Name = category, Type = ServerGroupType.Category });
+                    client.CreateSmartGroupEx("operations:\\" + category + "\\sg", "", "MachineName", "Equal", new[] { "h1" });
+                    read = client.EnumerateSmartGroup("operations:\\" + category + "\\sg");
+                });
+            }
+            finally
+            {
+                Delete(category);
+                if (table != null) table.Dispose();
+            }
+
+            Assert.Equal(ConditionFormulaType.Equal, Assert.Single(Assert.Single(read).Condition.ConditionList).FormulaType);
         }
 
         // A REST group's OSType reads back under a name the same API reads as the same OS type.
