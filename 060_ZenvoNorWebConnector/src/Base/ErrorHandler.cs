@@ -35,6 +35,14 @@ namespace ZenvoNor.WebConnector.Base
             return MonoDispatchFormatter.Wrap(base.GetReplyDispatchFormatter(operationDescription, endpoint), operationDescription, endpoint, GetQueryStringConverter(operationDescription));
         }
 
+        // Mono measure: under Mono the endpoint's binding reads the request through MonoMessageEncoder
+        // (Mono builds the endpoint's listener from its binding after this).
+        public override void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection bindingParameters)
+        {
+            base.AddBindingParameters(endpoint, bindingParameters);
+            endpoint.Binding = MonoMessageEncoder.Wrap(endpoint.Binding);
+        }
+
         /// <summary>
         /// Returning true tells WCF the error is handled, so it does not abort the session or the
         /// channel.
