@@ -891,11 +891,11 @@ namespace ZenvoNor.WebConnector.Logics {
 		}
 		
 		/// <summary>
-		/// The load balancer groups named "load balancer/group" (null when none are given).
+		/// The load balancer groups named "load balancer/group" (none when none are given).
 		/// </summary>
 		internal Guid[] GetLoadBalancerGroupIds(StringCollection loadBalancers) {
 			if (loadBalancers == null) {
-				return null;
+				return new Guid[0];
 			}
 			var logic = LogicFactory.Get<ILoadBalancerLogic>();
 			return loadBalancers.Select(path => {
