@@ -51,7 +51,7 @@ namespace ZenvoNor.WebConnector.Base.Extensions
 
         public static string Join<T>(this IEnumerable<T> values, string separator)
         {
-            return string.Join(separator, values);
+            return string.Join(separator, values ?? Enumerable.Empty<T>());
         }
 
         public static string RegexReplace(this string value, string pattern, string replacement)
