@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Mime;
 using System.ServiceModel.Channels;
 
@@ -9,8 +10,8 @@ namespace ZenvoNor.WebConnector.Base
     /// Mono measure (this tree's own): ErrorHandler, the endpoint's WebHttpBehavior, puts this around the
     /// binding's web message encoder under Mono. Mono's encoder reads a JSON or XML body as it receives the
     /// request, inside its listener loop, and throws on an empty one before any operation runs; the
-    /// exception is unhandled and ended the process. An empty body is read as JSON's null instead, so the
-    /// operation gets no request, as on .NET, and its own check answers.
+    /// exception is unhandled and ended the process. An empty body (or one of white space only) is read as
+    /// JSON's null instead, so the operation gets no request, as on .NET, and its own check answers.
     /// </summary>
     internal class MonoMessageEncoder : MessageEncoder
     {
@@ -49,7 +50,7 @@ namespace ZenvoNor.WebConnector.Base
             {
                 var body = new MemoryStream();
                 stream.CopyTo(body);
-                if (body.Length == 0)
+                if (body.ToArray().All(b => b == ' ' || b == '\t' || b == '\r' || b == '\n'))
                 {
                     return encoder.ReadMessage(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("null")), maxSizeOfHeaders, "application/json");
                 }
