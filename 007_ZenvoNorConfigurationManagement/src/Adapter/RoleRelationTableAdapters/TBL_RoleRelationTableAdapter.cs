@@ -5,7 +5,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleRelationTableAdapters {
     using System.Data.SqlClient;
 
     /// <summary>
-    /// Table adapter of TBL_RoleRelation: the relation rows as ZenvoNor.Model.RoleRelation, keyed by RoleId and TargetResourceId, with the
+    /// Table adapter of TBL_RoleRelation: the relation rows as ZenvoNor.Model.RoleRelation, each updated and deleted by its Identifier (read into ElementId), with the
     /// queries that the RoleRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_RoleRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.RoleRelation>, IRelationTableAdapter<ZenvoNor.Model.RoleRelation> {
@@ -18,7 +18,15 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleRelationTableAdapters {
 
         private IEnumerable<ZenvoNor.Model.RoleRelation> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.RoleRelation>(Utility.EnumerateModel<ZenvoNor.Model.RoleRelation>(Utility.ReaderToModel<ZenvoNor.Model.RoleRelation>, command, null));
+            return new List<ZenvoNor.Model.RoleRelation>(Utility.EnumerateModel<ZenvoNor.Model.RoleRelation>(ReadRow, command, null));
+        }
+
+        // The row's own Identifier goes into ElementId, which Update and Delete key on: role and target alone are shared by
+        // every account holding a role for the whole system.
+        private static ZenvoNor.Model.RoleRelation ReadRow(SqlDataReader reader, Dao.ExtendedParameter epDao) {
+            ZenvoNor.Model.RoleRelation model = Utility.ReaderToModel<ZenvoNor.Model.RoleRelation>(reader, epDao);
+            model.ElementId = reader.GetGuid(reader.GetOrdinal("Identifier"));
+            return model;
         }
 
         public int Create(ZenvoNor.Model.RoleRelation model) {
@@ -32,19 +40,19 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.RoleRelationTableAdapters {
         }
 
         public int Update(ZenvoNor.Model.RoleRelation model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_RoleRelation] SET [IsTakeOverRole] = @IsTakeOverRole, [TargetType] = @TargetType, [UserAccountId] = @UserAccountId WHERE ([RoleId] = @RoleId) AND ([TargetResourceId] = @TargetResourceId)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_RoleRelation] SET [IsTakeOverRole] = @IsTakeOverRole, [TargetType] = @TargetType, [UserAccountId] = @UserAccountId, [RoleId] = @RoleId, [TargetResourceId] = @TargetResourceId WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@IsTakeOverRole", SqlDbType.Bit, model.IsTakeOverRole);
             AddParameter(command, "@TargetType", SqlDbType.NVarChar, model.TargetType);
             AddParameter(command, "@UserAccountId", SqlDbType.UniqueIdentifier, model.UserAccountId);
             AddParameter(command, "@RoleId", SqlDbType.UniqueIdentifier, model.RoleId);
             AddParameter(command, "@TargetResourceId", SqlDbType.UniqueIdentifier, model.TargetResourceId);
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             return Execute(command);
         }
 
         public int Delete(ZenvoNor.Model.RoleRelation model) {
-            SqlCommand command = CreateCommand("DELETE FROM [TBL_RoleRelation] WHERE ([RoleId] = @RoleId) AND ([TargetResourceId] = @TargetResourceId)");
-            AddParameter(command, "@RoleId", SqlDbType.UniqueIdentifier, model.RoleId);
-            AddParameter(command, "@TargetResourceId", SqlDbType.UniqueIdentifier, model.TargetResourceId);
+            SqlCommand command = CreateCommand("DELETE FROM [TBL_RoleRelation] WHERE ([Identifier] = @Identifier)");
+            AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             return Execute(command);
         }
 
