@@ -643,7 +643,7 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PatchApply = 0x4,  // free bit 2
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        SmartGroup = 0x8,  // free bit 3
+        SmartGroup = ModifySupported,  // a smart group is a group whose model can be changed (061 AddSmartGroupAction)
     }
 
     /// <summary>
