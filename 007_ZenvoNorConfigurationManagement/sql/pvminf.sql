@@ -951,8 +951,8 @@ CREATE TABLE TBL_MediaVersion (
 
 CREATE TABLE TBL_MonitoringProfile (
     TargetId uuid,
-    TakeOverFlag text,
-    Enabled text,
+    TakeOverFlag boolean,
+    Enabled boolean,
     Identifier uuid,
     Name text,
     Description text,

@@ -28,9 +28,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MonitoringProfileTableAdapter
                 SqlCommand command = CreateCommand("SELECT Identifier FROM TBL_MonitoringProfile WHERE (TargetId = @TargetId) AND (TakeOverFlag = @TakeOverFlag)" + (ignoreNoMonitor ? " AND (Enabled = @Enabled)" : ""));
                 AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, groupId);
                 // The flags are written as Create writes them.
-                AddParameter(command, "@TakeOverFlag", SqlDbType.NVarChar, false);
+                AddParameter(command, "@TakeOverFlag", SqlDbType.Bit, false);
                 if (ignoreNoMonitor) {
-                    AddParameter(command, "@Enabled", SqlDbType.NVarChar, true);
+                    AddParameter(command, "@Enabled", SqlDbType.Bit, true);
                 }
                 using (command) {
                     object id = command.ExecuteScalar();

@@ -28,8 +28,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MonitoringProfileTableAdapter
             SqlCommand command = CreateCommand("INSERT INTO [TBL_MonitoringProfile] ([Identifier], [TargetId], [TakeOverFlag], [Enabled], [Name], [Description], [ResourcePoolType], [TenantId]) VALUES (@Identifier, @TargetId, @TakeOverFlag, @Enabled, @Name, @Description, @ResourcePoolType, @TenantId)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
-            AddParameter(command, "@TakeOverFlag", SqlDbType.NVarChar, model.TakeOverFlag);
-            AddParameter(command, "@Enabled", SqlDbType.NVarChar, model.Enabled);
+            AddParameter(command, "@TakeOverFlag", SqlDbType.Bit, model.TakeOverFlag);
+            AddParameter(command, "@Enabled", SqlDbType.Bit, model.Enabled);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
             AddParameter(command, "@ResourcePoolType", SqlDbType.Int, model.ResourcePoolType);
@@ -40,8 +40,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MonitoringProfileTableAdapter
         public int Update(ZenvoNor.Model.MonitoringProfile model) {
             SqlCommand command = CreateCommand("UPDATE [TBL_MonitoringProfile] SET [TargetId] = @TargetId, [TakeOverFlag] = @TakeOverFlag, [Enabled] = @Enabled, [Name] = @Name, [Description] = @Description, [ResourcePoolType] = @ResourcePoolType, [TenantId] = @TenantId WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
-            AddParameter(command, "@TakeOverFlag", SqlDbType.NVarChar, model.TakeOverFlag);
-            AddParameter(command, "@Enabled", SqlDbType.NVarChar, model.Enabled);
+            AddParameter(command, "@TakeOverFlag", SqlDbType.Bit, model.TakeOverFlag);
+            AddParameter(command, "@Enabled", SqlDbType.Bit, model.Enabled);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
             AddParameter(command, "@ResourcePoolType", SqlDbType.Int, model.ResourcePoolType);
