@@ -55,7 +55,7 @@ namespace ZenvoNor.Tests.UniversalConnector
                 }
             }
 
-            Assert.Contains("MachineName BeginWith h3", made);
+            Assert.Contains("MachineName BeginsWith h3", made);
             Assert.Equal(made, imported);
             Assert.All(after, gone => Assert.Equal(global::ZenvoNor.UniversalConnector.Resource.ArgumentExceptionMessageGroupNotFound, Assert.IsType<System.ServiceModel.FaultException<ArgumentException>>(gone).Detail.Message));
         }
