@@ -118,7 +118,7 @@ namespace ZenvoNor.UniversalConnector
                     }
 
                     // 作成対象は構成管理だけ
-                    if ((group.Type & ServerGroupType.ModellingModel) != ServerGroupType.ModellingModel)
+                    if (group.Type != ServerGroupType.General)
                     {
                         throw new ArgumentException(string.Format(Culture,
                             Resource.ArgumentExceptionMessageNotExecuteGroup));
@@ -126,17 +126,16 @@ namespace ZenvoNor.UniversalConnector
 
                     // 紐付いてるのは実行環境
                     ServerGroup connectGroup = null;
-                    // If several children have the ActualEnvironment flag, the last one enumerated
-                    // wins.
+                    // If several children are VM server models, the last one enumerated wins.
                     foreach (ServerGroup childGroup in serverGroupDao.Enumerate(group))
                     {
-                        if ((childGroup.Type & ServerGroupType.ActualEnvironment) == ServerGroupType.ActualEnvironment)
+                        if (childGroup.Type == ServerGroupType.VMServer)
                         {
                             connectGroup = childGroup;
                         }
                     }
 
-                    // A model group without an actual-environment child cannot be linked, so the
+                    // A general group without a VM server model cannot be linked, so the
                     // request is rejected with the same message as a wrong group type.
                     if (connectGroup == null)
                     {

@@ -770,7 +770,7 @@ namespace ZenvoNor.UniversalConnector
 
             Dictionary<ResourceType, Model.ResourcePool> resourcePools = new Dictionary<ResourceType, Model.ResourcePool>();
 
-            foreach (Model.ResourcePool resourcePool in resourcePoolCompound.ResourcePools)
+            foreach (Model.ResourcePool resourcePool in resourcePoolCompound.ResourcePools ?? new Model.ResourcePool[0])
             {
                 // For a duplicate resource kind, the first pool in the list is kept and later ones
                 // are dropped when the list is rebuilt.

@@ -911,10 +911,11 @@ namespace ZenvoNor.Model
 	    [System.Runtime.Serialization.DataMemberAttribute()]
 	    public override System.Guid ElementId {
 	        get {
-	            return this.ElementIdField;
+	            // ElementId is the pool's Identifier, as the CMDB adapters key rows by ElementId.
+	            return this.Identifier;
 	        }
 	        set {
-	            this.ElementIdField = value;
+	            this.Identifier = value;
 	        }
 	    }
 

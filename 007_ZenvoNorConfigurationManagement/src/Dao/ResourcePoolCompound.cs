@@ -41,12 +41,16 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 //--ResourcePoolSetting
                 ResourcePoolSetting daoSetting = Session.GetDao<ResourcePoolSetting>();
                 // The setting and every pool are given model.Identifier after the compound row is
-                // created, so they point to it.
-                model.ResourcePoolSetting.ResourcePoolCompoundId = model.Identifier;
-                daoSetting.Create(model.ResourcePoolSetting);
+                // created, so they point to it. A sub pool comes without a setting (no caller gives
+                // one; only a root pool's is read) and may come without resources.
+                if (model.ResourcePoolSetting != null)
+                {
+                    model.ResourcePoolSetting.ResourcePoolCompoundId = model.Identifier;
+                    daoSetting.Create(model.ResourcePoolSetting);
+                }
                 //--ResourcePool
                 ResourcePool daoResourcePool = Session.GetDao<ResourcePool>();
-                foreach (Model.ResourcePool rp in model.ResourcePools)
+                foreach (Model.ResourcePool rp in model.ResourcePools ?? new Model.ResourcePool[0])
                 {
                     rp.ResourcePoolCompoundId = model.Identifier;
                     daoResourcePool.Create(rp);

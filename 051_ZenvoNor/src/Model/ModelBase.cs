@@ -139,7 +139,8 @@ namespace ZenvoNor.Model
 
         public void ResetDiff()
         {
-            m_ValueDiff.Clear();
+            // A new list: a model made by data contract deserialization has none (see AddDiff).
+            m_ValueDiff = new Dictionary<string, string>();
         }
 
         /// <summary>

@@ -18,7 +18,13 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourcePoolCompoundTableAdap
 
         private IEnumerable<ZenvoNor.Model.ResourcePoolCompound> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.ResourcePoolCompound>(Utility.EnumerateModel(ModelReader.ResourcePoolCompound, command, ExtendedParameterDao));
+            List<ZenvoNor.Model.ResourcePoolCompound> models = new List<ZenvoNor.Model.ResourcePoolCompound>(Utility.EnumerateModel(ModelReader.ResourcePoolCompound, command, ExtendedParameterDao));
+            // A pool holds its resources and its vCPU setting, the rows the DAO's Create writes beside its own.
+            foreach (ZenvoNor.Model.ResourcePoolCompound model in models) {
+                model.ResourcePools = new List<ZenvoNor.Model.ResourcePool>(m_Session.GetAdapter<ResourcePoolTableAdapters.TBL_ResourcePoolTableAdapter>().Enumerate(model.Identifier)).ToArray();
+                model.ResourcePoolSetting = m_Session.GetAdapter<ResourcePoolSettingTableAdapters.TBL_ResourcePoolSettingTableAdapter>().Read(model);
+            }
+            return models;
         }
 
         public int Create(ZenvoNor.Model.ResourcePoolCompound model) {
