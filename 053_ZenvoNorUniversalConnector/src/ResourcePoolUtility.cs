@@ -35,8 +35,8 @@ namespace ZenvoNor.UniversalConnector
             ResourceType.VirtualCpu,
             ResourceType.Processor,
             ResourceType.Memory,
-            ResourceType.Storage,
-            ResourceType.VirtualMachine
+            ResourceType.LogicalDisk,
+            ResourceType.ComputerSystem
         };
 
         /// <summary>
