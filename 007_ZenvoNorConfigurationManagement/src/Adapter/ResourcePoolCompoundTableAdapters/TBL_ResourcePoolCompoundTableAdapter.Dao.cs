@@ -21,8 +21,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourcePoolCompoundTableAdap
         }
 
         internal IEnumerable<ZenvoNor.Model.ResourcePoolCompound> EnumerateAssigned(Guid groupId) {
-            SqlCommand command = CreateCommand("SELECT rpc.* FROM TBL_ResourcePoolCompound AS rpc INNER JOIN TBL_ResourceAssignmentRelation AS rar ON rpc.Identifier = rar.OwnerId WHERE (rar.TargetId = @TargetId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, groupId);
+            SqlCommand command = CreateCommand("SELECT rpc.* FROM TBL_ResourcePoolCompound AS rpc INNER JOIN TBL_ResourceAssignmentRelation AS rar ON rpc.Identifier = rar.TargetId WHERE (rar.OwnerId = @OwnerId)");
+            AddParameter(command, "@OwnerId", SqlDbType.UniqueIdentifier, groupId);
             return Select(command);
         }
 

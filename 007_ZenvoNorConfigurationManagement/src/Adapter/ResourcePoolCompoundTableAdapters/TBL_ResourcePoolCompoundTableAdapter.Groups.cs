@@ -10,8 +10,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ResourcePoolCompoundTableAdap
     /// </summary>
     internal partial class TBL_ResourcePoolCompoundTableAdapter {
         internal void GetModelGroupIds(Guid resourcePoolCompoundId, ServerGroupType type, List<Guid> ids) {
-            SqlCommand command = CreateCommand("SELECT sg.Identifier FROM TBL_ServerGroup AS sg INNER JOIN TBL_ResourceAssignmentRelation AS rar ON sg.Identifier = rar.TargetId WHERE (rar.OwnerId = @OwnerId) AND (sg.Type = @Type)");
-            AddParameter(command, "@OwnerId", SqlDbType.UniqueIdentifier, resourcePoolCompoundId);
+            SqlCommand command = CreateCommand("SELECT sg.Identifier FROM TBL_ServerGroup AS sg INNER JOIN TBL_ResourceAssignmentRelation AS rar ON sg.Identifier = rar.OwnerId WHERE (rar.TargetId = @TargetId) AND (sg.Type = @Type)");
+            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, resourcePoolCompoundId);
             AddParameter(command, "@Type", SqlDbType.Int, (int)type);
             using (command)
             using (SqlDataReader reader = command.ExecuteReader()) {
