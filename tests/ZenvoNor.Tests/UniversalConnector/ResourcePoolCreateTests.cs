@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using System.ServiceModel;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.Tests.UniversalConnector
+{
+    // 053's resource pool creation as the shell's 'resourcepool create' calls it: a root pool (-root) on a general group
+    // with a VM server model, then a sub pool under it with the shell's resource list (every kind, left out at 0).
+    public class ResourcePoolCreateTests
+    {
+        [Fact]
+        public void AGeneralGroupWithAVmServerModelTakesARootPoolAndASubPool()
+        {
+            string name = "rp-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Func<ResourcePoolCompound> rootPool = () => new ResourcePoolCompound { Name = name, ResourcePoolType = ResourcePoolType.Shared,
+                ResourcePoolSetting = new ResourcePoolSetting { Type = VcpuAllocationType.VcpusPerCore, VcpuAllocationValue = 4 } };
+            ResourcePoolCompound root = null, sub = null;
+            Exception again = null;
+            try
+            {
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    client.CreateGroup(new ServerGroup { Name = name, Type = ServerGroupType.Category });
+                    ServerGroup category = client.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, name);
+                    client.CreateGroup(new ServerGroup { Name = name + "-g", Type = ServerGroupType.General, ParentGroupId = category.Identifier, Priority = 1 });
+                    ServerGroup general = client.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, name + "\\" + name + "-g");
+                    client.CreateGroup(new ServerGroup { Name = name + "-m", Type = ServerGroupType.VMServer, ParentGroupId = general.Identifier, Priority = 1 });
+
+                    client.CreateResourcePool(general.Identifier, rootPool(), Guid.Empty);
+                    root = client.GetResourcePoolByName(name).Keys.Single();
+                    client.CreateSubResourcePool(root.Identifier, new ResourcePoolCompound { Name = name + "-sub", ResourcePoolType = ResourcePoolType.Shared,
+                        ResourcePools = new[] { ResourceType.ComputerSystem, ResourceType.Vcpu, ResourceType.Memory, ResourceType.LogicalDisk }
+                            .Select(t => new ResourcePool { Type = t, Excluded = true }).ToArray() }, Guid.Empty);
+                    sub = client.GetResourcePoolByName(name + "-sub").Keys.Single();
+                    again = Record.Exception(() => client.CreateResourcePool(general.Identifier, rootPool(), Guid.Empty));
+                });
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    foreach (ResourcePoolCompound pool in tx.GetDao<Dao.ResourcePoolCompound>().Enumerate().Where(p => p.Name == name).ToList())
+                    {
+                        tx.GetDao<Dao.ResourcePoolCompound>().Delete(pool);
+                    }
+                    foreach (string group in new[] { name + "-m", name + "-g", name })
+                    {
+                        tx.GetDao<Dao.ServerGroup>().Enumerate().Where(g => g.Name == group).ToList().ForEach(tx.GetDao<Dao.ServerGroup>().Delete);
+                    }
+                    tx.Commit();
+                }
+            }
+
+            Assert.Equal(4, root.ResourcePoolSetting.VcpuAllocationValue);
+            Assert.Equal(root.Identifier, sub.ParentId);
+            Assert.Equal(string.Format(global::ZenvoNor.UniversalConnector.Resource.ArgumentExceptionMessageAlreadyRegistered, name),
+                Assert.IsType<FaultException<ArgumentException>>(again).Detail.Message);
+        }
+    }
+}
