@@ -729,7 +729,6 @@ namespace ZenvoNor {
         PhysicalVCpu = 655,
         ComputerSystemCapacity = 656,
         Default = Unknown,
-        [EnumMember()]
         LogicalPool = 658,
         // 040 ReportManager: other spellings of the datastore size and the vCPU count pools
         Datastore = DatastoreSize,
