@@ -71,8 +71,8 @@ namespace ZenvoNor.UniversalConnector
                 return new List<Object>();
             }
 
-            // If group is neither a system group nor a custom group, do nothing.
-            if (group.Type != ServerGroupType.SystemGroup && group.Type != ServerGroupType.CustomGroup)
+            // If group is neither a category nor a general group, do nothing.
+            if (group.Type != ServerGroupType.Category && group.Type != ServerGroupType.General)
             {
                 return new List<Object>();
             }
@@ -86,8 +86,8 @@ namespace ZenvoNor.UniversalConnector
                 HostDao = session.GetDao<ConfigurationManagement.Dao.ServerDefinition>();
             }
 
-            // A system group shows its groups, a custom group shows its hosts.
-            if (group.Type == ServerGroupType.SystemGroup)
+            // A category shows its groups, a general group shows its hosts.
+            if (group.Type == ServerGroupType.Category)
             {
                 return new List<Object>(GroupDao.Enumerate(group));
             }

@@ -112,9 +112,9 @@ namespace ZenvoNor.UniversalConnector
         /// <param name="hostList">サーバリスト</param>
         private void EnumrateHostNode(TALTANORNode node, ref List<TALTANORNode> hostList)
         {
-            // The tree is walked depth-first. Only Machine nodes are kept, but the children of
+            // The tree is walked depth-first. Only host (ServerDefinition) nodes are kept, but the children of
             // every node are still visited.
-            if (node.NodeType == NodeType.Machine)
+            if (node.NodeType == NodeType.ServerDefinition)
             {
                 hostList.Add(node);
             }
