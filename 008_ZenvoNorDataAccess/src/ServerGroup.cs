@@ -46,10 +46,10 @@ namespace ZenvoNor.DataAccess
                     ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound resourcepoolDAO = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound>();
                     dao.Create(serverGroup);
 
-                    // Server models get fixed load defaults after the first Create, then a second
+                    // VM server models get fixed load defaults after the first Create, then a second
                     // Update stores them; Add throws if the caller already supplied any of these
                     // keys.
-                    if (serverGroup.Type == ServerGroupType.ServerModel)
+                    if (serverGroup.Type == ServerGroupType.VMServer)
                     {
                         serverGroup.ExtendedParameters.Add("HighLoadBound", "60");
                         serverGroup.ExtendedParameters.Add("DesiredLoadUB", "50");

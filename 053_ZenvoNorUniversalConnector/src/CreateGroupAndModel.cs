@@ -152,7 +152,7 @@ namespace ZenvoNor.UniversalConnector
                     dao.Create(model);
 
                     // 省電力モデルだった場合
-                    if (model.Type == ServerGroupType.PowerSavingModel)
+                    if (model.Type == ServerGroupType.VMServer)
                     {
                         // Power-saving defaults are stored as strings. Add throws if a key already
                         // exists, so a model passed in with any of these keys fails here and rolls
