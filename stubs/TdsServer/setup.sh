@@ -57,7 +57,11 @@ mono "$exe" --registry 127.0.0.1 SQLEXPRESS "$user" "$password" "$root/build/Pvm
 # opens HKLM\SOFTWARE\CALTETIX\PVM\GUI (the time zone, its default when absent), \LOG (DLogLevel,
 # DLogSize in bytes) and \base\Report (Mail, ESMAlert; 1 = on) and fails when one is missing. The values
 # are the debug log's own defaults (001 DebugLog: DLevel.DEBUG, 10 MB) and the report mails off. A value
-# already there is kept.
+# already there is kept. \AliveMonitor holds the in-band alive monitoring settings, which 053's
+# GetRegularAliveMonitoringConfiguration reads (0 when absent) and the console's options save sends back to
+# UpdateRegularAliveMonitoringConfiguration, which refuses a value outside its ranges: this tree's own values
+# are each range's lower bound (intervals and the connect timeout in seconds, as the update writes them);
+# the flags are absent (off).
 store="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software/caltetix/pvm"
 write() {
   local key="$store/$1"; shift
@@ -68,3 +72,4 @@ write() {
 write gui
 write log DLogLevel=10 DLogSize=10485760
 write base/report Mail=0 ESMAlert=0
+write alivemonitor MonitorInterval=300 PingTimeout=1 PingRetry=0 PingSendInterval=1 MinThreads=1 MaxThreads=1 PortConnectRetry=0 PortConnectTimeout=180
