@@ -151,9 +151,10 @@ namespace ZenvoNor.UniversalConnector
             {
                 var dao = session.GetDao<MachineProfile>();
                 var group = session.GetDao<ServerGroup>().Read(targetId);
-                // Only Vm and VmGroup groups are accepted. Any other type gets the same not-found
-                // message as a missing group.
-                if (group == null || (group.Type != ServerGroupType.Vm && group.Type != ServerGroupType.VmGroup))
+                // Only Vm and VmGroup groups (this version's VM model) and general groups (whose
+                // models the shell's and the console's group settings send) are accepted. Any other
+                // type gets the same not-found message as a missing group.
+                if (group == null || (group.Type != ServerGroupType.Vm && group.Type != ServerGroupType.VmGroup && group.Type != ServerGroupType.General))
                 {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageSpecifyNotFound, "ServerGroup"));
                 }
@@ -183,15 +184,16 @@ namespace ZenvoNor.UniversalConnector
                 {
                     ProfileSource profileType;
 
-                    // A Vm group's profile gets the ServerGroupVm source, and a VmGroup's profile
-                    // gets the ServerGroup source.
+                    // A VM model's profile gets this version's Model source and a general group's
+                    // the Group source, as the console and the shell tag their parts (another
+                    // version's ServerGroupVm and ServerGroup).
                     if (group.Type == ServerGroupType.Vm)
                     {
-                        profileType = ProfileSource.ServerGroupVm;
+                        profileType = ProfileSource.Model;
                     }
                     else
                     {
-                        profileType = ProfileSource.ServerGroup;
+                        profileType = ProfileSource.Group;
                     }
 
                     targetMachineProfile = ProfileUtility.GenerateTargetMachineProfile(machineProfile, profileType, group.Name);

@@ -445,7 +445,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
             // Merges a group's profile. A Navigator group uses its own settings and its first
             // preset scenario. A folder-type group or one of type None also merges its parent,
-            // then its own first preset scenario, then the parent's. A VM model reads its own. Any other type yields null.
+            // then its own first preset scenario, then the parent's. A VM model and a general group read their own. Any other type yields null.
             Utility.ThrowNullException(Utility.GetMethodName(), group, "group");
 
             try
@@ -508,10 +508,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         }
                     }
                 }
-                else if (group.Type == ServerGroupType.Vm)
+                else if (group.Type == ServerGroupType.Vm || group.Type == ServerGroupType.General)
                 {
-                    // A VM model's own profile, under the source the connector's SetMachineProfile writes it with.
-                    GetProfile(group, returnMachineProfile, ProfileSource.ServerGroupVm, false);
+                    // A VM model's or a general group's own profile, under the source the connector's SetMachineProfile writes it with.
+                    GetProfile(group, returnMachineProfile, group.Type == ServerGroupType.Vm ? ProfileSource.Model : ProfileSource.Group, false);
                 }
 
                 if (returnMachineProfile.ComputerSystemProfile != null)
@@ -895,7 +895,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         {
                             foreach (ZenvoNor.Model.NetworkProfile networkProfile in networkProfileDao.Enumerate(csProfile))
                             {
-                                if ((networkProfile.Type & NetworkType.Lan) > 0 || (networkProfile.Type & NetworkType.Iscsi) > 0)
+                                // LAN and iSCSI adapters (another version's flags), and the adapters and networks that
+                                // this version's console sets on a group or model (NetworkAdapter, Logical).
+                                if ((networkProfile.Type & NetworkType.Lan) > 0 || (networkProfile.Type & NetworkType.Iscsi) > 0
+                                    || (networkProfile.Type & (NetworkType.NetworkAdapter | NetworkType.Logical)) > 0)
                                 {
                                     ZenvoNor.Model.NetworkProfile tmpNetworkProfile = new ZenvoNor.Model.NetworkProfile();
                                     tmpNetworkProfile = networkProfile;

@@ -443,8 +443,7 @@ namespace ZenvoNor.Tools.Group
         protected override string Invoke()
         {
             // Target kind maps to profile source as follows: host (Unknown) gives
-            // ServerDefinition/Host, VM model gives ServerGroupVm (the source the connector's
-            // SetMachineProfile keeps for a VM group), general group gives Group. Any other
+            // ServerDefinition/Host, VM model gives Model, general group gives Group. Any other
             // group type is rejected here.
             if (this.targetNode.GroupType == ServerGroupType.Unknown)
             {
@@ -453,7 +452,7 @@ namespace ZenvoNor.Tools.Group
             }
             else if (this.targetNode.GroupType == ServerGroupType.VM)
             {
-                this.profileSource = ProfileSource.ServerGroupVm;
+                this.profileSource = ProfileSource.Model;
             }
             else if (this.targetNode.GroupType == ServerGroupType.General)
             {

@@ -2005,7 +2005,7 @@ using Machine = ZenvoNor.Model.Machine;
         /// for each name (NIC 1 first), connected to that network. Without names a new model keeps
         /// its profile; an update (replace) removes every adapter.
         /// </summary>
-        /// <param name="group">VM model.</param>
+        /// <param name="group">VM model (its adapters tagged Model), or general group (Group).</param>
         /// <param name="virtualNetworks">Network names by NIC order.</param>
         /// <param name="replace">true: the adapters replace those of the profile even when there are no names.</param>
         internal static void SetVirtualNetwork(ServerGroup group, string[] virtualNetworks, bool replace)
@@ -2020,7 +2020,7 @@ using Machine = ZenvoNor.Model.Machine;
             for (int i = 0; virtualNetworks != null && i < virtualNetworks.Length; i++)
             {
                 NetworkProfile network = new NetworkProfile();
-                network.Source = ProfileSource.ServerGroupVm;
+                network.Source = group.Type == ServerGroupType.VM ? ProfileSource.Model : ProfileSource.Group;
                 network.IndexId = i + 1;
                 network.ConnectedDevice = virtualNetworks[i];
                 network.ResourceType = ResourceType.EthernetAdapter;
