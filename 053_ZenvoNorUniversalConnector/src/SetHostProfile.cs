@@ -129,13 +129,15 @@ namespace ZenvoNor.UniversalConnector
                     throw new System.ArgumentException(string.Format(Culture, Resource.ArgumentExceptionMessageSpecifyNotUsed, group.Name));
                 }
 
-                // A Vm group gets the ServerGroupVm source type, while every other allowed type
-                // gets ServerGroup. vmType is set to true when the group itself is a VmGroup, or
+                // A Vm group (VM model) gets the Model source type, while every other allowed type
+                // gets Group (this version's members of another version's ServerGroupVm and
+                // ServerGroup, as the shell and the console tag the parts). vmType is set to true
+                // when the group itself is a VmGroup, or
                 // when a Vm group's first enumerated subgroup is a VmGroup.
                 if (group.Type == ServerGroupType.Vm)
                 {
                     // サーバグループ種別が、「仮想マシン」の場合、ソースの種別を「サーバグループ(仮想マシン)」にする
-                    profileSourceType = ProfileSource.ServerGroupVm;
+                    profileSourceType = ProfileSource.Model;
 
                     // 配下に仮想グループがある場合、frdというレコードを登録してvmグループのみとは区別する
                     foreach (var subGroup in groupDao.Enumerate(group))
@@ -152,7 +154,7 @@ namespace ZenvoNor.UniversalConnector
                 else
                 {
                     // サーバグループ種別が、「仮想グループ」の場合、ソースの種別を「サーバグループ(物理マシン)」にする
-                    profileSourceType = ProfileSource.ServerGroup;
+                    profileSourceType = ProfileSource.Group;
                     if(group.Type == ServerGroupType.VmGroup)
                     {
                         vmType = true;
@@ -186,17 +188,17 @@ namespace ZenvoNor.UniversalConnector
                     else
                     {
                         // 既存のカスタムプロファイルが、同じサーバグループならば、関連レコードと共にデータベースから削除
-                        if (customProfile.OsCustomSetting != null && customProfile.OsCustomSetting.Source == ProfileSource.ServerGroupVm && profileSourceType == ProfileSource.ServerGroupVm)
+                        if (customProfile.OsCustomSetting != null && customProfile.OsCustomSetting.Source == ProfileSource.Model && profileSourceType == ProfileSource.Model)
                         {
-                            customProfile = GenerateDeleteHostProfileByProfileSource(customProfile, ProfileSource.ServerGroupVm);
+                            customProfile = GenerateDeleteHostProfileByProfileSource(customProfile, ProfileSource.Model);
                             if (customProfile != null)
                             {
                                 customDao.Delete(customProfile);
                             }
                         }
-                        else if (customProfile.OsCustomSetting != null && customProfile.OsCustomSetting.Source == ProfileSource.ServerGroup && profileSourceType == ProfileSource.ServerGroup)
+                        else if (customProfile.OsCustomSetting != null && customProfile.OsCustomSetting.Source == ProfileSource.Group && profileSourceType == ProfileSource.Group)
                         {
-                            customProfile = GenerateDeleteHostProfileByProfileSource(customProfile, ProfileSource.ServerGroup);
+                            customProfile = GenerateDeleteHostProfileByProfileSource(customProfile, ProfileSource.Group);
                             if (customProfile != null)
                             {
                                 customDao.Delete(customProfile);
@@ -226,7 +228,7 @@ namespace ZenvoNor.UniversalConnector
                     else
                     {
                         // 作成したプロフィールからホストプロフィールが作成できない場合は
-                        if (profileSourceType == ProfileSource.ServerGroupVm)
+                        if (profileSourceType == ProfileSource.Model)
                         {
                             // サーバグループに「管理VM定義情報」がなくホストプロファイルがなしの場合に、カスタムプロファイル情報は
                             // 出来て、オペレーティングシステム情報が無い場合があるため、ホストプロファイルを新規作成した場合は

@@ -240,6 +240,9 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
               }
             }
           }
+        } else if (model.Type == ServerGroupType.General) {
+          // 一般グループのプロファイル情報 (the source the connector's SetHostProfile writes it with)
+          GetProfile (model, customProfile, ProfileSource.Group);
         } else {
           // Any other group type has no profile, and callers get null instead of an empty profile.
           return null;

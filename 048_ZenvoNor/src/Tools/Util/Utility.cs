@@ -2192,6 +2192,14 @@ using Machine = ZenvoNor.Model.Machine;
             profile.OsCustomSetting = os ?? profile.OsCustomSetting;
             profile.OsCustomDefinition = definition ?? profile.OsCustomDefinition;
             profile.OrganizedDefinition = organized ?? profile.OrganizedDefinition;
+            // The connector keeps only parts whose OS custom definition (and, for Linux, organized
+            // definition) carries the OS setting's source: a first setting gets empty ones of it.
+            if (profile.OsCustomSetting != null)
+            {
+                profile.OsCustomDefinition = profile.OsCustomDefinition ?? new OsCustomDefinition { Source = profile.OsCustomSetting.Source };
+                profile.OrganizedDefinition = profile.OrganizedDefinition ?? new OrganizedDefinition { Source = profile.OsCustomSetting.Source };
+            }
+
             if (networks != null)
             {
                 profile.NetworkCustomDefinitions.SetItems(networks);
