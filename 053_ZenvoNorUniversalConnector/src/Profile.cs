@@ -156,8 +156,10 @@ namespace ZenvoNor.UniversalConnector
                         }
                     }
 
+                    // The parts as the console and the shell tag a named profile's (NamedHostProfile, this
+                    // version's member where another version had HostRegistration).
                     CustomProfile newProfile = ProfileUtility.GenerateTargetCustomProfile(
-                        this.sourceHostProfile, ProfileSource.HostRegistration, this.sourceHostProfile.ProfileName, this.updatePasswordFlags, false);
+                        this.sourceHostProfile, ProfileSource.NamedHostProfile, this.sourceHostProfile.ProfileName, this.updatePasswordFlags, false);
                     // The regenerated profile must carry an OS custom setting, because the tenant
                     // comparison and the answer file path below read it.
                     if ((newProfile == null) || (newProfile.OsCustomSetting == null))

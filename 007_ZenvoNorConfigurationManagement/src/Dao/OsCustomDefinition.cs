@@ -14,6 +14,19 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
             TableAdapter = session.GetAdapter<ZenvoNor.ConfigurationManagement.Adapter.OsCustomDefinitionTableAdapters.TBL_OsCustomDefinitionTableAdapter>();
         }
+
+        /// <summary>
+        /// Writes the row whole by its key: 001's OsCustomDefinition records no changes (its setters are plain), so
+        /// Element's update by the recorded changes wrote nothing (a host profile's edited domain).
+        /// </summary>
+        public override void Update(Model.OsCustomDefinition model)
+        {
+            ModifyModel(() =>
+            {
+                Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
+                TableAdapter.Update(model);
+            });
+        }
 		/// <summary>
 		/// OSカスタム定義パラメタ値一覧を取得する
 		/// OSカスタム設定モデル

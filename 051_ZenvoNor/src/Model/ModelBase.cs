@@ -181,6 +181,13 @@ namespace ZenvoNor.Model
         {
             ResetDiff();
 
+            // A source made by data contract deserialization whose setters recorded nothing has no
+            // dictionary (field initializers do not run): it has no changes to copy.
+            if (source.m_ValueDiff == null)
+            {
+                return;
+            }
+
             foreach (KeyValuePair<string, string> keyValue in source.m_ValueDiff)
             {
                 m_ValueDiff.Add(keyValue.Key, keyValue.Value);
