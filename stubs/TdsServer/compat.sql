@@ -134,3 +134,22 @@ CREATE OR REPLACE AGGREGATE tsql_sum(integer) (SFUNC = int4pl, STYPE = integer);
 CREATE OR REPLACE AGGREGATE tsql_sum(bigint) (SFUNC = int8pl, STYPE = bigint);
 CREATE OR REPLACE AGGREGATE tsql_sum(numeric) (SFUNC = numeric_add, STYPE = numeric);
 CREATE OR REPLACE AGGREGATE tsql_sum(double precision) (SFUNC = float8pl, STYPE = double precision);
+-- A timestamp column stands for SQL Server's datetime, which holds 1/300 s: a value is kept rounded
+-- to it, so that one written as a literal or by GETDATE() equals what a reader gets back (the stand-in
+-- sends datetime, 1/300 s) and hands on as a parameter, e.g. the adapters' LastUpdateDate conditions.
+-- The 1/300 s are kept as whole microseconds rounded down, as a datetime parameter arrives (Tds.cs makes
+-- 100 ns ticks of it, Npgsql cuts them to microseconds).
+CREATE OR REPLACE FUNCTION sys.datetime_value(v timestamp) RETURNS timestamp LANGUAGE sql IMMUTABLE
+  AS $$ SELECT date_trunc('second', v) + floor(round(extract(epoch FROM v - date_trunc('second', v)) * 300) * 1000000 / 300)
+               * interval '1 microsecond' $$;
+DO $$ DECLARE t record; BEGIN
+  FOR t IN SELECT table_name, string_agg(format('NEW.%1$I := sys.datetime_value(NEW.%1$I);', column_name), ' ') AS sets
+           FROM information_schema.columns WHERE table_schema = 'public' AND data_type = 'timestamp without time zone'
+             AND table_name IN (SELECT table_name FROM information_schema.tables WHERE table_schema = 'public' AND table_type = 'BASE TABLE')
+           GROUP BY table_name LOOP
+    EXECUTE format('CREATE OR REPLACE FUNCTION sys.%I() RETURNS trigger LANGUAGE plpgsql AS $f$ BEGIN %s RETURN NEW; END $f$',
+                   'datetime_' || t.table_name, t.sets);
+    EXECUTE format('CREATE OR REPLACE TRIGGER datetime_values BEFORE INSERT OR UPDATE ON %I FOR EACH ROW EXECUTE FUNCTION sys.%I()',
+                   t.table_name, 'datetime_' || t.table_name);
+  END LOOP;
+END $$;
