@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using Xunit;
+using M = ZenvoNor.Model;
+
+namespace ZenvoNor.Tests.UniversalConnector
+{
+    /// <summary>
+    /// Machine and host profiles of a general group and its VM model as the console and the shell set them through the
+    /// connector (parts tagged with this version's Group and Model), and a named host profile edited and deleted.
+    /// </summary>
+    public class GroupProfileTests
+    {
+        private readonly string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly M.ServerGroup general;
+        private readonly M.ServerGroup model;
+
+        public GroupProfileTests()
+        {
+            M.ServerGroup category = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "gpc-" + name, Type = ServerGroupType.Category };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(category);
+            general = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "gpg-" + name, Type = ServerGroupType.General, ParentGroupId = category.Identifier, OperatingSystemType = OperatingSystemType.Linux };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(general);
+            model = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "gpm-" + name, Type = ServerGroupType.VM, ParentGroupId = general.Identifier };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(model);
+        }
+
+        private static M.MachineProfile ReadBackMachineProfile(M.ServerGroup group, ProfileSource source)
+        {
+            M.MachineProfile read = null;
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                M.MachineProfile profile = client.GetMachineProfile(ElementType.ServerGroup, group.Identifier, Guid.Empty);
+                profile.CpuProfile = new M.ResourceAllocationBase { Source = source, VirtualQuantity = 2, Weight = 1000 };
+                profile.NetworkProfiles.Add(new M.NetworkProfile { Source = source, IndexId = 1, ConnectedDevice = "vnet1", Type = NetworkType.NetworkAdapter | NetworkType.Logical });
+                client.SetMachineProfile(ElementType.ServerGroup, group.Identifier, profile);
+                read = client.GetMachineProfile(ElementType.ServerGroup, group.Identifier, Guid.Empty);
+            });
+            return read;
+        }
+
+        // 1: the console's group settings (MachineProfileSettingAction) send the general group.
+        [Fact]
+        public void AGeneralGroupsMachineProfileIsReadBack()
+        {
+            M.MachineProfile read = ReadBackMachineProfile(general, ProfileSource.Group);
+
+            Assert.Equal(2, read.CpuProfile.VirtualQuantity);
+            Assert.Equal("vnet1", Assert.Single(read.NetworkProfiles).ConnectedDevice);
+        }
+
+        // 2: the console's model settings (GeneralModelSettingAction) tag the parts Model.
+        [Fact]
+        public void AVmModelsMachineProfileIsReadBack()
+        {
+            M.MachineProfile read = ReadBackMachineProfile(model, ProfileSource.Model);
+
+            Assert.Equal(ProfileSource.Model, read.CpuProfile.Source);
+            Assert.Equal("vnet1", Assert.Single(read.NetworkProfiles).ConnectedDevice);
+        }
+
+        // 3: ssc update group -domain/-dns send the group's own OS settings tagged Group.
+        [Fact]
+        public void AGeneralGroupsOsSettingsAreStored()
+        {
+            M.CustomProfile read = null;
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                M.CustomProfile profile = new M.CustomProfile();
+                profile.OsCustomSetting = new M.OsCustomSetting { Source = ProfileSource.Group, OperatingSystemType = OperatingSystemType.Linux, DefaultAccount = "root" };
+                profile.OsCustomDefinition = new M.OsCustomDefinition { Source = ProfileSource.Group, DomainType = DomainType.Domain, DomainSuffix = "example.local" };
+                profile.OrganizedDefinition = new M.OrganizedDefinition { Source = ProfileSource.Group };
+                profile.NetworkCustomDefinitions.Add(new M.NetworkCustomDefinition { Source = ProfileSource.Group, NicNumber = 1, NameServerType = NameServerType.Dns, PrimaryIpAddress = IPAddress.Parse("10.0.5.53") });
+                client.SetHostProfile(ElementType.ServerGroup, general.Identifier, profile, new Dictionary<string, bool>());
+                read = client.GetHostProfile(ElementType.ServerGroup, general.Identifier);
+            });
+
+            Assert.Equal("example.local", read.OsCustomDefinition.DomainSuffix);
+            Assert.Equal(IPAddress.Parse("10.0.5.53"), Assert.Single(read.NetworkCustomDefinitions).PrimaryIpAddress);
+        }
+
+        private M.CustomProfile CreateNamedProfile(global::UniversalConnectorServerClient client)
+        {
+            M.CustomProfile profile = new M.CustomProfile();
+            profile.OsCustomSetting = new M.OsCustomSetting { ProfileName = "gph-" + name, NamedFlag = true, Source = ProfileSource.NamedHostProfile, OperatingSystemType = OperatingSystemType.Linux, ResourcePoolType = ResourcePoolType.Shared, DefaultAccount = "root" };
+            profile.OsCustomDefinition = new M.OsCustomDefinition { Source = ProfileSource.NamedHostProfile, DomainType = DomainType.Domain, DomainSuffix = "h4.local" };
+            profile.OrganizedDefinition = new M.OrganizedDefinition { Source = ProfileSource.NamedHostProfile };
+            profile.NetworkCustomDefinitions.Add(new M.NetworkCustomDefinition { Source = ProfileSource.NamedHostProfile, NicNumber = 1, NameServerType = NameServerType.Dns, PrimaryIpAddress = IPAddress.Parse("10.0.4.53") });
+            client.CreateHostProfile(profile, new Dictionary<string, bool>());
+            return client.EnumerateHostProfile().Single(p => p.ProfileName == "gph-" + name);
+        }
+
+        // 4: ssc set hostprofile and the console's HostProfileSettingAction link a named profile to the group.
+        [Fact]
+        public void AGeneralGroupsHostProfileIsReadBack()
+        {
+            M.CustomProfile read = null;
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                M.CustomProfile named = client.GetHostProfile(ElementType.CustomProfile, CreateNamedProfile(client).Identifier);
+                client.SetHostProfile(ElementType.ServerGroup, general.Identifier, named, new Dictionary<string, bool>());
+                read = client.GetHostProfile(ElementType.ServerGroup, general.Identifier);
+            });
+
+            Assert.Equal("h4.local", read.OsCustomDefinition.DomainSuffix);
+            Assert.Equal(OperatingSystemType.Linux, read.OsCustomSetting.OperatingSystemType);
+        }
+
+        // 5: the console's AddHostProfileAction edit sends the profile it read, its parts tagged NamedHostProfile and its
+        // domain suffix changed.
+        [Fact]
+        public void AnEditedHostProfilesDomainSuffixIsReadBack()
+        {
+            M.CustomProfile read = null;
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                M.CustomProfile profile = client.GetHostProfile(ElementType.CustomProfile, CreateNamedProfile(client).Identifier);
+                profile.OsCustomSetting.Source = profile.OsCustomDefinition.Source = profile.OrganizedDefinition.Source = ProfileSource.NamedHostProfile;
+                profile.OsCustomDefinition.DomainSuffix = "h4b.local";
+                client.UpdateHostProfile(profile, new Dictionary<string, bool>());
+                read = client.GetHostProfile(ElementType.CustomProfile, profile.Identifier);
+            });
+
+            Assert.Equal("h4b.local", read.OsCustomDefinition.DomainSuffix);
+        }
+
+        // 6: HostProfileListAction's delete, which deletes the OS custom definition by its id.
+        [Fact]
+        public void ADeletedHostProfileIsGone()
+        {
+            M.CustomProfile[] left = null;
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                client.DeleteHostProfile(new[] { CreateNamedProfile(client).Identifier });
+                left = client.EnumerateHostProfile();
+            });
+
+            Assert.DoesNotContain(left, p => p.ProfileName == "gph-" + name);
+        }
+    }
+}
