@@ -233,6 +233,13 @@ namespace ZenvoNor.UniversalConnector
             // GenerateTargetAccountProfile.
             if (updatePasswordFlags != null && updatePasswordFlags.ContainsKey(ProfileUtility.account) && updatePasswordFlags[ProfileUtility.account])
             {
+                // A blank default account (a password given alone, as the shell's update group -p sends it) is the
+                // builtin administrator's, or falls back to the operating-system default name, as below.
+                if (String.IsNullOrWhiteSpace(setting.DefaultAccount))
+                {
+                    setting.DefaultAccount = account != null ? account.Name : ProfileUtility.GetDefaultAccount(setting.OperatingSystemType);
+                }
+
                 if (account != null)
                 {
                     account.Password = setting.DefaultPassword;
@@ -380,7 +387,8 @@ namespace ZenvoNor.UniversalConnector
             // validate the Linux Account.
             if (osType == OperatingSystemType.Unix
                 || osType == OperatingSystemType.RHEL
-                || osType == OperatingSystemType.Esx)
+                || osType == OperatingSystemType.Esx
+                || osType == OperatingSystemType.Linux || osType == OperatingSystemType.LinuxIpf || osType == OperatingSystemType.Hpux)
             {
                 return "root";
             }

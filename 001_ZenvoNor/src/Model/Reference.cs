@@ -644,15 +644,14 @@ namespace ZenvoNor.Model {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="OsCustomSetting", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     public class OsCustomSetting : ZenvoNor.Model.ModelBase {
-        private System.Guid ElementIdField;
-
+        // The element's id is its Identifier (the row's key, which the reader sets), as in OsCustomDefinition.
         [System.Runtime.Serialization.DataMemberAttribute()]
         public override System.Guid ElementId {
             get {
-                return this.ElementIdField;
+                return this.IdentifierField;
             }
             set {
-                this.ElementIdField = value;
+                this.IdentifierField = value;
             }
         }
 
