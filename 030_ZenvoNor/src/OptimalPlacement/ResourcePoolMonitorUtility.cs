@@ -64,9 +64,9 @@ namespace ZenvoNor.OptimalPlacement {
     private static readonly ResourceType[] acceptableType = new ResourceType[] {
       ResourceType.Cpu,
       ResourceType.VCpu,
-      ResourceType.Nic,
-      ResourceType.Storage,
-      ResourceType.VM,
+      ResourceType.Memory,
+      ResourceType.LogicalDisk,
+      ResourceType.ComputerSystem,
     };
 
     /// <summary>
@@ -80,9 +80,9 @@ namespace ZenvoNor.OptimalPlacement {
     private static readonly ResourceType[] targetTypes = new ResourceType[] {
       ResourceType.Cpu,
       ResourceType.VCpu,
-      ResourceType.Nic,
-      ResourceType.Storage,
-      ResourceType.VM,
+      ResourceType.Memory,
+      ResourceType.LogicalDisk,
+      ResourceType.ComputerSystem,
       ResourceType.LogicalPool,
     };
 
@@ -461,12 +461,12 @@ namespace ZenvoNor.OptimalPlacement {
         return "CPU";
       case ResourceType.VCpu:
         return "vCPU";
-      case ResourceType.Storage:
+      case ResourceType.LogicalDisk:
         return "Storage";
-      case ResourceType.VM:
+      case ResourceType.ComputerSystem:
         return "VM";
       }
-      // LogicalPool, Nic and other types fall back to the enum name.
+      // LogicalPool, Memory and other types fall back to the enum name.
       return type.ToString();
     }
 
