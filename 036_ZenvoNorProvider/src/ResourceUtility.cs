@@ -896,6 +896,7 @@ namespace ZenvoNor.Provider
                     }
                 case ResourceType.ProcessorClockGhz: 
                     return rs.CpuSpec;
+                case ResourceType.ComputerSystem:
                 case ResourceType.VirtualMachine:
                     return rs.MachineNumber;
             }
@@ -904,6 +905,7 @@ namespace ZenvoNor.Provider
             {
                 case ResourceType.StorageCapacity:
                     return rs.MachineCapacity;
+                case ResourceType.LogicalDisk:
                 case ResourceType.StorageLimit:
                     return rs.StorageSize;
                 case ResourceType.Memory:
@@ -921,6 +923,7 @@ namespace ZenvoNor.Provider
                     return rs.CpuQuantity;
                 case ResourceType.ProcessorClockGhz: 
                     return rs.CpuQuantity;
+                case ResourceType.ComputerSystem:
                 case ResourceType.VirtualMachine:
                     return rs.MachineNumber;
             }
@@ -929,6 +932,7 @@ namespace ZenvoNor.Provider
             {
                 case ResourceType.StorageCapacity:
                     return rs.MachineCapacity;
+                case ResourceType.LogicalDisk:
                 case ResourceType.StorageLimit:
                     return rs.StorageSize;
                 case ResourceType.Memory:
