@@ -9,7 +9,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.Tests.UniversalConnector
 {
     // 053's resource pool creation as the shell's 'resourcepool create' calls it: a root pool (-root) on a general group
-    // with a VM server model, then a sub pool under it with the shell's resource list (every kind, left out at 0).
+    // with a VM server model, then a sub pool under it with the shell's resource list (every kind, left out at 0);
+    // the root's monitor thresholds, which the console's category pool tab reads by the root's kinds.
     public class ResourcePoolCreateTests
     {
         [Fact]
@@ -19,6 +20,7 @@ namespace ZenvoNor.Tests.UniversalConnector
             Func<ResourcePoolCompound> rootPool = () => new ResourcePoolCompound { Name = name, ResourcePoolType = ResourcePoolType.Shared,
                 ResourcePoolSetting = new ResourcePoolSetting { Type = VcpuAllocationType.VcpusPerCore, VcpuAllocationValue = 4 } };
             ResourcePoolCompound root = null, sub = null;
+            System.Collections.Generic.Dictionary<ResourceType, ResourceSummaryThreshold> thresholds = null;
             Exception again = null;
             try
             {
@@ -32,6 +34,7 @@ namespace ZenvoNor.Tests.UniversalConnector
 
                     client.CreateResourcePool(general.Identifier, rootPool(), Guid.Empty);
                     root = client.GetResourcePoolByName(name).Keys.Single();
+                    thresholds = client.GetResourceSummaryThreshold(root.Identifier);
                     client.CreateSubResourcePool(root.Identifier, new ResourcePoolCompound { Name = name + "-sub", ResourcePoolType = ResourcePoolType.Shared,
                         ResourcePools = new[] { ResourceType.ComputerSystem, ResourceType.Vcpu, ResourceType.Memory, ResourceType.LogicalDisk }
                             .Select(t => new ResourcePool { Type = t, Excluded = true }).ToArray() }, Guid.Empty);
@@ -57,6 +60,8 @@ namespace ZenvoNor.Tests.UniversalConnector
 
             Assert.Equal(4, root.ResourcePoolSetting.VcpuAllocationValue);
             Assert.Equal(root.Identifier, sub.ParentId);
+            // the console's pool lists read a root's thresholds by its kinds
+            Assert.Empty(new[] { ResourceType.Vcpu, ResourceType.Memory, ResourceType.LogicalDisk }.Except(thresholds.Keys));
             Assert.Equal(string.Format(global::ZenvoNor.UniversalConnector.Resource.ArgumentExceptionMessageAlreadyRegistered, name),
                 Assert.IsType<FaultException<ArgumentException>>(again).Detail.Message);
         }
