@@ -69,14 +69,16 @@ namespace ZenvoNor.Tests.UniversalConnector
             ConnectorContractTests.WithAdmin(client =>
             {
                 M.CustomProfile profile = new M.CustomProfile();
-                profile.OsCustomSetting = new M.OsCustomSetting { Source = ProfileSource.Group, OperatingSystemType = OperatingSystemType.Linux, DefaultAccount = "root" };
+                profile.OsCustomSetting = new M.OsCustomSetting { Source = ProfileSource.Group, OperatingSystemType = OperatingSystemType.Linux, DefaultPassword = "secret1" };
                 profile.OsCustomDefinition = new M.OsCustomDefinition { Source = ProfileSource.Group, DomainType = DomainType.Domain, DomainSuffix = "example.local" };
                 profile.OrganizedDefinition = new M.OrganizedDefinition { Source = ProfileSource.Group };
                 profile.NetworkCustomDefinitions.Add(new M.NetworkCustomDefinition { Source = ProfileSource.Group, NicNumber = 1, NameServerType = NameServerType.Dns, PrimaryIpAddress = IPAddress.Parse("10.0.5.53") });
-                client.SetHostProfile(ElementType.ServerGroup, general.Identifier, profile, new Dictionary<string, bool>());
+                // a password given alone, as the shell's update group -p sends it: the OS's default account takes it
+                client.SetHostProfile(ElementType.ServerGroup, general.Identifier, profile, new Dictionary<string, bool> { { "AccountPassword", true } });
                 read = client.GetHostProfile(ElementType.ServerGroup, general.Identifier);
             });
 
+            Assert.Equal("root", read.OsCustomSetting.DefaultAccount);
             Assert.Equal("example.local", read.OsCustomDefinition.DomainSuffix);
             Assert.Equal(IPAddress.Parse("10.0.5.53"), Assert.Single(read.NetworkCustomDefinitions).PrimaryIpAddress);
         }
