@@ -539,6 +539,14 @@ namespace ZenvoNor.WebConnector
 
         public object EnumerateResourcePool()
         {
+            // Mono measure (this tree's own): Mono's dispatcher matches the path alone, so resourcepools?group=…
+            // comes here; a group query goes on to its own operation, as .NET's dispatcher sends it.
+            var to = OperationContext.Current == null ? null : OperationContext.Current.IncomingMessageHeaders.To;
+            var group = to == null ? null : System.Web.HttpUtility.ParseQueryString(to.Query)["group"];
+            if (group != null)
+            {
+                return EnumerateResourcePoolByGroup(group);
+            }
             return WebOperationFactory.Create<EnumerateResourcePool>().Invoke();
         }
 

@@ -38,6 +38,22 @@ namespace ZenvoNor.WebConnector.Base
         }
 
         /// <summary>
+        /// Aborts the client after a call that failed without the connector's answer (a fault is one), on the
+        /// client's side too (a request it could not write): under Mono its session would hand the next request
+        /// an earlier reply. Aborted (Closed), the pool replaces it and logs on again.
+        /// </summary>
+        internal void DropFailedClient(System.Exception exception)
+        {
+            if (Client != null && ((exception is System.ServiceModel.CommunicationException && !(exception is System.ServiceModel.FaultException))
+                || exception is System.TimeoutException || exception is System.Xml.XmlException
+                || exception is System.Runtime.Serialization.InvalidDataContractException || exception is System.Runtime.Serialization.SerializationException))
+            {
+                Logger.Warn("Abort UC client after a failed call: {0}", Client);
+                Client.Abort();
+            }
+        }
+
+        /// <summary>
         /// Does nothing if GetClient was never called. Calling it twice releases twice, because
         /// Client is not cleared.
         /// </summary>

@@ -131,9 +131,10 @@ namespace ZenvoNor.WebConnector.Base
                 DumpResponse(ret);
                 return ret;
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 DumpRequest(DLevel.ERROR, "Request body:");
+                ClientFactory.DropFailedClient(e);
                 throw;
             }
             finally

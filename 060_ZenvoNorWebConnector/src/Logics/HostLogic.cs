@@ -123,7 +123,7 @@ namespace ZenvoNor.WebConnector.Logics
 			return hostDetails.Distinct();
 		}
 
-		internal void BuildSearchConditionByMachineUuid(List<TargetCondition> conds, IEnumerable<Machine> machines)
+		internal void BuildSearchConditionByMachineUuid(List<SmartGroupCondition> conds, IEnumerable<Machine> machines)
 		{
 			var machineUuids = machines.Select(e => e.Uuid).Where(e => e.IsNotEmpty()).Distinct().ToList();
 			if (machineUuids.IsEmpty())
@@ -134,7 +134,7 @@ namespace ZenvoNor.WebConnector.Logics
 			BuildSearchConditionByMachineUuid(conds, machineUuids);
 		}
 
-		internal void BuildSearchConditionByMachineId(List<TargetCondition> conds, IEnumerable<Machine> machines)
+		internal void BuildSearchConditionByMachineId(List<SmartGroupCondition> conds, IEnumerable<Machine> machines)
 		{
 			var machineIds = machines.Select(e => e.Identifier).Where(e => e.IsNotEmpty()).Distinct().ToList();
 			if (machineIds.IsEmpty())
@@ -149,7 +149,7 @@ namespace ZenvoNor.WebConnector.Logics
 		/// Only designators of type MachineUuid are used, and empty GUIDs are dropped. If none are
 		/// left, no condition is added and conds stays unchanged.
 		/// </summary>
-		internal void BuildSearchConditionByMachineUuid(List<TargetCondition> conds, IEnumerable<HostDesignator> hostDesignators)
+		internal void BuildSearchConditionByMachineUuid(List<SmartGroupCondition> conds, IEnumerable<HostDesignator> hostDesignators)
 		{
 			hostDesignators = hostDesignators.Where(e => e.Type == HostDesignatorType.MachineUuid);
 			if (hostDesignators.IsEmpty())
@@ -169,7 +169,7 @@ namespace ZenvoNor.WebConnector.Logics
 		/// <summary>
 		/// Virtual view path designators are rejected outright, and the message lists each of them.
 		/// </summary>
-		internal void BuildSearchConditionByVirtualViewPath(List<TargetCondition> conds, IEnumerable<HostDesignator> hostDesignators)
+		internal void BuildSearchConditionByVirtualViewPath(List<SmartGroupCondition> conds, IEnumerable<HostDesignator> hostDesignators)
 		{
 			hostDesignators = hostDesignators.Where(e => e.Type == HostDesignatorType.VirtualViewPath);
 			if (hostDesignators.IsEmpty())
@@ -180,9 +180,9 @@ namespace ZenvoNor.WebConnector.Logics
 			throw new HttpInvalidArgumentException(string.Format("Virtual view path not supported: {0}", hostDesignators.Join(", ")));
 		}
 
-		internal void BuildSearchConditionByMachineUuid(List<TargetCondition> conds, List<Guid> machineUuids)
+		internal void BuildSearchConditionByMachineUuid(List<SmartGroupCondition> conds, List<Guid> machineUuids)
 		{
-			var cond = new TargetCondition(ConditionJoinType.Or);
+			var cond = new SmartGroupCondition(ConditionJoinType.Or);
 			foreach (var uuid in machineUuids)
 			{
 				cond.AddGuid(ConditionTargetType.MachineUuid, ConditionFormulaType.Equal, uuid);
@@ -190,9 +190,9 @@ namespace ZenvoNor.WebConnector.Logics
 			conds.Add(cond);
 		}
 
-		internal void BuildSearchConditionByMachineId(List<TargetCondition> conds, List<Guid> machineIds)
+		internal void BuildSearchConditionByMachineId(List<SmartGroupCondition> conds, List<Guid> machineIds)
 		{
-			var cond = new TargetCondition(ConditionJoinType.Or);
+			var cond = new SmartGroupCondition(ConditionJoinType.Or);
 			foreach (var id in machineIds)
 			{
 				cond.AddGuid(ConditionTargetType.Machine_MachineId, ConditionFormulaType.Equal, id);
@@ -203,7 +203,7 @@ namespace ZenvoNor.WebConnector.Logics
 		/// <summary>
 		/// Machines found by the conditions, each with the host definition it is assigned to (if any).
 		/// </summary>
-		internal IEnumerable<HostModels> SearchHostDetailByCondition(List<TargetCondition> conds)
+		internal IEnumerable<HostModels> SearchHostDetailByCondition(List<SmartGroupCondition> conds)
 		{
 			var r = new List<HostModels>();
 			var hostsByGroup = new Dictionary<Guid, Dictionary<ServerDefinition, MachineDetail>>();
@@ -232,10 +232,10 @@ namespace ZenvoNor.WebConnector.Logics
 		{
 			var r = new Dictionary<HostDesignator, HostModels>();
 
-			BuildSearchConditionByVirtualViewPath(new List<TargetCondition>(), hostDesignators);
+			BuildSearchConditionByVirtualViewPath(new List<SmartGroupCondition>(), hostDesignators);
 
 			// Machine UUIDs: searched by condition.
-			var conds = new List<TargetCondition>();
+			var conds = new List<SmartGroupCondition>();
 			BuildSearchConditionByMachineUuid(conds, hostDesignators);
 			if (conds.IsNotEmpty())
 			{
@@ -315,7 +315,7 @@ namespace ZenvoNor.WebConnector.Logics
 
 		public IEnumerable<HostModels> EnumerateHostDetail(IEnumerable<Machine> machines)
 		{
-			var conds = new List<TargetCondition>();
+			var conds = new List<SmartGroupCondition>();
 			BuildSearchConditionByMachineId(conds, machines);
 			if (conds.IsEmpty())
 			{

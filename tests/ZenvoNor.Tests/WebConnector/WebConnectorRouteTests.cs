@@ -179,5 +179,27 @@ namespace ZenvoNor.Tests.WebConnector
             Assert.Equal(HttpStatusCode.OK, fixture.Call("PUT", "/Api/restrictiongroups/wc-rg-new", body).Item1);
             Assert.Contains("\"Name\":\"wc-rg-new\",\"Type\":\"VM\"", fixture.Call("GET", "/Api/restrictiongroups?group=wc-cat/wc-grp").Item2);
         }
+
+        // A host looked up by an unknown UUID answers the route's 404 (the condition sent was no data contract:
+        // 500, and under Mono every later call of the account hung), and the account's next calls answer.
+        [Fact]
+        public void HostByUnknownUuidAnswersNotFoundAndLaterCallsAnswer()
+        {
+            var r = fixture.Call("GET", "/Api/hosts/00000000-0000-0000-0000-0000000000aa");
+            Assert.True(r.Item1 == HttpStatusCode.NotFound, r.Item2);
+            Assert.Contains("Host not found", r.Item2);
+            Assert.Equal(HttpStatusCode.OK, fixture.Call("GET", "/Api/resourcepools").Item1);
+            Assert.Equal(HttpStatusCode.OK, fixture.Call("GET", "/Api/groups/wc-cat/wc-grp").Item1);
+        }
+
+        // resourcepools?group= reaches its own operation (Mono matched the path alone and listed every pool).
+        [Fact]
+        public void ResourcePoolsOfAGroupAreListedByItsOperation()
+        {
+            var unknown = fixture.Call("GET", "/Api/resourcepools?group=nosuch/x");
+            Assert.True(unknown.Item1 == HttpStatusCode.NotFound, unknown.Item2);
+            Assert.Contains("Group not found: group=nosuch", unknown.Item2);
+            Assert.Contains("\"ResourcePools\":[]", fixture.Call("GET", "/Api/resourcepools?group=wc-cat/wc-grp").Item2);
+        }
     }
 }
