@@ -84,6 +84,16 @@ namespace ZenvoNor.UniversalConnector
                         // records. Clearing TargetId detaches each copy from the source target,
                         // and the returned list holds the copies, not the originals.
                         monitoringProfile.TargetId = Guid.Empty;
+                        // the copy and its settings get identifiers of their own (the DAO makes them when empty)
+                        monitoringProfile.Identifier = Guid.Empty;
+                        foreach (MonitoringSetting setting in monitoringProfile.MonitoringSettings)
+                        {
+                            setting.Identifier = Guid.Empty;
+                            foreach (MonitoringThreshold threshold in setting.MonitoringThresholds)
+                            {
+                                threshold.Identifier = Guid.Empty;
+                            }
+                        }
                         // The log lists the source names, taken before renaming.
                         logNameList.Add(monitoringProfile.Name);
                         string copyName = "";

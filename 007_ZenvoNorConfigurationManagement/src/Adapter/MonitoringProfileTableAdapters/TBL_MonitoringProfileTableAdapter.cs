@@ -18,7 +18,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MonitoringProfileTableAdapter
 
         private IEnumerable<ZenvoNor.Model.MonitoringProfile> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.MonitoringProfile>(Utility.EnumerateModel<ZenvoNor.Model.MonitoringProfile>(Utility.ReaderToModel<ZenvoNor.Model.MonitoringProfile>, command, ExtendedParameterDao));
+            var profiles = new List<ZenvoNor.Model.MonitoringProfile>(Utility.EnumerateModel<ZenvoNor.Model.MonitoringProfile>(Utility.ReaderToModel<ZenvoNor.Model.MonitoringProfile>, command, ExtendedParameterDao));
+            // a profile is read with its settings, as the DAO writes them
+            foreach (var profile in profiles) {
+                profile.MonitoringSettings = new List<ZenvoNor.Model.MonitoringSetting>(m_Session.GetDao<Dao.MonitoringSetting>().Enumerate(profile));
+            }
+            return profiles;
         }
 
         public int Create(ZenvoNor.Model.MonitoringProfile model) {

@@ -18,7 +18,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MonitoringSettingTableAdapter
 
         private IEnumerable<ZenvoNor.Model.MonitoringSetting> Select(SqlCommand command) {
             SetSortOrder(command);
-            return new List<ZenvoNor.Model.MonitoringSetting>(Utility.EnumerateModel<ZenvoNor.Model.MonitoringSetting>(Utility.ReaderToModel<ZenvoNor.Model.MonitoringSetting>, command, ExtendedParameterDao));
+            var settings = new List<ZenvoNor.Model.MonitoringSetting>(Utility.EnumerateModel<ZenvoNor.Model.MonitoringSetting>(Utility.ReaderToModel<ZenvoNor.Model.MonitoringSetting>, command, ExtendedParameterDao));
+            // a setting is read with its thresholds, as the DAO writes them
+            foreach (var setting in settings) {
+                setting.MonitoringThresholds = new List<ZenvoNor.Model.MonitoringThreshold>(m_Session.GetDao<Dao.MonitoringThreshold>().Enumerate(setting));
+            }
+            return settings;
         }
 
         public int Create(ZenvoNor.Model.MonitoringSetting model) {
