@@ -126,9 +126,10 @@ namespace ZenvoNor.UniversalConnector
 
                     // Set parameter.
                     profile.OsCustomSetting.NamedFlag = true;
-                    // This overwrites whatever the generated profile held, keeping only the
-                    // Special/Unspecified split decided above.
-                    profile.OsCustomSetting.ResourcePoolType = isSpecialTenantProfile ? ResourcePoolType.Special : ResourcePoolType.Unspecified;
+                    // A tenant's profile is Special; any other keeps the scope its caller gave (this version's Shared,
+                    // Dedicated or Tenant, which the console's and the shell's lists read; another version's Unspecified
+                    // is none of them).
+                    profile.OsCustomSetting.ResourcePoolType = isSpecialTenantProfile ? ResourcePoolType.Special : this.sourceHostProfile.OsCustomSetting.ResourcePoolType;
 
                     // Generate sysprep path.
                     profile.OsCustomSetting.AnsFilePath = ProfileUtility.GenerateSysprepPath(

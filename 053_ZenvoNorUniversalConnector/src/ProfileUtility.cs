@@ -998,6 +998,8 @@ namespace ZenvoNor.UniversalConnector
                 {
                     case ProfileSource.GROUP:
                     case ProfileSource.GROUP_DEFINITION:
+                    case ProfileSource.Group_ModelProfileId: // as 007's BatchCollector tags a group
+                    case ProfileSource.Resource_ModelProfileId:
                         ServerGroup serverGroup = serverGroupElement.Read(keyValue.Key);
                         if (serverGroup != null)
                         {
@@ -1005,6 +1007,7 @@ namespace ZenvoNor.UniversalConnector
                         }
                         break;
                     case ProfileSource.SERVER_DEFINITION:
+                    case ProfileSource.Definition_DefinitionProfileId: // and a host
                         ServerDefinition serverDefine = serverDefinitionElement.Read(keyValue.Key);
                         if (serverDefine != null)
                         {

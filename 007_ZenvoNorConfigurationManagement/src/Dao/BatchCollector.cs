@@ -1034,7 +1034,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                 // Model groups, then definitions go into one dictionary. A duplicate id across the
                 // two queries makes Dictionary.Add throw ArgumentException, which is not wrapped.
-                GetRelatedGroupByCustomProfile(result, identifier, ServerGroupType.Model);
+                // this version's groups that hold a host profile (another version's Model holds none here)
+                foreach (ServerGroupType groupType in new[] { ServerGroupType.General, ServerGroupType.VM, ServerGroupType.VMServer, ServerGroupType.Physical })
+                {
+                    GetRelatedGroupByCustomProfile(result, identifier, groupType);
+                }
                 GetRelatedDefinitionByCustomProfile(result, identifier);
 
                 return result;
@@ -1151,7 +1155,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         ProfileSource source = ProfileSource.None;
 
                         // SSC互換対応 グループの場合はModelProfileID、グループの場合はModelProfileIDへ登録
-                        if (type == ServerGroupType.Model)
+                        if (type == ServerGroupType.Model || type == ServerGroupType.General || type == ServerGroupType.VM || type == ServerGroupType.VMServer || type == ServerGroupType.Physical)
                         {
                             source = ProfileSource.Group_ModelProfileId;
                         }

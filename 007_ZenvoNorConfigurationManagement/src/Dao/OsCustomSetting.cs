@@ -16,6 +16,19 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         }
 
         /// <summary>
+        /// Writes the row whole by its key: 001's OsCustomSetting records no changes (its setters are plain), so
+        /// Element's update by the recorded changes wrote nothing (a named host profile's new name and scope).
+        /// </summary>
+        public override void Update(Model.OsCustomSetting model)
+        {
+            ModifyModel(() =>
+            {
+                Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
+                TableAdapter.Update(model);
+            });
+        }
+
+        /// <summary>
         /// 削除する（継承）
         /// </summary>
         public override void Delete(ZenvoNor.Model.OsCustomSetting model)

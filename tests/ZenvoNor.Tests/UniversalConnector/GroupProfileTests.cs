@@ -141,5 +141,59 @@ namespace ZenvoNor.Tests.UniversalConnector
 
             Assert.DoesNotContain(left, p => p.ProfileName == "gph-" + name);
         }
+
+        // 7: a second named profile of the same name is refused, as the shell's create is (the name check read Name).
+        [Fact]
+        public void ASecondProfileOfTheSameNameIsRefused()
+        {
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                CreateNamedProfile(client);
+                var e = Assert.ThrowsAny<System.ServiceModel.FaultException>(() => CreateNamedProfile(client));
+                Assert.Contains("gph-" + name, e.Message);
+            });
+        }
+
+        // 8: a public profile reads back public and is offered to a general group (it was stored Unspecified); renamed
+        // and made private by the console's edit, it reads back so (the edit wrote nothing).
+        [Fact]
+        public void AProfilesScopeAndRenameAreReadBack()
+        {
+            M.CustomProfile created = null, read = null;
+            M.CustomProfile[] offered = null;
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                created = CreateNamedProfile(client);
+                offered = client.EnumerateReferenceHostProfile(general.Identifier, ElementType.ServerGroup);
+                M.CustomProfile profile = client.GetHostProfile(ElementType.CustomProfile, created.Identifier);
+                profile.OsCustomSetting.Source = profile.OsCustomDefinition.Source = profile.OrganizedDefinition.Source = ProfileSource.NamedHostProfile;
+                profile.OsCustomSetting.ProfileName = "gpr-" + name;
+                profile.OsCustomSetting.ResourcePoolType = ResourcePoolType.Dedicated;
+                client.UpdateHostProfile(profile, new Dictionary<string, bool>());
+                read = client.GetHostProfile(ElementType.CustomProfile, profile.Identifier);
+            });
+
+            Assert.Equal(ResourcePoolType.Shared, created.OsCustomSetting.ResourcePoolType);
+            Assert.Contains(offered, p => p.ProfileName == "gph-" + name && p.OsCustomSetting.ResourcePoolType == ResourcePoolType.Shared);
+            Assert.Equal("gpr-" + name, read.OsCustomSetting.ProfileName);
+            Assert.Equal(ResourcePoolType.Dedicated, read.OsCustomSetting.ResourcePoolType);
+        }
+
+        // 9: a profile a general group uses is not deleted (the check looked for another version's groups).
+        [Fact]
+        public void AProfileInUseIsNotDeleted()
+        {
+            M.CustomProfile[] left = null;
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                M.CustomProfile named = client.GetHostProfile(ElementType.CustomProfile, CreateNamedProfile(client).Identifier);
+                client.SetHostProfile(ElementType.ServerGroup, general.Identifier, named, new Dictionary<string, bool>());
+                var e = Assert.ThrowsAny<System.ServiceModel.FaultException>(() => client.DeleteHostProfile(new[] { named.Identifier }));
+                Assert.Contains(general.Name, e.Message);
+                left = client.EnumerateHostProfile();
+            });
+
+            Assert.Contains(left, p => p.ProfileName == "gph-" + name);
+        }
     }
 }

@@ -15,9 +15,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.OsCustomSettingTableAdapters 
         }
 
         internal ZenvoNor.Model.OsCustomSetting Find(string profileName) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_OsCustomSetting WHERE (NamedFlag = @NamedFlag) AND (Name = @Name)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_OsCustomSetting WHERE (NamedFlag = @NamedFlag) AND (ProfileName = @ProfileName)");
             AddParameter(command, "@NamedFlag", SqlDbType.Bit, true);
-            AddParameter(command, "@Name", SqlDbType.NVarChar, profileName);
+            AddParameter(command, "@ProfileName", SqlDbType.NVarChar, profileName);
             foreach (ZenvoNor.Model.OsCustomSetting row in Select(command)) {
                 return row;
             }
