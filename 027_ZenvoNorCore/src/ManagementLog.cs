@@ -20,6 +20,11 @@ namespace ZenvoNor.DataAccess
         private static readonly Queue<ManagementLogHistory> queue = new Queue<ManagementLogHistory>();
         private static int eventSequence = (int)(DateTime.UtcNow - new DateTime(2020, 1, 1)).TotalSeconds;
         private static int jobSequence;
+        // The event histories of the latest events, whose account and address their log lines carry (the
+        // connector's operations: the operating log shows and searches them; a log-on writes its line after its
+        // event's end), the oldest dropped past 1000.
+        private static readonly Dictionary<string, EventHistory> recentEvents = new Dictionary<string, EventHistory>();
+        private static readonly Queue<string> recentEventOrder = new Queue<string>();
 
         /// <summary>
         /// Number of a new event in the form 053's EventUtility.ConvertEventNumber reads: the two letters of its
@@ -70,6 +75,15 @@ namespace ZenvoNor.DataAccess
             {
                 tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Create(eventHistory);
                 tran.Commit();
+            }
+            if (eventHistory.EventNumber != null)
+            {
+                lock (recentEvents)
+                {
+                    recentEvents[eventHistory.EventNumber] = eventHistory;
+                    recentEventOrder.Enqueue(eventHistory.EventNumber);
+                    if (recentEventOrder.Count > 1000) recentEvents.Remove(recentEventOrder.Dequeue());
+                }
             }
             Put(level, eventHistory.EventNumber, eventHistory.JobNumber, eventHistory.Message);
         }
@@ -407,6 +421,16 @@ namespace ZenvoNor.DataAccess
             }
             line.JobNumber = jobId;
             line.Message = message;
+            EventHistory history = null;
+            if (eventNumber != null)
+            {
+                lock (recentEvents) recentEvents.TryGetValue(eventNumber, out history);
+            }
+            if (history != null)
+            {
+                line.TargetInformation = history.TargetInformation;
+                line.TargetIPAddress = history.TargetIPAddress;
+            }
             lock (queue)
             {
                 queue.Enqueue(line);

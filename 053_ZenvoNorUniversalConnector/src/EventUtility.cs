@@ -8,9 +8,9 @@ namespace ZenvoNor.UniversalConnector {
         /// UpdateDisableEvent accepts it.
         /// </summary>
         private static Dictionary<string, EventHistoryNumberType> EventTypeMap = new Dictionary<string, EventHistoryNumberType>() {
-                {"RE", EventHistoryNumberType.Event},
-                {"SY", EventHistoryNumberType.System},
-                {"UC", EventHistoryNumberType.UserOperation}
+                {"RE", EventHistoryNumberType.ResourceEvent},
+                {"SY", EventHistoryNumberType.SystemServiceEvent},
+                {"UC", EventHistoryNumberType.UniversalConnectorEvent}
             };
 
         /// <summary>

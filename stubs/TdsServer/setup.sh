@@ -55,8 +55,9 @@ mono "$exe" --registry 127.0.0.1 SQLEXPRESS "$user" "$password" "$root/build/Pvm
 # The service's settings (the product's installer writes them on Windows): the connector's
 # EnumerateEnvironmentSettings (053; the console's main page, ssc's group, profile and charge commands)
 # opens HKLM\SOFTWARE\CALTETIX\PVM\GUI (the time zone, its default when absent), \LOG (DLogLevel,
-# DLogSize in bytes) and \base\Report (Mail, ESMAlert; 1 = on) and fails when one is missing. The values
-# are the debug log's own defaults (001 DebugLog: DLevel.DEBUG, 10 MB) and the report mails off. A value
+# DLogSize in bytes) and \base\Report (Mail, ESMAlert; 1 = on; SMTPServer, MailFrom, MailTo, which the
+# console's alert mail settings replace) and fails when one is missing. The values are the debug log's own
+# defaults (001 DebugLog: DLevel.DEBUG, 10 MB), the report mails off and no mail server or addresses. A value
 # already there is kept. \AliveMonitor holds the in-band alive monitoring settings, which 053's
 # GetRegularAliveMonitoringConfiguration reads (0 when absent) and the console's options save sends back to
 # UpdateRegularAliveMonitoringConfiguration, which refuses a value outside its ranges: this tree's own values
@@ -64,12 +65,20 @@ mono "$exe" --registry 127.0.0.1 SQLEXPRESS "$user" "$password" "$root/build/Pvm
 # the flags are absent (off).
 store="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software/caltetix/pvm"
 write() {
-  local key="$store/$1"; shift
+  local key="$store/$1" v name; shift
   mkdir -p "$key"
-  [ -f "$key/values.xml" ] && return 0
-  { echo "<values>"; for v in "$@"; do echo "<value name=\"${v%%=*}\""; echo "type=\"int\">${v#*=}</value>"; done; echo "</values>"; } > "$key/values.xml"
+  [ -f "$key/values.xml" ] || echo "<values>
+</values>" > "$key/values.xml"
+  # each value that the key lacks is added (NAME=number, or NAME:=text for a string)
+  for v in "$@"; do
+    name=${v%%[:=]*}
+    grep -q "name=\"$name\"" "$key/values.xml" && continue
+    if [ "${v#*:=}" != "$v" ]; then v="<value name=\"$name\" type=\"string\">${v#*:=}</value>"
+    else v="<value name=\"$name\" type=\"int\">${v#*=}</value>"; fi
+    sed -i "s|</values>|$v\n</values>|" "$key/values.xml"
+  done
 }
 write gui
 write log DLogLevel=10 DLogSize=10485760
-write base/report Mail=0 ESMAlert=0
+write base/report Mail=0 ESMAlert=0 SMTPServer:= MailFrom:= MailTo:=
 write alivemonitor MonitorInterval=300 PingTimeout=1 PingRetry=0 PingSendInterval=1 MinThreads=1 MaxThreads=1 PortConnectRetry=0 PortConnectTimeout=180

@@ -62,5 +62,40 @@ namespace ZenvoNor.Tests.UniversalConnector
             Assert.Equal("E1", setting.Key.EventId);
             Assert.Equal(PolicyParametersType.Modelobject, Assert.Single(Assert.Single(setting.Value).Parameters).Type);
         }
+
+        // The console's policy add from the standard template (PolicyAddAction): the policy is made with the template's
+        // event setting (the template held none, which the reader can't take, and no policy was made).
+        [Fact]
+        public void APolicyIsMadeFromTheStandardTemplate()
+        {
+            string name = "std-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Dictionary<M.PolicySetting, ZenvoNor.DataAccess.PolicyActionOrder[]> orders = null;
+            ConnectorContractTests.WithAdmin(client => client.CreatePolicy(new M.Policy { Name = name, Type = PolicyType.LogicalGroup }, "Standard Policy"));
+            M.Policy policy = ZenvoNor.DataAccess.Policy.GetPolicy(name);
+            ConnectorContractTests.WithAdmin(client => orders = client.GetPolicyActionOrder(policy.Identifier));
+
+            Assert.NotEmpty(orders);
+        }
+
+        // The operating log (OperatingLogAction's search, EnumerateLogHistory) finds the connector's lines by their
+        // account, the lines typed as the console shows their account and address (they carried none, typed as
+        // another version's UserOperation).
+        [Fact]
+        public void TheConnectorsLogLinesAreFoundByTheirAccount()
+        {
+            M.ManagementLogHistory[] lines = null;
+            ConnectorContractTests.WithAdmin(client => { });
+            ZenvoNor.DataAccess.ManagementLog.ManagementLogQueueWorkerThread(100000);
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                var search = new Dictionary<string, string> { { "TargetInformation", "admin" }, { "TargetIPAddress", "" }, { "SearchKey", "" },
+                    { "UserEvent", "ON" }, { "PolicyEvent", "ON" }, { "SystemEvent", "ON" } };
+                lines = client.EnumerateLogHistory(Guid.Empty, DateTime.MaxValue, -1, EventHistoryLevel.Normal, search).ToArray();
+            });
+
+            Assert.NotEmpty(lines);
+            Assert.All(lines, l => Assert.Equal("admin", l.TargetInformation));
+            Assert.Contains(lines, l => l.EventType == EventHistoryNumberType.UniversalConnectorEvent && l.Message.StartsWith("LogOn"));
+        }
     }
 }

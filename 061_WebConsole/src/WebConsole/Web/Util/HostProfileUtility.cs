@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Collections;
 
@@ -807,13 +808,14 @@ namespace WebConsole.Web.Util
             TALTANORMenu osTypeMenu = new TALTANORMenu();
             osTypeMenu.id = (@"ostypelistcombox");
             osTypeMenu.name = (@"ostypelistcombox");
-            Array valueArray = Enum.GetValues(typeof(OperatingSystemType));
+            // each OS type once (aliases of other versions share a value; All holds every bit)
+            Array valueArray = Enum.GetValues(typeof(OperatingSystemType)).Cast<OperatingSystemType>().Distinct().ToArray();
             for (int i = 0; i < valueArray.Length; i++)
             {
                 OperatingSystemType temp = (OperatingSystemType)valueArray.GetValue(i);
-                if ((temp & OperatingSystemType.WindowsServer)== OperatingSystemType.WindowsServer
-                    || (temp & OperatingSystemType.Linux) == OperatingSystemType.Linux
-                    || (temp & OperatingSystemType.WindowsClient)==OperatingSystemType.WindowsClient)
+                if (temp == OperatingSystemType.WindowsServer
+                    || temp == OperatingSystemType.Linux
+                    || temp == OperatingSystemType.WindowsClient)
                 {
                     TALTANORMenuItem itemOS = new TALTANORMenuItem();
                     if ((temp & osType) == osType)
@@ -870,13 +872,14 @@ namespace WebConsole.Web.Util
             }
             else
             {
-            Array valueArray = Enum.GetValues(typeof(OperatingSystemType));
+            // each OS type once (aliases of other versions share a value; All holds every bit)
+            Array valueArray = Enum.GetValues(typeof(OperatingSystemType)).Cast<OperatingSystemType>().Distinct().ToArray();
             for (int i = 0; i < valueArray.Length; i++)
             {
                 OperatingSystemType temp = (OperatingSystemType)valueArray.GetValue(i);
-                if ((temp & OperatingSystemType.WindowsServer) == OperatingSystemType.WindowsServer
-                    || (temp & OperatingSystemType.Linux) == OperatingSystemType.Linux
-                    || (temp & OperatingSystemType.WindowsClient) == OperatingSystemType.WindowsClient)
+                if (temp == OperatingSystemType.WindowsServer
+                    || temp == OperatingSystemType.Linux
+                    || temp == OperatingSystemType.WindowsClient)
                 {
                     TALTANORMenuItem itemOS = new TALTANORMenuItem();
                     if ((temp & osType) == osType)
