@@ -156,6 +156,7 @@ CREATE TABLE TBL_CustomObjectRelation (
     TargetId uuid,
     TargetType integer,
     ObjectId uuid,
+    Bound integer,
     ThreadId text,
     LastUpdateDate timestamp
 );
@@ -598,7 +599,7 @@ CREATE TABLE TBL_GroupRelation (
     TargetId uuid,
     GroupId uuid,
     NicNumber integer,
-    TagType integer,
+    TagType boolean,
     ThreadId text,
     LastUpdateDate timestamp
 );
@@ -2066,14 +2067,21 @@ CREATE VIEW VIEW_MachineDetail AS
 CREATE VIEW VIEW_RunningMachine AS
     SELECT TBL_Machine.*, TBL_Machine.Name AS Word FROM TBL_Machine
     WHERE TBL_Machine.Identifier IN (SELECT MachineId FROM TBL_ServerDefinition WHERE MachineId IS NOT NULL);
-CREATE VIEW VIEW_MachineDetailInfo AS
-    SELECT TBL_Machine.*, TBL_Machine.Name AS Keyword, RunningGroup.Name AS ServerGroupName,
+-- A machine detail's ServerGroupId (MachineDetail.ServerGroupId) is the group the machine runs in, as 053 sets it
+-- from the host's RunningGroupId, in place of the machine's own column: the view is made from TBL_Machine's columns.
+DO $$ BEGIN EXECUTE
+    'CREATE VIEW VIEW_MachineDetailInfo AS SELECT '
+    || (SELECT string_agg('TBL_Machine.' || column_name, ', ' ORDER BY ordinal_position) FROM information_schema.columns
+        WHERE table_schema = current_schema() AND table_name = 'tbl_machine' AND column_name <> 'servergroupid')
+    || ', COALESCE(TBL_ServerDefinition.RunningGroupId, TBL_Machine.ServerGroupId) AS ServerGroupId,
+           TBL_Machine.Name AS Keyword, RunningGroup.Name AS ServerGroupName,
            RunningGroup.SubType AS ServerGroupSubType, TBL_ServerDefinition.OwnerGroupId,
            OwnerGroup.Name AS OwnerGroupName, OwnerGroup.SubType AS OwnerGroupSubType
     FROM TBL_Machine
     LEFT JOIN TBL_ServerDefinition ON TBL_ServerDefinition.MachineId = TBL_Machine.Identifier
     LEFT JOIN TBL_ServerGroup AS RunningGroup ON RunningGroup.Identifier = TBL_ServerDefinition.RunningGroupId
-    LEFT JOIN TBL_ServerGroup AS OwnerGroup ON OwnerGroup.Identifier = TBL_ServerDefinition.OwnerGroupId;
+    LEFT JOIN TBL_ServerGroup AS OwnerGroup ON OwnerGroup.Identifier = TBL_ServerDefinition.OwnerGroupId';
+END $$;
 
 -- fn_GetGroupOsType (Adapter TBL_ServerGroupTableAdapter.4.cs ReadAll, for every group but a category
 -- or the root): the OS type of a group, a non-null OperatingSystemType value (None, 0, when none is

@@ -90,7 +90,12 @@ namespace ZenvoNor.UniversalConnector
                 && TargetType != ElementType.Machine
                 && TargetType != ElementType.PhysicalGroup
                 && TargetType != ElementType.PhysicalGroup
-                && TargetType != ElementType.NetworkDevice)
+                && TargetType != ElementType.NetworkDevice
+                // this version's types that the shell's set-object-status sends and the DAO reads
+                && TargetType != ElementType.CustomObject
+                && TargetType != ElementType.DiskArray
+                && TargetType != ElementType.DiskVolume
+                && TargetType != ElementType.StoragePool)
             {
                 throw new ArgumentException(string.Format(
                     CultureInfo.CurrentCulture,

@@ -617,7 +617,9 @@ namespace ZenvoNor.UniversalConnector {
                                 string.Format(Culture, Resource.ArgumentExceptionMessageServerNotFound));
                         }
                         serverGroupName = tenantGroup.Name;
-                        if (tenantGroup.Type != ServerGroupType.TenantRootGroup && tenantGroup.Type != ServerGroupType.TenantGroup && tenantGroup.Type != ServerGroupType.VirtualTenant) {
+                        // (this version's general group and its models take networks where another version's tenant groups did)
+                        if (tenantGroup.Type != ServerGroupType.TenantRootGroup && tenantGroup.Type != ServerGroupType.TenantGroup && tenantGroup.Type != ServerGroupType.VirtualTenant
+                            && tenantGroup.Type != ServerGroupType.General && tenantGroup.Type != ServerGroupType.VM && tenantGroup.Type != ServerGroupType.VMServer && tenantGroup.Type != ServerGroupType.Physical) {
                             throw new ArgumentException(
                                 string.Format(Culture, Resource.ArgumentExceptionMessageSpecifyNotUsed, tenantGroup.Name));
                         }

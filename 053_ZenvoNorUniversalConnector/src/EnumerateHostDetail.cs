@@ -107,7 +107,8 @@ namespace ZenvoNor.UniversalConnector
                 {
                     // For a definition group, its child groups and its own server definitions are
                     // collected directly.
-                    if (serverGroup.Type == ServerGroupType.Definition)
+                    // (this version's general group owns its hosts, as another version's definition group)
+                    if (serverGroup.Type == ServerGroupType.Definition || serverGroup.Type == ServerGroupType.General)
                     {
 
                         foreach (ServerGroup groupVal in serverGroupdao.Enumerate(serverGroup))

@@ -164,7 +164,8 @@ namespace ZenvoNor.UniversalConnector
 				// Groups other than operating groups are swapped for their parent. Later the host
 				// list, the OS type and the VM check all use the operating group, while
 				// OwnerGroupId keeps the original groupId.
-				if (group.Type != ServerGroupType.OperatingGroup)
+				// (this version's general group is the operating group)
+				if (group.Type != ServerGroupType.OperatingGroup && group.Type != ServerGroupType.General)
 				{
 					group = daoServerGroup.GetParent(group);
 					if (group == null)

@@ -51,15 +51,17 @@ namespace ZenvoNor.UniversalConnector
                 throw new ArgumentException(String.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageGroupNotFound));
             // A model group is accepted only if every group enumerated under it is a resource
             // group. Any other group type is rejected outright.
-            if (group.Type == ServerGroupType.Model)
+            // This version's general group and its models (VM, VMServer, Physical) stand where another version had its
+            // model group and resource groups.
+            if (group.Type == ServerGroupType.Model || group.Type == ServerGroupType.General)
             {
                 foreach (Model.ServerGroup g in svDao.Enumerate(group))
                 {
-                    if (g.Type != ServerGroupType.Resource)
+                    if (g.Type != ServerGroupType.Resource && g.Type != ServerGroupType.VM && g.Type != ServerGroupType.VMServer && g.Type != ServerGroupType.Physical)
                         throw new ArgumentException(String.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageNotExecuteGroup));
                 }
             }
-            else if (group.Type != ServerGroupType.Resource)
+            else if (group.Type != ServerGroupType.Resource && group.Type != ServerGroupType.VM && group.Type != ServerGroupType.VMServer && group.Type != ServerGroupType.Physical)
                 throw new ArgumentException(String.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageNotExecuteGroup));
 
             // Only settings attached directly to the given group are read here, even when it is a
@@ -613,8 +615,8 @@ namespace ZenvoNor.UniversalConnector
         /// <returns>グループで指定されたデータストアと使用できないボリュームが使用されている要素</returns>
         public static HostDiskInformation FindDuplicateHostDiskInformation(Transaction session, ServerGroup serverGroup, ProfileSource targetType, HostDiskInformation[] settings)
         {
-            // Only model groups are accepted; null or any other type throws.
-            if (serverGroup == null || serverGroup.Type != ServerGroupType.Model)
+            // Only model groups (this version's general group) are accepted; null or any other type throws.
+            if (serverGroup == null || (serverGroup.Type != ServerGroupType.Model && serverGroup.Type != ServerGroupType.General))
             {
                 throw new ArgumentException(string.Format(
                     System.Globalization.CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageGroupNotFound));

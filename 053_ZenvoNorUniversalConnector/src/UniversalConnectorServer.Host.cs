@@ -73,7 +73,8 @@ namespace ZenvoNor.UniversalConnector
                             throw new ArgumentException(Resource.ArgumentExceptionMessageGroupNotFound);
                         }
 
-                        if (srcServerGroup.Type != ServerGroupType.Provision)
+                        // (this version's general group owns its hosts, as another version's provision group)
+                        if (srcServerGroup.Type != ServerGroupType.Provision && srcServerGroup.Type != ServerGroupType.General)
                         {
                             throw new ArgumentException(Resource.ArgumentExceptionMessageNotExecuteGroup);
                         }
@@ -113,12 +114,14 @@ namespace ZenvoNor.UniversalConnector
                             throw new ArgumentException(Resource.ArgumentExceptionMessageGroupNotFound);
                         }
 
-                        if (destModel.Type != ServerGroupType.Model)
+                        // (the destination is this version's general group, which takes the host itself, or one of its models)
+                        if (destModel.Type != ServerGroupType.Model && destModel.Type != ServerGroupType.General && destModel.Type != ServerGroupType.VM
+                            && destModel.Type != ServerGroupType.VMServer && destModel.Type != ServerGroupType.Physical)
                         {
                             throw new ArgumentException(Resource.ExecuteExceptionNotUsed) ;
                         }
 
-                        Model::ServerGroup destModelParent = serverGroupDao.GetParent(destModel);
+                        Model::ServerGroup destModelParent = destModel.Type == ServerGroupType.General ? destModel : serverGroupDao.GetParent(destModel);
                         if (destModelParent == null)
                         {
                             throw new ArgumentException(Resource.ArgumentExceptionMessageGroupNotFound);
@@ -172,12 +175,13 @@ namespace ZenvoNor.UniversalConnector
                                 throw new ArgumentException(Resource.ArgumentExceptionMessageGroupNotFound);
                             }
 
-                            if (moveModelGroup.Type != ServerGroupType.Model)
+                            if (moveModelGroup.Type != ServerGroupType.Model && moveModelGroup.Type != ServerGroupType.General && moveModelGroup.Type != ServerGroupType.VM
+                                && moveModelGroup.Type != ServerGroupType.VMServer && moveModelGroup.Type != ServerGroupType.Physical)
                             {
                                 throw new ArgumentException(Resource.ExecuteExceptionNotUsed);
                             }
 
-                            Model::ServerGroup moveGroup = serverGroupDao.GetParent(moveModelGroup);
+                            Model::ServerGroup moveGroup = moveModelGroup.Type == ServerGroupType.General ? moveModelGroup : serverGroupDao.GetParent(moveModelGroup);
                             if (moveGroup == null)
                             {
                                 throw new ArgumentException(Resource.ArgumentExceptionMessageGroupNotFound);
@@ -295,7 +299,8 @@ namespace ZenvoNor.UniversalConnector
 
 
                                 vm.OwnerGroupId = moveGroup.Identifier;
-                                vm.RunningGroupId = moveModelGroup.Identifier;
+                                // (moved to a general group itself, the host keeps the running group it has)
+                                vm.RunningGroupId = moveModelGroup.Type == ServerGroupType.General ? vm.RunningGroupId : moveModelGroup.Identifier;
                                 // The definition is saved with its new groups before
                                 // UpdateRunningGroupPath is called on the machine.
                                 serverDefinitionDao.Update(vm, false);

@@ -323,7 +323,7 @@ namespace ZenvoNor.UniversalConnector
             ConfigurationManagement.Dao.Policy dao = session.GetDao<ConfigurationManagement.Dao.Policy>();
 
             // 既存の割り当てを削除
-            dao.Disconnect(dao.Enumerate(target), target);
+            dao.Disconnect(target, dao.Enumerate(target));
 
             // 割り当て情報を作成
             if (policyList.Count > 0)

@@ -144,7 +144,8 @@ namespace ZenvoNor.UniversalConnector
 
                     // Only these four group types can carry disk settings. Any other type is
                     // rejected before resources are reserved or relations are touched.
-                    if (serverGroup.Type != ServerGroupType.ServerGroup && serverGroup.Type != ServerGroupType.ServerGroupUnderTemplate && serverGroup.Type != ServerGroupType.VirtualMachine && serverGroup.Type != ServerGroupType.ServerGroupUnderVirtualMachine)
+                    // (this version's general group is the ServerGroup of another version)
+                    if (serverGroup.Type != ServerGroupType.ServerGroup && serverGroup.Type != ServerGroupType.General && serverGroup.Type != ServerGroupType.ServerGroupUnderTemplate && serverGroup.Type != ServerGroupType.VirtualMachine && serverGroup.Type != ServerGroupType.ServerGroupUnderVirtualMachine)
                     {
                         throw new ArgumentException(string.Format(this.GetLocalizedMessage(UpdateServerGroupDiskSetting.ArgumentExceptionMessageSpecifyNotUsed), serverGroup.Name));
                     }
@@ -153,7 +154,8 @@ namespace ZenvoNor.UniversalConnector
                     // Only a plain ServerGroup uses the ServerGroup profile source. Every other
                     // accepted type, including a group under a template, checks duplicates against
                     // the VM profile source.
-                    ProfileSource profileSource = serverGroup.Type == ServerGroupType.ServerGroup ? ProfileSource.ServerGroup : ProfileSource.VMServerGroup;
+                    // (a general group's own settings are of the group level, Model, that FindDuplicateHostDiskInformation takes)
+                    ProfileSource profileSource = serverGroup.Type == ServerGroupType.General ? ProfileSource.Model : serverGroup.Type == ServerGroupType.ServerGroup ? ProfileSource.ServerGroup : ProfileSource.VMServerGroup;
                     ServerGroup parentServerGroup = null;
 
                     // If serverGroup is child of template group or VM group, get parent group information.

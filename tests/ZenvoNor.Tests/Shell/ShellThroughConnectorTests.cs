@@ -347,6 +347,8 @@ namespace ZenvoNor.Tests.Shell
             try
             {
                 outputs = RunShellLines("shell-pw", "create user shell-u1 Passw0rd1", "change-passwd user shell-u1 Passw0rd2 -p Passw0rd1");
+                Assert.True(outputs[0].StartsWith("Exit 0:"), outputs[0]);
+                Assert.True(outputs[1].StartsWith("Exit 0:"), outputs[1]);
                 WithConnector(address =>
                 {
                     var client = new global::UniversalConnectorServerClient(Binding(), new EndpointAddress(address));
@@ -417,6 +419,87 @@ namespace ZenvoNor.Tests.Shell
             Assert.Contains("\"10.9.0.20\"", outputs[2]);
             Assert.StartsWith("Exit 0:", outputs[4]);
             Assert.Contains("\"80\",\"Accept\"", outputs[5]);
+        }
+
+        // A category, a general group with a VM and a VM server model, a host of the group running in the VM model and
+        // one not running, made through the connector by the administrator (hv's running group written as a VM's is).
+        private static void CreateGroupWithModels(string name)
+        {
+            ServerGroup general = null, vm = null;
+            WithConnector(address =>
+            {
+                var admin = AdminClient(address);
+                admin.CreateGroup(new ServerGroup { Name = name, Type = ServerGroupType.Category });
+                ServerGroup category = admin.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, name);
+                admin.CreateGroup(new ServerGroup { Name = "g", Type = ServerGroupType.General, ParentGroupId = category.Identifier, OperatingSystemType = OperatingSystemType.Linux });
+                general = admin.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, name + "\\g");
+                admin.CreateGroup(new ServerGroup { Name = "vm", Type = ServerGroupType.VM, ParentGroupId = general.Identifier });
+                admin.CreateGroup(new ServerGroup { Name = "vsm", Type = ServerGroupType.VMServer, ParentGroupId = general.Identifier });
+                admin.CreateHost(general.Identifier, new ServerDefinition { HostName = "h1" }, 1, null, null);
+                admin.CreateHost(general.Identifier, new ServerDefinition { HostName = "hv" }, 1, null, null);
+                vm = admin.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, name + "\\g\\vm");
+                admin.Close();
+            });
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                foreach (ServerDefinition host in tx.GetDao<Dao.ServerDefinition>().Enumerate(general))
+                {
+                    if (host.HostName == "hv")
+                    {
+                        host.RunningGroupId = vm.Identifier;
+                        tx.GetDao<Dao.ServerDefinition>().Update(host);
+                    }
+                }
+                tx.Commit();
+            }
+        }
+
+        // add software -host names a host of the group (the path's last level was looked up among the group view's
+        // groups and machines only): the second add finds it registered.
+        [Fact]
+        public void SoftwareIsAddedToAHostOfAGroup()
+        {
+            string[] outputs;
+            try
+            {
+                CreateGroupWithModels("shell-sw");
+                global::ZenvoNor.DataAccess.Scenario.Create(new Scenario { Name = "shell-sw1" });
+                outputs = RunShellLines("shell-swr", "add software /shell-sw/g -host h1 -soft shell-sw1 -point preonline",
+                    "add software /shell-sw/g -host h1 -soft shell-sw1 -point preonline");
+            }
+            finally
+            {
+                Remove(ShellUserName, "shell-swr", "shell-sw");
+            }
+
+            Assert.True(outputs[0].StartsWith("Exit 0:"), outputs[0]);
+            Assert.Contains("\"shell-sw1\" is already registered to \"h1\"", outputs[1]);
+        }
+
+        // vmop add-member takes a bare host name of the model's general group, and set-position a host of a group that
+        // holds a VM server model (the host's own group is general): both read back.
+        [Fact]
+        public void VmOperationMembersAndPositionsTakeHostsOfTheGeneralGroup()
+        {
+            string[] outputs;
+            string rg = "rg-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                CreateGroupWithModels("shell-vmop");
+                outputs = RunShellLines("shell-vmopr", "vmop create-group shell-vmop/g/vsm " + rg, "vmop add-member shell-vmop/g/vsm " + rg + " h1",
+                    "vmop show-group shell-vmop/g/vsm", "vmop set-position shell-vmop/g/vm hv shell-vmop/g/h1 -key k1",
+                    "vmop show-position shell-vmop/g/vm");
+            }
+            finally
+            {
+                Remove(ShellUserName, "shell-vmopr", "shell-vmop");
+            }
+
+            Assert.True(outputs[0].StartsWith("Exit 0:"), outputs[0]);
+            Assert.True(outputs[1].StartsWith("Exit 0:"), outputs[1]);
+            Assert.Contains("\"" + rg + "\",\"h1\"", outputs[2]);
+            Assert.True(outputs[3].StartsWith("Exit 0:"), outputs[3]);
+            Assert.Contains("\"k1\"", outputs[4]);
         }
     }
 }

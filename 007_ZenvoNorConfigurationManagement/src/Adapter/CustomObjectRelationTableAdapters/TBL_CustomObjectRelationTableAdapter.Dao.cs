@@ -40,9 +40,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectRelationTableAdap
         }
 
         internal IEnumerable<ZenvoNor.Model.CustomObjectRelation> EnumerateObjectIdAndBound(Guid objectId, int bound) {
-            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_CustomObjectRelation WHERE (ObjectId = @ObjectId) AND (TargetType = @TargetType)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_CustomObjectRelation WHERE (ObjectId = @ObjectId) AND (Bound = @Bound)");
             AddParameter(command, "@ObjectId", SqlDbType.UniqueIdentifier, objectId);
-            AddParameter(command, "@TargetType", SqlDbType.Int, bound);
+            AddParameter(command, "@Bound", SqlDbType.Int, bound);
             return Select(command);
         }
 

@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectRelationTableAdap
     /// queries that the CustomObjectRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_CustomObjectRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.CustomObjectRelation>, IRelationTableAdapter<ZenvoNor.Model.CustomObjectRelation> {
-        private const string Columns = "[TargetId], [TargetType], [ObjectId]";
+        private const string Columns = "[TargetId], [TargetType], [ObjectId], [Bound]";
 
         internal TBL_CustomObjectRelationTableAdapter(Transaction session) {
             m_Session = session;
@@ -22,16 +22,18 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.CustomObjectRelationTableAdap
         }
 
         public int Create(ZenvoNor.Model.CustomObjectRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_CustomObjectRelation] ([TargetId], [TargetType], [ObjectId]) VALUES (@TargetId, @TargetType, @ObjectId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_CustomObjectRelation] ([TargetId], [TargetType], [ObjectId], [Bound]) VALUES (@TargetId, @TargetType, @ObjectId, @Bound)");
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             AddParameter(command, "@TargetType", SqlDbType.Int, model.TargetType);
+            AddParameter(command, "@Bound", SqlDbType.Int, model.Bound);
             AddParameter(command, "@ObjectId", SqlDbType.UniqueIdentifier, model.ObjectId);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.CustomObjectRelation model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_CustomObjectRelation] SET [TargetType] = @TargetType WHERE ([ObjectId] = @ObjectId) AND ([TargetId] = @TargetId)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_CustomObjectRelation] SET [TargetType] = @TargetType, [Bound] = @Bound WHERE ([ObjectId] = @ObjectId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@TargetType", SqlDbType.Int, model.TargetType);
+            AddParameter(command, "@Bound", SqlDbType.Int, model.Bound);
             AddParameter(command, "@ObjectId", SqlDbType.UniqueIdentifier, model.ObjectId);
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);

@@ -26,14 +26,14 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.GroupRelationTableAdapters {
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             AddParameter(command, "@GroupId", SqlDbType.UniqueIdentifier, model.GroupId);
             AddParameter(command, "@NicNumber", SqlDbType.Int, model.NicNumber);
-            AddParameter(command, "@TagType", SqlDbType.Int, model.TagType);
+            AddParameter(command, "@TagType", SqlDbType.Bit, model.TagType);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.GroupRelation model) {
             SqlCommand command = CreateCommand("UPDATE [TBL_GroupRelation] SET [NicNumber] = @NicNumber, [TagType] = @TagType WHERE ([GroupId] = @GroupId) AND ([TargetId] = @TargetId)");
             AddParameter(command, "@NicNumber", SqlDbType.Int, model.NicNumber);
-            AddParameter(command, "@TagType", SqlDbType.Int, model.TagType);
+            AddParameter(command, "@TagType", SqlDbType.Bit, model.TagType);
             AddParameter(command, "@GroupId", SqlDbType.UniqueIdentifier, model.GroupId);
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.TargetId);
             return Execute(command);

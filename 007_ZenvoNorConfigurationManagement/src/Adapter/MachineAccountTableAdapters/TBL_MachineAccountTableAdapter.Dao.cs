@@ -35,14 +35,14 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineAccountTableAdapters {
             return null;
         }
     
-        /// <summary>The accounts of real machines (SubstanceFlag set), virtual placeholder records left out.</summary>
+        /// <summary>The accounts of hosts (a logical machine account's parent is its host, as the shell writes and reads it).</summary>
         internal IEnumerable<ZenvoNor.Model.MachineAccount> EnumerateRelatedHost() {
-            return Select(CreateCommand("SELECT ma.* FROM TBL_MachineAccount AS ma INNER JOIN TBL_Machine AS m ON ma.ParentId = m.Identifier WHERE (m.SubstanceFlag = 1)"));
+            return Select(CreateCommand("SELECT ma.* FROM TBL_MachineAccount AS ma INNER JOIN TBL_ServerDefinition AS sd ON ma.ParentId = sd.Identifier"));
         }
 
-        /// <summary>The accounts of the real machines running in the group.</summary>
+        /// <summary>The accounts of the hosts of the group.</summary>
         internal IEnumerable<ZenvoNor.Model.MachineAccount> EnumerateRelatedHostInGroup(Guid groupId) {
-            SqlCommand command = CreateCommand("SELECT ma.* FROM TBL_MachineAccount AS ma INNER JOIN TBL_Machine AS m ON ma.ParentId = m.Identifier INNER JOIN TBL_ServerDefinition AS sd ON sd.MachineId = m.Identifier WHERE (m.SubstanceFlag = 1) AND (sd.RunningGroupId = @GroupId)");
+            SqlCommand command = CreateCommand("SELECT ma.* FROM TBL_MachineAccount AS ma INNER JOIN TBL_ServerDefinition AS sd ON ma.ParentId = sd.Identifier WHERE (sd.OwnerGroupId = @GroupId)");
             AddParameter(command, "@GroupId", SqlDbType.UniqueIdentifier, groupId);
             return Select(command);
         }

@@ -227,8 +227,9 @@ namespace ZenvoNor.Tools.Image
             // The new entry goes last: with three existing entries it gets priority 4.
             int priority = result.Count + 1;
             relation = new ScenarioRelation();
-            relation.ScenarioId = scenarioId;
+            // (ElementId writes through to ScenarioId: cleared first, so the scenario stays set)
             relation.ElementId = Guid.Empty;
+            relation.ScenarioId = scenarioId;
             relation.Priority = priority;
             relation.ScenarioPoint = scenarioPoint;
             result.Add(relation);

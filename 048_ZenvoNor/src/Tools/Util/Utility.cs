@@ -260,6 +260,7 @@ using Machine = ZenvoNor.Model.Machine;
             TreeNodeItem[] nodes = Context.Instance.Proxy.EnumerateTreeNodeItemTop(viewType);
             foreach (string name in names)
             {
+                TreeNodeItem parent = node;
                 if (node != null)
                 {
                     nodes = Context.Instance.Proxy.EnumerateChildTreeNodeItem(viewType, node.Guid);
@@ -273,6 +274,13 @@ using Machine = ZenvoNor.Model.Machine;
                         node = item;
                         break;
                     }
+                }
+
+                // A host stands in no group view's children (they are groups and machines): the last level of a
+                // path that names one is a host of its group.
+                if (node == null && containHost && viewType == ViewType.GroupView && parent != null && matchCount == names.Length - 1)
+                {
+                    node = SearchHost(parent.Guid, name);
                 }
 
                 if (node == null)

@@ -5,6 +5,7 @@ namespace ZenvoNor.Tools.Util
 {
     using ServerGroup = ZenvoNor.Model.ServerGroup;
     using System;
+using System.Linq;
     using System.Collections.Generic;
     using System.Globalization;
     using ZenvoNor.DataAccess;
@@ -225,7 +226,9 @@ namespace ZenvoNor.Tools.Util
         internal static void ValidateHostType(ServerDefinition host, ServerGroupType groupType, TreeNodeItem[] items)
         {
             ServerGroup group = Context.Instance.Proxy.GetGroupByServerDefinitionId(host.Identifier);
-            if (group == null || group.Type != groupType)
+            // a host's group is a general group: it takes a host of a group that holds a model of the type
+            if (group == null || (group.Type != groupType
+                && !(items ?? new TreeNodeItem[0]).Any(e => e != null && e.ParentId == group.Identifier && e.GroupType == groupType)))
             {
                 throw new ArgumentException(Utility.EditErrorMessage(Resource.TypeError, "HostName", host.HostName));
             }
@@ -249,7 +252,8 @@ namespace ZenvoNor.Tools.Util
                 ServerDefinition host = path.Length > 1 ? GetHost(path, items) : null;
                 if (path.Length == 1)
                 {
-                    Guid id = GetSourceHostId(items, path[0], group.Guid, Guid.Empty);
+                    // a host lives in the model's general group (its parent)
+                    Guid id = GetSourceHostId(items, path[0], group.ParentId, group.Guid);
                     members[id] = path[0];
                     continue;
                 }

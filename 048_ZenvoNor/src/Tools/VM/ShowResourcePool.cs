@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Resources;
@@ -151,7 +152,8 @@ namespace ZenvoNor.Tools.VM
 			}
 
 			// set data of all resource pool
-			foreach (var serverGroup in Context.Instance.Proxy.EnumerateGroup())
+			var allGroups = Context.Instance.Proxy.EnumerateGroup();
+			foreach (var serverGroup in allGroups)
 			{
 				// Only general server groups whose model type is a VM server carry a resource pool
 				// worth listing.
@@ -160,7 +162,9 @@ namespace ZenvoNor.Tools.VM
 					continue;
 				}
 
-				if (Utility.GetModelType(serverGroup) != ServerGroupType.VMServer)
+				// (a general group holds several models: one of them a VM server model, as a root pool's group does)
+				if (Utility.GetModelType(serverGroup) != ServerGroupType.VMServer
+					&& !allGroups.Any(g => g.ParentGroupId == serverGroup.Identifier && g.Type == ServerGroupType.VMServer))
 				{
 					continue;
 				}
