@@ -14,8 +14,24 @@ namespace ZenvoNor.Tests.Shell
 {
     // ssc through the universal connector: 053's server hosted here, 001's client logged on as the administrator,
     // and the shell (build/ssc) logging on with the account MainShell holds.
-    public class ShellThroughConnectorTests
+    public class ShellThroughConnectorTests : IDisposable
     {
+        // The reservation table that the connector's operations reserve in (change-passwd reserves the account; 008's
+        // ReserveResource opens the table as a client), which the service holds in Host mode: on a new machine its file
+        // did not exist yet, and change-passwd failed ("Change password.") until another test had made it.
+        private readonly Reservation host;
+
+        public ShellThroughConnectorTests()
+        {
+            try { this.host = new Reservation(MappedFileMode.Host); }
+            catch (IOException) { } // another host (a running service) holds the table
+        }
+
+        public void Dispose()
+        {
+            if (this.host != null) this.host.Dispose();
+        }
+
         // The values MainShell logs on with (placeholders that the product's build fills).
         private const string ShellUserName = "<USER_NAME>";
         private const string ShellPassword = "<PASSWORD>";
