@@ -619,7 +619,7 @@ namespace ZenvoNor.UniversalConnector {
                         serverGroupName = tenantGroup.Name;
                         // (this version's general group and its models take networks where another version's tenant groups did)
                         if (tenantGroup.Type != ServerGroupType.TenantRootGroup && tenantGroup.Type != ServerGroupType.TenantGroup && tenantGroup.Type != ServerGroupType.VirtualTenant
-                            && tenantGroup.Type != ServerGroupType.General && tenantGroup.Type != ServerGroupType.VM && tenantGroup.Type != ServerGroupType.VMServer && tenantGroup.Type != ServerGroupType.Physical) {
+                            && tenantGroup.Type != ServerGroupType.General && !ZenvoNor.Utility.IsModel(tenantGroup.Type)) {
                             throw new ArgumentException(
                                 string.Format(Culture, Resource.ArgumentExceptionMessageSpecifyNotUsed, tenantGroup.Name));
                         }

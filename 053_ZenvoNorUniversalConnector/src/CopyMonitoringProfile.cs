@@ -86,14 +86,7 @@ namespace ZenvoNor.UniversalConnector
                         monitoringProfile.TargetId = Guid.Empty;
                         // the copy and its settings get identifiers of their own (the DAO makes them when empty)
                         monitoringProfile.Identifier = Guid.Empty;
-                        foreach (MonitoringSetting setting in monitoringProfile.MonitoringSettings)
-                        {
-                            setting.Identifier = Guid.Empty;
-                            foreach (MonitoringThreshold threshold in setting.MonitoringThresholds)
-                            {
-                                threshold.Identifier = Guid.Empty;
-                            }
-                        }
+                        MonitoringProfileUtility.ClearIdentifiers(monitoringProfile.MonitoringSettings);
                         // The log lists the source names, taken before renaming.
                         logNameList.Add(monitoringProfile.Name);
                         string copyName = "";

@@ -19,6 +19,22 @@ namespace ZenvoNor.UniversalConnector
     class MonitoringProfileUtility
     {
         /// <summary>
+        /// Empties the identifiers of settings and their thresholds that are to be written as rows of their own (a copy
+        /// of a profile, a target's copy of one): the DAOs make new ones when empty.
+        /// </summary>
+        public static void ClearIdentifiers(IEnumerable<MonitoringSetting> settings)
+        {
+            foreach (MonitoringSetting setting in settings)
+            {
+                setting.Identifier = Guid.Empty;
+                foreach (MonitoringThreshold threshold in setting.MonitoringThresholds)
+                {
+                    threshold.Identifier = Guid.Empty;
+                }
+            }
+        }
+
+        /// <summary>
         /// Every storage monitoring setting below is read from this one key; the values after it
         /// are the defaults used when a value is absent.
         /// </summary>

@@ -215,14 +215,7 @@ namespace ZenvoNor.UniversalConnector
             // Note:distribute monitoringSettings because detailed setting will not be compared. 
             currentProfile.MonitoringSettings = this.targetProfile.MonitoringSettings;
             // the target's copies of the profile's settings are rows of their own, as CreateUpdateMonitoringProfile gives its references
-            foreach (MonitoringSetting setting in currentProfile.MonitoringSettings)
-            {
-                setting.Identifier = Guid.Empty;
-                foreach (MonitoringThreshold threshold in setting.MonitoringThresholds)
-                {
-                    threshold.Identifier = Guid.Empty;
-                }
-            }
+            MonitoringProfileUtility.ClearIdentifiers(currentProfile.MonitoringSettings);
 
             // Keys are compared case-insensitively. The password and its update flag are never
             // copied as plain values here, and a server definition keeps its stored manager name

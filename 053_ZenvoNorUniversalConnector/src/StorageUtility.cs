@@ -57,11 +57,11 @@ namespace ZenvoNor.UniversalConnector
             {
                 foreach (Model.ServerGroup g in svDao.Enumerate(group))
                 {
-                    if (g.Type != ServerGroupType.Resource && g.Type != ServerGroupType.VM && g.Type != ServerGroupType.VMServer && g.Type != ServerGroupType.Physical)
+                    if (g.Type != ServerGroupType.Resource && !ZenvoNor.Utility.IsModel(g.Type))
                         throw new ArgumentException(String.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageNotExecuteGroup));
                 }
             }
-            else if (group.Type != ServerGroupType.Resource && group.Type != ServerGroupType.VM && group.Type != ServerGroupType.VMServer && group.Type != ServerGroupType.Physical)
+            else if (group.Type != ServerGroupType.Resource && !ZenvoNor.Utility.IsModel(group.Type))
                 throw new ArgumentException(String.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageNotExecuteGroup));
 
             // Only settings attached directly to the given group are read here, even when it is a

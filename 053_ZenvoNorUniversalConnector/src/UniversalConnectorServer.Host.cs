@@ -115,8 +115,7 @@ namespace ZenvoNor.UniversalConnector
                         }
 
                         // (the destination is this version's general group, which takes the host itself, or one of its models)
-                        if (destModel.Type != ServerGroupType.Model && destModel.Type != ServerGroupType.General && destModel.Type != ServerGroupType.VM
-                            && destModel.Type != ServerGroupType.VMServer && destModel.Type != ServerGroupType.Physical)
+                        if (destModel.Type != ServerGroupType.Model && destModel.Type != ServerGroupType.General && !ZenvoNor.Utility.IsModel(destModel.Type))
                         {
                             throw new ArgumentException(Resource.ExecuteExceptionNotUsed) ;
                         }
@@ -175,8 +174,7 @@ namespace ZenvoNor.UniversalConnector
                                 throw new ArgumentException(Resource.ArgumentExceptionMessageGroupNotFound);
                             }
 
-                            if (moveModelGroup.Type != ServerGroupType.Model && moveModelGroup.Type != ServerGroupType.General && moveModelGroup.Type != ServerGroupType.VM
-                                && moveModelGroup.Type != ServerGroupType.VMServer && moveModelGroup.Type != ServerGroupType.Physical)
+                            if (moveModelGroup.Type != ServerGroupType.Model && moveModelGroup.Type != ServerGroupType.General && !ZenvoNor.Utility.IsModel(moveModelGroup.Type))
                             {
                                 throw new ArgumentException(Resource.ExecuteExceptionNotUsed);
                             }

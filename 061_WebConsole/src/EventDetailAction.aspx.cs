@@ -635,8 +635,7 @@ public partial class Monitor_Action_EventDetailAction : TALTANORPage
         TALTANORMenu select = new TALTANORMenu();
         select.id = "loglevelcombobox";
         select.name = "loglevelcombobox";
-        // each level once, this version's Fatal to Trace (the other members are other versions' names and notices kept out of the history)
-        Array levels = Enum.GetValues(typeof(EventHistoryLevel)).Cast<EventHistoryLevel>().Where(e => e >= EventHistoryLevel.Fatal && e <= EventHistoryLevel.Trace).Distinct().ToArray();
+        Array levels = JobLogUtility.GetLogLevels();
         // Enum.GetValues returns values ordered by their unsigned magnitude. Array.Sort orders
         // them by the enum's own comparison, so the combo box lists levels in ascending numeric
         // order.

@@ -355,8 +355,7 @@ public partial class Monitor_Action_OperatingLogAction : TALTANORPage
         TALTANORMenu eventlevelcombobox = new TALTANORMenu();
         eventlevelcombobox.id = "loglevelcombobox";
         eventlevelcombobox.name = eventlevelcombobox.id;
-        // each level once, this version's Fatal to Trace (the other members are other versions' names and notices kept out of the history)
-        Array levelArray = Enum.GetValues(typeof(EventHistoryLevel)).Cast<EventHistoryLevel>().Where(e => e >= EventHistoryLevel.Fatal && e <= EventHistoryLevel.Trace).Distinct().ToArray();
+        Array levelArray = JobLogUtility.GetLogLevels();
         Array.Sort(levelArray);
         if (levelArray != null)
         {

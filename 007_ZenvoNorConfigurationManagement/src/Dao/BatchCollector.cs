@@ -1155,7 +1155,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         ProfileSource source = ProfileSource.None;
 
                         // SSC互換対応 グループの場合はModelProfileID、グループの場合はModelProfileIDへ登録
-                        if (type == ServerGroupType.Model || type == ServerGroupType.General || type == ServerGroupType.VM || type == ServerGroupType.VMServer || type == ServerGroupType.Physical)
+                        if (type == ServerGroupType.Model || type == ServerGroupType.General || ZenvoNor.Utility.IsModel(type))
                         {
                             source = ProfileSource.Group_ModelProfileId;
                         }

@@ -162,9 +162,9 @@ namespace ZenvoNor.Tools.VM
 					continue;
 				}
 
-				// (a general group holds several models: one of them a VM server model, as a root pool's group does)
-				if (Utility.GetModelType(serverGroup) != ServerGroupType.VMServer
-					&& !allGroups.Any(g => g.ParentGroupId == serverGroup.Identifier && g.Type == ServerGroupType.VMServer))
+				// (a general group holds several models, its first its default VM model: one of them is a VM server model,
+				// as a root pool's group's is; read from the list above instead of asking the connector again)
+				if (!allGroups.Any(g => g.ParentGroupId == serverGroup.Identifier && g.Type == ServerGroupType.VMServer))
 				{
 					continue;
 				}

@@ -4,6 +4,7 @@ namespace WebConsole.Web.Util
     using ZenvoNor.Model;
     using Resources;
     using System;
+    using System.Linq;
     using WebConsole.Serialize;
 
     /// <summary>
@@ -11,6 +12,15 @@ namespace WebConsole.Web.Util
     /// </summary>
     public static class JobLogUtility
     {
+        /// <summary>
+        /// The levels a level list offers, each once: this version's Fatal to Trace (the enum's other members are other
+        /// versions' names and notices kept out of the history).
+        /// </summary>
+        public static Array GetLogLevels()
+        {
+            return Enum.GetValues(typeof(EventHistoryLevel)).Cast<EventHistoryLevel>().Where(e => e >= EventHistoryLevel.Fatal && e <= EventHistoryLevel.Trace).Distinct().ToArray();
+        }
+
         /// <summary>
         /// Returns the Globalized Log Level
         /// </summary>
