@@ -15,8 +15,12 @@ namespace ZenvoNor.Tests.UniversalConnector
     {
         private readonly string name = Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        private M.CustomObject CreateObject(string objectName, string address)
+        // A custom object of a name and an address of its own (an object's address is unique in the CMDB, and earlier
+        // runs' objects stay).
+        private M.CustomObject CreateObject(string objectName)
         {
+            byte[] random = Guid.NewGuid().ToByteArray();
+            string address = "10." + random[0] + "." + random[1] + "." + (random[2] % 254 + 1);
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "<customobject version=\"1.0\"><name>" + objectName + "</name><identifier>" + address + "</identifier><class>switch</class><managedstatus>on</managedstatus></customobject>");
             ConnectorContractTests.WithAdmin(client => client.CreateCustomObject(new UC.CreateCustomObjectSpec { FilePath = file }));
@@ -37,7 +41,7 @@ namespace ZenvoNor.Tests.UniversalConnector
         [Fact]
         public void AnObjectsPolicyIsStored()
         {
-            M.CustomObject target = CreateObject("cop-" + name, "10.254.1.1");
+            M.CustomObject target = CreateObject("cop-" + name);
             ZenvoNor.DataAccess.Policy.Create(new M.Policy { Name = "cop-" + name, Type = PolicyType.LogicalGroup });
             M.Policy policy = ZenvoNor.DataAccess.Policy.GetPolicy("cop-" + name);
             target.Policies.Add(policy);
@@ -54,8 +58,8 @@ namespace ZenvoNor.Tests.UniversalConnector
         [Fact]
         public void ARelationsDirectionIsReadBackAndAnObjectIsDeleted()
         {
-            M.CustomObject source = CreateObject("cos-" + name, "10.254.2.1");
-            M.CustomObject destination = CreateObject("cod-" + name, "10.254.2.2");
+            M.CustomObject source = CreateObject("cos-" + name);
+            M.CustomObject destination = CreateObject("cod-" + name);
             UC.CustomObjectDetail detail = null;
             ConnectorContractTests.WithAdmin(client =>
             {

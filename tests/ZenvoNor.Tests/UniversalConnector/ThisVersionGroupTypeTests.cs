@@ -110,7 +110,8 @@ namespace ZenvoNor.Tests.UniversalConnector
         public void ACustomObjectsStatusIsChanged()
         {
             string file = Path.GetTempFileName();
-            File.WriteAllText(file, "<customobject version=\"1.0\"><name>tvx-" + name + "</name><identifier>10.254.0.1</identifier><class>switch</class><managedstatus>on</managedstatus></customobject>");
+            byte[] random = Guid.NewGuid().ToByteArray(); // an object's address is unique, and earlier runs' objects stay
+            File.WriteAllText(file, "<customobject version=\"1.0\"><name>tvx-" + name + "</name><identifier>10." + random[0] + "." + random[1] + "." + (random[2] % 254 + 1) + "</identifier><class>switch</class><managedstatus>on</managedstatus></customobject>");
             ConnectorContractTests.WithAdmin(client => client.CreateCustomObject(new global::ZenvoNor.UniversalConnector.CreateCustomObjectSpec { FilePath = file }));
             Guid id = ZenvoNor.DataAccess.CustomObject.Read("tvx-" + name).Identifier;
             ConnectorContractTests.WithAdmin(client => client.ChangeObjectStatus(new[] { id }, ElementType.CustomObject, new[] { "degrade" }));
