@@ -135,9 +135,10 @@ namespace ZenvoNor.Tests.Shell
         }
 
         // Removes what a test made, so that the CMDB holds no administrator again (the connector takes
-        // admin/admin only then, and other tests rely on it).
+        // admin/admin only then, and other tests rely on it), and the groups of the name with the groups below them.
         private static void Remove(string userName, string roleName, string groupName)
         {
+            var groups = new System.Collections.Generic.List<Guid>();
             using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
                 foreach (UserAccount user in tx.GetDao<Dao.UserAccount>().Enumerate(UserType.NotSpecified))
@@ -158,11 +159,12 @@ namespace ZenvoNor.Tests.Shell
                 {
                     if (group.Name == groupName)
                     {
-                        tx.GetDao<Dao.ServerGroup>().Delete(group);
+                        groups.Add(group.Identifier);
                     }
                 }
                 tx.Commit();
             }
+            groups.ForEach(global::ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.DeleteGroupTree);
         }
 
         private static int RunShell(string address, string arguments, out string output)

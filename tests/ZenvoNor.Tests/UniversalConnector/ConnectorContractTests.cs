@@ -21,6 +21,27 @@ namespace ZenvoNor.Tests.UniversalConnector
             return new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue };
         }
 
+        // Deletes a group and the groups below it through the CMDB's DAO, deepest first: groups a test leaves pile up in
+        // the CMDB of a machine that runs the tests again, and every group listing reads (and the connector logs) them all.
+        internal static void DeleteGroupTree(Guid rootId)
+        {
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                var dao = tx.GetDao<Dao.ServerGroup>();
+                var all = dao.Enumerate().ToList();
+                var tree = all.Where(g => g.Identifier == rootId).ToList();
+                for (int i = 0; i < tree.Count; i++)
+                {
+                    tree.AddRange(all.Where(g => g.ParentGroupId == tree[i].Identifier));
+                }
+                for (int i = tree.Count - 1; i >= 0; i--)
+                {
+                    dao.Delete(tree[i]);
+                }
+                tx.Commit();
+            }
+        }
+
         // Hosts the connector on a free port of 127.0.0.1 on a thread of its own (Mono's opens leave an
         // ambient transaction on the opening thread) and runs the work with an administrator's client.
         internal static void WithAdmin(Action<global::UniversalConnectorServerClient> work)

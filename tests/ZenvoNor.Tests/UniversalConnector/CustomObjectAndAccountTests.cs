@@ -99,6 +99,7 @@ namespace ZenvoNor.Tests.UniversalConnector
                 inGroup = client.EnumerateMachineAccountByGroup(general.Identifier);
             });
 
+            ConnectorContractTests.DeleteGroupTree(general.ParentGroupId);
             Assert.Equal(general.Identifier, detail.ServerGroupId);
             Assert.Contains(all, a => a.ParentId == host.Identifier && a.UserName == "u1");
             Assert.Equal(host.Identifier, Assert.Single(inGroup).ParentId);

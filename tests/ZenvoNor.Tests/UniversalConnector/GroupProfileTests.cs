@@ -11,20 +11,26 @@ namespace ZenvoNor.Tests.UniversalConnector
     /// Machine and host profiles of a general group and its VM model as the console and the shell set them through the
     /// connector (parts tagged with this version's Group and Model), and a named host profile edited and deleted.
     /// </summary>
-    public class GroupProfileTests
+    public class GroupProfileTests : IDisposable
     {
         private readonly string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly M.ServerGroup category;
         private readonly M.ServerGroup general;
         private readonly M.ServerGroup model;
 
         public GroupProfileTests()
         {
-            M.ServerGroup category = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "gpc-" + name, Type = ServerGroupType.Category };
+            category = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "gpc-" + name, Type = ServerGroupType.Category };
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(category);
             general = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "gpg-" + name, Type = ServerGroupType.General, ParentGroupId = category.Identifier, OperatingSystemType = OperatingSystemType.Linux };
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(general);
             model = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "gpm-" + name, Type = ServerGroupType.VM, ParentGroupId = general.Identifier };
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(model);
+        }
+
+        public void Dispose()
+        {
+            ConnectorContractTests.DeleteGroupTree(category.Identifier);
         }
 
         private static M.MachineProfile ReadBackMachineProfile(M.ServerGroup group, ProfileSource source)

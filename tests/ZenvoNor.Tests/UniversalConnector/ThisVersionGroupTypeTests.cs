@@ -10,16 +10,17 @@ namespace ZenvoNor.Tests.UniversalConnector
     /// Connector operations that checked other versions' group types, called as the console and the shell call them on
     /// this version's general group (under a category) and its models.
     /// </summary>
-    public class ThisVersionGroupTypeTests
+    public class ThisVersionGroupTypeTests : IDisposable
     {
         private readonly string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly M.ServerGroup category;
         private readonly M.ServerGroup general;
         private readonly M.ServerGroup other;
         private readonly M.ServerGroup vmServer;
 
         public ThisVersionGroupTypeTests()
         {
-            M.ServerGroup category = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "tvc-" + name, Type = ServerGroupType.Category };
+            category = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "tvc-" + name, Type = ServerGroupType.Category };
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(category);
             general = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "tvg-" + name, Type = ServerGroupType.General, ParentGroupId = category.Identifier, OperatingSystemType = OperatingSystemType.Linux };
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(general);
@@ -27,6 +28,11 @@ namespace ZenvoNor.Tests.UniversalConnector
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(other);
             vmServer = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "tvs-" + name, Type = ServerGroupType.VMServer, ParentGroupId = general.Identifier };
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(vmServer);
+        }
+
+        public void Dispose()
+        {
+            ConnectorContractTests.DeleteGroupTree(category.Identifier);
         }
 
         // 1: the console's datastore setting page of a VM server model and of its general group (Not execute group.).
