@@ -35,6 +35,11 @@ namespace TdsServer
 
         public static string Translate(string tsql)
         {
+            string maintenance = Maintenance(tsql);
+            if (maintenance != null)
+            {
+                return maintenance;
+            }
             StringBuilder output = new StringBuilder();
             // String literals are kept as they are; the rest is translated piece by piece.
             int last = 0;
@@ -120,6 +125,35 @@ namespace TdsServer
             return recursive ? sql.Insert(with.Groups[1].Index + with.Groups[1].Length, " RECURSIVE") : sql;
         }
 
+        /// <summary>
+        /// The CMDB maintenance's statements (007 MaintenanceDatabase), each done by one statement of PostgreSQL's:
+        /// a data file's shrink reclaims the tables' free space (VACUUM), the log's lets the WAL be recycled
+        /// (CHECKPOINT), an index rebuild is REINDEX, and the recovery model set is kept in sys.recovery_model
+        /// (compat.sql), which sys.databases reads; null for any other statement.
+        /// </summary>
+        private static string Maintenance(string tsql)
+        {
+            Match m = Regex.Match(tsql, @"^\s*DBCC\s+SHRINKFILE\s*\(\s*'((?:[^']|'')*)'\s*,\s*\w+\s*\)\s*;?\s*$", I);
+            if (m.Success)
+            {
+                return m.Groups[1].Value.EndsWith("_log", StringComparison.OrdinalIgnoreCase) ? "CHECKPOINT" : "VACUUM";
+            }
+            m = Regex.Match(tsql, @"^\s*EXEC\s+sp_MSforeachtable\s+@command1\s*=\s*'ALTER\s+INDEX\s+(ALL|\[((?:[^\]]|\]\])*)\])\s+ON\s+.*\s+REBUILD'\s*;?\s*$", I | RegexOptions.Singleline);
+            if (m.Success)
+            {
+                return m.Groups[2].Success
+                    ? "REINDEX INDEX \"" + m.Groups[2].Value.Replace("]]", "]").Replace("''", "'").Replace("\"", "\"\"") + "\""
+                    : "REINDEX SCHEMA public";
+            }
+            m = Regex.Match(tsql, @"^\s*ALTER\s+DATABASE\s+(\w+)\s+SET\s+RECOVERY\s+(FULL|BULK_LOGGED|SIMPLE)\s*;?\s*$", I);
+            if (m.Success)
+            {
+                return "INSERT INTO sys.recovery_model (name, model) VALUES ('" + m.Groups[1].Value.ToLowerInvariant() + "', '" + m.Groups[2].Value.ToUpperInvariant()
+                    + "') ON CONFLICT (name) DO UPDATE SET model = EXCLUDED.model";
+            }
+            return null;
+        }
+
         private static string Code(string s)
         {
             // Session settings that PostgreSQL has no use for.
@@ -132,7 +166,8 @@ namespace TdsServer
             // DBCC reports that the maintenance reads are functions of compat.sql; USE before one names its database.
             s = Regex.Replace(s, @"\bDBCC\s+SQLPERF\s*\(\s*LOGSPACE\s*\)", "SELECT * FROM sys.sqlperf_logspace()", I);
             s = Regex.Replace(s, @"\bUSE\s+(\w+)\s+DBCC\s+SHOWFILESTATS\s+USE\s+\w+", "SELECT * FROM sys.showfilestats('$1')", I);
-            s = Regex.Replace(s, @"(?<![\w""@.])(LIMIT|OFFSET|ANALY[SZ]E|ARRAY|BOTH|LEADING|TRAILING|PLACING|LATERAL|RETURNING|VARIADIC|WINDOW|ONLY|DO)(?![\w""])", m => "\"" + m.Value.ToLowerInvariant() + "\"", I);
+            // OFFSET n ROWS (T-SQL's paging, PostgreSQL's too) stays a keyword; elsewhere the words are names.
+            s = Regex.Replace(s, @"(?<![\w""@.])(LIMIT|OFFSET(?!\s+(?:@\w+|\d+)\s+ROWS?\b)|ANALY[SZ]E|ARRAY|BOTH|LEADING|TRAILING|PLACING|LATERAL|RETURNING|VARIADIC|WINDOW|ONLY|DO)(?![\w""])", m => "\"" + m.Value.ToLowerInvariant() + "\"", I);
             s = Regex.Replace(s, @"\bCOLLATE\s+\w+", "", I);
             s = Regex.Replace(s, @"\b0x([0-9A-Fa-f]{32})\b", m => "'" + new Guid(Hex(m.Groups[1].Value)).ToString() + "'::uuid");
             s = Regex.Replace(s, @"\b0x([0-9A-Fa-f]*)\b", "'\\x$1'::bytea");
@@ -143,6 +178,9 @@ namespace TdsServer
             s = Regex.Replace(s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "lastval()", I);
             s = Regex.Replace(s, @"\bCOUNT\s*\(([^()]*)\)", "CAST(COUNT($1) AS integer)", I);
             s = Regex.Replace(s, @"\bSUM\s*\(", "tsql_sum(", I);
+            s = Regex.Replace(s, @"\bPOWER\s*\(", "tsql_power(", I);
+            // LIKE takes T-SQL's patterns, whose [ ] sets (the CMDB's escapes [_], [%], [[]) PostgreSQL's LIKE lacks: compat.sql's operators.
+            s = Regex.Replace(s, @"(?<![\w""@.])(NOT\s+)?LIKE(?![\w""])", m => m.Groups[1].Success ? "!~~~" : "~~~", I);
             s = Regex.Replace(s, @"\bCONVERT\s*\(\s*n?(var)?char\s*(\(\s*\w+\s*\))?\s*,", "text(", I);
             s = Regex.Replace(s, @"\bAS\s+(n?varchar|n?char)\s*\(\s*max\s*\)", "AS text", I);
             s = Regex.Replace(s, @"\bAS\s+n(varchar|char)\b", "AS $1", I);

@@ -41,11 +41,15 @@ CREATE OR REPLACE FUNCTION serverproperty(text) RETURNS text LANGUAGE sql STABLE
 -- (WAL kept for archiving: FULL; else SIMPLE). Sizes and WAL need pg_monitor (setup.sh grants it).
 CREATE EXTENSION IF NOT EXISTS pgstattuple;
 CREATE EXTENSION IF NOT EXISTS pg_freespacemap;
+-- A recovery model set with ALTER DATABASE … SET RECOVERY (Translator.cs) is kept here and read back in its place.
+CREATE TABLE IF NOT EXISTS sys.recovery_model (name text PRIMARY KEY, model text NOT NULL);
+GRANT SELECT, INSERT, UPDATE ON sys.recovery_model TO PUBLIC;
 CREATE OR REPLACE VIEW sys.databases AS
-  SELECT datname::text AS name, (oid::bigint % 32768)::smallint AS database_id,
-         (CASE current_setting('archive_mode') WHEN 'off' THEN 3 ELSE 1 END)::"char" AS recovery_model,
-         CASE current_setting('archive_mode') WHEN 'off' THEN 'SIMPLE' ELSE 'FULL' END AS recovery_model_desc
-  FROM pg_database WHERE datallowconn
+  SELECT datname::text AS name, (d.oid::bigint % 32768)::smallint AS database_id,
+         (CASE COALESCE(r.model, CASE current_setting('archive_mode') WHEN 'off' THEN 'SIMPLE' ELSE 'FULL' END)
+          WHEN 'FULL' THEN 1 WHEN 'BULK_LOGGED' THEN 2 ELSE 3 END)::"char" AS recovery_model,
+         COALESCE(r.model, CASE current_setting('archive_mode') WHEN 'off' THEN 'SIMPLE' ELSE 'FULL' END) AS recovery_model_desc
+  FROM pg_database d LEFT JOIN sys.recovery_model r ON r.name = d.datname::text WHERE datallowconn
   UNION ALL SELECT 'tempdb', 2::smallint, 3::"char", 'SIMPLE';
 CREATE OR REPLACE FUNCTION db_id(text) RETURNS smallint LANGUAGE sql STABLE
   AS $$ SELECT database_id FROM sys.databases WHERE name = lower($1) $$;
@@ -152,4 +156,37 @@ DO $$ DECLARE t record; BEGIN
     EXECUTE format('CREATE OR REPLACE TRIGGER datetime_values BEFORE INSERT OR UPDATE ON %I FOR EACH ROW EXECUTE FUNCTION sys.%I()',
                    t.table_name, 'datetime_' || t.table_name);
   END LOOP;
+END $$;
+-- POWER returns its first argument's type, as in T-SQL (PostgreSQL's power returns double precision, which
+-- `Type & POWER(2, 9)` can't take); Translator.cs sends POWER( as tsql_power(.
+CREATE OR REPLACE FUNCTION tsql_power(integer, numeric) RETURNS integer LANGUAGE sql IMMUTABLE AS $$ SELECT trunc(power($1::numeric, $2))::integer $$;
+CREATE OR REPLACE FUNCTION tsql_power(bigint, numeric) RETURNS bigint LANGUAGE sql IMMUTABLE AS $$ SELECT trunc(power($1::numeric, $2))::bigint $$;
+CREATE OR REPLACE FUNCTION tsql_power(numeric, numeric) RETURNS numeric LANGUAGE sql IMMUTABLE AS $$ SELECT power($1, $2) $$;
+CREATE OR REPLACE FUNCTION tsql_power(double precision, double precision) RETURNS double precision LANGUAGE sql IMMUTABLE AS $$ SELECT power($1, $2) $$;
+-- LIKE with T-SQL's patterns: % and _ as in PostgreSQL, [ ] a set of characters ([_], [%], [[] the
+-- characters themselves, [^…] the others), every other character itself (a backslash too). Translator.cs
+-- sends LIKE as ~~~ and NOT LIKE as !~~~, which match through the pattern made a regular expression.
+CREATE OR REPLACE FUNCTION sys.like_regex(p text) RETURNS text LANGUAGE plpgsql IMMUTABLE STRICT AS $$
+DECLARE r text := '^'; i integer := 1; c text; j integer;
+BEGIN
+  WHILE i <= length(p) LOOP
+    c := substr(p, i, 1);
+    j := CASE WHEN c = '[' THEN strpos(substr(p, i + 2), ']') ELSE 0 END;
+    IF c = '%' THEN r := r || '.*';
+    ELSIF c = '_' THEN r := r || '.';
+    ELSIF j > 0 THEN r := r || '[' || replace(substr(p, i + 1, j), '\', '\\') || ']'; i := i + j + 1;
+    ELSIF c ~ '[[:alnum:]]' THEN r := r || c;
+    ELSE r := r || '\' || c;
+    END IF;
+    i := i + 1;
+  END LOOP;
+  RETURN r || '$';
+END $$;
+CREATE OR REPLACE FUNCTION sys.tsql_like(text, text) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT $1 ~ sys.like_regex($2) $$;
+CREATE OR REPLACE FUNCTION sys.tsql_not_like(text, text) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT NOT ($1 ~ sys.like_regex($2)) $$;
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '~~~') THEN
+    CREATE OPERATOR ~~~ (LEFTARG = text, RIGHTARG = text, FUNCTION = sys.tsql_like);
+    CREATE OPERATOR !~~~ (LEFTARG = text, RIGHTARG = text, FUNCTION = sys.tsql_not_like);
+  END IF;
 END $$;

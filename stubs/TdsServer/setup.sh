@@ -20,8 +20,8 @@ user=pvm password=pvm
 su postgres -c "psql -qtc \"SELECT 1 FROM pg_roles WHERE rolname='$user'\"" | grep -q 1 \
   || su postgres -c "psql -qc \"CREATE ROLE $user LOGIN PASSWORD '$password'\""
 # The CMDB's login reads the server's state (file sizes, WAL, index statistics: compat.sql), as
-# VIEW SERVER STATE lets it in SQL Server.
-su postgres -c "psql -qc 'GRANT pg_monitor TO $user'"
+# VIEW SERVER STATE lets it in SQL Server, and checkpoints (the log shrink of the CMDB maintenance).
+su postgres -c "psql -qc 'GRANT pg_monitor, pg_checkpoint TO $user'"
 # pvminf is made again whenever the schema file changes (its checksum is the database's comment).
 schema="$root/007_ZenvoNorConfigurationManagement/sql/pvminf.sql"
 sum=$(md5sum "$schema" | cut -d' ' -f1)

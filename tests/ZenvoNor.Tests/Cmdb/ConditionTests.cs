@@ -39,6 +39,32 @@ namespace ZenvoNor.Tests.Cmdb
             }
         }
 
+        // The condition escapes LIKE's wildcards in T-SQL's form ([_]): a name holding one is found by it, and only it.
+        [Fact]
+        public void AValueHoldingAWildcardFindsTheMachineNamedSo()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            string prefix = "cw" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Guid underscore = Guid.NewGuid(), other = Guid.NewGuid();
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                foreach (var machine in new[] { Tuple.Create(underscore, prefix + "_1"), Tuple.Create(other, prefix + "x1") })
+                {
+                    SqlCommand insert = new SqlCommand("INSERT INTO TBL_Machine (Identifier, Name) VALUES (@id, @name)", tx.DbConnection, tx.DbTransaction);
+                    insert.Parameters.AddWithValue("@id", machine.Item1);
+                    insert.Parameters.AddWithValue("@name", machine.Item2);
+                    insert.ExecuteNonQuery();
+                }
+                var gui = new ConditionUtility.TargetCondition(ConditionJoinType.And);
+                gui.AddString(ConditionTargetType.MachineName, ConditionFormulaType.BeginWith, prefix + "_");
+
+                var ids = tx.GetDao<Dao.Machine>().GetMachineIds(ConditionUtility.GetCondition(ElementType.Machine, gui)).ToList();
+
+                Assert.Equal(new[] { underscore }, ids);
+                tx.Rollback();
+            }
+        }
+
         [Fact]
         public void ConditionsBuildTheirWhereClauseWithParameters()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using Microsoft.Win32;
@@ -53,6 +54,39 @@ namespace ZenvoNor.Tests.Cmdb
                 SqlCommand missing = new SqlCommand("SELECT * FROM TBL_NoSuchTable", connection, transaction);
                 Assert.Equal(208, Assert.Throws<SqlException>(() => missing.ExecuteScalar()).Number);
                 transaction.Rollback();
+            }
+        }
+    
+
+        // T-SQL's POWER keeps its first argument's type, so the DAOs' bit tests (Type & POWER(2, n)) run.
+        [Fact]
+        public void ABitTestWithPowerRuns()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            using (var tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                Assert.Empty(tx.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineDetail>().GetReferenceMachine(Guid.NewGuid()));
+                tx.Rollback();
+            }
+        }
+
+        // The CMDB maintenance trims the event history beyond its newest rows (OFFSET n ROWS).
+        [Fact]
+        public void TheEventHistoryBeyondTheNewestRowsIsTheOldest()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            using (var tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                SqlCommand insert = new SqlCommand("INSERT INTO TBL_EventHistory (EventNumber, AcceptDate) VALUES (@number, @date)", tx.DbConnection, tx.DbTransaction);
+                insert.Parameters.AddWithValue("@number", "oldest");
+                insert.Parameters.AddWithValue("@date", new DateTime(2001, 1, 1));
+                insert.ExecuteNonQuery();
+                int count = (int)new SqlCommand("SELECT COUNT(*) FROM TBL_EventHistory", tx.DbConnection, tx.DbTransaction).ExecuteScalar();
+
+                var beyond = tx.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().EnumerateBeyond(count - 1).ToList();
+
+                Assert.Equal("oldest", Assert.Single(beyond).EventNumber);
+                tx.Rollback();
             }
         }
     }

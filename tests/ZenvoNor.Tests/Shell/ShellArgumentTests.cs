@@ -64,5 +64,22 @@ namespace ZenvoNor.Tests.Shell
             Assert.Equal(1, Run("maintenance cmdb -defrag 100", out output));
             Assert.Contains("The value of average is invalid: \"100\".", output);
         }
+    
+
+        // Each maintenance option does its work on the CMDB, and the recovery model set is read back.
+        [Fact]
+        public void MaintenanceCmdbOptionsRunAndTheRecoveryModelReadsBack()
+        {
+            string output;
+            Assert.Equal(0, Run("maintenance cmdb -defrag 10", out output));
+            Assert.Equal(0, Run("maintenance cmdb -shrinkdata", out output));
+            Assert.Equal(0, Run("maintenance cmdb -shrinklog", out output));
+            foreach (string model in new[] { "full", "simple" })
+            {
+                Assert.Equal(0, Run("maintenance cmdb -recoverymodel " + model, out output));
+                Assert.Equal(0, Run("maintenance cmdb", out output));
+                Assert.Matches("(?i)recovery.*" + model, output);
+            }
+        }
     }
 }

@@ -54,6 +54,9 @@ namespace ZenvoNor.Tests.UniversalConnector
             Exception failure = null;
             Thread worker = new Thread(() =>
             {
+                // the reservation table the service holds in Host mode (039 ComponentManager); a running service may hold it
+                global::ZenvoNor.Reservation table = null;
+                try { table = new global::ZenvoNor.Reservation(global::ZenvoNor.MappedFileMode.Host); } catch (System.IO.IOException) { }
                 try
                 {
                     ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
@@ -74,6 +77,10 @@ namespace ZenvoNor.Tests.UniversalConnector
                 catch (Exception e)
                 {
                     failure = e;
+                }
+                finally
+                {
+                    if (table != null) table.Dispose();
                 }
             });
             worker.Start();
