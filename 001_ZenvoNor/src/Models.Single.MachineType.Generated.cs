@@ -302,10 +302,10 @@ public enum MachineType
     NotHostBmc = 0x40080000,  // unused combination of bits 30 and 19
     [System.Runtime.Serialization.EnumMemberAttribute()]
     PhysicalOS = 0x40040000,  // unused combination of bits 30 and 18
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    UsedVMServer = 0x40020000,  // unused combination of bits 30 and 17
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    VMSManagementTarget = 0x40010000,  // unused combination of bits 30 and 16
+    // Another version's name of a VM server (053's datastore operations check it): this version's VMServer.
+    UsedVMServer = VMServer,
+    // Another version's name of a VM server whose VMs a manager lists (053's Virtual tree): this version's VMServer.
+    VMSManagementTarget = VMServer,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     VirtualMachineIncludedTemplate = 0x30000000,  // unused combination of bits 29 and 28
     [System.Runtime.Serialization.EnumMemberAttribute()]

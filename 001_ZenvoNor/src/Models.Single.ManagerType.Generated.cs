@@ -107,8 +107,8 @@ public enum ManagerType
     VMManager = 31,
     [EnumMember()]
     VMwareServer = 32,
-    [EnumMember()]
-    VMwareManager = 33,
+    // Another version's name of VMware's manager (008's Virtual tree, 053's node types): this version's VirtualCenter.
+    VMwareManager = VirtualCenter,
     [EnumMember()]
     OpenStackManager = 34,
     [EnumMember()]

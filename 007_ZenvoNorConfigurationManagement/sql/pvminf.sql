@@ -2068,12 +2068,14 @@ CREATE VIEW VIEW_RunningMachine AS
     SELECT TBL_Machine.*, TBL_Machine.Name AS Word FROM TBL_Machine
     WHERE TBL_Machine.Identifier IN (SELECT MachineId FROM TBL_ServerDefinition WHERE MachineId IS NOT NULL);
 -- A machine detail's ServerGroupId (MachineDetail.ServerGroupId) is the group the machine runs in, as 053 sets it
--- from the host's RunningGroupId, in place of the machine's own column: the view is made from TBL_Machine's columns.
+-- from the host's RunningGroupId, and its HostName that host's name, in place of the machine's own columns: the view
+-- is made from TBL_Machine's columns.
 DO $$ BEGIN EXECUTE
     'CREATE VIEW VIEW_MachineDetailInfo AS SELECT '
     || (SELECT string_agg('TBL_Machine.' || column_name, ', ' ORDER BY ordinal_position) FROM information_schema.columns
-        WHERE table_schema = current_schema() AND table_name = 'tbl_machine' AND column_name <> 'servergroupid')
+        WHERE table_schema = current_schema() AND table_name = 'tbl_machine' AND column_name NOT IN ('servergroupid', 'hostname'))
     || ', COALESCE(TBL_ServerDefinition.RunningGroupId, TBL_Machine.ServerGroupId) AS ServerGroupId,
+           COALESCE(TBL_ServerDefinition.HostName, TBL_Machine.HostName) AS HostName,
            TBL_Machine.Name AS Keyword, RunningGroup.Name AS ServerGroupName,
            RunningGroup.SubType AS ServerGroupSubType, TBL_ServerDefinition.OwnerGroupId,
            OwnerGroup.Name AS OwnerGroupName, OwnerGroup.SubType AS OwnerGroupSubType

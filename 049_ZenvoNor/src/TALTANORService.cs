@@ -569,8 +569,8 @@ namespace ZenvoNor {
         Unset = Unknown,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ManagerGroup = 319,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        MachineGroup = 320,
+        // another version's group of a manager's machines (008 Node): this version's Datacenter, as the VM builders make it
+        MachineGroup = Datacenter,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         LanConnectGroup = 321,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -587,9 +587,9 @@ namespace ZenvoNor {
         ManualType = 711,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SubSystemType = 712,
-        // A group of virtual machines, another version's type (042 PreprocessResourceEvent).
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        VM = 847,
+        // Another version's group of a manager's VM servers (042 PreprocessResourceEvent, 053 GetVirtualManagerByVMServerMachineId):
+        // this version's Datacenter, as the VM builders make it.
+        VM = Datacenter,
         // VM providers (024 Hyper-V, 057 VMware, 062 Xen): other versions' names; respellings are aliases, the others new values
         [System.Runtime.Serialization.EnumMemberAttribute()]
         BasicDatacenter = 1516,
@@ -605,8 +605,8 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         BusinessGroup = 1449,
         CHASSIS = Chassis,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        ESXiHostGroup = 1450,
+        // another version's group of a manager's VM servers (053's Virtual tree): this version's Datacenter
+        ESXiHostGroup = Datacenter,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ExecuteGroup = 1451,
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -28,11 +28,8 @@ namespace ZenvoNor.UniversalConnector
             // HYPERVCLUSTER = 11
             // INFRA_VIRTUAL = 18
             // XEN = 23
-            if ((manager.Type != ManagerType.VM_SERVER_EXPRESS) &&
-                (manager.Type != ManagerType.VM_SERVER) &&
-                (manager.Type != ManagerType.HYPERVCLUSTER) &&
-                (manager.Type != ManagerType.INFRA_VIRTUAL) &&
-                (manager.Type != ManagerType.XEN))
+            // (this version's Esx, Gsx, XenHost, HyperVHost and KvmHost: the DAO's FixedValue.VMServers)
+            if (System.Array.IndexOf(FixedValue.VMServers, manager.Type) < 0)
             {
                 // Any type outside these five is rejected; a type added to ManagerType is not a VM
                 // management server until it is listed here.

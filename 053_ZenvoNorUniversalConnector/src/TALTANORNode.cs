@@ -252,6 +252,12 @@ namespace ZenvoNor.UniversalConnector
             }
 
             CreateMachineNode(vmsMachineNode, vmsMachine, parentNode, viewStr);
+            // A VM server carries no hypervisor bit (057 VMwareHostMachine): its node is named by its manager's kind.
+            if (vmsMachineNode.NodeType == NodeType.Unknown)
+            {
+                vmsMachineNode.NodeType = vmsManager.Type == ManagerType.XenHost ? NodeType.XenVMS : vmsManager.Type == ManagerType.HyperVHost ? NodeType.HyperVVMS
+                    : vmsManager.Type == ManagerType.KvmHost ? NodeType.KvmVMS : NodeType.VMwareVMS;
+            }
             // This is set after CreateMachineNode, so a caller-supplied summary always wins. A
             // null summary becomes an all-zero one.
             vmsMachineNode.GroupMachineSummary = summary;
@@ -1670,11 +1676,24 @@ namespace ZenvoNor.UniversalConnector
                 case ManagerType.VMwareServer:
                     type = NodeType.VMware;
                     break;
+                // this version's virtual managers, the nodes of the console's Virtual tree (061 spring.xml)
                 case ManagerType.HyperVManager:
-                    type = NodeType.HyperVMM;
+                    type = NodeType.HyperVManager;
                     break;
                 case ManagerType.VMwareManager:
-                    type = NodeType.VCenter;
+                    type = NodeType.VirtualCenter;
+                    break;
+                case ManagerType.XenManager:
+                    type = NodeType.XenPoolMaster;
+                    break;
+                case ManagerType.HyperVCluster:
+                    type = NodeType.HyperVCluster;
+                    break;
+                case ManagerType.StandaloneEsxManager:
+                    type = NodeType.StandaloneEsxManager;
+                    break;
+                case ManagerType.KvmManager:
+                    type = NodeType.KvmManager;
                     break;
                 case ManagerType.OpenStackManager:
                     type = NodeType.OpenStack;
@@ -1754,6 +1773,16 @@ namespace ZenvoNor.UniversalConnector
             PhysicalGroupType pgType = physicalGroupType;
             switch (pgType)
             {
+                // this version's user-setting groups, datacenters and smart groups, as the console's trees name them
+                case PhysicalGroupType.UserSetting:
+                    type = NodeType.UserGroup;
+                    break;
+                case PhysicalGroupType.Datacenter:
+                    type = NodeType.DataCenter;
+                    break;
+                case PhysicalGroupType.SmartGroup:
+                    type = NodeType.SmartGroup;
+                    break;
                 case PhysicalGroupType.ChatsGroup:
                     type = NodeType.ChassisGroup;
                     break;
@@ -1916,6 +1945,32 @@ namespace ZenvoNor.UniversalConnector
         private static NodeType GetMachineNodeType(MachineType machineType)
         {
             NodeType nType = NodeType.Unknown;
+
+            // This version's machine types, as the console's trees name their nodes (061 TALTANORTreeUtil, spring.xml).
+            bool vms = (machineType & MachineType.VMServer) == MachineType.VMServer;
+            if ((machineType & MachineType.LostVirtualMachine) == MachineType.LostVirtualMachine)
+            {
+                return NodeType.LostVM;
+            }
+            if (vms || (machineType & MachineType.VirtualMachine) == MachineType.VirtualMachine)
+            {
+                if ((machineType & MachineType.VMware) == MachineType.VMware) return vms ? NodeType.VMwareVMS : NodeType.VMwareVM;
+                if ((machineType & MachineType.Xen) == MachineType.Xen) return vms ? NodeType.XenVMS : NodeType.XenVM;
+                if ((machineType & MachineType.HyperV) == MachineType.HyperV) return vms ? NodeType.HyperVVMS : NodeType.HyperVVM;
+                if ((machineType & MachineType.Kvm) == MachineType.Kvm) return vms ? NodeType.KvmVMS : NodeType.KvmVM;
+            }
+            else if ((machineType & MachineType.Unitary) == MachineType.Unitary)
+            {
+                return NodeType.Unitary;
+            }
+            else if ((machineType & MachineType.Blade) == MachineType.Blade)
+            {
+                return NodeType.Blade;
+            }
+            else if ((machineType & MachineType.Partition) == MachineType.Partition)
+            {
+                return NodeType.Partition;
+            }
 
             if ((machineType & MachineType.KVMPublicGuestOS) == MachineType.KVMPublicGuestOS)
             {

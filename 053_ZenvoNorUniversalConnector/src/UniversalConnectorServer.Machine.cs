@@ -409,7 +409,7 @@ namespace ZenvoNor.UniversalConnector
                     // NicNumber 1; if none matches, IpAddress is left unset.
                     if (serverDefinition != null)
                     {
-                        detail.HostName = null;
+                        detail.HostName = serverDefinition.HostName;
                         foreach (ZenvoNor.Model.IpAddressDefinition ipdef in ipaddressDao.Enumerate(serverDefinition))
                         {
                             if (ipdef.NicIndex == 1 && ipdef.NicNumber == 1)

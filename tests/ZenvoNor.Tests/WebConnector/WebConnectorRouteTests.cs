@@ -192,6 +192,21 @@ namespace ZenvoNor.Tests.WebConnector
             Assert.Equal(HttpStatusCode.OK, fixture.Call("GET", "/Api/groups/wc-cat/wc-grp").Item1);
         }
 
+        // A VM server registered without machine settings (as the VM builders leave it) is listed and answered as a host
+        // system (a NullReferenceException reading its vendor: 500).
+        [Fact]
+        public void AVmServerWithoutSettingsIsAHostSystem()
+        {
+            using (var vc = new global::ZenvoNor.Tests.UniversalConnector.VirtualResourceTests.VCenter())
+            {
+                var list = fixture.Call("GET", "/Api/hostsystems");
+                Assert.True(list.Item1 == HttpStatusCode.OK, list.Item2);
+                Assert.Contains(vc.Vms.Uuid.ToString(), list.Item2);
+                var one = fixture.Call("GET", "/Api/hostsystems/" + vc.Category.Name + "/g/" + vc.Vms.Name);
+                Assert.True(one.Item1 == HttpStatusCode.OK, one.Item2);
+            }
+        }
+
         // resourcepools?group= reaches its own operation (Mono matched the path alone and listed every pool).
         [Fact]
         public void ResourcePoolsOfAGroupAreListedByItsOperation()

@@ -56,8 +56,8 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20121020
 			r.HostProfile = hostprofile;
 			r.Model = vm.ProductName;
 			// The stored manufacturer id is returned as its enum member name rather than as a
-			// number.
-			r.VendorId = machineSettings.ManufacturerId.ToEnumName<ManufacturerId>();
+			// number; a machine without settings has none (empty, as the console reads it).
+			r.VendorId = machineSettings == null ? string.Empty : machineSettings.ManufacturerId.ToEnumName<ManufacturerId>();
 			r.LUNs = dsLogic.EnumerateLUNs( vm );
 			r.VirtualSwitches = netLogic.EnumerateVirtualSwitches( vm );
 
