@@ -33,22 +33,20 @@ public enum MaintenanceOwner
     HardwareMonitoring = 0x8,  // free bit 3
     [System.Runtime.Serialization.EnumMemberAttribute()]
     Internal = 0x10,  // free bit 4
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    OneCommand = 0x20,  // free bit 5
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    OverCommit = 0x40,  // free bit 6
+    // Other versions' owners of a machine's own maintenance (the connector's SetMaintenanceMode for the console and
+    // ac_pvm, the shell's maint modes, the NIC edit's check): this version's Self, which the console reads; a VM
+    // server's VM-level maintenance (the shell's maintvm): this version's VM.
+    OneCommand = Self,
+    OverCommit = VM,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     SOFTWARE_BY_CALTETIX = 0x80,  // free bit 7
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    Server = 0x100,  // free bit 8
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    SystemProvisioning = 0x200,  // free bit 9
+    Server = Self,
+    SystemProvisioning = Self,
     Provision = SystemProvisioning,
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     OSOpe = 0x400,  // free bit 10
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    UC = 0x800,  // free bit 11
+    UC = Self,
     // 061 MachineDetailAction.ashx: another version's name of Self (maintenance set on the machine itself)
     Machine = Self,
 }

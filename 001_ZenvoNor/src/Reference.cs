@@ -213,8 +213,9 @@ namespace ZenvoNor
         Bridge = 13,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Lb = 14,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Switch = 15,
+        // Another version's name of a switch the providers register (029's NetvisorPro and SwitchBlade): this version's
+        // GeneralSwitch, which the shell's and the console's switch lists take.
+        Switch = GeneralSwitch,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VRouter = 16,
         [System.Runtime.Serialization.EnumMemberAttribute()]

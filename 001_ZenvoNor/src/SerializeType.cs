@@ -518,8 +518,8 @@ namespace ZenvoNor {
         Normal = 5,
         [EnumMemberAttribute()]
         ResourcePool = 6,
-        [EnumMemberAttribute()]
-        Tenant = 7,
+        // Another version's name of a tenant's group (the shell's -tenant makes this version's Organization)
+        Tenant = Organization,
         [EnumMemberAttribute()]
         VmModel = 8,
         [EnumMemberAttribute()]
@@ -1106,8 +1106,8 @@ namespace ZenvoNor {
         DeployOsImage = 0x40100000,  // unused combination of bits 30 and 20
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DeployOsPatch = 0x40080000,  // unused combination of bits 30 and 19
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        DirectoryDisk = 0x40040000,  // unused combination of bits 30 and 18
+        // Another version's name of a template's disk (053's template images and a datastore's templates): this version's Template.
+        DirectoryDisk = Template,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         LUN = 0x40020000,  // unused combination of bits 30 and 17
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1242,11 +1242,11 @@ namespace ZenvoNor {
         ImageToTarget = 1,
         [EnumMemberAttribute()]
         WaitExecution = 2,
-        [EnumMemberAttribute()]
-        Priority = 3,
+        // Another version's names of a software's relation to its target (007 Scenario.Relate writes Priority, 008's
+        // group software Normal): this version's ScenarioToTarget, which the console's software tabs take.
+        Priority = ScenarioToTarget,
         // Another version's relations (008 Scenario)
-        [EnumMemberAttribute()]
-        Normal = 245,
+        Normal = ScenarioToTarget,
         [EnumMemberAttribute()]
         Installed = 246,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
@@ -2248,15 +2248,12 @@ namespace ZenvoNor {
         POWEROFF = PowerOff,
         POWERON = PowerOn,
         REBOOT = Reboot,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        RebootMachine = 0x60000000,  // unused combination of bits 30 and 29
+        // the connector's machine power operations (053 UniversalConnectorServer.16) under the modes PowerControlToMachine takes
+        RebootMachine = REBOOT,
         SUSPEND = Suspend,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        ShutdownMachine = 0x50000000,  // unused combination of bits 30 and 28
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        StartupMachine = 0x48000000,  // unused combination of bits 30 and 27
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        SuspendMachine = 0x44000000,  // unused combination of bits 30 and 26
+        ShutdownMachine = POWEROFF,
+        StartupMachine = POWERON,
+        SuspendMachine = SUSPEND,
     }
     
     [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -2279,8 +2276,8 @@ namespace ZenvoNor {
         Normal = 5,
         [EnumMemberAttribute()]
         NotRunning = 6,
-        [EnumMemberAttribute()]
-        Running = 7,
+        // Another version's name of a running machine (007's Machine DAO stores it): this version's On, which the readers test.
+        Running = On,
 
         // 007 RunningStatus condition (another version's name)
         Normalized = Normal,

@@ -2062,21 +2062,25 @@ CREATE VIEW VIEW_GroupMachineSummary AS
     GROUP BY t.TargetId, m.SummaryStatus;
 
 -- VIEW_MachineDetail, VIEW_RunningMachine (Dao/Machine.cs) and VIEW_MachineDetailInfo (Dao/MachineDetail.cs).
+-- Word, which the machine search matches (Dao/Machine.cs SetOption), holds a machine's name and UUID (the shell
+-- finds machines by either: machine search, set-machine-status -uuid, update machine -newuuid's check).
 CREATE VIEW VIEW_MachineDetail AS
-    SELECT TBL_Machine.*, TBL_Machine.Name AS Word FROM TBL_Machine;
+    SELECT TBL_Machine.*, COALESCE(TBL_Machine.Name, '') || ' ' || COALESCE(TBL_Machine.Uuid::text, '') AS Word FROM TBL_Machine;
 CREATE VIEW VIEW_RunningMachine AS
-    SELECT TBL_Machine.*, TBL_Machine.Name AS Word FROM TBL_Machine
+    SELECT TBL_Machine.*, COALESCE(TBL_Machine.Name, '') || ' ' || COALESCE(TBL_Machine.Uuid::text, '') AS Word FROM TBL_Machine
     WHERE TBL_Machine.Identifier IN (SELECT MachineId FROM TBL_ServerDefinition WHERE MachineId IS NOT NULL);
 -- A machine detail's ServerGroupId (MachineDetail.ServerGroupId) is the group the machine runs in, as 053 sets it
--- from the host's RunningGroupId, and its HostName that host's name, in place of the machine's own columns: the view
--- is made from TBL_Machine's columns.
+-- from the host's RunningGroupId, and its HostName that host's name, in place of the machine's own columns, and its
+-- Keyword the machine's tags (TBL_Tag, as the shell's update machine -tag stores them): the view is made from
+-- TBL_Machine's columns.
 DO $$ BEGIN EXECUTE
     'CREATE VIEW VIEW_MachineDetailInfo AS SELECT '
     || (SELECT string_agg('TBL_Machine.' || column_name, ', ' ORDER BY ordinal_position) FROM information_schema.columns
         WHERE table_schema = current_schema() AND table_name = 'tbl_machine' AND column_name NOT IN ('servergroupid', 'hostname'))
     || ', COALESCE(TBL_ServerDefinition.RunningGroupId, TBL_Machine.ServerGroupId) AS ServerGroupId,
            COALESCE(TBL_ServerDefinition.HostName, TBL_Machine.HostName) AS HostName,
-           TBL_Machine.Name AS Keyword, RunningGroup.Name AS ServerGroupName,
+           (SELECT string_agg(t.Keyword, '' '' ORDER BY t.Keyword) FROM TBL_Tag AS t WHERE t.ParentId = TBL_Machine.Identifier) AS Keyword,
+           RunningGroup.Name AS ServerGroupName,
            RunningGroup.SubType AS ServerGroupSubType, TBL_ServerDefinition.OwnerGroupId,
            OwnerGroup.Name AS OwnerGroupName, OwnerGroup.SubType AS OwnerGroupSubType
     FROM TBL_Machine
@@ -2214,12 +2218,12 @@ $$;
 
 -- The storage views (Dao/DiskArrayDetail.cs, DiskVolumeDetail.cs, LunSetting.cs, MachineProfile.cs,
 -- TBL_MachineTableAdapter): their readers take the columns by the model's property names.
--- VIEW_DiskArrayWithStoragePool: each disk array with its number of storage pools, of volumes in no
--- pool, and of all its volumes.
+-- VIEW_DiskArrayWithStoragePool: each disk array with its number of storage pools, of managed volumes
+-- (the shell's and the console's DiskVolumeCount(Managed)), and of all its volumes.
 CREATE VIEW VIEW_DiskArrayWithStoragePool AS
     SELECT da.*,
            CAST((SELECT COUNT(*) FROM TBL_StoragePool AS sp WHERE sp.DiskArrayId = da.Identifier) AS integer) AS StoragePoolCount,
-           CAST((SELECT COUNT(*) FROM TBL_DiskVolume AS dv WHERE dv.DiskArrayId = da.Identifier AND dv.StoragePoolId IS NULL) AS integer) AS DiskVolumeCount,
+           CAST((SELECT COUNT(*) FROM TBL_DiskVolume AS dv WHERE dv.DiskArrayId = da.Identifier AND dv.ManagedStatus = 2) AS integer) AS DiskVolumeCount,
            CAST((SELECT COUNT(*) FROM TBL_DiskVolume AS dv WHERE dv.DiskArrayId = da.Identifier) AS integer) AS AllDiskVolumeCount
     FROM TBL_DiskArray AS da;
 -- VIEW_DiskVolumeWithStoragePool: each disk volume with the names of its array and pool.

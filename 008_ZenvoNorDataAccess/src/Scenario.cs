@@ -131,7 +131,7 @@ namespace ZenvoNor.DataAccess
 
                     // Every defined point is queried in enum order, so the result is grouped by
                     // point in that order.
-                    System.Array scenarioPointValues = Enum.GetValues(typeof(ScenarioPoint));
+                    System.Array scenarioPointValues = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<ScenarioPoint>(Enum.GetValues(typeof(ScenarioPoint))))); // each point once (its other versions' names are aliases)
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
@@ -235,7 +235,7 @@ namespace ZenvoNor.DataAccess
 
                     List<SoftwareDetail> softwareList = new List<SoftwareDetail>();
 
-                    System.Array scenarioPointValues = Enum.GetValues(typeof(ScenarioPoint));
+                    System.Array scenarioPointValues = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<ScenarioPoint>(Enum.GetValues(typeof(ScenarioPoint))))); // each point once (its other versions' names are aliases)
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
@@ -302,7 +302,7 @@ namespace ZenvoNor.DataAccess
 
                     List<SoftwareDetail> softwareList = new List<SoftwareDetail>();
 
-                    System.Array scenarioPointValues = Enum.GetValues(typeof(ScenarioPoint));
+                    System.Array scenarioPointValues = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<ScenarioPoint>(Enum.GetValues(typeof(ScenarioPoint))))); // each point once (its other versions' names are aliases)
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {

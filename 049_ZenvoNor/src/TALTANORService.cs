@@ -1756,8 +1756,9 @@ namespace ZenvoNor {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Dedicated = 1,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Tenant = 2,
+        // Another version's name of a pool private to a tenant (the shell's -private profiles, the connector's tenant
+        // checks): this version's Dedicated, which the console stores and offers.
+        Tenant = Dedicated,
         // Another version's name of the shared (public) pool (the shell's profile create).
         ResourcePool = Shared,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)

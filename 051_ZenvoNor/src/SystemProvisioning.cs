@@ -5400,7 +5400,7 @@ namespace ZenvoNor
         Other = 1347,
         // 053 server set: names of another version that the connector's operations read
         Fail = Faulted,
-        SemiFailure = 1103,
+        SemiFailure = Degraded,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         Degrade = 1487,
         Prepared = 1489,

@@ -286,7 +286,7 @@ namespace ZenvoNor.UniversalConnector
                     case Mode_ResetE:
                     case Mode_ResetError:
                     case Mode_ResetJob:
-                        status.ExecuteStatus = ExecuteStatus.Executing;
+                        status.ExecuteStatus = ExecuteStatus.Wait;
                         if (!jobList.Contains(Resource.ResetJob))
                         {
                             jobList.Add(Resource.ResetJob);
@@ -413,7 +413,7 @@ namespace ZenvoNor.UniversalConnector
 
                     // リセットジョブ予約
                     case Mode_Reset:
-                        status.ExecuteStatus = ExecuteStatus.Executing;
+                        status.ExecuteStatus = ExecuteStatus.Wait;
                         status.HardwareStatus = HardwareStatus.Normal;
                         if (!jobList.Contains(Resource.ResetJob))
                         {
@@ -429,7 +429,7 @@ namespace ZenvoNor.UniversalConnector
 
                     // レディ状態
                     case Mode_Ready:
-                        status.ExecuteStatus = ExecuteStatus.Executing;
+                        status.ExecuteStatus = ExecuteStatus.Wait;
                         status.HardwareStatus = HardwareStatus.Normal;
                         status.MaintenanceOwner[MaintenanceOwner.Server] = false;
                         status.MaintenanceOwner[MaintenanceOwner.OverCommit] = false;

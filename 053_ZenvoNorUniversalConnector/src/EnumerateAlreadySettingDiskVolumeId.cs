@@ -91,7 +91,8 @@ namespace ZenvoNor.UniversalConnector
                     {
                         throw new ArgumentException(string.Format(GetLocalizedMessage(ArgumentExceptionMessageSpecifyNotExistOrAlreadyDeleted), "parentId"));
                     }
-                    if (parent.Type == ServerGroupType.HostDefinition)
+                    // (this version's general group is the group level, its models (VM, VMServer, Physical) the model level)
+                    if (parent.Type == ServerGroupType.HostDefinition || parent.Type == ServerGroupType.General)
                     {
                         // グループの名前使用時
                         parentGroup = parent;
@@ -99,7 +100,7 @@ namespace ZenvoNor.UniversalConnector
                     }
                     else if (parent.Type == ServerGroupType.ServerGroup ||
                              parent.Type == ServerGroupType.Root ||
-                             parent.Type == ServerGroupType.InstanceGroup)
+                             parent.Type == ServerGroupType.InstanceGroup || ZenvoNor.Utility.IsModel(parent.Type))
                     {
                         // モデルの名前使用時.（なお、モデルはない前提）
                         parentGroup = serverGroupDao.Read(parent.ParentGroupId);
@@ -112,10 +113,10 @@ namespace ZenvoNor.UniversalConnector
                     }
                 }
 
-                // サーバのDsVoの固有名
+                // サーバのDsVoの固有名 (the DAO's sources: a group's hosts Standalone, its models Model, itself General)
                 if (destProfileSource != ProfileSource.ServerDefinition)
                 {
-                    foreach (DiskVolume disk in detailDao.Enumerate(parentGroup, ProfileSource.ServerDefinition))
+                    foreach (DiskVolume disk in detailDao.Enumerate(parentGroup, ProfileSource.Standalone))
                     {
                         if (disk.DiskArrayId == destDiskArrayId)
                         {
@@ -128,7 +129,7 @@ namespace ZenvoNor.UniversalConnector
                 // サーバグループのDsVoの固有名
                 if (destProfileSource != ProfileSource.ServerGroup)
                 {
-                    foreach (DiskVolume disk in detailDao.Enumerate(parentGroup, ProfileSource.ServerGroup))
+                    foreach (DiskVolume disk in detailDao.Enumerate(parentGroup, ProfileSource.Model))
                     {
                         if (disk.DiskArrayId == destDiskArrayId)
                         {
@@ -139,7 +140,7 @@ namespace ZenvoNor.UniversalConnector
                 // ホストモデルのDsVoの固有名
                 if (destProfileSource != ProfileSource.HostDefinition)
                 {
-                    foreach (DiskVolume disk in detailDao.Enumerate(parentGroup, ProfileSource.HostDefinition))
+                    foreach (DiskVolume disk in detailDao.Enumerate(parentGroup, ProfileSource.General))
                     {
                         if (disk.DiskArrayId == destDiskArrayId)
                         {

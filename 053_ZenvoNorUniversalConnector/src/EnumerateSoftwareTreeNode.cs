@@ -131,6 +131,9 @@ namespace ZenvoNor.UniversalConnector
                     key = NodeType.OperationScenario;
                 }
 
+                // this version's software groups, which the console's tree takes (the keys above are another version's)
+                key = TALTANORNode.GetThisVersionSoftwareNodeType(item.Type, true);
+
                 //ノードリストに追加
                 if (softwareList.ContainsKey(key))
                 {
@@ -337,6 +340,8 @@ namespace ZenvoNor.UniversalConnector
                         id = new Guid("{B8FE8AAB-7903-44ce-BB7B-7391706247D9}");
                         break;
                     default:
+                        // this version's software groups: a fixed identifier of each group's type, this tree's own
+                        id = new Guid((int)nodeType, 0x5f7e, 0x1d, 0, 0, 0, 0, 0, 0, 0, 0);
                         break;
                 }
                 node = new TALTANORNode(id, nodeType.ToString(), Guid.Empty, nodeType);

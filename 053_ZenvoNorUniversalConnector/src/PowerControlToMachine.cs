@@ -211,7 +211,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     Logger.DebugLogging(DLevel.INFORM, "Target == null");
                     throw new System.ArgumentException(string.Format(
-                        CultureInfo.CurrentCulture, Resource.ExecuteExceptionNotAction, noOperationMachine));
+                        CultureInfo.CurrentCulture, Resource.ExecuteExceptionNotAction, noAuthorityMachine));
                 }
 
                 //アクションオーダの生成

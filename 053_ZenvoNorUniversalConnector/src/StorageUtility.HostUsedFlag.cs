@@ -12,20 +12,46 @@ namespace ZenvoNor.UniversalConnector
     internal partial class StorageUtility
     {
         /// <summary>
-        /// The elements of the list whose managed status is the one asked for (All: every element).
+        /// The elements of the list whose managed status is the one asked for (All: every element); a disk volume gets its
+        /// extended parameter HostUsedFlag ("1" when a host's disk setting holds one of its partitions, else "0"), which the
+        /// shell's show storage and the console's storage lists read.
         /// </summary>
         internal static TCollection SetHostUsedFlag<TModel, TCollection>(Transaction session, IEnumerable<TModel> models, ManagedStatus managedStatus)
             where TCollection : ICollection<TModel>, new()
         {
             TCollection result = new TCollection();
+            HashSet<Guid> used = null;
             foreach (TModel model in models)
             {
                 if (managedStatus == ManagedStatus.All || (ManagedStatus)((dynamic)model).ManagedStatus == managedStatus)
                 {
+                    DiskVolume volume = model as DiskVolume;
+                    if (volume != null)
+                    {
+                        used = used ?? UsedDiskVolumeIds(session);
+                        volume.ExtendedParameters["HostUsedFlag"] = used.Contains(volume.Identifier) ? "1" : "0";
+                    }
                     result.Add(model);
                 }
             }
             return result;
+        }
+
+        // The volumes of the partitions that hosts' disk settings hold (TBL_LogicalDiskRelation rows whose parent is a host).
+        private static HashSet<Guid> UsedDiskVolumeIds(Transaction session)
+        {
+            HashSet<Guid> used = new HashSet<Guid>();
+            Dao.DiskPartition partitions = session.GetDao<Dao.DiskPartition>();
+            Dao.ServerDefinition hosts = session.GetDao<Dao.ServerDefinition>();
+            foreach (LogicalDiskRelation relation in new List<LogicalDiskRelation>(session.GetDao<Dao.LogicalDiskRelation>().Enumerate()))
+            {
+                DiskPartition partition = partitions.Read(relation.DiskPartitionId);
+                if (partition != null && hosts.Read(relation.ParentId) != null)
+                {
+                    used.Add(partition.DiskVolumeId);
+                }
+            }
+            return used;
         }
 
         /// <summary>

@@ -639,19 +639,20 @@ namespace ZenvoNor.UniversalConnector
             Dao.DiskVolumeDetail diskVolumeDao = session.GetDao<Dao.DiskVolumeDetail>();
             
             // Volumes are gathered from every source except targetType. For example, targetType
-            // Host collects the Resource and Model volumes.
+            // Host collects the Resource and Model volumes. (The DAO names the levels of a general group by
+            // its own sources: its models Model, the group itself General, its hosts Standalone.)
             if (targetType != ProfileSource.Resource)
             {
                 // 下位グループのボリュームを取得
-                diskVolumeList.AddRange(diskVolumeDao.Enumerate(serverGroup, ProfileSource.Resource));
+                diskVolumeList.AddRange(diskVolumeDao.Enumerate(serverGroup, ProfileSource.Model));
             }
             if (targetType != ProfileSource.Model)
             {
-                diskVolumeList.AddRange(diskVolumeDao.Enumerate(serverGroup, ProfileSource.Model));
+                diskVolumeList.AddRange(diskVolumeDao.Enumerate(serverGroup, ProfileSource.General));
             }
             if (targetType != ProfileSource.Host)
             {
-                diskVolumeList.AddRange(diskVolumeDao.Enumerate(serverGroup, ProfileSource.Host));
+                diskVolumeList.AddRange(diskVolumeDao.Enumerate(serverGroup, ProfileSource.Standalone));
             }
 
             // Returns the first setting in array order whose volume is already used by another

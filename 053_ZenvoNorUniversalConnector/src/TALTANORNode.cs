@@ -1877,9 +1877,33 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         /// <param name="scenarioType"></param>
         /// <returns></returns>
+        /// <summary>
+        /// This version's software as the console's Resource tree names it (spring.xml ResourceView_Software_*): a
+        /// software's node type, or (group) the type of the group node it stands under.
+        /// </summary>
+        internal static NodeType GetThisVersionSoftwareNodeType(ScenarioType t, bool group)
+        {
+            if ((t & ScenarioType.IncludeOSImage) != 0) return group ? NodeType.OSImageGroup : NodeType.OSImageScenario;
+            if ((t & ScenarioType.Template) != 0)
+            {
+                return group ? NodeType.TemplateGroup : (t & ScenarioType.HardwareProfileClone) != 0 ? NodeType.HWProfileCloneTemplate
+                    : (t & ScenarioType.LinkedClone) != 0 ? NodeType.DifferentialCloneTemplate : (t & ScenarioType.DiskClone) != 0 ? NodeType.DiskCloneTemplate : NodeType.FullCloneTemplate;
+            }
+            if ((t & (ScenarioType.Script | ScenarioType.LocalScript)) != 0) return group ? NodeType.ScriptGroup : (t & ScenarioType.LocalScript) != 0 ? NodeType.LocalScript : NodeType.Script;
+            if ((t & ScenarioType.DeployFile) != 0) return group ? NodeType.DeployFileGroup : NodeType.DeployFile;
+            if ((t & ScenarioType.BackupImage) != 0) return group ? NodeType.BackupImageGroup : NodeType.BackupImageScenario;
+            if ((t & (ScenarioType.Backup | ScenarioType.Restore)) != 0) return group ? NodeType.BackupTaskGroup : NodeType.BackupTaskScenario;
+            if ((t & (ScenarioType.Update | ScenarioType.Application)) != 0) return group ? NodeType.AppAndUpdateGroup : NodeType.AppAndUpdateScenario;
+            return group ? NodeType.OtherSoftwareGroup : NodeType.OtherSoftware;
+        }
+
         private static NodeType GetSoftwareNodeType(ScenarioType scenarioType)
         {
-            NodeType nType = NodeType.Unknown;
+            NodeType nType = GetThisVersionSoftwareNodeType(scenarioType, false);
+            if (nType != NodeType.Unknown)
+            {
+                return nType;
+            }
 
             if ((scenarioType & ScenarioType.Image) == ScenarioType.Image && (scenarioType & ScenarioType.ManagedScenario) == ScenarioType.ManagedScenario)
             {

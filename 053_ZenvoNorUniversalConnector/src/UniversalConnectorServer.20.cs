@@ -311,14 +311,14 @@ namespace ZenvoNor.UniversalConnector
                         //resouce:
                         paths[ViewType.ResourceView] = GetFullPathInResourceView(session, targetMachine);
 
-                        // The group-view path is added only when the running status is IDLE; any
+                        // The group-view path is added only when the machine runs (this version's On); any
                         // other status returns after the resource path.
-                        if (targetMachine.RunningStatus != RunningStatus.IDLE)
+                        if (targetMachine.RunningStatus != RunningStatus.On)
                         {
                             return paths;
                         }
-                        //operation:
-                        paths[ViewType.RunningGroup] = GetFullPathInGroupView(session, targetMachine);
+                        //operation: the group view, as the console reads the running group
+                        paths[ViewType.GroupView] = GetFullPathInGroupView(session, targetMachine);
                         return paths;
                     }
                 }

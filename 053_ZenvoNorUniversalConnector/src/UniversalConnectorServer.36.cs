@@ -540,8 +540,8 @@ namespace ZenvoNor.UniversalConnector {
                         Model.ServerDefinition host = serverDefinitionDao.Read(relation.ParentId);
 
                         // When isRunning is false every related host is kept. When it is true,
-                        // only hosts whose UsedFlag is set are kept.
-                        if (!isRunning || host.UsedFlag) {
+                        // only hosts whose UsedFlag is set are kept. A group's relation (no host) is no host's.
+                        if (host != null && (!isRunning || host.UsedFlag)) {
                             // A host reached through several partitions of the same volume is
                             // added only once, keyed by its Identifier.
                             if (!hostDictionary.ContainsKey(host.Identifier)) {

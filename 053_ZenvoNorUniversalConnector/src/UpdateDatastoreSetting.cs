@@ -123,9 +123,19 @@ namespace ZenvoNor.UniversalConnector
 
                             targetId = group.Identifier;
                             hostOrGroupName = group.Name;
-                            // Only Physical and Virtual groups map to a ProfileSource, and any
-                            // other group type is rejected.
-                            if (group.Type == ServerGroupType.Physical)
+                            // Only these groups map to a ProfileSource, and any other group type
+                            // is rejected.
+                            // this version's general group (Group) and its models (Model), as the shell and the console send their
+                            // settings and StorageUtility.EnumerateDatastoreSettingByGroupId reads them
+                            if (group.Type == ServerGroupType.General)
+                            {
+                                targetType = ProfileSource.Group;
+                            }
+                            else if (ZenvoNor.Utility.IsModel(group.Type))
+                            {
+                                targetType = ProfileSource.Model;
+                            }
+                            else if (group.Type == ServerGroupType.Physical)
                             {
                                 targetType = ProfileSource.Physical;
                             }

@@ -152,7 +152,7 @@ namespace ZenvoNor.UniversalConnector
 					PartsGroup toPG = null;
 					// Only the first parts group of type Parts is used; any further groups of that
 					// type are left untouched.
-					foreach (var pg in pGroupDao.Enumerate(this.targetMachine, PartsGroupType.Parts))
+					foreach (var pg in pGroupDao.Enumerate(this.targetMachine, PartsGroupType.Cpu))
 					{
 						toPG = pg;
 						break;
@@ -164,7 +164,7 @@ namespace ZenvoNor.UniversalConnector
 					{
 						var newPG = new PartsGroup();
 						newPG = new PartsGroup();
-						newPG.Type = PartsGroupType.Parts;
+						newPG.Type = PartsGroupType.Cpu;
 						//パーツグループ情報をUpdateSpecの内容で更新
 						if (modifyPartsGroupModel(newPG))
 						{
@@ -195,7 +195,7 @@ namespace ZenvoNor.UniversalConnector
 						if (toPG == null)
 						{
 							toPG = new PartsGroup();
-							toPG.Type = PartsGroupType.Parts;
+							toPG.Type = PartsGroupType.Cpu;
 							pGroupDao.Create(toPG);
 
 							//パーツグループと機器の紐付け

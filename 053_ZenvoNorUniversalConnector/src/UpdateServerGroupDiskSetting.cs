@@ -144,8 +144,10 @@ namespace ZenvoNor.UniversalConnector
 
                     // Only these four group types can carry disk settings. Any other type is
                     // rejected before resources are reserved or relations are touched.
-                    // (this version's general group is the ServerGroup of another version)
-                    if (serverGroup.Type != ServerGroupType.ServerGroup && serverGroup.Type != ServerGroupType.General && serverGroup.Type != ServerGroupType.ServerGroupUnderTemplate && serverGroup.Type != ServerGroupType.VirtualMachine && serverGroup.Type != ServerGroupType.ServerGroupUnderVirtualMachine)
+                    // (this version's general group is the ServerGroup of another version, its models (VM, VMServer, Physical)
+                    // the groups under it)
+                    if (serverGroup.Type != ServerGroupType.ServerGroup && serverGroup.Type != ServerGroupType.General && serverGroup.Type != ServerGroupType.ServerGroupUnderTemplate && serverGroup.Type != ServerGroupType.VirtualMachine && serverGroup.Type != ServerGroupType.ServerGroupUnderVirtualMachine
+                        && !ZenvoNor.Utility.IsModel(serverGroup.Type))
                     {
                         throw new ArgumentException(string.Format(this.GetLocalizedMessage(UpdateServerGroupDiskSetting.ArgumentExceptionMessageSpecifyNotUsed), serverGroup.Name));
                     }
@@ -154,12 +156,15 @@ namespace ZenvoNor.UniversalConnector
                     // Only a plain ServerGroup uses the ServerGroup profile source. Every other
                     // accepted type, including a group under a template, checks duplicates against
                     // the VM profile source.
-                    // (a general group's own settings are of the group level, Model, that FindDuplicateHostDiskInformation takes)
-                    ProfileSource profileSource = serverGroup.Type == ServerGroupType.General ? ProfileSource.Model : serverGroup.Type == ServerGroupType.ServerGroup ? ProfileSource.ServerGroup : ProfileSource.VMServerGroup;
+                    // (a general group's own settings are of the group level, Model, that FindDuplicateHostDiskInformation takes;
+                    // a model's of the level below it, Resource, checked in its general group)
+                    ProfileSource profileSource = serverGroup.Type == ServerGroupType.General ? ProfileSource.Model : ZenvoNor.Utility.IsModel(serverGroup.Type) ? ProfileSource.Resource
+                        : serverGroup.Type == ServerGroupType.ServerGroup ? ProfileSource.ServerGroup : ProfileSource.VMServerGroup;
                     ServerGroup parentServerGroup = null;
 
                     // If serverGroup is child of template group or VM group, get parent group information.
-                    if (serverGroup.Type == ServerGroupType.ServerGroupUnderTemplate || serverGroup.Type == ServerGroupType.ServerGroupUnderVirtualMachine || serverGroup.Type == ServerGroupType.VirtualMachine)
+                    if (serverGroup.Type == ServerGroupType.ServerGroupUnderTemplate || serverGroup.Type == ServerGroupType.ServerGroupUnderVirtualMachine || serverGroup.Type == ServerGroupType.VirtualMachine
+                        || ZenvoNor.Utility.IsModel(serverGroup.Type))
                     {
                         // If the parent read returns null, the code falls back to treating the
                         // group as stand-alone for both locking and the duplicate check.

@@ -461,6 +461,11 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
             {
                 mptr.HardwareStatus = (HardwareStatus)Enum.ToObject(typeof(HardwareStatus), reader.GetInt32(idx));
             }
+            idx = reader.GetOrdinal("DiskVolumeCount");
+            if (!reader.IsDBNull(idx))
+            {
+                mptr.DiskVolumeCount = reader.GetInt32(idx);
+            }
 
 
             // 拡張パラメータの設定

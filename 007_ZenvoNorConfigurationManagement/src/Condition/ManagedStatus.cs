@@ -24,37 +24,9 @@ namespace ZenvoNor.ConfigurationManagement.Condition
 			ConditionFormulaType formula, ZenvoNor.ManagedStatus value, ConditionUtility.ConditionPattern conditionPattern)
 			: base(elementType)
 		{
-			// For Managed or UnManaged, one term is written for each of the two states.
-			if (value == ZenvoNor.ManagedStatus.Managed || value == ZenvoNor.ManagedStatus.UnManaged)
-			{
-				// OR is the default join and covers Isnull and every operator not listed below.
-				ConditionJoinType join = ConditionJoinType.OR;
-				switch (formula)
-				{
-					case ConditionFormulaType.Like:
-					case ConditionFormulaType.Nlike:
-					case ConditionFormulaType.Eq:
-					case ConditionFormulaType.Isnotnull:
-						// For these operators the two terms must both hold, so they are joined
-						// with AND.
-						join = ConditionJoinType.AND;
-						break;
-
-					case ConditionFormulaType.Isnull:
-						break;
-
-				}
-				//AND以外は論理和にする
-				SetParam(formula, (int)ZenvoNor.ManagedStatus.Managed, null);
-				// The second term carries the join; the first has none because it starts this
-				// condition.
-				SetParam(formula, (int)ZenvoNor.ManagedStatus.UnManaged, join);
-			}
-			else
-			{
-				// Any other value gives a single term, compared as an int.
-				SetParam(formula, (int)value, null);
-			}
+			// This version's ManagedStatus gives a state one value (Managed alone; another version's UnManaged is no part
+			// of it: the two terms written for Managed, joined by AND, matched no machine), so each value is one term.
+			SetParam(formula, (int)value, null);
 		}
 
 		/// <summary>

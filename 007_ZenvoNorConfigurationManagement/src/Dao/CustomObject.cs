@@ -238,7 +238,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             }
             else if (model.Type == IntegratedTopologyNodeType.IOModuleNetworkDevice
                 || model.Type == IntegratedTopologyNodeType.ManagementModuleNetworkDevice
-                || model.Type == IntegratedTopologyNodeType.NetworkDevice)
+                || model.Type == IntegratedTopologyNodeType.NetworkDevice
+                // the types the NetworkDevice DAO gives the custom objects it makes for switches and routers
+                || model.Type == IntegratedTopologyNodeType.Switch || model.Type == IntegratedTopologyNodeType.Router
+                || model.Type == IntegratedTopologyNodeType.RouterLnbt)
             {
                 return this.GetNetworkDeviceCustomObjectData(model);
             }

@@ -120,6 +120,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                             // datastore appear without a partition; inherited Window ones are
                             // dropped.
                             GetMergeDatastoreSettingList( mergeSettingSourceList, serverGroupSettingList, mergeSettingList, ProfileSource.Server );
+                        } else if( model.Type == ServerGroupType.General || ZenvoNor.Utility.IsModel( model.Type ) ){
+                            // this version's general group and its models: their own settings, as 053's UpdateDatastoreSetting
+                            // stores them (Group, Model)
+                            mergeSettingList.AddRange( ( ( ZenvoNor.ConfigurationManagement.Adapter.DatastoreSettingTableAdapters.TBL_DatastoreSettingTableAdapter )TableAdapter ).EnumerateByTargetId( model.Identifier ) );
                         }
                         return mergeSettingList;
                     }

@@ -290,8 +290,8 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             {
                 Utility.ThrowNullException( Utility.GetMethodName(), model, "model" );
 
-                //サーバ配下でなければ空の戻り値を返す
-                if( model.Type != ServerGroupType.Server )
+                //サーバ配下でなければ空の戻り値を返す (this version's general group holds the hosts and models)
+                if( model.Type != ServerGroupType.Server && model.Type != ServerGroupType.General )
                 {
                     return new List<Model.DiskVolumeDetail>();
                 }

@@ -122,12 +122,23 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 		/// <returns>ファイアウォールプロファイルモデルの列挙</returns>
 		public IEnumerable<ZenvoNor.Model.FirewallProfile> Enumerate(ZenvoNor.Model.FirewallSetting model)
 		{
-			return this.EnumerateModel<ZenvoNor.Model.FirewallProfile>(delegate
+			// with their packet filtering rules, as Enumerate() reads them (a network's REST reply and the setting's
+			// update, which rewrites the rules from the model, read them here)
+			List<ZenvoNor.Model.FirewallProfile> profiles = new List<ZenvoNor.Model.FirewallProfile>(this.EnumerateModel<ZenvoNor.Model.FirewallProfile>(delegate
 					{
 						Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
 
 						return ((TBL_FirewallProfileTableAdapter)this.TableAdapter).Enumerate(model);
-					});
+					}));
+			PacketFilteringProfile dao = this.Session.GetDao<PacketFilteringProfile>();
+			foreach (ZenvoNor.Model.FirewallProfile profile in profiles)
+			{
+				foreach (ZenvoNor.Model.PacketFilteringProfile rule in new List<ZenvoNor.Model.PacketFilteringProfile>(dao.Enumerate(profile)))
+				{
+					profile.PacketFilteringProfiles.Add(rule);
+				}
+			}
+			return profiles;
 		}
 
 		/// <summary>

@@ -115,12 +115,23 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 		/// <returns>ファイアウォール設定モデルの列挙</returns>
 		public IEnumerable<ZenvoNor.Model.FirewallSetting> Enumerate(ZenvoNor.Model.Network model)
 		{
-			return this.EnumerateModel<ZenvoNor.Model.FirewallSetting>(delegate
+			// with their firewall profiles: a network setting written back (the shell's network commands, REST) keeps
+			// them, where Update rebuilt the relations from an empty list
+			List<ZenvoNor.Model.FirewallSetting> settings = new List<ZenvoNor.Model.FirewallSetting>(this.EnumerateModel<ZenvoNor.Model.FirewallSetting>(delegate
 					{
 						Utility.ThrowNullException(Utility.GetMethodName(), model, "model");
 
 						return ((TBL_FirewallSettingTableAdapter)this.TableAdapter).Enumerate(model);
-					});
+					}));
+			FirewallProfile dao = this.Session.GetDao<FirewallProfile>();
+			foreach (ZenvoNor.Model.FirewallSetting setting in settings)
+			{
+				foreach (ZenvoNor.Model.FirewallProfile profile in dao.Enumerate(setting))
+				{
+					setting.FirewallProfiles.Add(profile);
+				}
+			}
+			return settings;
 		}
 
 		/// <summary>

@@ -143,7 +143,8 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 Utility.ThrowNullException(Utility.GetMethodName(), list, "list");
 
                 // Pre-condition check
-                if (model.Type != NetworkDeviceType.Lb)
+                // (this version's LoadBalancer, which the providers write and the shell and the console read, besides Lb)
+                if (model.Type != NetworkDeviceType.Lb && model.Type != NetworkDeviceType.LoadBalancer)
                 {
                     // Rejects any other device type before any relation is created, so a wrong
                     // device leaves no partial links.

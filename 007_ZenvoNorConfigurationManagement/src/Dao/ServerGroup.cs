@@ -1154,6 +1154,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 					case ServerGroupType.ServerModel:
 					case ServerGroupType.VmModel:
 					case ServerGroupType.VmServerModel:
+					// this version's models (the console's create-VM wizard asks for VM)
+					case ServerGroupType.Physical:
+					case ServerGroupType.VM:
+					case ServerGroupType.VMServer:
 						return ((TBL_ServerGroupTableAdapter)this.TableAdapter).EnumerateSubGroupAllByModelType( category, type );
 					// 上記以外は空で返却
 					default:

@@ -229,7 +229,8 @@ namespace ZenvoNor.WebConnector.Logics {
 				break;
 			}
 			
-			r.MachineType = machineType.ToString();
+			// by the name the PUT reads (WebMachineType), as ToOSTypeName does: ToString gives Mono's pick among other versions' names (VmGroup)
+			r.MachineType = Enum.IsDefined(typeof(WebMachineType), (int)machineType) ? ((WebMachineType)machineType).ToString() : machineType.ToString();
 		}
 		
 		internal void SetResourcePool(GroupDetail2013 r, ServerGroup group, string groupPath) {

@@ -51,7 +51,7 @@ namespace ZenvoNor.Tests.Cmdb
             Execute("INSERT INTO TBL_DiskArray (Identifier, Name) VALUES ('{0}', 'i28-array')", array);
             Execute("INSERT INTO TBL_StoragePool (Identifier, DiskArrayId, Name) VALUES ('{0}', '{1}', 'pool0')", pool, array);
             Execute("INSERT INTO TBL_DiskVolume (Identifier, Name, DiskArrayId, StoragePoolId) VALUES ('{0}', 'lv0', '{1}', '{2}')", Guid.NewGuid(), array, pool);
-            Execute("INSERT INTO TBL_DiskVolume (Identifier, Name, DiskArrayId) VALUES ('{0}', 'lv1', '{1}')", Guid.NewGuid(), array);
+            Execute("INSERT INTO TBL_DiskVolume (Identifier, Name, DiskArrayId, ManagedStatus) VALUES ('{0}', 'lv1', '{1}', 2)", Guid.NewGuid(), array);
             try
             {
                 using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
@@ -67,7 +67,7 @@ namespace ZenvoNor.Tests.Cmdb
                     Assert.NotNull(detail);
                     Assert.Equal("i28-array", detail.Name);
                     Assert.Equal(1, detail.StoragePoolCount);
-                    Assert.Equal(1, detail.DiskVolumeCount);
+                    Assert.Equal(1, detail.DiskVolumeCount); // the managed ones, which the shell and the console show
                     Assert.Equal(2, detail.AllDiskVolumeCount);
                 }
             }

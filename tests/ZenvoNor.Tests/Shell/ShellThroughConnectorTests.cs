@@ -340,7 +340,9 @@ namespace ZenvoNor.Tests.Shell
             string name = "shell-hp" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
-                outputs = RunShellLines("shell-hp", "hostprofile create " + name + " linux -os password=Passw0rd1 license=AAAAA-BBBBB-CCCCC-DDDDD-EEEEE -dns4 1,10.0.0.54");
+                // the second, a Linux profile without options, as the command's own check lets it go (Input data is invalid)
+                outputs = RunShellLines("shell-hp", "hostprofile create " + name + " linux -os password=Passw0rd1 license=AAAAA-BBBBB-CCCCC-DDDDD-EEEEE -dns4 1,10.0.0.54",
+                    "hostprofile create " + name + "b linux");
                 using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
                     stored = System.Linq.Enumerable.FirstOrDefault(tx.GetDao<Dao.CustomProfile>().EnumerateNamedHostProfile(), p => p.ProfileName == name);
@@ -352,6 +354,7 @@ namespace ZenvoNor.Tests.Shell
             }
 
             Assert.StartsWith("Exit 0:", outputs[0]);
+            Assert.StartsWith("Exit 0:", outputs[1]);
             Assert.NotNull(stored);
         }
 
@@ -443,7 +446,7 @@ namespace ZenvoNor.Tests.Shell
         // one not running, made through the connector by the administrator (hv's running group written as a VM's is).
         private static void CreateGroupWithModels(string name)
         {
-            ServerGroup general = null, vm = null;
+            ServerGroup general = null, vm = null, vsm = null;
             WithConnector(address =>
             {
                 var admin = AdminClient(address);
@@ -456,17 +459,16 @@ namespace ZenvoNor.Tests.Shell
                 admin.CreateHost(general.Identifier, new ServerDefinition { HostName = "h1" }, 1, null, null);
                 admin.CreateHost(general.Identifier, new ServerDefinition { HostName = "hv" }, 1, null, null);
                 vm = admin.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, name + "\\g\\vm");
+                vsm = admin.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, name + "\\g\\vsm");
                 admin.Close();
             });
             using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
                 foreach (ServerDefinition host in tx.GetDao<Dao.ServerDefinition>().Enumerate(general))
                 {
-                    if (host.HostName == "hv")
-                    {
-                        host.RunningGroupId = vm.Identifier;
-                        tx.GetDao<Dao.ServerDefinition>().Update(host);
-                    }
+                    // hv runs in the VM model, h1 in the VM server model
+                    host.RunningGroupId = host.HostName == "hv" ? vm.Identifier : vsm.Identifier;
+                    tx.GetDao<Dao.ServerDefinition>().Update(host);
                 }
                 tx.Commit();
             }
@@ -506,7 +508,7 @@ namespace ZenvoNor.Tests.Shell
                 CreateGroupWithModels("shell-vmop");
                 outputs = RunShellLines("shell-vmopr", "vmop create-group shell-vmop/g/vsm " + rg, "vmop add-member shell-vmop/g/vsm " + rg + " h1",
                     "vmop show-group shell-vmop/g/vsm", "vmop set-position shell-vmop/g/vm hv shell-vmop/g/h1 -key k1",
-                    "vmop show-position shell-vmop/g/vm");
+                    "vmop show-position shell-vmop/g/vm", "vmop set-position shell-vmop/g/vm h1 shell-vmop/g/h1 -key k2");
             }
             finally
             {
@@ -518,6 +520,8 @@ namespace ZenvoNor.Tests.Shell
             Assert.Contains("\"" + rg + "\",\"h1\"", outputs[2]);
             Assert.True(outputs[3].StartsWith("Exit 0:"), outputs[3]);
             Assert.Contains("\"k1\"", outputs[4]);
+            // a model's hosts are those that run in it: h1 runs in the VM server model, not in the VM model
+            Assert.Contains("The HostName \"h1\" was not found.", outputs[5]);
         }
     }
 }

@@ -90,6 +90,8 @@ namespace ZenvoNor.Tests.UniversalConnector
             ConnectorContractTests.WithAdmin(client =>
             {
                 client.UpdateServerGroupDiskSetting(general.Identifier, new global::ZenvoNor.UniversalConnector.HostDiskInformation[0]);
+                // and a model's (Specify not used)
+                client.UpdateServerGroupDiskSetting(vmServer.Identifier, new global::ZenvoNor.UniversalConnector.HostDiskInformation[0]);
                 client.CreateHost(general.Identifier, new M.ServerDefinition { HostName = "hs" }, 1, null, null);
                 M.ServerDefinition host = client.EnumerateHostDetailByGroupId(general.Identifier).Keys.Single();
                 client.UpdateHostDiskSetting(host.Identifier, new global::ZenvoNor.UniversalConnector.HostDiskInformation[0]);
@@ -123,7 +125,70 @@ namespace ZenvoNor.Tests.UniversalConnector
             ConnectorContractTests.WithAdmin(client => client.ChangeObjectStatus(new[] { id }, ElementType.CustomObject, new[] { "degrade" }));
 
             Assert.Equal(HardwareStatus.SemiFailure, ZenvoNor.DataAccess.CustomObject.Read("tvx-" + name).HardwareStatus);
+            // another version's SemiFailure is this version's Degraded, which reads Warning (it read "-")
+            Assert.Equal(SummaryStatus.Warning, ZenvoNor.DataAccess.CustomObject.Read("tvx-" + name).GetSummaryStatus());
             File.Delete(file);
+        }
+    
+
+        // 61.3: a general group's and a VM server model's datastore settings are saved (Specify not used) and read back,
+        // with a datastore made through the CMDB's DAO.
+        [Fact]
+        public void GroupDatastoreSettingsAreSavedAndReadBack()
+        {
+            M.DiskPartition datastore = new M.DiskPartition { Name = "tvd-" + name, Type = DiskType.VMFileSystem };
+            using (var tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<global::ZenvoNor.ConfigurationManagement.Dao.DiskPartition>().Create(datastore);
+                tx.Commit();
+            }
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                client.UpdateDatastoreSetting(ElementType.ServerGroup, general.Identifier, new[] { new M.DatastoreSetting { Name = "ds1", Source = ProfileSource.Group, DiskPartition = datastore } });
+                client.UpdateDatastoreSetting(ElementType.ServerGroup, vmServer.Identifier, new[] { new M.DatastoreSetting { Name = "ds2", Source = ProfileSource.Model, DiskPartition = datastore } });
+                Assert.NotNull(client.QueryDatastoreSetting(ElementType.ServerGroup, general.Identifier, "ds1"));
+                Assert.NotNull(client.QueryDatastoreSetting(ElementType.ServerGroup, vmServer.Identifier, "ds2"));
+            });
+        }
+
+        // 61.4: a profile private to a tenant (the shell's -private) is offered to that tenant's groups only.
+        [Fact]
+        public void APrivateHostProfileIsOfferedToItsTenantsGroupsOnly()
+        {
+            M.ServerGroup tenant = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "tvt-" + name, Type = ServerGroupType.Category, SubType = ServerGroupSubType.Organization, TenantId = "tvt-" + name };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(tenant);
+            M.ServerGroup inTenant = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "tvg", Type = ServerGroupType.General, ParentGroupId = tenant.Identifier, OperatingSystemType = OperatingSystemType.Linux };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(inTenant);
+            string profile = "tvp-" + name;
+            M.CustomProfile[] outside = null, inside = null;
+            try
+            {
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    client.CreateHostProfile(new M.CustomProfile
+                    {
+                        OsCustomSetting = new M.OsCustomSetting { NamedFlag = true, ProfileName = profile, OperatingSystemType = OperatingSystemType.Linux, ResourcePoolType = ResourcePoolType.Tenant, TenantId = tenant.TenantId, Source = ProfileSource.NamedHostProfile },
+                        OsCustomDefinition = new M.OsCustomDefinition { Source = ProfileSource.NamedHostProfile },
+                        OrganizedDefinition = new M.OrganizedDefinition { Source = ProfileSource.NamedHostProfile },
+                    }, new System.Collections.Generic.Dictionary<string, bool>());
+                    outside = client.EnumerateReferenceHostProfile(general.Identifier, ElementType.ServerGroup);
+                    inside = client.EnumerateReferenceHostProfile(inTenant.Identifier, ElementType.ServerGroup);
+                });
+            }
+            finally
+            {
+                ConnectorContractTests.DeleteGroupTree(tenant.Identifier);
+            }
+            Assert.DoesNotContain(outside, p => p.OsCustomSetting.ProfileName == profile);
+            Assert.Contains(inside, p => p.OsCustomSetting.ProfileName == profile);
+        }
+
+        // 61.9: the create-VM wizard's groups: the general groups holding a model of the type asked for (none were).
+        [Fact]
+        public void TheGroupsHoldingAModelOfATypeAreListed()
+        {
+            ConnectorContractTests.WithAdmin(client =>
+                Assert.Contains(client.EnumerateSubGroupAllByType(category.Identifier, ServerGroupType.VMServer), d => d.Identifier == general.Identifier));
         }
     }
 }

@@ -20,5 +20,17 @@ namespace ZenvoNor.Tests.UniversalConnector
             TALTANORNode.CreateServerGroupNode(node, new ServerGroup { Name = "g", Type = type, SubType = subType }, null);
             Assert.Equal(expected, node.NodeType);
         }
+
+        // 61.8: the Resource tree's nodes of this version's physical groups and machines (they were Unknown, which the
+        // console leaves out: a resource group, a rack's machine).
+        [Theory]
+        [InlineData(PhysicalGroupType.UserSetting, NodeType.UserGroup)]
+        [InlineData(PhysicalGroupType.Rack, NodeType.RackGroup)]
+        [InlineData(MachineType.Unitary, NodeType.Unitary)]
+        [InlineData(MachineType.Blade, NodeType.Blade)]
+        public void ResourceNodesTakeThisVersionsTypes(object type, NodeType expected)
+        {
+            Assert.Equal(expected, TALTANORNode.ConvertToNodeType(type));
+        }
     }
 }

@@ -127,6 +127,8 @@ namespace ZenvoNor.Tests.WebConnector
             var r = fixture.Call("GET", "/Api/groups/wc-cat/wc-grp");
             Assert.True(r.Item1 == HttpStatusCode.OK, r.Item2);
             Assert.Contains("\"Type\":\"Group\"", r.Item2);
+            // its machine type by the name the PUT reads (it gave another version's VmGroup, which the PUT refused)
+            Assert.Contains("\"MachineType\":\"VM\"", r.Item2);
         }
 
         // A reply declared as object is serialized with the list types the operation lists (it was an empty 200).
@@ -205,6 +207,42 @@ namespace ZenvoNor.Tests.WebConnector
                 var one = fixture.Call("GET", "/Api/hostsystems/" + vc.Category.Name + "/g/" + vc.Vms.Name);
                 Assert.True(one.Item1 == HttpStatusCode.OK, one.Item2);
             }
+        }
+
+        // A disk volume's and a storage pool's tags given in a PUT are stored (the request held no member) and read back.
+        [Fact]
+        public void VolumeAndPoolTagsPutAreReadBack()
+        {
+            using (var storage = new global::ZenvoNor.Tests.UniversalConnector.StorageSettingTests.Storage())
+            {
+                string array = storage.Array.Name;
+                Assert.Equal(HttpStatusCode.OK, fixture.Call("PUT", "/Api/diskvolumes/" + array + "/" + storage.Volumes[0].Name, "{\"Tags\":[\"t1\"]}").Item1);
+                Assert.Equal(HttpStatusCode.OK, fixture.Call("PUT", "/Api/storagepools/" + array + "/" + storage.Pool.Name, "{\"Tags\":[\"t2\"]}").Item1);
+                Assert.Contains("\"Name\":\"" + storage.Volumes[0].Name + "\"", fixture.Call("GET", "/Api/diskvolumes/" + array).Item2);
+                Assert.Contains("\"Tags\":[\"t1\"]", fixture.Call("GET", "/Api/diskvolumes/" + array).Item2);
+                Assert.Contains("\"Tags\":[\"t2\"]", fixture.Call("GET", "/Api/storagepools/" + array).Item2);
+            }
+        }
+
+        // The deploy history without a software given lists every record (it filtered by a software of no name: none).
+        [Fact]
+        public void TheDeployHistoryWithoutASoftwareListsEveryRecord()
+        {
+            string name = "wc-dh-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var machine = new Machine { Name = name, Uuid = Guid.NewGuid() };
+            var software = new Scenario { Name = name };
+            global::ZenvoNor.DataAccess.Scenario.Create(software);
+            var image = new ScenarioImage { Name = name, ScenarioId = software.Identifier };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.Machine>().Create(machine);
+                tx.GetDao<Dao.ScenarioImage>().Create(image);
+                tx.Commit();
+            }
+            Assert.True(global::ZenvoNor.DataAccess.DeploymentUtl.RegSingleDeploymentedImageToMachine(machine, image));
+            var r = fixture.Call("GET", "/Api/deployhistory");
+            Assert.True(r.Item1 == HttpStatusCode.OK, r.Item2);
+            Assert.Contains(name, r.Item2);
         }
 
         // resourcepools?group= reaches its own operation (Mono matched the path alone and listed every pool).

@@ -150,6 +150,9 @@ namespace ZenvoNor.Tests.WebConsole
         // (the console's Web.config names the endpoint; here it points at the test's host).
         private static HttpContext Session(string id, string address)
         {
+            // the global resources' provider that Web.config names (Mono reads it from the site's configuration, which a test has not)
+            typeof(HttpContext).GetField("provider_factory", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .SetValue(null, new global::WebConsole.GlobalResourceProviderFactory());
             HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/Default.aspx", ""), new HttpResponse(new StringWriter()));
             SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(id, new SessionStateItemCollection(),
                 new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));

@@ -14,8 +14,10 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskPartitionTableAdapters {
             return Select(command);
         }
 
+        // A host's or a group's partitions: those the DAO's Connect(ServerDefinition|ServerGroup, …) relates to it in
+        // TBL_LogicalDiskRelation.
         internal IEnumerable<ZenvoNor.Model.DiskPartition> Enumerate(Guid targetId) {
-            SqlCommand command = CreateCommand("SELECT dp.* FROM TBL_DiskPartition AS dp INNER JOIN TBL_DiskPartitionRelation AS rel ON dp.Identifier = rel.DiskPartitionId WHERE (rel.TargetId = @TargetId)");
+            SqlCommand command = CreateCommand("SELECT dp.* FROM TBL_DiskPartition AS dp INNER JOIN TBL_LogicalDiskRelation AS rel ON dp.Identifier = rel.DiskPartitionId WHERE (rel.ParentId = @TargetId)");
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, targetId);
             return Select(command);
         }

@@ -20,8 +20,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LoadBalancerGroupTableAdapter
             return Select(command);
         }
 
+        // A load balancer's groups: those the DAO's Connect(NetworkDevice, …) relates to it in TBL_NetworkDeviceRelation.
         internal IEnumerable<ZenvoNor.Model.LoadBalancerGroup> Enumerate(ZenvoNor.Model.NetworkDevice model) {
-            SqlCommand command = CreateCommand("SELECT lbg.* FROM TBL_LoadBalancerGroup AS lbg INNER JOIN TBL_LoadBalancerGroupRelation AS rel ON lbg.Identifier = rel.LoadBalancerGroupId WHERE (rel.TargetId = @TargetId)");
+            SqlCommand command = CreateCommand("SELECT lbg.* FROM TBL_LoadBalancerGroup AS lbg INNER JOIN TBL_NetworkDeviceRelation AS rel ON lbg.Identifier = rel.TargetId WHERE (rel.NetworkDeviceId = @TargetId)");
             AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }

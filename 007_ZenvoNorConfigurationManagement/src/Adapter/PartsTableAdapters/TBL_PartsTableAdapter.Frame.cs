@@ -82,7 +82,10 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PartsTableAdapters {
             c[3] = Query("SELECT " + Columns + " FROM TBL_Parts AS p WHERE (p.Address = @Address)", "@Address", S);
             c[4] = Query("SELECT " + Columns + " FROM TBL_Parts AS p INNER JOIN TBL_DiskControllerRelation AS dr ON p.Identifier = dr.TargetId WHERE (dr.DiskControllerId = @Id)", "@Id", G);
             c[5] = Query("SELECT p.Address FROM TBL_Parts AS p WHERE (p.Type = @Type) AND (p.Address IS NOT NULL)", "@Type", I);
-            c[6] = Query("SELECT " + Columns + byMachine, "@Id", G);
+            // A machine's parts: those related to it and those of its parts groups (007 PartsGroup.Connect relates a machine to
+            // its groups in TBL_PartsGroupRelation, where 053 UpdateMachineSpecSetting puts its parts).
+            c[6] = Query("SELECT " + Columns + " FROM TBL_Parts AS p WHERE p.Identifier IN (SELECT mr.TargetId FROM TBL_MachineRelation AS mr WHERE (mr.MachineId = @Id)) " +
+                "OR p.Identifier IN (SELECT gr.TargetId FROM TBL_PartsGroupRelation AS gr INNER JOIN TBL_PartsGroupRelation AS mg ON gr.PartsGroupId = mg.PartsGroupId WHERE (mg.TargetId = @Id))", "@Id", G);
             c[7] = Query("SELECT " + Columns + " FROM TBL_Parts AS p INNER JOIN TBL_NicTeamingRelation AS nr ON p.Identifier = nr.RealNicId WHERE (nr.VirtualNicId = @Id)", "@Id", G);
             c[8] = Query("SELECT " + Columns + byGroup, "@Id", G);
             c[9] = Query("SELECT " + Columns + " FROM TBL_Parts AS p WHERE (p.Type = @Type)", "@Type", I);

@@ -28,7 +28,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StoragePoolTableAdapters {
         }
 
         internal ZenvoNor.Model.StoragePool ReadByDiskVolumeId(Guid diskVolumeId) {
-            SqlCommand command = CreateCommand("SELECT sp.* FROM TBL_StoragePool AS sp INNER JOIN TBL_DiskVolume AS dv ON sp.Identifier = dv.StoragePoolId WHERE (dv.Identifier = @DiskVolumeId)");
+            SqlCommand command = CreateCommand("SELECT " + Columns + " FROM TBL_StoragePool WHERE Identifier IN (SELECT dv.StoragePoolId FROM TBL_DiskVolume AS dv WHERE (dv.Identifier = @DiskVolumeId))");
             AddParameter(command, "@DiskVolumeId", SqlDbType.UniqueIdentifier, diskVolumeId);
             foreach (ZenvoNor.Model.StoragePool row in Select(command)) {
                 return row;

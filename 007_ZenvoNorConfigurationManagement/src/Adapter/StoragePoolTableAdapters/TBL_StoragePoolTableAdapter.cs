@@ -9,7 +9,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StoragePoolTableAdapters {
     /// that the StoragePool DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_StoragePoolTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.StoragePool>, IElementTableAdapter<ZenvoNor.Model.StoragePool> {
-        private const string Columns = "[Identifier], [DiskArrayId], [PoolId], [Name], [RaidType], [DiskStandardType], [Type], [PhysicalSize], [Size], [Usage], [ConsumedSize], [ExclusionStatus], [IOPSGuide], [LimitEnable], [ReservationEnable], [TotalLimit], [TotalReservation], [ReservationControlThreshold], [LimitDefault], [ReservationDefault], [HardwareStatus]";
+        private const string Columns = "[Identifier], [DiskArrayId], [PoolId], [Name], [RaidType], [DiskStandardType], [Type], [PhysicalSize], [Size], [Usage], [ConsumedSize], [ExclusionStatus], [IOPSGuide], [LimitEnable], [ReservationEnable], [TotalLimit], [TotalReservation], [ReservationControlThreshold], [LimitDefault], [ReservationDefault], [HardwareStatus]"
+            // a pool's volumes, which StoragePool.DiskVolumeCount shows (REST, the console's pool list and detail)
+            + ", (SELECT COUNT(*) FROM TBL_DiskVolume AS dv WHERE dv.StoragePoolId = TBL_StoragePool.Identifier) AS DiskVolumeCount";
 
         internal TBL_StoragePoolTableAdapter(Transaction session) {
             m_Session = session;

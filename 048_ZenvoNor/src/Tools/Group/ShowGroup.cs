@@ -478,7 +478,7 @@ namespace ZenvoNor.Tools.Group
 					}
 				}
 
-				Console.WriteLine("[Model-" + string.Format(formatStr, count) + "]");
+				Console.WriteLine("[Model-" + string.Format(formatStr, count++) + "]");
 				ShowModelProperty(subGroup, group.Name);
 				ShowSoftwareProperty(subGroup);
 				ShowVirtualNetworkProperty(subGroup);
@@ -698,7 +698,7 @@ namespace ZenvoNor.Tools.Group
 			}
 			// One block is printed per scenario point that has software, in the order of the enum
 			// values.
-			foreach (ScenarioPoint point in Enum.GetValues(typeof(ScenarioPoint)))
+			foreach (ScenarioPoint point in System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<ScenarioPoint>(Enum.GetValues(typeof(ScenarioPoint))))) // each point once (aliases of other versions)
 			{
 				softList.Clear();
 				GetShowSoftware(softArray, softList, point);
@@ -764,7 +764,10 @@ namespace ZenvoNor.Tools.Group
 			string showFormat = "  {0,-30} : {1}";
 			Console.WriteLine(showFormat, "Group Name", parentName);
 			Console.WriteLine(showFormat, "Model Name", subGroup.Name);
-			Console.WriteLine(showFormat, "Model Type", subGroup.Type);
+			// this version's name of a model's type (ToString gives Mono's pick among other versions' spellings: VmGroup, ManagementServer)
+			string[] modelTypes = { nameof(ServerGroupType.Physical), nameof(ServerGroupType.VM), nameof(ServerGroupType.VMServer) };
+			Console.WriteLine(showFormat, "Model Type", subGroup.Type >= ServerGroupType.Physical && subGroup.Type <= ServerGroupType.VMServer
+				? modelTypes[subGroup.Type - ServerGroupType.Physical] : subGroup.Type.ToString());
 			Console.WriteLine(showFormat, "Priority", subGroup.Priority);
 			ShowPolicyName(showFormat, subGroup);
 			if (subGroup.Type == ServerGroupType.VM)

@@ -175,10 +175,14 @@ namespace ZenvoNor.Tools.Profile
                     osDefinition.Source = source;
                 }
                 profile.OsCustomDefinition = osDefinition;
-                if (organizedDefinition != null)
+                // a profile without options gets an empty one of its source, as the console's form sends it (the connector
+                // requires one for Linux)
+                if (organizedDefinition == null)
                 {
-                    profile.OrganizedDefinition = organizedDefinition;
+                    organizedDefinition = new OrganizedDefinition();
+                    organizedDefinition.Source = source;
                 }
+                profile.OrganizedDefinition = organizedDefinition;
                 if (networkDefinitions != null)
                 {
                     profile.NetworkCustomDefinitions.SetItems(networkDefinitions.ToArray());

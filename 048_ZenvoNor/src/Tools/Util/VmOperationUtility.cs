@@ -155,7 +155,8 @@ using System.Linq;
         }
 
         /// <summary>
-        /// Finds a host by its name among the hosts of a model, then of its group.
+        /// Finds a host by its name among the hosts of a model, then of its group; a model's hosts are those of its group
+        /// that run in it (as 030's HostTagManager takes them).
         /// </summary>
         /// <param name="items">All nodes of the group view.</param>
         /// <param name="hostName">Host name.</param>
@@ -174,7 +175,8 @@ using System.Linq;
 
                 foreach (ServerDefinition server in Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(id))
                 {
-                    if (string.Equals(server.HostName, hostName, StringComparison.CurrentCultureIgnoreCase))
+                    if (string.Equals(server.HostName, hostName, StringComparison.CurrentCultureIgnoreCase)
+                        && (id != groupId || modelId == Guid.Empty || server.RunningGroupId == modelId))
                     {
                         return server.Identifier;
                     }

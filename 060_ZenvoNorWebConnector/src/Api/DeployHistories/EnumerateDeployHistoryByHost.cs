@@ -37,8 +37,8 @@ namespace ZenvoNor.WebConnector.Api.DeployHistories
         {
             var softwareLogic = LogicFactory.Get<ISoftwareLogic>();
             // The scenario type is None and the manager type is fixed to DpmWinLinux for both
-            // branches.
-            var softwareDesignator = new SoftwareDesignator(Software, DeploymentManager, ScenarioType.None, ManagerType.DpmWinLinux);
+            // branches; with no software given, none is designated (every history is listed).
+            var softwareDesignator = Software.IsEmpty() ? null : new SoftwareDesignator(Software, DeploymentManager, ScenarioType.None, ManagerType.DpmWinLinux);
             if (Host.IsEmpty())
             {
                 Logger.Info("Enumerate all deploy histories");

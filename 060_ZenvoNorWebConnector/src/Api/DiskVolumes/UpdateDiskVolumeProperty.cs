@@ -1,3 +1,4 @@
+using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Logics;
@@ -30,7 +31,8 @@ namespace ZenvoNor.WebConnector.Api.DiskVolumes
         }
 
         /// <summary>
-        /// The request carries no property to change, so the disk volume is returned as it stands.
+        /// The request's tags are stored as the shell's -tag stores them (joined by spaces), then the disk volume is
+        /// returned.
         /// </summary>
         internal override DiskVolume InvokeImpl()
         {
@@ -39,7 +41,15 @@ namespace ZenvoNor.WebConnector.Api.DiskVolumes
                 throw new HttpBadRequestException("Missing request body.");
             }
             var logic = LogicFactory.Get<IStorageLogic>();
-            return logic.GetDiskVolume2(DiskArray, SerialNumber, DiskVolume);
+            var volume = logic.GetDiskVolume2(DiskArray, SerialNumber, DiskVolume);
+            if (Request.Tags != null)
+            {
+                var array = ((StorageLogic)logic).GetDiskArray(DiskArray, SerialNumber);
+                var model = Client.EnumerateDiskVolumeDetailByDiskArrayId(array.Identifier, ZenvoNor.ManagedStatus.Managed).First(e => e.Name == DiskVolume);
+                Client.SetTagByDiskVolumeId(model.Identifier, string.Join(" ", Request.Tags));
+                volume = logic.GetDiskVolume2(DiskArray, SerialNumber, DiskVolume);
+            }
+            return volume;
         }
 }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Logics;
 using LogicFactory = ZenvoNor.WebConnector.Logics.LogicFactory;
@@ -60,7 +61,8 @@ namespace ZenvoNor.WebConnector.Api.StoragePools
         #endregion Constructor
 
         /// <summary>
-        /// The request carries no property to change, so the storage pool is returned as it stands.
+        /// The request's tags are stored as the shell's -tag stores them (joined by spaces), then the storage pool is
+        /// returned.
         /// </summary>
         internal override Res1.StoragePool InvokeImpl()
         {
@@ -69,7 +71,15 @@ namespace ZenvoNor.WebConnector.Api.StoragePools
                 throw new HttpBadRequestException("Missing request body.");
             }
             var logic = LogicFactory.Get<IStorageLogic>();
-            return logic.GetStoragePool(DiskArray, SerialNumber, StoragePool);
+            var pool = logic.GetStoragePool(DiskArray, SerialNumber, StoragePool);
+            if (Request.Tags != null)
+            {
+                var storage = (StorageLogic)logic;
+                var model = storage.EnumerateStoragePoolModels(storage.GetDiskArray(DiskArray, SerialNumber)).First(e => e.Name == StoragePool);
+                Client.SetTagByStoragePoolId(model.Identifier, string.Join(" ", Request.Tags));
+                pool = logic.GetStoragePool(DiskArray, SerialNumber, StoragePool);
+            }
+            return pool;
         }
 }
 }

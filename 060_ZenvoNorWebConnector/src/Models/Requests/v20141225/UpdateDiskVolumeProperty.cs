@@ -9,5 +9,9 @@ namespace ZenvoNor.WebConnector.Models.Requests.v20141225
     public partial class UpdateDiskVolumeProperty : object, System.Runtime.Serialization.IExtensibleDataObject
     {
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
+
+        // The tags to store (the shell's -tag; the GET answers them as Tags); left out, they stay as they are.
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string[] Tags { get; set; }
     }
 }
