@@ -119,8 +119,9 @@ public enum ManagedStatus
     // 053 server pieces: another version's members (aliases are other spellings of the built ones)
     [System.Runtime.Serialization.EnumMemberAttribute()]
     AllocatedOrRecognized = 931,
-    [System.Runtime.Serialization.EnumMemberAttribute()]
-    Enable = 932,
+    // Another version's name of a managed element (053: a managed disk array, the load balancer groups listed): this
+    // version's Managed, which the providers leave a group in once applied (MANAGING).
+    Enable = Managed,
     [System.Runtime.Serialization.EnumMemberAttribute()]
     InUse = 933,
     Managing = Managed,

@@ -85,7 +85,7 @@ namespace ZenvoNor.Tests.UniversalConnector
             {
                 using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
-                    tx.GetDao<Dao.NetworkDevice>().Delete(device);
+                    tx.GetDao<Dao.NetworkDevice>().Delete(tx.GetDao<Dao.NetworkDevice>().Read(device.Identifier));
                     tx.Commit();
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.ServiceModel;
 using System.Threading;
@@ -241,6 +242,17 @@ namespace ZenvoNor.Tests.WebConnector
             }
             Assert.True(global::ZenvoNor.DataAccess.DeploymentUtl.RegSingleDeploymentedImageToMachine(machine, image));
             var r = fixture.Call("GET", "/Api/deployhistory");
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                foreach (var history in tx.GetDao<Dao.DeployHistory>().EnumerateAll(machine).ToList())
+                {
+                    tx.GetDao<Dao.DeployHistory>().Delete(history);
+                }
+                tx.GetDao<Dao.ScenarioImage>().Delete(tx.GetDao<Dao.ScenarioImage>().Read(image.Identifier));
+                tx.GetDao<Dao.Machine>().Delete(tx.GetDao<Dao.Machine>().Read(machine.Identifier));
+                tx.Commit();
+            }
+            global::ZenvoNor.DataAccess.Scenario.Delete(software);
             Assert.True(r.Item1 == HttpStatusCode.OK, r.Item2);
             Assert.Contains(name, r.Item2);
         }
