@@ -11,6 +11,9 @@ namespace ZenvoNor.DataAccess
     /// </summary>
     public class Scenario : DataAccessBase<Model.Scenario, ScenarioCollection>
     {
+        // Each scenario point once, in enum order (Enum.GetValues also gives the aliases, other versions' names of a point).
+        private static readonly System.Array ScenarioPoints = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<ScenarioPoint>(Enum.GetValues(typeof(ScenarioPoint)))));
+
         /// <summary>
         /// 指定したソフトウェア構成を更新します。
         /// </summary>
@@ -131,7 +134,7 @@ namespace ZenvoNor.DataAccess
 
                     // Every defined point is queried in enum order, so the result is grouped by
                     // point in that order.
-                    System.Array scenarioPointValues = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<ScenarioPoint>(Enum.GetValues(typeof(ScenarioPoint))))); // each point once (its other versions' names are aliases)
+                    System.Array scenarioPointValues = ScenarioPoints;
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
@@ -235,7 +238,7 @@ namespace ZenvoNor.DataAccess
 
                     List<SoftwareDetail> softwareList = new List<SoftwareDetail>();
 
-                    System.Array scenarioPointValues = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<ScenarioPoint>(Enum.GetValues(typeof(ScenarioPoint))))); // each point once (its other versions' names are aliases)
+                    System.Array scenarioPointValues = ScenarioPoints;
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
@@ -302,7 +305,7 @@ namespace ZenvoNor.DataAccess
 
                     List<SoftwareDetail> softwareList = new List<SoftwareDetail>();
 
-                    System.Array scenarioPointValues = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<ScenarioPoint>(Enum.GetValues(typeof(ScenarioPoint))))); // each point once (its other versions' names are aliases)
+                    System.Array scenarioPointValues = ScenarioPoints;
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {

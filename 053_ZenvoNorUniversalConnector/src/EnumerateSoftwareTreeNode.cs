@@ -85,54 +85,8 @@ namespace ZenvoNor.UniversalConnector
             //ソフトウェアシナリオ情報を取得する
             foreach (Model.Scenario item in scDao.Enumerate())
             {
-                // The else-if chain below is order dependent: the first match wins.
-                // Server+Baremetal is tested before Solution, and Solution before
-                // Server+NonDifference and plain Server. A Server+Solution scenario therefore goes
-                // to ApplicationScenario, and a Server+Baremetal+NonDifference one goes to
-                // ClusterInstallScenario.
-                key = NodeType.Unknown;
-
-                if (((int)item.Type & (int)ScenarioType.Server) == (int)ScenarioType.Server
-                    && ((int)item.Type & (int)ScenarioType.Baremetal) == (int)ScenarioType.Baremetal)
-                {
-                    //ベアメタル + モデルの追加はクラスタ登録
-                    key = NodeType.ClusterInstallScenario;
-                }
-                else if (((int)item.Type & (int)ScenarioType.Solution) == (int)ScenarioType.Solution)
-                {
-                    //アプリケーション
-                    key = NodeType.ApplicationScenario;
-                }
-                else if (((int)item.Type & (int)ScenarioType.Server) == (int)ScenarioType.Server
-                    && ((int)item.Type & (int)ScenarioType.NonDifference) == (int)ScenarioType.NonDifference)
-                {
-                    //Server + 非差分 = 追加インストールダイアログへ(オートサーチ含む)
-                    key = NodeType.AppendDataScenario;
-                }
-                else if (((int)item.Type & (int)ScenarioType.Server) == (int)ScenarioType.Server)
-                {
-                    //サーバ + モデル = 簡易
-                    key = NodeType.SoftwareInstallScenario;
-                }
-                else if (((int)item.Type & (int)ScenarioType.DISK) == (int)ScenarioType.DISK
-                    || ((int)item.Type & (int)ScenarioType.LUN) == (int)ScenarioType.LUN)
-                {
-                    //DISK/LUN + モデル
-                    key = NodeType.StorageInstallScenario;
-                }
-                else if (((int)item.Type & (int)ScenarioType.Backup) == (int)ScenarioType.Backup)
-                {
-                    //バックアップ(詳細バックアップ管理以外はシステム/データバックアップ管理で使用するので表示されない)
-                    key = NodeType.BackupScenario;
-                }
-                else
-                {
-                    //それ以外
-                    key = NodeType.OperationScenario;
-                }
-
-                // this version's software groups, which the console's tree takes (the keys above are another version's)
-                key = TALTANORNode.GetThisVersionSoftwareNodeType(item.Type, true);
+                // this version's software groups, which the console's tree takes (another version's keys were made here)
+                key = TALTANORNode.GetSoftwareNodeType(item.Type, true);
 
                 //ノードリストに追加
                 if (softwareList.ContainsKey(key))
@@ -143,8 +97,7 @@ namespace ZenvoNor.UniversalConnector
                 }
                 else
                 {
-                    // Reached only for keys not set up above; every branch of the chain picks one
-                    // of those keys.
+                    // A group's first scenario starts its list.
                     softwareList.Add(key, new List<Model.Scenario>{item});
                 }
 
@@ -312,32 +265,11 @@ namespace ZenvoNor.UniversalConnector
                 NodeType nodeType = (NodeType)model;
                 Guid id = Guid.Empty;
                 // Each category has a fixed node ID, so it keeps the same identity across separate
-                // enumerations. An unlisted type keeps Guid.Empty.
+                // enumerations.
                 switch (nodeType)
                 {
-                    case NodeType.ClusterInstallScenario:
-                        id = new Guid("{8CDD18C3-1F05-445d-8993-CE5155BA3F7C}");
-                        break;
-                    case NodeType.ApplicationScenario:
-                        id = new Guid("{5C840B31-7F38-47c2-A980-35360EE7BD04}");
-                        break;
-                    case NodeType.AppendDataScenario:
-                        id = new Guid("{49521662-8AAB-4423-BB1F-362B9DB5A576}");
-                        break;
-                    case NodeType.SoftwareInstallScenario:
-                        id = new Guid("{8CDD18C3-1F05-445d-8994-CE5155BA3F7C}");
-                        break;
-                    case NodeType.StorageInstallScenario:
-                        id = new Guid("{9FECEDB2-FF55-4752-80E6-62D2CB06ABB7}");
-                        break;
-                    case NodeType.BackupScenario:
-                        id = new Guid("{0E3E8973-1F41-4EA4-869B-344DC0038E5C}");
-                        break;
                     case NodeType.DetailBackupScenario:
                         id = new Guid("{ED293489-F964-43AE-A220-C4037E9661AC}");
-                        break;
-                    case NodeType.OperationScenario:
-                        id = new Guid("{B8FE8AAB-7903-44ce-BB7B-7391706247D9}");
                         break;
                     default:
                         // this version's software groups: a fixed identifier of each group's type, this tree's own

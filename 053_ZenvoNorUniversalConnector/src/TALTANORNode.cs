@@ -1611,7 +1611,7 @@ namespace ZenvoNor.UniversalConnector
                 }
                 else if (list is ScenarioType)
                 {
-                    type = GetSoftwareNodeType((ScenarioType)list);
+                    type = GetSoftwareNodeType((ScenarioType)list, false);
                 }
                 else if (list is ManagerType)
                 {
@@ -1874,14 +1874,13 @@ namespace ZenvoNor.UniversalConnector
 
         /// <summary>
         /// シナリオ種別→ノード種別
-        /// </summary>
-        /// <param name="scenarioType"></param>
-        /// <returns></returns>
-        /// <summary>
         /// This version's software as the console's Resource tree names it (spring.xml ResourceView_Software_*): a
         /// software's node type, or (group) the type of the group node it stands under.
         /// </summary>
-        internal static NodeType GetThisVersionSoftwareNodeType(ScenarioType t, bool group)
+        /// <param name="t"></param>
+        /// <param name="group"></param>
+        /// <returns></returns>
+        internal static NodeType GetSoftwareNodeType(ScenarioType t, bool group)
         {
             if ((t & ScenarioType.IncludeOSImage) != 0) return group ? NodeType.OSImageGroup : NodeType.OSImageScenario;
             if ((t & ScenarioType.Template) != 0)
@@ -1895,70 +1894,6 @@ namespace ZenvoNor.UniversalConnector
             if ((t & (ScenarioType.Backup | ScenarioType.Restore)) != 0) return group ? NodeType.BackupTaskGroup : NodeType.BackupTaskScenario;
             if ((t & (ScenarioType.Update | ScenarioType.Application)) != 0) return group ? NodeType.AppAndUpdateGroup : NodeType.AppAndUpdateScenario;
             return group ? NodeType.OtherSoftwareGroup : NodeType.OtherSoftware;
-        }
-
-        private static NodeType GetSoftwareNodeType(ScenarioType scenarioType)
-        {
-            NodeType nType = GetThisVersionSoftwareNodeType(scenarioType, false);
-            if (nType != NodeType.Unknown)
-            {
-                return nType;
-            }
-
-            if ((scenarioType & ScenarioType.Image) == ScenarioType.Image && (scenarioType & ScenarioType.ManagedScenario) == ScenarioType.ManagedScenario)
-            {
-                nType = NodeType.OSSoftwareImage;
-            }
-            else if ((scenarioType & ScenarioType.AddOn) == ScenarioType.AddOn)
-            {
-                if ((scenarioType & ScenarioType.AddOn_FLMSingle) == ScenarioType.AddOn_FLMSingle)
-                {
-                    nType = NodeType.Software_AddOnFLMSingle;
-                }
-                else if ((scenarioType & ScenarioType.AddOn_EventTriggerRelatedFamily) == ScenarioType.AddOn_EventTriggerRelatedFamily)
-                {
-                    nType = NodeType.Software_AddOnEventTriggerRelatedFamily;
-                }
-                else if ((scenarioType & ScenarioType.AddOn_ClusterRelatedFamily) == ScenarioType.AddOn_ClusterRelatedFamily)
-                {
-                    nType = NodeType.Software_AddOnClusterRelatedFamily;
-                }
-                else
-                {
-                    nType = NodeType.Software_AddOn;
-                }
-            }
-            else if ((scenarioType & ScenarioType.ManagedScenario) == ScenarioType.ManagedScenario
-                     && (scenarioType & ScenarioType.LimitedOS) == ScenarioType.LimitedOS)
-            {
-                nType = NodeType.Software_LimitedShift;
-            }
-            else if ((scenarioType & ScenarioType.ManagedScenario) == ScenarioType.ManagedScenario)
-            {
-                nType = NodeType.AgentSetSoftware;
-            }
-            else if ((scenarioType & ScenarioType.Agent) == ScenarioType.Agent)
-            {
-                nType = NodeType.AgentScenario;
-            }
-            else if ((scenarioType & ScenarioType.VMManager) == ScenarioType.VMManager)
-            {
-                nType = NodeType.VMManagerScenario;
-            }
-            else if ((scenarioType & ScenarioType.ThinServer) == ScenarioType.ThinServer)
-            {
-                nType = NodeType.ThinServerProgram;
-            }
-            else if ((scenarioType & ScenarioType.SPServer) == ScenarioType.SPServer)
-            {
-                nType = NodeType.SPServerProgram;
-            }
-            else
-            {
-                nType = NodeType.Software;
-            }
-
-            return nType;
         }
 
         /// <summary>

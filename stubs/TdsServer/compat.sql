@@ -46,10 +46,11 @@ CREATE TABLE IF NOT EXISTS sys.recovery_model (name text PRIMARY KEY, model text
 GRANT SELECT, INSERT, UPDATE ON sys.recovery_model TO PUBLIC;
 CREATE OR REPLACE VIEW sys.databases AS
   SELECT datname::text AS name, (d.oid::bigint % 32768)::smallint AS database_id,
-         (CASE COALESCE(r.model, CASE current_setting('archive_mode') WHEN 'off' THEN 'SIMPLE' ELSE 'FULL' END)
-          WHEN 'FULL' THEN 1 WHEN 'BULK_LOGGED' THEN 2 ELSE 3 END)::"char" AS recovery_model,
-         COALESCE(r.model, CASE current_setting('archive_mode') WHEN 'off' THEN 'SIMPLE' ELSE 'FULL' END) AS recovery_model_desc
-  FROM pg_database d LEFT JOIN sys.recovery_model r ON r.name = d.datname::text WHERE datallowconn
+         (CASE m.model WHEN 'FULL' THEN 1 WHEN 'BULK_LOGGED' THEN 2 ELSE 3 END)::"char" AS recovery_model,
+         m.model AS recovery_model_desc
+  FROM pg_database d LEFT JOIN sys.recovery_model r ON r.name = d.datname::text
+  CROSS JOIN LATERAL (SELECT COALESCE(r.model, CASE current_setting('archive_mode') WHEN 'off' THEN 'SIMPLE' ELSE 'FULL' END) AS model) m
+  WHERE datallowconn
   UNION ALL SELECT 'tempdb', 2::smallint, 3::"char", 'SIMPLE';
 CREATE OR REPLACE FUNCTION db_id(text) RETURNS smallint LANGUAGE sql STABLE
   AS $$ SELECT database_id FROM sys.databases WHERE name = lower($1) $$;

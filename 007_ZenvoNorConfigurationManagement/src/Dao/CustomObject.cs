@@ -239,9 +239,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             else if (model.Type == IntegratedTopologyNodeType.IOModuleNetworkDevice
                 || model.Type == IntegratedTopologyNodeType.ManagementModuleNetworkDevice
                 || model.Type == IntegratedTopologyNodeType.NetworkDevice
-                // the types the NetworkDevice DAO gives the custom objects it makes for switches and routers
-                || model.Type == IntegratedTopologyNodeType.Switch || model.Type == IntegratedTopologyNodeType.Router
-                || model.Type == IntegratedTopologyNodeType.RouterLnbt)
+                || NetworkDevice.IsTopologyType(model.Type))
             {
                 return this.GetNetworkDeviceCustomObjectData(model);
             }

@@ -307,9 +307,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             if (model.Type == IntegratedTopologyNodeType.Server ||
                 model.Type == IntegratedTopologyNodeType.NetworkDevice ||
                 model.Type == IntegratedTopologyNodeType.OtherDevice ||
-                // the types the NetworkDevice DAO gives the custom objects it makes for switches and routers
-                model.Type == IntegratedTopologyNodeType.Switch || model.Type == IntegratedTopologyNodeType.Router ||
-                model.Type == IntegratedTopologyNodeType.RouterLnbt)
+                NetworkDevice.IsTopologyType(model.Type))
             {
                 result.Add(this.CreateNetworkDeviceNode(model.SrcNetworkDevice));
                 return result;

@@ -639,6 +639,12 @@ namespace ZenvoNor.ConfigurationManagement.Dao
       }
     }
 
+    // Whether a custom object's type is one GetTopologyType gives the objects made for switches and routers.
+    internal static bool IsTopologyType(IntegratedTopologyNodeType type)
+    {
+      return type == IntegratedTopologyNodeType.Switch || type == IntegratedTopologyNodeType.Router || type == IntegratedTopologyNodeType.RouterLnbt;
+    }
+
     /// <summary>
     /// 機能毎のネットワークデバイスの種別を取得します。  
     /// </summary>
