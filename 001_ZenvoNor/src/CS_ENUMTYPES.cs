@@ -155,7 +155,7 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OrdinaryUser = 664,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Partition_Admin = Administrators,
+        Partition_Admin = GeneralUser, // a partition's (tenant's) administrator: an account its roles limit
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Provisioning = 666,
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -50,8 +50,10 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         GeneralRole = 16384,
         // 053 server set: names of another version that the connector's operations read
+        // 053 EnumerateRole, EnumeratePrivilege, EnumerateRoleSettingByUserId: another version's names of the
+        // roles' scopes (all permissions, system, resources)
         [EnumMemberAttribute()]
-        ADMIN = Administrator,
+        ADMIN = ForAll,
         [EnumMemberAttribute()]
         Admin = Administrator,
         [EnumMemberAttribute()]
@@ -99,9 +101,9 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         SystemTarget = 0x50000, // unused combination of high bits
         [EnumMemberAttribute()]
-        SYSTEM_ADMIN = 0x90000, // unused combination of high bits
+        SYSTEM_ADMIN = ForSystem,
         [EnumMemberAttribute()]
-        RESOURCE_ADMIN = 0x110000, // unused combination of high bits
+        RESOURCE_ADMIN = ForResource,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ApiConnectionRole = 0x8000,  // free bit 15

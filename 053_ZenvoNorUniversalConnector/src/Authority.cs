@@ -70,7 +70,6 @@ namespace ZenvoNor.UniversalConnector
                 // 053 CreateRole: internal roles are for administrators
                 case UserAccountType.PowerUser:
                 case UserAccountType.System:
-                case UserAccountType.Maintenance:
                 case UserAccountType.OperationManagement:
                 case UserAccountType.ApplicationManager:
                 case UserAccountType.DeploymentManager:
@@ -85,6 +84,8 @@ namespace ZenvoNor.UniversalConnector
                     break;
 
                 case UserAccountType.Operators:
+                // 053 EnumerateMachineAccessHistoryByMachineIds: Maintenance is below System
+                case UserAccountType.Maintenance:
                 // 051: Normal is the role for general users
                 case UserAccountType.Normal:
                 case UserAccountType.GeneralUser:
@@ -110,8 +111,11 @@ namespace ZenvoNor.UniversalConnector
                 case UserAccountType.Sub1:
                 case UserAccountType.Sub2:
                 case UserAccountType.SystemProvisioningApi:
+                    // GeneralUser, an account whose roles don't span everything (RoleUtility.GetUserAuthority),
+                    // is let through to the role check that decides its operations per resource.
                     check = (authority == UserAccountType.Administrators) ||
-                            (authority == UserAccountType.Operators);
+                            (authority == UserAccountType.Operators) ||
+                            (authority == UserAccountType.GeneralUser);
                     break;
 
                 // User (Users, the third account type) is the other versions' name of the Viewer role.

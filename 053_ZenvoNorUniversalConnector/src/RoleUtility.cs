@@ -214,11 +214,11 @@ namespace ZenvoNor.UniversalConnector
                 // サーバーグループ
                 if ((serverGroup = serverGroupDao.Read(relation.TargetResourceId)) != null)
                 {
-                    if (serverGroup.Type == ServerGroupType.ServerType)
+                    if (serverGroup.Type == ServerGroupType.Category)
                     {
                         relation.TargetType = TARGET_Category;
                     }
-                    else if (serverGroup.Type == ServerGroupType.ResourceType)
+                    else if (serverGroup.Type == ServerGroupType.General)
                     {
                         relation.TargetType = TARGET_Group;
                     }
@@ -671,7 +671,7 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 // 初期管理者もしくは管理者権限を持つ場合はrole判定行わない
-                if (isInitUser || roleList.Count == 1)
+                if (isInitUser || logOnUser.Authority == UserAccountType.Administrators)
                 {
                     //role判定行わない
                     return false;
@@ -2284,11 +2284,24 @@ namespace ZenvoNor.UniversalConnector
         /// <returns></returns>
         internal static UserAccountType GetUserAuthority(RoleType roleType)
         {
-            // Both WholeResourceRole and AdministratorRole are needed for Administrator. After
-            // that, Supervisor comes before PowerUser. Everything else maps to GeneralUser.
+            // Both WholeResourceRole and AdministratorRole are needed for Administrator, it and OperatorRole
+            // for Operators, it and ObserverRole for Users. After that, Supervisor comes before PowerUser.
+            // Everything else (roles over a part: their relations decide) maps to GeneralUser.
             if ((roleType & (RoleType.ForAll | RoleType.Administrator)) == (RoleType.ForAll | RoleType.Administrator))
             {
                 return UserAccountType.Administrators;
+            }
+
+            // The operators' role over everything (the shell's -permission operator) makes an operator, the
+            // observers' a user.
+            if ((roleType & (RoleType.ForAll | RoleType.Operator)) == (RoleType.ForAll | RoleType.Operator))
+            {
+                return UserAccountType.Operators;
+            }
+
+            if ((roleType & (RoleType.ForAll | RoleType.Observer)) == (RoleType.ForAll | RoleType.Observer))
+            {
+                return UserAccountType.Users;
             }
 
             if ((roleType & RoleType.SupervisorRole) == RoleType.SupervisorRole)

@@ -36,7 +36,7 @@ namespace ZenvoNor.Tests.Shell
         private const string ShellUserName = "<USER_NAME>";
         private const string ShellPassword = "<PASSWORD>";
 
-        private static NetTcpBinding Binding()
+        internal static NetTcpBinding Binding()
         {
             return new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue };
         }
@@ -44,7 +44,7 @@ namespace ZenvoNor.Tests.Shell
         // Hosts the connector on a free port of 127.0.0.1 and runs the work against it. Mono's ServiceHost and
         // channel opens leave an ambient transaction on the thread that opens them, in which later CMDB
         // connections of that thread would try to enlist: the WCF work runs on a thread of its own.
-        private static void WithConnector(Action<string> work)
+        internal static void WithConnector(Action<string> work)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -389,6 +389,33 @@ namespace ZenvoNor.Tests.Shell
             Assert.StartsWith("Exit 0:", outputs[1]);
             Assert.NotEqual(UserAccountType.Unknown, authority);
             Assert.IsAssignableFrom<FaultException>(oldPassword);
+        }
+
+        // create user -permission operator picks the operators' initial role (none stood, and it fell back to the
+        // administrators'): the account signs in as an operator.
+        [Fact]
+        public void CreateUserWithPermissionOperatorMakesAnOperator()
+        {
+            string[] outputs;
+            UserAccountType authority = UserAccountType.Unknown;
+            try
+            {
+                outputs = RunShellLines("shell-op", "create user shell-op1 Passw0rd1 -permission operator");
+                WithConnector(address =>
+                {
+                    var client = new global::UniversalConnectorServerClient(Binding(), new EndpointAddress(address));
+                    authority = client.LogOn("shell-op1", "Passw0rd1", null);
+                    client.Abort();
+                });
+            }
+            finally
+            {
+                Remove("shell-op1", null, null);
+                Remove(ShellUserName, "shell-op", null);
+            }
+
+            Assert.StartsWith("Exit 0:", outputs[0]);
+            Assert.Equal(UserAccountType.Operators, authority);
         }
 
         // A smart group under a category: its parent is found by path (a recursive CTE with two anchor and two
