@@ -50,10 +50,8 @@ namespace ZenvoNor {
         [EnumMemberAttribute()]
         GeneralRole = 16384,
         // 053 server set: names of another version that the connector's operations read
-        // 053 EnumerateRole, EnumeratePrivilege, EnumerateRoleSettingByUserId: another version's names of the
-        // roles' scopes (all permissions, system, resources)
         [EnumMemberAttribute()]
-        ADMIN = ForAll,
+        ADMIN = ForAll, // with SYSTEM_ADMIN, RESOURCE_ADMIN the roles' scopes (053 EnumerateRole, EnumeratePrivilege)
         [EnumMemberAttribute()]
         Admin = Administrator,
         [EnumMemberAttribute()]
