@@ -3277,7 +3277,17 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
             return this.EnumerateType<Guid>(delegate()
             {
-                return ((Adapter.MachineTableAdapters.TBL_MachineTableAdapter)this.TableAdapter).EnumerateParentResourceId(MachineId);
+                // The groups the machine runs in, nearest first (its model, up to the category), then its managers.
+                List<Guid> ids = new List<Guid>();
+                Model.Machine machine = this.Read(MachineId);
+                Model.ServerDefinition sdef = machine == null ? null : Session.GetDao<ServerDefinition>().Read(machine);
+                ServerGroup groupDao = Session.GetDao<ServerGroup>();
+                for (Model.ServerGroup group = sdef == null ? null : groupDao.GetRunning(sdef); group != null; group = groupDao.GetParent(group))
+                {
+                    ids.Add(group.Identifier);
+                }
+                ids.AddRange(((Adapter.MachineTableAdapters.TBL_MachineTableAdapter)this.TableAdapter).EnumerateParentResourceId(MachineId));
+                return ids;
             });
         }
     }

@@ -88,7 +88,6 @@ namespace ZenvoNor.Tests.UniversalConnector
             if (table != null) table.Dispose();
         }
 
-
         // The operator's role with every seeded privilege but the tops (the views among them), as the console saves it.
         // (The CMDB is read off the connector's thread, which Mono's WCF leaves an ambient transaction on.)
         Guid MakeOperatorRole(global::UniversalConnectorServerClient admin)

@@ -130,18 +130,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters {
         }
 
         /// <summary>
-        /// The resources above the machine, nearest first: the group it runs in (its model) and the groups
-        /// above that up to the category, then the managers the machine is related to.
+        /// The managers that the machine is related to.
         /// </summary>
         internal IEnumerable<Guid> EnumerateParentResourceId(Guid machineId) {
-            List<Guid> ids = new List<Guid>();
-            object groupId = ReadScalar("SELECT RunningGroupId FROM TBL_ServerDefinition WHERE (MachineId = @Id)", machineId);
-            while (groupId is Guid && (Guid)groupId != Guid.Empty && !ids.Contains((Guid)groupId)) {
-                ids.Add((Guid)groupId);
-                groupId = ReadScalar("SELECT ParentGroupId FROM TBL_ServerGroup WHERE (Identifier = @Id)", (Guid)groupId);
-            }
             SqlCommand command = Utility.CreateCommand(Session, "SELECT ManagerId FROM TBL_ManagerRelation WHERE (TargetId = @TargetId)");
             command.Parameters.Add("@TargetId", SqlDbType.UniqueIdentifier).Value = machineId;
+            List<Guid> ids = new List<Guid>();
             using (command)
             using (SqlDataReader reader = command.ExecuteReader()) {
                 while (reader.Read()) {
@@ -149,13 +143,6 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters {
                 }
             }
             return ids;
-        }
-
-        private object ReadScalar(string query, Guid id) {
-            using (SqlCommand command = Utility.CreateCommand(Session, query)) {
-                command.Parameters.Add("@Id", SqlDbType.UniqueIdentifier).Value = id;
-                return command.ExecuteScalar();
-            }
         }
     }
 }
