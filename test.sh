@@ -7,6 +7,10 @@ for fd in /proc/$$/fd/*; do fd=${fd##*/}; if [ "$fd" -gt 2 ] && [ "$fd" -lt 255 
 export MONO_IOMAP=all
 dotnet build ZenvoNor.slnx -nologo -v q -clp:NoSummary
 bash stubs/TdsServer/setup.sh   # PostgreSQL, the SQL Server stand-in and the CMDB registry values
+# The tests sign in as the connector's initial account admin/admin, which 053's LogOn admits only while
+# the CMDB holds no enabled administrator: administrators that earlier tries left in it are disabled.
+echo 'UPDATE TBL_UserAccount SET Disabled = true WHERE Authority = :authority AND NOT Disabled' \
+  | PGPASSWORD=pvm psql -q -h 127.0.0.1 -U pvm -d pvminf -v authority=1 >/dev/null
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 xml=$(mktemp)
 # Once the runner has written its results it is given 20 s to exit, then stopped: a consumer thread of
