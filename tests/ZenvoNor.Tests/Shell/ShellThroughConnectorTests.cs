@@ -104,9 +104,10 @@ namespace ZenvoNor.Tests.Shell
 
         // The shell's account, with the values MainShell holds, an administrator role and the description by which 053
         // knows the shell's system account, as build/ssc/shell-account-add.cs writes it: the connector refuses '<' and
-        // '>' in a user name, so the unfilled placeholder is written through the CMDB's DAO.
+        // '>' in a user name, so the unfilled placeholder is written through the CMDB's DAO (in place of one a try left).
         private static void RegisterShellAccount(string roleName)
         {
+            Remove(ShellUserName, null, null);
             Guid roleId = CreateAdministratorRole(roleName);
             using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
