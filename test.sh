@@ -8,9 +8,12 @@ export MONO_IOMAP=all
 dotnet build ZenvoNor.slnx -nologo -v q -clp:NoSummary
 bash stubs/TdsServer/setup.sh   # PostgreSQL, the SQL Server stand-in and the CMDB registry values
 # The tests sign in as the connector's initial account admin/admin, which 053's LogOn admits only while
-# the CMDB holds no enabled administrator: administrators that earlier tries left in it are disabled.
-echo 'UPDATE TBL_UserAccount SET Disabled = true WHERE Authority = :authority AND NOT Disabled' \
-  | PGPASSWORD=pvm psql -q -h 127.0.0.1 -U pvm -d pvminf -v authority=1 >/dev/null
+# the CMDB holds no enabled administrator: administrators that earlier tries (or a runner stopped in a
+# test) left in it are disabled before each runner.
+admins_off() {
+  echo 'UPDATE TBL_UserAccount SET Disabled = true WHERE Authority = :authority AND NOT Disabled' \
+    | PGPASSWORD=pvm psql -q -h 127.0.0.1 -U pvm -d pvminf -v authority=1 >/dev/null
+}
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 xml=$(mktemp)
 # Once the runner has written its results it is given 20 s to exit, then stopped: a consumer thread of
@@ -22,12 +25,13 @@ run() {
   local try pid n rc
   for try in 1 2 3 4 5; do
     : > "$out"
+    admins_off
     mono "$runner" tests/ZenvoNor.Tests/bin/Debug/ZenvoNor.Tests.dll -noshadow -parallel none -xml "$out" "$@" &
     pid=$! n=0 t=0
     while kill -0 $pid 2>/dev/null; do
       # Mono's WCF HTTP listener has spun a runner forever now and then: one that writes no results
-      # within 600 s is stopped and run again (the main runner's tests take about 250 s)
-      t=$((t + 1)); if [ $t -gt 600 ] && ! results "$out"; then kill -9 $pid 2>/dev/null; fi
+      # within 900 s is stopped and run again (the main runner's tests take about 450 s)
+      t=$((t + 1)); if [ $t -gt 900 ] && ! results "$out"; then kill -9 $pid 2>/dev/null; fi
       if results "$out"; then
         n=$((n + 1)); if [ $n -gt 20 ]; then kill -9 $pid 2>/dev/null; wait $pid 2>/dev/null; return 0; fi
       fi

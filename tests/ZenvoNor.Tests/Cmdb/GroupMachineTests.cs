@@ -46,12 +46,19 @@ namespace ZenvoNor.Tests.Cmdb
             // A category, as the name check is the same for every group type.
             Execute("INSERT INTO TBL_ServerGroup (Identifier, Name, ParentGroupId, Type) VALUES ('{0}', 'web', '{1}', {2})", sibling, parent, (int)ServerGroupType.Category);
 
-            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            try
             {
-                Dao.ServerGroup dao = tx.GetDao<Dao.ServerGroup>();
-                Assert.False(dao.IsNotExistName(parent, Guid.Empty, "web"));
-                Assert.True(dao.IsNotExistName(parent, sibling, "web"));
-                Assert.True(dao.IsNotExistName(parent, Guid.Empty, "db"));
+                using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    Dao.ServerGroup dao = tx.GetDao<Dao.ServerGroup>();
+                    Assert.False(dao.IsNotExistName(parent, Guid.Empty, "web"));
+                    Assert.True(dao.IsNotExistName(parent, sibling, "web"));
+                    Assert.True(dao.IsNotExistName(parent, Guid.Empty, "db"));
+                }
+            }
+            finally
+            {
+                Execute("DELETE FROM TBL_ServerGroup WHERE Identifier = '{0}'", sibling);
             }
         }
 

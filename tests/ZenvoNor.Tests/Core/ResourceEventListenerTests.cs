@@ -84,6 +84,7 @@ namespace ZenvoNor.Tests.Core
                 listener.Unload();
                 ListenerRegistry.GetInstance(typeof(IResourceEventListener)).RemoveListener(listener);
                 jobRegistry.RemoveListener(jobs);
+                ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.DeleteGroupTree(group.Identifier);
             }
         }
     }

@@ -42,7 +42,22 @@ namespace ZenvoNor.Tests.DataAccess
                 tx.Commit();
             }
 
-            ZenvoNor.DataAccess.TreeNodeItem item = ZenvoNor.DataAccess.Node.EnumerateGroupTop().Single(i => i.Guid == top.Identifier);
+            ZenvoNor.DataAccess.TreeNodeItem item;
+            try
+            {
+                item = ZenvoNor.DataAccess.Node.EnumerateGroupTop().Single(i => i.Guid == top.Identifier);
+            }
+            finally
+            {
+                using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    SqlCommand delete = new SqlCommand("DELETE FROM TBL_PoolMachineRelation WHERE MachineId = @id; DELETE FROM TBL_Machine WHERE Identifier = @id", tx.DbConnection, tx.DbTransaction);
+                    delete.Parameters.AddWithValue("@id", machine);
+                    delete.ExecuteNonQuery();
+                    tx.Commit();
+                }
+                ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.DeleteGroupTree(top.Identifier);
+            }
 
             Assert.Equal(1, item.GroupMachineSummary.Error);
             Assert.Equal(0, item.GroupMachineSummary.Normal);

@@ -27,11 +27,18 @@ namespace ZenvoNor.Tests.DataAccess
             ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
             M.ServerGroup top = Group("grp-" + Guid.NewGuid().ToString("N").Substring(0, 8), Guid.Empty);
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(top);
-            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(Group("web", top.Identifier));
+            try
+            {
+                ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(Group("web", top.Identifier));
 
-            Assert.Single(ZenvoNor.DataAccess.ServerGroup.EnumerateTop(), g => g.Identifier == top.Identifier && g.Name == top.Name);
-            Assert.ThrowsAny<Exception>(() => ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(Group("web", top.Identifier)));
-            Assert.Single(ZenvoNor.DataAccess.ServerGroup.Enumerate(top), g => g.Name == "web");
+                Assert.Single(ZenvoNor.DataAccess.ServerGroup.EnumerateTop(), g => g.Identifier == top.Identifier && g.Name == top.Name);
+                Assert.ThrowsAny<Exception>(() => ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(Group("web", top.Identifier)));
+                Assert.Single(ZenvoNor.DataAccess.ServerGroup.Enumerate(top), g => g.Name == "web");
+            }
+            finally
+            {
+                ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.DeleteGroupTree(top.Identifier);
+            }
         }
     }
 }

@@ -352,6 +352,7 @@ namespace ZenvoNor.Tests.Shell
             finally
             {
                 Remove(ShellUserName, "shell-hp", null);
+                global::ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.DeleteNamedProfiles(name, name + "b");
             }
 
             Assert.StartsWith("Exit 0:", outputs[0]);

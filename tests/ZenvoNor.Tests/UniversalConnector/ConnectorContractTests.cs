@@ -42,6 +42,18 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
         }
 
+        // Deletes the named host profiles of these names as the connector's delete does (DeleteNamedCustomProfile): like
+        // groups, profiles a test leaves pile up, and every profile listing reads them all.
+        internal static void DeleteNamedProfiles(params string[] names)
+        {
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                var dao = tx.GetDao<Dao.CustomProfile>();
+                dao.DeleteNamedCustomProfile(names.Select(dao.Find).Where(p => p != null).ToList());
+                tx.Commit();
+            }
+        }
+
         // Hosts the connector on a free port of 127.0.0.1 on a thread of its own (Mono's opens leave an
         // ambient transaction on the opening thread) and runs the work with an administrator's client.
         internal static void WithAdmin(Action<global::UniversalConnectorServerClient> work)

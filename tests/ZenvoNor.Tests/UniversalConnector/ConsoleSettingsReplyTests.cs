@@ -36,7 +36,14 @@ namespace ZenvoNor.Tests.UniversalConnector
             ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(general);
 
             M.MachineProfile profile = null;
-            ConnectorContractTests.WithAdmin(client => profile = client.GetMachineProfile(ElementType.ServerGroup, general.Identifier, Guid.Empty));
+            try
+            {
+                ConnectorContractTests.WithAdmin(client => profile = client.GetMachineProfile(ElementType.ServerGroup, general.Identifier, Guid.Empty));
+            }
+            finally
+            {
+                ConnectorContractTests.DeleteGroupTree(category.Identifier);
+            }
 
             Assert.Equal("grp-" + name, profile.ComputerSystemProfile.SourceName);
             Assert.Empty(profile.NetworkProfiles);

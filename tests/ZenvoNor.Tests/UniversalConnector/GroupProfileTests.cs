@@ -31,6 +31,7 @@ namespace ZenvoNor.Tests.UniversalConnector
         public void Dispose()
         {
             ConnectorContractTests.DeleteGroupTree(category.Identifier);
+            ConnectorContractTests.DeleteNamedProfiles("gph-" + name, "gpr-" + name);
         }
 
         private static M.MachineProfile ReadBackMachineProfile(M.ServerGroup group, ProfileSource source)

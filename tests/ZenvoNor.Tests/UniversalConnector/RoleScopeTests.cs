@@ -77,6 +77,8 @@ namespace ZenvoNor.Tests.UniversalConnector
                 tx.GetDao<Dao.UserAccount>().Delete(tx.GetDao<Dao.UserAccount>().Enumerate(UserType.NotSpecified).Single(u => u.Name == user.Name));
                 foreach (M.Role role in tx.GetDao<Dao.Role>().Enumerate().Where(r => r.Name.EndsWith("-" + n)).ToList())
                 {
+                    // its privileges first, as the connector's DeleteRole does
+                    tx.GetDao<Dao.Privilege>().Disconnect(role, tx.GetDao<Dao.Privilege>().Enumerate(role));
                     tx.GetDao<Dao.Role>().Delete(role);
                 }
                 tx.GetDao<Dao.Machine>().Delete(inside);

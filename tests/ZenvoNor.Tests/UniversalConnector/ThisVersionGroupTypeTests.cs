@@ -178,6 +178,7 @@ namespace ZenvoNor.Tests.UniversalConnector
             finally
             {
                 ConnectorContractTests.DeleteGroupTree(tenant.Identifier);
+                ConnectorContractTests.DeleteNamedProfiles(profile);
             }
             Assert.DoesNotContain(outside, p => p.OsCustomSetting.ProfileName == profile);
             Assert.Contains(inside, p => p.OsCustomSetting.ProfileName == profile);
