@@ -330,7 +330,7 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Client = 670,
         Disable = None,
-        ExplicitTag = TagVlan,
+        ExplicitTag = Vlan,
         PortGroup = Port,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PrivateExplicitTag = 671,

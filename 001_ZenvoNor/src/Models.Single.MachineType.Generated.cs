@@ -223,9 +223,10 @@ public enum MachineType
     VirtualSecondaryMask = VMware | Xen | HyperV | Kvm,
     ManagementBlade = Reserved31,
     ManagementController = ManagementBlade,
-    // 053 MachineUtility: another version's roles of a managed server, on combinations of the free bits that no other member has
-    PhysicalVmManagedServer = Reserved31 | Reserved24 | Reserved25 | Reserved26,
-    ServicePocessorVMServer = Reserved31 | Reserved24 | Reserved27,
+    // 053 MachineUtility: another version's roles of a managed server: a VM server, a VM under one (given its VM server's
+    // identifier) and, on a combination of the free bits that no other member has, a satellite manager
+    PhysicalVmManagedServer = VMServer,
+    ServicePocessorVMServer = VirtualMachine,
     ServicePocessorManager = Reserved31 | Reserved24 | Reserved28,
     HardwareErrorStatus = Reserved31 | Reserved24 | Reserved29,
     // 053 RoleUtility: the machine of a VM server manager, on a free-bit combination

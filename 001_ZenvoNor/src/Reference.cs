@@ -276,18 +276,17 @@ namespace ZenvoNor
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Dvswitch = 1334,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        PhysicalStackSwitch = 1335,
+        // a stack of physical switches: this version's GeneralSwitch (053 EnumerateVLANBySwitchId lists its VLANs)
+        PhysicalStackSwitch = GeneralSwitch,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PhysicalWorkerSwitch = 1336,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerAppliance = 1337,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SoftwareSwitch = 1338,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        VIRTUALNETWORK = 1339,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        VIRTUALNETWORKDISTROUTED = 1340,
+        // a VM server's virtual switch and a distributed one (053 UpdateVLAN)
+        VIRTUALNETWORK = VirtualSwitch,
+        VIRTUALNETWORKDISTROUTED = DistributedVirtualSwitch,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VirtualIOVMSwitch = 1341,
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -259,10 +259,10 @@ namespace ZenvoNor {
         // 035 alive monitoring: other names of Physical and VMServer
         PhysicalServer = Physical,
         ManagementServer = VMServer,
-        // 053 UniversalConnectorServer: other spellings of the model groups; another version's tenant, OVF/definition-format model and placement (Specify) groups
-        PhysicalModel = ServerModel,
-        VirtualMachineModel = VmModel,
-        VirtualMachineServerModel = VmServerModel,
+        // 053 UniversalConnectorServer: other names of this version's models (Physical, VM, VMServer); another version's tenant, OVF/definition-format model and placement (Specify) groups
+        PhysicalModel = Physical,
+        VirtualMachineModel = VM,
+        VirtualMachineServerModel = VMServer,
         [EnumMemberAttribute()]
         Tenant = 1187,
         [EnumMemberAttribute()]

@@ -742,6 +742,9 @@ CREATE TABLE TBL_LogicalDiskRelation (
     DiskIndex integer,
     DiskPartitionId uuid,
     ParentId uuid,
+    BootDevice boolean,
+    HbaNumber text,
+    Lun integer,
     ThreadId text,
     LastUpdateDate timestamp
 );
@@ -2182,11 +2185,16 @@ CREATE VIEW VIEW_GroupMachineSummary AS
 
 -- VIEW_MachineDetail, VIEW_RunningMachine (Dao/Machine.cs) and VIEW_MachineDetailInfo (Dao/MachineDetail.cs).
 -- Word, which the machine search matches (Dao/Machine.cs SetOption), holds a machine's name and UUID (the shell
--- finds machines by either: machine search, set-machine-status -uuid, update machine -newuuid's check).
+-- finds machines by either: machine search, set-machine-status -uuid, update machine -newuuid's check) and the
+-- names of its SummaryStatus's Error (2) and Warning (4) bits (the console's dashboard searches "Error Warning").
 CREATE VIEW VIEW_MachineDetail AS
-    SELECT TBL_Machine.*, COALESCE(TBL_Machine.Name, '') || ' ' || COALESCE(TBL_Machine.Uuid::text, '') AS Word FROM TBL_Machine;
+    SELECT TBL_Machine.*, COALESCE(TBL_Machine.Name, '') || ' ' || COALESCE(TBL_Machine.Uuid::text, '')
+        || CASE WHEN COALESCE(TBL_Machine.SummaryStatus, 0) & 2 <> 0 THEN ' Error' ELSE '' END
+        || CASE WHEN COALESCE(TBL_Machine.SummaryStatus, 0) & 4 <> 0 THEN ' Warning' ELSE '' END AS Word FROM TBL_Machine;
 CREATE VIEW VIEW_RunningMachine AS
-    SELECT TBL_Machine.*, COALESCE(TBL_Machine.Name, '') || ' ' || COALESCE(TBL_Machine.Uuid::text, '') AS Word FROM TBL_Machine
+    SELECT TBL_Machine.*, COALESCE(TBL_Machine.Name, '') || ' ' || COALESCE(TBL_Machine.Uuid::text, '')
+        || CASE WHEN COALESCE(TBL_Machine.SummaryStatus, 0) & 2 <> 0 THEN ' Error' ELSE '' END
+        || CASE WHEN COALESCE(TBL_Machine.SummaryStatus, 0) & 4 <> 0 THEN ' Warning' ELSE '' END AS Word FROM TBL_Machine
     WHERE TBL_Machine.Identifier IN (SELECT MachineId FROM TBL_ServerDefinition WHERE MachineId IS NOT NULL);
 -- A machine detail's ServerGroupId (MachineDetail.ServerGroupId) is the group the machine runs in, as 053 sets it
 -- from the host's RunningGroupId, and its HostName that host's name, in place of the machine's own columns, and its
@@ -2371,9 +2379,10 @@ CREATE VIEW VIEW_StorageTopology AS
     LEFT JOIN TBL_Machine AS m ON m.Identifier = dvr.TargetId
     LEFT JOIN TBL_DiskPartitionRelation AS dpr ON dpr.DiskPartitionId = dp.Identifier
     LEFT JOIN TBL_Machine AS vm ON vm.Identifier = dpr.TargetId;
--- VIEW_DiskPartitionInMachine: each disk partition with the machine its volume is connected to.
+-- VIEW_DiskPartitionInMachine: each disk partition with the machine its volume is connected to, and its type
+-- (Dao/Machine.cs Enumerate(DiskPartition, DiskType) filters on it).
 CREATE VIEW VIEW_DiskPartitionInMachine AS
-    SELECT dp.Identifier AS DiskPartitionId, dvr.TargetId AS MachineId
+    SELECT dp.Identifier AS DiskPartitionId, dvr.TargetId AS MachineId, dp.Type AS DiskPartitionType
     FROM TBL_DiskPartition AS dp INNER JOIN TBL_DiskVolumeRelation AS dvr ON dvr.DiskVolumeId = dp.DiskVolumeId;
 -- VIEW_StorageLunList: each array volume connected to a machine (its LUN there), by the volume's UniqueId.
 CREATE VIEW VIEW_StorageLunList AS

@@ -122,7 +122,7 @@ namespace ZenvoNor.ConfigurationManagement
         }
 
         /// <summary>
-        /// The details of the machines whose searched columns contain the search string (no string:
+        /// The details of the machines whose searched columns contain a word of the search string (no string:
         /// every machine), narrowed to the given summary status (None or null: any status); with
         /// isRunningMachine and no status given, to the managed (running) machines. (The
         /// connector's Search operation; Dao.Machine.Search does the query.)
@@ -132,7 +132,7 @@ namespace ZenvoNor.ConfigurationManagement
             ZenvoNor.Model.SearchCondition condition = new ZenvoNor.Model.SearchCondition();
             if (!string.IsNullOrEmpty(searchString))
             {
-                condition.Option = new string[] { searchString };
+                condition.Option = searchString.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             }
             condition.SummaryStatus = summaryStatus ?? ZenvoNor.SummaryStatus.None;
 

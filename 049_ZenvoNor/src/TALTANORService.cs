@@ -435,8 +435,7 @@ namespace ZenvoNor {
         NetworkCard = 10,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NetworkInterface = 11,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        NetworkPortCard = 12,
+        NetworkPortCard = Nic,
         // The KVM provider's names (028): other spellings of Processor and Hba.
         CPU = Processor,
         HBA = Hba,
@@ -478,8 +477,7 @@ namespace ZenvoNor {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DiskArrayParts = 748,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        LAN = 691,
+        LAN = Nic,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ProcessorType = 692,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1375,8 +1373,8 @@ namespace ZenvoNor {
         OsImage = 752,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Physical = 753,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Profile = 754,
+        // a named host profile (053 GetHostProfile tags a named profile's parts with it)
+        Profile = NamedHostProfile,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ScenarioAttribute = 756,
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -4387,8 +4387,8 @@ namespace ZenvoNor
         Others = 511,
         VMMachineDefaultVHD = 512,
         mesvm = 513,
-		// 053 server set: names of another version that the connector's operations read
-		Undefined = 304,
+		// 053 server set: another version's name of Other (no import: the console and the shell send Other)
+		Undefined = Other,
 		// 022 parts: members of another version
 		SPARSE = 663,
 		UNDEFINED = Undefined,

@@ -61,8 +61,8 @@ namespace ZenvoNor.UniversalConnector
                                                               Resource.ArgumentExceptionMessageGroupNotFound));
                 }
 
-                // specified other type
-                if (group.Type != ServerGroupType.Tenant)
+                // specified other type (this version's tenant is a category; its groups are general groups)
+                if (group.Type != ServerGroupType.Tenant && group.Type != ServerGroupType.Category && group.Type != ServerGroupType.General)
                 {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture,
                                                               Resource.ArgumentExceptionMessage, "Type of specified group"));

@@ -121,6 +121,13 @@ namespace ZenvoNor.UniversalConnector
             {
                 Machine machine = model as Machine;
                 TALTANORNode.CreateMachineNode(node, machine, parentNode, "resource:");
+                // A VM server carries no hypervisor bit: its node is named by its manager's kind, as in the virtual view.
+                Manager vmsManager = node.NodeType == NodeType.Unknown && (machine.Type & MachineType.VMServer) == MachineType.VMServer
+                    ? session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Find(machine) : null;
+                if (vmsManager != null)
+                {
+                    TALTANORNode.CreateVMSMachineNode(node, machine, vmsManager, parentNode, null, "resource:");
+                }
                 // アクセス権限の取得
                 if (IsRoleCheck)
                 {

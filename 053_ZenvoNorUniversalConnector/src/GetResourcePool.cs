@@ -147,15 +147,16 @@ namespace ZenvoNor.UniversalConnector
 				return null;
 			}
 
-			if ( ServerGroupType.Execute != result.Type )
+			// this version's group that runs machines: a general group
+			if ( ServerGroupType.General != result.Type )
 			{
 				throw new ArgumentException(
 						  string.Format( Culture,
 										 Resource.ArgumentExceptionMessageNotExecuteGroup ) );
 			}
 
-			// The group must directly contain at least one VirtualMachine-type group, otherwise it
-			// is rejected with the same message as a non-execute group.
+			// The group must directly contain at least one VM server model, otherwise it is rejected
+			// with the same message as a non-execute group.
 			if ( !this.ExistsVMServerModel( dao.Enumerate( result ) ) )
 			{
 				throw new ArgumentException(
@@ -179,7 +180,7 @@ namespace ZenvoNor.UniversalConnector
 			// Stops at the first match; an empty sequence gives false.
 			foreach ( var model in models )
 			{
-				if ( ServerGroupType.VirtualMachine == model.Type )
+				if ( ServerGroupType.VMServer == model.Type )
 				{
 					return true;
 				}

@@ -80,7 +80,8 @@ namespace ZenvoNor.UniversalConnector
                 IEnumerable<HostDiskInformation> hostDisk = null;
                 // A Destination group is passed in the last argument; the three source types are
                 // passed in the one before it.
-                if (serverGroup.Type == ServerGroupType.Destination)
+                // this version's general group and its models pass themselves last, as EnumerateServerGroupDiskSetting does
+                if (serverGroup.Type == ServerGroupType.Destination || serverGroup.Type == ServerGroupType.General || ZenvoNor.Utility.IsModel(serverGroup.Type))
                 {
                     hostDisk = StorageUtility.EnumerateHostDiskInformation(tx, null, null, serverGroup);
                 }
@@ -104,6 +105,11 @@ namespace ZenvoNor.UniversalConnector
                         continue;
                     }
                     resultInfo = info;
+                    // the level the list gives it (EnumerateServerGroupDiskSetting)
+                    if (info.ParentType == ProfileSource.Resource && serverGroup.Type != ServerGroupType.Destination)
+                    {
+                        info.ParentType = serverGroup.Type == ServerGroupType.General ? ProfileSource.Group : ProfileSource.Model;
+                    }
                     break;
                 }
 			}

@@ -189,7 +189,7 @@ namespace ZenvoNor.UniversalConnector
 
             destinationHostProfile.OsCustomDefinition = ProfileUtility.GenerateTargetOsCustomDefinition(sourceHostProfile.OsCustomDefinition, isChangeDomainPassword, vmType);
 
-            // Returns null for operating systems other than LINUX, Other and RHEL.
+            // Completed for LINUX and Other; kept as given for the other operating systems.
             destinationHostProfile.OrganizedDefinition = ProfileUtility.GenerateTargetOrganizedDefinition(sourceHostProfile);
 
             // Runs last, so duplicate checks see the accounts as they stand after filtering and
@@ -529,7 +529,9 @@ namespace ZenvoNor.UniversalConnector
             // OrganizedDefinition supplement on linux os
             if (hostProfile.OsCustomSetting.OperatingSystemType != OperatingSystemType.LINUX && hostProfile.OsCustomSetting.OperatingSystemType != OperatingSystemType.Other && hostProfile.OsCustomSetting.OperatingSystemType != OperatingSystemType.RHEL)
             {
-                return null;
+                // this version's Windows profiles carry their owner, organization, time zone and licence mode here
+                // (the console's host profile pages and the shell's set hostprofile): kept as given
+                return hostProfile.OrganizedDefinition;
             }
 
             // Do not mdyfy OrganizedDefinition about rhel 

@@ -31,7 +31,7 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         private static readonly ResourceType[] resourceTypeList = new ResourceType[]
         {
-            ResourceType.ProcessorClockGhz,
+            ResourceType.Cpu,
             ResourceType.VirtualCpu,
             ResourceType.Processor,
             ResourceType.Memory,

@@ -72,7 +72,7 @@ namespace ZenvoNor.UniversalConnector
         /// <returns></returns>
         public static bool IsSystemRole(RoleType roleType)
         {
-            // Any one of the three flags makes the role a system role.
+            // Any one of the three flags makes the role a system role (Observer without a user role's scope).
             if ((roleType & RoleType.ForAll) == RoleType.ForAll)
             {
                 return true;
@@ -81,7 +81,9 @@ namespace ZenvoNor.UniversalConnector
             {
                 return true;
             }
-            if ((roleType & RoleType.Observer) == RoleType.Observer)
+            // a role made for the system or for resources carries the Observer bit of a view role (CreateRoleSetting):
+            // a user's role, not the built-in observers'
+            if ((roleType & RoleType.Observer) == RoleType.Observer && (roleType & (RoleType.ForSystem | RoleType.ForResource)) == 0)
             {
                 return true;
             }

@@ -70,8 +70,10 @@ namespace ZenvoNor.UniversalConnector
 
                 foreach (ServerGroup group in serverGroupDao.Enumerate(serverGroup))
                 {
-                    // A group with any child of VM or VM pool type is skipped as a whole.
-                    if (group.Type == ServerGroupType.VmGroup || group.Type == ServerGroupType.VmPoolGroup)
+                    // A group with a child of VM or VM pool type that holds the hosts itself is skipped as a whole
+                    // (this version's VM model holds none: the VMs' hosts stand in its group).
+                    if ((group.Type == ServerGroupType.VmGroup || group.Type == ServerGroupType.VmPoolGroup)
+                        && new List<ServerDefinition>(serverDefinitionDao.Enumerate(group)).Count > 0)
                     {
                         isVmGroupFlag = true;
                     }

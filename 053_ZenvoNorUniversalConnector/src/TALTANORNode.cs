@@ -1654,6 +1654,22 @@ namespace ZenvoNor.UniversalConnector
                 case NetworkDeviceType.StorageControlEthernetSwitch:
                     type = NodeType.StorageControlEthernetSwitch;
                     break;
+                // this version's devices, as the console's trees name their nodes (061 TALTANORTreeUtil, spring.xml)
+                case NetworkDeviceType.SwitchBlade:
+                    type = NodeType.SwitchBlade;
+                    break;
+                case NetworkDeviceType.GeneralSwitch:
+                    type = NodeType.GeneralSwitch;
+                    break;
+                case NetworkDeviceType.LoadBalancer:
+                    type = NodeType.LoadBalancer;
+                    break;
+                case NetworkDeviceType.DistributedVirtualSwitch:
+                    type = NodeType.DistributedVirtualSwitch;
+                    break;
+                case NetworkDeviceType.Firewall:
+                    type = NodeType.Firewall;
+                    break;
                 case NetworkDeviceType.Unknown:
                 default:
                     break;
@@ -2131,6 +2147,20 @@ namespace ZenvoNor.UniversalConnector
                     return NodeType.SANCableBundle;
                 case IntegratedTopologyNodeType.ServerCableBundle:
                     return NodeType.ServerCableBundle;
+                // this version's custom objects, as the console's trees name their nodes
+                case IntegratedTopologyNodeType.CustomSwitch:
+                    return NodeType.CustomPhysicalSwitch;
+                case IntegratedTopologyNodeType.CustomDiskArray:
+                    return NodeType.CustomDiskArray;
+                case IntegratedTopologyNodeType.FCSwitch:
+                    return NodeType.FCSwitch;
+                case IntegratedTopologyNodeType.UPS:
+                    return NodeType.UPS;
+                case IntegratedTopologyNodeType.EMCard:
+                    return NodeType.EMCard;
+                case IntegratedTopologyNodeType.CustomObject:
+                case IntegratedTopologyNodeType.CustomOther:
+                    return NodeType.CustomObject;
                 default:
                     return NodeType.ChatsBoard;
             }

@@ -294,6 +294,8 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         public void MoveTreeNodes(ViewType viewType, Guid[] targetIdentifierList, Guid destinationIdentifier)
         {
+            // this version's views, as the console and the shell send them, under the names read below
+            viewType = viewType == ViewType.ResourceView ? ViewType.ServerResource : viewType == ViewType.GroupView ? ViewType.Server : viewType;
             // Only administrators can run this; returning true tells the command wrapper that the
             // change succeeded.
             this.TryInvokeAdministrators(new UniversalConnectorServer.ModifyCommand(() =>

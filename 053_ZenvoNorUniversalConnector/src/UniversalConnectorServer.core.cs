@@ -500,9 +500,22 @@ namespace ZenvoNor.UniversalConnector
         #region SoftwareDetail
         public SoftwareDetail GetSoftwareDetailByScenarioImageId(Guid scenarioImageId)
         {
+            // The detail of the image's software (GetSoftwareDetail), given that image.
             return TryInvokeUsers(new ModifyCommand(() =>
             {
-                return new SoftwareDetail();
+                Model.ScenarioImage image;
+                using (Transaction transaction = Cmdb.Default.GetTransaction())
+                {
+                    image = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ScenarioImage>().Read(scenarioImageId);
+                }
+                if (image == null)
+                {
+                    throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessage, "scenarioImageId"));
+                }
+                SoftwareDetail detail = GetSoftwareDetail(image.ScenarioId);
+                detail.ScenarioImageId = image.Identifier;
+                detail.ScenarioImage = image;
+                return detail;
             })) as SoftwareDetail;
         }
         #endregion

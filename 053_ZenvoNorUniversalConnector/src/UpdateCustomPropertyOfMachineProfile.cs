@@ -193,7 +193,8 @@ namespace ZenvoNor.UniversalConnector
 
                     // Cloud server groups record a different profile source than ordinary server
                     // groups.
-                    source = serverGroup.Type == ServerGroupType.Cloud ? ProfileSource.ServerGroupForCloud : ProfileSource.ServerGroup;
+                    // this version's sources, as SetMachineProfile takes them: a VM model's Model, a group's Group
+                    source = serverGroup.Type == ServerGroupType.Cloud ? ProfileSource.ServerGroupForCloud : serverGroup.Type == ServerGroupType.Vm ? ProfileSource.Model : ProfileSource.Group;
                     machineProfile = mpDao.GetMachineProfileByServerGroup(serverGroup);
                 }
                 else
@@ -202,7 +203,7 @@ namespace ZenvoNor.UniversalConnector
 
                     targetId = serverDefinition.Identifier;
 
-                    source = ProfileSource.ServerDefinition;
+                    source = ProfileSource.Host;
                     machineProfile = mpDao.GetMachineProfileByServerDefinition(serverDefinition);
                 }
             }

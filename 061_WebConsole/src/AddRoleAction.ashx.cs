@@ -130,8 +130,8 @@ public class Control_User_Action_AddRoleAction : TALTANORPage, IRequiresSessionS
 			return;
 		}
 
-		//編集時の場合
-		switch (roleType)
+		//編集時の場合 (a role the connector makes carries its authority beside its scope)
+		switch (roleType & (RoleType.ForSystem | RoleType.ForResource))
 		{
 			case RoleType.ForSystem:
 				dic_SystemPrivilege = userManager.EnumeratePrivilege(roleId, language);

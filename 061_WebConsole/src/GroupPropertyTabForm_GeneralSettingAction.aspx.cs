@@ -110,6 +110,14 @@ public partial class Operating_Action_GroupPropertyTabForm_GeneralSettingAction 
         serverGoupPolicyDetail.PolicyNameList = policyNameList.ToArray();
 
         groupM.UpdateServerGroupAndPolicies(serverGoupPolicyDetail);
+
+        // The tab shows the default model's priority (GroupPropertySettingAction): it is saved there too.
+        ZenvoNor.Model.ServerGroup defaultModel = ModelUtility.GetDefaultModel(group.Identifier);
+        if (defaultModel.Identifier != Guid.Empty && defaultModel.Priority != group.Priority)
+        {
+            defaultModel.Priority = group.Priority;
+            groupM.UpdateGroup(defaultModel, false);
+        }
     }
 
     /// <summary>

@@ -1272,10 +1272,10 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
 
         // When nothing was preselected, the first controller becomes the selection and is handed
         // back through the ref parameter. The VTN combo built next then lists that controller's
-        // VTNs. With no controllers, menuitems stays null and selectedId stays empty.
+        // VTNs. With no controllers, menuitems is empty and selectedId stays empty.
         if (Guid.Empty.Equals(selectedId))
         {
-            if (menu.menuitems != null)
+            if (menu.menuitems != null && menu.menuitems.Length > 0)
             {
                 selectedId = TALTANORUtility.StringToGuid(menu.menuitems[0].id);
             }

@@ -248,9 +248,9 @@ public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.
                 GenerateAvailableGroupList(node.ChildNodes, menu);
             }
 
-            // menuitems stays null when nothing was added. The selection then falls back to the
+            // menuitems is empty when nothing was added. The selection then falls back to the
             // first group, or Guid.Empty if there are none.
-            if (menu.menuitems != null)
+            if (menu.menuitems != null && menu.menuitems.Length > 0)
             {
                 selectId = TALTANORUtility.StringToGuid(menu.menuitems[0].id);
             }

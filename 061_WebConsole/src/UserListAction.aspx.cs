@@ -402,8 +402,8 @@ public partial class Control_User_Action_UserListAction : TALTANORPage
             // Built-in role types get an enabled checkbox value of true; this is the same type set
             // that column 3 of the role table marks as not editable.
             if ((roleArray[i].RoleType & RoleType.Administrator) == RoleType.Administrator ||
-                (roleArray[i].RoleType & RoleType.Operator) == RoleType.Operator ||
-                (roleArray[i].RoleType & RoleType.Observer) == RoleType.Observer ||
+                ((roleArray[i].RoleType & RoleType.Operator) == RoleType.Operator && (roleArray[i].RoleType & (RoleType.ForSystem | RoleType.ForResource)) == 0) ||
+                ((roleArray[i].RoleType & RoleType.Observer) == RoleType.Observer && (roleArray[i].RoleType & (RoleType.ForSystem | RoleType.ForResource)) == 0) ||
                 (roleArray[i].RoleType & RoleType.NoAuthority) == RoleType.NoAuthority ||
                 (roleArray[i].RoleType & RoleType.Particular) == RoleType.Particular )
             {
@@ -799,10 +799,10 @@ public partial class Control_User_Action_UserListAction : TALTANORPage
                     case 3:
 
                         // Built-in role types cannot be edited and show a disabled image instead
-                        // of the edit link.
+                        // of the edit link (a user's role carries its scope beside the authority bit).
                         if ((item.RoleType & RoleType.Administrator) == RoleType.Administrator ||
-                             (item.RoleType & RoleType.Operator) == RoleType.Operator ||
-                             (item.RoleType & RoleType.Observer) == RoleType.Observer ||
+                             ((item.RoleType & RoleType.Operator) == RoleType.Operator && (item.RoleType & (RoleType.ForSystem | RoleType.ForResource)) == 0) ||
+                             ((item.RoleType & RoleType.Observer) == RoleType.Observer && (item.RoleType & (RoleType.ForSystem | RoleType.ForResource)) == 0) ||
                              (item.RoleType & RoleType.NoAuthority) == RoleType.NoAuthority ||
                              (item.RoleType & RoleType.Particular) == RoleType.Particular )
                         {

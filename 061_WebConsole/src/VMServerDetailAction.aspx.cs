@@ -1234,9 +1234,9 @@ public partial class Virtual_Action_VMServerDetailAction :TALTANORPage
     private void EditPortGroup(Hashtable serializerData)
     {
         DeviceVlan vlan = networkManager.QueryVLAN(TALTANORUtility.StringToGuid(Request["vlanIdentifier"]));
-        // The "vlanAndSwitchId" value has the form "<vlan>_<switch>", so element 0 is the VLAN id.
-        // That id, not the switch id, is passed to UpdateVLAN.
-        string id = TALTANORUtility.StringSplit(Request["vlanAndSwitchId"], '_')[0];
+        // The "vlanAndSwitchId" value has the form "<vlan>_<switch>", so element 1 is the switch id
+        // that UpdateVLAN takes.
+        string id = TALTANORUtility.StringSplit(Request["vlanAndSwitchId"], '_')[1];
         string type = Request["vlancombobox"];
         if (type == "vlan")
         {

@@ -183,8 +183,9 @@ BEGIN
   END LOOP;
   RETURN r || '$';
 END $$;
-CREATE OR REPLACE FUNCTION sys.tsql_like(text, text) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT $1 ~ sys.like_regex($2) $$;
-CREATE OR REPLACE FUNCTION sys.tsql_not_like(text, text) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT NOT ($1 ~ sys.like_regex($2)) $$;
+-- case-insensitive, as SQL Server's default collation compares
+CREATE OR REPLACE FUNCTION sys.tsql_like(text, text) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT $1 ~* sys.like_regex($2) $$;
+CREATE OR REPLACE FUNCTION sys.tsql_not_like(text, text) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT NOT ($1 ~* sys.like_regex($2)) $$;
 DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '~~~') THEN
     CREATE OPERATOR ~~~ (LEFTARG = text, RIGHTARG = text, FUNCTION = sys.tsql_like);

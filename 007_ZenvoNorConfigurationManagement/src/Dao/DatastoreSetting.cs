@@ -123,7 +123,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         } else if( model.Type == ServerGroupType.General || ZenvoNor.Utility.IsModel( model.Type ) ){
                             // this version's general group and its models: their own settings, as 053's UpdateDatastoreSetting
                             // stores them (Group, Model)
-                            mergeSettingList.AddRange( ( ( ZenvoNor.ConfigurationManagement.Adapter.DatastoreSettingTableAdapters.TBL_DatastoreSettingTableAdapter )TableAdapter ).EnumerateByTargetId( model.Identifier ) );
+                            foreach( ZenvoNor.Model.DatastoreSetting setting in ( ( ZenvoNor.ConfigurationManagement.Adapter.DatastoreSettingTableAdapters.TBL_DatastoreSettingTableAdapter )TableAdapter ).EnumerateByTargetId( model.Identifier ) ){
+                                setting.Source = model.Type == ServerGroupType.General ? ProfileSource.Group : ProfileSource.Model;
+                                mergeSettingList.Add( setting );
+                            }
                         }
                         return mergeSettingList;
                     }

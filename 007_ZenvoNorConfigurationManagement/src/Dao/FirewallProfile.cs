@@ -115,6 +115,23 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 		}
 
 		/// <summary>
+		/// A firewall profile with its packet filtering rules, as Enumerate() reads them (053 QueryFirewallProfile,
+		/// the console's edit form, reads a profile here).
+		/// </summary>
+		public override ZenvoNor.Model.FirewallProfile Read(Guid elementId)
+		{
+			ZenvoNor.Model.FirewallProfile profile = base.Read(elementId);
+			if (profile != null)
+			{
+				foreach (ZenvoNor.Model.PacketFilteringProfile rule in new List<ZenvoNor.Model.PacketFilteringProfile>(this.Session.GetDao<PacketFilteringProfile>().Enumerate(profile)))
+				{
+					profile.PacketFilteringProfiles.Add(rule);
+				}
+			}
+			return profile;
+		}
+
+		/// <summary>
 		/// 指定したファイアウォール設定に関連付けられた
 		/// ファイアウォールプロファイルモデルを列挙する
 		/// </summary>

@@ -68,8 +68,12 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             {
                 //--ResourcePoolSetting
                 ResourcePoolSetting daoSetting = Session.GetDao<ResourcePoolSetting>();
-                model.ResourcePoolSetting.ResourcePoolCompoundId = model.Identifier;
-                daoSetting.Update(model.ResourcePoolSetting);
+                // A sub pool has no setting, as in Create.
+                if (model.ResourcePoolSetting != null)
+                {
+                    model.ResourcePoolSetting.ResourcePoolCompoundId = model.Identifier;
+                    daoSetting.Update(model.ResourcePoolSetting);
+                }
                 //--ResourcePool
                 ResourcePool daoResourcePool = Session.GetDao<ResourcePool>();
                 // The existing pools are taken as a snapshot before the loop. Matches are removed
@@ -77,7 +81,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 List<Model.ResourcePool> exRp = new List<Model.ResourcePool>(daoResourcePool.Enumerate(model));
                 //既存の見つからない物だけ登録、見つかった物、残りは削除へ
                 Boolean found = false;
-                foreach (Model.ResourcePool rp in model.ResourcePools)
+                foreach (Model.ResourcePool rp in model.ResourcePools ?? new Model.ResourcePool[0])
                 {
                     found = false;
                     foreach (Model.ResourcePool item in exRp)
@@ -107,7 +111,8 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                     // list replaces the stored set.
                     daoResourcePool.Delete(rp);
                 }
-
+                // the compound's own columns: its model (001's data contract) records no change for the diff below
+                ((TBL_ResourcePoolCompoundTableAdapter)TableAdapter).Update(model);
             });
             // This runs after the setting and pools are written.
             this.UpdateWithExtendedParameterFlag(model);

@@ -85,7 +85,7 @@ namespace ZenvoNor.WebConnector.Logics
             where T : List<E>, new()
             where E : CaltetixRestrictionGroup
         {
-            var group = LogicFactory.Get<IGroupLogic>().GetServerGroup(groupPath);
+            var group = GetStoringGroup(LogicFactory.Get<IGroupLogic>().GetServerGroup(groupPath));
             using (var tran = Cmdb.Default.GetTransaction())
             {
                 return tran.GetDao<ConfigurationManagement.Dao.RestrictionGroup>().Enumerate(group)
@@ -117,8 +117,25 @@ namespace ZenvoNor.WebConnector.Logics
         {
             var dao = tran.GetDao<ConfigurationManagement.Dao.RestrictionGroup>();
             var restrictionGroups = groupPath == null ? dao.Enumerate()
-                : dao.Enumerate(LogicFactory.Get<IGroupLogic>().GetServerGroup(groupPath));
+                : dao.Enumerate(GetStoringGroup(LogicFactory.Get<IGroupLogic>().GetServerGroup(groupPath)));
             return restrictionGroups.FirstOrDefault(e => e.Name == restrictionGroupName);
+        }
+
+        /// <summary>
+        ///     The group that holds a group's restriction groups: its default model when that is a VM server
+        ///     model, where SetRestrictionGroup stores them, else the group itself (also a group without models).
+        /// </summary>
+        private ServerGroup GetStoringGroup(ServerGroup group)
+        {
+            try
+            {
+                var model = LogicFactory.Get<IGroupLogic>().GetDefaultModel(group);
+                return model.Type == ServerGroupType.VMServer ? model : group;
+            }
+            catch (HttpModelNotConfiguredException)
+            {
+                return group;
+            }
         }
 
         /// <summary>

@@ -193,5 +193,26 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
             Assert.Equal(global::ZenvoNor.UniversalConnector.Resource.ExecuteExceptionNotExistViewPrivilege, Assert.IsAssignableFrom<FaultException>(withoutView).Message);
         }
+
+        // 71.4: a view role made as the console makes it (its scope with the Observer bit) is renamed and its
+        // privileges changed, while the observers' initial role stays refused (every role with the bit was refused).
+        [Fact]
+        public void AViewRoleIsEditedAndTheInitialRolesAreNot()
+        {
+            Exception initial = null;
+            M.Role edited = null;
+            ConnectorContractTests.WithAdmin(admin =>
+            {
+                M.Privilege[] views = seeded.Where(p => p.Keyword == "enumerategrouptreenode").ToArray();
+                admin.CreateRoleSetting(new M.Role { Name = "rsv-" + n, RoleType = RoleType.ForSystem | RoleType.Observer }, views, new Guid[0], new Guid[0]);
+                M.Role role = admin.EnumerateRole("en").Single(r => r.Name == "rsv-" + n);
+                role.Name = "rsv2-" + n;
+                admin.UpdateRole(role, views.Concat(seeded.Where(p => p.Keyword == "createrole")).ToArray());
+                edited = admin.EnumerateRole("en").Single(r => r.Identifier == role.Identifier);
+                initial = Record.Exception(() => admin.UpdateRole(new M.Role { Identifier = Guid.NewGuid(), Name = "rsi-" + n, RoleType = RoleType.ForAll | RoleType.Observer }, views));
+            });
+            Assert.Equal("rsv2-" + n, edited.Name);
+            Assert.IsAssignableFrom<FaultException>(initial);
+        }
     }
 }

@@ -59,5 +59,51 @@ namespace ZenvoNor.Tests.UniversalConnector
             Assert.Equal(made, imported);
             Assert.All(after, gone => Assert.Equal(global::ZenvoNor.UniversalConnector.Resource.ArgumentExceptionMessageGroupNotFound, Assert.IsType<System.ServiceModel.FaultException<ArgumentException>>(gone).Detail.Message));
         }
+
+        // 72.4: a smart group placed in a group lists the machines running under it that match (its place's condition had no
+        // class, and every listing failed on 'InSGroupRec').
+        [Fact]
+        public void ASmartGroupInAGroupListsItsMatchingMachines()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var category = new ServerGroup { Name = "sgm-" + tag, Type = ServerGroupType.Category };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(category);
+            var general = new ServerGroup { Name = "g", Type = ServerGroupType.General, ParentGroupId = category.Identifier, OperatingSystemType = OperatingSystemType.Linux };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(general);
+            var model = new ServerGroup { Name = "vm", Type = ServerGroupType.VM, ParentGroupId = general.Identifier };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(model);
+            Machine inside = new Machine { Name = "sgh1-" + tag, Type = MachineType.Unitary, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
+            Machine outside = new Machine { Name = "sgh2-" + tag, Type = MachineType.Unitary, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.Machine>().Create(inside);
+                tx.GetDao<Dao.Machine>().Create(outside);
+                var host = new ServerDefinition { HostName = inside.Name, OwnerGroupId = general.Identifier };
+                tx.GetDao<Dao.ServerDefinition>().Create(host);
+                tx.GetDao<Dao.Machine>().ToRunning(tx.GetDao<Dao.Machine>().Read(inside.Identifier), model, host);
+                tx.Commit();
+            }
+            Guid[] members = null;
+            try
+            {
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    client.CreateSmartGroupEx("operations:\\" + category.Name + "\\sgs-" + tag, "", "MachineName", "BeginWith", new[] { "sgh" });
+                    members = client.EnumerateMachineIdBySmartGroupPath(string.Empty, "operations:\\" + category.Name + "\\sgs-" + tag).ToArray();
+                    client.DeleteSmartGroupEx("operations:\\" + category.Name + "\\sgs-" + tag, false);
+                });
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<Dao.Machine>().Delete(inside);
+                    tx.GetDao<Dao.Machine>().Delete(outside);
+                    tx.Commit();
+                }
+                ConnectorContractTests.DeleteGroupTree(category.Identifier);
+            }
+            Assert.Equal(new[] { inside.Identifier }, members);
+        }
     }
 }

@@ -28,6 +28,12 @@ namespace ZenvoNor.Tests.UniversalConnector
         [InlineData(PhysicalGroupType.Rack, NodeType.RackGroup)]
         [InlineData(MachineType.Unitary, NodeType.Unitary)]
         [InlineData(MachineType.Blade, NodeType.Blade)]
+        // 70.1: this version's network devices and custom objects (a switch, a load balancer and a firewall were Unknown,
+        // a custom switch another version's ChatsBoard)
+        [InlineData(NetworkDeviceType.GeneralSwitch, NodeType.GeneralSwitch)]
+        [InlineData(NetworkDeviceType.LoadBalancer, NodeType.LoadBalancer)]
+        [InlineData(NetworkDeviceType.Firewall, NodeType.Firewall)]
+        [InlineData(IntegratedTopologyNodeType.CustomSwitch, NodeType.CustomPhysicalSwitch)]
         public void ResourceNodesTakeThisVersionsTypes(object type, NodeType expected)
         {
             Assert.Equal(expected, TALTANORNode.ConvertToNodeType(type));

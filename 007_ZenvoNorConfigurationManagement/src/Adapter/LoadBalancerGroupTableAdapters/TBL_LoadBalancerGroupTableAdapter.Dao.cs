@@ -14,9 +14,10 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LoadBalancerGroupTableAdapter
             return Select(command);
         }
 
+        // A server group's load balancer groups: those the DAO's Connect(ServerGroup, …) relates to it in TBL_GroupRelation.
         internal IEnumerable<ZenvoNor.Model.LoadBalancerGroup> Enumerate(ZenvoNor.Model.ServerGroup model) {
-            SqlCommand command = CreateCommand("SELECT lbg.* FROM TBL_LoadBalancerGroup AS lbg INNER JOIN TBL_LoadBalancerGroupRelation AS rel ON lbg.Identifier = rel.LoadBalancerGroupId WHERE (rel.TargetId = @TargetId)");
-            AddParameter(command, "@TargetId", SqlDbType.UniqueIdentifier, model.Identifier);
+            SqlCommand command = CreateCommand("SELECT lbg.* FROM TBL_LoadBalancerGroup AS lbg INNER JOIN TBL_GroupRelation AS rel ON lbg.Identifier = rel.TargetId WHERE (rel.GroupId = @GroupId)");
+            AddParameter(command, "@GroupId", SqlDbType.UniqueIdentifier, model.Identifier);
             return Select(command);
         }
 

@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LogicalDiskRelationTableAdapt
     /// queries that the LogicalDiskRelation DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_LogicalDiskRelationTableAdapter : RelationTableAdapterBase<ZenvoNor.Model.LogicalDiskRelation>, IRelationTableAdapter<ZenvoNor.Model.LogicalDiskRelation> {
-        private const string Columns = "[DiskIndex], [DiskPartitionId], [ParentId]";
+        private const string Columns = "[DiskIndex], [DiskPartitionId], [ParentId], [BootDevice], [HbaNumber], [Lun]";
 
         internal TBL_LogicalDiskRelationTableAdapter(Transaction session) {
             m_Session = session;
@@ -22,16 +22,22 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.LogicalDiskRelationTableAdapt
         }
 
         public int Create(ZenvoNor.Model.LogicalDiskRelation model) {
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_LogicalDiskRelation] ([DiskIndex], [DiskPartitionId], [ParentId]) VALUES (@DiskIndex, @DiskPartitionId, @ParentId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_LogicalDiskRelation] ([DiskIndex], [DiskPartitionId], [ParentId], [BootDevice], [HbaNumber], [Lun]) VALUES (@DiskIndex, @DiskPartitionId, @ParentId, @BootDevice, @HbaNumber, @Lun)");
             AddParameter(command, "@DiskIndex", SqlDbType.Int, model.DiskIndex);
+            AddParameter(command, "@BootDevice", SqlDbType.Bit, model.BootDevice);
+            AddParameter(command, "@HbaNumber", SqlDbType.NVarChar, model.HbaNumber);
+            AddParameter(command, "@Lun", SqlDbType.Int, model.Lun);
             AddParameter(command, "@DiskPartitionId", SqlDbType.UniqueIdentifier, model.DiskPartitionId);
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.LogicalDiskRelation model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_LogicalDiskRelation] SET [DiskIndex] = @DiskIndex WHERE ([ParentId] = @ParentId) AND ([DiskPartitionId] = @DiskPartitionId)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_LogicalDiskRelation] SET [DiskIndex] = @DiskIndex, [BootDevice] = @BootDevice, [HbaNumber] = @HbaNumber, [Lun] = @Lun WHERE ([ParentId] = @ParentId) AND ([DiskPartitionId] = @DiskPartitionId)");
             AddParameter(command, "@DiskIndex", SqlDbType.Int, model.DiskIndex);
+            AddParameter(command, "@BootDevice", SqlDbType.Bit, model.BootDevice);
+            AddParameter(command, "@HbaNumber", SqlDbType.NVarChar, model.HbaNumber);
+            AddParameter(command, "@Lun", SqlDbType.Int, model.Lun);
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
             AddParameter(command, "@DiskPartitionId", SqlDbType.UniqueIdentifier, model.DiskPartitionId);
             return Execute(command);

@@ -95,7 +95,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PartsTableAdapters {
             c[QueryIndex_GetDataByRelatedPartsGroupId] = Query("SELECT " + Columns + byGroup + " AND (p.Type = @Type) AND (p.VirtualFlag = @VirtualFlag)", "@Id", G, "@Type", I, "@VirtualFlag", B);
             c[QueryIndex_GetDataByRelatedPartsGroupIdForGeneral] = Query("SELECT " + Columns + byGroup + " AND (p.Type = @Type)" + general, "@Id", G, "@Type", I);
             c[QueryIndex_GetDataByType] = Query("SELECT " + Columns + " FROM TBL_Parts AS p WHERE (p.Type = @Type) AND (p.VirtualFlag = @VirtualFlag)", "@Type", I, "@VirtualFlag", B);
-            c[QueryIndex_GetDataByTypeAndMachineId] = Query("SELECT " + Columns + byMachine + " AND (p.Type = @Type)", "@Id", G, "@Type", I);
+            // A machine's parts of a type: its own and those of its parts groups (053 UpdateMachineSpecSetting writes them there).
+            c[QueryIndex_GetDataByTypeAndMachineId] = Query("SELECT " + Columns + " FROM TBL_Parts AS p WHERE (p.Type = @Type) AND (p.Identifier IN (SELECT mr.TargetId FROM TBL_MachineRelation AS mr WHERE (mr.MachineId = @Id)) " +
+                "OR p.Identifier IN (SELECT gr.TargetId FROM TBL_PartsGroupRelation AS gr INNER JOIN TBL_PartsGroupRelation AS mgr ON gr.PartsGroupId = mgr.PartsGroupId WHERE (mgr.TargetId = @Id)))", "@Id", G, "@Type", I);
             c[QueryIndex_GetDataByTypeAndMachineIdAndLocation] = Query("SELECT TOP 1 p.Address" + byMachine + " AND (p.Type = @Type) AND (p.Location IN (@Location, @ExpandedLocation)) ORDER BY p.Location", "@Id", G, "@Type", I, "@Location", S, "@ExpandedLocation", S);
             c[QueryIndex_GetDataByTypeAndPartsGroupId] = Query("SELECT " + Columns + byGroup + " AND (p.Type = @Type)", "@Id", G, "@Type", I);
             // The parts of a machine and, when @All is 1, the parts of its parts groups too.

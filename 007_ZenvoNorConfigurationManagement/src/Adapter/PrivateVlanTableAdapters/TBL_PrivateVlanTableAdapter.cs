@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivateVlanTableAdapters {
     /// that the PrivateVlan DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_PrivateVlanTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.PrivateVlan>, IElementTableAdapter<ZenvoNor.Model.PrivateVlan> {
-        private const string Columns = "[Identifier], [NetworkDeviceId], [Name], [PrivateType], [SecondaryId]";
+        private const string Columns = "[Identifier], [NetworkDeviceId], [Name], [PrivateType], [PrimaryId], [SecondaryId]";
 
         internal TBL_PrivateVlanTableAdapter(Transaction session) {
             m_Session = session;
@@ -25,20 +25,22 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.PrivateVlanTableAdapters {
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_PrivateVlan] ([Identifier], [NetworkDeviceId], [Name], [PrivateType], [SecondaryId]) VALUES (@Identifier, @NetworkDeviceId, @Name, @PrivateType, @SecondaryId)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_PrivateVlan] ([Identifier], [NetworkDeviceId], [Name], [PrivateType], [PrimaryId], [SecondaryId]) VALUES (@Identifier, @NetworkDeviceId, @Name, @PrivateType, @PrimaryId, @SecondaryId)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@NetworkDeviceId", SqlDbType.UniqueIdentifier, model.NetworkDeviceId);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@PrivateType", SqlDbType.Int, model.PrivateType);
+            AddParameter(command, "@PrimaryId", SqlDbType.Int, model.PrimaryId);
             AddParameter(command, "@SecondaryId", SqlDbType.Int, model.SecondaryId);
             return Execute(command);
         }
 
         public int Update(ZenvoNor.Model.PrivateVlan model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_PrivateVlan] SET [NetworkDeviceId] = @NetworkDeviceId, [Name] = @Name, [PrivateType] = @PrivateType, [SecondaryId] = @SecondaryId WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_PrivateVlan] SET [NetworkDeviceId] = @NetworkDeviceId, [Name] = @Name, [PrivateType] = @PrivateType, [PrimaryId] = @PrimaryId, [SecondaryId] = @SecondaryId WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@NetworkDeviceId", SqlDbType.UniqueIdentifier, model.NetworkDeviceId);
             AddParameter(command, "@Name", SqlDbType.NVarChar, model.Name);
             AddParameter(command, "@PrivateType", SqlDbType.Int, model.PrivateType);
+            AddParameter(command, "@PrimaryId", SqlDbType.Int, model.PrimaryId);
             AddParameter(command, "@SecondaryId", SqlDbType.Int, model.SecondaryId);
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             return Execute(command);

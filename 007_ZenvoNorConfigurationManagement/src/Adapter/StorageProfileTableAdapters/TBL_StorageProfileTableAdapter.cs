@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StorageProfileTableAdapters {
     /// that the StorageProfile DAO calls. Every command runs on the session's connection and transaction.
     /// </summary>
     internal partial class TBL_StorageProfileTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.StorageProfile>, IElementTableAdapter<ZenvoNor.Model.StorageProfile> {
-        private const string Columns = "[Identifier], [ParentId], [ResourceAllocationBaseId], [Type], [DiskType], [Size], [Usage], [Location], [FileSystemType], [MountPoint], [DevicePath], [IndexId], [Number], [ExtendedAddress], [SerialNumber], [PoolId], [Condition], [Description], [RemoteHostName], [Position], [BusNumber], [ControllerType], [ControllerId], [CapabilityType]";
+        private const string Columns = "[Identifier], [ParentId], [ResourceAllocationBaseId], [Type], [DiskType], [Size], [Usage], [Location], [FileSystemType], [MountPoint], [DevicePath], [IndexId], [Number], [ExtendedAddress], [SerialNumber], [PoolId], [Condition], [Description], [UniqueId], [RemoteHostName], [Position], [BusNumber], [ControllerType], [ControllerId], [CapabilityType]";
 
         internal TBL_StorageProfileTableAdapter(Transaction session) {
             m_Session = session;
@@ -25,7 +25,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StorageProfileTableAdapters {
             if (model.ElementId == Guid.Empty) {
                 model.ElementId = Guid.NewGuid();
             }
-            SqlCommand command = CreateCommand("INSERT INTO [TBL_StorageProfile] ([Identifier], [ParentId], [ResourceAllocationBaseId], [Type], [DiskType], [Size], [Usage], [Location], [FileSystemType], [MountPoint], [DevicePath], [IndexId], [Number], [ExtendedAddress], [SerialNumber], [PoolId], [Condition], [Description], [RemoteHostName], [Position], [BusNumber], [ControllerType], [ControllerId], [CapabilityType]) VALUES (@Identifier, @ParentId, @ResourceAllocationBaseId, @Type, @DiskType, @Size, @Usage, @Location, @FileSystemType, @MountPoint, @DevicePath, @IndexId, @Number, @ExtendedAddress, @SerialNumber, @PoolId, @Condition, @Description, @RemoteHostName, @Position, @BusNumber, @ControllerType, @ControllerId, @CapabilityType)");
+            SqlCommand command = CreateCommand("INSERT INTO [TBL_StorageProfile] ([Identifier], [ParentId], [ResourceAllocationBaseId], [Type], [DiskType], [Size], [Usage], [Location], [FileSystemType], [MountPoint], [DevicePath], [IndexId], [Number], [ExtendedAddress], [SerialNumber], [PoolId], [Condition], [Description], [UniqueId], [RemoteHostName], [Position], [BusNumber], [ControllerType], [ControllerId], [CapabilityType]) VALUES (@Identifier, @ParentId, @ResourceAllocationBaseId, @Type, @DiskType, @Size, @Usage, @Location, @FileSystemType, @MountPoint, @DevicePath, @IndexId, @Number, @ExtendedAddress, @SerialNumber, @PoolId, @Condition, @Description, @UniqueId, @RemoteHostName, @Position, @BusNumber, @ControllerType, @ControllerId, @CapabilityType)");
             AddParameter(command, "@Identifier", SqlDbType.UniqueIdentifier, model.ElementId);
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
             AddParameter(command, "@ResourceAllocationBaseId", SqlDbType.UniqueIdentifier, model.ResourceAllocationBaseId);
@@ -44,6 +44,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StorageProfileTableAdapters {
             AddParameter(command, "@PoolId", SqlDbType.NVarChar, model.PoolId);
             AddParameter(command, "@Condition", SqlDbType.NVarChar, model.Condition);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
+            AddParameter(command, "@UniqueId", SqlDbType.NVarChar, model.UniqueId);
             AddParameter(command, "@RemoteHostName", SqlDbType.NVarChar, model.RemoteHostName);
             AddParameter(command, "@Position", SqlDbType.Int, model.Position);
             AddParameter(command, "@BusNumber", SqlDbType.Int, model.BusNumber);
@@ -54,7 +55,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StorageProfileTableAdapters {
         }
 
         public int Update(ZenvoNor.Model.StorageProfile model) {
-            SqlCommand command = CreateCommand("UPDATE [TBL_StorageProfile] SET [ParentId] = @ParentId, [ResourceAllocationBaseId] = @ResourceAllocationBaseId, [Type] = @Type, [DiskType] = @DiskType, [Size] = @Size, [Usage] = @Usage, [Location] = @Location, [FileSystemType] = @FileSystemType, [MountPoint] = @MountPoint, [DevicePath] = @DevicePath, [IndexId] = @IndexId, [Number] = @Number, [ExtendedAddress] = @ExtendedAddress, [SerialNumber] = @SerialNumber, [PoolId] = @PoolId, [Condition] = @Condition, [Description] = @Description, [RemoteHostName] = @RemoteHostName, [Position] = @Position, [BusNumber] = @BusNumber, [ControllerType] = @ControllerType, [ControllerId] = @ControllerId, [CapabilityType] = @CapabilityType WHERE ([Identifier] = @Identifier)");
+            SqlCommand command = CreateCommand("UPDATE [TBL_StorageProfile] SET [ParentId] = @ParentId, [ResourceAllocationBaseId] = @ResourceAllocationBaseId, [Type] = @Type, [DiskType] = @DiskType, [Size] = @Size, [Usage] = @Usage, [Location] = @Location, [FileSystemType] = @FileSystemType, [MountPoint] = @MountPoint, [DevicePath] = @DevicePath, [IndexId] = @IndexId, [Number] = @Number, [ExtendedAddress] = @ExtendedAddress, [SerialNumber] = @SerialNumber, [PoolId] = @PoolId, [Condition] = @Condition, [Description] = @Description, [UniqueId] = @UniqueId, [RemoteHostName] = @RemoteHostName, [Position] = @Position, [BusNumber] = @BusNumber, [ControllerType] = @ControllerType, [ControllerId] = @ControllerId, [CapabilityType] = @CapabilityType WHERE ([Identifier] = @Identifier)");
             AddParameter(command, "@ParentId", SqlDbType.UniqueIdentifier, model.ParentId);
             AddParameter(command, "@ResourceAllocationBaseId", SqlDbType.UniqueIdentifier, model.ResourceAllocationBaseId);
             AddParameter(command, "@Type", SqlDbType.Int, model.Type);
@@ -72,6 +73,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.StorageProfileTableAdapters {
             AddParameter(command, "@PoolId", SqlDbType.NVarChar, model.PoolId);
             AddParameter(command, "@Condition", SqlDbType.NVarChar, model.Condition);
             AddParameter(command, "@Description", SqlDbType.NVarChar, model.Description);
+            AddParameter(command, "@UniqueId", SqlDbType.NVarChar, model.UniqueId);
             AddParameter(command, "@RemoteHostName", SqlDbType.NVarChar, model.RemoteHostName);
             AddParameter(command, "@Position", SqlDbType.Int, model.Position);
             AddParameter(command, "@BusNumber", SqlDbType.Int, model.BusNumber);

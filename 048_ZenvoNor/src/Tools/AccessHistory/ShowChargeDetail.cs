@@ -728,7 +728,7 @@ namespace ZenvoNor.Tools.AccessHistory
             }
 
             //グループが見つかったら、それにぶら下がるマシンを探す。
-            List<Machine> machines = Context.Instance.Proxy.EnumerateRunningMachineByServerGroupId(モ木.Guid).ToList();
+            List<Machine> machines = getRunningMachines(モ木.Guid, モ木.GroupType);
             if (machines == null || machines.Count < 1) {
                 return idList;
             }
@@ -737,6 +737,20 @@ namespace ZenvoNor.Tools.AccessHistory
             }
 
             return idList;
+        }
+        /// <summary>
+        /// The machines running in a group; a category's run in the groups under it.
+        /// </summary>
+        private static List<Machine> getRunningMachines(Guid groupId, ServerGroupType groupType)
+        {
+            if (groupType != ServerGroupType.Category) {
+                return (Context.Instance.Proxy.EnumerateRunningMachineByServerGroupId(groupId) ?? new MachineCollection()).ToList();
+            }
+            List<Machine> machines = new List<Machine>();
+            foreach (ZenvoNor.Model.ServerGroup group in Context.Instance.Proxy.EnumerateSubgroup(groupId) ?? new ServerGroupCollection()) {
+                machines.AddRange(getRunningMachines(group.Identifier, group.Type));
+            }
+            return machines;
         }
         /// <summary>
         /// 検索文字列としてUUID、、名称についてやってみる、(他は全て無視している)

@@ -1728,6 +1728,13 @@ namespace ZenvoNor.Tools.Group
                 proxy.UpdateGroup(updateGroup, defer);
             }
 
+            // A group's priority is its default model's (copied onto the group above when none is given).
+            if (groupPriority != 0 && defaultModel != null && defaultModel.Priority != (int)groupPriority)
+            {
+                defaultModel.Priority = (int)groupPriority;
+                proxy.UpdateGroup(defaultModel, false);
+            }
+
             // The virtual network is set after the group has been saved; an empty array removes
             // every port.
             if (vmUpdateFlg)

@@ -244,7 +244,7 @@ using Machine = ZenvoNor.Model.Machine;
         /// </summary>
         /// <param name="viewType">View.</param>
         /// <param name="path">Path.</param>
-        /// <param name="matchCount">Number of levels found.</param>
+        /// <param name="matchCount">Number of the path's levels left unmatched: 0 when the whole path is found.</param>
         /// <param name="containHost">true: the path names a host or machine.</param>
         /// <returns>The node the whole path leads to; null when a level is missing.</returns>
         internal static TreeNodeItem GetTargetTreeNodeItem(ViewType viewType, string path, out int matchCount, bool containHost = false)
@@ -285,12 +285,14 @@ using Machine = ZenvoNor.Model.Machine;
 
                 if (node == null)
                 {
+                    matchCount = names.Length - matchCount;
                     return null;
                 }
 
                 matchCount++;
             }
 
+            matchCount = 0;
             return node;
         }
 

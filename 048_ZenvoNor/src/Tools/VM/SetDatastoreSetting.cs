@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.DataAccess;
@@ -180,7 +181,7 @@ namespace ZenvoNor.Tools.VM
             }
             Guid groupId;
             // A host (server definition) is checked through its parent group; that group's first
-            // subgroup must be a VM server model.
+            // subgroups must hold a VM server model (this version's general group holds it beside others).
             if (node.GroupType != ServerGroupType.VMServer)
             {
                 if (node.GroupType == ServerGroupType.ServerDefinition)
@@ -188,7 +189,7 @@ namespace ZenvoNor.Tools.VM
                 else
                     groupId = node.Guid;
                 ServerGroupCollection sgc = Context.Instance.Proxy.EnumerateSubgroup(groupId);
-                if (sgc == null || sgc.Count < 1 || sgc[0].Type != ServerGroupType.VMServer)
+                if (sgc == null || !sgc.Any(g => g.Type == ServerGroupType.VMServer))
                 {
                     throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture,
                         Resource.InvalidValueError, "Path", path));

@@ -24,7 +24,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20140410
             return new Models.Responses.v20140410.Software
             {
                 Name = designator.SoftwareName,
-                Type = ((WebSoftwareType)software.Type).ToString(),
+                Type = software.Type.ToWebSoftwareType().ToString(),
                 DeploymentManager = designator.DeploymentManager,
             };
         }
@@ -44,7 +44,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20140410
             return new Models.Responses.v20140410.DeployHistory
             {
                 Name = designator.SoftwareName,
-                Type = ((WebSoftwareType)history.ScenarioType).ToString(),
+                Type = history.ScenarioType.ToWebSoftwareType().ToString(),
                 DeploymentManager = designator.DeploymentManager,
                 DeployTime = history.DeployDate.HasValue ? history.DeployDate.Value.ToRfc3339String() : null,
                 Generation = history.GenerationNumber,
