@@ -274,8 +274,8 @@ namespace ZenvoNor
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Universal = 1267,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Dvswitch = 1334,
+        // a distributed virtual switch (053 CreatePrivateVlan, DeletePrivateVlan take its private VLANs)
+        Dvswitch = DistributedVirtualSwitch,
         // a stack of physical switches: this version's GeneralSwitch (053 EnumerateVLANBySwitchId lists its VLANs)
         PhysicalStackSwitch = GeneralSwitch,
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -297,8 +297,7 @@ namespace ZenvoNor
         VirtualSwitchADS = 1344,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         pSwitch = 1345,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        vDSwitch = 1346,
+        vDSwitch = DistributedVirtualSwitch, // 053 NetworkUtility: its private VLANs
         // 053 server: another version's members the connector's operations read (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         PhysicalSwitchDevice = Physical,

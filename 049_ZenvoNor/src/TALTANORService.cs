@@ -625,8 +625,8 @@ namespace ZenvoNor {
         ResourcePool = 1459,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VIRTUAL_VIEW = 1460,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        WorkArea = 1461,
+        // a smart group (053 lists, exports and deletes the smart groups under a place by it)
+        WorkArea = SmartGroup,
         // 053 server pieces: another version's members (aliases are other spellings of the built ones)
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Management = 1719,
@@ -1313,8 +1313,8 @@ namespace ZenvoNor {
         RunningServerGroup = 21,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Server = 22,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        ServerDefinition = 23,
+        // a host's own parts (007 reads a host's profile under it; the shell and 053 SetMachineProfile name it Host)
+        ServerDefinition = Host,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServiceGroup = 24,
         [System.Runtime.Serialization.EnumMemberAttribute()]

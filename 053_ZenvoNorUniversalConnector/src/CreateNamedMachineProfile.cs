@@ -107,7 +107,8 @@ namespace ZenvoNor.UniversalConnector
 
                     // Set parameter.
                     profile.ComputerSystemProfile.NamedFlag = true;
-                    profile.ComputerSystemProfile.ResourcePoolType = isSpecialTenantProfile ? ResourcePoolType.Special : ResourcePoolType.Unspecified;
+                    // a profile for every tenant is this version's Shared one (the shared named profiles 007 lists)
+                    profile.ComputerSystemProfile.ResourcePoolType = isSpecialTenantProfile ? ResourcePoolType.Special : ResourcePoolType.Shared;
 
                     // Set custom property type.
                     if (profile.CustomSettingProfile != null) {

@@ -2149,6 +2149,7 @@ namespace ZenvoNor.UniversalConnector
                     return NodeType.ServerCableBundle;
                 // this version's custom objects, as the console's trees name their nodes
                 case IntegratedTopologyNodeType.CustomSwitch:
+                case IntegratedTopologyNodeType.Switch:
                     return NodeType.CustomPhysicalSwitch;
                 case IntegratedTopologyNodeType.CustomDiskArray:
                     return NodeType.CustomDiskArray;

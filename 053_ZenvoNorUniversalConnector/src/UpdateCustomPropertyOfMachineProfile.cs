@@ -195,7 +195,8 @@ namespace ZenvoNor.UniversalConnector
                     // groups.
                     // this version's sources, as SetMachineProfile takes them: a VM model's Model, a group's Group
                     source = serverGroup.Type == ServerGroupType.Cloud ? ProfileSource.ServerGroupForCloud : serverGroup.Type == ServerGroupType.Vm ? ProfileSource.Model : ProfileSource.Group;
-                    machineProfile = mpDao.GetMachineProfileByServerGroup(serverGroup);
+                    // read as GetMachineProfile reads this version's groups and models (with what they inherit)
+                    machineProfile = mpDao.GetMachineProfile(serverGroup);
                 }
                 else
                 {

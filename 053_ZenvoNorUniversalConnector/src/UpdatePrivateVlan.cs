@@ -68,7 +68,8 @@ namespace ZenvoNor.UniversalConnector
                     throw new ArgumentException(String.Format(Culture, Resource.ArgumentExceptionMessageSpecifyNotFound,
                                                                       "NetworkDevice"));
                 }
-                if (networkDevice.Type != NetworkDeviceType.VirtualSwitch)
+                // a private VLAN stands on a distributed virtual switch (CreatePrivateVlan, EnumeratePrivateVlanBydvSwitchId)
+                if (networkDevice.Type != NetworkDeviceType.DistributedVirtualSwitch)
                 {
                     throw new ArgumentException(String.Format(Culture, Resource.ArgumentExceptionMessageSpecifyNotUsed,
                                                                         networkDevice.Name));

@@ -748,7 +748,9 @@ namespace ZenvoNor.WebConnector.Logics
             {
                 // The switch's NICs are the VM server's NIC parts connected to its ports.
                 var nics = new Models.Common.v20121020.NICs();
-                foreach (var port in Client.EnumeratePortDetailByNetworkDeviceId(sw.Identifier) ?? new PortDetail[0])
+                // (the connector lists the ports of physical switches only; a VM server's virtual switch gives none)
+                var ports = sw.Type == NetworkDeviceType.Switch || sw.Type == NetworkDeviceType.SwitchBlade ? Client.EnumeratePortDetailByNetworkDeviceId(sw.Identifier) : null;
+                foreach (var port in ports ?? new PortDetail[0])
                 {
                     if (port.Parts == null || port.Parts.Type != PartsType.Nic) continue;
                     nics.Add(new Models.Common.v20121020.NIC { Address = port.Parts.Address, Adapter = port.Parts.Name });

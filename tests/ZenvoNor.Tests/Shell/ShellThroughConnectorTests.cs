@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -431,6 +432,7 @@ namespace ZenvoNor.Tests.Shell
                 outputs = RunShellLines("shell-sg", "create group /shell-sg -category",
                     "create smartgroup operations:/shell-sg/shell-sg1 -target MachineName -formula BeginWith -value sw",
                     "show smartgroup operations:/shell-sg/shell-sg1",
+                    "show smartgroup operations:/shell-sg",
                     "delete smartgroup operations:/shell-sg/shell-sg1");
             }
             finally
@@ -440,6 +442,50 @@ namespace ZenvoNor.Tests.Shell
 
             Assert.StartsWith("Exit 0:", outputs[1]);
             Assert.Contains("shell-sg1", outputs[2]);
+            // 72.4: listed under the category it is placed in (its place's condition had no class)
+            Assert.Contains("shell-sg1", outputs[3]);
+        }
+
+        // 75.4, 75.5: a custom property added to a group's machine profile reads back and the profile's cost stays (the
+        // profile was read under another version's group types, and saved empty); the change history of a category and
+        // of a group lists their machines' (a full path was taken for a partial one, and a category held no machine).
+        [Fact]
+        public void AGroupsProfilePropertyAndHistoryAreReadByItsPath()
+        {
+            string[] outputs;
+            Machine machine = new Machine { Name = "shell-ch1", Type = MachineType.Unitary, ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On, Uuid = Guid.NewGuid() };
+            try
+            {
+                outputs = RunShellLines("shell-cp", "create group /shell-cp -category", "create group /shell-cp/g -ostype linux",
+                    "set profile /shell-cp/g -cost 7");
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    ServerGroup group = tx.GetDao<Dao.ServerGroup>().Enumerate().Single(g => g.Name == "g" && tx.GetDao<Dao.ServerGroup>().Read(g.ParentGroupId) != null && tx.GetDao<Dao.ServerGroup>().Read(g.ParentGroupId).Name == "shell-cp");
+                    ServerGroup model = tx.GetDao<Dao.ServerGroup>().Enumerate(group).First();
+                    tx.GetDao<Dao.Machine>().Create(machine);
+                    var host = new ServerDefinition { HostName = machine.Name, OwnerGroupId = group.Identifier };
+                    tx.GetDao<Dao.ServerDefinition>().Create(host);
+                    tx.GetDao<Dao.Machine>().ToRunning(tx.GetDao<Dao.Machine>().Read(machine.Identifier), model, host);
+                    tx.Commit();
+                }
+                outputs = RunShellLines("shell-cp", "customproperty add machineprofile /shell-cp/g -property cp1 v1",
+                    "customproperty show machineprofile /shell-cp/g", "profile show /shell-cp/g",
+                    "changehistory show -path /shell-cp/g -all", "changehistory show -path /shell-cp -all");
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<Dao.Machine>().Delete(machine);
+                    tx.Commit();
+                }
+                Remove(ShellUserName, "shell-cp", "shell-cp");
+            }
+
+            Assert.Contains("\"cp1\",\"v1\"", outputs[1]);
+            Assert.Contains("\"7\"", outputs[2]);
+            Assert.Contains("shell-ch1", outputs[3]);
+            Assert.Contains("shell-ch1", outputs[4]);
         }
 
         // Commands that change a list of an object read from the connector (a network's address pools, a firewall

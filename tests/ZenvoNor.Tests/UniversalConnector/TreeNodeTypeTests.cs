@@ -34,6 +34,7 @@ namespace ZenvoNor.Tests.UniversalConnector
         [InlineData(NetworkDeviceType.LoadBalancer, NodeType.LoadBalancer)]
         [InlineData(NetworkDeviceType.Firewall, NodeType.Firewall)]
         [InlineData(IntegratedTopologyNodeType.CustomSwitch, NodeType.CustomPhysicalSwitch)]
+        [InlineData(IntegratedTopologyNodeType.Switch, NodeType.CustomPhysicalSwitch)]
         public void ResourceNodesTakeThisVersionsTypes(object type, NodeType expected)
         {
             Assert.Equal(expected, TALTANORNode.ConvertToNodeType(type));

@@ -739,18 +739,19 @@ namespace ZenvoNor.Tools.AccessHistory
             return idList;
         }
         /// <summary>
-        /// The machines running in a group; a category's run in the groups under it.
+        /// The machines running in a group and in the groups under it (a category's run in its groups, a
+        /// group's in its models), each once.
         /// </summary>
         private static List<Machine> getRunningMachines(Guid groupId, ServerGroupType groupType)
         {
-            if (groupType != ServerGroupType.Category) {
-                return (Context.Instance.Proxy.EnumerateRunningMachineByServerGroupId(groupId) ?? new MachineCollection()).ToList();
-            }
             List<Machine> machines = new List<Machine>();
+            if (groupType != ServerGroupType.Category) {
+                machines.AddRange(Context.Instance.Proxy.EnumerateRunningMachineByServerGroupId(groupId) ?? new MachineCollection());
+            }
             foreach (ZenvoNor.Model.ServerGroup group in Context.Instance.Proxy.EnumerateSubgroup(groupId) ?? new ServerGroupCollection()) {
                 machines.AddRange(getRunningMachines(group.Identifier, group.Type));
             }
-            return machines;
+            return machines.GroupBy(m => m.Identifier).Select(g => g.First()).ToList();
         }
         /// <summary>
         /// 検索文字列としてUUID、、名称についてやってみる、(他は全て無視している)
