@@ -448,7 +448,8 @@ namespace ZenvoNor.Tests.Shell
 
         // 75.4, 75.5: a custom property added to a group's machine profile reads back and the profile's cost stays (the
         // profile was read under another version's group types, and saved empty); the change history of a category and
-        // of a group lists their machines' (a full path was taken for a partial one, and a category held no machine).
+        // of a group lists their machines' (a full path was taken for a partial one, and a category held no machine); a
+        // group's priority stays after another update.
         [Fact]
         public void AGroupsProfilePropertyAndHistoryAreReadByItsPath()
         {
@@ -470,7 +471,8 @@ namespace ZenvoNor.Tests.Shell
                 }
                 outputs = RunShellLines("shell-cp", "customproperty add machineprofile /shell-cp/g -property cp1 v1",
                     "customproperty show machineprofile /shell-cp/g", "profile show /shell-cp/g",
-                    "changehistory show -path /shell-cp/g -all", "changehistory show -path /shell-cp -all");
+                    "changehistory show -path /shell-cp/g -all", "changehistory show -path /shell-cp -all",
+                    "update group /shell-cp/g -priority 3", "update group /shell-cp/g -pool groupandshared", "show group /shell-cp/g");
             }
             finally
             {
@@ -486,6 +488,8 @@ namespace ZenvoNor.Tests.Shell
             Assert.Contains("\"7\"", outputs[2]);
             Assert.Contains("shell-ch1", outputs[3]);
             Assert.Contains("shell-ch1", outputs[4]);
+            // 73.5: the priority given stays after another update (the default model's was copied onto the group)
+            Assert.Contains("Priority             : 3", outputs[7]);
         }
 
         // Commands that change a list of an object read from the connector (a network's address pools, a firewall

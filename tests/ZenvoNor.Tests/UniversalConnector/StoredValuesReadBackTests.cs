@@ -318,5 +318,45 @@ namespace ZenvoNor.Tests.UniversalConnector
                 Assert.Empty(tx.GetDao<Dao.Machine>().Enumerate(new M.DiskPartition { Identifier = Guid.NewGuid() }, DiskType.DataStore));
             }
         }
+
+        // 72.5: a template's detail by its image gives the template's name and that image (an empty detail was returned).
+        [Fact]
+        public void ASoftwaresDetailIsReadByItsImage()
+        {
+            var software = new M.Scenario { Name = "swt-" + n };
+            global::ZenvoNor.DataAccess.Scenario.Create(software);
+            var image = new M.ScenarioImage { Name = "swi-" + n, ScenarioId = software.Identifier };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.ScenarioImage>().Create(image);
+                tx.Commit();
+            }
+            ZenvoNor.DataAccess.SoftwareDetail detail = null;
+            try
+            {
+                ConnectorContractTests.WithAdmin(client => detail = client.GetSoftwareDetailByScenarioImageId(image.Identifier));
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<Dao.ScenarioImage>().Delete(image);
+                    tx.GetDao<Dao.Scenario>().Delete(tx.GetDao<Dao.Scenario>().Read(software.Identifier));
+                    tx.Commit();
+                }
+            }
+            Assert.Equal(software.Name, detail.Name);
+            Assert.Equal(image.Identifier, detail.ScenarioImageId);
+        }
+
+        // 74.6: a Windows profile keeps its owner, organization, time zone and licence mode (only Linux kept them).
+        [Fact]
+        public void AWindowsProfileKeepsItsOrganization()
+        {
+            var profile = new M.CustomProfile { OsCustomSetting = new M.OsCustomSetting { OperatingSystemType = OperatingSystemType.WindowsServer }, OrganizedDefinition = new M.OrganizedDefinition { Owner = "o-" + n, Organization = "org", TimezoneCustomCode = "235", LicenseMode = LicenseMode.PerServer, MaxConnection = 5 } };
+            M.OrganizedDefinition kept = global::ZenvoNor.UniversalConnector.ProfileUtility.GenerateTargetOrganizedDefinition(profile);
+            Assert.Equal("o-" + n, kept.Owner);
+            Assert.Equal("235", kept.TimezoneCustomCode);
+        }
     }
 }
