@@ -102,12 +102,7 @@ namespace ZenvoNor.UniversalConnector
                         newList.Add(info);
                     }
                 }
-                // the level of this version's groups' own settings as the shell and the console name it: a general
-                // group's Group, a model's Model (StorageUtility gives them another version's Resource)
-                foreach (HostDiskInformation info in newList.Where(i => i.ParentType == ProfileSource.Resource))
-                {
-                    info.ParentType = group.Type == ServerGroupType.General ? ProfileSource.Group : ZenvoNor.Utility.IsModel(group.Type) ? ProfileSource.Model : info.ParentType;
-                }
+                newList.ForEach(info => StorageUtility.SetThisVersionParentType(info, group));
             }
             // The array is built after the transaction closes, from the items already copied into
             // newList.

@@ -106,10 +106,7 @@ namespace ZenvoNor.UniversalConnector
                     }
                     resultInfo = info;
                     // the level the list gives it (EnumerateServerGroupDiskSetting)
-                    if (info.ParentType == ProfileSource.Resource && serverGroup.Type != ServerGroupType.Destination)
-                    {
-                        info.ParentType = serverGroup.Type == ServerGroupType.General ? ProfileSource.Group : ProfileSource.Model;
-                    }
+                    StorageUtility.SetThisVersionParentType(info, serverGroup);
                     break;
                 }
 			}

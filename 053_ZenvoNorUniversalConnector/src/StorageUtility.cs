@@ -14,6 +14,18 @@ namespace ZenvoNor.UniversalConnector
     internal partial class StorageUtility
     {
         /// <summary>
+        /// The level of this version's groups' own disk settings as the shell and the console name it: a general
+        /// group's Group, a model's Model, where EnumerateHostDiskInformation gives another version's Resource.
+        /// </summary>
+        internal static void SetThisVersionParentType(HostDiskInformation info, ServerGroup group)
+        {
+            if (info.ParentType == ProfileSource.Resource)
+            {
+                info.ParentType = group.Type == ServerGroupType.General ? ProfileSource.Group : ZenvoNor.Utility.IsModel(group.Type) ? ProfileSource.Model : info.ParentType;
+            }
+        }
+
+        /// <summary>
         /// デフォルトの優先度
         /// </summary>
         private const int defaultPriority = 1;

@@ -103,14 +103,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 		public override IEnumerable<ZenvoNor.Model.FirewallProfile> Enumerate()
 		{
 			List<ZenvoNor.Model.FirewallProfile> profiles = new List<ZenvoNor.Model.FirewallProfile>(base.Enumerate());
-			PacketFilteringProfile dao = this.Session.GetDao<PacketFilteringProfile>();
-			foreach (ZenvoNor.Model.FirewallProfile profile in profiles)
-			{
-				foreach (ZenvoNor.Model.PacketFilteringProfile rule in dao.Enumerate(profile))
-				{
-					profile.PacketFilteringProfiles.Add(rule);
-				}
-			}
+			profiles.ForEach(this.ReadRules);
 			return profiles;
 		}
 
@@ -123,12 +116,20 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 			ZenvoNor.Model.FirewallProfile profile = base.Read(elementId);
 			if (profile != null)
 			{
-				foreach (ZenvoNor.Model.PacketFilteringProfile rule in new List<ZenvoNor.Model.PacketFilteringProfile>(this.Session.GetDao<PacketFilteringProfile>().Enumerate(profile)))
-				{
-					profile.PacketFilteringProfiles.Add(rule);
-				}
+				this.ReadRules(profile);
 			}
 			return profile;
+		}
+
+		/// <summary>
+		/// Adds a profile's packet filtering rules to its model.
+		/// </summary>
+		private void ReadRules(ZenvoNor.Model.FirewallProfile profile)
+		{
+			foreach (ZenvoNor.Model.PacketFilteringProfile rule in new List<ZenvoNor.Model.PacketFilteringProfile>(this.Session.GetDao<PacketFilteringProfile>().Enumerate(profile)))
+			{
+				profile.PacketFilteringProfiles.Add(rule);
+			}
 		}
 
 		/// <summary>
@@ -147,14 +148,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
 						return ((TBL_FirewallProfileTableAdapter)this.TableAdapter).Enumerate(model);
 					}));
-			PacketFilteringProfile dao = this.Session.GetDao<PacketFilteringProfile>();
-			foreach (ZenvoNor.Model.FirewallProfile profile in profiles)
-			{
-				foreach (ZenvoNor.Model.PacketFilteringProfile rule in new List<ZenvoNor.Model.PacketFilteringProfile>(dao.Enumerate(profile)))
-				{
-					profile.PacketFilteringProfiles.Add(rule);
-				}
-			}
+			profiles.ForEach(this.ReadRules);
 			return profiles;
 		}
 
