@@ -2379,11 +2379,12 @@ CREATE VIEW VIEW_StorageTopology AS
     LEFT JOIN TBL_Machine AS m ON m.Identifier = dvr.TargetId
     LEFT JOIN TBL_DiskPartitionRelation AS dpr ON dpr.DiskPartitionId = dp.Identifier
     LEFT JOIN TBL_Machine AS vm ON vm.Identifier = dpr.TargetId;
--- VIEW_DiskPartitionInMachine: each disk partition with the machine its volume is connected to, and its type
--- (Dao/Machine.cs Enumerate(DiskPartition, DiskType) filters on it).
+-- VIEW_DiskPartitionInMachine: each disk partition with what it is related to in TBL_DiskPartitionRelation
+-- (a machine's partitions, as Dao/DiskPartition.cs Enumerate(Machine) reads them), and its type
+-- (Dao/Machine.cs Enumerate(DiskPartition, DiskType) filters on it and joins the machines).
 CREATE VIEW VIEW_DiskPartitionInMachine AS
-    SELECT dp.Identifier AS DiskPartitionId, dvr.TargetId AS MachineId, dp.Type AS DiskPartitionType
-    FROM TBL_DiskPartition AS dp INNER JOIN TBL_DiskVolumeRelation AS dvr ON dvr.DiskVolumeId = dp.DiskVolumeId;
+    SELECT dp.Identifier AS DiskPartitionId, rel.TargetId AS MachineId, dp.Type AS DiskPartitionType
+    FROM TBL_DiskPartition AS dp INNER JOIN TBL_DiskPartitionRelation AS rel ON rel.DiskPartitionId = dp.Identifier;
 -- VIEW_StorageLunList: each array volume connected to a machine (its LUN there), by the volume's UniqueId.
 CREATE VIEW VIEW_StorageLunList AS
     SELECT dvr.TargetId AS MachineId, dv.UniqueId, dv.Name AS DiskVolumeName, da.Name AS DiskArrayName

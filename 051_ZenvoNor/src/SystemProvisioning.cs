@@ -2816,7 +2816,7 @@ namespace ZenvoNor
         TEMPLATE = 0x44000000,  // unused combination of bits 30 and 26
         ThinPoolVolume = 0x42000000,  // unused combination of bits 30 and 25
         ThinProvisioning = 0x41000000,  // unused combination of bits 30 and 24
-        VMDatastore = 0x40800000,  // unused combination of bits 30 and 23
+        VMDatastore = DataStore,  // the VM providers' datastores are DataStore (VMFS)
         // 022 parts: other versions' spellings of members above
         _NONE_ = None,
         // 053 server: another version's datastore kinds (FileSystem and VMFileSystem respell DataStore and VMDatastore; VmfsExtended and VmIso on unused combinations of bits 28/22 and 30/21)

@@ -168,7 +168,7 @@ namespace ZenvoNor.UniversalConnector
         }
 
         /// <summary>
-        /// Virtual, VM hard-assigned and category groups list only their child groups and never machines.
+        /// General and category groups list only their child groups and never machines.
         /// Other groups list running machines first, then pool machines.
         /// </summary>
         protected override List<object> EnumerateUnderModel(Transaction session, object model)
@@ -181,8 +181,8 @@ namespace ZenvoNor.UniversalConnector
             if (GroupDao == null)
                 GroupDao = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerGroup>();
 
-            // 仮想グループ・VMハードアサイングループ・カテゴリ
-            if (group.Type == ServerGroupType.Virtual || group.Type == ServerGroupType.VmHardAssigned || group.Type == ServerGroupType.Category)
+            // 仮想グループ・VMハードアサイングループ・カテゴリ (this version's groups that hold groups: a general group holds its models)
+            if (group.Type == ServerGroupType.General || group.Type == ServerGroupType.Category)
             {
                 // 検索格納処理
                 GenerateGroupListInConsideringIsPortalTree(GroupDao, obj, GetUnderModelGroup(group));

@@ -500,9 +500,9 @@ namespace ZenvoNor.UniversalConnector
             {
                 if (TALTANORNode.IsGroupOrResourceNode(taltanorNode))
                 {
-                    // Leaves are non-group resources and groups with no children. Only these start
-                    // a walk up to their ancestors. Groups with children are descended instead.
-                    if (!TALTANORNode.IsGroup(taltanorNode) || taltanorNode.ChildNodes.Count == 0)
+                    // Leaves are non-group resources and groups with no child groups (a model holds machines). Only
+                    // these start a walk up to their ancestors. Groups with child groups are descended instead.
+                    if (!TALTANORNode.IsGroup(taltanorNode) || !taltanorNode.ChildNodes.Exists(TALTANORNode.IsGroup))
                     {
                         SetTopologyByBaseId(taltanorNode.Identifier, ObjectDirection.OUT);
                         continue;
@@ -924,7 +924,8 @@ namespace ZenvoNor.UniversalConnector
                     {
                         opeNode.ChildNodeAdd(linkedNode);
                     }
-                    if (Guid.Empty.Equals(taltanorNode.ParentId))
+                    // A group that is no group's child (a model, on a level of its own) stands in the list too.
+                    if (Guid.Empty.Equals(taltanorNode.ParentId) || !opeNode.IsGroup)
                     {
                         // 親がいないと、トポロジーの構築が途中に終了するため
                         // 親グループがいない場合、自リストに設定する

@@ -74,7 +74,8 @@ namespace ZenvoNor.UniversalConnector
         {
             get
             {
-                return (this.TopologyNodeType == IntegratedTopologyNodeType.ResourcePool) ||
+                return (this.TopologyNodeType == IntegratedTopologyNodeType.OperationGroup) ||
+                (this.TopologyNodeType == IntegratedTopologyNodeType.ResourcePool) ||
                 (this.TopologyNodeType == IntegratedTopologyNodeType.Chassis) ||
                 (this.TopologyNodeType == IntegratedTopologyNodeType.VirtualFolder) ||
                 (this.TopologyNodeType == IntegratedTopologyNodeType.LparGroup);

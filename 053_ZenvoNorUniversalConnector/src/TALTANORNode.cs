@@ -856,6 +856,13 @@ namespace ZenvoNor.UniversalConnector
 
             switch (node.NodeType)
             {
+                case NodeType.Unitary:
+                case NodeType.Blade:
+                case NodeType.Partition:
+                case NodeType.VMwareVM:
+                case NodeType.XenVM:
+                case NodeType.HyperVVM:
+                case NodeType.KvmVM:
                 case NodeType.RackServer:
                 case NodeType.BladeServer:
                 case NodeType.TowerServer:
@@ -903,6 +910,9 @@ namespace ZenvoNor.UniversalConnector
             {
                 case NodeType.CategoryGroup:
                 case NodeType.OperationGroup:
+                case NodeType.VMModelGroup:
+                case NodeType.VMSModelGroup:
+                case NodeType.PhysicalModelGroup:
                 case NodeType.Standard:
                 case NodeType.LogicalGroup:
                 case NodeType.ServerPool:
@@ -931,6 +941,9 @@ namespace ZenvoNor.UniversalConnector
             {
                 case NodeType.CategoryGroup:
                 case NodeType.OperationGroup:
+                case NodeType.VMModelGroup:
+                case NodeType.VMSModelGroup:
+                case NodeType.PhysicalModelGroup:
                 case NodeType.Standard:
                 case NodeType.LogicalGroup:
                 case NodeType.NoLicense_Unlimited:
@@ -952,6 +965,10 @@ namespace ZenvoNor.UniversalConnector
 
             switch (node.NodeType)
             {
+                case NodeType.VMwareVM:
+                case NodeType.XenVM:
+                case NodeType.HyperVVM:
+                case NodeType.KvmVM:
                 case NodeType.VirtualMachine:
                 case NodeType.AzureVM:
                 case NodeType.AWSVM:
@@ -989,6 +1006,9 @@ namespace ZenvoNor.UniversalConnector
 
             switch (node.NodeType)
             {
+                case NodeType.Unitary:
+                case NodeType.Blade:
+                case NodeType.Partition:
                 case NodeType.RackServer:
                 case NodeType.BladeServer:
                 case NodeType.TowerServer:
@@ -1856,6 +1876,16 @@ namespace ZenvoNor.UniversalConnector
                     break;
                 case ServerGroupType.General:
                     type = NodeType.OperationGroup;
+                    break;
+                // this version's models, as the console's tree reads them (TreeProviderManager)
+                case ServerGroupType.VM:
+                    type = NodeType.VMModelGroup;
+                    break;
+                case ServerGroupType.VMServer:
+                    type = NodeType.VMSModelGroup;
+                    break;
+                case ServerGroupType.Physical:
+                    type = NodeType.PhysicalModelGroup;
                     break;
                 default:
                     type = NodeType.Unknown;

@@ -39,6 +39,15 @@ namespace ZenvoNor.UniversalConnector
                     return IntegratedTopologyNodeType.Category;
                 case NodeType.OperationGroup:
                     return IntegratedTopologyNodeType.OperationGroup;
+                case NodeType.VMModelGroup:
+                case NodeType.VMSModelGroup:
+                case NodeType.PhysicalModelGroup:
+                    return IntegratedTopologyNodeType.Model;
+                // this version's physical machines, which the group walk starts from (FindAllMachineNode)
+                case NodeType.Unitary:
+                case NodeType.Blade:
+                case NodeType.Partition:
+                    return IntegratedTopologyNodeType.Machine;
 
                 case NodeType.BladeServer:
                     return IntegratedTopologyNodeType.Blade;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
@@ -48,6 +49,58 @@ namespace ZenvoNor.Tests.UniversalConnector
 
             Assert.Equal("topology-test", popupName);
             Assert.True(nodes > 0);
+        }
+
+        // 70.2: a general group's and its category's topology hold the group, its model and the machine running in the
+        // model (the group tree listed a general group's machines, which run in its models, and named no model's node).
+        [Fact]
+        public void AGroupsTopologyHoldsItsModelAndMachines()
+        {
+            global::ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            string n = Guid.NewGuid().ToString("N").Substring(0, 6);
+            var category = new global::ZenvoNor.Model.ServerGroup { Name = "tpc-" + n, Type = ServerGroupType.Category };
+            var general = new global::ZenvoNor.Model.ServerGroup { Name = "tpg-" + n, Type = ServerGroupType.General };
+            var model = new global::ZenvoNor.Model.ServerGroup { Name = "tpm-" + n, Type = ServerGroupType.Physical };
+            var machine = new global::ZenvoNor.Model.Machine { Name = "tph-" + n, Type = MachineType.Unitary, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                var groups = tx.GetDao<Dao.ServerGroup>();
+                groups.Create(category);
+                general.ParentGroupId = category.Identifier;
+                groups.Create(general);
+                model.ParentGroupId = general.Identifier;
+                groups.Create(model);
+                var machines = tx.GetDao<Dao.Machine>();
+                machines.Create(machine);
+                var host = new global::ZenvoNor.Model.ServerDefinition { HostName = machine.Name, OwnerGroupId = general.Identifier };
+                tx.GetDao<Dao.ServerDefinition>().Create(host);
+                machines.ToRunning(machines.Read(machine.Identifier), model, host);
+                tx.Commit();
+            }
+            try
+            {
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    foreach (var top in new[] { category, general })
+                    {
+                        var names = new System.Collections.Generic.List<string>();
+                        Action<System.Collections.Generic.IEnumerable<global::ZenvoNor.UniversalConnector.IntegratedTopologyNode>> walk = null;
+                        walk = list => { foreach (var node in list) { names.Add((int)node.TopologyNodeType + ":" + node.Name); walk(node.ChildNodes ?? new System.Collections.Generic.List<global::ZenvoNor.UniversalConnector.IntegratedTopologyNode>()); } };
+                        walk(client.GetIntegratedTopology(top.Identifier, IntegratedTopologyNodeType.OperationGroup).TopologyNodes);
+                        Assert.True(names.Contains((int)IntegratedTopologyNodeType.OperationGroup + ":" + general.Name) && names.Contains((int)IntegratedTopologyNodeType.Model + ":" + model.Name)
+                            && names.Contains((int)IntegratedTopologyNodeType.Machine + ":" + machine.Name), string.Join(",", names));
+                    }
+                });
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<Dao.Machine>().Delete(machine);
+                    tx.Commit();
+                }
+                ConnectorContractTests.DeleteGroupTree(category.Identifier);
+            }
         }
     }
 }

@@ -309,13 +309,36 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
         }
 
-        // 76.4: a VM server's datastores are listed by their partitions' type (the view had no such column).
+        // 76.4: a VM server's datastore is read as the console reads it, with the running VMs whose disks are on it (the
+        // view had no partition type and related partitions to controllers; a datastore needed another version's type).
         [Fact]
-        public void MachinesAreListedByAPartitionsType()
+        public void AVmServersDatastoreIsReadWithItsVms()
         {
+            M.Machine server = Machine(MachineType.VMServer | MachineType.VMware);
+            M.Machine vm = Machine(MachineType.VirtualMachine | MachineType.VMware);
+            var datastore = new M.DiskPartition { Name = "sds-" + n, Type = DiskType.VMFS, Capacity = 200 };
+            var disk = new M.DiskPartition { Name = "sdk-" + n, Type = DiskType.Vmdk };
             using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
-                Assert.Empty(tx.GetDao<Dao.Machine>().Enumerate(new M.DiskPartition { Identifier = Guid.NewGuid() }, DiskType.DataStore));
+                vm.RunningStatus = RunningStatus.On;
+                tx.GetDao<Dao.Machine>().Update(vm);
+                var partitions = tx.GetDao<Dao.DiskPartition>();
+                partitions.Create(datastore);
+                partitions.Create(disk);
+                tx.GetDao<Dao.DiskPartitionRelation>().Create(new M.DiskPartitionRelation(datastore.Identifier, server.Identifier));
+                tx.GetDao<Dao.DiskPartitionRelation>().Create(new M.DiskPartitionRelation(disk.Identifier, vm.Identifier));
+                partitions.Connect(disk, new[] { datastore });
+                tx.Commit();
+            }
+            var detail = default(ZenvoNor.UniversalConnector.DatastoreDetail);
+            ConnectorContractTests.WithAdmin(client => detail = client.QueryDatastoreDetail(Guid.Empty, datastore.Identifier));
+            Assert.Equal(datastore.Name, detail.Datastore.Name);
+            Assert.Equal(1, detail.VMCount);
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.DiskPartition>().Delete(disk);
+                tx.GetDao<Dao.DiskPartition>().Delete(datastore);
+                tx.Commit();
             }
         }
 
