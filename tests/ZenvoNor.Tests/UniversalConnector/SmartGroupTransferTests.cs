@@ -105,5 +105,64 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
             Assert.Equal(new[] { inside.Identifier }, members);
         }
+
+        // 72.4: a smart group the console places under a rack or under a VM manager (by its id) lists the matching machines
+        // in the rack or managed by the manager (the rack's and the manager's place conditions had no class).
+        [Fact]
+        public void ASmartGroupUnderARackOrAManagerListsItsMatchingMachines()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var rack = new PhysicalGroup { Name = "sgr-" + tag, Type = PhysicalGroupType.Rack };
+            var manager = new Manager { Type = ManagerType.VirtualCenter, HostName = "sgv-" + tag };
+            Machine inRack = new Machine { Name = "sgr1-" + tag, Type = MachineType.Unitary, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
+            Machine managed = new Machine { Name = "sgr2-" + tag, Type = MachineType.VirtualMachine | MachineType.VMware, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
+            var groups = new System.Collections.Generic.List<PhysicalGroup>();
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                var machines = tx.GetDao<Dao.Machine>();
+                machines.Create(inRack);
+                machines.Create(managed);
+                tx.GetDao<Dao.PhysicalGroup>().Create(rack);
+                machines.Connect(rack, new[] { inRack });
+                tx.GetDao<Dao.Manager>().Create(manager);
+                machines.Connect(manager, managed, managed.Name);
+                tx.Commit();
+            }
+            var members = new System.Collections.Generic.List<string>();
+            try
+            {
+                var parents = new[] { rack.Identifier, manager.Identifier };
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    foreach (Guid parent in parents)
+                    {
+                        var smartGroup = new PhysicalGroup { Name = "sgs-" + parent.ToString("N").Substring(0, 6), Type = PhysicalGroupType.SmartGroup, ManagedStatus = ManagedStatus.Managed, NodeType = NodeType.SmartGroup, NodeCapability = NodeCapability.ModifySupported };
+                        var condition = new SmartGroupCondition { JoinType = ConditionJoinType.And, ConditionList = new System.Collections.Generic.List<SmartGroupCondition> {
+                            new SmartGroupCondition { JoinType = ConditionJoinType.None, TargetType = ConditionTargetType.MachineName, FormulaType = ConditionFormulaType.BeginWith, FormulaValue = "sgr" } } };
+                        client.CreateSmartGroup(parent, smartGroup, condition);
+                    }
+                });
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    groups.AddRange(parents.Select(parent => tx.GetDao<Dao.PhysicalGroup>().Enumerate().Single(g => g.Name == "sgs-" + parent.ToString("N").Substring(0, 6))));
+                }
+                ConnectorContractTests.WithAdmin(client => members.AddRange(groups.Select(g =>
+                    string.Join(",", client.EnumerateMachineDetailBySmartGroupIdAndManagedStatus(g.Identifier, ManagedStatus.Managed).Select(detail => detail.Machine.Name)))));
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    foreach (PhysicalGroup g in groups)
+                        tx.GetDao<Dao.PhysicalGroup>().Delete(g);
+                    tx.GetDao<Dao.PhysicalGroup>().Delete(rack);
+                    tx.GetDao<Dao.Manager>().Delete(manager);
+                    tx.GetDao<Dao.Machine>().Delete(inRack);
+                    tx.GetDao<Dao.Machine>().Delete(managed);
+                    tx.Commit();
+                }
+            }
+            Assert.Equal(new[] { inRack.Name, managed.Name }, members);
+        }
     }
 }
