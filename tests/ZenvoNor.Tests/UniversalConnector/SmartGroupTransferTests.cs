@@ -132,19 +132,20 @@ namespace ZenvoNor.Tests.UniversalConnector
             try
             {
                 var parents = new[] { rack.Identifier, manager.Identifier };
+                string[] names = parents.Select(parent => "sgs-" + parent.ToString("N").Substring(0, 6)).ToArray();
                 ConnectorContractTests.WithAdmin(client =>
                 {
-                    foreach (Guid parent in parents)
+                    for (int i = 0; i < parents.Length; i++)
                     {
-                        var smartGroup = new PhysicalGroup { Name = "sgs-" + parent.ToString("N").Substring(0, 6), Type = PhysicalGroupType.SmartGroup, ManagedStatus = ManagedStatus.Managed, NodeType = NodeType.SmartGroup, NodeCapability = NodeCapability.ModifySupported };
+                        var smartGroup = new PhysicalGroup { Name = names[i], Type = PhysicalGroupType.SmartGroup, ManagedStatus = ManagedStatus.Managed, NodeType = NodeType.SmartGroup, NodeCapability = NodeCapability.ModifySupported };
                         var condition = new SmartGroupCondition { JoinType = ConditionJoinType.And, ConditionList = new System.Collections.Generic.List<SmartGroupCondition> {
                             new SmartGroupCondition { JoinType = ConditionJoinType.None, TargetType = ConditionTargetType.MachineName, FormulaType = ConditionFormulaType.BeginWith, FormulaValue = "sgr" } } };
-                        client.CreateSmartGroup(parent, smartGroup, condition);
+                        client.CreateSmartGroup(parents[i], smartGroup, condition);
                     }
                 });
                 using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
-                    groups.AddRange(parents.Select(parent => tx.GetDao<Dao.PhysicalGroup>().Enumerate().Single(g => g.Name == "sgs-" + parent.ToString("N").Substring(0, 6))));
+                    groups.AddRange(names.Select(name => tx.GetDao<Dao.PhysicalGroup>().Enumerate().Single(g => g.Name == name)));
                 }
                 ConnectorContractTests.WithAdmin(client => members.AddRange(groups.Select(g =>
                     string.Join(",", client.EnumerateMachineDetailBySmartGroupIdAndManagedStatus(g.Identifier, ManagedStatus.Managed).Select(detail => detail.Machine.Name)))));
