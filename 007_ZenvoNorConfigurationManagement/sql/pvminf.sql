@@ -1267,6 +1267,15 @@ CREATE TABLE TBL_PhysicalGroup (
     LastUpdateDate timestamp
 );
 
+-- The resource top (this tree's own row, as the product's installer would write it): the physical group of
+-- NodeType 6 (MachineGroupTop) below which 007's resource paths start (TBL_PhysicalGroupTableAdapter
+-- GetDataBySmartGroupPath, ScalarGroupIdByPath) and which SmartGroupDetailBase.GetRealMachineTopId finds,
+-- and the dummy id of the Resource view's top that FixedDummyId reads (ResourceMachineTopDummyId).
+INSERT INTO TBL_PhysicalGroup (Identifier, Name, Type, ManagedStatus, SubstanceFlag, NodeType, NodeCapability) VALUES
+    ('00000000-0000-0000-0000-0000000000b1', 'Machine', 0, 2, true, 6, 0);
+INSERT INTO TBL_GeneralParameter (ParameterKey, Value) VALUES
+    ('ResourceMachineTopDummyId', '00000000-0000-0000-0000-0000000000b2');
+
 CREATE TABLE TBL_PhysicalGroupRelation (
     TargetId uuid,
     PhysicalGroupId uuid,

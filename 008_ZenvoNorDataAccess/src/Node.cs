@@ -881,15 +881,15 @@ namespace ZenvoNor.DataAccess
             PhysicalGroupDao dao = session.GetDao<PhysicalGroupDao>();
             List<Model.PhysicalGroup> top = new List<Model.PhysicalGroup>(dao.EnumerateTop());
 
-            if (top.Count == 1 && top[0].NodeType == NodeType.TenantManager)
+            // The resource top (MachineGroupTop) stands for its child groups beside the other top groups.
+            Model.PhysicalGroup root = top.Find(g => g.NodeType == NodeType.MachineGroupTop);
+            if (root != null)
             {
                 // テナント管理サーバ直下の物理グループを展開
-                machineGroupTops = dao.Enumerate(top[0], Dependency.Direct);
+                top.Remove(root);
+                top.InsertRange(0, dao.Enumerate(root, Dependency.Direct));
             }
-            else
-            {
-                machineGroupTops = dao.EnumerateTop();
-            }
+            machineGroupTops = top;
 
             return machineGroupTops;
         }

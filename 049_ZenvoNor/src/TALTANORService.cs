@@ -632,11 +632,6 @@ namespace ZenvoNor {
         Management = 1719,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Platform = 1720,
-        // 053 server pieces: another version's members (aliases are other spellings of the built ones)
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Normal = 2318,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        UserDefined = 2319,
         // 022 parts: members of another version
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Cluster = 2962,

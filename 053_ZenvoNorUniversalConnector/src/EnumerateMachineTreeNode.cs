@@ -54,17 +54,15 @@ namespace ZenvoNor.UniversalConnector
             // リソースルートの直下にリソースプールサーバが設定されている場合は
             // リソースプールサーバ配下のグループが上記データに含まれていないため
             // プール機器にぶら下がるグループのデータを絞り込む
-            if (physicalTopGroupList.Count == 1 && physicalTopGroupList[0].NodeType == NodeType.PublicPoolRoot)
+            // The resource top (MachineGroupTop) stands for its child groups beside the other top groups.
+            foreach (var f in physicalTopGroupList)
             {
-                // グループ検索をプール機器で絞り込む
-                foreach (var f in PhysicalDao.Enumerate(physicalTopGroupList[0]))
+                if (f.NodeType == NodeType.MachineGroupTop)
                 {
-                    obj.Add(f);
+                    // グループ検索をプール機器で絞り込む
+                    obj.AddRange(PhysicalDao.Enumerate(f));
                 }
-            }
-            else
-            {
-                foreach (var f in physicalTopGroupList)
+                else
                 {
                     obj.Add(f);
                 }

@@ -437,15 +437,15 @@ namespace ZenvoNor.UniversalConnector {
 
             // 物理グループ
             if (parentDetail.GroupType == GroupTypeForSmartGroup.PhysicalGroup) { 
-                // A physical group is allowed as a parent only when it is a normal or user-defined
+                // A physical group is allowed as a parent only when it is a rack or a user-defined
                 // group.
                 var dao = session.GetDao<PhysicalGroup>();
                 var wkPhysicalGroup = dao.Read(parentDetail.GroupId);
                 
                 // スマートグループからみて、親のグループ(物理グループ)のタイプをチェック
                 // 物理、ユーザー定義以外はエラー
-                if (wkPhysicalGroup.Type != PhysicalGroupType.Normal &&
-                    wkPhysicalGroup.Type != PhysicalGroupType.UserDefined)
+                if (wkPhysicalGroup.Type != PhysicalGroupType.Rack &&
+                    wkPhysicalGroup.Type != PhysicalGroupType.UserSetting)
                 {
                     
                     // 指定されたグループが見つからない。

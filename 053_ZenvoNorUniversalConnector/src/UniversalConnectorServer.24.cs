@@ -236,8 +236,8 @@ namespace ZenvoNor.UniversalConnector
                             parentTargetPhysicalGroup = GetMachineGroupTop(session);
                         }
 
-                        // The chosen parent may be null when the destination is empty and the top
-                        // holds no single execute group; in that case the group is only
+                        // The chosen parent may be null when the destination is empty and the CMDB
+                        // holds no resource top; in that case the group is only
                         // disconnected, which leaves it at the top.
                         Logger.DebugLogging(DLevel.INFO, (parentTargetPhysicalGroup == null ? "null" : parentTargetPhysicalGroup.Name));
 
@@ -509,8 +509,7 @@ namespace ZenvoNor.UniversalConnector
                 }
                 else
                 {
-                    // When the tree's only top node is an execute group, that group's children
-                    // count as the top level.
+                    // The resource top's children count as the top level.
                     groupList = EnumerateMachineGroupTop(session);
                 }
 
@@ -547,24 +546,23 @@ namespace ZenvoNor.UniversalConnector
             #region ReadMode·êÌÌPhysicalGroupð¼Ìæ¾Î»
             List<PhysicalGroup> groupList = new List<PhysicalGroup>(dao.EnumerateTop());
 
-            // One execute group alone at the top is treated as the real root; with two or more top
-            // nodes, or a top node of another kind, the actual top list is used.
-            if (groupList.Count == 1 && groupList[0].NodeType == NodeType.ExecuteGroup)
+            // The resource top (MachineGroupTop) stands for its child groups; the other top groups
+            // (the providers' datacenters) stand beside them.
+            PhysicalGroup top = groupList.Find(g => g.NodeType == NodeType.MachineGroupTop);
+            if (top != null)
             {
-                list = dao.Enumerate(groupList[0], Dependency.None);
+                groupList.Remove(top);
+                groupList.InsertRange(0, dao.Enumerate(top, Dependency.None));
             }
-            else
-            {
-                list = dao.EnumerateTop();
-            }
+            list = groupList;
             #endregion
 
             return list;
         }
 
         /// <summary>
-        /// Returns that single execute root or null; null means groups moved to the top hang
-        /// directly under the tree root.
+        /// Returns the resource top (MachineGroupTop) or null; null means groups moved to the top
+        /// hang directly under the tree root.
         /// </summary>
         private PhysicalGroup GetMachineGroupTop(Transaction session)
         {
@@ -575,10 +573,7 @@ namespace ZenvoNor.UniversalConnector
 
             PhysicalGroup pg = null;
 
-            if (groupList.Count == 1 && groupList[0].NodeType == NodeType.ExecuteGroup)
-            {
-                pg = groupList[0];
-            }
+            pg = groupList.Find(g => g.NodeType == NodeType.MachineGroupTop);
             #endregion
 
             return pg;

@@ -164,9 +164,13 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             // 物理グループのトップのIDを取得する
             foreach (ZenvoNor.Model.PhysicalGroup topPGroup in pDao.EnumerateTop())
             {
+                // Datacenters and smart groups are top groups too; the resource top is the MachineGroupTop.
+                if (topPGroup.NodeType != NodeType.MachineGroupTop)
+                {
+                    continue;
+                }
                 // トップノードが存在した場合
                 retGroupId = topPGroup.Identifier;
-                // Only the first top group is used; any further top groups are ignored.
                 break;
             }
             return retGroupId;

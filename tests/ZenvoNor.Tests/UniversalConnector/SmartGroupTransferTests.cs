@@ -165,5 +165,51 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
             Assert.Equal(new[] { inRack.Name, managed.Name }, members);
         }
+
+        // 76.7: the Resource view's smart groups are found by their path, at the top and under a rack the console adds at
+        // the Machine node (the paths start below the resource top, which the CMDB lacked), and the machine tree lists
+        // that rack at its top.
+        [Fact]
+        public void AResourceViewSmartGroupIsShownExportedAndDeletedByItsPath()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8), file = Path.Combine(Path.GetTempPath(), "sgp-" + tag + ".xml");
+            var rack = new PhysicalGroup { Name = "sgk-" + tag, Type = PhysicalGroupType.Rack, ManagedStatus = ManagedStatus.Managed };
+            string[] paths = { "resource:/sgp-" + tag, "resource:/" + rack.Name + "/sgq-" + tag };
+            string[][] shown = null;
+            string exported = null;
+            Exception[] after = null;
+            global::ZenvoNor.UniversalConnector.TALTANORNode[] top = null;
+            try
+            {
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    client.CreateResource(rack, Guid.Empty, Guid.Empty);
+                    top = client.EnumerateTreeNode(NodeType.MachineGroupTop);
+                    foreach (string path in paths)
+                        client.CreateSmartGroupEx(path, "", "MachineName", "BeginWith", new[] { "sgp" });
+                    shown = new[] { "resource:/", "resource:/" + rack.Name }.Select(parent => client.EnumerateSmartGroup(parent).Select(d => d.Group.Name).ToArray()).ToArray();
+                    client.ExportSmartGroup(file, paths[1]);
+                    exported = File.ReadAllText(file);
+                    foreach (string path in paths)
+                        client.DeleteSmartGroupEx(path, false);
+                    after = paths.Select(path => Record.Exception(() => client.EnumerateSmartGroup(path))).ToArray();
+                });
+            }
+            finally
+            {
+                File.Delete(file);
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    foreach (PhysicalGroup g in tx.GetDao<Dao.PhysicalGroup>().Enumerate().Where(g => g.Name.EndsWith(tag)).ToList())
+                        tx.GetDao<Dao.PhysicalGroup>().Delete(g);
+                    tx.Commit();
+                }
+            }
+            Assert.Contains(top, node => node.Name == rack.Name);
+            Assert.Contains("sgp-" + tag, shown[0]);
+            Assert.Equal(new[] { "sgq-" + tag }, shown[1]);
+            Assert.Contains("<Name>sgq-" + tag + "</Name>", exported);
+            Assert.All(after, gone => Assert.Equal(global::ZenvoNor.UniversalConnector.Resource.ArgumentExceptionMessageGroupNotFound, Assert.IsType<System.ServiceModel.FaultException<ArgumentException>>(gone).Detail.Message));
+        }
     }
 }
