@@ -876,8 +876,6 @@ namespace ZenvoNor.DataAccess
 
         private static IEnumerable<Model.PhysicalGroup> EnumerateMachineGroupTop(Transaction session)
         {
-            IEnumerable<Model.PhysicalGroup> machineGroupTops = null;
-
             PhysicalGroupDao dao = session.GetDao<PhysicalGroupDao>();
             List<Model.PhysicalGroup> top = new List<Model.PhysicalGroup>(dao.EnumerateTop());
 
@@ -885,13 +883,11 @@ namespace ZenvoNor.DataAccess
             Model.PhysicalGroup root = top.Find(g => g.NodeType == NodeType.MachineGroupTop);
             if (root != null)
             {
-                // テナント管理サーバ直下の物理グループを展開
                 top.Remove(root);
                 top.InsertRange(0, dao.Enumerate(root, Dependency.Direct));
             }
-            machineGroupTops = top;
 
-            return machineGroupTops;
+            return top;
         }
 
         private static string GetMachineName(Model.Machine machine)

@@ -51,15 +51,11 @@ namespace ZenvoNor.UniversalConnector
             List<object> obj = new List<object>();
             List<PhysicalGroup> physicalTopGroupList = new List<PhysicalGroup>(PhysicalDao.EnumerateTop());
 
-            // リソースルートの直下にリソースプールサーバが設定されている場合は
-            // リソースプールサーバ配下のグループが上記データに含まれていないため
-            // プール機器にぶら下がるグループのデータを絞り込む
             // The resource top (MachineGroupTop) stands for its child groups beside the other top groups.
             foreach (var f in physicalTopGroupList)
             {
                 if (f.NodeType == NodeType.MachineGroupTop)
                 {
-                    // グループ検索をプール機器で絞り込む
                     obj.AddRange(PhysicalDao.Enumerate(f));
                 }
                 else

@@ -539,8 +539,6 @@ namespace ZenvoNor.UniversalConnector
         #region ResourceView EnumerateMachineGroupTop
         private IEnumerable<PhysicalGroup> EnumerateMachineGroupTop(Transaction session)
         {
-            IEnumerable<PhysicalGroup> list = null;
-
             PhysicalGroupDao dao = session.GetDao<PhysicalGroupDao>();
 
             #region ReadMode·êÌÌPhysicalGroupð¼Ìæ¾Î»
@@ -554,10 +552,9 @@ namespace ZenvoNor.UniversalConnector
                 groupList.Remove(top);
                 groupList.InsertRange(0, dao.Enumerate(top, Dependency.None));
             }
-            list = groupList;
             #endregion
 
-            return list;
+            return groupList;
         }
 
         /// <summary>
@@ -571,9 +568,7 @@ namespace ZenvoNor.UniversalConnector
             #region ReadMode·êÌÌPhysicalGroupð¼Ìæ¾Î»
             List<PhysicalGroup> groupList = new List<PhysicalGroup>(dao.EnumerateTop());
 
-            PhysicalGroup pg = null;
-
-            pg = groupList.Find(g => g.NodeType == NodeType.MachineGroupTop);
+            PhysicalGroup pg = groupList.Find(g => g.NodeType == NodeType.MachineGroupTop);
             #endregion
 
             return pg;
