@@ -251,8 +251,7 @@ namespace ZenvoNor
         DISTRIBUTED_VIRTUAL_SWITCH = DistributedVirtualSwitch,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Distributed_Virtual_Switch_based_on_Port_Group = 1210,
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        DvSwitch = 1211,
+        DvSwitch = DistributedVirtualSwitch, // 057 VMwareSwitch: a distributed switch of a vCenter
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Hardware = 1212,
         [System.Runtime.Serialization.EnumMemberAttribute()]

@@ -81,9 +81,9 @@ namespace ZenvoNor.UniversalConnector
                     ServerGroup serverGroup = null;
                     var isSpecialTenantProfile = false;
 
-                    // Tenant binding applies only to Special; any other pool type is saved as
-                    // Unspecified.
-                    if (this.sourceMachineProfile.ComputerSystemProfile.ResourcePoolType == ResourcePoolType.Special) {
+                    // Tenant binding applies only to a tenant's profile (this version's Tenant, which the shell
+                    // and the console send); any other pool type is saved as Shared.
+                    if (this.sourceMachineProfile.ComputerSystemProfile.ResourcePoolType == ResourcePoolType.Tenant) {
                         isSpecialTenantProfile = true;
                     }
 
@@ -108,7 +108,7 @@ namespace ZenvoNor.UniversalConnector
                     // Set parameter.
                     profile.ComputerSystemProfile.NamedFlag = true;
                     // a profile for every tenant is this version's Shared one (the shared named profiles 007 lists)
-                    profile.ComputerSystemProfile.ResourcePoolType = isSpecialTenantProfile ? ResourcePoolType.Special : ResourcePoolType.Shared;
+                    profile.ComputerSystemProfile.ResourcePoolType = isSpecialTenantProfile ? ResourcePoolType.Tenant : ResourcePoolType.Shared;
 
                     // Set custom property type.
                     if (profile.CustomSettingProfile != null) {

@@ -143,7 +143,7 @@ namespace ZenvoNor.UniversalConnector
             OsPassword,
             VM,
             // Kinds whose rule no file of the tree shows: StringChecke lets their text pass and GetMaxLength
-            // sets them no limit, rather than check them under a made-up rule.
+            // sets them no limit, rather than check them under a made-up rule (a ProfileName only has to be given).
             VtnName,
             ResourcePoolName,
             ProfileName,
@@ -186,6 +186,9 @@ namespace ZenvoNor.UniversalConnector
                 case StringCheckType.VM:
                     // the VM guest password check of HostUtility.cs: printable ASCII only
                     return value != null && IsFreeString(value, @"[^ -~]");
+                case StringCheckType.ProfileName:
+                    // a profile has a name (CheckProfileName's message names the empty one); no file gives a length
+                    return !string.IsNullOrEmpty(value);
                 default:
                     return true;
             }

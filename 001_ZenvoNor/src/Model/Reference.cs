@@ -829,15 +829,14 @@ namespace ZenvoNor.Model {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="OsServiceProfile", Namespace="http://schemas.datacontract.org/2004/07/ZenvoNor.Model")]
     public class OsServiceProfile : ZenvoNor.Model.ModelBase {
-        private System.Guid ElementIdField;
-
+        // The element's id is its Identifier (the row's key, which the reader sets), as in OsCustomSetting.
         [System.Runtime.Serialization.DataMemberAttribute()]
         public override System.Guid ElementId {
             get {
-                return this.ElementIdField;
+                return this.IdentifierField;
             }
             set {
-                this.ElementIdField = value;
+                this.IdentifierField = value;
             }
         }
 

@@ -1760,6 +1760,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                     foreach (ZenvoNor.Model.StorageProfile storageProfile in storageProfiledao.Enumerate(computerSystemProfile))
                     {
+                        // this version's disks of a named profile (the shell's and the console's system and extended disks)
+                        if (storageProfile.Type == StorageType.SystemDisk || storageProfile.Type == StorageType.ExtendedDisk)
+                        {
+                            returnMachineProfile.StorageProfiles.Add(storageProfile);
+                        }
                         if (!rdmMode && storageProfile.Type == StorageType.Lun)
                         {
                             ZenvoNor.Model.StorageProfile tmpStorageProfile = new ZenvoNor.Model.StorageProfile();

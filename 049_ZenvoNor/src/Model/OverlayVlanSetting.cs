@@ -21,15 +21,14 @@ namespace ZenvoNor.Model
     [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
     public partial class OverlayVlanSetting : ModelBase
     {
-        private System.Guid ElementIdField;
-
+        // The element's id is its Identifier (the row's key, which the reader sets).
         [System.Runtime.Serialization.DataMemberAttribute()]
         public override System.Guid ElementId {
             get {
-                return this.ElementIdField;
+                return this.Identifier;
             }
             set {
-                this.ElementIdField = value;
+                this.Identifier = value;
             }
         }
 

@@ -357,15 +357,15 @@ namespace ZenvoNor.WebConnector.Logics
 				var dao = tran.GetDao<imcdb.MachineProfile>();
 				dao.ExtendedParameterFlag = false;
 
-				var group = tran.GetDao<imcdb.ServerGroup>().GetOwner(host);
-				var r = dao.GetMachineProfile(host.ToCmdbModel(), group).ToUcModel();
+				// A VM server that runs on no host (as the VM providers leave one) has no profile stored: the placeholder.
+				var r = host == null ? null : dao.GetMachineProfile(host.ToCmdbModel(), tran.GetDao<imcdb.ServerGroup>().GetOwner(host)).ToUcModel();
 				if (r == null)
 				{
 					r = new MachineProfile()
 					{
 						ComputerSystemProfile = new ComputerSystemProfile()
 						{
-							SourceName = host.HostName,
+							SourceName = host == null ? null : host.HostName,
 							Source = ProfileSource.Host,
 						},
 					};
@@ -608,14 +608,14 @@ namespace ZenvoNor.WebConnector.Logics
 
 				// When no profile is stored, a placeholder with source Host, named after the host,
 				// is returned instead of null.
-				var r = dao.GetCustomProfile(host.ToCmdbModel()).ToUcModel();
+				var r = host == null ? null : dao.GetCustomProfile(host.ToCmdbModel()).ToUcModel();
 				if (r == null)
 				{
 					r = new CustomProfile()
 					{
 						OsCustomSetting = new OsCustomSetting()
 						{
-							SourceName = host.HostName,
+							SourceName = host == null ? null : host.HostName,
 							Source = ProfileSource.Host,
 						}
 					};
@@ -627,7 +627,7 @@ namespace ZenvoNor.WebConnector.Logics
 
 		public IEnumerable<IpAddressDefinition> GetIPAddressDefinitions(ServerDefinition host)
 		{
-			return Client.EnumerateIPAddressDefinitionByServerDefinitionId(host.Identifier);
+			return host == null ? new IpAddressDefinition[0] : Client.EnumerateIPAddressDefinitionByServerDefinitionId(host.Identifier);
 		}
 
 		public void SetMachineProfile(ServerDefinition host, MachineProfile machineProfile)

@@ -361,6 +361,27 @@ namespace ZenvoNor.Tests.Shell
             Assert.NotNull(stored);
         }
 
+        // 82.1: deleting a Windows host profile's OS services leaves every account's system-wide role (each service's
+        // delete removed the role links of the empty target, so the shell's next command had no administrator authority).
+        [Fact]
+        public void DeletingAHostProfilesOsServicesLeavesTheAccountsRoles()
+        {
+            string name = "shell-os" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string[] outputs;
+            try
+            {
+                outputs = RunShellLines("shell-os", "hostprofile create " + name + " windows -osservice svc1 svc2",
+                    "hostprofile create " + name + " windows -delete osservice", "show group /");
+            }
+            finally
+            {
+                Remove(ShellUserName, "shell-os", null);
+                global::ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.DeleteNamedProfiles(name);
+            }
+
+            Assert.All(outputs, o => Assert.StartsWith("Exit 0:", o));
+        }
+
         // change-passwd reads the user's password from the connector, which hands it only to the shell's system account.
         [Fact]
         public void ChangePasswdChangesAUsersPassword()

@@ -34,6 +34,27 @@ namespace ZenvoNor.Tests.UniversalConnector
             ConnectorContractTests.DeleteNamedProfiles("gph-" + name, "gpr-" + name);
         }
 
+        // 82.5, 82.6: a named machine profile is read back with its system and extended disks, as the shell and the
+        // console store them (only other versions' Disk and Lun were); one without a name is refused.
+        [Fact]
+        public void ANamedMachineProfileKeepsItsDisksAndNeedsAName()
+        {
+            M.MachineProfile read = null;
+            Exception nameless = null;
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                var profile = new M.MachineProfile { ComputerSystemProfile = new M.ComputerSystemProfile { ProfileName = "gpd-" + name }, CpuProfile = new M.ResourceAllocationBase { VirtualQuantity = 2 } };
+                profile.StorageProfiles.Add(new M.StorageProfile { Type = StorageType.SystemDisk, DiskType = DiskType.Thin, Size = 30 });
+                profile.StorageProfiles.Add(new M.StorageProfile { Type = StorageType.ExtendedDisk, DiskType = DiskType.Thick, Size = 40 });
+                read = client.CreateNamedMachineProfile(profile);
+                client.DeleteNamedMachineProfile(new[] { read.ComputerSystemProfile.Identifier });
+                profile.ComputerSystemProfile.ProfileName = "";
+                nameless = Record.Exception(() => client.CreateNamedMachineProfile(profile));
+            });
+            Assert.Equal(new[] { 30, 40 }, read.StorageProfiles.OrderBy(s => s.Type).Select(s => s.Size));
+            Assert.IsAssignableFrom<System.ServiceModel.FaultException>(nameless);
+        }
+
         private static M.MachineProfile ReadBackMachineProfile(M.ServerGroup group, ProfileSource source)
         {
             M.MachineProfile read = null;

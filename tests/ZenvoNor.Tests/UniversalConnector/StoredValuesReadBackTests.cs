@@ -94,6 +94,27 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
         }
 
+        // 82.3: a distributed switch as the VMware provider stores it lists its private VLANs (its type had a value of its own).
+        [Fact]
+        public void ADistributedSwitchsPrivateVlansAreListed()
+        {
+            M.NetworkDevice dvs = Device(NetworkDeviceType.DvSwitch);
+            var vlan = new M.PrivateVlan { Name = "pv3-" + n, NetworkDeviceId = dvs.Identifier, PrimaryId = 300, SecondaryId = 301, PrivateType = PrivateVlanType.Community };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.PrivateVlan>().Create(vlan);
+                tx.Commit();
+            }
+            M.PrivateVlan[] read = null;
+            ConnectorContractTests.WithAdmin(client => read = client.EnumeratePrivateVlanBydvSwitchId(dvs.Identifier));
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.PrivateVlan>().Delete(vlan);
+                tx.Commit();
+            }
+            Assert.Equal(301, read.Single().SecondaryId);
+        }
+
         // 77.2: export vm's and import vm's formats are read from the service's configuration folder (no file was there).
         [Fact]
         public void TheVmFormatsAreReadFromTheConfigurationFolder()

@@ -184,6 +184,38 @@ namespace ZenvoNor.Tests.UniversalConnector
             Assert.Contains(inside, p => p.OsCustomSetting.ProfileName == profile);
         }
 
+        // 82.4: so is a machine profile private to a tenant (it was stored as a shared one).
+        [Fact]
+        public void APrivateMachineProfileIsOfferedToItsTenantsGroupsOnly()
+        {
+            M.ServerGroup tenant = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "tvm-" + name, Type = ServerGroupType.Category, SubType = ServerGroupSubType.Organization, TenantId = "tvm-" + name };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(tenant);
+            M.ServerGroup inTenant = new M.ServerGroup { Identifier = Guid.NewGuid(), Name = "tvg", Type = ServerGroupType.General, ParentGroupId = tenant.Identifier, OperatingSystemType = OperatingSystemType.Linux };
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(inTenant);
+            string profile = "tvm-" + name;
+            M.MachineProfile[] outside = null, inside = null;
+            try
+            {
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    M.MachineProfile made = client.CreateNamedMachineProfile(new M.MachineProfile
+                    {
+                        ComputerSystemProfile = new M.ComputerSystemProfile { ProfileName = profile, ResourcePoolType = ResourcePoolType.Tenant, TenantId = tenant.TenantId },
+                        CpuProfile = new M.ResourceAllocationBase { VirtualQuantity = 2 },
+                    });
+                    outside = client.EnumerateAvailableMachineProfile(general.Identifier);
+                    inside = client.EnumerateAvailableMachineProfile(inTenant.Identifier);
+                    client.DeleteNamedMachineProfile(new[] { made.ComputerSystemProfile.Identifier });
+                });
+            }
+            finally
+            {
+                ConnectorContractTests.DeleteGroupTree(tenant.Identifier);
+            }
+            Assert.DoesNotContain(outside, p => p.ProfileName == profile);
+            Assert.Contains(inside, p => p.ProfileName == profile);
+        }
+
         // 61.9: the create-VM wizard's groups: the general groups holding a model of the type asked for (none were).
         [Fact]
         public void TheGroupsHoldingAModelOfATypeAreListed()

@@ -210,6 +210,40 @@ namespace ZenvoNor.Tests.WebConnector
             }
         }
 
+        // 82.2: so is a VM server in the vCenter's datacenter that runs on no host (a null host reached the profile reads: 500).
+        [Fact]
+        public void AVmServerOnNoHostIsAHostSystem()
+        {
+            using (var vc = new global::ZenvoNor.Tests.UniversalConnector.VirtualResourceTests.VCenter())
+            {
+                var free = new Machine { Name = "free-" + vc.Vms.Name, Type = MachineType.VMServer, PowerStatus = PowerStatus.On, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
+                var esx = new Manager { Type = ManagerType.Esx, HostName = free.Name };
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<Dao.Machine>().Create(free);
+                    esx.InstalledMachineId = free.Identifier;
+                    tx.GetDao<Dao.Machine>().Connect(vc.Datacenter, new[] { free });
+                    tx.GetDao<Dao.Manager>().Create(esx);
+                    tx.Commit();
+                }
+                try
+                {
+                    var list = fixture.Call("GET", "/Api/hostsystems");
+                    Assert.True(list.Item1 == HttpStatusCode.OK, list.Item2);
+                    Assert.Contains(free.Uuid.ToString(), list.Item2);
+                }
+                finally
+                {
+                    using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                    {
+                        tx.GetDao<Dao.Manager>().Delete(esx);
+                        tx.GetDao<Dao.Machine>().Delete(free);
+                        tx.Commit();
+                    }
+                }
+            }
+        }
+
         // A disk volume's and a storage pool's tags given in a PUT are stored (the request held no member) and read back.
         [Fact]
         public void VolumeAndPoolTagsPutAreReadBack()
