@@ -820,8 +820,8 @@ namespace ac_pvm
                    		colVMMachineDetail.Add(setVMMachineDetail);
                		}
 
-               		// A null result means either nothing needed changing or the call failed and
-               		// was logged. Either way no success or error list is written for the guests.
+               		// A null result means nothing needed changing, so no success or error list
+               		// is written for the guests. A failed call is logged and passed on.
                		maintenanceModeErrorList = SetMachineMaintenanceMode(proxy, colVMMachineDetail, isMainteMode);
 
                		if (maintenanceModeErrorList == null)
@@ -900,9 +900,8 @@ namespace ac_pvm
 	    Guid[] errorMachineGuidList)
 	{
 		Logger.TraceWriteLine(" [WriteMaintenanceModeOffErrorList]");
-	        // The loop runs once per failed Guid and, for each, clears the mark on every other
-	        // machine. With two or more failures, a failed machine gets cleared during another
-	        // Guid's pass.
+	        // The loop runs once per failed Guid and, for each, clears the mark on every machine
+	        // that is not in the failed list. Failed machines keep their mark.
 	        foreach (Guid errorMachineGuid in errorMachineGuidList)
         	{
             		foreach (MachineDetail machineDetail in machineDetailCollection)
@@ -911,7 +910,7 @@ namespace ac_pvm
                 		{
                    			Logger.TraceError(" \tMaintenanceMode Off Error : " + "(" + machineDetail.Machine.Name + ")");
                 		}
-                		else
+                		else if (Array.IndexOf(errorMachineGuidList, machineDetail.Machine.Identifier) < 0)
                 		{
                    			// Passing a null value is how the "OnExecute" mark is removed for a
                    			// machine.
@@ -927,8 +926,8 @@ namespace ac_pvm
 	{
 		Logger.TraceWriteLine(" [WriteMaintenanceModeOnErrorList]");
 
-		// The same nesting as the off case applies: with several failed Guids, failed machines can
-		// still be marked "ON" during another Guid's pass.
+		// The same nesting as the off case applies: only machines that did not fail and were not
+		// already On are marked "ON".
 		foreach (Guid errorMachineGuid in errorMachineGuidList)
 	        {
                foreach (MachineDetail machineDetail in machineDetailCollection)
@@ -937,7 +936,8 @@ namespace ac_pvm
                    {
                        Logger.TraceError(" \tMaintenanceMode On Error : " + "(" + machineDetail.Machine.Name + ")");
                    }
-                   else
+                   else if (Array.IndexOf(errorMachineGuidList, machineDetail.Machine.Identifier) < 0
+                            && ZenvoNor.MaintenanceStatus.On != machineDetail.Machine.MaintenanceStatus)
                    {
                        inifile.IniWriteValue(machineDetail.Machine.Name, "OnExecute", "ON");
                    }
@@ -1052,8 +1052,8 @@ namespace ac_pvm
                     }
                 }
 
-                // A null return here means there was nothing to update. Callers cannot tell this
-                // apart from a caught fault.
+                // A null return here means there was nothing to update. Caught faults are logged
+                // and passed on to the caller.
                 if (0 >= machineModeUpdateCandidateCollection.Count)
                 {
                     return null;
@@ -1082,22 +1082,27 @@ namespace ac_pvm
             catch (FaultException<ArgumentException> ae)
             {
                 Logger.TraceError(" \tCaught ArgumentException : " + ae.Message);
+                throw;
             }
             catch (FaultException<ExecuteException> ee)
             {
                 Logger.TraceError(" \tCaught ExecuteException : " + ee.Message);
+                throw;
             }
             catch (System.TimeoutException te)
             {
                 Logger.TraceError(" \tCaught TimeoutException : " + te.Message);
+                throw;
             }
             catch (System.ServiceModel.CommunicationException ce)
             {
                 Logger.TraceError(" \tCaught CommunicationException : " + ce.Message);
+                throw;
             }
             catch (Exception e)
             {
                 Logger.TraceError(" \tCaught Exception : " + e.Message);
+                throw;
             }
             return null;
         }
@@ -1142,7 +1147,7 @@ namespace ac_pvm
             }
             else if (3 == args.Length)
             {
-                Logger.TraceWriteLine(" \tParam" + " : " + "(ac_pvm.exe " + args[0] + " " + args[1] + " " + args[2] + ")");
+                Logger.TraceWriteLine(" \tParam" + " : " + "(ac_pvm.exe " + args[0] + " " + args[1] + " " + ((args[0] == "-p" || args[0] == "-P") ? "********" : args[2]) + ")");
 	    }
 	}
 
@@ -1227,8 +1232,8 @@ namespace ac_pvm
 			return 10;
 		}
 
-		// Faults from the power-on call are logged and swallowed, so the method returns 0 whether
-		// or not the service accepted the request.
+		// Faults from the power-on call are logged and passed on to the caller, so the method
+		// returns 0 only when the service accepted the request.
 		try
                 {
                		 proxy.PowerOnMachine(powerOnMachineIdentifiers);
@@ -1236,22 +1241,27 @@ namespace ac_pvm
 		catch (FaultException<ArgumentException> ae)
 		{
 			Logger.TraceError(" \tCaught ArgumentException : " + ae.Message);
+			throw;
 		}
 		catch (FaultException<ExecuteException> ee)
 		{
 			Logger.TraceError(" \tCaught ExecuteException : " + ee.Message);
+			throw;
 		}
 		catch (System.TimeoutException te)
 		{
 			Logger.TraceError(" \tCaught TimeoutException : " + te.Message);
+			throw;
 		}
 		catch (System.ServiceModel.CommunicationException ce)
 		{
 			Logger.TraceError(" \tCaught CommunicationException : " + ce.Message);
+			throw;
 		}
 		catch (Exception e)
 		{
 			Logger.TraceError(" \tCaught Exception : " + e.Message);
+			throw;
 		}
         	return 0;
 	}
