@@ -73,7 +73,8 @@ namespace ac_pvm {
 					isLogging = true;
 					break;
 				}
-				catch {} 
+				catch (IOException) {}	// held by another process: wait for it
+				catch { return false; }
 			}
 
 			return true;
@@ -123,7 +124,8 @@ namespace ac_pvm {
 					isLogging = true;
 					break;
 				}
-				catch {} 
+				catch (IOException) {}	// held by another process: wait for it
+				catch { return false; }
 			}
 
 			return true;
@@ -153,12 +155,14 @@ namespace ac_pvm {
 		/// <param name="Message">出力メッセージ</param>
 		///	<returns>処理結果</returns>
 		public static bool TraceWriteLine(string Message)		{
+			bool locked = false;
 
 			try {
 				bool hasLock;
 				_mutex = new Mutex(true, "ac_pvm", out hasLock);
 				if(!hasLock)_mutex.WaitOne();
 
+				locked = true;
 				if (writeTimeStamp) {
 					string TimeString = "["+System.DateTime.Now.ToShortDateString()+" "+System.DateTime.Now.ToLongTimeString()+":"+System.DateTime.Now.Millisecond.ToString("D3")+"]"+" ("+GetProcessID()+")";
 					Trace.WriteLine(TimeString + Message);
@@ -169,12 +173,16 @@ namespace ac_pvm {
 
 				//ログファイルサイズのチェックを行いローテートする。
 				if (!CheckFileSize()){
+					locked = false;
+					_mutex.ReleaseMutex();	//２重起動制御
 					return false;
 				}
 
+				locked = false;
 				_mutex.ReleaseMutex();	//２重起動制御
 			}
 			catch{
+				if (locked) _mutex.ReleaseMutex();
 				return false;
 			}
 
@@ -189,11 +197,13 @@ namespace ac_pvm {
 		/// <param name="Message">出力メッセージ</param>
 		///	<returns>処理結果</returns>
 		public static bool TraceWriteLineIf(bool Condition,string Message)		{
+			bool locked = false;
 
 			try {
 				bool hasLock;
 				_mutex = new Mutex(true, "ac_pvm", out hasLock);
 				if(!hasLock)_mutex.WaitOne();
+				locked = true;
 	
 				if (writeTimeStamp) {
 					string TimeString = "["+System.DateTime.Now.ToShortDateString()+" "+System.DateTime.Now.ToLongTimeString()+":"+System.DateTime.Now.Millisecond.ToString("D3")+"]"+" ("+GetProcessID()+")";
@@ -204,13 +214,17 @@ namespace ac_pvm {
 				}
 				//ログファイルサイズのチェックを行いローテートする。
 				if (!CheckFileSize()){
+					locked = false;
+					_mutex.ReleaseMutex();
 					return false;
 				}
 
+				locked = false;
 				_mutex.ReleaseMutex();	//２重起動制御
 
 			}
 			catch{
+				if (locked) _mutex.ReleaseMutex();
 				return false;
 			}
 
@@ -223,12 +237,14 @@ namespace ac_pvm {
 		/// <param name="Message">出力メッセージ</param>
 		///	<returns>処理結果</returns>
 		public static bool TraceError(string Message)		{
+			bool locked = false;
 			
 			try {
 
 				bool hasLock;
 				_mutex = new Mutex(true, "ac_pvm", out hasLock);
 				if(!hasLock)_mutex.WaitOne();
+				locked = true;
 
 				//タイムスタンプ付きで出力
 				if (writeTimeStamp) {
@@ -242,13 +258,17 @@ namespace ac_pvm {
 				//ログファイルサイズのチェックを行いローテートする。
 				if (tSwitch.TraceError) {
 					if (!CheckFileSize()){
+						locked = false;
+						_mutex.ReleaseMutex();
 						return false;
 					}
 				}
+				locked = false;
 				_mutex.ReleaseMutex();	//２重起動制御
 
 			}
 			catch {
+				if (locked) _mutex.ReleaseMutex();
 				return false;
 			}
 
@@ -261,12 +281,14 @@ namespace ac_pvm {
 		/// <param name="Message">出力メッセージ</param>
 		///	<returns>処理結果</returns>
 		public static bool TraceWarning(string Message)		{
+			bool locked = false;
 			
 			try {
 
 				bool hasLock;
 				_mutex = new Mutex(true, "ac_pvm", out hasLock);
 				if(!hasLock)_mutex.WaitOne();
+				locked = true;
 
 				//タイムスタンプ付きで出力
 				if (writeTimeStamp) {
@@ -280,13 +302,17 @@ namespace ac_pvm {
 				//ログファイルサイズのチェックを行いローテートする。
 				if (tSwitch.TraceWarning) {
 					if (!CheckFileSize()){
+						locked = false;
+						_mutex.ReleaseMutex();
 						return false;
 					}
 				}
+				locked = false;
 				_mutex.ReleaseMutex();	//２重起動制御
 
 			}
 			catch {
+				if (locked) _mutex.ReleaseMutex();
 				return false;
 			}
 
@@ -300,12 +326,14 @@ namespace ac_pvm {
 		/// <param name="Message">出力メッセージ</param>
 		///	<returns>処理結果</returns>
 		public static bool TraceInfo(string Message)		{
+			bool locked = false;
 			
 			try {
 
 				bool hasLock;
 				_mutex = new Mutex(true, "ac_pvm", out hasLock);
 				if(!hasLock)_mutex.WaitOne();
+				locked = true;
 
 				//タイムスタンプ付きで出力
 				if (writeTimeStamp) {
@@ -319,13 +347,17 @@ namespace ac_pvm {
 				//ログファイルサイズのチェックを行いローテートする。
 				if (tSwitch.TraceInfo) {
 					if (!CheckFileSize()){
+						locked = false;
+						_mutex.ReleaseMutex();
 						return false;
 					}
 				}
+				locked = false;
 				_mutex.ReleaseMutex();	//２重起動制御
 
 			}
 			catch {
+				if (locked) _mutex.ReleaseMutex();
 				return false;
 			}
 
@@ -371,6 +403,7 @@ namespace ac_pvm {
 			if (!logFi.Exists){
 				return true;
 			}
+			bool stopped = false;
 			try {
 
 				//　ログファイルの最大サイズに達していたら、バックアップログファイルにリネームする
@@ -383,6 +416,7 @@ namespace ac_pvm {
 					if (!StopLogging()){
 						return false;
 					}
+					stopped = true;
 					//　ログファイルをバックアップファイルに移動する（リネームする）
 					logFi.MoveTo(Logger.backupLogFileName);
 					//　ログ出力を再開する
@@ -393,6 +427,9 @@ namespace ac_pvm {
 				return true;
 			}
 			catch {
+				if (stopped && !isLogging){
+					StartLogging(Logger.logFileName,Logger.backupLogFileName,Logger.maxLogFileSize,Logger.writeTimeStamp);
+				}
 				return false;
 			}
 		}
