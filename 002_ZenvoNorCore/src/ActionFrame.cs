@@ -151,16 +151,15 @@ namespace ZenvoNor.Core
         /// <param name="progress">progres</param>
         private void phaseListAdd(string description, string phase, int progress)
         {
-            // Records the first time a phase index is reached. The second overload checks the same
-            // index, so an entry already timed at the current count makes that call return without
-            // appending.
+            // Records the first time a phase index is reached. The entry is appended first, so the
+            // second overload times it and the check below finds that index already timed.
             int ac = this.phaseList.Count;
-            if (!this.phaseTime.ContainsKey(ac)) { this.phaseTime.Add(ac, DateTime.UtcNow); }
 
             this.phase = phase;
             this.progress = progress;
 
             this.phaseListAdd(new string[] { description, phase, progress.ToString(CultureInfo.CurrentCulture) });
+            if (!this.phaseTime.ContainsKey(ac)) { this.phaseTime.Add(ac, DateTime.UtcNow); }
         }
         /// <summary>
         /// phaseTime is keyed by the phaseList count at the moment of adding. An index that already
@@ -1039,7 +1038,7 @@ namespace ZenvoNor.Core
         /// </summary>
         public void CancelAction()
         {
-            if (this.jobId != null && this.stopped && this.resulted)
+            if (this.jobId != null && this.started && this.resulted)
             {
                 return;
             }
@@ -1584,7 +1583,10 @@ namespace ZenvoNor.Core
                     Job.Logger(DLevel.SYSTEM, String.Format(CultureInfo.CurrentCulture, "[{0}] ReportActiondata eventNumber is unknown?", jobIdForReport));
                 }
 
-                actionData.ActionSummary = desc.ActionSequenceDescription;
+                if (desc != null)
+                {
+                    actionData.ActionSummary = desc.ActionSequenceDescription;
+                }
                 actionData.ActionDescription = this.action.Description;
 
                 Dictionary<string, object> paramList = null;
@@ -1612,7 +1614,7 @@ namespace ZenvoNor.Core
                         actionParameter.ParameterName = subIndex;
                         actionParameter.ModelObject = paramList[subIndex];
 
-                        for (int i = 0; i < desc.ParameterNameList.Count; i++)
+                        for (int i = 0; desc != null && i < desc.ParameterNameList.Count; i++)
                         {
                             if (desc.ParameterNameList[i] == subIndex)
                             {
