@@ -209,7 +209,7 @@ namespace ZenvoNor.Core
                     Logger(DLevel.Trace, "Escalation! : " + routine.Description);
                     // Only the first event supplies the trap message; if it is not a
                     // ResourceEvent, no report is built and every frame gets an empty message.
-                    ResourceEvent re = this.resourceEvents[0] as ResourceEvent;
+                    ResourceEvent re = (this.resourceEvents.Count > 0) ? this.resourceEvents[0] as ResourceEvent : null;
                     if (re != null)
                     {
                         trapMessage = re.Detail.Messages;
@@ -590,12 +590,15 @@ namespace ZenvoNor.Core
                 {
                     String childJobId;
                     {
-                        // This path locks on typeof(Job), while DoAction and
-                        // AssignChildActionInAction lock on syncChildNumberBase, so these
-                        // increments of childNumberBase are not serialized against those.
+                        // This path locks on typeof(Job) and on syncChildNumberBase, as AssignChildJobId
+                        // does, so these increments of childNumberBase are serialized against DoAction
+                        // and AssignChildActionInAction.
                         lock (typeof(Job))
                         {
-                            childJobId = ManagementLog.AssignChildJobId(this.jobId, this.childNumberBase++);
+                            lock (this.syncChildNumberBase)
+                            {
+                                childJobId = ManagementLog.AssignChildJobId(this.jobId, this.childNumberBase++);
+                            }
                         }
                     }
                     CallContext.SetData("Job", this);
@@ -673,7 +676,10 @@ namespace ZenvoNor.Core
                 // take the next one.
                 lock (typeof(Job))
                 {
-                    childJobId = ManagementLog.AssignChildJobId(this.jobId, this.childNumberBase++);
+                    lock (this.syncChildNumberBase)
+                    {
+                        childJobId = ManagementLog.AssignChildJobId(this.jobId, this.childNumberBase++);
+                    }
                     // EventHistory で EventAction 更新
                     EventAction eventAction = new EventAction();
                     eventAction.ActionName = asname;
