@@ -74,7 +74,7 @@ namespace ZenvoNor.Core
                     // Default cache period in minutes, kept when CacheTime is absent or not an
                     // integer.
                     int cacheTime = 60;
-                    using (FileStream fs = new FileStream(filePath, FileMode.Open))
+                    using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                     {
                         data = (PvmCustomXml)serializer.Deserialize(fs);
                         customData = data.MetaData;
