@@ -52,7 +52,7 @@ namespace ZenvoNor.ActionSequence
 			{
 				// Each task is rebuilt field by field, but the Hashtables and Argument objects are
 				// shared by reference, so editing a copied task's parameters also changes the
-				// source. Stage is not copied and stays 0.
+				// source.
 				ActSeqTask task = new ActSeqTask();
 				ActSeqTask srcTask = (ActSeqTask)From.TaskArrayList[i];
 				task.Action = srcTask.Action;
@@ -70,6 +70,7 @@ namespace ZenvoNor.ActionSequence
 				task.ProviderName = srcTask.ProviderName;
 				task.RollBack = srcTask.RollBack;
 				task.RollBackParam = srcTask.RollBackParam;
+				task.Stage = srcTask.Stage;
 				To.TaskArrayList.Add(task);
 			}
 
