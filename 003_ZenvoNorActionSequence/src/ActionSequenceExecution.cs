@@ -1742,7 +1742,14 @@ namespace ZenvoNor.ActionSequence
             {
                 // ReleaseMutex throws ApplicationException when the calling thread does not own
                 // the mutex. Lock and LockPart already release it in their finally blocks.
-                Lock1stMutex.ReleaseMutex();
+                try
+                {
+                    Lock1stMutex.ReleaseMutex();
+                }
+                catch (ApplicationException)
+                {
+                    // The mutex is not owned by this thread; nothing to release.
+                }
             }
 
             // action Clear the list.
