@@ -504,6 +504,11 @@ namespace ZenvoNor.ActionSequence.Parts
 		{
             base.Cancel();
 
+            if (this.job == null)
+            {
+                return;
+            }
+
             // 非同期実行中のアクションをキャンセルする
             List<ActionFrame> actionList = new List<ActionFrame>(this.job.GetActionFrame());
             while (actionList.Count != 0)
