@@ -573,6 +573,10 @@ namespace ZenvoNor.CmdbConverter
                 psi.UseShellExecute = false;
                 System.Diagnostics.Process p = System.Diagnostics.Process.Start(psi);
                 p.WaitForExit();
+                if (p.ExitCode != 0)
+                {
+                    throw new Exception(string.Format("osql.exe exit code = {0}", p.ExitCode));
+                }
                 LogWriter.End(GetMethodName(), LogLevel.Trace);
             }
             catch (Exception ex)
