@@ -10,10 +10,11 @@ namespace ZenvoNor.CmdbConverter
         {
             LogWriter.Start(Converter.GetMethodName(), "AddDBVersion start", LogLevel.Device);
             StringBuilder builder = new StringBuilder();
-            builder.AppendFormat("INSERT INTO TBL_DatabaseVersion (Version,ThreadId,LastUpdateDate) ", new object[0]);
-            builder.AppendFormat("VALUES ({0}, CAST(NULL AS NVARCHAR(MAX)), GETDATE());", version);
+            builder.AppendFormat("INSERT INTO TBL_DatabaseVersion (Identifier,Version,ThreadId,LastUpdateDate) ", new object[0]);
+            builder.AppendFormat("VALUES (@Identifier, {0}, CAST(NULL AS NVARCHAR(MAX)), GETDATE());", version);
             using (SqlCommand command = CreateCommand(builder.ToString(), System.Data.CommandType.Text, sqlConnection))
             {
+                command.Parameters.AddWithValue("@Identifier", Guid.NewGuid().ToString("B"));
                 command.ExecuteNonQuery();
             }
             LogWriter.End(Converter.GetMethodName(), LogLevel.Device);
