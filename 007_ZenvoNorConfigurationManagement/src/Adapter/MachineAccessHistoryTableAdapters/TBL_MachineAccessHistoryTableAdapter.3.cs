@@ -128,13 +128,15 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineAccessHistoryTableAdap
 		/// <summary>
 		/// Returns the profiles whose history rows are all among the given ids. The inner query
 		/// counts each profile's rows within this batch, limited by the flag. The outer query
-		/// counts all of the profile's rows in the table, with no flag filter. The HAVING clause
-		/// keeps a profile only when the two counts are equal. For example, a profile referenced by
+		/// counts all of the profile's rows in the table, with no flag filter. The batch counts are
+		/// summed, and a profile is kept only when the sum equals the total. For example, a profile referenced by
 		/// 3 rows with 2 of them in the batch gives 2 ≠ 3 and is excluded.
 		/// </summary>
 		internal List<Guid>EnumerateNoSharedMachineProfile(List<Guid> ids, bool availableFlag) {
 			Utility.ThrowNullException(Utility.GetMethodName(), ids, "list");
 			var profileIdList = new List<Guid>();
+			var matchedCounts = new Dictionary<Guid, int>();
+			var totalCounts = new Dictionary<Guid, int>();
 			var copyIds = new List<Guid>();
 			// コピー
 			foreach (var id in ids) {
@@ -186,25 +188,33 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineAccessHistoryTableAdap
 				}
 				sb.AppendFormat("GROUP BY MachineProfileId ");
 				sb.AppendFormat(") ");
-				sb.AppendFormat("SELECT DISTINCT MachineAccessHistory.MachineProfileId ");
+				sb.AppendFormat("SELECT MachineAccessHistory.MachineProfileId, NoSharedProfile.ProfileCount, COUNT(MachineAccessHistory.MachineProfileId) AS TotalCount ");
 				sb.AppendFormat("FROM ");
 				sb.AppendFormat("TBL_MachineAccessHistory AS MachineAccessHistory ");
 				sb.AppendFormat("INNER JOIN NoSharedMachineProfile AS NoSharedProfile ON ");
 				sb.AppendFormat("MachineAccessHistory.MachineProfileId = NoSharedProfile.MachineProfileId ");
-				sb.AppendFormat("GROUP BY MachineAccessHistory.MachineProfileId, NoSharedProfile.ProfileCount ");
-				sb.AppendFormat("Having COUNT(MachineAccessHistory.MachineProfileId) = NoSharedProfile.ProfileCount");
+				sb.AppendFormat("GROUP BY MachineAccessHistory.MachineProfileId, NoSharedProfile.ProfileCount");
 				query.CommandText = sb.ToString();
 
 				using(var reader = Utility.ExecuteReader(query)) {
 					while (reader.Read()) {
 						if (!reader.IsDBNull(0)) {
-							profileIdList.Add(reader.GetGuid(0));
+							var profileId = reader.GetGuid(0);
+							int matchedCount;
+							matchedCounts.TryGetValue(profileId, out matchedCount);
+							matchedCounts[profileId] = matchedCount + reader.GetInt32(1);
+							totalCounts[profileId] = reader.GetInt32(2);
 						}
 					}
 				}
 
 				if (copyIds.Count > limitCount) {
 					copyIds.RemoveRange(0, limitCount);
+				}
+			}
+			foreach (var pair in matchedCounts) {
+				if (pair.Value == totalCounts[pair.Key]) {
+					profileIdList.Add(pair.Key);
 				}
 			}
 			return profileIdList;
