@@ -126,7 +126,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
 						ndx = sql.IndexOf("SET ");
 						command.CommandText = sql.Insert(ndx, insertString);
 					}
-					if (sql.ToUpper().Contains("SELECT"))
+					else if (sql.ToUpper().Contains("SELECT"))
 					{
 						SetSortOrder(command);
 					}
