@@ -398,7 +398,7 @@ namespace ZenvoNor.ConfigurationManagement
                             Utility.GetMethodName(),
                             GetConnectionLog(Resource.IDM_FAILED_CONNECT_DATABASE, false));
                     }
-                    Thread.Sleep(sleepTime);
+                    Thread.Sleep(sleepTime * 1000);
 
                     // 何度も試行しているか？なら感覚指数的に広げて。
                     timeout -= sleepTime;
