@@ -208,8 +208,8 @@ namespace ZenvoNor.ConfigurationManagement.Condition.Core
             }
             else if (formula == ConditionFormulaType.LessThanEqual)
             { // '以下'
-                // LessThanEqual is shifted down by CORRECTED_RANGE, so 3 becomes 2.99.
-                SetParam(ConditionFormulaType.LessThanEqual, value - CORRECTED_RANGE, null);
+                // LessThanEqual is extended to the end of the search range, so 3 becomes 3.09.
+                SetParam(ConditionFormulaType.LessThanEqual, value + SEARCH_RANGE - CORRECTED_RANGE, null);
             }
             else if (formula == ConditionFormulaType.GreaterThan || formula == ConditionFormulaType.LessThan) { // 'より大きい', 'より小さい'
                 SetParam(formula, value, null);
