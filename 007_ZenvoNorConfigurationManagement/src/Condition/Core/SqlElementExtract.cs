@@ -619,7 +619,15 @@ namespace ZenvoNor.ConfigurationManagement.Condition.Core
                     // Only public types are searched; dynamic assemblies, whose
                     // GetExportedTypes throws, are passed over.
                     if (asm.IsDynamic) continue;
-                    Type[] types = asm.GetExportedTypes();
+                    Type[] types;
+                    try
+                    {
+                        types = asm.GetExportedTypes();
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
                     foreach (Type t in types)
                     {
                         if (t.FullName.Equals(typeName))
