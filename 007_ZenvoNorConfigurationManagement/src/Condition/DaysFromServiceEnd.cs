@@ -50,11 +50,11 @@ namespace ZenvoNor.ConfigurationManagement.Condition
                     // 「以下」の場合は、「未満」に変換して比較する。
                     convFormula = ConditionFormulaType.LessThan;
                     break;
-                // The bound moves one day later and the operator becomes "or less". In the example
-                // that is the 8th at 23:59:59.
+                // The bound moves one day earlier and the operator becomes "or less". In the example
+                // that is the 6th at 23:59:59.
                 case ConditionFormulaType.LessThan:
                     // 「未満」の場合は、「以下」に変換して比較する。
-                    remain = remain.AddDays(1);
+                    remain = remain.AddDays(-1);
                     convFormula = ConditionFormulaType.LessThanOrEqual;
                     break;
             }
