@@ -47,9 +47,9 @@ namespace ZenvoNor.ConfigurationManagement.Condition
 			}
 			else if (formula == ConditionFormulaType.Lunder)
 			{
-				// Lunder uses num - 1, so for input 4 the limit is 3999 and values inside the
-				// range 4000 to 4999 are left out.
-				SetParam(ConditionFormulaType.Lunder, num - 1, null);
+				// Lunder uses the upper bound of the range, so for input 4 the limit is 4999 and
+				// values inside the range 4000 to 4999 are included.
+				SetParam(ConditionFormulaType.Lunder, (value < 2147483) ? (num2 - 1) : num2, null);
 			}
 			else if (formula == ConditionFormulaType.Isnull || formula == ConditionFormulaType.Isnotnull)
 			{
