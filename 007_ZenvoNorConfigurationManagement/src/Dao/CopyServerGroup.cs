@@ -134,6 +134,13 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
             //グループ登録
             DaoSG.Create(newModel);
+            CopyGroupRelation(model, newModel);
+
+            //所属する物理サーバをコピーする
+            foreach (ZenvoNor.Model.ServerDefinition host in DaoSD.Enumerate(model))
+            {
+                CopyHost(host, newModel.Identifier);
+            }
 
             //サーバ/フォルダ配下の子グループをコピーする
             if (model.Type == ServerGroupType.Server || model.Type == ServerGroupType.Folder)
