@@ -106,10 +106,9 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             }
             else
             {
-                // Under a custom object, Update sets the path to the node name alone, while Create
-                // uses the object name plus the node name, so the two do not give the same path
-                // for the same node.
-                model.path = model.Name;
+                // Under a custom object, Update uses the object name plus the node name, as Create
+                // does, so both give the same path for the same node.
+                model.path = coModel.Name + "\\" + model.Name;
             }
             base.Update(model);
         }
