@@ -72,8 +72,15 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             {
                 throw new ArgumentException(Resource.IDM_INVALID_CUSTOMOBJECT);
             }
-            // Update does not repeat the duplicate-key check that Create makes, so a changed key
-            // is not tested against the node's other params.
+            // Update repeats the duplicate-key check that Create makes, so a changed key
+            // is tested against the node's other params.
+            foreach (Model.CustomObjectParam cop in this.Enumerate(model.ParentId))
+            {
+                if (cop.Identifier != model.Identifier && string.Compare(model.ParameterKey, cop.ParameterKey, true) == 0)
+                {
+                    throw new ArgumentException(Resource.IDM_INVALID_CUSTOMOBJECT_EXISTS);
+                }
+            }
             model.path = conodeModel.path + "\\" + model.ParameterKey;
 
             base.Update(model);
