@@ -106,7 +106,7 @@ CREATE OR REPLACE VIEW sysindexes AS
   SELECT c.oid::bigint AS id, 0::smallint AS indid, c.relname::text AS name, sys.row_count(c.oid) AS rows
   FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = 'public' AND c.relkind = 'r';
 -- sys.tables, sys.indexes, sys.partitions, sys.allocation_units (one IN_ROW_DATA unit a partition: a
--- table's heap or one of its indexes) and sys.dm_db_index_physical_stats (the leaf fragmentation of
+-- table's heap or one of its indexes, each of one partition) and sys.dm_db_index_physical_stats (the leaf fragmentation of
 -- each B-tree index of the current database, from pgstattuple).
 CREATE OR REPLACE VIEW sys.tables AS
   SELECT c.oid::bigint AS object_id, c.relname::text AS name FROM pg_class c
@@ -116,19 +116,20 @@ CREATE OR REPLACE VIEW sys.indexes AS
          (row_number() OVER (PARTITION BY i.indrelid ORDER BY i.indexrelid) + 1)::integer AS index_id
   FROM pg_index i JOIN pg_class c ON c.oid = i.indexrelid JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = 'public';
 CREATE OR REPLACE VIEW sys.partitions AS
-  SELECT t.object_id AS partition_id, t.object_id, 0 AS index_id, sys.row_count(t.object_id::oid)::bigint AS rows FROM sys.tables t
+  SELECT t.object_id AS partition_id, t.object_id, 0 AS index_id, sys.row_count(t.object_id::oid)::bigint AS rows, 1 AS partition_number FROM sys.tables t
   UNION ALL
-  SELECT i.indexrelid::bigint, i.indrelid::bigint, x.index_id, sys.row_count(i.indrelid)::bigint FROM pg_index i
+  SELECT i.indexrelid::bigint, i.indrelid::bigint, x.index_id, sys.row_count(i.indrelid)::bigint, 1 FROM pg_index i
   JOIN pg_class c ON c.oid = i.indexrelid JOIN sys.indexes x ON x.object_id = i.indrelid AND x.name = c.relname::text;
 CREATE OR REPLACE VIEW sys.allocation_units AS
   SELECT p.partition_id AS container_id, 1::smallint AS type, 'IN_ROW_DATA'::text AS type_desc,
          pg_table_size(p.partition_id::oid) / 8192 AS total_pages, pg_table_size(p.partition_id::oid) / 8192 AS used_pages,
          CASE p.index_id WHEN 0 THEN pg_table_size(p.partition_id::oid) / 8192 ELSE 0 END AS data_pages
   FROM sys.partitions p;
-CREATE OR REPLACE FUNCTION sys.dm_db_index_physical_stats(smallint, bigint, integer, integer, text)
-  RETURNS TABLE (database_id smallint, object_id bigint, index_id integer, index_type_desc text, avg_fragmentation_in_percent double precision, page_count bigint)
+DROP FUNCTION IF EXISTS sys.dm_db_index_physical_stats(smallint, bigint, integer, integer, text);
+CREATE FUNCTION sys.dm_db_index_physical_stats(smallint, bigint, integer, integer, text)
+  RETURNS TABLE (database_id smallint, object_id bigint, index_id integer, partition_number integer, index_type_desc text, avg_fragmentation_in_percent double precision, page_count bigint)
   LANGUAGE sql STABLE AS $$
-  SELECT db_id(), x.object_id, x.index_id, 'NONCLUSTERED INDEX', COALESCE(NULLIF(s.leaf_fragmentation, 'NaN'), 0), s.leaf_pages
+  SELECT db_id(), x.object_id, x.index_id, 1, 'NONCLUSTERED INDEX', COALESCE(NULLIF(s.leaf_fragmentation, 'NaN'), 0), s.leaf_pages
   FROM sys.indexes x JOIN pg_class c ON c.relname::text = x.name JOIN pg_am a ON a.oid = c.relam AND a.amname = 'btree'
   JOIN pg_namespace n ON n.oid = c.relnamespace AND n.nspname = 'public', LATERAL pgstatindex(c.oid) s
   WHERE ($1 IS NULL OR $1 = db_id()) AND ($2 IS NULL OR x.object_id = $2) AND ($3 IS NULL OR x.index_id = $3) $$;

@@ -195,9 +195,9 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 sb.Append("CAST( ( alloc.used_pages - alloc.data_pages ) AS FLOAT ) * 8 / 1000 AS indexsize, ");
                 sb.Append("CAST( ( alloc.total_pages - alloc.used_pages ) AS FLOAT ) * 8 / 1000 AS unused ");
                 sb.Append("FROM sys.dm_db_index_physical_stats(DB_ID(),NULL,NULL,NULL,NULL) As stats ");
-                sb.Append("Join sys.indexes AS ind ON stats.object_id = ind.object_id ");
+                sb.Append("Join sys.indexes AS ind ON stats.object_id = ind.object_id And stats.index_id = ind.index_id ");
                 sb.Append("Join sys.tables AS tbn ON stats.object_id = tbn.object_id ");
-                sb.Append("Join sys.partitions AS part ON stats.object_id = part.object_id ");
+                sb.Append("Join sys.partitions AS part ON stats.object_id = part.object_id And stats.index_id = part.index_id And stats.partition_number = part.partition_number ");
                 sb.Append("Join sys.allocation_units AS alloc ON part.partition_id = alloc.container_id ");
                 // Only indexes whose fragmentation is at or above @Average, in percent, are
                 // returned, worst first.
