@@ -654,7 +654,6 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 Model.Parts masterParts = partsDao.Read(model);                     // スレーブ部品
                 if (masterParts == null)                                            // スレーブ部品が存在しない。
                 {                                                                   // 除外導入の場合スレーブ部品は存在せず紐付け対象から除外
-                    Utility.ThrowNullException(Utility.GetMethodName(), masterParts, "partsModel");
                     return;
                 }
                 else
