@@ -162,11 +162,20 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 				}
 			}
 
-			// The exact match on checkId is tried first; ReadAny is used only when that misses.
+			// The exact match on the element's own id is tried first, then on checkId; ReadAny is
+			// used only when both miss.
 			ZenvoNor.Model.Protocol ret = ReadModel(delegate
 			{
-				return ((ProtocolTableAdapters.TBL_ProtocolTableAdapter)TableAdapter).Read(checkId, (int)connectType, (int)accountProtocolType);
+				return ((ProtocolTableAdapters.TBL_ProtocolTableAdapter)TableAdapter).Read(elementId, (int)connectType, (int)accountProtocolType);
 			} );
+
+			if ( ret == null && checkId != elementId )
+			{
+				ret = ReadModel(delegate
+				{
+					return ((ProtocolTableAdapters.TBL_ProtocolTableAdapter)TableAdapter).Read(checkId, (int)connectType, (int)accountProtocolType);
+				} );
+			}
 
 			if ( ret != null )
 			{
@@ -176,9 +185,8 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 			//取得できなければ、自IDを親に持つプロトコルがないか一応検索
 			ZenvoNor.Model.Protocol otherEntryProtocol = ReadModel( delegate
 			{
-				// The second lookup uses the same checkId, so for a logical machine with a
-				// physical counterpart, the logical id is never searched.
-				return ((ProtocolTableAdapters.TBL_ProtocolTableAdapter)TableAdapter).ReadAny( checkId, (int)connectType, (int)accountProtocolType );
+				// This lookup uses the element's own id as the parent.
+				return ((ProtocolTableAdapters.TBL_ProtocolTableAdapter)TableAdapter).ReadAny( elementId, (int)connectType, (int)accountProtocolType );
 			} );
 
 			if ( otherEntryProtocol == null )
