@@ -55,10 +55,12 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
                 if (oldVirtualBridgeDefinitions.Count > 0)
                 {
-                    // Deletion goes through model.VirtualBridgeDefinitions, the incoming list, not
-                    // oldVirtualBridgeDefinitions, so only rows whose identifiers match the
-                    // incoming ones are removed.
-                    DeleteVirtualBridgeDefinitions(daoVbd, model);
+                    // Deletion goes through oldVirtualBridgeDefinitions, the stored rows, so every
+                    // stored bridge is removed before the incoming ones are created.
+                    foreach (Model.VirtualBridgeDefinition oldVbd in oldVirtualBridgeDefinitions)
+                    {
+                        daoVbd.Delete(oldVbd);
+                    }
                 }
 
                 CreateVirtualBridgeDefinitions(daoVbd, model);
