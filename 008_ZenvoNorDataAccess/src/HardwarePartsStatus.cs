@@ -36,7 +36,7 @@ namespace ZenvoNor.DataAccess
 				name = value;
 				// Enum.IsDefined is case-sensitive and also accepts numeric strings only if they
 				// match a defined value; anything else maps to None while the raw name is kept.
-				if (Enum.IsDefined(typeof(HardwarePartsStatusName), name))
+				if (name != null && Enum.IsDefined(typeof(HardwarePartsStatusName), name))
 				{
 					hardwarePartsName = (HardwarePartsStatusName)Enum.Parse(typeof(HardwarePartsStatusName), name);
 				}
@@ -139,7 +139,7 @@ namespace ZenvoNor.DataAccess
 			set
 			{
 				status = value;
-				if (Enum.IsDefined(typeof(HardwarePartsState), value))
+				if (value != null && Enum.IsDefined(typeof(HardwarePartsState), value))
 				{
 					partsState = (HardwarePartsState)Enum.Parse(typeof(HardwarePartsState), value);
 				}
