@@ -1601,6 +1601,8 @@ namespace ZenvoNor.DataAccess
             try
             {
                 // キャッシュの削除
+                lock (partsStatusList)
+                {
                 if (partsStatusList.ContainsKey(machineId))
                 {
                     lock (partsStatusList[machineId])
@@ -1626,6 +1628,7 @@ namespace ZenvoNor.DataAccess
                         }
                     }
                  }
+                }
 
 
                 // DBの削除
