@@ -482,10 +482,8 @@ namespace ZenvoNor.DataAccess
 
                                 if (elementType == ElementType.Manager)
                                 {
-                                    // softwareList is still empty at this point, so this duplicate
-                                    // check never matches and scenarios shared by several managers
-                                    // are all kept.
-                                    foreach (SoftwareDetail item in softwareList)
+                                    // Scenarios shared by several managers are kept only once.
+                                    foreach (Model.Scenario item in scenarioList)
                                     {
                                         if (item.Identifier == scenario.Identifier)
                                         {
@@ -1138,10 +1136,10 @@ namespace ZenvoNor.DataAccess
                         Dao.ScenarioRelation scenarioRelationDao = session.GetDao<Dao.ScenarioRelation>();
                         foreach (ScenarioRelation item in scenarioRelationList)
                         {
-                            // The lookup passes the item's TargetId first and the given identifier
+                            // The lookup passes the item's ScenarioId first and the given identifier
                             // second. Links that are not found are skipped silently, and all
                             // deletions are committed together.
-                            ScenarioRelation scenarioRelation = scenarioRelationDao.Read(item.TargetId, targetIdentifier, item.ScenarioPoint);
+                            ScenarioRelation scenarioRelation = scenarioRelationDao.Read(item.ScenarioId, targetIdentifier, item.ScenarioPoint);
                             if (scenarioRelation != null)
                             {
                                 scenarioRelationDao.Delete(scenarioRelation);
