@@ -589,10 +589,10 @@ namespace ZenvoNor.Provider.DpmProvider
         {
             get
             {
-                // As in NumberOfCharacters, a missing provider key yields 0 here, and the default
-                // of DefaultDpmPolling (60) applies only when the value alone is absent.
-                int result = 0;
+                // Unlike NumberOfCharacters, a missing provider key or a bad value also yields the
+                // default of DefaultDpmPolling (60), as does a missing value.
                 int defaltVaule = DpmProviderSetting.DefaultDpmPolling;
+                int result = defaltVaule;
                 // ディレクトリはありませんが、呼出元インターフェースの統一のための指定。
                 string sKey = @"";
                 string sName = waitForAgentStarted;
@@ -620,10 +620,10 @@ namespace ZenvoNor.Provider.DpmProvider
         {
             get
             {
-                // A missing provider key yields 0 here, and 300 is used only when the key exists
-                // without this value.
-                int result = 0;
+                // A missing provider key, a bad value or a missing value all yield the default of
+                // 300.
                 int defaltVaule = 300;
+                int result = defaltVaule;
                 // ディレクトリはありませんが、呼出元インターフェースの統一のための指定。
                 string sKey = @"";
                 string sName = waitForPowerOffAfterScenario;
