@@ -330,7 +330,7 @@ namespace ZenvoNor.Provider.LocalDpmProvider
         {
             string localFilePath = DpmProviderSetting.DeployFileFolder;
             // This result is only logged; the folder is checked again inside GetLocalFiles.
-            var l = Directory.GetFiles(localFilePath);
+            var l = Utility.IsAvailableCollectDirectory(localFilePath) ? Directory.GetFiles(localFilePath) : new string[0];
             if (l == null)
             {
                 DpmProviderLog.Trace(DpmProviderLog.FunctionType.COLLECT, string.Format("Directory.GetFiles({0}) returns null.", localFilePath), "CollectFile");
