@@ -8,6 +8,7 @@ namespace ZenvoNor.Provider.LocalDpmProvider
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.IO;
+    using System.Text;
 
     /// <summary>
     /// Runs one scenario as a local batch script, with configuration values and custom properties
@@ -22,6 +23,8 @@ namespace ZenvoNor.Provider.LocalDpmProvider
         /// </summary>
         private Process ScriptProcess = new Process();
         private Dictionary<string, string> EnvValriables = new Dictionary<string, string>();
+        private StringBuilder StandardOutBuffer = new StringBuilder();
+        private StringBuilder StandardErrorBuffer = new StringBuilder();
         private Machine TgtMachine;
         private Scenario TgtScenario;
         private CustomProfile TgtCustomProfile;
@@ -200,7 +203,11 @@ namespace ZenvoNor.Provider.LocalDpmProvider
             DpmProviderLog.Information(methodName, string.Format(" ScriptName:{0}", scriptPath));
             this.ScriptProcess.StartInfo.RedirectStandardOutput = true;
             this.ScriptProcess.StartInfo.RedirectStandardError = true;
+            this.ScriptProcess.OutputDataReceived += (sender, e) => { if(e.Data != null) { lock(this.StandardOutBuffer) { this.StandardOutBuffer.AppendLine(e.Data); } } };
+            this.ScriptProcess.ErrorDataReceived += (sender, e) => { if(e.Data != null) { lock(this.StandardErrorBuffer) { this.StandardErrorBuffer.AppendLine(e.Data); } } };
             this.ScriptProcess.Start();
+            this.ScriptProcess.BeginOutputReadLine();
+            this.ScriptProcess.BeginErrorReadLine();
             base.ProgressPercentage = 0x19;
             // Cancel is enabled only after Start, since Kill on a process that has not started
             // throws.
@@ -231,10 +238,13 @@ namespace ZenvoNor.Provider.LocalDpmProvider
         {
             try
             {
-                // Both streams are read only after exit; a script writing more than the pipe
-                // buffer can hold may block before exiting.
-                string standardOut = this.ScriptProcess.StandardOutput.ReadToEnd();
-                string standardError = this.ScriptProcess.StandardError.ReadToEnd();
+                // Both streams are read asynchronously while the script runs; waiting here lets
+                // the readers finish before the buffers are collected.
+                this.ScriptProcess.WaitForExit();
+                string standardOut;
+                string standardError;
+                lock(this.StandardOutBuffer) { standardOut = this.StandardOutBuffer.ToString(); }
+                lock(this.StandardErrorBuffer) { standardError = this.StandardErrorBuffer.ToString(); }
                 string str3 = Utility.CreateOperationalLog(ScriptProcess.ExitCode.ToString(), standardOut, standardError);
                 base.NotifyMessage(EventHistoryLevel.Information, "script=[{0}]", new object[] { this.TgtScenario.Name });
                 base.NotifyMessage(EventHistoryLevel.Information, "{0}", new object[] { str3 });
