@@ -413,7 +413,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                 , TgtScenario.ManagedName ?? "null"));
             // Only the text before the first '/' is returned, e.g. a ManagedName of grpA/restore1
             // gives grpA. A name without '/' is returned whole.
-            return TgtScenario.ManagedName.Split('/')[0];
+            return (TgtScenario.ManagedName == null) ? null : TgtScenario.ManagedName.Split('/')[0];
         }
         
         /// <summary>
