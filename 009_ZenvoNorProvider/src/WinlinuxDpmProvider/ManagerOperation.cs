@@ -309,6 +309,11 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                 // transaction. Concurrent creators therefore cannot both insert the same machine.
                 lock (ZenvoNor.SystemCommonMutex.CreateMachine)
                 {
+                    if (Utility.DiscoverMachineFromDBByUuid(dpmTgtData.Uuid) != null ||
+                        Utility.DiscoverMachineFromDBByMac(dpmTgtData.MacAddress) != null)
+                    {
+                        return;
+                    }
                     using (session = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
                     {
                         newMachine = CreateMachine(dpmTgtData);
