@@ -1701,7 +1701,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
 
                     if (operation.Completed
                         && operation.Exception == null
-                        && PowerStatus.On == operation.PowerStatus)
+                        && PowerStatus.Off == operation.PowerStatus)
                     {
                         return true;
                     }
