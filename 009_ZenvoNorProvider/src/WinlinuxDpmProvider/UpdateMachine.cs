@@ -80,9 +80,9 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                     return;
                 }
                 // Both sides are parsed as GUIDs before comparing, so a KeyValue that does not
-                // parse never matches and gives the not-found error.
+                // parse never matches; in the UUID case that gives the not-found error.
                 foundTgt = cmdbTgtList.Find(tgt => IsEqualUuid(tgt, this.KeyValue));
-                if (foundTgt == null)
+                if ((isUuid == true) && (foundTgt == null))
                 {
                     DpmProviderLog.Trace(className, string.Format("Machine({0}) is not regidtered to DPM.", this.KeyValue));
                     throw new OperationException(string.Format(ZenvoNor.Provider.DpmProvider.Resources.PVM_DPM_TARGET_MACHINE_NOT_FOUND, this.TgtMachine.Name));
