@@ -218,9 +218,9 @@ namespace ZenvoNor.SystemMonitor
         /// <returns></returns>
         private ZenvoNor.Model.Machine GetGuidByIPAddress()
         {
-            // Compares against IPAddress.None only; a null ipAddress passed to the three-argument
-            // constructor is not caught here.
-            if(ipAddress == System.Net.IPAddress.None)
+            // A null ipAddress or IPAddress.None means no IP was given, so the IP lookup is
+            // skipped.
+            if(ipAddress == null || ipAddress == System.Net.IPAddress.None)
             {
                 return null;
             }
