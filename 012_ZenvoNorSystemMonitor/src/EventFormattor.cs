@@ -102,9 +102,15 @@ namespace ZenvoNor.SystemMonitor
         /// <returns>Executed successfully or not.TRUE:successfully; FALSE:failed</returns>
         public static Boolean WriteEventLog(String msg, System.Diagnostics.EventLogEntryType type, Int32 ID)
         {
-            // If the static constructor failed, eventLog is null and WriteEntry raises
-            // NullReferenceException, which none of these handlers catch.
+            // If the static constructor failed or the log was closed, eventLog is null and
+            // nothing is written.
             SysmonEventLogger.FunctionStart(DLevel.INTERNALINFO, "Enter WriteEventLog");
+
+            if (null == eventLog)
+            {
+                SysmonEventLogger.Error("Event log is not available.");
+                return false;
+            }
 
             try
             {
@@ -275,7 +281,7 @@ namespace ZenvoNor.SystemMonitor
             {
                 string filePath = System.IO.Path.Combine(Utility.GetConfDirectoryPath(), EVENTFORMATTORPATH);
                 System.Xml.Serialization.XmlSerializer serializer = new XmlSerializer(typeof(ArrayOfEventFormattor));
-                using (FileStream xmlFileStream = new FileStream(filePath, FileMode.Open))
+                using (FileStream xmlFileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
                     info = (ArrayOfEventFormattor)serializer.Deserialize(xmlFileStream);
                 }
