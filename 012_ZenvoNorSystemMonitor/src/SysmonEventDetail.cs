@@ -234,6 +234,8 @@ namespace ZenvoNor.SystemMonitor
                 // judge if  EventId = 0x00000000
                 if (esmEvent == null || esmEvent.eventID == 0)
                 {
+                    UnsafeNativeMethods.EventDataFree(pData);
+                    pData = IntPtr.Zero;
                     return null;
                 }
 
@@ -248,7 +250,9 @@ namespace ZenvoNor.SystemMonitor
                 }
                 catch (SysmonEventException)
                 {
-                    // Raised when formattors are not loaded; this return also skips EventDataFree.
+                    // Raised when formattors are not loaded; the native event is freed before returning.
+                    UnsafeNativeMethods.EventDataFree(pData);
+                    pData = IntPtr.Zero;
                     return null;
                 }
 
