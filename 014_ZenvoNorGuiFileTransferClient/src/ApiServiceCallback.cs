@@ -109,6 +109,8 @@ namespace ZenvoNor.Gui.FileTransferClient
             this.RequestedCancelFromRemoteServer = true;
             this.currentContext = context;
             IgnoreException(() => { OnCancelRequestFromRemoteServer(this, new FileTransferEventArgs() { Fragment = null, Context = context }); });
+            // Wakes a caller already blocked in WaitForReady so it reports the server cancel.
+            transferReadyEvent.Set();
         }
 
         /// <summary>
@@ -124,6 +126,10 @@ namespace ZenvoNor.Gui.FileTransferClient
 
             if (transferReadyEvent.Wait(timeoutSecond * 1000))
             {
+                if (this.RequestedCancelFromRemoteServer)
+                {
+                    throw new Exception(Properties.Resources.Msg_Cancel_From_Server);
+                }
                 return currentContext;
             }
             else
