@@ -56,6 +56,8 @@ namespace ZenvoNor.Gui.Logger.Trace
                 return SourceLevels.Warning;
             case LogLevel.Info:
                 return SourceLevels.Information;
+            case LogLevel.Off:
+                return SourceLevels.Off;
             // SourceLevels are cumulative, so Warning also lets Error and Critical events through.
             default:
                 return SourceLevels.Verbose;
