@@ -22,13 +22,12 @@ namespace ZenvoNor.Gui.Models
     public static class ExitStatusExtensions
     {
         /// <summary>
-        /// Counts every status from 0 through 9 as success, so Cancel_ByUser and the failure codes
-        /// 1 to 5 pass this check while the IsSucceeded property on ApplicationExit accepts only
-        /// Success.
+        /// Counts only Success as success, so Cancel_ByUser and the failure codes fail this check,
+        /// as with the IsSucceeded property on ApplicationExit.
         /// </summary>
         public static Boolean IsSucceeded(this ExitStatus status)
         {
-            return 0 <= (int)status && (int)status <= 9;
+            return status == ExitStatus.Success;
         }
     }
 }
