@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -135,8 +136,8 @@ namespace ZenvoNor.Gui.Models
 
             double size_;
             // Catches shapes the pattern allows but are not numbers, such as "1.2.3"; TryParse
-            // uses the current culture's decimal separator.
-            if (!double.TryParse(match.Groups[1].Value, out size_))
+            // uses '.' as the decimal separator whatever the current culture.
+            if (!double.TryParse(match.Groups[1].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out size_))
             {
                 throw new ConsoleArgumentInvalidSizeFormatException(paramName, value);
             }
