@@ -849,6 +849,8 @@ namespace ZenvoNor.UcsmClient
             catch (UcsmParseException e)
             {
                 //parse
+                res = (int)ErrorCode.InvalidResponse;
+                Console.WriteLine("Invalid respose is returned. {0}", e.Message);
             }
             catch (UcsmQueryErrorException e)
             {
