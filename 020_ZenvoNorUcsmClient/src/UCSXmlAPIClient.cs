@@ -92,9 +92,9 @@ namespace ZenvoNor.UcsmClient
             req.Method = "POST";
             req.Timeout = SESSION_TIMEOUT;
             req.ContentType = "application/x-www-form-urlencoded";
-            // ContentLength counts characters, while the StreamWriter writes UTF-8 bytes. Any
-            // non-ASCII character in the query makes the byte count exceed the declared length.
-            req.ContentLength = query.Length;
+            // ContentLength counts the UTF-8 bytes that the StreamWriter writes, so non-ASCII
+            // characters in the query are covered by the declared length.
+            req.ContentLength = System.Text.Encoding.UTF8.GetByteCount(query);
 
             try
             {
