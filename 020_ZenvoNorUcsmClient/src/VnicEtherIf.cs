@@ -45,7 +45,7 @@ namespace ZenvoNor.UcsmClient
         public override string ToString()
         {
             StringBuilder strBuilder = new StringBuilder();
-            string strInfo0 = string.Format("{1},{2},{3}", name, switchId, vnet, defaultNet);
+            string strInfo0 = string.Format("{0},{1},{2},{3}", name, switchId, vnet, defaultNet);
             strBuilder.Append(strInfo0);
 
             return strBuilder.ToString();
