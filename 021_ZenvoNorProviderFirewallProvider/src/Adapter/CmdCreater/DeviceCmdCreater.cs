@@ -129,9 +129,8 @@ namespace ZenvoNor.Provider.FirewallProvider.Adapter.CmdCreater
             if (rule.Protocol != ProtocolType.ALL)
                 condition.AppendFormat("-p {0} ", FirewallUtility.ToProtocolType(rule.Protocol));
 
-            // The comparison is against the empty string only; a null address passes this test and
-            // is quoted as an empty argument by QuoteArgument.
-            if (rule.SourceIpAddress != string.Empty)
+            // A null or empty address adds no address condition.
+            if (!string.IsNullOrEmpty(rule.SourceIpAddress))
             {
                 //送信元IPが範囲指定される場合の条件文字列生成
                 if (rule.SourceIpAddress.Contains("-"))
@@ -152,7 +151,7 @@ namespace ZenvoNor.Provider.FirewallProvider.Adapter.CmdCreater
                 condition.AppendFormat("--sport {0} ", rule.SourcePort);
             }
 
-            if (rule.DestinationIpAddress != string.Empty)
+            if (!string.IsNullOrEmpty(rule.DestinationIpAddress))
             {
                 //送信先IPが範囲指定される場合の条件文字列生成
                 if (rule.DestinationIpAddress.Contains("-"))
