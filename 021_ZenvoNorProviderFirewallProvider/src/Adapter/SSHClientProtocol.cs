@@ -151,7 +151,8 @@ namespace ZenvoNor.Provider.FirewallProvider.Adapter {
                 return;
             }
                 channel.Close();
-            while (!isFinished) {
+            var wait = 0L;
+            while (!isFinished && (wait += 200) <= TimeOut) {
                 Thread.Sleep(200);
             }
             isConnected = false;
