@@ -134,11 +134,11 @@ namespace ZenvoNor.Provider.FirewallProvider.Operation
             // その他の失敗
             string msg = CreateErrorMessege(resultConsole);
 
-            // エラーメッセージが作成できた場合のみ、例外を送出する。
-            if (!string.IsNullOrEmpty(msg))
+            // エラーメッセージが作成できた場合、またはエラーコードの場合に例外を送出する。
+            if (!string.IsNullOrEmpty(msg) || returnCode == COMMAND_ERROR)
             {
-                // When no message can be built (an empty console or one with a single line), a
-                // nonzero code passes as success.
+                // When no message can be built (an empty console or one with a single line), only
+                // the error code still fails; any other nonzero code passes as success.
                 throw new OperationException(Resources.Error_Console_ExcutedCommand + msg);
             }
         }
