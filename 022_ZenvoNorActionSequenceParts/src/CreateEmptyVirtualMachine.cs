@@ -246,7 +246,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
                 this.RegisterMachineAccessHistory(machine);
 
-                this.SetExecuteStatus(machine, ExecuteStatus.Finish);
+                machine = this.SetExecuteStatus(machine, ExecuteStatus.Finish);
             }
             catch (Exception)
             {
