@@ -267,8 +267,10 @@ namespace ZenvoNor.ActionSequence.Parts
         {
             //リクエストの作成
             NetworkProfile request = new NetworkProfile();
+            request.Name = privateVlan.Name;
             request.Type = ZenvoNor.NetworkType.PrivateVlan;
             request.Request = ProfileRequest.Add;
+            request.ConnectedDevice = networkDevice.Name;
 
             //共通のタグ
             request.ProfileVlanType = ProfileVlanType.VlanTrunk;
