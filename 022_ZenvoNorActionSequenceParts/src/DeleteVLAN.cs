@@ -136,8 +136,9 @@ namespace ZenvoNor.ActionSequence.Parts
 
             // One operation object drives both the per-port detaches and the final delete.
             var deleteVLANOperation = new ProviderOperation(this, false, true);
-            operationCount += ports.Count;
+            operationCount += ports == null ? 0 : ports.Count;
 
+            if (ports != null)
             foreach (var port in ports)
             {
                 PartsLog.Logger(DLevel.MSG, "Try to get networkDevice from devicePort({0})", port.Name);
