@@ -215,6 +215,12 @@ namespace ZenvoNor.ActionSequence.Parts
                                 logicalDisk = dao.ReadByDiskVolume(serverDef.OwnerGroupId, volume.Identifier);
                             }
 
+                            if (logicalDisk == null)
+                            {
+                                this.Logger(DLevel.WARNING, "LUN relation was not found. (TargetHost:{0}/Volume:{1}/ArrayId:{2})", serverDef.HostName, volume.Name, volume.DiskArrayId);
+                                continue;
+                            }
+
                             if (volume.Type == DiskVolumeType.Nas)
                             {
                                 string enableSourceIpAddr = "";
