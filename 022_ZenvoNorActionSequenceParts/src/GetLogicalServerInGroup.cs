@@ -219,7 +219,7 @@ namespace ZenvoNor.ActionSequence.Parts
               serverMachine.Identifier == machine.Identifier)
           {
             // The group is recorded on an identifier match even when the machine is a Model. That
-            // group is returned as ModelGroup even when no machine qualifies.
+            // group is returned as ModelGroup only when a machine qualifies.
             returnParentGroup = group;
 
             // 引数に指定された論理サーバのロックに成功した場合
@@ -254,7 +254,7 @@ namespace ZenvoNor.ActionSequence.Parts
       }  ///--- グループ内サーバの検索終了
 
       this.SetReturnValue(MACHINE, returnMachine);
-      this.SetReturnValue(MODELGROUP, returnParentGroup);
+      this.SetReturnValue(MODELGROUP, returnMachine != null ? returnParentGroup : null);
 
     }
 
