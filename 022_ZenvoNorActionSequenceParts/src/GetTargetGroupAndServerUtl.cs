@@ -2968,6 +2968,10 @@ namespace ZenvoNor.ActionSequence.Parts
 				return true;
 			}
 
+			if (null == session)
+			{
+				session = Cmdb.Default.GetTransaction();
+			}
 			// Virtual Machine may not have the same CPU
 			Dao.ComputerSystemProfile csDao = this.session.GetDao<Dao.ComputerSystemProfile>();
 			// Any profile entry without NamedFlag makes the definition pass.
