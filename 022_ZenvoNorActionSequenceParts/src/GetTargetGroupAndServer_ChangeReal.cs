@@ -558,7 +558,7 @@ namespace ZenvoNor.ActionSequence.Parts
                                                         PartsLog.Logger(DLevel.DEBUG, "SrcSrvElm.WorkGroup = {0} ", psv_getms_SrcSrvElm2.WorkGroup.Name);
 
                                                         // call from the source server list.
-                                                        if ((MachineSubType.LogicalServer & psv_getms_SrcSrvElm2.LogicalServer.MachineSubType) == MachineSubType.LogicalServer)
+                                                        if ((MachineSubType.LogicalServer & psv_getms_SrcSrvElm2.PhysicalServer.MachineSubType) == MachineSubType.LogicalServer)
                                                         {
                                                             ZenvoNor.Model.Machine relationMachine;
                                                             using (ZenvoNor.ConfigurationManagement.Transaction t = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
