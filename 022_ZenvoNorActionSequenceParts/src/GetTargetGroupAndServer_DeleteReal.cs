@@ -170,9 +170,15 @@ namespace ZenvoNor.ActionSequence.Parts
                     }
 
                     retCode = (int)Common.FUNCTION_RESULT.FAIL_NOT_FOUND;
-                    // The result of this TYPE_D check is not tested before storing. A rejected
-                    // condition can only stop the step if CheckServerCondition throws.
+                    // The result of this TYPE_D check is tested before storing. A rejected
+                    // condition stops the step whether CheckServerCondition throws or returns it.
                     retCode = utility.CheckServerCondition(matchedElm.PhysicalServer, GetTargetGroupAndServerDef.SRVREF_COND_CHK.TYPE_D);
+                    if (retCode != (int)Common.FUNCTION_RESULT.SUCCESS)
+                    {
+                        PartsLog.Logger(DLevel.WARN, "CheckServerCondition() is Error.");
+                        // 移設先／減設先の確定中にエラーが発生しました。
+                        ThrowFailStatusException(Resource.Search_Error);
+                    }
 
                     retCode = SetTableForDelete(PartsParams, matchedElm);
                     if (retCode != (int)Common.FUNCTION_RESULT.SUCCESS)
