@@ -171,9 +171,10 @@ namespace ZenvoNor.ActionSequence.Parts
             // image is expected to be null and the import proceeds.
             var template = VMOperationUtil.FindScenarioByUniversalId(Template.UniversalIdentifier);
             var image = VMOperationUtil.FindScenarioImageByUniversalId(template, Image.UniversalIdentifier);
-            // Both already existing means the id is taken. A full clone reports the template id,
+            // For a full clone an existing template means the id is taken; otherwise both must
+            // already exist. A full clone reports the template id,
             // otherwise the image id together with its template name.
-            if (template != null && image != null)
+            if (template != null && (image != null || TemplateType == OperationType.FullClone))
             {
                 string message = TemplateType == OperationType.FullClone
                                      ? String.Format(Resource.TemplateIdIsAlreadyExist,
