@@ -948,7 +948,7 @@ namespace ZenvoNor.ActionSequence.Parts
             if (this.Operation == null)
             {
                 //no supported operation
-                if ((srcVmServerMachine.MachineSubType & MachineSubType.VMwareServer) != MachineSubType.VMwareServer)
+                if (srcVmServerMachine == null || (srcVmServerMachine.MachineSubType & MachineSubType.VMwareServer) != MachineSubType.VMwareServer)
                 {
                     Logger(DLevel.DEBUG, "Because the virtual machine server is ESXi, it waits during the fixed time.");
                     this.WaitFixedTime();
