@@ -457,13 +457,13 @@ namespace ZenvoNor.ActionSequence.Parts
             ProviderOperation providerOperation = new ProviderOperation(this);
             int remainProgress = MaxProgress - Progress;
             // The guard stops a divide by zero when there are no operations or no progress share
-            // left. If the share is smaller than the operation count, operationProgress becomes 0
-            // and the division below fails. Example: a share of 3 across 5 operations.
+            // left. If the share is smaller than the operation count, each operation still gets
+            // at least 1 point. Example: a share of 3 across 5 operations.
             if (totalOperationCount > 0 && remainProgress > 0)
             {
                 // パーツに割り当てられた残りの進捗数をオペレーション数で分割した進捗数が、
                 // このオペレーションに充てられた進捗数
-                int operationProgress = remainProgress / totalOperationCount;
+                int operationProgress = Math.Max(1, remainProgress / totalOperationCount);
                 // Splits the share of progress left in this step evenly across the operations,
                 // then states it as a provider operation count. Example: Progress 20, MaxProgress
                 // 70 and 5 operations give 50 / 5 = 10 points each, so TotalOperationCount is 100
