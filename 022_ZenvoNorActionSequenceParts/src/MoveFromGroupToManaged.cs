@@ -136,9 +136,8 @@ namespace ZenvoNor.ActionSequence.Parts
                 transaction.Commit();
             }
 
-            // Direct cast: a missing or null parameter throws here, after the move and status
-            // update have already been committed.
-            this.isForceRelease = (bool)this.PartsParams[ISFORCERELEASE];
+            // A missing or null parameter is treated as false.
+            this.isForceRelease = (this.PartsParams[ISFORCERELEASE] as bool?) ?? false;
 
             //ChassisHDD(after remove disk) is not consumed by virtual machine.
             //use MachineSubType_Removed, check
