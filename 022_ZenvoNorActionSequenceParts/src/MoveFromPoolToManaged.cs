@@ -71,8 +71,8 @@ namespace ZenvoNor.ActionSequence.Parts {
             }
             #region プール状態の移動
             try {
-                // The move uses the passed machine; macPool is only used to confirm membership.
-                ZenvoNor.DataAccess.Machine.ToSharedPool(mac, srvgrp);
+                // The move uses the latest machine record fetched from the pool.
+                ZenvoNor.DataAccess.Machine.ToSharedPool(macPool, srvgrp);
             } catch (DataAccessException ex) {
                 this.Logger(DLevel.ERROR, ex.Message);
                 throw;
