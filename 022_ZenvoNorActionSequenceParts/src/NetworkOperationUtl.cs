@@ -126,6 +126,9 @@ namespace ZenvoNor.ActionSequence.Parts
                     continue;
                 }
                 foreach (LoadBalancerGroup lbGroup in lbGroupList) {
+                    if (!IsTargetIPAddress(ip, lbGroup)) {
+                        continue;
+                    }
                     NetworkDevice device = GetNetworkDevice(lbGroup);
                     if (paramList.FindAll(delegate(OperationParameter operationParameter) {
                             return
