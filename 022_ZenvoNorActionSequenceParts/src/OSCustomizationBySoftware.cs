@@ -424,7 +424,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 buf.AppendFormat(" /IP {0} /MASK {1}", ip.IpAddress, ip.NetMask);
                 // The gateway is left out when it is unset or is the "any" address.
                 if (ip.Gateway != null
-                    && ip.Gateway != IPAddress.Any)
+                    && !ip.Gateway.Equals(IPAddress.Any))
                 {
                     buf.AppendFormat(" /GW {0}", ip.Gateway);
                 }
@@ -528,7 +528,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 // member names.
                 using (Microsoft.Win32.RegistryKey gvKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CALTETIX\PVM\ActionSequence\Scenario"))
                 {
-                    return (string)gvKey.GetValue(type.ToString(), GetScenarioName(type));
+                    return gvKey == null ? GetScenarioName(type) : (string)gvKey.GetValue(type.ToString(), GetScenarioName(type));
                 }
             }
             catch
