@@ -252,13 +252,9 @@ namespace ZenvoNor.ActionSequence.Parts
             string message = String.Format(CultureInfo.InvariantCulture, Resource.ReconstructVirtualMachine_ApplyProfileFailedModifyVM, Vm.Name, e.Message);
             ThrowFailOperationException(message);
          }
-         finally
-         {
-            // This runs even when the modify failed, so the cost from the requested profile is
-            // written either way. If it throws here, that exception replaces the one thrown from
-            // the catch block.
-            SetMachineCost();
-         }
+         // This runs only when the modify succeeded, so the cost from the requested profile is
+         // written only for a modified VM.
+         SetMachineCost();
       }
 
       /// <summary>
@@ -270,6 +266,7 @@ namespace ZenvoNor.ActionSequence.Parts
          // template, image or replica is locked.
          if (Type == ReconstructRequestType.ApplyProfile || Type == ReconstructRequestType.ApplyProfileAndPowerOn)
          {
+            base.Lock();
             return;
          }
 
@@ -456,11 +453,12 @@ namespace ZenvoNor.ActionSequence.Parts
 
       private void RefreshVMModel()
       {
-         Vm = VMOperationUtil.RefreshModel<Machine, Dao.Machine>(Vm);
-         if (Vm == null)
+         Machine refreshedVm = VMOperationUtil.RefreshModel<Machine, Dao.Machine>(Vm);
+         if (refreshedVm == null)
          {
             base.ThrowFailOperationException("A virtual machine doesn't exist.");
          }
+         Vm = refreshedVm;
 
 
       }
