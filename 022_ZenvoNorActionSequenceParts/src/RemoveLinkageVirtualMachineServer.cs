@@ -125,6 +125,10 @@ namespace ZenvoNor.ActionSequence.Parts
                             DataAccess.Machine.Update(this.vmServerMachine);
                         }
                     }
+                    catch (ReserveResourceException)
+                    {
+                        throw;
+                    }
                     catch (Exception exc)
                     {
                         Logger(DLevel.WARN, exc.GetType().Name);
