@@ -197,9 +197,9 @@ namespace ZenvoNor.ActionSequence.Parts
             var duplicateReplicas = CheckDuplicateReplicaName(vmsManager, newReplicaWithoutNumber, newName);
             if (duplicateReplicas.Count > 0)
             {
-                // When names already exist on the hypervisor, the number is recomputed from the
-                // hypervisor names alone, replacing the CMDB-based number.
-                newNum = CreateReplicaNewNumber(duplicateReplicas);
+                // When names already exist on the hypervisor, the number is the higher of the
+                // CMDB-based number and the number from the hypervisor names.
+                newNum = Math.Max(newNum, CreateReplicaNewNumber(duplicateReplicas));
                 newName = string.Format(EdgeCacheReplica_FORMAT, baseName, newNum);
             }
 
