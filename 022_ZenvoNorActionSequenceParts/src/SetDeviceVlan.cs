@@ -194,12 +194,13 @@ namespace ZenvoNor.ActionSequence.Parts
             {
                 // This trace dereferences networkDevice and deviceVlan without a null check,
                 // unlike the checks in Lock.
-                Logger(DLevel.TRACE, "CreateVLANBind(Device:{0}/Vlan:{1}/Port:{2}]", operationParameter.networkDevice.Name, operationParameter.deviceVlan.Name, operationParameter.devicePort.Name);
+                Logger(DLevel.TRACE, "CreateVLANBind(Device:{0}/Vlan:{1}/Port:{2}]", operationParameter.networkDevice != null ? operationParameter.networkDevice.Name : "networkDevice is null", operationParameter.deviceVlan != null ? operationParameter.deviceVlan.Name : "deviceVlan is null", operationParameter.devicePort.Name);
 
                 // DeviceVlanを取得できなかった場合は、SetDeviceVlanパーツ実行開始後に削除されたものとして、
                 // スキップ処理が行われるため、存在チェック処理は行わない。
-                if (operationParameter.deviceVlan.Identifier != Guid.Empty &&
-                    !Reload<DeviceVlan>(ref operationParameter.deviceVlan))
+                if (operationParameter.networkDevice == null || operationParameter.deviceVlan == null ||
+                    (operationParameter.deviceVlan.Identifier != Guid.Empty &&
+                    !Reload<DeviceVlan>(ref operationParameter.deviceVlan)))
                 {
                     // A VLAN that had an identifier but can no longer be reloaded is taken as
                     // deleted after the part started, and its port is skipped without counting
