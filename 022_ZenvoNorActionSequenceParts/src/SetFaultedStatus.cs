@@ -118,6 +118,12 @@ namespace ZenvoNor.ActionSequence.Parts
                 ThrowFailOperationException(string.Format(Resource.DataRead_InformationNotFound, MACHINE));
             }
 
+            // 関連情報も最新情報を取得する
+            if (this.relationMachine != null)
+            {
+                this.relationMachine = DataAccess.Machine.Read(this.relationMachine.Identifier);
+            }
+
             // The return value is set before the update, but with the same object, so it carries
             // the Faulted status once it is set.
             this.SetReturnValue(MACHINE, machine);
