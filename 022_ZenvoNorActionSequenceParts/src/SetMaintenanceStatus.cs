@@ -137,9 +137,9 @@ namespace ZenvoNor.ActionSequence.Parts
 
             // 指定したステータスと現在のステータスを加味した保守メンテナンス情報の生成
             MaintenanceOwner owner = machine.MaintenanceOwner;
-            // In Replace mode each spec adds or removes its owner bits from the current value; in
-            // any other mode the first spec's owner replaces the value as a whole.
-            if (Mode == MachineStatusMode.Replace)
+            // In any mode other than Replace each spec adds or removes its owner bits from the current
+            // value; in Replace mode the first spec's owner replaces the value as a whole.
+            if (Mode != MachineStatusMode.Replace)
             {
                 foreach (MaintenanceOwnerSpec spec in Owner)
                 {

@@ -29,6 +29,35 @@ namespace ZenvoNor.Tests.UniversalConnector
             if (this.host != null) this.host.Dispose();
         }
 
+        // 022's SetMaintenanceStatus part in its Modify mode releases the owner that a spec clears (it took the spec's
+        // owner as the new value, so a release set maintenance again).
+        [Fact]
+        public void TheMaintenancePartReleasesTheOwnerItsSpecClears()
+        {
+            global::ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            var machine = new global::ZenvoNor.Model.Machine { Name = "maintenance-part-test", ManagedStatus = ManagedStatus.Managed };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.Machine>().Create(machine);
+                tx.Commit();
+            }
+            machine = global::ZenvoNor.DataAccess.Machine.Read(machine.Identifier);
+            machine.SetMaintenance(MaintenanceOwner.User);
+            global::ZenvoNor.DataAccess.Machine.Update(machine);
+
+            var part = new global::ZenvoNor.ActionSequence.Parts.SetMaintenanceStatus();
+            part.SetPartsParameter("maintenance-part", 1, new System.Collections.Generic.Dictionary<string, object>
+            {
+                { global::ZenvoNor.ActionSequence.Parts.SetMaintenanceStatus.MACHINE, machine },
+                { global::ZenvoNor.ActionSequence.Parts.SetMaintenanceStatus.MACHINESTATUSMODE, MachineStatusMode.Modify },
+                { global::ZenvoNor.ActionSequence.Parts.SetMaintenanceStatus.MAINTENANCEOWNER, new[] { new global::ZenvoNor.Model.MaintenanceOwnerSpec { Owner = MaintenanceOwner.User, Set = false } } },
+                { global::ZenvoNor.ActionSequence.Parts.SetMaintenanceStatus.DISKMOVEOPTION, default(DiskMoveOption) },
+            });
+            part.Invoke();
+
+            Assert.Equal(MaintenanceStatus.Off, Read(machine.Identifier));
+        }
+
         [Fact]
         public void MachinePutIntoMaintenanceReadsOnAndOffAfterRelease()
         {
