@@ -56,9 +56,9 @@ namespace ZenvoNor.ActionSequence.Parts
                 base.ThrowArgumentNullException(SetReadyStatus.MACHINE);
             }
 
-            // A physical server must have a counterpart, otherwise the step fails. For other types
-            // the counterpart is optional.
-            if ((target.MachineSubType & MachineSubType.PhysicalServer) == MachineSubType.PhysicalServer)
+            // A logical machine must have a physical counterpart, otherwise the step fails. For
+            // a physical machine the counterpart is optional.
+            if ((target.MachineSubType & MachineSubType.Logical) == MachineSubType.Logical)
             {
                 using (Transaction tran = Cmdb.Default.GetTransaction())
                 {
@@ -191,7 +191,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 {
                     if ((target.Type & TargetRegionTypeInfo.OutbandScenario) == TargetRegionTypeInfo.OutbandScenario)
                     {
-                        // checkFlag is set only when a non-physical target has a counterpart. In
+                        // checkFlag is set only when a physical target has a counterpart. In
                         // that case the counterpart is the machine whose power, connection and
                         // licence are checked, while the target keeps the Ready status and the log
                         // entry.
