@@ -116,10 +116,6 @@ namespace ZenvoNor.ActionSequence.Parts
       base.Logger(DLevel.Information, "SetStatus called");
       Machine[] members = this.PartsParams[MACHINES] as Machine[];
       Machine parent = this.PartsParams[MACHINE] as Machine;
-      if (members != null)
-      {
-        return;
-      }
 
       if ((members == null && parent == null) || (members != null && parent != null))
       {
@@ -136,9 +132,9 @@ namespace ZenvoNor.ActionSequence.Parts
           isRelatedMachineLogical = false;
           lockAgent.LockResource(parent.Identifier, ASLockManager.LockAction.Choke, true);
 
-          // A physical-server parent must have a logical counterpart; failing to read one stops
+          // A logical parent must have a physical counterpart; failing to read one stops
           // the step before any status is changed.
-          if ((parent.MachineSubType & MachineSubType.PhysicalServer) == MachineSubType.PhysicalServer)
+          if ((parent.MachineSubType & MachineSubType.Logical) == MachineSubType.Logical)
           {
             // LS
             using (Transaction trans = Cmdb.Default.GetTransaction())
