@@ -107,11 +107,11 @@ namespace ZenvoNor.ActionSequence.Parts
             // part's own parameters.
             Dictionary<String, Object> serverParams = this.PartsParams;
 
-            // Dictionary.Add throws when a key already exists, so a second Invoke on the same
-            // parameters fails here.
-            serverParams.Add("IncludeManagerType", string.Empty);
-            serverParams.Add("ExcludeManagerType", string.Empty);
-            serverParams.Add("DistributedSoftware", null);
+            // The indexer overwrites a key that already exists, so a second Invoke on the same
+            // parameters sets the same values again.
+            serverParams["IncludeManagerType"] = string.Empty;
+            serverParams["ExcludeManagerType"] = string.Empty;
+            serverParams["DistributedSoftware"] = null;
 
             sysDeployParts.SetPartsParameter(this.JobId, this.stage, serverParams);
 
