@@ -310,9 +310,9 @@ namespace ZenvoNor.ActionSequence.Parts
             {
                 try
                 {
-                    // When both flags are true the OS-image-only list is used; when only the data
+                    // When only the OS image flag is set the OS-image-only list is used; when only the data
                     // LUN flag is set, the list without the OS image is used.
-                    if (isOSImage == true && isDataLunExist == true)
+                    if (isOSImage == true && isDataLunExist == false)
                     {
                         DeploymentList = DeploymentUtl.GetScenarioListFromServerGroupOnlyOSImage(
                             this.targetMachine,
@@ -491,19 +491,18 @@ namespace ZenvoNor.ActionSequence.Parts
                         && Array.Exists(excludeManagerType, i => i == this.Operation.Manager.Type))
                     {
                         Logger(DLevel.INFO, "Skip (in exclude) -> {0}", depScenario.Name);
-                        // This break leaves the whole loop, not just this entry, so no later entry
-                        // in DeploymentList is run either; the post-loop return value and reboot
-                        // check still happen.
-                        break;
+                        // Only this entry is skipped; later entries in DeploymentList are still
+                        // checked and run.
+                        continue;
                     }
 
                     if (includeManagerType.Length != 0
                         && Array.Exists(includeManagerType, i => i == this.Operation.Manager.Type) == false)
                     {
                         Logger(DLevel.INFO, "Skip (not include) -> {0}", depScenario.Name);
-                        // As with the exclude filter, break ends the loop at the first entry whose
-                        // manager type is not in the include list.
-                        break;
+                        // As with the exclude filter, only an entry whose manager type is not in
+                        // the include list is skipped.
+                        continue;
                     }
 
                     ((IRunScenario)this.Operation).ActiveStarted = getTargetActiveStatus();
