@@ -135,6 +135,7 @@ namespace ZenvoNor.ActionSequence.Parts
 				{
 					// SetStatus returns a re-read Machine, which replaces the original in the
 					// arguments so the deployment sees the current record.
+					pvmMachine = null;
 					pvmMachine = SetPvmStatus(machine, ExecuteStatus.Processing);
 					if (pvmMachine == null)
 					{
@@ -150,9 +151,9 @@ namespace ZenvoNor.ActionSequence.Parts
 				catch (Exception e)
 				{
 					this.StatusDescriptionWithLevel(this, new MessageEventArgs(e.Message, EventHistoryLevel.Debug, Progress));
-					// pvmMachine can still hold the previous machine here if SetPvmStatus threw
-					// before assigning, so that machine would be the one marked Error.
-					SetPvmStatus(pvmMachine, ExecuteStatus.Error);
+					// pvmMachine is null here if SetPvmStatus threw before assigning, so the
+					// current machine is the one marked Error.
+					SetPvmStatus(pvmMachine ?? machine, ExecuteStatus.Error);
 					continue;
 				}
 				finally
