@@ -36,7 +36,7 @@ namespace ZenvoNor.ActionSequence.Parts
 			}
 
 			//仮想サーバではなければ終了する
-			if ((machine.Type & (MachineType.Blade | MachineType.VirtualMachine)) == MachineType.None)
+			if ((machine.Type & MachineType.VirtualMachine) == MachineType.None)
 			{
 				Logger(DLevel.Event, "Since the machine type is not VirtualMachine, a normal end is carried out.");
 				return;
