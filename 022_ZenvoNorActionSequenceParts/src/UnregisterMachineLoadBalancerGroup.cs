@@ -116,6 +116,10 @@ namespace ZenvoNor.ActionSequence.Parts
             List<LoadBalancerGroup> groups = null;
             IpAddressDefinitionCollection ips = null;
             ServerDefinition serverDef = ZenvoNor.DataAccess.ServerDefinition.Read(machine);
+            if (serverDef == null)
+            {
+                return;
+            }
 
             ips = ZenvoNor.DataAccess.IPAddressDefinition.Enumerate(serverDef);
 
