@@ -110,6 +110,9 @@ namespace ZenvoNor.ActionSequence.Parts {
           // Only the entry name is used, so folder structure inside the archive is flattened and
           // entries with the same name overwrite each other.
           foreach (var archive in za.Entries) {
+            if (string.IsNullOrEmpty(archive.Name)) {
+              continue;
+            }
             this.ExtractFile(baseFullPath, archive);
             // A name is recorded only after its file is fully written, so cleanup only deletes
             // files this run wrote in full.
@@ -133,9 +136,9 @@ namespace ZenvoNor.ActionSequence.Parts {
     private void ExtractFile(string dirPath, ZipArchiveEntry archive) {
       var filePath = Path.Combine(dirPath, archive.Name);
 
-      // OpenWrite does not truncate an existing file, so a shorter entry leaves the old file's
+      // Create truncates an existing file, so a shorter entry leaves none of the old file's
       // tail in place.
-      using (var fs = File.OpenWrite(filePath)) {
+      using (var fs = File.Create(filePath)) {
         using (var stream = archive.Open()) {
           // Waiting on the async copy lets a cancel interrupt it; the cancellation surfaces
           // wrapped in an AggregateException.
