@@ -29,7 +29,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             PartsDescription = Resource.UpdateTransferFile_PartsDescription;
             PartsParamsDescription.Add(TICKET, new ParamsDescription(Resource.UpdateTransferFile_Param_Ticket, true));
-            // Contents is optional in its description but Invoke reads it without a null check.
+            // Contents is optional in its description but Invoke raises an argument error when it is absent.
             PartsParamsDescription.Add(CONTENTS, new ParamsDescription(Resource.UpdateTransferFile_Param_Contents));
         }
 
@@ -49,6 +49,10 @@ namespace ZenvoNor.ActionSequence.Parts
             if (transferInfo.Context.DirectoryContents == null)
             {
                 ThrowArgumentException(Resource.AcquireTransferFile_Param_Ticket);
+            }
+            if (contents == null)
+            {
+                ThrowArgumentException(Resource.UpdateTransferFile_Param_Contents);
             }
             // ReceiveTransferFileから取得したDirectoryContents情報を反映する
             transferInfo.Context.DirectoryContents.RelativeFilePathList = contents.RelativeFilePathList;
