@@ -142,8 +142,9 @@ namespace ZenvoNor.ActionSequence.Parts
 
                     // The tag type comes from the setting and is written onto the port object that
                     // the parameter holds.
-                    port.TagType = vlanSetting.tagType;
-                    param.devicePort = port;
+                    DevicePort entryPort = GetDevicePort(nic);
+                    entryPort.TagType = vlanSetting.tagType;
+                    param.devicePort = entryPort;
 
                     operationPlan.Add(param);
 
