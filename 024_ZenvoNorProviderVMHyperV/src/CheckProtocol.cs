@@ -117,7 +117,7 @@ namespace ZenvoNor.Provider.VM.HyperV
 
             // Every value is wrapped in double quotes on the command line, so a value that itself
             // contains a quote is rejected.
-            if (HasQuote(address) || HasQuote(username) || HasQuote(password))
+            if (HasQuote(address) || HasQuote(username) || HasQuote(password) || HasQuote(path))
             {
                 throw new OperationException(Resources.MSG_EXECUTE_COMMAND_LINE_ERROR);
             }
