@@ -279,7 +279,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                             tmpSNewNICs.Add(sNewNICs[i]);
                         }
 
-                        sNewNICs.RemoveRange(0, mNICs.Count - mNewNICs.Count);
+                        sNewNICs.RemoveRange(0, tmpSNewNICs.Count);
                         mNewNICs.AddRange(tmpSNewNICs);
                     }
                     // The cluster-monitored flag is copied only when both hosts report Windows
@@ -317,6 +317,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 SetIntergrationService(svm.IntergrationServiceStatus);
             }
 
+            if (machineProfile.NetworkProfiles != null)
             foreach (NetworkProfile nic in machineProfile.NetworkProfiles)
             {
                 TrafficShapingPolicy shaping = (TrafficShapingPolicy)HyperVUtility.GetOutTrafficShapingPolicy(nic);
@@ -573,6 +574,8 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 // NICs are paired by index. The loop stops once the target list runs out, so extra
                 // source NICs are ignored.
+                if (sourceNICIndex >= destNICList.Count)
+                    break;
                 ManagementObject destNIC = destNICList[sourceNICIndex];
                 destNIC["ClusterMonitored"] = HyperVWMIBase.GetValue<bool>(sourceNIC, "ClusterMonitored");
                 try
@@ -601,6 +604,8 @@ namespace ZenvoNor.Provider.VM.HyperV
                 List<string> addFeatureSettings = new List<string>();
                 List<string> modifyFeatureSettings = new List<string>();
 
+                if (sourceNICIndex >= destNICList.Count)
+                    break;
                 ManagementObject destNIC = destNICList[sourceNICIndex];
                 string sourceId = HyperVWMIBase.GetString(sourceNIC, "InstanceID");
                 if (sourceNICSettings.ContainsKey(sourceId))
@@ -1220,6 +1225,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 SetNICSettings(sNICs, sNICSettings, sNewNICs);
             }
 
+            if (machineProfile != null && machineProfile.NetworkProfiles != null)
             foreach (NetworkProfile nic in machineProfile.NetworkProfiles)
             {
                 TrafficShapingPolicy shaping = (TrafficShapingPolicy)HyperVUtility.GetOutTrafficShapingPolicy(nic);
@@ -1280,9 +1286,9 @@ namespace ZenvoNor.Provider.VM.HyperV
         private void SetEmulateNICConnection(List<ManagementObject> sourceNICList, List<ManagementObject> destNICList, ref int nicDefineIndex)
         {
             int sourceNICIndex = 0;
-            nicDefineIndex = nicDefineIndex + 1;
             foreach (ManagementObject sourceNIC in sourceNICList)
             {
+                nicDefineIndex = nicDefineIndex + 1;
                 // This records source NIC path to target NIC path, for use by SetBootSourceOrder.
                 bootSourceOrderMapping.Add(sourceNIC.Path.Path, destNICList[sourceNICIndex].Path.Path);
                 string network = null;
@@ -1320,9 +1326,9 @@ namespace ZenvoNor.Provider.VM.HyperV
         private void SetSyntheticNICConnection(List<ManagementObject> sourceNICList, List<ManagementObject> destNICList, ref int nicDefineIndex)
         {
             int sourceNICIndex = 0;
-            nicDefineIndex = nicDefineIndex + 1;
             foreach (ManagementObject sourceNIC in sourceNICList)
             {
+                nicDefineIndex = nicDefineIndex + 1;
                 // This records the same kind of mapping as for emulated NICs. Target NICs are
                 // matched by position.
                 bootSourceOrderMapping.Add(sourceNIC.Path.Path, destNICList[sourceNICIndex].Path.Path);
