@@ -540,9 +540,8 @@ namespace ZenvoNor.Provider.VM.HyperV
                 if (scope.IsLaterWS2012)
                 {
                     // On WS2012 or later, a team port with this MAC takes precedence. It is
-                    // returned from inside the using block, so it is already disposed when the
-                    // caller gets it.
-                    using (ManagementObject teamExternalEthernetPort = scope.GetNicTeamingExternalEthernetPortByMAC(physicalNICMac))
+                    // returned undisposed, so the caller can still use it.
+                    ManagementObject teamExternalEthernetPort = scope.GetNicTeamingExternalEthernetPortByMAC(physicalNICMac);
                     {
                         if (teamExternalEthernetPort != null)
                         {
