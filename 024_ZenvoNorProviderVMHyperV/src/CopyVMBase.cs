@@ -169,7 +169,7 @@ namespace ZenvoNor.Provider.VM.HyperV
       }
       // If the VM was found on a different host than the recorded one, later steps must talk to
       // that host's manager.
-      if (!String.Equals(DestScope.Hostname, this.vmServerMachine.Name))
+      if (this.vmServerMachine != null && !String.Equals(DestScope.Hostname, this.vmServerMachine.Name))
       {
         Manager manager;
         manager = DaoUtility.GetHostManagerByScope(DestScope);
@@ -496,6 +496,11 @@ namespace ZenvoNor.Provider.VM.HyperV
                 HyperVOperation.Debug.Log("Failed to inherit the network settings of source NIC. Source NIC : {0} Destination NIC : {1}",
                                             nicid,
                                             HyperVWMIBase.GetString(enetr, "InstanceID"));
+                sensing++;
+                if (sensing >= destNICList.Count)
+                {
+                  break;
+                }
                 continue;
               }
             }
@@ -620,6 +625,11 @@ namespace ZenvoNor.Provider.VM.HyperV
             HyperVOperation.Debug.Log("Failed to inherit the network settings of source NIC. Source NIC : {0} Destination NIC : {1}",
                                            nicid,
                                            HyperVWMIBase.GetString(enetr, "InstanceID"));
+            sensing++;
+            if (sensing >= destNICList.Count)
+            {
+              break;
+            }
             continue;
           }
         }
