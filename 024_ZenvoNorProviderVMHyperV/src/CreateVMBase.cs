@@ -127,11 +127,14 @@ namespace ZenvoNor.Provider.VM.HyperV {
                             clusterName = tvm.Scope.Cluster.GetResourceName(tvm.Name);
                             tvm.Scope.Cluster.AddDeleteVMEntry(clusterName);
                             // Unregistering from the cluster is done under PreLock and PostLock.
-                            // If it throws before PostLock, the catch below does not call
-                            // PostLock.
+                            // Once PreLock has returned, PostLock is always called, even if
+                            // unregistering throws.
                             PreLock();
-                            tvm.Scope.Cluster.UnregisterVM(tvm);
-                            PostLock();
+                            try {
+                                tvm.Scope.Cluster.UnregisterVM(tvm);
+                            } finally {
+                                PostLock();
+                            }
                         }
                         catch (Exception ex)
                         {
