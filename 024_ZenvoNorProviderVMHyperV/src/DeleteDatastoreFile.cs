@@ -186,10 +186,10 @@ namespace ZenvoNor.Provider.VM.HyperV
                 }
                 else
                 {
-                    string[] strArray = data.Split(new char[] { ',', ';' });
+                    string[] strArray = Array.ConvertAll(data.Split(new char[] { ',', ';' }), x => x.Trim());
                     // Entries without a leading dot are dropped. If none are left, the filter is
-                    // empty and nothing is blocked. Spaces after separators are kept, so " .exe"
-                    // does not match.
+                    // empty and nothing is blocked. Spaces around each entry are trimmed, so " .exe"
+                    // matches as ".exe".
                     return Array.FindAll(strArray, x => x.StartsWith("."));
                 }
             }
