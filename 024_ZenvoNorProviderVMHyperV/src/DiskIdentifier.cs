@@ -33,7 +33,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 if (NaaStart + 4 >= BinData.Length) return;
                 byte DataLength = BinData[NaaStart + 3];
-                if (NaaStart + 3 + DataLength > BinData.Length) return;
+                if (NaaStart + 4 + DataLength > BinData.Length) return;
                 // The low four bits of byte 1 of the descriptor select the kind: 2 is kept as
                 // EUI-64 and 3 as NAA.
                 int CodeSet = BinData[NaaStart + 1] & 15;
