@@ -168,6 +168,8 @@ namespace ZenvoNor.Provider.VM.HyperV
                         }
                     }
                 }
+                try
+                {
                 // Merge steps build on one another. Each one may replace resourceFile with a new
                 // temporary dynamic copy, and a fixed disk that is still untouched is converted
                 // last.
@@ -188,6 +190,9 @@ namespace ZenvoNor.Provider.VM.HyperV
                     resourceFile = ConvertSystemVHDToTempFile();
                 }
 
+                }
+                finally
+                {
                 // A failure to delete the temporary snapshot is only logged and does not stop the
                 // export.
                 if (tempSnapshot != null)
@@ -201,6 +206,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                     {
                         HyperVOperation.Warning.Log("When export the vm of power on, temp snapshot can not be deleted. Message:{0}", ex.Message);
                     }
+                }
                 }
             }
 
