@@ -406,7 +406,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 Boolean avhdxFlag = false;
 
                 //スナップショットファイルが存在しているか確認する(Snapshots以下にあるもののみ)
-                foreach (var file in dirInfo.GetFiles())
+                foreach (var file in (dirInfo.Exists ? dirInfo.GetFiles() : new FileInfo[0]))
                 {
                     // Only GUID-named files count, which is how snapshot .vmcx/.vmrs files are
                     // named.
