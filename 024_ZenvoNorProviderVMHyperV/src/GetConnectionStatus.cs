@@ -39,9 +39,9 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// </summary>
         protected override void WorkerImpl()
         {
-            // The manager type must contain both the Cluster and the HyperV flags. Otherwise the
+            // The manager type must contain the HyperV flag. Otherwise the
             // operation throws before any connection is attempted.
-            if ((Manager.Type & (ManagerType.Cluster | ManagerType.HyperV)) != (ManagerType.Cluster | ManagerType.HyperV))
+            if ((Manager.Type & ManagerType.HyperV) != ManagerType.HyperV)
             {
                 throw new OperationException(string.Format(Resources.MSG_INVALID_MANAGER_TYPE, this.Manager.Type));
             }
