@@ -101,11 +101,11 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 informations.Add((uint)SummaryInformationRequestedInformation.Heartbeat);
             }
-            // The list is stored in a static field, so the fields requested by GetAllVMSummaries
-            // are whatever the most recently constructed instance chose. ElementName and
+            // The list is stored per instance, so the fields requested by GetAllVMSummaries
+            // are those this instance chose. ElementName and
             // EnabledState are always requested. NumberOfProcessors, ProcessorLoad and MemoryUsage
             // are requested only for Performance, and Heartbeat only for Power.
-            GetMachineStatus.RequestedInformation = informations.ToArray();
+            this.RequestedInformation = informations.ToArray();
         }
 
         /// <summary>
@@ -515,7 +515,7 @@ namespace ZenvoNor.Provider.VM.HyperV
 
         private bool doPowerSave = true;
 
-        private static uint[] RequestedInformation = null;
+        private uint[] RequestedInformation = null;
 
         #region GetMachineStatus Provider独自Registry値
 
