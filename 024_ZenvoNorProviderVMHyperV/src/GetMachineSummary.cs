@@ -203,6 +203,11 @@ namespace ZenvoNor.Provider.VM.HyperV {
         /// <param name="summaryScope"></param>
         private RequiredVMInfo AnalyzeSummaryScope(MachineSummaryScope summaryScope) {
             RequiredVMInfo info = RequiredVMInfo.None;
+            // Quick stats rescale host load by the VM's processor count.
+            if ((summaryScope & MachineSummaryScope.QuickStats) == MachineSummaryScope.QuickStats) {
+                this.IsRequiredHvvm = true;
+                info |= RequiredVMInfo.Setting | RequiredVMInfo.CPU;
+            }
             // Processor, Memory
             if ((summaryScope & MachineSummaryScope.ProcessorQuantityUsage) == MachineSummaryScope.ProcessorQuantityUsage) {
                 this.IsRequiredHvvm = true;
@@ -463,8 +468,7 @@ namespace ZenvoNor.Provider.VM.HyperV {
                     qs.HostCpuUsageMHz = (hostCpuUsage * (cpuQuantity * (long)scope.MaxClockSpeed)) / 100f;
                     // Rescales host load to the VM's own processors; 25 percent on 8 host
                     // processors with 2 virtual ones gives 25 * 8 / 2 = 100 percent. The vm object
-                    // is only fetched when processor, storage, address or advanced stats are in
-                    // scope, so QuickStats alone leaves it null here.
+                    // is fetched whenever quick stats are in scope.
                     qs.CpuUsage = qs.HostCpuUsage * (float)cpuQuantity / (float)vm.ProcessorVirtualQuantity;
                     qs.CpuUsageMHz = qs.HostCpuUsageMHz;
                     #region Memory
