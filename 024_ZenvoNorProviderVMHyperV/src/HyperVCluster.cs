@@ -3238,7 +3238,7 @@ namespace ZenvoNor.Provider.VM.HyperV
 
         /// <summary>
         /// Sets heartbeat checking and, when RestartThreshold is not -1, the restart threshold.
-        /// That value is written on the resource and saved by the Put in
+        /// That value is written on the resource and saved by its own Put after
         /// SetResourcePrivateProperties. All errors are swallowed.
         /// </summary>
         internal void SetCheckHeartbeat(HyperVVM tvm, bool SetCheckHeartbeat, int RestartThreshold)
@@ -3263,13 +3263,14 @@ namespace ZenvoNor.Provider.VM.HyperV
                         return;
                     }
 
+                    SetResourcePrivateProperties(VMResource, Properties);
+
                     if (RestartThreshold != -1)
                     {
                         Debug.Log("Setting RestartThreshold: {0}", RestartThreshold);
                         VMResource[PROPERTY_RESTART_THRESHOLD] = (uint)RestartThreshold;
+                        VMResource.Put();
                     }
-
-                    SetResourcePrivateProperties(VMResource, Properties);
                 }
             }
             catch(Exception e)
