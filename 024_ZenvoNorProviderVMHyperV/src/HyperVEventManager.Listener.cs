@@ -218,7 +218,11 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 // A copy of the keys is taken so that AddMonitor and RemoveMonitor can change
                 // masterNodes while the loop runs.
-                List<EventMonitor> nodeList = new List<EventMonitor>(masterNodes.Keys);
+                List<EventMonitor> nodeList;
+                lock (runningMonitor)
+                {
+                    nodeList = new List<EventMonitor>(masterNodes.Keys);
+                }
 
                 #region JD-0198
                 try
@@ -276,7 +280,10 @@ namespace ZenvoNor.Provider.VM.HyperV
                             if (!newMaster.Equals(currentMaster))
                             {
                                 Debug.Log("master has been changed from " + currentMaster + " to " + newMaster);
-                                masterNodes[monitor] = newMaster;
+                                lock (runningMonitor)
+                                {
+                                    masterNodes[monitor] = newMaster;
+                                }
                                 if (monitor.MasterNode != newMaster)
                                 {
                                     Debug.Log("It's not initialized.");
