@@ -581,11 +581,17 @@ namespace ZenvoNor.Provider.VM.HyperV
                 // Fixed disks are fully allocated on creation and can take long. They get the
                 // longer creation timeout and run inside PreLock/PostLock.
                 PreLock();
-                Timeout = HyperVConstant.TIMEOUT_CREATEDISK;
-                statusCode = hvvm.Scope.CreateFixedVirtualHardDisk(ref path, size, out job);
-                WaitForJobCompleted(statusCode);
-                ConfirmFileExists(hvvm.Scope, path);
-                PostLock();
+                try
+                {
+                    Timeout = HyperVConstant.TIMEOUT_CREATEDISK;
+                    statusCode = hvvm.Scope.CreateFixedVirtualHardDisk(ref path, size, out job);
+                    WaitForJobCompleted(statusCode);
+                    ConfirmFileExists(hvvm.Scope, path);
+                }
+                finally
+                {
+                    PostLock();
+                }
             }
             else if (DiskType.Dynamic == (disk.DiskType & DiskType.Dynamic))
             {
@@ -1034,7 +1040,11 @@ namespace ZenvoNor.Provider.VM.HyperV
             const uint MAXINDEX = IDEINDEX + 2;
 
             ManagementObject controller = null;
-            GetAvailableController(hvvm, IDEINDEX, MAXINDEX, machineProfile.StorageProfiles, out controller, out busNumber, out address);
+            uint next = GetAvailableController(hvvm, IDEINDEX, MAXINDEX, machineProfile.StorageProfiles, out controller, out busNumber, out address);
+            if (next > MAXINDEX + 1)
+            {
+                throw new OperationException(string.Format(Resources.MSG_FULL_DISK_SLOT, hvvm.ElementName));
+            }
             return controller;
         }
 
@@ -1250,6 +1260,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             catch (ManagementException e)
             {
                 Warning.Log("Error: {0}", e.ErrorCode);
+                throw;
             }
         }
 
@@ -2155,7 +2166,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         private string GetWMIPropertyNameByCustomPropertyName(string key)
         {
             string propertyName = null;
-            switch (key)
+            switch (key.ToLower())
             {
                 case "vm.startup.action":
                     propertyName = "AutomaticStartupAction";
