@@ -294,7 +294,8 @@ namespace ZenvoNor.Provider.VM.HyperV
                 {
                     try
                     {
-                        using (iogvol) { dir = (string)iogvol["Directory"]; }
+                        string volume;
+                        using (iogvol) { dir = (string)iogvol["Directory"]; volume = (string)iogvol["Volume"]; }
 
                         // The +1 and -1 strip the class prefix, the opening quote and the closing
                         // quote around the WMI reference value; doubled backslashes are then
@@ -303,7 +304,6 @@ namespace ZenvoNor.Provider.VM.HyperV
                         string mountPoint = dir.Substring(pos, dir.Length - pos - 1).Replace(@"\\", @"\");
 
                         int postion = WIN32_MOUNT_POINT_VOLUME_PREFIX.Length + 1;
-                        string volume = (string)iogvol["Volume"];
                         string deviceid = volume.Substring(postion, volume.Length - postion - 1);
 
                         //Win32_MountPoint.Volume に該当するインスタンスの取得
