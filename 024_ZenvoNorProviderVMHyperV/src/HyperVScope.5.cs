@@ -899,8 +899,8 @@ namespace ZenvoNor.Provider.VM.HyperV
 
         /// <summary>
         /// Returns the VLAN setting with the new ID applied but not yet saved. It returns null when
-        /// there is no setting or the ID is already equal. The object is returned from inside the
-        /// using block, so it is disposed when handed back.
+        /// there is no setting or the ID is already equal. The returned object is not disposed
+        /// here; the caller owns it.
         /// </summary>
         internal ManagementObject GetPortVlanSettingDataForModify(ManagementPath portPath,int vlanid)
         {
@@ -909,15 +909,25 @@ namespace ZenvoNor.Provider.VM.HyperV
             ,CLASS_MSVM_ETHERNET_PORT_SETTING_DATA_COMPONENT
             ,null, null, null, null, false);
 
-            using(ManagementObject o = HyperVWMI.GetInstance(this.Scope, portVlanRO))
+            ManagementObject o = HyperVWMI.GetInstance(this.Scope, portVlanRO);
+            bool handedBack = false;
+            try
             {
                 if(o != null)
                 {
                     if((long)UInt32.Parse(o[PROPERTY_ACCESS_VLAN_ID].ToString()) != (long)vlanid)
                     {
                         o[PROPERTY_ACCESS_VLAN_ID] = vlanid;
+                        handedBack = true;
                         return o;
                     }
+                }
+            }
+            finally
+            {
+                if (o != null && !handedBack)
+                {
+                    o.Dispose();
                 }
             }
             return null;
