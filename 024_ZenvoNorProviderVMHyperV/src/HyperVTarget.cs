@@ -92,9 +92,8 @@ namespace ZenvoNor.Provider.VM.HyperV
         // </summary>
         // <param name="name">Message string.</param>
         public HyperVTarget(string name) {
-            // The name is passed as the format string. A name containing braces such as "{0}"
-            // throws FormatException, and a null name throws ArgumentNullException.
-            this.logMessage = String.Format(CultureInfo.CurrentCulture, name);
+            // The name is used as the message text as given; a null name yields an empty message.
+            this.logMessage = String.Format(CultureInfo.CurrentCulture, "{0}", name);
             this.guid = Guid.Empty;
             this.uuid = Guid.Empty;
         }
