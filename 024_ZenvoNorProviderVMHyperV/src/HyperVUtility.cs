@@ -368,6 +368,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                     {
                         target = service;
                     }
+                    service = new VMService();
                 }
             }
 
