@@ -114,10 +114,14 @@ namespace ZenvoNor.Provider.VM.HyperV {
 			}
 
 			HyperVScope session = null;
-			// Fast path reads the dictionary without the lock; only creation is serialized, and
+			// Fast path reads the dictionary under a short lock; creation is serialized, and
 			// the second TryGetValue inside the lock keeps two threads from both calling
 			// CreateScope, whose Add would throw on a duplicate host name.
-			if (!scopetable.TryGetValue(manager.HostName, out session)) {
+			bool cached;
+			lock (scopetable) {
+				cached = scopetable.TryGetValue(manager.HostName, out session);
+			}
+			if (!cached) {
 				Monitor.Enter(scopetable);
 				try {
 					if (!scopetable.TryGetValue(manager.HostName, out session)) {
@@ -297,10 +301,12 @@ namespace ZenvoNor.Provider.VM.HyperV {
 				return null;
 			}
 			HyperVCluster session = null;
-			if (clustertable.TryGetValue(manager.HostName, out session)) {
-				return session;
-			} else {
-				return null;
+			lock (clustertable) {
+				if (clustertable.TryGetValue(manager.HostName, out session)) {
+					return session;
+				} else {
+					return null;
+				}
 			}
 		}
 
@@ -1762,6 +1768,8 @@ namespace ZenvoNor.Provider.VM.HyperV {
 						inParams[PROPERTY_COMPUTER_SYSTEM] = vmPath.Path;
 						inParams[PARAM_SNAPSHOT_SETTING_DATA] = snapshot.Path.Path;
 				})) {
+					object o = outParams["Job"];
+					job = (o != null) ? new HyperVJob(o.ToString(), scope.Scope) : null;
 
 					return Convert.ToUInt32(outParams.Properties[ARGUMENT_RETURN_VALUE].Value);
 				}
@@ -2750,7 +2758,7 @@ namespace ZenvoNor.Provider.VM.HyperV {
 						using (ManagementObjectCollection dirs = GetSubDirectory(win32scope, dir)) {
 							foreach (ManagementObject d in dirs) {
 								DatastoreFile df = new DatastoreFile();
-								df.Name = GetString(d, PROPERTY_NAME) + "\\";								//名前+ディレクトリ記号の"\\"
+								df.Name = GetSingleName(GetString(d, PROPERTY_NAME)) + "\\";								//名前+ディレクトリ記号の"\\"
 								df.CreationTime = HyperVWMIBase.GetDatetime(d, PROPERTY_CREATIONTIME);		//作成日時
 								df.LastAccessTime = HyperVWMIBase.GetDatetime(d, PROPERTY_LASTACCESSTIME);	//最終アクセス日時
 								df.LastUpdateTime = HyperVWMIBase.GetDatetime(d, PROPERTY_LASTUPDATETIME);	//更新日時
