@@ -662,11 +662,11 @@ namespace ZenvoNor.Provider.VM.HyperV
                 null,
                 false);
 
-            using (ManagementObject setting = GetInstance(scope.Scope, query))
+            using (ManagementObject setting = GetInstance(scope.ScopeV2, query))
             {
                 if (setting != null && (vlanId == GetValue<ushort>(setting, PROPERTY_ACCESS_VLAN_ID)))
                 {
-                    return setting;
+                    return (ManagementObject)setting.Clone();
                 }
             }
             return null;
