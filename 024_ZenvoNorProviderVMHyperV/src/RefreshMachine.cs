@@ -197,6 +197,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                     // The scope is refreshed inside the lock so conversion uses current data.
                     Scope.update();
                     var structure = HyperVHostMachine.Convert(hostManager, this.Scope, null);
+                    this.structure = structure;
                     ProgressPercentage = 50;
 
                     CmdbUtility.UpdateVMServer(machine, structure, true, this.reserveMachineRequest, NotifyMessage);
