@@ -69,7 +69,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             CheckPowerState(vm, PowerStatus.PowerOn);
 
             //"電源ON","正常"に設定
-            UpdateCmdbMachineStatus(PowerStatus.PowerOn, OperatingSystemStatus.Stopped);
+            UpdateCmdbMachineStatus(PowerStatus.PowerOn, OperatingSystemStatus.Normal);
         }
     }
 }
