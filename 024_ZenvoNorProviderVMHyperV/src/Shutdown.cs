@@ -217,8 +217,8 @@ namespace ZenvoNor.Provider.VM.HyperV
 
             // Check the VM exists on CMDB.
             List<Machine> vmsInDB = DaoUtility.GetMachines(manager);
-            // Records Running power with Stopped OS status.
-            UpdateCmdbMachineStatus(PowerStatus.Running, OperatingSystemStatus.Stopped);
+            // Records PowerOff power with Stopped OS status.
+            UpdateCmdbMachineStatus(PowerStatus.PowerOff, OperatingSystemStatus.Stopped);
             if (IsSafe || Scope.Cluster != null)
             {
                 // Safe or clustered shutdowns have already verified that no VM was running, so no
@@ -264,6 +264,10 @@ namespace ZenvoNor.Provider.VM.HyperV
                 return e;
 
             if (e is System.Runtime.InteropServices.COMException)
+                return e;
+
+            // No VM was found, for example when a host shutdown failed, so there is nothing to power off.
+            if (vm == null)
                 return e;
 
             try
