@@ -23,12 +23,12 @@ namespace ZenvoNor.Provider.VM.HyperV
         internal ControllerType ControllerType;
         internal ushort ControllerID;
         /// <summary>
-        /// The getter reads DeviceID while the setter writes ControllerID, so a value written here
-        /// does not come back on read.
+        /// The getter reads DeviceID and the setter writes DeviceID, so a value written here
+        /// comes back on read.
         /// </summary>
         internal ushort VolumeNumber {
             get { return DeviceID; }
-            set { ControllerID = value; }
+            set { DeviceID = value; }
         }
         internal Guid Uuid;
         internal ushort DeviceID;
