@@ -997,10 +997,11 @@ namespace ZenvoNor.Provider.VM.HyperV
 				return null;
 			}
 			
-			// Enabled Cluster state keys have no case below, so they fall to the default branch
-			// and give null here.
+			// Enabled Cluster state keys give a plain WMIEvent below.
 			switch (otype)
 			{
+				case ClusterObjectType.Cluster:
+					return new WMIEvent(ev, detailId, monitor.Cluster);
 				case ClusterObjectType.Node:
 					// Only the Up state gives an up event. Every other enabled node state, which
 					// in practice is Down, gives a down event.
