@@ -138,7 +138,7 @@ namespace ZenvoNor.Core
             }
             catch
             {
-                key = string.Join(";", new string[] { SourceAddress, Instance.CLASSNAME, Instance._Properties["IndicationTime"]._Value });
+                key = string.Join(";", new string[] { SourceAddress, Instance.CLASSNAME, Instance._Properties.Contains("IndicationTime") ? Instance._Properties["IndicationTime"]._Value : System.Guid.NewGuid().ToString() });
             }
             Key = key;
         }
