@@ -139,6 +139,7 @@ namespace ZenvoNor.Core
                     return;
                 }
                 request = listenerContext.Request;
+                response = listenerContext.Response;
                 IndicationReceiverLog.TraceDetail(IndicationUtility.GetClassName(), IndicationUtility.GetMethodName(), "<----", request.ToString() + Environment.NewLine + IndicationUtility.ObjectToString(request));
                 MemoryStream memStream = new MemoryStream();
                 request.InputStream.CopyTo(memStream);
