@@ -179,16 +179,22 @@ namespace ZenvoNor.Core
             {
                 // The listener is stopped before the worker is told to end, so no new
                 // notifications are queued while the worker drains and exits.
-                Stop(dataReader.IndicationRuleList);
+                try
+                {
+                    Stop(dataReader.IndicationRuleList);
+                }
+                finally
+                {
                 
-                // これらスレッドの終了
-                terminateHandle.Set();
-                // The worker gets waitTimeForStop milliseconds (5 seconds) to leave its wait loop;
-                // after that it is aborted, and its own handler resets the abort.
-                if (    processRecvQueue != null
-                     && !processRecvQueue.Join(waitTimeForStop)
-                ){
-                    processRecvQueue.Abort();
+                    // これらスレッドの終了
+                    terminateHandle.Set();
+                    // The worker gets waitTimeForStop milliseconds (5 seconds) to leave its wait loop;
+                    // after that it is aborted, and its own handler resets the abort.
+                    if (    processRecvQueue != null
+                         && !processRecvQueue.Join(waitTimeForStop)
+                    ){
+                        processRecvQueue.Abort();
+                    }
                 }
                 return true;
             }
