@@ -32,7 +32,7 @@ namespace ZenvoNor.Core {
           Value.Equals("SourceAddress", StringComparison.CurrentCultureIgnoreCase))
       {
         Type targetType = data.GetType();
-        PropertyInfo prop = targetType.GetProperty(Value);
+        PropertyInfo prop = targetType.GetProperty(Value, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.IgnoreCase);
         return prop.GetValue(data);
       }
 
