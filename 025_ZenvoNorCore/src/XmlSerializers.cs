@@ -126,6 +126,12 @@ namespace ZenvoNor.Core {
                 }
             }
             
+            foreach (var Event in this.Event) {
+                Event._InstanceName = null;
+                if (cimName == ListenerDefinition.CIM_NANE) Event.ListenerDefinition._InstanceName = null;
+                if (cimName == FilterDefinition.CIM_NANE) Event.FilterDefinition._InstanceName = null;
+            }
+            
             var FailedDeletes = new System.Collections.Generic.List<string>();
             foreach (var enumCIM in enumCIMList) {
                 var Name = enumCIM._Properties["Name"].ConvertToString();
@@ -230,7 +236,7 @@ namespace ZenvoNor.Core {
             RE.ProviderId = ZenvoNor.EventHistoryProviderIdType.Indication.ToString();
             
             ZenvoNor.EventCategory category = ZenvoNor.EventCategory.Detail;
-            if (Enum.IsDefined(typeof(ZenvoNor.EventCategory), Category))
+            if (Category != null && Enum.IsDefined(typeof(ZenvoNor.EventCategory), Category))
                 category = (ZenvoNor.EventCategory)Enum.Parse(typeof(ZenvoNor.EventCategory), Category);
             RE.Category = category;
             if (data == null) {
