@@ -33,7 +33,7 @@ namespace ZenvoNor.Provider.ESMPRO {
 		//--------------------------------------------------------------------
 		//!synchronized task to update log
 		public delegate void notifyMessageMethod(string messageFormat, params object[] args);
-		private notifyMessageMethod PutUsualLog = null;
+		private notifyMessageMethod PutUsualLog = delegate { };
 
 		//====================================================================
 		//!default constructor
@@ -336,6 +336,7 @@ namespace ZenvoNor.Provider.ESMPRO {
 
 					// After the commit, the list holds only newly added parts, so each NIC logged
 					// here is one that was just created.
+					if (this.esmpro.partsList != null)
 					foreach (Parts parts in this.esmpro.partsList) {
 						if (parts.Type == PartsType.Nic) {
 							EsmproProvider.PutDebugLog(methodName, DLevel.NOTICE, "NIC={0} added", parts.Address);
