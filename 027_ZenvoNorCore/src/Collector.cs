@@ -56,17 +56,28 @@ namespace ZenvoNor.Core
                 if (!string.Equals(getStartupCollectMode(), "false", StringComparison.OrdinalIgnoreCase))
                 {
                     JobListener.Logger(DLevel.INFO, "------ CollectAll() start --------");
-                    var collectAllEventBase = new ScheduleEvent("automatic CollectAll", "Scheduler");
-                    collectAllEventBase.CreateEventHistory();
-                    var jobCollectAll = ActionOrder.CollectAll(Guid.Empty, new EventBase[] { collectAllEventBase }, true);
-                    // Blocks until every action frame has a result, so correctAll never runs while
-                    // the collect job is still touching machines.
-                    foreach (ActionFrame actionFrame in jobCollectAll.GetActionFrame())
+                    try
                     {
-                        while (!actionFrame.Resulted)
+                        var collectAllEventBase = new ScheduleEvent("automatic CollectAll", "Scheduler");
+                        collectAllEventBase.CreateEventHistory();
+                        var jobCollectAll = ActionOrder.CollectAll(Guid.Empty, new EventBase[] { collectAllEventBase }, true);
+                        // Blocks until every action frame has a result, so correctAll never runs while
+                        // the collect job is still touching machines.
+                        foreach (ActionFrame actionFrame in jobCollectAll.GetActionFrame())
                         {
-                            Thread.Sleep(1000);
+                            while (!actionFrame.Resulted)
+                            {
+                                Thread.Sleep(1000);
+                            }
                         }
+                    }
+                    catch (Exception collectException)
+                    {
+                        if (collectException is ThreadAbortException)
+                        {
+                            throw;
+                        }
+                        JobListener.LoggerOfException(collectException);
                     }
                     JobListener.Logger(DLevel.INFO, "------ CollectAll() end   --------");
                 }
@@ -189,16 +200,27 @@ namespace ZenvoNor.Core
                     }
 
                     JobListener.Logger(DLevel.INFO, "------ RefreshAll() start --------");
-                    var refreshAllEventBase = new ScheduleEvent("automatic RefreshAll", "Scheduler");
-                    refreshAllEventBase.CreateEventHistory();
-                    var jobRefreshAll = ActionOrder.RefreshAll(Guid.Empty, new EventBase[] { refreshAllEventBase }, true);
-                    // Waits synchronously, so refreshes never overlap.
-                    foreach (ActionFrame actionFrame in jobRefreshAll.GetActionFrame())
+                    try
                     {
-                        while (!actionFrame.Resulted)
+                        var refreshAllEventBase = new ScheduleEvent("automatic RefreshAll", "Scheduler");
+                        refreshAllEventBase.CreateEventHistory();
+                        var jobRefreshAll = ActionOrder.RefreshAll(Guid.Empty, new EventBase[] { refreshAllEventBase }, true);
+                        // Waits synchronously, so refreshes never overlap.
+                        foreach (ActionFrame actionFrame in jobRefreshAll.GetActionFrame())
                         {
-                            Thread.Sleep(1000);
+                            while (!actionFrame.Resulted)
+                            {
+                                Thread.Sleep(1000);
+                            }
                         }
+                    }
+                    catch (Exception refreshException)
+                    {
+                        if (refreshException is ThreadAbortException)
+                        {
+                            throw;
+                        }
+                        JobListener.LoggerOfException(refreshException);
                     }
                     JobListener.Logger(DLevel.INFO, "------ RefreshAll() end   --------");
                 }
