@@ -248,9 +248,9 @@ namespace ZenvoNor.Core
             if (item.IsSync) 
             {
                 Logger(DLevel.INFO, String.Format(null, "[{0}] DoJob start!", item.JobId));
-                // Synchronous jobs run on the caller's thread. An exception here propagates and
-                // skips the removal below, so the job stays listed.
-                JobProceesor.DoJob(item);
+                // Synchronous jobs run on the caller's thread. An exception here propagates after
+                // the removal below has run.
+                try { JobProceesor.DoJob(item); } finally
                 {
                     bool lockTaken = false;
                     try
