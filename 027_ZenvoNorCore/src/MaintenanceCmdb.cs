@@ -163,7 +163,7 @@ namespace ZenvoNor.Core
                             Logger(DLevel.NOTICE, string.Format(CultureInfo.CurrentCulture, "LogHistoryMax = {0}  EventHistoryMax = {1}", logMax.ToString(), eventMax.ToString()));
 
                             // データベース最大保持数を超えた場合に削除を実行
-                            if (logCount > logMax * 1.05 || eventCount > eventMax * 1.05)
+                            if ((logCount > 0 && logCount > logMax * 1.05) || (eventCount > 0 && eventCount > eventMax * 1.05))
                             {
                                 Logger(DLevel.NOTICE, "======= MaintenanceHistory start");
                                 DateTime temp_datetime = DateTime.UtcNow;
@@ -242,6 +242,8 @@ namespace ZenvoNor.Core
             {
                 Logger(DLevel.WARN, "logHistory or eventHistory GetCount Exception!");
                 LoggerOfException(e);
+                logCount = 0;
+                eventCount = 0;
             }
         }
 
