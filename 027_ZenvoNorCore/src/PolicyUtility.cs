@@ -769,50 +769,42 @@ namespace ZenvoNor.Core
                         {
                             //ALIVEMONITOR イベント履歴IDの場合の処理
                             esmEventFlag = true;
-                            esmEventCount++;
                         }
                         if (cancelEvent.ProviderId == EventHistoryProviderIdType.SNMPTRAP.ToString())
                         {
                             //SNMPTRAP イベント履歴IDの場合の処理
                             esmEventFlag = true;
-                            esmEventCount++;
                         }
                         if (cancelEvent.ProviderId == EventHistoryProviderIdType.WINDOWSEVENTLOG.ToString())
                         {
                             //ESMイベントログイベントの場合の処理
                             esmEventFlag = true;
-                            esmEventCount++;
                         }
                         else if (cancelEvent.ProviderId == EventHistoryProviderIdType.VMWARE.ToString())
                         {
                             //VMWAREイベントログイベントの場合の処理
                             vmEventHistoryFlag = true;
-                            vmEventHistoryCount++;
                         }
                         else if (cancelEvent.ProviderId == EventHistoryProviderIdType.ESMPRO_ESXI.ToString())
                         {
                             //VMWAREイベントログイベントの場合の処理
                             vmEventHistoryFlag = true;
-                            vmEventHistoryCount++;
                         }
                         else if (cancelEvent.ProviderId == EventHistoryProviderIdType.HYPERVISOR.ToString())
                         {
                             //HYPERVISORイベントログイベントの場合の処理
                             hasEventHistoryCorrespondLayerMonitorFlag = true;
-                            eventHistoryCorrespondLayerMonitorCount++;
                         }
                     }
                     else if (cancelEvent.Category == EventCategory.LAYER_MONITOR)
                     {
                         //VM/ESMのアライブ監視
                         hasLayerMonitorFlag = true;
-                        layerMonitorCount++;
                     }
                     else if (cancelEvent.Category == EventCategory.ETC)
                     {
                         //VM/ESMのステータス監視
                         hasStatusMonitorFlag = true;
-                        statusMonitorCount++;
                     }
 
                     foreach (EventInfo target in cancelEventInfoLst)
@@ -824,26 +816,31 @@ namespace ZenvoNor.Core
                             if (esmEventFlag)
                             {
                                 existEsmEvent = true;
+                                esmEventCount++;
                                 break;
                             }
                             else if (vmEventHistoryFlag)
                             {
                                 existVmEventHistory = true;
+                                vmEventHistoryCount++;
                                 break;
                             }
                             else if (hasLayerMonitorFlag)
                             {
                                 existLayerMonitor = true;
+                                layerMonitorCount++;
                                 break;
                             }
                             else if (hasEventHistoryCorrespondLayerMonitorFlag)
                             {
                                 existEventHistoryCorrespondLayerMonitor = true;
+                                eventHistoryCorrespondLayerMonitorCount++;
                                 break;
                             }
                             else if (hasStatusMonitorFlag)
                             {
                                 existStatusMonitor = true;
+                                statusMonitorCount++;
                                 break;
                             }
 
