@@ -10,7 +10,7 @@ namespace ZenvoNor.Core.Rescue.WebApi
     internal class Rfc3339
     {
         private const string fullDateFormat = @"^(?<year>\d{4})-(?<month>\d{2})-(?<day>\d{2})$";
-        private const string fullTimeFormat = @"^(?<hour>\d{2}):(?<minute>\d{2}):(?<second>\d{2})(.(?<micro>\d+))?(?<offset>.+)$";
+        private const string fullTimeFormat = @"^(?<hour>\d{2}):(?<minute>\d{2}):(?<second>\d{2})(\.(?<micro>\d+))?(?<offset>.+)$";
         private const string timeOffsetFormat = @"^((Z)|((?<flag>\+|-)(?<offhour>\d{2}):(?<offminute>\d{2})))$";
         private static Regex fullDateRegex = new Regex(fullDateFormat);
         private static Regex fullTimeRegex = new Regex(fullTimeFormat);
