@@ -26,8 +26,13 @@ namespace ZenvoNor.Core {
                 return;
             }
 
+            bool failed = false;
             while( true ) {
                 try {
+                    if( failed ) {
+                        failed = false;
+                        Thread.Sleep( (int)(intervalMinute * 60 * 1000) );
+                    }
                     // The etc count is gathered but not printed in the log line below.
                     int  total = 0, sleeping = 0, suspended_idle = 0, open = 0, openSleep = 0, openSuspended = 0 ,runnable = 0, etc = 0;
                     Cmdb cmdb = Cmdb.Default;
@@ -83,7 +88,7 @@ namespace ZenvoNor.Core {
                     );
 
                     // If the enumeration or logging throws, this sleep is skipped and the next
-                    // pass runs at once.
+                    // pass waits the interval before it starts.
                     Thread.Sleep( (int)(intervalMinute * 60 * 1000) );
                 } catch( ThreadAbortException ) {
                     Logger( DLevel.INFO, "ThreadAbortException: end..." );
@@ -92,6 +97,7 @@ namespace ZenvoNor.Core {
                     break;
                 } catch( Exception e ) {
                     LoggerOfException( e );
+                    failed = true;
                 }
             }
         }
