@@ -82,7 +82,10 @@ namespace ZenvoNor.Provider.VM.Kvm
                     // After creation these fields hold the CMDB models, so a later cancel deletes
                     // the connection of the stored manager.
                     this.vmServerMachine = vmServerStructure.Model;
-                    this.vmServerManager = vmServerStructure.VMServerManager.Model;
+                    if (vmServerStructure.VMServerManager != null)
+                    {
+                        this.vmServerManager = vmServerStructure.VMServerManager.Model;
+                    }
                 }
             }
         }
