@@ -28,6 +28,8 @@ namespace ZenvoNor.Provider.VM.Kvm
         internal KvmConnection GetConnection(Model.Manager manager)
         {
             KvmConnection conn;
+            lock (connectionTable)
+            {
             if (!connectionTable.TryGetValue(manager.HostName, out conn))
             {
                 lock (connectionTable)
@@ -49,6 +51,7 @@ namespace ZenvoNor.Provider.VM.Kvm
                 // An existing connection gets an extra reference for each caller, and each caller
                 // returns it through Close.
                 conn.IncrementReference();
+            }
             }
             return conn;
         }
