@@ -344,7 +344,7 @@ namespace ZenvoNor.Provider.VM.Kvm
 		{
 			// CPU share is changed only when tuning is unavailable; a supporting host already got
 			// the limit from SetCpuTune.
-			if (machineProfile.CpuProfile == null)
+			if (machineProfile == null || machineProfile.CpuProfile == null)
 			{
 				return;
 			}
