@@ -43,7 +43,7 @@ namespace ZenvoNor.Provider.VM.Kvm
                 // with no parent are skipped.
                 if (!string.IsNullOrEmpty(nic.Parent) && !nic.Parent.Equals("computer"))
                 {
-                    obj.PartsCollection.Add(KvmNic.Convert(order, nic));
+                    obj.PartsCollection.Add(KvmNic.Convert(order++, nic));
                 }
             }
 
