@@ -40,12 +40,12 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 	public enum VirDomainVcpuFlags : uint
 	{
 		/// <summary>
-		/// VCPU_CONFIG is zero, so it can only be tested by equality, never with HasFlag or a
+		/// VCPU_CURRENT is zero, so it can only be tested by equality, never with HasFlag or a
 		/// bitwise AND.
 		/// </summary>
-		VIR_DOMAIN_VCPU_VCPU_CONFIG = 0, /* Set or get vcpu settings in config */
-		VIR_DOMAIN_VCPU_CURRENT = 1 << 0, /* Modify current vcpu count */
-		VIR_DOMAIN_VCPU_LIVE = 1 << 1, /* Modify running vcpu count */
+		VIR_DOMAIN_VCPU_VCPU_CONFIG = 1 << 1, /* Set or get vcpu settings in config */
+		VIR_DOMAIN_VCPU_CURRENT = 0, /* Modify current vcpu count */
+		VIR_DOMAIN_VCPU_LIVE = 1 << 0, /* Modify running vcpu count */
 		VIR_DOMAIN_VCPU_MAXIMUM = 1 << 2, /* Modify/get max possible vcpus */
 		VIR_DOMAIN_VCPU_GUEST = 1 << 3, /* Query state as seen by the guest os */
 	}
