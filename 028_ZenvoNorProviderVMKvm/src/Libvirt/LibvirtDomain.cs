@@ -112,8 +112,8 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
         {
             get
             {
-                // When both are known, the name lookup replaces the UUID lookup. The id is used
-                // only when no name is set.
+                // The UUID lookup is tried first. The name, or the id when no name is set, is used
+                // only when that lookup finds nothing.
                 if (IsInvalid(dom))
                 {
                     Trace.Log("Initializing DomPointer");
@@ -122,13 +122,12 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
                         dom = connection.DomainLookupByUuid(uuid.ToString());
                     }
 
-                    // This runs after the UUID lookup and overwrites its result whenever name is
-                    // set.
-                    if (name != null)
+                    // This runs only when the UUID lookup found nothing.
+                    if (IsInvalid(dom) && name != null)
                     {
                         dom = connection.GetDomainByName(name);
                     }
-                    else
+                    else if (IsInvalid(dom))
                     {
                         dom = connection.GetDomainById(id);
                     }
@@ -1285,6 +1284,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
                 flag |= VirDomainMigrateFlag.VIR_MIGRATE_LIVE;
             }
 
+            string savedXml = Xml;
             try
             {
                 dom = connection.Migrate(dest, dom, flag);
@@ -1299,7 +1299,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
                     Free();
                     try
                     {
-                        dom = connection.DefineDomain(xml);
+                        dom = connection.DefineDomain(savedXml);
                         Warning.Log("Redefining domain({0}) succeeded.", Name);
                     }
                     catch(Exception e)
@@ -1339,6 +1339,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             // refers to the destination domain.
             Free();
             dom = domPtr;
+            connection = dest;
         }
 
         private void CheckMetaData()
@@ -2858,7 +2859,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
                     targetVolume = targetConnection.CloneVolume(name, allocate, sourcePool, sourceVolume, targetPool);
                 }
                 cloned.modRoot.Element(XML_DOMAIN_DEVICES).Add(
-                    GetVolumeXmlFrom(targetVolume, vol, targetPool.GetVolType())
+                    GetVolumeXmlFrom(targetVolume, vol, (targetPool ?? sourcePool).GetVolType())
                 );
             }
 
