@@ -429,6 +429,16 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             // </interface>
             Parse(element);
 
+            // interface nest in bridge of the template
+            bridge = new List<LibvirtInterface>();
+            if (null != element.Element("bridge"))
+            {
+                foreach (XElement item in element.Element("bridge").Elements("interface"))
+                {
+                    bridge.Add(new LibvirtInterface(item));
+                }
+            }
+
             // The template bridge must hold exactly one vlan member with a parent and a non-zero
             // tag, otherwise an exception is thrown.
             if (1 != bridge.Count || string.IsNullOrEmpty(bridge[0].vlanInterface) || 0 == bridge[0].vlanTag)
