@@ -85,7 +85,10 @@ namespace ZenvoNor.Provider.VM.Kvm
 		{
 			// The helper must exist before the thread can report an exception, since Migrate calls
 			// helper.SetException.
-			helper = new MigrateWatcherHelper(Domain, t);
+			if (helper == null)
+			{
+				helper = new MigrateWatcherHelper(Domain, t);
+			}
 			// The operation suspends and ResumeProcess runs once the watcher sees the migration
 			// end or the time left runs out.
 			base.OperationSuspend(new KvmWatcher(helper, Manager, TimeLeft), ResumeProcess);
@@ -198,6 +201,7 @@ namespace ZenvoNor.Provider.VM.Kvm
 					// A live migration blocks, so it runs on its own thread while the operation
 					// suspends and the watcher polls progress.
 					t = new Thread(Migrate);
+					helper = new MigrateWatcherHelper(Domain, t);
 					t.Start();
 				}
 				else
