@@ -47,11 +47,11 @@ namespace ZenvoNor.Provider.VM.Kvm {
 				// the next GetConnection builds one from the new settings.
 				ConnectionManager.Instance.DeleteConnection(old);
 			}
-			else if (old.Description == Manager.Description)
+			else if (old.Description == Manager.Description && !updatePassword)
 			{
 				Debug.Log("No modification is detected.");
-				// When these four fields match, nothing is saved, including a requested password
-				// update.
+				// When these four fields match and no password update is requested, nothing is
+				// saved.
 				return;
 			}
 
