@@ -26,6 +26,7 @@ namespace ZenvoNor.Provider.VM.Kvm
         }
 
         List<ZenvoNor.Model.NetworkProfile> AddNicList = new List<ZenvoNor.Model.NetworkProfile>();
+        bool nicAdded = false;
         List<ZenvoNor.Model.NetworkProfile> RemoveNicList = new List<ZenvoNor.Model.NetworkProfile>();
         List<ZenvoNor.Model.NetworkProfile> ModifyNicList = new List<ZenvoNor.Model.NetworkProfile>();
         List<ZenvoNor.Model.NetworkProfile> ModifyLinkNicList = new List<ZenvoNor.Model.NetworkProfile>();
@@ -67,12 +68,13 @@ namespace ZenvoNor.Provider.VM.Kvm
             AnalyzeNIC();
             AnalyzeStorage();
             ProgressPercentage = 20;
+            nicAdded = AddNicList.Count > 0;
             SetNicXml();
             // SetNicXml has already written the NIC changes the host cannot apply live into the
             // domain XML, and committed them here, and has emptied those lists so that ModifyNic
             // does not apply them a second time.
             Domain.CommitXml();
-            if (AddNicList.Count > 0)
+            if (nicAdded)
             {
                 // Newly added NICs may get MAC addresses that clash with other machines, so this
                 // is checked right after the commit and again in CollectVM once the domain is
@@ -734,7 +736,7 @@ namespace ZenvoNor.Provider.VM.Kvm
             // changes have succeeded.
             DeleteFileFromCmdb(DeleteDiskList);
             Domain.Update(Libvirt.RequiredDomainInfo.Collect);
-            if (AddNicList.Count != 0)
+            if (nicAdded)
             {
                 CheckDuplicateMacAddress(Domain, Machine.Identifier);
             }
