@@ -327,13 +327,13 @@ namespace ZenvoNor.Provider.NetvisorPro
                         }
                     }
                     // Whatever is left was not found on the device; it is marked delete pending
-                    // only while the device itself is in DelPending.
+                    // unless it already is.
                     foreach (LoadBalancerGroup group in lostGroups)
                     {
                         using (Transaction tran = Cmdb.Default.GetTransaction())
                         {
                             // 監視対象削除ペンディング中で見つからない場合は追加
-                            if (device.ManagedStatus == ManagedStatus.DelPending)
+                            if (!NetworkUtility.IsDeletePending(group.ManagedSubStatus))
                             {
                                 changeDeletePending(tran, group, true);
                             }
