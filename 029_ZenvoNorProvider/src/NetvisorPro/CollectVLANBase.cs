@@ -421,13 +421,15 @@ namespace ZenvoNor.Provider.NetvisorPro
                     DevicePortDao devicePortDao = session.GetDao<DevicePortDao>();
 
                     // Relations whose VLAN or port is pending deletion are left for the deletion
-                    // process. The reads assume both records still exist.
-                    if (NetworkUtility.IsDeletePending(deviceVlanDao.Read(relationTemp.ElementId).ManagedSubStatus) ||
-                        NetworkUtility.IsDeletePending(devicePortDao.Read(relationTemp.TargetId).ManagedSubStatus))
+                    // process. Relations whose VLAN or port record is missing are skipped as well.
+                    var relationVlan = deviceVlanDao.Read(relationTemp.ElementId);
+                    targetPort = devicePortDao.Read(relationTemp.TargetId);
+                    if (relationVlan == null || targetPort == null ||
+                        NetworkUtility.IsDeletePending(relationVlan.ManagedSubStatus) ||
+                        NetworkUtility.IsDeletePending(targetPort.ManagedSubStatus))
                     {
                         continue;
                     }
-                    targetPort = devicePortDao.Read(relationTemp.TargetId);
 
                     // A missing or unreserved port leaves the relation alone and skips
                     // ReleseVlanTag.
