@@ -213,7 +213,8 @@ namespace ZenvoNor.Provider.NetvisorPro
                                         IpAddressDefinition ipAddressDefinition
                                             = getIpAddressDefinition(realServer.IpAddress, ipAddressDefinitionList);
 
-                                        if (ipAddressDefinition != null)
+                                        if (ipAddressDefinition != null
+                                            && bindStatus != BindStatus.Binded && bindStatus != BindStatus.Reserved)
                                         {
                                             LoadBalancerGroupRelation connectIpAddressDefinition
                                                 = dao.Read(this.group.Identifier, ipAddressDefinition.ServerDefinitionId);
@@ -225,9 +226,9 @@ namespace ZenvoNor.Provider.NetvisorPro
 
                                                 disconnect.Add(serverDefinition);
 
-                                                // The group is disconnected in the database whether
-                                                // or not the device delete ran, because bind status
-                                                // does not gate this step.
+                                                // The group is disconnected in the database only when
+                                                // the bind was not skipped as Binded or Reserved on
+                                                // the device.
                                                 serverDao.Disconnect(this.group
                                                     , disconnect);
 
