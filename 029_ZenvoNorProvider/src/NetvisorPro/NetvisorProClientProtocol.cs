@@ -32,7 +32,7 @@ namespace ZenvoNor.Provider.NetvisorPro
         /// </summary>
         private int nvErrorCode;
         /// <summary>
-        /// Guards only additions to lockObjects. It is static, so every client instance in the
+        /// Guards additions to and lookups in lockObjects. It is static, so every client instance in the
         /// process shares it.
         /// </summary>
         public static object lockObjectsTransaction = new object();
@@ -60,6 +60,14 @@ namespace ZenvoNor.Provider.NetvisorPro
                 {
                     LockObjects.Add(IpAddress, new Object());
                 }
+            }
+        }
+
+        private object getLockObject(string IpAddress)
+        {
+            lock (lockObjectsTransaction)
+            {
+                return LockObjects[IpAddress];
             }
         }
 
@@ -509,7 +517,7 @@ namespace ZenvoNor.Provider.NetvisorPro
                 AddLockObject(deviceIp);
                 // Apply and cancel operations on the same device address run one at a time within
                 // this process. Operations on different devices can run concurrently.
-                lock (LockObjects[deviceIp])
+                lock (getLockObject(deviceIp))
                 {
                     InvokeMethod("NVP_APIVLANController", "applyVLANBind", parameters);
                 }
@@ -544,7 +552,7 @@ namespace ZenvoNor.Provider.NetvisorPro
             try
             {
                 AddLockObject(deviceIp);
-                lock (LockObjects[deviceIp])
+                lock (getLockObject(deviceIp))
                 {
                     InvokeMethod("NVP_APIVLANController", "cancelVLANBind", parameters);
                 }
@@ -687,7 +695,7 @@ namespace ZenvoNor.Provider.NetvisorPro
             try
             {
                 AddLockObject(deviceIp);
-                lock (LockObjects[deviceIp])
+                lock (getLockObject(deviceIp))
                 {
                     InvokeMethod("NVP_APILBController", "applyVSRSBind", parameters);
                 }
@@ -725,7 +733,7 @@ namespace ZenvoNor.Provider.NetvisorPro
             try
             {
                 AddLockObject(deviceIp);
-                lock (LockObjects[deviceIp])
+                lock (getLockObject(deviceIp))
                 {
                     try
                     {
