@@ -317,22 +317,22 @@ namespace ZenvoNor.Provider.NetvisorPro {
 		private void ThrowSupportException( APIVersion api ) {
 			string targetVer = string.Format( "{0}.{1}.{2}", api.MajorVersion, api.MinorVersion, api.BuildNumber );
 			// Only major and minor are compared; the build number is ignored. For example, 3 and 1
-			// give "3.1", which parses to 3.1f and is compared against the minimum-version
+			// give "3.1", which is parsed as a version and compared against the minimum-version
 			// resource.
-			float targetMinorVer = float.Parse( string.Format( "{0}.{1}", api.MajorVersion, api.MinorVersion ) );
-			float supportMinorVer = 0;
+			Version targetMinorVer = new Version( string.Format( CultureInfo.InvariantCulture, "{0}.{1}", api.MajorVersion, api.MinorVersion ) );
+			Version supportMinorVer = new Version( 0, 0 );
 			if( api.AbbreviationName == Resources.NetvisorProV_AbbreviationName ) {
-				supportMinorVer = float.Parse( Resources.NetvisorProVMinimumVersion );
+				supportMinorVer = new Version( Resources.NetvisorProVMinimumVersion );
 				if( targetMinorVer >= supportMinorVer) {
 					ProductName = Resources.NetvisorProVProductName;
 				}
 			} else if( api.AbbreviationName == Resources.NetvisorPro_AbbreviationName ) {
-				supportMinorVer = float.Parse( Resources.NetvisorProMinimumVersion );
+				supportMinorVer = new Version( Resources.NetvisorProMinimumVersion );
 				if(targetMinorVer >= supportMinorVer) {
 					ProductName = Resources.NetvisorProProductName;
 				}
 			}
-			// supportMinorVer stays 0 when neither abbreviation matches, so this check only fails
+			// supportMinorVer stays 0.0 when neither abbreviation matches, so this check only fails
 			// for a recognised product below its minimum. In that case ErrorConnection throws
 			// before ProductVersion is updated.
 			if( targetMinorVer < supportMinorVer ) { 
