@@ -133,9 +133,9 @@ namespace ZenvoNor.Provider.NetvisorPro
                     // ロード先のレコードをDeletePending更新を解除する。
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        // No Commit is called in this session, so whether clearing DeletePending
-                        // is saved depends on the Transaction's dispose behaviour.
+                        // Clearing DeletePending is committed in this session.
                         changeDeletePending(session, refreshDevice, false);
+                        session.Commit();
                     }
 
                     // デバイスポート情報の更新処理を行います。
