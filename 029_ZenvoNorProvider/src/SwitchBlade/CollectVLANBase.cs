@@ -182,6 +182,12 @@ namespace ZenvoNor.Provider.SwitchBlade
 						// 予約出来た
 						if ( reserveList.Contains( device.Identifier ) )
 						{
+							using ( Transaction session = Cmdb.Default.GetTransaction() )
+							{
+								// VLANを取得
+								deviceVlanList = this.getDeviceVlans( session, Manager );
+							}
+
 							//VLAN収集
 							foreach ( Vlan vlan in vlanList )
 							{
