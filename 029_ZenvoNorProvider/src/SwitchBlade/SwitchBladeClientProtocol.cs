@@ -1537,11 +1537,15 @@ namespace ZenvoNor.Provider.SwitchBlade
                     && (recieveLines[i].IndexOf("Type") >= 0)
                     && (recieveLines[i].IndexOf("vlan") >= 0))
                 {
-                    // Every line after the header is read as a route row until the end of the
-                    // reply, including the closing prompt line. Each row is stored when the next
-                    // line begins.
+                    // Every line after the header is read as a route row until the closing prompt
+                    // line. Each row is stored when the next line begins.
                     for (int j = (i + 1); j < recieveLines.Count; j++)
                     {
+                        if (recieveLines[j].IndexOf(EndPrompt) >= 0)
+                        {
+                            break;
+                        }
+
                         if (errorFlag == false)
                         {
                             intVlanId = int.Parse(vlanId, CultureInfo.CurrentCulture);
