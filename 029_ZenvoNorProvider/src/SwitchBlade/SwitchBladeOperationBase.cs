@@ -426,7 +426,7 @@ namespace ZenvoNor.Provider.SwitchBlade
                     networkMask <<= (32 - networkBitNo);
 
                     deviceVlan.IpAddress = IPAddress.Parse(subnetAddress);
-                    deviceVlan.NetMask = new IPAddress(networkMask); ;
+                    deviceVlan.NetMask = new IPAddress(new byte[] { (byte)((networkMask >> 24) & 0xFF), (byte)((networkMask >> 16) & 0xFF), (byte)((networkMask >> 8) & 0xFF), (byte)(networkMask & 0xFF) }); ;
                 }
                 // VLAN 1 is the only VLAN marked protected.
                 if (vlan.Id == 1)
