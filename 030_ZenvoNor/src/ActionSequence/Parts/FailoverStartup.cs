@@ -86,9 +86,8 @@ namespace ZenvoNor.ActionSequence.Parts
         /// <returns></returns>
         protected override bool ExcludeDependencyRequired(Machine depMachine, DependencyProperty dp)
         {
-            // ExcludeStartupTargets must not be null here, since Array.Exists throws on a null
-            // array.
-            return Array.Exists(ExcludeStartupTargets, id => id == depMachine.Identifier) ||
+            // ExcludeStartupTargets is optional and may be null, in which case no target is excluded.
+            return (ExcludeStartupTargets != null && Array.Exists(ExcludeStartupTargets, id => id == depMachine.Identifier)) ||
                 base.ExcludeDependencyRequired(depMachine, dp);
         }
     }
