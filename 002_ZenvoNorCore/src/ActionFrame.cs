@@ -151,15 +151,12 @@ namespace ZenvoNor.Core
         /// <param name="progress">progres</param>
         private void phaseListAdd(string description, string phase, int progress)
         {
-            // Records the first time a phase index is reached. The entry is appended first, so the
-            // second overload times it and the check below finds that index already timed.
-            int ac = this.phaseList.Count;
-
+            // The second overload records the first time a phase index is reached and appends the
+            // entry.
             this.phase = phase;
             this.progress = progress;
 
             this.phaseListAdd(new string[] { description, phase, progress.ToString(CultureInfo.CurrentCulture) });
-            if (!this.phaseTime.ContainsKey(ac)) { this.phaseTime.Add(ac, DateTime.UtcNow); }
         }
         /// <summary>
         /// phaseTime is keyed by the phaseList count at the moment of adding. An index that already

@@ -539,14 +539,14 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 if (scope.IsLaterWS2012)
                 {
-                    // On WS2012 or later, a team port with this MAC takes precedence. It is
-                    // returned undisposed, so the caller can still use it.
-                    ManagementObject teamExternalEthernetPort = scope.GetNicTeamingExternalEthernetPortByMAC(physicalNICMac);
+                    // On WS2012 or later, a team port with this MAC takes precedence. A copy is
+                    // returned, since the one read is disposed when the using block ends.
+                    using (ManagementObject teamExternalEthernetPort = scope.GetNicTeamingExternalEthernetPortByMAC(physicalNICMac))
                     {
                         if (teamExternalEthernetPort != null)
                         {
                             isBound = bool.Parse(teamExternalEthernetPort["IsBound"].ToString());
-                            return teamExternalEthernetPort;
+                            return (ManagementObject)teamExternalEthernetPort.Clone();
                         }
                     }
                 }

@@ -899,8 +899,8 @@ namespace ZenvoNor.Provider.VM.HyperV
 
         /// <summary>
         /// Returns the VLAN setting with the new ID applied but not yet saved. It returns null when
-        /// there is no setting or the ID is already equal. The returned object is not disposed
-        /// here; the caller owns it.
+        /// there is no setting or the ID is already equal. A copy is handed back, since the object
+        /// read is disposed when the using block ends; the caller owns the copy.
         /// </summary>
         internal ManagementObject GetPortVlanSettingDataForModify(ManagementPath portPath,int vlanid)
         {
@@ -909,25 +909,15 @@ namespace ZenvoNor.Provider.VM.HyperV
             ,CLASS_MSVM_ETHERNET_PORT_SETTING_DATA_COMPONENT
             ,null, null, null, null, false);
 
-            ManagementObject o = HyperVWMI.GetInstance(this.Scope, portVlanRO);
-            bool handedBack = false;
-            try
+            using(ManagementObject o = HyperVWMI.GetInstance(this.Scope, portVlanRO))
             {
                 if(o != null)
                 {
                     if((long)UInt32.Parse(o[PROPERTY_ACCESS_VLAN_ID].ToString()) != (long)vlanid)
                     {
                         o[PROPERTY_ACCESS_VLAN_ID] = vlanid;
-                        handedBack = true;
-                        return o;
+                        return (ManagementObject)o.Clone();
                     }
-                }
-            }
-            finally
-            {
-                if (o != null && !handedBack)
-                {
-                    o.Dispose();
                 }
             }
             return null;

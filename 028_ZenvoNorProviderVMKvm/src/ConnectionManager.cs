@@ -28,30 +28,20 @@ namespace ZenvoNor.Provider.VM.Kvm
         internal KvmConnection GetConnection(Model.Manager manager)
         {
             KvmConnection conn;
+            // The lookup and the creation share one lock, so only one connection is created per
+            // host when two callers miss at the same time.
             lock (connectionTable)
             {
-            if (!connectionTable.TryGetValue(manager.HostName, out conn))
-            {
-                lock (connectionTable)
+                if (!connectionTable.TryGetValue(manager.HostName, out conn))
                 {
-                    // The second lookup under the lock ensures only one connection is created per
-                    // host when two callers miss at the same time.
-                    if (!connectionTable.TryGetValue(manager.HostName, out conn))
-                    {
-                        conn = CreateConnection(manager);
-                    }
-                    else
-                    {
-                        conn.IncrementReference();
-                    }
+                    conn = CreateConnection(manager);
                 }
-            }
-            else
-            {
-                // An existing connection gets an extra reference for each caller, and each caller
-                // returns it through Close.
-                conn.IncrementReference();
-            }
+                else
+                {
+                    // An existing connection gets an extra reference for each caller, and each caller
+                    // returns it through Close.
+                    conn.IncrementReference();
+                }
             }
             return conn;
         }

@@ -1104,7 +1104,6 @@ namespace ac_pvm
                 Logger.TraceError(" \tCaught Exception : " + e.Message);
                 throw;
             }
-            return null;
         }
 
 	private int CheckHostName(string cmd, string hostName)

@@ -173,17 +173,15 @@ namespace ac_pvm {
 
 				//ログファイルサイズのチェックを行いローテートする。
 				if (!CheckFileSize()){
-					locked = false;
-					_mutex.ReleaseMutex();	//２重起動制御
 					return false;
 				}
 
-				locked = false;
-				_mutex.ReleaseMutex();	//２重起動制御
 			}
 			catch{
-				if (locked) _mutex.ReleaseMutex();
 				return false;
+			}
+			finally {
+				if (locked) _mutex.ReleaseMutex();	//２重起動制御
 			}
 
 			return true;
@@ -214,18 +212,16 @@ namespace ac_pvm {
 				}
 				//ログファイルサイズのチェックを行いローテートする。
 				if (!CheckFileSize()){
-					locked = false;
-					_mutex.ReleaseMutex();
 					return false;
 				}
 
-				locked = false;
-				_mutex.ReleaseMutex();	//２重起動制御
 
 			}
 			catch{
-				if (locked) _mutex.ReleaseMutex();
 				return false;
+			}
+			finally {
+				if (locked) _mutex.ReleaseMutex();	//２重起動制御
 			}
 
 			return true;
@@ -258,18 +254,16 @@ namespace ac_pvm {
 				//ログファイルサイズのチェックを行いローテートする。
 				if (tSwitch.TraceError) {
 					if (!CheckFileSize()){
-						locked = false;
-						_mutex.ReleaseMutex();
 						return false;
 					}
 				}
-				locked = false;
-				_mutex.ReleaseMutex();	//２重起動制御
 
 			}
 			catch {
-				if (locked) _mutex.ReleaseMutex();
 				return false;
+			}
+			finally {
+				if (locked) _mutex.ReleaseMutex();	//２重起動制御
 			}
 
 			return true;
@@ -302,18 +296,16 @@ namespace ac_pvm {
 				//ログファイルサイズのチェックを行いローテートする。
 				if (tSwitch.TraceWarning) {
 					if (!CheckFileSize()){
-						locked = false;
-						_mutex.ReleaseMutex();
 						return false;
 					}
 				}
-				locked = false;
-				_mutex.ReleaseMutex();	//２重起動制御
 
 			}
 			catch {
-				if (locked) _mutex.ReleaseMutex();
 				return false;
+			}
+			finally {
+				if (locked) _mutex.ReleaseMutex();	//２重起動制御
 			}
 
 			return true;
@@ -347,18 +339,16 @@ namespace ac_pvm {
 				//ログファイルサイズのチェックを行いローテートする。
 				if (tSwitch.TraceInfo) {
 					if (!CheckFileSize()){
-						locked = false;
-						_mutex.ReleaseMutex();
 						return false;
 					}
 				}
-				locked = false;
-				_mutex.ReleaseMutex();	//２重起動制御
 
 			}
 			catch {
-				if (locked) _mutex.ReleaseMutex();
 				return false;
+			}
+			finally {
+				if (locked) _mutex.ReleaseMutex();	//２重起動制御
 			}
 
 			return true;

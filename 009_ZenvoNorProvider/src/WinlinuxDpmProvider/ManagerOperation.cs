@@ -291,26 +291,21 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
             ModifyInfos.Clear();
             if (machine == null)
             {
-                // The database is checked again at creation time. Another path may have created
-                // the machine after the collect list was built, and finding it here skips
-                // creation.
-                Machine machineDb = Utility.DiscoverMachineFromDBByUuid(dpmTgtData.Uuid);
-                if (machineDb != null)
-                {
-                    return;
-                }
-                machineDb = Utility.DiscoverMachineFromDBByMac(dpmTgtData.MacAddress);
-                if (machineDb != null)
-                {
-                    return;
-                }
                 Machine newMachine = null;
                 // Creation and connection happen under the shared CreateMachine mutex in one
                 // transaction. Concurrent creators therefore cannot both insert the same machine.
                 lock (ZenvoNor.SystemCommonMutex.CreateMachine)
                 {
-                    if (Utility.DiscoverMachineFromDBByUuid(dpmTgtData.Uuid) != null ||
-                        Utility.DiscoverMachineFromDBByMac(dpmTgtData.MacAddress) != null)
+                    // The database is checked again at creation time, under the mutex. Another path
+                    // may have created the machine after the collect list was built, and finding it
+                    // here skips creation.
+                    Machine machineDb = Utility.DiscoverMachineFromDBByUuid(dpmTgtData.Uuid);
+                    if (machineDb != null)
+                    {
+                        return;
+                    }
+                    machineDb = Utility.DiscoverMachineFromDBByMac(dpmTgtData.MacAddress);
+                    if (machineDb != null)
                     {
                         return;
                     }

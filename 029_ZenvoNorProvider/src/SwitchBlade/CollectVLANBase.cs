@@ -165,8 +165,6 @@ namespace ZenvoNor.Provider.SwitchBlade
 
 			using ( Transaction session = Cmdb.Default.GetTransaction() )
 			{
-				// VLANを取得
-				deviceVlanList = this.getDeviceVlans( session, Manager );
 				// 機器を取得
 				switchList = this.getSwitchs( session, Manager );
 			}
