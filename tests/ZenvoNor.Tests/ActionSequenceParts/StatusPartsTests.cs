@@ -9,8 +9,23 @@ namespace ZenvoNor.Tests.ActionSequenceParts
 {
     // 022's SetStatus part, as a sequence hands it a list of machines or one machine: each machine's status is
     // written (a list was passed over, and one physical machine was looked up as a logical one's twin and failed).
-    public class StatusPartsTests
+    public class StatusPartsTests : IDisposable
     {
+        // The reservation table that SetStatus locks the machine in, which the service holds in Host mode: without it
+        // the table's file may not exist yet.
+        private readonly Reservation host;
+
+        public StatusPartsTests()
+        {
+            try { this.host = new Reservation(MappedFileMode.Host); }
+            catch (System.IO.IOException) { } // another host (a running service) holds the table
+        }
+
+        public void Dispose()
+        {
+            if (this.host != null) this.host.Dispose();
+        }
+
         [Fact]
         public void SetStatusWritesTheStatusOfAListAndOfOneMachine()
         {
