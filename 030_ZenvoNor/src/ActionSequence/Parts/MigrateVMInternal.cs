@@ -226,7 +226,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 return;
             }
 
-            if (!IsRestrictionOK(eq, TargetVmsMachine))
+            if (!IgnoreRestriction && !IsRestrictionOK(eq, TargetVmsMachine))
             {
                 ErrorProcessAgainstRestriction(activeTargets);
                 NotifyMachineCompleted(notTargetList, false, null);
