@@ -227,6 +227,7 @@ namespace ZenvoNor.ActionSequence.Parts
 			if (floodThresholdByHost < failinfo.Length)
 			{
 				OptimalPlacementParts.Info.Log("flood of operations is detected on host({0}).", SourceVMServer.Name);
+				IsExecutable = false;
 				NotifyMessage(EventHistoryLevel.Info, Resource.PowerSave_DetectFlood, SourceVMServer.Name);
 				
 				state |= RecommendationState.Flood;
@@ -269,6 +270,7 @@ namespace ZenvoNor.ActionSequence.Parts
 			if (floodThresholdByGroup < count)
 			{
 				OptimalPlacementParts.Info.Log("flood of operations was detected on group with host({0}).", SourceVMServer.Name);
+				IsExecutable = false;
 				NotifyMessage(EventHistoryLevel.Info, Resource.PowerSave_DetectFlood, SourceVMServer.Name);
 				
 				state |= RecommendationState.Flood;
