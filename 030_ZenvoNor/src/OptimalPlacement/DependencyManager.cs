@@ -170,7 +170,10 @@ namespace ZenvoNor.OptimalPlacement
 			}
 			foreach (Machine machine in machines.Values)
 			{
-				this.machineToProperty[machine.Identifier] = dp;
+				if (!this.machineToProperty.ContainsKey(machine.Identifier))
+				{
+					this.machineToProperty[machine.Identifier] = dp;
+				}
 			}
 		}
 
