@@ -16,17 +16,18 @@ namespace ZenvoNor.OptimalPlacement
     {
         private Dictionary<Guid, HashSet<Guid>> sdefToDepsrc = new Dictionary<Guid, HashSet<Guid>>();
         private Dictionary<Guid, HashSet<Guid>> sdefToDepdst = new Dictionary<Guid, HashSet<Guid>>();
+        private Dictionary<Guid, Dictionary<Guid, HashSet<Guid>>> settingToDepsrc = new Dictionary<Guid, Dictionary<Guid, HashSet<Guid>>>();
+        private Dictionary<Guid, Dictionary<Guid, HashSet<Guid>>> settingToDepdst = new Dictionary<Guid, Dictionary<Guid, HashSet<Guid>>>();
 
         private Dictionary<Guid, DependencySetting> depSettings = new Dictionary<Guid,DependencySetting>();
 
         /// <summary>
-        /// The cache key is sdefId only, so a later call with another settingId gets the first
-        /// setting's result.
+        /// Results are cached per settingId and sdefId.
         /// </summary>
         public HashSet<Guid> GetDependencySource(Guid sdefId, Guid settingId)
         {
             return GetValue(
-                sdefToDepsrc, sdefId,
+                CacheFor(settingToDepsrc, settingId), sdefId,
                 new RetrieveValue<HashSet<Guid>>(delegate() { return RetrieveDependencySource(sdefId, settingId); })
             );
         }
@@ -42,7 +43,7 @@ namespace ZenvoNor.OptimalPlacement
         public HashSet<Guid> GetDependencyDestination(Guid sdefId, Guid settingId)
         {
             return GetValue(
-                sdefToDepdst, sdefId,
+                CacheFor(settingToDepdst, settingId), sdefId,
                 new RetrieveValue<HashSet<Guid>>(delegate() { return RetrieveDependencyDestination(sdefId, settingId); })
             );
         }
@@ -53,6 +54,18 @@ namespace ZenvoNor.OptimalPlacement
             {
                 return session.GetDependencyDestination(sdefId, settingId);
             }
+        }
+
+        private static Dictionary<Guid, HashSet<Guid>> CacheFor(
+            Dictionary<Guid, Dictionary<Guid, HashSet<Guid>>> bySetting, Guid settingId)
+        {
+            Dictionary<Guid, HashSet<Guid>> cache;
+            if (!bySetting.TryGetValue(settingId, out cache))
+            {
+                cache = new Dictionary<Guid, HashSet<Guid>>();
+                bySetting[settingId] = cache;
+            }
+            return cache;
         }
 
         /// <summary>
