@@ -340,15 +340,21 @@ namespace ZenvoNor.OptimalPlacement
                 maxLength = defaultMaxDependencyLength;
             }
             List<ServerDependency> alreadyExistDeps = new List<ServerDependency>();
+            List<ServerDependency> accepted = new List<ServerDependency>();
             foreach (ServerDependency dep in models)
             {
-                if (dm.AlreadyExists(dep))
+                if (dm.AlreadyExists(dep) || accepted.Exists(a => a.SourceId == dep.SourceId && a.DestinationId == dep.DestinationId && a.DependencySettingId == dep.DependencySettingId))
                 {
                     alreadyExistDeps.Add(dep);
                     continue;
                 }
+                if (accepted.Exists(a => a.SourceId == dep.DestinationId && a.DestinationId == dep.SourceId && a.DependencySettingId == dep.DependencySettingId))
+                {
+                    throw new ArgumentException(string.Format(Resource.Dependency_Failed_Circulated, GetDependencyString(dep)));
+                }
 
                 CheckDependency(dm, dep, maxLength);
+                accepted.Add(dep);
             }
 
             // Removal happens after the loop, because changing models while enumerating it would
