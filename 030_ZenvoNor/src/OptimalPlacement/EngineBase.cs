@@ -79,13 +79,13 @@ namespace ZenvoNor.OptimalPlacement
 		public event EventHandler EventLogNotified;
 
 		/// <summary>
-		/// There is no check for subscribers, so this throws if no handler is attached to
+		/// Nothing is raised if no handler is attached to
 		/// EventLogNotified. Null args are dropped silently.
 		/// </summary>
 		public void NotifyEvent(EventLogArgs args)
 		{
 			// CDS ニュアンス循環参照不具合による抑制
-			if(args != null)
+			if(args != null && EventLogNotified != null)
 				EventLogNotified(this, args);
 		}
 		public void NotifyEvent(EventLogEntryType type, PlacementEventId eventLogId, string messageFormat, params object[] args)
@@ -112,7 +112,7 @@ namespace ZenvoNor.OptimalPlacement
 		public void CreateDescriptionLogTarget(MachineLogTargetEventArgs args)
 		{
 			// CDS ニュアンス循環参照不具合による抑制
-			if (args == null)
+			if (args == null || EventCreateDescriptionLogTargetNotified == null)
 				return;
 
 			EventCreateDescriptionLogTargetNotified(this, args);
