@@ -1,5 +1,6 @@
 using Microsoft.Win32;
 using System;
+using System.Globalization;
 
 namespace ZenvoNor.OptimalPlacement
 {
@@ -32,9 +33,9 @@ namespace ZenvoNor.OptimalPlacement
         /// <returns>キーを元に取得したレジストリ上の値。失敗した場合は既定値。</returns>
         public static double GetDouble(string key, double defaultValue)
         {
-            // double.Parse follows the current culture, so a value such as "1.5" can fail to parse
-            // where the decimal separator is a comma, and the default is returned.
-            return GetNumericFromSZ<double>(key, defaultValue, (s) => { return double.Parse(s); });
+            // double.Parse uses the invariant culture, so a value such as "1.5" parses the same
+            // whatever the current culture's decimal separator is.
+            return GetNumericFromSZ<double>(key, defaultValue, (s) => { return double.Parse(s, CultureInfo.InvariantCulture); });
         }
 
         // 数値は文字列化して保存することを前提とした値型を返す
