@@ -133,9 +133,6 @@ namespace ZenvoNor.OptimalPlacement
                     wfNew.Schedule(wActivity);
                 }
 
-                // The cold move is ordered after the given workflow as well; together with the
-                // step below, the two workflows are ordered against each other in both directions.
-                mActivity.ScheduleAfter(wf, true);
                 wfNew.Schedule(mActivity);
 
                 NotifyHowToDo((VirtualMachinePerformance)vm);
