@@ -88,9 +88,9 @@ namespace ZenvoNor.OptimalPlacement
                 {
                     continue;
                 }
-                // Unlike LoadBalance, this defers only when the destination is active but its
-                // power status is invalid.
-                if (vmPerf.SimulatedParent.IsActive && vmPerf.SimulatedParent.IsInvalidPowerStatus)
+                // This defers when the destination is not active or its power status is
+                // invalid.
+                if (!vmPerf.SimulatedParent.IsActive || vmPerf.SimulatedParent.IsInvalidPowerStatus)
                 {
                     // 移動先ホストが利用不可の場合はホストが起動するまで移動しない。
                     toMoveAfterStartup.Add(vmPerf);
