@@ -306,7 +306,8 @@ namespace ZenvoNor.OptimalPlacement
 
                 Dictionary<Guid, Machine> weakDependencyDestinations =
                     DependencyManager.GetDependencyDestinationTo(vmPerf.Machine, dm => activityMap.ContainsKey(dm.Identifier));
-                // Unlike the strict pass, this does not check the result for null.
+                // As in the strict pass, a null result adds no ordering.
+                if (weakDependencyDestinations == null) continue;
                 foreach (Guid id in weakDependencyDestinations.Keys)
                 {
                     if (!activityMap.ContainsKey(id)) continue;
@@ -655,9 +656,10 @@ namespace ZenvoNor.OptimalPlacement
                 {
                     List<Machine> container = new List<Machine>(overlap.Count + 1);
                     container.Add(rebootTargets[id]);
+                    igv.Add(id);
                     foreach (Guid gid in overlap)
                     {
-                        igv.Add(gid);
+                        if (!igv.Add(gid)) continue;
                         container.Add(rebootTargets[gid]);
                     }
                     Trace5.Log("reboot multiple : {0}", GetMachineNames("|", container));
