@@ -154,6 +154,10 @@ namespace ZenvoNor.OptimalPlacement
                 updateMap[hostId] = new KvTagData();
             }
             updateMap[hostId][key] = value;
+            if (deleteMap.ContainsKey(hostId))
+            {
+                deleteMap[hostId].DeleteKey(key);
+            }
 
             if (!kvTagMap.ContainsKey(hostId))
             {
@@ -344,9 +348,8 @@ namespace ZenvoNor.OptimalPlacement
 
             foreach (string key in data.Keys)
             {
-                // Always written as "@key=value". A key that was stored as a bare "@key" comes
-                // back with a trailing '='.
-                string tagData = string.Format("@{0}={1}", key, data[key]);
+                // Written as "@key=value", or as a bare "@key" when the value is empty.
+                string tagData = string.IsNullOrEmpty(data[key]) ? "@" + key : string.Format("@{0}={1}", key, data[key]);
                 if (kvTagMap.ContainsKey(key))
                 {
                     Tag tag = kvTagMap[key];
