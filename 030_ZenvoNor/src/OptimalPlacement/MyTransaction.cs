@@ -138,7 +138,7 @@ namespace ZenvoNor.OptimalPlacement
                      // A null running group means no filtering by running group.
                      if (running != null)
                      {
-                         if (sd.RunningGroupId != running.ElementId)
+                         if (sd.RunningGroupId != running.Identifier)
                          {
                              continue;
                          }
