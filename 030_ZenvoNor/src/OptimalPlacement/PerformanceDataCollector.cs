@@ -352,9 +352,11 @@ namespace ZenvoNor.OptimalPlacement
 		/// <returns></returns>
 		public List<MachinePerformance> AllMachine()
 		{
-			// Always empty unless something registered entries under the MachinePerformance type
-			// itself, because hosts and VMs are stored under their own types.
-			return GetAll<MachinePerformance>();
+			// Hosts and VMs are stored under their own types, so both are gathered here.
+			var list = new List<MachinePerformance>();
+			foreach (var host in hostPerfs.Values) { list.Add(host); }
+			foreach (var vm in vmPerfs.Values) { list.Add(vm); }
+			return list;
 		}
 
 		/// <summary>
@@ -402,7 +404,7 @@ namespace ZenvoNor.OptimalPlacement
 		/// <returns></returns>
 		public List<MachinePerformance> AllMachine(Predicate<MachinePerformance> predicate)
 		{
-			return GetAll<MachinePerformance>(predicate);
+			return AllMachine().FindAll(predicate);
 		}
 
 		/// <summary>
