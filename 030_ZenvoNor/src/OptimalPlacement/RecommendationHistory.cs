@@ -419,10 +419,12 @@ namespace ZenvoNor.OptimalPlacement {
 			if( !enable ) {
 				return false;
 			}
-			// This read takes no lock, unlike the methods that change waitInfo.
-			if( waitInfo.ContainsKey(host.Identifier) ) {
-				RecommendationWait wait = waitInfo[host.Identifier];
-				return wait.IsAvailable;
+			// This read takes the same lock as the methods that change waitInfo.
+			lock( instance ) {
+				if( waitInfo.ContainsKey(host.Identifier) ) {
+					RecommendationWait wait = waitInfo[host.Identifier];
+					return wait.IsAvailable;
+				}
 			}
 			return false;
 		}
@@ -434,11 +436,13 @@ namespace ZenvoNor.OptimalPlacement {
 		/// <param name="host">配置判定を保留する必要がある配置先</param>
 		/// <returns>保留時間の残り分数。保留情報がなければ -1</returns>
 		internal int GetHoldedDuration(Machine host) {
-			if( waitInfo.ContainsKey(host.Identifier) ) {
-				RecommendationWait wait = waitInfo[host.Identifier];
-				// The result is -1 when no wait is recorded, and also when the recorded hold-off
-				// has already passed.
-				return wait.LeftMinutes;
+			lock( instance ) {
+				if( waitInfo.ContainsKey(host.Identifier) ) {
+					RecommendationWait wait = waitInfo[host.Identifier];
+					// The result is -1 when no wait is recorded, and also when the recorded hold-off
+					// has already passed.
+					return wait.LeftMinutes;
+				}
 			}
 			return -1;
 		}
