@@ -161,12 +161,15 @@ namespace ZenvoNor.OptimalPlacement
 
             // Lazy lookup: the first request for a host resolves its groups and fills runningMap.
             // Later calls reuse the result.
-            if (!runningMap.ContainsKey(host.Identifier))
+            lock (cache)
             {
-                Initialize(host);
-            }
+                if (!runningMap.ContainsKey(host.Identifier))
+                {
+                    Initialize(host);
+                }
 
-            return runningMap[host.Identifier];
+                return runningMap[host.Identifier];
+            }
         }
 
         // Add project 2012/10/23 キャストエラーの可能性が高いので、呼び出し側でキャスト
