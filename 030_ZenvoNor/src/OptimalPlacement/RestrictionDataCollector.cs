@@ -34,6 +34,11 @@ namespace ZenvoNor.OptimalPlacement {
 		private Dictionary<Guid, ServerDefinition[]>  groupHostMap;
 
 		/// <summary>
+		///   サーバグループと実行中グループの組から派生する配置先辞書
+		/// </summary>
+		private Dictionary<KeyValuePair<Guid, Guid>, ServerDefinition[]>  filteredHostMap;
+
+		/// <summary>
 		///   子 VM から親の物理サーバを参照する辞書
 		/// </summary>
 		private Dictionary<Guid, Machine>             parentMap;
@@ -46,6 +51,7 @@ namespace ZenvoNor.OptimalPlacement {
 			machineMap     = new Dictionary<Guid, Machine>();
 			hostMachineMap = new Dictionary<Guid, Machine>();
 			groupHostMap   = new Dictionary<Guid, ServerDefinition[]>();
+			filteredHostMap = new Dictionary<KeyValuePair<Guid, Guid>, ServerDefinition[]>();
 			parentMap      = new Dictionary<Guid, Machine>();
 		}
 
@@ -64,6 +70,9 @@ namespace ZenvoNor.OptimalPlacement {
 		/// <returns>配置先概要とその配置先マシンの辞書</returns>
 		public Dictionary<Guid, Machine> GetGroupMachines(ServerGroup owner, ServerGroup running) {
 			var hosts     = GetServerDefinitions(owner, running);
+			if( hosts == null ) {
+				return new Dictionary<Guid, Machine>();
+			}
 			var hostIds   = new List<Guid>(hosts.Count);
 			hosts.ForEach(host => {
 				hostIds.Add(host.Identifier);
@@ -238,11 +247,12 @@ namespace ZenvoNor.OptimalPlacement {
 		public List<ServerDefinition> GetServerDefinitions(ServerGroup owner, ServerGroup running) {
 			bool isRunning = running != null;
 
-			// Results filtered by the running group are cached under that group's id, and
-			// unfiltered results under the owner's id. Callers always get a copy, so changing the
-			// returned list never changes the cache.
-			if( isRunning && groupHostMap.ContainsKey(running.Identifier) ) {
-				return new List<ServerDefinition>(groupHostMap[running.Identifier]);
+			// Results filtered by the running group are cached under the owner and running group
+			// ids, and unfiltered results under the owner's id. Callers always get a copy, so
+			// changing the returned list never changes the cache.
+			var filterKey = isRunning ? new KeyValuePair<Guid, Guid>(owner.Identifier, running.Identifier) : default(KeyValuePair<Guid, Guid>);
+			if( isRunning && filteredHostMap.ContainsKey(filterKey) ) {
+				return new List<ServerDefinition>(filteredHostMap[filterKey]);
 			}
 			if( !isRunning && groupHostMap.ContainsKey(owner.Identifier) ) {
 				return new List<ServerDefinition>(groupHostMap[owner.Identifier]);
@@ -272,7 +282,7 @@ namespace ZenvoNor.OptimalPlacement {
 				var filtered = new List<ServerDefinition>(Array.FindAll(all, host => host.RunningGroupId == running.Identifier));
 
 				// フィルターの結果を登録して返却する
-				groupHostMap[running.Identifier] = filtered.ToArray();
+				filteredHostMap[filterKey] = filtered.ToArray();
 				return filtered;
 			}
 		}
