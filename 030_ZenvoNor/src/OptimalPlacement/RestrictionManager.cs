@@ -638,7 +638,7 @@ namespace ZenvoNor.OptimalPlacement
 			{
 				Machine resMachine = this.holdMap[source.Identifier];
 				if (resMachine == null) return false;
-				return source.Identifier == resMachine.Identifier;
+				return parent.Identifier == resMachine.Identifier;
 			}
 
 			// pinMapから、source=>リストの一覧を取得する
