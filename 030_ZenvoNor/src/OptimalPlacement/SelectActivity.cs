@@ -145,6 +145,9 @@ namespace ZenvoNor.OptimalPlacement
 				foreach (Activity target in targets) {
 					target.Start();
 				}
+				if (targets.Count == 0) {
+					((AutoResetEvent)waitHandle).Set();
+				}
 			}
             //終了を待つ
 			if (!waitHandle.WaitOne(timeoutForExec, false)) {
