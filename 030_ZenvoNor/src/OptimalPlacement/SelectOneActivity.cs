@@ -28,10 +28,12 @@ namespace ZenvoNor.OptimalPlacement {
 		#region Select
 		protected sealed override ICollection<Activity> Select() {
             List<Activity> activities = new List<Activity>();
-            // The selected child is kept so Execute can run it directly; a null selection still
-            // goes into the list, and Execute then fails.
+            // The selected child is kept so Execute can run it directly; a null selection is
+            // left out of the list, and Execute then fails.
             target = SelectOne();
-            activities.Add(target);
+            if (target != null) {
+                activities.Add(target);
+            }
             return activities;
 		}
 		#endregion
