@@ -97,9 +97,10 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
 			ServerGroup group = Cmdb.GetRunningGroup(vm.Parent);
 			foreach (HostMachinePerformance host in targetHosts)
 			{
-				// Throws if either host has no running group; IsInactiveDestinationCandidate
-				// checks for null instead.
-				if (host.IsDestination && Cmdb.GetRunningGroup(host).Identifier == group.Identifier)
+				// A host is skipped if either host has no running group, as in
+				// IsInactiveDestinationCandidate.
+				ServerGroup hostGroup = host.IsDestination ? Cmdb.GetRunningGroup(host) : null;
+				if (group != null && hostGroup != null && hostGroup.Identifier == group.Identifier)
 				{
 					destinationHosts.Add(host);
 				}
