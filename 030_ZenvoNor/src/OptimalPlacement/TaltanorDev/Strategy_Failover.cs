@@ -1303,14 +1303,14 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
             host.EstimatedMemoryUsage -= memUsage;
             host.EstimatedReservedCpuMHz -= vm.ReservedCpuMHz;
             host.EstimatedReservedMemorySize -= vm.ReservedMemorySize;
-            // The simulated parent is reset for the VM itself but not for its EQ members, which
-            // only have their selection flag cleared.
+            // The simulated parent is reset and the selection flag cleared for the VM itself and
+            // for its EQ members.
             vm.SimulatedParent = vm.Parent;
             vm.IsSelected = false;
 
             if (vm.EqGroup != null)
             {
-                vm.EqGroup.ForEach(eqVm => eqVm.IsSelected = false);
+                vm.EqGroup.ForEach(eqVm => { eqVm.SimulatedParent = eqVm.Parent; eqVm.IsSelected = false; });
             }
 
         }
