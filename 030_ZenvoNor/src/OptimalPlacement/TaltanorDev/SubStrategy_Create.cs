@@ -1070,9 +1070,9 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
             if (priority4 > maxDatastoreScore4) priority4 = maxDatastoreScore4;
             if (priority4 < 0) priority4 = 0;
 
-            // Adding 131071 rounds small free capacities up, so any datastore with free capacity
-            // of zero or more scores at least 131071 here. The result is clamped to 18 bits.
-            long priority5 = datastore.FreeCapacity + 131071; //64(LVM block size) x 1024 x 1024 / 512(Sector size) = 131072
+            // Adding 131071 before dividing rounds free capacity up to whole 64MB blocks, so any
+            // datastore with positive free capacity scores at least 1 here. The result is clamped to 18 bits.
+            long priority5 = (datastore.FreeCapacity + 131071) / 131072; //64(LVM block size) x 1024 x 1024 / 512(Sector size) = 131072
             if (priority5 > maxDatastoreScore5) priority5 = maxDatastoreScore5;
             if (priority5 < 0) priority5 = 0;
 
