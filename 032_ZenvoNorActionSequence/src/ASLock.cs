@@ -402,7 +402,7 @@ namespace ZenvoNor.ActionSequence
                     // 他のジョブの有無を見た上でidのLockActionを判定
                     // LockState:今回操作を求められているリソースの動き
                     // LockReturn:他のジョブが使用中のリソースの動き
-                    if ((ret = IsLock(action, (LockState)obj.action)) != LockReturn.Exec)
+                    if ((ret = IsLock(action, obj.action == LockAction.Establish ? LockState.Establish : (LockState)obj.action)) != LockReturn.Exec)
                     {
                         return ret;
                     }
@@ -517,31 +517,33 @@ namespace ZenvoNor.ActionSequence
             // A state that matches no case leaves Error, so any unmapped held action refuses the
             // request.
             LockReturn ret = LockReturn.Error;
+            int index = (action == LockAction.Nothing) ? (int)LockState.Nothing : (int)action;
 
-            // The held action reaches here cast by numeric value from LockAction. The order of the
-            // two enums therefore has to stay aligned with the table indexes.
+            // The held action reaches here converted from LockAction, Establish by name and the
+            // rest by numeric value. The order of the two enums therefore has to stay aligned with
+            // the table indexes.
             switch (state)
             {
                 case LockState.Create:		// id用の項目が作成中だった時
-                        ret = crTbl[(int)action]; break;
+                        ret = crTbl[index]; break;
                 case LockState.Delete:		// id用の項目が削除中だった時
-                        ret = dlTbl[(int)action]; break;
+                        ret = dlTbl[index]; break;
                 case LockState.Add:			// id用の項目に追加中だった時
-                        ret = adTbl[(int)action]; break;
+                        ret = adTbl[index]; break;
                 case LockState.Remove:		// id用の項目から削除中だった時
-                        ret = rmTbl[(int)action]; break;
+                        ret = rmTbl[index]; break;
                 case LockState.Update:		// id用の項目が再設定中だった時
-                        ret = upTbl[(int)action]; break;
+                        ret = upTbl[index]; break;
                 case LockState.Action:		// id用の項目へStatus関連の処理中だった時
-                        ret = acTbl[(int)action]; break;
+                        ret = acTbl[index]; break;
                 case LockState.Read:		// id用の項目が閲覧中だった時
-                        ret = rdTbl[(int)action]; break;
+                        ret = rdTbl[index]; break;
                 case LockState.Occupy:		// id用の項目を占有中だった時
-                        ret = ocTbl[(int)action]; break;
+                        ret = ocTbl[index]; break;
                 case LockState.Nothing:		// 排他なしだった時
-                        ret = noTbl[(int)action]; break;
+                        ret = noTbl[index]; break;
                 case LockState.Establish:	// id用の項目を設定中だった時
-                        ret = esTbl[(int)action]; break;
+                        ret = esTbl[index]; break;
             }
             return ret;
         }
@@ -788,7 +790,7 @@ namespace ZenvoNor.ActionSequence
                             LockReturn ret;
                             // LockState(今回操作を求められているリソースの動き)
                             // LockReturn(他のジョブが使用中のリソースの動き)
-                            ret = IsLock(lockAction, (LockState)obj.action);
+                            ret = IsLock(lockAction, obj.action == LockAction.Establish ? LockState.Establish : (LockState)obj.action);
 
                             if (ret != LockReturn.Exec)
                             {
