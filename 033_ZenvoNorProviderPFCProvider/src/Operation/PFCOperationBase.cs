@@ -983,7 +983,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
             using (Transaction tx = Cmdb.Default.GetTransaction())
             {
                 // The stored manager is read again and updated in its own transaction; the
-                // in-memory Manager is not changed, so its ConnectionStatus may stay stale.
+                // in-memory Manager is updated after the commit to match the stored status.
                 Manager manager = tx.GetDao<Dao.Manager>().Read(Manager.Identifier);
                 if (manager == null)
                 {
@@ -995,6 +995,7 @@ namespace ZenvoNor.Provider.PFCProvider.Operation
                 manager.ConnectionStatus = status;
                 CmdbUtility.UpdateManager(tx, manager, false);
                 tx.Commit();
+                Manager.ConnectionStatus = status;
             }
         }
         #endregion
