@@ -184,9 +184,8 @@ namespace ZenvoNor.Provider.PFCProvider.Reader
             {
                 var vtn = XElement.Parse(xml);
 
-                // Attribute names are looked up under the root's default namespace; this matches
-                // only attributes carrying that namespace, so unqualified attributes on a
-                // namespaced reply would read as empty.
+                // Attribute names are looked up under the root's default namespace and then by
+                // their unqualified name, since unprefixed attributes carry no namespace.
                 XNamespace nspace = vtn.GetDefaultNamespace();
 
                 if (vtn.HasAttributes)
@@ -300,7 +299,7 @@ namespace ZenvoNor.Provider.PFCProvider.Reader
                     VlanId = int.TryParse(GetAttribute(nspace + VLAN_ID, element), out vid) ? vid : 0,
                     Name = "VLAN" + vid.ToString(),
                     Type = VlanType.MappedBridgeIF,
-                    ExternalId = element.Attribute(nspace + OFS_SUBDOMAIN) != null ? element.Attribute(nspace + OFS_SUBDOMAIN).Value : (element.Attribute(nspace + OFS_ID) != null ? element.Attribute(nspace + OFS_ID).Value : string.Empty)
+                    ExternalId = (element.Attribute(nspace + OFS_SUBDOMAIN) ?? element.Attribute(OFS_SUBDOMAIN) ?? element.Attribute(nspace + OFS_ID) ?? element.Attribute(OFS_ID) ?? new XAttribute(OFS_ID, string.Empty)).Value
                 });
             }
             catch
@@ -326,7 +325,7 @@ namespace ZenvoNor.Provider.PFCProvider.Reader
                 // reply counts as "no VLAN" only when it has one child carrying that attribute,
                 // whatever its value.
                 var protectFlag = new List<string>(
-                    from element in xdoc.Elements() select element.Attribute(nspace + NO_VLAN).Value).Single();
+                    from element in xdoc.Elements() select (element.Attribute(nspace + NO_VLAN) ?? element.Attribute(NO_VLAN)).Value).Single();
                 return protectFlag != null;
             }
             catch
@@ -730,9 +729,10 @@ namespace ZenvoNor.Provider.PFCProvider.Reader
                 return string.Empty;
             }
 
-            if (element.Attribute(name) != null)
+            var attribute = element.Attribute(name) ?? element.Attribute(name.LocalName);
+            if (attribute != null)
             {
-                return element.Attribute(name).Value;
+                return attribute.Value;
             }
 
             return string.Empty;
