@@ -22,7 +22,7 @@ namespace ZenvoNor.OutOfBand
             try
             {
                 ptr = Marshal.AllocHGlobal(size);
-                Marshal.StructureToPtr(obj, ptr, true);
+                Marshal.StructureToPtr(obj, ptr, false);
                 Marshal.Copy(ptr, readByteArray, 0, size);
             }
             finally
