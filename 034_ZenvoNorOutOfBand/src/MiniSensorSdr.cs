@@ -794,12 +794,12 @@ namespace ZenvoNor.OutOfBand
             switch (this.DataFormat)
             {
                 case NumericDataFormat.Unsigned:
-                    // Only the low 8 bits are kept, so values above 255 wrap around. For example,
-                    // 300 becomes 44.
-                    rawByte = Convert.ToByte(0xFF & rawInt);
+                    // Values outside 0 to 255 are clamped to the nearest end. For example,
+                    // 300 becomes 255.
+                    rawByte = Convert.ToByte(Math.Max(0, Math.Min(255, (int)rawInt)));
                     break;
                 case NumericDataFormat.Signed1Complement:
-                    rawByte = Convert.ToByte(0xFF & rawInt);
+                    rawByte = Convert.ToByte(0xFF & Math.Max(-127, Math.Min(127, (int)rawInt)));
                     // This reverses the increment in CalcRawValue. For example, -1 gives 0xFF,
                     // which becomes 0xFE.
                     if ((rawByte & 0x80) == 0x80)
@@ -808,7 +808,7 @@ namespace ZenvoNor.OutOfBand
                     }
                     break;
                 case NumericDataFormat.Signed2Complement:
-                    rawByte = Convert.ToByte(0xFF & rawInt);
+                    rawByte = Convert.ToByte(0xFF & Math.Max(-128, Math.Min(127, (int)rawInt)));
                     break;
                 case NumericDataFormat.NotAnalogReading:
                     break;
