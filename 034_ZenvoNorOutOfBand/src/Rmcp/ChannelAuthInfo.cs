@@ -97,14 +97,14 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 }
               
             }
-            //bit 5、per message認証0=enable 1=disable
-            if ((data[2] & 0x20) == 0x20)
+            //bit 4、per message認証0=enable 1=disable
+            if ((data[2] & 0x10) == 0x10)
             {
                 PerMessageAuth = status.DISABLE;
             }
 
-            //bit4 ユーザーレベル認証 0=enable 1=disable
-            if ((data[2] & 0x10) == 0x10)
+            //bit3 ユーザーレベル認証 0=enable 1=disable
+            if ((data[2] & 0x08) == 0x08)
             {
                 UserLevelAuth = status.DISABLE;
             }
