@@ -315,6 +315,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
 						switch(padSetter)
 						{
 							case 0:
+								integrityPAD = null;
 								padlength[0] = 0x00;
 								break;
 							case 1:
@@ -333,8 +334,8 @@ namespace ZenvoNor.OutOfBand.Rmcp
 								padlength[0] = 0x01;
 								break;
 						}
-						// integrityPAD is a field and is not reset, so when padSetter is 0 a pad
-						// left from an earlier call on this instance is still added here.
+						// integrityPAD is a field and is cleared when padSetter is 0, so a pad
+						// left from an earlier call on this instance is not added here.
 						if( integrityPAD != null)
 						{
 							integrityPayloadSetter.AddRange(integrityPAD);
