@@ -750,9 +750,12 @@ namespace ZenvoNor.OutOfBand.Rmcp
             {
                 // Whatever is still in the table is a ping that got no matching pong, and each one
                 // is logged.
-                foreach (var data in this.requestData)
+                lock (requestData)
                 {
-                    Logging.Write(Logging.Loglevel.Debug, string.Format("Could not be pong received from {0}. (MessageTag={1})", data.Key, string.Join(",", data.Value)));
+                    foreach (var data in this.requestData)
+                    {
+                        Logging.Write(Logging.Loglevel.Debug, string.Format("Could not be pong received from {0}. (MessageTag={1})", data.Key, string.Join(",", data.Value)));
+                    }
                 }
 
                 if (this._udp != null)
