@@ -1074,6 +1074,10 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 Logging.Write(Logging.Loglevel.Debug, "Enter _ReceiveSOLMessage() method");
                 rece_msg = ReceivePacket();
                 ret_msg = VerifySOLMessage(rece_msg);
+                if (ret_msg == null)
+                {
+                    return new byte[0];
+                }
 
                 //Acknowledge
                 if (ret_msg[0] != 0x00)
@@ -1312,7 +1316,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 IpmiLanPacket packet = SelectIpmiVer(null);
                 if (protocol == ProtocolType.IPMI15)
                 {
-                    packet.AuthType = authType;
+                    packet.AuthType = (byte[])authType.Clone();
                     packet.Ipmi15SessionID = sessionID;
                     packet.SessionSeqNo = sessionSeqNo; 
                     if (ByteArryEquals(sessionID, new Byte[4]))
