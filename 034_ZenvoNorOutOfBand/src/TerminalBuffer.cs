@@ -343,14 +343,14 @@ namespace ZenvoNor.OutOfBand
         }
 
         /// <summary>
-        /// The cursor moves up one line but never above ScrollingTop. On reaching the top, the
-        /// region scrolls down. Note that this also scrolls when the cursor merely arrives at the
-        /// top, not only when it is already there.
+        /// The cursor moves up one line but never above ScrollingTop. When the cursor is already
+        /// at the top, the region scrolls down instead.
         /// </summary>
         protected void ReverseIndex() {
-            CursorPos.Y = Math.Max(ScrollingTop, CursorPos.Y - 1);
             if(CursorPos.Y == ScrollingTop) {
                 ScrollDown(ScrollingTop, ScrollingBottom - 1);
+            } else {
+                CursorPos.Y = Math.Max(ScrollingTop, CursorPos.Y - 1);
             }
         }
         /// <summary>
@@ -1020,7 +1020,7 @@ namespace ZenvoNor.OutOfBand
                 CursorRight();
                 // Chars outside Latin-1 are treated as double width. The next cell is set to '\x0'
                 // as a placeholder, and _debugWrite skips the cell after such a char.
-                if( (c & 0xff00) > 0) {
+                if( (c & 0xff00) > 0 && !NewLine) {
                     Cells[CurrentCellIndex].Char = '\x0';
                     Cells[CurrentCellIndex].Updated = true;
                     CursorRight();
