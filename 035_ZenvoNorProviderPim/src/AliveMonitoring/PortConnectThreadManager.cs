@@ -265,10 +265,19 @@ namespace ZenvoNor.Provider.Pim.AliveMonitoring
                                 {
                                     AliveMonitorLog.DebugLog("BlockMonitorThread", DLevel.INFO, "all threads are blocked. but monitorTargetQueue is empty. sleep...");
                                     // Blockingモニタを寝かす。
-                                    WaitHandle[] handles = { this.monitorTargets.ContainsItemEvent, this.joinEvent };
-                                    // Sleeps until a target is queued or Join starts; on Join the
+                                    WaitHandle[] handles = { this.monitorTargets.ContainsItemEvent, this.joinEvent, this.deleteThreadEvent };
+                                    // Sleeps until a target is queued, Join starts or UnLoad is called; on Join the
                                     // monitor disables itself until the next Start.
-                                    int eventNo = WaitHandle.WaitAny(handles);
+                                    int eventNo;
+                                    Monitor.Exit(this._portConnectThreadList);
+                                    try
+                                    {
+                                        eventNo = WaitHandle.WaitAny(handles);
+                                    }
+                                    finally
+                                    {
+                                        Monitor.Enter(this._portConnectThreadList);
+                                    }
                                     AliveMonitorLog.DebugLog("BlockMonitorThread", DLevel.INFO, "wake up:enqueue or join");
                                     if (eventNo == 1)
                                     {
