@@ -568,7 +568,10 @@ namespace ZenvoNor.Provider {
             foreach (var pair in target) {
                 long resource;
                 // Integer division rounds down. A key missing here gives 0 and ends the whole
-                // division. A 0 amount in rs throws DivideByZeroException.
+                // division. A 0 amount in rs requires nothing and is skipped.
+                if (pair.Value == 0) {
+                    continue;
+                }
                 var d = dic.TryGetValue(pair.Key, out resource) ? resource / pair.Value : 0;
                 if (d <= 0) {
                     return 0;
