@@ -389,8 +389,7 @@ namespace ZenvoNor.Provider.VM {
         //
         public void CreateVMManager(VMManagerStructure create) {
             // These builder flags persist on the shared builder between calls, so every public
-            // operation sets the ones it depends on. Flags not set here, such as
-            // VMServer.IsOnlyManager after UpdateNetworks, keep their last value.
+            // operation sets the ones it depends on. Flags not set here keep their last value.
             Builder.IsPartialUpdate = false;
             Builder.IsOnlyVMServer = false;
             this.DoAction(() => Builder.VMManager.Create(create));
@@ -417,12 +416,21 @@ namespace ZenvoNor.Provider.VM {
 
         public void UpdateNetworks(Manager vmManager, VMManagerStructure update) {
             Builder.IsPartialUpdate = false;
-            // Limits the manager update to the network side. The three flags are left set
+            // Limits the manager update to the network side. The three flags are restored
             // afterwards.
+            var isOnlyVMServer = Builder.IsOnlyVMServer;
+            var isOnlyManager = Builder.VMServer.IsOnlyManager;
+            var skipUpdateManager = Builder.VMServerManager.SkipUpdateManager;
             Builder.IsOnlyVMServer = true;
             Builder.VMServer.IsOnlyManager = true;
             Builder.VMServerManager.SkipUpdateManager = true;
-            this.DoAction(() => Builder.VMManager.Update(vmManager, update));
+            try {
+                this.DoAction(() => Builder.VMManager.Update(vmManager, update));
+            } finally {
+                Builder.IsOnlyVMServer = isOnlyVMServer;
+                Builder.VMServer.IsOnlyManager = isOnlyManager;
+                Builder.VMServerManager.SkipUpdateManager = skipUpdateManager;
+            }
         }
         //-------------------------------------------------------------------
         // Datacenter
