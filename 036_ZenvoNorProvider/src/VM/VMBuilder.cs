@@ -989,9 +989,9 @@ namespace ZenvoNor.Provider.VM
             vm.Model.ProtectFlag = ldp.Model.ProtectFlag;
             vm.Model.ManagedStatus = ManagedStatus.Manage;
             vm.Model.ManagedSubStatus &= ~ManagedSubStatus.Lost;
-            // Lost is cleared but DeletePending is set, so the merged machine still shows up as
-            // pending until it is confirmed.
-            vm.Model.ManagedSubStatus |= ManagedSubStatus.DeletePending;
+            // Lost and DeletePending are both cleared, so the merged machine no longer shows up
+            // as pending.
+            vm.Model.ManagedSubStatus &= ~ManagedSubStatus.DeletePending;
 
             // タグ
             List<Tag> tags = GetModelsToAdd<Tag, String>(vm.Model, ldp.Model, delegate(Tag t)
