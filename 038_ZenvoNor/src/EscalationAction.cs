@@ -444,11 +444,16 @@ namespace ZenvoNor
                 mailFrom = fromAddress;
             if (string.IsNullOrEmpty(mailTo))
                 mailTo = toAddress;
-            this.smtpSendPassword = sendPassword;
-            this.smtpEnableSsl = enableSsl;
-            this.mailAccount = user;
-            this.mailPassword = pass;
-            this.SmtpPort = port;
+            if (!this.smtpSendPassword)
+                this.smtpSendPassword = sendPassword;
+            if (!this.smtpEnableSsl)
+                this.smtpEnableSsl = enableSsl;
+            if (string.IsNullOrEmpty(this.mailAccount))
+                this.mailAccount = user;
+            if (string.IsNullOrEmpty(this.mailPassword))
+                this.mailPassword = pass;
+            if (this.mailPort == 0)
+                this.SmtpPort = port;
 
             // Sending needs a host, so mail is switched off here, even when the caller forced it
             // on in custom mode.
