@@ -430,7 +430,8 @@ namespace ZenvoNor
       }
       catch
       {
-          ulog.PutUsualLog(ULevel.ERROR, ZenvoNor.Core.Resource.CNST_FAIL_NOTIFICATION);
+          if (ulog != null)
+            ulog.PutUsualLog(ULevel.ERROR, ZenvoNor.Core.Resource.CNST_FAIL_NOTIFICATION);
           return false;
       }
 
@@ -538,14 +539,16 @@ namespace ZenvoNor
       if (!bResultOp)
       {
           //失敗？
-          ulog.PutUsualLog(ULevel.ERROR, ZenvoNor.Core.Resource.CNST_FAIL_NOTIFICATION);
+          if (ulog != null)
+            ulog.PutUsualLog(ULevel.ERROR, ZenvoNor.Core.Resource.CNST_FAIL_NOTIFICATION);
       }
       else
       {
           //成功
-          ulog.PutUsualLog(ULevel.INFO, ZenvoNor.Core.Resource.INFO_NOTIFY_SUCCESS2);
+          if (ulog != null)
+            ulog.PutUsualLog(ULevel.INFO, ZenvoNor.Core.Resource.INFO_NOTIFY_SUCCESS2);
       }
-      // The usual log always receives exactly one entry for the outcome before returning.
+      // When available, the usual log receives exactly one entry for the outcome before returning.
       return bResultOp;
     }
     
