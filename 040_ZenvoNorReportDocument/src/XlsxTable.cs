@@ -484,7 +484,7 @@ namespace ZenvoNor.ReportDocument
 				cell.DataType = CellValues.SharedString;
 				cell.CellValue = new DocumentFormat.OpenXml.Spreadsheet.CellValue( GetSharedStringIndex( name ).ToString() );
 				// StyleIndex is set when the style was decided.
-				if ( styleSourceFallback != null ) {
+				if ( styleSourceFallback != null && styleSourceFallback.StyleIndex != null ) {
 					cell.StyleIndex = new UInt32Value( styleSourceFallback.StyleIndex );
 				}
 				cells[columnIndex] = cell;
@@ -512,7 +512,7 @@ namespace ZenvoNor.ReportDocument
 		private void SetDataRowStyle( Row dataRow, List<string>  newColumnNames, Cell styleSource )
 		{
 			// Early return for no style adjustment.
-			if ( styleSource == null ) {
+			if ( styleSource == null || styleSource.StyleIndex == null ) {
 				return;
 			}
 			uint baseStyle = styleSource.StyleIndex.Value;
