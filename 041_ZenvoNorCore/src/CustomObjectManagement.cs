@@ -550,7 +550,7 @@ namespace ZenvoNor.Core
                                     = trn.GetDao<ZenvoNor.ConfigurationManagement.Dao.Tag>();
                                 foreach(Model.Tag nodeTag in nodeDao.Enumerate(hadNode.Identifier))
                                 {
-                                    if(!nodeTag.Keyword.Equals(newNode.id, StringComparison.CurrentCultureIgnoreCase))
+                                    if(!string.IsNullOrEmpty(newNode.id) && !string.Equals(nodeTag.Keyword, newNode.id, StringComparison.CurrentCultureIgnoreCase))
                                     {
                                         // Add throws on a repeated tag identifier, which can
                                         // happen if the file lists the same node name twice.
