@@ -191,7 +191,7 @@ namespace ZenvoNor.Core
                 // Keeps at most MaxCount entries by dropping the oldest first. With MaxCount 10
                 // and 10 stored, the first is removed before the new one is added. Lowering
                 // MaxCount later removes only one entry per add.
-                if (eventHistoryList.Count >= MaxCount)
+                if (eventHistoryList.Count >= MaxCount && eventHistoryList.Count > 0)
                 {
                     eventHistoryList.RemoveAt(0);
                 }
