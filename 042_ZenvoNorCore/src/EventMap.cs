@@ -79,9 +79,12 @@ namespace ZenvoNor.Core
             }
 
             List<string> idList = (List<string>)providerMap[providerId];
-            if (idList.Contains(eventId))
+            lock (idList)
             {
-                return true;
+                if (idList.Contains(eventId))
+                {
+                    return true;
+                }
             }
 
             return false;
