@@ -332,9 +332,9 @@ namespace ZenvoNor.Core
                                         CultureInfo.CurrentCulture,
                                         "[{0}] ResourceEvent's Manager Type is {1}",
                                         this.resourceEvents[0].EventNumber,
-                                        mgr.Type.ToString()));
+                                        mgr == null ? "null" : mgr.Type.ToString()));
 
-                                tempPolicy = getPolicyFromManager(mgr);
+                                tempPolicy = mgr == null ? null : getPolicyFromManager(mgr);
                                 if (tempPolicy != null)
                                 {
                                     ResourceEventListener.Logger(
