@@ -1297,7 +1297,7 @@ namespace ZenvoNor.Core
 								}
 								else
 								{
-									if (now < i.TickCountMark)
+									if (unchecked(now - Int32.MinValue) < i.TickCountMark)
 									{
 										break;
 									}
