@@ -85,7 +85,7 @@ namespace Caltetix.SystemMonitor.Performance
                     serverProxy = this.GetSysmonServer(pvmPath);
 
                     //To make sure returned array has no duplicated items.
-                    if (!serverProxies.Contains(serverProxy))
+                    if (serverProxy != null && !serverProxies.Contains(serverProxy))
                     {
                         serverProxies.Add(serverProxy);
                     }
