@@ -34,6 +34,11 @@ namespace Caltetix.SystemMonitor.Performance
         ArrayList exceptionList = new ArrayList();
 
         /// <summary>
+        /// タイムアウト後もまだ動作しているワーカーを保持する（exceptionListのロックで保護）
+        /// </summary>
+        ArrayList abandonedWork = new ArrayList();
+
+        /// <summary>
         /// 露出させるメソッドを初期化する
         /// </summary>
         public void Init(CacheManager apiResource,ResourceAdapter resourceAdapter)
@@ -265,6 +270,10 @@ namespace Caltetix.SystemMonitor.Performance
 
         private void ThreadInvoke(APIGetPerfDataInfo[] apiGetDataInfos, ManualResetEvent[] manualEvents)
         {
+            lock (exceptionList)
+            {
+                exceptionList.Clear();
+            }
             try
             {
                 foreach (APIGetPerfDataInfo apiGetDataInfo in apiGetDataInfos)
@@ -279,20 +288,34 @@ namespace Caltetix.SystemMonitor.Performance
                 throw new ArgumentOutOfRangeException(RmpfmAPI.ErrThreadPoolNotSupported);
             }
 
-            // A timeout throws without stopping the worker, which may still finish and set Data or
-            // record an exception later.
+            // A timeout throws without stopping the worker, which may still finish and set Data
+            // later; its exception is then not recorded.
             if (!WaitHandle.WaitAll(manualEvents, cache.Configure.TimeOut * APIConst.OneMinute, true))
             {
+                lock (exceptionList)
+                {
+                    foreach (APIGetPerfDataInfo apiGetDataInfo in apiGetDataInfos)
+                    {
+                        if (!apiGetDataInfo.Event.WaitOne(0, false))
+                        {
+                            abandonedWork.Add(apiGetDataInfo);
+                        }
+                    }
+                    exceptionList.Clear();
+                }
                 APILogger.Info.WriteLine("Time out occurs when getting data");
                 throw new TimeoutException(RmpfmAPI.ErrGetDataTimeout);
             }
             else
             {
-                if (exceptionList.Count > 0)
+                lock (exceptionList)
                 {
-                    Exception ex = (Exception)this.exceptionList[0];
-                    exceptionList.Clear();
-                    throw ex;
+                    if (exceptionList.Count > 0)
+                    {
+                        Exception ex = (Exception)this.exceptionList[0];
+                        exceptionList.Clear();
+                        throw ex;
+                    }
                 }
             }
 
@@ -503,7 +526,13 @@ namespace Caltetix.SystemMonitor.Performance
                 APILogger.Error.WriteLine(ex, "PfmStateAdapter.GetData,Message:{0},Detail:{1}");
                 // The exception is recorded for the waiting thread to rethrow, because exceptions
                 // on a pool thread would not reach the caller.
-                AddExceptions(ex);
+                lock (exceptionList)
+                {
+                    if (!abandonedWork.Contains(apiGetDataInfo))
+                    {
+                        AddExceptions(ex);
+                    }
+                }
             }
             finally
             {
@@ -521,7 +550,11 @@ namespace Caltetix.SystemMonitor.Performance
                 }
                 // The event must be set on every path, otherwise the caller blocks until the
                 // timeout.
-                apiGetDataInfo.Event.Set();
+                lock (exceptionList)
+                {
+                    abandonedWork.Remove(apiGetDataInfo);
+                    apiGetDataInfo.Event.Set();
+                }
             }
         }
 
