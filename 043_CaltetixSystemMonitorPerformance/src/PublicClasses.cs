@@ -198,6 +198,11 @@ namespace Caltetix.SystemMonitor.Performance
 
                 ManualResetEvent[] manualEvents = new ManualResetEvent[1] { manualEvent };
 
+                lock (exceptionList)
+                {
+                    exceptionList.Clear();
+                }
+
                 ThreadPool.QueueUserWorkItem(new WaitCallback(GetMappingFromServer), apiGetResourceInfo);
 
                 if (!WaitHandle.WaitAll(manualEvents, cache.Configure.TimeOut * APIConst.OneMinute, true))
