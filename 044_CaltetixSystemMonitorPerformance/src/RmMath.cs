@@ -16,6 +16,10 @@ namespace Caltetix.SystemMonitor.Performance
 		{
 			try
 			{
+				if (num == 0)
+				{
+					return 0;
+				}
 				return total / num;
 			}
 			catch
