@@ -155,11 +155,22 @@ namespace Caltetix.SystemMonitor.Performance
             
 			Elapsed.SignalTime = DateTime.UtcNow;
 			
-			TimerRaiser.Remove( this );
-
-			if( _Elapsed != null )
+			if( AutoReset )
 			{
-				_Elapsed.BeginInvoke( this, Elapsed, null, null );
+				_StartTime = Elapsed.SignalTime;
+			}
+			else
+			{
+				TimerRaiser.Remove( this );
+			}
+
+			ElapsedEventHandler handlers = _Elapsed;
+			if( handlers != null )
+			{
+				foreach( ElapsedEventHandler handler in handlers.GetInvocationList() )
+				{
+					handler.BeginInvoke( this, Elapsed, null, null );
+				}
 			}
 		}
 	}
