@@ -391,6 +391,10 @@ namespace ZenvoNor.Provider.SLBProvider
             using (Transaction tran = Cmdb.Default.GetTransaction())
             {
                 UpdateLBGroup(tran, updateLbGroup);
+                if (Utility.IsDeletePending(updateLbGroup.ManagedSubStatus))
+                {
+                    ChangeDeletePending(tran, updateLbGroup, false);
+                }
                 tran.Commit();
             }
 
