@@ -37,7 +37,7 @@ namespace ZenvoNor.Provider.SLBProvider
             cmd.AppendFormat("sudo LBGroupSet -A -g {0} -v {1} -a {2}", QuoteArgument(vs.Name), vs.Ip, vs.AutomaticDiscover ?  "use" : "unuse"); 
             //InterSecでは自動検出機能のON/OFFを、同時にヘルスチェックポート番号をいう形で設定するため、
             //自動検出機能をONにする場合に限り、ヘルスチェックポート番号を設定する
-            if (vs.HealthCheckPort != 0)
+            if (vs.AutomaticDiscover && vs.HealthCheckPort != 0)
             {
                 cmd.AppendFormat(" -h {0}", vs.HealthCheckPort);
             }
@@ -209,7 +209,7 @@ namespace ZenvoNor.Provider.SLBProvider
                 cmd.AppendFormat("sudo LBHostIPSet -d -g {0} -n {1} -f {2} -l", QuoteArgument(vs.Name), QuoteArgument(rs.Name), rs.ClientIpAddressFrom);
             }
             //クライアント固定(URL指定)
-            else if (vs.PersistentType == SessionType.Url)
+            else if (vs.PersistentType == SessionType.Url && rs.ClientUrl != null)
             {
                 cmd.AppendFormat("sudo LBHostURLSet -d -g {0} -n {1} -u {2} -l", QuoteArgument(vs.Name), QuoteArgument(rs.Name), QuoteArgument(rs.ClientUrl));
             }
