@@ -71,10 +71,24 @@ namespace ZenvoNor.Provider.SLBProvider
         {
             Utility.CheckParameter(vs);
 
-            // Edit sends only the scheduler; persistence settings are not sent again here.
-            return (string.Format("ipvsadm -E -{0} {1}:{2} -s {3}",
+            // Edit sends the scheduler and, when a persistence time is set, the persistence settings.
+            StringBuilder buf = new StringBuilder();
+            buf.AppendFormat("ipvsadm -E -{0} {1}:{2} -s {3}",
                 Utility.ToProtocolParameter(vs.Protocol).Substring(0, 1),
-                vs.Ip, vs.Port, Utility.ToScheduler(vs.Type)));
+                vs.Ip, vs.Port, Utility.ToScheduler(vs.Type));
+            if (vs.PersistentTime != 0)
+            {
+                buf.AppendFormat(" -p {0}", vs.PersistentTime);
+                if (vs.PersistentType == SessionType.SCH_IP)
+                {
+                    buf.Append(" -M 255.255.255.255");
+                }
+                else if (vs.PersistentType == SessionType.SCH_NETMASK)
+                {
+                    buf.AppendFormat(" -M {0}", vs.Netmask);
+                }
+            }
+            return buf.ToString();
         }
 
         /// <summary>
