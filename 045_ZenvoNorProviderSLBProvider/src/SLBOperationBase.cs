@@ -832,13 +832,12 @@ namespace ZenvoNor.Provider.SLBProvider
         /// </summary>
         private bool IsSameVirtualServer(LoadBalancerGroup lbGroup, VirtualServer vs)
         {
-            // The port is compared as raw text between the group and the balancer. The group's
-            // commas are not turned into colons here the way CreateVirtualServerData does it, so a
-            // multi-port set written with commas will not match a balancer entry written with
-            // colons.
+            // The port is compared as text between the group and the balancer. The group's
+            // commas are turned into colons here the way CreateVirtualServerData does it, so a
+            // multi-port set written with commas matches a balancer entry written with colons.
             return lbGroup.VirtualServerName == vs.Name
                         && lbGroup.VirtualIpAddress.Equals(vs.Ip)
-                        && lbGroup.VirtualPort == vs.Port
+                        && lbGroup.VirtualPort.Replace(",", ":") == vs.Port
                         && lbGroup.LoadBalanceType == vs.Type
                         && lbGroup.SessionType == vs.PersistentType
                         && lbGroup.VirtualProtocol == vs.Protocol;
