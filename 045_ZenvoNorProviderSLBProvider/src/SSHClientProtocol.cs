@@ -16,6 +16,9 @@ namespace ZenvoNor.Provider.SLBProvider
 
         private SshClient SshClient_Instance;
 
+        // 接続中に使い続けるシェル
+        private ShellStream ShellStream_Instance;
+
         /// <summary>
         /// 前処理の未処理データ
         /// </summary>
@@ -97,6 +100,11 @@ namespace ZenvoNor.Provider.SLBProvider
             {
                 // This releases and clears the client even when Disconnect throws, so a later
                 // Connect starts from nothing.
+                if (ShellStream_Instance != null)
+                {
+                    ShellStream_Instance.Dispose();
+                    ShellStream_Instance = null;
+                }
                 SshClient_Instance.Dispose();
                 SshClient_Instance = null;
             }
@@ -121,12 +129,17 @@ namespace ZenvoNor.Provider.SLBProvider
                 Utility.GetCallMethodName(5),
                 DLevel.INFO,
                 "  --> Execute Command " + (HideCommandLog ? "********" : command));
-            using (ShellStream shellStream = SshClient_Instance.CreateShellStream("terminal", 80, 24, 800, 600, 1024))
+            bool isNewShell = ShellStream_Instance == null;
+            if (isNewShell)
+            {
+                ShellStream_Instance = SshClient_Instance.CreateShellStream("terminal", 80, 24, 800, 600, 1024);
+            }
+            ShellStream shellStream = ShellStream_Instance;
             {
                 int pollingTime = RegistryUtility.GetPollingTime();
-                // Waits in 500 ms steps until the shell has sent its first output. That output is
+                // A new shell is waited on in 500 ms steps until it has sent its first output. Pending output is
                 // read away so it does not mix with the command's result.
-                while (!shellStream.DataAvailable || shellStream.Length == 0)
+                while (isNewShell && (!shellStream.DataAvailable || shellStream.Length == 0))
                 {
                     Thread.Sleep(500);
                 }
@@ -150,7 +163,6 @@ namespace ZenvoNor.Provider.SLBProvider
                 returnMessage = Utility.DeleteUnnecessaryLine(returnMessage, command);
                 // Lines are rejoined with CRLF; callers read them back with StringReader.ReadLine.
                 OutputBufferReady = string.Join("\r\n", returnMessage);
-                shellStream.Close();
             }
             Logger.DebugLog(Utility.GetCallMethodName(5), DLevel.TRACE
                 , string.Format("  <-- Execute Command Success [{0}]", OutputBufferReady));
