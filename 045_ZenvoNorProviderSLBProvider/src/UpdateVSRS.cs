@@ -283,7 +283,23 @@ namespace ZenvoNor.Provider.SLBProvider
                         // Interop以外の場合は転送方式も同じこと
                         if (Utility.IsInterSecVmlb(NetworkDevice.FunctionType) || OldGroup.ForwardType == Utility.ToForwardType(rs.OptionInfo))
                         {
-                            DeleteRealServer(OldGroup, rs);
+                            try
+                            {
+                                DeleteRealServer(OldGroup, rs);
+                            }
+                            catch (ConnectionException)
+                            {
+                                throw;
+                            }
+                            catch (Exception)
+                            {
+                                // Real servers already removed in this loop are added back before the error is rethrown.
+                                foreach (RealServer removed in rsList)
+                                {
+                                    AddRealServer(OldGroup, removed);
+                                }
+                                throw;
+                            }
                             rsList.Add(rs);
                         }
                     }
