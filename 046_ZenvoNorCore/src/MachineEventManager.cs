@@ -647,9 +647,9 @@ namespace ZenvoNor.Core
             newModel.EventTypeByte = Convert.ToByte((args.SpecificTrap & 0x00ff00) >> 8);
             newModel.EventOffsetByte = Convert.ToByte(args.SpecificTrap & 0x0000ff);
             newModel.SensorNumberByte = args.SensorNumber;
-            // The assert state is taken from bit 0 of SpecificTrap alone, which is also the lowest
-            // bit of the event offset byte.
-            newModel.AssertState = (AssertStateType)(args.SpecificTrap & 0x0000001);
+            // The assert state is taken from bit 15 of SpecificTrap, the deassertion bit of the
+            // event type byte.
+            newModel.AssertState = (AssertStateType)((args.SpecificTrap & 0x008000) >> 15);
             newModel.ManufacturerId = args.ManufacturerId;
             newModel.VarBindAry = args.VarBindBytes;
             newModel.SnmpVBIndexList = args.SnmpVBIndexList;
