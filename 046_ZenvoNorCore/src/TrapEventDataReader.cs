@@ -510,7 +510,7 @@ namespace ZenvoNor.Core
         {
             foreach (string enterprise in vendorSpecificRuleList.Keys)
             {
-                if (tempEventList.ContainsKey(enterprise))
+                if (tempEventList.ContainsKey(enterprise) && !allEventList.ContainsKey(enterprise))
                 {
                     allEventList.Add(enterprise, tempEventList[enterprise]);
                 }
