@@ -817,7 +817,7 @@ namespace ZenvoNor.Tools.AccessHistory
                 if (!string.IsNullOrEmpty(equalGroupPath)) {
                     equalGroupPath = equalGroupPath.Replace('/', '\\');
                     if (equalGroupPath[0] != '\\') {
-                        equalGroupPath.Insert(0, @"\\");
+                        equalGroupPath = equalGroupPath.Insert(0, @"\\");
                     }
                 }
 
