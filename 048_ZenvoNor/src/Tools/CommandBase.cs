@@ -501,20 +501,28 @@ namespace ZenvoNor.Tools
         /// </summary>
         private void LogOff()
         {
-            // Called only when a proxy exists. LogOff on a faulted channel can throw from inside
-            // Run's finally block.
-            Context.Instance.Proxy.LogOff();
-
-            switch (Context.Instance.Proxy.State)
+            // Called only when a proxy exists. LogOff on a faulted channel can throw; such an
+            // error is logged and the channel is aborted.
+            try
             {
-                case CommunicationState.Opened:
-                    Context.Instance.Proxy.Close();
-                    break;
-                case CommunicationState.Faulted:
-                    Context.Instance.Proxy.Abort();
-                    break;
-                default:
-                    break;
+                Context.Instance.Proxy.LogOff();
+
+                switch (Context.Instance.Proxy.State)
+                {
+                    case CommunicationState.Opened:
+                        Context.Instance.Proxy.Close();
+                        break;
+                    case CommunicationState.Faulted:
+                        Context.Instance.Proxy.Abort();
+                        break;
+                    default:
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                Logger.DebugLogging(e.Message);
+                Context.Instance.Proxy.Abort();
             }
         }
         #endregion
@@ -1275,7 +1283,7 @@ namespace ZenvoNor.Tools
             if (passwords[0].Length > MAXPASSWDLENGTH)
             {
                 this.ParameterCheckErrorString = string.Format(
-                    CultureInfo.CurrentCulture, Resource.IllegalValueError, optionName, passwords[0]);
+                    CultureInfo.CurrentCulture, Resource.IllegalValueError, optionName, "****");
 
                 return false;
             }
