@@ -15,12 +15,12 @@ namespace ZenvoNor.Tools.Conversion
         public object[] GetData(string[] parameters, string[] groupType, Guid identifier)
         {
             List<Model.ServerGroup> retGroupList = new List<Model.ServerGroup>();
-            // Not reset per name, so if the lookup throws, the previous name's group stays and is
-            // used again; only a failure on the first name gives not found.
+            // Reset per name, so if the lookup throws, the name is reported as not found.
             Model.ServerGroup tempGroup = null;
 
             foreach (string groupName in parameters)
             {
+                tempGroup = null;
                 try
                 {
                     // Both slash forms are accepted; the path is converted to backslashes before
