@@ -1155,7 +1155,10 @@ namespace ZenvoNor.Tools.Group
                 optimizedStartup.Add("OptimizedStartup", optimizedFlg);
 
                 // Every segment except the last is a parent category. CheckGroup creates the ones
-                // that are missing and fails if an existing segment has another type.
+                // that are missing, as plain categories (no subtype: Container is the default
+                // model's), and fails if an existing segment has another type.
+                ServerGroupSubType targetSubType = groupSubType;
+                groupSubType = ServerGroupSubType.None;
                 for (uint i = 0; i < groupArray.Length - 1; i++)
                 {
                     groupName = groupArray[i];
@@ -1165,6 +1168,7 @@ namespace ZenvoNor.Tools.Group
 
                     parentGroupId = currentGroup.Identifier;
                 }
+                groupSubType = targetSubType;
                 groupName = groupArray[groupArray.Length - 1];
 
                 List<ServerGroup> groupList = new List<ServerGroup>();
