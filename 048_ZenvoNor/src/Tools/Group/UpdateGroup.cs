@@ -361,6 +361,14 @@ namespace ZenvoNor.Tools.Group
             scaleInCount = 1;
             isShutdown = false;
             mail = "";
+            isSpecifyScaleOutGroup = false;
+            isMaxRunning = false;
+            isMinRunning = false;
+            isScaleOutCount = false;
+            isScaleInCount = false;
+            isSpecifyShutdown = false;
+            hasSetHigherPolicy = false;
+            higherPolicy = false;
             // Fills the lookup tables that GetPoolRangeType and related helpers use, so it has to
             // run before the option loop.
             Utility.SetKeyParameter(groupTypeList, osTypeList, poolRangeTypeList);
