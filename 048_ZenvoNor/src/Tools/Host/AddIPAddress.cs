@@ -190,6 +190,7 @@ namespace ZenvoNor.Tools.Host
             ServerDefinitionCollection allServerDefinitions = uc_Client.EnumerateServerDefinitionOfGroup(group.Identifier);
             // Hosts are visited in sequence. When -hc is above 1, each pass after the first moves
             // to the next numbered host name, for example web01 becomes web02 and then web03.
+            bool hostFound = false;
             for (ulong dupCount = 1; dupCount <= maxHostCount; dupCount++)
             {
                 if (maxHostCount > 1)
@@ -238,13 +239,14 @@ namespace ZenvoNor.Tools.Host
                 {
                     // The first host found gets the address exactly as entered. Each later host
                     // that is found gets the address after the one used for the previous host.
-                    if (dupCount > 1)
+                    if (hostFound)
                     {
                         // Get next ip address.
                         Utility.GetNextIPAddress(ref ipAddress, netMask);
                     }
                     // Set a host.
                     AddIPAddressDefinition(uc_Client, serverDef);
+                    hostFound = true;
                 }
             }
 
