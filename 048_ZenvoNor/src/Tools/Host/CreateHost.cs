@@ -143,9 +143,9 @@ namespace ZenvoNor.Tools.Host
                             return false;
                         }
                         password = args[i];
-                        // The password value is written to the debug log; -p is listed in
+                        // The password value is not written to the debug log; -p is listed in
                         // ConcealLog for this command.
-                        Logger.DebugLogging(" " + args[i - 1] + " : " + args[i]);
+                        Logger.DebugLogging(" " + args[i - 1] + " : ********");
                         break;
                     case "-tag":
                         if ((++i) >= args.Length)
