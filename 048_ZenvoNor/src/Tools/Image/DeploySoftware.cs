@@ -422,6 +422,10 @@ namespace ZenvoNor.Tools.Image
                 }
                 else
                 {
+                    if (selectList == null)
+                    {
+                        throw new TaltanorCliArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotOmissible, "GroupName"));
+                    }
                     if (selectList.Count > 1)
                     {
                         if (OptionParamTable.ContainsKey("-description") || OptionParamTable.ContainsKey("-imagename"))
@@ -620,7 +624,7 @@ namespace ZenvoNor.Tools.Image
                 if (scenarioName != null && packageName != null)
                 {
                     // Skips "software/package=" — for "A/p=x", 1+1+2 = 4 gives "x"; the other
-                    // branches skip "package=" or "software/" plus 2 characters.
+                    // branches skip "package=" or "software/".
                     packageOption = target.Substring(scenarioName.Length + packageName.Length + 2);
                 }
                 else if (scenarioName == null && packageName != null)
@@ -629,7 +633,7 @@ namespace ZenvoNor.Tools.Image
                 }
                 else if (scenarioName != null && packageName == null)
                 {
-                    packageOption = target.Substring(scenarioName.Length + 3); 
+                    packageOption = target.Substring(scenarioName.Length + 1); 
                 }
                 else
                 {
