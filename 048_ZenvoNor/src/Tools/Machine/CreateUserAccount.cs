@@ -164,8 +164,7 @@ namespace ZenvoNor.Tools.Machine
                 }
 
                 // -permission picks the first initial role whose RoleType has all the bits of the
-                // chosen level. If none matches, targetRole stays null and Invoke falls back to
-                // Administrator.
+                // chosen level. If none matches, the command is rejected.
                 List<Role> roleList = new List<Role>(Context.Instance.Proxy.EnumerateInitRole("en"));
                 
                 switch (OptionParamTable["-permission"][0].ToLower())
@@ -191,6 +190,11 @@ namespace ZenvoNor.Tools.Machine
                         targetRole = r;
                         break;
                     }
+                }
+                if (targetRole == null)
+                {
+                    ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "-permission", OptionParamTable["-permission"][0]);
+                    return false;
                 }
             }
 
