@@ -171,9 +171,17 @@ namespace ZenvoNor.Tools.Machine
                 }
             }
 
-            // If no selector option was given, optionName is null and this lookup throws. A
+            // If no selector option was given, it ends in error. A
             // selector given with no values leaves optionData empty, and the later optionData[0]
             // reads fail.
+            if (this.optionName == null)
+            {
+                this.ParameterCheckErrorString = string.Format(
+                                                     CultureInfo.CurrentCulture,
+                                                     Resource.NotOmissible,
+                                                     "Option");
+                return false;
+            }
             this.optionData = this.OptionParamTable[this.optionName];
             return true;
         }
