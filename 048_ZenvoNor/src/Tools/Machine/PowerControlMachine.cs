@@ -255,9 +255,8 @@ namespace ZenvoNor.Tools.Machine
                 }
                 else
                 {
-                    // Split() with no arguments breaks the group path on whitespace, so a path
-                    // containing spaces becomes several paths.
-                    machineIdList = this.GetMachineIdListByPath(ViewType.GroupView, this.groupName.Split());
+                    // The group path is passed whole as a single path, spaces included.
+                    machineIdList = this.GetMachineIdListByPath(ViewType.GroupView, new string[] { this.groupName });
                 }
             }
             else
