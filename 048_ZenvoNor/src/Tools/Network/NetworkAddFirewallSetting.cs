@@ -392,7 +392,7 @@ namespace ZenvoNor.Tools.Network
             Logger.DebugLogging(string.Format(" firewall name = {0}", networkSetting.FirewallSettings[0].FirewallName));
             Logger.DebugLogging(string.Format(" nat flag = {0}", networkSetting.FirewallSettings[0].AddressTranslationFlag));
             Logger.DebugLogging(string.Format(" profile count = {0}", networkSetting.FirewallSettings[0].FirewallProfiles == null ? 0 : networkSetting.FirewallSettings[0].FirewallProfiles.Count));
-            foreach (FirewallProfile profile in networkSetting.FirewallSettings[0].FirewallProfiles)
+            foreach (FirewallProfile profile in networkSetting.FirewallSettings[0].FirewallProfiles ?? new FirewallProfile[] { })
             {
                 // A Number of 0 or less is logged as "new", marking a profile not yet numbered.
                 Logger.DebugLogging(string.Format(" order = {0}", profile.Number > 0 ? profile.Number.ToString() : "new"));
