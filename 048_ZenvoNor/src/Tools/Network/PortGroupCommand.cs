@@ -350,8 +350,8 @@ namespace ZenvoNor.Tools.Network
 
                 // A pair of IDs is looked up among the switch's private VLANs. Invoke later
                 // refuses a private type when no pair matches. This call reads switchDevice.Type,
-                // so a device name must be resolved by this point.
-                if (converVlanId.Length == 2)
+                // so it is skipped when no device name was resolved.
+                if (converVlanId.Length == 2 && this.switchDevice != null)
                 {
                     // check private vlanid
                     PrivateVlan pv = null;
@@ -504,12 +504,12 @@ namespace ZenvoNor.Tools.Network
             {
                 // This dereferences targetNode and switchDevice, so a path and a device name must
                 // both have been given.
-                if (this.targetNode.PhysicalGroupType != PhysicalGroupType.Datacenter)
+                if (this.targetNode == null || this.targetNode.PhysicalGroupType != PhysicalGroupType.Datacenter)
                 {
                     this.ParameterCheckErrorString = String.Format(CultureInfo.CurrentCulture, Resource.IllegalValueError, "Parameter", "Path");
                     return false;
                 }
-                if (this.switchDevice.Type != NetworkDeviceType.DistributedVirtualSwitch)
+                if (this.switchDevice == null || this.switchDevice.Type != NetworkDeviceType.DistributedVirtualSwitch)
                 {
                     this.ParameterCheckErrorString = String.Format(CultureInfo.CurrentCulture, Resource.IllegalValueError, "Parameter", "NetworkDeviceName");
                     return false;
