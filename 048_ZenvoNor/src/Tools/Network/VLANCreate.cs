@@ -253,12 +253,16 @@ namespace ZenvoNor.Tools.Network
             if (!string.IsNullOrEmpty(switchName))
             {
                 switchId = GetTargetSwtichId();
+
+                if (switchId == Guid.Empty)
+                {
+                    throw new ArgumentException(string.Format(culture, Resource.NotFound, "Switch", switchName));
+                }
             }
 
             // データ取得。
             List<DevicePort> portList = new List<DevicePort>();
-            // Ports are resolved only when a switch was found; if it was not, a call with ports
-            // ends up with an empty port list.
+            // Ports are resolved only when a switch was found.
             if (this.portNameDictionary.Count > 0 && switchId != Guid.Empty)
             {
                 portList = this.GetTargetDevicePortData(switchId);
