@@ -77,7 +77,7 @@ namespace ZenvoNor.Tools.Network
             {
                 // Comparison ignores case; an unmatched name is reported as not found, and the
                 // error quotes the raw argument.
-                vtnInfoList.RemoveAll(vtnInfo => !vtnInfo.VirtualTenantNetwork.Name.Equals(VtnName, StringComparison.CurrentCultureIgnoreCase));
+                vtnInfoList.RemoveAll(vtnInfo => vtnInfo == null || !vtnInfo.VirtualTenantNetwork.Name.Equals(VtnName, StringComparison.CurrentCultureIgnoreCase));
                 if (vtnInfoList.Count < 1)
                 {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, VTN_NAME, CommandParams[0]));
