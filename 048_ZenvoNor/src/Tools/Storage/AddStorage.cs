@@ -86,6 +86,8 @@ namespace ZenvoNor.Tools.Storage
             bool isSetConnectAfter = false;
             this.hostIp = "";
             this.nicno = "";
+            this.lunNumber = -1;
+            this.connectAfter = false;
 
             // Analyze parameters.
             for (int i = this.CommandParams.Length; i < args.Length; i++)
