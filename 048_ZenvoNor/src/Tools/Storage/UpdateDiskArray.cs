@@ -60,11 +60,12 @@ namespace ZenvoNor.Tools.Storage
             }
 
 
-            // At least one of -ip, -account, -p or -iops must be given; -scope and -serialno alone
-            // do not satisfy this check.
+            // At least one of -ip, -account, -p, -scope or -iops must be given; -serialno alone
+            // does not satisfy this check.
             if (this.OptionParamTable.ContainsKey(IPADDRESS) == false
                 && this.OptionParamTable.ContainsKey(ACCOUNT) == false
                 && this.OptionParamTable.ContainsKey(PASSWORD) == false
+                && this.OptionParamTable.ContainsKey(SCOPE) == false
                 && this.OptionParamTable.ContainsKey(IOPS) == false)
             {
                 this.ParameterCheckErrorString = String.Format(culture, Resource.ParameterNumberError);
