@@ -134,6 +134,10 @@ namespace ZenvoNor.Tools.Util
             Guid uuid = Guid.Empty;
             // Depth-first search: a node's own path is tested before its children, and the first
             // hit ends the search.
+            if (nodeList == null)
+            {
+                return uuid;
+            }
             foreach (CustomObjectNode node in nodeList)
             {
                 if (string.Equals(node.path, name, StringComparison.CurrentCultureIgnoreCase))
