@@ -25,14 +25,13 @@ namespace ZenvoNor.Tools.Util
         {
             this.diskArrayName = disk.DiskArray != null ? disk.DiskArray.Name : "";
             this.diskVolumeName = disk.DiskVolume != null ? disk.DiskVolume.Name : "";
-            // DiskVolume is dereferenced here with no null check, so the guards on the two lines
-            // above cover the name only.
-            this.sharedStatus = disk.DiskVolume.SharedFlag ? "Shared" : "Unshared";
+            // DiskVolume may be unset here too, in which case the shared status stays empty.
+            this.sharedStatus = disk.DiskVolume == null ? "" : (disk.DiskVolume.SharedFlag ? "Shared" : "Unshared");
             this.hbaNumber = string.Empty;
             this.address = string.Empty;
             // Volume-type disks are reached by host address and have no HBA, so HBA shows "-";
             // other types show the HBA and "-" for address.
-            if (disk.DiskVolume.Type == DiskVolumeType.Volume)
+            if (disk.DiskVolume != null && disk.DiskVolume.Type == DiskVolumeType.Volume)
             {
                 this.hbaNumber = "-";
                 this.address = string.IsNullOrEmpty(disk.HostAddress) ? host.HostName : disk.HostAddress;
