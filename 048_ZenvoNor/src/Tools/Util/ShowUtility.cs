@@ -3760,7 +3760,7 @@ namespace ZenvoNor.Tools.Util
         {
             Dictionary<string, string> info = new Dictionary<string, string>();
             info[csvType_Name] = scope.Name;
-            info[csvType_Destination] = scope.Description;
+            info[csvType_Description] = scope.Description;
             string getValue = string.Empty;
             foreach (PhysicalGroup group in scope.DatacenterList)
             {
@@ -3774,7 +3774,7 @@ namespace ZenvoNor.Tools.Util
         {
             Dictionary<string, string> info = new Dictionary<string, string>();
             info[csvType_Name] = vxlan.Name;
-            info[csvType_Destination] = vxlan.Description;
+            info[csvType_Description] = vxlan.Description;
             info[csvType_ExtendId] = vxlan.ExtendId.ToString();
             info[csvType_MulticastAddress] = vxlan.MulticastAddress.ToString();
 
