@@ -305,8 +305,12 @@ namespace ZenvoNor.Tools.VM
 
             int recordCount = 0;
             machineId = Utility.GetVMServerIdByVmsName(this.vmsName, out recordCount);
-            // Only an ambiguous name is rejected here; zero matches are not checked, so machineId
-            // may stay unset.
+            // A name with no match or an ambiguous name is rejected here.
+            if (recordCount == 0)
+            {
+                throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "VmsName", this.vmsName));
+            }
+
             if (recordCount > 1)
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.DuplicateSpecify, "VmsName", this.vmsName));
