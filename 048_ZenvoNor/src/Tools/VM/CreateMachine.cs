@@ -778,7 +778,7 @@ namespace ZenvoNor.Tools.VM
             {
                 // This uses the same inclusive rule as the name expansion in Invoke: start 2 with
                 // count 4 gives end 5.
-                endIndex = indexStart + indexCount - 1;
+                endIndex = ((indexStart == 0) ? 1 : indexStart) + indexCount - 1;
             }
             try
             {
