@@ -735,7 +735,7 @@ namespace ZenvoNor.Tools.VM
                         //汎用グループは下にVMグループがあるか
                         if (subGroup.Type != ServerGroupType.VM)
                         {
-                            break;
+                            continue;
                         }
                         else
                         {
