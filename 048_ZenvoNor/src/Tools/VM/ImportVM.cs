@@ -394,7 +394,7 @@ namespace ZenvoNor.Tools.VM
                 #region ファイルストリームの取得
 
                 // ファイルストリーム取得
-                fs = new FileStream( filePath, FileMode.Open );
+                fs = new FileStream( filePath, FileMode.Open, FileAccess.Read );
                 // ファイルの最大値を超えてないかどうか。
                 CheckImportFileSize( fs, type );
 
