@@ -251,6 +251,7 @@ namespace ZenvoNor.Tools.VM
 		protected override string Invoke()
 		{
 			List<Guid> targetMachineList = new List<Guid>();
+			Dictionary<string, int> matchCount = new Dictionary<string, int>();
 			proxy = Context.Instance.Proxy;
 
 			ViewType vType;
@@ -314,6 +315,9 @@ namespace ZenvoNor.Tools.VM
 									// never match.
 									if (name.ToLower() == sd.HostName.ToLower())
 									{
+										int hits;
+										matchCount.TryGetValue(name.ToLower(), out hits);
+										matchCount[name.ToLower()] = hits + 1;
 										targetMachineList.Add(machine.Identifier);
 										break;
 									}
@@ -349,6 +353,9 @@ namespace ZenvoNor.Tools.VM
 							{
 								if (name.ToLower() == machineDetail.Machine.Name.ToLower())
 								{
+									int hits;
+									matchCount.TryGetValue(name.ToLower(), out hits);
+									matchCount[name.ToLower()] = hits + 1;
 									targetMachineList.Add(machineDetail.Machine.Identifier);
 									break;
 								}
@@ -368,7 +375,16 @@ namespace ZenvoNor.Tools.VM
 			}
 			// Every requested name must resolve to exactly one machine. A missing name, or a name
 			// that matches two machines, fails the whole request.
-			if (machineList.Count > 0 && machineList.Count != targetMachineList.Count)
+			bool allResolved = true;
+			foreach (string name in machineList)
+			{
+				int hits;
+				if (!matchCount.TryGetValue(name.ToLower(), out hits) || hits != 1)
+				{
+					allResolved = false;
+				}
+			}
+			if (machineList.Count > 0 && !allResolved)
 			{
 				throw new ArgumentException(String.Format(culture, Resource.NotFound4, machineList.Count == 0 ? this.CommandParams[0] : String.Join(", ", machineList.ToArray())));
 			}
