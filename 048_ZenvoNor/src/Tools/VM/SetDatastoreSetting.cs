@@ -125,12 +125,12 @@ namespace ZenvoNor.Tools.VM
                     return false;
                 }
             }
-            // A datastore name is needed unless the only action is -candidate false, and the
-            // options count reaches three without -host. For example, "-candidate false" alone may
-            // omit it, while "-priority 3" may not.
+            // A datastore name is needed unless the only action is -candidate false, so it is
+            // also needed whenever -priority is given without -host. For example, "-candidate
+            // false" alone may omit it, while "-priority 3" may not.
             if (this.candidateFlag == false ||
                 (this.candidateFlag == true && candidate == true) ||
-                (OptionParamTable.Count > 2 && OptionParamTable.ContainsKey("-host") == false))
+                (this.priorityFlag == true && OptionParamTable.ContainsKey("-host") == false))
             {
                 if (this.datastoreName == null)
                 {
