@@ -242,6 +242,10 @@ namespace ZenvoNor.Tools.VM
                     ParameterCheckErrorString = String.Format(CultureInfo.CurrentCulture, Resource.NotFound, "-image", OptionParamTable["-image"][0]);
                     return false;
                 }
+                if (template.ScenarioImage == null)
+                {
+                    template.ScenarioImage = new ScenarioImage();
+                }
                 template.ScenarioImage.Identifier = si.Identifier;
             }
             #endregion
