@@ -227,7 +227,6 @@ namespace ZenvoNor.UniversalConnector {
             }
         }
         
-        [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Collections.ObjectModel.ReadOnlyCollection<ZenvoNor.UniversalConnector.GroupInfo> SubgroupInfo {
             get {
                 return this.SubgroupInfoField;
@@ -246,6 +245,21 @@ namespace ZenvoNor.UniversalConnector {
         private ZenvoNor.UniversalConnector.ServerGroupSubType SubTypeField;
         
         private System.Collections.ObjectModel.ReadOnlyCollection<ZenvoNor.UniversalConnector.GroupInfo> SubgroupInfoField;
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Name="SubgroupInfo")]
+        private ZenvoNor.UniversalConnector.GroupInfo[] SubgroupInfoArray {
+            get {
+                if (this.SubgroupInfoField == null) {
+                    return null;
+                }
+                ZenvoNor.UniversalConnector.GroupInfo[] items = new ZenvoNor.UniversalConnector.GroupInfo[this.SubgroupInfoField.Count];
+                this.SubgroupInfoField.CopyTo(items, 0);
+                return items;
+            }
+            set {
+                this.SubgroupInfoField = (value == null) ? null : new System.Collections.ObjectModel.ReadOnlyCollection<ZenvoNor.UniversalConnector.GroupInfo>(value);
+            }
+        }
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
