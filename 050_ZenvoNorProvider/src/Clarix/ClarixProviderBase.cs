@@ -162,6 +162,27 @@ namespace ZenvoNor.Provider.Clarix
         }
 
         /// <summary>
+        /// Wraps a value as a single quoted command-line argument.
+        /// </summary>
+        internal static string QuoteArgument(string value)
+        {
+            if (value == null) value = string.Empty;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder("\"");
+            int backslashes = 0;
+            foreach (char c in value)
+            {
+                if (c == '\\') { backslashes++; continue; }
+                if (c == '"') { sb.Append('\\', backslashes * 2 + 1); }
+                else { sb.Append('\\', backslashes); }
+                backslashes = 0;
+                sb.Append(c);
+            }
+            sb.Append('\\', backslashes * 2);
+            sb.Append('"');
+            return sb.ToString();
+        }
+
+        /// <summary>
         /// CLI を実行して標準出力を返します。logArguments はログに書く引数（パスワードを伏せたもの）。
         /// 終了コードが 0 以外なら CliErrorException（ErrId = 終了コード、Output = 出力）、起動できない時と
         /// 時間切れ（設定 NaviseccliTimeout 秒、既定 600）は CliErrorException（ErrId 0、メッセージ付き）。

@@ -84,7 +84,7 @@ namespace ZenvoNor.Provider.Clarix
                                         // targetPw carries the decoded password for the command
                                         // line. logPw has the same arguments with the password
                                         // masked, and only logPw goes to the log.
-                                        targetPw = "-User " + da.UserId + " -Password " + Encoding.Decode(da.Password) + " -Scope " + da.Scope;
+                                        targetPw = "-User " + ClarixProviderBase.QuoteArgument(da.UserId) + " -Password " + ClarixProviderBase.QuoteArgument(Encoding.Decode(da.Password)) + " -Scope " + ClarixProviderBase.QuoteArgument(Convert.ToString(da.Scope));
                                         logPw = "-User " + da.UserId + " -Password ******** -Scope " + da.Scope;
                                     }
                                     else

@@ -80,9 +80,9 @@ namespace ZenvoNor.Provider.Clarix
                             // scope holds the decoded password and is the argument string actually
                             // run.
                             scope = string.Format("-User {0} -Password {1} -Scope {2}",
-                                                  diskArray.UserId,
-                                                  ZenvoNor.Encoding.Decode(diskArray.Password),
-                                                  diskArray.Scope);
+                                                  QuoteArgument(diskArray.UserId),
+                                                  QuoteArgument(ZenvoNor.Encoding.Decode(diskArray.Password)),
+                                                  QuoteArgument(Convert.ToString(diskArray.Scope)));
                             // inputData repeats the same arguments but keeps the stored encoded
                             // password, so the decoded password appears only in scope.
                             inputData = string.Format("-User {0} -Password {1} -Scope {2}",

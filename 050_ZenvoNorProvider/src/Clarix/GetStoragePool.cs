@@ -77,9 +77,9 @@ namespace ZenvoNor.Provider.Clarix
                         {
                             cmd = "naviseccli.exe";
                             scope = string.Format("-User {0} -Password {1} -Scope {2}",
-                                diskArray.UserId,
-                                ZenvoNor.Encoding.Decode(diskArray.Password),
-                                diskArray.Scope);
+                                QuoteArgument(diskArray.UserId),
+                                QuoteArgument(ZenvoNor.Encoding.Decode(diskArray.Password)),
+                                QuoteArgument(Convert.ToString(diskArray.Scope)));
                             inputData = string.Format("-User {0} -Password {1} -Scope {2}",
                                 diskArray.UserId,
                                 diskArray.Password,

@@ -90,7 +90,7 @@ namespace ZenvoNor.Provider.Clarix
                         cmd = "naviseccli.exe";
                         // scope carries the decoded password for execution, and inputData keeps
                         // the encoded form.
-                        scope = string.Format("-User {0} -Password {1} -Scope {2}", diskArray.UserId, ZenvoNor.Encoding.Decode(diskArray.Password), diskArray.Scope);
+                        scope = string.Format("-User {0} -Password {1} -Scope {2}", QuoteArgument(diskArray.UserId), QuoteArgument(ZenvoNor.Encoding.Decode(diskArray.Password)), QuoteArgument(Convert.ToString(diskArray.Scope)));
                         inputData = string.Format("-User {0} -Password {1} -Scope {2}", diskArray.UserId, diskArray.Password, diskArray.Scope);
                     }
                     else

@@ -224,7 +224,7 @@ namespace ZenvoNor.Provider.Clarix
 								userCmd = "naviseccli.exe";
 								// The option string carries the decoded password for the tool;
 								// passwordCmd keeps the stored form and is passed alongside it.
-								option = "-User " + existsDiskArray.UserId + " -Password " + Encoding.Decode(existsDiskArray.Password) + " -Scope " + existsDiskArray.Scope;
+								option = "-User " + ClarixProviderBase.QuoteArgument(existsDiskArray.UserId) + " -Password " + ClarixProviderBase.QuoteArgument(Encoding.Decode(existsDiskArray.Password)) + " -Scope " + ClarixProviderBase.QuoteArgument(Convert.ToString(existsDiskArray.Scope));
 								passwordCmd = "-User " + existsDiskArray.UserId + " -Password " + existsDiskArray.Password + " -Scope " + existsDiskArray.Scope;
 							}
 

@@ -69,8 +69,8 @@ namespace ZenvoNor.Provider.Clarix
                         if (ClarixProviderBase.IsNaviseccli(diskArray))
                         {
                             navicli = "naviseccli.exe";
-                            option = "-User " + diskArray.UserId + " -Password " + ZenvoNor.Encoding.Decode(diskArray.Password) +
-                                " -Scope " + diskArray.Scope;
+                            option = "-User " + ClarixProviderBase.QuoteArgument(diskArray.UserId) + " -Password " + ClarixProviderBase.QuoteArgument(ZenvoNor.Encoding.Decode(diskArray.Password)) +
+                                " -Scope " + ClarixProviderBase.QuoteArgument(Convert.ToString(diskArray.Scope));
                             cliPassword = "-User " + diskArray.UserId + " -Password " + diskArray.Password +
                                     " -Scope " + diskArray.Scope;
                         }
