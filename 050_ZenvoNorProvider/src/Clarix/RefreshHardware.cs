@@ -204,7 +204,7 @@ namespace ZenvoNor.Provider.Clarix
 
                                     if(chkAgent)
                                     {
-                                        ManagerStateUpdate(this.Manager, ConnectionStatus.TerminateAbnormally);
+                                        ManagerStateUpdate(myManager, ConnectionStatus.TerminateAbnormally);
 
                                     }
                                 }
