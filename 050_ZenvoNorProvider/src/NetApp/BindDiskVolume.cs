@@ -233,7 +233,7 @@ namespace ZenvoNor.Provider.NetApp
                             existVolume.Size = volume.Size;
                             existVolume.Usage = volume.Usage;
                             existVolume.ManagedStatus = ManagedStatus.Auto;
-                            volume.SharedFlag = isShared;
+                            existVolume.SharedFlag = isShared;
 
                             if (cmdbStoragePool != null)
                             {
