@@ -22,7 +22,7 @@ namespace ZenvoNor.Provider.NetApp
             
             return vols.Find(delegate(T vol)
                              {
-                                 return vol.Uuid.Equals(uuid, StringComparison.CurrentCultureIgnoreCase);
+                                 return vol.Uuid != null && vol.Uuid.Equals(uuid, StringComparison.CurrentCultureIgnoreCase);
                              });
         }
 
