@@ -530,6 +530,7 @@ namespace ZenvoNor.Provider.SeldaTor
             {
                 // Every failure, including the OperationExceptions thrown above, leaves through
                 // ParseException with this operation's name.
+                ReserveStoragePool.Release(storageProfile);
                 throw ParseException(Name, e);
             }
         }
