@@ -127,9 +127,12 @@ namespace ZenvoNor.Provider.SeldaTor
                                         SeldaTorProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR, string.Format("Port read failed [{0}].", nsDiskArray.Name), portEx);
                                     }
                                     List<DevicePort> devicePortCollection = new List<DevicePort>(devicePortAccessor.Enumerate(cmdbDiskArray));
-                                    foreach (Wrapper.Port port in portList)
+                                    if (portList != null)
                                     {
-                                        CreateDevicePort(port, cmdbDiskArray, ref devicePortCollection, tran);
+                                        foreach (Wrapper.Port port in portList)
+                                        {
+                                            CreateDevicePort(port, cmdbDiskArray, ref devicePortCollection, tran);
+                                        }
                                     }
                                     //
                                     // StoragePool
@@ -214,7 +217,10 @@ namespace ZenvoNor.Provider.SeldaTor
                                     // Deletion of DiskVolume that does not exist.
                                     SeldaTorProviderBase.DeletediskVolume(cmdbDiskArray, lunList, tran);
                                     // Deletion of DevicePort that does not exist.
-                                    SeldaTorProviderBase.DeleteDevicePort(cmdbDiskArray, portList, tran);
+                                    if (portList != null)
+                                    {
+                                        SeldaTorProviderBase.DeleteDevicePort(cmdbDiskArray, portList, tran);
+                                    }
 
                                     // get iops
                                     if (((int)cmdbDiskArray.UsesCapability & 1) == 1)
