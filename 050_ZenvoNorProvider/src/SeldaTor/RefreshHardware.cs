@@ -104,7 +104,7 @@ namespace ZenvoNor.Provider.SeldaTor
                         {
                             // Set whenever an BELDEREN manager exists, before any port, pool or disk
                             // data is read.
-                            SeldaTorProviderBase.ManagerStateUpdate(managerBELDEREN, ConnectionStatus.NeedToBeReregistered);
+                            SeldaTorProviderBase.ManagerStateUpdate(managerBELDEREN, ConnectionStatus.Connected);
                         }
 
                         ///
@@ -135,9 +135,12 @@ namespace ZenvoNor.Provider.SeldaTor
                         // Ports already stored for this array are loaded once and passed by ref so
                         // each CreateDevicePort call works on the same list.
                         var devicePorts = new List<DevicePort>(devicePortDao.Enumerate(diskArray));
-                        foreach (var port in ports)
+                        if (ports != null)
                         {
-                            CreateDevicePort(port, diskArray, ref devicePorts, sqliteTran);
+                            foreach (var port in ports)
+                            {
+                                CreateDevicePort(port, diskArray, ref devicePorts, sqliteTran);
+                            }
                         }
 
                         ///add(update) and delete StoragePool
