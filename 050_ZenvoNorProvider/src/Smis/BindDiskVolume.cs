@@ -448,9 +448,6 @@ namespace ZenvoNor.Provider.Smis
                     }
                 }
 
-                // realese reserve
-                ReserveStoragePool.Release(storageProfile);
-
                 // completion of log data
                 SmisProviderLog.DebugLog(this.Name, DLevel.Trace, string.Format(Resources.TraceBindDiskVolume, Resources.End));
             }
@@ -465,6 +462,11 @@ namespace ZenvoNor.Provider.Smis
             {
                 // All other failures are converted by ParseException and rethrown.
                 throw ParseException(this.Name, e);
+            }
+            finally
+            {
+                // realese reserve
+                ReserveStoragePool.Release(storageProfile);
             }
         }
 
