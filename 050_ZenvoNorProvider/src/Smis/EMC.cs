@@ -351,6 +351,7 @@ namespace ZenvoNor.Provider.Smis
             catch (Exception ex)
             {
                 SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.TRACE, ex);
+                throw;
             }
 
         }
