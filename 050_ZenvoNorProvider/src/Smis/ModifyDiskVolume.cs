@@ -363,10 +363,6 @@ namespace ZenvoNor.Provider.Smis
                     }
                 }
 
-                // This runs only after a successful commit or an early skip. A failure or a return
-                // after suspension leaves the reservation in place.
-                ZenvoNor.ReserveStoragePool.Release(storageProfile);
-
                 SmisProviderLog.DebugLog(
                     Name,
                     DLevel.INFO,
@@ -388,6 +384,11 @@ namespace ZenvoNor.Provider.Smis
             catch (Exception ex)
             {
                 throw ParseException(Name, ex);
+            }
+            finally
+            {
+                // The reservation is released however the operation ends.
+                ZenvoNor.ReserveStoragePool.Release(storageProfile);
             }
         }
 
