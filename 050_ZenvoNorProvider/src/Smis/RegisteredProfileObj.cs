@@ -22,8 +22,7 @@ namespace ZenvoNor.Provider.Smis
 		{
 			get
 			{
-				// Parsed lazily and cached; stays null while RegisteredVersion is empty, so Get
-				// would throw comparing such a profile.
+				// Parsed lazily and cached; stays null while RegisteredVersion is empty.
 				if (_version == null && !string.IsNullOrEmpty(RegisteredVersion))
 				{
 					_version = new VersionInformation(RegisteredVersion);
@@ -48,7 +47,7 @@ namespace ZenvoNor.Provider.Smis
 					{
 						target = o;
 					}
-					else if (target.Version.EqualOrLater(o.Version))
+					else if ((target.Version ?? new VersionInformation("")).EqualOrLater(o.Version ?? new VersionInformation("")))
 					{
 						target = o;
 					}
