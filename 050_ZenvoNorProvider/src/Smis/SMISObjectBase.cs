@@ -199,7 +199,7 @@ namespace ZenvoNor.Provider.Smis
 						var reg = new Regex(p.regex);
 
 						// Match never returns null, so a failed match adds Value, which is "".
-						var match = reg.Match(valueList[p.Value]._Value);
+						var match = reg.Match(valueList[p.Value]._Value ?? "");
 
 						if (match != null)
 						{
