@@ -86,7 +86,7 @@ namespace ZenvoNor.Provider.Smis
                 {
                     try
                     {
-                        using (FileStream fs = new FileStream(filePath, FileMode.Open))
+                        using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                         using (XmlReader reader = XmlReader.Create(fs, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
                         {
                             var define = (SMISDefineParameter)xmls.Deserialize(reader);
