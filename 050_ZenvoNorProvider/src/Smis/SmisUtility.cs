@@ -273,7 +273,7 @@ namespace ZenvoNor.Provider.Smis
 				{
 					return true;
 				}
-				return false;
+				break;
 			}
 			foreach (StorageSettingObj storageSetting in storagePool.EnumerateStorageSetting())
 			{
