@@ -152,8 +152,8 @@ namespace ZenvoNor.Provider.Smis
                             CIM cim = service.ReturnToStoragePool(strVolume.InstanceName);
                             // A job-started return means deletion continues asynchronously. The
                             // worker suspends until the watcher resumes it through workerResume.
-                            // Any other return value is treated as finished and is not checked
-                            // further.
+                            // A zero return means the deletion finished; any other value fails
+                            // the operation and nothing is committed.
                             if (cim._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString() == SMISObjectBase.CIM_RETURN_JOBSTART)
                             {
                                 //Start async thread.
@@ -162,6 +162,12 @@ namespace ZenvoNor.Provider.Smis
                                 //Check cancel state.
                                 if (Canceled || 
                                     Exception != null) return;
+                            }
+                            else if (cim._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString() != "0")
+                            {
+                                string message = string.Format("ReturnToStoragePool failed [{0}][{1}] return value [{2}].", diskArray.Name, storageProfile.Name, cim._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString());
+                                SmisProviderLog.DebugLog(Name, DLevel.Error, message);
+                                throw new OperationException(message);
                             }
                         }
                         if (vol != null)
