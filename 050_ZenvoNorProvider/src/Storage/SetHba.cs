@@ -98,6 +98,7 @@ namespace ZenvoNor.Provider.Storage
 							if (hba.ManagedSubStatus != parts.ManagedSubStatus)
 							{
 								hba.ManagedSubStatus |= parts.ManagedSubStatus;
+								parts.ManagedSubStatus = hba.ManagedSubStatus;
 								IsUpdate = true;
 							}
 							// to release management when master… it’s the Master… after the SmisProvider call processing.
