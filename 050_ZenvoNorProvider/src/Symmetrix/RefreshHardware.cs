@@ -141,32 +141,32 @@ namespace ZenvoNor.Provider.Symmetrix
                 }
                 catch (SymcliErrorException e)
                 {
-                    if (manager != null)
-                    {
-                        string errorString = null;
+                    string errorString = null;
 
-                        // ErrId 0 carries its own message. ErrIds 1 and 19 also mark the manager
-                        // FAILED. Any other ID is reported by number only and leaves the manager
-                        // state unchanged.
-                        if (e.ErrId == 0)
+                    // ErrId 0 carries its own message. ErrIds 1 and 19 also mark the manager
+                    // FAILED. Any other ID is reported by number only and leaves the manager
+                    // state unchanged.
+                    if (e.ErrId == 0)
+                    {
+                        if (manager != null)
                         {
                             ManagerStateUpdate(manager, ConnectionStatus.FAILED);
-                            errorString = e.Message;
-
                         }
-                        else
-                        {
-                            if (e.ErrId == 19 || e.ErrId == 1)
-                            {
-                                ManagerStateUpdate(manager, ConnectionStatus.FAILED);
-                            }
-                            errorString = String.Format(Resources.ErrorID, e.ErrId);
-                        }
+                        errorString = e.Message;
 
-                        SymmetrixProviderLog.DebugLog(MethodInfo.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR, string.Format(Resources.ErrorSymcliOperationFailedTraceEnd,Resources.End, errorString));
-                        NotifyMessage(Resources.ErrorSymcliOperationFailed, new object[] { errorString });
-                        throw new OperationException(String.Format(Resources.ErrorSymcliOperationFailed, errorString));
                     }
+                    else
+                    {
+                        if (manager != null && (e.ErrId == 19 || e.ErrId == 1))
+                        {
+                            ManagerStateUpdate(manager, ConnectionStatus.FAILED);
+                        }
+                        errorString = String.Format(Resources.ErrorID, e.ErrId);
+                    }
+
+                    SymmetrixProviderLog.DebugLog(MethodInfo.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR, string.Format(Resources.ErrorSymcliOperationFailedTraceEnd,Resources.End, errorString));
+                    NotifyMessage(Resources.ErrorSymcliOperationFailed, new object[] { errorString });
+                    throw new OperationException(String.Format(Resources.ErrorSymcliOperationFailed, errorString));
                 }
                 catch (SymcliRetryOverException)
                 {
