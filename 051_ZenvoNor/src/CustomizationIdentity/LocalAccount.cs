@@ -37,9 +37,9 @@ namespace ZenvoNor.CustomizationIdentity
                     throw new ArgumentNullException(String.Format(Resource.NOT_SPECIFIED_IN_CUSTOMIZATION, Resource.KEY_PASSWORD));
                 }
 
-                // Values are inserted without XML escaping, so characters such as & or < in a
-                // password end up in the answer file unchanged.
-                xml = xml.Replace("{PASSWORD}", Password.Value);
+                // Values are XML-escaped before insertion, so characters such as & or < in a
+                // password are encoded in the answer file.
+                xml = xml.Replace("{PASSWORD}", System.Security.SecurityElement.Escape(Password.Value));
             }
 
             if (xml.Contains("{USERNAME}"))
@@ -49,7 +49,7 @@ namespace ZenvoNor.CustomizationIdentity
                     throw new ArgumentNullException(String.Format(Resource.NOT_SPECIFIED_IN_CUSTOMIZATION, Resource.KEY_USERNAME));
                 }
 
-                xml = xml.Replace("{USERNAME}", Username);
+                xml = xml.Replace("{USERNAME}", System.Security.SecurityElement.Escape(Username));
             }
 
             if (xml.Contains("{GROUPNAMES}"))
