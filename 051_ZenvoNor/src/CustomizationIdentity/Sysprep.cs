@@ -38,7 +38,7 @@ namespace ZenvoNor.CustomizationIdentity
             // The admin password tag must be rewritten first; <TaltanorCustom/> with no name is
             // removed, and <TaltanorCustom>X</TaltanorCustom> becomes {X}.
             var s2 = ReplaceFromXmlTagToCustomFormat(s1
-                , "<TaltanorCustom>\\s*(?<tagName>.+?)?\\s*</TaltanorCustom>"
+                , "(<TaltanorCustom\\s*/>|<TaltanorCustom>\\s*(?<tagName>.+?)?\\s*</TaltanorCustom>)"
                 , m =>
                 {
                     // NOTE: 1.ADMIN_PASSWORD & 2-8-3.AdministratorPasswordで<TaltanorCustomAdminPassword/>と
