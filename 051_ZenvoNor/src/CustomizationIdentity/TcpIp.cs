@@ -620,7 +620,7 @@ namespace ZenvoNor.CustomizationIdentity
                         // A mask key is added even when the mask is unset, so the mask check in
                         // ReplaceIpAddressToXml passes with a null value for these entries.
                         result.SubNetMaskList.Add(ipAddress.NicIndex, GetAppropriateSetting(ipAddress.NetMask));
-                        if (IsIpv6IPAddress(ipAddress.IpAddress))
+                        if (ipAddress.IpAddress != null && IsIpv6IPAddress(ipAddress.IpAddress))
                         {
                             result.PrefixLengthList.Add(ipAddress.NicIndex, ipAddress.SubnetPrefixLength);
                         }
