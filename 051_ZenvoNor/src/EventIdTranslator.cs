@@ -60,7 +60,7 @@ namespace ZenvoNor
             {
                 string ConfDFilePath = Utility.GetConfDirectoryPath();
 
-                reader = new FileStream(Path.Combine(ConfDFilePath, XMLFILENAME), FileMode.Open);
+                reader = new FileStream(Path.Combine(ConfDFilePath, XMLFILENAME), FileMode.Open, FileAccess.Read, FileShare.Read);
 
                 XmlSerializer sr = new XmlSerializer(typeof (EventIdTable));
                 EventIdTable xe = (EventIdTable) sr.Deserialize(reader);
