@@ -10,10 +10,40 @@ namespace ZenvoNor.Model
         private Guid m_TargetId;
         private AliveMonitoringTargetType m_MonitoringTargetType;
         private string m_MonitoringPort;
+        private bool m_EnableDefinition;
+        private bool m_DisplayEnable;
         [DataMember]
-        public bool EnableDefinition { get; set; }
+        public bool EnableDefinition
+        {
+            get
+            {
+                return this.m_EnableDefinition;
+            }
+            set
+            {
+                this.m_EnableDefinition = value;
+                if (!this.IgnoreDiffFlag)
+                {
+                    this.AddDiff("EnableDefinition", "System.Boolean", this.m_EnableDefinition);
+                }
+            }
+        }
         [DataMember]
-        public bool DisplayEnable { get; set; }
+        public bool DisplayEnable
+        {
+            get
+            {
+                return this.m_DisplayEnable;
+            }
+            set
+            {
+                this.m_DisplayEnable = value;
+                if (!this.IgnoreDiffFlag)
+                {
+                    this.AddDiff("DisplayEnable", "System.Boolean", this.m_DisplayEnable);
+                }
+            }
+        }
         /// <summary>
         /// The defaults set here are assignments that record changes. ResetDiff clears them so a
         /// new object starts with no pending update.
