@@ -207,6 +207,12 @@ namespace ZenvoNor.Model
         /// <param name="source">オブジェクト</param>
         public void Copy(CustomObjectNode source)
         {
+            this.m_DeviceId = source.m_DeviceId;
+            this.m_Identifier = source.m_Identifier;
+            this.m_ParentId = source.m_ParentId;
+            this.m_Name = source.m_Name;
+            this.m_path = source.m_path;
+            this.m_HardwareStatus = source.m_HardwareStatus;
             {
                 CustomObjectNode mem;
 
