@@ -217,7 +217,7 @@ namespace ZenvoNor.Model
                 case "System.DateTime":
                     {
                         System.DateTime dateValue = Utility.ConvertDate((System.DateTime)value);
-                        sqlValue = string.Format("'{0}/{1}/{2} {3}:{4}:{5}.{6}'",
+                        sqlValue = string.Format("'{0}/{1}/{2} {3}:{4}:{5}.{6:000}'",
                             dateValue.Year, dateValue.Month, dateValue.Day,
                             dateValue.Hour, dateValue.Minute, dateValue.Second, dateValue.Millisecond);
                         break;
@@ -242,15 +242,15 @@ namespace ZenvoNor.Model
                     sqlValue = ((bool)value) ? "1" : "0";
                     break;
                 case "System.Int32":
-                    // These use the current culture, so with a culture that has a decimal comma a
-                    // Single would be written with a comma.
+                    // The integer cases use the current culture, and the Single case uses the
+                    // invariant culture so its decimal point is always a dot.
                     sqlValue = ((int)value).ToString();
                     break;
                 case "System.Int64":
                     sqlValue = ((long)value).ToString();
                     break;
                 case "System.Single":
-                    sqlValue = ((float)value).ToString();
+                    sqlValue = ((float)value).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 // Enum type names land here. The cast to int works only for enums whose underlying
                 // type is int, and any other type reaches a failing unbox.
