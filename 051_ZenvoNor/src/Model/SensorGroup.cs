@@ -68,6 +68,7 @@ namespace ZenvoNor.Model
 		public byte SensorTypeByte
 		{
 			get { return (byte)SensorTypeValue; }
+			private set { }
 		}
 
 		/// <summary>
