@@ -246,13 +246,15 @@ namespace ZenvoNor
             var nowValue    = 0;
             var reportedTime= DateTime.UtcNow;
 
-            // Size 0 means copy until the source ends. Otherwise the check runs per buffer, so the
-            // last read can pass Size by up to one buffer.
+            // Size 0 means copy until the source ends. Otherwise the last read is shortened so the
+            // copy stops at Size.
             while (copiedSize < Size || Size == 0)
             {
                 // Cancellation is checked before each buffer; the handler is expected to throw to
                 // stop.
                 ThrowIfCanceled();
+                if (Size != 0 && Size - copiedSize < buffer.Length)
+                    buffer = new T[(int)(Size - copiedSize)];
                 var length = copy(buffer);
                 if (length == 0)
                     break;
@@ -274,10 +276,9 @@ namespace ZenvoNor
         /// <returns>The number of prepared</returns>
         private int UpdateProgress(int nowValue, long copiedSize, ref DateTime reportedTime)
         {
-            // Percent is computed in steps of ceil(Size/100). Example: Size 250 gives step 3, so
-            // 150 copied reports 50. A Size under 100 gives step 1, so values can exceed 100, and
-            // Size 0 divides by zero.
-            var preparedValue = (int)(copiedSize / Math.Ceiling(Size / 100.0));
+            // Percent of Size copied. Example: Size 250 with 150 copied reports 60. Size 0 has no
+            // known end, so it reports 0.
+            var preparedValue = Size > 0 ? (int)(copiedSize * 100 / Size) : 0;
 
             if (preparedValue != nowValue)
             {
