@@ -42,14 +42,14 @@ namespace ZenvoNor
                 serializer = new XmlSerializer(typeof(TimeZoneList));
                 tzl = (TimeZoneList)serializer.Deserialize(reader);
             }
-            foreach (TimeZone tz in tzl.TimeZone)
+            foreach (TimeZone tz in tzl.TimeZone ?? Enumerable.Empty<TimeZone>())
             {
                 // Id is read as hexadecimal, so "1A" becomes code 26, not 1A or 10.
                 int id = Convert.ToInt32(tz.Id, 16);
                 // Picks the description for the current UI language ("ja", "en", ...). If the file
                 // has none for that language, it falls back to the "en" description.
-                TimeZoneDescription tzd = tz.Times.Where(d => d.Lang == CultureInfo.CurrentUICulture.TwoLetterISOLanguageName).DefaultIfEmpty(tz.Times.FirstOrDefault(d => d.Lang == "en")).First();
-                TimeZoneInformation tzi = new TimeZoneInformation(tz.Name, tzd.Value, id);
+                TimeZoneDescription tzd = tz.Times == null ? null : tz.Times.Where(d => d.Lang == CultureInfo.CurrentUICulture.TwoLetterISOLanguageName).DefaultIfEmpty(tz.Times.FirstOrDefault(d => d.Lang == "en")).First();
+                TimeZoneInformation tzi = new TimeZoneInformation(tz.Name, tzd != null ? tzd.Value : tz.Name, id);
                 timeZoneList.Add(tzi);
             }
         }
