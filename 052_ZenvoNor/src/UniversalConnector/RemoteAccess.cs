@@ -107,8 +107,8 @@ namespace ZenvoNor.UniversalConnector
                     reader.WhitespaceHandling = WhitespaceHandling.None;
                     try
                     {
-                        // The outer loop only reacts to <configuration>; other nodes are left to
-                        // the inner loops. A Log value other than the exact, case-sensitive string
+                        // The outer loop only reacts to <configuration>; other nodes are skipped.
+                        // A Log value other than the exact, case-sensitive string
                         // "true" leaves logging disabled.
                         while (!reader.EOF)
                         {
@@ -149,6 +149,10 @@ namespace ZenvoNor.UniversalConnector
                                         reader.Skip();
                                     }
                                 }
+                            }
+                            else
+                            {
+                                reader.Skip();
                             }
                         }
                     }
