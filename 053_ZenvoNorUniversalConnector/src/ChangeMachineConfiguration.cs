@@ -411,7 +411,7 @@ namespace ZenvoNor.UniversalConnector
 							plan.Request == ProfileRequest.Detach)
 						{
 							// The root disk may not be deleted or detached.
-							if ((plan.Type & StorageType.Root) == StorageType.Root) {
+							if ((diskProfile.Type & StorageType.Root) == StorageType.Root) {
 								throw new ArgumentException(
 									string.Format(
 									CultureInfo.CurrentCulture,
