@@ -28,8 +28,8 @@ namespace ZenvoNor.UniversalConnector {
         /// <params name="relation">権限</params>
         public ChangeRoleToResource(RoleRelation relation) {
             ParameterList[RelationKey] = this.relation = relation;
-            // Guid.Empty means the first relation the user has is replaced, whatever its target or
-            // role.
+            // Guid.Empty means the first relation the user has on the target is replaced, whatever
+            // its role.
             roleId = Guid.Empty;
         }
 
@@ -75,10 +75,10 @@ namespace ZenvoNor.UniversalConnector {
                 RoleRelation deleteRelation = null;
                 foreach (var rr in relationList) {
                     // When roleId is set, only a relation on the same target with that role
-                    // matches. When it is empty, the first relation of the user matches even if it
-                    // is on another target.
+                    // matches. When it is empty, the first relation of the user on the same target
+                    // matches, whatever its role.
                     if (rr.TargetResourceId != roleRelation.TargetResourceId || rr.RoleId != this.roleId) {
-                        if (this.roleId == Guid.Empty) {
+                        if (this.roleId == Guid.Empty && rr.TargetResourceId == roleRelation.TargetResourceId) {
                             RoleUtility.CheckReleaseOrChangeRoleSetting(rr, loginUser);
                             deleteRelation = rr;
                             break;
