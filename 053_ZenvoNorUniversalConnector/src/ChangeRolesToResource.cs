@@ -138,6 +138,7 @@ namespace ZenvoNor.UniversalConnector {
                             var vmsRelationAdd = new RoleRelation(relation.RoleId, relation.UserAccountId, vmsRelation.TargetResourceId, vmsRelation.TargetType, relation.IsTakeOverRole);
                             roleRelationDao.Delete(vmsRelation);
                             roleRelationDao.Create(vmsRelationAdd);
+                            vmsRelation = vmsRelationAdd;
                         }
                     }
                     
