@@ -141,7 +141,7 @@ namespace ZenvoNor.UniversalConnector
                         // Only unnamed profiles take part in the name clash; named profiles on
                         // other hosts may share the name.
                         if (!computerSystemProfile.NamedFlag
-                            && computerSystemProfile.ProfileName.Equals(profile.ProfileName, StringComparison.CurrentCulture))
+                            && computerSystemProfile.ProfileName.Equals(profile.ComputerSystemProfile.ProfileName, StringComparison.CurrentCulture))
                         {
                             throw new ArgumentException(
                                 string.Format(CultureInfo.CurrentCulture, Resource.ArgumentExceptionMessageProfileAlreadyUsed, profile.ProfileName, other.HostName));
