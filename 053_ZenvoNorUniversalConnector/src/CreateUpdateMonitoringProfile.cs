@@ -193,7 +193,7 @@ namespace ZenvoNor.UniversalConnector
 							{
 								profile.Description = retProfile.Description;
 							}
-							profile.MonitoringSettings = retProfile.MonitoringSettings;
+							profile.MonitoringSettings = dao.Read(retProfile.Identifier).MonitoringSettings;
 							foreach (MonitoringSetting setting in profile.MonitoringSettings)
 							{
 								setting.Identifier = Guid.Empty;
