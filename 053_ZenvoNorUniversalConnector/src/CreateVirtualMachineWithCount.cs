@@ -226,9 +226,8 @@ namespace ZenvoNor.UniversalConnector
         {
             EventBase[] events = new[] { this.EventData };
             Job job = new Job(events, this.GetActionOrder());
-            // The job is always started with false here, whatever IsSync is, unlike
-            // DeleteRunningVirtualMachines, which passes IsSync.
-            job.DoJob(false);
+            // The job is started with IsSync, like DeleteRunningVirtualMachines.
+            job.DoJob(IsSync);
             return this.GetResult(job);
         }
 
