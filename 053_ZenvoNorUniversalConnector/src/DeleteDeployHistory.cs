@@ -21,7 +21,7 @@ namespace ZenvoNor.UniversalConnector
     {
         protected override UserAccountType Authority
         {
-            get { return UserAccountType.User; }
+            get { return UserAccountType.Operator; }
         }
 
         private List<Guid> targetIdList = null;
