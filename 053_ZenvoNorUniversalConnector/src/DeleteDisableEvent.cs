@@ -77,15 +77,13 @@ namespace ZenvoNor.UniversalConnector
 					}
 
 					GeneralParameter gp = dao.Read(key);
-					// Returns at the first key that is not found. Nothing has been committed yet,
-					// so deletes made earlier in this loop are not saved and no information log is
-					// written.
+					// Skips a key that is not found and continues with the remaining events.
 					if (gp == null)
 					{
 						Logger.DebugLogging(DLevel.Debug,
 						string.Format("Key[{0}] is already deleted from GeneralParameter.",
 						key));
-						return true;
+						continue;
 					}
 					dao.Delete(gp);
 					Logger.DebugLogging(DLevel.Debug,
