@@ -58,15 +58,18 @@ namespace ZenvoNor.UniversalConnector
 
             // Only a server-group target uses the by-group delete; both None (no target) and any
             // host-type target go to the by-host delete.
+            lock (restriction)
+            {
             if (type == OptimalPlacement.RestrictionTargetType.ServerGroup)
             {
                 restriction.DeletePlacementRestrictionsByGroup(groupId, targetId);
             }
             else
             {
-                // Unlike the other deletions, this call is made without locking the shared
+                // Like the other deletions, this call is made while locking the shared
                 // restriction instance.
                 restriction.DeletePlacementRestrictionsByHost(groupId, targetId);
+            }
             }
 
             return null;
