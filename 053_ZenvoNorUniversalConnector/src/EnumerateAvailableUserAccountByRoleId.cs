@@ -65,14 +65,21 @@ namespace ZenvoNor.UniversalConnector
                 return RoleUtility.MergeUsersAuthority(availableUserList);
             }
 
-            // The unit administrator path adds the caller first, then children from all users of
-            // the role rather than from the unconnected subset.
+            // The unit administrator path adds the caller first, then children from the
+            // unconnected subset.
             logOnUser.Password = UserManagement.ReplacePassword(logOnUser.Password);
             availableUserList.Add(logOnUser);
 
-            // Child users added here do not have their passwords replaced, unlike the system
+            // Child users added here have their passwords replaced, as in the system
             // administrator path.
-            UserManagement.GetChildUser(allUsers, availableUserList, logOnUser);
+            UserManagement.GetChildUser(availableUsers, availableUserList, logOnUser);
+            foreach (var user in availableUserList)
+            {
+                if (!ReferenceEquals(user, logOnUser))
+                {
+                    user.Password = UserManagement.ReplacePassword(user.Password);
+                }
+            }
             return RoleUtility.MergeUsersAuthority(availableUserList);
 
         }
