@@ -81,14 +81,18 @@ namespace ZenvoNor.UniversalConnector
                     // parts of its groups. A machine in two groups gets both lists concatenated.
                     if (machineIds.Contains(rel.TargetId))
                     {
+                        List<Guid> groupPartsIds;
+                        if (!partsGroupIdDic.TryGetValue(rel.PartsGroupId, out groupPartsIds))
+                        {
+                            continue;
+                        }
                         if (machinePartsIdsDic.ContainsKey(rel.TargetId))
                         {
-                            // The indexer throws KeyNotFoundException when the machine's group has
-                            // no parts among its relations.
-                            machinePartsIdsDic[rel.TargetId].AddRange(partsGroupIdDic[rel.PartsGroupId]);
+                            // A group with no parts among its relations is skipped above.
+                            machinePartsIdsDic[rel.TargetId].AddRange(groupPartsIds);
                         }
                         else {
-                            machinePartsIdsDic[rel.TargetId] = new List<Guid>(partsGroupIdDic[rel.PartsGroupId]);
+                            machinePartsIdsDic[rel.TargetId] = new List<Guid>(groupPartsIds);
                         }
                     }
                 }
