@@ -44,9 +44,9 @@ namespace ZenvoNor.UniversalConnector {
                                 matchCount++;
                             }
                         }
-                        // A non-direct network is added unless exactly one definition matched.
-                        // Both zero and two or more matches include it.
-                        if (matchCount != 1) {
+                        // A non-direct network is added when at least one definition matched.
+                        // Zero matches exclude it.
+                        if (matchCount > 0) {
                             portGroupNames.Add(network.Name);
                         }
                     }
