@@ -73,9 +73,9 @@ namespace ZenvoNor.UniversalConnector
 
                 group = serverGroupDao.GetByFullPath(this.fullPath);
 
-                // A path that ends at a server model is swapped for that model's default model;
-                // any other type is returned as found.
-                if (group != null && group.Type == ServerGroupType.ServerModel)
+                // A path that ends at a category is swapped for that category's default model;
+                // a model (this version's General, VM or VMServer group) is returned as found.
+                if (group != null && group.Type == ServerGroupType.Category)
                 {
                     // If there is no default model, group becomes null and is reported as not
                     // found below.
