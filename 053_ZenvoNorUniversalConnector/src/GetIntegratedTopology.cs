@@ -1410,8 +1410,7 @@ namespace ZenvoNor.UniversalConnector
                     // further down.
                     if (customNode == null)
                     {
-                        if (relation.Bound == ObjectDirection.OUT ||
-                            relation.Bound == ObjectDirection.IN_OUT)
+                        if (relation.Bound == ObjectDirection.OUT)
                         {
                             relatedNode = TopologyList.FindNode(relatedId);
                         }
@@ -1485,6 +1484,12 @@ namespace ZenvoNor.UniversalConnector
                         else if (relatedNode == null)
                         {
                             TALTANORNode taltanorNode = TALTANORNode.SearchTALTANORNode(ResourceViewNodeList, relatedId);
+                            if (taltanorNode == null)
+                            {
+                                Logger.DebugLogging(DLevel.DETAIL,
+                                    string.Format("Not found TALTANOR node. GUID={0}", relatedId));
+                                continue;
+                            }
                             relatedNode = ConvertToIntegratedTopologyNode(taltanorNode);
                             IntegratedTopologyNode vmServerAndVmNode = null;
                             // A VM is never added on its own. It is wrapped under its VM server
