@@ -57,12 +57,11 @@ namespace ZenvoNor.UniversalConnector {
                 ProfileUtility.SetMachineProfileSource(result, ProfileSource.ManagementFunction);
                 // isDeletedGroup is "true" only when a tenant id is set and that tenant no longer
                 // exists. A missing or empty tenant id gives "false". The else branch writes
-                // through ComputerSystemProfile, so a found profile with a null
-                // ComputerSystemProfile would throw there.
+                // through ComputerSystemProfile only when a ComputerSystemProfile is present.
                 if (result.ComputerSystemProfile != null && !string.IsNullOrEmpty(result.ComputerSystemProfile.TenantId)
                     && ProfileUtility.GetTenant(session, result.ComputerSystemProfile.TenantId) == null) {
                     result.ComputerSystemProfile.ExtendedParameters["isDeletedGroup"] = "true";
-                } else {
+                } else if (result.ComputerSystemProfile != null) {
                     result.ComputerSystemProfile.ExtendedParameters["isDeletedGroup"] = "false";
                 }
             }
