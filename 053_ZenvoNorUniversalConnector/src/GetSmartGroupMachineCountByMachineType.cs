@@ -66,7 +66,7 @@ namespace ZenvoNor.UniversalConnector
 					//上位階層にグループ自身が存在していないかの条件を追加(Excludeのみで入れると条件が成り立たない為、存在していない条件も加える)
 					if (groupInfo.IsTop == false)
 					{
-						condition.AddGuid(ConditionTargetType.FullPhysicalGroupType, ConditionFormulaType.Equal, groupInfo.GroupId);
+						condition.AddGuid(ConditionTargetType.ParentPhysicalGroupId, ConditionFormulaType.Equal, groupInfo.GroupId);
 					}
 					
 					// グループに所属している物理サーバ・仮想サーバの台数を取得
