@@ -40,6 +40,11 @@ namespace ZenvoNor.UniversalConnector
         private string filePath = Path.Combine(Utility.GetConfDirectoryPath(), "graphsettings.xml");
 
         /// <summary>
+        /// XMLファイル読み込み失敗有無
+        /// </summary>
+        private bool loadFailed = false;
+
+        /// <summary>
         /// XMLファイル定時保存タイマー
         /// </summary>
         private static Timer autoSaveXmlTimer = null;
@@ -160,6 +165,7 @@ namespace ZenvoNor.UniversalConnector
             }
             catch (Exception e)
             {
+                this.loadFailed = true;
                 Logger.DebugLogging(DLevel.ERROR, e.Message);
             }
             finally
@@ -201,9 +207,14 @@ namespace ZenvoNor.UniversalConnector
             try
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(this.Type);
+                if (this.loadFailed && File.Exists(this.filePath))
+                {
+                    File.Copy(this.filePath, this.filePath + ".bak", true);
+                }
                 filestream = new FileStream(this.filePath, System.IO.FileMode.Create);
 
                 xmlSerializer.Serialize(filestream, graphSettings);
+                this.loadFailed = false;
             }
             catch (Exception e)
             {
@@ -683,7 +694,7 @@ namespace ZenvoNor.UniversalConnector
         {
             if (!string.IsNullOrEmpty(settingItem.SettingCondition.GUID))
             {
-                ResourcePoolCompound resourcePool = resourcePoolDao.Read(Guid.Parse(settingItem.SettingCondition.ResourcePoolId));
+                ResourcePoolCompound resourcePool = resourcePoolDao.Read(this.StringToGuid(settingItem.SettingCondition.ResourcePoolId));
                 return resourcePool == null;
             }
             List<ResourcePoolCompound> resourcePoolCompoundList = new List<ResourcePoolCompound>(((Dao.DaoBase<ResourcePoolCompound>)resourcePoolDao).Enumerate());
