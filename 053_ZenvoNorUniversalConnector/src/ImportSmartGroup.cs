@@ -384,7 +384,7 @@ namespace ZenvoNor.UniversalConnector
             tmpValues = orgValues;
             // tmpValues is the same list object as orgValues, so trimming here also changes the
             // caller's list. The later checks on orgValues[0] see the trimmed text.
-            for( int i = 0; i < tmpValues.Count; i++ ){
+            for( int i = 0; tmpValues != null && i < tmpValues.Count; i++ ){
                 tmpValues[i] = tmpValues[i].Trim();
             }
 
@@ -406,7 +406,7 @@ namespace ZenvoNor.UniversalConnector
                     orgFormula.ToString().ToLower() == ConditionFormulaType.NestedOr.ToString().ToLower())
                 {
                     // Warning or Criticalか
-                    if (orgValues.Count > 1)
+                    if (orgValues != null && orgValues.Count > 1)
                     {
                         throw new ArgumentException(string.Format(CultureInfo.InvariantCulture,
                                                   Resource.ArgumentExceptionMessageSpecifiedValueOnlyOne,
@@ -414,7 +414,7 @@ namespace ZenvoNor.UniversalConnector
                     }
                 }
                 // Warning or Critical
-                if (orgValues.Count > 0 && orgValues[0].ToLower() == "warningorcritical")
+                if (orgValues != null && orgValues.Count > 0 && orgValues[0].ToLower() == "warningorcritical")
                 {
                     // Replaces the case-insensitive input with the exact enum name, so the enum
                     // conversion later accepts it.
@@ -452,7 +452,7 @@ namespace ZenvoNor.UniversalConnector
                 // The value times ten must parse as an int, so at most one decimal place is
                 // accepted. For example, "1.5" gives 15 and passes, while "1.55" gives 15.5 and is
                 // rejected as an unsupported decimal.
-                if (tmpValues.Count > 0 && !int.TryParse(Convert.ToString((Convert.ToDouble(tmpValues[0]) * 10)), out i))
+                if (tmpValues != null && tmpValues.Count > 0 && !int.TryParse(Convert.ToString((Convert.ToDouble(tmpValues[0]) * 10)), out i))
                 {
                     throw new ArgumentException(string.Format(CultureInfo.InvariantCulture,
                                                 Resource.ArgumentExceptionMessageNotSupportedDecimal,
