@@ -291,6 +291,7 @@ namespace ZenvoNor.UniversalConnector
     /// <summary>
     /// リレーション設定情報
     /// </summary>
+    [System.Runtime.Serialization.DataContract]
     public class RelationSetting : OperationContractSpec
     {
         /// <summary>
