@@ -152,13 +152,16 @@ namespace ZenvoNor.UniversalConnector
         /// <returns>Operation result string.</returns>
         protected override string GetResult(Job job)
         {
-            // In synchronous mode, only the first action frame is checked for an exception.
+            // In synchronous mode, each action frame is checked for an exception.
             if (this.IsSync && job.GetActionFrame().Length > 0)
             {
-                Exception result = job.GetActionFrame()[0].HappenedException;
-                if (result != null)
+                foreach (var frame in job.GetActionFrame())
                 {
-                    throw result;
+                    Exception result = frame.HappenedException;
+                    if (result != null)
+                    {
+                        throw result;
+                    }
                 }
             }
 
