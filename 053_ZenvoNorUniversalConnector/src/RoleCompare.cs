@@ -28,14 +28,19 @@ namespace ZenvoNor.UniversalConnector
             else if (IsSpecialRoleType(x.RoleType) &&
                      IsSpecialRoleType(y.RoleType))
             {
+                // Two roles of the same rank are ordered by name.
+                if (GetSpecialRank(x.RoleType) == GetSpecialRank(y.RoleType))
+                {
+                    return x.Name.CompareTo(y.Name);
+                }
+
                 // The System administrator role comes first.
                 // SystemAdmin < other
                 if ((x.RoleType & RoleType.System) == RoleType.System &&
                     (x.RoleType & RoleType.Admin) == RoleType.Admin)
                 {
-                    // The checks run in a fixed rank order and x is tested before y at each rank,
-                    // so two roles of the same rank get -1 from whichever is asked first rather
-                    // than 0 or a name comparison.
+                    // The checks run in a fixed rank order and x is tested before y at each rank;
+                    // roles of the same rank were already ordered by name above.
                     return -1;
                 }
                 else if ((y.RoleType & RoleType.System) == RoleType.System &&
@@ -108,8 +113,8 @@ namespace ZenvoNor.UniversalConnector
                 }
                 else
                 {
-                    // Only special roles that match none of the ranked flag pairs, for example
-                    // System without Admin, SystemEnv or SystemOperate, reach this name ordering.
+                    // Special roles that match none of the ranked flag pairs, for example
+                    // System without Admin, SystemEnv or SystemOperate, are ordered by name above.
                     return x.Name.CompareTo(y.Name);
                 }
             }
@@ -154,6 +159,23 @@ namespace ZenvoNor.UniversalConnector
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// Rank of a special RoleType, in the order used by Compare.
+        /// </summary>
+        private int GetSpecialRank(RoleType type)
+        {
+            bool system = (type & RoleType.System) == RoleType.System;
+            bool monitor = (type & RoleType.Monitor) == RoleType.Monitor;
+
+            if (system && (type & RoleType.Admin) == RoleType.Admin) return 0;
+            if (system && (type & RoleType.SystemEnv) == RoleType.SystemEnv) return 1;
+            if (system && (type & RoleType.SystemOperate) == RoleType.SystemOperate) return 2;
+            if (monitor && (type & RoleType.Admin) == RoleType.Admin) return 3;
+            if (monitor && (type & RoleType.MonitorEdit) == RoleType.MonitorEdit) return 4;
+            if ((type & RoleType.MachineMgrView) == RoleType.MachineMgrView) return 5;
+            return 6;
         }
     }
 }
