@@ -1303,9 +1303,9 @@ namespace ZenvoNor.UniversalConnector
                 // グループ内マシンは一次元配列
                 foreach (Machine runningMachine in machineDao.EnumerateRunning(top))
                 {
-                    // A running machine is keyed to the group's ParentGroupId. The lookup at the
+                    // A running machine is keyed to the group's Identifier. The lookup at the
                     // machine step uses this value as the group key.
-                    runningMachineList[runningMachine.Identifier] = top.ParentGroupId;
+                    runningMachineList[runningMachine.Identifier] = top.Identifier;
                 }
 
                 // 子グループの設定を判定
@@ -1656,6 +1656,10 @@ namespace ZenvoNor.UniversalConnector
                 }
                 // 管理リソースそのものはツリーに載らないので、管理マシンに対する設定を探査
                 machine = machineDao.Read(manager.InstalledMachineId);
+                if (machine == null)
+                {
+                    return null;
+                }
             }
 
             // 管理リソースの稼働マシンを判定し、設定されていたら引き継ぐことにする
