@@ -108,14 +108,17 @@ namespace ZenvoNor.UniversalConnector
         /// </summary>
         protected override string GetResult(Job job)
         {
-            // Only the first action frame is checked for an exception. In asynchronous mode the
+            // Every action frame is checked for an exception. In asynchronous mode the
             // job ID is returned without waiting for any errors.
             if (IsSync && job.GetActionFrame().Length > 0)
             {
-                Exception ex = job.GetActionFrame()[0].HappenedException;
-                if (ex != null)
+                foreach (var frame in job.GetActionFrame())
                 {
-                    throw ex;
+                    Exception ex = frame.HappenedException;
+                    if (ex != null)
+                    {
+                        throw ex;
+                    }
                 }
             }
 
