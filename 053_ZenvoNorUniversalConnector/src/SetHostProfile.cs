@@ -174,14 +174,14 @@ namespace ZenvoNor.UniversalConnector
                     if (sourceHostProfile.OsCustomDefinition != null && sourceHostProfile.OsCustomDefinition.DomainType == DomainType.CreateComputerAccount)
                     {
                         // ドメインのパスワード設定を引き継ぐ場合
-                        if (customProfile.OsCustomDefinition != null && IsTakeOverPassword("DomainPassword", customProfile.OsCustomSetting.OperatingSystemType))
+                        if (customProfile.OsCustomDefinition != null && customProfile.OsCustomSetting != null && IsTakeOverPassword("DomainPassword", customProfile.OsCustomSetting.OperatingSystemType))
                         {
                             sourceHostProfile.OsCustomDefinition.DomainPassword = customProfile.OsCustomDefinition.DomainPassword;
                         }
                     }
 
                     // 【1003】名前付きプロファイルの割り当て情報を削除する
-                    if (customProfile.OsCustomSetting.NamedFlag == true)
+                    if (customProfile.OsCustomSetting != null && customProfile.OsCustomSetting.NamedFlag == true)
                     {
                         osCustomDao.Disconnect(group.Identifier , customProfile.OsCustomSetting);
                     }
@@ -272,7 +272,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // サーバグループにホストプロファイルのIdentifierをセットする
                 // ホストプロフィールのアサイン情報をデータベースに登録する
-                if (hostProfile != null)
+                if (hostProfile != null && hostProfile.OsCustomSetting != null)
                 {
                     settingDao.Connect(targetSourceId, hostProfile.OsCustomSetting);
                 }
@@ -340,14 +340,14 @@ namespace ZenvoNor.UniversalConnector
                     if (sourceHostProfile.OsCustomDefinition != null && sourceHostProfile.OsCustomDefinition.DomainType == DomainType.CreateComputerAccount)
                     {
                         // ドメインのパスワード設定を引き継ぐ場合
-                        if (customProfile.OsCustomDefinition != null && IsTakeOverPassword("DomainPassword", customProfile.OsCustomSetting.OperatingSystemType))
+                        if (customProfile.OsCustomDefinition != null && customProfile.OsCustomSetting != null && IsTakeOverPassword("DomainPassword", customProfile.OsCustomSetting.OperatingSystemType))
                         {
                             sourceHostProfile.OsCustomDefinition.DomainPassword = customProfile.OsCustomDefinition.DomainPassword;
                         }
                     }
 
                     // 【1003】名前付きプロファイルの割り当て情報を削除する
-                    if (customProfile.OsCustomSetting.NamedFlag == true)
+                    if (customProfile.OsCustomSetting != null && customProfile.OsCustomSetting.NamedFlag == true)
                     {
                         osCustomDao.Disconnect(host.Identifier, customProfile.OsCustomSetting);
                     }
