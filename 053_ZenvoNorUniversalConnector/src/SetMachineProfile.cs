@@ -228,7 +228,7 @@ namespace ZenvoNor.UniversalConnector
 
         /// <summary>
         /// A host whose OwnerGroupId is Guid.Empty passes a null group, and the overload below
-        /// dereferences group.Identifier.
+        /// then passes Guid.Empty as the group id.
         /// </summary>
         private void CheckExistFileName(ConfigurationManagement.Transaction session, Model.ServerDefinition host, string datastoreName, string filePath)
         {
@@ -249,7 +249,7 @@ namespace ZenvoNor.UniversalConnector
             var managerDao = session.GetDao<ConfigurationManagement.Dao.Manager>();
             var diskPartitionDao = session.GetDao<ConfigurationManagement.Dao.DiskPartition>();
 
-            var machines = MachineUtility.EnumerateVMServerByGroupInfo(session, hostId, group.Identifier, Guid.Empty);
+            var machines = MachineUtility.EnumerateVMServerByGroupInfo(session, hostId, group != null ? group.Identifier : Guid.Empty, Guid.Empty);
             foreach (var machine in machines)
             {
                 var manager = managerDao.Find(machine);
