@@ -1188,8 +1188,8 @@ namespace ZenvoNor.UniversalConnector
             // The last segment after '/' or '\' is the name. For example, "vm/disk.vmdk" gives
             // name "disk.vmdk" and folder "vm/".
             var fileName = filePath.Split(new char[] { '/', '\\' }).Last();
-            // Replace removes every occurrence of the name in the path, not just the last segment.
-            var folderPath = filePath.Replace(fileName, "");
+            // Only the last segment is removed from the end of the path.
+            var folderPath = filePath.Substring(0, filePath.Length - fileName.Length);
 
             // ファイルが見つからないときは、フォルダして取得する
             foreach (var file in GetDatastoreFiles(manager, diskPartition, folderPath))
