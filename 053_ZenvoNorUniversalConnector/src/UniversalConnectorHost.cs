@@ -686,10 +686,11 @@ namespace ZenvoNor.UniversalConnector
 
                     while (true)
                     {
+                        ChannelFactory<IUniversalConnectorServer> factory = null;
                         try
                         {
                             WSHttpBinding binding = new WSHttpBinding(SecurityMode.Message, false);
-                            ChannelFactory<IUniversalConnectorServer> factory = new ChannelFactory<IUniversalConnectorServer>(new ServiceEndpoint(
+                            factory = new ChannelFactory<IUniversalConnectorServer>(new ServiceEndpoint(
                                 ContractDescription.GetContract(typeof(IUniversalConnectorServer)),
                                 (Binding)binding,
                                 new EndpointAddress(address)));
@@ -706,6 +707,7 @@ namespace ZenvoNor.UniversalConnector
                             if (((IClientChannel)client).State != CommunicationState.Opened)
                                 ((IClientChannel)client).Open(new TimeSpan(0, 1, 0));
                             client.CollectManagementServerInformation();
+                            factory.Close();
                         }
                         catch (ThreadAbortException)
                         {
@@ -715,6 +717,11 @@ namespace ZenvoNor.UniversalConnector
                         catch (Exception ex)
                         {
                             Logger.ExceptionDetailLogging(ex);
+                        }
+                        finally
+                        {
+                            if (factory != null && factory.State != CommunicationState.Closed)
+                                factory.Abort();
                         }
                         Thread.Sleep(new TimeSpan(0, 0, initIntervalTime));
                     }
