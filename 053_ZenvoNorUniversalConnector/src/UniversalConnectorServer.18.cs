@@ -440,12 +440,12 @@ namespace ZenvoNor.UniversalConnector
                     managementServerInformation.IpAddress = address;
                 }
 
-                // The entry is found first by display name and, if that fails, through the
-                // identifier map, which covers a rename. An unknown identifier throws
-                // KeyNotFoundException from the indexer.
+                // The entry is found first by display name and, if that fails or the name belongs
+                // to another identifier, through the identifier map, which covers a rename. An
+                // unknown identifier throws KeyNotFoundException from the indexer.
                 ManagementServerInformation targetInformation;
                 managementServerInformationList.TryGetValue(managementServerInformation.DisplayName, out targetInformation);
-                if (targetInformation == null)
+                if (targetInformation == null || targetInformation.Identifier != managementServerInformation.Identifier)
                 {
                     string key = managementServerIdentifierList[managementServerInformation.Identifier];
                     targetInformation = managementServerInformationList[key];
@@ -627,12 +627,14 @@ namespace ZenvoNor.UniversalConnector
                             // failure leaves the status disconnected.
                             managementServer.ConnectStatus = ConnectStatusAccessError;
                             ((IClientChannel)externalManagementClient).Abort();
+                            channelFactory.Abort();
                             continue;
                         }
                         catch (Exception eConnect)
                         {
                             ControlExceptionLog(key, eConnect);
                             ((IClientChannel)externalManagementClient).Abort();
+                            channelFactory.Abort();
                             continue;
                         }
                         managementServer.ConnectStatus = ConnectStatusConnect;
@@ -651,6 +653,14 @@ namespace ZenvoNor.UniversalConnector
                         {
                             ControlExceptionLog(key, fe);
                             ((IClientChannel)externalManagementClient).Abort();
+                            channelFactory.Abort();
+                            continue;
+                        }
+                        catch (Exception eSummary)
+                        {
+                            ControlExceptionLog(key, eSummary);
+                            ((IClientChannel)externalManagementClient).Abort();
+                            channelFactory.Abort();
                             continue;
                         }
 
@@ -660,6 +670,7 @@ namespace ZenvoNor.UniversalConnector
                         catch { }
 
                         ((IClientChannel)externalManagementClient).Close();
+                        channelFactory.Close();
 
                         // A successful pass clears the stored error, so the next failure for this
                         // server is logged again in full.
