@@ -229,6 +229,11 @@ namespace ZenvoNor.UniversalConnector
                         if (destinationIdentifier != Guid.Empty)
                         {
                             parentTargetPhysicalGroup = physicalGroupDao.Read(destinationIdentifier);
+
+                            if (parentTargetPhysicalGroup == null)
+                            {
+                                throw new ArgumentException("PhysicalGroupDestination");
+                            }
                         }
                         else
                         {
