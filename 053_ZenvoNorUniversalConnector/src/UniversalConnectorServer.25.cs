@@ -312,7 +312,7 @@ namespace ZenvoNor.UniversalConnector
         [SyncronizedEventPreprocessAttribute(OperationCategory.LMachine, OperationType.EDIT2, ScopeLevel.Machine, RequiredRightsTypeAttribute.Administrator, RequiredRightsTypeAttribute.Operator)]
         public void ChangeMachinesManagedStatus(Guid[] machineIds, Guid physicalGroupId, ManagedStatus managedStatus)
         {
-            TryInvokeAdministrators(delegate()
+            TryInvokeUsers(delegate()
             {
                 if (machineIds == null)
                 {
