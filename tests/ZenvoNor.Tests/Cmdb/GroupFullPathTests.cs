@@ -44,5 +44,46 @@ namespace ZenvoNor.Tests.Cmdb
                 }
             }
         }
+
+        // 053's GetCategoryOrModelByPath: a path ending at a category gives the category's default model, a path
+        // ending at a general group gives the group.
+        [Fact]
+        public void ACategorysPathGivesItsDefaultModelAndAGroupsPathTheGroup()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+            M.ServerGroup category = new M.ServerGroup { Name = "cat-" + suffix, Type = ServerGroupType.Category };
+            M.ServerGroup model = new M.ServerGroup { Name = "default", Type = ServerGroupType.General, SubType = ServerGroupSubType.DefaultModel };
+            M.ServerGroup group = new M.ServerGroup { Name = "g", Type = ServerGroupType.General };
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                Dao.ServerGroup dao = tx.GetDao<Dao.ServerGroup>();
+                dao.Create(category);
+                model.ParentGroupId = group.ParentGroupId = category.Identifier;
+                dao.Create(model);
+                dao.Create(group);
+                tx.Commit();
+            }
+            M.ServerGroup ofCategory = null, ofGroup = null;
+            try
+            {
+                ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.WithAdmin(client =>
+                {
+                    ofCategory = client.GetCategoryOrModelByPath(category.Name);
+                    ofGroup = client.GetCategoryOrModelByPath(category.Name + "/g");
+                });
+            }
+            finally
+            {
+                using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    foreach (M.ServerGroup g in new[] { group, model, category }) tx.GetDao<Dao.ServerGroup>().Delete(g);
+                    tx.Commit();
+                }
+            }
+
+            Assert.Equal(model.Identifier, ofCategory.Identifier);
+            Assert.Equal(group.Identifier, ofGroup.Identifier);
+        }
     }
 }

@@ -43,5 +43,18 @@ namespace ZenvoNor.Tests.Providers
             Assert.Equal(ForwardType.Nat, dns.ForwardType);
             Assert.Single(dns.RsList);
         }
+
+        // An edit of a service sends its persistence again: ipvsadm -E without -p takes it away from the service.
+        [Fact]
+        public void AnEditOfAServiceKeepsItsPersistence()
+        {
+            VirtualServer web = LVSDataReader.ReadConsole(new StringReader(
+                "IP Virtual Server version 1.2.1 (size=4096)\n" +
+                "Prot LocalAddress:Port Scheduler Flags\n" +
+                "  -> RemoteAddress:Port           Forward Weight ActiveConn InActConn\n" +
+                "TCP  127.0.0.1:80 wlc persistent 300 mask 255.255.255.0\n")).VsList[0];
+
+            Assert.Equal("ipvsadm -E -t 127.0.0.1:80 -s wlc -p 300 -M 255.255.255.0", new LVSController().EditVirtualServer(web));
+        }
     }
 }
