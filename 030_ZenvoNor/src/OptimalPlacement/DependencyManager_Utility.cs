@@ -14,8 +14,6 @@ namespace ZenvoNor.OptimalPlacement
     /// </summary>
     public class DependencyManager_Utility : CmdbCacheBase
     {
-        private Dictionary<Guid, HashSet<Guid>> sdefToDepsrc = new Dictionary<Guid, HashSet<Guid>>();
-        private Dictionary<Guid, HashSet<Guid>> sdefToDepdst = new Dictionary<Guid, HashSet<Guid>>();
         private Dictionary<Guid, Dictionary<Guid, HashSet<Guid>>> settingToDepsrc = new Dictionary<Guid, Dictionary<Guid, HashSet<Guid>>>();
         private Dictionary<Guid, Dictionary<Guid, HashSet<Guid>>> settingToDepdst = new Dictionary<Guid, Dictionary<Guid, HashSet<Guid>>>();
 
