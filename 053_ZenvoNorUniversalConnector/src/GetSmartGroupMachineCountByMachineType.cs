@@ -49,11 +49,6 @@ namespace ZenvoNor.UniversalConnector
 			// dictionary.
 			Dictionary<Guid, int> result = new Dictionary<Guid, int>();
 
-			//指定マシン種別の許可条件で絞込んだ条件式を取得
-			ConditionUtility.TargetCondition condition
-				= SmartGroupUtility.GetTargetConditionForVirtual((MachineType)this.ParameterList[machineTypeParamKey],
-																 this.runningStatus);
-
 			// One transaction serves the whole loop, so all counts are read through it.
 			using (Transaction tran = Cmdb.Default.GetTransaction())
 			{
@@ -62,6 +57,11 @@ namespace ZenvoNor.UniversalConnector
 				foreach (Guid groupId in (List<Guid>)this.ParameterList[smartGroupIdsParamKey])
 				{
 					SmartGroupParentDetail groupInfo = new SmartGroupParentDetail(tran, groupId, true);
+
+					//指定マシン種別の許可条件で絞込んだ条件式を取得 (each group's own, so one group's parent is not added to the next)
+					ConditionUtility.TargetCondition condition
+						= SmartGroupUtility.GetTargetConditionForVirtual((MachineType)this.ParameterList[machineTypeParamKey],
+																		 this.runningStatus);
 
 					//上位階層にグループ自身が存在していないかの条件を追加(Excludeのみで入れると条件が成り立たない為、存在していない条件も加える)
 					if (groupInfo.IsTop == false)
