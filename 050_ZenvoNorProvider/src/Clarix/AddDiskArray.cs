@@ -177,52 +177,6 @@ namespace ZenvoNor.Provider.Clarix
 
         }
 
-        /// <summary>
-        /// コマンドライン引数として一つの値を引用符で囲む。
-        /// </summary>
-        /// <param name="value">引数の値</param>
-        /// <returns>引用符で囲んだ引数</returns>
-        private static string QuoteArgument(string value)
-        {
-            // A null value becomes an empty quoted argument "" so the argument count stays fixed.
-            if (value == null)
-            {
-                value = string.Empty;
-            }
-            System.Text.StringBuilder sb = new System.Text.StringBuilder("\"");
-            int backslashes = 0;
-            // Backslashes are counted rather than written at once, because how many are emitted
-            // depends on the next character.
-            foreach (char c in value)
-            {
-                if (c == '\\')
-                {
-                    backslashes++;
-                    continue;
-                }
-                if (c == '"')
-                {
-                    // Backslashes in front of a quote are doubled and one more escapes the quote
-                    // itself; for example a\" becomes a\\\" inside the quotes.
-                    sb.Append('\\', backslashes * 2 + 1);
-                    sb.Append('"');
-                }
-                else
-                {
-                    // Backslashes not followed by a quote are kept as they are, so C:\dir stays
-                    // C:\dir.
-                    sb.Append('\\', backslashes);
-                    sb.Append(c);
-                }
-                backslashes = 0;
-            }
-            // Trailing backslashes are doubled so the closing quote is not escaped; for example
-            // dir\ becomes "dir\\".
-            sb.Append('\\', backslashes * 2);
-            sb.Append('"');
-            return sb.ToString();
-        }
-
         #endregion
 
 

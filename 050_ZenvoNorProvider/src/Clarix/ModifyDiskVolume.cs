@@ -288,21 +288,6 @@ namespace ZenvoNor.Provider.Clarix
             }
         }
         /// <summary>
-        /// Quote a value as a single command line argument.
-        /// </summary>
-        /// <param name="value">Value to quote.</param>
-        /// <returns>Quoted argument.</returns>
-        private static string QuoteArgument(string value)
-        {
-            // A quote preceded by n backslashes becomes 2n backslashes plus an escaped quote, so
-            // a"b becomes a\"b and a\"b becomes a\\\"b.
-            string escaped = Regex.Replace(value, "(\\\\*)\"", "$1$1\\\"");
-            // Trailing backslashes are doubled so they do not escape the closing quote; ab\
-            // becomes "ab\\".
-            escaped = Regex.Replace(escaped, "(\\\\+)$", "$1$1");
-            return "\"" + escaped + "\"";
-        }
-        /// <summary>
         /// Param check
         /// </summary>
         private void ValidateParamter()
