@@ -123,13 +123,9 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
                     }
 
                     // This runs only when the UUID lookup found nothing.
-                    if (IsInvalid(dom) && name != null)
+                    if (IsInvalid(dom))
                     {
-                        dom = connection.GetDomainByName(name);
-                    }
-                    else if (IsInvalid(dom))
-                    {
-                        dom = connection.GetDomainById(id);
+                        dom = name != null ? connection.GetDomainByName(name) : connection.GetDomainById(id);
                     }
                 }
                 return dom;
