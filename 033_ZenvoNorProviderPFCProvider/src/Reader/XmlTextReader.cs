@@ -299,7 +299,7 @@ namespace ZenvoNor.Provider.PFCProvider.Reader
                     VlanId = int.TryParse(GetAttribute(nspace + VLAN_ID, element), out vid) ? vid : 0,
                     Name = "VLAN" + vid.ToString(),
                     Type = VlanType.MappedBridgeIF,
-                    ExternalId = (element.Attribute(nspace + OFS_SUBDOMAIN) ?? element.Attribute(OFS_SUBDOMAIN) ?? element.Attribute(nspace + OFS_ID) ?? element.Attribute(OFS_ID) ?? new XAttribute(OFS_ID, string.Empty)).Value
+                    ExternalId = (FindAttribute(nspace + OFS_SUBDOMAIN, element) ?? FindAttribute(nspace + OFS_ID, element) ?? new XAttribute(OFS_ID, string.Empty)).Value
                 });
             }
             catch
@@ -325,7 +325,7 @@ namespace ZenvoNor.Provider.PFCProvider.Reader
                 // reply counts as "no VLAN" only when it has one child carrying that attribute,
                 // whatever its value.
                 var protectFlag = new List<string>(
-                    from element in xdoc.Elements() select (element.Attribute(nspace + NO_VLAN) ?? element.Attribute(NO_VLAN)).Value).Single();
+                    from element in xdoc.Elements() select FindAttribute(nspace + NO_VLAN, element).Value).Single();
                 return protectFlag != null;
             }
             catch
@@ -729,13 +729,22 @@ namespace ZenvoNor.Provider.PFCProvider.Reader
                 return string.Empty;
             }
 
-            var attribute = element.Attribute(name) ?? element.Attribute(name.LocalName);
+            var attribute = FindAttribute(name, element);
             if (attribute != null)
             {
                 return attribute.Value;
             }
 
             return string.Empty;
+        }
+
+        /// <summary>
+        /// Finds an attribute under the given namespace, or else by its unqualified name, since
+        /// unprefixed attributes carry no namespace.
+        /// </summary>
+        private static XAttribute FindAttribute(XName name, XElement element)
+        {
+            return element.Attribute(name) ?? element.Attribute(name.LocalName);
         }
 
         /// <summary>
