@@ -27,13 +27,22 @@ namespace ZenvoNor.Provider.SLBProvider
         {
             Utility.CheckParameter(vs);
 
+            return ServiceCommand("A", vs);
+        }
+
+        /// <summary>
+        /// The ipvsadm command (-A add, -E edit) that sets a service with its scheduler and
+        /// persistence.
+        /// </summary>
+        private static string ServiceCommand(string command, VirtualServer vs)
+        {
             StringBuilder buf = new StringBuilder();
             // Only the first character of the protocol parameter is used, as the ipvsadm service
             // switch (-t for TCP, -u for UDP), so the parameter must begin with that letter.
-            buf.AppendFormat("ipvsadm -A -{0} {1}:{2} -s {3}",
+            buf.AppendFormat("ipvsadm -{4} -{0} {1}:{2} -s {3}",
                                 Utility.ToProtocolParameter(vs.Protocol).Substring(0, 1),
                                 vs.Ip, vs.Port,
-                                Utility.ToScheduler(vs.Type));
+                                Utility.ToScheduler(vs.Type), command);
             // A persistence time of zero sends no -p option, and the persistence type and netmask
             // are then ignored.
             if (vs.PersistentTime == 0)
@@ -71,24 +80,9 @@ namespace ZenvoNor.Provider.SLBProvider
         {
             Utility.CheckParameter(vs);
 
-            // Edit sends the scheduler and, when a persistence time is set, the persistence settings.
-            StringBuilder buf = new StringBuilder();
-            buf.AppendFormat("ipvsadm -E -{0} {1}:{2} -s {3}",
-                Utility.ToProtocolParameter(vs.Protocol).Substring(0, 1),
-                vs.Ip, vs.Port, Utility.ToScheduler(vs.Type));
-            if (vs.PersistentTime != 0)
-            {
-                buf.AppendFormat(" -p {0}", vs.PersistentTime);
-                if (vs.PersistentType == SessionType.SCH_IP)
-                {
-                    buf.Append(" -M 255.255.255.255");
-                }
-                else if (vs.PersistentType == SessionType.SCH_NETMASK)
-                {
-                    buf.AppendFormat(" -M {0}", vs.Netmask);
-                }
-            }
-            return buf.ToString();
+            // Edit sends the scheduler and persistence as create does: without -p, ipvsadm -E takes
+            // the service's persistence away.
+            return ServiceCommand("E", vs);
         }
 
         /// <summary>
