@@ -386,15 +386,12 @@ namespace ZenvoNor.Provider.SLBProvider
             updateLbGroup.RangeNetMask = collectLbG.RangeNetMask;
             updateLbGroup.MaxConnectionCount = collectLbG.MaxConnectionCount;
             updateLbGroup.ProtectFlag = collectLbG.ProtectFlag;
-            // Clears only the configuration-differences bit and keeps any other sub-status bits.
-            updateLbGroup.ManagedSubStatus &= ~ManagedSubStatus.ConfigurationDifferences;
+            // Clears the configuration-differences bit and the pending deletion of a group seen again,
+            // and keeps any other sub-status bits.
+            updateLbGroup.ManagedSubStatus &= ~(ManagedSubStatus.ConfigurationDifferences | ManagedSubStatus.DELETE_PENDING);
             using (Transaction tran = Cmdb.Default.GetTransaction())
             {
                 UpdateLBGroup(tran, updateLbGroup);
-                if (Utility.IsDeletePending(updateLbGroup.ManagedSubStatus))
-                {
-                    ChangeDeletePending(tran, updateLbGroup, false);
-                }
                 tran.Commit();
             }
 
