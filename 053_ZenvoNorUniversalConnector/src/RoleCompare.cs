@@ -28,95 +28,11 @@ namespace ZenvoNor.UniversalConnector
             else if (IsSpecialRoleType(x.RoleType) &&
                      IsSpecialRoleType(y.RoleType))
             {
-                // Two roles of the same rank are ordered by name.
-                if (GetSpecialRank(x.RoleType) == GetSpecialRank(y.RoleType))
-                {
-                    return x.Name.CompareTo(y.Name);
-                }
-
-                // The System administrator role comes first.
-                // SystemAdmin < other
-                if ((x.RoleType & RoleType.System) == RoleType.System &&
-                    (x.RoleType & RoleType.Admin) == RoleType.Admin)
-                {
-                    // The checks run in a fixed rank order and x is tested before y at each rank;
-                    // roles of the same rank were already ordered by name above.
-                    return -1;
-                }
-                else if ((y.RoleType & RoleType.System) == RoleType.System &&
-                         (y.RoleType & RoleType.Admin) == RoleType.Admin)
-                {
-                    return 1;
-                }
-
-                // The SystemEnv role comes next.
-                // SystemEnv < other
-                else if ((x.RoleType & RoleType.System) == RoleType.System &&
-                         (x.RoleType & RoleType.SystemEnv) == RoleType.SystemEnv)
-                {
-                    return -1;
-                }
-                else if ((y.RoleType & RoleType.System) == RoleType.System &&
-                         (y.RoleType & RoleType.SystemEnv) == RoleType.SystemEnv)
-                {
-                    return 1;
-                }
-
-                // The SystemOperate role comes next.
-                // SystemOperate < other
-                else if ((x.RoleType & RoleType.System) == RoleType.System &&
-                         (x.RoleType & RoleType.SystemOperate) == RoleType.SystemOperate)
-                {
-                    return -1;
-                }
-                else if ((y.RoleType & RoleType.System) == RoleType.System &&
-                         (y.RoleType & RoleType.SystemOperate) == RoleType.SystemOperate)
-                {
-                    return 1;
-                }
-
-                // The Monitor administrator role comes next.
-                // MonitorAdmin < other
-                else if ((x.RoleType & RoleType.Monitor) == RoleType.Monitor &&
-                         (x.RoleType & RoleType.Admin) == RoleType.Admin)
-                {
-                    return -1;
-                }
-                else if ((y.RoleType & RoleType.Monitor) == RoleType.Monitor &&
-                         (y.RoleType & RoleType.Admin) == RoleType.Admin)
-                {
-                    return 1;
-                }
-
-                // The MonitorEdit role comes next.
-                // MonitorEdit < other
-                else if ((x.RoleType & RoleType.Monitor) == RoleType.Monitor &&
-                         (x.RoleType & RoleType.MonitorEdit) == RoleType.MonitorEdit)
-                {
-                    return -1;
-                }
-                else if ((y.RoleType & RoleType.Monitor) == RoleType.Monitor &&
-                         (y.RoleType & RoleType.MonitorEdit) == RoleType.MonitorEdit)
-                {
-                    return 1;
-                }
-
-                // The MachineMgrView role comes next.
-                // MachineMgrView < other
-                else if ((x.RoleType & RoleType.MachineMgrView) == RoleType.MachineMgrView)
-                {
-                    return -1;
-                }
-                else if ((y.RoleType & RoleType.MachineMgrView) == RoleType.MachineMgrView)
-                {
-                    return 1;
-                }
-                else
-                {
-                    // Special roles that match none of the ranked flag pairs, for example
-                    // System without Admin, SystemEnv or SystemOperate, are ordered by name above.
-                    return x.Name.CompareTo(y.Name);
-                }
+                // The rank decides (see GetSpecialRank), and two roles of the same rank are ordered
+                // by name.
+                int xRank = GetSpecialRank(x.RoleType);
+                int yRank = GetSpecialRank(y.RoleType);
+                return xRank != yRank ? xRank.CompareTo(yRank) : x.Name.CompareTo(y.Name);
             }
             // If an X is Role of Special,
             // the X is young.
@@ -162,7 +78,10 @@ namespace ZenvoNor.UniversalConnector
         }
 
         /// <summary>
-        /// Rank of a special RoleType, in the order used by Compare.
+        /// Rank of a special RoleType, in the order used by Compare: the System administrator role
+        /// comes first, then SystemEnv, SystemOperate, the Monitor administrator, MonitorEdit and
+        /// MachineMgrView; special roles that match none of these, for example System without
+        /// Admin, SystemEnv or SystemOperate, come last.
         /// </summary>
         private int GetSpecialRank(RoleType type)
         {
