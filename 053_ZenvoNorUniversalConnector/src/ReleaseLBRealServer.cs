@@ -153,7 +153,7 @@ namespace ZenvoNor.UniversalConnector
         protected override string GetResult(Job job)
         {
             // In synchronous mode, each action frame is checked for an exception.
-            if (this.IsSync && job.GetActionFrame().Length > 0)
+            if (this.IsSync)
             {
                 foreach (var frame in job.GetActionFrame())
                 {

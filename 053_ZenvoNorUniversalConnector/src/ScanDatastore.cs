@@ -110,7 +110,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Every action frame is checked for an exception. In asynchronous mode the
             // job ID is returned without waiting for any errors.
-            if (IsSync && job.GetActionFrame().Length > 0)
+            if (IsSync)
             {
                 foreach (var frame in job.GetActionFrame())
                 {
