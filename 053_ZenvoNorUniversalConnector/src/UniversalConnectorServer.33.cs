@@ -86,7 +86,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     pSortIpAddressList.Sort(new IpAddressDefinitionCompare());
                 }
-                catch (ArgumentNullException)
+                catch (InvalidOperationException)
                 {
                 }
                 // Results are copied into the service collection type because that is what the
@@ -130,7 +130,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     pSortIpAddressList.Sort(new IpAddressDefinitionCompare());
                 }
-                catch (ArgumentNullException)
+                catch (InvalidOperationException)
                 {
                 }
                 IpAddressDefinitionCollection result = new IpAddressDefinitionCollection();
@@ -188,7 +188,7 @@ namespace ZenvoNor.UniversalConnector
                 {
                     pSortIpAddressList.Sort(new IpAddressDefinitionCompare());
                 }
-                catch (ArgumentNullException)
+                catch (InvalidOperationException)
                 {
                 }
                 IpAddressDefinitionCollection result = new IpAddressDefinitionCollection();
