@@ -173,7 +173,7 @@ namespace ZenvoNor.UniversalConnector {
 				{
 				}
 
-				CustomProfile requestProfile = null;
+				CustomProfile requestProfile = customProfile;
 				if (customProfile != null)
 				{
 					if (customProfile.OsCustomSetting == null)
