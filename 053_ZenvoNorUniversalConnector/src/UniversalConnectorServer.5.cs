@@ -508,11 +508,15 @@ namespace ZenvoNor.UniversalConnector
                                 }
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
                             // A failure for one identifier, including a missing machine, is
                             // recorded and the loop continues with the next identifier.
                             errorMachineIdentifierList.Add(machineId);
+                            Logger.DebugLogging(DLevel.WARN, string.Format(CultureInfo.CurrentCulture,
+                                "ResetExecuteStatus: Machine {0} was not reset: {1}", machineId, ex.Message));
+                            ManagementLog.InformationLog(activeData.ID, EventHistoryLevel.Warning,
+                                string.Format(CultureInfo.CurrentCulture, "ResetExecuteStatus: {0} ({1})", machineId, ex.Message));
                         }
                     }
                     transaction.Commit();
