@@ -439,7 +439,8 @@ namespace ZenvoNor.UniversalConnector
             // the same address, including this one.
             foreach (Model::IpAddressDefinition storeIpAddressDefinition in IPAddressDefinition.Enumerate())
             {
-                if (ipAddressDefinition.IpAddress.Equals(storeIpAddressDefinition.IpAddress))
+                if (ipAddressDefinition.IpAddress != null &&
+                    ipAddressDefinition.IpAddress.Equals(storeIpAddressDefinition.IpAddress))
                 {
                     serverDefinitionCollection.Add(ServerDefinition.Read(storeIpAddressDefinition.ServerDefinitionId));
                 }
