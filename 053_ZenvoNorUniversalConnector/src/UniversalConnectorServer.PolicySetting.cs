@@ -117,12 +117,9 @@ namespace ZenvoNor.UniversalConnector
                             if (!policySetting.Equals(newPolicySetting))
                             {
                                 DataAccessBase<PolicySetting, PolicySettingCollection>.Update(newPolicySetting);
-                                // The cache is cleared under the new name once for each changed
-                                // setting. When no setting changes, this path never clears the
-                                // cache under the new name.
-                                DataAccess.Policy.ClearPolicyCache(policy.Name);
                             }
                         }
+                        DataAccess.Policy.ClearPolicyCache(policy.Name);
                     }
                 }
 
@@ -452,12 +449,14 @@ namespace ZenvoNor.UniversalConnector
         /// <para>SecurityFault：認証エラーが発生した場合</para>
         /// <para>ExecuteFailedFault：運用管理ログが記録できなかった場合</para>
         /// </exception>
+        [RoleEffective]
         public void UpdatePolicyAction(PolicyActionOrder order)
         {
             TryInvokeAdministrators(() =>
             {
-                // Unlike its neighbours, this method has no role check and writes no management
-                // log entry.
+                RoleUtility.CheckApiExecutionAuthority("propertypolicysetting", new List<Guid>() { RoleUtility.TARGET_SYSTEM_ID }, ElementType.DISABLE, UserAccountType.RegisteredUsers, true);
+
+                // Unlike its neighbours, this method writes no management log entry.
                 PolicyDataAccess.UpdatePolicyActionOrder(order);
                 return true;
             });
