@@ -331,7 +331,7 @@ namespace ZenvoNor.UniversalConnector
                         Dao.ServerGroup groupDao = transaction.GetDao<Dao.ServerGroup>();
                         Dao.ServerDefinition definitionDao = transaction.GetDao<Dao.ServerDefinition>();
                         Model.ServerDefinition storedDefinition = definitionDao.Read(serverDefinition.Identifier);
-                        Model.ServerGroup ownerGroup = groupDao.Read(serverDefinition.OwnerGroupId);
+                        Model.ServerGroup ownerGroup = storedDefinition == null ? null : groupDao.Read(storedDefinition.OwnerGroupId);
                         if (storedDefinition == null || ownerGroup == null)
                         {
                             throw new ArgumentException(string.Format(CultureInfo.CurrentCulture,
@@ -443,7 +443,8 @@ namespace ZenvoNor.UniversalConnector
                         // This is checked again inside the reservation: a host still bound to a
                         // machine is refused with the same "running" message even if the earlier
                         // check passed.
-                        if (serverDefinition.MachineId != Guid.Empty)
+                        Model.ServerDefinition reservedDefinition = DataAccess.ServerDefinition.Read(serverDefinitionIdentifier);
+                        if (reservedDefinition != null && reservedDefinition.MachineId != Guid.Empty)
                         {
                             throw new ArgumentException(string.Format(CultureInfo.InvariantCulture,
                                 Resource.ExecuteExceptionIsHostRunning, serverDefinition.HostName));
