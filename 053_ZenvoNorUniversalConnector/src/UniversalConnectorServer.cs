@@ -273,6 +273,10 @@ namespace ZenvoNor.UniversalConnector
         private Model.ServerGroup GetTargetMachineGroup(Guid serverGroupIdentifier, Guid machineIdentifier, bool isRunning)
         {
             Model.ServerGroup serverGroup = DataAccess.ServerGroup.Read(serverGroupIdentifier);
+            if (serverGroup == null)
+            {
+                return null;
+            }
             // The machine read is not checked for null here. The caller must have confirmed that
             // the machine exists.
             Model.Machine machine = DataAccess.Machine.Read(machineIdentifier);
