@@ -218,7 +218,7 @@ namespace ZenvoNor.UniversalConnector
                         log2 = ", VMS Manager is " + machineVms.Name;
                     }
 
-                    if (machineVM != null && machineVM.Name != null)
+                    if (machineVM != null && !String.IsNullOrEmpty(machineVM.Name))
                     {
                         log5 = machineVM.Name;
                     }
