@@ -98,7 +98,10 @@ namespace ZenvoNor.UniversalConnector
 
 			try
 			{
-				userAccountInfo = userAccountInfoList[session];
+				lock (userAccountInfoList)
+				{
+					userAccountInfo = userAccountInfoList[session];
+				}
 			}
 			catch (Exception)
 			{
