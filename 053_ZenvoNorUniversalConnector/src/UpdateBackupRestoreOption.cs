@@ -139,8 +139,8 @@ namespace ZenvoNor.UniversalConnector
                     // 更新の際に例外が発生した場合、ログを記録し抜ける
                     Logger.DebugLogging(DLevel.ERROR, string.Format("Exceltion({0}) occurred.", ex.Message));
                     // Any failure, including a missing software that makes scenario null, is
-                    // logged and swallowed; the caller gets null just as on success.
-                    return null;
+                    // logged and passed on to the caller.
+                    throw;
                 }
             }
 
