@@ -312,12 +312,15 @@ namespace ZenvoNor.UniversalConnector
 
             foreach (var customProperty in this.customPropertyList)
             {
-                // An all-null entry drops the whole custom setting profile, but only when the
-                // software already has a machine profile. Otherwise a profile is created and the
-                // all-null entry itself is added.
-                if (customProperty.Name == null && customProperty.Value == null && software.MachineProfile != null)
+                // An all-null entry drops the whole custom setting profile when the software
+                // already has a machine profile, and ends the copy in either case.
+                if (customProperty.Name == null && customProperty.Value == null)
                 {
-                    software.MachineProfile.CustomSettingProfile = null;
+                    if (software.MachineProfile != null)
+                    {
+                        software.MachineProfile.CustomSettingProfile = null;
+                    }
+
                     break;
                 }
 
