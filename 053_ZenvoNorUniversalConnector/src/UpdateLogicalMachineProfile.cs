@@ -129,13 +129,6 @@ namespace ZenvoNor.UniversalConnector
             Model.MachineProfile updateProfile = (Model.MachineProfile)ParameterList[machineProfileParamKey];
             bool withCreate = (bool)ParameterList[withCreateParamKey];
 
-            // Without withCreate and without a profile identifier nothing is changed at all, so
-            // this call is a silent no-op rather than an edit of the unapplied profile.
-            if (!withCreate && updateProfile.Identifier == Guid.Empty)
-            {
-                return null;
-            }
-
             // 編集
             using (ConfigurationManagement.Transaction transaction = Cmdb.Default.GetTransaction())
             {
