@@ -160,6 +160,14 @@ namespace ZenvoNor.UniversalConnector
                 {
                     // Acquire Role.
                     Role currentRole = RoleUtility.GetRole(session, role.Identifier);
+                    // Built-in system roles cannot be edited, judged by the stored role type.
+                    if (RoleUtility.IsSystemRole(currentRole.RoleType))
+                    {
+                        throw new System.ArgumentException(string.Format(
+                            System.Globalization.CultureInfo.CurrentCulture,
+                            Resource.ExecuteExceptionCannotDelete,
+                            currentRole.Name));
+                    }
                     // To verify whether it is possible to change Role.
                     CheckUserType(session, currentRole, logOnUser);
 
