@@ -252,9 +252,8 @@ namespace ZenvoNor.UniversalConnector
 
                 // 現行値を取得する。
                 ServerGroup targetModel = serverGroupNew.GetDefaultModel(serverGroup);
-                // Returns early when the stored type already matches; a null targetModel passes
-                // this test and is then dereferenced.
-                if (targetModel != null && targetModel.Type == defaultModelType)
+                // Returns early when no default model is stored or the stored type already matches.
+                if (targetModel == null || targetModel.Type == defaultModelType)
                 {
                     // 運用種別は変更されていない。
                     return;
