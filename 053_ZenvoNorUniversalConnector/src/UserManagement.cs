@@ -81,7 +81,12 @@ namespace ZenvoNor.UniversalConnector
 
                 // 権限Ver1.01
                 // 親子ロールに対応するため、ユーザ権限を結合（マージ）する
-                return RoleUtility.MergeUserAuthority(userList[sessionId]);
+                UserAccount user;
+                lock (userList)
+                {
+                    user = userList[sessionId];
+                }
+                return RoleUtility.MergeUserAuthority(user);
             }
             catch (Exception e)
             {
@@ -104,13 +109,16 @@ namespace ZenvoNor.UniversalConnector
                 // session idを取得。
                 string sessionId = CurrentSessionId;
 
-                if (userList.ContainsKey(sessionId))
+                lock (userList)
                 {
-                    userList[sessionId] = user;
-                }
-                else
-                {
-                    userList.Add(sessionId, user);
+                    if (userList.ContainsKey(sessionId))
+                    {
+                        userList[sessionId] = user;
+                    }
+                    else
+                    {
+                        userList.Add(sessionId, user);
+                    }
                 }
             }
             catch (Exception e)
@@ -141,10 +149,13 @@ namespace ZenvoNor.UniversalConnector
                 return null;
             }
 
-            if (userList.ContainsKey(sessionId))
+            lock (userList)
             {
-                userName = userList[sessionId].Name;
-                userList.Remove(sessionId);
+                if (userList.ContainsKey(sessionId))
+                {
+                    userName = userList[sessionId].Name;
+                    userList.Remove(sessionId);
+                }
             }
 
             return userName;
@@ -163,9 +174,12 @@ namespace ZenvoNor.UniversalConnector
                 return;
             }
 
-            if (userList.ContainsKey(sessionId))
+            lock (userList)
             {
-                userList.Remove(sessionId);
+                if (userList.ContainsKey(sessionId))
+                {
+                    userList.Remove(sessionId);
+                }
             }
         }
 
@@ -412,7 +426,11 @@ namespace ZenvoNor.UniversalConnector
                 // session idを取得。
                 string sessionId = CurrentSessionId;
 
-                UserAccount user = userList[sessionId];
+                UserAccount user;
+                lock (userList)
+                {
+                    user = userList[sessionId];
+                }
 
                 return user.LoginIPAddress;
             }
