@@ -91,9 +91,9 @@ namespace ZenvoNor.Provider.VCNSProvider.Reader
                 mains =
                 from element in
                     (from element in xRoot.Elements(ns + "version").Elements(ns + "module")
-                     where GetAttribute(ns + NAME, element) == "VirtualWire"
+                     where GetAttribute(NAME, element) == "VirtualWire"
                      select element)
-                select GetAttribute(ns + "version", element);
+                select GetAttribute("version", element);
                 #endregion
 
                 // An absent VirtualWire module yields an empty string; more than one match makes
@@ -229,7 +229,7 @@ namespace ZenvoNor.Provider.VCNSProvider.Reader
                 settings = new List<OverlayVlanSetting>(
                 from element in
                 (from element in xRoot.Elements(ns + "sortedDataPage").Elements(ns + "datapart")
-                where GetAttribute(ns + "class", element) == "virtualWire"
+                where GetAttribute("class", element) == "virtualWire"
                 select element)
                 select new OverlayVlanSetting
                 {
