@@ -93,6 +93,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 String message = String.Format(Resource.VimApiExecutionError, ex.Message);
                 throw new OperationException(message, ex);
             }
+            if (array == null) return null;
             ManagedClass.Trace.AssertNotNull(array, "alarmsRef");
             return Alarm.CreateArray(Conn, array);
         }
