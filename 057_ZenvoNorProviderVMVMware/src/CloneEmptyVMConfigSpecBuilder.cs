@@ -314,6 +314,8 @@ namespace ZenvoNor.Provider.VM.VMware
 			{
 				backingInfoFlatVer2.thinProvisioned = true;
 				backingInfoFlatVer2.thinProvisionedSpecified = true;
+				backingInfoFlatVer2.eagerlyScrub = false;
+				backingInfoFlatVer2.eagerlyScrubSpecified = true;
 			}
 			if((backingInfoFlatVer2 != null) && object.Equals(diskType, VirtualDiskType.thick))
 			{
