@@ -96,9 +96,15 @@ namespace ZenvoNor.Provider.VM.VMware
 
         public void Clear()
         {
+            List<IConditionalActionUnit> pending;
             lock (list)
             {
+                pending = new List<IConditionalActionUnit>(list);
                 list.Clear();
+            }
+            foreach (IConditionalActionUnit action in pending)
+            {
+                action.RaiseCompleted();
             }
         }
         #endregion

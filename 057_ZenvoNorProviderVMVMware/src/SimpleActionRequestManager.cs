@@ -77,7 +77,12 @@ namespace ZenvoNor.Provider.VM.VMware
 
         public void Clear()
         {
-            queue.Clear();
+            // Dropped units are completed so their owners can finish, as the conditional manager does.
+            IActionUnit action;
+            while ((action = queue.Dequeue()) != null)
+            {
+                action.RaiseCompleted();
+            }
         }
         #endregion
 
