@@ -614,7 +614,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 }
             }
             //所属するホストシステムが異なる場合はvmsの登録が完了しているものとして扱う。
-            if (String.Compare(host.Name, machine.Name, true) != 0)
+            if (machine != null && String.Compare(host.Name, machine.Name, true) != 0)
             {
                 {
                     Manager fdvsManager = null;
