@@ -393,7 +393,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 ObjectContent[] networkOcs = RetrieveDistributedVirtualSwitch(
                     new string[] { ManagedEntity.PROP_Name });
                 DvSwitchObjects = DistributedVirtualSwitchBase.GetInstances(
-                    pack, Conn, (from o in networkOcs select o.obj).ToArray<ManagedObjectReference>());
+                    pack, Conn, (from o in (networkOcs ?? new ObjectContent[0]) select o.obj).ToArray<ManagedObjectReference>());
 
                 ManagedObjectPack npack = new ManagedObjectPack(Conn);
                 // Switches are refreshed together in one batch before each is scanned
