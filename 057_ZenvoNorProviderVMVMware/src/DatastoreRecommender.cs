@@ -26,7 +26,7 @@ namespace ZenvoNor.Provider.VM.VMware
             // CMDB shared-partition list, and the rest use vCenter's shared-storage flag.
             if (RegistryUtility.TryGetDword("u2Compatible", 0) == 0)
                 this.spec = new SelectMultipathInfoDataStoreSpec(destination);
-            else if (machine != null && target.Conn.IsHostAgentType)
+            else if (machine != null && target != null && target.Conn.IsHostAgentType)
                 this.spec = new SelectEsxiManagedDataStoreSpec(machine, destination);
             else
                 this.spec = new SelectVcManagedDataStoreSpec(destination);
