@@ -249,7 +249,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 
 			// reconfigure
-			if (autostartInfo.IsNotNull()) {
+			if (autostartInfo.IsNotNull() && toHostAutoStartManager.IsNotNull()) {
 				lock (lockAutoStartManager) {
 					SetAutoStartPowerInfo(toHostAutoStartManager, autostartInfo, vm);
 				}
