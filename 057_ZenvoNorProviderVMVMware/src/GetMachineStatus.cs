@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 
 using VimApi;
@@ -50,9 +51,9 @@ namespace ZenvoNor.Provider.VM.VMware
 
             // the oversubscription value used to determine allocatablememory
             string memoryOverCommitRatioString = (string)VMwareOperation.registry.GetRegistryValue(RegMemoryOverCommitRatio, "1.0");
-            // The registry string is parsed with the current culture's number format. Any value
+            // The registry string is parsed with the invariant culture's number format. Any value
             // that does not parse falls back to a ratio of 1.
-            if (!double.TryParse(memoryOverCommitRatioString, out memoryOverCommitRatio))
+            if (!double.TryParse(memoryOverCommitRatioString, NumberStyles.Float, CultureInfo.InvariantCulture, out memoryOverCommitRatio))
             {
                 memoryOverCommitRatio = 1;
             }
