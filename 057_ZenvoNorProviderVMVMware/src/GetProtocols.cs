@@ -37,7 +37,7 @@ namespace ZenvoNor.Provider.VM.VMware
 				int version = 0;
 				// The version is the product name suffix after the prefix; "VMware Virtual Machine
 				// 8" gives 8, while a non-numeric suffix gives no protocol.
-				if (int.TryParse(Machine.ProductName.Replace("VMware Virtual Machine ", ""), out version) && version > 7) {
+				if (int.TryParse(Machine.ProductName.Replace("VMware Virtual Machine ", ""), out version) && version >= 7) {
 					builder.Add(new Protocol(AccountProtocolType.GuestOperation));
 				}
 			}
