@@ -247,6 +247,7 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             if (pGroupNames.Count <= 0 || !pGroupNames.Contains(prefix))
             {
+                pGroupNames.Add(prefix);
                 return prefix;
             }
 
