@@ -1001,6 +1001,9 @@ namespace ZenvoNor.Provider.VM.VMware
             // Each VM is refreshed separately with only the four properties needed to test power
             // state.
             ManagedObjectReference[] morList = this.RefreshVM();
+            if (morList == null) {
+                return vmList.ToArray();
+            }
             foreach (ManagedObjectReference mor in morList) {
                 VirtualMachine vm = new VirtualMachine(this.Conn, mor);
                 vm.Refresh(filterProperty);
