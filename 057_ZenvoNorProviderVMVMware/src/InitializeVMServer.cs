@@ -648,6 +648,9 @@ namespace ZenvoNor.Provider.VM.VMware
 					continue;
 				}
 
+				if (svsi == null)
+					continue;
+
 				foreach (var def in vmkdef.VmkDefinitions)
 				{
 					NetworkProfile profile = new NetworkProfile();
@@ -762,7 +765,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 		private bool IsVaildIPAddress(IPAddress ipaddress)
 		{
-			return ipaddress != null && ipaddress != IPAddress.Any && ipaddress != IPAddress.None;
+			return ipaddress != null && !ipaddress.Equals(IPAddress.Any) && !ipaddress.Equals(IPAddress.None);
 		}
 
 		private StandardVirtualSwitchInfo ConfigureSwitch(int index, bool canSwitchReuse)
