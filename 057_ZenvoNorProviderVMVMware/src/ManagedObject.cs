@@ -109,7 +109,7 @@ namespace ZenvoNor.Provider.VM.VMware {
 
 		internal void RefreshTouched()
 		{
-			Refresh(GetCurrentPropertyNames());
+			Refresh(Array.FindAll(GetCurrentPropertyNames(), delegate(string n) { return n != "*StructureObject"; }));
 		}
 
 		internal void RefreshAll()
