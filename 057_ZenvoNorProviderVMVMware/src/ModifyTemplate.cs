@@ -40,14 +40,18 @@ namespace ZenvoNor.Provider.VM.VMware {
 			}
 
 			template.MarkAsVirtualMachine();
-			ProgressLimit = 80;   // ->80% +10%
+			try
+			{
+				ProgressLimit = 80;   // ->80% +10%
 
-			var task = template.Rename(customized.ManagedName);
-			WaitFor(task);
-
-			// Runs only when the rename succeeded; a failure before this line can leave the object
-			// marked as a virtual machine.
-			template.MarkAsTemplate();
+				var task = template.Rename(customized.ManagedName);
+				WaitFor(task);
+			}
+			finally
+			{
+				// Runs whether or not the rename succeeded, so the object is marked back as a template.
+				template.MarkAsTemplate();
+			}
 
 			base.ProgressPercentage = 90;   // ->90% +10%
 
