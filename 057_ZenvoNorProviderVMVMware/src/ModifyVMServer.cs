@@ -45,7 +45,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
             Machine ms = DbUtil.FindById<Machine, ConfigurationManagement.Dao.Machine>(targetMachine.Identifier);
 
-            string targetUrl = VMwareOperation.BuildUrl(ope).ToString();
+            string targetUrl = VMwareOperation.BuildUrl(targetManager).ToString();
             string targetID = targetManager.UserId;
             string targetPassword = Encoding.Decode(targetManager.Password);
 
