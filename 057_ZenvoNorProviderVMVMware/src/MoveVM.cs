@@ -426,7 +426,7 @@ namespace ZenvoNor.Provider.VM.VMware {
 			// powered-off machines.
 			if (target.Conn.ValidateManagerVersion50Under(target.Conn.ServiceContent.about)
 				&& !OnlySystemDisk //Vspehere-55まで
-				&& !isNeedVmotion && !srcHostSystem.MorEquals(dstHostSystem.Self))
+				&& !isNeedVmotion && srcHostSystem.MorEquals(dstHostSystem.Self))
 			{
 				CheckRdm(target);
 			}
