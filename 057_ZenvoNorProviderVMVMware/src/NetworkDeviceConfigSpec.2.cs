@@ -587,6 +587,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 ? new List<HostVirtualSwitchConfig>(netConfig.vswitch) : new List<HostVirtualSwitchConfig>();
 
             string vSwitchName = null;
+            HostVirtualSwitchConfig addConf = null;
             if (this.svSwInfo == null)
             {
                 // virtualSwitch新規作成
@@ -609,12 +610,12 @@ namespace ZenvoNor.Provider.VM.VMware
                     return null;
                 }
 
-                // On hosts where this version check holds, the switch is created immediately with
-                // its own call and all edits are applied one by one. Otherwise the new switch
+                // On hosts where this version check holds, all edits are applied one by one and
+                // the switch is then created with its own call. Otherwise the new switch
                 // travels inside the batched network config.
                 if (this.host.Conn.ValidateManagerVersion40Under(this.host.Product))
                 {
-                    this.hostNetSystem.AddVirtualSwitch(conf.name, conf.spec);
+                    addConf = conf;
                 }
                 else
                 {
@@ -638,6 +639,10 @@ namespace ZenvoNor.Provider.VM.VMware
                 foreach (HostVirtualSwitchConfig conf in list)
                 {
                     this.hostNetSystem.UpdateVirtualSwitch(conf.name, conf.spec);
+                }
+                if (addConf != null)
+                {
+                    this.hostNetSystem.AddVirtualSwitch(addConf.name, addConf.spec);
                 }
             }
             else
