@@ -88,7 +88,7 @@ namespace ZenvoNor.Provider.VM.VMware
             {
                 //VCenterApplianceの場合、VCenterが再起動していると接続できないので一度接続をつなぎなおす
                 WaitForConnectedVCenterServer();
-                connection = GetConnection(Manager);
+                connection = GetConnection(managerOfVm);
                 vm = FindVirtualMachine(connection, Machine);
                 WaitFor(vm, GuestState.running);
             }
