@@ -616,13 +616,22 @@ namespace ZenvoNor.Provider.VM.VMware
         /// <returns>ESX情報</returns>
         private SelectManagerSpec FindSelectManagerSpecByHostMachine(string uuid)
         {
+            // A null or malformed affinity matches no host, so the caller falls back to the
+            // first-come choice.
+            Guid affinityGuid;
+            try
+            {
+                affinityGuid = new Guid(uuid);
+            }
+            catch (Exception te)
+            {
+                VMwareLogger.Trace1.Log(te.Message);
+                return null;
+            }
             foreach (SelectManagerSpec SelectManagerSpec in TotalSpecList)
             {
                 string hostUuid = SelectManagerSpec.HostSpec.Machine.Uuid.ToString();
-                // new Guid throws FormatException on a null or malformed affinity. This happens
-                // when all tied specs lack the location key, and the exception escapes
-                // GetPrimarySelectManagerSpec.
-                if (Utility.EqualsUuid(new Guid(uuid), new Guid(hostUuid)))
+                if (Utility.EqualsUuid(affinityGuid, new Guid(hostUuid)))
                 {
                     return SelectManagerSpec;
                 }
