@@ -83,7 +83,7 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
             string srcESXUri = VMwareOperation.BuildUrl(srcESX).ToString();
 
             // フェイルオーバー元が切断状態であることを確認する
-            if (srcESX.ConnectionStatus != ConnectionStatus.available && this.VMServerManager.Identifier != srcESX.Identifier)
+            if (srcESX.ConnectionStatus == ConnectionStatus.available && this.VMServerManager.Identifier != srcESX.Identifier)
             {
                 string errorMessage = string.Format(Resource.VMServerNotDisconnected, srcESXUri);
                 VMwareOperation.Trace.Log(errorMessage);
