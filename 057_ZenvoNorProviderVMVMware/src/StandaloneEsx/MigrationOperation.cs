@@ -307,9 +307,20 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
                 fromConn.HealthCheck();
                 toConn.HealthCheck();
                 var sourceVm = FindVirtualMachine(fromConn, VM);
-                var rollbackVm = FindVirtualMachine(toConn, VM);
+                VirtualMachine rollbackVm = null;
+                try
+                {
+                    rollbackVm = FindVirtualMachine(toConn, VM);
+                }
+                catch (OperationException)
+                {
+                    // The VM was never registered on the destination; nothing to remove there.
+                }
 
-                rollbackVm.Unregister();
+                if (rollbackVm != null)
+                {
+                    rollbackVm.Unregister();
+                }
 
                 CleanUpPowerControll(sourceVm);
             }
