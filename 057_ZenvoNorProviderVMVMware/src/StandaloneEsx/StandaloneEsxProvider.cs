@@ -461,9 +461,9 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
 			if (vmserverManager == null)
 				return null;
 
-			// Failover is returned only when the current host connection reports BadUserName; any
-			// other connection status gives null.
-			if (vmserverManager.ConnectionStatus != ConnectionStatus.BadUserName)
+			// Failover is not returned when the current host connection reports BadUserName; any
+			// other connection status gives a failover.
+			if (vmserverManager.ConnectionStatus == ConnectionStatus.BadUserName)
 				return null;
 
 			return new FailoverVM(manager, vm, vmServerManager, vmServerMachine);
