@@ -597,9 +597,9 @@ namespace ZenvoNor.Provider.VM.VMware
 			disk.key = GetTemploryKey();
 			disk.controllerKey = controllerId;
 			disk.controllerKeySpecified = true;
-			// Throws KeyNotFoundException for any key not made by AddScsiController, including IDE
-			// controller keys.
-			disk.unitNumber = GetUnitNumber(controllerId);
+			// IDE disks take the first free port on their controller; other keys must come from
+			// AddScsiController.
+			disk.unitNumber = IsIdeController(controllerId) ? GetFreeIdeUnitNumber(controllerId) : GetUnitNumber(controllerId);
 			disk.unitNumberSpecified = true;
 			disk.backing = diskFileBacking;
 			disk.connectable = null;
@@ -783,6 +783,25 @@ namespace ZenvoNor.Provider.VM.VMware
 			// Post-increment: the first disk on a controller gets unit 0, the next 1. Nothing
 			// skips unit 7 or stops at the controller limit.
 			return unitNumbers[controllerNumber]++;
+		}
+
+		/// <summary>
+		/// Get free unit number on an IDE controller
+		/// </summary>
+		/// <param name="controllerKey">IDE controller key</param>
+		/// <returns>Unit number</returns>
+		private int GetFreeIdeUnitNumber(int controllerKey)
+		{
+			bool primary = (primaryIde.key == controllerKey);
+			if (!IdeDevice[(int)(primary ? IDEPort.PRIMARY_MASTER : IDEPort.SECONDARY_MASTER)])
+			{
+				return 0;
+			}
+			if (!IdeDevice[(int)(primary ? IDEPort.PRIMARY_SLAVE : IDEPort.SECONDARY_SLAVE)])
+			{
+				return 1;
+			}
+			throw new OperationInternalException("IDE controller is full");
 		}
 
 		/// <summary>
