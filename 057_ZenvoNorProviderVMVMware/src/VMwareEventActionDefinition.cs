@@ -1338,7 +1338,7 @@ namespace ZenvoNor.Provider.VM.VMware
                         break;
                     }
                     System.Threading.Thread.Sleep(3 * 1000);
-                    vm.Refresh(VirtualMachine.PROP_PowerState, VirtualMachine.PROP_GuestState);
+                    vm.Refresh(VirtualMachine.PROP_PowerState, VirtualMachine.PROP_GuestState, VirtualMachine.PROP_ToolsStatus);
                 }
 
                 if (os != oStatus) {
