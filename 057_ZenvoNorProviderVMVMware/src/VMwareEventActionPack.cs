@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 
 
 namespace ZenvoNor.Provider.VM.VMware
@@ -216,12 +217,25 @@ namespace ZenvoNor.Provider.VM.VMware
         /// </summary>
         public void SyncExecute()
         {
-            // Runs every action in turn on the calling thread and ignores Next, so delays and
-            // retry intervals are not waited for.
+            // Runs every action in turn on the calling thread. Delays are not waited for; a retry
+            // waits out its interval and stops once the pack is no longer enabled.
             while(Count != 0)
             {
+                int before = Count;
                 ExecuteAction();
                 ReadyNextAction();
+                if(Count == before)
+                {
+                    if(Enable == false)
+                    {
+                        break;
+                    }
+                    TimeSpan wait = Next - DateTime.UtcNow;
+                    if(wait > TimeSpan.Zero)
+                    {
+                        Thread.Sleep(wait);
+                    }
+                }
             }
         }
 
