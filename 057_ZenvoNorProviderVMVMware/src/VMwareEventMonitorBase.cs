@@ -54,7 +54,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			{
 				if(this.url != null)
 					return this.url;
-				// Built once from the manager model and cached; ReloadManagerModel does not reset
+				// Built from the manager model and cached; ReloadManagerModel resets
 				// it.
 				this.url = VMwareOperation.BuildUrl( this.Manager );
 				return this.url;
@@ -324,8 +324,9 @@ namespace ZenvoNor.Provider.VM.VMware
 		
 		protected void ReloadManagerModel()
 		{
-			// Replaces the manager model by its identifier; the cached Url is kept as first built.
+			// Replaces the manager model by its identifier; the cached Url is rebuilt on next use.
 			this.manager = DbUtil.ReadManager(this.Manager.Identifier);
+			this.url = null;
 		}
 		
 		/// <summary>
