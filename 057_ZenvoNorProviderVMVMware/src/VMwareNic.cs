@@ -142,12 +142,11 @@ namespace ZenvoNor.Provider.VM.VMware
                 Logger.Information.Trace1("{0} can not found ({1})", info.port.portKey, info.port.switchUuid);
                 return null;
             }
-            // The port key is matched across all switches and the first match wins; the switch
-            // UUID is used only in the log message.
+            // The port is matched by both the switch UUID and the port key across all switches.
             DistributedVirtualPort result
                 = dvSwitches
                 .SelectMany(d => d.DvPortObjects)
-                .FirstOrDefault(p => p.key == info.port.portKey);
+                .FirstOrDefault(p => p.dvsUuid == info.port.switchUuid && p.key == info.port.portKey);
             if (result.IsNull())
             {
                 Logger.Information.Trace1("{0} can not found ({1})", info.port.portKey, info.port.switchUuid);
