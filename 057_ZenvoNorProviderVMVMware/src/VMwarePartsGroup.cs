@@ -37,8 +37,8 @@ namespace ZenvoNor.Provider.VM.VMware
 			Model.CpuSockets = host.Hardware.cpuInfo.numCpuPackages;
 			Model.CpuCores = host.Hardware.cpuInfo.numCpuCores;
 			Model.CpuThreads = host.Hardware.cpuInfo.numCpuThreads;
-			// Logical CPUs take the core count, not the thread count.
-			Model.LogicalCpus = host.Hardware.cpuInfo.numCpuCores;
+			// Logical CPUs take the thread count.
+			Model.LogicalCpus = host.Hardware.cpuInfo.numCpuThreads;
 			Model.HardwareStatus = HardwareStatus.Other;
 			Model.PowerStatus = PowerStatus.Unknown;
 			Model.ManagedStatus = ManagedStatus.Unmanaged;
