@@ -774,7 +774,7 @@ namespace ZenvoNor.Provider.VM.VMware
 			// Returns the growth in bytes: newSize is taken as GB and capacityInKB as KB. Example:
 			// newSize 20 and capacity 10485760 KB give 21474836480 - 10737418240 = 10737418240
 			// bytes. The 1024L factors force long arithmetic so large sizes do not overflow int.
-			long diff = newSize * 1024L * 1024L - vDisk.capacityInKB * 1024L;
+			long diff = newSize * 1024L * 1024L * 1024L - vDisk.capacityInKB * 1024L;
 			// An unchanged size returns before the delta-disk and controller checks, so an edit
 			// that leaves the size alone is never rejected by them.
 			if (diff == 0)
