@@ -47,12 +47,17 @@ namespace ZenvoNor.Provider.VM.VMware
             }
             else
             {
-                // Any other backing is treated as a standard network backing and only the device
-                // name is copied.
+                // For a standard network backing only the device name is copied; any other backing
+                // is passed on as it is.
                 VirtualEthernetCardNetworkBackingInfo networkBacking = srcNic.backing as VirtualEthernetCardNetworkBackingInfo;
                 VirtualEthernetCardNetworkBackingInfo copy = new VirtualEthernetCardNetworkBackingInfo();
-                copy.deviceName = networkBacking.deviceName;
-                backing = copy;
+                if (networkBacking == null)
+                    backing = srcNic.backing;
+                else
+                {
+                    copy.deviceName = networkBacking.deviceName;
+                    backing = copy;
+                }
             }
             dstNic.backing = backing;
             // The destination always gets a new connect info object; the flags are copied only
