@@ -936,10 +936,11 @@ namespace ZenvoNor.Provider.VM.VMware
                 PROP_ExtraConfig, 
                 PROP_Snapshot, 
                 PROP_Device, 
-                PROP_ConnectionState 
+                PROP_ConnectionState, 
+                PROP_Template 
             };
-            // Only Template is read by the filter, and it is not in this property list. Any VM
-            // whose template property is unset counts as a non-template.
+            // Only Template is read by the filter. Any VM whose template property is unset
+            // counts as a non-template.
             VirtualMachine[] vms = CreateArray(conn, RetrieveAll(conn, properties));
             return Array.FindAll(vms, IsNotTemplate);
         }
