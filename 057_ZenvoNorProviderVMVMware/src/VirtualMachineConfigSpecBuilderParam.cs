@@ -95,7 +95,7 @@ namespace ZenvoNor.Provider.VM.VMware
 				// Rethrowing with "throw e" resets the stack trace to this method.
 				throw e;
 			}
-			ErrorProcess(e.Message);
+			ErrorProcess("{0}", e.Message);
 		}
 
 		internal void PrepareObject()
