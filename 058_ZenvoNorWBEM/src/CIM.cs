@@ -711,7 +711,7 @@ public class PROPERTY : ICimProperty, ICimItem
 				{
 					if (q.TYPE == QUALIFIERTYPE.boolean)
 					{
-						if (q.Item.ToString() == "true")
+						if (q.Item != null && string.Equals(q.Item.ToString(), "true", System.StringComparison.OrdinalIgnoreCase))
 						{
 							return true;
 						}
@@ -907,7 +907,7 @@ public class PROPERTYARRAY : ICimProperty, ICimItem
 				{
 					if (q.TYPE == QUALIFIERTYPE.boolean)
 					{
-						if (q.Item.ToString() == "true")
+						if (q.Item != null && string.Equals(q.Item.ToString(), "true", System.StringComparison.OrdinalIgnoreCase))
 						{
 							return true;
 						}
