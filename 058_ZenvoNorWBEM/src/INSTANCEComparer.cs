@@ -71,10 +71,13 @@ namespace ZenvoNor.WBEM
         /// </returns>
         public override int GetHashCode(INSTANCE i)
         {
-            // The hash is case-sensitive while Equals uses CurrentCultureIgnoreCase, so names that
-            // differ only in case can land in different hash buckets. This also throws when i or
-            // its _InstanceName is null.
-            return i._InstanceName.ToString().GetHashCode();
+            // The hash uses CurrentCultureIgnoreCase to match Equals; a null instance or a null
+            // _InstanceName hashes to 0.
+            if (i == null || i._InstanceName == null)
+            {
+                return 0;
+            }
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(i._InstanceName.ToString());
         }
     }
 }
