@@ -73,8 +73,8 @@ namespace ZenvoNor.WebConnector.Base
         }
 
         /// <summary>
-        /// Plain Dictionary with no lock; concurrent requests may read and write it at the same
-        /// time.
+        /// Plain Dictionary; every read and write is done while holding a lock on the dictionary
+        /// itself.
         /// </summary>
         private static Dictionary<CacheKey, ConstructorInfo> WebOperationCache = new Dictionary<CacheKey, ConstructorInfo>();
         private static ILogger logger = LogManager.Default.Get();
@@ -109,14 +109,15 @@ namespace ZenvoNor.WebConnector.Base
             var key = new CacheKey() { ApiVersion = ver, Type = typeof(T), ArgTypes = argTypes };
             // A miss resolves and stores the constructor; a later hit skips the assembly scan and
             // attribute checks.
-            var constructor = WebOperationCache.SafeGetValue(key);
+            ConstructorInfo constructor;
+            lock (WebOperationCache) constructor = WebOperationCache.SafeGetValue(key);
             if (constructor == null)
             {
                 var type = GetImpl(typeof(T), ver);
 
                 constructor = GetConstructor(type, argTypes);
 
-                WebOperationCache[key] = constructor;
+                lock (WebOperationCache) WebOperationCache[key] = constructor;
 
                 logger.Debug("WebOperation.Create: {0} => {1}", key, type);
             }
