@@ -50,10 +50,10 @@ namespace ZenvoNor.WebConnector.Models.Validator {
                 var diskType = diskProfile.DiskType.ToEnum<WebDiskType>("Disks.DiskType");
                 var slot = diskProfile.DeviceSlot;
 
-                // A blank slot means a new disk, so only Add or Delete may omit a slot. A given
+                // A blank slot means a new disk, so only Add may omit a slot. A given
                 // slot names an existing disk, so Add with a slot is rejected.
                 if (slot.IsBlank()) {
-                    if (profileRequest != WebDiskProfileRequest.Add && profileRequest != WebDiskProfileRequest.Delete) {
+                    if (profileRequest != WebDiskProfileRequest.Add) {
                         throw new HttpInvalidDiskProfileException(slot, profileRequest);
                     }
                 } else {
