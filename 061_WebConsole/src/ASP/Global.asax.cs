@@ -67,6 +67,10 @@ namespace ASP
                 Server.ClearError();
                 ExitTaltanorExceptionByJson();
             }
+            catch (ThreadAbortException)
+            {
+                throw;
+            }
             catch
             {
                 // Reached when pushing or writing the JSON reply throws; the client then sees a
