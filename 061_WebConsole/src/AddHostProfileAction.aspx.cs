@@ -624,6 +624,7 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
                 // Switching to a workgroup blanks the domain account and password.
                 profile.OsCustomDefinition.DomainAccount = string.Empty;
                 profile.OsCustomDefinition.DomainPassword = string.Empty;
+                updatePasswords.Add("DomainPassword", true);
             }
             else
             {
