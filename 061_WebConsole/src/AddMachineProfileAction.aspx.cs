@@ -131,7 +131,7 @@ public partial class Resource_Profile_Action_AddMachineProfileAction : TALTANORP
         Guid groupId = Guid.Empty;
         // A group is resolved only for Dedicated resource pools. Every other pool type keeps
         // Guid.Empty.
-        if (profile.ComputerSystemProfile.ResourcePoolType.Equals(ResourcePoolType.Dedicated))
+        if (profile != null && profile.ComputerSystemProfile != null && profile.ComputerSystemProfile.ResourcePoolType.Equals(ResourcePoolType.Dedicated))
         {
             ServerGroup[] groups = MachineProfileUtility.GetAvailableGroup();
             ServerGroup group = MachineProfileUtility.GetServerGroupByTenantId(profile.ComputerSystemProfile.TenantId, groups);
@@ -154,7 +154,7 @@ public partial class Resource_Profile_Action_AddMachineProfileAction : TALTANORP
         }
         serializerData.Add("machineProfileInfo", machineProfileInformation);
         string selectedGroup = "";
-        if (profile.ComputerSystemProfile != null)
+        if (profile != null && profile.ComputerSystemProfile != null)
         {
             selectedGroup = profile.ComputerSystemProfile.TenantId;
             serializerData.Add("resourcemanagedid", profile.ComputerSystemProfile.TenantId);
