@@ -58,7 +58,8 @@ public partial class Operating_Action_AddPoolMachineAction : TALTANORPage
             // so the first 32 characters give the id. The first entry is the first non-container
             // group after the name sort, or the "not assigning" entry if there is none. The combo
             // box is built a second time here only to read that id.
-            Guid containId = TALTANORUtility.StringToGuid(CreateModelSelectCombBox(modelList).menuitems[0].action.Substring(0, 32));
+            string firstAction = CreateModelSelectCombBox(modelList).menuitems[0].action;
+            Guid containId = firstAction.Length >= 32 ? TALTANORUtility.StringToGuid(firstAction.Substring(0, 32)) : Guid.Empty;
             action_data.Add("machinelisttable", InitMachineListTable(containId));
             //if container only one ,no arrow to display menu
             if (modelList!=null&&modelList.Count==1)
