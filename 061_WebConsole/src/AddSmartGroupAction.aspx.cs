@@ -45,8 +45,8 @@ public partial class Physical_Action_AddSmartGroupAction : TALTANORPage, System.
             case "restart":
             case "suspend":
             case "poweroff":
-            // "collectResource" is handled inside DoAction but is not listed here, so that request
-            // only writes an empty object.
+            // "collectResource" is handled inside DoAction like the other machine actions.
+            case "collectResource":
             case "jobreset":                
             case "errorreset":
             case "maintenance":
