@@ -131,13 +131,13 @@ public partial class Operating_Action_AddVMSGroupAction : TALTANORPage
             string[] checkedIdArray = RestrictionGroupUtility.checkedItemArray(notUpdateChildrenItem);
 
          
-                // A checked list of one entry or fewer leaves the reply without a "tree" key,
-                // since the plain tree is built only in the else branch.
+                // A checked list of one entry or fewer gets the plain tree without pre-checked items.
                 if (checkedIdArray.Length > 1)
                 {
                     UpdateServerGroupTree(serializerData, serverGroupIdStr, checkedIdArray, modelId);
                     return;
                 }
+                UpdateServerGroupTree(serializerData, serverGroupIdStr, null, modelId);
         }
         else
         {
