@@ -67,7 +67,7 @@ public partial class Resource_Network_Action_AddressPoolDetailAction : TALTANORP
         // shown as "unnamed".
         string displayName = null;
 
-        if (ipAddressDetail.IpAddressPool != null)
+        if (ipAddressDetail != null && ipAddressDetail.IpAddressPool != null)
         {
             if (string.IsNullOrEmpty(ipAddressDetail.IpAddressPool.Name))
                 displayName = "unnamed";
@@ -254,7 +254,7 @@ public partial class Resource_Network_Action_AddressPoolDetailAction : TALTANORP
 
             // Only IPv4 pools show a subnet mask. Any other IpVersion shows the prefix length
             // instead.
-            if (ZenvoNor.IpVersionType.IPv4.Equals(addressPool.IpVersion))
+            if (addressPool == null || ZenvoNor.IpVersionType.IPv4.Equals(addressPool.IpVersion))
             {
                 //Subnet mask
                 cell = TALTANORTableCell.CreateTextCell(Messages.Text_SubnetMask);
@@ -293,7 +293,7 @@ public partial class Resource_Network_Action_AddressPoolDetailAction : TALTANORP
             rowList.Add(TALTANORUtility.CreateTALTANORTableRow(cellList));
 
             // Public start and end addresses are shown only for IPv4 pools.
-            if (ZenvoNor.IpVersionType.IPv4.Equals(addressPool.IpVersion))
+            if (addressPool == null || ZenvoNor.IpVersionType.IPv4.Equals(addressPool.IpVersion))
             {
                 //Public Start address
                 cell = TALTANORTableCell.CreateTextCell(((string)page.GetLocalResourceObject("Text_PublicStartAddress")));
