@@ -287,7 +287,8 @@ public partial class Operating_Action_AllocateResourceAction : TALTANORPage
         {
             // add partitions of each vm host, without duplicates
             List<Guid> addedIds = new List<Guid>();
-            // serverList is iterated without a null check here, unlike InitVMServerList.
+            // serverList is iterated only when it is not null, as in InitVMServerList.
+            if (serverList != null)
             foreach (Machine machine in serverList)
             {
                 DiskPartitionCollection machinePartitions = theManager.EnumerateDataStoreByMachineId(machine.Identifier);
