@@ -111,7 +111,7 @@ public partial class Operating_Action_AssignResourceAction : TALTANORPage
 
             //读取全部的服务器群
             ServerGroupCollection allGroup = groupManager.EnumerateSubGroup(this.groupId);
-            allGroup.Sort(new Comparison<ServerGroup>(TALTANORComparison.ServerGroupByName));
+            if (allGroup != null) allGroup.Sort(new Comparison<ServerGroup>(TALTANORComparison.ServerGroupByName));
                         
             TALTANORTableView machineInformationTable = new TALTANORTableView();
             Guid modelId = Guid.Empty;
@@ -561,7 +561,7 @@ public partial class Operating_Action_AssignResourceAction : TALTANORPage
             serializerData.Add("hidemodelcomboboxforimport", true);
         }
 
-        ServerGroup[] groupList = groups.ToArray();
+        ServerGroup[] groupList = groups != null ? groups.ToArray() : new ServerGroup[0];
         TALTANORUtility.Sort(groupList, "Name", false);
 
         TALTANORMenu taltanorMenu = new TALTANORMenu();
