@@ -56,6 +56,12 @@ public partial class Common_MainPage_Action_BodyAction : TALTANORPage
         // Capture the old model and selection before Init, because Init replaces the "TreeModel"
         // entry.
         TALTANORTree treeOld = (TALTANORTree)defaultTreeView["TreeModel"];
+        if (treeOld == null)
+        {
+            defaultTreeView.Init();
+            ReturnTree(defaultTreeView);
+            return;
+        }
         String selectTreenodeIdOld = Session["selectedTreeNodeId"] as String;
 
         defaultTreeView.Init();
@@ -92,6 +98,10 @@ public partial class Common_MainPage_Action_BodyAction : TALTANORPage
         if (!String.IsNullOrEmpty(selectedNodeId))
         {
             TALTANORTreeNode selectedNode = oldTree.GetTreeNodeById(selectedNodeId);
+            if (selectedNode == null)
+            {
+                return;
+            }
 
             //获取当前选中node的所有父node
             List<String> parentsList = new List<String>();
