@@ -42,9 +42,9 @@ public partial class Operation_Action_CategoryDetailAction : TALTANORPage
 
 
                 ht.Add("TabPageId", tabPageId);
-                // Adds the key only when the value is null or empty, so the client receives at
-                // most an empty value here.
-                if (string.IsNullOrEmpty(Request["showResourcePool"]))
+                // Adds the key only when a non-empty value was supplied, so the client receives
+                // that value here.
+                if (!string.IsNullOrEmpty(Request["showResourcePool"]))
                 {
                     ht.Add("showResourcePool", Request["showResourcePool"]);
                 }
