@@ -243,7 +243,7 @@ public partial class Control_Action_ManagerListAction : TALTANORPage
                         {
                             // A storage manager URL becomes a link that opens in a new window; the
                             // break skips the text type set below so the link cell is kept.
-                            cell = TALTANORTableCell.CreateLinkCell(manager.Url.OriginalString, "javascript:var managerUrl = window.open('" + manager.Url.OriginalString + "')");
+                            cell = TALTANORTableCell.CreateLinkCell(manager.Url.OriginalString, "javascript:var managerUrl = window.open('" + HttpUtility.JavaScriptStringEncode(manager.Url.OriginalString) + "')");
                             cell.SetSortValue(cell.text);
                             break;
                         }
