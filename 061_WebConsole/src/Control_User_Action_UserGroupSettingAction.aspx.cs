@@ -193,8 +193,12 @@ public partial class Control_User_Action_UserGroupSettingAction : TALTANORPage, 
         {
             userGroup = new UserGroup();
         }
-        // Only the description is taken from the request; the name of an existing group is kept as
-        // queried.
+        // The name and description are taken from the request; when no name is sent, the name of
+        // an existing group is kept as queried.
+        if (Request["usergroupname"] != null)
+        {
+            userGroup.Name = Request["usergroupname"];
+        }
         userGroup.Description = Request["description"];
         List<RoleSetting> roleSettings = new List<RoleSetting>();
         Guid[] users = TALTANORUtility.StringToGuidArray(Request["userids"]);
