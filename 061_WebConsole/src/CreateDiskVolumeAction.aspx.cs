@@ -18,8 +18,8 @@ using System.Collections.Generic;
 
 public class Resource_Storage_Action_CreateDiskVolumeAction : TALTANORPage, System.Web.SessionState.IRequiresSessionState
 {
-    public static DiskArray diskArray = null;
-    public static string selectPoolId = "";
+    private const string DiskArraySessionKey = "CreateDiskVolumeAction.DiskArray";
+    private const string SelectPoolIdSessionKey = "CreateDiskVolumeAction.SelectPoolId";
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -36,7 +36,8 @@ public class Resource_Storage_Action_CreateDiskVolumeAction : TALTANORPage, Syst
                 {
                     throw new TALTANORWebException(Messages.Msg_Error_NoExsit);
                 }
-                diskArray = iStorageManager.QueryDiskArray(id);
+                DiskArray diskArray = iStorageManager.QueryDiskArray(id);
+                Session[DiskArraySessionKey] = diskArray;
                 String type = "";
                 if (diskArray != null)
                 {
@@ -50,7 +51,7 @@ public class Resource_Storage_Action_CreateDiskVolumeAction : TALTANORPage, Syst
                             initStoragePoolNameOrTagCombobox(diskArray, Request["id"]));
 
                         StoragePool pool = iStorageManager.GetStoragePoolForResource(TALTANORUtility.StringToGuid(Request["id"]));
-                        selectPoolId = pool.PoolId;
+                        Session[SelectPoolIdSessionKey] = pool.PoolId;
                     }
                     else 
                     {
@@ -117,16 +118,18 @@ public class Resource_Storage_Action_CreateDiskVolumeAction : TALTANORPage, Syst
                     string poolortag = Request["storagepoolortagcombobox"];
                     if (null == poolortag || (null != poolortag && poolortag.Contains("poolname_")))
                     {
-                        storageProfile.PoolId = null == poolortag ? selectPoolId : poolortag.Substring(42);
+                        storageProfile.PoolId = null == poolortag ? ((Session[SelectPoolIdSessionKey] as string) ?? "") : poolortag.Substring(42);
 
+                        DiskArray targetDiskArray = (Session[DiskArraySessionKey] as DiskArray)
+                            ?? iStorageManager.QueryDiskArray(storageProfile.TargetGuid);
                         ManufacturerId manufacturer = ManufacturerId.Unknown;
-                        if (!Enum.TryParse(diskArray.Manufacturer, out manufacturer))
+                        if (!Enum.TryParse(targetDiskArray.Manufacturer, out manufacturer))
                         {
                             manufacturer = ManufacturerId.Unknown;
                         }
                         
                         if (ManufacturerId.CALTETIX == manufacturer
-                            && (StorageCapability.IOPS & diskArray.UsesCapability)
+                            && (StorageCapability.IOPS & targetDiskArray.UsesCapability)
                                     == StorageCapability.IOPS)
                         {
                             storageProfile.ExtendedParameters.Add("IOPS", "CREATE");
@@ -288,7 +291,7 @@ public class Resource_Storage_Action_CreateDiskVolumeAction : TALTANORPage, Syst
             case "changetagname":
                 serializerHashData.Add("thinprovisioningcombobox", initThinprovisioningCombobox());
 
-                serializerHashData.Add("iopsflag", StorageUtility.GetIOPSFlag(diskArray));
+                serializerHashData.Add("iopsflag", StorageUtility.GetIOPSFlag(Session[DiskArraySessionKey] as DiskArray));
                 break;
 
             case "changepoolname":
@@ -313,14 +316,15 @@ public class Resource_Storage_Action_CreateDiskVolumeAction : TALTANORPage, Syst
         StoragePool storagePool = iStorageManager.GetStoragePoolForResource(TALTANORUtility.StringToGuid(guid));
 
         bool iopsFlag = false;
+        DiskArray currentDiskArray = Session[DiskArraySessionKey] as DiskArray;
         ManufacturerId manufacturer = ManufacturerId.Unknown;
-        if (!Enum.TryParse(diskArray.Manufacturer, out manufacturer))
+        if (currentDiskArray == null || !Enum.TryParse(currentDiskArray.Manufacturer, out manufacturer))
         {
             manufacturer = ManufacturerId.Unknown;
         }
 
         if (ManufacturerId.CALTETIX == manufacturer 
-            && (StorageCapability.IOPS & diskArray.UsesCapability)
+            && (StorageCapability.IOPS & currentDiskArray.UsesCapability)
                 == StorageCapability.IOPS)
         {
             iopsFlag = true;
