@@ -43,7 +43,7 @@ public sealed class CustomConfigManager : ICustomConfigManager
             // /Configuration/UI/Tree/Depth.
             key = key.Replace(".", "/");
 
-            string xPath = "/Configuration/" + section + "/" + key;
+            string xPath = "/Configuration/" + section.Replace(".", "/") + "/" + key;
 
             XPathNavigator navigator = document.CreateNavigator();
             XPathNodeIterator iterator = (XPathNodeIterator)navigator.Evaluate(xPath);
@@ -140,7 +140,24 @@ public sealed class CustomConfigManager : ICustomConfigManager
             }
             // The key and value are joined into markup unescaped, so markup characters in either
             // make the append fail; that failure is logged.
-            navigator.AppendChild("<" + key + ">" + value.ToString() + "</" + key + ">");
+            string[] keys = key.Split('.');
+            for (int i = 0; i < keys.Length - 1; i++)
+            {
+                if (!navigator.MoveToChild(keys[i], ""))
+                {
+                    navigator.AppendChildElement("", keys[i], "", null);
+                    navigator.MoveToChild(keys[i], "");
+                }
+            }
+            string leaf = keys[keys.Length - 1];
+            if (navigator.MoveToChild(leaf, ""))
+            {
+                navigator.SetValue(value.ToString());
+            }
+            else
+            {
+                navigator.AppendChild("<" + leaf + ">" + value.ToString() + "</" + leaf + ">");
+            }
 
             doc.Save(fullPathFileName);
 
