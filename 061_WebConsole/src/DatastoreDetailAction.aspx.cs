@@ -59,7 +59,10 @@ public partial class Virtual_Action_DatastoreDetailAction : TALTANORPage
 
         //nodepathnameを取得
         DatastoreDetail datastoreDetail = manager.QueryDatastoreDetailByDatastoreId(datastoreId);
-        nodepathName = datastoreDetail.Datastore.Name;
+        if (datastoreDetail != null && datastoreDetail.Datastore != null)
+        {
+            nodepathName = datastoreDetail.Datastore.Name;
+        }
 
         // The file list page size comes from the displaypagesize request value, with the
         // configured page sizes passed alongside it.
@@ -90,7 +93,7 @@ public partial class Virtual_Action_DatastoreDetailAction : TALTANORPage
                     // the folder listing below uses Guid.Empty.
                     machineId = Guid.Empty;
                     serializerData.Add("frompage",  this.Request["frompage"]);
-                    serializerData.Add(HASH_KEY_NODEPATH, TopologyPopupUtility.GetNodepath(this.Request["parentId"], datastoreDetail.Datastore.Name));
+                    serializerData.Add(HASH_KEY_NODEPATH, TopologyPopupUtility.GetNodepath(this.Request["parentId"], nodepathName));
                 }
                 else
                 {
@@ -142,13 +145,11 @@ public partial class Virtual_Action_DatastoreDetailAction : TALTANORPage
                         if (!string.IsNullOrEmpty(levels[i]))
                         {
                             // Only levels present in the fileflag table are recorded. A level
-                            // already in filepathlevels makes Hashtable.Add throw, so clicking a
-                            // folder whose level was stored by an earlier request fails this
-                            // action.
+                            // already in filepathlevels is replaced with the current value.
                             if (fileflag.ContainsKey(levels[i]))
                             {
                                 string filepath = (string)fileflag[levels[i]];
-                                filepathlevel.Add(levels[i], filepath);
+                                filepathlevel[levels[i]] = filepath;
                             }
                         }
                     }
