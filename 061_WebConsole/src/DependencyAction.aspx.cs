@@ -16,7 +16,7 @@ public partial class Operating_Action_DependencyAction : TALTANORPage
     /// <summary>
     /// 稼动依存関係ID
     /// </summary>
-    private static Guid dependencySettingId = Guid.Empty;
+    private Guid dependencySettingId = Guid.Empty;
 
     /// <summary>
     /// 
@@ -26,7 +26,7 @@ public partial class Operating_Action_DependencyAction : TALTANORPage
     protected void Page_Load(object sender, EventArgs e)
     {
         Hashtable serialize = new Hashtable();
-        // Must run before the switch, because every branch reads the static id through its
+        // Must run before the switch, because every branch reads the id through its
         // helpers.
         dependencySettingId = TALTANORUtility.StringToGuid(HttpContext.Current.Request["id"]);
         switch (Request["action"])
