@@ -79,6 +79,7 @@ public partial class Monitor_Action_EventDetailAction : TALTANORPage
             KeyValuePair<Guid, bool>[] pairs = new KeyValuePair<Guid, bool>[1];
             pairs[0] = new KeyValuePair<Guid, bool>(eventHistoryId, true);
             jobLogManager.UpdateEventConfirmed(pairs);
+            eventHistory = GetEventHistory(id);
         }
 
         //from EventList or not
