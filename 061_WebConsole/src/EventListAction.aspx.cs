@@ -339,7 +339,7 @@ public partial class Monitor_Action_EventListAction : TALTANORPage, IRequiresSes
             }
         }
 
-        Guid[] ids = machineIds.ToArray();
+        Guid[] ids = machineIds != null ? machineIds.ToArray() : (nowIds ?? new Guid[0]);
         MachineDetailCollection machineDetails = new MachineDetailCollection();
         if (ids.Length > 0)
         {
