@@ -175,9 +175,11 @@ public class Resource_Network_Action_FirewallListAction : TALTANORPage
     {
         INetworkDeviceManager manager = TALTANORUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
         FirewallProfile[] firewallProfiles = manager.EnumerateFireWallProfile();
-        // The sort runs before the null check below, so a null array from the manager throws here
-        // instead of producing an empty table.
-        Array.Sort(firewallProfiles, TALTANORComparison.CompareFwprofileByName);
+        // A null array from the manager is skipped here and produces an empty table below.
+        if (firewallProfiles != null)
+        {
+            Array.Sort(firewallProfiles, TALTANORComparison.CompareFwprofileByName);
+        }
 
         // Eight columns: profile name, six rule columns (protocol, source IP, source port,
         // destination IP, destination port, handling) and the edit link. These must line up with
