@@ -35,17 +35,27 @@ public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
     private static ILog logger = LogManager.GetLogger(typeof(Operating_Action_GeneralModelSettingAction).Name);
 
     /// <summary>
-    /// Static, so this list is shared by every request and every user of this page for the life of
-    /// the application domain; each software listing (GetExistSoftwareByMachineId) clears and
+    /// Kept in the session for each model, so this list is shared only by requests of the same
+    /// user for the same model; each software listing (GetExistSoftwareByMachineId) clears and
     /// refills it, and the permission actions read and add to it later.
     /// </summary>
-    private static List<DeployFilePermission> deployFilePermissionList = new List<DeployFilePermission>();
+    private List<DeployFilePermission> deployFilePermissionList = new List<DeployFilePermission>();
 
     private ServerGroupType modelTypeOfGroup;
 
     protected void Page_Load(object sender, EventArgs e)
     {
         string id = this.Request["id"];
+
+        List<DeployFilePermission> storedPermissions = Session[GetDeployFilePermissionSessionKey()] as List<DeployFilePermission>;
+        if (storedPermissions != null)
+        {
+            deployFilePermissionList = storedPermissions;
+        }
+        else
+        {
+            Session[GetDeployFilePermissionSessionKey()] = deployFilePermissionList;
+        }
 
         IProfileManager profileManager = TALTANORUtility.GetManagerByType(typeof(IProfileManager).Name) as IProfileManager;
 
@@ -253,7 +263,7 @@ public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
             case "showdeploypermission":
                 ScenarioPoint scenariopoint = (ScenarioPoint)Enum.Parse(typeof(ScenarioPoint), Request["scenariopoint"], true);
                 Guid ScenarioImageId = TALTANORUtility.StringToGuid(Request["scenarioimageid"]);
-                // Reads from the shared static list filled by the last software listing; the first
+                // Reads from this model's session list filled by the last software listing; the first
                 // matching image and point is used.
                 foreach (DeployFilePermission deployFilePermission in deployFilePermissionList)
                 {
@@ -442,6 +452,11 @@ public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
                 break;
         }
         Response.Write(JsonSerializer.GetInstance().ToJson(serializerHashTable));
+    }
+
+    private string GetDeployFilePermissionSessionKey()
+    {
+        return "GeneralModelSetting.DeployFilePermission." + Request["id"];
     }
 
     private void SetDeployFilePermission(Guid scenarioImageId, Guid modelId)
@@ -685,9 +700,8 @@ public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
         ScenarioPoint[] existPoints = new ScenarioPoint[] { ScenarioPoint.OnlineGroup, ScenarioPoint.OfflineGroup, ScenarioPoint.AfterShutdown,
         ScenarioPoint.OnlineAtReplace, ScenarioPoint.OnlineAtAssign, ScenarioPoint.OnBackupImage, ScenarioPoint.OnRestoreImage, ScenarioPoint.Startup,
         ScenarioPoint.OnApplyConfiguration, ScenarioPoint.OnReleaseConfiguration };
-        // Clearing here discards permissions held for any other model or session, because the list
-        // is static; the three initDeployFilePermission calls below rebuild it from this model's
-        // software only.
+        // Clearing here discards permissions held earlier for this model in this session; the three
+        // initDeployFilePermission calls below rebuild it from this model's software only.
         deployFilePermissionList.Clear();
 
         List<SoftwareDetail>[] lists = ScenarioUtility.GetSoftwareTables(existSoftwares, existPoints);
@@ -946,6 +960,7 @@ public partial class Operating_Action_GeneralModelSettingAction : TALTANORPage
             relations.Exists(scenarioRelation =>
                 scenarioRelation.ScenarioImageId == filePermission.ScenarioImageId
                     && scenarioRelation.ScenarioPoint == filePermission.ScenarioPoint));
+        Session[GetDeployFilePermissionSessionKey()] = deployFilePermissionList;
 
         senarioGroup.UpdateFilePermission(deployFilePermissionList.ToArray());
     }
