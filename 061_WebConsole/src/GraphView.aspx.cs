@@ -860,7 +860,7 @@ public partial class Operating_GraphView : TALTANORPage ,IRequiresSessionState
                     modelName = group.Name;
                 }
             }
-            if (monitorType == MonitorType.Performance)
+            if (monitorType != MonitorType.Performance)
             {
                 string lunPerfName = perfSeries.Indicator;
                 if (SysmonPfmUtility.isLunMonitoringPerformance(lunPerfName, lunMonitoringProfile))
@@ -1088,10 +1088,10 @@ public partial class Operating_GraphView : TALTANORPage ,IRequiresSessionState
         statisticsColumn.Alignment = ContentAlignment.MiddleLeft;
         chart.Legends["Default"].CellColumns.Add(statisticsColumn);
 
-        // In comparison mode the host and statistic are the same for all rows, and the series
+        // In comparison mode the indicator and statistic are the same for all rows, and the series
         // legend text carries the per-series label. In the indicator view the roles are reversed.
         // Both use the first series' statistic for every row.
-        if (monitorType == MonitorType.Performance)
+        if (monitorType != MonitorType.Performance)
         {
             //If want to get host name, the [LEGENDTEXT] shouldn't be null while load chart.
             hostNameColumn.ToolTip = hostNameColumn.Text = hostName;
