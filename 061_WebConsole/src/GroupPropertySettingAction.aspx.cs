@@ -370,6 +370,8 @@ public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
                                             ScenarioPoint.OnApplyConfiguration,ScenarioPoint.OnReleaseConfiguration};
         // The shared permission list is replaced, not added to, before it is filled. This keeps
         // entries from an earlier group out of this page.
+        lock (typeof(ScenarioUtility))
+        {
         ScenarioUtility.globalDeployFilePermissionList = new List<DeployFilePermission>();
         ScenarioUtility.initDeployFilePermission(ScenarioUtility.globalDeployFilePermissionList,new List<SoftwareDetail>(allSoft));
 
@@ -379,6 +381,7 @@ public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
         serializerHashTable.Add("internalsoftwarelisttable", ScenarioUtility.InitSoftwareTable(softwareTables[0]));
         serializerHashTable.Add("waitingsoftwarelisttable", ScenarioUtility.InitSoftwareTable(softwareTables[1]));
         serializerHashTable.Add("othersoftwarelisttable", ScenarioUtility.InitSoftwareTable(softwareTables[2]));
+        }
 
         // VM groups get no network or storage tables, and the page is told to hide network
         // settings instead.
