@@ -30,10 +30,13 @@ public partial class Operating_Action_GroupPropertyTabForm_SoftwareSettingAction
         string guid = Request["id"];
         // A list left in the global is adopted once and the global is reset to null, so it
         // replaces the shared list only on the first request after it is set.
-        if (ScenarioUtility.globalDeployFilePermissionList != null)
+        lock (typeof(ScenarioUtility))
         {
-            deployFilePermissionList = ScenarioUtility.globalDeployFilePermissionList;
-            ScenarioUtility.globalDeployFilePermissionList = null;
+            if (ScenarioUtility.globalDeployFilePermissionList != null)
+            {
+                deployFilePermissionList = ScenarioUtility.globalDeployFilePermissionList;
+                ScenarioUtility.globalDeployFilePermissionList = null;
+            }
         }
 
         // Without both an id and an action nothing is written, so the response body is empty
@@ -52,10 +55,13 @@ public partial class Operating_Action_GroupPropertyTabForm_SoftwareSettingAction
         switch (action)
         {
             case "savesoftware":
-                SetSoftwareToGorup(groupId);
-                // This must follow SetSoftwareToGorup. It reads the saved assignments back and
-                // clears and rebuilds the shared permission list from them.
-                InitHostprofileAndMachineProfileInfo(serializerHashTable, groupId);
+                lock (typeof(ScenarioUtility))
+                {
+                    SetSoftwareToGorup(groupId);
+                    // This must follow SetSoftwareToGorup. It reads the saved assignments back and
+                    // clears and rebuilds the shared permission list from them.
+                    InitHostprofileAndMachineProfileInfo(serializerHashTable, groupId);
+                }
                 break;
             case "savecommandoption":
                 SoftwareCommandOptionDetail commandOption = new SoftwareCommandOptionDetail();
@@ -71,20 +77,26 @@ public partial class Operating_Action_GroupPropertyTabForm_SoftwareSettingAction
 
                 // Only the first entry matching both scenario point and image id is used. With no
                 // match, the response carries no permission fields.
-                foreach (DeployFilePermission filepermission in deployFilePermissionList)
+                lock (typeof(ScenarioUtility))
                 {
-                    if (point == filepermission.ScenarioPoint && scenarioimageid == filepermission.ScenarioImageId)
+                    foreach (DeployFilePermission filepermission in deployFilePermissionList)
                     {
+                        if (point == filepermission.ScenarioPoint && scenarioimageid == filepermission.ScenarioImageId)
+                        {
 
-                        ScenarioUtility.GetDeployPermission(filepermission, serializerHashTable);
-                        break;
+                            ScenarioUtility.GetDeployPermission(filepermission, serializerHashTable);
+                            break;
+                        }
                     }
                 }
                 break;
             case "savedeploypermission":
                 Guid scenarioimgid = TALTANORUtility.StringToGuid(Request["scenarioimageid"]);
 
-                SetDeployFilePermission(scenarioimgid, groupId);
+                lock (typeof(ScenarioUtility))
+                {
+                    SetDeployFilePermission(scenarioimgid, groupId);
+                }
                 break;
             case "getBackupInfo":
                 scenarioPoint = (ScenarioPoint)Enum.Parse(
@@ -203,14 +215,15 @@ public partial class Operating_Action_GroupPropertyTabForm_SoftwareSettingAction
         IGroupManager groupMgr = TALTANORUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
         ServerGroupCollection list = groupMgr.EnumerateSubGroup(groupId);
         OperatingSystemType os = OperatingSystemType.None;
-        serializerHashTable.Add("hostprofile", InitHostProfileInfo(groupId, ref os, list[0].Type));
+        serializerHashTable.Add("hostprofile", InitHostProfileInfo(groupId, ref os,
+            list != null && list.Count > 0 ? list[0].Type : default(ServerGroupType)));
         // OperatingSystemType is tested as flags. The license section is hidden for HP-UX, Linux
         // or Linux IPF profiles unless the first sub group is a VM server group.
         if ((OperatingSystemType.Hpux & os) == OperatingSystemType.Hpux
             || (OperatingSystemType.Linux & os) == OperatingSystemType.Linux
             || (OperatingSystemType.LinuxIpf & os) == OperatingSystemType.LinuxIpf)
         {
-            if (list.Count <= 0 || list[0].Type != ServerGroupType.VMServer)
+            if (list == null || list.Count <= 0 || list[0].Type != ServerGroupType.VMServer)
             {
                 serializerHashTable.Add("isHideLicense", true);
             }
