@@ -34,7 +34,23 @@ public partial class Operating_Action_HostSettingAction : TALTANORPage
 
     private ServerGroupType modelType;
 
-    private static List<DeployFilePermission> deployFilePermissionList = new List<DeployFilePermission>();
+    private static List<DeployFilePermission> deployFilePermissionList
+    {
+        get
+        {
+            List<DeployFilePermission> list = HttpContext.Current.Session["deployFilePermissionList"] as List<DeployFilePermission>;
+            if (list == null)
+            {
+                list = new List<DeployFilePermission>();
+                HttpContext.Current.Session["deployFilePermissionList"] = list;
+            }
+            return list;
+        }
+        set
+        {
+            HttpContext.Current.Session["deployFilePermissionList"] = value;
+        }
+    }
 
     /// <summary>
     /// Dispatches on the "action" request value. Each branch writes one JSON object, and an unknown
@@ -845,8 +861,8 @@ public partial class Operating_Action_HostSettingAction : TALTANORPage
                                   ScenarioPoint.Startup, ScenarioPoint.OnApplyConfiguration,
                                   ScenarioPoint.OnReleaseConfiguration };
 
-        // The permission list is static and shared by every request in the application domain. It
-        // is emptied here and rebuilt from the three software tables that follow.
+        // The permission list is kept in the user's session. It is emptied here and rebuilt from
+        // the three software tables that follow.
         deployFilePermissionList.Clear();
 
         List<SoftwareDetail>[] scenarioTables = ScenarioUtility.GetSoftwareTables(scenarioArray, scenarioDisplayOrders);
@@ -2671,7 +2687,7 @@ public partial class Operating_Action_HostSettingAction : TALTANORPage
         else
         {
             modelCollection = manager.EnumerateSubGroup(groupid);
-            if (modelCollection != null)
+            if (modelCollection != null && modelCollection.Count > 0)
             {
                 modelId = modelCollection[0].Identifier;
                 if (modelCollection.Count == 1)
