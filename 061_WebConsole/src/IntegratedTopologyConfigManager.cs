@@ -35,8 +35,8 @@ public sealed class IntegratedTopologyConfigManager : IIntegratedTopologyConfigM
     public IntegratedTopologyConfigManager()
     {
         fullPathFileName = AppDomain.CurrentDomain.BaseDirectory + ConfigurationManager.AppSettings["IntegratedTopologyConfig"];
-        // Reads use this XPathDocument, which is loaded once and never reloaded, so later writes
-        // by AddStringValue are not seen by the getters.
+        // Reads use this XPathDocument, which AddStringValue reloads after each write so the
+        // getters see saved values.
         document = new XPathDocument(fullPathFileName);
     }
 
@@ -274,11 +274,20 @@ public sealed class IntegratedTopologyConfigManager : IIntegratedTopologyConfigM
                 xpn.MoveToChild(sec, ""); 
             }
 
-            // Appends a new element every time and does not replace an existing one; key and value
+            // Replaces an existing element of the same name, or appends a new one; key and value
             // are inserted as raw markup.
-            xpn.AppendChild("<" + key + ">" + value.ToString() + "</" + key + ">");
+            XPathNavigator existing = xpn.SelectSingleNode(key);
+            if (existing != null)
+            {
+                existing.ReplaceSelf("<" + key + ">" + value.ToString() + "</" + key + ">");
+            }
+            else
+            {
+                xpn.AppendChild("<" + key + ">" + value.ToString() + "</" + key + ">");
+            }
 
             document.Save(fullPathFileName);
+            this.document = new XPathDocument(fullPathFileName);
             
         }
         catch (Exception e)
