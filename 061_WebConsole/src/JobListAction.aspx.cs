@@ -188,6 +188,8 @@ public partial class Monitor_Action_JobListAction : TALTANORPage
             Session["hasjobs"] = "no";
         }
 
+        Session["nomoredata"] = "no";
+
         Response.Write(JsonSerializer.GetInstance().ToJson(serializerData));
     }
 
