@@ -152,7 +152,7 @@ public partial class Operating_Action_MachineDetailTabAction_MachineDetailGenera
         host = GetSelectedHost(hostId);
 
         IGroupManager groupManager = TALTANORUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
-        ServerGroup model = groupManager.QueryGroupById(host.RunningGroupId);
+        ServerGroup model = host != null ? groupManager.QueryGroupById(host.RunningGroupId) : null;
 
         // Machine-related keys are added only when both the host and the machine exist. Otherwise
         // the table model reads null for them and fills empty cells.
@@ -255,14 +255,14 @@ public partial class Operating_Action_MachineDetailTabAction_MachineDetailGenera
                 ServerDefinition host = baseResource["ServerDefinition"] as ServerDefinition;
                 WebConsole.Serialize.TALTANORTableRow hostnameRow = new TALTANORTableRow(1);
                 WebConsole.Serialize.TALTANORTableCell hostnametitleCells = TALTANORTableCell.CreateTextCell((string)page.GetGlobalResourceObject("Messages", "Text_HostName"));
-                WebConsole.Serialize.TALTANORTableCell hostnameCells = TALTANORTableCell.CreateTextCell(host.HostName);
+                WebConsole.Serialize.TALTANORTableCell hostnameCells = TALTANORTableCell.CreateTextCell(host != null ? host.HostName : "");
                 hostnameCells.width = "50%";
                 hostnametitleCells.width = "50%";
                 WebConsole.Serialize.TALTANORTableCell[] hostnameCellList = { hostnametitleCells, hostnameCells };
                 hostnameRow.cells = hostnameCellList;
 
                 IGroupManager manager = TALTANORUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
-                string tag = manager.GetTagByHostId(host.Identifier);
+                string tag = host != null ? manager.GetTagByHostId(host.Identifier) : "";
 
                 WebConsole.Serialize.TALTANORTableRow machinetagRow = new TALTANORTableRow(1);
                 WebConsole.Serialize.TALTANORTableCell machinetagtitleCells = TALTANORTableCell.CreateTextCell((string)page.GetGlobalResourceObject("Messages", "Text_Tag"));
@@ -283,13 +283,13 @@ public partial class Operating_Action_MachineDetailTabAction_MachineDetailGenera
 
                 TALTANORTableRow operatingSystemRow = new TALTANORTableRow(1);
                 TALTANORTableCell operatingSystemTitleCells = TALTANORTableCell.CreateTextCell((string)page.GetGlobalResourceObject("Messages", "Text_OSType"));
-                TALTANORTableCell operatingSystemCells = TALTANORTableCell.CreateTextCell(MachineUtility.GetOperatingSystem(host.OperatingSystem));
+                TALTANORTableCell operatingSystemCells = TALTANORTableCell.CreateTextCell(host != null ? MachineUtility.GetOperatingSystem(host.OperatingSystem) : "");
                 WebConsole.Serialize.TALTANORTableCell[] operatingSystemCellList = { operatingSystemTitleCells, operatingSystemCells };
                 operatingSystemRow.cells = operatingSystemCellList;
 
                 TALTANORTableRow productKeyRow = new TALTANORTableRow(1);
                 TALTANORTableCell productKeyTitleCells = TALTANORTableCell.CreateTextCell((string)page.GetGlobalResourceObject("Messages", "Text_ProductKey"));
-                TALTANORTableCell productKeyCells = TALTANORTableCell.CreateTextCell(host.ProductKey);
+                TALTANORTableCell productKeyCells = TALTANORTableCell.CreateTextCell(host != null ? host.ProductKey : "");
                 WebConsole.Serialize.TALTANORTableCell[] productKeyCellList = { productKeyTitleCells, productKeyCells };
                 productKeyRow.cells = productKeyCellList;
 
