@@ -24,15 +24,15 @@ public partial class Operating_Action_GroupTabAction_MachineHistoryDetailAction 
             case "show":
                 // The base and operation tables are only sent for "show"; the resource tables
                 // below are sent for any action.
-                InitBaseInfoTable(serializerData, getData.MachineAccessHistory);
-                InitOperationInfoTable(serializerData, getData.MachineAccessHistory);
+                InitBaseInfoTable(serializerData, getData != null ? getData.MachineAccessHistory : null);
+                InitOperationInfoTable(serializerData, getData != null ? getData.MachineAccessHistory : null);
                 break;
             default:
                 break;
         }
-        // getData is null when no revision matches, and then this dereference throws; it only
-        // checks the profile of a found entry.
-        if (getData.MachineProfile != null)
+        // getData is null when no revision matches; that case is handled like an entry without a
+        // profile.
+        if (getData != null && getData.MachineProfile != null)
         {
             InitCpuInfoTable(serializerData, getData.MachineProfile.CpuProfile);
             InitMemoryInfoTable(serializerData, getData.MachineProfile.MemoryProfile);
