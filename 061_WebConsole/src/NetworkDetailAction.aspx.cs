@@ -53,6 +53,10 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
                 // only the address pool table, so this is where the pool usage figures can differ
                 // between the two loads.
                 networkSetting = networkManager.QueryNetworkSettingInfo(id, false);
+                if (networkSetting == null)
+                {
+                    break;
+                }
                 //nodepath
                 jsonObject.Add("nodepath", TALTANORUtility.GetNodepath(Request["parentId"], networkSetting.Network.Name, "javascript:void(0);"));
                 //baseinformationtable
@@ -70,9 +74,8 @@ public partial class Resource_Network_Action_NetworkDetailAction : TALTANORPage,
                 //destinationlisttable
                 jsonObject.Add("destinationlisttable", InitDestinationListTable(id));
 
-                // The null check here does not guard the earlier lines in this case, which already
-                // read networkSetting.Network.Name and pass the setting on, so a null result from
-                // the query surfaces before this point.
+                // A null result from the query ends this case early, before the earlier lines read
+                // networkSetting.Network.Name, so the null check here is always met.
                 if (networkSetting != null && networkSetting.ExistVTNSetting)
                 {
                     jsonObject.Add("virtualbridgetable", NetworkUtility.InitVirtualBridgeTable(networkSetting, false));
