@@ -42,6 +42,10 @@ public partial class Operating_Action_CategoryTabAction_CategoryGeneralInfoActio
         {
             List<TALTANORTableRow> rows = new List<TALTANORTableRow>();
             ServerGroup group = obj as ServerGroup;
+            if (group == null)
+            {
+                return rows.ToArray();
+            }
             TALTANORTableRow row = new TALTANORTableRow(1);
             TALTANORTableCell cell1 = new TALTANORTableCell();
             TALTANORTableCell cell2 = new TALTANORTableCell();
@@ -112,8 +116,7 @@ public partial class Operating_Action_CategoryTabAction_CategoryGeneralInfoActio
                 return;
 
             case "show":
-                // A group id that finds no group makes ConvertToRows fail, because it reads
-                // group.Name without a null check.
+                // A group id that finds no group gives an empty base information table.
                 serializerData.Add("baseinformationtable", InitBaseInfoTable(GetSelectedGroup()));
                 serializerData.Add("pagesizescombobox",
                     TALTANORUtility.CreatePageSizeSelectComboBox("pagesizescombobox", Request["pagesizescombobox"],
