@@ -554,7 +554,12 @@ public partial class Operating_Action_PerformanceGraphAction : TALTANORPage
             MonitoringProfile profile = gManager.GetMonitoringProfile(ZenvoNor.ElementType.ServerDefinition, TALTANORUtility.StringToGuid(hostId));
 		
 			// A profile whose settings array is empty is replaced by the dummy profile. A null
-			// profile is not replaced, so profile.Name below needs a non-null profile.
+			// profile gives a null name and no titles.
+			if(profile == null)
+			{
+				profileName = null;
+				return machinePerfTitles;
+			}
 			if(profile !=null && profile.MonitoringSettings!=null && profile.MonitoringSettings.Length == 0)
 			{
 				profile = SysmonPfmUtility.CreateDummyMonitoringProfile();
@@ -953,7 +958,7 @@ public partial class Operating_Action_PerformanceGraphAction : TALTANORPage
 				menu.Add(item);
 				// The first item is the fallback choice until an item that matches the request is
 				// seen, since a later match overwrites chosenItem. With no hosts at all,
-				// chosenItem stays null and reading its action throws.
+				// chosenItem stays null and an empty target is returned.
 				if (bef == 0 && null == chosenItem) {
 					chosenItem = item;
 					bef++; 
@@ -961,7 +966,7 @@ public partial class Operating_Action_PerformanceGraphAction : TALTANORPage
 			}
 
 			serializerData.Add("hostselectCombBox",menu);
-			return chosenItem.action;
+			return chosenItem == null ? string.Empty : chosenItem.action;
 		}
 
 		
@@ -1334,8 +1339,8 @@ public partial class Operating_Action_PerformanceGraphAction : TALTANORPage
 			MonitoringProfile monitoringProfile = null;
             IGroupManager gManager =  TALTANORUtility.GetManagerByType(typeof(IGroupManager).Name) as  IGroupManager;
             // perfsum looks the profile up for the model. All other modes look it up for the
-            // machine. When there is no profile, the name returned is null.
-            ZenvoNor.ElementType elementType = mode == "perfsum" ? ZenvoNor.ElementType.ModelMachine : ZenvoNor.ElementType.Machine;
+            // host. When there is no profile, the name returned is null.
+            ZenvoNor.ElementType elementType = mode == "perfsum" ? ZenvoNor.ElementType.ModelMachine : ZenvoNor.ElementType.ServerDefinition;
 			monitoringProfile = gManager.GetMonitoringProfile(elementType, targetID);
 			if (null == monitoringProfile) {
 				return null;
