@@ -266,6 +266,7 @@ public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.
 
             if (groups != null)
             {
+                Guid requestedId = selectId;
                 foreach (ServerGroupDetail group in groups)
                 {
                     TALTANORMenuItem item = new TALTANORMenuItem();
@@ -275,15 +276,13 @@ public class Portal_Action_PortalCreateVMByWizzardAction : TALTANORPage, System.
                     item.action = guid;
                     item.tooltip = group.FullPath;
                     menu.Add(item);
-                    // selectId is passed by ref. Each group that does not match it rewrites it to
-                    // the first item's id, so the caller's groupId becomes the first listed group
-                    // unless the match is the first entry. Later comparisons then use that
-                    // rewritten value.
+                    // selectId is passed by ref. When no group matches it, it is rewritten to
+                    // the first item's id, so the caller's groupId becomes the first listed group.
                     if (selectId.Equals(group.Identifier))
                     {
                         item.selected = true;
                     }
-                    else
+                    else if (!groups.Any(g => requestedId.Equals(g.Identifier)))
                     {
                         selectId = TALTANORUtility.StringToGuid(menu.menuitems[0].id);
                     }
