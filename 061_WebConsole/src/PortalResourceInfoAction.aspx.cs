@@ -458,9 +458,10 @@ public partial class Portal_Action_PortalMainPageTabAction_PortalResourceInfoAct
                 cell = TALTANORTableCell.CreateTextCell(GetDisksize(machineProfile.StorageProfiles?.ToArray()));
                 cell.title = GetDisksize(machineProfile.StorageProfiles?.ToArray());
                 cell.css = "right";
-                // The disk column sorts on the Size of the first storage entry only, not on the
-                // total that the cell shows.
-                cell.SetSortValue(machineProfile.StorageProfiles[0].Size);
+                // The disk column sorts on the same total that the cell shows.
+                cell.SetSortValue(machineProfile.StorageProfiles
+                    .Where(s => s.Type == StorageType.SystemDisk || s.Type == StorageType.ExtendedDisk)
+                    .Sum(s => (float)s.Size));
             }
             else
             {
