@@ -174,7 +174,7 @@ public partial class Monitor_Action_ManagementServerGroupAction : TALTANORPage
                 
                 case 0:
 					// Url must be non-null here, because ToString is called on it directly.
-					string url = "javascript:var openurl = window.open('" + managementServerObj.Url.ToString() + "');";
+					string url = "javascript:var openurl = window.open('" + HttpUtility.JavaScriptStringEncode(managementServerObj.Url.ToString()) + "');";
                     cell = TALTANORTableCell.CreateImageLinkCell(managementServerObj.DisplayName, url, Resources.Images.Img_ManagementServer, managementServerObj.DisplayName);
                     cell.alt = managementServerObj.DisplayName;
                     cell.SetSortValue(managementServerObj.DisplayName);
@@ -285,7 +285,7 @@ public partial class Monitor_Action_ManagementServerGroupAction : TALTANORPage
                     // node id, formatted with "N", back to this page with action "edit".
                     Guid treeNodeId = MonitorTreeNodeProvider.TALTANORManagerNode_Id;
 					String treenodeid = treeNodeId.ToString("N");
-					String Displayname = managementServerObj.DisplayName;
+					String Displayname = HttpUtility.JavaScriptStringEncode(managementServerObj.DisplayName);
 					cell.type = "image";
 					cell.onclick = "javascript:openSettingView('Monitor/ServerManagement.aspx', 'Monitor/Action/ServerManagementAction.aspx', { parameters : { action : 'edit', DisplayName : '" + Displayname + "', treenodeid : '" + treenodeid + "' }, actionParameters : { action : 'edit', DisplayName : '" + Displayname + "', treenodeid : '" + treenodeid + "' } });";
 					cell.src = Resources.Images.Img_Property;
