@@ -266,16 +266,17 @@ public partial class Resource_Software_TemplateDetailAction : TALTANORPage, IReq
         TALTANORTableModel imageTableModel;
         // LinkedClone is tested first, so a type carrying both flags gets the 8-column model. The
         // disk-clone model drops the snapshot and VM reference-count columns, leaving 6.
-        // templateDetail.ScenarioImage must be non-null here.
+        // A template without a default image marks no row as the default.
+        Guid defaultImageId = templateDetail.ScenarioImage == null ? Guid.Empty : templateDetail.ScenarioImage.Identifier;
         if ((templateDetail.Type & ScenarioType.LinkedClone) == ScenarioType.LinkedClone)
         {
             imageTableModel = new ImageListTableModel(8, parentid, templateDetail.Identifier.ToString("N"),
-               templateDetail.ScenarioImage.Identifier, currentPerspective.Name);
+               defaultImageId, currentPerspective.Name);
         }
         else
         {
             imageTableModel = new ImageListTableModelForDiskClone(6, parentid, templateDetail.Identifier.ToString("N"),
-               templateDetail.ScenarioImage.Identifier, currentPerspective.Name);
+               defaultImageId, currentPerspective.Name);
 			
         }
 
