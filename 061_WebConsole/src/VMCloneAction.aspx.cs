@@ -46,9 +46,9 @@ public partial class Virtual_Action_VMCloneAction : TALTANORPage
                 serializeData.Add("vmsname", GetVMServerName(vms));
                 serializeData.Add("vmlocation", GetVMLocation(machine));
                 serializeData.Add("vmserverlist", InitVMServerList(vms));
-                // vms is dereferenced directly here, while GetVMServerName and InitVMServerList
+                // vms may be null here, as GetVMServerName and InitVMServerList also
                 // accept null.
-                serializeData.Add("datastorelist", InitDatastoreList(vms.Machine.Identifier));
+                serializeData.Add("datastorelist", InitDatastoreList(vms != null ? vms.Machine.Identifier : Guid.Empty));
                 break;
             case "getdatastore":
                 serializeData.Add("datastorelist", InitDatastoreList(WebConsole.Web.Util.TALTANORUtility.StringToGuid(Request["vmsid"])));
