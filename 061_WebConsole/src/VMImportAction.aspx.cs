@@ -662,10 +662,17 @@ public partial class Virtual_Action_VMImportAction: TALTANORPage, IRequiresSessi
         DiskType extendDiskType = DiskType.None;
         if (string.IsNullOrEmpty(HttpContext.Current.Request["extdisktypecombobox" + index]))
         {
-            // When no type is posted, this reads the list by its overall position rather than by
-            // counting extended disks. That position can also hold a system disk or an optical
-            // drive, and an index past the end of the list throws.
-            extendDiskType = storageProfileList[index].DiskType;
+            // When no type is posted, the type of the matching extended disk is kept, counting
+            // only extended disks in list order, as the update below does.
+            int extCount = index;
+            foreach (StorageProfile profile in storageProfileList)
+            {
+                if (profile.Type == StorageType.ExtendedDisk && (--extCount) == 0)
+                {
+                    extendDiskType = profile.DiskType;
+                    break;
+                }
+            }
         }
         else
         {
@@ -731,6 +738,7 @@ public partial class Virtual_Action_VMImportAction: TALTANORPage, IRequiresSessi
                         if (!DiskType.Raw_Virtual.Equals(extendDiskType & DiskType.Raw_Virtual) && !DiskType.Raw_Physical.Equals(extendDiskType & DiskType.Raw_Physical))
                         {
                             storageProfileList[i].Condition = condition;
+                            storageProfileList[i].Location = datastore;
                         }
                         else
                         {
