@@ -170,8 +170,8 @@ public partial class Virtual_Action_VMMoveAction : TALTANORPage
                     isMoveVMware = true;
                 }
                 PhysicalGroupCollection datacenters = vmManager.EnumerateDataCenterByManagerId(TALTANORUtility.StringToGuid(Request["managerid"]));
-                // The datacenter list is added only when the manager has datacenters. However, the
-                // target host lookup below still indexes datacenters[0].
+                // The datacenter list is added only when the manager has datacenters. The same
+                // holds for the target host table below.
                 if (datacenters != null && datacenters.Count > 0)
                 {
                     datacentherht.Add("datacenterlist", InitDataCenterList(datacenters[0], isMoveVMware));
@@ -179,9 +179,14 @@ public partial class Virtual_Action_VMMoveAction : TALTANORPage
                 datacentherht.Add("isMoveVMwareVM", isMoveVMware);
                 // Target hosts come from the manager's first datacenter, which is the same one
                 // preselected in the datacenter list.
-                MachineDetailCollection destMachines = vmManager.EnumerateMovableVMSByDataCenterId(datacenters[0].Identifier);
-                TALTANORTableView destListView = MachineUtility.CreateVMServerListTable(destMachines);
-                datacentherht.Add("DestVMServerListTable", destListView);
+                MachineDetailCollection destMachines;
+                TALTANORTableView destListView;
+                if (datacenters != null && datacenters.Count > 0)
+                {
+                    destMachines = vmManager.EnumerateMovableVMSByDataCenterId(datacenters[0].Identifier);
+                    destListView = MachineUtility.CreateVMServerListTable(destMachines);
+                    datacentherht.Add("DestVMServerListTable", destListView);
+                }
                 Response.Write(JsonSerializer.GetInstance().ToJson(datacentherht));
                 break;
             case "changedatacenter":
@@ -250,11 +255,10 @@ public partial class Virtual_Action_VMMoveAction : TALTANORPage
         
         if (dataCenter != null)
         {
-            if (isVMwareVM)
+            // A VMware source datacenter without a manager lists only the source datacenter.
+            Manager manager = isVMwareVM ? vmManager.GetVirtualManagerByDataCenterId(dataCenter.Identifier) : null;
+            if (manager != null)
             {
-                // The manager is assumed to exist for a VMware source datacenter. Its Identifier
-                // is used without a null check.
-                Manager manager = vmManager.GetVirtualManagerByDataCenterId(dataCenter.Identifier);
                 PhysicalGroupCollection dcs = vmManager.EnumerateDataCenterByManagerId(manager.Identifier);
 
                 if (dcs != null && dcs.Count > 0)
@@ -301,9 +305,8 @@ public partial class Virtual_Action_VMMoveAction : TALTANORPage
 
             foreach (Manager mg in managers)
             {
-                // A null manager for the datacenter would throw here, since its Type is read for
-                // every entry.
-                if (manager.Type == mg.Type)//source host is in datacenter, choice manager is same in datacenter
+                // A null manager for the datacenter matches no entry.
+                if (manager != null && manager.Type == mg.Type)//source host is in datacenter, choice manager is same in datacenter
                 {
                     if (mg.Type == ManagerType.VirtualCenter || mg.Type == ManagerType.HyperVCluster)
                     {
