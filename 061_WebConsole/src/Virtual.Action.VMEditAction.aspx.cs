@@ -110,7 +110,7 @@ public class Virtual_Action_VMEditAction : TALTANORPage, System.Web.SessionState
         ZenvoNor.Model.DeviceVlanCollection deviceVlans = vmManager.EnumerateDeviceVlanByVMServerId(vmServer.Machine.Identifier);
         // Only profiles flagged as NetworkAdapter become rows. Other network profile types are
         // skipped.
-        foreach (ZenvoNor.Model.NetworkProfile profile in networkProfiles) {
+        foreach (ZenvoNor.Model.NetworkProfile profile in networkProfiles ?? new ZenvoNor.Model.NetworkProfile[0]) {
             if ((profile.Type & ZenvoNor.NetworkType.NetworkAdapter) == ZenvoNor.NetworkType.NetworkAdapter) {
                 nicNames.Add(profile.IndexId - 1, profile.Name + "(" + profile.Address + ")");
                 nicStatus.Add(profile.IndexId - 1, profile.ActiveState);
