@@ -56,6 +56,13 @@ public partial class Resource_Machine_MachinePropertySettingAction : TALTANORPag
             throw new TALTANORWebException(Messages.Msg_Error_NoExsit);
         }
 
+        deployFilePermissionList = Session[DeployFilePermissionSessionKeyPrefix + machineId.ToString("N")] as List<DeployFilePermission>;
+        if (deployFilePermissionList == null)
+        {
+            deployFilePermissionList = new List<DeployFilePermission>();
+            Session[DeployFilePermissionSessionKeyPrefix + machineId.ToString("N")] = deployFilePermissionList;
+        }
+
         string action = Request[TALTANORConstants.ParameterName_Action];
         
         //acitonの状態によって、該当する関数を呼び出して、webにレスポンスを返す。
@@ -319,18 +326,19 @@ public partial class Resource_Machine_MachinePropertySettingAction : TALTANORPag
     #endregion
 
     private Guid machineId = Guid.Empty;
+    private const string DeployFilePermissionSessionKeyPrefix = "DeployFilePermissionList_";
     /// <summary>
-    /// This list is static, so it is shared by every request to this page rather than held per user
-    /// or per machine. GetExistSoftwareByMachineId clears and rebuilds it, and the permission and
+    /// This list is kept in the session of the user, per machine, and loaded at the start of each
+    /// request. GetExistSoftwareByMachineId clears and rebuilds it, and the permission and
     /// software-setting actions read and change it.
     /// </summary>
-    private static List<DeployFilePermission> deployFilePermissionList = new List<DeployFilePermission>();
+    private List<DeployFilePermission> deployFilePermissionList = new List<DeployFilePermission>();
 
     #region SetDeployFilePermission
 
     /// <summary>
     /// A matching permission entry, found by scenario point and image, is saved as it is. A new
-    /// entry is created and kept in the shared list only when a deploy folder was posted. With
+    /// entry is created and kept in the list only when a deploy folder was posted. With
     /// neither, nothing is saved.
     /// </summary>
     private void SetDeployFilePermission(Guid scenarioImageId, Guid machineId)
@@ -645,6 +653,7 @@ public partial class Resource_Machine_MachinePropertySettingAction : TALTANORPag
                 return scenarioRelation.ScenarioImageId == filePermission.ScenarioImageId && scenarioRelation.ScenarioPoint == filePermission.ScenarioPoint;
             });
         });
+        Session[DeployFilePermissionSessionKeyPrefix + machineId.ToString("N")] = deployFilePermissionList;
 
         // This must run after SetSoftwareAll so the saved permissions match the software that is
         // now assigned.
