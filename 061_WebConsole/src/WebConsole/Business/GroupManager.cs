@@ -36,9 +36,8 @@ namespace WebConsole.Business
         {
             try
             {
-                // Forwards to the service with ServerGroupType.VM and not the caller's type
-                // argument. Every call therefore asks for VM groups.
-                return WcfClient.EnumerateSubGroupAllByType(categoryIdentifier, ServerGroupType.VM);
+                // Forwards the caller's type argument to the service.
+                return WcfClient.EnumerateSubGroupAllByType(categoryIdentifier, type);
 
             }
             catch (System.ServiceModel.FaultException e)
