@@ -146,9 +146,14 @@ namespace WebConsole.Serialize
                             // 如果字典中包含指定词条，则对其进行处理
                             if (dictionary.ContainsKey(p.Name))
                             {
-                                // The parsed value is assigned as it is; if its runtime type does
-                                // not fit the property type, SetValue throws.
-                                p.SetValue(newObj, dictionary[p.Name], null);
+                                // A parsed value whose runtime type does not fit the property type
+                                // is first converted to that type by the serializer.
+                                object value = dictionary[p.Name];
+                                if (value != null && !p.PropertyType.IsInstanceOfType(value))
+                                {
+                                    value = serializer.ConvertToType(value, p.PropertyType);
+                                }
+                                p.SetValue(newObj, value, null);
                             }
                         }
                     }
