@@ -491,7 +491,7 @@ namespace WebConsole.Serialize
             // Old and current rows are matched by rowId, so every row must have a non-null rowId.
             foreach (TALTANORTableRow row in oldRows)
             {
-                foreach (TALTANORTableRow currentRow in rowsField)
+                foreach (TALTANORTableRow currentRow in rowsField ?? new TALTANORTableRow[0])
                 {
                     if (row.rowId.Equals(currentRow.rowId))
                     {
