@@ -97,14 +97,14 @@ namespace WebConsole.Serialize
         /// </summary>
         private TALTANORPrivilegeTreeNode rootnodeField;
         /// <summary>
-        /// Hides the base rootnode with its own field, so code that holds the tree as an TALTANORTree
-        /// sees a separate rootnode.
+        /// Hides the base rootnode with its own typed field; the value is also kept in the base
+        /// rootnode, so code that holds the tree as an TALTANORTree sees the same root.
         /// </summary>
         [SerializeAttribute(true)]
         public new TALTANORPrivilegeTreeNode rootnode
         {
             get { return this.rootnodeField; }
-            set { this.rootnodeField = value; }
+            set { this.rootnodeField = value; base.rootnode = value; }
         }
     }
 
