@@ -1746,9 +1746,9 @@ namespace WebConsole.Web.Util
         private static string[] GetPoolListRowIds(ResourcePoolAndVMNumber[] pools)
         {
             string[] retStrArray = new string[pools.Length];
-            // The loop starts at 1, so element 0 keeps a null row id. For three pools the ids are
-            // null, "<guid1>_1" and "<guid2>_2", with the index appended after an underscore.
-            for (int i = 1; i < pools.Length; i++)
+            // For three pools the ids are "<guid0>_0", "<guid1>_1" and "<guid2>_2", with the
+            // index appended after an underscore.
+            for (int i = 0; i < pools.Length; i++)
             {
                 if (pools[i].ResourcePoolCompound != null)
                 {
