@@ -82,10 +82,10 @@ namespace WebConsole.Web.Util
                                                 stringnode = GetNodesByIntegratedTopologyNode(stringnode, vnode);
                                                 stringnode.OperationTop = true;
 
-                                                if (inumber >= taltanorIntegratedTopology.AllNodes.Count)
+                                                while (inumber >= taltanorIntegratedTopology.AllNodes.Count)
                                                 {
                                                     taltanorIntegratedTopology.AllNodes.Add(new TALTANORIntegratedTopology.HierarchyNodes());
-                                                    ((TALTANORIntegratedTopology.HierarchyNodes)taltanorIntegratedTopology.AllNodes[inumber]).Nodes = new List<TALTANORIntegratedTopology.Node>();
+                                                    ((TALTANORIntegratedTopology.HierarchyNodes)taltanorIntegratedTopology.AllNodes[taltanorIntegratedTopology.AllNodes.Count - 1]).Nodes = new List<TALTANORIntegratedTopology.Node>();
                                                 }
 
                                                 ((TALTANORIntegratedTopology.HierarchyNodes)taltanorIntegratedTopology.AllNodes[inumber]).Nodes.Add(stringnode);
@@ -121,7 +121,7 @@ namespace WebConsole.Web.Util
                             }
                             if (flag)
                             {
-                                if (flagOne) taltanorIntegratedTopology.AllNodes.Add(hb);
+                                if (flagOne && !hasOperationGroup) taltanorIntegratedTopology.AllNodes.Add(hb);
                             }
                             if (hasOperationGroup)
                             {
