@@ -390,12 +390,13 @@ using System.Linq;
             // One slot more than the number of matched NICs, so the last slot always holds the
             // blank "new adapter" dropdown.
             TALTANORMenu[] nicCombox = new TALTANORMenu[networkConnectedDeviceTable.Count + 1];
-            for (int i = 0; i < networkConnectedDeviceTable.Count; i++)
+            // Keys are read in ascending order and the dropdowns are numbered from 1, so gaps in
+            // the adapter indexes do not leave a key unmatched.
+            ArrayList nicKeys = new ArrayList(networkInfoTable.Keys);
+            nicKeys.Sort();
+            for (int i = 0; i < nicKeys.Count; i++)
             {
-                // Keys are read as 0 to Count minus 1, so the matched adapters are expected to
-                // have contiguous indexes starting at 1. A missing key would give null, and
-                // casting null to NetworkType throws.
-                nicCombox[i] = CreateNicCombox(networkTypeNamesDict, i + 1, (NetworkType)networkInfoTable[i], (string)networkConnectedDeviceTable[i]);
+                nicCombox[i] = CreateNicCombox(networkTypeNamesDict, i + 1, (NetworkType)networkInfoTable[nicKeys[i]], (string)networkConnectedDeviceTable[nicKeys[i]]);
             }
 
             // The trailing dropdown defaults to the NetworkAdapter type and has nothing selected.
@@ -2052,9 +2053,9 @@ using System.Linq;
                     if (!isSystemDiskExist)
                     {
                         StorageProfile exisitStorageProfile = new StorageProfile();
-                        // A new referenced system disk always strips 32 characters. This needs a
-                        // posted value of at least 32 characters, or Substring throws.
-                        exisitStorageProfile.Location = diskLocation.Substring(32);
+                        // An "edit" value loses 4 characters, a value longer than 32 characters
+                        // loses its 32-character prefix, and anything else is kept as posted.
+                        exisitStorageProfile.Location = diskLocation.IndexOf("edit") == 0 ? diskLocation.Substring(4) : (diskLocation.Length > 32 ? diskLocation.Substring(32) : diskLocation);
                         exisitStorageProfile.Name = pathName + diskPath;
                         exisitStorageProfile.ResourceType = ResourceType.DiskDrive;
                         exisitStorageProfile.Type = StorageType.SystemDisk;
@@ -2184,12 +2185,13 @@ using System.Linq;
                 // Each "tabIndexs" entry holds a tab number and, optionally, the stored identifier
                 // of the disk. Split throws if the field is not posted.
                 string[] extendDiskNoArray = HttpContext.Current.Request["tabIndexs"].Split(',');
-                // tabIndex and tabIdentifier are passed by ref and are not reset between entries.
-                // An entry without an identifier keeps the previous entry's identifier.
+                // tabIndex is passed by ref and is not reset between entries. tabIdentifier is
+                // reset for each entry, so an entry without an identifier gets Guid.Empty.
                 int tabIndex = 1;
                 Guid tabIdentifier = Guid.Empty;
                 for (int i = 0; extendDiskNoArray != null && i < extendDiskNoArray.Length; i++)
                 {
+                    tabIdentifier = Guid.Empty;
                     GetTabIndexAndIdentifierFromInput(extendDiskNoArray[i], ref tabIndex, ref tabIdentifier);
                     UpdateExtendDiskTabSetting(tabIndex, tabIdentifier, storageProfileList, tempExtendDiskProfileList);
                 }
