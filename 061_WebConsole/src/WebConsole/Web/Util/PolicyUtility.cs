@@ -369,9 +369,9 @@ namespace WebConsole.Web.Util
             List<EventInfo> list = null;
             try
             {
-                // This is the cached list itself, not a copy, so the sort below reorders the cache
-                // and callers share the same list instance.
-                list = map[provider];
+                // This is a copy of the cached list, so the sort below leaves the cache untouched
+                // and each caller gets its own list instance.
+                list = new List<EventInfo>(map[provider]);
 
                 list.Sort(new Comparison<EventInfo>(CompareEventInfoByEventId));
 
@@ -474,6 +474,7 @@ namespace WebConsole.Web.Util
             bool isContain = false;
             List<PolicyActionOrder> list = new List<PolicyActionOrder>();
 
+            lock (policyActionId)
             foreach (String aid in policyActionId)
             {
                 // Ids are compared in "N" format, which is 32 hex digits with no hyphens. This is
@@ -497,7 +498,7 @@ namespace WebConsole.Web.Util
             else
             {
                 list.AddRange(allpolicy);
-                policyActionId.Add(id.ToString("N"));
+                lock (policyActionId) policyActionId.Add(id.ToString("N"));
 
             }
 
