@@ -852,9 +852,9 @@ namespace WebConsole.Web.Util
         private static string GetPlacementRestriction(ServerGroup subGroup)
         {
             string strPlacementRestriction = "Disabled";
-            // A group whose extended parameters have no "PlacementRestriction" entry is reported
-            // as "Disabled"; ExtendedParameters must not be null here.
-            if (subGroup.ExtendedParameters.ContainsKey("PlacementRestriction"))
+            // A group whose extended parameters are null or have no "PlacementRestriction" entry
+            // is reported as "Disabled".
+            if (subGroup.ExtendedParameters != null && subGroup.ExtendedParameters.ContainsKey("PlacementRestriction"))
             {
                 strPlacementRestriction = subGroup.ExtendedParameters["PlacementRestriction"];
             }
