@@ -320,7 +320,7 @@ namespace WebConsole.Web.Util
                             cell.displayValue = sfw.ScenarioImage.Path;
                             cell.css = "center";
                         } else {
-                            text = sfw.ScenarioImage.Name;
+                            text = sfw.ScenarioImage != null ? sfw.ScenarioImage.Name : string.Empty;
                             cell = TALTANORTableCell.CreateTextCell(text, text);
                         }
                         cell.SetSortValue(text);
@@ -382,7 +382,7 @@ namespace WebConsole.Web.Util
                             cell.displayValue = sfw.ScenarioImage.Path;
                             cell.css = "center";
                         } else {
-                            text = sfw.ScenarioImage.Name;
+                            text = sfw.ScenarioImage != null ? sfw.ScenarioImage.Name : string.Empty;
                             cell = TALTANORTableCell.CreateTextCell(text, text);
                         }
                         cell.SetSortValue(text);
@@ -1094,9 +1094,9 @@ namespace WebConsole.Web.Util
             TALTANORTableModel tableModel = new CommandOptionTableModel(3);
             IScenarioManager scenarioManager = TALTANORUtility.GetManagerByType(typeof(IScenarioManager).Name) as IScenarioManager;
             SoftwareCommandOptionDetail softwareCommandOptionDetail = scenarioManager.EnumerateCommandOptions(targetId, softwareId, scenarioPoint);
-            // Sort list by generationnumber.
-            Array.Sort(softwareCommandOptionDetail.SoftwareImageDetailList, TALTANORComparison.CompareCommandOptionByGeneratrionNumber);
-            if (softwareCommandOptionDetail != null && softwareCommandOptionDetail.SoftwareImageDetailList.Length > 0) {
+            if (softwareCommandOptionDetail != null && softwareCommandOptionDetail.SoftwareImageDetailList != null && softwareCommandOptionDetail.SoftwareImageDetailList.Length > 0) {
+                // Sort list by generationnumber.
+                Array.Sort(softwareCommandOptionDetail.SoftwareImageDetailList, TALTANORComparison.CompareCommandOptionByGeneratrionNumber);
                 List<String> list = new List<String>();
                 foreach (SoftwareImageDetail soft in softwareCommandOptionDetail.SoftwareImageDetailList) {
                     list.Add(softwareId.ToString("N") + soft.Identifier.ToString("N"));
@@ -1106,7 +1106,7 @@ namespace WebConsole.Web.Util
             viewData.tableModel = tableModel;
             toSerializer.Add("scenarioPointStr", scenarioPoint.ToString());
             toSerializer.Add("commandoptiontable", viewData);
-            toSerializer.Add("isreflectresult", softwareCommandOptionDetail.IsReflectResult);
+            toSerializer.Add("isreflectresult", softwareCommandOptionDetail != null && softwareCommandOptionDetail.IsReflectResult);
         }
         /// <summary>
         /// Init the image list table of the template without links.
