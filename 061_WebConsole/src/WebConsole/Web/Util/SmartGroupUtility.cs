@@ -115,6 +115,7 @@ namespace WebConsole.Web.Util
                         cond.Target = "Target_" + innerConds[0].TargetType;
                         cond.Formula = "Formula_" + innerConds[0].FormulaType;
                         cond.FormulaValue = CreateNestValueOptions(innerConds);
+                        cond.JoinType = conds[i].JoinType.ToString();
                     }
                     else
                     {
