@@ -21,7 +21,18 @@ namespace WebConsole.Web.Util
         /// <summary>
         /// Define global variable
         /// </summary>
-        private static List<DataStorageTag> allDatastoreInfo = new List<DataStorageTag>();
+        private static List<DataStorageTag> allDatastoreInfo
+        {
+            get
+            {
+                List<DataStorageTag> value = HttpContext.Current.Session["SubResourcePoolUtility.allDatastoreInfo"] as List<DataStorageTag>;
+                return value ?? new List<DataStorageTag>();
+            }
+            set
+            {
+                HttpContext.Current.Session["SubResourcePoolUtility.allDatastoreInfo"] = value;
+            }
+        }
         /// <summary>
         /// create subResourcePool model
         /// </summary>
@@ -211,9 +222,9 @@ namespace WebConsole.Web.Util
             data.Add("datastoragetagmaxvalue", alldataTag.ToArray());
             data.Add("alllunlist", alllunlist);
             data.Add("lunallsize", tmpLsize.ToArray());
-            // This static field is shared by every request in the application;
+            // This value is kept in the user's session;
             // GetDataStoreInfoForSubResourcePool reads it back on post to find each tag's MB
-            // maximum, so the last table built by any request decides what is found there.
+            // maximum, so the last table built in this session decides what is found there.
             allDatastoreInfo = alldataTag;
 
             // 4 is the column count; ConvertToCell handles columns 0 to 3.
