@@ -41,8 +41,8 @@ namespace WebConsole.Web.Util
 
         /// <summary>
         /// Reads the stack by popping it until it is empty and then pushing the items back. Items
-        /// come out most recent first, and pushing them back in that order reverses the stored
-        /// stack. This must run inside a request that has a session.
+        /// come out most recent first and are pushed back oldest first, which keeps the stored
+        /// order. This must run inside a request that has a session.
         /// </summary>
         public TALTANORException[] ToArray()
         {
@@ -50,8 +50,7 @@ namespace WebConsole.Web.Util
             try
             {
                 // The loop ends only when InvalidOperationException is thrown, which a stack gives
-                // on Pop when it is empty. If no stack exists yet, the cast gives null and the
-                // NullReferenceException is not caught.
+                // on Pop when it is empty. If no stack exists yet, it is treated as empty.
                 while (true)
                 {
                     TALTANORException ex = this.PopFromSession();
@@ -60,7 +59,7 @@ namespace WebConsole.Web.Util
             }
             catch (InvalidOperationException) { }
 
-            foreach (TALTANORException ex in exceprionLsit)
+            foreach (TALTANORException ex in Enumerable.Reverse(exceprionLsit))
             {
                 this.PushToSession(ex);
             }
@@ -105,6 +104,10 @@ namespace WebConsole.Web.Util
         private TALTANORException PopFromSession()
         {
             TALTANORStack stack = (TALTANORStack)HttpContext.Current.Session[exceptionStackKey];
+            if (stack == null)
+            {
+                throw new InvalidOperationException("Stack empty.");
+            }
             return (TALTANORException)stack.Pop();
         }
 
