@@ -1963,7 +1963,7 @@ namespace WebConsole.Web.Util
 
                TALTANORUtility.SaveDetailTableView(newView, tableName);
                //没有数据变化
-               ret.Add("nochange", (bool)diff["nochange"]);
+               ret.Add("nochange", diff.ContainsKey("nochange") ? (bool)diff["nochange"] : true);
            }
            else
            {
