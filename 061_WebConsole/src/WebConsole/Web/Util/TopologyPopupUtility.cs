@@ -1607,7 +1607,7 @@ namespace WebConsole.Web.Util
                 TALTANORTableCell sizeNameCell = TALTANORTableCell.CreateTextCell(Messages.Text_LimitSize);
 				tableCellList.Add(sizeNameCell);
 
-                // The limit row and the physical row below both show storagePool.Size.
+                // The limit row shows storagePool.Size.
                 string sizeValue = StorageUtility.GetOptimizedSizeAndUnits(storagePool.Size);
                 TALTANORTableCell sizeValueCell = TALTANORTableCell.CreateTextCell(sizeValue);
                 tableCellList.Add(sizeValueCell);
@@ -1641,7 +1641,7 @@ namespace WebConsole.Web.Util
                 TALTANORTableCell firstDiskNameCell = TALTANORTableCell.CreateTextCell(Messages.Text_PhysicsVolume);
                 tableCellList.Add(firstDiskNameCell);
 
-                string firstDiskValue = StorageUtility.GetOptimizedSizeAndUnits(storagePool.Size);
+                string firstDiskValue = StorageUtility.GetOptimizedSizeAndUnits(storagePool.PhysicalSize);
                 TALTANORTableCell firstDiskNameValueCell = TALTANORTableCell.CreateTextCell(firstDiskValue);
                 tableCellList.Add(firstDiskNameValueCell);
 
