@@ -192,8 +192,11 @@ namespace WebConsole.Web.Util
                             {
                                 retVal = TALTANORTableCell.CreateTextCell(Messages.Text_ForResource);
                             }
-                            // If no flag matches, retVal is still null and this line throws
-                            // NullReferenceException.
+                            else
+                            {
+                                retVal = TALTANORTableCell.CreateTextCell(string.Empty);
+                            }
+                            // If no flag matches, the cell is blank and sorts by its empty text.
                             retVal.SetSortValue(retVal.text);
                             break;
 
