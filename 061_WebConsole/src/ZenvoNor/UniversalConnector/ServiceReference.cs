@@ -398,7 +398,21 @@ namespace ZenvoNor.UniversalConnector {
             }
         }
         
-        [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Runtime.Serialization.DataMemberAttribute(Name="SubgroupInfo")]
+        private ZenvoNor.UniversalConnector.GroupInfo[] SubgroupInfoItems {
+            get {
+                if ((this.SubgroupInfoField == null)) {
+                    return null;
+                }
+                ZenvoNor.UniversalConnector.GroupInfo[] items = new ZenvoNor.UniversalConnector.GroupInfo[this.SubgroupInfoField.Count];
+                this.SubgroupInfoField.CopyTo(items, 0);
+                return items;
+            }
+            set {
+                this.SubgroupInfoField = ((value == null) ? null : new System.Collections.ObjectModel.ReadOnlyCollection<ZenvoNor.UniversalConnector.GroupInfo>(value));
+            }
+        }
+        
         public System.Collections.ObjectModel.ReadOnlyCollection<ZenvoNor.UniversalConnector.GroupInfo> SubgroupInfo {
             get {
                 return this.SubgroupInfoField;
