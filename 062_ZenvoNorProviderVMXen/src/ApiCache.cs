@@ -101,8 +101,7 @@ namespace ZenvoNor.Provider.VM.Xen
             {
                 if (dicHostCpu == null)
                 {
-                    // If the fetch fails, an empty dictionary is cached. Later reads then return
-                    // empty rather than retrying.
+                    // If the fetch fails, nothing is cached. Later reads then retry the fetch.
                     dicHostCpu = GetAllApi<Host_cpu>(Host_cpu.get_all_records);
                 }
 
@@ -523,8 +522,8 @@ namespace ZenvoNor.Provider.VM.Xen
         {
             Logger.TraceAll.Log(typeof(T) + " start. exec  " + method + "\n");
 
-            // The empty dictionary is the result kept when the call throws a Failure. The caller
-            // then gets an empty cache instead of an exception.
+            // When the call throws a Failure, it is logged and rethrown, so nothing is cached and
+            // the next read retries.
             Dictionary<XenRef<T>, T> ret = new Dictionary<XenRef<T>, T>();
 
             try
@@ -537,6 +536,7 @@ namespace ZenvoNor.Provider.VM.Xen
             catch (Failure fail)
             {
                 Logger.TraceAll.Log(XenApiUtilities.CreateErrorMessage(fail));
+                throw;
             }
 
             Dictionary<string, T> dic = Convert<T>(ret);
@@ -603,8 +603,7 @@ namespace ZenvoNor.Provider.VM.Xen
                 }
             }
 
-            // Null means no cached record has this UUID. It can also mean the initial fetch failed
-            // and left the cache empty.
+            // Null means no cached record has this UUID.
             return null;
         }
 
