@@ -231,7 +231,7 @@ namespace ZenvoNor.Provider.VM.Xen
             foreach (Machine vm in allVmList)
             {
                 // The prefix match is case-sensitive, unlike the datastore comparison.
-                if (vm.Name.StartsWith(baseName))
+                if (vm.Name.StartsWith(baseName) && DaoUtility.IsReplicaVM(vm))
                 {
                     candidateList.Add(vm);
                 }
