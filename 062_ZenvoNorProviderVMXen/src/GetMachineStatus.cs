@@ -377,7 +377,7 @@ namespace ZenvoNor.Provider.VM.Xen
                 }
                 else
                 {
-                    XenOperation.Trace.Log(string.Format("[{0}] is PowerStatus.Off", vms.name_label));
+                    XenOperation.Trace.Log(string.Format("[{0}] is PowerStatus.Off", (vms != null) ? vms.name_label : machine.Name));
                     // A host that is off reports 0 memory here, while a VM that is off or cannot
                     // be reached reports -1.
                     status.MemoryUsage = 0;
