@@ -145,8 +145,8 @@ namespace ZenvoNor.Provider.VM.Xen
 						throw new OperationException(msg);
 					}
 				}
-				// Records the operating system as on as well as the power.
-				UpdateCmdbMachineStatus(PowerStatus.On, OperatingSystemStatus.On);
+				// Records the power as on and the operating system as off until the guest has booted.
+				UpdateCmdbMachineStatus(PowerStatus.On, OperatingSystemStatus.Off);
 			}
 
 			Debug.Log(string.Format(END_LOG, "PowerOn", Machine.Name));
