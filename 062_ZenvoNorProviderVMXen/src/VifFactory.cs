@@ -182,6 +182,7 @@ namespace ZenvoNor.Provider.VM.Xen
         internal List<VIF> GetApiList(XenRef<VM> refrenece)
         {
             VM vm = this.Factory.VM.GetApi(refrenece);
+            if (vm == null) return new List<VIF>();
             // The VM record is fetched again from the reference before its VIFs are read.
             return this.GetApiList(vm);
         }
