@@ -262,8 +262,7 @@ namespace ZenvoNor.Provider.VM.Xen
                         // Liveキャッシュの生成
                         ApiCache cache = new ApiCache(session);
 
-                        // Any failure here is swallowed, leaving structure as it was before this
-                        // run.
+                        // Any failure here is passed on to the caller.
                         this.structure = XenDatacenter.Convert(cache);
 
                         this.ProgressPercentage = 50;
@@ -271,7 +270,8 @@ namespace ZenvoNor.Provider.VM.Xen
                     }
                     catch
                     {
-                        // 処理なし (Datacenter取得処理)
+                        // Datacenter取得処理の例外は呼び出し元へ送出
+                        throw;
                     }
 
                     XenOperation.Trace.Log("Lock CollectGroup end");
@@ -292,8 +292,7 @@ namespace ZenvoNor.Provider.VM.Xen
                 }
             }
 
-            // If the conversion above failed and structure was never set, this line throws; the
-            // group is replaced by the model read from the pool.
+            // The group is replaced by the model read from the pool.
             this.group = this.structure.Model;
 
             this.ProgressPercentage = 100;
@@ -459,7 +458,8 @@ namespace ZenvoNor.Provider.VM.Xen
                 }
                 catch
                 {
-                    // 処理なし
+                    // 例外は呼び出し元へ送出
+                    throw;
                 }
             }
 
@@ -743,8 +743,8 @@ namespace ZenvoNor.Provider.VM.Xen
                 throw new OperationException("Session is Invalid.");
             }
 
-            // Errors are swallowed here; collectTargetCompleted is then left unset, which is how
-            // callers can tell nothing was collected.
+            // Errors are passed on to the shared handler; collectTargetCompleted is then left
+            // unset.
             try
             {
                 //SessionからXenOperationFactoryを取得
@@ -767,7 +767,8 @@ namespace ZenvoNor.Provider.VM.Xen
             }
             catch
             {
-                // 共通処理のWorkerImplでStatusをFailedするように変更したため処理なし
+                // 共通処理のWorkerImplでStatusをFailedにするため再送出
+                throw;
             }
 
             this.ProgressPercentage = 100;
