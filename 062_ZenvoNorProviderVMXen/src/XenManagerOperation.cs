@@ -46,7 +46,7 @@ namespace ZenvoNor.Provider.VM.Xen
         /// <param name="manager">Manager instance.</param>
         /// <param name="timeout">Time out value.</param>
         /// <param name="canceled">Cancel flag.</param>
-        protected XenManagerOperation(Manager manager, int timeout, bool canceled) : base(manager, timeout, true)
+        protected XenManagerOperation(Manager manager, int timeout, bool canceled) : base(manager, timeout, canceled)
         {
         }
 
