@@ -144,7 +144,7 @@ namespace ZenvoNor.Provider.VM.Xen
         /// <returns>default waiting time of semaphore</returns>
         private static int GetMaxWaitSemaphore()
         {
-            return GetTimeout(SEMAPHORE_WAIT, semaphoreDefaultTimeout) * 1000;
+            return GetTimeout(SEMAPHORE_WAIT, semaphoreDefaultTimeout / 1000) * 1000;
         }
 
         /// <summary>
