@@ -30,5 +30,17 @@ namespace ZenvoNor.Tests.Providers
             Assert.Equal("virtualwire-7", wire.ExternalId);
             Assert.Equal(new[] { "dvportgroup-10", "dvportgroup-11" }, wire.PortGroupExternalIdList);
         }
+
+        // An answer in a default namespace: its unprefixed attributes are in none, so the wire is still read.
+        [Fact]
+        public void AWireOfAnAnswerInADefaultNamespaceIsReadToo()
+        {
+            const string answer =
+                "<virtualWires xmlns=\"http://example.com/vdn\"><sortedDataPage>" +
+                "<datapart class=\"virtualWire\"><objectId>virtualwire-8</objectId><name>db</name></datapart>" +
+                "</sortedDataPage></virtualWires>";
+
+            Assert.Equal("db", Assert.Single(XmlTextReader.ConvertToOverlayVlanSetting(answer)).Name);
+        }
     }
 }

@@ -195,12 +195,19 @@ namespace ZenvoNor.Tests.UniversalConnector
         }
 
         // 71.4: a view role made as the console makes it (its scope with the Observer bit) is renamed and its
-        // privileges changed, while the observers' initial role stays refused (every role with the bit was refused).
+        // privileges changed, while the observers' initial role stays refused (every role with the bit was refused),
+        // also when the request carries a view role's type: the stored type decides.
         [Fact]
         public void AViewRoleIsEditedAndTheInitialRolesAreNot()
         {
-            Exception initial = null;
+            Exception initial = null, disguised = null;
             M.Role edited = null;
+            var builtIn = new M.Role { Name = "rsb-" + n, RoleType = RoleType.ForAll | RoleType.Observer };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.Role>().Create(builtIn);
+                tx.Commit();
+            }
             ConnectorContractTests.WithAdmin(admin =>
             {
                 M.Privilege[] views = seeded.Where(p => p.Keyword == "enumerategrouptreenode").ToArray();
@@ -210,9 +217,15 @@ namespace ZenvoNor.Tests.UniversalConnector
                 admin.UpdateRole(role, views.Concat(seeded.Where(p => p.Keyword == "createrole")).ToArray());
                 edited = admin.EnumerateRole("en").Single(r => r.Identifier == role.Identifier);
                 initial = Record.Exception(() => admin.UpdateRole(new M.Role { Identifier = Guid.NewGuid(), Name = "rsi-" + n, RoleType = RoleType.ForAll | RoleType.Observer }, views));
+                disguised = Record.Exception(() => admin.UpdateRole(new M.Role { Identifier = builtIn.Identifier, Name = builtIn.Name, RoleType = RoleType.ForSystem | RoleType.Observer }, views));
             });
             Assert.Equal("rsv2-" + n, edited.Name);
             Assert.IsAssignableFrom<FaultException>(initial);
+            Assert.IsAssignableFrom<FaultException>(disguised);
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                Assert.Equal(RoleType.ForAll | RoleType.Observer, tx.GetDao<Dao.Role>().Read(builtIn.Identifier).RoleType);
+            }
         }
     }
 }

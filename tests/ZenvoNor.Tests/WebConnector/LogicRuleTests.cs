@@ -60,5 +60,18 @@ namespace ZenvoNor.Tests.WebConnector
             Assert.True(logic.IsMatch(software, new SoftwareDesignator("Setup", null)));
             Assert.False(logic.IsMatch(software, new SoftwareDesignator("Setup", "dpm1", ScenarioType.Script)));
         }
+
+        // A reconfigured disk without a device slot is a new disk (ProfileLogic adds the slot-less ones), so only
+        // Add may leave the slot out; a Delete names the disk it deletes by its slot.
+        [Fact]
+        public void OnlyAnAddedDiskMayLeaveItsSlotOut()
+        {
+            System.Func<string, ZenvoNor.WebConnector.Models.Common.v20131013.DiskProfiles> disks = slot => new ZenvoNor.WebConnector.Models.Common.v20131013.DiskProfiles
+            {
+                new ZenvoNor.WebConnector.Models.Common.v20131013.DiskProfile { RequestType = "Delete", Type = "ExtendedDisk", DiskType = "Thin", DeviceSlot = slot }
+            };
+            ZenvoNor.WebConnector.Models.Validator.DiskProfilesValidator.ValidateReconfigureHostRequest(disks("scsi:0:1"));
+            Assert.Throws<HttpInvalidDiskProfileException>(() => ZenvoNor.WebConnector.Models.Validator.DiskProfilesValidator.ValidateReconfigureHostRequest(disks("")));
+        }
     }
 }
