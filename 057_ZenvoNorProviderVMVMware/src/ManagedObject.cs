@@ -59,7 +59,8 @@ namespace ZenvoNor.Provider.VM.VMware {
 			System.Collections.Generic.Dictionary<string, object> dic = Properties;
 			string[] keys = new string[dic.Keys.Count];
 			dic.Keys.CopyTo(keys, 0);
-			return keys;
+			// The structure object's cache key is no property path of the server's.
+			return Array.FindAll(keys, delegate(string n) { return n != "*StructureObject"; });
 		}
 
 		internal void UpdateProperties(VimApi.DynamicProperty[] dps)
@@ -109,7 +110,7 @@ namespace ZenvoNor.Provider.VM.VMware {
 
 		internal void RefreshTouched()
 		{
-			Refresh(Array.FindAll(GetCurrentPropertyNames(), delegate(string n) { return n != "*StructureObject"; }));
+			Refresh(GetCurrentPropertyNames());
 		}
 
 		internal void RefreshAll()

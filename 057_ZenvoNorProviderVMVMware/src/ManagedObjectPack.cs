@@ -228,7 +228,7 @@ namespace ZenvoNor.Provider.VM.VMware
                     string[] moNames = mo.GetCurrentPropertyNames();
                     foreach (string name in moNames)
                     {
-                        if (!names.Contains(name) && name != "*StructureObject")
+                        if (!names.Contains(name))
                         {
                             names.Add(name);
                         }
