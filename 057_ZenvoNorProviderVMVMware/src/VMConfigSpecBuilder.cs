@@ -792,14 +792,13 @@ namespace ZenvoNor.Provider.VM.VMware
 		/// <returns>Unit number</returns>
 		private int GetFreeIdeUnitNumber(int controllerKey)
 		{
-			bool primary = (primaryIde.key == controllerKey);
-			if (!IdeDevice[(int)(primary ? IDEPort.PRIMARY_MASTER : IDEPort.SECONDARY_MASTER)])
+			// The free ports come in IDEPort order, so the master is taken before the slave.
+			foreach (IDEPort port in GetFreeIdePortList())
 			{
-				return 0;
-			}
-			if (!IdeDevice[(int)(primary ? IDEPort.PRIMARY_SLAVE : IDEPort.SECONDARY_SLAVE)])
-			{
-				return 1;
+				if (GetIdeControllerKey(port) == controllerKey)
+				{
+					return GetIdeControllerPortNumber(port);
+				}
 			}
 			throw new OperationInternalException("IDE controller is full");
 		}
