@@ -186,7 +186,6 @@ namespace ZenvoNor.UniversalConnector {
 					}
 					else
 					{
-						requestProfile = customProfile;
 						// The profile is marked as coming from this connector before it is handed
 						// to the job.
 						requestProfile.OsCustomSetting.Source = ProfileSource.Ucon;
