@@ -94,7 +94,6 @@ namespace ZenvoNor.Provider.VM.VMware
                 throw new OperationException(message, ex);
             }
             if (array == null) return null;
-            ManagedClass.Trace.AssertNotNull(array, "alarmsRef");
             return Alarm.CreateArray(Conn, array);
         }
 
