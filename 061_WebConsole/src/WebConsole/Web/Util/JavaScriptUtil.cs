@@ -37,7 +37,7 @@ namespace WebConsole.Web.Util
                     buf.Append(items.Key);
                     buf.Append(PAIR);
                     buf.Append("'");
-                    buf.Append(escapeValue(items.Value));
+                    buf.Append(System.Web.HttpUtility.JavaScriptStringEncode(System.Convert.ToString(items.Value)));
                     buf.Append("'");
                     // The comma is added only before the next entry, so no trailing comma is
                     // emitted. For example, {a:1, b:2} becomes "{\na:'1',\nb:'2'\n}\n".
@@ -53,21 +53,6 @@ namespace WebConsole.Web.Util
             buf.Append(END);
             buf.Append(LR);
             return buf.ToString();
-        }
-
-        private static string escapeValue(object value)
-        {
-            if (value == null)
-            {
-                return string.Empty;
-            }
-            return value.ToString()
-                .Replace("\\", "\\\\")
-                .Replace("'", "\\'")
-                .Replace("\r", "\\r")
-                .Replace("\n", "\\n")
-                .Replace("\u2028", "\\u2028")
-                .Replace("\u2029", "\\u2029");
         }
     }
 }
