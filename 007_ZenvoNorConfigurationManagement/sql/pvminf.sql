@@ -2225,7 +2225,7 @@ DO $$ BEGIN EXECUTE
     LEFT JOIN TBL_ServerGroup AS OwnerGroup ON OwnerGroup.Identifier = TBL_ServerDefinition.OwnerGroupId';
 END $$;
 
--- fn_GetGroupOsType (Adapter TBL_ServerGroupTableAdapter.4.cs ReadAll, for every group but a category
+-- fn_GetGroupOsType (Adapter TBL_ServerGroupTableAdapter.SubGroups.cs ReadAll, for every group but a category
 -- or the root): the OS type of a group, a non-null OperatingSystemType value (None, 0, when none is
 -- set). A group's own OS type, else the OS type of its OS setting (TBL_OsCustomSettingRelation, the
 -- host profile Dao/ServerGroup.cs connects to a group); a model group (type Physical, VM or VMServer,
