@@ -1,385 +1,308 @@
 using System;
 using System.Collections.Generic;
-using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
     /// <summary>
-    /// The class represents a virtual machine snapshot.
+    /// Client-side wrapper for a vSphere snapshot object; the only property it tracks is "config".
     /// </summary>
-    internal class VirtualMachineSnapshotObject
+    public class VirtualMachineSnapshot : ManagedObject
     {
-        #region fields
-        /// <summary>
-        /// VmwSnapshot
-        /// </summary>
-        private VirtualMachineSnapshot snapshot;
+        #region Static Methods
 
         /// <summary>
-        /// Name
+        /// Flattens the snapshot tree into one array, children before their parent, so a parent
+        /// always follows all of its descendants.
         /// </summary>
-        private string name;
-
-        /// <summary>
-        /// CreateTime
-        /// </summary>
-        private DateTime createTime = DateTime.MinValue;
-
-        /// <summary>
-        /// Path
-        /// </summary>
-        private string path;
-
-        /// <summary>
-        /// current snapshot whether it is
-        /// </summary>
-        private bool current;
-
-        /// <summary>
-        /// Size
-        /// </summary>
-        private int size = -1;
-
-        /// <summary>
-        /// Description
-        /// </summary>
-        private string description;
-
-        /// <summary>
-        /// power state
-        /// </summary>
-        private VirtualMachinePowerState powerState;
-        #endregion
-
-        #region properties
-        internal VirtualMachineSnapshot Snapshot
+        internal static VimApi.ManagedObjectReference[] GetSnapshotInfos( VimApi.VirtualMachineSnapshotInfo info )
         {
-            get { return snapshot; }
+            List<VimApi.ManagedObjectReference> result = new List<VimApi.ManagedObjectReference>();
+            GetSnapshotInfos( info.rootSnapshotList, ref result );
+            return result.ToArray();
         }
 
-        internal string Name
+        private static void GetSnapshotInfos( VimApi.VirtualMachineSnapshotTree[] trees, ref List<VimApi.ManagedObjectReference> mors )
         {
-            get { return name; }
-        }
+            // A null or empty child list ends the recursion.
+            if ( trees == null || trees.Length == 0 )
+                return;
 
-        internal DateTime CreateTime
-        {
-            get { return createTime; }
-        }
-
-        internal string Path
-        {
-            get { return path; }
-        }
-
-        internal bool Current
-        {
-            get { return current; }
-        }
-
-        internal int Size
-        {
-            get { return size; }
-        }
-
-        internal string Description
-        {
-            get { return description; }
-        }
-
-        internal VirtualMachinePowerState PowerState
-        {
-            get { return powerState; }
-        }
-        #endregion
-
-        #region methods
-        /// <summary>
-        /// VirtualMachineSnapshotInfo to VirtualMachineSnapshotObject[]
-        /// </summary>
-        private static VirtualMachineSnapshotObject[] CreateSnapshotObject(Connection conn,
-                                                                           VirtualMachineSnapshotTree tree,
-                                                                           string path,
-                                                                           ManagedObjectReference currentSnapshot)
-        {
-            if (tree == null || path == null)
-                return null;
-
-            // A node with an empty name is dropped together with its whole subtree.
-            if (string.IsNullOrEmpty(tree.name))
+            foreach ( VimApi.VirtualMachineSnapshotTree tree in trees )
             {
-                return null;
+                GetSnapshotInfos( tree, ref mors );
+            }
+        }
+
+        private static void GetSnapshotInfos( VimApi.VirtualMachineSnapshotTree tree, ref List<VimApi.ManagedObjectReference> mors )
+        {
+            // Children are gathered first, giving a post-order list; for a tree A with child B the
+            // result is [B, A].
+            if ( tree.childSnapshotList != null && tree.childSnapshotList.Length != 0 )
+                GetSnapshotInfos( tree.childSnapshotList, ref mors );
+
+            if ( tree.snapshot != null )
+                mors.Add( tree.snapshot );
+        }
+
+        /// <summary>
+        /// Fetches the properties of every snapshot in one RetrieveProperties round trip instead of
+        /// one call per snapshot.
+        /// </summary>
+        internal static void Refresh( Connection conn, VirtualMachineSnapshot[] snapshots )
+        {
+            if ( snapshots == null || snapshots.Length == 0 )
+                return;
+
+            List<VimApi.ObjectSpec> oss = new List<VimApi.ObjectSpec>();
+            VimApi.PropertySpec ps = new VimApi.PropertySpec();
+
+            foreach ( VirtualMachineSnapshot h in snapshots )
+            {
+                VimApi.ObjectSpec os = new VimApi.ObjectSpec();
+                os.obj = h.Self;
+                oss.Add( os );
             }
 
-            VirtualMachineSnapshotObject vmShObject = new VirtualMachineSnapshotObject();
-            vmShObject.snapshot = new VirtualMachineSnapshot(conn, tree.snapshot);
-            vmShObject.name = tree.name;
-            // Times are kept in UTC so they compare the same whatever the local time zone is.
-            vmShObject.createTime = tree.createTime.ToUniversalTime();
-            vmShObject.path = string.Format("{0}/{1}", path, tree.name);
-            // With no current snapshot, every object keeps Current false.
-            if (currentSnapshot != null)
-            {
-                vmShObject.current = vmShObject.snapshot.MorEquals(currentSnapshot);
-            }
-            vmShObject.description = tree.description;
-            vmShObject.powerState = tree.state;
+            ps.type = CLASS;
+            // The property names are taken from the first snapshot only, so every element must
+            // share the same property table.
+            ps.pathSet = snapshots[0].GetAllPropertyNames();
 
-            List<VirtualMachineSnapshotObject> objects = new List<VirtualMachineSnapshotObject>();
-            objects.Add(vmShObject);
-            if (tree.childSnapshotList != null && tree.childSnapshotList.Length != 0)
+            VimApi.ObjectContent[] ocs = conn.RetrieveProperties( new VimApi.PropertySpec[] { ps }, oss.ToArray() );
+
+            foreach ( VimApi.ObjectContent oc in ocs )
             {
-                foreach (var item in tree.childSnapshotList)
+                // Missing properties are only logged; the snapshot keeps its earlier values for
+                // them.
+                if ( oc.missingSet != null )
                 {
-                    var childObjects = CreateSnapshotObject(conn, item, vmShObject.path, currentSnapshot);
-                    if (childObjects != null && 0 < childObjects.Length)
-                        Array.ForEach(childObjects, objects.Add);
+                    foreach ( VimApi.MissingProperty prop in oc.missingSet )
+                    {
+                        ManagedClass.Trace.Log( "missing : " + prop.path );
+                    }
+                }
+
+                // Results are matched back to snapshots by reference, so the order of ocs does not
+                // matter; a duplicated reference updates every matching snapshot.
+                foreach ( VirtualMachineSnapshot s in snapshots )
+                {
+                    if ( !s.MorEquals( oc.obj ) )
+                        continue;
+
+                    s.UpdateProperties( oc.propSet );
                 }
             }
-            return objects.ToArray();
         }
 
         /// <summary>
-        /// Flattens all root trees into one array. Returns null when conn, the info or the root
-        /// list is missing or empty.
+        /// Merges the device lists of all snapshots; a snapshot with no config, hardware or devices
+        /// adds nothing, and a null or empty input gives an empty array rather than null.
         /// </summary>
-        internal static VirtualMachineSnapshotObject[] CreateSnapshotObject(Connection conn, VirtualMachineSnapshotInfo SnapshotInfo)
+        internal static VimApi.VirtualDevice[] GetDevices( VirtualMachineSnapshot[] snapshots )
         {
-            if (conn == null || SnapshotInfo == null)
-                return null;
+            List<VimApi.VirtualDevice> devices = new List<VimApi.VirtualDevice>();
 
-            ManagedObjectReference currentSnapshot = SnapshotInfo.currentSnapshot;
-            if (currentSnapshot == null)
+            if ( snapshots == null || snapshots.Length == 0 )
+                return devices.ToArray();
+
+            foreach ( VirtualMachineSnapshot snapshot in snapshots )
             {
-                VMwareLogger.Trace1.Log("Not Exist Current Snapshot.");
+                if ( snapshot.Config == null || snapshot.Config.hardware == null || snapshot.Config.hardware.device == null )
+                    continue;
+                if ( snapshot.Config.hardware.device.Length == 0 )
+                    continue;
+
+                devices.AddRange( snapshot.Config.hardware.device );
             }
 
-            VirtualMachineSnapshotTree[] treeList = SnapshotInfo.rootSnapshotList;
-            if (treeList == null || treeList.Length == 0)
-                return null;
-
-            List<VirtualMachineSnapshotObject> objects = new List<VirtualMachineSnapshotObject>();
-            foreach (var item in treeList)
-            {
-                // Root paths start from an empty string, so every path begins with "/".
-                var childObjects = CreateSnapshotObject(conn, item, "", currentSnapshot);
-                if (childObjects != null && 0 < childObjects.Length)
-                    Array.ForEach(childObjects, objects.Add);
-            }
-            return objects.ToArray();
+            return devices.ToArray();
         }
 
-        /// <summary>
-        /// Find the VmwSnapshot with the specified name.
-        /// </summary>
-        internal static VirtualMachineSnapshotObject[] FindAllByName(Connection conn, VirtualMachine vm, string name)
-        {
-            // Throws ArgumentException on a null connection, a null VM or an empty name. Throws
-            // OperationException when the VM has no snapshots or none has the name.
-            if (conn == null || vm == null || string.IsNullOrEmpty(name))
-                throw new ArgumentException();
+        #endregion
 
-            // The name and snapshot properties are fetched again only when either is missing.
-            if (vm.Name == null || vm.Snapshot == null)
-            {
-                vm.Refresh(new string[] { ManagedEntity.PROP_Name, VirtualMachine.PROP_Snapshot });
-            }
-
-            VirtualMachineSnapshotObject[] all = CreateSnapshotObject(conn, vm.Snapshot);
-            if (all == null || all.Length == 0)
-            {
-                throw new OperationException(string.Format(Resource.VmHasNoSnapshot, vm.Name));
-            }
-            VirtualMachineSnapshotObject[] snapshotList
-                = Array.FindAll(all, (snapshotObject) => { return 0 == String.Compare(name, snapshotObject.Name, true); });
-            if (null == snapshotList || 0 == snapshotList.Length)
-                throw new OperationException(string.Format(Resource.SnapshotNotFoundWithName, name));
-            return snapshotList;
-        }
+        #region Operations
 
         /// <summary>
-        /// Find the unique VmwSnapshot with the specified name.
+        /// Starts an asynchronous removal and returns the task to wait on. ThreadAbortException is
+        /// rethrown unchanged so that aborts are not turned into OperationException.
         /// </summary>
-        internal static VirtualMachineSnapshotObject FindByName(Connection conn, VirtualMachine vm, string name)
+        internal Task RemoveSnapshot( bool removeChildren )
         {
-            // Throws DuplicateNameException when more than one snapshot has the name.
-            VirtualMachineSnapshotObject[] snapshotObjects = FindAllByName(conn, vm, name);
-            if (snapshotObjects.Length != 1)
-                throw new DuplicateNameException(string.Format(Resource.VmHasDuplicateNameSnapshot, name));
-            return snapshotObjects[0];
-        }
-
-        /// <summary>
-        /// check the specified name is unique.
-        /// </summary>
-        internal static void CheckDuplicateName(Connection conn, VirtualMachine vm, string name)
-        {
+            VimApi.ManagedObjectReference mor = null;
             try
             {
-                VirtualMachineSnapshotObject.FindAllByName(conn, vm, name);
-                throw new DuplicateNameException(string.Format(Resource.DuplicateName, name));
+                mor = Conn.VimService.RemoveSnapshot_Task( Self, removeChildren, true, false );
             }
-            catch (DuplicateNameException)
+            catch ( System.Threading.ThreadAbortException )
             {
                 throw;
             }
-            catch (OperationException)
+            catch ( Exception e )
             {
+                string msg = string.Format( Resource.VimApiExecutionError, e.Message );
+                throw new OperationException( msg, e );
+            }
+
+            ManagedClass.Trace.AssertNotNull( mor, string.Format( Resource.VimApiNullReturnError, Task.CLASS, "RemoveSnapshot_Task" ) );
+
+            return new Task( Conn, mor );
+        }
+
+        /// <summary>
+        /// A null host leaves the choice of host to the server.
+        /// </summary>
+        internal Task RevertToSnapshot( HostSystem host, bool suppressPowerOn )
+        {
+            VimApi.ManagedObjectReference mor = null;
+            try
+            {
+                VimApi.ManagedObjectReference hostRef = ( host != null ) ? host.Self : null;
+                // The fourth argument always takes the same value as suppressPowerOn.
+                bool hostRefFlag = suppressPowerOn;
+
+                mor = Conn.VimService.RevertToSnapshot_Task( Self, hostRef, suppressPowerOn, hostRefFlag );
+            }
+            catch ( System.Threading.ThreadAbortException )
+            {
+                throw;
+            }
+            catch ( Exception e )
+            {
+                string msg = string.Format( Resource.VimApiExecutionError, e.Message );
+                throw new OperationException( msg, e );
+            }
+
+            ManagedClass.Trace.AssertNotNull( mor, string.Format( Resource.VimApiNullReturnError, Task.CLASS, "RevertToSnapshot_Task" ) );
+
+            return new Task( Conn, mor );
+        }
+
+        internal void RenameSnapshot( string name, string description )
+        {
+            try
+            {
+                Conn.VimService.RenameSnapshot( Self, name, description );
+            }
+            catch ( System.Threading.ThreadAbortException )
+            {
+                throw;
+            }
+            catch ( Exception e )
+            {
+                string msg = string.Format( Resource.VimApiExecutionError, e.Message );
+                throw new OperationException( msg, e );
             }
         }
-        #endregion
-    }
-
-
-    /// <summary>
-    /// VirtualMachineSnapshotTreeObject
-    /// </summary>
-    public class VirtualMachineSnapshotTreeObject
-    {
-        #region field
-        /// <summary>
-        /// VirtualMachineSnapshotTreeObject
-        /// </summary>
-        private VirtualMachineSnapshotTreeObject parent;
 
         /// <summary>
-        /// VirtualMachineSnapshotTreeObject
+        /// The caller owns the returned lease and must complete or abort it.
         /// </summary>
-        private List<VirtualMachineSnapshotTreeObject> children = new List<VirtualMachineSnapshotTreeObject>();
-
-        /// <summary>
-        /// VmwSnapshot
-        /// </summary>
-        private VirtualMachineSnapshot snapshot;
-
-        /// <summary>
-        /// Vm
-        /// </summary>
-        private VirtualMachine vm;
-
-        /// <summary>
-        /// Name
-        /// </summary>
-        private string name;
-        #endregion
-
-        #region property
-        internal VirtualMachineSnapshotTreeObject Parent
+        internal HttpNfcLease ExportSnapshot()
         {
-            get { return parent; }
-        }
+            ManagedClass.Info.Log( "called" );
+            VimApi.ManagedObjectReference mor = null;
 
-        /// <summary>
-        /// Returns a copy, so callers cannot change the tree's child list.
-        /// </summary>
-        internal VirtualMachineSnapshotTreeObject[] Children
-        {
-            get { return children.ToArray(); }
-        }
-
-        internal VirtualMachineSnapshot Snapshot
-        {
-            get { return snapshot; }
-        }
-
-        internal VirtualMachine Vm
-        {
-            get { return vm; }
-        }
-
-        internal string Name
-        {
-            get
+            try
             {
-                // A node with an empty name stands for the VM's current state and shows the VM's
-                // name instead.
-                if (!string.IsNullOrEmpty(name))
-                    return name;
-                if (this.Vm != null)
-                    return this.Vm.Name;
+                mor = Conn.VimService.ExportSnapshot( Self );
+            }
+            catch ( System.Threading.ThreadAbortException )
+            {
+                throw;
+            }
+            catch ( Exception e )
+            {
+                string msg = string.Format( Resource.VimApiExecutionError, e.Message );
+                throw new OperationException( msg, e );
+            }
+
+            ManagedClass.Trace.AssertNotNull( mor, "leaseRef" );
+
+            return new HttpNfcLease( Conn, mor );
+        }
+
+        /// <summary>
+        /// Returns the snapshot already cached in pack for this reference, so each reference maps
+        /// to one object per pack; a null reference gives null.
+        /// </summary>
+        internal static VirtualMachineSnapshot GetInstance( ManagedObjectPack pack, Connection conn, VimApi.ManagedObjectReference mor )
+        {
+            if ( mor == null )
                 return null;
+
+            if ( pack.Contains( mor ) )
+            {
+                return (VirtualMachineSnapshot)pack.Get( mor );
             }
+
+            VirtualMachineSnapshot dm = new VirtualMachineSnapshot( conn, mor );
+            pack.Add( dm );
+            return dm;
         }
+
+        #endregion
+        #region Constructors
+
+        public static string CLASS
+        {
+            get { return "VirtualMachineSnapshot"; }
+        }
+
+        public VirtualMachineSnapshot( Connection conn, VimApi.ManagedObjectReference mor )
+            : base( conn, mor )
+        {
+        }
+
+        public VirtualMachineSnapshot( Connection conn, VimApi.ObjectContent oc )
+            : base( conn, oc.obj )
+        {
+            UpdateProperties( oc.propSet );
+        }
+
+        protected override Dictionary<string, Type> CreatePropertyTable()
+        {
+            Dictionary<string, Type> r = base.CreatePropertyTable();
+
+            r.Add( "config", typeof( VimApi.VirtualMachineConfigInfo ) );
+
+            return r;
+        }
+
+        public static VirtualMachineSnapshot[] CreateArray( Connection conn, VimApi.ManagedObjectReference[] mors )
+        {
+            return Array.ConvertAll( mors, new Converter<VimApi.ManagedObjectReference, VirtualMachineSnapshot>( conn.CreateVirtualMachineSnapshot ) );
+        }
+
+        public static VirtualMachineSnapshot[] CreateArray( Connection conn, VimApi.ObjectContent[] ocs )
+        {
+            return Array.ConvertAll( ocs, new Converter<VimApi.ObjectContent, VirtualMachineSnapshot>( conn.CreateVirtualMachineSnapshot ) );
+        }
+
         #endregion
 
-        #region constructor & create
+        #region Properties
 
-        internal VirtualMachineSnapshotTreeObject(string name)
+        public static string PROP_Config
         {
-            this.name = name;
+            get { return "config"; }
         }
 
-        /// <summary>
-        /// Builds the path from the root down, e.g. "/base/VMname" for the current state under
-        /// snapshot base.
-        /// </summary>
-        public sealed override string ToString()
+        public VimApi.VirtualMachineConfigInfo Config
         {
-            string parentPath = this.Parent != null ? this.Parent.ToString() : string.Empty;
-            return string.Format("{0}/{1}", parentPath, this.Name);
+            get { return (VimApi.VirtualMachineConfigInfo)GetProperty( "config" ); }
         }
 
-        /// <summary>
-        /// A VM without snapshots gives a single node for its current state. When snapshots exist
-        /// but none is current, that node is added as a root ahead of the snapshot trees.
-        /// </summary>
-        internal static VirtualMachineSnapshotTreeObject[] Create(ManagedObjectPack pack, VirtualMachine vm)
+        public VimApi.VirtualMachineConfigInfo RefreshConfig()
         {
-            List<VirtualMachineSnapshotTreeObject> objects = new List<VirtualMachineSnapshotTreeObject>();
-            if (!vm.IsSnapshoted)
-            {
-                VirtualMachineSnapshotTreeObject current = new VirtualMachineSnapshotTreeObject(null);
-                current.vm = vm;
-                objects.Add(current);
-                return objects.ToArray();
-            }
-
-            if (vm.Snapshot.currentSnapshot == null)
-            {
-                VirtualMachineSnapshotTreeObject current = new VirtualMachineSnapshotTreeObject(null);
-                current.vm = vm;
-                objects.Add(current);
-            }
-            if (vm.Snapshot.rootSnapshotList != null)
-            {
-                foreach (var item in vm.Snapshot.rootSnapshotList)
-                {
-                    VirtualMachineSnapshotTreeObject child = Create(pack, vm, null, item);
-                    objects.Add(child);
-                }
-            }
-            return objects.ToArray();
+            return (VimApi.VirtualMachineConfigInfo)Refresh( "config" );
         }
 
-        private static VirtualMachineSnapshotTreeObject Create(ManagedObjectPack pack,
-                                                               VirtualMachine vm,
-                                                               VirtualMachineSnapshotTreeObject parent,
-                                                               VirtualMachineSnapshotTree tree)
+        public void TouchConfig()
         {
-            VirtualMachineSnapshotTreeObject obj = new VirtualMachineSnapshotTreeObject(tree.name);
-            obj.parent = parent;
-            obj.snapshot = VirtualMachineSnapshot.GetInstance(pack, vm.Conn, tree.snapshot);
-            obj.vm = vm;
-            // The node for the VM's current state is added under the current snapshot, before that
-            // snapshot's real children.
-            if (obj.snapshot != null && vm.Snapshot.currentSnapshot != null
-                && obj.snapshot.MorEquals(vm.Snapshot.currentSnapshot))
-            {
-                VirtualMachineSnapshotTreeObject current = new VirtualMachineSnapshotTreeObject(null);
-                current.vm = vm;
-                current.parent = obj;
-                obj.children.Add(current);
-            }
-            if (tree.childSnapshotList != null)
-            {
-                foreach (var item in tree.childSnapshotList)
-                {
-                    VirtualMachineSnapshotTreeObject child = Create(pack, vm, obj, item);
-                    obj.children.Add(child);
-                }
-            }
-            return obj;
+            Touch( "config" );
         }
+
+
         #endregion
     }
 }
