@@ -2248,7 +2248,7 @@ namespace ZenvoNor {
         POWEROFF = PowerOff,
         POWERON = PowerOn,
         REBOOT = Reboot,
-        // the connector's machine power operations (053 UniversalConnectorServer.16) under the modes PowerControlToMachine takes
+        // the connector's machine power operations (053 UniversalConnectorServer.ProfilesPlacementAndNetworks) under the modes PowerControlToMachine takes
         RebootMachine = REBOOT,
         SUSPEND = Suspend,
         ShutdownMachine = POWEROFF,

@@ -19,7 +19,7 @@ namespace ZenvoNor.UniversalConnector
         private const int MAX_TARGETNAME = 20;
 
         /// <summary>
-        /// Action types of another version's callers (UniversalConnectorServer.41): the add and edit actions of the resource strings.
+        /// Action types of another version's callers (UniversalConnectorServer.SearchAndRoleCheck): the add and edit actions of the resource strings.
         /// </summary>
         internal static string Add
         {

@@ -1,5 +1,5 @@
 // The kinds of information entries that the connector writes to the event log (their event ids), another
-// version's enum that no file holds; written from its callers (UniversalConnectorServer.5.cs), which write
+// version's enum that no file holds; written from its callers (UniversalConnectorServer.StatusReset.cs), which write
 // the entry of a reset hardware status and of a reset execute status.
 namespace ZenvoNor.UniversalConnector
 {

@@ -1,4 +1,4 @@
-// ProtocolSetting, whose CheckRunning the machine account settings of UniversalConnectorServer.11.cs call on the
+// ProtocolSetting, whose CheckRunning the machine account settings of UniversalConnectorServer.CustomObjectsAndEventHistory.cs call on the
 // target machine and the protocols asked for (another version's check; not in the tree). What it checks stands in
 // no file, so it checks nothing: no rule is made up.
 using System;

@@ -506,7 +506,7 @@ namespace ZenvoNor.UniversalConnector
         }
 
         /// <summary>
-        /// API実行時の権限判定 (the form of UniversalConnectorServer.3.cs: group operations, which operators may run; the
+        /// API実行時の権限判定 (the form of UniversalConnectorServer.ResourceTakeOverAndDistribution.cs: group operations, which operators may run; the
         /// target is a group unless another type is given)
         /// </summary>
         public static List<Guid> CheckApiExecutionAuthority(string keyword, List<Guid> targetResourceIdList, ElementType targetType = ElementType.ServerGroup)

@@ -1,4 +1,4 @@
-// The operation marking that UniversalConnectorServer.25.cs puts on its operations (ZenvoNor.Types): the
+// The operation marking that UniversalConnectorServer.MachineManagedStatus.cs puts on its operations (ZenvoNor.Types): the
 // tree had no copy of it; written from those attributes, with the members they name.
 using System;
 

@@ -172,7 +172,7 @@ namespace ZenvoNor.UniversalConnector
             switch (type)
             {
                 case StringCheckType.VMName:
-                    // the VM name check of UniversalConnectorServer.9.cs and ChangeMachineConfiguration.cs
+                    // the VM name check of UniversalConnectorServer.VirtualMachineByPath.cs and ChangeMachineConfiguration.cs
                     return value != null && value.Length <= GetMaxLength(type) && !IsFreeString(value, "[^ 0-9a-zA-Z\\-_()]");
                 case StringCheckType.MonitoringProfileName:
                     // 048 Tools/Profile/MonitoringProfileCreate.cs
@@ -225,7 +225,7 @@ namespace ZenvoNor.UniversalConnector
 
         /// <summary>
         /// Checks a user account's password (plain text): 1 to 128 printable ASCII characters without spaces, the
-        /// rule that UniversalConnectorServer.10.cs applies to a changed password (048's user commands also stop at
+        /// rule that UniversalConnectorServer.ListsAndPowerControl.cs applies to a changed password (048's user commands also stop at
         /// 128 characters).
         /// </summary>
         internal static void ValidateUserPasswod(string password)
@@ -238,7 +238,7 @@ namespace ZenvoNor.UniversalConnector
 
         /// <summary>
         /// Checks the root password of a Linux image (plain text) before it is stored: at most 23 characters, as
-        /// UniversalConnectorServer.34.cs says (the characters it allows stand in no file, so they are not checked).
+        /// UniversalConnectorServer.Software.cs says (the characters it allows stand in no file, so they are not checked).
         /// </summary>
         internal static void CheckLinuxPassword(string password)
         {
