@@ -25,8 +25,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "ホストプロファイルをチェックする", new string[] { "customProfile", "osInfo" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static Job CheckCustomProfile( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.CustomProfile customProfile, global::ZenvoNor.OsNameInformation osInfo )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			string operation = "CheckCustomProfile";
 			// Every builder in this class passes the same action type value. Changing it in one
 			// builder alone would make the Order and Job forms of the same action differ.
@@ -59,8 +59,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "マシンプロファイルをチェックする", new string[] { "machineProfile", "specifiedExistDisk" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder CheckMachineProfileOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.MachineProfile machineProfile, System.Boolean specifiedExistDisk )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			string operation = "CheckMachineProfile";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -100,10 +100,10 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "マシンプロファイルをチェックする", new string[] { "machineProfile", "specifiedExistDisk" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static Job CheckMachineProfile( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.MachineProfile machineProfile, System.Boolean specifiedExistDisk )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
+			System.Guid guid_ = guid;
 			// Jobs that run at once are always built with index 0. The Order variant takes its
 			// index from the caller instead, so several orders can sit in one sequence.
-			Int32 index = ( System.Int32 )0;
+			Int32 index = 0;
 			string operation = "CheckMachineProfile";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -128,8 +128,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "ファイル転送のための情報を削除する", new string[] { "ticket" }, new string[] { }, new string[] { "None" }, new string[] { }, "None")]
 		public static ActionOrder CleanupTransferFileOrder( System.Guid guid, System.Int32 index, System.String ticket )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			string operation = "CleanupTransferFile";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -153,8 +153,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "ファイル転送のための情報を削除する", new string[] { "ticket" }, new string[] { }, new string[] { "None" }, new string[] { }, "None")]
 		public static Job CleanupTransferFile( System.Guid guid, EventBase[] eventBase, bool isSync, System.String ticket )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			// The operation name must equal the one in CleanupTransferFileOrder, since both
 			// builders queue the same action and only the string identifies it.
 			string operation = "CleanupTransferFile";
@@ -182,8 +182,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "DiskVolume接続", new string[] { "Machine", "MachineProfile" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder ConnectDiskVolumeToMachineOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine Machine, global::ZenvoNor.Model.MachineProfile MachineProfile )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			string operation = "ConnectDiskVolumeToMachine";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -209,8 +209,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "DiskVolume接続", new string[] { "Machine", "MachineProfile" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static Job ConnectDiskVolumeToMachine( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine Machine, global::ZenvoNor.Model.MachineProfile MachineProfile )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			string operation = "ConnectDiskVolumeToMachine";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -241,8 +241,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "仮想マシンのコピー", new string[] { "vm", "sourceVM", "vmServerManager", "datasotre" }, new string[] { }, new string[] { "None", "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder CopyVirtualMachineOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine vm, global::ZenvoNor.Model.Machine sourceVM, global::ZenvoNor.Model.Manager vmServerManager, global::ZenvoNor.Model.DiskPartition datasotre )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			string operation = "CopyVirtualMachine";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			// The positions 0 to 3 must follow the order of the names in the DescriptionAttribute
@@ -278,8 +278,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "仮想マシンのコピー", new string[] { "vm", "sourceVM", "vmServerManager", "datasotre" }, new string[] { }, new string[] { "None", "None", "None", "None" }, new string[] { }, "None")]
 		public static Job CopyVirtualMachine( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine vm, global::ZenvoNor.Model.Machine sourceVM, global::ZenvoNor.Model.Manager vmServerManager, global::ZenvoNor.Model.DiskPartition datasotre )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			// This must stay equal to the operation string in CopyVirtualMachineOrder.
 			string operation = "CopyVirtualMachine";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
@@ -311,8 +311,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストアの作成", new string[] { "vmServerMachine", "datastoreinfo", "properties" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder CreateDatastoreOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine vmServerMachine, global::ZenvoNor.Model.StorageProfile datastoreinfo, global::ZenvoNor.Model.CustomProperty[] properties )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			string operation = "CreateDatastore";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -340,8 +340,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストアの作成", new string[] { "vmServerMachine", "datastoreinfo", "properties" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job CreateDatastore( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine vmServerMachine, global::ZenvoNor.Model.StorageProfile datastoreinfo, global::ZenvoNor.Model.CustomProperty[] properties )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			string operation = "CreateDatastore";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -371,8 +371,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "VLAN作成", new string[] { "NetworkDevice", "DeviceVlan", "PrivateVlan" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder CreateVirtualSwitchVLANOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.NetworkDevice NetworkDevice, global::ZenvoNor.Model.DeviceVlan DeviceVlan, global::ZenvoNor.Model.PrivateVlan PrivateVlan )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			string operation = "CreateVirtualSwitchVLAN";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -400,8 +400,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "VLAN作成", new string[] { "NetworkDevice", "DeviceVlan", "PrivateVlan" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job CreateVirtualSwitchVLAN( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.NetworkDevice NetworkDevice, global::ZenvoNor.Model.DeviceVlan DeviceVlan, global::ZenvoNor.Model.PrivateVlan PrivateVlan )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			string operation = "CreateVirtualSwitchVLAN";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -431,8 +431,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストアの削除", new string[] { "vmServerMachine", "datastore", "enableUnmount" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteDatastoreOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine vmServerMachine, global::ZenvoNor.Model.DiskPartition datastore, System.Boolean enableUnmount )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			string operation = "DeleteDatastore";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -460,8 +460,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストアの削除", new string[] { "vmServerMachine", "datastore", "enableUnmount" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job DeleteDatastore( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine vmServerMachine, global::ZenvoNor.Model.DiskPartition datastore, System.Boolean enableUnmount )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			string operation = "DeleteDatastore";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -493,8 +493,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストア上のファイルを削除します。", new string[] { "vmServerManager", "datastore", "folderPath", "file" }, new string[] { }, new string[] { "None", "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteDatastoreFileOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Manager vmServerManager, global::ZenvoNor.Model.DiskPartition datastore, System.String folderPath, global::ZenvoNor.Model.DatastoreFile file )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			string operation = "DeleteDatastoreFile";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -523,8 +523,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストア上のファイルを削除します。", new string[] { "vmServerManager", "datastore", "folderPath", "file" }, new string[] { }, new string[] { "None", "None", "None", "None" }, new string[] { }, "None")]
 		public static Job DeleteDatastoreFile( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Manager vmServerManager, global::ZenvoNor.Model.DiskPartition datastore, System.String folderPath, global::ZenvoNor.Model.DatastoreFile file )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			string operation = "DeleteDatastoreFile";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -555,8 +555,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "DPM上からマシンの固有情報を削除する", new string[] { "Machine", "Clear", "force" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteInformationOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine Machine, System.Boolean Clear, System.Boolean force )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			string operation = "DeleteInformation";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -584,8 +584,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "DPM上からマシンの固有情報を削除する", new string[] { "Machine", "Clear", "force" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job DeleteInformation( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine Machine, System.Boolean Clear, System.Boolean force )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			string operation = "DeleteInformation";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -615,8 +615,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "VLAN削除", new string[] { "NetworkDevice", "DeviceVlan", "PrivateVlan" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteVirtualSwitchVLANOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.NetworkDevice NetworkDevice, global::ZenvoNor.Model.DeviceVlan DeviceVlan, global::ZenvoNor.Model.PrivateVlan PrivateVlan )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			// The create and delete VLAN actions take the same three parameters. Only this
 			// operation string tells them apart.
 			string operation = "DeleteVirtualSwitchVLAN";
@@ -644,8 +644,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "VLAN削除", new string[] { "NetworkDevice", "DeviceVlan", "PrivateVlan" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job DeleteVirtualSwitchVLAN( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.NetworkDevice NetworkDevice, global::ZenvoNor.Model.DeviceVlan DeviceVlan, global::ZenvoNor.Model.PrivateVlan PrivateVlan )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index = ( System.Int32 )0;
+			System.Guid guid_ = guid;
+			Int32 index = 0;
 			string operation = "DeleteVirtualSwitchVLAN";
 			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -674,8 +674,8 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "ロードバランサグループからリアルサーバを解除します。", new string[] { "LoadBalancerGroup", "ServerDefinition", "IpAddressDefinition" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteVSRSBindOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.LoadBalancerGroup LoadBalancerGroup, global::ZenvoNor.Model.ServerDefinition ServerDefinition, global::ZenvoNor.Model.IpAddressDefinition IpAddressDefinition )
 		{
-			System.Guid guid_ = ( System.Guid ) guid;
-			Int32 index_ = ( System.Int32 ) index;
+			System.Guid guid_ = guid;
+			Int32 index_ = index;
 			// The operation name must match what DeleteVSRSBindResult's caller expects in its
 			// frame, since only the key names are checked when reading back.
 			string operation = "DeleteVSRSBind";

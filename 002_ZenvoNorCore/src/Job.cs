@@ -349,7 +349,7 @@ namespace ZenvoNor.Core
                     Object action = null;
                     if (this.resourceEvents.Count > 0)
                     {
-                        action = this.resourceEvents[0] as Object;
+                        action = this.resourceEvents[0];
                     }
 
                     this.jobId = ManagementLog.AssignJobId(action);
