@@ -1065,7 +1065,7 @@ namespace ZenvoNor.ActionSequence
 
                     // Set Exit parameter to Text.
                     List<ZenvoNor.DataAccess.ReportMessage.ActionParameterModel> outputParameterList = new List<ZenvoNor.DataAccess.ReportMessage.ActionParameterModel>();
-                    foreach (string key in ((Dictionary<string, object>)this.standAlonePartInstance.Parts.PartsParameters).Keys)
+                    foreach (string key in standAlonePartInstance.Parts.PartsParameters.Keys)
                     {
                         ParamsDescription description;
                         if (this.standAlonePartInstance.Parts.PartsParametersDescription.TryGetValue(key, out description) == true)
@@ -1074,7 +1074,7 @@ namespace ZenvoNor.ActionSequence
                             ZenvoNor.DataAccess.ReportMessage.ActionParameterModel outputParameter = new ZenvoNor.DataAccess.ReportMessage.ActionParameterModel();
                             outputParameter.Discription = description.Desctiption;
                             outputParameter.ParameterName = key;
-                            outputParameter.ModelObject = ((Dictionary<string, object>)this.standAlonePartInstance.Parts.PartsParameters)[key];
+                            outputParameter.ModelObject = standAlonePartInstance.Parts.PartsParameters[key];
 
                             message += (" " + outputParameter.Discription + "(" + this.GetParameterFeatureString(outputParameter.ModelObject) + ")");
 
