@@ -78,7 +78,7 @@ namespace ZenvoNor.ActionSequence.Parts
             }
 
             // アクションオーダーの作成
-            ActionOrder ao = new ActionOrder(Guid.Empty, (int)0,
+            ActionOrder ao = new ActionOrder(Guid.Empty, 0,
                                                 methodNamae,
                                                 PolicyActionType.ActionSequence,
                                                 PolicyActionCondition.None.ToString(),
