@@ -378,11 +378,11 @@ namespace ZenvoNor.CmdbConverter
                     // the same way as item.ID before the two are compared.
                     if (supress != null && supress.Enable &&
                         supress.Sources.Source.Name == item.Source &&
-                        new rawEvent(supress.Sources.Source.Name, (uint)supress.ID.Failure, "").ID == item.ID)
+                        new rawEvent(supress.Sources.Source.Name, supress.ID.Failure, "").ID == item.ID)
                     {
                         // rawEvent does not override equality, so each new key is distinct and two
                         // rules with the same recovery event do not clash here.
-                        supList.Add(new rawEvent(supress.Sources.Source.Name, (uint)supress.ID.Recovery, "without event"), (int)supress.WaitTime);
+                        supList.Add(new rawEvent(supress.Sources.Source.Name, supress.ID.Recovery, "without event"), supress.WaitTime);
                     }
                 }
 
@@ -394,7 +394,7 @@ namespace ZenvoNor.CmdbConverter
                     {
                         // VM ids are strings and are used unformatted. Unlike the ESM branch, they
                         // are not converted to eight-digit hex.
-                        supList.Add(new rawEvent(supress.Sources.Source.Name, supress.VMID.Recovery, "without event"), (int)supress.WaitTime);
+                        supList.Add(new rawEvent(supress.Sources.Source.Name, supress.VMID.Recovery, "without event"), supress.WaitTime);
                     }
                 }
 
