@@ -343,7 +343,7 @@ namespace ZenvoNor.ConfigurationManagement
                 ConstructorInfo info;
                 if (AdapterConstructors.TryGetValue(typeof(T), out info))
                 {
-                    instance = (T)info.Invoke(new object[] { this }) as Component;
+                    instance = (T)info.Invoke(new object[] { this });
                 }
                 else
                 {

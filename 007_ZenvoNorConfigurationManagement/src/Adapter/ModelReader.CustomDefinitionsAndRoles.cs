@@ -31,7 +31,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
             // reached, but the model is never returned either.
             var model = new NetworkCustomDefinition();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -110,7 +110,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             // The model is returned with SetIgnoreDiff set back to false. Any property change
             // after this point is made with the flag cleared.
@@ -126,7 +126,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new FirstLogonCommand();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -163,7 +163,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -177,7 +177,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new MonitoringProfile();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -238,7 +238,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -252,7 +252,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new MonitoringSetting();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -301,7 +301,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -314,7 +314,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new Role();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -351,7 +351,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -364,7 +364,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new Privilege();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -411,7 +411,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -424,7 +424,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new NotSupportedFeature();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -455,7 +455,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -469,7 +469,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new DeviceProfile();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -536,7 +536,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -549,7 +549,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new AliveMonitoringDefinition();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -586,7 +586,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -599,7 +599,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new OsCustomSetting();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -666,7 +666,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -679,7 +679,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new OrganizedDefinition();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -747,7 +747,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -757,7 +757,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new IpAddressPool();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -812,7 +812,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -826,7 +826,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new IpAddressRange();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -887,7 +887,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -901,7 +901,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new ScenarioAccessHistory();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -946,7 +946,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }
@@ -960,7 +960,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
         {
             var model = new ServiceProfile();
 
-            ((ModelBase)model).SetIgnoreDiff(true);
+            model.SetIgnoreDiff(true);
 
             // Identifier
             var index = 0;
@@ -1023,7 +1023,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
                 epDao.Enumerate(model);
             }
 
-            ((ModelBase)model).SetIgnoreDiff(false);
+            model.SetIgnoreDiff(false);
 
             return model;
         }

@@ -24,7 +24,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         {
             // The cast changes nothing at runtime; the Guid is passed boxed as a single HAVING
             // condition.
-            this.SetParam(formula, (Guid)value, null);
+            this.SetParam(formula, value, null);
         }
 
         /// <summary>パラメーター設定</summary>

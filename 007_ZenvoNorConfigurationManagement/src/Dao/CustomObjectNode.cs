@@ -397,7 +397,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         if (pi.GetValue(model, null) == null)
                             param.ParameterValue = null;
                         else
-                            param.ParameterValue = (string)pi.GetValue(model, null).ToString();
+                            param.ParameterValue = pi.GetValue(model, null).ToString();
                         param.ParameterKey = pi.Name;
                         // ParameterStruct records the full CLR type name, for example
                         // "System.Int32", so the text value can be told apart by type.
@@ -485,7 +485,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         if (pi.GetValue(model, null) == null)
                             param.ParameterValue = null;
                         else
-                            param.ParameterValue = (string)pi.GetValue(model, null).ToString();
+                            param.ParameterValue = pi.GetValue(model, null).ToString();
                         param.ParameterKey = pi.Name;
                         param.ParameterStruct = pi.PropertyType.ToString();
                         param.path = model.Name + "\\" + pi.Name;
@@ -564,7 +564,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         if (pi.GetValue(model, null) == null)
                             param.ParameterValue = null;
                         else
-                            param.ParameterValue = (string)pi.GetValue(model, null).ToString();
+                            param.ParameterValue = pi.GetValue(model, null).ToString();
                         param.ParameterKey = pi.Name;
                         param.ParameterStruct = pi.PropertyType.ToString();
                         // Port params hang under the port's full path, for example
@@ -648,7 +648,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                         if (pi.GetValue(model, null) == null)
                             param.ParameterValue = null;
                         else
-                            param.ParameterValue = (string)pi.GetValue(model, null).ToString();
+                            param.ParameterValue = pi.GetValue(model, null).ToString();
                         param.ParameterKey = pi.Name;
                         param.ParameterStruct = pi.PropertyType.ToString();
                         // Volume params hang under the volume's full path, for example

@@ -10,7 +10,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             : base(session) {
             // The adapter comes from the session, so every call here uses that session's
             // transaction.
-            TableAdapter = (datatable.TBL_CustomObjectRelationTableAdapter)session.GetAdapter<datatable.TBL_CustomObjectRelationTableAdapter>();
+            TableAdapter = session.GetAdapter<datatable.TBL_CustomObjectRelationTableAdapter>();
         }
         public override void Update(ZenvoNor.Model.CustomObjectRelation relation) {
             ModifyModel(new ModifyCommand(delegate() {

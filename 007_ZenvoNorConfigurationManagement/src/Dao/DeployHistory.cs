@@ -67,13 +67,13 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         public void DeleteOld()
         {
-            ModifyModel( (ModifyCommand)delegate
+            ModifyModel(delegate
             {
-                using ( SqlCommand command = Utility.CreateCommand( Session, "DELETE FROM TBL_DeployHistory WHERE CurrentNumber < (SELECT MAX(h.CurrentNumber) FROM TBL_DeployHistory AS h WHERE (h.MachineId = TBL_DeployHistory.MachineId))" ) )
+                using (SqlCommand command = Utility.CreateCommand(Session, "DELETE FROM TBL_DeployHistory WHERE CurrentNumber < (SELECT MAX(h.CurrentNumber) FROM TBL_DeployHistory AS h WHERE (h.MachineId = TBL_DeployHistory.MachineId))"))
                 {
                     command.ExecuteNonQuery();
                 }
-            } );
+            });
         }
 
         /// <summary>
@@ -82,17 +82,17 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         public void DeleteOld( IEnumerable<Guid> machineIds )
         {
             Utility.ThrowNullException( Utility.GetMethodName(), machineIds, "machineIds" );
-            ModifyModel( (ModifyCommand)delegate
+            ModifyModel(delegate
             {
-                foreach ( Guid machineId in machineIds )
+                foreach (Guid machineId in machineIds)
                 {
-                    using ( SqlCommand command = Utility.CreateCommand( Session, "DELETE FROM TBL_DeployHistory WHERE (MachineId = @Id) AND CurrentNumber < (SELECT MAX(h.CurrentNumber) FROM TBL_DeployHistory AS h WHERE (h.MachineId = @Id))" ) )
+                    using (SqlCommand command = Utility.CreateCommand(Session, "DELETE FROM TBL_DeployHistory WHERE (MachineId = @Id) AND CurrentNumber < (SELECT MAX(h.CurrentNumber) FROM TBL_DeployHistory AS h WHERE (h.MachineId = @Id))"))
                     {
-                        command.Parameters.Add( "@Id", SqlDbType.UniqueIdentifier ).Value = machineId;
+                        command.Parameters.Add("@Id", SqlDbType.UniqueIdentifier).Value = machineId;
                         command.ExecuteNonQuery();
                     }
                 }
-            } );
+            });
         }
     }
 }

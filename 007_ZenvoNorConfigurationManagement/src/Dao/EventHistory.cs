@@ -650,7 +650,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 StatusType changedErrorStatusTmp = changedErrorStatus & (StatusType.Execute | StatusType.Hardware);
 
                 // It validates whether there is it in changedErrorStatusTmp.
-                StatusType targetExecuteOrHardwareError = (StatusType) 0;
+                StatusType targetExecuteOrHardwareError = 0;
 
                 // Results from every pass are collected here. Each pass appends on its own, so a
                 // row that qualifies in both the Execute pass and the Hardware pass is added
@@ -658,7 +658,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 List<Model.EventHistory> eventHisotryAll = new List<Model.EventHistory>();
                 // Execute is tested before Hardware. With both bits set, the first pass handles
                 // Execute and the second handles Hardware.
-                while (changedErrorStatusTmp != (StatusType) 0)
+                while (changedErrorStatusTmp != 0)
                 {
                     if ((changedErrorStatusTmp & StatusType.Execute) == StatusType.Execute)
                     {
@@ -1020,7 +1020,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 FROM (SELECT *, ROW_Number() OVER (ORDER BY eh.AcceptDate DESC,  eh.EventIndex DESC) AS RowNum
                       FROM TBL_EventHistory AS eh
                       WHERE eh.Identifier IN ({0})) AS eh
-                WHERE (eh.RowNum BETWEEN @start AND @end) ORDER BY eh.RowNum ASC", (List<string>) null );
+                WHERE (eh.RowNum BETWEEN @start AND @end) ORDER BY eh.RowNum ASC", null);
             // index is a 1-based row number. For example, index 11 and count 10 give @start 11 and
             // @end 20, which is the second page of ten.
             command.Parameters.AddWithValue( "@start", index );

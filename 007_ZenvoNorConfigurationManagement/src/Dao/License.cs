@@ -823,7 +823,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 osIndex = reader.GetOrdinal(colum);
                 if (!reader.IsDBNull(osIndex) && reader.GetInt32(osIndex) != 0x00)
                 {
-                    return (int)reader.GetInt32(osIndex);
+                    return reader.GetInt32(osIndex);
                 }
             }
             return 0;

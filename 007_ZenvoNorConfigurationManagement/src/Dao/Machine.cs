@@ -2279,7 +2279,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 {
                     return ((Adapter.MachineTableAdapters.TBL_MachineTableAdapter)this.TableAdapter).ReadAll(Adapter.ModelReader.Machine(reader, epDao));
                 }
-                , condition.GetSql(Session, machineQuery, (List<string>)null)
+                , condition.GetSql(Session, machineQuery, null)
                 , this.ExtendedParameterFlag ? Session.GetDao<ExtendedParameter>() : null);
             });
         }

@@ -71,7 +71,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         public void Delete(List<Guid> historyIds, bool availableFlag)
         {
             Utility.ThrowNullException(Utility.GetMethodName(), historyIds, "historyIds");
-            ModifyModel((ModifyCommand)delegate
+            ModifyModel(delegate
             {
                 // An empty id list deletes nothing and looks up no profiles.
                 if (historyIds.Count == 0) { return; }
@@ -120,7 +120,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <returns>アクセス履歴モデル、引数に null が指定された場合はnullが返却される</returns>
         internal Model.MachineAccessHistory ReadLatest(Model.Machine machine)
         {
-            return (Model.MachineAccessHistory)ReadModel((ReadCommand<Model.MachineAccessHistory>)delegate
+            return ReadModel(delegate
             {
                 // The null check runs inside the read command, not before it.
                 Utility.ThrowNullException(Utility.GetMethodName(), machine, "machine");
@@ -135,7 +135,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <returns>アクセス履歴モデルの列挙子</returns>
         internal IEnumerable<Model.MachineAccessHistory> Enumerate(Model.Machine machine)
         {
-            return (IEnumerable<Model.MachineAccessHistory>)EnumerateModel((EnumerateCommand<Model.MachineAccessHistory>)delegate
+            return EnumerateModel(delegate
             {
                 Utility.ThrowNullException(Utility.GetMethodName(), machine, "machine");
                 return ((MachineAccessHistoryAdapter)TableAdapter).Enumerate(machine.Identifier);
@@ -424,7 +424,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="days">削除に使用する差日数</param>
         public void DeleteNoMachine(int days)
         {
-            ModifyModel((ModifyCommand)delegate
+            ModifyModel(delegate
             {
                 // With zero days there is no age filter, and all not-available histories are
                 // deleted.
@@ -455,7 +455,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="days">削除に使用する差日数</param>
         public void Delete(int days)
         {
-            ModifyModel((ModifyCommand)delegate
+            ModifyModel(delegate
             {
                 // With zero days every not-latest history with the true flag is deleted, whatever
                 // its age.
@@ -619,7 +619,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
             // Unlike EnumerateGathered, this call has side effects. It marks the returned
             // histories gathered and raises each machine's revision.
-            return (Dictionary<Guid, List<MachineAccessHistoryDetail>>)GetType((GetTypeCommand<Dictionary<Guid, List<MachineAccessHistoryDetail>>>)delegate
+            return GetType(delegate
             {
                 List<Model.MachineAccessHistory> histories = new List<Model.MachineAccessHistory>(
                     ((MachineAccessHistoryAdapter)TableAdapter).EnumerateGathered(false));
@@ -634,7 +634,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <returns>台帳アクセス履歴詳細情報</returns>
         public Dictionary<Guid, List<MachineAccessHistoryDetail>> Gather(Guid machineId)
         {
-            return (Dictionary<Guid, List<MachineAccessHistoryDetail>>)GetType((GetTypeCommand<Dictionary<Guid, List<MachineAccessHistoryDetail>>>)delegate
+            return GetType(delegate
             {
                 List<Model.MachineAccessHistory> histories = new List<Model.MachineAccessHistory>(
                     ((MachineAccessHistoryAdapter)TableAdapter).EnumerateGathered(machineId, false));
@@ -648,7 +648,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <returns></returns>
         public Dictionary<Guid, List<MachineAccessHistoryDetail>> EnumerateAll()
         {
-            return (Dictionary<Guid, List<MachineAccessHistoryDetail>>)GetType((GetTypeCommand<Dictionary<Guid, List<MachineAccessHistoryDetail>>>)delegate
+            return GetType(delegate
             {
                 List<Model.MachineAccessHistory> histories = new List<Model.MachineAccessHistory>(
                     ((MachineAccessHistoryAdapter)TableAdapter).Enumerate());
@@ -663,7 +663,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         public Dictionary<Guid, List<MachineAccessHistoryDetail>> EnumerateAll(Guid machineId)
         {
-            return (Dictionary<Guid, List<MachineAccessHistoryDetail>>)GetType((GetTypeCommand<Dictionary<Guid, List<MachineAccessHistoryDetail>>>)delegate
+            return GetType(delegate
             {
                 List<Model.MachineAccessHistory> histories = new List<Model.MachineAccessHistory>(
                     ((MachineAccessHistoryAdapter)TableAdapter).Enumerate(machineId));
@@ -677,7 +677,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="gathered">採取フラグ</param>
         public Dictionary<Guid, List<MachineAccessHistoryDetail>> EnumerateGathered(bool gathered)
         {
-            return (Dictionary<Guid, List<MachineAccessHistoryDetail>>)GetType((GetTypeCommand<Dictionary<Guid, List<MachineAccessHistoryDetail>>>)delegate
+            return GetType(delegate
             {
                 List<Model.MachineAccessHistory> histories = new List<Model.MachineAccessHistory>(
                     ((MachineAccessHistoryAdapter)TableAdapter).EnumerateGathered(gathered));
@@ -692,7 +692,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="gathered">採取フラグ</param>
         public Dictionary<Guid, List<MachineAccessHistoryDetail>> EnumerateGathered(Guid machineId, bool gathered)
         {
-            return (Dictionary<Guid, List<MachineAccessHistoryDetail>>)GetType((GetTypeCommand<Dictionary<Guid, List<MachineAccessHistoryDetail>>>)delegate
+            return GetType(delegate
             {
                 List<Model.MachineAccessHistory> histories = new List<Model.MachineAccessHistory>(
                     ((MachineAccessHistoryAdapter)TableAdapter).EnumerateGathered(machineId, gathered));
@@ -706,7 +706,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="charged">請求処理済フラグ</param>
         public Dictionary<Guid, List<MachineAccessHistoryDetail>> EnumerateCharged(bool charged)
         {
-            return (Dictionary<Guid, List<MachineAccessHistoryDetail>>)GetType((GetTypeCommand<Dictionary<Guid, List<MachineAccessHistoryDetail>>>)delegate
+            return GetType(delegate
             {
                 List<Model.MachineAccessHistory> histories = new List<Model.MachineAccessHistory>(
                     ((MachineAccessHistoryAdapter)TableAdapter).EnumerateCharged(charged));
@@ -721,7 +721,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="charged">請求処理済フラグ</param>
         public Dictionary<Guid, List<MachineAccessHistoryDetail>> EnumerateCharged(Guid machineId, bool charged)
         {
-            return (Dictionary<Guid, List<MachineAccessHistoryDetail>>)GetType((GetTypeCommand<Dictionary<Guid, List<MachineAccessHistoryDetail>>>)delegate
+            return GetType(delegate
             {
                 List<Model.MachineAccessHistory> histories = new List<Model.MachineAccessHistory>(
                     ((MachineAccessHistoryAdapter)TableAdapter).EnumerateCharged(machineId, charged));
@@ -734,7 +734,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         public Dictionary<Guid, List<MachineAccessHistoryDetail>> EnumerateNoMachine()
         {
-            return (Dictionary<Guid, List<MachineAccessHistoryDetail>>)GetType((GetTypeCommand<Dictionary<Guid, List<MachineAccessHistoryDetail>>>)delegate
+            return GetType(delegate
             {
                 List<Model.MachineAccessHistory> histories = new List<Model.MachineAccessHistory>(
                     ((MachineAccessHistoryAdapter)TableAdapter).EnumerateNoMachine());
@@ -819,7 +819,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <param name="columnName">カラム名</param>
         internal void SetDate(Guid[] historyIds, string columnName)
         {
-            ModifyModel((ModifyCommand)delegate
+            ModifyModel(delegate
             {
                 // An empty array issues no statement, since an empty IN () list is not valid SQL.
                 if (historyIds.Length == 0) { return; }
@@ -860,7 +860,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         public void DeleteOld()
         {
-            ModifyModel((ModifyCommand)delegate
+            ModifyModel(delegate
             {
                 // Only not-latest histories with the true flag are removed, so each machine's
                 // latest history stays.
@@ -878,7 +878,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         internal void UpdateDeleteMachineDate(Model.Machine machine)
         {
             Utility.ThrowNullException(Utility.GetMethodName(), machine, "machine");
-            ModifyModel((ModifyCommand)delegate
+            ModifyModel(delegate
             {
                 StringBuilder commandText = new StringBuilder();
                 commandText.AppendFormat("UPDATE TBL_MachineAccessHistory WITH (READPAST) ");
@@ -914,7 +914,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// </summary>
         public IEnumerable<Guid> EnumerateMachineId()
         {
-            return (IEnumerable<Guid>)EnumerateType((EnumerateTypeCommand<Guid>)delegate
+            return EnumerateType(delegate
             {
                 return Utility.EnumerateIdentifier(Session, TableAdapter.TableName, "MachineId");
             });

@@ -40,7 +40,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                     return null;
                 }
 
-                return (ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter)this.Session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter>();
+                return this.Session.GetDao<ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter>();
             }
         }
         internal ScenarioAssignment(ZenvoNor.ConfigurationManagement.Transaction session)

@@ -494,7 +494,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 Utility.ThrowNullException(Utility.GetMethodName(), condition, "condition");
                 return Utility.EnumerateModel<M.ServerDefinition>(
                     (reader, epDao) => ModelReader.ServerDefinition(reader, epDao),
-                    condition.GetSql(this.Session, hostQuery, (List<string>)null),
+                    condition.GetSql(this.Session, hostQuery, null),
                     this.ExtendedParameterFlag ? this.Session.GetDao<ExtendedParameter>() : null);
             });
         }

@@ -973,7 +973,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao {
 		 * @return	モデルパス
 		 */
 		internal string GetFullPath( Guid modelId ) {
-			Utility.ThrowNullException( Utility.GetMethodName(), (object)modelId, "modelId" );
+			Utility.ThrowNullException( Utility.GetMethodName(), modelId, "modelId" );
 
 			// テーブル値関数FN_EnumerateGroupPathを使用してグループパスを取得する
 			string query = "SELECT * FROM dbo.FN_EnumerateGroupPath(@GroupId)";

@@ -88,7 +88,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 Utility.ThrowNullException( Utility.GetMethodName(), model, "model" );
                 Utility.ThrowNullException( Utility.GetMethodName(), poolId, "poolId" );
 
-                return ( TableAdapter as TBL_StorageTopologyTableAdapter ).Enumerate( model, poolId );
+                return  TableAdapter .Enumerate( model, poolId );
             });
         }
 

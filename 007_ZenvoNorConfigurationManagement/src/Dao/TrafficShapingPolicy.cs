@@ -183,7 +183,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 			{
 				// The value is boxed so it can go through the object-based null check; a boxed
 				// Guid is never null, so this check cannot throw.
-				Utility.ThrowNullException( Utility.GetMethodName(), ( object )targetid, "targetid" );
+				Utility.ThrowNullException( Utility.GetMethodName(), targetid, "targetid" );
 
 				IList<Model.TrafficShapingPolicy> elements = new List<Model.TrafficShapingPolicy>();
 				TBL_TrafficShapingPolicyTableAdapter adapter = ( TBL_TrafficShapingPolicyTableAdapter )TableAdapter;
@@ -203,7 +203,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 		public void DeleteByTarget( Guid targetid )
 		{
 			// Unlike the other methods, this delete is not wrapped in ModifyModel.
-			Utility.ThrowNullException( Utility.GetMethodName(), ( object )targetid, "targetid" );
+			Utility.ThrowNullException( Utility.GetMethodName(), targetid, "targetid" );
 
 			( ( TBL_TrafficShapingPolicyTableAdapter )TableAdapter ).DeleteByTarget( targetid );
 		}

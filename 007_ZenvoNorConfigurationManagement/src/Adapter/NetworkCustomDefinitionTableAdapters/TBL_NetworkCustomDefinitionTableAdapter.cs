@@ -280,12 +280,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.NetworkCustomDefinitionTableA
         /// </summary>
         private static object ToDbValue<T>(T? value) where T : struct
         {
-            return value.HasValue ? (object)value.Value : DBNull.Value;
+            return value.HasValue ? value.Value : DBNull.Value;
         }
 
         private static object ToDbValue(string value)
         {
-            return value == null ? (object)DBNull.Value : value;
+            return value == null ? DBNull.Value : value;
         }
 
         private static void SetColumnValues(SqlParameterCollection parameters, int offset, Guid? ParentId, string PrimaryIpAddress, string SecondaryIpAddress, string TertiaryIpAddress, int? NameServerType, int? NicNumber, int? IpVersion, string ThreadId, DateTime? LastUpdateDate)
