@@ -20,7 +20,7 @@ namespace ZenvoNor.DataAccess
         /// <summary>
         /// debugLog
         /// </summary>
-        private static DebugLog debugLog = new DebugLog((PvmLog_RegInfo)null, ProcID.PVMComponents, string.Concat(moduleName, @"%d.log"), moduleName);
+        private static DebugLog debugLog = new DebugLog(null, ProcID.PVMComponents, string.Concat(moduleName, @"%d.log"), moduleName);
 
         /// <summary>
         /// usualLog
@@ -30,7 +30,7 @@ namespace ZenvoNor.DataAccess
         /// errorLog
         /// </summary>
         private static DebugLog errorLog = new DebugLog(
-            (PvmLog_RegInfo)null, ProcID.PVMComponents, string.Concat(moduleName, @"Error%d.log"), moduleName);
+            null, ProcID.PVMComponents, string.Concat(moduleName, @"Error%d.log"), moduleName);
 
         #endregion
 

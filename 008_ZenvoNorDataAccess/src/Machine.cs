@@ -359,7 +359,7 @@ namespace ZenvoNor.DataAccess
                     ConfigurationManagement.Dao.Machine dao = session.GetDao<ConfigurationManagement.Dao.Machine>();
                     returnItem = dao.GetPrimaryMacAddress(machine);
                 }
-                return (string)returnItem;
+                return returnItem;
             });
         }
 
@@ -999,7 +999,7 @@ namespace ZenvoNor.DataAccess
                         }
                     }
                 }
-                return (bool)returnItem;
+                return returnItem;
             });
         }
 
@@ -1044,7 +1044,7 @@ namespace ZenvoNor.DataAccess
                         }
                     }
                 }
-                return (bool)returnItem;
+                return returnItem;
             });
         }
 

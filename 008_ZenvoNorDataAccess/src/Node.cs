@@ -860,7 +860,7 @@ namespace ZenvoNor.DataAccess
 
                 MachineCollection resultMachine = new MachineCollection();
                 // Enumerates every machine through the base DAO's parameterless Enumerate.
-                foreach (Model.Machine machine in ((ZenvoNor.ConfigurationManagement.Dao.DaoBase<Model.Machine>)mDao).Enumerate())
+                foreach (Model.Machine machine in mDao.Enumerate())
                 {
                     //グループに接続されていない「監視マネージャに管理されているマシン」の検索
                     if(machine.ManagedStatus == ManagedStatus.Supervise && !phygroup_machine.Contains(machine.Identifier))

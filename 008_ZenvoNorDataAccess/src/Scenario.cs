@@ -60,7 +60,7 @@ namespace ZenvoNor.DataAccess
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         // Create is called even when the scenario already exists; the outcome for
                         // an existing identifier depends on the DAO.
                         scenarioDao.Create(scenario);
@@ -99,7 +99,7 @@ namespace ZenvoNor.DataAccess
                     ScenarioCollection scenarioList = new ScenarioCollection();
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         List<Model.Scenario> result = new List<Model.Scenario>();
                         foreach (Model.Scenario scenario in scenarioDao.Enumerate(serverGroup, scenarioPoint))
                         {
@@ -178,7 +178,7 @@ namespace ZenvoNor.DataAccess
                     ScenarioCollection scenarioList = new ScenarioCollection();
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         List<Model.Scenario> result = new List<Model.Scenario>();
                         foreach (Model.Scenario scenario in scenarioDao.Enumerate(serverDefinition, scenarioPoint))
                         {
@@ -280,7 +280,7 @@ namespace ZenvoNor.DataAccess
                     ScenarioCollection scenarioList = new ScenarioCollection();
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         foreach (Model.Scenario scenario in scenarioDao.Enumerate(machine, scenarioPoint))
                         {
                             scenarioList.Add(scenario);
@@ -744,7 +744,7 @@ namespace ZenvoNor.DataAccess
                     ScenarioCollection scenarioList = new ScenarioCollection();
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         foreach (Model.Scenario scenario in scenarioDao.EnumerateByMasterMachine(machine))
                         {
                             scenarioList.Add(scenario);
@@ -951,7 +951,7 @@ namespace ZenvoNor.DataAccess
                     ScenarioCollection scenarioList = new ScenarioCollection();
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         foreach (Model.Scenario scenario in scenarioDao.Enumerate(manager))
                         {
                             scenarioList.Add(scenario);
@@ -979,7 +979,7 @@ namespace ZenvoNor.DataAccess
                     ScenarioCollection scenarioList = new ScenarioCollection();
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         foreach (Model.Scenario scenario in scenarioDao.Enumerate(serverGroup))
                         {
                             scenarioList.Add(scenario);
@@ -1005,7 +1005,7 @@ namespace ZenvoNor.DataAccess
                     ScenarioCollection scenarioList = new ScenarioCollection();
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         foreach (Model.Scenario scenario in scenarioDao.Enumerate(serverDefinition))
                         {
                             scenarioList.Add(scenario);
@@ -1031,7 +1031,7 @@ namespace ZenvoNor.DataAccess
                     ScenarioCollection scenarioList = new ScenarioCollection();
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         foreach (Model.Scenario scenario in scenarioDao.Enumerate(machine))
                         {
                             scenarioList.Add(scenario);
@@ -1057,7 +1057,7 @@ namespace ZenvoNor.DataAccess
                     Model.Scenario scenario;
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         scenario = scenarioDao.Read(id);
                     }
                     return scenario;
@@ -1079,7 +1079,7 @@ namespace ZenvoNor.DataAccess
                     Model.Scenario scenario;
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         scenario = scenarioDao.Read(scenarioImage);
                     }
                     return scenario;
@@ -1109,7 +1109,7 @@ namespace ZenvoNor.DataAccess
                     Int32 result;
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         result = scenarioDao.GetScenarioPriority(scenario, id, scenarioPoint);
                     }
                     return result;
@@ -1168,7 +1168,7 @@ namespace ZenvoNor.DataAccess
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         return scenarioDao.IsRelated(serverGroup);
                     }
                 }));
@@ -1190,7 +1190,7 @@ namespace ZenvoNor.DataAccess
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         return scenarioDao.IsRelated(serverDefinition);
                     }
                 }));
@@ -1212,7 +1212,7 @@ namespace ZenvoNor.DataAccess
 
                     using (Transaction session = Cmdb.Default.GetTransaction())
                     {
-                        Dao.Scenario scenarioDao = (Dao.Scenario)session.GetDao<Dao.Scenario>();
+                        Dao.Scenario scenarioDao = session.GetDao<Dao.Scenario>();
                         return scenarioDao.IsRelated(machine);
                     }
                 }));
