@@ -629,7 +629,7 @@ namespace ZenvoNor.Provider.DpmProvider
         /// <returns></returns>
         internal static bool IsEsxiServer(Machine machine)
         {
-            if ( (object)machine == null ) return false;
+            if (machine == null ) return false;
 
             // Both the Regular and the VmHost bits must be set. The manager's product name must
             // then equal "VMware ESXi" exactly, case included.
@@ -643,7 +643,7 @@ namespace ZenvoNor.Provider.DpmProvider
                     manager = mgrDao.Find(machine);
                 }
 
-                return (object)manager != null && manager.ProductName == "VMware ESXi";
+                return manager != null && manager.ProductName == "VMware ESXi";
             }
             return false;
         }
@@ -901,7 +901,7 @@ namespace ZenvoNor.Provider.DpmProvider
             // unknown manager, or a stored status equal to the new one, writes nothing and leaves
             // the passed object unchanged. The log shows the passed object's status as "Before",
             // which may differ from the stored one.
-            if ( (object)registeredManager == null || registeredManager.ConnectionStatus == status )
+            if (registeredManager == null || registeredManager.ConnectionStatus == status )
             {
                 return;
             }
@@ -1293,7 +1293,7 @@ namespace ZenvoNor.Provider.DpmProvider
         {
             Dao.ServerGroup groupDao = session.GetDao<Dao.ServerGroup>();
             ServerGroup group = groupDao.GetRunning(machine);
-            if ( (object)group != null && group.Type == ServerGroupType.PhysicalModel )
+            if (group != null && group.Type == ServerGroupType.PhysicalModel )
             {
                 return true;
             }
@@ -1535,20 +1535,20 @@ namespace ZenvoNor.Provider.DpmProvider
             // created, with DomainType.None and OperatingSystemType.Unknown as defaults.
             // NetworkCustomDefinitions and FirstLogonCommands are left as they are.
             CustomProfile profile = cp;
-            if ( (object)profile == null )
+            if (profile == null )
             {
                 profile = new CustomProfile();
             }
-            if ( (object)profile.OrganizedDefinition == null )
+            if (profile.OrganizedDefinition == null )
             {
                 profile.OrganizedDefinition = new OrganizedDefinition();
             }
-            if ( (object)profile.OsCustomDefinition == null )
+            if (profile.OsCustomDefinition == null )
             {
                 profile.OsCustomDefinition = new OsCustomDefinition();
                 profile.OsCustomDefinition.DomainType = DomainType.None;
             }
-            if ( (object)profile.OsCustomSetting == null )
+            if (profile.OsCustomSetting == null )
             {
                 profile.OsCustomSetting = new OsCustomSetting();
                 profile.OsCustomSetting.OperatingSystemType = OperatingSystemType.Unknown;
@@ -1565,11 +1565,11 @@ namespace ZenvoNor.Provider.DpmProvider
         {
             // A null profile or a missing OS setting gives Unknown instead of throwing. GetOsCode
             // gives 0 in the same cases.
-            if ( (object)cp == null )
+            if (cp == null )
             {
                 return OperatingSystemType.Unknown;
             }
-            if ( (object)cp.OsCustomSetting == null )
+            if (cp.OsCustomSetting == null )
             {
                 return OperatingSystemType.Unknown;
             }
@@ -1583,11 +1583,11 @@ namespace ZenvoNor.Provider.DpmProvider
         /// <returns>OS name code</returns>
         internal static int GetOsCode(CustomProfile cp)
         {
-            if ( (object)cp == null )
+            if (cp == null )
             {
                 return 0;
             }
-            if ( (object)cp.OsCustomSetting == null )
+            if (cp.OsCustomSetting == null )
             {
                 return 0;
             }
@@ -1612,7 +1612,7 @@ namespace ZenvoNor.Provider.DpmProvider
 
             foreach ( NetworkCustomDefinition networkDef in cp.NetworkCustomDefinitions )
             {
-                if ( (object)networkDef != null && networkDef.NameServerType == NameServerType.Other && networkDef.IpAddressDefinitions != null )
+                if (networkDef != null && networkDef.NameServerType == NameServerType.Other && networkDef.IpAddressDefinitions != null )
                 {
                     foreach ( IpAddressDefinition ipDef in networkDef.IpAddressDefinitions )
                     {
@@ -1721,7 +1721,7 @@ namespace ZenvoNor.Provider.DpmProvider
                     // Definitions for NIC numbers above the NIC count are skipped without notice.
                     // NIC number 0 is an error, and a negative number fails on the array index. A
                     // later definition of the same kind for the same NIC replaces an earlier one.
-                    if ( (object)networkDef == null || networkDef.NicNumber > dpmNicInfos.Length )
+                    if (networkDef == null || networkDef.NicNumber > dpmNicInfos.Length )
                     {
                         continue;
                     }
@@ -1815,7 +1815,7 @@ namespace ZenvoNor.Provider.DpmProvider
                 // last one in the list decides the global DNS servers.
                 foreach ( NetworkCustomDefinition networkDef in cp.NetworkCustomDefinitions )
                 {
-                    if ( (object)networkDef != null && networkDef.NameServerType == NameServerType.Dns && networkDef.IpVersion != IpVersionType.Version6 )
+                    if (networkDef != null && networkDef.NameServerType == NameServerType.Dns && networkDef.IpVersion != IpVersionType.Version6 )
                     {
                         dnsList[0] = networkDef.PrimaryIpAddress != null ? networkDef.PrimaryIpAddress.ToString() : null;
                         dnsList[1] = networkDef.SecondaryIpAddress != null ? networkDef.SecondaryIpAddress.ToString() : null;
@@ -1922,7 +1922,7 @@ namespace ZenvoNor.Provider.DpmProvider
                 // definition's primary address wins.
                 foreach ( NetworkCustomDefinition networkDef in cp.NetworkCustomDefinitions )
                 {
-                    if ( (object)networkDef != null && networkDef.NameServerType == NameServerType.Dns )
+                    if (networkDef != null && networkDef.NameServerType == NameServerType.Dns )
                     {
                         paraInfo[0].DNSServer = networkDef.PrimaryIpAddress != null ? networkDef.PrimaryIpAddress.ToString() : null;
                     }
@@ -2067,7 +2067,7 @@ namespace ZenvoNor.Provider.DpmProvider
                 logicalMachine = machineDao.ReadLogical(machine);
             }
 
-            if ( (object)logicalMachine == null )
+            if (logicalMachine == null )
             {
                 return false;
             }
@@ -2112,7 +2112,7 @@ namespace ZenvoNor.Provider.DpmProvider
                     }
                 }
 
-                if ( (object)osSoftware == null )
+                if (osSoftware == null )
                 {
                     DpmProviderLog.Trace(methodName, string.Format("Machine: ({0}), NewOsName: ({1})", GetServerName(updateMachine), dpmTgtData.OSName ?? "null"));
                     osSoftware = new InstalledSoftware();
@@ -2467,12 +2467,12 @@ namespace ZenvoNor.Provider.DpmProvider
         {
             List<CustomProperty> result = new List<CustomProperty>();
 
-            if ( (object)definition == null )
+            if (definition == null )
             {
                 definition = GetServerDefinition( session, machine );
             }
 
-            if ( (object)definition != null )
+            if (definition != null )
             {
                 Guid definitionId = definition.Identifier;
                 Dao.CustomProperty custProDao = session.GetDao<Dao.CustomProperty>();
@@ -2511,7 +2511,7 @@ namespace ZenvoNor.Provider.DpmProvider
             // The group used may be the parent of the one passed in; see GetServerGroup.
             group = GetServerGroup( session, machine, group );
 
-            if ( (object)group != null )
+            if (group != null )
             {
                 Guid groupId = group.Identifier;
                 Dao.CustomProperty custProDao = session.GetDao<Dao.CustomProperty>();
@@ -2542,7 +2542,7 @@ namespace ZenvoNor.Provider.DpmProvider
             Guid machineId;
             List<CustomProperty> result = new List<CustomProperty>();
 
-            if ( (object)machine != null )
+            if (machine != null )
             {
                 machineId = machine.Identifier;
                 Dao.CustomProperty custProDao = session.GetDao<Dao.CustomProperty>();
@@ -2588,10 +2588,10 @@ namespace ZenvoNor.Provider.DpmProvider
 
             // When no group is given, the running group of the machine's server definition is
             // used.
-            if ( (object)group == null && (object)machine != null )
+            if (group == null && machine != null )
             {
                 ServerDefinition serverDef = GetServerDefinition( session, machine );
-                if ( (object)serverDef != null )
+                if (serverDef != null )
                 {
                     group = serverGrp.GetRunning( serverDef );
                 }
@@ -2599,7 +2599,7 @@ namespace ZenvoNor.Provider.DpmProvider
 
             // A group that is not of type Host is replaced by its parent, one level up. A Host
             // group is returned as is. The result can be null.
-            if ( (object)group != null && group.Type != ServerGroupType.Host )
+            if (group != null && group.Type != ServerGroupType.Host )
             {
                 group = serverGrp.GetParent( group );
             }
@@ -2717,7 +2717,7 @@ namespace ZenvoNor.Provider.DpmProvider
         {
             // A machine without a name gives an empty string even when UnitName is set. Otherwise
             // the result is "Name/UnitName", or just Name when UnitName is empty.
-            if ( ( (object)machine == null ) || String.IsNullOrEmpty( machine.Name ) )
+            if ( (machine == null ) || String.IsNullOrEmpty( machine.Name ) )
             {
                 return "";
             }
@@ -2808,7 +2808,7 @@ namespace ZenvoNor.Provider.DpmProvider
                     break;
                 }
             }
-            if ( (object)nicGroup == null ) // Network Interface Group is not found
+            if (nicGroup == null ) // Network Interface Group is not found
             {
                 nicGroup = new Model.PartsGroup();
                 nicGroup.Type = PartsGroupType.NetworkInterface;
@@ -2932,7 +2932,7 @@ namespace ZenvoNor.Provider.DpmProvider
             machineDao.ExtendedParameterFlag = false;
             // True means no machine in CMDB uses this UUID yet.
             Model.Machine matchMachine = machineDao.ReadByUuidList(ZenvoNor.Utility.CreateUuidList(uuid.ToByteArray()));
-            if ( (object)matchMachine != null )
+            if (matchMachine != null )
             {
                 DpmProviderLog.Trace(GetMethodName(), "Exist same uuid:" + uuid.ToString());
                 return false;
@@ -3059,7 +3059,7 @@ namespace ZenvoNor.Provider.DpmProvider
             Dao.GeneralParameter generalParameterDao = session.GetDao<Dao.GeneralParameter>();
             Model.GeneralParameter generalParameter = generalParameterDao.Read( key );
             // Null means the key does not exist.
-            if ( (object)generalParameter == null ) return null;
+            if (generalParameter == null ) return null;
             return generalParameter.Value;
         }
 
@@ -3223,7 +3223,7 @@ namespace ZenvoNor.Provider.DpmProvider
             // Only a reservation held by this owner is released. The passed model, not the one
             // read here, is given to Delete.
             Model.Reservation reservationDataModel = reservationClass.Read( id );
-            if ( ( (object)reservationDataModel != null ) && reservationDataModel.Owner == owner )
+            if ( (reservationDataModel != null ) && reservationDataModel.Owner == owner )
             {
                 reservationClass.Delete( reservationModel );
             }
@@ -3425,7 +3425,7 @@ namespace ZenvoNor.Provider.DpmProvider
             // Only images of the built-in backup scenario are listed. If there is no such
             // scenario, the list is empty.
             scenario = GetBuiltinScenario( manager, session );
-            if ( (object)scenario == null )
+            if (scenario == null )
             {
                 return images;
             }

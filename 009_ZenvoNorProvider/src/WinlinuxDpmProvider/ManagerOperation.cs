@@ -680,7 +680,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                                     // is added on top. For example, timeUpdate 86400 gives
                                     // 1970-01-02 00:00:00. The resulting DateTime has an
                                     // unspecified Kind.
-                                    image.CreateTime = new DateTime((long)snrData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
+                                    image.CreateTime = new DateTime(snrData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
                                     if (scenario.ScenarioImageId == Guid.Empty)
                                         scenario.ScenarioImageId = image.Identifier;
                                     imageDao.Update(image);
@@ -766,7 +766,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                                             buttonCnt++;
                                             ScenarioImage image = new ScenarioImage();
                                             image.ScenarioId = scenario.Identifier;
-                                            image.CreateTime = new DateTime((long)snrData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
+                                            image.CreateTime = new DateTime(snrData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
                                             image.Name = name;
                                             image.GenerationNumber = (int)buttonCnt;
                                             imageDao.Create(image);
@@ -783,7 +783,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                         {
                             ScenarioImage image = new ScenarioImage();
                             image.ScenarioId = scenario.Identifier;
-                            image.CreateTime = new DateTime((long)snrData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
+                            image.CreateTime = new DateTime(snrData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
                             image.Name = snrData.Snr.SnrName;
                             image.GenerationNumber = 1;
                             imageDao.Create(image);
@@ -831,7 +831,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
 
             Machine machine = new Machine();
             machine.Type = MachineType.DNA;
-            CreateMachine((DpmTgtData)targetInfo, machine);
+            CreateMachine(targetInfo, machine);
 
             DpmProviderLog.Trace(DpmProviderLog.FunctionType.COLLECT, "Machine Create OK", "CreateMachine");
 
@@ -1064,7 +1064,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                 string packageName = packageList.Find(delegate(string name) { return img.Name == name; });
                 if (packageName != null)
                 { 
-                    img.CreateTime = new DateTime((long)scenarioData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
+                    img.CreateTime = new DateTime(scenarioData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
                     imageDao.Update(img);
                     packageList.Remove(packageName);
                 }
@@ -1091,7 +1091,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                 number++;
                 ScenarioImage img = new ScenarioImage();
                 img.ScenarioId = scenario.Identifier;
-                img.CreateTime = new DateTime((long)scenarioData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
+                img.CreateTime = new DateTime(scenarioData.timeUpdate * DateBase + (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks);
                 img.Name = packageName;
                 img.GenerationNumber = number;
                 imageDao.Create(img);

@@ -384,7 +384,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                 // type and sub-status were already changed in memory.
                 if (!cWinlinuxDpmApi.GetTgtData(MgnIP, cDpmTgtData))
                 {
-                    DpmProviderLog.Error(methodName, "GetTgtData(" + (string)MacAddress + " err=" + cDpmTgtData[0].ErrMes);
+                    DpmProviderLog.Error(methodName, "GetTgtData(" + MacAddress + " err=" + cDpmTgtData[0].ErrMes);
                     return null;
                 }
 
@@ -410,7 +410,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                     cDpmTgtData = new DpmTgtData[] { Utility.MachineToDpmtgtdata(machine) };
                     if (!cWinlinuxDpmApi.GetTgtData(MgnIP, cDpmTgtData))
                     {
-                        DpmProviderLog.Error(methodName, "GetTgtData(" + (string)MacAddress + " err=" + cDpmTgtData[0].ErrMes);
+                        DpmProviderLog.Error(methodName, "GetTgtData(" + MacAddress + " err=" + cDpmTgtData[0].ErrMes);
                     }
                 }
                 if (!string.IsNullOrEmpty(cDpmTgtData[0].OSName))
@@ -457,7 +457,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
 
             if (DpmLib.GetTgtData(MgnIP, TgtData) == false)
             {
-                DpmProviderLog.Error(methodName, "GetTgtData(" + (string)MacAddress + " err=" + TgtData[0].ErrMes);
+                DpmProviderLog.Error(methodName, "GetTgtData(" + MacAddress + " err=" + TgtData[0].ErrMes);
 
                 if (Utility.IsConnectedError(TgtData[0].ErrCode))
                 {
