@@ -291,7 +291,7 @@ namespace ZenvoNor.SystemMonitor
                 }
             }
             // Reached only when the DAO returned exactly one machine.
-            return (Model.Machine)machineList[0];
+            return machineList[0];
         }
 
         /// <summary>
