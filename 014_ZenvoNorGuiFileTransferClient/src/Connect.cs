@@ -47,7 +47,7 @@ namespace ZenvoNor.Gui.FileTransferClient
 
         public override void PostSetup()
         {
-            ((ICommand)ApplyCommand.Command.Value).Execute(null);
+            ApplyCommand.Command.Value.Execute(null);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace ZenvoNor.Gui.FileTransferClient
 
         public sealed override void PostSetup()
         {
-            ((ICommand)ApplyCommand.Command.Value).Execute(null);
+            ApplyCommand.Command.Value.Execute(null);
         }
 
         private void SetupTransferStatus()

@@ -39,7 +39,7 @@ namespace ZenvoNor.Gui.FileTransferClient
 
             var applyShortcutCommand = new DelegateSyncCommand();
             applyShortcutCommand.OnCanExecute += o => ApplyCommand.CanExecute(o);
-            applyShortcutCommand.OnExecute += o => { ((ICommand)ApplyCommand.Command.Value).Execute(o); };
+            applyShortcutCommand.OnExecute += o => { ApplyCommand.Command.Value.Execute(o); };
             ApplyShortcut.Command.Value = applyShortcutCommand;
 
             RejectCommand = new CommandProperty();
@@ -47,7 +47,7 @@ namespace ZenvoNor.Gui.FileTransferClient
 
             var rejectShortcutCommand = new DelegateSyncCommand();
             rejectShortcutCommand.OnCanExecute += o => RejectCommand.CanExecute(o);
-            rejectShortcutCommand.OnExecute += o => { ((ICommand)RejectCommand.Command.Value).Execute(o); };
+            rejectShortcutCommand.OnExecute += o => { RejectCommand.Command.Value.Execute(o); };
             RejectShortcut.Command.Value = rejectShortcutCommand;
         }
 
