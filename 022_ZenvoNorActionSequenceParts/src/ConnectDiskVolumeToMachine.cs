@@ -145,7 +145,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 // thrown again after logging.
                 foreach (IOperation op in operation)
                 {
-                    ((ProviderOperation)providerOperation).InvokeOperation(op);
+                    providerOperation.InvokeOperation(op);
                 }
             }
             catch (Exception e)

@@ -508,7 +508,7 @@ namespace ZenvoNor.ActionSequence.Parts
                                 // If it has reached to here, the physical network view set up when a redundancy disk array has  not been set up, when partnering the applicant (Service Category) crosswise and setting it up with a disk array etc. will be conceivable. 
                                 // I determine that other machines are connected, when   two or more machines are connected with the LUN which is A disk volume, and is not a SharedLUN in that case after all.
 
-                                List<Machine> machines = new List<Machine>(dao_machine.Enumerate((DiskVolume)volume));
+                                List<Machine> machines = new List<Machine>(dao_machine.Enumerate(volume));
                                 // A warning is raised when more than one machine uses the volume,
                                 // or when the single machine using it is not this one. No
                                 // machines, or only this one, raises nothing.

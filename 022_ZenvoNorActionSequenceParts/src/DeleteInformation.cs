@@ -71,7 +71,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 return;
             }
 
-            Operation = (IDeleteInformation)OperationFactory.DeleteInformation(m);
+            Operation = OperationFactory.DeleteInformation(m);
             if (Operation == null)
             {
                 // An unsupported provider is reported only through the status text, not as an

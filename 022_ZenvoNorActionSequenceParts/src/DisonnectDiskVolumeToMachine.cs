@@ -167,7 +167,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             }
 
-            Provider.IOperation[] detachOperations = (Provider.IOperation[])null;
+            Provider.IOperation[] detachOperations = null;
             Provider.IOperation[] operations = null;
             try
             {

@@ -45,7 +45,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             // A missing key throws KeyNotFoundException, while a value of the wrong type only
             // becomes null and ends quietly.
-            Machine machine = ((Dictionary<string, object>)base.PartsParams)[KeyMachine] as Machine;
+            Machine machine = PartsParams[KeyMachine] as Machine;
             if (machine == null)
             {
                 base.Logger(DLevel.WARN, "Since the machine data is null , a normal end is carried out.");
@@ -67,7 +67,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             // The previous machine state is also required; without it the step ends without
             // registering.
-            Machine beforeMachine = ((Dictionary<string, object>)base.PartsParams)[KeyBeforeMachine] as Machine;
+            Machine beforeMachine = PartsParams[KeyBeforeMachine] as Machine;
             if (beforeMachine == null)
             {
                 base.Logger(DLevel.WARN, "Since the machine data is null , a normal end is carried out.");
@@ -87,8 +87,8 @@ namespace ZenvoNor.ActionSequence.Parts
 
             // These casts throw if the keys are missing or not boxed ints, and they run before the
             // virtual-machine check.
-            int mappingRetryCount = (int)((Dictionary<string, object>)base.PartsParams)[KeyMappingRetryCount];
-            int mappingRetryWait = (int)((Dictionary<string, object>)base.PartsParams)[KeyMappingRetryWait];
+            int mappingRetryCount = (int)PartsParams[KeyMappingRetryCount];
+            int mappingRetryWait = (int)PartsParams[KeyMappingRetryWait];
 
             // Bit 0x10000 of the type marks a virtual machine; any type with that bit set is
             // skipped.
@@ -122,7 +122,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 IpAddressDefinition managerIp = IPAddressDefinition.GetMonitoring(machine);
                 // IPAddress.None is compared by reference, so only that exact shared instance
                 // counts as unset; an equal but separate address passes.
-                if (managerIp == null || managerIp.IpAddress == null || (object)managerIp.IpAddress == (object)IPAddress.None)
+                if (managerIp == null || managerIp.IpAddress == null || managerIp.IpAddress == IPAddress.None)
                 {
                     StatusDescriptionWithLevel(
                         this,

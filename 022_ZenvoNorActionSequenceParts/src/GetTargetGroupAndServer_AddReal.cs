@@ -1340,14 +1340,14 @@ namespace ZenvoNor.ActionSequence.Parts
         {
             // Works as a full result on its own: group, model group and machine all come from one
             // entry.
-            Data[WORKGROUP] = (ServerGroup)MatchedElm.WorkGroup;
-            Data[MODELGROUP] = (ServerGroup)MatchedElm.ModelGroup;
-            Data[SERVER] = (Machine)MatchedElm.PhysicalServer;
+            Data[WORKGROUP] = MatchedElm.WorkGroup;
+            Data[MODELGROUP] = MatchedElm.ModelGroup;
+            Data[SERVER] = MatchedElm.PhysicalServer;
             // Stored as text, so later parts read SrvFrom as a string.
             Data[SRVFROM] = MatchedElm.iServerFrom.ToString();
             // Always true, so later parts always take the new server origin.
             bool IsChangeSrvFrom = true;
-            Data[ISCHANGESRVFROM] = (bool)IsChangeSrvFrom;
+            Data[ISCHANGESRVFROM] = IsChangeSrvFrom;
 
             // Always returns 0, so the callers' error branches are not reached through this form.
             return 0;
@@ -1371,10 +1371,10 @@ namespace ZenvoNor.ActionSequence.Parts
             }
             // Overwrites the machine from the group entry, so the result pairs one entry's groups
             // with another entry's machine.
-            Data[SERVER] = (Machine)MatchedSrvElm.PhysicalServer;
+            Data[SERVER] = MatchedSrvElm.PhysicalServer;
             Data[SRVFROM] = MatchedSrvElm.iServerFrom.ToString();
             bool IsChangeSrvFrom = true;
-            Data[ISCHANGESRVFROM] = (bool)IsChangeSrvFrom;
+            Data[ISCHANGESRVFROM] = IsChangeSrvFrom;
 
             return 0;
         }

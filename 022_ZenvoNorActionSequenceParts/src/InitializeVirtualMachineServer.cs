@@ -787,9 +787,9 @@ namespace ZenvoNor.ActionSequence.Parts
                 //exchange a MachineType VMserver each other
                 using (Transaction tran = Cmdb.Default.GetTransaction())
                 {
-                    ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = (ZenvoNor.ConfigurationManagement.Dao.Machine)tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
-                    ZenvoNor.ConfigurationManagement.Dao.Manager managerDao = (ZenvoNor.ConfigurationManagement.Dao.Manager)tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
-                    ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup physDao = (ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup)tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
+                    ZenvoNor.ConfigurationManagement.Dao.Machine machineDao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>();
+                    ZenvoNor.ConfigurationManagement.Dao.Manager managerDao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
+                    ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup physDao = tran.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>();
 
                     //Exchange a machinetype each other.
                     MachineType tempType = vmServerMachine.Type;

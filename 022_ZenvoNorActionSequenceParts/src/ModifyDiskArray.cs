@@ -101,7 +101,7 @@ namespace ZenvoNor.ActionSequence.Parts
             try
             {
                 // オペレーションを実行
-                var providerOperation = new ProviderOperation(this as PartBase);
+                var providerOperation = new ProviderOperation(this);
                 providerOperation.InvokeOperation(Operation);
             }
             catch (System.Exception e)

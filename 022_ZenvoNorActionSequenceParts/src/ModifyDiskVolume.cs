@@ -87,7 +87,7 @@ namespace ZenvoNor.ActionSequence.Parts
                     ZenvoNor.ReserveStoragePool.Reserve(storageProfile, this.GetType().Name);        //Reserve
 
                     // オペレーションを実行
-                    var providerOperation = new ProviderOperation(this as PartBase);
+                    var providerOperation = new ProviderOperation(this);
                     providerOperation.InvokeOperation(Operation);
                 }
                 catch (System.Exception e)
@@ -141,7 +141,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 }
 
                 // オペレーションを実行
-                var providerOperation = new ProviderOperation(this as PartBase);
+                var providerOperation = new ProviderOperation(this);
                 providerOperation.InvokeOperation(Operation);
             }
             catch (Exception e)

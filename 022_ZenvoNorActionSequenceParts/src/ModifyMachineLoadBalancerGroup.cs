@@ -294,7 +294,7 @@ namespace ZenvoNor.ActionSequence.Parts
             try
             {
                 // oparationを実行する
-                ProviderOperation providerOperation = new ProviderOperation(this as PartBase);
+                ProviderOperation providerOperation = new ProviderOperation(this);
                 providerOperation.InvokeOperation(operation);
             }
             catch (Exception e)

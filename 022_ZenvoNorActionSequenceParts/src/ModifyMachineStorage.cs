@@ -47,7 +47,7 @@ namespace ZenvoNor.ActionSequence.Parts
         /// </summary>
         public override void Invoke()
         {
-            Machine machine = ((Dictionary<string, object>)PartsParams)[MACHINE] as Machine;
+            Machine machine = PartsParams[MACHINE] as Machine;
             if (machine == null)
             {
                 this.ThrowArgumentNullException(MACHINE);

@@ -96,7 +96,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             //Vlanの更新
             this.Operation =
-                (ZenvoNor.Provider.IOperation)OperationFactory.ConfigureNetwork(null, vmServer, networkDevice, null, networkProfiles);
+                OperationFactory.ConfigureNetwork(null, vmServer, networkDevice, null, networkProfiles);
 
             if (this.Operation == null)
             {
@@ -106,7 +106,7 @@ namespace ZenvoNor.ActionSequence.Parts
             try
             {
                 ProviderOperation operation = new ProviderOperation(this);
-                operation.InvokeOperation((ZenvoNor.Provider.IOperation)this.Operation);
+                operation.InvokeOperation(Operation);
             }
             catch (Exception e)
             {

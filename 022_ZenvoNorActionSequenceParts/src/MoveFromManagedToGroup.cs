@@ -217,7 +217,7 @@ namespace ZenvoNor.ActionSequence.Parts
             using (Transaction trans = Cmdb.Default.GetTransaction())
             {
                 // Only the first event history for the job is used.
-                foreach (var eventHis in ((EventHistoryDao)trans.GetDao<EventHistoryDao>()).EnumerateByJobNumber(job.JobId))
+                foreach (var eventHis in trans.GetDao<EventHistoryDao>().EnumerateByJobNumber(job.JobId))
                 {
                     eventHistory = eventHis;
                     break;

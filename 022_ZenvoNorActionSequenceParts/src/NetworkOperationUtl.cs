@@ -225,7 +225,7 @@ namespace ZenvoNor.ActionSequence.Parts
             string netAddress = "";
             //ビットANDでネットワークアドレスを取得
             for (int i = ipBytes.GetLowerBound(0); i <= ipBytes.GetUpperBound(0); i++) {
-                netAddress += ((int)(ipBytes[i] & maskBytes[i])).ToString();
+                netAddress += (ipBytes[i] & maskBytes[i]).ToString();
                 if (i < ipBytes.GetUpperBound(0)) {
                     netAddress += ".";
                 }

@@ -95,7 +95,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 {
                     // If building the operation for one manager fails, that manager is skipped
                     // with a warning and the loop goes on.
-                    this.Operation = (IOperation)OperationFactory.MoveGroup(manager, groupPath, serverGroup);
+                    this.Operation = OperationFactory.MoveGroup(manager, groupPath, serverGroup);
                 }
                 catch (Exception ex)
                 {

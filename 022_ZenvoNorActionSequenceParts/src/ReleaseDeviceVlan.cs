@@ -177,10 +177,10 @@ namespace ZenvoNor.ActionSequence.Parts
 			// Only the operation that ran last is cancelled, and only when it supports cancelling
 			// and is still busy.
 			if ((deleteVLANBind != null)
-				&& (deleteVLANBind as IOperation).CancelSupported
-				&& (deleteVLANBind as IOperation).IsBusy)
+				&& deleteVLANBind.CancelSupported
+				&& deleteVLANBind.IsBusy)
 			{
-				(deleteVLANBind as IOperation).Cancel();
+				deleteVLANBind.Cancel();
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace ZenvoNor.ActionSequence.Parts
         {
             // A null operation means the provider for this machine has no revert support, which is
             // reported as not supported rather than failing later.
-            Operation = (IOperation)OperationFactory.RevertVM(machine, snapshot);
+            Operation = OperationFactory.RevertVM(machine, snapshot);
             if (Operation == null)
             {
                 ThrowNotSupportedException(Resource.RevertSnapshot_PartsDescription);

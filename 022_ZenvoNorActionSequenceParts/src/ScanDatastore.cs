@@ -92,7 +92,7 @@ namespace ZenvoNor.ActionSequence.Parts
             ValidateParameter();
 
             // A null operation here means the manager's provider offers no datastore scan.
-            Operation = (IOperation)OperationFactory.ScanDatastore(vmServerManager);
+            Operation = OperationFactory.ScanDatastore(vmServerManager);
 
             if (Operation == null)
             {

@@ -402,7 +402,7 @@ namespace ZenvoNor.ActionSequence.Parts
       }
       catch ( LicenseException ex )
       {
-        base.StatusDescriptionWithLevel( ( object )this, new MessageEventArgs( ex.Message, ( EventHistoryLevel )(-1), Progress ) );
+        base.StatusDescriptionWithLevel(this, new MessageEventArgs( ex.Message, ( EventHistoryLevel )(-1), Progress ) );
       }
       catch ( Exception ex )
       {

@@ -140,7 +140,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 this.ThrowArgumentNullException(SysDeploymentServerByManager.MACHINE);
             }
 
-            Logger(DLevel.DEBUG, string.Format("targetMachine RunningStatus : {0}", ((ZenvoNor.RunningStatus)targetMachine.RunningStatus).ToString()));
+            Logger(DLevel.DEBUG, string.Format("targetMachine RunningStatus : {0}", targetMachine.RunningStatus.ToString()));
             //LosStateの場合は終了 Refs #277325
             if ((targetMachine.Type & MachineType.LostVirtualMachine) == MachineType.LostVirtualMachine)
             {

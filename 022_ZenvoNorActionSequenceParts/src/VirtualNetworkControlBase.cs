@@ -531,7 +531,7 @@ namespace ZenvoNor.ActionSequence.Parts
             List<NetworkProfile> profileList = new List<NetworkProfile>();
             // Probes with an empty profile list; a null operation from the factory means this
             // server has no network configuration support.
-            return ((ZenvoNor.Provider.IConfigureNetwork)OperationFactory.ConfigureNetwork(null, vmServer, null, null, profileList) != null);
+            return (OperationFactory.ConfigureNetwork(null, vmServer, null, null, profileList) != null);
         }
 
         /// <summary>
@@ -548,7 +548,7 @@ namespace ZenvoNor.ActionSequence.Parts
 
             //仮想スイッチの作成
             this.Operation =
-                (ZenvoNor.Provider.IOperation)OperationFactory.ConfigureNetwork(null, vmServer, null, null, profileList);
+                OperationFactory.ConfigureNetwork(null, vmServer, null, null, profileList);
 
             if (this.Operation == null)
             {
@@ -558,7 +558,7 @@ namespace ZenvoNor.ActionSequence.Parts
             try
             {
                 ProviderOperation operation = new ProviderOperation(this);
-                operation.InvokeOperation((ZenvoNor.Provider.IOperation)this.Operation);
+                operation.InvokeOperation(Operation);
             }
             catch (ConnectionException e)
             {
