@@ -320,7 +320,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             if (machineProfile.NetworkProfiles != null)
             foreach (NetworkProfile nic in machineProfile.NetworkProfiles)
             {
-                TrafficShapingPolicy shaping = (TrafficShapingPolicy)HyperVUtility.GetOutTrafficShapingPolicy(nic);
+                TrafficShapingPolicy shaping = HyperVUtility.GetOutTrafficShapingPolicy(nic);
 
                 if (CheckBandControl(nic, shaping, TargetScope))
                 {
@@ -1228,7 +1228,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             if (machineProfile != null && machineProfile.NetworkProfiles != null)
             foreach (NetworkProfile nic in machineProfile.NetworkProfiles)
             {
-                TrafficShapingPolicy shaping = (TrafficShapingPolicy)HyperVUtility.GetOutTrafficShapingPolicy(nic);
+                TrafficShapingPolicy shaping = HyperVUtility.GetOutTrafficShapingPolicy(nic);
 
                 if (CheckBandControl(nic, shaping, TargetScope))
                 {

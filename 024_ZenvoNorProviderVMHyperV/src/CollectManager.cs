@@ -343,7 +343,7 @@ namespace ZenvoNor.Provider.VM.HyperV
 
             // Locking the scope keeps other operations on the same host from changing it while it
             // is refreshed and converted.
-            lock ((HyperVScope)Scope)
+            lock (Scope)
             {
                 //Mutex の取得は外側で行っています
                 HyperVOperation.TraceAll.Log("Lock Host Start.");

@@ -285,8 +285,8 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 return 0;
             }
-            int d = (int)Math.Round((double)vm.ProcessorLimit * (double)vm.ProcessorVirtualQuantity
-                * (double)vm.Scope.MaxClockSpeed / (double)vm.Scope.ProcessorData.LimitMax);
+            int d = (int)Math.Round(vm.ProcessorLimit * (double)vm.ProcessorVirtualQuantity
+                * vm.Scope.MaxClockSpeed / vm.Scope.ProcessorData.LimitMax);
 
             return d;
         }
@@ -314,8 +314,8 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 ProcessorQuantity = vm.ProcessorVirtualQuantity;
             }
-            ulong l = (ulong)Math.Round((double)limit * (double)scope.ProcessorData.LimitMax
-                / (double)ProcessorQuantity / (double)scope.MaxClockSpeed);
+            ulong l = (ulong)Math.Round(limit * (double)scope.ProcessorData.LimitMax
+                / ProcessorQuantity / scope.MaxClockSpeed);
 
             if (l > scope.ProcessorData.LimitMax)
             {
@@ -340,8 +340,8 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 ProcessorQuantity = vm.ProcessorVirtualQuantity;
             }
-            return (ulong)Math.Round((double)ProcessorReservation * (double)scope.ProcessorData.LimitMax
-                / ProcessorQuantity / (double)scope.MaxClockSpeed);
+            return (ulong)Math.Round(ProcessorReservation * (double)scope.ProcessorData.LimitMax
+                / ProcessorQuantity / scope.MaxClockSpeed);
         }
 
         internal static Parts ToPartsCpu(HyperVScope scope, ulong cpuIndex)
@@ -496,7 +496,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             return new DiskController
             {
                 Name = disk.Name,
-                BusNumber = (int)disk.ControllerID,
+                BusNumber = disk.ControllerID,
                 Number = 0,
                 Uuid = disk.Uuid,
                 Type = disk.ControllerType,

@@ -886,7 +886,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 UpdateWaitNode(nodename);
                 // This runs on the caller's thread with the exception flag true, so a failure in
                 // layout correction surfaces to the caller.
-                ExecuteCorrectLayout((object)true);
+                ExecuteCorrectLayout(true);
             }
             else if ((DateTime.Now - clusterLastEvent) < clusterReportInterval)
             {
@@ -1378,7 +1378,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 CheckStatus(volume);
 
                 // Whole percent used, truncated. Total 1000 and free 250 give 75.
-                int usage = (int)((double)(volume.TotalSize - volume.Freespace) / (double)volume.TotalSize * 100);
+                int usage = (int)((volume.TotalSize - volume.Freespace) / (double)volume.TotalSize * 100);
 
                 //問題ないCSVの場合
                 lock (this.pausedCsv)

@@ -214,7 +214,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 ulong contentsFileSize = Scope.GetFileSize(resourceFile);
                 // A reported size of zero is treated as a failed lookup, not as an empty file.
-                if (contentsFileSize.Equals((ulong)0))
+                if (contentsFileSize.Equals(0))
                 {
                     HyperVOperation.Debug.Log("Failed to get size of file({0}).", resourceFile);
                     throw new OperationException(string.Format(

@@ -465,7 +465,7 @@ namespace ZenvoNor.Provider.VM.HyperV {
                     // Host MHz is load percent times logical processors times max clock, divided
                     // by 100; for example 25 percent of 8 processors at 2000 MHz gives 25 * 16000
                     // / 100 = 4000 MHz. The long cast keeps the product from overflowing int.
-                    qs.HostCpuUsageMHz = (hostCpuUsage * (cpuQuantity * (long)scope.MaxClockSpeed)) / 100f;
+                    qs.HostCpuUsageMHz = (hostCpuUsage * (cpuQuantity * scope.MaxClockSpeed)) / 100f;
                     // Rescales host load to the VM's own processors; 25 percent on 8 host
                     // processors with 2 virtual ones gives 25 * 8 / 2 = 100 percent. The vm object
                     // is fetched whenever quick stats are in scope.
@@ -530,7 +530,7 @@ namespace ZenvoNor.Provider.VM.HyperV {
                     }
                 }
             }
-            return (float)VMDiskTransferRate;
+            return VMDiskTransferRate;
         }
 
         private ulong GetDiskTransferRateByPath(String VhdName) {
@@ -563,7 +563,7 @@ namespace ZenvoNor.Provider.VM.HyperV {
                 }
             }
 
-            return (float)VMNetWorkTransferRate;
+            return VMNetWorkTransferRate;
         }
 
         /// <summary>

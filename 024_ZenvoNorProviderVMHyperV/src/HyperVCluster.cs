@@ -3198,7 +3198,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                             // Each disk is taken offline, moved, then brought back online. Moving
                             // an online disk between groups would fail.
                             TakeOffline(diskresource, 60);
-                            SetDiskRunChkDsk(diskresource, (uint)0);
+                            SetDiskRunChkDsk(diskresource, 0);
                             MoveResource(diskresource, AvailableStorageGroupName);
                             BringOnline(diskresource, 60);
                         }
@@ -3790,7 +3790,7 @@ namespace ZenvoNor.Provider.VM.HyperV
 
                     try
                     {
-                        SetDiskRunChkDsk(PhysicalDisk, (uint)0);
+                        SetDiskRunChkDsk(PhysicalDisk, 0);
                         BringOnline(PhysicalDisk, 60);
                         
                     }

@@ -23,7 +23,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         internal static HyperVDiskVolume Convert(VMDisk disk)
         {
             HyperVDiskVolume volume = new HyperVDiskVolume(Converter.ToDiskVolume(disk));
-            volume.Lun = (int)disk.VolumeNumber;
+            volume.Lun = disk.VolumeNumber;
             volume.Limit = disk.info.IOPSLimit;
             volume.Reservation = disk.info.IOPSReservation;
 

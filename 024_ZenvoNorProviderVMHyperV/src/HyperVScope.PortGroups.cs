@@ -913,7 +913,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 if(o != null)
                 {
-                    if((long)UInt32.Parse(o[PROPERTY_ACCESS_VLAN_ID].ToString()) != (long)vlanid)
+                    if(UInt32.Parse(o[PROPERTY_ACCESS_VLAN_ID].ToString()) != vlanid)
                     {
                         o[PROPERTY_ACCESS_VLAN_ID] = vlanid;
                         return (ManagementObject)o.Clone();
@@ -946,7 +946,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                     {
                         ret = HyperVWMIV2.RemoveFeatureSettings(this, new string[] { o.Path.Path }, out job);
                     }
-                    else if((long)UInt32.Parse(o[PROPERTY_ACCESS_VLAN_ID].ToString()) != (long)vlanid)
+                    else if(UInt32.Parse(o[PROPERTY_ACCESS_VLAN_ID].ToString()) != vlanid)
                     {
                         o[PROPERTY_ACCESS_VLAN_ID] = vlanid;
                         ret = HyperVWMIV2.ModifyFeatureSettings(this, new string[] { o.GetText(TextFormat.CimDtd20) }, out job);

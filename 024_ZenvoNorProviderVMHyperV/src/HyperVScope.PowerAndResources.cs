@@ -249,7 +249,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             try
             {
-                using (ManagementObject objectOS = (ManagementObject)HyperVWMI.GetOperatingSystem(this))
+                using (ManagementObject objectOS = HyperVWMI.GetOperatingSystem(this))
                 {
                     String Status = GetString(objectOS, PROPERTY_STATUS);
 
@@ -330,7 +330,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             try
             {
-                using (ManagementObject objectOS = (ManagementObject)HyperVWMI.GetOperatingSystem(this))
+                using (ManagementObject objectOS = HyperVWMI.GetOperatingSystem(this))
                 {
                     String Status = GetString(objectOS, PROPERTY_STATUS);
                     //実行中は 稼働中に、それ以外は停止
@@ -374,7 +374,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         {
             try
             {
-                using (ManagementObject objectOS = (ManagementObject)HyperVWMI.GetOperatingSystem(this))
+                using (ManagementObject objectOS = HyperVWMI.GetOperatingSystem(this))
                 {
                     String Status = GetString(objectOS, PROPERTY_STATUS);
 

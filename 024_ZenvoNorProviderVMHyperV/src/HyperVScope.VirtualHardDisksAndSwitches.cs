@@ -576,7 +576,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 return null;
             }
             List<ManagementObject> listActiveConnect = new List<ManagementObject>();
-            using (ManagementObjectCollection moc = HyperVWMI.GetSelectedInstances(Scope, CLASS_MSVM_ACTIVE_CONNECTION, (String)null))
+            using (ManagementObjectCollection moc = HyperVWMI.GetSelectedInstances(Scope, CLASS_MSVM_ACTIVE_CONNECTION, null))
             {
                 if (moc == null)
                 {

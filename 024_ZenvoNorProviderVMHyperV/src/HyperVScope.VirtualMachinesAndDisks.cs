@@ -413,7 +413,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 {
                     if (duplicate.ContainsKey(volume.UniqueId))
                     {
-                        duplicate[volume.UniqueId] = (int)duplicate[volume.UniqueId] + 1;
+                        duplicate[volume.UniqueId] = duplicate[volume.UniqueId] + 1;
                     }
                     else
                     {
@@ -427,7 +427,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 if (!(string.IsNullOrEmpty(volumeList[i].UniqueId))
                     && (duplicate.ContainsKey(volumeList[i].UniqueId))
-                    && ((int)duplicate[volumeList[i].UniqueId] > 1))
+                    && (duplicate[volumeList[i].UniqueId] > 1))
                 {
                     volumeList[i].UniqueId = null;
                 }

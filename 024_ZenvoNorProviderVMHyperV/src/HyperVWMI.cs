@@ -1957,7 +1957,7 @@ namespace ZenvoNor.Provider.VM.HyperV {
 							shutdownComp,
 							METHOD_INITIATE_SHUTDOWN,
 							delegate(ManagementBaseObject inParams) {
-								inParams[PROPERTY_FORCE] = (bool)true;
+								inParams[PROPERTY_FORCE] = true;
 								inParams[PROPERTY_REASON] = "Operated by TALTANOR.";
 							})) {
 							errorCode = Convert.ToUInt32(outParams.Properties[ARGUMENT_RETURN_VALUE].Value);

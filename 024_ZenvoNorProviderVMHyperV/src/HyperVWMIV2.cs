@@ -363,7 +363,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 {
                     if (data != null)
                     {
-                        int n = ((Array)data).Length;
+                        int n = data.Length;
                         string[] strPaths = new string[n];
                         for (int i = 0; i < n; i++)
                         {

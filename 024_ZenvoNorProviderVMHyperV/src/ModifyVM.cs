@@ -350,9 +350,9 @@ namespace ZenvoNor.Provider.VM.HyperV
                 if (cpu.Request == ProfileRequest.Update)
                 {
                     RequestedProcessorQuantity = (ulong)cpu.VirtualQuantity;
-                    RequestedProcessorWeight = Converter.CpuShareToHyperV((int)cpu.Weight, hvvm.Scope);
-                    RequestedProcessorLimit = Converter.CPULimitToHyperV((int)cpu.Limit, hvvm, RequestedProcessorQuantity);
-                    RequestedProcessorReservation = Converter.CpuReservationToHyperV((int)cpu.Reservation, hvvm, RequestedProcessorQuantity);
+                    RequestedProcessorWeight = Converter.CpuShareToHyperV(cpu.Weight, hvvm.Scope);
+                    RequestedProcessorLimit = Converter.CPULimitToHyperV(cpu.Limit, hvvm, RequestedProcessorQuantity);
+                    RequestedProcessorReservation = Converter.CpuReservationToHyperV(cpu.Reservation, hvvm, RequestedProcessorQuantity);
 
                     HyperVOperation.Debug.Log("CPU Quantity: {0}, Weight: {1}, Limit: {2},Reservation: {3}",
                         RequestedProcessorQuantity, RequestedProcessorWeight, RequestedProcessorLimit, RequestedProcessorReservation);

@@ -49,7 +49,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                 message = String.Format(Resources.MSG_CSV_FREE_SPACE, freeSpaceThreshold, csv.Freespace);
                 // Integer percentage of used space, truncated; for example 100 GB total with 25 GB
                 // free gives 75. A total size of zero gives no meaningful value here.
-                int Usage = (int)((double)(csv.TotalSize - csv.Freespace) / (double)csv.TotalSize * 100);
+                int Usage = (int)((csv.TotalSize - csv.Freespace) / (double)csv.TotalSize * 100);
                 message += String.Format(Resources.MSG_CSV_DISK_USAGE, diskUsageThreshold, Usage);
             }
             return message;
