@@ -169,7 +169,7 @@ namespace ZenvoNor.Core
                             if (af_depend.Canceled && af_depend.Started && !af_depend.Resulted)
                             {
                                 DateTime dt = DateTime.UtcNow;
-                                while (!af_depend.Resulted && (DateTime.UtcNow - dt).TotalSeconds < (int)(5 * 60))
+                                while (!af_depend.Resulted && (DateTime.UtcNow - dt).TotalSeconds < 5 * 60)
                                 {
                                     Thread.Sleep(1000);
                                 }
@@ -407,7 +407,7 @@ namespace ZenvoNor.Core
                             break;
                         }
                         //スリープ時間修正
-                        int mmsec = (int)((TimeSpan)dtNextTime.Subtract(DateTime.UtcNow)).TotalMilliseconds;
+                        int mmsec = (int)dtNextTime.Subtract(DateTime.UtcNow).TotalMilliseconds;
                         Thread.Sleep(mmsec);
                     }
                 }

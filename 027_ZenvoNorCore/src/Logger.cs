@@ -17,7 +17,7 @@ namespace ZenvoNor.Core
         public Logger(string filename)
         {
             // Each instance writes to the given file under the PMK process ID.
-            logger = new DebugLog((PvmLog_RegInfo)null, ProcID.PMK, filename, null);
+            logger = new DebugLog(null, ProcID.PMK, filename, null);
         }
         #endregion
         

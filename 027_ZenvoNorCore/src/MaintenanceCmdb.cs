@@ -743,7 +743,7 @@ namespace ZenvoNor.Core
                 loggedDiagnoseResult(item, name, diagnoseResultOfMaintenance);
 
                 // データベースのコミットされない孤立したデータを削除する
-                ((CmdbBase)Cmdb.Maintenance).CleanRelations();
+                Cmdb.Maintenance.CleanRelations();
             }
             catch (System.Threading.ThreadAbortException)
             {

@@ -168,7 +168,7 @@ namespace ZenvoNor.Core
             string fname = logFileName + "%d.log";
             try
             {
-                logger = new DebugLog((PvmLog_RegInfo)null, ProcID.PROCID_CORE, fname, (string)null);
+                logger = new DebugLog(null, ProcID.PROCID_CORE, fname, null);
             }
             catch 
             {

@@ -31,7 +31,7 @@ namespace ZenvoNor.Core {
                 try {
                     if( failed ) {
                         failed = false;
-                        Thread.Sleep( (int)(intervalMinute * 60 * 1000) );
+                        Thread.Sleep(intervalMinute * 60 * 1000);
                     }
                     // The etc count is gathered but not printed in the log line below.
                     int  total = 0, sleeping = 0, suspended_idle = 0, open = 0, openSleep = 0, openSuspended = 0 ,runnable = 0, etc = 0;
@@ -89,7 +89,7 @@ namespace ZenvoNor.Core {
 
                     // If the enumeration or logging throws, this sleep is skipped and the next
                     // pass waits the interval before it starts.
-                    Thread.Sleep( (int)(intervalMinute * 60 * 1000) );
+                    Thread.Sleep(intervalMinute * 60 * 1000);
                 } catch( ThreadAbortException ) {
                     Logger( DLevel.INFO, "ThreadAbortException: end..." );
                     LoggerClose();
