@@ -290,7 +290,7 @@ namespace ZenvoNor.Provider.VM.Kvm
 
 	            // The cast to long comes before the multiplication so limit × period is done in 64
 	            // bits and cannot overflow int.
-	            return limit * (long)period / cpuFrequency;
+	            return limit * period / cpuFrequency;
 	        }
 
         #endregion

@@ -91,7 +91,7 @@ namespace ZenvoNor.Provider.VM.Kvm
             }
 
             // レジストリで指定されたパスを使用する。未指定時はデフォルトパス
-            targetPath = (string)GetRegistryString(KEY_STORAGE_POOL_TARGET_PATH, null);
+            targetPath = GetRegistryString(KEY_STORAGE_POOL_TARGET_PATH, null);
             // With no registry value, targetPath stays null and the connection's default location
             // is used.
             if (targetPath != null)

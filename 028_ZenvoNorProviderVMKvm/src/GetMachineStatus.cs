@@ -341,7 +341,7 @@ namespace ZenvoNor.Provider.VM.Kvm
                 Debug.Log("Failed to updated. {0}", e.Message);
             }
 
-            ms.CpuCount = (int)dom.CpuNum;
+            ms.CpuCount = dom.CpuNum;
             // Memory and CPU usage are filled only for running VMs. A VM that is off keeps
             // MemoryUsage at -1.
             if (dom.PowerStatus == PowerStatus.On)
@@ -351,7 +351,7 @@ namespace ZenvoNor.Provider.VM.Kvm
 
                 float percent = dom.GetCpuUsage();
                 ms.CpuUsage = (float.IsNaN(percent)) ?
-                    (int)0 : (int)percent;
+                    0 : (int)percent;
             }
 
             return;
@@ -395,11 +395,11 @@ namespace ZenvoNor.Provider.VM.Kvm
             float percent = Connection.Node.GetMemoryUsage(out v);
             // A NaN usage, which cannot be cast meaningfully, is reported as 0.
             ms.MemoryUsage = (float.IsNaN(percent)) ?
-                (int)0 : (int)percent;
+                0 : (int)percent;
 
             percent = Connection.Node.GetCpuUsage();
             ms.CpuUsage = (float.IsNaN(percent)) ?
-                (int)0 : (int)percent;
+                0 : (int)percent;
         }
 
         /// <summary>

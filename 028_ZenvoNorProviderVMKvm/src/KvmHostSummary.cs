@@ -145,7 +145,7 @@ namespace ZenvoNor.Provider.VM.Kvm
                 stats.MemoryUsage = this.node.GetMemoryUsage(out memoryUsage);
                 // Integer division happens before the float cast, so the fraction is dropped:
                 // 3,000,000 / 1024 gives 2929. A zero value is reported as NaN.
-                stats.MemoryUsageMB = (memoryUsage == 0) ? Single.NaN : (float)(memoryUsage / 1024);
+                stats.MemoryUsageMB = (memoryUsage == 0) ? Single.NaN : memoryUsage / 1024;
             }
             else
             {

@@ -374,7 +374,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             // For example, 2 nodes, 1 socket, 4 cores and 2 threads (not per-system) give 8 cores
             // and 16 threads.
             cpuCores = CpuSockets * nodeinfo.cores;
-            cpuThreads = (uint)(cpuCores * nodeinfo.threads);
+            cpuThreads = cpuCores * nodeinfo.threads;
             memory = nodeinfo.memory;
         }
 
@@ -807,7 +807,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             {
                 return float.NaN;
             }
-            float usage = (float)(kernelTime + userTime) / (float)totalSpanNanoSec * 100f;
+            float usage = (kernelTime + userTime) / (float)totalSpanNanoSec * 100f;
             // With no previous snapshot, the summed nanoseconds are turned into 100 ns ticks:
             // 1,000,000,000 ns gives 10,000,000 ticks, shown as one second.
             Debug.Log("CPU Usage:{0:F1}% over the timespan:{1}.",

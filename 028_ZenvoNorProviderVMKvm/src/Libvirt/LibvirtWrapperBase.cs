@@ -2498,7 +2498,7 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
 					value = Marshal.ReadByte(ptr, addressValue);
 					// The terminating NUL is not added to the buffer, so the decoded string
 					// carries no trailing '\0'.
-					if ( value == (byte)0 )
+					if ( value == 0)
 					{
 						break;
 					}
