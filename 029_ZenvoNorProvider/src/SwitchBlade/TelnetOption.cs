@@ -27,6 +27,6 @@ namespace ZenvoNor.Provider.SwitchBlade
         /// <summary>
         /// The 0xff value fits in a byte only because the enum is backed by byte.
         /// </summary>
-        Eol = (byte)0xff
+        Eol = 0xff
     }
 }
