@@ -568,7 +568,7 @@ namespace ZenvoNor.OptimalPlacement
 			, bool autoOn)
 		{
 			// The datastore is null here, and only the doMigrate flag is set.
-			return Migrate(vm, hosts, (DiskPartition)null, true, false, false, autoOn, false, false, false);
+			return Migrate(vm, hosts, null, true, false, false, autoOn, false, false, false);
 		}
 		//----------------------------------------------------------------
 		public static MigrateVMActivity Migrate(Machine vm
@@ -604,7 +604,7 @@ namespace ZenvoNor.OptimalPlacement
 				throw new ArgumentException("MakeFailover hosts");
 			}
 			// autoOn is always true for failover, so the VM is powered on after it moves.
-			return Migrate(vm, hosts, (DiskPartition)null, doMigrate, doMove, doFailover, true,
+			return Migrate(vm, hosts, null, doMigrate, doMove, doFailover, true,
 				migrateWithSuspend, moveWithShutdown, moveOnlySystemDisk);
 		}
 		//----------------------------------------------------------------
@@ -622,7 +622,7 @@ namespace ZenvoNor.OptimalPlacement
 			}
 			// A move never suspends and always shuts the VM down first, whatever flags the caller
 			// passes.
-			return Migrate(vm, hosts, (DiskPartition)null, doMigrate, doMove, doFailover, autoOn,
+			return Migrate(vm, hosts, null, doMigrate, doMove, doFailover, autoOn,
 				false, true, moveOnlySystemDisk);
 		}
 		//----------------------------------------------------------------
@@ -650,7 +650,7 @@ namespace ZenvoNor.OptimalPlacement
 		{
 			// Combines a resource-move migration with failover; disk copy and suspend are left
 			// off.
-			return Migrate(vm, hosts, (DiskPartition)null, true, false, true, autoOn, false, false, false);
+			return Migrate(vm, hosts, null, true, false, true, autoOn, false, false, false);
 		}
 		//----------------------------------------------------------------
 		/// <summary>

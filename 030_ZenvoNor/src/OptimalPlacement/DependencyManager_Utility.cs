@@ -90,7 +90,7 @@ namespace ZenvoNor.OptimalPlacement
             using (var session = MyTransaction.Begin())
             {
                 // Opens a separate transaction for each uncached read.
-                return ((Element<DependencySetting>)session.depsetDao).Read(id);
+                return session.depsetDao.Read(id);
             }
         }
     }

@@ -135,7 +135,7 @@ namespace ZenvoNor.OptimalPlacement
 
                 wfNew.Schedule(mActivity);
 
-                NotifyHowToDo((VirtualMachinePerformance)vm);
+                NotifyHowToDo(vm);
                 EngineBase.Trace1.Log("schedule:migrate(cold) {0}->{1}", vm.Name, host.Name);
             }
 

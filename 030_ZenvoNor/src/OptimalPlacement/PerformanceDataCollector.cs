@@ -507,7 +507,7 @@ namespace ZenvoNor.OptimalPlacement
 			foreach (M m in machines)
 			{
 				EngineLogger.Trace5.Log(string.Format("machine={0} : score={1}", m.Machine.Name, m.Score));
-				if ((Object)best == null || m.Score > best.Score)
+				if (best == null || m.Score > best.Score)
 				{
 					best = m;
 				}

@@ -352,7 +352,7 @@ namespace ZenvoNor.ActionSequence.Parts
             parts.ProgressEventHandler += (sender, args) => { Progress = parts.Progress; };
             parts.StatusDescriptionEventHandler += (sender, args) => { StatusDescription = parts.StatusDescription; };
             parts.StatusDescriptionWithLevelEventHandler += (sender, args) => StatusDescriptionWithLevel(this, args as MessageEventArgs);
-            parts.CreateDescriptionLogTargetEventHandler += (sender, args) => CreateDescriptionLogTarget(args as MachineLogTargetEventArgs);
+            parts.CreateDescriptionLogTargetEventHandler += (sender, args) => CreateDescriptionLogTarget(args);
             parts.MachineStarted += (sender, args) => { if (IsEventTarget(args.Machine)) NotifyMachineStarted(args); };
             parts.MachineProgressChanged += (sender, args) => { if (IsEventTarget(args.Machine)) NotifyMachineProgressChanged(args); };
             parts.MachineCompleted += (sender, args) =>

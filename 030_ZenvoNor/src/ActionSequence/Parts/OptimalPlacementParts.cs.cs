@@ -281,7 +281,7 @@ namespace ZenvoNor.ActionSequence.Parts
 			workflow.CreateDescriptionLogTargetEventHandler += (sender, args) =>
 			{
                 Workflow flow = sender as Workflow; if (flow == null) return;
-			   MachineLogTargetEventArgs e = args as MachineLogTargetEventArgs; if (e == null) return;
+			   MachineLogTargetEventArgs e = args; if (e == null) return;
                if (e.Machines == null) return;
                CreateDescriptionLogTarget(e);
 			};

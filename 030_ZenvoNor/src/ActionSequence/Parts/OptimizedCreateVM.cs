@@ -226,7 +226,7 @@ namespace ZenvoNor.ActionSequence.Parts {
                      || TargetScope.Cluster == template.TargetScope) {
                 // Host and cluster scopes need the CMDB to be a CmdbCache; any other type throws
                 // InvalidCastException.
-                result = !((CmdbCache)Cmdb).Contains(vmsGroup,sourceHost);
+                result = !Cmdb.Contains(vmsGroup,sourceHost);
                 if (result) {
                     NotifyAndLog(EventHistoryLevel.Warning, Resource.CreateVM_VmsGroupOutOfScopeHost,
                         vmsGroup.Name, template.Name, sourceHost.Name);

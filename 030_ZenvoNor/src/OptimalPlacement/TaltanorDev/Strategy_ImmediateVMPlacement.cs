@@ -542,8 +542,8 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev {
 			long destUsageIndex1 = 0, destUsageIndex2 = 0;
 			long destUsageIndex = 0;
 			if (policy.EnabledResourceUsage) {
-				long cpuRemain = (long)host.EstimatedReservedCpuMHz + (long)vm.EstimatedCpuReservationIncrement(host) - host.TotalCpuMHz;
-				long memRemain = (long)host.EstimatedReservedMemorySize + (long)vm.EstimatedMemoryReservationIncrement(host) - host.MemorySize;
+				long cpuRemain = host.EstimatedReservedCpuMHz + (long)vm.EstimatedCpuReservationIncrement(host) - host.TotalCpuMHz;
+				long memRemain = host.EstimatedReservedMemorySize + (long)vm.EstimatedMemoryReservationIncrement(host) - host.MemorySize;
 				// 3 means both memory and cpu reservations still fit after adding the VM, 2 means
 				// only memory fits, 1 means only cpu fits, and 0 means neither fits.
 				destUsageIndex1 = memRemain <= 0 ? (cpuRemain <= 0 ? 3 : 2) : (cpuRemain <= 0 ? 1 : 0);

@@ -439,7 +439,7 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
                 // and clamped to at least min. For example, 3 VMs × 1.5 gives 4.5, which rounds up
                 // to 5, and then becomes 8 because the minimum is 8. The Int32 guard stops the
                 // cast from overflowing when no host was found (MaxValue).
-                double dtmp = Math.Ceiling(ratio * (double)additional);
+                double dtmp = Math.Ceiling(ratio * additional);
                 additional = dtmp > Int32.MaxValue ? Int32.MaxValue : (int)dtmp;
                 additional = additional < min ? min : additional;
 

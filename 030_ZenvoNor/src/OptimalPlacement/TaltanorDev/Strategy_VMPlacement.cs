@@ -921,7 +921,7 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
         protected double LoadBalanceScore(VirtualMachinePerformance vm, HostMachinePerformance host)
         {
             // diff is how far the current host is over MaxUsage, scaled by its CPU count.
-            double diff = ((double)vm.Parent.CpuUsage - (double)MaxUsage) * vm.Parent.CpuCount;
+            double diff = (vm.Parent.CpuUsage - (double)MaxUsage) * vm.Parent.CpuCount;
             // Move changes vm.Parent, so the variance below compares the host after the move with
             // the destination; Undo restores it before returning.
             Move(vm, host);
@@ -931,7 +931,7 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
             if (vm.Parent.IsUsageOver(MaxUsage) && vm.CpuUsage * vm.CpuCount < (diff / 2))
             {
                 //移動してできるホストの中に他のホストよりoverしてるものがいたら、そこに移動させない方向にバイアスをかける
-                double base_bias = ((double)vm.Parent.CpuUsage * (double)vm.Parent.CpuUsage) * vm.Parent.CpuCount * vm.Parent.CpuCount;
+                double base_bias = (vm.Parent.CpuUsage * (double)vm.Parent.CpuUsage) * vm.Parent.CpuCount * vm.Parent.CpuCount;
                 double bias = (diff / 2 - vm.CpuUsage * vm.CpuCount) / (diff / 2);
                 variance += (bias > 0.0) ? (base_bias * bias * bias) : 0.0;
             }
@@ -941,7 +941,7 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
 
         protected double PowerSaveScore(VirtualMachinePerformance vm, HostMachinePerformance host)
         {
-            double sc = ((double)host.EstimatedUsage + (double)vm.NormalizedUsage);
+            double sc = (host.EstimatedUsage + (double)vm.NormalizedUsage);
             // A zero-cost host is treated as not running; the large subtraction makes a running
             // host score higher than any host that has to start.
             if (host.EstimatedCost == 0) //host.IsDown
@@ -960,7 +960,7 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
 			case PerfType.Cpu:
 				// CPU usage is divided by core count, so hosts of different sizes are compared per
 				// core.
-				return Variance(new double[] {(double)host1.EstimatedUsage / (double)host1.CpuCount, (double)host2.EstimatedUsage / (double)host2.CpuCount});
+				return Variance(new double[] { host1.EstimatedUsage / (double)host1.CpuCount, host2.EstimatedUsage / (double)host2.CpuCount});
 			case PerfType.Capacity:
 				return Variance(new double[] {host1.EstimatedCost, host2.EstimatedCost});
 			default:

@@ -1184,8 +1184,8 @@ namespace ZenvoNor.OptimalPlacement.TaltanorDev
         private long CalculateHostResourceScore(HostMachinePerformance host)
         {
             // A positive value means the reservations plus the new VM exceed the host's capacity.
-            long restCpuMHz = (long)host.EstimatedReservedCpuMHz + (long)cache.VMCpuReservation - host.TotalCpuMHz;
-            long restMemory = (long)host.EstimatedReservedMemorySize + (long)cache.VMMemoryReservation - host.MemorySize;
+            long restCpuMHz = host.EstimatedReservedCpuMHz + (long)cache.VMCpuReservation - host.TotalCpuMHz;
+            long restMemory = host.EstimatedReservedMemorySize + (long)cache.VMMemoryReservation - host.MemorySize;
 
             // The two high bits of the host score. 3 means both memory and CPU fit inside host
             // capacity, 2 means only memory fits, 1 means only CPU fits, and 0 means neither fits.
