@@ -235,7 +235,7 @@ namespace ZenvoNor.OutOfBand
                 // A threshold is reported only when the capabilities allow reading thresholds and
                 // the mask bit for that threshold is set. Otherwise it is null even if a raw byte
                 // was loaded.
-                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[5] ? (Byte?)rawUpperNonRecoverable : null;
+                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[5] ? rawUpperNonRecoverable : null;
             }
         }
         /// <summary>
@@ -245,7 +245,7 @@ namespace ZenvoNor.OutOfBand
         {
             get
             {
-                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[4] ? (Byte?)rawUpperCritical : null;
+                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[4] ? rawUpperCritical : null;
             }
         }
         /// <summary>
@@ -255,7 +255,7 @@ namespace ZenvoNor.OutOfBand
         {
             get
             {
-                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[3] ? (Byte?)rawUpperNonCritical : null;
+                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[3] ? rawUpperNonCritical : null;
             }
         }
         /// <summary>
@@ -266,7 +266,7 @@ namespace ZenvoNor.OutOfBand
         {
             get
             {
-                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[2] ? (Byte?)rawLowerNonRecoverable : null;
+                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[2] ? rawLowerNonRecoverable : null;
             }
         }
         /// <summary>
@@ -276,7 +276,7 @@ namespace ZenvoNor.OutOfBand
         {
             get
             {
-                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[1] ? (Byte?)rawLowerCritical : null;
+                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[1] ? rawLowerCritical : null;
             }
         }
         /// <summary>
@@ -287,7 +287,7 @@ namespace ZenvoNor.OutOfBand
         {
             get
             {
-                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[0] ? (Byte?)rawLowerNonCritical : null;
+                return SensorThresholdReadable && DiscreteReadingSettableReadableThresholdMask.Mask[0] ? rawLowerNonCritical : null;
             }
         }
         /// <summary>
@@ -656,7 +656,7 @@ namespace ZenvoNor.OutOfBand
                     break;
             }
             // Infinity is not filtered. Log of 0 returns negative infinity, not null.
-            return double.IsNaN(result) ? (double?)null : (double?)result;
+            return double.IsNaN(result) ? null : result;
         }
 
         /// <summary>
@@ -759,7 +759,7 @@ namespace ZenvoNor.OutOfBand
             switch (DataFormat)
             {
                 case NumericDataFormat.Unsigned:
-                    rawValue = (byte)(value);
+                    rawValue = value;
                     break;
                 case NumericDataFormat.Signed1Complement:
                     // A negative one's complement byte is incremented to reach the two's

@@ -72,7 +72,7 @@ namespace ZenvoNor.OutOfBand
             UInt64 utc = buff.UnpackUInt32(0x03);
             // Seconds since the Unix epoch. The DateTime has an unspecified Kind, not UTC. A value
             // of 0 gives 1970-01-01.
-            this.TimeStamp = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds((double)utc);
+            this.TimeStamp = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(utc);
 
             if (recordType == RecordType.OemTimestamp)
             {

@@ -293,7 +293,7 @@ namespace ZenvoNor.OutOfBand
             return (data & mask) == expected;
         }
         private static bool LeadingByteCheckFunc(byte b) {
-            return TerminalBuffer.BitChecks(b, 0xc0, (byte)0x80);
+            return TerminalBuffer.BitChecks(b, 0xc0, 0x80);
         }
 
         /// <summary>
@@ -303,17 +303,17 @@ namespace ZenvoNor.OutOfBand
         /// </summary>
         internal static int BytesCountInUtf8(byte startByte) {
             int ret = 0;
-            if(BitChecks(startByte, (byte)0x80, (byte)0x00)) {
+            if(BitChecks(startByte, 0x80, 0x00)) {
                 ret = 1;
-            } else if(BitChecks(startByte, (byte)0xe0, (byte)0xc0)) {
+            } else if(BitChecks(startByte, 0xe0, 0xc0)) {
                 ret = 2;
-            } else if(BitChecks(startByte, (byte)0xf0, (byte)0xe0)) {
+            } else if(BitChecks(startByte, 0xf0, 0xe0)) {
                 ret = 3;
-            } else if(BitChecks(startByte, (byte)0xf8, (byte)0xf0)) {
+            } else if(BitChecks(startByte, 0xf8, 0xf0)) {
                 ret = 4;
-            } else if(BitChecks(startByte, (byte)0xfc, (byte)0xf8)) {
+            } else if(BitChecks(startByte, 0xfc, 0xf8)) {
                 ret = 5;
-            } else if(BitChecks(startByte, (byte)0xfe, (byte)0xfc)) {
+            } else if(BitChecks(startByte, 0xfe, 0xfc)) {
                 ret = 6;
             }
             return ret;

@@ -296,7 +296,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
 				integrityPayloadSetter.AddRange(sessionSeqNo);
 				// The length field is two bytes, low byte first, so messages longer than 65535
 				// bytes would be cut short.
-				byte[] tempBytes = System.BitConverter.GetBytes((int)encIpmiMessage.Length);
+				byte[] tempBytes = System.BitConverter.GetBytes(encIpmiMessage.Length);
 				ipmiMessageLength[0] = tempBytes[0];
 				ipmiMessageLength[1] = tempBytes[1];
 				integrityPayloadSetter.AddRange(ipmiMessageLength);

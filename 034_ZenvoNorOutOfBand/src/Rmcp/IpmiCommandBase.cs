@@ -1082,7 +1082,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 //Acknowledge
                 if (ret_msg[0] != 0x00)
                 {
-                    SOLSendPacket(_CreateAckSOLPacket((byte)ret_msg[0], (byte)(ret_msg.Length - 4)));
+                    SOLSendPacket(_CreateAckSOLPacket(ret_msg[0], (byte)(ret_msg.Length - 4)));
                 }
 
                 System.Collections.Generic.List<Byte> list = new System.Collections.Generic.List<byte>();
@@ -1139,7 +1139,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
             }
             packet.SessionSeqNo = sessionSeqNo;
             packet.AuthType[0] = 0x06;
-            packet.PayloadType[0] = (byte)0x01;
+            packet.PayloadType[0] = 0x01;
             if (plusSessionInfo.payloadAuthenticated)
             {
                 packet.PayloadType[0] = (byte)(packet.PayloadType[0] | 0x040);
@@ -1248,7 +1248,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                         packet.SessionSeqNo = sessionSeqNo;
                     }
                     packet.AuthType[0] = 0x06;
-                    packet.PayloadType[0] = (byte)0x00;
+                    packet.PayloadType[0] = 0x00;
                     if (plusSessionInfo.payloadAuthenticated)
                     {
                         packet.PayloadType[0] = (byte)(packet.PayloadType[0] | 0x040);
@@ -1347,7 +1347,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                     packet.AuthType[0] = 0x06;
                     packet.OemIANA = OemIANA;
                     packet.OEMpayloadID = OemPayloadID;
-                    packet.PayloadType[0] = (byte)0x02;
+                    packet.PayloadType[0] = 0x02;
                     if (plusSessionInfo.payloadAuthenticated)
                     {
                         packet.PayloadType[0] = (byte)(packet.PayloadType[0] | 0x040);

@@ -139,7 +139,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 {
                     // The handshake messages are built with no AES instance, so they go out
                     // unencrypted.
-                    messageVer = ipmiCommandBase.SelectIpmiVer((byte[])null);
+                    messageVer = ipmiCommandBase.SelectIpmiVer(null);
                 }
                 catch (IpmiDetailException de)
                 {
@@ -151,7 +151,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
 
                 // Auth type 0x06 selects the RMCP+ (IPMI 2.0) session header. The payload type
                 // then says which handshake message this is.
-                messageVer.AuthType[0] = (byte)0x06;
+                messageVer.AuthType[0] = 0x06;
                 messageVer.Ipmi20SessionID = consoleSessionID;
                 messageVer.SessionSeqNo = messageSequenceNo;
                 messageVer.PayloadType[0] = EXT_PAYLOAD_TYPE.OPEN_SESSION_REQUEST;
@@ -198,7 +198,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                      * [24]  Open Session Response(Integrity Payload)
                      * [32]  Open Session Response(Confidentiality Payload)
                     */
-                    payloadLength = (int)receiveBytes[14] + ((int)(receiveBytes[15] << 8));
+                    payloadLength = receiveBytes[14] + (receiveBytes[15] << 8);
                     // The payload length is a 16-bit little-endian value in bytes 14 and 15 of the
                     // received packet, and the payload itself starts at byte 16; for example 0x24,
                     // 0x00 gives 36 bytes copied from offset 16. A shorter packet makes Array.Copy
@@ -246,7 +246,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                         throw new IpmiOpenSessionException(astr, new IpmiAnalyzeMessageException(e));
                     }
                     // Set Encryption Flag
-                    if ((byte)openInfo.confiinfo.confiAlgo != 0)
+                    if (openInfo.confiinfo.confiAlgo != 0)
                     {
                         ipmiCommandBase.PayloadEncrypted = true;
                     }
@@ -435,7 +435,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
 
                 try
                 {
-                    messageVer = ipmiCommandBase.SelectIpmiVer((byte[])null);
+                    messageVer = ipmiCommandBase.SelectIpmiVer(null);
                 }
                 catch (IpmiDetailException de)
                 {
@@ -445,7 +445,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
 
                 byte[] messageSequenceNo = new byte[4];
 
-                messageVer.AuthType[0] = (byte)0x06;
+                messageVer.AuthType[0] = 0x06;
                 messageVer.Ipmi20SessionID = nowParameters;
                 messageVer.SessionSeqNo = messageSequenceNo;
                 messageVer.PayloadType[0] = EXT_PAYLOAD_TYPE.RAKP_MESSAGE_1;
@@ -487,7 +487,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                     */
                     
                     //Get rakp2 message
-                    payloadLength = (int)receiveBytes[14] + ((int)(receiveBytes[15] << 8));
+                    payloadLength = receiveBytes[14] + (receiveBytes[15] << 8);
                     Logging.Write(Logging.Loglevel.Debug, "payloadlength = " + payloadLength);
                     payloadBytes = new byte[payloadLength];
                     Array.Copy(receiveBytes, 16, payloadBytes, 0, payloadLength);
@@ -741,7 +741,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 }
                 try
                 {
-                    messageVer = ipmiCommandBase.SelectIpmiVer((byte[])null);
+                    messageVer = ipmiCommandBase.SelectIpmiVer(null);
                 }
                 catch (IpmiDetailException de)
                 {
@@ -751,7 +751,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
 
                 byte[] messageSequenceNo = new byte[4];
 
-                messageVer.AuthType[0] = (byte)0x06;
+                messageVer.AuthType[0] = 0x06;
                 messageVer.Ipmi20SessionID = consoleSessionID;
                 messageVer.SessionSeqNo = messageSequenceNo;
                 messageVer.PayloadType[0] = EXT_PAYLOAD_TYPE.RAKP_MESSAGE_3;
@@ -786,7 +786,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 * [6]  Open Receive Aith code
                 */
                 // Get rakp4 message
-                payloadLength = (int)receiveBytes[14] + ((int)(receiveBytes[15] << 8));
+                payloadLength = receiveBytes[14] + (receiveBytes[15] << 8);
                 Logging.Write(Logging.Loglevel.Debug, "payloadlength = " + payloadLength.ToString());
                 payloadBytes = new byte[payloadLength];
                 Array.Copy(receiveBytes, 16, payloadBytes, 0, payloadLength);
@@ -913,7 +913,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 ChannelAuthInfo chaInfo = new ChannelAuthInfo(temp);
 
                 //  Set IPMI2.0 E-flag
-                if ((byte)chaInfo.supportIPMI20Conn == 0x00)
+                if (chaInfo.supportIPMI20Conn == 0x00)
                 {
                     ipmiCommandBase.protocol = IpmiCommandBase.ProtocolType.IPMI20;
                 }
@@ -1034,7 +1034,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 ChannelAuthInfo chaInfo = new ChannelAuthInfo(temp);
 
                 //  Set IPMI2.0 E-flag
-                if ((byte)chaInfo.supportIPMI20Conn == 0x00)
+                if (chaInfo.supportIPMI20Conn == 0x00)
                 {
                     ipmiCommandBase.protocol = IpmiCommandBase.ProtocolType.IPMI20;
                 }
@@ -1207,13 +1207,13 @@ namespace ZenvoNor.OutOfBand.Rmcp
                     // Completion codes 0x81 and 0x82 map to distinct error codes (no such user,
                     // null user not supported). Every other non-zero code is reported as a channel
                     // authentication error.
-                    if ((byte)payload[6] == 0x81)
+                    if (payload[6] == 0x81)
                     {
                         str = string.Format("GetSessionChallenge: Invalid User name. Code = {0:x}", (int)payload[6]);
                         Logging.Write(Logging.Loglevel.Error, str);
                         throw new IpmiSessionChallengeException(str, new IpmiAnalyzeMessageException(new IpmiDetailException((int)IPMI_LAN_MESSAGE_CODE.AUTHENTICATION_NO_USER_ERR)));
                     }
-                    else if ((byte)payload[6] == 0x82)
+                    else if (payload[6] == 0x82)
                     {
                         str = string.Format("GetSessionChallenge: Null User name not support. Code = {0:x}", (int)payload[6]);
                         Logging.Write(Logging.Loglevel.Error, str);
@@ -1342,31 +1342,31 @@ namespace ZenvoNor.OutOfBand.Rmcp
                 {
                     // Codes 0x81 through 0x85 all map to DUPLICATE_SESSION_ERR whatever their
                     // message text. Any other non-zero code maps to CHANNEL_AUTH_ERR.
-                    if ((byte)payload[6] == 0x81)
+                    if (payload[6] == 0x81)
                     {
                         string str = string.Format("IpmiActivateSession: Invalid User name. Code = {0:x}", (int)payload[6]);
                         Logging.Write(Logging.Loglevel.Error, str);
                         throw new IpmiActivateSessionException(str, new IpmiAnalyzeMessageException(new IpmiDetailException((int)IPMI_LAN_MESSAGE_CODE.DUPLICATE_SESSION_ERR)));
                     }
-                    else if ((byte)payload[6] == 0x82)
+                    else if (payload[6] == 0x82)
                     {
                         string str = string.Format("IpmiActivateSession: Null User name not support. Code = {0:x}", (int)payload[6]);
                         Logging.Write(Logging.Loglevel.Error, str);
                         throw new IpmiActivateSessionException(str, new IpmiAnalyzeMessageException(new IpmiDetailException((int)IPMI_LAN_MESSAGE_CODE.DUPLICATE_SESSION_ERR)));
                     }
-                    else if ((byte)payload[6] == 0x83)
+                    else if (payload[6] == 0x83)
                     {
                         string str = string.Format("IpmiActivateSession: Null User name not support. Code = {0:x}", (int)payload[6]);
                         Logging.Write(Logging.Loglevel.Error, str);
                         throw new IpmiActivateSessionException(str, new IpmiAnalyzeMessageException(new IpmiDetailException((int)IPMI_LAN_MESSAGE_CODE.DUPLICATE_SESSION_ERR)));
                     }
-                    else if ((byte)payload[6] == 0x84)
+                    else if (payload[6] == 0x84)
                     {
                         string str = string.Format("IpmiActivateSession: Null User name not support. Code = {0:x}", (int)payload[6]);
                         Logging.Write(Logging.Loglevel.Error, str);
                         throw new IpmiActivateSessionException(str, new IpmiAnalyzeMessageException(new IpmiDetailException((int)IPMI_LAN_MESSAGE_CODE.DUPLICATE_SESSION_ERR)));
                     }
-                    else if ((byte)payload[6] == 0x85)
+                    else if (payload[6] == 0x85)
                     {
                         string str = string.Format("IpmiActivateSession: Null User name not support. Code = {0:x}", (int)payload[6]);
                         Logging.Write(Logging.Loglevel.Error, str);
@@ -1587,7 +1587,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
         /// </summary>
         internal static void CheckRmcpPlusStatusCode(RMCPplusMessageStatus rmcpStatusCode)
         {
-            if ((byte)rmcpStatusCode == 0x00)
+            if (rmcpStatusCode == 0x00)
             {
                 Logging.Write(Logging.Loglevel.Debug, "No error in RmcpPlusMessageStatusCode");
                 return;

@@ -181,7 +181,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                         // If the granted level differs from the maximum the session allows, the
                         // ADMIN level is requested explicitly. The result of that second request
                         // is only logged; it is not rechecked.
-                        if ((byte)grantedlevel != (byte)ssInfo.maxPrivilegeLevel)
+                        if (grantedlevel != ssInfo.maxPrivilegeLevel)
                         {
                             Logging.Write(Logging.Loglevel.Warning, string.Format("Current PrivilegeLevel( = {0} ) is not maxprivilegeLevel( = {1} ).Call SetSessionPrivilegeLevel(0x04) ", grantedlevel, ssInfo.maxPrivilegeLevel));
                             grantedlevel = iCommand.IpmiConn.SetSessionPrivilegeLevel((byte)PrivilegeLevel.ADMIN);
@@ -661,7 +661,7 @@ namespace ZenvoNor.OutOfBand.Rmcp
                         Logging.Write(Logging.Loglevel.Info, string.Format("currentPrivilegeLevel = {0:X}", grantedlevel));
                         // Unlike the static path, a privilege mismatch here is logged at Info
                         // level rather than as a warning.
-                        if (grantedlevel != (byte)ssInfo.maxPrivilegeLevel)
+                        if (grantedlevel != ssInfo.maxPrivilegeLevel)
                         {
                             Logging.Write(Logging.Loglevel.Info, string.Format("Current PrivilegeLevel( ={0} ) is not maxprivilegeLevel( ={1} ).Call SetSessionPrivilegeLevel(0x04) ", grantedlevel, ssInfo.maxPrivilegeLevel));
                             grantedlevel = iCommand.IpmiConn.SetSessionPrivilegeLevel((byte)PrivilegeLevel.ADMIN);
