@@ -159,7 +159,7 @@ namespace ZenvoNor.Provider.Pim
             // ESMPRO events carry no sensor type or number, so 0 is passed and the mapped id list
             // selects the sensors; the time is converted to local to match.
             readingParam = new PimUtility.ReadingParameter(
-              false, (byte)0, 0, esmEvt.EventStatus, esmEvt.AcceptDate.ToLocalTime(), PimProvider.ESMPROEventIDList[esmEvt.EventID], this);
+              false, 0, 0, esmEvt.EventStatus, esmEvt.AcceptDate.ToLocalTime(), PimProvider.ESMPROEventIDList[esmEvt.EventID], this);
           }
           else
           {

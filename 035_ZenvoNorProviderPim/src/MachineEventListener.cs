@@ -217,7 +217,7 @@ namespace ZenvoNor.Provider.Pim
                 petEntry.EsmEventType = (petEntry.Inverse) ? (ESMEventType)dic["InverseESMEventType"] : (ESMEventType)dic["ESMEventType"];
 
                 // Check overtime PET retry
-                if (isRetriedPet(petEntry, (uint)eventId))
+                if (isRetriedPet(petEntry, eventId))
                 {
                     EventManagerLog.DebugLog(PimUtility.GetClassName(), DLevel.INFO, String.Format("PET is agregated."));
                     return; // discard overtime retry
