@@ -538,7 +538,7 @@ namespace ZenvoNor.Provider
         {
             // The cast selects the overload that takes a MachineProfile and passes null, meaning
             // no disk information is supplied.
-            return CreateVM(vm, template, customProfile, (MachineProfile)null, vmServerManager, datastore, autoOn);
+            return CreateVM(vm, template, customProfile, null, vmServerManager, datastore, autoOn);
         }
 
         /// <summary>
@@ -648,7 +648,7 @@ namespace ZenvoNor.Provider
         {
             // Passes a null MachineProfile, so no NIC or disk information is supplied. The cast
             // selects the overload that takes a MachineProfile.
-            return CloneVM(vm, template, (MachineProfile)null, vmServerManager, datastore);
+            return CloneVM(vm, template, null, vmServerManager, datastore);
         }
 
         /// <summary>
@@ -758,7 +758,7 @@ namespace ZenvoNor.Provider
 		{
 			// Passes a null MachineProfile through the cast, which selects the overload that takes
 			// a MachineProfile.
-			return CloneEmptyVM(vm, template, (MachineProfile)null, vmServerManager, datastore);
+			return CloneEmptyVM(vm, template, null, vmServerManager, datastore);
 		}
     }
 }

@@ -362,21 +362,21 @@ namespace ZenvoNor.Provider
         public void IncreaseLimitTaggedDatastore(HashSet<string> tags, Int32 value)
         {
             // Only tags already present in Remaining are changed; others are ignored.
-            Remaining.AddTaggedDatastoreIfExists(tags, (Int64)value);
+            Remaining.AddTaggedDatastoreIfExists(tags, value);
         }
         public void IncreaseLimitTaggedLun(HashSet<string> tags, string unit, Int32 value)
         {
-            Remaining.AddTaggedLunIfExists(tags, unit, (Int64)value);
+            Remaining.AddTaggedLunIfExists(tags, unit, value);
         }
         public void DecreaseLimitTaggedDatastore(HashSet<string> tags, Int32 value)
         {
             // The value is negated while still Int32, so Int32.MinValue would overflow before the
             // widening cast.
-            Remaining.AddTaggedDatastoreIfExists(tags, (Int64)(-value));
+            Remaining.AddTaggedDatastoreIfExists(tags, -value);
         }
         public void DecreaseLimitTaggedLun(HashSet<string> tags, string unit, Int32 value)
         {
-            Remaining.AddTaggedLunIfExists(tags, unit, (Int64)(-value));
+            Remaining.AddTaggedLunIfExists(tags, unit, -value);
         }
 		
 		/// <summary>

@@ -98,7 +98,7 @@ namespace ZenvoNor.Provider.VM
             PhysicalGroup srcDatacenter = Cmdb.GetDatacenter( vmServer);
             // The destination datacenter wins, then the current one. If neither exists, both ids
             // are Guid.Empty.
-            PhysicalGroup datacenter = ( dstDatacenter != null) ? dstDatacenter : ( ( srcDatacenter != null) ? srcDatacenter : (PhysicalGroup)null);
+            PhysicalGroup datacenter = ( dstDatacenter != null) ? dstDatacenter : ( ( srcDatacenter != null) ? srcDatacenter : null);
             Guid managerId = Guid.Empty;
             Guid datacenterId = Guid.Empty;
             if( datacenter != null)
