@@ -98,7 +98,7 @@ namespace ZenvoNor
 
                 // Zero is only a placeholder; every path that reaches writeEventLog assigns a real
                 // entry type first.
-                EventLogEntryType level = (EventLogEntryType)0;
+                EventLogEntryType level = 0;
                 int id = 0;
 
                 switch (eventId)
