@@ -366,7 +366,7 @@ namespace ZenvoNor
       {
         // A PvmLogException here only disables debug logging and does not stop the type from
         // initializing.
-        dlog = new DebugLog((PvmLog_RegInfo) null, (ProcID)6, ZenvoNor.Core.Resource.INFO_PVMREPORT_LOG, ZenvoNor.Core.Resource.INFO_PVMDEBUG_LOG);
+        dlog = new DebugLog(null, (ProcID)6, ZenvoNor.Core.Resource.INFO_PVMREPORT_LOG, ZenvoNor.Core.Resource.INFO_PVMDEBUG_LOG);
       }
       catch (PvmLogException)
       {
