@@ -552,8 +552,8 @@ namespace ZenvoNor.Core
             try
             {
                 DatabaseSize dbsz = Cmdb.Default.GetDatabaseSize();
-                cmdbLocations[0] = (string)dbsz.DataLocation;
-                cmdbLocations[1] = (string)dbsz.SecondaryDataLocation;
+                cmdbLocations[0] = dbsz.DataLocation;
+                cmdbLocations[1] = dbsz.SecondaryDataLocation;
                 cmdbs[0] = ((double)dbsz.DataAllocatedSize).ToString();
                 cmdbs[1] = ((double)dbsz.SecondaryDataAllocatedSize).ToString();
                 cmdblog[0] = ((double)dbsz.LogAllocatedSize).ToString();
