@@ -849,7 +849,7 @@ namespace ZenvoNor.ReportDocument
 				if ( this.property.Columns.TryGetValue( "Index", out twi ) ) {
 					// The Index column is numbered from 1 at the first data row, so DataStart 5
 					// and dataIndex 7 give the value 3.
-					cells[twi] = this.NewCell( twi, dataIndex, CellData.New( "Index", (double)(dataIndex - this.property.DataStart + 1) ), styles );
+					cells[twi] = this.NewCell( twi, dataIndex, CellData.New( "Index", dataIndex - this.property.DataStart + 1), styles );
 				}
 				// Append body.
 				foreach ( CellData cellData in rowData ) {
