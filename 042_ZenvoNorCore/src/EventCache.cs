@@ -164,30 +164,30 @@ namespace ZenvoNor.Core
                 // The index is taken from the Uuid actually used as the key, so the event lands in
                 // the same table that getCacheIndexUuid searches.
                 keyOfIndexTable = makeCacheIndex(currentUuid);
-                if (cache1[(int)keyOfIndexTable] == null)
+                if (cache1[keyOfIndexTable] == null)
                 {
-                    cache1[(int)keyOfIndexTable] = new Hashtable();
+                    cache1[keyOfIndexTable] = new Hashtable();
                     // Counts each index table once, when it is first created; tables are never
                     // removed, so this value never goes down.
                     cache1Length++;
                 }
 
-                if (!cache1[(int)keyOfIndexTable].ContainsKey(currentUuid))
+                if (!cache1[keyOfIndexTable].ContainsKey(currentUuid))
                 {
                     // A new list is created only when no related Uuid was found, and then
                     // currentUuid equals item.Uuid, so the key checked and the key added are the
                     // same.
-                    cache1[(int)keyOfIndexTable].Add(item.Uuid, new List<Model.EventHistory>());
+                    cache1[keyOfIndexTable].Add(item.Uuid, new List<Model.EventHistory>());
                 }
             }
 
             List<Model.EventHistory> eventHistoryList;
             // Only this device's list is locked here, so adds for different devices do not wait on
             // each other once the index lock is released.
-            lock (cache1[(int)keyOfIndexTable][currentUuid])
+            lock (cache1[keyOfIndexTable][currentUuid])
             {
                 // Remove overflowed data.
-                eventHistoryList = (List<Model.EventHistory>)cache1[(int)keyOfIndexTable][currentUuid];
+                eventHistoryList = (List<Model.EventHistory>)cache1[keyOfIndexTable][currentUuid];
                 // Keeps at most MaxCount entries by dropping the oldest first. With MaxCount 10
                 // and 10 stored, the first is removed before the new one is added. Lowering
                 // MaxCount later removes only one entry per add.
@@ -234,14 +234,14 @@ namespace ZenvoNor.Core
             // returns the shared history.
             Guid currentUuid = getCacheIndexUuid(uuid);
             byte keyOfIndexTable = makeCacheIndex(currentUuid);
-            if (cache1[(int)keyOfIndexTable] == null)
+            if (cache1[keyOfIndexTable] == null)
                 return new Model.EventHistory[] { };
 
-            if (!cache1[(int)keyOfIndexTable].ContainsKey(currentUuid))
+            if (!cache1[keyOfIndexTable].ContainsKey(currentUuid))
                 return new Model.EventHistory[] { };
 
             // Returns a copy, so the caller can use it while later adds change the stored list.
-            return ((List<Model.EventHistory>)cache1[(int)keyOfIndexTable][currentUuid]).ToArray();
+            return ((List<Model.EventHistory>)cache1[keyOfIndexTable][currentUuid]).ToArray();
         }
 
         /// <summary>
@@ -254,17 +254,17 @@ namespace ZenvoNor.Core
         {
             Guid currentUuid = getCacheIndexUuid(uuid);
             byte keyOfIndexTable = makeCacheIndex(currentUuid);
-            if (cache1[(int)keyOfIndexTable] == null)
+            if (cache1[keyOfIndexTable] == null)
                 return new Model.EventHistory[] { };
 
-            if (!cache1[(int)keyOfIndexTable].ContainsKey(currentUuid))
+            if (!cache1[keyOfIndexTable].ContainsKey(currentUuid))
                 return new Model.EventHistory[] { };
 
             // Copy.
             List<Model.EventHistory> eventHistoryList = new List<Model.EventHistory>();
-            lock (cache1[(int)keyOfIndexTable][currentUuid])
+            lock (cache1[keyOfIndexTable][currentUuid])
             {
-                foreach (Model.EventHistory eh in (List<Model.EventHistory>)cache1[(int)keyOfIndexTable][currentUuid])
+                foreach (Model.EventHistory eh in (List<Model.EventHistory>)cache1[keyOfIndexTable][currentUuid])
                 {
                     // Keeps only events accepted at or after checkTime; AcceptDate is set from UTC
                     // time, so checkTime should also be UTC.
@@ -286,10 +286,10 @@ namespace ZenvoNor.Core
             // The Uuid is used as given, without resolving related Uuids, so this counts the table
             // it hashes to directly.
             byte keyOfIndexTable = makeCacheIndex(uuid);
-            if (cache1[(int)keyOfIndexTable] == null)
+            if (cache1[keyOfIndexTable] == null)
                 return 0;
 
-            return cache1[(int)keyOfIndexTable].Count;
+            return cache1[keyOfIndexTable].Count;
         }
 
         /// <summary>
@@ -349,21 +349,21 @@ namespace ZenvoNor.Core
         public static int CleanupCache(Guid uuid)
         {
             byte keyOfIndexTable = makeCacheIndex(uuid);
-            if (cache1[(int)keyOfIndexTable] == null)
+            if (cache1[keyOfIndexTable] == null)
                 return 0;
 
-            if (!cache1[(int)keyOfIndexTable].ContainsKey(uuid))
+            if (!cache1[keyOfIndexTable].ContainsKey(uuid))
                 return 0;
 
             // Anything accepted more than holdTime minutes ago is stale; with holdTime 10 and the
             // current time 12:30 UTC, events accepted at 12:20 or earlier are removed.
             DateTime limitTime = DateTime.UtcNow.Subtract(TimeSpan.FromMinutes(holdTime));
-            List<Model.EventHistory> eventHistoryList = cache1[(int)keyOfIndexTable][uuid] as List<Model.EventHistory>;
+            List<Model.EventHistory> eventHistoryList = cache1[keyOfIndexTable][uuid] as List<Model.EventHistory>;
             if (null == eventHistoryList)
                 return 0;
 
             // Cleanup
-            lock (cache1[(int)keyOfIndexTable][uuid])
+            lock (cache1[keyOfIndexTable][uuid])
             {
                 // Events are appended in accept order, so removal stops at the first entry still
                 // inside the hold time. The device key stays in place even when its list becomes
@@ -392,7 +392,7 @@ namespace ZenvoNor.Core
             foreach (Guid checkUuid in Utility.CreateUuidList(uuid.ToByteArray()))
             {
                 byte keyOfIndexTable = makeCacheIndex(checkUuid);
-                if (cache1[(int)keyOfIndexTable] != null && cache1[(int)keyOfIndexTable].ContainsKey(checkUuid))
+                if (cache1[keyOfIndexTable] != null && cache1[keyOfIndexTable].ContainsKey(checkUuid))
                     return checkUuid;
             }
             return Guid.Empty;
@@ -419,15 +419,15 @@ namespace ZenvoNor.Core
         private static Guid getCmdbGuidByUuid(Guid uuid)
         {
             byte keyOfIndexTable = makeCacheIndex(uuid);
-            if (cache1[(int)keyOfIndexTable] == null)
+            if (cache1[keyOfIndexTable] == null)
                 return Guid.Empty;
 
-            if (!cache1[(int)keyOfIndexTable].ContainsKey(uuid))
+            if (!cache1[keyOfIndexTable].ContainsKey(uuid))
                 return Guid.Empty;
 
-            lock (cache1[(int)keyOfIndexTable][uuid])
+            lock (cache1[keyOfIndexTable][uuid])
             {
-                List<Model.EventHistory> eventHistoryList = (List<Model.EventHistory>)cache1[(int)keyOfIndexTable][uuid];
+                List<Model.EventHistory> eventHistoryList = (List<Model.EventHistory>)cache1[keyOfIndexTable][uuid];
                 if (eventHistoryList.Count == 0)
                     return Guid.Empty;
 

@@ -1902,7 +1902,7 @@ namespace ZenvoNor.Core
                     {
                         // The name comes from the action's declared parameter list by SubIndex. An
                         // index out of range is caught, and the name then falls back to Machine.
-                        strName = (string)attribute.ParameterNameList[op.SubIndex];
+                        strName = attribute.ParameterNameList[op.SubIndex];
                     }
                     else
                     {
@@ -2039,7 +2039,7 @@ namespace ZenvoNor.Core
                                 }
                                 try
                                 {
-                                    tempParam = (object[])temp.GetExtendedParameters();// ModelObject
+                                    tempParam = temp.GetExtendedParameters();// ModelObject
                                     foreach (string strparam in temp.GetParameters())
                                     {
                                         ResourceEventListener.Logger(

@@ -1928,7 +1928,7 @@ namespace ZenvoNor.Core
 				if (x.TickCountMark > y.TickCountMark) return x.TickCountMark - y.TickCountMark; // LEFT=bigger RIGHT=smaller => PLUS
 				if (y.entryTickCount > x.TickCountMark) return x.TickCountMark - y.TickCountMark; // LEFT=smaller RIGHT=bigger => MINUS
 				Logger(DLevel.DEBUG, "analyzeWaitItemTickCountComparer return -g x:" + x.TickCountMark.ToString() + " y:" + y.TickCountMark.ToString());
-				return (int)-(Int32.MaxValue - x.TickCountMark + y.TickCountMark);
+				return -(Int32.MaxValue - x.TickCountMark + y.TickCountMark);
 			}
 		}
 		#endregion // analyzeWaitListのSort機能
