@@ -177,7 +177,7 @@ namespace Caltetix.SystemMonitor.Performance
                     id = id + 0x11000000;
                     break;
                 case (int)NoticeType.Other:
-                    id = ((UInt32)0);
+                    id = 0;
                     break;
                 case (int)NoticeType.LowerWarningRecovery:
                 case (int)NoticeType.LowerWarningExceeded:

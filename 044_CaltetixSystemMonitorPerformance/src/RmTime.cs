@@ -67,7 +67,7 @@ namespace Caltetix.SystemMonitor.Performance
 		/// <returns>周期</returns>
 		public static double GetInterval(DateTime basetime, TimeSpan span, bool bwait)
 		{
-			long nowTick = (long)DateTime.UtcNow.Ticks;
+			long nowTick = DateTime.UtcNow.Ticks;
 			long fineTime = 0;
 
 			//
@@ -80,11 +80,11 @@ namespace Caltetix.SystemMonitor.Performance
 				//
 				if (bwait)
 				{
-					return (double)((long)(basetime.Ticks - nowTick) / (double)TimeSpan.TicksPerMillisecond);
+					return (double)((basetime.Ticks - nowTick) / (double)TimeSpan.TicksPerMillisecond);
 				}
 				else
 				{
-					fineTime = ((long)(basetime.Ticks - nowTick) % span.Ticks);
+					fineTime = ((basetime.Ticks - nowTick) % span.Ticks);
 				}
 			}
 			//
@@ -92,7 +92,7 @@ namespace Caltetix.SystemMonitor.Performance
 			//
 			else
 			{
-				fineTime = span.Ticks - (((long)(nowTick - basetime.Ticks)) % span.Ticks);
+				fineTime = span.Ticks - ((nowTick - basetime.Ticks) % span.Ticks);
 			}
 
 
@@ -100,11 +100,11 @@ namespace Caltetix.SystemMonitor.Performance
 			//100ms未満はすべて次の時間に指定する
 			if (fineTime < 1000000)
 			{
-				fineTime = (long)fineTime + (long)span.Ticks;
+				fineTime = fineTime + span.Ticks;
 			}
 
 
-			return (double)((long)fineTime / (double)TimeSpan.TicksPerMillisecond);
+			return (double)(fineTime / (double)TimeSpan.TicksPerMillisecond);
 		}
 		#endregion
 
@@ -122,10 +122,10 @@ namespace Caltetix.SystemMonitor.Performance
         public static bool CheckNowTime(DateTime basetime, DateTime errortime, TimeSpan span)
         {
             //タイマ期限起動時間からの現在時刻のかなり時間を算出
-            long nowTick = (long)DateTime.UtcNow.Ticks;
+            long nowTick = DateTime.UtcNow.Ticks;
             long chTime = (nowTick
-                        - (long)errortime.Ticks)
-                        + (((long)errortime.Ticks - (long)basetime.Ticks) % (long)span.Ticks);
+                        - errortime.Ticks)
+                        + ((errortime.Ticks - basetime.Ticks) % span.Ticks);
             if ((chTime > span.Ticks) || (chTime < 0))
             {
                 return true;

@@ -133,7 +133,7 @@ namespace Caltetix.SystemMonitor.Performance
 					ElapsedEventHandler NewElapsedEvent = (ElapsedEventHandler)Delegate.Combine( OldElapsedEvent, value );
 					CurrentElapsedEvent = Interlocked.CompareExchange( ref _Elapsed, NewElapsedEvent, OldElapsedEvent );
 				}
-				while( (object)CurrentElapsedEvent != (object)OldElapsedEvent );
+				while(CurrentElapsedEvent != (object)OldElapsedEvent );
 			}
 			remove
 			{
@@ -145,7 +145,7 @@ namespace Caltetix.SystemMonitor.Performance
 					ElapsedEventHandler NewElapsedEvent = (ElapsedEventHandler)Delegate.Remove( OldElapsedEvent, value );
 					CurrentElapsedEvent = Interlocked.CompareExchange( ref _Elapsed, NewElapsedEvent, OldElapsedEvent );
 				}
-				while( (object)CurrentElapsedEvent != (object)OldElapsedEvent );
+				while(CurrentElapsedEvent != (object)OldElapsedEvent );
 			}
 		}
 		
