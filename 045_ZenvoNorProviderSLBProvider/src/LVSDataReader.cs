@@ -118,24 +118,24 @@ namespace ZenvoNor.Provider.SLBProvider
                     ((output = reader.ReadLine()) != null))
             {
                 string[] parameter = Utility.SplitConsole(output);
-                if (parameter[(int)VS_ParameterIndex.Protocol] == "TCP" ||
-                    parameter[(int)VS_ParameterIndex.Protocol] == "UDP")
+                if (parameter[VS_ParameterIndex.Protocol] == "TCP" ||
+                    parameter[VS_ParameterIndex.Protocol] == "UDP")
                 {
                     VirtualServer vs = new VirtualServer();
                     // VS向けの設定を変換
-                    vs.Ip = IPAddress.Parse(parameter[(int)VS_ParameterIndex.IpPort].Split(':')[0]);
+                    vs.Ip = IPAddress.Parse(parameter[VS_ParameterIndex.IpPort].Split(':')[0]);
                     vs.Name = vs.Ip.ToString();
-                    vs.Port = parameter[(int)VS_ParameterIndex.IpPort].Split(':')[1];
+                    vs.Port = parameter[VS_ParameterIndex.IpPort].Split(':')[1];
                     vs.PortType = PortConfigType.RANGE;
-                    vs.Protocol = Utility.ToProtocolParameter(parameter[(int)VS_ParameterIndex.Protocol]);
-                    vs.Type = Utility.ToScheduler(parameter[(int)VS_ParameterIndex.ScheduleType]);
-                    vs.PersistentTime = parameter.Length >= 5 ? int.Parse(parameter[(int)VS_ParameterIndex.PersisTentTime]) : 0;
+                    vs.Protocol = Utility.ToProtocolParameter(parameter[VS_ParameterIndex.Protocol]);
+                    vs.Type = Utility.ToScheduler(parameter[VS_ParameterIndex.ScheduleType]);
+                    vs.PersistentTime = parameter.Length >= 5 ? int.Parse(parameter[VS_ParameterIndex.PersisTentTime]) : 0;
                     // A persistent service with no mask column ("... persistent 300", 5 tokens)
                     // becomes SCH_IP. When a mask is present, the type comes from ToSessionType.
-                    vs.PersistentType = vs.PersistentTime != 0 ? (parameter.Length >= 7 ? Utility.ToSessionType(IPAddress.Parse(parameter[(int)VS_ParameterIndex.NetMask])) : SessionType.SCH_IP) : SessionType.NONE;
+                    vs.PersistentType = vs.PersistentTime != 0 ? (parameter.Length >= 7 ? Utility.ToSessionType(IPAddress.Parse(parameter[VS_ParameterIndex.NetMask])) : SessionType.SCH_IP) : SessionType.NONE;
                     if (vs.PersistentType != SessionType.NONE)
                     {
-                        vs.Netmask = parameter.Length >= 7 ? IPAddress.Parse(parameter[(int)VS_ParameterIndex.NetMask]) : IPAddress.Broadcast;
+                        vs.Netmask = parameter.Length >= 7 ? IPAddress.Parse(parameter[VS_ParameterIndex.NetMask]) : IPAddress.Broadcast;
                     }
                     // output is passed by reference so the next service line, or null at the end
                     // of input, comes back to the loop above.
@@ -158,21 +158,21 @@ namespace ZenvoNor.Provider.SLBProvider
             while (output != null && (output = reader.ReadLine()) != null)
             {
                 string[] parameter = Utility.SplitConsole(output);
-                if (parameter[(int)VS_ParameterIndex.Protocol] == "TCP" ||
-                    parameter[(int)VS_ParameterIndex.Protocol] == "UDP")
+                if (parameter[VS_ParameterIndex.Protocol] == "TCP" ||
+                    parameter[VS_ParameterIndex.Protocol] == "UDP")
                 {
                     // 次の仮想サーバ行で終了
                     break;
                 }
-                else if (parameter[(int)VS_ParameterIndex.Protocol] == "->")
+                else if (parameter[VS_ParameterIndex.Protocol] == "->")
                 {
                     RealServer rs = new RealServer();
                     // RS向けの設定を変換
-                    rs.Ip = IPAddress.Parse(parameter[(int)RS_ParameterIndex.IpPort].Split(':')[0]);
+                    rs.Ip = IPAddress.Parse(parameter[RS_ParameterIndex.IpPort].Split(':')[0]);
                     rs.Name = rs.Ip.ToString();
-                    rs.Port = parameter[(int)RS_ParameterIndex.IpPort].Split(':')[1];
-                    rs.Weight = int.Parse(parameter[(int)RS_ParameterIndex.StaticWeight]);
-                    rs.OptionInfo = parameter[(int)RS_ParameterIndex.ForwardType];
+                    rs.Port = parameter[RS_ParameterIndex.IpPort].Split(':')[1];
+                    rs.Weight = int.Parse(parameter[RS_ParameterIndex.StaticWeight]);
+                    rs.OptionInfo = parameter[RS_ParameterIndex.ForwardType];
                     rsList.Add(rs);
                 }
             }

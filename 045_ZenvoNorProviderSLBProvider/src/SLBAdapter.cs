@@ -445,7 +445,7 @@ namespace ZenvoNor.Provider.SLBProvider
             set
             {
                 // Any type other than an InterSec VMLB type selects the LVS controller.
-                controller = (Utility.IsInterSecVmlb(value)) ? (DeviceController)intersecController : (DeviceController)lvsController;
+                controller = (Utility.IsInterSecVmlb(value)) ? intersecController : lvsController;
             }
         }
         #endregion

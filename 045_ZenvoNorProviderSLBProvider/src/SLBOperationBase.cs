@@ -1060,7 +1060,7 @@ namespace ZenvoNor.Provider.SLBProvider
         /// <returns>NetworkDevice</returns>
         protected NetworkDevice GetNetworkDevice(string deviceName, List<NetworkDevice> searchDevices)
         {
-            return cmdb.GetNetworkDevice(deviceName, (IPAddress)null, searchDevices);
+            return cmdb.GetNetworkDevice(deviceName, null, searchDevices);
         }
 
         /// <summary>
