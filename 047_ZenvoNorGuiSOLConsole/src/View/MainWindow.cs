@@ -107,10 +107,10 @@ namespace ZenvoNor.Gui.SOLConsole.View
         /// </summary>
         public static readonly Dictionary<System.Windows.Input.Key, byte> CtrlCodeCharDictionary = new Dictionary<System.Windows.Input.Key, byte>()
         {
-            {Key.Oem4,(byte)0x1B},	//エスケープ
-            {Key.Oem5,(byte)0x1C},
-            {Key.Oem102,(byte)0x1C},
-            {Key.Oem6,(byte)0x1D}//]
+            {Key.Oem4,0x1B},	//エスケープ
+            {Key.Oem5,0x1C},
+            {Key.Oem102,0x1C},
+            {Key.Oem6,0x1D}//]
         };
 
         /// <summary>
@@ -118,8 +118,8 @@ namespace ZenvoNor.Gui.SOLConsole.View
         /// </summary>
         public static readonly Dictionary<System.Windows.Input.Key, byte> CtrlCodeCharShiftDictionary = new Dictionary<System.Windows.Input.Key, byte>()
         {
-            {Key.Oem7,(byte)0x1E	},	//＾
-            {Key.Oem2,(byte)0x1F	},
+            {Key.Oem7,0x1E    },	//＾
+            {Key.Oem2,0x1F    },
         };
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace ZenvoNor.Gui.SOLConsole.View
                 // The handler raises this event on its own thread; Invoke blocks that thread until
                 // the user answers, so ForceActivate is set before the handler reads it.
                 this.Dispatcher.Invoke(
-                (Action)delegate
+                delegate
                 {
                     MessageBoxResult result = MessageBox.Show(Properties.Resources.Msg_Dialog_AlreadyActivated, "SOL Console Message", MessageBoxButton.YesNo);
                     switch (result)
@@ -473,7 +473,7 @@ namespace ZenvoNor.Gui.SOLConsole.View
             var ex = eventarg.OccuredException;
             logger.Exception(ex, "Error occured in SOL Handler.");
             this.Dispatcher.BeginInvoke(
-                (Action)(() =>
+                () =>
                 {
                     string message;
                     // State changes before disposal so input handlers stop sending while the
@@ -508,7 +508,7 @@ namespace ZenvoNor.Gui.SOLConsole.View
                         // application; other errors leave the window open and disconnected.
                         Application.Current.Shutdown();
                     }
-                }));
+                });
         }
 
         /// <summary>
@@ -808,7 +808,7 @@ namespace ZenvoNor.Gui.SOLConsole.View
         {
             // 非同期でUIを更新する
             this.Dispatcher.BeginInvoke(
-                (Action)(() =>
+                () =>
                 {
                     this._Connect.IsEnabled = this.CanConnectButtonExecute();
                     this._Reconnect.IsEnabled = this.CanReconnectButtonExecute();
@@ -816,7 +816,7 @@ namespace ZenvoNor.Gui.SOLConsole.View
                     this._SendReset.IsEnabled = this.CanSendResetButtonExecute();
                     this._ShowLog.IsEnabled = this.CanShowLogButtonExecute();
                     this._Information.IsEnabled = this.CanInformationButtonExecute();
-                }));
+                });
         }
         #endregion
 
@@ -886,11 +886,11 @@ namespace ZenvoNor.Gui.SOLConsole.View
         {
             // 非同期でUIを更新する
             this.Dispatcher.BeginInvoke(
-                (Action)(() =>
+                () =>
                 {
                     this._StatusText.Content = status;
                     this._StatusText.ToolTip = status;
-                }));
+                });
         }
 
         /// <summary>
