@@ -314,7 +314,7 @@ namespace ZenvoNor.Tools.Host
                 if (defModel == null ||
                     defModel.Type != ServerGroupType.VMServer)
                 {
-                    throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.TypeError, "MachineType", defModel == null ? null : (object)defModel.Type));
+                    throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.TypeError, "MachineType", defModel == null ? null : defModel.Type));
                 }
             }
 
@@ -323,7 +323,7 @@ namespace ZenvoNor.Tools.Host
                 if (defModel == null ||
                     defModel.Type != ServerGroupType.VM)
                 {
-                    throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.TypeError, "MachineType", defModel == null ? null : (object)defModel.Type));
+                    throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.TypeError, "MachineType", defModel == null ? null : defModel.Type));
                 }
             }
 

@@ -396,7 +396,7 @@ namespace ZenvoNor.Tools.Host
                 {
                     throw (new ArgumentException(String.Format(
                         CultureInfo.CurrentCulture, Resource.TypeError, "MachineType",
-                        model != null ? (object)model.Type : null)));
+                        model != null ? model.Type : null)));
                 }
             }
             if (!string.IsNullOrEmpty(this.autoStartup))
@@ -405,7 +405,7 @@ namespace ZenvoNor.Tools.Host
                 {
                     throw (new ArgumentException(String.Format(
                         CultureInfo.CurrentCulture, Resource.TypeError, "MachineType",
-                        model != null ? (object)model.Type : null)));
+                        model != null ? model.Type : null)));
                 }
             }
 

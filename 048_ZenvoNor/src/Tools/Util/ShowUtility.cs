@@ -1240,7 +1240,7 @@ namespace ZenvoNor.Tools.Util
 
 			// The long value is narrowed to float before dividing, so very large sizes lose
 			// precision in the low digits before rounding.
-			return Math.Round((float)currentSize / 1024d, 1, MidpointRounding.AwayFromZero).ToString("F1");
+			return Math.Round(currentSize / 1024d, 1, MidpointRounding.AwayFromZero).ToString("F1");
 		}
 
         /// <summary>

@@ -725,12 +725,12 @@ namespace ZenvoNor.Tools.VM
 		string FormatDatastoreValue(long mb)
 		{
 			// Megabytes shown as gigabytes with two decimals, e.g. 1536 gives "1.50GB".
-			return string.Format("{0:F02}GB", (float)(mb > 0L ? mb : 0L) / 1024d);
+			return string.Format("{0:F02}GB", (mb > 0L ? mb : 0L) / 1024d);
 		}
 
 		string FormatDatastoreValueWithoutUnit(long mb)
 		{
-			return string.Format("{0:F02}", (float)(mb > 0L ? mb : 0L) / 1024d);
+			return string.Format("{0:F02}", (mb > 0L ? mb : 0L) / 1024d);
 		}
 
 		Dictionary<string, string> GetSubResourcePoolData(ResourcePoolCompound rpc)

@@ -170,7 +170,7 @@ namespace ZenvoNor.Tools.VM
                     ParameterCheckErrorString = String.Format(CultureInfo.CurrentCulture, Resource.IllegalValueError, "-cost", cost);
                     return false;
                 }
-                template.Cost = (Int32)cost;
+                template.Cost = cost;
             }
 
 
