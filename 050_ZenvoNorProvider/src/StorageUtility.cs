@@ -889,8 +889,8 @@ namespace ZenvoNor.Provider
                 {
                     // Limit and Reservation are set only when the device reports the volume;
                     // otherwise the profile keeps its old values.
-                    dv.Limit = (int)iopsVolumes[dv.Number].Limit;
-                    dv.Reservation = (int)iopsVolumes[dv.Number].Reservation;
+                    dv.Limit = iopsVolumes[dv.Number].Limit;
+                    dv.Reservation = iopsVolumes[dv.Number].Reservation;
                     // ExtendedParameters.Add throws if LimitReport is already present on the
                     // profile.
                     dv.ExtendedParameters.Add("LimitReport", iopsVolumes[dv.Number].LimitReportString);
@@ -929,7 +929,7 @@ namespace ZenvoNor.Provider
         internal static bool isCollectContIpWithSsh(string storageRegPath, Action<DLevel, string, Exception> logging)
         {
             // With no registry value the default of 1 means collect over SSH.
-            int ret = (int)1;   // default
+            int ret = 1;   // default
 
             //動作メソッド
             Action<string, DLevel> tryGet = delegate (string regpath, DLevel lvl)
@@ -1039,7 +1039,7 @@ namespace ZenvoNor.Provider
                         string contName = null;
                         // Value names CONT0 to CONT15 are read; a missing or non-string value
                         // gives null and is skipped.
-                        TryGetValue(regkey, "CONT" + idx.ToString(), (string)null, out contName);
+                        TryGetValue(regkey, "CONT" + idx.ToString(), null, out contName);
                         if (!string.IsNullOrEmpty(contName))
                         {
                             // ディスクアレイではIPv4を使用しているためIPv4のみ処理する（機器起動時に居ワーニングが出ている）

@@ -32,7 +32,7 @@ namespace ZenvoNor.Provider.Clarix
             {
                 // Construction failures are swallowed so that loading this class never throws;
                 // every logging call then becomes a no-op while the instance is null.
-                debugLogInstance = new DebugLog((PvmLog_RegInfo)null, ProcID.PVMSMCP_PROVIDER_CLARIX, CLARIX_LOGFILENAME, null);
+                debugLogInstance = new DebugLog(null, ProcID.PVMSMCP_PROVIDER_CLARIX, CLARIX_LOGFILENAME, null);
             }
             catch
             {

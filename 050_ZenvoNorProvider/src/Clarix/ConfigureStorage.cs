@@ -74,7 +74,7 @@ namespace ZenvoNor.Provider.Clarix
                 if (0 < machineProfileAdd.StorageProfiles.Count)
                 {
                     AddStorage process = new AddStorage(this.Manager, machineProfileAdd);
-                    (process as OperationBase).CopyNotifiedEvents(this);
+                    process.CopyNotifiedEvents(this);
                     process.Invoke();
                     if (null != process.Exception)
                     {
@@ -89,7 +89,7 @@ namespace ZenvoNor.Provider.Clarix
                 if (0 < machineProfileDel.StorageProfiles.Count)
                 {
                     RemoveStorage process = new RemoveStorage(this.Manager, machineProfileDel);
-                    (process as OperationBase).CopyNotifiedEvents(this);
+                    process.CopyNotifiedEvents(this);
                     process.Invoke();
                     if (null != process.Exception)
                     {

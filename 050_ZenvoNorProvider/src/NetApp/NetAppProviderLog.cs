@@ -20,7 +20,7 @@ namespace ZenvoNor.Provider.NetApp
         {
             try
             {
-                debugLogInstance = new DebugLog((PvmLog_RegInfo)null, ProcID.StorageProvider, NETAPP_LOGFILENAME, null);
+                debugLogInstance = new DebugLog(null, ProcID.StorageProvider, NETAPP_LOGFILENAME, null);
             }
             catch
             {

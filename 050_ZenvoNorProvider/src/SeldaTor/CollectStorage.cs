@@ -35,7 +35,7 @@ namespace ZenvoNor.Provider.SeldaTor
                 // The manager list is read in its own short transaction and materialized into a
                 // list before the transaction is disposed, so each manager below can use a
                 // separate transaction that commits independently of the others.
-                using (Transaction tran = ((CmdbBase)Cmdb.Default).GetTransaction())
+                using (Transaction tran = Cmdb.Default.GetTransaction())
                 {
                     Dao.Manager managerAccessor = tran.GetDao<Dao.Manager>();
                     managerCollecton = new List<Manager>(managerAccessor.Enumerate(ManagerType.SeldaTorIStorageManager));
@@ -62,7 +62,7 @@ namespace ZenvoNor.Provider.SeldaTor
                         //
                         ConvertedStorage(manager);
                         // コレクション時は、取得したすべてのストレージモデルを管理対象へ登録する
-                        using (Transaction tran = ((CmdbBase)Cmdb.Default).GetTransaction())
+                        using (Transaction tran = Cmdb.Default.GetTransaction())
                         {
                             // Every accessor is bound to the same transaction, so all changes for
                             // this manager become visible together at the Commit below, or not at

@@ -117,7 +117,7 @@ namespace ZenvoNor.Provider.SeldaTor
                                 if (pDa != null)
                                 {
                                     //論理的なハードウエア情報からiSM情報を取得する
-                                    if (Resources.beldeRen == (string)pDa.Type)
+                                    if (Resources.beldeRen == pDa.Type)
                                     {
 
                                         // The array may already hold an entry from an earlier HBA.

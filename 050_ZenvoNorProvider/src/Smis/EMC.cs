@@ -60,7 +60,7 @@ namespace ZenvoNor.Provider.Smis
             }
 
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.DETAIL, string.Format("$ InvokeMethod ---> {0}()", "ExposePaths"));
-            CIM response = ((WbemClient)Client).InvokeMethod(InstanceName, "ExposePaths", param);
+            CIM response = Client.InvokeMethod(InstanceName, "ExposePaths", param);
             string returnValue = response._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
             string strValue = SmisUtility.GetReturnValueString(ClassInfo._Methods["ExposePaths"], returnValue);
             string message = string.Format("{0}[{1}]", strValue, returnValue);
@@ -132,7 +132,7 @@ namespace ZenvoNor.Provider.Smis
             }
 
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.DETAIL, string.Format("$ InvokeMethod ---> {0}()", "ExposePathsWithNameAndHostType"));
-            CIM response = ((WbemClient)Client).InvokeMethod(InstanceName, "ExposePathsWithNameAndHostType", param);
+            CIM response = Client.InvokeMethod(InstanceName, "ExposePathsWithNameAndHostType", param);
             string returnValue = response._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
             string strValue = SmisUtility.GetReturnValueString(ClassInfo._Methods["ExposePathsWithNameAndHostType"], returnValue);
             string message = string.Format("{0}[{1}]", strValue, returnValue);
@@ -308,7 +308,7 @@ namespace ZenvoNor.Provider.Smis
                     param.Add(new IPARAMVALUE("instanceName", InstanceName));
                     param.Add(new IPARAMVALUE("PropertyName", "EMCFailoverMode"));
                     param.Add(new IPARAMVALUE("NewValue", EnvironmentData.FailoverMode.ToString()));
-                    ((WbemClient)Client).SetProperty(InstanceName, param);
+                    Client.SetProperty(InstanceName, param);
                     // The cached field is updated only after SetProperty returns. If a later write
                     // fails, the earlier properties stay recorded as changed, and the failed one
                     // and those after it keep their old values.
@@ -322,7 +322,7 @@ namespace ZenvoNor.Provider.Smis
                     param.Add(new IPARAMVALUE("instanceName", InstanceName));
                     param.Add(new IPARAMVALUE("PropertyName", "EMCInitiatorType"));
                     param.Add(new IPARAMVALUE("NewValue", EnvironmentData.InitiatorType.ToString()));
-                    ((WbemClient)Client).SetProperty(InstanceName, param);
+                    Client.SetProperty(InstanceName, param);
                     EMCInitiatorType = EnvironmentData.InitiatorType;
                 }
                 if (EMCArrayCommPath != ArrayCommPath)
@@ -333,7 +333,7 @@ namespace ZenvoNor.Provider.Smis
                     param.Add(new IPARAMVALUE("instanceName", InstanceName));
                     param.Add(new IPARAMVALUE("PropertyName", "EMCArrayCommPath"));
                     param.Add(new IPARAMVALUE("NewValue", ArrayCommPath.ToString()));
-                    ((WbemClient)Client).SetProperty(InstanceName, param);
+                    Client.SetProperty(InstanceName, param);
                     EMCArrayCommPath = ArrayCommPath;
                 }
                 if (EMCSerialNumberMode != SerialNumberMode)
@@ -344,7 +344,7 @@ namespace ZenvoNor.Provider.Smis
                     param.Add(new IPARAMVALUE("instanceName", InstanceName));
                     param.Add(new IPARAMVALUE("PropertyName", "EMCSerialNumberMode"));
                     param.Add(new IPARAMVALUE("NewValue", SerialNumberMode.ToString()));
-                    ((WbemClient)Client).SetProperty(InstanceName, param);
+                    Client.SetProperty(InstanceName, param);
                     EMCSerialNumberMode = SerialNumberMode;
                 }
             }
@@ -398,7 +398,7 @@ namespace ZenvoNor.Provider.Smis
             }
 
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.DETAIL, string.Format("$ InvokeMethod ---> {0}()", "CreateStorageHardwareID"));
-            CIM response = ((WbemClient)Client).InvokeMethod(InstanceName, "CreateStorageHardwareID", param);
+            CIM response = Client.InvokeMethod(InstanceName, "CreateStorageHardwareID", param);
             string returnValue = response._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
             string strValue = SmisUtility.GetReturnValueString(ClassInfo._Methods["CreateStorageHardwareID"], returnValue);
             string message = string.Format("{0}[{1}]", strValue, returnValue);

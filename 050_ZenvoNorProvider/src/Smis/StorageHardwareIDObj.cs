@@ -155,7 +155,7 @@ namespace ZenvoNor.Provider.Smis
             // The method is invoked on this service's own InstanceName, and the pool is passed as
             // a reference argument.
             var outArgs = Client.InvokeMethod(InstanceName, "CreateOrModifyElementFromStoragePool", inArgs);
-            var returnV = (string)outArgs._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
+            var returnV = outArgs._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
             var returnD = SmisUtility.GetReturnValueString(ClassInfo._Methods["CreateOrModifyElementFromStoragePool"], returnV);
             var extraStr= String.Format("{0}[{1}]", returnD, returnV);
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.Method, String.Format(">>>> ReturnValue={0}", extraStr));
@@ -224,7 +224,7 @@ namespace ZenvoNor.Provider.Smis
 
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.Process, String.Format("$ InvokeMethod ---> {0}()", "CreateOrModifyElementFromStoragePool"));
             var outArgs = Client.InvokeMethod(InstanceName, "CreateOrModifyElementFromStoragePool", inArgs);
-            var returnV = (string)outArgs._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
+            var returnV = outArgs._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
             var returnD = SmisUtility.GetReturnValueString(ClassInfo._Methods["CreateOrModifyElementFromStoragePool"], returnV);
             var extraStr= String.Format("{0}[{1}]", returnD, returnV);
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.Method, String.Format(">>>> ReturnValue={0}", extraStr));
@@ -270,7 +270,7 @@ namespace ZenvoNor.Provider.Smis
 
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.Process, String.Format("$ InvokeMethod ---> {0}()", "ReturnToStoragePool"));
             var outArgs = Client.InvokeMethod(InstanceName, "ReturnToStoragePool", inArgs);
-            var returnV = (string)outArgs._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
+            var returnV = outArgs._Message._SimpleRsp._MethodResponse._ReturnValue.ConvertToString();
             var returnD = SmisUtility.GetReturnValueString(ClassInfo._Methods["ReturnToStoragePool"], returnV);
             var extraStr= String.Format("{0}[{1}]", returnD, returnV);
             SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.Method, String.Format(">>>> ReturnValue={0}", extraStr));
