@@ -296,7 +296,7 @@ namespace ZenvoNor
         /// </returns>
         private static uint eventIDTranslateForSensor( byte sensorType, byte eventType, byte offset )
         {
-            uint returnEventId = (uint)UNTRANSLATED;
+            uint returnEventId = UNTRANSLATED;
             
             bool isOem = false;
 

@@ -90,7 +90,7 @@ namespace ZenvoNor
                 return false;
             }
 
-            this.cacheList[typeKey][key] = new CacheObject<T>(value, lifeTimeSecond) as ICacheObject<object>;
+            this.cacheList[typeKey][key] = new CacheObject<T>(value, lifeTimeSecond);
             return true;
         }
 

@@ -273,8 +273,8 @@ namespace ZenvoNor
             // One scale factor for both axes keeps the aspect ratio. Example: 400x200 into a
             // 100x100 box gives rate 0.25 and a 100x50 result. The rate exceeds 1 when the box is
             // larger, so images are enlarged too.
-            double Rateh = (double)width / (double)src.Width;
-            double Ratev = (double)height / (double)src.Height;
+            double Rateh = width / (double)src.Width;
+            double Ratev = height / (double)src.Height;
             double Rate = Math.Min(Rateh, Ratev);          // 小さいほうに収める
 
             // Ceiling means a fractional size never rounds down to 0 pixels.

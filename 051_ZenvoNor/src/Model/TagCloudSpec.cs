@@ -23,7 +23,7 @@ namespace ZenvoNor.Model
 		/// The default constructor goes through the nullable overload, so it applies the same
 		/// validation.
 		/// </summary>
-		public TagCloudSpec() : this((int?)DEF_SPEC_LEVEL){}
+		public TagCloudSpec() : this(DEF_SPEC_LEVEL) {}
 		
         /// <summary>
         /// タグクラウドの算出条件を設定する。

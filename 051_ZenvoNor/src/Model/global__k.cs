@@ -252,7 +252,7 @@ internal static class Cloneable
 			destinationValue.Clear();
 			foreach (MEMBER element in sourceValue)
 			{
-				destinationValue.Add((MEMBER)element);
+				destinationValue.Add(element);
 			}
 			return;
 		}
