@@ -3047,7 +3047,7 @@ namespace ZenvoNor.UniversalConnector
         public bool GetLB(out PvmLB[] lb)
         {
             lb = null;
-            return GetLB((String)null, out lb);
+            return GetLB(null, out lb);
         }
 
         [Obsolete("Not Support.")]
