@@ -118,7 +118,7 @@ namespace ZenvoNor.UniversalConnector
                     }
 
                     // Checks the existence of connection target.
-                    Dao.BatchCollector batch = (Dao.BatchCollector)session.GetDao<Dao.BatchCollector>();
+                    Dao.BatchCollector batch = session.GetDao<Dao.BatchCollector>();
                     // The result is dynamic, so members like Name and Identifier are resolved at
                     // run time and the shape depends on TargetType.
                     dynamic target = batch.GetTargetModel(resourceId, TargetType);
@@ -141,7 +141,7 @@ namespace ZenvoNor.UniversalConnector
                     }
 
                     // Check the connection relation.
-                    var coRelationDao = (Dao.CustomObjectRelation)session.GetDao<Dao.CustomObjectRelation>();
+                    var coRelationDao = session.GetDao<Dao.CustomObjectRelation>();
                     // The relation is looked up in both orders, so an existing link in either
                     // direction counts as a duplicate and blocks a reverse link.
                     var read1 = coRelationDao.Read(customObjectId, resourceId);
@@ -250,7 +250,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Check the node between the parent.
             // Gets all node.
-            var coNodeDao = (Dao.CustomObjectNode)session.GetDao<Dao.CustomObjectNode>();
+            var coNodeDao = session.GetDao<Dao.CustomObjectNode>();
             // If the target is not a CustomObject, chkTarget is null and is passed to Enumerate as
             // it stands.
             CustomObject chkTarget = target as CustomObject;
@@ -278,7 +278,7 @@ namespace ZenvoNor.UniversalConnector
         {
             // Check the custom node between the parent.
             // Get parent custom object.
-            var coDao = (Dao.CustomObject)session.GetDao<Dao.CustomObject>();
+            var coDao = session.GetDao<Dao.CustomObject>();
             // The parent of the target node is read so that linking a node to its own parent
             // custom object counts as a self-link.
             CustomObjectNode chkTarget = target as CustomObjectNode;

@@ -228,7 +228,7 @@ namespace ZenvoNor.UniversalConnector
                 DirectoryContents exportContentsInfomation = new DirectoryContents();
                 exportContentsInfomation.BaseFullPath = FolderFullPath;
                 // One action order exports the whole image into the given folder.
-                taskOrderParam = ActionOrder.ExportTemplateOrder(folderId, slotNo, (string)null, scenario, scenarioImage, exportContentsInfomation);
+                taskOrderParam = ActionOrder.ExportTemplateOrder(folderId, slotNo, null, scenario, scenarioImage, exportContentsInfomation);
 
                 taskOrder.Add(taskOrderParam);
                 return taskOrder.ToArray();

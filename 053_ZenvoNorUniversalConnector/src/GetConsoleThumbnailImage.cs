@@ -236,7 +236,7 @@ namespace ZenvoNor.UniversalConnector
             }
             // Only the newest entry per machine is kept: every other size for the same identifier
             // is removed. Keys are compared by reference so the entry just written survives.
-            this.CacheManager.Remove(e => ((object)e.Key != (object)entry.Key) && (e.Key.Identifier == entry.Key.Identifier));
+            this.CacheManager.Remove(e => (e.Key != entry.Key) && (e.Key.Identifier == entry.Key.Identifier));
         }
 
         private void RemoveCache(TargetMachine target)

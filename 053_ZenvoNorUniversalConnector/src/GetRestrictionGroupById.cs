@@ -32,7 +32,7 @@ namespace ZenvoNor.UniversalConnector
 
             RestrictionGroup restGroup;
             // The transaction only scopes the read and is never committed.
-            using (Transaction t = (Cmdb.Default as CmdbBase).GetTransaction())
+            using (Transaction t = Cmdb.Default.GetTransaction())
             {
                 Dao.RestrictionGroup rgDao = t.GetDao<Dao.RestrictionGroup>();
                 // Returns whatever Read gives for an unknown identifier; no not-found check is

@@ -697,7 +697,7 @@ namespace ZenvoNor.UniversalConnector
                 ResourcePoolCompound resourcePool = resourcePoolDao.Read(this.StringToGuid(settingItem.SettingCondition.ResourcePoolId));
                 return resourcePool == null;
             }
-            List<ResourcePoolCompound> resourcePoolCompoundList = new List<ResourcePoolCompound>(((Dao.DaoBase<ResourcePoolCompound>)resourcePoolDao).Enumerate());
+            List<ResourcePoolCompound> resourcePoolCompoundList = new List<ResourcePoolCompound>(resourcePoolDao.Enumerate());
             if (resourcePoolCompoundList == null || resourcePoolCompoundList.Count == 0)
             {
                 return true;

@@ -439,7 +439,7 @@ namespace ZenvoNor.UniversalConnector
 					ipCount += hostBytes << ((3 - i) * 8);
 					// The host part of the start address is its offset in the subnet. That many
 					// addresses sit below it and are not available to this call.
-					uint maxUsedBytes = (uint)(addressBytes[i] & hostBytes);
+					uint maxUsedBytes = addressBytes[i] & hostBytes;
 					useIpCount += maxUsedBytes << ((3 - i) * 8);
 				}
 			}

@@ -527,7 +527,7 @@ namespace ZenvoNor.UniversalConnector
                     object[] parameters = new object[actionOrderCreateMethod.GetParameters().Length];
                     parameters[0] = Guid.Empty;
                     parameters[1] = sequenceValue;
-                    parameters[2] = this.SeveralActionKeysToOneAction ? models.ToArray() : (object)modelTarget;
+                    parameters[2] = this.SeveralActionKeysToOneAction ? models.ToArray() : modelTarget;
                     // The elseParams array must hold at least as many items as the factory has
                     // parameters after the third; otherwise Array.Copy throws.
                     Array.Copy(paramsets[modelTarget.ElementId], 0, parameters, 3, parameters.Length - 3);

@@ -36,7 +36,7 @@ namespace ZenvoNor.UniversalConnector
                 throw new ArgumentNullException("machineId");
             }
 
-            using (Transaction t = (Cmdb.Default as CmdbBase).GetTransaction())
+            using (Transaction t = Cmdb.Default.GetTransaction())
             {
                 Dao.Machine mDao = t.GetDao<Dao.Machine>();
                 Machine srv = mDao.Read(this.machineId);

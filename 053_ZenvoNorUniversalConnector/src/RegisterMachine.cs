@@ -86,7 +86,7 @@ namespace ZenvoNor.UniversalConnector
 
             Manager manager = null;
 
-            using (Transaction t = (Cmdb.Default as CmdbBase).GetTransaction())
+            using (Transaction t = Cmdb.Default.GetTransaction())
             {
                 Dao.Manager manDao = t.GetDao<Dao.Manager>();
                 Dao.Machine mDao = t.GetDao<Dao.Machine>();
@@ -326,7 +326,7 @@ namespace ZenvoNor.UniversalConnector
         /// <returns>Handle option</returns>
         protected override string GetResult(Job job)
         {
-            using (Transaction t = (Cmdb.Default as CmdbBase).GetTransaction())
+            using (Transaction t = Cmdb.Default.GetTransaction())
             {
                 Dao.Machine mDao = t.GetDao<Dao.Machine>();
                 Dao.PhysicalGroup pDao = t.GetDao<Dao.PhysicalGroup>();

@@ -51,7 +51,7 @@ namespace ZenvoNor.UniversalConnector
             Manager dpm = null;
             Machine orgLogicalMachine = null;
 
-            using (Transaction t = (Cmdb.Default as CmdbBase).GetTransaction())
+            using (Transaction t = Cmdb.Default.GetTransaction())
             {
                 Dao.Manager manDao = t.GetDao<Dao.Manager>();
                 Dao.Machine mDao = t.GetDao<Dao.Machine>();

@@ -73,7 +73,7 @@ namespace ZenvoNor.UniversalConnector
                 throw new ArgumentException(string.Format(Resource.ArgumentExceptionMessageDataIsTooLong, keywordParamKey));
             }
 
-            using (Transaction t = (Cmdb.Default as CmdbBase).GetTransaction())
+            using (Transaction t = Cmdb.Default.GetTransaction())
             {
                 Guid groupId = (Guid)this.ParameterList[groupIdParamKey];
 

@@ -692,7 +692,7 @@ namespace ZenvoNor.UniversalConnector
                             WSHttpBinding binding = new WSHttpBinding(SecurityMode.Message, false);
                             factory = new ChannelFactory<IUniversalConnectorServer>(new ServiceEndpoint(
                                 ContractDescription.GetContract(typeof(IUniversalConnectorServer)),
-                                (Binding)binding,
+                                binding,
                                 new EndpointAddress(address)));
 
                             // 認証レベルの指定 AllowedImpersonationLevel => バックグラウンドで動作していることから

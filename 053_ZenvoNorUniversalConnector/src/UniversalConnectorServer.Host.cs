@@ -231,7 +231,7 @@ namespace ZenvoNor.UniversalConnector
                                 // is then only allowed if it has no machine at all.
                                 if (of.ContainsKey(vm.Identifier))
                                 {
-                                    destMachine = (Model::Machine)of[vm.Identifier];
+                                    destMachine = of[vm.Identifier];
                                 }
 
                                 if (vm.MachineId != Guid.Empty && destMachine == null)

@@ -335,7 +335,7 @@ namespace ZenvoNor.UniversalConnector
                     ZenvoNor.ConfigurationManagement.Dao.DomainDefinition pDomainDao = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.DomainDefinition>();
 
                     //Read Group
-                    ServerGroup targetGroup = (ServerGroup)pSGDao.Read(serverGroupIdentifier);
+                    ServerGroup targetGroup = pSGDao.Read(serverGroupIdentifier);
 
                     //Read DomaingDefinition Model
                     DomainDefinition domainDefinition = new DomainDefinition();
@@ -350,7 +350,7 @@ namespace ZenvoNor.UniversalConnector
 
                     // A stored domain definition has its password passed through ReplacePassword
                     // before it leaves the service.
-                    domainDefinition = (DomainDefinition)pDomainDao.Read(targetGroup);
+                    domainDefinition = pDomainDao.Read(targetGroup);
                     if (domainDefinition != null)
                     {
                         domainDefinition.Password = UserManagement.ReplacePassword(domainDefinition.Password);
@@ -461,7 +461,7 @@ namespace ZenvoNor.UniversalConnector
                     VirtualNetworkDefinitionDao virtualNetworkDefinitionDao = transaction.GetDao<VirtualNetworkDefinitionDao>();
 
                     // get parameter
-                    ServerGroup targetGroup = (ServerGroup)serverGroupDao.Read(groupIdentifier);
+                    ServerGroup targetGroup = serverGroupDao.Read(groupIdentifier);
                     VirtualNetworkDefinitionCollection result = new VirtualNetworkDefinitionCollection();
                     foreach (VirtualNetworkDefinition each in virtualNetworkDefinitionDao.Enumerate(targetGroup))
                     {
@@ -493,7 +493,7 @@ namespace ZenvoNor.UniversalConnector
                     NetworkDeviceDao nwDeviceDao = transaction.GetDao<NetworkDeviceDao>();
 
                     // get parameter
-                    ServerGroup targetGroup = (ServerGroup)serverGroupDao.Read(groupIdentifier);
+                    ServerGroup targetGroup = serverGroupDao.Read(groupIdentifier);
                     List<Guid> updateIdList = new List<Guid>();
                     VirtualNetworkDefinitionCollection existNetworks = new VirtualNetworkDefinitionCollection();
 

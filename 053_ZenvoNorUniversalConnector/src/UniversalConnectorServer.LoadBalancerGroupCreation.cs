@@ -97,7 +97,7 @@ namespace ZenvoNor.UniversalConnector
                     }
                 }
 
-                return (object)true;
+                return true;
             });
         }
     }

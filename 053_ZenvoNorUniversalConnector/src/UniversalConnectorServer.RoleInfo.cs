@@ -197,7 +197,7 @@ namespace ZenvoNor.UniversalConnector
                             roleInfoList.Add(roleInfo);
                         }
                     }
-                    return (object)roleInfoList.ToArray();
+                    return roleInfoList.ToArray();
                 }
             }));
         }
@@ -252,7 +252,7 @@ namespace ZenvoNor.UniversalConnector
                         roleInfoList.Add(roleInfo);
                     }
                 }
-                return (object)roleInfoList.ToArray();
+                return roleInfoList.ToArray();
             }));
         }
 
@@ -320,7 +320,7 @@ namespace ZenvoNor.UniversalConnector
                     roleInfo.RolePermission = GetRolePermission(info);
                     roleInfoList.Add(roleInfo);
                 }
-                return (object)roleInfoList.ToArray();
+                return roleInfoList.ToArray();
             }));
         }
 

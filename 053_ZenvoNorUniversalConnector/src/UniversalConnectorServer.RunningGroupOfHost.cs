@@ -228,7 +228,7 @@ namespace ZenvoNor.UniversalConnector
                 using (Transaction session = Cmdb.Default.GetTransaction())
                 {
                     Dao.Machine daoMachine = session.GetDao<Dao.Machine>();
-                    machine = daoMachine.Read(machineIdentifier) as Machine;
+                    machine = daoMachine.Read(machineIdentifier);
                     if (machine == null)
                     {
                         throw new ArgumentException(Resource.ArgumentExceptionMessageServerNotFound);
@@ -238,7 +238,7 @@ namespace ZenvoNor.UniversalConnector
                 // check privileges to resources
                 RoleUtility.CheckApiExecutionAuthority(Utility.GetMethodName(3), new List<Guid> { machineIdentifier }, ElementType.Machine, UserAccountType.User, true);
 
-                IGetConsoleInfo[] operations = OperationFactory.GetConsoleInfo(machine) as IGetConsoleInfo[];
+                IGetConsoleInfo[] operations = OperationFactory.GetConsoleInfo(machine);
 
                 // A machine with no console operation ends the call with the "not used" message
                 // instead of returning an empty dictionary.

@@ -798,7 +798,7 @@ namespace ZenvoNor.UniversalConnector
 
                 using (Transaction transaction = Cmdb.Default.GetTransaction())
                 {
-                    ZenvoNor.ConfigurationManagement.Dao.BatchCollector batchCollector = (ZenvoNor.ConfigurationManagement.Dao.BatchCollector)transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.BatchCollector>();
+                    ZenvoNor.ConfigurationManagement.Dao.BatchCollector batchCollector = transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.BatchCollector>();
                     groupMachineSummary = batchCollector.CollectSummaryStatus();
                 }
                 if (isDebugLog)

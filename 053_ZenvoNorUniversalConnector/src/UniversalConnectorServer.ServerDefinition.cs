@@ -510,7 +510,7 @@ namespace ZenvoNor.UniversalConnector
                 using (Transaction transaction = Cmdb.Default.GetTransaction())
                 {
                     Dao.ServerDefinition definitionDao = transaction.GetDao<Dao.ServerDefinition>();
-                    hosts = new List<Model.ServerDefinition>(definitionDao.Enumerate((IEnumerable<Guid>)hostIds));
+                    hosts = new List<Model.ServerDefinition>(definitionDao.Enumerate(hostIds));
                 }
 
                 // Fewer records than identifiers, for example an unknown or repeated ID, rejects

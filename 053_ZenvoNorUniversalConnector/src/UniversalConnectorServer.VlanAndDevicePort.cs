@@ -193,7 +193,7 @@ namespace ZenvoNor.UniversalConnector
 
                 Logger.DebugLogging(LoggingMethodParameter.THIRD_ARGUMENT, "JobId : " + job.JobId);
 
-                return (object)job.JobId;
+                return job.JobId;
             }) as String;
         }
 
@@ -224,7 +224,7 @@ namespace ZenvoNor.UniversalConnector
                 DeviceVlan deviceVlan = ZenvoNor.DataAccess.DeviceVlan.Read(vLANIdentifier);
                 Logger.DeviceVlanLogging(deviceVlan);
 
-                return (object)deviceVlan;
+                return deviceVlan;
             }) as DeviceVlan;
         }
 
@@ -300,7 +300,7 @@ namespace ZenvoNor.UniversalConnector
 
                 Logger.DeviceVlanCollectionLogging(collection);
 
-                return (object)collection;
+                return collection;
             }) as DeviceVlanCollection;
         }
 
@@ -357,7 +357,7 @@ namespace ZenvoNor.UniversalConnector
                     Logger.DeviceVlanCollectionLogging(deviceVlanCollection);
                 }
 
-                return (object)deviceVlanCollection;
+                return deviceVlanCollection;
             }) as DeviceVlanCollection;
         }
 
@@ -397,7 +397,7 @@ namespace ZenvoNor.UniversalConnector
 
                 Logger.DevicePortCollectionLogging(devicePortCollection);
 
-                return (object)devicePortCollection;
+                return devicePortCollection;
             }) as DevicePortCollection;
         }
 
@@ -451,7 +451,7 @@ namespace ZenvoNor.UniversalConnector
 
                 Logger.DevicePortCollectionLogging(devicePortCollection);
 
-                return (object)devicePortCollection;
+                return devicePortCollection;
             }) as DevicePortCollection;
         }
 
@@ -510,7 +510,7 @@ namespace ZenvoNor.UniversalConnector
 
                     Logger.DevicePortCollectionLogging(devicePortCollection);
 
-                    return (object)devicePortCollection;
+                    return devicePortCollection;
                 }
             }) as DevicePortCollection;
         }
@@ -563,7 +563,7 @@ namespace ZenvoNor.UniversalConnector
 
                 Logger.DevicePortCollectionLogging(devicePortCollection);
 
-                return (object)devicePortCollection;
+                return devicePortCollection;
             }) as DevicePortCollection;
         }
 
@@ -615,7 +615,7 @@ namespace ZenvoNor.UniversalConnector
 
                     Logger.DevicePortCollectionLogging(devicePortCollection);
 
-                    return (object)devicePortCollection;
+                    return devicePortCollection;
                 }
             }) as DevicePortCollection;
         }

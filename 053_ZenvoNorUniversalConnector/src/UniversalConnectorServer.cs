@@ -473,7 +473,7 @@ namespace ZenvoNor.UniversalConnector
                     Dictionary<Guid, Model.ServerGroup> runningGroups = new Dictionary<Guid, Model.ServerGroup>();
                     Dictionary<Guid, Model.ServerGroup> poolGroups = new Dictionary<Guid, Model.ServerGroup>();
                     Dictionary<string, List<Guid>> authorityTargets = new Dictionary<string, List<Guid>>();
-                    List<Model.Machine> machines = new List<Model.Machine>(machineDao.Enumerate((IEnumerable<Guid>)machineIdentifierList));
+                    List<Model.Machine> machines = new List<Model.Machine>(machineDao.Enumerate(machineIdentifierList));
                     // Enumerate returns only the machines that exist, so a shorter result means at
                     // least one ID is unknown. Because duplicates were already refused, a matching
                     // count shows every ID resolved, for example three IDs and three machines.

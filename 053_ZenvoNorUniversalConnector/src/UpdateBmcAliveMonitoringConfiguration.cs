@@ -99,7 +99,7 @@ namespace ZenvoNor.UniversalConnector
 
                 // Every entry returned by ToDictionary is written as a general parameter keyed by
                 // its dictionary key, so which settings are saved depends on that method.
-                foreach(var model in (Dictionary<string, object>)bmcAliveMonitoringConfiguration.ToDictionary() ){
+                foreach(var model in bmcAliveMonitoringConfiguration.ToDictionary() ){
                     var generalParameter = generalParameterDao.Read(model.Key);
                     // Upsert: a missing key is created and an existing key is overwritten. All
                     // values are stored as strings, and a null value would throw at ToString.
