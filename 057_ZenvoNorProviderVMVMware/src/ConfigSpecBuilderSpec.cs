@@ -911,7 +911,7 @@ namespace ZenvoNor.Provider.VM.VMware
             SetAllocation(ref spec);
 
             // A model limit of 0 is sent as -1, meaning unlimited.
-            spec.cpuAllocation.limit = (model.Limit == 0 ? -1 : (long)model.Limit);
+            spec.cpuAllocation.limit = (model.Limit == 0 ? -1 : model.Limit);
             spec.cpuAllocation.limitSpecified = true;
 
             return spec.cpuAllocation.limit;
@@ -1402,7 +1402,7 @@ namespace ZenvoNor.Provider.VM.VMware
             SetAllocation(ref spec);
 
             // A model limit of 0 is sent as -1, meaning unlimited.
-            spec.memoryAllocation.limit = (model.Limit == 0 ? -1 : (long)model.Limit);
+            spec.memoryAllocation.limit = (model.Limit == 0 ? -1 : model.Limit);
             spec.memoryAllocation.limitSpecified = true;
 
             // ã­ã°ç¨ã«è¨­å®å¤ãè¿ã

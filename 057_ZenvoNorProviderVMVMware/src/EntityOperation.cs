@@ -204,7 +204,7 @@ namespace ZenvoNor.Provider.VM.VMware
             {
                 if (string.Compare(nictype.Key, customProperty.Value, true) == 0)
                 {
-                    var nic = VirtualEthernetCardObject.CreateInstance(SdkUtils.GetDeviceType<VirtualEthernetCard>(nictype.Value)) as VirtualEthernetCard;
+                    var nic = VirtualEthernetCardObject.CreateInstance(SdkUtils.GetDeviceType<VirtualEthernetCard>(nictype.Value));
                     if (nic != null)
                     {
                         AddToCPList(customProperty.Name, customProperty.Value);

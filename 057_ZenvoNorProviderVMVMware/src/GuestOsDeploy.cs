@@ -135,7 +135,7 @@ namespace ZenvoNor.Provider.VM.VMware
 		internal static TransferFile Create(OperatingSystemType osType, string sourcePath, string destinationPath, string fileName,
 			int filePermission, int directoryPermission, string userName, bool isExecute)
 		{
-			TransferFile file = IsWindows(osType) ? (TransferFile)new WindowsTransferFile() : new LinuxTransferFile();
+			TransferFile file = IsWindows(osType) ? new WindowsTransferFile() : new LinuxTransferFile();
 			file.SourcePath = sourcePath;
 			file.DestinationFullPath = destinationPath;
 			file.FileName = fileName;
@@ -192,7 +192,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
 		internal static DeployFile Create(TransferFile transferFile, VirtualMachine vm, GuestOsAuth auth, bool overwrite)
 		{
-			DeployFile file = transferFile is WindowsTransferFile ? (DeployFile)new WindowsDeployFile() : new LinuxDeployFile();
+			DeployFile file = transferFile is WindowsTransferFile ? new WindowsDeployFile() : new LinuxDeployFile();
 			file.TransferFile = transferFile;
 			file.Vm = vm;
 			file.Auth = auth;

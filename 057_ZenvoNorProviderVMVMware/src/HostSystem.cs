@@ -1109,7 +1109,7 @@ namespace ZenvoNor.Provider.VM.VMware
             }
             HostHardwareSummary hardware = HardwareSummary;
             HostListSummaryQuickStats stats = QuickStats;
-            status.CpuCount = (int)hardware.numCpuCores;
+            status.CpuCount = hardware.numCpuCores;
             // Usage figures are filled in only while the host is reported as powered on; in any
             // other power state both stay at zero so a stale counter is never shown.
             if (status.PowerStatus == PowerStatus.On)

@@ -204,7 +204,7 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             try
             {
-                return (float)value;
+                return value;
             }
             catch (Exception e)
             {
@@ -218,7 +218,7 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             try
             {
-                return (float)value;
+                return value;
             }
             catch (Exception e)
             {

@@ -655,7 +655,7 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             // The cast forces a reference null check, bypassing any == overload on Machine. With
             // no target or no file names an empty array is returned instead of querying.
-            if ((object)this.targetMachine == null || fileNames == null || fileNames.Length == 0)
+            if (targetMachine == null || fileNames == null || fileNames.Length == 0)
             {
                 return new DiskPartition[] { };
             }

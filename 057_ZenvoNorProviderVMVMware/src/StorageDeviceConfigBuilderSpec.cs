@@ -773,7 +773,7 @@ namespace ZenvoNor.Provider.VM.VMware {
                 return false;
             }
             // Without the thin flag, new disks are created eager-zeroed thick.
-            var provisionType = (VirtualDiskType)(((profile.DiskType & DiskType.ThinProvision) == DiskType.ThinProvision) ? VMwarePolicy.VirtualDiskType.Thin : VMwarePolicy.VirtualDiskType.EagerZeroedThick);
+            var provisionType = ((profile.DiskType & DiskType.ThinProvision) == DiskType.ThinProvision) ? VMwarePolicy.VirtualDiskType.Thin : VMwarePolicy.VirtualDiskType.EagerZeroedThick;
             var sizeInMB = profile.Size;
             var dsLocation = String.Format("[{0}]", profile.Location);
 

@@ -87,7 +87,7 @@ namespace ZenvoNor.Provider.VM.VMware
                     // is the same key GetCachedTaskInfo takes.
                     ObjectCache.Pool.Add<List<Task>>(EventChainId.ToString(), new List<Task>(), TaskCacheLeaseTime);
                     ObjectCache.Pool.Get<List<Task>>(EventChainId.ToString()).Add(this);
-                    Logger.Out.Trace1("task ({0}/{1}) is activated at job ({2}).", (object)Self.Value, (object)EventChainId, (object)JobId);
+                    Logger.Out.Trace1("task ({0}/{1}) is activated at job ({2}).", Self.Value, EventChainId, JobId);
                 }
             }
             catch

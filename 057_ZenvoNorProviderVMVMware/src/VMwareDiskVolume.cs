@@ -270,7 +270,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
             // The partition can be a vmdk, RDM or null. UniqueId is set only for vmdk images that
             // recorded a backing object id.
-            volume.DiskPartition = (DiskPartitionStructure)VMwareDiskImage.Convert(storageData, node);
+            volume.DiskPartition = VMwareDiskImage.Convert(storageData, node);
             var vmdkImage = volume.DiskPartition as VMwareVmdkDiskImage;
             if (vmdkImage.IsNotNull())
             {
@@ -297,7 +297,7 @@ namespace ZenvoNor.Provider.VM.VMware
                                               node.CtrlDevice.Device as VimApi.VirtualController,
                                               vCdrom);
             
-            volume.DiskPartition = (DiskPartitionStructure)VMwareDiskImage.Convert(storageData, node);
+            volume.DiskPartition = VMwareDiskImage.Convert(storageData, node);
 
             return volume;
         }

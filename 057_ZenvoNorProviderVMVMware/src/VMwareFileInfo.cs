@@ -17,7 +17,7 @@ namespace ZenvoNor.Provider.VM.VMware
             Model.LastUpdateTime = fileInfo.Modification;
             // Capacity is in KB and is widened to long before multiplying, so large files do not
             // overflow. For example, 2048 KB gives 2097152 bytes.
-            Model.ActualSize = (long)fileInfo.CapacityKb * 1024;
+            Model.ActualSize = fileInfo.CapacityKb * 1024;
             Model.Description = "VMware File Description.";
             Model.SnapshotFlag = false;
             // Directory names always end with "/", so "iso" becomes "iso/".

@@ -278,12 +278,12 @@ namespace ZenvoNor.Provider.VM.VMware
                         VMwareTemplate template = VMwareTemplate.Convert(vm, browserUtils, dvSwitches);
                         // The cast to Object forces a reference comparison, in case the structure
                         // type overloads equality.
-                        if (null != (Object)template) hostModel.TemplateCollection.Add(template);
+                        if (null != template) hostModel.TemplateCollection.Add(template);
                     }
                     else 
                     {
                         VMwareVirtualMachine model = VMwareVirtualMachine.Convert(vm, browserUtils, dvSwitches);
-                        if (null != (Object)model) hostModel.VMCollection.Add(model);
+                        if (null != model) hostModel.VMCollection.Add(model);
                     }
                 }
             }

@@ -554,7 +554,7 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
                     }
 
                     //ResourceEventIDが未定義の場合はスルー
-                    if (string.IsNullOrWhiteSpace((String) eventMappingDef.Identifier))
+                    if (string.IsNullOrWhiteSpace(eventMappingDef.Identifier))
                     {
                         Logger.Out.Trace5("not define resource event id : " + eventdef.Value.Identifier.ToString());
                         continue;
