@@ -151,12 +151,12 @@ namespace ZenvoNor.WBEM
             // so at most one of the two is added.
             if (settings.ClassName != null)
             {
-                iplist.Add(new IPARAMVALUE("ClassName", (object)settings.ClassName));
+                iplist.Add(new IPARAMVALUE("ClassName", settings.ClassName));
             }
 
             if (settings.InstanceName != null)
             {
-                iplist.Add(new IPARAMVALUE("InstanceName", (object)settings.InstanceName));
+                iplist.Add(new IPARAMVALUE("InstanceName", settings.InstanceName));
             }
 
             if (settings.LocalOnly != null)
@@ -259,7 +259,7 @@ namespace ZenvoNor.WBEM
 
             if (settings.ClassName != null)
             {
-                iplist.Add(new IPARAMVALUE("ClassName", (object)settings.ClassName));
+                iplist.Add(new IPARAMVALUE("ClassName", settings.ClassName));
             }
 
             if (settings.DeepInheritance != null)
@@ -382,16 +382,16 @@ namespace ZenvoNor.WBEM
 
             // ObjectName is always sent, even when it is null, unlike the optional parameters that
             // follow.
-            iplist.Add(new IPARAMVALUE("ObjectName", (object)settings.InstanceName));
+            iplist.Add(new IPARAMVALUE("ObjectName", settings.InstanceName));
 
             if (settings.AssocClass != null)
             {
-                iplist.Add(new IPARAMVALUE("AssocClass", (object)settings.AssocClass));
+                iplist.Add(new IPARAMVALUE("AssocClass", settings.AssocClass));
             }
 
             if (settings.ResultClass != null)
             {
-                iplist.Add(new IPARAMVALUE("ResultClass", (object)settings.ResultClass));
+                iplist.Add(new IPARAMVALUE("ResultClass", settings.ResultClass));
             }
 
             // An empty Role is treated the same as an unset Role and is not sent.
@@ -488,11 +488,11 @@ namespace ZenvoNor.WBEM
             List<IPARAMVALUE> iplist = new List<IPARAMVALUE>();
 
             // ObjectName is required for References, so it is added unconditionally.
-            iplist.Add(new IPARAMVALUE("ObjectName", (object)settings.InstanceName));
+            iplist.Add(new IPARAMVALUE("ObjectName", settings.InstanceName));
 
             if (settings.ResultClass != null)
             {
-                iplist.Add(new IPARAMVALUE("ResultClass", (object)settings.ResultClass));
+                iplist.Add(new IPARAMVALUE("ResultClass", settings.ResultClass));
             }
 
             if (!string.IsNullOrEmpty(settings.Role))
