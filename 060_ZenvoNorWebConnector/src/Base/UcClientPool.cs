@@ -156,7 +156,7 @@ namespace ZenvoNor.WebConnector.Base
         /// <param name="client">「Config」に接続する情報。</param>
         private static void Disconnect(UcClient client)
         {
-            logger.Info("Disconnect UC client: {0}", (Object)client);
+            logger.Info("Disconnect UC client: {0}", client);
             if (client == null) { return; }
 
             try
@@ -174,7 +174,7 @@ namespace ZenvoNor.WebConnector.Base
             }
             catch (Exception e)
             {
-                logger.Exception(e, "Failed to close UC client: {0}", (Object)client);
+                logger.Exception(e, "Failed to close UC client: {0}", client);
                 // Abort follows a failed Close so the channel is released anyway.
                 client.Abort();
             }

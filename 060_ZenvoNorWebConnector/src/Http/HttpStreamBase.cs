@@ -183,7 +183,7 @@ namespace ZenvoNor.WebConnector.Http
 
             // Example: Position 512 of 2,048 gives 25.0. ContentLength 0 divides by zero as
             // double.
-            return (double)this.Position / (double)this.ContentLength.Value * (double)100;
+            return Position / (double)this.ContentLength.Value * 100;
         }
 
         /// <summary>

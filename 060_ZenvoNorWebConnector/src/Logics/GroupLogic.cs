@@ -474,11 +474,11 @@ namespace ZenvoNor.WebConnector.Logics {
 			// Requests before this version carry no optimized-startup or resource-pool fields, so
 			// the cast to the newer request type is made only past this check.
 			if (ver >= ApiVersion.v20130406){
-				if (SetOptimizedStartup(currentGroup, type, modelType, (UpdateOrCreateGroup)req)){
+				if (SetOptimizedStartup(currentGroup, type, modelType, req)){
 					updatePlacement = true;
 				}
 				
-				if (SetResourcePool(currentGroup, type, modelType, (UpdateOrCreateGroup)req)){
+				if (SetResourcePool(currentGroup, type, modelType, req)){
 					update = true;
 				}
 			}
@@ -534,7 +534,7 @@ namespace ZenvoNor.WebConnector.Logics {
 			SetDpmManagerIpAddress(group, type, modelType, req);
 			
 			if (ver >= ApiVersion.v20130406) {
-				SetOptimizedStartup(group, type, modelType, (UpdateOrCreateGroup)req);
+				SetOptimizedStartup(group, type, modelType, req);
 			}
 			
 			if (type == WebGroupType.Group) {
@@ -554,7 +554,7 @@ namespace ZenvoNor.WebConnector.Logics {
 				
 				var update = false;
 				if (ver >= ApiVersion.v20130406) {
-					update = SetResourcePool(newGroup, type, modelType, (UpdateOrCreateGroup)req);
+					update = SetResourcePool(newGroup, type, modelType, req);
 				}
 				
 				if (update) {
@@ -567,7 +567,7 @@ namespace ZenvoNor.WebConnector.Logics {
 				if (ver >= ApiVersion.v20130406) {
 					// Tenants and categories are not yet stored here, so their identifier is still
 					// unset when the pool is looked up.
-					SetResourcePool(group, type, modelType, (UpdateOrCreateGroup)req);
+					SetResourcePool(group, type, modelType, req);
 				}
 				Client.CreateGroup(group);
 			}

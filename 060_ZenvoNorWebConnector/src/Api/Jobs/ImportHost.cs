@@ -232,7 +232,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
         internal override OsNameInformation GetOsNameInfo(ServerGroup group)
         {
             var profileLogic = LogicFactory.Get<IProfileLogic>();
-            return profileLogic.GetOsNameInfo(Request.HostProfile, (Scenario)null, group);
+            return profileLogic.GetOsNameInfo(Request.HostProfile, null, group);
         }
     }
 }

@@ -340,7 +340,7 @@ namespace ZenvoNor.WebConnector.Base.Extensions
 
         public static TimeSpan? SafeToTimeSpan(this string value, string paramName)
         {
-            return value.IsBlank() ? (TimeSpan?)null : value.ToTimeSpan(paramName);
+            return value.IsBlank() ? null : value.ToTimeSpan(paramName);
         }
 
         /// <summary>

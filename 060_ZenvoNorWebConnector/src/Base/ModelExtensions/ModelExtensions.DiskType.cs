@@ -43,7 +43,7 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
             {
                 if (type.IsSet((DiskType)webType))
                 {
-                    return ((WebDiskType)webType).ToLowerString();
+                    return webType.ToLowerString();
                 }
             }
 

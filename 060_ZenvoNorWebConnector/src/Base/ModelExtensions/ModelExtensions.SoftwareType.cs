@@ -21,7 +21,7 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
 		    // scenario type; the cast requires the values to share bits with ScenarioType.
 		    foreach (WebSoftwareType webType in Enum.GetValues(typeof(WebSoftwareType)))
 		    {
-		        switch ((WebSoftwareType)webType)
+		        switch (webType)
 		        {
 		            // Unknown and OsImage are skipped in the loop so that OsImage is chosen only
 		            // when no other software flag matches.
@@ -31,7 +31,7 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
                     default:
                         if (type.IsSet((ScenarioType)webType))
                         {
-                            return (WebSoftwareType)webType;
+                            return webType;
                         }
                         break;
 		        }

@@ -30,7 +30,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20121020
 			var r = base.ConvertResourcePoolCompound<T>( c, subs, includeResourcePool, assignedGroups );
 			// The cast assumes every T handled here derives from the older ResourcePoolCompound
 			// response.
-			SetProperties( (Models.Responses.v20110902.ResourcePoolCompound)r, c, subs, includeResourcePool );
+			SetProperties(r, c, subs, includeResourcePool );
 			return r;
 		}
 
