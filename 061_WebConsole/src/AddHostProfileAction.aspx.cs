@@ -99,12 +99,12 @@ public partial class Resource_Profile_Action_AddHostProfileAction : TALTANORPage
         menu.Add(item1);
 
         TALTANORMenuItem publicGroup = new TALTANORMenuItem();
-        publicGroup.name = (string)Messages.Text_Public;
+        publicGroup.name = Messages.Text_Public;
         publicGroup.menuItemType = "OptGroup";
         menu.Add(publicGroup);
 
         TALTANORMenuItem privateGroup = new TALTANORMenuItem();
-        privateGroup.name = (string)Messages.Text_Private;
+        privateGroup.name = Messages.Text_Private;
         privateGroup.menuItemType = "OptGroup";
         menu.Add(privateGroup);
 

@@ -207,7 +207,7 @@ public partial class BaseInfoAction : TALTANORPage
                     // Convert.ToInt32 on a float rounds to the nearest integer, with ties going to
                     // even: 42.5 becomes 42 and 43.5 becomes 44. The memory row passes a formatted
                     // string here instead.
-                    cpuUsageValueCell = TALTANORTableCell.CreateProgressCell((int)Convert.ToInt32(baseInfo.QuickStats.CpuUsage), 200, string.Format(Text_Format_F0_MHz, baseInfo.QuickStats.CpuUsageMHz), "#0f0");
+                    cpuUsageValueCell = TALTANORTableCell.CreateProgressCell(Convert.ToInt32(baseInfo.QuickStats.CpuUsage), 200, string.Format(Text_Format_F0_MHz, baseInfo.QuickStats.CpuUsageMHz), "#0f0");
                 }
                 cells.Add(cpuUsageValueCell);
 

@@ -598,7 +598,7 @@ public partial class Monitor_Action_EventListAction : TALTANORPage, IRequiresSes
             tableModel.SetObjects(events, setEventRowId(events));
         }
 
-        tableView = TALTANORUtility.CreateTALTANORTableView((TALTANORTableModel)tableModel);
+        tableView = TALTANORUtility.CreateTALTANORTableView(tableModel);
 
         return tableView;
     }
@@ -627,7 +627,7 @@ public partial class Monitor_Action_EventListAction : TALTANORPage, IRequiresSes
             tableModel.SetObjects(machine.ToArray(), WebConsole.Web.Util.MachineUtility.setRowId(machine));
         }
 
-        tableView = TALTANORUtility.CreateTALTANORTableView((TALTANORTableModel)tableModel);
+        tableView = TALTANORUtility.CreateTALTANORTableView(tableModel);
 
         return tableView;
     }
@@ -647,7 +647,7 @@ public partial class Monitor_Action_EventListAction : TALTANORPage, IRequiresSes
 
 
         tableView = TALTANORUtility.CreateTALTANORTableView(
-            (TALTANORTableModel)tableModel,
+            tableModel,
             maxRow);
 
         TALTANORTableRowSorter sorter = new TALTANORTableRowSorter();

@@ -129,7 +129,7 @@ public partial class Operating_Action_GroupPropertySettingAction : TALTANORPage
                         case "editcommandoption":
                             Guid softwareDetailId = TALTANORUtility.StringToGuid(Request["softwareid"]);
                             ScenarioPoint scenarioPoint = (ScenarioPoint)TALTANORUtility.ConvertStringToEnum(typeof(ScenarioPoint), Request["scenarioPointStr"]);
-                            ScenarioUtility.InitCommandOptionTable(TALTANORUtility.StringToGuid(groupId), softwareDetailId, scenarioPoint, hashtable as Hashtable);
+                            ScenarioUtility.InitCommandOptionTable(TALTANORUtility.StringToGuid(groupId), softwareDetailId, scenarioPoint, hashtable);
                             break;
                         case"saveperformancemonitor":
                             Guid modelId = TALTANORUtility.StringToGuid(groupId);

@@ -46,7 +46,7 @@ public class Operating_Action_MachineDetailAction : TALTANORPage, IRequiresSessi
     {
         #region ----- Local Variable -----
         Hashtable returnValue = new Hashtable();
-        string action = (string)Request["action"];
+        string action = Request["action"];
         #endregion
         switch (action)
         {

@@ -1689,7 +1689,7 @@ public class Resource_Network_Action_NetworkSettingAction : TALTANORPage, IRequi
             item.action = string.Format(
                     "{0}|{1}|{2}|{3}",
                     TALTANORUtility.GuidToString(vlanItem.Identifier),
-                    HttpUtility.UrlEncode((string)NetworkUtility.CreateVlanIdCell(vlanItem).text),
+                    HttpUtility.UrlEncode(NetworkUtility.CreateVlanIdCell(vlanItem).text),
                     HttpUtility.UrlEncode(vlanItem.Name),
                     vlanItem.Type).Replace("+", "%20");
             vlancombobox.Add(item);

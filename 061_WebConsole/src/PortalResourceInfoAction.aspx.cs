@@ -505,7 +505,7 @@ public partial class Portal_Action_PortalMainPageTabAction_PortalResourceInfoAct
             }
             else
             {
-                strSystemDisk = string.Format(page.GetLocalResourceObject("Text_Format_F1_GB") as string, (double)systemDisk / (double)disk);
+                strSystemDisk = string.Format(page.GetLocalResourceObject("Text_Format_F1_GB") as string, (double)systemDisk / disk);
             }
 
             if (expandDisk < disk)
@@ -514,7 +514,7 @@ public partial class Portal_Action_PortalMainPageTabAction_PortalResourceInfoAct
             }
             else
             {
-                strExpandDisk = string.Format(page.GetLocalResourceObject("Text_Format_F1_GB") as string, (double)expandDisk / (double)disk);
+                strExpandDisk = string.Format(page.GetLocalResourceObject("Text_Format_F1_GB") as string, (double)expandDisk / disk);
             }
 
             if (totalDisksize < disk)
@@ -523,7 +523,7 @@ public partial class Portal_Action_PortalMainPageTabAction_PortalResourceInfoAct
             }
             else
             {
-                strTotalDisk = string.Format(page.GetLocalResourceObject("Text_Format_F1_GB") as string, (double)totalDisksize / (double)disk);
+                strTotalDisk = string.Format(page.GetLocalResourceObject("Text_Format_F1_GB") as string, (double)totalDisksize / disk);
             }
             string strForSystem = page.GetGlobalResourceObject("Messages", "Text_ForSystem") as string;
             string strLeftParentheses = page.GetGlobalResourceObject("Messages", "Symbol_LeftParentheses") as string;

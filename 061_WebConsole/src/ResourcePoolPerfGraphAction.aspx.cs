@@ -406,7 +406,7 @@ public partial class Operating_Action_ResourcePerfmanceGraphAction_ResourcePoolP
         }
         else if (setting.GraphType == 1)
         {
-            setting.StartTime = (string)(Request["startDateTime"]);
+            setting.StartTime = Request["startDateTime"];
             if (int.Parse(Request["isSpecifiedEndTime"]) == 1)
             {
                 setting.EndTime = Request["endDateTime"];

@@ -85,7 +85,7 @@ public class Resource_CustomObject_Action_CustomObjectDetailAction : TALTANORPag
         RelationSettingModel tableModel = new RelationSettingModel(2);
         // The explicit cast to object[] relies on array covariance; the element type stays
         // RelationSetting.
-        tableModel.SetObjects((object[])relationSetting);
+        tableModel.SetObjects(relationSetting);
         tableView = WebConsole.Web.Util.TALTANORUtility.CreateTALTANORTableView(tableModel);
         return tableView;
     }

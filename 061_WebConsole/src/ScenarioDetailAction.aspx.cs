@@ -210,7 +210,7 @@ public partial class Resource_Action_ScenarioDetailAction : TALTANORPage, IRequi
 				row = TALTANORUtility.CreateTALTANORTableRow(cellList);
 				rowList.Add(row);
 
-				cell = TALTANORTableCell.CreateTextCell((String)Resources.Messages.Text_Description);
+				cell = TALTANORTableCell.CreateTextCell(Messages.Text_Description);
 				cellList.Add(cell);
 				value = TALTANORTableCell.CreateTextCell(software.Description);
 				cellList.Add(value);

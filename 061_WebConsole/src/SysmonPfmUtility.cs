@@ -731,12 +731,12 @@ public class SysmonPfmUtility
         Dictionary<string, string> param = monitoringProfile.ExtendedParameters;
         // The host and port come from the profile's extended parameters when they are set. An
         // empty value, or a port that is not a number, keeps the defaults.
-        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty((string)param["SysmonPerfManagerName"]))
+        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty(param["SysmonPerfManagerName"]))
         {
-            svrname = param["SysmonPerfManagerName"] as string;
+            svrname = param["SysmonPerfManagerName"];
         }
 
-        if (param.ContainsKey("SysmonPerfPortNo") && !string.IsNullOrEmpty((string)param["SysmonPerfPortNo"]))
+        if (param.ContainsKey("SysmonPerfPortNo") && !string.IsNullOrEmpty(param["SysmonPerfPortNo"]))
         {
             if (!int.TryParse(param["SysmonPerfPortNo"], out port))
             {
@@ -766,9 +766,9 @@ public class SysmonPfmUtility
 
         Dictionary<string, string> param = monitoringProfile.ExtendedParameters;
         string svrname = SYSMONSERVICEIP;
-        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty((string)param["SysmonPerfManagerName"]))
+        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty(param["SysmonPerfManagerName"]))
         {
-            svrname = param["SysmonPerfManagerName"] as string;
+            svrname = param["SysmonPerfManagerName"];
         }
         // The path is the service host followed by the group path, with leading separators trimmed
         // so that no double separator appears.
@@ -780,9 +780,9 @@ public class SysmonPfmUtility
     {
         Dictionary<string, string> param = monitoringProfile.ExtendedParameters;
         string svrname = SYSMONSERVICEIP;
-        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty((string)param["SysmonPerfManagerName"]))
+        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty(param["SysmonPerfManagerName"]))
         {
-            svrname = param["SysmonPerfManagerName"] as string;
+            svrname = param["SysmonPerfManagerName"];
         }
         return svrname + Convert.ToString(Path.DirectorySeparatorChar) + resourcepoolName;
     }
@@ -1117,9 +1117,9 @@ public class SysmonPfmUtility
 
         Dictionary<string, string> param = monitoringProfile.ExtendedParameters;
         string svrname = SYSMONSERVICEIP;
-        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty((string)param["SysmonPerfManagerName"]))
+        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty(param["SysmonPerfManagerName"]))
         {
-            svrname = param["SysmonPerfManagerName"] as string;
+            svrname = param["SysmonPerfManagerName"];
         }
 
         path = svrname + Convert.ToString(Path.DirectorySeparatorChar) + path.TrimStart(Path.DirectorySeparatorChar);
@@ -1132,9 +1132,9 @@ public class SysmonPfmUtility
 
         Dictionary<string, string> param = monitoringProfile.ExtendedParameters;
         string svrname = SYSMONSERVICEIP;
-        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty((string)param["SysmonPerfManagerName"]))
+        if (param.ContainsKey("SysmonPerfManagerName") && !string.IsNullOrEmpty(param["SysmonPerfManagerName"]))
         {
-            svrname = param["SysmonPerfManagerName"] as string;
+            svrname = param["SysmonPerfManagerName"];
         }
 
         path = svrname + Convert.ToString(Path.DirectorySeparatorChar) + path.TrimStart(Path.DirectorySeparatorChar);

@@ -42,8 +42,8 @@ namespace WebConsole.Serialize
             }
             TALTANORTreeNode node = obj as TALTANORTreeNode;
 
-            return object.Equals((object)id, (object)node.id) && object.Equals((object)icon, (object)node.icon) 
-                && object.Equals((object)text, (object)node.text) && object.Equals((object)title, (object)node.title)&&object.Equals((object)hasStatusChange,(object)node.hasStatusChange);
+            return object.Equals(id, node.id) && object.Equals(icon, node.icon) 
+                && object.Equals(text, node.text) && object.Equals(title, node.title) &&object.Equals(hasStatusChange, node.hasStatusChange);
         }
 
         /// <summary>

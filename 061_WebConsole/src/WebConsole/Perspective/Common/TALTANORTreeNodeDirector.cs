@@ -78,7 +78,7 @@ namespace WebConsole.Perspective.Common
 
             HttpApplicationState app = HttpContext.Current.Application;
             IApplicationContext context = app["AppContext"] as IApplicationContext;
-            ITreeNodeResource r = ((IObjectFactory)context).GetObject(type) as ITreeNodeResource;
+            ITreeNodeResource r = context.GetObject(type) as ITreeNodeResource;
 
             ITreeNodeDirector nd = r.NodeDirector;
             IList objs = nd.GetChidren(parent);

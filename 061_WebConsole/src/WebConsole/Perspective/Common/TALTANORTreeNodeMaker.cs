@@ -71,7 +71,7 @@ namespace WebConsole.Perspective.Common
         {
             // Unlike the object overload, a missing resource is not checked here, so an unknown
             // node name fails when its icons are read.
-            ITreeNodeResource res = TALTANORTreeUtil.GetTreeResource(viewType, (object)nodeName);
+            ITreeNodeResource res = TALTANORTreeUtil.GetTreeResource(viewType, nodeName);
             return new TALTANORTreeNode()
             {
                 icon = res.TreeIcons["Normal"],

@@ -1478,7 +1478,7 @@ namespace WebConsole.Web.Util
                     {
                         dnslinelength = 0;
                     }
-                    for (int i = 0; i < (int)dnslinelength; i++)
+                    for (int i = 0; i < dnslinelength; i++)
                     {
                         string[] dnsinfo = dnslinearray[i].Split('|');
                         if (!string.IsNullOrEmpty(dnsinfo[1]) || !string.IsNullOrEmpty(dnsinfo[2]))

@@ -3252,7 +3252,7 @@ namespace WebConsole.Web.Util
         public static bool IsDiffCloneVM(MachineSubType machintSubType)
         {
             // DiffClone
-            if ((0x400000 & (int)machintSubType) == (int)0x400000)
+            if ((0x400000 & (int)machintSubType) == 0x400000)
             {
                 // Only this one bit is tested; other subtype bits do not affect the result.
                 return true;

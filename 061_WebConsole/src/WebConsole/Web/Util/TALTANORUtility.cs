@@ -487,7 +487,7 @@ namespace WebConsole.Web.Util
            TALTANORTree taltanorTree = (TALTANORTree)view["TreeModel"];
            if (!string.IsNullOrEmpty(targetObjectId))
            {
-               node = (TALTANORTreeNode)taltanorTree.GetTreeNodeById(targetObjectId);
+               node = taltanorTree.GetTreeNodeById(targetObjectId);
            }
            // The parent id is taken without a null check. An empty id or an unknown node makes
            // this throw.
@@ -977,7 +977,7 @@ namespace WebConsole.Web.Util
                // positive float. A non-zero value over 0 gives Infinity, which is returned
                // unchanged and clamped by the progress-cell builders. Float division does not
                // throw.
-               float res = (float)divisor / (float)dividend * 100;
+               float res = divisor / (float)dividend * 100;
                if (Single.IsNaN(res))
                {
                    res = Single.Epsilon;
@@ -1018,7 +1018,7 @@ namespace WebConsole.Web.Util
 
            if (!string.IsNullOrEmpty(treenodeId))
            {
-               node = (TALTANORTreeNode)taltanorTree.GetTreeNodeById(treenodeId);
+               node = taltanorTree.GetTreeNodeById(treenodeId);
            }
 
 
@@ -2041,7 +2041,7 @@ namespace WebConsole.Web.Util
        {
            //数値から文字列へ
            string returnValue = "";
-           double temp = (double)usageB;
+           double temp = usageB;
            if (usageB >= 1024 * 1024 * 1024L)
            {
                // Returns a value to three paths: 1 GB or more is shown in GB, 1 MB or more in MB,
