@@ -111,7 +111,7 @@ namespace ZenvoNor.Provider.VM.Xen
             {
                 // The cast must match DaoT's element type T. A missing row throws below instead of
                 // returning null, so callers never see null from here.
-                ret = (T)transaction.GetDao<DaoT>().Read(id);
+                ret = transaction.GetDao<DaoT>().Read(id);
             }
 
             if (null == ret)

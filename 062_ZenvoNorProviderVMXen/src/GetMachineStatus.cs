@@ -231,7 +231,7 @@ namespace ZenvoNor.Provider.VM.Xen
                             // XenServer 6.0.2以下対応 : query_data_sourceによる性能取得
                             for (int index = 0; index < status.CpuCount; index++)
                             {
-                                cpuUsageSum += VM.query_data_source((Session)Session, (string)vmRef, string.Format("cpu{0}", index));
+                                cpuUsageSum += VM.query_data_source(Session, (string)vmRef, string.Format("cpu{0}", index));
                             }
                         }
                         catch (Exception e)
@@ -253,7 +253,7 @@ namespace ZenvoNor.Provider.VM.Xen
                         // The memory data source is in bytes and is converted to MB. When it is
                         // NaN or the query throws, the static maximum memory is used instead, so
                         // the figure may be an upper bound rather than actual use.
-                        double memoryUsage = VM.query_data_source((Session)Session, (string)vmRef, "memory");
+                        double memoryUsage = VM.query_data_source(Session, (string)vmRef, "memory");
                         if (double.IsNaN(memoryUsage)) { throw new Exception(); }
                         memoryUsage /= (1024 * 1024);
                         status.MemoryUsage = (int)memoryUsage;
@@ -329,7 +329,7 @@ namespace ZenvoNor.Provider.VM.Xen
                             // XenServer 6.0.2以下対応 : query_data_sourceによる性能取得
                             for (int index = 0; index < status.CpuCount; index++)
                             {
-                                cpuUsageSum += Host.query_data_source((Session)Session, (string)hostRef, string.Format("cpu{0}", index));
+                                cpuUsageSum += Host.query_data_source(Session, (string)hostRef, string.Format("cpu{0}", index));
                             }
                         }
                         catch (Exception e)
@@ -351,8 +351,8 @@ namespace ZenvoNor.Provider.VM.Xen
                     {
                         try
                         {
-                            long memoryTotalByte = Host_metrics.get_memory_total((Session)Session,(string)vms.metrics);
-                            long memoryFreeByte = Host.compute_free_memory((Session)Session,(string)hostRef);
+                            long memoryTotalByte = Host_metrics.get_memory_total(Session, (string)vms.metrics);
+                            long memoryFreeByte = Host.compute_free_memory(Session, (string)hostRef);
                             // Free memory larger than total is clamped to zero, so the difference
                             // can never go negative. For example, 8192 MB total with 2048 MB free
                             // gives 6144 MB.

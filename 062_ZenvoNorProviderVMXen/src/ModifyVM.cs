@@ -1059,7 +1059,7 @@ namespace ZenvoNor.Provider.VM.Xen
             XenAPI.VDI newVdi = new XenAPI.VDI
             {
                 name_label = "user-disk",
-                virtual_size = (long)size * 1024L * 1024L, //MegaBytes,
+                virtual_size = size * 1024L * 1024L, //MegaBytes,
                 type = XenAPI.vdi_type.user,
                 SR = srReference
             };

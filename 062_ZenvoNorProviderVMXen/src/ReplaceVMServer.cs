@@ -303,7 +303,7 @@ namespace ZenvoNor.Provider.VM.Xen
             catch (XenAPI.Failure fl)
             {
                 //中断できない処理なので、WaitやTaskを使わない
-                throw new OperationException(Resources.XEN_ERROR_DESIGNATE_NEW_MASTER, (Exception)fl);
+                throw new OperationException(Resources.XEN_ERROR_DESIGNATE_NEW_MASTER, fl);
             }
 
             XenOperation.Trace.Log("end.");

@@ -56,7 +56,7 @@ namespace ZenvoNor.Provider.VM.Xen
             XenAPILoginTimeout = (int)XenOperation.registry.GetRegistryValue(KEY_XENAPI_LOGIN_TIMEOUT, 60);
             XenAPILoginTimeout = XenAPILoginTimeout < 20 ? 20 : XenAPILoginTimeout;
 
-            IsValidRetry = (int)XenOperation.registry.GetRegistryValue(KEY_ISVALID_RETRY, (object)3);
+            IsValidRetry = (int)XenOperation.registry.GetRegistryValue(KEY_ISVALID_RETRY, 3);
             IsValidRetry = IsValidRetry > 0 ? IsValidRetry : 1;
         }
 

@@ -93,7 +93,7 @@ namespace ZenvoNor.Provider.VM.Xen
         {
             // Resolves the manager to its current session first, so the set returned follows that
             // session's uuid.
-            return GetInstance((XenAPI.Session)SessionManager.Instance.GetSession(manager, cancelLock));
+            return GetInstance(SessionManager.Instance.GetSession(manager, cancelLock));
         }
 
         internal static void Releace(XenAPI.Session session)
