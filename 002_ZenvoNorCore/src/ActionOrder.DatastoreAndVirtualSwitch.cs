@@ -30,7 +30,7 @@ namespace ZenvoNor.Core
 			string operation = "CheckCustomProfile";
 			// Every builder in this class passes the same action type value. Changing it in one
 			// builder alone would make the Order and Job forms of the same action differ.
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "customProfile", ActionParameterType.Object, customProfile ),
@@ -62,7 +62,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index_ = index;
 			string operation = "CheckMachineProfile";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "machineProfile", ActionParameterType.Object, machineProfile ),
@@ -105,7 +105,7 @@ namespace ZenvoNor.Core
 			// index from the caller instead, so several orders can sit in one sequence.
 			Int32 index = 0;
 			string operation = "CheckMachineProfile";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "machineProfile", ActionParameterType.Object, machineProfile ),
@@ -131,7 +131,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index_ = index;
 			string operation = "CleanupTransferFile";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "ticket", ActionParameterType.String, ticket )
@@ -158,7 +158,7 @@ namespace ZenvoNor.Core
 			// The operation name must equal the one in CleanupTransferFileOrder, since both
 			// builders queue the same action and only the string identifies it.
 			string operation = "CleanupTransferFile";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "ticket", ActionParameterType.String, ticket )
@@ -185,7 +185,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index_ = index;
 			string operation = "ConnectDiskVolumeToMachine";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "Machine", ActionParameterType.Object, Machine ),
@@ -212,7 +212,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "ConnectDiskVolumeToMachine";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "Machine", ActionParameterType.Object, Machine ),
@@ -244,7 +244,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index_ = index;
 			string operation = "CopyVirtualMachine";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			// The positions 0 to 3 must follow the order of the names in the DescriptionAttribute
 			// above and of the method's parameters. Inserting a parameter means renumbering the
 			// later ones in both the Order and the Job builders.
@@ -282,7 +282,7 @@ namespace ZenvoNor.Core
 			Int32 index = 0;
 			// This must stay equal to the operation string in CopyVirtualMachineOrder.
 			string operation = "CopyVirtualMachine";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "vm", ActionParameterType.Object, vm ),
@@ -314,7 +314,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index_ = index;
 			string operation = "CreateDatastore";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "vmServerMachine", ActionParameterType.Object, vmServerMachine ),
@@ -343,7 +343,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "CreateDatastore";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "vmServerMachine", ActionParameterType.Object, vmServerMachine ),
@@ -374,7 +374,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index_ = index;
 			string operation = "CreateVirtualSwitchVLAN";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "NetworkDevice", ActionParameterType.Object, NetworkDevice ),
@@ -403,7 +403,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "CreateVirtualSwitchVLAN";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "NetworkDevice", ActionParameterType.Object, NetworkDevice ),
@@ -434,7 +434,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index_ = index;
 			string operation = "DeleteDatastore";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "vmServerMachine", ActionParameterType.Object, vmServerMachine ),
@@ -463,7 +463,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "DeleteDatastore";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "vmServerMachine", ActionParameterType.Object, vmServerMachine ),
@@ -496,7 +496,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index_ = index;
 			string operation = "DeleteDatastoreFile";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "vmServerManager", ActionParameterType.Object, vmServerManager ),
@@ -526,7 +526,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "DeleteDatastoreFile";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "vmServerManager", ActionParameterType.Object, vmServerManager ),
@@ -558,7 +558,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index_ = index;
 			string operation = "DeleteInformation";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "Machine", ActionParameterType.Object, Machine ),
@@ -587,7 +587,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "DeleteInformation";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "Machine", ActionParameterType.Object, Machine ),
@@ -620,7 +620,7 @@ namespace ZenvoNor.Core
 			// The create and delete VLAN actions take the same three parameters. Only this
 			// operation string tells them apart.
 			string operation = "DeleteVirtualSwitchVLAN";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "NetworkDevice", ActionParameterType.Object, NetworkDevice ),
@@ -647,7 +647,7 @@ namespace ZenvoNor.Core
 			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "DeleteVirtualSwitchVLAN";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "NetworkDevice", ActionParameterType.Object, NetworkDevice ),
@@ -679,7 +679,7 @@ namespace ZenvoNor.Core
 			// The operation name must match what DeleteVSRSBindResult's caller expects in its
 			// frame, since only the key names are checked when reading back.
 			string operation = "DeleteVSRSBind";
-			global::ZenvoNor.PolicyActionType actionType = ( global::ZenvoNor.PolicyActionType )2;
+			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "LoadBalancerGroup", ActionParameterType.Object, LoadBalancerGroup ),
