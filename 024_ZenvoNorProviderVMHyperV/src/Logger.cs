@@ -30,7 +30,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// One DebugLog instance is shared by every level. The level is passed with each entry
         /// instead of being stored on it.
         /// </summary>
-        private static DebugLog debugLog = new DebugLog(null, (ProcID)15, "HyperVProvider.%d.log", null);
+        private static DebugLog debugLog = new DebugLog(null, ProcID.Provider, "HyperVProvider.%d.log", null);
 
 
         private DLevel level;

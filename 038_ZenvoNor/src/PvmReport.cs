@@ -366,7 +366,7 @@ namespace ZenvoNor
       {
         // A PvmLogException here only disables debug logging and does not stop the type from
         // initializing.
-        dlog = new DebugLog(null, (ProcID)6, ZenvoNor.Core.Resource.INFO_PVMREPORT_LOG, ZenvoNor.Core.Resource.INFO_PVMDEBUG_LOG);
+        dlog = new DebugLog(null, ProcID.PMGR, ZenvoNor.Core.Resource.INFO_PVMREPORT_LOG, ZenvoNor.Core.Resource.INFO_PVMDEBUG_LOG);
       }
       catch (PvmLogException)
       {
@@ -377,7 +377,7 @@ namespace ZenvoNor
       // 共通ログの初期化（退避として止めない）
       try
       {
-        ulog = new UsualLog((ProcID)6);
+        ulog = new UsualLog(ProcID.PMGR);
       }
       catch (PvmLogException)
       {

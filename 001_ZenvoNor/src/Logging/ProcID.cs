@@ -2,7 +2,6 @@ namespace ZenvoNor
 {
     /// <summary>
     /// Identifies the process or component that writes a DebugLog or UsualLog; each entry carries it.
-    /// Some callers pass the number itself (PVMReport 6, StorageProvider 21).
     /// </summary>
     public enum ProcID
     {

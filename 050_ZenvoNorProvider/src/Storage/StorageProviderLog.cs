@@ -22,7 +22,7 @@ namespace ZenvoNor.Provider.Storage
 		{
 			try
 			{
-				debugLogInstance = new DebugLog(null, (ProcID)21, COMMON_LOGFILENAME);
+				debugLogInstance = new DebugLog(null, ProcID.StorageProvider, COMMON_LOGFILENAME);
 			}
 			catch
 			{
@@ -30,7 +30,7 @@ namespace ZenvoNor.Provider.Storage
 
 			try
 			{
-				usualLogInstance = new UsualLog((ProcID)21);
+				usualLogInstance = new UsualLog(ProcID.StorageProvider);
 			}
 			catch
 			{

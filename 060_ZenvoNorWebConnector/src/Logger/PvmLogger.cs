@@ -12,7 +12,7 @@ namespace ZenvoNor.WebConnector.Logger
         /// <summary>
         /// Static, so every PvmLogger writes to one file-backed log.
         /// </summary>
-        static readonly DebugLog Logger = new DebugLog(null, (ProcID)24, LogFileName, null);
+        static readonly DebugLog Logger = new DebugLog(null, ProcID.PROCID_PRVSNINTEGRATE, LogFileName, null);
 
         /// <summary>
         /// DS_DEBUGLOG_LEVEL の生設定を返します。
