@@ -864,7 +864,7 @@ namespace ZenvoNor.ConfigurationManagement
         {
             // A machine counts as logical when its Logical flag is set, whatever other subtype
             // flags it has.
-            return ((machine.MachineSubType & MachineSubType.Logical) > (MachineSubType)0);
+            return ((machine.MachineSubType & MachineSubType.Logical) > MachineSubType.None);
         }
 
         internal static SqlCommand CreateCommand(Transaction session, string sql)

@@ -931,7 +931,7 @@ namespace ZenvoNor.DataAccess
         /// <returns>list of deployment kind order.</returns>
         public static List<AS_DEPLOY_KIND> GetDefaultKindOrder(AS_DEPLOY_LINE deployLine)
         {
-            RequestType reqType = (RequestType)0;
+            RequestType reqType = RequestType.None;
             // The current job, if any, comes from the logical call context. Without one, the
             // request type stays 0, which chooses the assign variants and not replace.
             IJob job = CallContext.GetData("Job") as IJob;

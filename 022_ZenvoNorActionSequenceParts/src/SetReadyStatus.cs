@@ -153,7 +153,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 HardwareStatus beforeHardwareStatus = target.HardwareStatus;
                 // The zero value is never written back, because the relation status is only
                 // restored when relationMachine is set, and then it has been read just below.
-                HardwareStatus relationBeforeHardwareStatus = (HardwareStatus)0;
+                HardwareStatus relationBeforeHardwareStatus = HardwareStatus.Unknown;
                 if (relationMachine != null)
                 {
                     relationMachine = DataAccess.Machine.Read(relationMachine.Identifier);

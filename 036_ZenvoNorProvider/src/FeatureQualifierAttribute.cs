@@ -52,14 +52,14 @@ namespace ZenvoNor.Provider
         public TALTANORSupportFeatures FeatureValue
         {
             // SSC特徴量(001FFFFFhまで)の値を返す
-            get { return this.Value & (TALTANORSupportFeatures)0x001FFFFF; }
+            get { return this.Value & TALTANORSupportFeatures.FunctionMask; }
         }
 
         // SSCコンポーネント
         public TALTANORSupportFeatures ComponentValue
         {
             // SSCコンポーネント(0FE00000h)の値を返す
-            get { return this.Value & (TALTANORSupportFeatures)0x0FE00000; }
+            get { return this.Value & TALTANORSupportFeatures.ComponentMask; }
         }
 
         // 値

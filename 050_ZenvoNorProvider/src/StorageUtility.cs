@@ -71,9 +71,9 @@ namespace ZenvoNor.Provider
         /// <param name="targetMgr">更新設定するストレージ機器情報を格納する。</param>
         public static string CreateWarningSettingMessage(Manager targetMgr)
         {
-            // The type argument is read only when both manager and array are null, so the zero
+            // The type argument is read only when both manager and array are null, so Unknown
             // here is never used.
-            return CreateWarningSettingMessage((ManagerType)0, targetMgr, null);
+            return CreateWarningSettingMessage(ManagerType.Unknown, targetMgr, null);
         }
 
         /// <summary>
@@ -83,9 +83,9 @@ namespace ZenvoNor.Provider
         /// <param name="targetDA">更新設定するストレージ情報を格納する。</param>
         public static string CreateWarningSettingMessage(DiskArray targetDA)
         {
-            // The type argument is read only when both manager and array are null, so the zero
+            // The type argument is read only when both manager and array are null, so Unknown
             // here is never used.
-            return CreateWarningSettingMessage((ManagerType)0, null, targetDA);
+            return CreateWarningSettingMessage(ManagerType.Unknown, null, targetDA);
         }
 
         /// <summary>

@@ -242,8 +242,8 @@ namespace ZenvoNor.UniversalConnector
             SmartGroupCondition condition = orgCondition;
 
             // Zero is the "unset" value for both enums and is rejected below.
-            ConditionTargetType target = (ConditionTargetType)0;
-            ConditionFormulaType formula = (ConditionFormulaType)0;
+            ConditionTargetType target = ConditionTargetType.None;
+            ConditionFormulaType formula = ConditionFormulaType.None;
             object tmpTarget = null;
             object tmpFormula = null;
             List<string> tmpValues = null;
@@ -254,7 +254,7 @@ namespace ZenvoNor.UniversalConnector
             target = tmpTarget == null ? 0 : (ConditionTargetType)tmpTarget;
             // Zero means "not set" for these enums, so a null conversion result, a zero value, or
             // an undefined number all count as invalid input.
-            if (target == (ConditionTargetType)0 || !Enum.IsDefined(typeof(ConditionTargetType), target))
+            if (target == ConditionTargetType.None || !Enum.IsDefined(typeof(ConditionTargetType), target))
             {
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture,
                                             Resource.ArgumentExceptionMessageInputDataIsInvalid,
@@ -262,7 +262,7 @@ namespace ZenvoNor.UniversalConnector
             }
             tmpFormula = ConditionUtility.ConvertValue(tmpFormula, typeof(ConditionFormulaType));
             formula = tmpFormula == null ? 0 : (ConditionFormulaType)tmpFormula;
-            if (formula == (ConditionFormulaType)0 || !Enum.IsDefined(typeof(ConditionFormulaType), formula))
+            if (formula == ConditionFormulaType.None || !Enum.IsDefined(typeof(ConditionFormulaType), formula))
             {
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture,
                                             Resource.ArgumentExceptionMessageInputDataIsInvalid,

@@ -511,14 +511,14 @@ public class Virtual_Action_VMEditAction : TALTANORPage, System.Web.SessionState
         if (!string.IsNullOrEmpty(Request["sysdisktypecombobox"])) {
             // Both type bits are cleared before the chosen type is OR-ed in, so only the new
             // selection remains set.
-            systemDisk.DiskType &= ~(ZenvoNor.DiskType)0x1000;
-            systemDisk.DiskType &= ~(ZenvoNor.DiskType)0x2000;
+            systemDisk.DiskType &= ~ZenvoNor.DiskType.Thin;
+            systemDisk.DiskType &= ~ZenvoNor.DiskType.Thick;
             systemDisk.DiskType |= (ZenvoNor.DiskType)WebConsole.Web.Util.TALTANORUtility.ConvertStringToEnum(typeof(ZenvoNor.DiskType), Request["sysdisktypecombobox"]);
         }
         // Independence bits are always cleared and set again only when the checkbox is posted.
         // Unticking the box therefore removes independence.
-        systemDisk.DiskType &= ~(ZenvoNor.DiskType)0x10000;
-        systemDisk.DiskType &= ~(ZenvoNor.DiskType)0x8000;
+        systemDisk.DiskType &= ~ZenvoNor.DiskType.Independent_RO;
+        systemDisk.DiskType &= ~ZenvoNor.DiskType.Independent_RW;
         if (!string.IsNullOrEmpty(Request["checkbox-issystemdiskindependent"])) {
             systemDisk.DiskType |= (ZenvoNor.DiskType)WebConsole.Web.Util.TALTANORUtility.ConvertStringToEnum(typeof(ZenvoNor.DiskType), Request["sysdiskindependenttypecombobox"]);
         }
@@ -649,12 +649,12 @@ public class Virtual_Action_VMEditAction : TALTANORPage, System.Web.SessionState
                         if (!string.IsNullOrEmpty(Request["extdisktypecombobox" + diskNum])) {
                             // The same clear-then-set steps as SetSystemDisk, but the type string
                             // is converted by StringToExtendDiskType.
-                            disk.DiskType &= ~(ZenvoNor.DiskType)0x1000;
-                            disk.DiskType &= ~(ZenvoNor.DiskType)0x2000;
+                            disk.DiskType &= ~ZenvoNor.DiskType.Thin;
+                            disk.DiskType &= ~ZenvoNor.DiskType.Thick;
                             disk.DiskType |= WebConsole.Web.Util.MachineProfileUtility.StringToExtendDiskType(Request["extdisktypecombobox" + diskNum]);
                         }
-                        disk.DiskType &= ~(ZenvoNor.DiskType)0x10000;
-                        disk.DiskType &= ~(ZenvoNor.DiskType)0x8000;
+                        disk.DiskType &= ~ZenvoNor.DiskType.Independent_RO;
+                        disk.DiskType &= ~ZenvoNor.DiskType.Independent_RW;
                         if (!string.IsNullOrEmpty(Request["checkbox-isextenddiskindependent" + diskNum])) {
                             disk.DiskType |= (ZenvoNor.DiskType)WebConsole.Web.Util.TALTANORUtility.ConvertStringToEnum(typeof(ZenvoNor.DiskType), Request["extdiskindependenttypecombobox" + diskNum]);
                         }

@@ -658,7 +658,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                             }
 
                             // A scenario that is listed again loses its delete-pending flag.
-                            if ((scenario.ManagedSubStatus & ManagedSubStatus.D_DeletePending) != (ManagedSubStatus)0)
+                            if ((scenario.ManagedSubStatus & ManagedSubStatus.D_DeletePending) != ManagedSubStatus.None)
                             {
                                 scenario.ManagedSubStatus &= ~ManagedSubStatus.D_DeletePending;
                                 DpmProviderLog.Trace(DpmProviderLog.FunctionType.COLLECT, String.Format("Scenario({0}) DeletePending Off", scenario.Name!=null?scenario.Name:"null") , "CollectScenario");
@@ -712,7 +712,7 @@ namespace ZenvoNor.Provider.WinlinuxDpmProvider
                     
                     if (dao.IsManaged(scenario))
                     {
-                        if ((scenario.ManagedSubStatus & ManagedSubStatus.D_DeletePending) == (ManagedSubStatus)0)
+                        if ((scenario.ManagedSubStatus & ManagedSubStatus.D_DeletePending) == ManagedSubStatus.None)
                         {
                             scenario.ManagedSubStatus |= ManagedSubStatus.D_DeletePending;
                             DpmProviderLog.Trace(DpmProviderLog.FunctionType.COLLECT, String.Format("Scenario({0}) DeletePending On", scenario.Name != null ? scenario.Name : "null"), "CollectScenario");

@@ -10,10 +10,10 @@ namespace ZenvoNor.Provider.VM
         where TStructure : MachineStructureBase
         where TUpperModel : ModelBase, new()
     {
-        protected const MachineType vmProductTypes = (MachineType)0x00F00000;
-        protected const MachineSubType vmUpdatableSubTypes = (MachineSubType)0x04;
-        protected const ManagedSubStatus vmUpdatableManagedSubStatus = (ManagedSubStatus)0x40;
-        protected const MaintenanceOwner vmUpdatableMaintenanceOwner = (MaintenanceOwner)0x02;
+        protected const MachineType vmProductTypes = MachineType.VirtualSecondaryMask;
+        protected const MachineSubType vmUpdatableSubTypes = MachineSubType.FaultTolerant;
+        protected const ManagedSubStatus vmUpdatableManagedSubStatus = ManagedSubStatus.RestrainedVmPowerOn;
+        protected const MaintenanceOwner vmUpdatableMaintenanceOwner = MaintenanceOwner.VM;
         private const ManagedSubStatus maskManagedStatus = ManagedSubStatus.Unmanaged | ManagedSubStatus.Managed;
 
         protected sealed override void CreateEntity(Machine model)
