@@ -96,83 +96,83 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.EventHistoryTableAdapters
             }
             if ((EventCategory.HasValue == true))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByJobNumber].Value = ((int)(EventCategory.Value));
+                this.Adapter.UpdateCommand.Parameters[10].Value = ((int)(EventCategory.Value));
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByJobNumber].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[10].Value = global::System.DBNull.Value;
             }
             if ((AlertType.HasValue == true))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndCountForAcceptDate].Value = ((int)(AlertType.Value));
+                this.Adapter.UpdateCommand.Parameters[11].Value = ((int)(AlertType.Value));
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndCountForAcceptDate].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[11].Value = global::System.DBNull.Value;
             }
             if ((Severity.HasValue == true))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndCountForJobUpdateDate].Value = ((int)(Severity.Value));
+                this.Adapter.UpdateCommand.Parameters[12].Value = ((int)(Severity.Value));
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndCountForJobUpdateDate].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[12].Value = global::System.DBNull.Value;
             }
             if ((ProviderName == null))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndCountLatestJob].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[13].Value = global::System.DBNull.Value;
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndCountLatestJob].Value = ((string)(ProviderName));
+                this.Adapter.UpdateCommand.Parameters[13].Value = ((string)(ProviderName));
             }
             if ((OwningName == null))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndJobUpdateDate].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[14].Value = global::System.DBNull.Value;
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndJobUpdateDate].Value = ((string)(OwningName));
+                this.Adapter.UpdateCommand.Parameters[14].Value = ((string)(OwningName));
             }
             if ((Resulted.HasValue == true))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndJobUpdateDateInDescending].Value = ((int)(Resulted.Value));
+                this.Adapter.UpdateCommand.Parameters[15].Value = ((int)(Resulted.Value));
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeAndJobUpdateDateInDescending].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[15].Value = global::System.DBNull.Value;
             }
             if ((Message == null))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeForAcceptDate].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[16].Value = global::System.DBNull.Value;
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeForAcceptDate].Value = ((string)(Message));
+                this.Adapter.UpdateCommand.Parameters[16].Value = ((string)(Message));
             }
             if ((JobNumber == null))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeForAcceptDateInDescending].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[17].Value = global::System.DBNull.Value;
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTimeForAcceptDateInDescending].Value = ((string)(JobNumber));
+                this.Adapter.UpdateCommand.Parameters[17].Value = ((string)(JobNumber));
             }
             if ((JobIndexNumber.HasValue == true))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_InsertAndGetId].Value = ((int)(JobIndexNumber.Value));
+                this.Adapter.UpdateCommand.Parameters[18].Value = ((int)(JobIndexNumber.Value));
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_InsertAndGetId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[18].Value = global::System.DBNull.Value;
             }
             if ((JobSubIndexNumber.HasValue == true))
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_UpdateById].Value = ((int)(JobSubIndexNumber.Value));
+                this.Adapter.UpdateCommand.Parameters[19].Value = ((int)(JobSubIndexNumber.Value));
             }
             else
             {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_UpdateById].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[19].Value = global::System.DBNull.Value;
             }
             if ((Situation == null))
             {

@@ -82,313 +82,313 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters {
             // values have to equal the position of this column in the command's parameter list,
             // whatever the constant is called.
             if ((PreviousDefinitionId.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByDuplicateId].Value = ((System.Guid)(PreviousDefinitionId.Value));
+                this.Adapter.UpdateCommand.Parameters[10].Value = ((System.Guid)(PreviousDefinitionId.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByDuplicateId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[10].Value = global::System.DBNull.Value;
             }
             if ((Priority.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByGeneralSwitchId].Value = ((int)(Priority.Value));
+                this.Adapter.UpdateCommand.Parameters[11].Value = ((int)(Priority.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByGeneralSwitchId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[11].Value = global::System.DBNull.Value;
             }
             if ((ExecuteStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByHostName].Value = ((int)(ExecuteStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[12].Value = ((int)(ExecuteStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByHostName].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[12].Value = global::System.DBNull.Value;
             }
             if ((ManagedStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataById].Value = ((int)(ManagedStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[13].Value = ((int)(ManagedStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataById].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[13].Value = global::System.DBNull.Value;
             }
             if ((RunningStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByInstalledScenarioId].Value = ((int)(RunningStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[14].Value = ((int)(RunningStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByInstalledScenarioId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[14].Value = global::System.DBNull.Value;
             }
             if ((HardwareStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByIPAddress].Value = ((int)(HardwareStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[15].Value = ((int)(HardwareStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByIPAddress].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[15].Value = global::System.DBNull.Value;
             }
             if ((PowerStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByLbTypeInNetworkDeviceId].Value = ((int)(PowerStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[16].Value = ((int)(PowerStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByLbTypeInNetworkDeviceId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[16].Value = global::System.DBNull.Value;
             }
             if ((OperatingSystemStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByLoadBalancerGroupId].Value = ((int)(OperatingSystemStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[17].Value = ((int)(OperatingSystemStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByLoadBalancerGroupId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[17].Value = global::System.DBNull.Value;
             }
             if ((DedicatedStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByLocation].Value = ((int)(DedicatedStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[18].Value = ((int)(DedicatedStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByLocation].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[18].Value = global::System.DBNull.Value;
             }
             if ((MaintenanceStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByLogicalMachineId].Value = ((int)(MaintenanceStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[19].Value = ((int)(MaintenanceStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByLogicalMachineId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[19].Value = global::System.DBNull.Value;
             }
             if ((EventPolicyStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByMachineId].Value = ((int)(EventPolicyStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[20].Value = ((int)(EventPolicyStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByMachineId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[20].Value = global::System.DBNull.Value;
             }
             if ((PreviousPoolStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByManagerId].Value = ((int)(PreviousPoolStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[21].Value = ((int)(PreviousPoolStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByManagerId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[21].Value = global::System.DBNull.Value;
             }
             if ((SummaryStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByMatchIp].Value = ((int)(SummaryStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[22].Value = ((int)(SummaryStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByMatchIp].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[22].Value = global::System.DBNull.Value;
             }
             if ((Description == null)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByNetworkDeviceId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[23].Value = global::System.DBNull.Value;
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByNetworkDeviceId].Value = ((string)(Description));
+                this.Adapter.UpdateCommand.Parameters[23].Value = ((string)(Description));
             }
             if ((SubstanceFlag.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByObjectIdAndTypeMachine].Value = ((bool)(SubstanceFlag.Value));
+                this.Adapter.UpdateCommand.Parameters[24].Value = ((bool)(SubstanceFlag.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByObjectIdAndTypeMachine].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[24].Value = global::System.DBNull.Value;
             }
             if ((Type.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByParts].Value = ((int)(Type.Value));
+                this.Adapter.UpdateCommand.Parameters[25].Value = ((int)(Type.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByParts].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[25].Value = global::System.DBNull.Value;
             }
             if ((MachineSubType.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPartsGroupId].Value = ((int)(MachineSubType.Value));
+                this.Adapter.UpdateCommand.Parameters[26].Value = ((int)(MachineSubType.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPartsGroupId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[26].Value = global::System.DBNull.Value;
             }
             if ((Path == null)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPartsId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[27].Value = global::System.DBNull.Value;
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPartsId].Value = ((string)(Path));
+                this.Adapter.UpdateCommand.Parameters[27].Value = ((string)(Path));
             }
             if ((ManagedSubStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPhysicalGroupAll].Value = ((int)(ManagedSubStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[28].Value = ((int)(ManagedSubStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPhysicalGroupAll].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[28].Value = global::System.DBNull.Value;
             }
             if ((UnitName == null)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPhysicalGroupId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[29].Value = global::System.DBNull.Value;
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPhysicalGroupId].Value = ((string)(UnitName));
+                this.Adapter.UpdateCommand.Parameters[29].Value = ((string)(UnitName));
             }
             if ((ExtendedUuid.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPhysicalMachineId].Value = ((System.Guid)(ExtendedUuid.Value));
+                this.Adapter.UpdateCommand.Parameters[30].Value = ((System.Guid)(ExtendedUuid.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPhysicalMachineId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[30].Value = global::System.DBNull.Value;
             }
             if ((MaintenanceOwner.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPoolMachine].Value = ((int)(MaintenanceOwner.Value));
+                this.Adapter.UpdateCommand.Parameters[31].Value = ((int)(MaintenanceOwner.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPoolMachine].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[31].Value = global::System.DBNull.Value;
             }
             if ((ThreadId == null)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPoolMachineServeGroupId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[32].Value = global::System.DBNull.Value;
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPoolMachineServeGroupId].Value = ((string)(ThreadId));
+                this.Adapter.UpdateCommand.Parameters[32].Value = ((string)(ThreadId));
             }
             // LastUpdateDate is written like any other column. This method does not fill it in
             // itself, so the caller must pass the new timestamp if the column is meant to track
             // changes.
             if ((LastUpdateDate.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPoolMachineServeGroupIdManagerType].Value = ((System.DateTime)(LastUpdateDate.Value));
+                this.Adapter.UpdateCommand.Parameters[33].Value = ((System.DateTime)(LastUpdateDate.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPoolMachineServeGroupIdManagerType].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[33].Value = global::System.DBNull.Value;
             }
             // From here on, the parameters hold the values the row had when it was read. They go
             // into the match condition of the update, so the write only takes effect if the stored
             // row still looks the way this caller last saw it.
-            this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPortId].Value = ((System.Guid)(Original_Identifier));
+            this.Adapter.UpdateCommand.Parameters[34].Value = ((System.Guid)(Original_Identifier));
             if ((Original_Uuid.HasValue == true)) {
                 // Each nullable original value fills two parameters: a flag and the value itself.
                 // A flag of 0 with the value means the column must still equal that value. A flag
                 // of 1 with DBNull means the column must still be NULL. Both parameters are set on
                 // every call, so values left over from an earlier call can never leak into this
                 // one.
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPrimaryMachineId].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByRunningMachine].Value = ((System.Guid)(Original_Uuid.Value));
+                this.Adapter.UpdateCommand.Parameters[35].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[36].Value = ((System.Guid)(Original_Uuid.Value));
             }
             else {
                 // The flag is 1 when the original value was null. The command then treats a NULL
                 // column as a match instead of comparing against DBNull. A plain equality test
                 // with NULL never succeeds in SQL, so the row would otherwise never be found.
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByPrimaryMachineId].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByRunningMachine].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[35].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[36].Value = global::System.DBNull.Value;
             }
             // The same flag-and-value pairing repeats for every nullable original below. The flag
             // always comes first and the value second, in adjacent parameter positions.
             if ((Original_ProtectFlag.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByRunningMachineServeGroupId].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByRunningMachineServeGroupIdManagerType].Value = ((bool)(Original_ProtectFlag.Value));
+                this.Adapter.UpdateCommand.Parameters[37].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[38].Value = ((bool)(Original_ProtectFlag.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByRunningMachineServeGroupId].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByRunningMachineServeGroupIdManagerType].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[37].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[38].Value = global::System.DBNull.Value;
             }
             if ((Original_Capacity.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioId].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioIdAll].Value = ((int)(Original_Capacity.Value));
+                this.Adapter.UpdateCommand.Parameters[39].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[40].Value = ((int)(Original_Capacity.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioId].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioIdAll].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[39].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[40].Value = global::System.DBNull.Value;
             }
             if ((Original_Number.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioIdForMasterMachine].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioImageId].Value = ((int)(Original_Number.Value));
+                this.Adapter.UpdateCommand.Parameters[41].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[42].Value = ((int)(Original_Number.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioIdForMasterMachine].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioImageId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[41].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[42].Value = global::System.DBNull.Value;
             }
             // The original PreviousGroupId is compared just like the status columns. A move to a
             // different group by another writer makes this update affect no rows.
             if ((Original_PreviousGroupId.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioImageIdForReplicaMachine].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioImageIdForReplicaMachineAll].Value = ((System.Guid)(Original_PreviousGroupId.Value));
+                this.Adapter.UpdateCommand.Parameters[43].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[44].Value = ((System.Guid)(Original_PreviousGroupId.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioImageIdForReplicaMachine].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByScenarioImageIdForReplicaMachineAll].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[43].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[44].Value = global::System.DBNull.Value;
             }
             if ((Original_PreviousDefinitionId.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySecondaryMachineId].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByServerGroupIncludeLower].Value = ((System.Guid)(Original_PreviousDefinitionId.Value));
+                this.Adapter.UpdateCommand.Parameters[45].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[46].Value = ((System.Guid)(Original_PreviousDefinitionId.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySecondaryMachineId].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByServerGroupIncludeLower].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[45].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[46].Value = global::System.DBNull.Value;
             }
             if ((Original_Priority.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySharedPool].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySharedPoolManagerType].Value = ((int)(Original_Priority.Value));
+                this.Adapter.UpdateCommand.Parameters[47].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[48].Value = ((int)(Original_Priority.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySharedPool].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySharedPoolManagerType].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[47].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[48].Value = global::System.DBNull.Value;
             }
             if ((Original_ExecuteStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySubTypeOff].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySubTypeOffWithStatus].Value = ((int)(Original_ExecuteStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[49].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[50].Value = ((int)(Original_ExecuteStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySubTypeOff].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySubTypeOffWithStatus].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[49].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[50].Value = global::System.DBNull.Value;
             }
             if ((Original_ManagedStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySubTypeOn].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySubTypeOnWithStatus].Value = ((int)(Original_ManagedStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[51].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[52].Value = ((int)(Original_ManagedStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySubTypeOn].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataBySubTypeOnWithStatus].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[51].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[52].Value = global::System.DBNull.Value;
             }
             if ((Original_RunningStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOff].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOffWithStatus].Value = ((int)(Original_RunningStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[53].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[54].Value = ((int)(Original_RunningStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOff].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOffWithStatus].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[53].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[54].Value = global::System.DBNull.Value;
             }
             if ((Original_HardwareStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOffWithStatusInPhysicalGroup].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOn].Value = ((int)(Original_HardwareStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[55].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[56].Value = ((int)(Original_HardwareStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOffWithStatusInPhysicalGroup].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOn].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[55].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[56].Value = global::System.DBNull.Value;
             }
             if ((Original_PowerStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOnWithStatus].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOnWithStatusInPhysicalGroup].Value = ((int)(Original_PowerStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[57].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[58].Value = ((int)(Original_PowerStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOnWithStatus].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByTypeOnWithStatusInPhysicalGroup].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[57].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[58].Value = global::System.DBNull.Value;
             }
             if ((Original_OperatingSystemStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByUnitName].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByUuid].Value = ((int)(Original_OperatingSystemStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[59].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[60].Value = ((int)(Original_OperatingSystemStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByUnitName].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByUuid].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[59].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[60].Value = global::System.DBNull.Value;
             }
             if ((Original_DedicatedStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByVM].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByVMServerPartitionId].Value = ((int)(Original_DedicatedStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[61].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[62].Value = ((int)(Original_DedicatedStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByVM].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByVMServerPartitionId].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[61].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[62].Value = global::System.DBNull.Value;
             }
             if ((Original_MaintenanceStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByVMServerPartitionIdWithType].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataRelatedToServerDefinitionByIpAddress].Value = ((int)(Original_MaintenanceStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[63].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[64].Value = ((int)(Original_MaintenanceStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataByVMServerPartitionIdWithType].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataRelatedToServerDefinitionByIpAddress].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[63].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[64].Value = global::System.DBNull.Value;
             }
             if ((Original_EventPolicyStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataRelatedToServerDefinitionByLocation].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataRelatedToServerDefinitionByUuid].Value = ((int)(Original_EventPolicyStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[65].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[66].Value = ((int)(Original_EventPolicyStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataRelatedToServerDefinitionByLocation].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetDataRelatedToServerDefinitionByUuid].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[65].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[66].Value = global::System.DBNull.Value;
             }
             if ((Original_PreviousPoolStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetVmWithDeviceVlan].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetRunningMachineCount].Value = ((int)(Original_PreviousPoolStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[67].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[68].Value = ((int)(Original_PreviousPoolStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetVmWithDeviceVlan].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_GetRunningMachineCount].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[67].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[68].Value = global::System.DBNull.Value;
             }
             // SummaryStatus is among the compared originals. A change to the summary made
             // elsewhere since the read makes the update miss the row.
             if ((Original_SummaryStatus.HasValue == true)) {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_InsertAndGetId].Value = ((object)(0));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_UpdateById].Value = ((int)(Original_SummaryStatus.Value));
+                this.Adapter.UpdateCommand.Parameters[69].Value = ((object)(0));
+                this.Adapter.UpdateCommand.Parameters[70].Value = ((int)(Original_SummaryStatus.Value));
             }
             else {
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_InsertAndGetId].Value = ((object)(1));
-                this.Adapter.UpdateCommand.Parameters[QueryIndex_UpdateById].Value = global::System.DBNull.Value;
+                this.Adapter.UpdateCommand.Parameters[69].Value = ((object)(1));
+                this.Adapter.UpdateCommand.Parameters[70].Value = global::System.DBNull.Value;
             }
             // From here the positions go back to literal indexes, 71 to 84. They must follow right
             // after the last position used by the named constants above. With seven pairs left,

@@ -52,84 +52,84 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters {
                 c.Parameters[9].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ResourceGroupId.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByPoolMachineId].Value = ((object)(ResourceGroupId.Value));
+                c.Parameters[10].Value = ((object)(ResourceGroupId.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByPoolMachineId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[10].Value = ((object)(global::System.DBNull.Value));
             }
             if ((DefaultAccount == null)) {
-                c.Parameters[QueryIndex_GetDataByResource].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[11].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByResource].Value = ((object)(DefaultAccount));
+                c.Parameters[11].Value = ((object)(DefaultAccount));
             }
             if ((DefaultPassword == null)) {
-                c.Parameters[QueryIndex_GetDataByResourceId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[12].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByResourceId].Value = ((object)(DefaultPassword));
+                c.Parameters[12].Value = ((object)(DefaultPassword));
             }
             if ((SubType.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByRunningMachineId].Value = ((object)(SubType.Value));
+                c.Parameters[13].Value = ((object)(SubType.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByRunningMachineId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[13].Value = ((object)(global::System.DBNull.Value));
             }
             if ((MinRunningCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByScenarioId].Value = ((object)(MinRunningCount.Value));
+                c.Parameters[14].Value = ((object)(MinRunningCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByScenarioId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[14].Value = ((object)(global::System.DBNull.Value));
             }
             if ((MaxRunningCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByScenarioIdAll].Value = ((object)(MaxRunningCount.Value));
+                c.Parameters[15].Value = ((object)(MaxRunningCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByScenarioIdAll].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[15].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ScaleOutCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByServerGroupAll].Value = ((object)(ScaleOutCount.Value));
+                c.Parameters[16].Value = ((object)(ScaleOutCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByServerGroupAll].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[16].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ScaleInCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByServerGroupAllIdentifier].Value = ((object)(ScaleInCount.Value));
+                c.Parameters[17].Value = ((object)(ScaleInCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByServerGroupAllIdentifier].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[17].Value = ((object)(global::System.DBNull.Value));
             }
             if ((TenantId == null)) {
-                c.Parameters[QueryIndex_GetDataBySmartGroupPath].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[18].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataBySmartGroupPath].Value = ((object)(TenantId));
+                c.Parameters[18].Value = ((object)(TenantId));
             }
             if ((ScaleOutGroup.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataBySubType].Value = ((object)(ScaleOutGroup.Value));
+                c.Parameters[19].Value = ((object)(ScaleOutGroup.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataBySubType].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[19].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ScaleInMode.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTargetId].Value = ((object)(ScaleInMode.Value));
+                c.Parameters[20].Value = ((object)(ScaleInMode.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTargetId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[20].Value = ((object)(global::System.DBNull.Value));
             }
             if ((VmsLicenseMode.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTenantByCustomProfileId].Value = ((object)(VmsLicenseMode.Value));
+                c.Parameters[21].Value = ((object)(VmsLicenseMode.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByCustomProfileId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[21].Value = ((object)(global::System.DBNull.Value));
             }
             if ((MailTo == null)) {
-                c.Parameters[QueryIndex_GetDataByTenantByMachineProfileId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[22].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByMachineProfileId].Value = ((object)(MailTo));
+                c.Parameters[22].Value = ((object)(MailTo));
             }
             if ((UseHigherPolicy.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTenantByNetworkId].Value = ((object)(UseHigherPolicy.Value));
+                c.Parameters[23].Value = ((object)(UseHigherPolicy.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByNetworkId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[23].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ThreadId == null)) {
-                c.Parameters[QueryIndex_GetDataByTenantByScenarioId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[24].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByScenarioId].Value = ((object)(ThreadId));
+                c.Parameters[24].Value = ((object)(ThreadId));
             }
             if ((LastUpdateDate.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTenantId].Value = ((object)(LastUpdateDate.Value));
+                c.Parameters[25].Value = ((object)(LastUpdateDate.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[25].Value = ((object)(global::System.DBNull.Value));
             }
             global::System.Data.ConnectionState previousConnectionState = c.Connection.State;
             if (((c.Connection.State & global::System.Data.ConnectionState.Open) 
@@ -334,86 +334,86 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters {
                 c.Parameters[9].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ResourceGroupId.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByPoolMachineId].Value = ((object)(ResourceGroupId.Value));
+                c.Parameters[10].Value = ((object)(ResourceGroupId.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByPoolMachineId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[10].Value = ((object)(global::System.DBNull.Value));
             }
             if ((DefaultAccount == null)) {
-                c.Parameters[QueryIndex_GetDataByResource].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[11].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByResource].Value = ((object)(DefaultAccount));
+                c.Parameters[11].Value = ((object)(DefaultAccount));
             }
             if ((DefaultPassword == null)) {
-                c.Parameters[QueryIndex_GetDataByResourceId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[12].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByResourceId].Value = ((object)(DefaultPassword));
+                c.Parameters[12].Value = ((object)(DefaultPassword));
             }
             if ((SubType.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByRunningMachineId].Value = ((object)(SubType.Value));
+                c.Parameters[13].Value = ((object)(SubType.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByRunningMachineId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[13].Value = ((object)(global::System.DBNull.Value));
             }
             if ((MinRunningCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByScenarioId].Value = ((object)(MinRunningCount.Value));
+                c.Parameters[14].Value = ((object)(MinRunningCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByScenarioId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[14].Value = ((object)(global::System.DBNull.Value));
             }
             if ((MaxRunningCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByScenarioIdAll].Value = ((object)(MaxRunningCount.Value));
+                c.Parameters[15].Value = ((object)(MaxRunningCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByScenarioIdAll].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[15].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ScaleOutCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByServerGroupAll].Value = ((object)(ScaleOutCount.Value));
+                c.Parameters[16].Value = ((object)(ScaleOutCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByServerGroupAll].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[16].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ScaleInCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByServerGroupAllIdentifier].Value = ((object)(ScaleInCount.Value));
+                c.Parameters[17].Value = ((object)(ScaleInCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByServerGroupAllIdentifier].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[17].Value = ((object)(global::System.DBNull.Value));
             }
             if ((TenantId == null)) {
-                c.Parameters[QueryIndex_GetDataBySmartGroupPath].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[18].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataBySmartGroupPath].Value = ((object)(TenantId));
+                c.Parameters[18].Value = ((object)(TenantId));
             }
             if ((ScaleOutGroup.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataBySubType].Value = ((object)(ScaleOutGroup.Value));
+                c.Parameters[19].Value = ((object)(ScaleOutGroup.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataBySubType].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[19].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ScaleInMode.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTargetId].Value = ((object)(ScaleInMode.Value));
+                c.Parameters[20].Value = ((object)(ScaleInMode.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTargetId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[20].Value = ((object)(global::System.DBNull.Value));
             }
             if ((VmsLicenseMode.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTenantByCustomProfileId].Value = ((object)(VmsLicenseMode.Value));
+                c.Parameters[21].Value = ((object)(VmsLicenseMode.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByCustomProfileId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[21].Value = ((object)(global::System.DBNull.Value));
             }
             if ((MailTo == null)) {
-                c.Parameters[QueryIndex_GetDataByTenantByMachineProfileId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[22].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByMachineProfileId].Value = ((object)(MailTo));
+                c.Parameters[22].Value = ((object)(MailTo));
             }
             if ((UseHigherPolicy.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTenantByNetworkId].Value = ((object)(UseHigherPolicy.Value));
+                c.Parameters[23].Value = ((object)(UseHigherPolicy.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByNetworkId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[23].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ThreadId == null)) {
-                c.Parameters[QueryIndex_GetDataByTenantByScenarioId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[24].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByScenarioId].Value = ((object)(ThreadId));
+                c.Parameters[24].Value = ((object)(ThreadId));
             }
             if ((LastUpdateDate.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTenantId].Value = ((object)(LastUpdateDate.Value));
+                c.Parameters[25].Value = ((object)(LastUpdateDate.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[25].Value = ((object)(global::System.DBNull.Value));
             }
-            c.Parameters[QueryIndex_GetDataByTopId].Value = ((object)(Identifier));
+            c.Parameters[26].Value = ((object)(Identifier));
             global::System.Data.ConnectionState previousConnectionState = c.Connection.State;
             if (((c.Connection.State & global::System.Data.ConnectionState.Open) 
                         != global::System.Data.ConnectionState.Open)) {
@@ -480,81 +480,81 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters {
                 c.Parameters[9].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ResourceGroupId.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByPoolMachineId].Value = ((object)(ResourceGroupId.Value));
+                c.Parameters[10].Value = ((object)(ResourceGroupId.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByPoolMachineId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[10].Value = ((object)(global::System.DBNull.Value));
             }
             if ((DefaultAccount == null)) {
-                c.Parameters[QueryIndex_GetDataByResource].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[11].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByResource].Value = ((object)(DefaultAccount));
+                c.Parameters[11].Value = ((object)(DefaultAccount));
             }
             if ((SubType.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByResourceId].Value = ((object)(SubType.Value));
+                c.Parameters[12].Value = ((object)(SubType.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByResourceId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[12].Value = ((object)(global::System.DBNull.Value));
             }
             if ((MinRunningCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByRunningMachineId].Value = ((object)(MinRunningCount.Value));
+                c.Parameters[13].Value = ((object)(MinRunningCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByRunningMachineId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[13].Value = ((object)(global::System.DBNull.Value));
             }
             if ((MaxRunningCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByScenarioId].Value = ((object)(MaxRunningCount.Value));
+                c.Parameters[14].Value = ((object)(MaxRunningCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByScenarioId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[14].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ScaleOutCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByScenarioIdAll].Value = ((object)(ScaleOutCount.Value));
+                c.Parameters[15].Value = ((object)(ScaleOutCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByScenarioIdAll].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[15].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ScaleInCount.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByServerGroupAll].Value = ((object)(ScaleInCount.Value));
+                c.Parameters[16].Value = ((object)(ScaleInCount.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByServerGroupAll].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[16].Value = ((object)(global::System.DBNull.Value));
             }
             if ((TenantId == null)) {
-                c.Parameters[QueryIndex_GetDataByServerGroupAllIdentifier].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[17].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByServerGroupAllIdentifier].Value = ((object)(TenantId));
+                c.Parameters[17].Value = ((object)(TenantId));
             }
             if ((ScaleOutGroup.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataBySmartGroupPath].Value = ((object)(ScaleOutGroup.Value));
+                c.Parameters[18].Value = ((object)(ScaleOutGroup.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataBySmartGroupPath].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[18].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ScaleInMode.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataBySubType].Value = ((object)(ScaleInMode.Value));
+                c.Parameters[19].Value = ((object)(ScaleInMode.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataBySubType].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[19].Value = ((object)(global::System.DBNull.Value));
             }
             if ((VmsLicenseMode.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTargetId].Value = ((object)(VmsLicenseMode.Value));
+                c.Parameters[20].Value = ((object)(VmsLicenseMode.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTargetId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[20].Value = ((object)(global::System.DBNull.Value));
             }
             if ((MailTo == null)) {
-                c.Parameters[QueryIndex_GetDataByTenantByCustomProfileId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[21].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByCustomProfileId].Value = ((object)(MailTo));
+                c.Parameters[21].Value = ((object)(MailTo));
             }
             if ((UseHigherPolicy.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTenantByMachineProfileId].Value = ((object)(UseHigherPolicy.Value));
+                c.Parameters[22].Value = ((object)(UseHigherPolicy.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByMachineProfileId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[22].Value = ((object)(global::System.DBNull.Value));
             }
             if ((ThreadId == null)) {
-                c.Parameters[QueryIndex_GetDataByTenantByNetworkId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[23].Value = ((object)(global::System.DBNull.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByNetworkId].Value = ((object)(ThreadId));
+                c.Parameters[23].Value = ((object)(ThreadId));
             }
             if ((LastUpdateDate.HasValue == true)) {
-                c.Parameters[QueryIndex_GetDataByTenantByScenarioId].Value = ((object)(LastUpdateDate.Value));
+                c.Parameters[24].Value = ((object)(LastUpdateDate.Value));
             } else {
-                c.Parameters[QueryIndex_GetDataByTenantByScenarioId].Value = ((object)(global::System.DBNull.Value));
+                c.Parameters[24].Value = ((object)(global::System.DBNull.Value));
             }
-            c.Parameters[QueryIndex_GetDataByTenantId].Value = ((object)(Identifier));
+            c.Parameters[25].Value = ((object)(Identifier));
             global::System.Data.ConnectionState previousConnectionState = c.Connection.State;
             if (((c.Connection.State & global::System.Data.ConnectionState.Open) 
                         != global::System.Data.ConnectionState.Open)) {
