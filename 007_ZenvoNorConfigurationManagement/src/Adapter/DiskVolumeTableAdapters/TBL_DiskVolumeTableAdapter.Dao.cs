@@ -368,7 +368,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskVolumeTableAdapters {
         /// <returns>ディスクボリューム情報</returns>
         internal System.Collections.Generic.IEnumerable<ZenvoNor.Model.DiskVolume> EnumerateUsedRunning(ZenvoNor.Model.DiskArray model)
         {
-            System.Data.SqlClient.SqlCommand command = Utility.GetCommandById(this.CommandCollection[13], model.Identifier);
+            System.Data.SqlClient.SqlCommand command = Utility.GetCommandById(this.CommandCollection[QueryIndex_GetDataByUsedRunning], model.Identifier);
             return Utility.EnumerateModel(ModelReader.DiskVolume, command, this.ExtendedParameterDao);
         }
 
