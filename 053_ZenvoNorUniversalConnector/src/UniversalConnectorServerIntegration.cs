@@ -552,7 +552,7 @@ namespace ZenvoNor.UniversalConnector
                         "groupFullPath"));
                 }
 
-                // The group view's path: the first commit's callers (the shell, 001's client) send GroupView.
+                // The group view's path: its callers (the shell, 001's client) send GroupView.
                 if (viewType != ViewType.GroupView)
                 {
                     throw new ArgumentException(string.Format(

@@ -14,7 +14,7 @@ namespace ZenvoNor.UniversalConnector
 {
     partial interface IUniversalConnectorServer
     {
-        // The last parameter is named as the first commit's generated client (001 ac_pvm_u3) sends it.
+        // The last parameter is named as 001's generated client (UniversalConnectorServerClient.MachinesAndGroups) sends it.
         [OperationContract]
         [FaultContract(typeof(ArgumentException))]
         [FaultContract(typeof(ExecuteException))]
