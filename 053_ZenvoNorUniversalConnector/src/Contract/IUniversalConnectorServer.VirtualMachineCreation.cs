@@ -1,5 +1,5 @@
 // Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
-// that UniversalConnectorServer.svc.cs serves, with its signatures and its usings; generated from that piece.
+// that UniversalConnectorServer.VirtualMachineCreation.cs serves, with its signatures and its usings; generated from that piece.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -1,5 +1,5 @@
 // Operations of the universal connector service contract (ZenvoNor.UniversalConnector.IUniversalConnectorServer)
-// that UniversalConnectorServer.core.cs serves, with its signatures and its usings; generated from that piece.
+// that UniversalConnectorServer.VirtualManagersAndPlacement.cs serves, with its signatures and its usings; generated from that piece.
 using System;
 using System.Collections;
 using System.Collections.Generic;
