@@ -59,14 +59,11 @@ namespace ZenvoNor.Tools.Storage
 		protected override string Invoke()
 		{
 			UniversalConnectorServerClient proxy = Context.Instance.Proxy;
-			int num = 0;
-			TreeNodeItem targetTreeNodeItem = Utility.GetTargetTreeNodeItem(ViewType.GroupView, machinePath, out num, true);
+			int matchCount = 0;
+			TreeNodeItem targetTreeNodeItem = Utility.GetTargetTreeNodeItem(ViewType.GroupView, machinePath, out matchCount, true);
 			if (targetTreeNodeItem == null)
 			{
-				CultureInfo cultureInfo = culture;
-				string notFound = Resource.NotFound;
-				object[] objArray = new object[] { "Target", machinePath };
-				throw new ArgumentException(string.Format(cultureInfo, notFound, objArray));
+				throw new ArgumentException(string.Format(culture, Resource.NotFound, new object[] { "Target", machinePath }));
 			}
 			// -host narrows the resolved node to a host under it. A null result reports the
 			// message left by parameter parsing.
@@ -98,18 +95,12 @@ namespace ZenvoNor.Tools.Storage
 				serverGroup = Utility.SearchGroup(machinePath.Replace('/', '\\'));
 				if (serverGroup == null)
 				{
-					CultureInfo cultureInfo1 = culture;
-					string notFound1 = Resource.NotFound;
-					object[] objArray1 = new object[] { "Target", machinePath };
-					throw new ArgumentException(string.Format(cultureInfo1, notFound1, objArray1));
+					throw new ArgumentException(string.Format(culture, Resource.NotFound, new object[] { "Target", machinePath }));
 				}
 				// Virtual machine groups and virtual machines cannot take disk volumes.
 				if (Utility.GetModelType(serverGroup) == ServerGroupType.VM)
 				{
-					CultureInfo cultureInfo2 = culture;
-					string typeError = Resource.TypeError;
-					object[] objArray2 = new object[] { serverGroup.Name, ServerGroupType.VM };
-					throw new ArgumentException(string.Format(cultureInfo2, typeError, objArray2));
+					throw new ArgumentException(string.Format(culture, Resource.TypeError, new object[] { serverGroup.Name, ServerGroupType.VM }));
 				}
 				// Only machines that are currently running are targeted. Stopped group members are
 				// not part of the request.
@@ -119,61 +110,43 @@ namespace ZenvoNor.Tools.Storage
 			{
 				if ((machine.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine)
 				{
-					CultureInfo cultureInfo3 = culture;
-					string str = Resource.TypeError;
-					object[] name = new object[] { machine.Name, ShowUtility.GetMachineTypeString(machine) };
-					throw new ArgumentException(string.Format(cultureInfo3, str, name));
+					throw new ArgumentException(string.Format(culture, Resource.TypeError, new object[] { machine.Name, ShowUtility.GetMachineTypeString(machine) }));
 				}
 				// This decides both error handling in the loop and which connect call is made at
 				// the end.
 				machineTarget = true;
 				machines.Add(machine);
 			}
-			int num1 = 0;
-			DiskArray diskArrayByName = StorageUtility.GetDiskArrayByName(diskArrayName, serialNum, ref num1);
+			int diskArrayCount = 0;
+			DiskArray diskArrayByName = StorageUtility.GetDiskArrayByName(diskArrayName, serialNum, ref diskArrayCount);
 			if (diskArrayByName == null)
 			{
-				CultureInfo cultureInfo4 = culture;
-				string notFound2 = Resource.NotFound;
-				object[] objArray3 = new object[] { "DiskArrayName", diskArrayName };
-				throw new ArgumentException(string.Format(cultureInfo4, notFound2, objArray3));
+				throw new ArgumentException(string.Format(culture, Resource.NotFound, new object[] { "DiskArrayName", diskArrayName }));
 			}
 			// A disk array name can match more than one array. -serialno is the way to make it
 			// unique.
-			if (num1 > 1)
+			if (diskArrayCount > 1)
 			{
-				CultureInfo cultureInfo5 = culture;
-				string hit = Resource.DuplicateHit2;
-				object[] objArray4 = new object[] { "DiskArrayName", diskArrayName };
-				throw new ArgumentException(string.Format(cultureInfo5, hit, objArray4));
+				throw new ArgumentException(string.Format(culture, Resource.DuplicateHit2, new object[] { "DiskArrayName", diskArrayName }));
 			}
 			// ManagerType.None means the array type is not supported by this command.
 			ManagerType storageTypeByDiskArry = Utility.GetStorageTypeByDiskArry(diskArrayByName);
 			if (storageTypeByDiskArry == ManagerType.None)
 			{
-				CultureInfo cultureInfo6 = culture;
-				string specify = Resource.NotSpecify;
-				object[] objArray5 = new object[] { diskArrayName };
-				throw new ArgumentException(string.Format(cultureInfo6, specify, objArray5));
+				throw new ArgumentException(string.Format(culture, Resource.NotSpecify, new object[] { diskArrayName }));
 			}
 			// These array types address volumes by name only, so -num is refused for them.
 			if ((storageTypeByDiskArry == ManagerType.Symmetrix || storageTypeByDiskArry == ManagerType.NetAppStorage ? true : storageTypeByDiskArry == ManagerType.SmisService))
 			{
 				if (diskVolumeNumList.Count > 0)
 				{
-					CultureInfo cultureInfo7 = culture;
-					string notSpecify = Resource.NotSpecify;
-					object[] objArray6 = new object[] { "-num" };
-					throw new ArgumentException(string.Format(cultureInfo7, notSpecify, objArray6));
+					throw new ArgumentException(string.Format(culture, Resource.NotSpecify, new object[] { "-num" }));
 				}
 			}
 			// -hostip is meaningful only for NetApp and is rejected for every other array type.
 			if ((storageTypeByDiskArry == ManagerType.NetAppStorage ? false : !string.IsNullOrEmpty(hostIp)))
 			{
-				CultureInfo cultureInfo8 = culture;
-				string str1 = Resource.NotSpecify;
-				object[] objArray7 = new object[] { "-hostip" };
-				throw new ArgumentException(string.Format(cultureInfo8, str1, objArray7));
+				throw new ArgumentException(string.Format(culture, Resource.NotSpecify, new object[] { "-hostip" }));
 			}
 			StringComparison currentCultureIgnoreCase = StringComparison.CurrentCultureIgnoreCase;
 			// NetApp and SMI-S volume names are matched case-sensitively. All other arrays match
@@ -185,20 +158,17 @@ namespace ZenvoNor.Tools.Storage
 			}
 			else
 			{
-				foreach (string str2 in diskVolumeNameList)
+				foreach (string volumeName in diskVolumeNameList)
 				{
-					List<string> strs = diskVolumeNameList.FindAll((string name) => name.Equals(str2, currentCultureIgnoreCase));
-					if (strs.Count > 1)
+					List<string> sameNames = diskVolumeNameList.FindAll((string name) => name.Equals(volumeName, currentCultureIgnoreCase));
+					if (sameNames.Count > 1)
 					{
-						CultureInfo cultureInfo9 = culture;
-						string duplicateSpecify = Resource.DuplicateSpecify;
-						object[] item = new object[] { "-name", strs[0] };
-						throw new ArgumentException(string.Format(cultureInfo9, duplicateSpecify, item));
+						throw new ArgumentException(string.Format(culture, Resource.DuplicateSpecify, new object[] { "-name", sameNames[0] }));
 					}
 				}
 			}
 			List<DiskVolume> diskVolumes = new List<DiskVolume>(proxy.EnumerateDiskVolumeByDiskArray(diskArrayByName));
-			List<DiskVolume> diskVolumes1 = new List<DiskVolume>();
+			List<DiskVolume> selectedVolumes = new List<DiskVolume>();
 			// The selected volumes follow the array's enumeration order, not the order given on
 			// the command line, and this order decides LUN numbering. A requested name or number
 			// that matches no volume is ignored silently. The empty result is only reported per
@@ -208,32 +178,29 @@ namespace ZenvoNor.Tools.Storage
 				while (enumerator.MoveNext())
 				{
 					DiskVolume current = enumerator.Current;
-					string str3 = diskVolumeNameList.Find((string name) => name.Equals(current.Name, currentCultureIgnoreCase));
-					if ((str3 != null ? true : diskVolumeNumList.Contains(current.Number)))
+					string requestedName = diskVolumeNameList.Find((string name) => name.Equals(current.Name, currentCultureIgnoreCase));
+					if ((requestedName != null ? true : diskVolumeNumList.Contains(current.Number)))
 					{
-						diskVolumes1.Add(current);
+						selectedVolumes.Add(current);
 					}
 				}
 			}
 			List<MachineProfile> machineProfiles = new List<MachineProfile>();
-			foreach (Machine machine1 in machines)
+			foreach (Machine targetMachine in machines)
 			{
 				try
 				{
 					// This is a per-machine copy of the starting LUN. In a group, every machine's
 					// volumes are numbered again from the same -lun value.
-					int num2 = lun;
-					ServerDefinition serverDefinitionByMachineId = proxy.GetServerDefinitionByMachineId(machine1.Identifier);
+					int currentLun = lun;
+					ServerDefinition serverDefinitionByMachineId = proxy.GetServerDefinitionByMachineId(targetMachine.Identifier);
 					if (storageTypeByDiskArry == ManagerType.NetAppStorage)
 					{
 						// NetApp requires the machine to be powered on and to have a server
 						// definition, because its host name or IPs come from there.
-						if ((machine1.RunningStatus != RunningStatus.On ? true : serverDefinitionByMachineId == null))
+						if ((targetMachine.RunningStatus != RunningStatus.On ? true : serverDefinitionByMachineId == null))
 						{
-							CultureInfo cultureInfo10 = culture;
-							string notFound4 = Resource.NotFound4;
-							object[] name1 = new object[] { machine1.Name };
-							throw new ArgumentException(string.Format(cultureInfo10, notFound4, name1));
+							throw new ArgumentException(string.Format(culture, Resource.NotFound4, new object[] { targetMachine.Name }));
 						}
 					}
 					// OS type can only be derived for a machine with a server definition. Without
@@ -243,10 +210,7 @@ namespace ZenvoNor.Tools.Storage
 						CustomProfile hostProfile = proxy.GetHostProfile(ElementType.ServerDefinition, serverDefinitionByMachineId.Identifier);
 						if ((hostProfile == null ? true : hostProfile.OsCustomSetting == null))
 						{
-							CultureInfo cultureInfo11 = culture;
-							string str4 = Resource.NotFound4;
-							object[] objArray8 = new object[] { machine1.Name };
-							throw new ArgumentException(string.Format(cultureInfo11, str4, objArray8));
+							throw new ArgumentException(string.Format(culture, Resource.NotFound4, new object[] { targetMachine.Name }));
 						}
 						DiskType none = DiskType.None;
 						// Windows variants map to WN, Linux variants to LX and HP-UX to NX. Any
@@ -262,10 +226,7 @@ namespace ZenvoNor.Tools.Storage
 						}
 						else if ((hostProfile.OsCustomSetting.OperatingSystemType & OperatingSystemType.Hpux) != OperatingSystemType.Hpux)
 						{
-							CultureInfo cultureInfo12 = culture;
-							string specifiedHostCannotUseError = Resource.SpecifiedHostCannotUseError;
-							object[] hostName = new object[] { serverDefinitionByMachineId.HostName };
-							throw new ArgumentException(string.Format(cultureInfo12, specifiedHostCannotUseError, hostName));
+							throw new ArgumentException(string.Format(culture, Resource.SpecifiedHostCannotUseError, new object[] { serverDefinitionByMachineId.HostName }));
 						}
 						else
 						{
@@ -273,10 +234,7 @@ namespace ZenvoNor.Tools.Storage
 						}
 						if ((ldType == DiskType.None ? false : ldType != none))
 						{
-							CultureInfo cultureInfo13 = culture;
-							string specify1 = Resource.NotSpecify;
-							object[] objArray9 = new object[] { "-ostype" };
-							throw new ArgumentException(string.Format(cultureInfo13, specify1, objArray9));
+							throw new ArgumentException(string.Format(culture, Resource.NotSpecify, new object[] { "-ostype" }));
 						}
 						// ldType is a field, so the OS type found on the first machine becomes the
 						// expected type for every later machine. A group member with a different
@@ -289,16 +247,13 @@ namespace ZenvoNor.Tools.Storage
 					{
 						if (ldType == DiskType.None)
 						{
-							CultureInfo cultureInfo14 = culture;
-							string notOmissible = Resource.NotOmissible;
-							object[] objArray10 = new object[] { "-ostype" };
-							throw new ArgumentException(string.Format(cultureInfo14, notOmissible, objArray10));
+							throw new ArgumentException(string.Format(culture, Resource.NotOmissible, new object[] { "-ostype" }));
 						}
 					}
-					Dictionary<string, string> strs1 = new Dictionary<string, string>();
+					Dictionary<string, string> pathAddresses = new Dictionary<string, string>();
 					if (storageTypeByDiskArry != ManagerType.NetAppStorage)
 					{
-						foreach (Parts parts in proxy.EnumeratePartsByMachineIdAndType(machine1.Identifier, PartsType.Hba))
+						foreach (Parts parts in proxy.EnumeratePartsByMachineIdAndType(targetMachine.Identifier, PartsType.Hba))
 						{
 							// Without -hbanumber every HBA is used. Otherwise HBAs are selected by
 							// exact text match of Location against the numbers as typed.
@@ -310,22 +265,16 @@ namespace ZenvoNor.Tools.Storage
 								string address = (string.IsNullOrEmpty(parts.Address) ? "" : parts.Address);
 								// Two selected HBAs with the same address would produce duplicate
 								// storage profiles, so this is reported against the HBA location.
-								if (strs1.ContainsKey(address))
+								if (pathAddresses.ContainsKey(address))
 								{
-									CultureInfo cultureInfo15 = culture;
-									string str5 = Resource.NotSpecify;
-									object[] location = new object[] { parts.Location };
-									throw new ArgumentException(string.Format(cultureInfo15, str5, location));
+									throw new ArgumentException(string.Format(culture, Resource.NotSpecify, new object[] { parts.Location }));
 								}
-								strs1.Add(address, expandedAddress);
+								pathAddresses.Add(address, expandedAddress);
 							}
 						}
-						if (strs1.Count <= 0)
+						if (pathAddresses.Count <= 0)
 						{
-							CultureInfo cultureInfo16 = culture;
-							string notFound21 = Resource.NotFound2;
-							object[] objArray11 = new object[] { "WWPN", "WWNN", machine1.Name };
-							throw new ArgumentException(string.Format(cultureInfo16, notFound21, objArray11));
+							throw new ArgumentException(string.Format(culture, Resource.NotFound2, new object[] { "WWPN", "WWNN", targetMachine.Name }));
 						}
 					}
 					else
@@ -335,45 +284,39 @@ namespace ZenvoNor.Tools.Storage
 							// NetApp without -hostip uses the host name with NIC location "1".
 							// That location must still exist among the machine's NICs, as checked
 							// below.
-							strs1.Add(serverDefinitionByMachineId.HostName, "1");
+							pathAddresses.Add(serverDefinitionByMachineId.HostName, "1");
 						}
 						else
 						{
-							List<IpAddressDefinition> ipAddressDefinitions = new List<IpAddressDefinition>(proxy.EnumerateIPAddressDefinitionByMachineId(machine1.Identifier));
+							List<IpAddressDefinition> ipAddressDefinitions = new List<IpAddressDefinition>(proxy.EnumerateIPAddressDefinitionByMachineId(targetMachine.Identifier));
 							// The match is against IPAddress.ToString(), so -hostip must be
 							// written in that textual form (case-insensitive) to be found.
 							IpAddressDefinition ipAddressDefinition = ipAddressDefinitions.Find((IpAddressDefinition ip) => ip.IpAddress.ToString().Equals(hostIp, StringComparison.CurrentCultureIgnoreCase));
 							if (ipAddressDefinition == null)
 							{
-								CultureInfo cultureInfo17 = culture;
-								string notDefined = Resource.NotDefined;
-								object[] objArray12 = new object[] { "-hostip", hostIp };
-								throw new ArgumentException(string.Format(cultureInfo17, notDefined, objArray12));
+								throw new ArgumentException(string.Format(culture, Resource.NotDefined, new object[] { "-hostip", hostIp }));
 							}
-							strs1.Add(ipAddressDefinition.IpAddress.ToString(), ipAddressDefinition.NicNumber.ToString());
+							pathAddresses.Add(ipAddressDefinition.IpAddress.ToString(), ipAddressDefinition.NicNumber.ToString());
 						}
-						List<Parts> parts1 = new List<Parts>(proxy.EnumeratePartsByMachineIdAndType(machine1.Identifier, PartsType.Nic));
+						List<Parts> nicParts = new List<Parts>(proxy.EnumeratePartsByMachineIdAndType(targetMachine.Identifier, PartsType.Nic));
 						// Every NIC location used above must belong to a NIC part of this machine
 						// that has a non-empty Location.
-						foreach (string str6 in strs1.Values)
+						foreach (string nicLocation in pathAddresses.Values)
 						{
-							Parts parts2 = parts1.Find((Parts parts) => (string.IsNullOrEmpty(parts.Location) ? false : parts.Location == str6));
-							if (parts2 == null)
+							Parts nicPart = nicParts.Find((Parts parts) => (string.IsNullOrEmpty(parts.Location) ? false : parts.Location == nicLocation));
+							if (nicPart == null)
 							{
-								CultureInfo cultureInfo18 = culture;
-								string notFound3 = Resource.NotFound;
-								object[] objArray13 = new object[] { "NIC", str6 };
-								throw new ArgumentException(string.Format(cultureInfo18, notFound3, objArray13));
+								throw new ArgumentException(string.Format(culture, Resource.NotFound, new object[] { "NIC", nicLocation }));
 							}
 						}
 					}
 					List<StorageProfile> storageProfiles = new List<StorageProfile>();
-					foreach (DiskVolume diskVolume in diskVolumes1)
+					foreach (DiskVolume diskVolume in selectedVolumes)
 					{
 						// One profile is built per volume and per host entry. With NetApp the
 						// entry is a host name or IP plus a NIC number; otherwise it is an HBA
 						// address plus its expanded address.
-						foreach (KeyValuePair<string, string> keyValuePair in strs1)
+						foreach (KeyValuePair<string, string> keyValuePair in pathAddresses)
 						{
 							StorageProfile storageProfile = new StorageProfile();
 							storageProfile.Request = ProfileRequest.Add;
@@ -385,7 +328,7 @@ namespace ZenvoNor.Tools.Storage
 							// the running LUN value.
 							if ((storageTypeByDiskArry == ManagerType.Symmetrix ? false : storageTypeByDiskArry != ManagerType.SmisService))
 							{
-								storageProfile.IndexId = num2;
+								storageProfile.IndexId = currentLun;
 							}
 							else
 							{
@@ -412,48 +355,29 @@ namespace ZenvoNor.Tools.Storage
 								storageProfile.ExtendedParameters.Add("ForceAssignDiskVolume", "True");
 							}
 							storageProfiles.Add(storageProfile);
-							CultureInfo cultureInfo19 = culture;
-							string diskVolumeName = "DiskVolume Name : {0}";
-							object[] name2 = new object[] { (string.IsNullOrEmpty(storageProfile.Name) ? "" : storageProfile.Name) };
-							string str7 = string.Format(cultureInfo19, diskVolumeName, name2);
-							CultureInfo cultureInfo20 = culture;
-							string diskVolumeNumber = "DiskVolume Number : {0}";
-							object[] objArray14 = new object[] { (storageProfile.Number == -1 ? "" : storageProfile.Number.ToString()) };
-							string str8 = string.Format(cultureInfo20, diskVolumeNumber, objArray14);
-							CultureInfo cultureInfo21 = culture;
-							string diskVolumeType = "DiskVolume Type : {0}";
-							object[] objArray15 = new object[] { ldType.ToString() };
-							string str9 = string.Format(cultureInfo21, diskVolumeType, objArray15);
-							CultureInfo cultureInfo22 = culture;
-							string diskVolumeLun = "DiskVolume Lun : {0}";
-							object[] item1 = new object[] { (storageProfile.IndexId == -1 ? "" : storageProfile.IndexId.ToString()) };
-							string str10 = string.Format(cultureInfo22, diskVolumeLun, item1);
-							CultureInfo cultureInfo23 = culture;
-							string hBA = "HBA : {0}";
-							object[] extendedAddress = new object[] { (string.IsNullOrEmpty(storageProfile.ExtendedAddress) ? storageProfile.Address : string.Concat(storageProfile.ExtendedAddress, "/", storageProfile.Address)) };
-							string str11 = string.Format(cultureInfo23, hBA, extendedAddress);
-							object[] remoteHostName = new object[] { (string.IsNullOrEmpty(storageProfile.RemoteHostName) ? "" : string.Concat(storageProfile.RemoteHostName, "/", storageProfile.Location)) };
-							string str12 = string.Format(culture, "IP : {0}", remoteHostName);
-							Logger.DebugLogging(string.Format(culture, "{0}, {1}, {2}, {3}, {4}, {5}", new object[] { str7, str8, str9, str10, str11, str12 }), "Assign DiskVolume");
+							string nameText = string.Format(culture, "DiskVolume Name : {0}", new object[] { (string.IsNullOrEmpty(storageProfile.Name) ? "" : storageProfile.Name) });
+							string numberText = string.Format(culture, "DiskVolume Number : {0}", new object[] { (storageProfile.Number == -1 ? "" : storageProfile.Number.ToString()) });
+							string typeText = string.Format(culture, "DiskVolume Type : {0}", new object[] { ldType.ToString() });
+							string lunText = string.Format(culture, "DiskVolume Lun : {0}", new object[] { (storageProfile.IndexId == -1 ? "" : storageProfile.IndexId.ToString()) });
+							string hbaText = string.Format(culture, "HBA : {0}", new object[] { (string.IsNullOrEmpty(storageProfile.ExtendedAddress) ? storageProfile.Address : string.Concat(storageProfile.ExtendedAddress, "/", storageProfile.Address)) });
+							string ipText = string.Format(culture, "IP : {0}", new object[] { (string.IsNullOrEmpty(storageProfile.RemoteHostName) ? "" : string.Concat(storageProfile.RemoteHostName, "/", storageProfile.Location)) });
+							Logger.DebugLogging(string.Format(culture, "{0}, {1}, {2}, {3}, {4}, {5}", new object[] { nameText, numberText, typeText, lunText, hbaText, ipText }), "Assign DiskVolume");
 						}
 						// A LUN is only numbered when -lun was given (-1 means unset). It advances
 						// once per volume, not once per HBA or host entry, so every path to the
 						// same volume shares one LUN. For example, -lun 5 with three volumes gives
 						// 5, 6 and 7.
-						if (num2 == -1)
+						if (currentLun == -1)
 						{
 							continue;
 						}
-						num2++;
+						currentLun++;
 					}
 					// An empty list here means none of the requested volumes exist on the array,
 					// or the machine has no usable path.
 					if (storageProfiles.Count <= 0)
 					{
-						CultureInfo cultureInfo24 = culture;
-						string notFound31 = Resource.NotFound3;
-						object[] objArray16 = new object[] { "DiskVolume" };
-						throw new ArgumentException(string.Format(cultureInfo24, notFound31, objArray16));
+						throw new ArgumentException(string.Format(culture, Resource.NotFound3, new object[] { "DiskVolume" }));
 					}
 					MachineProfile machineProfile = new MachineProfile()
 					{
@@ -464,18 +388,12 @@ namespace ZenvoNor.Tools.Storage
 					};
 					// TargetID and MachineName identify the machine in the request even when no
 					// server definition gives a host name (Name is then null).
-					machineProfile.ComputerSystemProfile.ExtendedParameters["TargetID"] = machine1.Identifier.ToString();
-					machineProfile.ComputerSystemProfile.ExtendedParameters["MachineName"] = machine1.Name;
+					machineProfile.ComputerSystemProfile.ExtendedParameters["TargetID"] = targetMachine.Identifier.ToString();
+					machineProfile.ComputerSystemProfile.ExtendedParameters["MachineName"] = targetMachine.Name;
 					machineProfile.StorageProfiles.SetItems(storageProfiles.ToArray());
-					CultureInfo cultureInfo25 = culture;
-					string str13 = "Machine Id : {0}, Machine Name {1}";
-					object[] identifier = new object[] { machine1.Identifier, (string.IsNullOrEmpty(machine1.Name) ? "" : machine1.Name) };
-					string str14 = string.Format(cultureInfo25, str13, identifier);
-					CultureInfo cultureInfo26 = culture;
-					string str15 = "Host : {0}";
-					object[] objArray17 = new object[] { (serverDefinitionByMachineId != null ? serverDefinitionByMachineId.HostName : "") };
-					string str16 = string.Format(cultureInfo26, str15, objArray17);
-					Logger.DebugLogging(string.Format(culture, "{0}, {1}", new object[] { str14, str16 }), "Assign DiskVolume");
+					string machineText = string.Format(culture, "Machine Id : {0}, Machine Name {1}", new object[] { targetMachine.Identifier, (string.IsNullOrEmpty(targetMachine.Name) ? "" : targetMachine.Name) });
+					string hostText = string.Format(culture, "Host : {0}", new object[] { (serverDefinitionByMachineId != null ? serverDefinitionByMachineId.HostName : "") });
+					Logger.DebugLogging(string.Format(culture, "{0}, {1}", new object[] { machineText, hostText }), "Assign DiskVolume");
 					machineProfiles.Add(machineProfile);
 				}
 				catch (Exception exception1)
@@ -484,14 +402,8 @@ namespace ZenvoNor.Tools.Storage
 					if (!machineTarget)
 					{
 						Logger.DebugLogging(exception.ToString());
-						CultureInfo cultureInfo27 = culture;
-						string executeExceptionNotAction = Resource.ExecuteExceptionNotAction;
-						object[] name3 = new object[] { machine1.Name };
-						Logger.DebugLogging(string.Format(cultureInfo27, executeExceptionNotAction, name3));
-						CultureInfo cultureInfo28 = culture;
-						string str17 = Resource.ExecuteExceptionNotAction;
-						object[] objArray18 = new object[] { machine1.Name };
-						Logger.ConsoleWriteLine(string.Format(cultureInfo28, str17, objArray18));
+						Logger.DebugLogging(string.Format(culture, Resource.ExecuteExceptionNotAction, new object[] { targetMachine.Name }));
+						Logger.ConsoleWriteLine(string.Format(culture, Resource.ExecuteExceptionNotAction, new object[] { targetMachine.Name }));
 					}
 					else
 					{
@@ -503,10 +415,7 @@ namespace ZenvoNor.Tools.Storage
 			// running machines. A single-machine failure has already been rethrown.
 			if (machineProfiles.Count <= 0)
 			{
-				CultureInfo cultureInfo29 = culture;
-				string notFound6 = Resource.NotFound6;
-				object[] objArray19 = new object[] { "Target", machinePath };
-				throw new ArgumentException(string.Format(cultureInfo29, notFound6, objArray19));
+				throw new ArgumentException(string.Format(culture, Resource.NotFound6, new object[] { "Target", machinePath }));
 			}
 			// A single machine uses the per-machine call, and a group sends all profiles that were
 			// built.
@@ -531,85 +440,61 @@ namespace ZenvoNor.Tools.Storage
 			machinePath = CommandParams[0];
 			if (string.IsNullOrEmpty(machinePath))
 			{
-				CultureInfo cultureInfo = culture;
-				string notOmissible = Resource.NotOmissible;
-				object[] str = new object[] { "Target(GroupName or MachineName)" };
-				ParameterCheckErrorString = string.Format(cultureInfo, notOmissible, str);
+				ParameterCheckErrorString = string.Format(culture, Resource.NotOmissible, new object[] { "Target(GroupName or MachineName)" });
 				return false;
 			}
 			diskArrayName = CommandParams[1];
 			if (string.IsNullOrEmpty(diskArrayName))
 			{
-				CultureInfo cultureInfo1 = culture;
-				string str1 = Resource.NotOmissible;
-				object[] objArray = new object[] { "DiskArrayName" };
-				ParameterCheckErrorString = string.Format(cultureInfo1, str1, objArray);
+				ParameterCheckErrorString = string.Format(culture, Resource.NotOmissible, new object[] { "DiskArrayName" });
 				return false;
 			}
-			int num = 0;
-			int num1 = 0;
-			int num2 = 0;
-			bool flag = false;
+			int lunNumber = 0;
+			int volumeNumber = 0;
+			int hbaNumber = 0;
+			bool isNumber = false;
 			// At least one of -num or -name is required. An empty option table also fails here.
 			if ((OptionParamTable == null || OptionParamTable.Count == 0 ? true : (OptionParamTable.ContainsKey("-num") ? false : !OptionParamTable.ContainsKey("-name"))))
 			{
-				CultureInfo cultureInfo2 = culture;
-				string specified = Resource.SpecifiedError;
-				object[] objArray1 = new object[] { "-num", "-name" };
-				ParameterCheckErrorString = string.Format(cultureInfo2, specified, objArray1);
+				ParameterCheckErrorString = string.Format(culture, Resource.SpecifiedError, new object[] { "-num", "-name" });
 				return false;
 			}
 			if (OptionParamTable.ContainsKey("-num"))
 			{
 				if (OptionParamTable["-num"].Length == 0)
 				{
-					CultureInfo cultureInfo3 = culture;
-					string optionError = Resource.OptionError;
-					object[] str2 = new object[] { "-num" };
-					ParameterCheckErrorString = string.Format(cultureInfo3, optionError, str2);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-num" });
 					return false;
 				}
-				foreach (string str3 in OptionParamTable["-num"])
+				foreach (string numberText in OptionParamTable["-num"])
 				{
-					if (string.IsNullOrEmpty(str3))
+					if (string.IsNullOrEmpty(numberText))
 					{
-						CultureInfo cultureInfo4 = culture;
-						string str4 = Resource.OptionError;
-						object[] objArray2 = new object[] { "-num" };
-						ParameterCheckErrorString = string.Format(cultureInfo4, str4, objArray2);
+						ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-num" });
 						return false;
 					}
 					else
 					{
-						num1 = 0;
-						flag = int.TryParse(str3, out num1);
-						if (!flag)
+						volumeNumber = 0;
+						isNumber = int.TryParse(numberText, out volumeNumber);
+						if (!isNumber)
 						{
-							CultureInfo cultureInfo5 = culture;
-							string illegalValueError = Resource.IllegalValueError;
-							object[] objArray3 = new object[] { "-num", str3 };
-							ParameterCheckErrorString = string.Format(cultureInfo5, illegalValueError, objArray3);
+							ParameterCheckErrorString = string.Format(culture, Resource.IllegalValueError, new object[] { "-num", numberText });
 							return false;
 						}
-						else if (num1 < 0 || num1 > 2147483647)
+						else if (volumeNumber < 0 || volumeNumber > int.MaxValue)
 						{
-							CultureInfo cultureInfo6 = culture;
-							string str5 = Resource.IllegalValueError;
-							object[] objArray4 = new object[] { "-num", str3 };
-							ParameterCheckErrorString = string.Format(cultureInfo6, str5, objArray4);
+							ParameterCheckErrorString = string.Format(culture, Resource.IllegalValueError, new object[] { "-num", numberText });
 							return false;
 						}
-						else if (diskVolumeNumList.Contains(num1))
+						else if (diskVolumeNumList.Contains(volumeNumber))
 						{
-							CultureInfo cultureInfo7 = culture;
-							string duplicateSpecify = Resource.DuplicateSpecify;
-							object[] objArray5 = new object[] { "-num", str3 };
-							ParameterCheckErrorString = string.Format(cultureInfo7, duplicateSpecify, objArray5);
+							ParameterCheckErrorString = string.Format(culture, Resource.DuplicateSpecify, new object[] { "-num", numberText });
 							return false;
 						}
 						else
 						{
-							diskVolumeNumList.Add(num1);
+							diskVolumeNumList.Add(volumeNumber);
 						}
 					}
 				}
@@ -619,42 +504,30 @@ namespace ZenvoNor.Tools.Storage
 				// -num and -name are mutually exclusive.
 				if (OptionParamTable.ContainsKey("-num"))
 				{
-					CultureInfo cultureInfo8 = culture;
-					string combinationError = Resource.CombinationError;
-					object[] objArray6 = new object[] { "-num", "-name" };
-					ParameterCheckErrorString = string.Format(cultureInfo8, combinationError, objArray6);
+					ParameterCheckErrorString = string.Format(culture, Resource.CombinationError, new object[] { "-num", "-name" });
 					return false;
 				}
 				else if (OptionParamTable["-name"].Length == 0)
 				{
-					CultureInfo cultureInfo9 = culture;
-					string str6 = Resource.OptionError;
-					object[] objArray7 = new object[] { "-name" };
-					ParameterCheckErrorString = string.Format(cultureInfo9, str6, objArray7);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-name" });
 					return false;
 				}
 				else
 				{
-					foreach (string str7 in OptionParamTable["-name"])
+					foreach (string volumeName in OptionParamTable["-name"])
 					{
-						if (string.IsNullOrEmpty(str7))
+						if (string.IsNullOrEmpty(volumeName))
 						{
-							CultureInfo cultureInfo10 = culture;
-							string optionError1 = Resource.OptionError;
-							object[] objArray8 = new object[] { "-name" };
-							ParameterCheckErrorString = string.Format(cultureInfo10, optionError1, objArray8);
+							ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-name" });
 							return false;
 						}
-						else if (!diskVolumeNameList.Contains(str7))
+						else if (!diskVolumeNameList.Contains(volumeName))
 						{
-							diskVolumeNameList.Add(str7);
+							diskVolumeNameList.Add(volumeName);
 						}
 						else
 						{
-							CultureInfo cultureInfo11 = culture;
-							string duplicateSpecify1 = Resource.DuplicateSpecify;
-							object[] item = new object[] { "-name", str7 };
-							ParameterCheckErrorString = string.Format(cultureInfo11, duplicateSpecify1, item);
+							ParameterCheckErrorString = string.Format(culture, Resource.DuplicateSpecify, new object[] { "-name", volumeName });
 							return false;
 						}
 					}
@@ -664,26 +537,17 @@ namespace ZenvoNor.Tools.Storage
 			{
 				if (OptionParamTable["-ostype"].Length == 0)
 				{
-					CultureInfo cultureInfo12 = culture;
-					string str8 = Resource.OptionError;
-					object[] objArray9 = new object[] { "-ostype" };
-					ParameterCheckErrorString = string.Format(cultureInfo12, str8, objArray9);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-ostype" });
 					return false;
 				}
 				else if (OptionParamTable["-ostype"].Length > 1)
 				{
-					CultureInfo cultureInfo13 = culture;
-					string invalidValueError = Resource.InvalidValueError;
-					object[] objArray10 = new object[] { "-ostype", OptionParamTable["-ostype"][1] };
-					ParameterCheckErrorString = string.Format(cultureInfo13, invalidValueError, objArray10);
+					ParameterCheckErrorString = string.Format(culture, Resource.InvalidValueError, new object[] { "-ostype", OptionParamTable["-ostype"][1] });
 					return false;
 				}
 				else if (string.IsNullOrEmpty(OptionParamTable["-ostype"][0]))
 				{
-					CultureInfo cultureInfo14 = culture;
-					string optionError2 = Resource.OptionError;
-					object[] str9 = new object[] { "-ostype" };
-					ParameterCheckErrorString = string.Format(cultureInfo14, optionError2, str9);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-ostype" });
 					return false;
 				}
 				else if (OptionParamTable["-ostype"][0].ToLower() == "wn")
@@ -696,10 +560,7 @@ namespace ZenvoNor.Tools.Storage
 				}
 				else
 				{
-					CultureInfo cultureInfo15 = culture;
-					string illegalValueError1 = Resource.IllegalValueError;
-					object[] objArray11 = new object[] { "-ostype", OptionParamTable["-ostype"][0] };
-					ParameterCheckErrorString = string.Format(cultureInfo15, illegalValueError1, objArray11);
+					ParameterCheckErrorString = string.Format(culture, Resource.IllegalValueError, new object[] { "-ostype", OptionParamTable["-ostype"][0] });
 					return false;
 				}
 			}
@@ -707,51 +568,36 @@ namespace ZenvoNor.Tools.Storage
 			{
 				if (OptionParamTable["-lun"].Length == 0)
 				{
-					CultureInfo cultureInfo16 = culture;
-					string str10 = Resource.OptionError;
-					object[] objArray12 = new object[] { "-lun" };
-					ParameterCheckErrorString = string.Format(cultureInfo16, str10, objArray12);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-lun" });
 					return false;
 				}
 				else if (OptionParamTable["-lun"].Length > 1)
 				{
-					CultureInfo cultureInfo17 = culture;
-					string invalidValueError1 = Resource.InvalidValueError;
-					object[] objArray13 = new object[] { "-lun", OptionParamTable["-lun"][1] };
-					ParameterCheckErrorString = string.Format(cultureInfo17, invalidValueError1, objArray13);
+					ParameterCheckErrorString = string.Format(culture, Resource.InvalidValueError, new object[] { "-lun", OptionParamTable["-lun"][1] });
 					return false;
 				}
 				else if (string.IsNullOrEmpty(OptionParamTable["-lun"][0]))
 				{
-					CultureInfo cultureInfo18 = culture;
-					string optionError3 = Resource.OptionError;
-					object[] str11 = new object[] { "-lun" };
-					ParameterCheckErrorString = string.Format(cultureInfo18, optionError3, str11);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-lun" });
 					return false;
 				}
 				else
 				{
-					num = 0;
-					flag = int.TryParse(OptionParamTable["-lun"][0], out num);
-					if (!flag)
+					lunNumber = 0;
+					isNumber = int.TryParse(OptionParamTable["-lun"][0], out lunNumber);
+					if (!isNumber)
 					{
-						CultureInfo cultureInfo19 = culture;
-						string illegalValueError2 = Resource.IllegalValueError;
-						object[] objArray14 = new object[] { "-lun", OptionParamTable["-lun"][0] };
-						ParameterCheckErrorString = string.Format(cultureInfo19, illegalValueError2, objArray14);
+						ParameterCheckErrorString = string.Format(culture, Resource.IllegalValueError, new object[] { "-lun", OptionParamTable["-lun"][0] });
 						return false;
 					}
-					else if ((num < 0 ? true : num > 2147483647 - (diskVolumeNameList.Count + diskVolumeNumList.Count)))
+					else if ((lunNumber < 0 ? true : lunNumber > int.MaxValue - (diskVolumeNameList.Count + diskVolumeNumList.Count)))
 					{
-						CultureInfo cultureInfo20 = culture;
-						string invalidValueError2 = Resource.InvalidValueError;
-						object[] objArray15 = new object[] { "-lun", OptionParamTable["-lun"][0] };
-						ParameterCheckErrorString = string.Format(cultureInfo20, invalidValueError2, objArray15);
+						ParameterCheckErrorString = string.Format(culture, Resource.InvalidValueError, new object[] { "-lun", OptionParamTable["-lun"][0] });
 						return false;
 					}
 					else
 					{
-						lun = num;
+						lun = lunNumber;
 					}
 				}
 			}
@@ -759,55 +605,40 @@ namespace ZenvoNor.Tools.Storage
 			{
 				if (OptionParamTable["-hbanumber"].Length == 0)
 				{
-					CultureInfo cultureInfo21 = culture;
-					string optionError4 = Resource.OptionError;
-					object[] str12 = new object[] { "-hbanumber" };
-					ParameterCheckErrorString = string.Format(cultureInfo21, optionError4, str12);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-hbanumber" });
 					return false;
 				}
 				else
 				{
-					foreach (string str13 in OptionParamTable["-hbanumber"])
+					foreach (string hbaNumberText in OptionParamTable["-hbanumber"])
 					{
-						if (string.IsNullOrEmpty(str13))
+						if (string.IsNullOrEmpty(hbaNumberText))
 						{
-							CultureInfo cultureInfo22 = culture;
-							string optionError5 = Resource.OptionError;
-							object[] objArray16 = new object[] { "-hbanumber" };
-							ParameterCheckErrorString = string.Format(cultureInfo22, optionError5, objArray16);
+							ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-hbanumber" });
 							return false;
 						}
 						else
 						{
-							num2 = 0;
-							flag = int.TryParse(str13, out num2);
-							if (!flag)
+							hbaNumber = 0;
+							isNumber = int.TryParse(hbaNumberText, out hbaNumber);
+							if (!isNumber)
 							{
-								CultureInfo cultureInfo23 = culture;
-								string illegalValueError3 = Resource.IllegalValueError;
-								object[] objArray17 = new object[] { "-hbanumber", str13 };
-								ParameterCheckErrorString = string.Format(cultureInfo23, illegalValueError3, objArray17);
+								ParameterCheckErrorString = string.Format(culture, Resource.IllegalValueError, new object[] { "-hbanumber", hbaNumberText });
 								return false;
 							}
-							else if (num2 < 0 || num2 > 9999)
+							else if (hbaNumber < 0 || hbaNumber > 9999)
 							{
-								CultureInfo cultureInfo24 = culture;
-								string invalidValueError3 = Resource.InvalidValueError;
-								object[] objArray18 = new object[] { "-hbanumber", str13 };
-								ParameterCheckErrorString = string.Format(cultureInfo24, invalidValueError3, objArray18);
+								ParameterCheckErrorString = string.Format(culture, Resource.InvalidValueError, new object[] { "-hbanumber", hbaNumberText });
 								return false;
 							}
-							else if (hbaNumList.Contains(str13))
+							else if (hbaNumList.Contains(hbaNumberText))
 							{
-								CultureInfo cultureInfo25 = culture;
-								string duplicateSpecify2 = Resource.DuplicateSpecify;
-								object[] objArray19 = new object[] { "-hbanumber", str13 };
-								ParameterCheckErrorString = string.Format(cultureInfo25, duplicateSpecify2, objArray19);
+								ParameterCheckErrorString = string.Format(culture, Resource.DuplicateSpecify, new object[] { "-hbanumber", hbaNumberText });
 								return false;
 							}
 							else
 							{
-								hbaNumList.Add(str13);
+								hbaNumList.Add(hbaNumberText);
 							}
 						}
 					}
@@ -817,26 +648,17 @@ namespace ZenvoNor.Tools.Storage
 			{
 				if (OptionParamTable["-serialno"].Length == 0)
 				{
-					CultureInfo cultureInfo26 = culture;
-					string optionError6 = Resource.OptionError;
-					object[] str14 = new object[] { "-serialno" };
-					ParameterCheckErrorString = string.Format(cultureInfo26, optionError6, str14);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-serialno" });
 					return false;
 				}
 				else if (OptionParamTable["-serialno"].Length > 1)
 				{
-					CultureInfo cultureInfo27 = culture;
-					string invalidValueError4 = Resource.InvalidValueError;
-					object[] objArray20 = new object[] { "-serialno", OptionParamTable["-serialno"][1] };
-					ParameterCheckErrorString = string.Format(cultureInfo27, invalidValueError4, objArray20);
+					ParameterCheckErrorString = string.Format(culture, Resource.InvalidValueError, new object[] { "-serialno", OptionParamTable["-serialno"][1] });
 					return false;
 				}
 				else if (string.IsNullOrEmpty(OptionParamTable["-serialno"][0]))
 				{
-					CultureInfo cultureInfo28 = culture;
-					string optionError7 = Resource.OptionError;
-					object[] str15 = new object[] { "-serialno" };
-					ParameterCheckErrorString = string.Format(cultureInfo28, optionError7, str15);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-serialno" });
 					return false;
 				}
 				else
@@ -848,26 +670,17 @@ namespace ZenvoNor.Tools.Storage
 			{
 				if (OptionParamTable["-hostip"].Length == 0)
 				{
-					CultureInfo cultureInfo29 = culture;
-					string optionError8 = Resource.OptionError;
-					object[] str16 = new object[] { "-hostip" };
-					ParameterCheckErrorString = string.Format(cultureInfo29, optionError8, str16);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-hostip" });
 					return false;
 				}
 				else if (OptionParamTable["-hostip"].Length > 1)
 				{
-					CultureInfo cultureInfo30 = culture;
-					string invalidValueError5 = Resource.InvalidValueError;
-					object[] objArray21 = new object[] { "-hostip", OptionParamTable["-hostip"][1] };
-					ParameterCheckErrorString = string.Format(cultureInfo30, invalidValueError5, objArray21);
+					ParameterCheckErrorString = string.Format(culture, Resource.InvalidValueError, new object[] { "-hostip", OptionParamTable["-hostip"][1] });
 					return false;
 				}
 				else if (string.IsNullOrEmpty(OptionParamTable["-hostip"][0]))
 				{
-					CultureInfo cultureInfo31 = culture;
-					string optionError9 = Resource.OptionError;
-					object[] str17 = new object[] { "-hostip" };
-					ParameterCheckErrorString = string.Format(cultureInfo31, optionError9, str17);
+					ParameterCheckErrorString = string.Format(culture, Resource.OptionError, new object[] { "-hostip" });
 					return false;
 				}
 				else
@@ -877,10 +690,7 @@ namespace ZenvoNor.Tools.Storage
 					// parsed form.
 					if (!IPAddress.TryParse(OptionParamTable["-hostip"][0], out pAddress))
 					{
-						CultureInfo cultureInfo32 = culture;
-						string illegalValueError4 = Resource.IllegalValueError;
-						object[] objArray22 = new object[] { "-hostip", OptionParamTable["-hostip"][0] };
-						ParameterCheckErrorString = string.Format(cultureInfo32, illegalValueError4, objArray22);
+						ParameterCheckErrorString = string.Format(culture, Resource.IllegalValueError, new object[] { "-hostip", OptionParamTable["-hostip"][0] });
 						return false;
 					}
 					else
@@ -894,10 +704,7 @@ namespace ZenvoNor.Tools.Storage
 				// -force is a flag and takes no value.
 				if (OptionParamTable["-force"].Length > 0)
 				{
-					CultureInfo cultureInfo33 = culture;
-					string invalidValueError6 = Resource.InvalidValueError;
-					object[] objArray23 = new object[] { "-force", OptionParamTable["-force"][0] };
-					ParameterCheckErrorString = string.Format(cultureInfo33, invalidValueError6, objArray23);
+					ParameterCheckErrorString = string.Format(culture, Resource.InvalidValueError, new object[] { "-force", OptionParamTable["-force"][0] });
 					return false;
 				}
 			}
