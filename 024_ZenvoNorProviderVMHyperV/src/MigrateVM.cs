@@ -212,9 +212,9 @@ namespace ZenvoNor.Provider.VM.HyperV
 		private bool IsMigrated()
 		{
 			MigrationFailureReason migrationFailureReason = MigrationFailureReason.S_OK;
-			uint num = 0;
-			MigrationState migrationState = this.cluster.GetMigrationState(this.hvvm, out migrationFailureReason, out num);
-			HyperVOperation.Debug.Log(string.Concat(new object[] { "state:", migrationState.ToString(), " progress:", num }), new object[0]);
+			uint progress = 0;
+			MigrationState migrationState = this.cluster.GetMigrationState(this.hvvm, out migrationFailureReason, out progress);
+			HyperVOperation.Debug.Log(string.Concat(new object[] { "state:", migrationState.ToString(), " progress:", progress }), new object[0]);
 			// Success alone is not enough: the machine must also be owned by the target node's
 			// scope.
 			if (migrationState == MigrationState.Success && this.TargetScope.Uuid.Equals(this.cluster.GetNodesScope(this.hvvm).Uuid))
@@ -304,31 +304,31 @@ namespace ZenvoNor.Provider.VM.HyperV
 			{
 				throw new NotSupportedException(string.Format(Resources.MSG_MOVE_VM_NOT_SUPPORTED, this.hvvm.ProcessorVirtualQuantity, this.TargetScope.ProcessorData.QuantityMax));
 			}
-			ulong num = 0;
-			ulong num1 = 0;
+			ulong limit = 0;
+			ulong reservation = 0;
 			// New limit and reservation are computed from the target's processor data before the
 			// move and applied by UpdateCMDB.
-			this.TargetScope.GetNewProcessorSettingInfo(this.hvvm, out num, out num1);
+			this.TargetScope.GetNewProcessorSettingInfo(this.hvvm, out limit, out reservation);
 			if (this.withSuspend && this.hvvm.GetPowerStatus() == ZenvoNor.PowerStatus.Power_On)
 			{
-				uint num2 = this.hvvm.Suspend(out this.job);
-				base.WaitForJobCompleted(num2);
+				uint result = this.hvvm.Suspend(out this.job);
+				base.WaitForJobCompleted(result);
 				HyperVOperation.Debug.Log("Virtual machine has been suspended.", new object[0]);
 				// The short pauses around the migration give the hosts time to settle the machine
 				// state before the next WMI call.
 				Thread.Sleep(1000);
 				this.VirtualSystemMigrate();
-				this.UpdateCMDB(num, num1);
+				this.UpdateCMDB(limit, reservation);
 				Thread.Sleep(1000);
 				// The machine object is looked up again on the target after migration before it is
 				// powered on there.
 				this.hvvm = base.SearchVM(RequiredVMInfo.Migration);
-				num2 = this.hvvm.PowerOn(out this.job);
-				base.WaitForJobCompleted(num2);
+				result = this.hvvm.PowerOn(out this.job);
+				base.WaitForJobCompleted(result);
 				return;
 			}
 			this.VirtualSystemMigrate();
-			this.UpdateCMDB(num, num1);
+			this.UpdateCMDB(limit, reservation);
 		}
 
 		protected override void WorkerImpl()
@@ -404,9 +404,9 @@ namespace ZenvoNor.Provider.VM.HyperV
 						{
 							managementObject["Limit"] = NewLimit;
 							managementObject["Reservation"] = NewReservation;
-							uint num = 0;
-							num = this.hvvm.ModifyResources(new string[] { managementObject.GetText(TextFormat.CimDtd20) }, this.TargetScope, out this.job);
-							base.WaitForJobCompleted(num);
+							uint result = 0;
+							result = this.hvvm.ModifyResources(new string[] { managementObject.GetText(TextFormat.CimDtd20) }, this.TargetScope, out this.job);
+							base.WaitForJobCompleted(result);
 						}
 						this.hvvm.Update(RequiredVMInfo.CPU);
 					}
@@ -436,8 +436,8 @@ namespace ZenvoNor.Provider.VM.HyperV
 				try
 				{
 					HyperVOperation.Debug.Log(string.Format("Migrating virtual machine {0} from {1} to {2}", this.VM.Name, base.Scope.Hostname, this.TargetScope.Hostname), new object[0]);
-					uint num = base.Scope.VirtualSystemMigrate(this.TargetScope, this.hvvm.Name, out this.job);
-					base.WaitForJobCompleted(num);
+					uint result = base.Scope.VirtualSystemMigrate(this.TargetScope, this.hvvm.Name, out this.job);
+					base.WaitForJobCompleted(result);
 					HyperVOperation.Debug.Log("Migration completed.", new object[0]);
 				}
 				finally

@@ -132,8 +132,8 @@ namespace ZenvoNor.Provider.VM.HyperV {
             }
             // Local datastore names look like "[name] D:\path\"; the drive path in group 2 becomes
             // the base of the new location.
-            string str1 = @"^\[(.*)] (\w:.*\\)$";
-            Match m = Regex.Match(datastore.Name, str1);
+            string localPathPattern = @"^\[(.*)] (\w:.*\\)$";
+            Match m = Regex.Match(datastore.Name, localPathPattern);
 
             if (m.Success) {
                 //Local Datastore
@@ -141,8 +141,8 @@ namespace ZenvoNor.Provider.VM.HyperV {
             } else {
                 // Share names look like "\\server\share\"; the whole match, group 0, keeps the
                 // trailing backslash, so DefaultDirectory is appended directly.
-                string str2 = @"^\\\\([^\\]+)\\([^\\]+)\\$";
-                m = Regex.Match(datastore.Name, str2);
+                string sharedPathPattern = @"^\\\\([^\\]+)\\([^\\]+)\\$";
+                m = Regex.Match(datastore.Name, sharedPathPattern);
                 if (m.Success) {
                     //Not Local Datastore
                     newlocation = String.Format(@"{0}{1}{2}\", m.Groups[0].Value, datastore.DefaultDirectory, hvvm.ElementName); //Shared

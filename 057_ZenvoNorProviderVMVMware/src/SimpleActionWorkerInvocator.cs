@@ -75,10 +75,10 @@ namespace ZenvoNor.Provider.VM.VMware
                 // workers, requestPerWorker 5, stepUpWorker 2, max 6: 11 requests exceed 10, so
                 // the target is 4 and 2 more start. At 4 workers the target of 8 is capped to 6.
                 // With zero workers the target is zero.
-                int num1 = (workerNumber * stepUpWorker);
-                int num2 = (num1 > maxWorkerNum) ? maxWorkerNum : num1;
-                int num3 = num2 - workerNumber;
-                InvokeWorker(manager, num3);
+                int stepUpTarget = (workerNumber * stepUpWorker);
+                int targetWorkerNumber = (stepUpTarget > maxWorkerNum) ? maxWorkerNum : stepUpTarget;
+                int addedWorkerNumber = targetWorkerNumber - workerNumber;
+                InvokeWorker(manager, addedWorkerNumber);
             }
         }
         #endregion

@@ -1371,8 +1371,7 @@ public partial class Operating_Action_GroupTabAction_GeneralInfoAction : TALTANO
 
             TALTANORTableRow row2 = new TALTANORTableRow(1);
             TALTANORTableCell cell2 = TALTANORTableCell.CreateTextCell((string)page.GetGlobalResourceObject("Messages", "Text_Priority"));
-            int num2 = infoPane.Priority;
-            TALTANORTableCell cell21 = TALTANORTableCell.CreateTextCell(num2.ToString());
+            TALTANORTableCell cell21 = TALTANORTableCell.CreateTextCell(infoPane.Priority.ToString());
             row2.cells = new TALTANORTableCell[2] { cell2, cell21 };
 
             TALTANORTableRow rowModelType = new TALTANORTableRow(1);

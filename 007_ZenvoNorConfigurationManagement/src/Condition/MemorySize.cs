@@ -35,21 +35,21 @@ namespace ZenvoNor.ConfigurationManagement.Condition
 				value = MAX_VALUE_PARAM;
 			}
 			// Lower bound of the range for one input unit; for example 4 gives 4000.
-			int num = value * 1000;
+			int lowerBound = value * 1000;
 			// Upper bound: 4 gives 5000. At the maximum, (value + 1) * 1000 would overflow, so
 			// int.MaxValue is used instead.
-			int num2 = (value < 2147483) ? ((value + 1) * 1000) : 2147483647;
+			int upperBound = (value < 2147483) ? ((value + 1) * 1000) : int.MaxValue;
 			if (formula == ConditionFormulaType.Fover)
 			{
 				// Fover uses the lower bound, so every stored value of 4000 or more matches when
 				// the input is 4.
-				SetParam(ConditionFormulaType.Fover, num, null);
+				SetParam(ConditionFormulaType.Fover, lowerBound, null);
 			}
 			else if (formula == ConditionFormulaType.Lunder)
 			{
 				// Lunder uses the upper bound of the range, so for input 4 the limit is 4999 and
 				// values inside the range 4000 to 4999 are included.
-				SetParam(ConditionFormulaType.Lunder, (value < 2147483) ? (num2 - 1) : num2, null);
+				SetParam(ConditionFormulaType.Lunder, (value < 2147483) ? (upperBound - 1) : upperBound, null);
 			}
 			else if (formula == ConditionFormulaType.Isnull || formula == ConditionFormulaType.Isnotnull)
 			{
@@ -59,20 +59,20 @@ namespace ZenvoNor.ConfigurationManagement.Condition
 			else if (!Core.TargetData.IsNegativeFormula(formula))
 			{
 				// Positive operators give an AND range; for input 4 that is 4000 through 4999.
-				SetParam(ConditionFormulaType.Fover, num, null);
+				SetParam(ConditionFormulaType.Fover, lowerBound, null);
 				// At the maximum there is no upper term, so the range is left open above.
 				if (value < 2147483)
 				{
-					SetParam(ConditionFormulaType.Lunder, num2 - 1, ConditionJoinType.AND);
+					SetParam(ConditionFormulaType.Lunder, upperBound - 1, ConditionJoinType.AND);
 				}
 			}
 			else
 			{
 				// Negative operators give the outside of the range: below 4000, OR 5000 and above.
-				SetParam(ConditionFormulaType.Lunder, num - 1, null);
+				SetParam(ConditionFormulaType.Lunder, lowerBound - 1, null);
 				if (value < 2147483)
 				{
-					SetParam(ConditionFormulaType.Fover, num2, ConditionJoinType.OR);
+					SetParam(ConditionFormulaType.Fover, upperBound, ConditionJoinType.OR);
 				}
 			}
 			// Negative and Isnull searches also add a term that matches rows whose part type is

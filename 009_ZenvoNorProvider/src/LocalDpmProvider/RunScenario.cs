@@ -245,9 +245,9 @@ namespace ZenvoNor.Provider.LocalDpmProvider
                 string standardError;
                 lock(this.StandardOutBuffer) { standardOut = this.StandardOutBuffer.ToString(); }
                 lock(this.StandardErrorBuffer) { standardError = this.StandardErrorBuffer.ToString(); }
-                string str3 = Utility.CreateOperationalLog(ScriptProcess.ExitCode.ToString(), standardOut, standardError);
+                string operationalLog = Utility.CreateOperationalLog(ScriptProcess.ExitCode.ToString(), standardOut, standardError);
                 base.NotifyMessage(EventHistoryLevel.Information, "script=[{0}]", new object[] { this.TgtScenario.Name });
-                base.NotifyMessage(EventHistoryLevel.Information, "{0}", new object[] { str3 });
+                base.NotifyMessage(EventHistoryLevel.Information, "{0}", new object[] { operationalLog });
             }
             catch(Exception ex)
             {

@@ -11,37 +11,37 @@ namespace WebConsole.Serialize.TagCloud
         /// </summary>
         public override string GetDisplay()
         {
-            string str = "";
-            string str2 = "";
+            string sizeText = "";
+            string diskLabel = "";
             // Keyword must parse as an integer, or this throws.
             int curentNumber = int.Parse(this.Keyword);
             switch (((ConditionTargetType)TALTANORUtility.ConvertStringToEnum(typeof(ConditionTargetType), this.Kind)))
             {
                 case ConditionTargetType.VmSystemDiskUsed:
-                    str = this.getViewNumber(curentNumber, 10);
-                    str2 = Resources.Messages.Text_Tag_SystemDisk;
+                    sizeText = this.getViewNumber(curentNumber, 10);
+                    diskLabel = Resources.Messages.Text_Tag_SystemDisk;
                     break;
 
                 case ConditionTargetType.VmExtendedDiskUsed:
-                    str = this.getViewNumber(curentNumber, 10);
-                    str2 = Resources.Messages.Text_Tag_ExtendsDisk;
+                    sizeText = this.getViewNumber(curentNumber, 10);
+                    diskLabel = Resources.Messages.Text_Tag_ExtendsDisk;
                     break;
 
                 case ConditionTargetType.VmDifferencingDiskUsed:
-                    str = this.getViewNumber(curentNumber, 1);
-                    str2 = Resources.Messages.Text_Tag_DiffrenceDisk;
+                    sizeText = this.getViewNumber(curentNumber, 1);
+                    diskLabel = Resources.Messages.Text_Tag_DiffrenceDisk;
                     break;
 
                 case ConditionTargetType.VmDataStoreUsed:
-                    str = this.getViewNumber(curentNumber, 100);
-                    str2 = Resources.Messages.Text_Tag_DataStore;
+                    sizeText = this.getViewNumber(curentNumber, 100);
+                    diskLabel = Resources.Messages.Text_Tag_DataStore;
                     break;
 
                 default:
                     break;
             }
             
-            return str2 + str;
+            return diskLabel + sizeText;
         }
 
         private string getViewNumber(int curentNumber, int baseNumber)
@@ -53,8 +53,7 @@ namespace WebConsole.Serialize.TagCloud
                 object[] args = new object[] { curentNumber, curentNumber + baseNumber };
                 return string.Format(Resources.Messages.Text_Tag_DiskUsageSize_Range, args);
             }
-            object[] objArray2 = new object[] { baseNumber };
-            return string.Format(Resources.Messages.Text_Tag_DiskUsageSize_LessThan, objArray2);
+            return string.Format(Resources.Messages.Text_Tag_DiskUsageSize_LessThan, new object[] { baseNumber });
         }
     }
 }
