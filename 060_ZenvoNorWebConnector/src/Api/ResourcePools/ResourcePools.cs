@@ -196,7 +196,7 @@ namespace ZenvoNor.WebConnector.Api.ResourcePools
 
 		internal override ResourcePoolCompound GetResourcePoolCompound(IResourcePoolLogic resourcePoolLogic)
 		{
-			// The true flag differs from the update operations in ResourcePools2, which pass false
+			// The true flag differs from the update operations in ResourcePoolsByGroupAndUpdate, which pass false
 			// for the same call after writing.
 			return resourcePoolLogic.GetResourcePoolCompound4(ResourcePool, true);
 		}
