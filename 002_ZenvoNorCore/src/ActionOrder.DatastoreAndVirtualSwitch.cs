@@ -25,7 +25,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "ホストプロファイルをチェックする", new string[] { "customProfile", "osInfo" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static Job CheckCustomProfile( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.CustomProfile customProfile, global::ZenvoNor.OsNameInformation osInfo )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "CheckCustomProfile";
 			// Every builder in this class passes the same action type value. Changing it in one
@@ -38,11 +37,10 @@ namespace ZenvoNor.Core
 			};
 			// The fifth constructor argument is null in every builder here. Only the parameter
 			// array carries the action's inputs.
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
 			// isSync is passed straight to Invoke, and the Job it returns goes back unchanged, so
 			// whether the call waits is decided only by the caller.
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** マシンプロファイルをチェックする ********
@@ -59,8 +57,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "マシンプロファイルをチェックする", new string[] { "machineProfile", "specifiedExistDisk" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder CheckMachineProfileOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.MachineProfile machineProfile, System.Boolean specifiedExistDisk )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			string operation = "CheckMachineProfile";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -70,7 +66,7 @@ namespace ZenvoNor.Core
 			};
 			// No Invoke happens here. The returned order only holds the operation name and its
 			// parameters until something else runs it.
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -100,7 +96,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "マシンプロファイルをチェックする", new string[] { "machineProfile", "specifiedExistDisk" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static Job CheckMachineProfile( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.MachineProfile machineProfile, System.Boolean specifiedExistDisk )
 		{
-			System.Guid guid_ = guid;
 			// Jobs that run at once are always built with index 0. The Order variant takes its
 			// index from the caller instead, so several orders can sit in one sequence.
 			Int32 index = 0;
@@ -111,9 +106,8 @@ namespace ZenvoNor.Core
 					new ActionParameter( 0, "machineProfile", ActionParameterType.Object, machineProfile ),
 					new ActionParameter( 1, "specifiedExistDisk", ActionParameterType.Bool, specifiedExistDisk )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** ファイル転送のための情報を削除する ********
@@ -128,15 +122,13 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "ファイル転送のための情報を削除する", new string[] { "ticket" }, new string[] { }, new string[] { "None" }, new string[] { }, "None")]
 		public static ActionOrder CleanupTransferFileOrder( System.Guid guid, System.Int32 index, System.String ticket )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			string operation = "CleanupTransferFile";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
 			{
 					new ActionParameter( 0, "ticket", ActionParameterType.String, ticket )
 			};
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -153,7 +145,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "ファイル転送のための情報を削除する", new string[] { "ticket" }, new string[] { }, new string[] { "None" }, new string[] { }, "None")]
 		public static Job CleanupTransferFile( System.Guid guid, EventBase[] eventBase, bool isSync, System.String ticket )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			// The operation name must equal the one in CleanupTransferFileOrder, since both
 			// builders queue the same action and only the string identifies it.
@@ -163,9 +154,8 @@ namespace ZenvoNor.Core
 			{
 					new ActionParameter( 0, "ticket", ActionParameterType.String, ticket )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** DiskVolume接続 ********
@@ -182,8 +172,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "DiskVolume接続", new string[] { "Machine", "MachineProfile" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder ConnectDiskVolumeToMachineOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine Machine, global::ZenvoNor.Model.MachineProfile MachineProfile )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			string operation = "ConnectDiskVolumeToMachine";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -191,7 +179,7 @@ namespace ZenvoNor.Core
 					new ActionParameter( 0, "Machine", ActionParameterType.Object, Machine ),
 					new ActionParameter( 1, "MachineProfile", ActionParameterType.Object, MachineProfile )
 			};
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -209,7 +197,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "DiskVolume接続", new string[] { "Machine", "MachineProfile" }, new string[] { }, new string[] { "None", "None" }, new string[] { }, "None")]
 		public static Job ConnectDiskVolumeToMachine( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine Machine, global::ZenvoNor.Model.MachineProfile MachineProfile )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "ConnectDiskVolumeToMachine";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
@@ -218,9 +205,8 @@ namespace ZenvoNor.Core
 					new ActionParameter( 0, "Machine", ActionParameterType.Object, Machine ),
 					new ActionParameter( 1, "MachineProfile", ActionParameterType.Object, MachineProfile )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** 仮想マシンのコピー ********
@@ -241,8 +227,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "仮想マシンのコピー", new string[] { "vm", "sourceVM", "vmServerManager", "datasotre" }, new string[] { }, new string[] { "None", "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder CopyVirtualMachineOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine vm, global::ZenvoNor.Model.Machine sourceVM, global::ZenvoNor.Model.Manager vmServerManager, global::ZenvoNor.Model.DiskPartition datasotre )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			string operation = "CopyVirtualMachine";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			// The positions 0 to 3 must follow the order of the names in the DescriptionAttribute
@@ -257,7 +241,7 @@ namespace ZenvoNor.Core
 			};
 			// Four parameters are stored, and CopyVirtualMachineResult reads all four back, so
 			// dropping one here makes that read throw.
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -278,7 +262,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "仮想マシンのコピー", new string[] { "vm", "sourceVM", "vmServerManager", "datasotre" }, new string[] { }, new string[] { "None", "None", "None", "None" }, new string[] { }, "None")]
 		public static Job CopyVirtualMachine( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine vm, global::ZenvoNor.Model.Machine sourceVM, global::ZenvoNor.Model.Manager vmServerManager, global::ZenvoNor.Model.DiskPartition datasotre )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			// This must stay equal to the operation string in CopyVirtualMachineOrder.
 			string operation = "CopyVirtualMachine";
@@ -290,9 +273,8 @@ namespace ZenvoNor.Core
 					new ActionParameter( 2, "vmServerManager", ActionParameterType.Object, vmServerManager ),
 					new ActionParameter( 3, "datasotre", ActionParameterType.Object, datasotre )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** データストアの作成 ********
@@ -311,8 +293,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストアの作成", new string[] { "vmServerMachine", "datastoreinfo", "properties" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder CreateDatastoreOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine vmServerMachine, global::ZenvoNor.Model.StorageProfile datastoreinfo, global::ZenvoNor.Model.CustomProperty[] properties )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			string operation = "CreateDatastore";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -321,7 +301,7 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "datastoreinfo", ActionParameterType.Object, datastoreinfo ),
 					new ActionParameter( 2, "properties", ActionParameterType.Object, properties )
 			};
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -340,7 +320,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストアの作成", new string[] { "vmServerMachine", "datastoreinfo", "properties" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job CreateDatastore( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine vmServerMachine, global::ZenvoNor.Model.StorageProfile datastoreinfo, global::ZenvoNor.Model.CustomProperty[] properties )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "CreateDatastore";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
@@ -350,9 +329,8 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "datastoreinfo", ActionParameterType.Object, datastoreinfo ),
 					new ActionParameter( 2, "properties", ActionParameterType.Object, properties )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** VLAN作成 ********
@@ -371,8 +349,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "VLAN作成", new string[] { "NetworkDevice", "DeviceVlan", "PrivateVlan" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder CreateVirtualSwitchVLANOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.NetworkDevice NetworkDevice, global::ZenvoNor.Model.DeviceVlan DeviceVlan, global::ZenvoNor.Model.PrivateVlan PrivateVlan )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			string operation = "CreateVirtualSwitchVLAN";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -381,7 +357,7 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "DeviceVlan", ActionParameterType.Object, DeviceVlan ),
 					new ActionParameter( 2, "PrivateVlan", ActionParameterType.Object, PrivateVlan )
 			};
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -400,7 +376,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "VLAN作成", new string[] { "NetworkDevice", "DeviceVlan", "PrivateVlan" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job CreateVirtualSwitchVLAN( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.NetworkDevice NetworkDevice, global::ZenvoNor.Model.DeviceVlan DeviceVlan, global::ZenvoNor.Model.PrivateVlan PrivateVlan )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "CreateVirtualSwitchVLAN";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
@@ -410,9 +385,8 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "DeviceVlan", ActionParameterType.Object, DeviceVlan ),
 					new ActionParameter( 2, "PrivateVlan", ActionParameterType.Object, PrivateVlan )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** データストアの削除 ********
@@ -431,8 +405,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストアの削除", new string[] { "vmServerMachine", "datastore", "enableUnmount" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteDatastoreOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine vmServerMachine, global::ZenvoNor.Model.DiskPartition datastore, System.Boolean enableUnmount )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			string operation = "DeleteDatastore";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -441,7 +413,7 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "datastore", ActionParameterType.Object, datastore ),
 					new ActionParameter( 2, "enableUnmount", ActionParameterType.Bool, enableUnmount )
 			};
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -460,7 +432,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストアの削除", new string[] { "vmServerMachine", "datastore", "enableUnmount" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job DeleteDatastore( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine vmServerMachine, global::ZenvoNor.Model.DiskPartition datastore, System.Boolean enableUnmount )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "DeleteDatastore";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
@@ -470,9 +441,8 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "datastore", ActionParameterType.Object, datastore ),
 					new ActionParameter( 2, "enableUnmount", ActionParameterType.Bool, enableUnmount )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** データストア上のファイルを削除します。 ********
@@ -493,8 +463,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストア上のファイルを削除します。", new string[] { "vmServerManager", "datastore", "folderPath", "file" }, new string[] { }, new string[] { "None", "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteDatastoreFileOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Manager vmServerManager, global::ZenvoNor.Model.DiskPartition datastore, System.String folderPath, global::ZenvoNor.Model.DatastoreFile file )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			string operation = "DeleteDatastoreFile";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -504,7 +472,7 @@ namespace ZenvoNor.Core
 					new ActionParameter( 2, "folderPath", ActionParameterType.String, folderPath ),
 					new ActionParameter( 3, "file", ActionParameterType.Object, file )
 			};
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -523,7 +491,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "データストア上のファイルを削除します。", new string[] { "vmServerManager", "datastore", "folderPath", "file" }, new string[] { }, new string[] { "None", "None", "None", "None" }, new string[] { }, "None")]
 		public static Job DeleteDatastoreFile( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Manager vmServerManager, global::ZenvoNor.Model.DiskPartition datastore, System.String folderPath, global::ZenvoNor.Model.DatastoreFile file )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "DeleteDatastoreFile";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
@@ -534,9 +501,8 @@ namespace ZenvoNor.Core
 					new ActionParameter( 2, "folderPath", ActionParameterType.String, folderPath ),
 					new ActionParameter( 3, "file", ActionParameterType.Object, file )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** DPM上からマシンの固有情報を削除する ********
@@ -555,8 +521,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "DPM上からマシンの固有情報を削除する", new string[] { "Machine", "Clear", "force" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteInformationOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.Machine Machine, System.Boolean Clear, System.Boolean force )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			string operation = "DeleteInformation";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
 			ActionParameter[] parameters = new ActionParameter[]
@@ -565,7 +529,7 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "Clear", ActionParameterType.Bool, Clear ),
 					new ActionParameter( 2, "force", ActionParameterType.Bool, force )
 			};
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -584,7 +548,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "DPM上からマシンの固有情報を削除する", new string[] { "Machine", "Clear", "force" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job DeleteInformation( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.Machine Machine, System.Boolean Clear, System.Boolean force )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "DeleteInformation";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
@@ -594,9 +557,8 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "Clear", ActionParameterType.Bool, Clear ),
 					new ActionParameter( 2, "force", ActionParameterType.Bool, force )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
 
         /******** VLAN削除 ********
@@ -615,8 +577,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "VLAN削除", new string[] { "NetworkDevice", "DeviceVlan", "PrivateVlan" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteVirtualSwitchVLANOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.NetworkDevice NetworkDevice, global::ZenvoNor.Model.DeviceVlan DeviceVlan, global::ZenvoNor.Model.PrivateVlan PrivateVlan )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			// The create and delete VLAN actions take the same three parameters. Only this
 			// operation string tells them apart.
 			string operation = "DeleteVirtualSwitchVLAN";
@@ -627,7 +587,7 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "DeviceVlan", ActionParameterType.Object, DeviceVlan ),
 					new ActionParameter( 2, "PrivateVlan", ActionParameterType.Object, PrivateVlan )
 			};
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
@@ -644,7 +604,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "VLAN削除", new string[] { "NetworkDevice", "DeviceVlan", "PrivateVlan" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static Job DeleteVirtualSwitchVLAN( System.Guid guid, EventBase[] eventBase, bool isSync, global::ZenvoNor.Model.NetworkDevice NetworkDevice, global::ZenvoNor.Model.DeviceVlan DeviceVlan, global::ZenvoNor.Model.PrivateVlan PrivateVlan )
 		{
-			System.Guid guid_ = guid;
 			Int32 index = 0;
 			string operation = "DeleteVirtualSwitchVLAN";
 			global::ZenvoNor.PolicyActionType actionType = global::ZenvoNor.PolicyActionType.ActionSequence;
@@ -654,9 +613,8 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "DeviceVlan", ActionParameterType.Object, DeviceVlan ),
 					new ActionParameter( 2, "PrivateVlan", ActionParameterType.Object, PrivateVlan )
 			};
-			ActionOrder order = new ActionOrder( guid_, index, operation, actionType, null, parameters );
-			Job _job = order.Invoke( eventBase, isSync );
-			return _job;
+			ActionOrder order = new ActionOrder( guid, index, operation, actionType, null, parameters );
+			return order.Invoke( eventBase, isSync );
 		}
         /******** ロードバランサグループからリアルサーバを解除します。 ********
         * ActionName  : DeleteVSRSBind
@@ -674,8 +632,6 @@ namespace ZenvoNor.Core
 		[DescriptionAttribute("ja-JP", "ロードバランサグループからリアルサーバを解除します。", new string[] { "LoadBalancerGroup", "ServerDefinition", "IpAddressDefinition" }, new string[] { }, new string[] { "None", "None", "None" }, new string[] { }, "None")]
 		public static ActionOrder DeleteVSRSBindOrder( System.Guid guid, System.Int32 index, global::ZenvoNor.Model.LoadBalancerGroup LoadBalancerGroup, global::ZenvoNor.Model.ServerDefinition ServerDefinition, global::ZenvoNor.Model.IpAddressDefinition IpAddressDefinition )
 		{
-			System.Guid guid_ = guid;
-			Int32 index_ = index;
 			// The operation name must match what DeleteVSRSBindResult's caller expects in its
 			// frame, since only the key names are checked when reading back.
 			string operation = "DeleteVSRSBind";
@@ -686,7 +642,7 @@ namespace ZenvoNor.Core
 					new ActionParameter( 1, "ServerDefinition", ActionParameterType.Object, ServerDefinition ),
 					new ActionParameter( 2, "IpAddressDefinition", ActionParameterType.Object, IpAddressDefinition )
 			};
-			return new ActionOrder( guid_, index_, operation, actionType, null, parameters );
+			return new ActionOrder( guid, index, operation, actionType, null, parameters );
 		}
 
 		/// <summary>
