@@ -29,10 +29,6 @@ namespace ZenvoNor.Core
                  "MoveVM")]
         public static ActionOrder MoveMachineOrder(Guid guid, int index, Machine[] targetMachines, Manager targetManager, DiskPartition targetDatastore, bool doMigrate, bool doMove, bool doFailover, bool autoOn, bool migrateWithSuspend, bool moveWithShutdown, bool moveOnlySystemDisk, bool ignorePlacementRule)
         {
-            // The copies into param_ locals match the constructor's argument order: guid, index,
-            // action name, policy type, action type, parameters.
-            Guid param_guid = guid;
-            int param_index = index;
             // This name is stored in the order and is the only thing in the order that tells the
             // actions apart. It must stay distinct from the other action names in this class.
             string action_type_name = "MoveMachine";
@@ -59,7 +55,7 @@ namespace ZenvoNor.Core
               , new ActionParameter( 9, "moveOnlySystemDisk"  , ActionParameterType.Bool,   moveOnlySystemDisk)
               , new ActionParameter(10, "ignorePlacementRule" , ActionParameterType.Bool,   ignorePlacementRule)
             };
-            return new ActionOrder(param_guid, param_index, action_type_name, type_name, action_type, action_parameter);
+            return new ActionOrder(guid, index, action_type_name, type_name, action_type, action_parameter);
         }
         /// <summary>
         /// Unpacks a MoveMachine frame into the caller's variables. Every ref argument is
@@ -130,8 +126,6 @@ namespace ZenvoNor.Core
                  "Assign")]
         public static ActionOrder MoveMasterMachineToGroupOrder(Guid guid, int index, ServerGroup modelGroup, Machine machine, ServerDefinition serverDefinition, ResourcePoolCompound resourcePoolCompound)
         {
-            Guid param_guid = guid;
-            int param_index = index;
             // This action name differs from the public method names and from the "Assign" tag in
             // the attributes. Keep it as it is when renaming methods.
             string action_type_name = "MoveMasterMachineToGroup";
@@ -148,7 +142,7 @@ namespace ZenvoNor.Core
                 ,   new ActionParameter(3, "resourcePoolCompound", ActionParameterType.Object, resourcePoolCompound)
 
             };
-            return new ActionOrder(param_guid, param_index, action_type_name, type_name, action_type, action_parameter);
+            return new ActionOrder(guid, index, action_type_name, type_name, action_type, action_parameter);
         }
         /// <summary>
         /// Same rules as the other Result methods. All four values are cast from the dictionary as
@@ -200,8 +194,6 @@ namespace ZenvoNor.Core
                  "PowerCycle")]
         public static ActionOrder PowerCycleMachineOrder(Guid guid, int index, Machine[] targetMachines, ServerGroup targetGroup)
         {
-            Guid param_guid = guid;
-            int param_index = index;
             string action_type_name = "PowerCycleMachine";
             PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
@@ -212,7 +204,7 @@ namespace ZenvoNor.Core
                 new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines), 
                 new ActionParameter(1, "targetGroup"   , ActionParameterType.Object, targetGroup)
             };
-            return new ActionOrder(param_guid, param_index, action_type_name, type_name, action_type, action_parameter);
+            return new ActionOrder(guid, index, action_type_name, type_name, action_type, action_parameter);
         }
         /// <summary>
         /// Reads back exactly the two keys written by PowerCycleMachineOrder. The same layout is
@@ -257,8 +249,6 @@ namespace ZenvoNor.Core
                  "PowerOff")]
         public static ActionOrder PowerOffMachineOrder(Guid guid, int index, Machine[] targetMachines, ServerGroup targetGroup)
         {
-            Guid param_guid = guid;
-            int param_index = index;
             string action_type_name = "PowerOffMachine";
             PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
@@ -269,7 +259,7 @@ namespace ZenvoNor.Core
                 new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines), 
                 new ActionParameter(1, "targetGroup"   , ActionParameterType.Object, targetGroup)
             };
-            return new ActionOrder(param_guid, param_index, action_type_name, type_name, action_type, action_parameter);
+            return new ActionOrder(guid, index, action_type_name, type_name, action_type, action_parameter);
         }
         public static void PowerOffMachineResult(ActionFrame order, ref Machine[] targetMachines, ref ServerGroup targetGroup)
         {
@@ -310,8 +300,6 @@ namespace ZenvoNor.Core
                  "PowerOn")]
         public static ActionOrder PowerOnMachineOrder(Guid guid, int index, Machine[] targetMachines, ServerGroup targetGroup)
         {
-            Guid param_guid = guid;
-            int param_index = index;
             string action_type_name = "PowerOnMachine";
             PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
@@ -322,7 +310,7 @@ namespace ZenvoNor.Core
                 new ActionParameter(0, "targetMachines", ActionParameterType.Object, targetMachines), 
                 new ActionParameter(1, "targetGroup"   , ActionParameterType.Object, targetGroup)
             };
-            return new ActionOrder(param_guid, param_index, action_type_name, type_name, action_type, action_parameter);
+            return new ActionOrder(guid, index, action_type_name, type_name, action_type, action_parameter);
         }
         public static void PowerOnMachineResult(ActionFrame order, ref Machine[] targetMachines, ref ServerGroup targetGroup)
         {
@@ -367,8 +355,6 @@ namespace ZenvoNor.Core
              "OptimizedPlacement")]
         public static ActionOrder PowerSaveVMserverOrder(Guid guid, int index, Machine sourceMachine)
         {
-            Guid param_guid = guid;
-            int param_index = index;
             string action_type_name = "PowerSaveVMserver";
             PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
@@ -377,7 +363,7 @@ namespace ZenvoNor.Core
             {
               new ActionParameter( 0, "sourceMachine"      , ActionParameterType.Object, sourceMachine)
             };
-            return new ActionOrder(param_guid, param_index, action_type_name, type_name, action_type, action_parameter);
+            return new ActionOrder(guid, index, action_type_name, type_name, action_type, action_parameter);
         }
         public static void PowerSaveVMserverResult(ActionFrame order, ref Machine sourceMachine)
         {
@@ -417,8 +403,6 @@ namespace ZenvoNor.Core
               "Shutdown")]
         public static ActionOrder PredictiveShutdownVMServerOrder(Guid guid, int index, Machine TargetMachine)
         {
-            Guid param_guid = guid;
-            int param_index = index;
             string action_type_name = "PredictiveShutdownVMServer";
             PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
@@ -428,7 +412,7 @@ namespace ZenvoNor.Core
             {
               new ActionParameter( 0, "TargetMachine"      , ActionParameterType.Object, TargetMachine)
             };
-            return new ActionOrder(param_guid, param_index, action_type_name, type_name, action_type, action_parameter);
+            return new ActionOrder(guid, index, action_type_name, type_name, action_type, action_parameter);
         }
         /// <summary>
         /// Overwrites TargetMachine with the stored value. A null stored value comes back as null.
@@ -474,8 +458,6 @@ namespace ZenvoNor.Core
              "Startup")]
         public static ActionOrder PredictiveStartupVMServerOrder(Guid guid, int index, ServerGroup TargetVMServerGroup)
         {
-            Guid param_guid = guid;
-            int param_index = index;
             string action_type_name = "PredictiveStartupVMServer";
             PolicyActionType type_name = PolicyActionType.ActionSequence;
             string action_type = null;
@@ -485,7 +467,7 @@ namespace ZenvoNor.Core
             {
               new ActionParameter( 0, "TargetVMServerGroup"      , ActionParameterType.Object, TargetVMServerGroup)
             };
-            return new ActionOrder(param_guid, param_index, action_type_name, type_name, action_type, action_parameter);
+            return new ActionOrder(guid, index, action_type_name, type_name, action_type, action_parameter);
         }
         /// <summary>
         /// Overwrites the ref argument with the value stored under "TargetVMServerGroup". A missing
