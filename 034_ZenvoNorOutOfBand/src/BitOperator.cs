@@ -221,7 +221,7 @@ namespace ZenvoNor.OutOfBand
 			// The OR puts back bit len itself. Shifting by 63 leaves all 64 bits set, which is why
 			// len is capped at 63; C# masks the shift count to 6 bits, so len 64 behaves like len
 			// 0.
-			return ~(ulong.MaxValue << len ) | ( (UInt64)1U << len );
+			return ~(UInt64.MaxValue << len ) | ( (UInt64)1U << len );
 		}
 		#endregion
 
