@@ -1328,9 +1328,8 @@ namespace ZenvoNor.DataAccess {
 
                         bool isNewItem = false;
                         foreach (Model.PolicyAction current in currentPolicyActionList) {
-                            // This is a direct == comparison between the stored action and the
-                            // passed-in object.
-                            if (current == actionOrder.PolicyAction) {
+                            // A stored action is the passed-in one when their identifiers match.
+                            if (current.Identifier == actionOrder.PolicyAction.Identifier) {
                                 policyActionDao.Update(actionOrder.PolicyAction);
                                 isNewItem = true;
                                 break;
@@ -1340,6 +1339,7 @@ namespace ZenvoNor.DataAccess {
                             // 新規登録
                             policyActionDao.Create(actionOrder.PolicyAction);
                         }
+                        updatePolicyActionList.Add(actionOrder.PolicyAction);
                         // Parameters are always deleted and recreated, whether the action was
                         // updated or newly created.
                         UpdatePolicyParameters(actionOrder, policyParametersDao);
