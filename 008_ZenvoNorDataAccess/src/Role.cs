@@ -135,10 +135,7 @@ namespace ZenvoNor.DataAccess
                             break;
                         //なし
                         case UserAccountType.None:
-                            // The tiers are collected as a chain. The operator key is read only
-                            // when the group has a non-empty administrator key, and the user key
-                            // only when the operator key is also non-empty. A role key found only
-                            // in a lower tier of such a group is not returned.
+                            // Each tier's key of each top group is collected, as in the cases above.
                             foreach (var group in daoServerGroup.EnumerateTop())
                             {
                                 if (group.ExtendedParameters.ContainsKey(Role.RoleAdministrators)
@@ -148,22 +145,22 @@ namespace ZenvoNor.DataAccess
                                     {
                                         role.Add(group.ExtendedParameters[Role.RoleAdministrators]);
                                     }
-                                    
-                                    if (group.ExtendedParameters.ContainsKey(Role.RoleOperators)
-                                        && !string.IsNullOrEmpty(group.ExtendedParameters[Role.RoleOperators]))
+                                }
+
+                                if (group.ExtendedParameters.ContainsKey(Role.RoleOperators)
+                                    && !string.IsNullOrEmpty(group.ExtendedParameters[Role.RoleOperators]))
+                                {
+                                    if (!role.Contains(group.ExtendedParameters[Role.RoleOperators]))
                                     {
-                                        if (!role.Contains(group.ExtendedParameters[Role.RoleOperators]))
-                                        {
-                                            role.Add(group.ExtendedParameters[Role.RoleOperators]);
-                                        }
-                                        
-                                        if (group.ExtendedParameters.ContainsKey(Role.RoleUsers)
-                                            && !string.IsNullOrEmpty(group.ExtendedParameters[Role.RoleUsers])
-                                            && !role.Contains(group.ExtendedParameters[Role.RoleUsers]))
-                                        {
-                                            role.Add(group.ExtendedParameters[Role.RoleUsers]);
-                                        }
+                                        role.Add(group.ExtendedParameters[Role.RoleOperators]);
                                     }
+                                }
+
+                                if (group.ExtendedParameters.ContainsKey(Role.RoleUsers)
+                                    && !string.IsNullOrEmpty(group.ExtendedParameters[Role.RoleUsers])
+                                    && !role.Contains(group.ExtendedParameters[Role.RoleUsers]))
+                                {
+                                    role.Add(group.ExtendedParameters[Role.RoleUsers]);
                                 }
                             }
                             break;
@@ -183,7 +180,7 @@ namespace ZenvoNor.DataAccess
         public static bool IsUnique(string newRoleKey)
         {
             return (bool)TryInvoke(() => {
-                // Uniqueness is tested against the chained listing of the None case. The
+                // Uniqueness is tested against the listing of the None case. The
                 // comparison uses string.Equals, which is ordinal and case-sensitive, so "Role"
                 // and "role" count as different keys.
                 foreach (string userRoleKey in Role.GetRoleList(UserAccountType.None))

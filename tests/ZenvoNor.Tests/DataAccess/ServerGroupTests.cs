@@ -40,5 +40,26 @@ namespace ZenvoNor.Tests.DataAccess
                 ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.DeleteGroupTree(top.Identifier);
             }
         }
+
+        // 008 Role: a role key that a top group holds only for its operators is in use (the listing of every role key
+        // read a group's operator and user keys only when it held an administrator key too).
+        [Fact]
+        public void ARoleKeyHeldOnlyForATopGroupsOperatorsIsInUse()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            string key = "rk-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            M.ServerGroup top = Group("grp-" + Guid.NewGuid().ToString("N").Substring(0, 8), Guid.Empty);
+            top.ExtendedParameters.Add(Role.RoleAdministrators, "");
+            top.ExtendedParameters.Add(Role.RoleOperators, key);
+            ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(top);
+            try
+            {
+                Assert.False(Role.IsUnique(key));
+            }
+            finally
+            {
+                ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.DeleteGroupTree(top.Identifier);
+            }
+        }
     }
 }
