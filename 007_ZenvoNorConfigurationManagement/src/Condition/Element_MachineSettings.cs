@@ -123,7 +123,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
 namespace ZenvoNor.ConfigurationManagement.Condition
 {
     /// <summary>
-    /// Filters on the machine account user; the column written below is also macact.HostName.
+    /// Filters on the machine account user, macact.UserName.
     /// </summary>
     [Condition(TargetType = ConditionTargetType.MachineAccountOobUser, ValueType = typeof(String))]
     public class OobUser : MachineAccount
@@ -145,7 +145,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
         }
 
         /// <summary>
-        /// Adds a where filter on macact.HostName, creating the list on first use.
+        /// Adds a where filter on macact.UserName, creating the list on first use.
         /// </summary>
         internal override void SetParam(ConditionFormulaType formula, object value, ConditionJoinType? join)
         {
@@ -157,7 +157,7 @@ namespace ZenvoNor.ConfigurationManagement.Condition
             {
                 Target = new WhereTargetData()
                 {
-                    TargetField = new TargetColumn("macact.HostName", this.ParamValueType, this.BitComparison, this.InitialValue),
+                    TargetField = new TargetColumn("macact.UserName", this.ParamValueType, this.BitComparison, this.InitialValue),
                     Formula = formula,
                     ParamValue = value
                 },

@@ -65,6 +65,31 @@ namespace ZenvoNor.Tests.Cmdb
             }
         }
 
+        // A machine account's out-of-band user is looked up in its user name (it was compared with the host name).
+        [Fact]
+        public void TheOutOfBandUserConditionFindsTheMachineOfThatAccountUser()
+        {
+            ZenvoNor.ConfigurationManagement.Cmdb.Default.Initialize();
+            string user = "oob" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Guid machine = Guid.NewGuid();
+            using (Transaction tx = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                SqlCommand insert = new SqlCommand("INSERT INTO TBL_Machine (Identifier, Name) VALUES (@id, @name); INSERT INTO TBL_MachineAccount (Identifier, ParentId, UserName, Hostname) VALUES (@account, @id, @name, @host)", tx.DbConnection, tx.DbTransaction);
+                insert.Parameters.AddWithValue("@id", machine);
+                insert.Parameters.AddWithValue("@name", user);
+                insert.Parameters.AddWithValue("@account", Guid.NewGuid());
+                insert.Parameters.AddWithValue("@host", "bmc-" + user);
+                insert.ExecuteNonQuery();
+                var gui = new ConditionUtility.TargetCondition(ConditionJoinType.And);
+                gui.AddString(ConditionTargetType.MachineAccountOobUser, ConditionFormulaType.Equal, user);
+
+                var ids = tx.GetDao<Dao.Machine>().GetMachineIds(ConditionUtility.GetCondition(ElementType.Machine, gui)).ToList();
+
+                Assert.Equal(new[] { machine }, ids);
+                tx.Rollback();
+            }
+        }
+
         [Fact]
         public void ConditionsBuildTheirWhereClauseWithParameters()
         {
