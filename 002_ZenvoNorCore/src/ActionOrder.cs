@@ -128,7 +128,7 @@ namespace ZenvoNor.Core
         }
 
         /// <summary>
-        /// Uses the thread's current culture. The filtering is by constraint only.
+        /// Uses the thread's current culture.
         /// </summary>
         public static IEnumerable<KeyValuePair<string, DescriptionAttribute>> Actions(DescriptionAttribute.Constraint type)
         {
@@ -137,9 +137,9 @@ namespace ZenvoNor.Core
 
         /// <summary>
         /// Scans only public static methods of ActionOrder, so a new action is discovered only when
-        /// its methods are public and static. A method with both an "en" and a "ja" attribute
-        /// yields one pair per matching attribute. For example, AcpiShutdownMachineOrder and
-        /// AcpiShutdownMachine together give four pairs when the constraint matches.
+        /// its methods are public and static. Of a method's attributes, those of the culture (its
+        /// full name, two-letter or three-letter code, as GetMethodAttribute matches them) are
+        /// listed.
         /// </summary>
         public static IEnumerable<KeyValuePair<string, DescriptionAttribute>> Actions(DescriptionAttribute.Constraint type, CultureInfo cultureInfo)
         {
@@ -151,7 +151,10 @@ namespace ZenvoNor.Core
                 {
                     DescriptionAttribute descriptionAttribute = attributes[i] as DescriptionAttribute;
                     // Attributes with no constraint array never match any constraint.
-                    if (descriptionAttribute.ActionSequenceConstraintList != null)
+                    if (descriptionAttribute.ActionSequenceConstraintList != null
+                        && (descriptionAttribute.CultureName == cultureInfo.Name
+                            || descriptionAttribute.CultureName == cultureInfo.TwoLetterISOLanguageName
+                            || descriptionAttribute.CultureName == cultureInfo.ThreeLetterISOLanguageName))
                     {
                         for (int j = 0; j < descriptionAttribute.ActionSequenceConstraintList.Count; j++)
                         {

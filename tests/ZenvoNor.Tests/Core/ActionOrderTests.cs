@@ -11,11 +11,14 @@ namespace ZenvoNor.Tests.Core
         [Fact]
         public void ActionsAreListedByTheConstraintsOfTheirDescriptions()
         {
-            string[] vmServerActions = ActionOrder.Actions(DescriptionAttribute.Constraint.VMS, new CultureInfo("en"))
-                .Select(pair => pair.Key).ToArray();
+            var listed = ActionOrder.Actions(DescriptionAttribute.Constraint.VMS, new CultureInfo("en")).ToArray();
+            string[] vmServerActions = listed.Select(pair => pair.Key).ToArray();
 
             Assert.Contains("ApplyOptimizedPlacementRule", vmServerActions);
             Assert.DoesNotContain("AcpiShutdownMachine", vmServerActions);
+            // in the culture asked for, each action once (the culture was ignored: one pair a language)
+            Assert.Equal(vmServerActions.Distinct().Count(), vmServerActions.Length);
+            Assert.All(listed, pair => Assert.Equal("en", pair.Value.CultureName));
         }
     }
 }
