@@ -69,8 +69,15 @@ namespace ZenvoNor.UniversalConnector
                 }
 
                 // Every relation is read and filtered here by user, so the cost grows with all
-                // relations, not with this user's.
-                foreach (RoleRelation relation in roleRelationDao.Enumerate())
+                // relations, not with this user's. Other callers than admins get only the ones
+                // RoleUtility lets them list, as in the role id listing.
+                List<RoleRelation> relations = new List<RoleRelation>(roleRelationDao.Enumerate());
+                UserAccount logOnUser = UserManagement.GetLogOnUser();
+                if (logOnUser.Authority != UserAccountType.ADMIN)
+                {
+                    relations = RoleUtility.GetListableRoleRelationList(session, relations, logOnUser);
+                }
+                foreach (RoleRelation relation in relations)
                 {
                     RoleSetting setting = new RoleSetting();
 

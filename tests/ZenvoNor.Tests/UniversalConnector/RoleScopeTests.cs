@@ -158,6 +158,41 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
         }
 
+        // The account lists its own role settings, and none of an account it doesn't manage (it was given all of them).
+        [Fact]
+        public void AnAccountListsItsOwnRoleSettingsAndNotAnothers()
+        {
+            var stranger = new M.UserAccount { Name = "rsx-" + n, Password = global::ZenvoNor.Encoding.Encode("rs-Pass1"), CertificationType = CertificationType.LocalUser, Type = UserType.User };
+            var role = new M.Role { Name = "rsx-" + n, RoleType = RoleType.ForResource | RoleType.Operator };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.UserAccount>().Create(stranger);
+                tx.GetDao<Dao.Role>().Create(role);
+                tx.GetDao<Dao.RoleRelation>().Create(new M.RoleRelation { RoleId = role.Identifier, UserAccountId = stranger.Identifier, TargetResourceId = other.Identifier, TargetType = RoleUtility.TARGET_Category });
+                tx.Commit();
+            }
+            try
+            {
+                AsTenantOperator(client =>
+                {
+                    Assert.Equal(2, client.EnumerateRoleSettingByUserId(user.Identifier, "en").Length);
+                    Assert.Empty(client.EnumerateRoleSettingByUserId(stranger.Identifier, "en"));
+                });
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    foreach (M.RoleRelation relation in tx.GetDao<Dao.RoleRelation>().Enumerate(stranger).ToList())
+                    {
+                        tx.GetDao<Dao.RoleRelation>().Delete(relation);
+                    }
+                    tx.GetDao<Dao.UserAccount>().Delete(stranger);
+                    tx.Commit();
+                }
+            }
+        }
+
         // 4: outside its tenant the account is refused the maintenance and the power of a machine with the connector's
         // own message (the operations' keywords weren't privileges, so every machine passed), and nothing is changed.
         [Fact]
