@@ -257,9 +257,9 @@ public class Control_Action_PolicySettingAction : TALTANORPage
         public HandlerListTableModel(int columnCount, string policyNodeId, string groupid, string modelid, string frompage) : base(columnCount)
         {
             this.policyNodeId = policyNodeId;
-            this.groupid = groupid;
-            this.modelid = modelid;
-            this.frompage = frompage;
+            this.groupid = HttpUtility.JavaScriptStringEncode(groupid);
+            this.modelid = HttpUtility.JavaScriptStringEncode(modelid);
+            this.frompage = HttpUtility.JavaScriptStringEncode(frompage);
         }
 
         public override TALTANORTableCell ConvertToCell(object obj, int column)
