@@ -52,6 +52,20 @@ namespace ZenvoNor.Tests.Shell
             Assert.Contains("Exit code: 1", output);
         }
 
+        // The arguments are logged (App.config's LogFileOutputPath, /tmp) before the logon, an account's password masked
+        // also when it holds '=' (it was logged as given).
+        [Fact]
+        public void AnAccountsPasswordIsMaskedInTheLog()
+        {
+            string name = "hp" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string output;
+            Run("hostprofile create " + name + " -account name=adm,password=pa=ss", out output);
+
+            string line = Array.FindLast(File.ReadAllLines("/tmp/taltanor.log"), l => l.Contains("Command Args = [" + name));
+            Assert.Contains("password=****", line);
+            Assert.DoesNotContain("pa=ss", line);
+        }
+
         // maintenance cmdb works on the CMDB without the connector, so its own checks run here:
         // the recovery model is simple or full, the defragment average lies within 0-99.
         [Fact]

@@ -313,9 +313,9 @@ namespace ZenvoNor.Tools.Profile
                     delimiters = new char[]{'='}; 
                     foreach (string account in accounts)
                     {
-                        string[] kv_array = account.Split(delimiters,StringSplitOptions.RemoveEmptyEntries);
-                        // Only an exact Password=value pair is masked. For example,
-                        // "Name=adm,Password=x" is logged as "Name=adm Password=****".
+                        string[] kv_array = account.Split(delimiters, 2, StringSplitOptions.RemoveEmptyEntries);
+                        // Only a Password=value pair is masked; the value may hold '=' itself. For
+                        // example, "Name=adm,Password=x" is logged as "Name=adm Password=****".
                         if ( kv_array.Length == 2 && string.Equals(kv_array[0],"Password",StringComparison.CurrentCultureIgnoreCase))
                         {
                             list.Add(kv_array[0]+ "=" + "****");
