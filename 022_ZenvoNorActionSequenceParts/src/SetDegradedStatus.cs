@@ -40,8 +40,8 @@ namespace ZenvoNor.ActionSequence.Parts
 
             base.ParamKeyList.Add(new System.Collections.Generic.KeyValuePair<string, System.Type>(MACHINE, typeof(Model.Machine)));
 
-            // The target machine is read-locked here. Invoke still writes its HardwareStatus.
-            base.LockTarget.AddLockTargetKey(MACHINE, LockAction.Read, true);
+            // Invoke writes the target machine's HardwareStatus, so it is locked for update.
+            base.LockTarget.AddLockTargetKey(MACHINE, LockAction.Update, true);
 
             // 全体設定イベントログ。
             this.EventStart = 0xCB4;
@@ -72,7 +72,7 @@ namespace ZenvoNor.ActionSequence.Parts
                         // 物理マシンへの参照が取得できないため処理終了する
                         ThrowFailStatusException(Resource.Search_FaildToGetPSFromLS);
                     }
-                    base.LockTarget.AddLockTargetId(this.relationMachine.Identifier, LockAction.Read, true);
+                    base.LockTarget.AddLockTargetId(this.relationMachine.Identifier, LockAction.Update, true);
                 }
                 else  // 物理マシンの場合、論理マシン(仮想マシンの場合)のを探してロック。
                 {
@@ -83,7 +83,7 @@ namespace ZenvoNor.ActionSequence.Parts
                     }
                     if (this.relationMachine != null)
                     {
-                        base.LockTarget.AddLockTargetId(this.relationMachine.Identifier, LockAction.Read, true);
+                        base.LockTarget.AddLockTargetId(this.relationMachine.Identifier, LockAction.Update, true);
                         // checkFlag is set only when a physical machine has a logical partner. It
                         // decides which machine the license check uses.
                         checkFlag = true;
