@@ -84,10 +84,11 @@ namespace ZenvoNor.ActionSequence.Parts
             }
             else
             {
-                // Each call ends with base.Lock, so with an All manager the lock runs once per
-                // listed manager as the targets build up.
                 this.AddRelatedLockResourcesToManager(manager);
             }
+
+            // Lock start, once, after the targets of every listed manager are added.
+            base.Lock();
         }
 
         /// <summary>
@@ -139,9 +140,6 @@ namespace ZenvoNor.ActionSequence.Parts
                     this.LockTarget.AddLockTargetId(target.ElementId, LockAction.Update, true);
                 }
             }
-
-            // Lock start.
-            base.Lock();
         }
 
         /// <summary>
