@@ -61,7 +61,7 @@ namespace ZenvoNor.ActionSequence.Parts
                 if (machineProfile == null || machineProfile.ComputerSystemProfile == null)
                     return false;
                 return machineProfile.ComputerSystemProfile.CostSource ==
-                       ProfileSource.HardwareProfileRepairCost;
+                       ProfileSource.UsingScenario;
             }
         }
 
@@ -249,9 +249,9 @@ namespace ZenvoNor.ActionSequence.Parts
                 try
                 {
                     // The profile cost wins when it is positive and either this is the first
-                    // template or the profile cost does not come from HardwareProfileRepairCost.
-                    // Otherwise the template's own cost is used. Example: ProfileCost 50 with a
-                    // repair-cost source gives 50 for i = 0, but templates[1].Cost for i = 1. The
+                    // template or the profile cost does not come from the scenario in use.
+                    // Otherwise the template's own cost is used. Example: ProfileCost 50 taken
+                    // from the scenario gives 50 for i = 0, but templates[1].Cost for i = 1. The
                     // non-short-circuit & and | are harmless here because both properties only
                     // read fields.
                     int regCost = ((ProfileCost > 0) & ((i == 0) | !IsScenarioProfileCost)) ? ProfileCost : templates[i].Cost;
