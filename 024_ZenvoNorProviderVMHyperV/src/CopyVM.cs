@@ -396,7 +396,11 @@ namespace ZenvoNor.Provider.VM.HyperV
             // up.
             ManagementPath snapshotPath = null;
 
+            // The replica snapshot takes the frozen replica name and description on either path
+            // below.
             Snapshot snapshot = new Snapshot();
+            snapshot.Name = REPLICA_SNAPSHOT_NAME;
+            snapshot.Description = REPLICA_SNAPSHOT_DESCRIPTION;
             uint returnValue = tvm.CreateSnapshot(out snapshotPath, out job);
             WaitForJobCompleted(returnValue);
             HyperVOperation.Trace.Log("Create snapshot for virtual machine.");
@@ -408,11 +412,6 @@ namespace ZenvoNor.Provider.VM.HyperV
                     {
                         throw new OperationException(Resources.MSG_CREATE_SNAPSHOT_ERROR);
                     }
-                    // The replica name and description are set only on this path; when the create
-                    // call already returned a path, the modify call below gets an empty Snapshot
-                    // object.
-                    snapshot.Name = REPLICA_SNAPSHOT_NAME;
-                    snapshot.Description = REPLICA_SNAPSHOT_DESCRIPTION;
                     snapshotPath = newSnapshot.Path;
                 }
             }
