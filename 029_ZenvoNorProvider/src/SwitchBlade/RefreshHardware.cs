@@ -262,7 +262,7 @@ namespace ZenvoNor.Provider.SwitchBlade
             List<Parts> nics = getNICs(session, port);
             PortRelation relation = null;
             // The address table is read again for every NIC port, so the device is queried once
-            // per port. Each port checks every table entry, not only entries learned on that port.
+            // per port. Only the entries learned on this port are bound to it.
             List<MacTable> macTable = protocol.GetMacTable(); //1
 
             DaoNetworkDevice netDeviceDao = session.GetDao<DaoNetworkDevice>();
@@ -273,6 +273,11 @@ namespace ZenvoNor.Provider.SwitchBlade
             netDeviceDao.Read(port);
             foreach (MacTable macTableEntry in macTable) //2
             {
+                if (!macTableEntry.PortName.Equals(port.Name))
+                {
+                    continue;
+                }
+
                 // Addresses are trimmed before every comparison. Padding in the table output would
                 // otherwise make a known adapter look new.
                 if (!containsNIC(macTableEntry.MacAddress.Trim(), nics)) //2-1
