@@ -32,10 +32,12 @@ namespace ZenvoNor.OptimalPlacement
                 return;
             }
 
+            // The defaults are filled in first, because setting Size computes DesiredMaxUsage
+            // from DesiredMax.
+            this.ComplementDatastore();
             //size/usageは仮想化管理システム上のdatastoreから取った値に上書きする
             this.Size = diskPartition.Size;
             this.Usage = diskPartition.Usage;
-            this.ComplementDatastore();
         }
 
         private void ComplementDatastore()

@@ -48,5 +48,15 @@ namespace ZenvoNor.Tests.OptimalPlacement
             Assert.Equal(200, h1.EstimatedUsage);
             Assert.Equal(40, h2.EstimatedUsage);
         }
+
+        // 95.36: a datastore whose desired maximum is unset is limited to the default 80% of its size (the limit was
+        // worked out from the unset value, below zero, so every placement on it was over the limit).
+        [Fact]
+        public void ADatastoreWithoutADesiredMaximumIsLimitedToTheDefaultShareOfItsSize()
+        {
+            var datastore = new StoragePerformance(new M.DiskPartition { Name = "ds1", Type = DiskType.Datastore, Size = 1000, Capacity = -1, DesiredMax = -1 }, new M.DiskVolume());
+
+            Assert.Equal(800, datastore.DesiredMaxUsage);
+        }
     }
 }
