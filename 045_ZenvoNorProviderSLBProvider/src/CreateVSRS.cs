@@ -72,9 +72,9 @@ namespace ZenvoNor.Provider.SLBProvider
             {
                 cmdbLBGroupList = GetLBGroups(transaction, NetworkDevice);
             }
-            // Any existing group with the same key is rejected, so the else branch further down is
-            // reached only if the list changes in some other way.
-            if (ContainsLBGroup(LoadBalancerGroup, cmdbLBGroupList))
+            // An existing group with the same key is rejected unless it is pending deletion; that
+            // one is restored by the else branch further down.
+            if (ContainsLBGroup(LoadBalancerGroup, cmdbLBGroupList) && !Utility.IsDeletePending(GetLBGroup(LoadBalancerGroup, cmdbLBGroupList).ManagedSubStatus))
             {
                 ThrowOperationException(string.Format(CultureInfo.CurrentCulture, Resources.ErrorDuplicateData));
             }
