@@ -48,8 +48,7 @@ namespace ZenvoNor.Gui.SOLConsole.Logger
                     }
                 }
 
-                // Trace goes to Debug, Debug to Info, Info to Warn and Warn to Error; Error has no
-                // case here and is dropped.
+                // Trace goes to Debug, Debug to Info, Info to Warn, and Warn and Error to Error.
                 switch (level)
                 {
                     case Loglevel.Trace:
@@ -62,6 +61,7 @@ namespace ZenvoNor.Gui.SOLConsole.Logger
                         Logger.Warn(msg);
                         break;
                     case Loglevel.Warn:
+                    case Loglevel.Error:
                         Logger.Error(msg);
                         break;
                 }
