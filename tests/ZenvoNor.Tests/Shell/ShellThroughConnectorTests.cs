@@ -382,6 +382,23 @@ namespace ZenvoNor.Tests.Shell
             Assert.All(outputs, o => Assert.StartsWith("Exit 0:", o));
         }
 
+        // 95.42: vlan delete takes -manager after -type pfc as before it (it asked for -manager when -type came first).
+        [Fact]
+        public void VlanDeleteTakesTheManagerAfterTheType()
+        {
+            string[] outputs;
+            try
+            {
+                outputs = RunShellLines("shell-vlan", "vlan delete shell-vlan-v -type pfc -manager shell-vlan-m");
+            }
+            finally
+            {
+                Remove(ShellUserName, "shell-vlan", null);
+            }
+
+            Assert.Contains("The VlanName \"shell-vlan-v\" was not found.", outputs[0]);
+        }
+
         // change-passwd reads the user's password from the connector, which hands it only to the shell's system account.
         [Fact]
         public void ChangePasswdChangesAUsersPassword()

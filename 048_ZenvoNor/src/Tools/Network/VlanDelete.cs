@@ -138,14 +138,13 @@ namespace ZenvoNor.Tools.Network
                             return false;
                         }
                 }
+            }
 
-                // Checked inside the loop after each option, so "-type pfc" fails unless -manager
-                // has already been read in an earlier iteration of the key enumeration.
-                if (type != ManagerType.NetvisorPro && string.IsNullOrEmpty(managerName))
-                {
-                    ParameterCheckErrorString = string.Format(this.culture, Resource.OptionError, "-manager");
-                    return false;
-                }
+            // Checked after every option is read, so -manager may come before or after -type.
+            if (type != ManagerType.NetvisorPro && string.IsNullOrEmpty(managerName))
+            {
+                ParameterCheckErrorString = string.Format(this.culture, Resource.OptionError, "-manager");
+                return false;
             }
 
             // -manager and -switch are mutually exclusive, because each narrows the VLAN list in a
