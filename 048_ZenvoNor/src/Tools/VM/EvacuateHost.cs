@@ -290,8 +290,8 @@ namespace ZenvoNor.Tools.VM
 
                 // The move is issued from the host that currently runs the machine, so that host
                 // is resolved from the machine id first; only one machine id is sent, and
-                // -ignorerule is the only option passed through.
-                return proxy.MoveVirtualMachine(sourceServer.Machine.Identifier, destinationData, new Guid[] { sourceData }, Guid.Empty, false, false, true, true, false, false, false, ignoreRuleFlg);
+                // -onlysystemdisk and -ignorerule are passed through.
+                return proxy.MoveVirtualMachine(sourceServer.Machine.Identifier, destinationData, new Guid[] { sourceData }, Guid.Empty, false, false, true, true, false, false, onlySystemDiskFlg, ignoreRuleFlg);
             }
             else
             {

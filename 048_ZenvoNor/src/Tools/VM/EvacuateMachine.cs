@@ -252,7 +252,7 @@ namespace ZenvoNor.Tools.VM
 
                 return proxy.MoveVirtualMachine(vmserverMachine.Machine.Identifier, destinationMachineId,
                     new Guid[] { sourceMachineId },
-                    Guid.Empty, false, false, true, true, false, false, false, this.ignoreRuleFlg);
+                    Guid.Empty, false, false, true, true, false, false, this.onlySystemDiskFlg, this.ignoreRuleFlg);
             }
             else
             {
