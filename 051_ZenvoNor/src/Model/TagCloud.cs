@@ -169,20 +169,22 @@ namespace ZenvoNor.Model
             {
                 return Enumerable.Empty<TagCloudDroplet>();
             }
+            // The level count is worked out for this call alone, so Levels keeps what was asked
+            // for and every call ranks the same way.
+            int levels = Levels;
             if (Levels > 0)
             {
                 // 分析レベルが明示指定されている場合はそのまま
                 if (this.TagType == SummaryType.FreeTag)
                 {
-                    // This changes the Levels property itself. Every further call on a FreeTag
-                    // cloud therefore works with one level fewer.
-                    Levels--;
+                    // A FreeTag cloud ranks over one level fewer.
+                    levels--;
                 }
             }
             else
             {
                 // 分析レベルの指定がない場合はデフォルトを使用
-                Levels = complementedValueList[TagType];
+                levels = complementedValueList[TagType];
             }
 
             // These sentinels are always replaced, because the empty case has already returned.
@@ -210,8 +212,8 @@ namespace ZenvoNor.Model
 
             // Count and frequency are ranked independently, each over its own observed range,
             // using the same level count.
-            var countRescaler = new Rescaler(minCount, maxCount, Levels);
-            var frequencyRescaler = new Rescaler(minFrequency, maxFrequency, Levels);
+            var countRescaler = new Rescaler(minCount, maxCount, levels);
+            var frequencyRescaler = new Rescaler(minFrequency, maxFrequency, levels);
 
             // Select is deferred. Fresh droplets are built every time the result is enumerated,
             // and the stored droplets are never modified.
