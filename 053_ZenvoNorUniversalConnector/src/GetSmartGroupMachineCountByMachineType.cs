@@ -71,7 +71,7 @@ namespace ZenvoNor.UniversalConnector
 					
 					// グループに所属している物理サーバ・仮想サーバの台数を取得
 					GroupCondition groupCondition
-						= ConditionUtility.GetCondition(tran, ElementType.PhysicalGroup, condition, groupId);
+						= ConditionUtility.GetCondition(tran, ElementType.Machine, condition, groupId);
 					// Assignment by indexer, so a group ID listed twice keeps only the count from
 					// its last pass.
 					result[groupId] = machineDao.GetMachineCount(groupCondition);

@@ -166,6 +166,61 @@ namespace ZenvoNor.Tests.UniversalConnector
             Assert.Equal(new[] { inRack.Name, managed.Name }, members);
         }
 
+        // 95.50: a smart group's machines of a type are counted as they are listed (the count was asked of the physical
+        // groups' table with the machines' condition).
+        [Fact]
+        public void ASmartGroupsMachinesOfATypeAreCountedAsTheyAreListed()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var rack = new PhysicalGroup { Name = "sgc-" + tag, Type = PhysicalGroupType.Rack };
+            Machine[] inRack = { new Machine { Name = "sgc1-" + tag }, new Machine { Name = "sgc2-" + tag } };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                foreach (Machine machine in inRack)
+                {
+                    machine.Type = MachineType.Unitary;
+                    machine.ManagedStatus = ManagedStatus.Managed;
+                    machine.Uuid = Guid.NewGuid();
+                    tx.GetDao<Dao.Machine>().Create(machine);
+                }
+                tx.GetDao<Dao.PhysicalGroup>().Create(rack);
+                tx.GetDao<Dao.Machine>().Connect(rack, inRack);
+                tx.Commit();
+            }
+            PhysicalGroup smart = null;
+            int listed = -1, counted = -1;
+            try
+            {
+                var smartGroup = new PhysicalGroup { Name = "sgs-" + tag, Type = PhysicalGroupType.SmartGroup, ManagedStatus = ManagedStatus.Managed, NodeType = NodeType.SmartGroup, NodeCapability = NodeCapability.ModifySupported };
+                var condition = new SmartGroupCondition { JoinType = ConditionJoinType.And, ConditionList = new System.Collections.Generic.List<SmartGroupCondition> {
+                    new SmartGroupCondition { JoinType = ConditionJoinType.None, TargetType = ConditionTargetType.MachineName, FormulaType = ConditionFormulaType.BeginWith, FormulaValue = "sgc" } } };
+                ConnectorContractTests.WithAdmin(client => client.CreateSmartGroup(rack.Identifier, smartGroup, condition));
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    smart = tx.GetDao<Dao.PhysicalGroup>().Enumerate().Single(g => g.Name == smartGroup.Name);
+                }
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    listed = client.EnumerateMachineDetailBySmartGroupIdAndMachineType(smart.Identifier, MachineType.Unitary).Length;
+                    counted = client.GetSmartGroupMachineCountByMachineType(new[] { smart.Identifier }, MachineType.Unitary, null)[smart.Identifier];
+                });
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    if (smart != null)
+                        tx.GetDao<Dao.PhysicalGroup>().Delete(smart);
+                    tx.GetDao<Dao.PhysicalGroup>().Delete(rack);
+                    foreach (Machine machine in inRack)
+                        tx.GetDao<Dao.Machine>().Delete(machine);
+                    tx.Commit();
+                }
+            }
+            Assert.Equal(2, listed);
+            Assert.Equal(listed, counted);
+        }
+
         // 76.7: the Resource view's smart groups are found by their path, at the top and under a rack the console adds at
         // the Machine node (the paths start below the resource top, which the CMDB lacked), and the machine tree lists
         // that rack at its top.
