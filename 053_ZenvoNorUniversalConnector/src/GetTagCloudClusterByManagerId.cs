@@ -38,18 +38,17 @@ namespace ZenvoNor.UniversalConnector
         List<TagCloudHistory> tagCloudHistories;
 
         /// <summary>
-        /// Selects virtual machines in the requested running status whose parent virtual server id
-        /// equals the given manager id.
+        /// Selects virtual machines in the requested running status that the given manager, or a
+        /// manager under it, manages.
         /// </summary>
         protected override TagCloudCluster InvokeImpl()
         {
             ConditionUtility.TargetCondition condition =
                 SmartGroupUtility.GetTargetConditionForVirtual(
                 MachineType.VirtualMachine, (RunningStatus)this.ParameterList[runningStatusParamKey]);
-            // This is the same parent field that GetTagCloudClusterByVMServerId filters on, so the
-            // manager id is matched as a virtual server id.
+            // The machines the manager or the managers under it manage.
             condition.AddGuid(
-                ConditionTargetType.TargetTool_VirtualMachine_Information_ParentVirtualMachine__VirtualServerId,
+                ConditionTargetType.InManagerRec,
                 ConditionFormulaType.Equal,
                 this.ParameterList[virtualManagerIdParamKey]
                 );

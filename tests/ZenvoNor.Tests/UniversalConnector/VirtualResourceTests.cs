@@ -135,5 +135,14 @@ namespace ZenvoNor.Tests.UniversalConnector
                 Assert.Equal(v.Vms.Name, client.EnumerateMachineDetailByMachineIds(new[] { v.Vms.Identifier }).Single().HostName);
             });
         }
+
+        // 97/51: a vCenter's tag cloud takes the VMs the vCenter manages (its id was matched as a VM server's, and none was).
+        [Fact]
+        public void AVirtualManagersTagCloudTakesTheVmsItManages()
+        {
+            M.TagCloudCluster cluster = null;
+            ConnectorContractTests.WithAdmin(client => cluster = client.GetTagCloudClusterByManagerId(new M.TagCloudSpec(), v.Vc.Identifier, RunningStatus.On, new M.TagCloudHistory[0]));
+            Assert.Contains(v.Running.Identifier, cluster.ServerIds);
+        }
     }
 }
