@@ -513,7 +513,7 @@ namespace ZenvoNor.UniversalConnector
             // that has an assigned group, or null once the chain ends.
             for (int i = 0; i < RecursionLimit; ++i)
             {
-                if (rpc.ResourcePoolType != ResourcePoolType.Dedicated)
+                if (tmpRpc.ResourcePoolType != ResourcePoolType.Dedicated)
                 {
                     return null;
                 }

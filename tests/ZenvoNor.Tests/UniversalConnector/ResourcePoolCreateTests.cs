@@ -65,5 +65,57 @@ namespace ZenvoNor.Tests.UniversalConnector
             Assert.Equal(string.Format(global::ZenvoNor.UniversalConnector.Resource.ArgumentExceptionMessageAlreadyRegistered, name),
                 Assert.IsType<FaultException<ArgumentException>>(again).Detail.Message);
         }
+
+        // 97/54: a dedicated pool takes a group outside a shared pool above it: the walk for the nearest dedicated
+        // pool stops at the shared one (a shared pool that was dedicated to a group kept it, and that group was required).
+        [Fact]
+        public void ADedicatedPoolUnderASharedOneTakesAGroupOutsideTheSharedPoolsGroup()
+        {
+            string name = "rq-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Guid categoryId = Guid.Empty;
+            Exception refused = null;
+            try
+            {
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    client.CreateGroup(new ServerGroup { Name = name, Type = ServerGroupType.Category });
+                    categoryId = client.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, name).Identifier;
+                    var generals = new[] { "g1", "g2" }.Select(g =>
+                    {
+                        client.CreateGroup(new ServerGroup { Name = g, Type = ServerGroupType.General, ParentGroupId = categoryId, Priority = 1 });
+                        ServerGroup general = client.QueryGroupByPath(global::ZenvoNor.DataAccess.ViewType.GroupView, name + "\\" + g);
+                        client.CreateGroup(new ServerGroup { Name = g + "-m", Type = ServerGroupType.VMServer, ParentGroupId = general.Identifier, Priority = 1 });
+                        return general;
+                    }).ToList();
+                    Func<string, ResourcePoolCompound> pool = n => client.GetResourcePoolByName(name + n).Keys.Single();
+                    client.CreateResourcePool(generals[0].Identifier, new ResourcePoolCompound { Name = name, ResourcePoolType = ResourcePoolType.Shared,
+                        ResourcePoolSetting = new ResourcePoolSetting { Type = VcpuAllocationType.VcpusPerCore, VcpuAllocationValue = 4 } }, Guid.Empty);
+                    client.CreateSubResourcePool(pool("").Identifier, new ResourcePoolCompound { Name = name + "-a", ResourcePoolType = ResourcePoolType.Dedicated }, generals[0].Identifier);
+                    ResourcePoolCompound a = pool("-a");
+                    a.ResourcePoolType = ResourcePoolType.Shared;
+                    client.UpdateSubResourcePool(a, generals[0].Identifier);
+                    client.CreateSubResourcePool(a.Identifier, new ResourcePoolCompound { Name = name + "-b", ResourcePoolType = ResourcePoolType.Dedicated }, Guid.Empty);
+                    refused = Record.Exception(() => client.CreateSubResourcePool(pool("-b").Identifier,
+                        new ResourcePoolCompound { Name = name + "-c", ResourcePoolType = ResourcePoolType.Dedicated }, generals[1].Identifier));
+                });
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    var pools = tx.GetDao<Dao.ResourcePoolCompound>();
+                    foreach (string n in new[] { "-c", "-b", "-a", "" })
+                    {
+                        pools.Enumerate().Where(p => p.Name == name + n).ToList().ForEach(pools.Delete);
+                    }
+                    tx.Commit();
+                }
+                if (categoryId != Guid.Empty)
+                {
+                    ConnectorContractTests.DeleteGroupTree(categoryId);
+                }
+            }
+            Assert.Null(refused);
+        }
     }
 }
