@@ -62,10 +62,8 @@ namespace ZenvoNor.UniversalConnector
                 case NodeType.LanSwitch:
                     return IntegratedTopologyNodeType.LanSwitch;
 
-                // SanSwitch maps to Chassis, not Switch; moving it into the switch group below
-                // would change how it is shown.
                 case NodeType.SanSwitch:
-                    return IntegratedTopologyNodeType.Chassis;
+                    return IntegratedTopologyNodeType.Switch;
 
                 case NodeType.PowerSource:
                     return IntegratedTopologyNodeType.Pdu;
