@@ -644,6 +644,15 @@ namespace ZenvoNor.UniversalConnector
                                 findNetworkDevice.ModelName = nd.ModelName;
                                 #endregion
 
+                                #region Password
+                                // The passwords are taken from the input only when they are to be updated.
+                                if (updatePassword)
+                                {
+                                    findNetworkDevice.LogOnPassword = nd.LogOnPassword;
+                                    findNetworkDevice.EnablePassword = nd.EnablePassword;
+                                }
+                                #endregion
+
                                 networkDeviceDao.Update(findNetworkDevice, updatePassword);
 
                                 #region LBグループの管理状態を更新

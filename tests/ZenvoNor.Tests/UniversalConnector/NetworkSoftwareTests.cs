@@ -91,6 +91,40 @@ namespace ZenvoNor.Tests.UniversalConnector
             }
         }
 
+        // 97/56: a device's new password is stored when the update asks for it (only status, description and model were
+        // taken from the input).
+        [Fact]
+        public void ANetworkDevicesNewPasswordIsStoredWhenTheUpdateAsksForIt()
+        {
+            var device = new M.NetworkDevice { Name = "nsu-" + n, Type = NetworkDeviceType.Switch, ManagedStatus = ManagedStatus.Managed, LogOnPassword = "old" };
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.NetworkDevice>().Create(device);
+                tx.Commit();
+            }
+            try
+            {
+                ConnectorContractTests.WithAdmin(client =>
+                {
+                    M.NetworkDevice read = client.EnumerateNetworkDevice().Single(d => d.Identifier == device.Identifier);
+                    read.LogOnPassword = "new";
+                    client.UpdateNetworkDevice(new[] { read }, true);
+                });
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    Assert.Equal("new", tx.GetDao<Dao.NetworkDevice>().Read(device.Identifier).LogOnPassword);
+                }
+            }
+            finally
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<Dao.NetworkDevice>().Delete(tx.GetDao<Dao.NetworkDevice>().Read(device.Identifier));
+                    tx.Commit();
+                }
+            }
+        }
+
         // 6, 8 and 9: a template, a script and a deploy file as the DPM provider leaves them are filed in the console's
         // Software tree by their kind (other versions' nodes, which the console leaves out), a group's software is listed
         // once a point (other versions' names of the points were listed again), and a template's images are read (another
