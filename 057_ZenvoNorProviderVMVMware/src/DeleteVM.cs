@@ -224,13 +224,13 @@ namespace ZenvoNor.Provider.VM.VMware
 				{
 					return FileSystemType.Swap.Equals(a.FileSystem);
 				});
+
+				// The partition to file pairs are read before the CMDB records are deleted, because
+				// the next call removes the rows this lookup needs.
+				pairs = DbUtil.GetPartitionPair(partitions);
+
+				CmdbUtility.DeleteVM(this.VM, new NotifyMessageDelegate(this.NotifyMessage));
 			}
-
-			// The partition to file pairs are read before the CMDB records are deleted, because
-			// the next call removes the rows this lookup needs.
-			pairs = DbUtil.GetPartitionPair(partitions);
-
-			CmdbUtility.DeleteVM(this.VM, new NotifyMessageDelegate(this.NotifyMessage));
 
 			// データストアファイル削除
 			this.DeleteDatastoreFile(pairs);
