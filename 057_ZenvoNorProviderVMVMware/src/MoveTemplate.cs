@@ -81,6 +81,10 @@ namespace ZenvoNor.Provider.VM.VMware
 
 			VirtualMachine vm = FindTemplate(conn, this.scenario);
 			CheckNoActiveTask(vm);
+			// The destination host and its folder are found before the template is unregistered.
+			HostSystem esxHost = FindHostSystem(conn, this.esxManager);
+			Datacenter dc = Datacenter.GetParentDatacenter(esxHost);
+			Folder vmFolder = dc.GetVmRootFolder();
 
 			//
 			// 1. 移動対象テンプレートを、仮想マシンサーバから登録解除する
@@ -90,16 +94,13 @@ namespace ZenvoNor.Provider.VM.VMware
 			// longer be queried for it.
 			VMwareOperation.Trace.AssertNotNull(vmxFilePath, "VM configuration file path");
 			// Once this is done the template exists on no host until RegisterVM completes, so a
-			// failure in between leaves it unregistered.
+			// failed register leaves it unregistered.
 			vm.Unregister();
 			base.ProgressPercentage = 50;
 
 			//
 			// 2. 移動先仮想マシンサーバに対してテンプレートの登録を行う
 			//
-			HostSystem esxHost = FindHostSystem(conn, this.esxManager);
-			Datacenter dc = Datacenter.GetParentDatacenter(esxHost);
-			Folder vmFolder = dc.GetVmRootFolder();
 
 			ProgressLimit = 90;
 			// A null pool is passed because templates are registered without a resource pool.
