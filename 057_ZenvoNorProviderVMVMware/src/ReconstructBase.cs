@@ -111,10 +111,10 @@ namespace ZenvoNor.Provider.VM.VMware
 		MachineSubType ComplementDiskType {
 			get {
 				if ((this.Template.Type & ScenarioType.DiffClone) == ScenarioType.DiffClone) {
-					return MachineSubType.CompDisk;
+					return MachineSubType.CompDelta;
 				}
 				if ((this.Template.Type & ScenarioType.DiskClone) == ScenarioType.DiskClone) {
-					return MachineSubType.CompDelta;
+					return MachineSubType.CompDisk;
 				}
 				return MachineSubType.None;
 			}
