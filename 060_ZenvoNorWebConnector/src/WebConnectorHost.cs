@@ -16,12 +16,11 @@ namespace ZenvoNor.WebConnector {
 			// would try to enlist in it): the thread's ambient transaction is put back once the host is opened.
 			var ambient = System.Transactions.Transaction.Current;
 			try {
-				// The endpoints and base addresses come from the service configuration. The host
-				// is opened before Config is initialized, so configuration is loaded only once the
-				// host is listening.
+				// The endpoints and base addresses come from the service configuration. Config is
+				// initialized before the host is opened, so the first request finds it loaded.
+				Config.Default.Initialize();
 				Instance = new ServiceHost(typeof (WebConnectorServer));
 				Instance.Open();
-				Config.Default.Initialize();
 				foreach (var address in Instance.BaseAddresses) {
 					logger.Info("WebConnector started on {0}", address);
 				}
