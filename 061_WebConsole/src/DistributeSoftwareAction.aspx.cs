@@ -136,12 +136,12 @@ public partial class Operating_Action_DistributeSoftwareAction : TALTANORPage
     private void SaveOptionOfSelsectedSoftware(Hashtable serializerData)
     {
         IScenarioManager scenariomanager = TALTANORUtility.GetManagerByType(typeof(IScenarioManager).Name) as IScenarioManager;
-        Dictionary<Guid, SoftwareCommandOptionDetail> softwareOptions = scenariomanager.EnumerateOptionBySoftwareIds(TALTANORUtility.StringToGuidArray(Request["selected"]));
+        Guid[] selected = TALTANORUtility.StringToGuidArray(Request["selected"]);
+        Dictionary<Guid, SoftwareCommandOptionDetail> softwareOptions = scenariomanager.EnumerateOptionBySoftwareIds(selected);
         TALTANORUtility.SaveDetailViewDataToSession("commandOption", softwareOptions);
 
-        // The confirm table is built from an empty array, so it has headers but no rows at this
-        // point.
-        SoftwareDetail[] softwares = new SoftwareDetail[] { };
+        // The confirm table lists the selected software.
+        SoftwareDetail[] softwares = Array.FindAll(scenariomanager.EnumerateSoftwareDetail(), s => Array.IndexOf(selected, s.Identifier) >= 0);
         serializerData.Add("softwareconfirmtable", ScenarioUtility.InitExternalSoftwaresTableForDeploy(softwares));
     }
     /// <summary>

@@ -82,12 +82,8 @@ public partial class Operating_Action_GroupPropertyTabForm_LoadBalancerSettingAc
 
         foreach (LoadBalancerGroup item in loadBalancerGroups)
         {
-            // With nothing selected the existing groups are not added either, so the update is
-            // sent with an empty list.
-            if (selectedLoadBalancerGroupGuid.Length > 0)
-            {
-                totalLoadBalancerGroupGuidList.Add(item.Identifier);
-            }
+            // The existing groups are kept, also when nothing is selected.
+            totalLoadBalancerGroupGuidList.Add(item.Identifier);
         }
         groupMg.UpdateServerGroupLoadBalancerGroupSetting(serverG.Identifier, totalLoadBalancerGroupGuidList.ToArray());
     }

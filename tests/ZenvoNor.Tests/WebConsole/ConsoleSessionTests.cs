@@ -17,7 +17,7 @@ namespace ZenvoNor.Tests.WebConsole
     // Signing in to the console (061) as the connector keeps it (053): each ASP.NET session signs in on its
     // own connector client (WcfClientFactory keeps it in the session) through the managers of the console's
     // Config/spring.xml, reads its account (QueryUserAccountByName, a call any signed-in user may make), and
-    // keeps its user while another session signs out.
+    // keeps its user while another session signs out. The pages of a signed-in session answer its requests.
     public class ConsoleSessionTests
     {
         [Fact]
@@ -144,6 +144,152 @@ namespace ZenvoNor.Tests.WebConsole
             Assert.Equal(new[] { Resources.Messages.TreeNode_Resource_Machine, Resources.Messages.TreeNode_Resource_Storage,
                 Resources.Messages.TreeNode_Resource_NetworkDevice, Resources.Messages.TreeNode_Resource_Software,
                 Resources.Messages.TreeNode_Resource_Profile }, children);
+        }
+
+        // 97/66: the software chosen for distribution is listed in the confirmation table the page answers (it was
+        // always empty).
+        [Fact]
+        public void TheSoftwareChosenForDistributionIsListedForConfirmation()
+        {
+            var script = new global::ZenvoNor.Model.Scenario { Name = "cds-" + Guid.NewGuid().ToString("N").Substring(0, 6), Type = ScenarioType.DeploymentManager | ScenarioType.Script };
+            global::ZenvoNor.DataAccess.Scenario.Create(script);
+            // (a page made while a request is current reads the web configuration, which a test has not)
+            var page = new Operating_Action_DistributeSoftwareAction();
+            string answer = null;
+            try
+            {
+                SignedIn(session => answer = Answer(session, page, "Operating/Action/DistributeSoftwareAction.aspx",
+                    "action=saveselectedoption&selected=" + script.Identifier.ToString("N")));
+            }
+            finally
+            {
+                global::ZenvoNor.DataAccess.Scenario.Delete(script);
+            }
+            Assert.Contains("\"rowId\":\"" + script.Identifier.ToString("N") + "\"", answer);
+        }
+
+        // 97/68: adding with no load balancer group chosen keeps the group's load balancer groups (it removed them all).
+        [Fact]
+        public void AddingNoLoadBalancerGroupKeepsAGroupsLoadBalancerGroups()
+        {
+            string n = Guid.NewGuid().ToString("N").Substring(0, 6);
+            var category = new global::ZenvoNor.Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "clc-" + n, Type = ServerGroupType.Category };
+            global::ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(category);
+            var general = new global::ZenvoNor.Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "g", Type = ServerGroupType.General, ParentGroupId = category.Identifier, OperatingSystemType = OperatingSystemType.Linux };
+            global::ZenvoNor.DataAccess.ServerGroup.CreateServerGroup(general);
+            var device = new global::ZenvoNor.Model.NetworkDevice { Name = "cll-" + n, Type = NetworkDeviceType.LoadBalancer, ManagedStatus = ManagedStatus.Managed };
+            var lbGroup = new global::ZenvoNor.Model.LoadBalancerGroup { Name = "clg-" + n, ManagedStatus = ManagedStatus.Managed, VirtualPort = "80",
+                VirtualIpAddress = IPAddress.Parse("10.97.0.10"), Segment = IPAddress.Parse("10.97.0.0"), NetMask = IPAddress.Parse("255.255.255.0") };
+            using (var tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<global::ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Create(device);
+                tx.GetDao<global::ZenvoNor.ConfigurationManagement.Dao.LoadBalancerGroup>().Create(lbGroup);
+                tx.GetDao<global::ZenvoNor.ConfigurationManagement.Dao.LoadBalancerGroup>().Connect(device, new[] { lbGroup });
+                tx.Commit();
+            }
+            var pages = new[] { new Operating_Action_GroupPropertyTabForm_LoadBalancerSettingAction(), new Operating_Action_GroupPropertyTabForm_LoadBalancerSettingAction() };
+            string answer = null;
+            try
+            {
+                SignedIn(session =>
+                {
+                    string path = "Operating/Action/GroupPropertyTabForm/LoadBalancerSettingAction.aspx";
+                    string query = "action=addloadbalancergrouptogroup&id=" + general.Identifier.ToString("N") + "&rowsid=";
+                    Answer(session, pages[0], path, query + lbGroup.Identifier.ToString("N"));
+                    answer = Answer(session, pages[1], path, query);
+                });
+            }
+            finally
+            {
+                using (var tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<global::ZenvoNor.ConfigurationManagement.Dao.LoadBalancerGroup>().Delete(lbGroup);
+                    tx.GetDao<global::ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Delete(device);
+                    tx.Commit();
+                }
+                global::ZenvoNor.Tests.UniversalConnector.ConnectorContractTests.DeleteGroupTree(category.Identifier);
+            }
+            Assert.Contains("\"text\":\"" + lbGroup.Name + "\"", answer);
+        }
+
+        // A session signed in as admin (the connector hosted by the test, the managers of Config/spring.xml, the
+        // perspective the main page opens) hands to work, on the thread that hosts the connector.
+        private static void SignedIn(Action<HttpContext> work)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
+            string spring = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../build/WebConsole/Config/spring.xml");
+            Exception failure = null;
+            Thread worker = new Thread(() =>
+            {
+                try
+                {
+                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
+                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
+                    host.Open();
+                    try
+                    {
+                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                        client.GetPvmProductVersion();
+                        client.Close();
+                        log4net.LogManager.GetLogger(typeof(ConsoleSessionTests));
+                        // the console's customization file, as its Web.config names it (the answers' serializer reads it)
+                        var settings = System.Configuration.ConfigurationManager.AppSettings;
+                        typeof(System.Collections.Specialized.NameObjectCollectionBase).GetField("_readOnly", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(settings, false);
+                        settings["CustomizationConfig"] = "/../../../../build/WebConsole/Config/Customization.xml";
+                        JsonSerializer.GetInstance();
+                        // the site's root, which the pages' error codes are named from
+                        AppDomain.CurrentDomain.SetData(".appVPath", "/");
+                        HttpContext session = Session("s" + port, address);
+                        var appContext = new Spring.Context.Support.XmlApplicationContext(Path.GetFullPath(spring));
+                        session.Application["AppContext"] = appContext;
+                        Assert.Equal(global::ZenvoNor.UserAccountType.Administrators, Users(session).LogOn("admin", "admin", "{}"));
+                        ((IPerspectiveManager)appContext.GetObject("PerspectiveManager")).ChangePerspective("Operating");
+                        work(session);
+                        Users(session).LogOff();
+                        ((global::UniversalConnectorServerClient)session.Session["WcfClient"]).Close();
+                    }
+                    finally
+                    {
+                        HttpContext.Current = null;
+                        host.Close();
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            worker.Start();
+            worker.Join();
+            Assert.Null(failure);
+        }
+
+        // What the page at the path of the site answers to a request of the session with the query (the page's Page_Load,
+        // as its request runs it).
+        private static string Answer(HttpContext session, System.Web.UI.Page page, string path, string query)
+        {
+            StringWriter answer = new StringWriter();
+            HttpContext request = new HttpContext(new HttpRequest("", "http://127.0.0.1/" + path, query), new HttpResponse(answer));
+            SessionStateUtility.AddHttpSessionStateToContext(request, SessionStateUtility.GetHttpSessionStateFromContext(session));
+            const System.Reflection.BindingFlags own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(System.Web.UI.Page).GetField("_context", own).SetValue(page, request);
+            typeof(System.Web.UI.Page).GetField("_request", own).SetValue(page, request.Request);
+            typeof(System.Web.UI.Page).GetField("_response", own).SetValue(page, request.Response);
+            HttpContext.Current = request;
+            try
+            {
+                page.GetType().GetMethod("Page_Load", own).Invoke(page, new object[] { page, EventArgs.Empty });
+                request.Response.Flush();
+            }
+            finally
+            {
+                HttpContext.Current = session;
+            }
+            return answer.ToString();
         }
 
         // A console request of the session id: its session holds the client WcfClientFactory would make
