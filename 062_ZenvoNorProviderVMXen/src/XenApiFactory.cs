@@ -69,9 +69,9 @@ namespace ZenvoNor.Provider.VM.Xen
                     // first session.
                     factories[key] = new XenApiFactory(session, key);
                 }
-            }
 
-            return factories[key];
+                return factories[key];
+            }
         }
 
         internal static XenApiFactory GetInstance(ApiCache cache)
@@ -84,9 +84,9 @@ namespace ZenvoNor.Provider.VM.Xen
                     Logger.TraceAll.Log("GetInstance Factory cache Key:" + key);
                     factories[key] = new XenApiFactory(cache, key);
                 }
-            }
 
-            return factories[key];
+                return factories[key];
+            }
         }
 
         internal static XenApiFactory GetInstance(Model.Manager manager, object cancelLock)
