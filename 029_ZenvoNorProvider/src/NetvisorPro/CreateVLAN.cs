@@ -53,18 +53,18 @@ namespace ZenvoNor.Provider.NetvisorPro
 
             // プロトコル作成
             this.CreateProtocol(this.Manager);
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
-
-            // Validation runs after the protocol is created, so a failure here leaves the protocol
-            // to be cleaned up by the caller.
-            ThrowArgumentExceptionByVlanField(this.vlan);
-
-            // Passing null checks for a duplicate VLAN without excluding any existing record.
-            ThrowOperationExceptionByDoubleVlan(this.vlan, null);
-
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
             try
             {
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
+
+                // Validation runs after the protocol is created, so a failure here leaves the protocol
+                // to be cleaned up by the caller.
+                ThrowArgumentExceptionByVlanField(this.vlan);
+
+                // Passing null checks for a duplicate VLAN without excluding any existing record.
+                ThrowOperationExceptionByDoubleVlan(this.vlan, null);
+
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
                 try
                 {
 

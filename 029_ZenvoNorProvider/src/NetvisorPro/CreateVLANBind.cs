@@ -55,19 +55,19 @@ namespace ZenvoNor.Provider.NetvisorPro
         {
             NetvisorProProviderLog.StartLog(NetworkUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.TraceCreateVlanBind, Resources.Start, getVlanString(vlan), Resources.Switch, getDeviceString(device), getPortString(port)), ref ProcessTime);
             CreateProtocol(Manager);
-
-            
-            CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.None);
-            CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
-
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
-
-            ThrowArgumentExceptionByVlanField(vlan);
-
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
-
             try
             {
+
+            
+                CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.None);
+                CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
+
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
+
+                ThrowArgumentExceptionByVlanField(vlan);
+
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
+
                 // CreateVlan, CreateVlanBind, ApplyVlanBind
                 lock (CreateLockInstance)
                 {

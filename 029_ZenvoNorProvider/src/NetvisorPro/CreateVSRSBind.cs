@@ -48,40 +48,40 @@ namespace ZenvoNor.Provider.NetvisorPro
 
             //プロトコル作成
             CreateProtocol(Manager);
-            // If the device has a pending delete, this is reported at Error level before any
-            // validation.
-            CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.Error);
-
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
-
-            ThrowArgumentExceptionByVsField(group);
-            ThrowArgumentExceptionByRsField(group, server, ip);
-
-            // Passing null checks for a duplicate virtual server without excluding any existing
-            // record.
-            ThrowOperationExceptionByDoubleVs(group, null);
-            ThrowOperationExceptionByDoubleRs(this.group, this.server, this.ip);
-
-            // ロードバランサグループのネットワークセグメントとリアルサーバのIPアドレスが
-            // ディバイスにバインドすることが可能かチェックする。
-            string stringMessage = "";
-            // If the real server IP is outside the group's segment and netmask, the operation ends
-            // early. It reports an error event but throws nothing, so no bind is made and nothing
-            // is recorded in the database.
-            if (!CheckNetworkSegment(group.Segment, group.NetMask, ip.IpAddress))
-            {
-                stringMessage = string.Format(CultureInfo.CurrentCulture,
-                    Resources.WarningLoadBalancerGroup,
-                    NetworkOperationBase.getVsString(this.group));
-                NetvisorProProviderLog.NetDebugLog(NetworkUtility.GetMethodName(), DLevel.Informational, stringMessage);
-                notifyMessage(EventHistoryLevel.Error, stringMessage);
-                return;
-            }
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
-
-
             try
             {
+                // If the device has a pending delete, this is reported at Error level before any
+                // validation.
+                CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.Error);
+
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
+
+                ThrowArgumentExceptionByVsField(group);
+                ThrowArgumentExceptionByRsField(group, server, ip);
+
+                // Passing null checks for a duplicate virtual server without excluding any existing
+                // record.
+                ThrowOperationExceptionByDoubleVs(group, null);
+                ThrowOperationExceptionByDoubleRs(this.group, this.server, this.ip);
+
+                // ロードバランサグループのネットワークセグメントとリアルサーバのIPアドレスが
+                // ディバイスにバインドすることが可能かチェックする。
+                string stringMessage = "";
+                // If the real server IP is outside the group's segment and netmask, the operation ends
+                // early. It reports an error event but throws nothing, so no bind is made and nothing
+                // is recorded in the database.
+                if (!CheckNetworkSegment(group.Segment, group.NetMask, ip.IpAddress))
+                {
+                    stringMessage = string.Format(CultureInfo.CurrentCulture,
+                        Resources.WarningLoadBalancerGroup,
+                        NetworkOperationBase.getVsString(this.group));
+                    NetvisorProProviderLog.NetDebugLog(NetworkUtility.GetMethodName(), DLevel.Informational, stringMessage);
+                    notifyMessage(EventHistoryLevel.Error, stringMessage);
+                    return;
+                }
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
+
+
                 // A null cookie is replaced with an empty string before it is sent to the manager.
                 // This changes the group object the caller passed in.
                 if (group.Cookie == null)

@@ -45,23 +45,23 @@ namespace ZenvoNor.Provider.NetvisorPro
 
             // NetvisorProプロトコルのクライアントインスタンスを生成します。
             CreateProtocol(Manager);
-
-            // The delete-pending check runs before progress is reported and before any client
-            // call, so a VLAN already marked for deletion is dealt with before the manager is
-            // asked anything.
-            CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
-
-            // The VLAN fields are validated only after the pending check. The lookup below depends
-            // on the name, VLAN ID and converted type.
-            ThrowArgumentExceptionByVlanField(vlan);
-
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
-
-            // The finally releases the client created above on every path, including exceptions
-            // from the manager or the database.
             try
             {
+
+                // The delete-pending check runs before progress is reported and before any client
+                // call, so a VLAN already marked for deletion is dealt with before the manager is
+                // asked anything.
+                CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
+
+                // The VLAN fields are validated only after the pending check. The lookup below depends
+                // on the name, VLAN ID and converted type.
+                ThrowArgumentExceptionByVlanField(vlan);
+
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
+
+                // The finally releases the client created above on every path, including exceptions
+                // from the manager or the database.
                 // 削除対象VLANは存在するかをチェックします。
                 if (protocol.GetVlan(vlan.Name, vlan.VlanId, ConvertVlanType(vlan.Type)).Count > 0)
                 {

@@ -57,20 +57,20 @@ namespace ZenvoNor.Provider.NetvisorPro
            
             // NetvisorProプロトコルのクライアントインスタンスを生成します。
             CreateProtocol(Manager);
-
-            
-            // Unlike creation, this device check passes DLevel.Error.
-            CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.Error);
-            CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
-
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
-
-            ThrowArgumentExceptionByVlanField(vlan);
-
-            SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
-
             try
             {
+
+            
+                // Unlike creation, this device check passes DLevel.Error.
+                CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.Error);
+                CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
+
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
+
+                ThrowArgumentExceptionByVlanField(vlan);
+
+                SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
+
                 // The first pass cancels the applied binding on the manager. The second pass below
                 // deletes the binding entries that remain.
                 try

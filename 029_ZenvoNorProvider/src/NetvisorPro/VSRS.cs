@@ -62,21 +62,21 @@ namespace ZenvoNor.Provider.NetvisorPro
 
             // プロトコル作成
             this.CreateProtocol(this.Manager);
-
-            // ロードバランサがBind中か確認
-            this.CheckDeletePending(NetworkUtility.GetMethodName(), this.device, DLevel.ERROR);
-
-            // 進捗設定
-            this.SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
-
-            // 進捗設定
-            this.SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
-
-            // The try/finally covers only the device work and its reporting, so the protocol made
-            // above is always released, even when an exception other than the two caught below
-            // escapes.
             try
             {
+
+                // ロードバランサがBind中か確認
+                this.CheckDeletePending(NetworkUtility.GetMethodName(), this.device, DLevel.ERROR);
+
+                // 進捗設定
+                this.SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
+
+                // 進捗設定
+                this.SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
+
+                // The try/finally covers the checks above, the device work and its reporting, so the
+                // protocol made above is always released, even when an exception other than the two
+                // caught below escapes.
                 // Bind削除
                 try
                 {
@@ -285,41 +285,41 @@ namespace ZenvoNor.Provider.NetvisorPro
 
             // プロトコル作成
             this.CreateProtocol(this.Manager);
-
-            // ロードバランサがBind中か確認
-            this.CheckDeletePending(NetworkUtility.GetMethodName(), this.device, DLevel.FATAL);
-
-            // 進捗設定
-            this.SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
-
-            // 入力項目チェック
-            this.ThrowArgumentExceptionByVsField(this.group);
-            this.ThrowArgumentExceptionByRsField(this.group);
-
-            // 二重登録チェック
-            this.ThrowOperationExceptionByDoubleVs(this.group);
-
-            // 進捗設定
-            this.SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
-
-            // 既存指定チェック
-            using (var t = Cmdb.Default.GetTransaction())
-            {
-                // The lookup uses its own transaction, which is never committed, because it only
-                // reads.
-                List<LoadBalancerGroup> list = this.getLoadBalancerGroups(t, this.device);
-
-                // Every listed attribute must match for the group to count as already present, so
-                // two groups differing only in, for example, real-server port are both allowed.
-                if (this.containsLoadBalancerGroup(this.group.Name, this.group.VirtualIpAddress, this.group.VirtualPort, this.group.LoadBalanceType, this.group.SessionType, this.group.VirtualProtocol, this.group.Segment, this.group.DefaultRealServerPort, this.group.DefaultRealServerCapacity, list))
-                {
-                    this.ErrorOperation(NetworkUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.ErrorLoadBalancerDoubleVsRs, getVsString(this.group), this.group.VirtualIpAddress.ToString(), this.group.Segment.ToString()));
-                }
-            }
-
-            // 登録
             try
             {
+
+                // ロードバランサがBind中か確認
+                this.CheckDeletePending(NetworkUtility.GetMethodName(), this.device, DLevel.FATAL);
+
+                // 進捗設定
+                this.SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
+
+                // 入力項目チェック
+                this.ThrowArgumentExceptionByVsField(this.group);
+                this.ThrowArgumentExceptionByRsField(this.group);
+
+                // 二重登録チェック
+                this.ThrowOperationExceptionByDoubleVs(this.group);
+
+                // 進捗設定
+                this.SetProgressPercentage(NetworkUtility.GetMethodName(), 50);
+
+                // 既存指定チェック
+                using (var t = Cmdb.Default.GetTransaction())
+                {
+                    // The lookup uses its own transaction, which is never committed, because it only
+                    // reads.
+                    List<LoadBalancerGroup> list = this.getLoadBalancerGroups(t, this.device);
+
+                    // Every listed attribute must match for the group to count as already present, so
+                    // two groups differing only in, for example, real-server port are both allowed.
+                    if (this.containsLoadBalancerGroup(this.group.Name, this.group.VirtualIpAddress, this.group.VirtualPort, this.group.LoadBalanceType, this.group.SessionType, this.group.VirtualProtocol, this.group.Segment, this.group.DefaultRealServerPort, this.group.DefaultRealServerCapacity, list))
+                    {
+                        this.ErrorOperation(NetworkUtility.GetMethodName(), string.Format(CultureInfo.CurrentCulture, Resources.ErrorLoadBalancerDoubleVsRs, getVsString(this.group), this.group.VirtualIpAddress.ToString(), this.group.Segment.ToString()));
+                    }
+                }
+
+                // 登録
                 // A null cookie is stored as empty so the saved group never holds null in that
                 // field.
                 if (this.group.Cookie == null)
@@ -430,15 +430,15 @@ namespace ZenvoNor.Provider.NetvisorPro
 
             // プロトコル作成
             this.CreateProtocol(this.Manager);
-
-            // ロードバランサがBind中か確認
-            this.CheckDeletePending(NetworkUtility.GetMethodName(), this.device, DLevel.ERROR);
-
-            // 進捗設定
-            this.SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
-
             try
             {
+
+                // ロードバランサがBind中か確認
+                this.CheckDeletePending(NetworkUtility.GetMethodName(), this.device, DLevel.ERROR);
+
+                // 進捗設定
+                this.SetProgressPercentage(NetworkUtility.GetMethodName(), 25);
+
                 // The group is removed from the device before the database. If the device removal
                 // throws, the stored group is kept and the protocol is still released.
                 this.DeleteLBGroup(this.NetworkDevice, this.LoadBalancerGroup);

@@ -63,14 +63,14 @@ namespace ZenvoNor.Provider.SwitchBlade
 
             SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25); //2
             CreateProtocol(Manager); //3
-
-            // The product name and version are read from the device here. If the device cannot be
-            // reached, the call throws before the try, and the manager is never stored.
-            RefreshVersion(); //3-1
-
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50); //4
             try
             {
+
+                // The product name and version are read from the device here. If the device cannot be
+                // reached, the call throws, and the manager is never stored.
+                RefreshVersion(); //3-1
+
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50); //4
                 using (ZenvoNor.ConfigurationManagement.Transaction session = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
                     ZenvoNor.ConfigurationManagement.Dao.Manager daoManager = session.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
@@ -122,9 +122,8 @@ namespace ZenvoNor.Provider.SwitchBlade
             }
             finally
             {
-                // The protocol is deleted whether or not the database step succeeds. An exception
-                // from RefreshVersion is thrown before this try, so this finally does not cover
-                // it.
+                // The protocol is deleted whether or not RefreshVersion and the database step
+                // succeed.
                 DeleteProtocol(); //7
             }
         }

@@ -78,19 +78,19 @@ namespace ZenvoNor.Provider.SwitchBlade
 
             //1-2
             CreateProtocol(Manager);
-            // The protocol is created before the VLAN checks. If a check throws, it happens
-            // outside the try below and DeleteProtocol is not called.
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25);
-
-            //2-1
-            ThrowArgumentExceptionByVLANField(vlan);
-            //2-2
-            ThrowOperationExceptionByDoubleVLAN(vlan);
-
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50);
-
             try
             {
+                // The protocol is created before the VLAN checks. If a check throws, the finally
+                // below still calls DeleteProtocol.
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25);
+
+                //2-1
+                ThrowArgumentExceptionByVLANField(vlan);
+                //2-2
+                ThrowOperationExceptionByDoubleVLAN(vlan);
+
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50);
+
                 //接続・読込
                 List<Vlan> v = null;
                 try

@@ -59,29 +59,28 @@ namespace ZenvoNor.Provider.SwitchBlade
                 getVlanString(vlan), Resources.SwitchBlade, getDeviceString(device),
                 getPortString(port)));
 
-            // The protocol is opened before the delete-pending checks and the argument check, so
-            // the finally below never sees an exception from those steps; a failure there leaves
-            // DeleteProtocol uncalled for this run.
+            // The protocol is opened before the delete-pending checks and the argument check, and
+            // the finally below calls DeleteProtocol after a failure in those steps too.
             CreateProtocol(Manager);
-
-            // 削除保留中のチェック
-            this.CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.ERROR);
-            // The device check passes DLevel.ERROR here, while DeleteVLANBind passes
-            // DLevel.WARNING for the same check; creating a binding treats a pending device
-            // deletion more strictly than removing one.
-            this.CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
-
-            // 進捗率を25%に設定
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25);
-
-            // 入力パラメータのチェック
-            this.ThrowArgumentExceptionByVLANField(vlan);
-
-            // 進捗率を50%に設定
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50);
-
             try
             {
+
+                // 削除保留中のチェック
+                this.CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.ERROR);
+                // The device check passes DLevel.ERROR here, while DeleteVLANBind passes
+                // DLevel.WARNING for the same check; creating a binding treats a pending device
+                // deletion more strictly than removing one.
+                this.CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
+
+                // 進捗率を25%に設定
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25);
+
+                // 入力パラメータのチェック
+                this.ThrowArgumentExceptionByVLANField(vlan);
+
+                // 進捗率を50%に設定
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50);
+
                 // Stays null until GetVlan runs, and is only read after that call inside the same
                 // try.
                 List<Vlan> vlans = null;

@@ -45,24 +45,24 @@ namespace ZenvoNor.Provider.SwitchBlade
                 CultureInfo.CurrentCulture, Resources.TraceDeleteVlan, Resources.Start,
                 getVlanString(vlan), this.getManagerString(this.Manager)));
 
-            // Opened before the pending and argument checks, which run outside the try, so an
-            // exception there skips DeleteProtocol.
+            // Opened before the pending and argument checks, which run inside the try, so an
+            // exception there reaches DeleteProtocol.
             CreateProtocol(Manager);
-
-            // 削除予約中のチェック
-            this.CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
-
-            // 進捗率を25%に設定
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25);
-
-            // 入力パラメータのチェック
-            this.ThrowArgumentExceptionByVLANField(vlan);
-
-            // 進捗率を50%に設定
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50);
-
             try
             {
+
+                // 削除予約中のチェック
+                this.CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
+
+                // 進捗率を25%に設定
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25);
+
+                // 入力パラメータのチェック
+                this.ThrowArgumentExceptionByVLANField(vlan);
+
+                // 進捗率を50%に設定
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50);
+
                 // The full list for this manager is loaded in a short transaction and counted
                 // afterwards, outside it.
                 List<DeviceVlan> vlans = null;

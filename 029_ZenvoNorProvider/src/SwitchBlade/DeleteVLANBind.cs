@@ -57,27 +57,27 @@ namespace ZenvoNor.Provider.SwitchBlade
                 getVlanString(vlan), Resources.SwitchBlade, getDeviceString(device),
                 getPortString(port)));
 
-            // Opened before the checks that sit outside the try, so exceptions from those checks
-            // leave DeleteProtocol uncalled.
+            // Opened before the checks, which sit inside the try, so exceptions from those checks
+            // reach DeleteProtocol.
             CreateProtocol(Manager);
-
-            // 削除予約中のチェック
-            this.CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.WARNING);
-            // The device check passes DLevel.WARNING, which is milder than the DLevel.ERROR used
-            // when creating a binding.
-            this.CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
-
-            // 進捗率を25%に設定
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25);
-
-            // 入力パラメータのチェック
-            this.ThrowArgumentExceptionByVLANField(vlan);
-
-            // 進捗率を50%に設定
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50);
-
             try
             {
+
+                // 削除予約中のチェック
+                this.CheckDeletePending(NetworkUtility.GetMethodName(), device, DLevel.WARNING);
+                // The device check passes DLevel.WARNING, which is milder than the DLevel.ERROR used
+                // when creating a binding.
+                this.CheckDeletePending(NetworkUtility.GetMethodName(), vlan);
+
+                // 進捗率を25%に設定
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25);
+
+                // 入力パラメータのチェック
+                this.ThrowArgumentExceptionByVLANField(vlan);
+
+                // 進捗率を50%に設定
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50);
+
                 // Only assigned within the try block below.
                 List<Vlan> vlans = null;
 

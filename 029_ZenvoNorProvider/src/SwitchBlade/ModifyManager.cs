@@ -77,14 +77,14 @@ namespace ZenvoNor.Provider.SwitchBlade
 
             SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 25); //2
             CreateProtocol(Manager); //3
-
-            // Version data is refreshed from the device but is not copied onto Manager here. The
-            // update writes the fields the caller already set.
-            RefreshVersion(); //3-1
-
-            SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50); //4
             try
             {
+
+                // Version data is refreshed from the device but is not copied onto Manager here. The
+                // update writes the fields the caller already set.
+                RefreshVersion(); //3-1
+
+                SetProgressPercentage(MethodBase.GetCurrentMethod().ReflectedType.Name, 50); //4
                 using (ZenvoNor.ConfigurationManagement.Transaction session = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
                     DaoManager daoManager = session.GetDao<DaoManager>();
@@ -132,8 +132,8 @@ namespace ZenvoNor.Provider.SwitchBlade
             }
             finally
             {
-                // Runs on success or on a database failure. A failure in CreateProtocol or
-                // RefreshVersion throws before this try.
+                // Runs on success or on a RefreshVersion or database failure. A failure in
+                // CreateProtocol throws before this try.
                 DeleteProtocol(); //7
             }
         }
