@@ -83,54 +83,14 @@ namespace ZenvoNor.Tests.WebConsole
         [Fact]
         public void ResourcePerspectiveBuildsItsTreeThroughTheConsolesManagers()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
-            string spring = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../build/WebConsole/Config/spring.xml");
-
             TALTANORTree tree = null;
-            Exception failure = null;
-            Thread worker = new Thread(() =>
+            SignedIn("Resource", session =>
             {
-                try
-                {
-                    ServiceHost host = new ServiceHost(typeof(global::ZenvoNor.UniversalConnector.UniversalConnectorServer), new Uri(address));
-                    host.AddServiceEndpoint(typeof(global::ZenvoNor.UniversalConnector.IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "");
-                    host.Open();
-                    try
-                    {
-                        var client = new global::UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
-                        client.GetPvmProductVersion();
-                        client.Close();
-                        log4net.LogManager.GetLogger(typeof(ConsoleSessionTests));
-                        HttpContext session = Session("s3", address);
-                        var appContext = new Spring.Context.Support.XmlApplicationContext(Path.GetFullPath(spring));
-                        session.Application["AppContext"] = appContext;
-                        Assert.Equal(global::ZenvoNor.UserAccountType.Administrators, Users(session).LogOn("admin", "admin", "{}"));
-                        ((IPerspectiveManager)appContext.GetObject("PerspectiveManager")).ChangePerspective("Resource");
-                        DefaultTreeView treeView = TALTANORUtility.GetDefaultTreeView();
-                        treeView.Init();
-                        tree = (TALTANORTree)treeView[DefaultTreeView.TreeModel];
-                        Users(session).LogOff();
-                        ((global::UniversalConnectorServerClient)HttpContext.Current.Session["WcfClient"]).Close();
-                    }
-                    finally
-                    {
-                        HttpContext.Current = null;
-                        host.Close();
-                    }
-                }
-                catch (Exception e)
-                {
-                    failure = e;
-                }
+                DefaultTreeView treeView = TALTANORUtility.GetDefaultTreeView();
+                treeView.Init();
+                tree = (TALTANORTree)treeView[DefaultTreeView.TreeModel];
             });
-            worker.Start();
-            worker.Join();
 
-            Assert.Null(failure);
             Assert.Equal(Resources.Messages.TreeNode_Resource_Root, tree.rootnode.text);
             var children = new System.Collections.Generic.List<string>();
             foreach (TALTANORTreeNode child in tree.rootnode.children)
@@ -158,7 +118,7 @@ namespace ZenvoNor.Tests.WebConsole
             string answer = null;
             try
             {
-                SignedIn(session => answer = Answer(session, page, "Operating/Action/DistributeSoftwareAction.aspx",
+                SignedIn("Operating", session => answer = Answer(session, page, "Operating/Action/DistributeSoftwareAction.aspx",
                     "action=saveselectedoption&selected=" + script.Identifier.ToString("N")));
             }
             finally
@@ -191,7 +151,7 @@ namespace ZenvoNor.Tests.WebConsole
             string answer = null;
             try
             {
-                SignedIn(session =>
+                SignedIn("Operating", session =>
                 {
                     string path = "Operating/Action/GroupPropertyTabForm/LoadBalancerSettingAction.aspx";
                     string query = "action=addloadbalancergrouptogroup&id=" + general.Identifier.ToString("N") + "&rowsid=";
@@ -212,9 +172,9 @@ namespace ZenvoNor.Tests.WebConsole
             Assert.Contains("\"text\":\"" + lbGroup.Name + "\"", answer);
         }
 
-        // A session signed in as admin (the connector hosted by the test, the managers of Config/spring.xml, the
-        // perspective the main page opens) hands to work, on the thread that hosts the connector.
-        private static void SignedIn(Action<HttpContext> work)
+        // A session signed in as admin (the connector hosted by the test, the managers of Config/spring.xml), in the
+        // perspective of that name, hands to work, on the thread that hosts the connector.
+        private static void SignedIn(string perspective, Action<HttpContext> work)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -247,7 +207,7 @@ namespace ZenvoNor.Tests.WebConsole
                         var appContext = new Spring.Context.Support.XmlApplicationContext(Path.GetFullPath(spring));
                         session.Application["AppContext"] = appContext;
                         Assert.Equal(global::ZenvoNor.UserAccountType.Administrators, Users(session).LogOn("admin", "admin", "{}"));
-                        ((IPerspectiveManager)appContext.GetObject("PerspectiveManager")).ChangePerspective("Operating");
+                        ((IPerspectiveManager)appContext.GetObject("PerspectiveManager")).ChangePerspective(perspective);
                         work(session);
                         Users(session).LogOff();
                         ((global::UniversalConnectorServerClient)session.Session["WcfClient"]).Close();
