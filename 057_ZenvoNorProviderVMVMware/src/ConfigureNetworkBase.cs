@@ -315,11 +315,9 @@ namespace ZenvoNor.Provider.VM.VMware
 					if (DbUtil.IsConfigureVirtualSwitchProfile(profile))
 					{
 						// At most one virtual switch profile is allowed per run; a second one
-						// fails with an internal error, which the catch below logs.
+						// fails with an internal error, which the catch below logs and rethrows.
 						if (isConfigVSwitch)
 							throw new NotSupportedException("Internal Error.");
-						// isConfigVSwitch is set only after the spec is built, so if building
-						// fails a later switch profile is still accepted.
 						CreateVirtualSwitchConfigSpec(profile);
 						isConfigVSwitch = true;
 					}
@@ -333,9 +331,10 @@ namespace ZenvoNor.Provider.VM.VMware
 				}
 				catch (Exception e)
 				{
-					// A failing profile is logged and skipped so the remaining profiles still
-					// produce specs; the whole operation does not fail here.
+					// A profile whose spec cannot be built is logged and fails the operation
+					// before any spec is applied.
 					Logger.Out.Exception(e);
+					throw;
 				}
 			}
 		}
