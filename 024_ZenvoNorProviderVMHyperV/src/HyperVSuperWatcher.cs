@@ -22,8 +22,8 @@ namespace ZenvoNor.Provider.VM.HyperV
 
         protected override void CollectInformation()
         {
-            // Keys are the upper-cased query values. Dictionary.Add throws if two live
-            // sub-watchers share a value, so each VM may have only one pending check of each kind.
+            // Keys are the upper-cased query values. A second live sub-watcher on the same VM and
+            // kind is left out of the query until the first one has finished.
             Dictionary<string, SubWatcherHelper> powerHelpers = new Dictionary<string, SubWatcherHelper>();
             Dictionary<string, SubWatcherHelper> heartbeatHelpers = new Dictionary<string, SubWatcherHelper>();
             foreach (HyperVSubWatcher subWatcher in SubWatchers)
@@ -41,11 +41,13 @@ namespace ZenvoNor.Provider.VM.HyperV
                 switch (queryClass)
                 {
                     case QueryClassIndex.ComputerSystem:
-                        powerHelpers.Add(subWatcher.Helper.QueryValue.ToUpper(), subWatcher.Helper);
+                        if (!powerHelpers.ContainsKey(subWatcher.Helper.QueryValue.ToUpper()))
+                            powerHelpers.Add(subWatcher.Helper.QueryValue.ToUpper(), subWatcher.Helper);
                         break;
 
                     case QueryClassIndex.Heartbeat:
-                        heartbeatHelpers.Add(subWatcher.Helper.QueryValue.ToUpper(), subWatcher.Helper);
+                        if (!heartbeatHelpers.ContainsKey(subWatcher.Helper.QueryValue.ToUpper()))
+                            heartbeatHelpers.Add(subWatcher.Helper.QueryValue.ToUpper(), subWatcher.Helper);
                         break;
 
                     default:
