@@ -254,8 +254,7 @@ namespace ZenvoNor.OptimalPlacement
                         ? parentGroup : session.GetParentGroup(parentGroup);
                     ValidateMemberType(parentGroup, owner, members);
 
-                    // The new parent is applied only to the in-memory copy. It is persisted by the
-                    // Update call only when a non-empty name is given.
+                    // The new parent is persisted by the Update call, with or without a new name.
                     rGroup.ParentGroupId = parentGroup.Identifier;
                 }
 
@@ -351,8 +350,8 @@ namespace ZenvoNor.OptimalPlacement
                     if (!string.IsNullOrEmpty(name))
                     {
                         rGroup.Name = name;
-                        session.rgDao.Update(rGroup);
                     }
+                    session.rgDao.Update(rGroup);
                     List<ServerDefinition> addMembers, removeMembers;
                     // Only the difference between old and new membership is written. Ids are
                     // compared, not object references.

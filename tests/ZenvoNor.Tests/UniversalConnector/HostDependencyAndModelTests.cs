@@ -83,6 +83,30 @@ namespace ZenvoNor.Tests.UniversalConnector
             Assert.Equal("5", model.ExtendedParameters["LowLoadBound"]);
         }
 
+        // 99/80: a placement restriction group set again for another VM model with no name (the shell's add-member
+        // sends none) keeps its name and takes the new model as its parent (the parent was only stored with a name).
+        [Fact]
+        public void ARestrictionGroupSetForAnotherModelWithoutANameTakesThatModel()
+        {
+            RestrictionGroup moved = null;
+            Guid secondModel = Guid.Empty;
+            ConnectorContractTests.WithAdmin(client =>
+            {
+                client.CreateGroup(new ServerGroup { Name = "hd-vm1", Type = ServerGroupType.VM, ParentGroupId = general.Identifier });
+                client.CreateGroup(new ServerGroup { Name = "hd-vm2", Type = ServerGroupType.VM, ParentGroupId = general.Identifier });
+                ServerGroup[] models = client.EnumerateSubgroup(general.Identifier).Where(g => g.Name.StartsWith("hd-vm")).OrderBy(g => g.Name).ToArray();
+                client.SetRestrictionGroup(Guid.Empty, models[0].Identifier, "hd-rg", new Guid[0]);
+                moved = client.EnumerateRestrictionGroup(models[0].Identifier, RestrictionGroupType.VM).Single();
+                client.SetRestrictionGroup(moved.Identifier, models[1].Identifier, null, new Guid[0]);
+                moved = client.GetRestrictionGroupById(moved.Identifier);
+                client.DeleteRestrictionGroup(moved.Identifier);
+                secondModel = models[1].Identifier;
+            });
+
+            Assert.Equal(secondModel, moved.ParentGroupId);
+            Assert.Equal("hd-rg", moved.Name);
+        }
+
         // The console's in-band options save sends back what it read (setup.sh's values) with monitoring on.
         [Fact]
         public void InBandAliveMonitoringTurnedOnIsReadBack()
