@@ -592,10 +592,10 @@ namespace ZenvoNor.Provider
 
         protected sealed override void WatchFinished(bool aborted, Exception exception)
         {
-            base.WatchFinished(aborted, exception);
-            // Being marked expired after finishing makes the polling remove the watcher on its
-            // next pass.
+            // Being marked expired makes the polling remove the watcher on its next pass. It is
+            // set before the waiters are signalled, so a restart by a waiter (Init) is kept.
             this.isExpired = true;
+            base.WatchFinished(aborted, exception);
         }
     }
 
