@@ -288,12 +288,12 @@ namespace ZenvoNor.Provider.VM.VMware
 				throw new OperationException ("Not Found Controller Type.");
 			}
 			var zeroedAlw_forVdisk = this.GetCustomVdiskDeviceZeroed (this.MachineProfile);
-			// The disk is thin when a system storage profile exists and its disk type lacks the
+			// The disk is thin when a system storage profile exists and its disk type has the
 			// ThinAllocateMode bit. Otherwise it is eager-zeroed thick when the profile asks for
 			// zeroing, and preallocated when it doesn't.
 			var diskType = (this.SystemStorageProfleModel != null
 					&& this.SystemStorageProfleModel.GetFirstSystemStorageProfile () != null
-					&& (this.SystemStorageProfleModel.GetFirstSystemStorageProfile ().DiskType & Vdisk.ThinAllocateMode) != Vdisk.ThinAllocateMode) ?
+					&& (this.SystemStorageProfleModel.GetFirstSystemStorageProfile ().DiskType & Vdisk.ThinAllocateMode) == Vdisk.ThinAllocateMode) ?
 					VirtualDiskType.thin :
 						(zeroedAlw_forVdisk ? VirtualDiskType.eagerZeroedThick : VirtualDiskType.preallocated);
 			var srcDisk = this.Replica.Disk.backing as VirtualDeviceFileBackingInfo;
