@@ -296,9 +296,9 @@ namespace ZenvoNor.WBEM
                     }
                     catch (WebException ex)
                     {
-                        // On the last attempt every WebException goes to the caller unchanged,
-                        // whatever its status.
-                        if (i == requestRetry)
+                        // On the last attempt a WebException goes to the caller unchanged, but a
+                        // protocol error still goes through the 401 check below.
+                        if (i == requestRetry && ex.Status != WebExceptionStatus.ProtocolError)
                         {
                             throw;
                         }

@@ -59,6 +59,16 @@ namespace ZenvoNor.Tests.Wbem
             Assert.Equal(CIMStatusCode.CIM_ERR_NOT_FOUND, error._ErrorCode);
         }
 
+        // 99/85: a 401 on a request's only try (or its last) is the credential error callers tell apart from other
+        // HTTP errors (it went out as a plain WebException).
+        [Fact]
+        public void UnauthorizedReplyOnTheOnlyTryIsACredentialError()
+        {
+            var failure = Serve(Head + Tail, ctx => ctx.Response.StatusCode = 401, (call, url) => call.EnumerateOnceFailure(url, "CIM_StorageVolume"));
+
+            Assert.Equal(typeof(WBEMCertificationException).FullName, failure);
+        }
+
         // The client runs in an AppDomain of its own: under Mono its HTTP protocol base emits a
         // dynamic assembly, which would stay loaded for the tests that run after these.
         public class ClientCall : MarshalByRefObject
@@ -66,6 +76,19 @@ namespace ZenvoNor.Tests.Wbem
             public List<INSTANCE> Enumerate(string url, string className)
             {
                 return new WbemClient(new Uri(url), "user", "pass", "root/emc").EnumerateInstances(className);
+            }
+
+            public string EnumerateOnceFailure(string url, string className)
+            {
+                try
+                {
+                    new WbemClient(new Uri(url), "user", "pass", "root/emc") { IsRequestRetry = false }.EnumerateInstances(className);
+                    return null;
+                }
+                catch (Exception ex)
+                {
+                    return ex.GetType().FullName;
+                }
             }
 
             public ERROR EnumerateError(string url, string className)
