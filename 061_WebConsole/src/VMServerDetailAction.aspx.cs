@@ -1557,10 +1557,14 @@ public partial class Virtual_Action_VMServerDetailAction :TALTANORPage
         Guid id = TALTANORUtility.StringToGuid(Request["id"]);
         IVMManager vmManager = TALTANORUtility.GetManagerByType(typeof(IVMManager).Name) as IVMManager;
         Manager manager = vmManager.GetVMServerManagerByVmsMachineId(id);
+        // A host with no manager (the lookup gives null) is reported as not found.
+        if (manager == null)
+        {
+            throw new TALTANORWebException((string)GetGlobalResourceObject("Messages", "Msg_Error_NoExsit"));
+        }
 
         ILinkManagerManager linkManagerManager = TALTANORUtility.GetManagerByType(typeof(ILinkManagerManager).Name) as ILinkManagerManager;
-        // The collection is started for the host's manager, not for the host itself. A host with
-        // no manager makes manager null here.
+        // The collection is started for the host's manager, not for the host itself.
         linkManagerManager.CollectManager(new Guid[] { manager.Identifier });
     }
 

@@ -172,6 +172,35 @@ namespace ZenvoNor.Tests.WebConsole
             Assert.Contains("\"text\":\"" + lbGroup.Name + "\"", answer);
         }
 
+        // 99/86: updating the resource information of a VM server that no manager holds is refused as not found (it
+        // failed with a null reference).
+        [Fact]
+        public void UpdatingTheResourceInfoOfAVmServerNoManagerHoldsIsRefusedAsNotFound()
+        {
+            var vms = new global::ZenvoNor.Model.Machine { Name = "cvs-" + Guid.NewGuid().ToString("N").Substring(0, 6), Type = MachineType.VMware | MachineType.VirtualMachineServer, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
+            using (var tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<global::ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(vms);
+                tx.Commit();
+            }
+            var page = new Virtual_Action_VMServerDetailAction();
+            Exception refused = null;
+            try
+            {
+                SignedIn("Virtual", session => refused = Record.Exception(() => Answer(session, page, "Virtual/Action/VMServerDetailAction.aspx",
+                    "action=updateResourceInfo&id=" + vms.Identifier.ToString("N"))));
+            }
+            finally
+            {
+                using (var tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<global::ZenvoNor.ConfigurationManagement.Dao.Machine>().Delete(vms);
+                    tx.Commit();
+                }
+            }
+            Assert.IsType<global::WebConsole.Web.Util.TALTANORWebException>(refused.InnerException);
+        }
+
         // A session signed in as admin (the connector hosted by the test, the managers of Config/spring.xml), in the
         // perspective of that name, hands to work, on the thread that hosts the connector.
         private static void SignedIn(string perspective, Action<HttpContext> work)
