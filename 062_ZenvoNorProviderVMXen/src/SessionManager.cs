@@ -89,22 +89,28 @@ namespace ZenvoNor.Provider.VM.Xen
             {
                 // create session
                 String key = CreateKey(CreateUri(manager), manager.UserId);
-                if (!pool.ContainsKey(key))
+                lock (pool)
                 {
-                    CreateManagedSession(manager, cancelLock, false);
-                }
+                    if (!pool.ContainsKey(key))
+                    {
+                        CreateManagedSession(manager, cancelLock, false);
+                    }
 
-                pool.TryGetValue(key, out retSession);
+                    pool.TryGetValue(key, out retSession);
+                }
 
                 if (!retSession.IsValid(cancelLock))
                 {
                     // 有効チェック不正
                     ReleaseSession(manager, retSession);
 
-                    // Create session
-                    CreateManagedSession(manager, cancelLock, true);
+                    lock (pool)
+                    {
+                        // Create session
+                        CreateManagedSession(manager, cancelLock, true);
 
-                    pool.TryGetValue(key, out retSession);
+                        pool.TryGetValue(key, out retSession);
+                    }
                 }
 
                 if (UpdateModel)
