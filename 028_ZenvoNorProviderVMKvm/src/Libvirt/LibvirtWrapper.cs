@@ -1550,21 +1550,21 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             VirStoragePoolPtr ptr = LibvirtWrapperBase.virStoragePoolDefineXML(this.conn, StrToByteUtf8(xml), 0);
             AssertPointer(ptr, string.Format(Resources.MSG_FAIL_STORAGE_POOL_DEFINE, name));
 
-            // The order is define, build, autostart, start. Build must succeed before the pool can
-            // start.
-            AssertResult (
-                LibvirtWrapperBase.virStoragePoolBuild(ptr, VirStoragePoolBuildFlags.VIR_STORAGE_POOL_BUILD_NEW),
-                string.Format(Resources.MSG_FAIL_STORAGE_POOL_BUILD, name)
-            );
-
-            // Autostart failure is only logged. The pool is still started for this session.
-            if (LibvirtWrapperBase.virStoragePoolSetAutostart(ptr, 1) == LibvirtError.FAIL)
-            {
-                Warning.Log(string.Format(Resources.MSG_FAIL_STORAGE_POOL_AUTOSTART, name));
-            }
-
             try
             {
+                // The order is define, build, autostart, start. Build must succeed before the pool can
+                // start.
+                AssertResult (
+                    LibvirtWrapperBase.virStoragePoolBuild(ptr, VirStoragePoolBuildFlags.VIR_STORAGE_POOL_BUILD_NEW),
+                    string.Format(Resources.MSG_FAIL_STORAGE_POOL_BUILD, name)
+                );
+
+                // Autostart failure is only logged. The pool is still started for this session.
+                if (LibvirtWrapperBase.virStoragePoolSetAutostart(ptr, 1) == LibvirtError.FAIL)
+                {
+                    Warning.Log(string.Format(Resources.MSG_FAIL_STORAGE_POOL_AUTOSTART, name));
+                }
+
                 AssertResult(
                     LibvirtWrapperBase.virStoragePoolCreate(ptr, 0), 
                     string.Format(Resources.MSG_FAIL_STORAGE_POOL_CREATE, name)
@@ -1572,8 +1572,8 @@ namespace ZenvoNor.Provider.VM.Kvm.Libvirt
             }
             catch (Exception)
             {
-                // If start fails, the just-defined pool is undefined so no half-created definition
-                // is left. The original exception is rethrown.
+                // If build or start fails, the just-defined pool is undefined so no half-created
+                // definition is left. The original exception is rethrown.
                 if (LibvirtError.IsFail( LibvirtWrapperBase.virStoragePoolUndefine(ptr) ) )
                 {
                     Error.Log("Failed to undefine storage pool({0}).", name);
