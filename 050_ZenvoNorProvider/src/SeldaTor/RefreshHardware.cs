@@ -266,9 +266,8 @@ namespace ZenvoNor.Provider.SeldaTor
                     }
                     catch (belderenException ie)
                     {
-                        // An belderenException when no BELDEREN manager was found is swallowed here: nothing
-                        // is committed, and execution continues to the access control warning
-                        // check below.
+                        // Nothing is committed. With no BELDEREN manager found, the exception is
+                        // rethrown as it is, which the outer catch passes to ParseException.
                         if (managerBELDEREN != null)
                         {
                             // With a manager present, the error code is checked against the
@@ -284,6 +283,7 @@ namespace ZenvoNor.Provider.SeldaTor
                                        string.Format(Resources.ErroriSMOperationFailed,
                                                                                      string.Format(ib.GetMessage(ie.BelderenErrorCode), ie.BelderenErrorCode, ie.BelderenApi, ie.Resource)));
                         }
+                        throw;
                     }
                 }
             }
