@@ -1599,6 +1599,7 @@ namespace ZenvoNor.Tools.Group
                     }
 
                     addGroup.DpmManagerIpAddress = dpmManagerIP;
+                    addGroup.DpmWebIpAddress = dpmWebIP;
                     addGroup.ResourceGroupId = resourcePoolId;
                     addGroup.ExtendedParameters.SetItems(optimizedStartup);
 

@@ -1465,7 +1465,7 @@ namespace ZenvoNor.Tools.Group
                 proxy.SetOptimizedPlacement(modelGroup.Identifier, optimizedStartup);
             }
 
-            // The DPM web address is validated here but never assigned to the group.
+            // The DPM web address is taken for a VM group only; with no value it is cleared.
             if (!(dpmWebIP == null) && machieType != ServerGroupType.VM)
             {
                 throw new ArgumentException(string.Format(
@@ -1481,6 +1481,10 @@ namespace ZenvoNor.Tools.Group
                         Resource.TypeError,
                         "GroupType",
                         group.Type));
+            }
+            if (dpmWebIP != null || dpmWebIPDelete)
+            {
+                updateGroup.DpmWebIpAddress = dpmWebIP;
             }
 
             if (!(dpmManagerIP == null)
