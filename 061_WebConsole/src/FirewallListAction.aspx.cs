@@ -48,7 +48,7 @@ public class Resource_Network_Action_FirewallListAction : TALTANORPage
 
     private TALTANORTableView CreateFirewallListTableView()
     {
-        int displayRowCount = TALTANORUtility.GetCurrentPageSize(Request["pagesizes"], "Resource", "Resource.Network.FirewallList.PageSizes");
+        int displayRowCount = TALTANORUtility.GetCurrentPageSize(Request["pagesizes"], "Resource", "Network.FirewallList.PageSizes");
         INetworkDeviceManager nwDeviceManager = TALTANORUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
         NetworkDeviceType[] targetNetWorkDevice = new NetworkDeviceType[] { NetworkDeviceType.Firewall };
         NetworkDevice[] datas = nwDeviceManager.EnumerateManagedNetworkDeviceByType(targetNetWorkDevice);
