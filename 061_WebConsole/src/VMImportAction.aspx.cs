@@ -240,17 +240,15 @@ public partial class Virtual_Action_VMImportAction: TALTANORPage, IRequiresSessi
         DeviceVlanCollection deviceVlans=vmManager.EnumerateDeviceVlanByVMServerId(vmsMachine.Machine.Identifier);
         if (networkProfiles != null && networkProfiles.Length > 0)
         {
-            foreach (NetworkProfile networkProfile in networkProfiles)
+            foreach (NetworkProfile networkProfile in networkProfiles.OrderBy(p => p.IndexId))
             {
                 if ((networkProfile.Type & NetworkType.NetworkAdapter) == NetworkType.NetworkAdapter)
                 {
-                    // Adapter IndexIds are treated as 1-based. The Hashtables are keyed from 0 so
-                    // the loop below can read them in order. A repeated IndexId makes Add throw,
-                    // and a gap in the numbering leaves a null entry, which fails the bool unbox
-                    // on line 238.
-                    nicNames.Add(networkProfile.IndexId-1, networkProfile.Name + "(" + networkProfile.Address + ")");
-                    nicStatus.Add(networkProfile.IndexId-1, networkProfile.ActiveState);
-                    connectedDevice.Add(networkProfile.IndexId - 1, networkProfile.ConnectedDevice);
+                    // Adapters are keyed by their place in IndexId order, from 0, so the loop below
+                    // reads them in order whatever numbers the imported file gave them.
+                    nicNames.Add(nicNames.Count, networkProfile.Name + "(" + networkProfile.Address + ")");
+                    nicStatus.Add(nicStatus.Count, networkProfile.ActiveState);
+                    connectedDevice.Add(connectedDevice.Count, networkProfile.ConnectedDevice);
                 }
             }
         }
