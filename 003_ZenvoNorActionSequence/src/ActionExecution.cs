@@ -596,10 +596,10 @@ namespace ZenvoNor.ActionSequence
         {
             try
             {
-                // The key is opened with write access. If the key does not exist, OpenSubKey
+                // The key is opened for reading. If the key does not exist, OpenSubKey
                 // returns null and the GetValue call throws, which is handled by the catch below.
                 // A missing value returns null.
-                using (var keyAS = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CALTETIX\PVM\ActionSequence", true))
+                using (var keyAS = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CALTETIX\PVM\ActionSequence"))
                 {
                     // サブキー値を取得する
                     string checkValue1 = (string)keyAS.GetValue("ASPath");
