@@ -1161,40 +1161,6 @@ namespace ZenvoNor.DataAccess {
                     throw new ArgumentNullException("order");
                 }
 
-                // キャッシュのクリア
-                bool cacheLocked = false;
-                List<string> key = null;
-                try {
-                    Monitor.Enter(policyCache, ref cacheLocked);
-                    // ポリシー名の確定
-                    key = new List<string>();
-                    foreach (KeyValuePair<string, Dictionary<Model.PolicySetting, PolicyActionOrder[]>> item
-                        in policyCache) {
-                        foreach (Model.PolicySetting setting in item.Value.Keys) {
-                            // A cached policy is dropped if it holds this setting, matched by
-                            // identifier, or any setting with the same EventId and ProviderId.
-                            // This can also drop unrelated policies that share the event, which
-                            // only costs a reload.
-                            if (setting.Identifier == policySetting.Identifier) {
-                                key.Add(item.Key);
-                                break;
-                            } else if (setting.EventId == policySetting.EventId
-                                && setting.ProviderId == policySetting.ProviderId) {
-                                key.Add(item.Key);
-                                break;
-                            }
-                        }
-                    }
-                    foreach (string item in key) {
-                        LogWriter.DebugLogRaw(string.Format(" -- Policy -- [{0}] was deleted from Cache.", item));
-                        policyCache.Remove(item);
-                    }
-                } finally {
-                    if (cacheLocked) {
-                        Monitor.Exit(policyCache);
-                    }
-                }
-
                 using (ConfigurationManagement.Transaction tr = ConfigurationManagement.Cmdb.Default.GetTransaction()) {
 
                     ConfigurationManagement.Dao.PolicySetting policySettingDao
@@ -1359,21 +1325,6 @@ namespace ZenvoNor.DataAccess {
                     }
                     tr.Commit();
                 }
-                return true;
-            });
-        }
-
-        /// <summary>
-        /// ポリシー設定の削除を行います。
-        /// 紐付くActionとそのParametersも全部消えます
-        /// order(null以外)の場合:現在のActionと一致することを確認してから消します
-        /// </summary>
-        /// <param name="policySetting"> ポリシー設定 </param>
-        public static void DeleteOrder(Model.PolicySetting policySetting, PolicyActionOrder[] order) {
-            TryInvoke(delegate () {
-                if (policySetting == null) {
-                    throw new ArgumentNullException("policySetting");
-                }
                 // キャッシュのクリア
                 bool cacheLocked = false;
                 List<string> key = null;
@@ -1384,9 +1335,10 @@ namespace ZenvoNor.DataAccess {
                     foreach (KeyValuePair<string, Dictionary<Model.PolicySetting, PolicyActionOrder[]>> item
                         in policyCache) {
                         foreach (Model.PolicySetting setting in item.Value.Keys) {
-                            // This is the same cache-eviction rule as in UpdateOrder. It runs
-                            // before the transaction, so the cache entry is dropped even if the
-                            // delete then fails.
+                            // A cached policy is dropped if it holds this setting, matched by
+                            // identifier, or any setting with the same EventId and ProviderId.
+                            // This can also drop unrelated policies that share the event, which
+                            // only costs a reload.
                             if (setting.Identifier == policySetting.Identifier) {
                                 key.Add(item.Key);
                                 break;
@@ -1406,7 +1358,21 @@ namespace ZenvoNor.DataAccess {
                         Monitor.Exit(policyCache);
                     }
                 }
+                return true;
+            });
+        }
 
+        /// <summary>
+        /// ポリシー設定の削除を行います。
+        /// 紐付くActionとそのParametersも全部消えます
+        /// order(null以外)の場合:現在のActionと一致することを確認してから消します
+        /// </summary>
+        /// <param name="policySetting"> ポリシー設定 </param>
+        public static void DeleteOrder(Model.PolicySetting policySetting, PolicyActionOrder[] order) {
+            TryInvoke(delegate () {
+                if (policySetting == null) {
+                    throw new ArgumentNullException("policySetting");
+                }
                 using (ConfigurationManagement.Transaction tr = ConfigurationManagement.Cmdb.Default.GetTransaction()) {
 
                     ConfigurationManagement.Dao.PolicySetting policySettingDao
@@ -1473,6 +1439,38 @@ namespace ZenvoNor.DataAccess {
                     policySettingDao.Delete(policySetting);
 
                     tr.Commit();
+                }
+                // キャッシュのクリア
+                bool cacheLocked = false;
+                List<string> key = null;
+                try {
+                    Monitor.Enter(policyCache, ref cacheLocked);
+                    // ポリシー名の確定
+                    key = new List<string>();
+                    foreach (KeyValuePair<string, Dictionary<Model.PolicySetting, PolicyActionOrder[]>> item
+                        in policyCache) {
+                        foreach (Model.PolicySetting setting in item.Value.Keys) {
+                            // This is the same cache-eviction rule as in UpdateOrder. It runs
+                            // after the commit, so a read during the delete cannot cache the old
+                            // settings again.
+                            if (setting.Identifier == policySetting.Identifier) {
+                                key.Add(item.Key);
+                                break;
+                            } else if (setting.EventId == policySetting.EventId
+                                && setting.ProviderId == policySetting.ProviderId) {
+                                key.Add(item.Key);
+                                break;
+                            }
+                        }
+                    }
+                    foreach (string item in key) {
+                        LogWriter.DebugLogRaw(string.Format(" -- Policy -- [{0}] was deleted from Cache.", item));
+                        policyCache.Remove(item);
+                    }
+                } finally {
+                    if (cacheLocked) {
+                        Monitor.Exit(policyCache);
+                    }
                 }
                 return true;
             });
