@@ -589,7 +589,7 @@ namespace ZenvoNor.ActionSequence.Parts
         /// Acquires the operation state of OS from a machine.
         /// </summary>
         /// <param name="machine">Target machine</param>
-        /// <returns>True(on)/False(off)</returns>
+        /// <returns>True(off)/False(on)</returns>
         public static bool IsOperatingSysytemsStatusOff(Machine machine)
         {
             // Acquire operation of Operating System Status.
@@ -612,8 +612,8 @@ namespace ZenvoNor.ActionSequence.Parts
 
                     if ((ope.Completed == true) && (ope.Exception == null))
                     {
-                        // The result is true only when the reported status is Operational.
-                        return ((ope.OperatingSystemStatus == OperatingSystemStatus.Operational) ? true : false);
+                        // The result is false only when the reported status is Operational.
+                        return ((ope.OperatingSystemStatus == OperatingSystemStatus.Operational) ? false : true);
                     }
 
                     // Log
