@@ -559,6 +559,74 @@ namespace ZenvoNor.Tests.Shell
             Assert.Contains("\"80\",\"Accept\"", outputs[5]);
         }
 
+        // 99/94: a network's router (a router device as its provider registers it) takes a route and loses it again, and an
+        // interface it has not is reported as not found: the router's lists that the CMDB gives back empty (null) are
+        // taken as empty (the shell's list copies and the connector's router check failed with a null reference).
+        [Fact]
+        public void ARoutersRouteIsAddedAndDeletedAndAMissingInterfaceIsNotFound()
+        {
+            var router = new NetworkDevice { Name = "shell-r" + Guid.NewGuid().ToString("N").Substring(0, 6), Type = NetworkDeviceType.Router };
+            string[] outputs;
+            using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                tx.GetDao<Dao.NetworkDevice>().Create(router);
+                tx.Commit();
+            }
+            try
+            {
+                string route = " -dest 10.8.0.0 255.255.0.0";
+                outputs = RunShellLines("shell-router", "network create shell-net2",
+                    "network add-router shell-net2 " + router.Name,
+                    "network add-router-rt shell-net2 " + router.Name + route + " -fwd 10.8.0.1",
+                    "network delete-router-if shell-net2 " + router.Name + " if1",
+                    "network delete-router-rt shell-net2 " + router.Name + route,
+                    "network delete-router-rt shell-net2 " + router.Name + route,
+                    "network delete shell-net2");
+            }
+            finally
+            {
+                Remove(ShellUserName, "shell-router", null);
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    tx.GetDao<Dao.NetworkDevice>().Delete(router);
+                    tx.Commit();
+                }
+            }
+
+            Assert.Equal(new[] { 0, 0, 0, 1, 0, 0, 0 }, outputs.Select(o => o.Substring(0, 7) == "Exit 0:" ? 0 : 1).ToArray());
+            Assert.Contains("The InterfaceName \"if1\" was not found.", outputs[3]);
+        }
+
+        // 99/93: create group -dpmweb stores a VM model's DPM web server address, and update group -dpmweb replaces it
+        // (the address was checked and dropped).
+        [Fact]
+        public void CreateAndUpdateGroupStoreAVmModelsDpmWebAddress()
+        {
+            Func<string> stored = () =>
+            {
+                using (Transaction tx = global::ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    return tx.GetDao<Dao.ServerGroup>().Enumerate().Single(g => g.Name == "shell-dw-m").DpmWebIpAddress.ToString();
+                }
+            };
+            string created, updated;
+            try
+            {
+                RunShellLines("shell-dw", "create group /shell-dw -category", "create group /shell-dw/g -ostype linux",
+                    "create group /shell-dw/g/shell-dw-m -modeltype VM -dpmweb 192.0.2.7");
+                created = stored();
+                RunShellLines("shell-dw", "update group /shell-dw/g/shell-dw-m -dpmweb 192.0.2.8");
+                updated = stored();
+            }
+            finally
+            {
+                Remove(ShellUserName, "shell-dw", "shell-dw");
+            }
+
+            Assert.Equal("192.0.2.7", created);
+            Assert.Equal("192.0.2.8", updated);
+        }
+
         // A category, a general group with a VM and a VM server model, a host of the group running in the VM model and
         // one not running, made through the connector by the administrator (hv's running group written as a VM's is).
         private static void CreateGroupWithModels(string name)
