@@ -764,10 +764,6 @@ namespace ZenvoNor.UniversalConnector
                     }
                 }
 
-                // A router with no interfaces or no routes may carry null for that list (the CMDB
-                // reads the lists from their rows only); it is stored as an empty one.
-                routerDef.InterfaceList = routerDef.InterfaceList ?? new NetworkProfile[0];
-                routerDef.RoutingList = routerDef.RoutingList ?? new RoutingDefinition[0];
                 List<NetworkProfile> uniqueRouterIF = new List<NetworkProfile>();
                 foreach (NetworkProfile routerIF in routerDef.InterfaceList)
                 {

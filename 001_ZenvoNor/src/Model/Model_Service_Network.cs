@@ -821,7 +821,9 @@ namespace ZenvoNor.Model {
         [System.Runtime.Serialization.DataMemberAttribute()]
         public NetworkProfile[] InterfaceList {
             get {
-                return this.InterfaceListField;
+                // A router with no interfaces (unset by a new router and by the CMDB's reader, which fills the list
+                // from its rows only) gives an empty list, as the network setting's own lists do.
+                return this.InterfaceListField ?? new NetworkProfile[0];
             }
             set {
                 this.InterfaceListField = value;
@@ -854,7 +856,8 @@ namespace ZenvoNor.Model {
         [System.Runtime.Serialization.DataMemberAttribute()]
         public RoutingDefinition[] RoutingList {
             get {
-                return this.RoutingListField;
+                // A router with no routes gives an empty list in the same way.
+                return this.RoutingListField ?? new RoutingDefinition[0];
             }
             set {
                 this.RoutingListField = value;

@@ -140,7 +140,7 @@ namespace ZenvoNor.Tools.Network
 
             // Interface names are not checked for duplicates, so adding the same name twice
             // produces two entries.
-            List<NetworkProfile> profilesList = new List<NetworkProfile>(NetworkSetting.RouterDefinitions[0].InterfaceList ?? new NetworkProfile[0]);
+            List<NetworkProfile> profilesList = new List<NetworkProfile>(NetworkSetting.RouterDefinitions[0].InterfaceList);
             profilesList.Add(IfSetting);
             NetworkSetting.RouterDefinitions[0].InterfaceList = profilesList.ToArray();
         }

@@ -137,7 +137,7 @@ namespace ZenvoNor.Tools.Network
 
             // RoutingList is an array, so it is copied to a list, extended and written back. A
             // duplicate route is appended without any check.
-            List<RoutingDefinition> routingList = new List<RoutingDefinition>(NetworkSetting.RouterDefinitions[0].RoutingList ?? new RoutingDefinition[0]);
+            List<RoutingDefinition> routingList = new List<RoutingDefinition>(NetworkSetting.RouterDefinitions[0].RoutingList);
             routingList.Add(RoutingDef);
             NetworkSetting.RouterDefinitions[0].RoutingList = routingList.ToArray();
         }

@@ -45,7 +45,7 @@ namespace ZenvoNor.Tools.Network
 
             if (CommandParams.Length >= 3)
             {
-                List<NetworkProfile> ifList = new List<NetworkProfile>(NetworkSetting.RouterDefinitions[0].InterfaceList ?? new NetworkProfile[0]);
+                List<NetworkProfile> ifList = new List<NetworkProfile>(NetworkSetting.RouterDefinitions[0].InterfaceList);
                 // Find returns the first interface whose name matches case-insensitively. Only
                 // that one entry is removed, even if the name occurs again.
                 IfSetting = ifList.Find((routerIf) =>
@@ -91,7 +91,7 @@ namespace ZenvoNor.Tools.Network
 
         private void SetRouterInterface()
         {
-            List<NetworkProfile> ifList = new List<NetworkProfile>(NetworkSetting.RouterDefinitions[0].InterfaceList ?? new NetworkProfile[0]);
+            List<NetworkProfile> ifList = new List<NetworkProfile>(NetworkSetting.RouterDefinitions[0].InterfaceList);
             // Removes by reference the instance found in ParseParams, which came from the same
             // InterfaceList.
             ifList.Remove(IfSetting);

@@ -123,7 +123,7 @@ namespace ZenvoNor.Tools.Network
 
         private void SetRouterRouting()
         {
-            List<RoutingDefinition> routingList = new List<RoutingDefinition>(NetworkSetting.RouterDefinitions[0].RoutingList ?? new RoutingDefinition[0]);
+            List<RoutingDefinition> routingList = new List<RoutingDefinition>(NetworkSetting.RouterDefinitions[0].RoutingList);
             routingList.RemoveAll((RoutingDefinition routing) =>
                 {
                     if (RoutingDef.DestinationAddress != null)
